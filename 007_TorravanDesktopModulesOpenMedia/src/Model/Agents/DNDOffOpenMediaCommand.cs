@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Enterprise.Agent;
+using Torravan.Enterprise.Commons.Collections;
+using Torravan.Enterprise.Extensions;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Platform.Commons.Logging;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services;
+using Microsoft.Practices.Unity;
+using Torravan.Enterprise.Model.Envelope;
+
+namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
+{
+    [ElementOfCommandAttribute(
+        parameters = @"EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
+                Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
+                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+    )]
+    class DNDOffOpenMediaCommand : MediaOpenMediaCommand
+    {
+        public DNDOffOpenMediaCommand(Microsoft.Practices.Unity.IUnityContainer container)
+            : base(container)
+        {
+        }
+
+        /// <summary>
+        /// Mirror of DNDOnOpenMediaCommand for turning do-not-disturb off. The failure checks are
+        /// the same: a null response, an error-named event or an exception.
+        /// </summary>
+        public override bool Execute(IDictionary<string, object> parameters, IProgressUpdater progressUpdater)
+        {
+            log.Info(@"DNDOffOpenMediaCommand");
+            try
+            {
+                parameters["ReturnCommandValue"] = true.ToString();
+                var r = identityService.SetDNDOffMultimedia(
+                    parameters.TryGetValue(@"EnterpriseAgent") as IAgent,
+                    parameters.TryGetValue(@"Channel") as IClientChannel,
+                    parameters.TryGetValue(@"Reason") as KeyValueCollection,
+                    parameters.TryGetValue(@"Extensions") as KeyValueCollection);
+
+                if (r == null)
+                {
+                    parameters["ReturnCommandValue"] = false.ToString();
+                }
+                // The error-name test ignores case and accepts either spelling of the error event.
+                if (r != null && r.Header.CurrentContext != null)
+                {
+                    if (r.Header.CurrentContext.msg.Name.Equals("EventError", StringComparison.OrdinalIgnoreCase)
+                        || r.Header.CurrentContext.msg.Name.Equals("ErrorEvent", StringComparison.OrdinalIgnoreCase))
+                    {
+                        parameters["ReturnCommandValue"] = false.ToString();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Error(@"DNDOffOpenMediaCommand, Exception", ex);
+                parameters["ReturnCommandValue"] = false.ToString();
+            }
+            return false;
+        }
+    }
+}

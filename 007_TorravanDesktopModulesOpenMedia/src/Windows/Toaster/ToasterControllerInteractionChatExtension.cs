@@ -1,0 +1,48 @@
+using Torravan.Desktop.Modules.Windows.Views.Toaster;
+using Torravan.Platform.Commons.Logging;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.ViewManager;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+using Torravan.Desktop.Modules.Core;
+
+namespace Torravan.Desktop.Modules.OpenMedia.Windows.Toaster
+{
+    class ToasterControllerInteractionChatExtension : IToasterControllerInteractionExtension
+    {
+        private IToasterControllerInteractionExtension ExtensionOpenMedia;
+
+        #region IToasterControllerInteractionExtension Members
+
+        public ToasterControllerInteractionChatExtension(IUnityContainer container)
+        {
+            ExtensionOpenMedia = container.Resolve<IToasterControllerInteractionExtension>("ToasterControllerInteractionOpenMediaExtension");
+        }
+
+        public string Type
+        {
+            get { return "InteractionChat"; }
+        }
+
+        public bool InteractionManager_InteractionCreated(IInteraction interaction)
+        {
+            return ExtensionOpenMedia.InteractionManager_InteractionCreated(interaction);
+        }
+
+        public void InteractionManager_InteractionEvent(IInteraction interaction, out bool create, out bool remove, IToasterWindow toasterWindow)
+        {
+            ExtensionOpenMedia.InteractionManager_InteractionEvent(interaction, out create, out remove, toasterWindow);
+        }
+
+        public void interactionManager_InteractionClosed(IInteraction interaction)
+        {
+            ExtensionOpenMedia.interactionManager_InteractionClosed(interaction);
+        }
+        #endregion
+
+        public IToasterWindow AddToaster(IInteraction interaction, IViewManager viewManager)
+        {
+            return ExtensionOpenMedia.AddToaster(interaction, viewManager);
+        }
+    }
+
+}

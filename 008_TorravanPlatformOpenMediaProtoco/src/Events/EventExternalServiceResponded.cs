@@ -1,0 +1,178 @@
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events
+{
+	using System;
+
+	using Torravan.Platform.Commons.Collections;
+	using Torravan.Platform.Commons.Protocols;
+	using Torravan.Platform.Commons.Protocols.Internal;
+	using Torravan.Platform.Commons.Protocols.Internal.Builders;
+	using Torravan.Platform.Commons.Protocols.Internal.Compression;
+	using Torravan.Platform.Commons.Protocols.Internal.Serialization;
+	using Torravan.Platform.Commons.Protocols.Internal.Conversion;
+	using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+	/// <summary>
+	/// Abstract reply to EventExternalServiceRequested; it has the same fields plus
+	/// EspResponseType.
+	/// </summary>
+	[Serializable]
+	public abstract class EventExternalServiceResponded : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		public const string MessageName = "EventExternalServiceResponded";
+		/// <summary>
+		/// Wire identifier; must stay unique, and it follows the id of the requested event.
+		/// </summary>
+		public const int MessageId = 0x00C2;
+
+        //START OF GENERATED CODE (DO NOT CHANGE!!)
+		protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+
+		protected Endpoint end_point;
+		protected int protId;
+
+		/// <summary>
+		/// Gets/sets the Reference Id
+		/// </summary>
+		public abstract int ReferenceId { get; set; }
+		/// <summary>
+		/// Gets/sets the Esp Client Refid
+		/// </summary>
+		public abstract int EspClientRefid { get; set; }
+		/// <summary>
+		/// Gets/sets the Esp Server Refid
+		/// </summary>
+		public abstract int EspServerRefid { get; set; }
+		/// <summary>
+		/// Gets/sets the Proxy Client Id
+		/// </summary>
+		public abstract int ProxyClientId { get; set; }
+		/// <summary>
+		/// Gets/sets the Esp Response Type
+		/// </summary>
+		public abstract int EspResponseType { get; set; }
+		/// <summary>
+		/// Gets/sets the Esp Request Envelope
+		/// </summary>
+        public abstract KeyValueCollection EspRequestEnvelope { get; set; }
+		/// <summary>
+		/// Gets/sets the User Data
+		/// </summary>
+        public abstract KeyValueCollection UserData { get; set; }
+		/// <summary>
+		/// Gets/sets the Event Time
+		/// </summary>
+		public abstract DateTime EventTime { get; set; }
+		/// <summary>
+		/// Gets/sets the Esp Request Id
+		/// </summary>
+		public abstract string EspRequestId { get; set; }
+		/// <summary>
+		/// Gets/sets the Actor
+		/// </summary>
+		public abstract ActorInfo Actor { get; set; }
+		/// <summary>
+		/// Gets/sets the Extension KVList
+		/// </summary>
+        public abstract KeyValueCollection Extension { get; set; }
+
+		/// <summary>
+		/// Gets/sets the Field
+		/// </summary>
+		public abstract object this[string name] { get; set; }
+
+		public abstract bool Contains(string name);
+		/// <summary>
+		/// The hide and truncate flags decide how field values are shown; the parameterless
+		/// ToString passes true for both.
+		/// </summary>
+		public abstract string ToString(bool hide, bool truncate);
+        //END OF GENERATED CODE
+
+		internal EventExternalServiceResponded() 
+		{
+		}
+
+		#region Generic EventExternalServiceResponded constructors
+
+		/// <summary>
+		/// Constructor for empty EventExternalServiceResponded.
+		/// </summary>
+		public static EventExternalServiceResponded Create()
+		{
+			// Returns a message with no fields set; there is no required-fields factory for this
+			// type.
+			return new EventExternalServiceRespondedData();
+		}
+
+		/// <summary>
+		/// Constructor for EventExternalServiceResponded with all fields.
+		/// </summary>
+		/// <param name="espClientRefid"></param>
+		/// <param name="espServerRefid"></param>
+		/// <param name="proxyClientId"></param>
+		/// <param name="espResponseType"></param>
+		/// <param name="espRequestEnvelope"></param>
+		/// <param name="userData"></param>
+		/// <param name="eventTime"></param>
+		/// <param name="espRequestId"></param>
+		/// <param name="actor"></param>
+		/// <param name="extension"></param>
+        public static EventExternalServiceResponded Create(
+ 			int espClientRefid,
+ 			int espServerRefid,
+ 			int proxyClientId,
+ 			int espResponseType,
+ 			KeyValueCollection espRequestEnvelope,
+ 			KeyValueCollection userData,
+ 			DateTime eventTime,
+ 			string espRequestId,
+ 			ActorInfo actor,
+ 			KeyValueCollection extension)
+		{
+			// EspResponseType comes right after ProxyClientId; the rest of the arguments follow
+			// the order used for the requested event.
+			return new EventExternalServiceRespondedData(espClientRefid, espServerRefid, proxyClientId, espResponseType, espRequestEnvelope, userData, eventTime, espRequestId, actor, extension);
+		}
+
+		#endregion
+
+        //START OF GENERATED CODE (DO NOT CHANGE!!)
+		#region IMessage interface members
+
+		public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{ 
+			get { return MessageId; }
+		}
+
+		public override string ToString()
+		{
+			// Always shows the hidden, truncated form of the fields.
+			return ToString(true, true);
+		}
+
+		#endregion
+
+		#region IProtocolDescriptionSupport interface members
+
+		public virtual Endpoint Endpoint
+		{
+			get { return end_point; }
+		}
+
+		public ProtocolDescription ProtocolDescription
+		{
+			get { return protocolDescr; }
+		}
+		#endregion
+		public int ProtocolId
+		{
+			get { return protId; }
+		}
+        //END OF GENERATED NOT TOUCH PART
+	}
+}

@@ -1,0 +1,185 @@
+using System;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement
+{
+    /// <summary>
+    /// The Solution Control Server sends this request to IServer telling the Interaction Server that 
+    /// the agent changed the not ready for media reason.
+    /// </summary>
+    [Serializable]
+    public abstract class RequestChangeMediaStateReason : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+    {
+        /// <summary>
+        /// This name is the value the Name property returns, so renaming it changes how the message
+        /// identifies itself.
+        /// </summary>
+        public const string MessageName = "RequestChangeMediaStateReason";
+        /// <summary>
+        /// The Id property returns this number; 153 must stay distinct from 151, the agent-wide
+        /// reason change, and the other requests.
+        /// </summary>
+        public const int MessageId = 153;
+
+        /// <summary>
+        /// Never assigned in this class, so Endpoint returns null unless a derived class sets this
+        /// field.
+        /// </summary>
+        protected Endpoint end_point;
+        /// <summary>
+        /// Never assigned in this class, so ProtocolId reads 0 unless a derived class sets this
+        /// field.
+        /// </summary>
+        protected int protId;
+
+        /// <summary>
+        /// Gets str_ReferenceId
+        /// </summary>
+        public abstract int ReferenceId { get; set; }
+        /// <summary>
+        /// Gets str_ProxyId
+        /// </summary>
+        public abstract int ProxyClientId { get; set; }
+        /// <summary>
+        /// Gets str_Extension
+        /// </summary>
+        public abstract KeyValueCollection Extension { get; set; }
+        /// <summary>
+        /// Gets str_MediaTypeName
+        /// </summary>
+        public abstract string MediaTypeName { get; set; }
+        /// <summary>
+        /// Gets str_Reason
+        /// </summary>
+        public abstract ReasonInfo Reason { get; set; }
+        ///<summary>
+        /// KeyName accessor
+        ///</summary>
+        public abstract object this[string name] { get; set; }
+
+        ///<summary>
+        /// Tells if the key name exists
+        ///</summary>
+        public abstract bool Contains(string name);
+
+        /// <summary>
+        /// Returns a human-readable string representation of the message
+        /// </summary>
+        /// <param name="hide">true to hide sensible infos</param>
+        /// <param name="truncate">true to truncate long strings</param>
+        public abstract string ToString(bool hide, bool truncate);
+
+        /// <summary>
+        /// Every instance shares the single description held by the protocol factory, so all
+        /// messages of this type report the same descriptor.
+        /// </summary>
+        protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+
+        /// <summary>
+        /// Internal, so code outside this assembly cannot derive from the class and must build
+        /// instances through Create.
+        /// </summary>
+        internal RequestChangeMediaStateReason()
+        {
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestChangeMediaStateReason
+        /// </summary>
+        public static RequestChangeMediaStateReason Create()
+        {
+            // Always returns the concrete RequestChangeMediaStateReasonData type; callers only
+            // ever see it as the abstract base.
+            return new RequestChangeMediaStateReasonData();
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestChangeMediaStateReason
+        /// </summary>
+        /// <param name="proxyClientId">contains the value of the str_ProxyId parameter</param>
+        /// <param name="extension">contains the value of the str_Extension parameter</param>
+        /// <param name="mediaTypeName">contains the value of the str_MediaTypeName parameter</param>
+        /// <param name="reason">contains the value of the str_Reason parameter</param>
+        public static RequestChangeMediaStateReason Create(
+          int proxyClientId,
+          KeyValueCollection extension,
+          string mediaTypeName,
+          ReasonInfo reason)
+        {
+            // The values are handed to the data type as given; this method checks none of them,
+            // including a null extension, media type name or reason.
+            return new RequestChangeMediaStateReasonData(proxyClientId, extension, mediaTypeName, reason);
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestChangeMediaStateReason
+        /// </summary>
+        /// <param name="mediaTypeName">contains the value of the str_MediaTypeName parameter</param>
+        public static RequestChangeMediaStateReason Create(
+          string mediaTypeName)
+        {
+            // Unlike the other short overloads here, this one takes no reason; Reason is left to
+            // whatever default the data type applies until set.
+            return new RequestChangeMediaStateReasonData(mediaTypeName);
+        }
+
+        /// <summary>
+        /// Gets the message name
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                return MessageName;
+            }
+        }
+
+        /// <summary>
+        /// Gets the message id
+        /// </summary>
+        public int Id
+        {
+            get
+            {
+                return MessageId;
+            }
+        }
+
+        /// <summary>
+        /// Returns a human-readable string representation of the message, hide sensible information.
+        /// </summary>
+        public override string ToString()
+        {
+            // The parameterless form always hides sensitive values and truncates long strings, so
+            // logs built from it never carry full content.
+            return ToString(true, true);
+        }
+
+        /// <summary>
+        /// Gets the <see cref="Torravan.Platform.Commons.Protocols.Endpoint"/> of this message.
+        /// </summary>
+        public virtual Endpoint Endpoint
+        {
+            get { return end_point; }
+        }
+
+        /// <summary>
+        /// Gets the protocol descriptor that describes
+        /// this message.
+        /// </summary>
+        public ProtocolDescription ProtocolDescription
+        {
+            get { return protocolDescr; }
+        }
+
+        /// <summary>
+        /// Gets the identifier of the protocol used for message transmission.
+        /// </summary>
+        public int ProtocolId
+        {
+            get { return protId; }
+        }
+    }
+}

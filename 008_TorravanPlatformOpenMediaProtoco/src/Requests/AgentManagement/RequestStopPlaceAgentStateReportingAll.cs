@@ -1,0 +1,179 @@
+using System;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement
+{
+    /// <summary>
+    /// The Solution Control Server sends this request to IServer requesting the stop of detailed state
+    /// reporting for the agents at places in the specified tenant or tenants.
+    /// </summary>
+    [Serializable]
+    public abstract class RequestStopPlaceAgentStateReportingAll : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+    {
+        /// <summary>
+        /// This name is the value the Name property returns, so renaming it changes how the message
+        /// identifies itself.
+        /// </summary>
+        public const string MessageName = "RequestStopPlaceAgentStateReportingAll";
+        /// <summary>
+        /// The Id property returns this number; 172 must stay distinct from 169 to 171, the other
+        /// reporting requests.
+        /// </summary>
+        public const int MessageId = 172;
+
+        /// <summary>
+        /// Never assigned in this class, so Endpoint returns null unless a derived class sets this
+        /// field.
+        /// </summary>
+        protected Endpoint end_point;
+        /// <summary>
+        /// Never assigned in this class, so ProtocolId reads 0 unless a derived class sets this
+        /// field.
+        /// </summary>
+        protected int protId;
+
+        /// <summary>
+        /// Gets str_ReferenceId
+        /// </summary>
+        public abstract int ReferenceId { get; set; }
+        /// <summary>
+        /// Gets str_ProxyId
+        /// </summary>
+        public abstract int ProxyClientId { get; set; }
+        /// <summary>
+        /// Gets str_TenantList
+        /// </summary>
+        public abstract KeyValueCollection TenantList { get; set; }
+        /// <summary>
+        /// Gets str_Extension
+        /// </summary>
+        public abstract KeyValueCollection Extension { get; set; }
+        ///<summary>
+        /// KeyName accessor
+        ///</summary>
+        public abstract object this[string name] { get; set; }
+
+        ///<summary>
+        /// Tells if the key name exists
+        ///</summary>
+        public abstract bool Contains(string name);
+
+        /// <summary>
+        /// Returns a human-readable string representation of the message
+        /// </summary>
+        /// <param name="hide">true to hide sensible infos</param>
+        /// <param name="truncate">true to truncate long strings</param>
+        public abstract string ToString(bool hide, bool truncate);
+
+        /// <summary>
+        /// Every instance shares the single description held by the protocol factory, so all
+        /// messages of this type report the same descriptor.
+        /// </summary>
+        protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+
+        /// <summary>
+        /// Internal, so code outside this assembly cannot derive from the class and must build
+        /// instances through Create.
+        /// </summary>
+        internal RequestStopPlaceAgentStateReportingAll()
+        {
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestStopPlaceAgentStateReportingAll
+        /// </summary>
+        public static RequestStopPlaceAgentStateReportingAll Create()
+        {
+            // Always returns the concrete RequestStopPlaceAgentStateReportingAllData type; callers
+            // only ever see it as the abstract base.
+            return new RequestStopPlaceAgentStateReportingAllData();
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestStopPlaceAgentStateReportingAll
+        /// </summary>
+        /// <param name="proxyClientId">contains the value of the str_ProxyId parameter</param>
+        /// <param name="tenantList">contains the value of the str_TenantList parameter</param>
+        /// <param name="extension">contains the value of the str_Extension parameter</param>
+        public static RequestStopPlaceAgentStateReportingAll Create(
+          int proxyClientId,
+          KeyValueCollection tenantList,
+          KeyValueCollection extension)
+        {
+            // Tenants are given as a key-value collection, as in the matching start request; both
+            // collections are passed on unchecked.
+            return new RequestStopPlaceAgentStateReportingAllData(proxyClientId, tenantList, extension);
+        }
+
+        /// <summary>
+        /// Creates a new message type RequestStopPlaceAgentStateReportingAll
+        /// </summary>
+        /// <param name="tenantList">contains the value of the str_TenantList parameter</param>
+        public static RequestStopPlaceAgentStateReportingAll Create(
+          KeyValueCollection tenantList)
+        {
+            // Overload with only the tenant list; proxy client id and extension are left to
+            // whatever defaults the data type applies.
+            return new RequestStopPlaceAgentStateReportingAllData(tenantList);
+        }
+
+        /// <summary>
+        /// Gets the message name
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                return MessageName;
+            }
+        }
+
+        /// <summary>
+        /// Gets the message id
+        /// </summary>
+        public int Id
+        {
+            get
+            {
+                return MessageId;
+            }
+        }
+
+        /// <summary>
+        /// Returns a human-readable string representation of the message, hide sensible information.
+        /// </summary>
+        public override string ToString()
+        {
+            // The parameterless form always hides sensitive values and truncates long strings, so
+            // logs built from it never carry full content.
+            return ToString(true, true);
+        }
+
+        /// <summary>
+        /// Gets the <see cref="Torravan.Platform.Commons.Protocols.Endpoint"/> of this message.
+        /// </summary>
+        public virtual Endpoint Endpoint
+        {
+            get { return end_point; }
+        }
+
+        /// <summary>
+        /// Gets the protocol descriptor that describes
+        /// this message.
+        /// </summary>
+        public ProtocolDescription ProtocolDescription
+        {
+            get { return protocolDescr; }
+        }
+
+        /// <summary>
+        /// Gets the identifier of the protocol used for message transmission.
+        /// </summary>
+        public int ProtocolId
+        {
+            get { return protId; }
+        }
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internals;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols.Internal.Serialization;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+#pragma warning disable 1591
+
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement
+{
+#pragma warning disable 1591
+
+	/// <summary>
+	/// Abstract request to deliver an interaction to an agent or place. Instances come only from
+	/// the Create methods, which return a RequestDeliverData.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestDeliver : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Constants
+		
+		public const string MessageName = "RequestDeliver";
+		public const int    MessageId = 107;
+		
+		#endregion Constants
+		
+		protected Endpoint    end_point;
+		protected int         protId;
+
+		#region Properties
+
+		public abstract int ReferenceId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract int ProxyClientId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract KeyValueCollection Extension
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string InteractionId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string AgentId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string PlaceId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		/// <summary>
+		/// InQueues and OutQueues are key-value collections, not single queue names like Queue in
+		/// the other requests.
+		/// </summary>
+		public abstract KeyValueCollection InQueues
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract KeyValueCollection OutQueues
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract ReasonInfo Reason
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract object this[string name]
+		{
+			get; 
+			set; 
+		}
+		
+		#endregion Properties
+		
+		#region Methods
+		
+		public abstract bool   Contains(string name); 
+		
+		public abstract string ToString(bool hide, bool truncate);
+		
+		#endregion Methods
+		
+		#region Constructors
+		
+		/// <summary>
+		/// The internal constructor means all instances are built through Create.
+		/// </summary>
+		internal RequestDeliver()
+		{
+		}
+		
+		#endregion Constructors
+		#region Create methods
+		
+		public static RequestDeliver Create()
+		{
+			return new RequestDeliverData();
+		}
+		
+		/// <summary>
+		/// Arguments are passed to RequestDeliverData in the same order as the properties are
+		/// declared.
+		/// </summary>
+		public static RequestDeliver Create(int proxyClientId, KeyValueCollection extension, string interactionId, string agentId, string placeId, KeyValueCollection inQueues, KeyValueCollection outQueues, ReasonInfo reason)
+		{
+			return new RequestDeliverData(proxyClientId, extension, interactionId, agentId, placeId, inQueues, outQueues, reason);
+		}
+		
+		
+		/// <summary>
+		/// Sets only the interaction and the reason. The agent, place and queues keep their
+		/// defaults.
+		/// </summary>
+		public static RequestDeliver Create(string interactionId, ReasonInfo reason)
+		{
+			return new RequestDeliverData(interactionId, reason);
+		}
+		#endregion Create methods
+		#region IMessage Members
+		
+		public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// The default text form uses the hidden and truncated output.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+		/// <summary>
+		/// Endpoint to that this message was sent or will be sent.
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			get { return end_point; }
+		}		
+		
+		#endregion IMessage Members
+		#region IProtocolDescriptionSupport Members
+		
+		/// <summary>
+		/// Every instance shares the factory's protocol description. protId is not assigned here.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+		
+		/// <summary>
+		/// Get the protocol description.
+		/// </summary>
+		public ProtocolDescription ProtocolDescription
+		{
+			get { return protocolDescr; }
+		}
+		
+		/// <summary>
+		/// Get the protocol Id.
+		/// </summary>
+		public int ProtocolId
+		{
+			get { return protId; }
+		}
+
+		#endregion IProtocolDescriptionSupport Members
+	}	// class RequestDeliver
+#pragma warning restore 1591
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,179 @@
+using System;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internals;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols.Internal.Serialization;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+#pragma warning disable 1591
+
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement
+{
+#pragma warning disable 1591
+
+	/// <summary>
+	/// Abstract request to list the contents of a workbin. It has no interaction id and targets
+	/// only the workbin.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestGetWorkbinContent : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Constants
+		
+		public const string MessageName = "RequestGetWorkbinContent";
+		public const int    MessageId = 113;
+		
+		#endregion Constants
+		
+		protected Endpoint    end_point;
+		protected int         protId;
+
+		#region Properties
+
+		public abstract int ReferenceId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract int ProxyClientId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract KeyValueCollection Extension
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract WorkbinInfo Workbin
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract ReasonInfo Reason
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract object this[string name]
+		{
+			get; 
+			set; 
+		}
+		
+		#endregion Properties
+		
+		#region Methods
+		
+		public abstract bool   Contains(string name); 
+		
+		public abstract string ToString(bool hide, bool truncate);
+		
+		#endregion Methods
+		
+		#region Constructors
+		
+		/// <summary>
+		/// The internal constructor means all instances are built through Create.
+		/// </summary>
+		internal RequestGetWorkbinContent()
+		{
+		}
+		
+		#endregion Constructors
+		#region Create methods
+		
+		public static RequestGetWorkbinContent Create()
+		{
+			return new RequestGetWorkbinContentData();
+		}
+		
+		/// <summary>
+		/// Arguments are passed in the same order as the properties are declared.
+		/// </summary>
+		public static RequestGetWorkbinContent Create(int proxyClientId, KeyValueCollection extension, WorkbinInfo workbin, ReasonInfo reason)
+		{
+			return new RequestGetWorkbinContentData(proxyClientId, extension, workbin, reason);
+		}
+		
+		
+		/// <summary>
+		/// Sets only the workbin and the reason. ProxyClientId and Extension keep their defaults.
+		/// </summary>
+		public static RequestGetWorkbinContent Create(WorkbinInfo workbin, ReasonInfo reason)
+		{
+			return new RequestGetWorkbinContentData(workbin, reason);
+		}
+		#endregion Create methods
+		#region IMessage Members
+		
+		public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// The default text form uses the hidden and truncated output.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+		/// <summary>
+		/// Endpoint to that this message was sent or will be sent.
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			get { return end_point; }
+		}		
+		
+		#endregion IMessage Members
+		#region IProtocolDescriptionSupport Members
+		
+		/// <summary>
+		/// Every instance shares the factory's protocol description. protId is not assigned here.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+		
+		/// <summary>
+		/// Get the protocol description.
+		/// </summary>
+		public ProtocolDescription ProtocolDescription
+		{
+			get { return protocolDescr; }
+		}
+		
+		/// <summary>
+		/// Get the protocol Id.
+		/// </summary>
+		public int ProtocolId
+		{
+			get { return protId; }
+		}
+
+		#endregion IProtocolDescriptionSupport Members
+	}	// class RequestGetWorkbinContent
+#pragma warning restore 1591
+}
+
+#pragma warning restore 1591

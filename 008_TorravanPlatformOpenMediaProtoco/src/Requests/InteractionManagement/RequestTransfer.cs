@@ -1,0 +1,190 @@
+using System;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internals;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols.Internal.Serialization;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+#pragma warning disable 1591
+
+namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement
+{
+#pragma warning disable 1591
+
+	/// <summary>
+	/// Abstract request to transfer an interaction to an agent or place. Instances come only from
+	/// the Create methods, which return a RequestTransferData.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestTransfer : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Constants
+		
+		public const string MessageName = "RequestTransfer";
+		/// <summary>
+		/// Id 109 is not used by any request in this namespace.
+		/// </summary>
+		public const int    MessageId = 110;
+		
+		#endregion Constants
+		
+		protected Endpoint    end_point;
+		protected int         protId;
+
+		#region Properties
+
+		public abstract int ReferenceId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract int ProxyClientId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract KeyValueCollection Extension
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string InteractionId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string AgentId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract string PlaceId
+		{
+			
+			get ;
+			set ;
+		}
+		
+		
+		public abstract object this[string name]
+		{
+			get; 
+			set; 
+		}
+		
+		#endregion Properties
+		
+		#region Methods
+		
+		public abstract bool   Contains(string name); 
+		
+		public abstract string ToString(bool hide, bool truncate);
+		
+		#endregion Methods
+		
+		#region Constructors
+		
+		/// <summary>
+		/// The internal constructor means all instances are built through Create.
+		/// </summary>
+		internal RequestTransfer()
+		{
+		}
+		
+		#endregion Constructors
+		#region Create methods
+		
+		public static RequestTransfer Create()
+		{
+			return new RequestTransferData();
+		}
+		
+		/// <summary>
+		/// Unlike most requests here, this one has no Reason argument.
+		/// </summary>
+		public static RequestTransfer Create(int proxyClientId, KeyValueCollection extension, string interactionId, string agentId, string placeId)
+		{
+			return new RequestTransferData(proxyClientId, extension, interactionId, agentId, placeId);
+		}
+		
+		
+				/// <summary>
+				/// Sets only the interaction id. The target agent and place keep their defaults.
+				/// </summary>
+				public static RequestTransfer Create(string interactionId)
+		{
+			return new RequestTransferData(interactionId);
+		}
+		#endregion Create methods
+		#region IMessage Members
+		
+		public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// The default text form uses the hidden and truncated output.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+		/// <summary>
+		/// Endpoint to that this message was sent or will be sent.
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			get { return end_point; }
+		}		
+		
+		#endregion IMessage Members
+		#region IProtocolDescriptionSupport Members
+		
+		/// <summary>
+		/// Every instance shares the factory's protocol description. protId is not assigned here.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = InteractionServerProtocolFactory.protocolDescription;
+		
+		/// <summary>
+		/// Get the protocol description.
+		/// </summary>
+		public ProtocolDescription ProtocolDescription
+		{
+			get { return protocolDescr; }
+		}
+		
+		/// <summary>
+		/// Get the protocol Id.
+		/// </summary>
+		public int ProtocolId
+		{
+			get { return protId; }
+		}
+
+		#endregion IProtocolDescriptionSupport Members
+	}	// class RequestTransfer
+#pragma warning restore 1591
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,232 @@
+using System;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Protocols.Internal.Serializers;
+using Torravan.Platform.Voice.Protocols.TServer;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Events.CallMonitoring {
+	/// <summary>
+	/// Abstract message shape; every factory below returns the internal EventCallPartyDeletedData,
+	/// so callers only ever see this type and new fields must be added both here and there.
+	/// </summary>
+	[Serializable]
+	public abstract class EventCallPartyDeleted : AbstractMessageBase, IMessage, IProtocolDescriptionSupport, TServerEvent {
+		/// <summary>
+		/// Name and Id together identify this event in the TServer protocol; the Name and Id
+		/// properties return these constants, so changing either breaks matching against received
+		/// messages.
+		/// </summary>
+		public const string MessageName = "EventCallPartyDeleted";
+		/// <summary>
+		/// Must stay distinct from every other TServer event id, including 182 used by
+		/// EventResourceInfo.
+		/// </summary>
+		public const int MessageId = 166;
+
+		#region Events propeties
+		public abstract string AccessNumber {get; set;}
+		public abstract int AddressInfoStatus {get; set;}
+		public abstract AddressInfoType AddressInfoType {get; set;}
+		public abstract AddressType AddressType {get; set;}
+		public abstract string AgentID {get; set;}
+		public abstract AgentWorkMode AgentWorkMode {get; set;}
+		public abstract string ANI {get; set;}
+		public abstract string ApplicationName {get; set;}
+		public abstract int CallID {get; set;}
+		public abstract CallInfoType CallInfoType {get; set;}
+		public abstract int CallState {get; set;}
+		public abstract CallType CallType {get; set;}
+		public abstract EventMask Capabilities {get; set;}
+		public abstract Cause Cause {get; set;}
+		public abstract int ClientID {get; set;}
+		public abstract string CollectedDigits {get; set;}
+		public abstract ConnectionId ConnID {get; set;}
+		public abstract string CustomerID {get; set;}
+		public abstract string DNIS {get; set;}
+		public abstract int ErrorCode {get; set;}
+		public abstract string ErrorMessage {get; set;}
+		public abstract KeyValueCollection Extensions {get; set;}
+		public abstract int FileHandle {get; set;}
+		public abstract ConnectionId FirstTransferConnID {get; set;}
+		public abstract ForwardMode ForwardMode {get; set;}
+		public abstract string HomeLocation {get; set;}
+		public abstract int LastCollectedDigit {get; set;}
+		public abstract ConnectionId LastTransferConnID {get; set;}
+		public abstract string Location {get; set;}
+		public abstract LocationInfoType LocationInfoType {get; set;}
+		public abstract MakeCallType MakeCallType {get; set;}
+		public abstract MonitorNextCallType MonitorNextCallType {get; set;}
+		public abstract long NetworkCallID {get; set;}
+		public abstract NetworkCallState NetworkCallState {get; set;}
+		public abstract string NetworkDestDN {get; set;}
+		public abstract NetworkDestState NetworkDestState {get; set;}
+		public abstract int NetworkNodeID {get; set;}
+		public abstract string NetworkOrigDN {get; set;}
+		public abstract NetworkPartyRole NetworkPartyRole {get; set;}
+		public abstract string OtherDN {get; set;}
+		public abstract DNRole OtherDNRole {get; set;}
+		public abstract string OtherQueue {get; set;}
+		public abstract int OtherTrunk {get; set;}
+		public abstract string Place {get; set;}
+		public abstract ConnectionId PreviousConnID {get; set;}
+		public abstract int PrivateMsgID {get; set;}
+		public abstract KeyValueCollection Reasons {get; set;}
+		public abstract string RemoteDN {get; set;}
+		public abstract int ReferenceID {get; set;}
+		public abstract ServerRole RegistrationCode {get; set;}
+		public abstract RouteType RouteType {get; set;}
+		public abstract ServerRole ServerRole {get; set;}
+		public abstract string ServerVersion {get; set;}
+		public abstract string ServerXCapabilities {get; set;}
+		public abstract int SessionID {get; set;}
+		public abstract string ThirdPartyDN {get; set;}
+		public abstract DNRole ThirdPartyDNRole {get; set;}
+		public abstract string ThirdPartyQueue {get; set;}
+		public abstract int ThirdPartyTrunk {get; set;}
+		public abstract string ThisDN {get; set;}
+		public abstract DNRole ThisDNRole {get; set;}
+		public abstract string ThisQueue {get; set;}
+		public abstract int ThisTrunk {get; set;}
+		public abstract int Timeout {get; set;}
+		public abstract ConnectionId TransferConnID {get; set;}
+		public abstract int TransferredNetworkCallID {get; set;}
+		public abstract int TransferredNetworkNodeID {get; set;}
+		public abstract KeyValueCollection TreatmentParameters {get; set;}
+		public abstract TreatmentType TreatmentType {get; set;}
+		public abstract KeyValueCollection UserData {get; set;}
+		public abstract int UserEvent {get; set;}
+		public abstract int XReferenceID {get; set;}
+		public abstract string CallUuid {get; set;}
+		public abstract string NewCallUuid {get; set;}
+		public abstract string OriginalCallUuid {get; set;}
+		public abstract string PartyUuid {get; set;}
+		public abstract string RefCallUuid {get; set;}
+		public abstract Reliability Reliability {get; set;}
+		public abstract long ServerStartTime {get; set;}
+		public abstract long EventSequenceNumber {get; set;}
+		public abstract MediaType MediaType {get; set;}
+		public abstract CallType LocalCallType {get; set;}
+		public abstract CallType PropagatedCallType {get; set;}
+		public abstract string SubscriptionID {get; set;}
+		public abstract CallHistoryInfo CallHistory {get; set;}
+		public abstract TimeStamp Time {get; set;}
+		/// <summary>
+		/// The members from DN onward exist only on this event and are not part of
+		/// EventResourceInfo; the long factory passes them last, in this order.
+		/// </summary>
+		public abstract string DN {get; set;}
+		public abstract long CMTimeStamp {get; set;}
+		public abstract int PartyType {get; set;}
+		public abstract int PartyState {get; set;}
+		public abstract int Dbid {get; set;}
+		/// <summary>
+		/// Raw byte array handed through as is; the factory does not copy it, so the caller and the
+		/// message share the same buffer.
+		/// </summary>
+		public abstract byte[] ISLinkList {get; set;}
+		public abstract string RefParty {get; set;}
+		public abstract string CtrlParty {get; set;}
+		public abstract string DialedNumber {get; set;}
+		public abstract ConnectionId OriginConnID {get; set;}
+		public abstract ConnectionId RefConnID {get; set;}
+
+		#endregion
+		#region "[x]" properties
+		/// <summary>
+		/// Name-based access to the same values as the typed properties, implemented by the data
+		/// class; Contains tells whether a name is present.
+		/// </summary>
+		public abstract object this[string name] {get; set;}
+		public abstract bool Contains(string name);
+		#endregion
+		#region ToString()
+		/// <summary>
+		/// hide and truncate control how values are rendered; the parameterless ToString always
+		/// passes true for both.
+		/// </summary>
+		public abstract string ToString(bool hide, bool truncate);
+		#endregion
+		#region Class members
+		/// <summary>
+		/// Stays null unless a subclass assigns it; Endpoint is virtual so a subclass can supply it
+		/// some other way.
+		/// </summary>
+		protected Endpoint end_point = null;
+		/// <summary>
+		/// Every instance starts with the shared TServer protocol description taken from the
+		/// factory.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = TServerProtocolFactory.protocolDescription;
+		/// <summary>
+		/// Zero until something in the assembly sets it, because the field is protected and
+		/// ProtocolId only reads it.
+		/// </summary>
+		protected int protId = 0;
+		public virtual Endpoint Endpoint {
+			get { return end_point; }
+		}
+		public ProtocolDescription ProtocolDescription {
+			get { return protocolDescr; }
+		}
+		public int ProtocolId {
+			get { return protId; }
+		}
+		#endregion
+		#region Constructors
+		/// <summary>
+		/// Internal constructor keeps subclasses inside this assembly, so the factories are the
+		/// only public way to get an instance.
+		/// </summary>
+		internal EventCallPartyDeleted()
+		{
+		}
+
+		#region Factory methods
+		/// <summary>
+		/// Returns an empty data message whose fields are left for the caller to fill.
+		/// </summary>
+		public static EventCallPartyDeleted Create()
+		{
+			return new EventCallPartyDeletedData();
+		}
+		/// <summary>
+		/// Argument order must match the data class constructor exactly; many neighbours share a
+		/// type (several ints, strings and ConnectionIds), so a swap still compiles but stores
+		/// values in the wrong field.
+		/// </summary>
+		public static EventCallPartyDeleted Create(string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time, string dN, long cMTimeStamp, int partyType, int partyState, int dbid, byte[] iSLinkList, string refParty, string ctrlParty, string dialedNumber, ConnectionId originConnID, ConnectionId refConnID)
+		{
+			return new EventCallPartyDeletedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType, capabilities, cause, clientID, collectedDigits, connID, customerID, dNIS, errorCode, errorMessage, extensions, fileHandle, firstTransferConnID, forwardMode, homeLocation, lastCollectedDigit, lastTransferConnID, location, locationInfoType, makeCallType, monitorNextCallType, networkCallID, networkCallState, networkDestDN, networkDestState, networkNodeID, networkOrigDN, networkPartyRole, otherDN, otherDNRole, otherQueue, otherTrunk, place, previousConnID, privateMsgID, reasons, remoteDN, registrationCode, routeType, serverRole, serverVersion, serverXCapabilities, sessionID, thirdPartyDN, thirdPartyDNRole, thirdPartyQueue, thirdPartyTrunk, thisDN, thisDNRole, thisQueue, thisTrunk, timeout, transferConnID, transferredNetworkCallID, transferredNetworkNodeID, treatmentParameters, treatmentType, userData, userEvent, xReferenceID, callUuid, newCallUuid, originalCallUuid, partyUuid, refCallUuid, reliability, serverStartTime, eventSequenceNumber, mediaType, localCallType, propagatedCallType, subscriptionID, callHistory, time, dN, cMTimeStamp, partyType, partyState, dbid, iSLinkList, refParty, ctrlParty, dialedNumber, originConnID, refConnID);
+		}
+		/// <summary>
+		/// Builds a message with only the time stamp supplied.
+		/// </summary>
+		public static EventCallPartyDeleted Create(TimeStamp time)
+		{
+			return new EventCallPartyDeletedData(time);
+		}
+
+		#endregion
+		#endregion
+
+		public string Name {
+			get { return MessageName; }
+		}
+		public int Id {
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Defaults to the hiding and truncating form, so a message written to a log does not show
+		/// full values.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+
+	}
+
+}

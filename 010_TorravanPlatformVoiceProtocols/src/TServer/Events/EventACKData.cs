@@ -1,0 +1,1729 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Voice.Protocols.Internal;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+    #region Event Class 
+
+    /// <summary>
+    /// Values are kept in a name-keyed dictionary instead of fields. Attributes that need a codec
+    /// are decoded from the raw message only when first read. Missing attributes read as type
+    /// defaults from NullValues. The attribute table tells the messaging layer each wire name, tag
+    /// and type. The instance is marked Serializable, so the dictionary and the parser field are
+    /// serialized with it.
+    /// </summary>
+    [Serializable]
+    internal sealed class EventACKData : EventACK, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+    {
+        /// <summary>
+        /// This is set once in the constructor chain and never replaced. Every lazy getter and the
+        /// indexer go through this instance.
+        /// </summary>
+        private readonly CodecLazyParser lazyParser;
+
+        #region CodecLazyParser Property
+
+        public CodecLazyParser LazyParser
+        {
+            get { return lazyParser; }
+        }
+
+        #endregion
+
+        public string GetEnumDescription(Type enumType, int val)
+        {
+            // Descriptions come from TServerEnumDescription for any enum type this protocol uses,
+            // not only the ones held by this event.
+            return TServerEnumDescription.GetDescription(enumType, val);
+        }
+
+        #region Internal DataSupport Implementation
+
+        /// <summary>
+        /// This holds every attribute value by name. Presence of a key, not a non-default value, is
+        /// what marks an attribute as set. Storing null under a key still counts as present.
+        /// </summary>
+        readonly IDictionary properties = new HybridDictionary();
+        private ArrayList packagers;
+
+        /// <summary>
+        /// This is static and read-only after the type initializer runs. The table is shared by
+        /// every instance, so a change made to it through AttrsInfo affects all events of this
+        /// type.
+        /// </summary>
+        private static readonly Hashtable attrsInfo;
+
+        /// <summary>
+        /// Every instance owns its own lazy parser, bound to this object so that decoded values can
+        /// be written into this instance's dictionary.
+        /// </summary>
+        public EventACKData()
+        {
+            lazyParser = new CodecLazyParser(this);
+        }
+
+        /// <summary>
+        /// Every argument is stored, including nulls and zeros. After this constructor, Contains
+        /// and Properties report every listed name as present, and the getters return the stored
+        /// value rather than the NullValues default. Values stored here for lazily decoded keys are
+        /// never overwritten by the parser, because the getters parse only when the key is missing.
+        /// </summary>
+        public EventACKData(string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time) : this()
+        {
+            properties["AccessNumber"] = accessNumber;
+            properties["AddressInfoStatus"] = addressInfoStatus;
+            properties["AddressInfoType"] = addressInfoType;
+            properties["AddressType"] = addressType;
+            properties["AgentID"] = agentID;
+            properties["AgentWorkMode"] = agentWorkMode;
+            properties["ANI"] = aNI;
+            properties["ApplicationName"] = applicationName;
+            properties["CallID"] = callID;
+            properties["CallInfoType"] = callInfoType;
+            properties["CallState"] = callState;
+            properties["CallType"] = callType;
+            properties["Capabilities"] = capabilities;
+            properties["Cause"] = cause;
+            properties["ClientID"] = clientID;
+            properties["CollectedDigits"] = collectedDigits;
+            properties["ConnID"] = connID;
+            properties["CustomerID"] = customerID;
+            properties["DNIS"] = dNIS;
+            properties["ErrorCode"] = errorCode;
+            properties["ErrorMessage"] = errorMessage;
+            properties["Extensions"] = extensions;
+            properties["FileHandle"] = fileHandle;
+            properties["FirstTransferConnID"] = firstTransferConnID;
+            properties["ForwardMode"] = forwardMode;
+            properties["HomeLocation"] = homeLocation;
+            properties["LastCollectedDigit"] = lastCollectedDigit;
+            properties["LastTransferConnID"] = lastTransferConnID;
+            properties["Location"] = location;
+            properties["LocationInfoType"] = locationInfoType;
+            properties["MakeCallType"] = makeCallType;
+            properties["MonitorNextCallType"] = monitorNextCallType;
+            properties["NetworkCallID"] = networkCallID;
+            properties["NetworkCallState"] = networkCallState;
+            properties["NetworkDestDN"] = networkDestDN;
+            properties["NetworkDestState"] = networkDestState;
+            properties["NetworkNodeID"] = networkNodeID;
+            properties["NetworkOrigDN"] = networkOrigDN;
+            properties["NetworkPartyRole"] = networkPartyRole;
+            properties["OtherDN"] = otherDN;
+            properties["OtherDNRole"] = otherDNRole;
+            properties["OtherQueue"] = otherQueue;
+            properties["OtherTrunk"] = otherTrunk;
+            properties["Place"] = place;
+            properties["PreviousConnID"] = previousConnID;
+            properties["PrivateMsgID"] = privateMsgID;
+            properties["Reasons"] = reasons;
+            properties["RemoteDN"] = remoteDN;
+            properties["RegistrationCode"] = registrationCode;
+            properties["RouteType"] = routeType;
+            properties["ServerRole"] = serverRole;
+            properties["ServerVersion"] = serverVersion;
+            properties["ServerXCapabilities"] = serverXCapabilities;
+            properties["SessionID"] = sessionID;
+            properties["ThirdPartyDN"] = thirdPartyDN;
+            properties["ThirdPartyDNRole"] = thirdPartyDNRole;
+            properties["ThirdPartyQueue"] = thirdPartyQueue;
+            properties["ThirdPartyTrunk"] = thirdPartyTrunk;
+            properties["ThisDN"] = thisDN;
+            properties["ThisDNRole"] = thisDNRole;
+            properties["ThisQueue"] = thisQueue;
+            properties["ThisTrunk"] = thisTrunk;
+            properties["Timeout"] = timeout;
+            properties["TransferConnID"] = transferConnID;
+            properties["TransferredNetworkCallID"] = transferredNetworkCallID;
+            properties["TransferredNetworkNodeID"] = transferredNetworkNodeID;
+            properties["TreatmentParameters"] = treatmentParameters;
+            properties["TreatmentType"] = treatmentType;
+            properties["UserData"] = userData;
+            properties["UserEvent"] = userEvent;
+            properties["XReferenceID"] = xReferenceID;
+            properties["CallUuid"] = callUuid;
+            properties["NewCallUuid"] = newCallUuid;
+            properties["OriginalCallUuid"] = originalCallUuid;
+            properties["PartyUuid"] = partyUuid;
+            properties["RefCallUuid"] = refCallUuid;
+            properties["Reliability"] = reliability;
+            properties["ServerStartTime"] = serverStartTime;
+            properties["EventSequenceNumber"] = eventSequenceNumber;
+            properties["MediaType"] = mediaType;
+            properties["LocalCallType"] = localCallType;
+            properties["PropagatedCallType"] = propagatedCallType;
+            properties["SubscriptionID"] = subscriptionID;
+            properties["CallHistory"] = callHistory;
+            properties["Time"] = time;
+        }
+
+        /// <summary>
+        /// This table is built once per type and shared by every instance. Each key is the property
+        /// name used in the dictionary, the getters and the indexer, and the three must match
+        /// exactly. The string after the wire name is the attribute's tag in the message, and it
+        /// must stay the same on both ends of the connection. Entries built with CodecAttributeInfo
+        /// name the codec used to encode or decode composite values. The lazy getters rely on these
+        /// same codecs.
+        /// </summary>
+        static EventACKData()
+        {
+            attrsInfo = new Hashtable();
+            attrsInfo["AccessNumber"] = new AttributeInfo(typeof(string), "AttributeAccessNumber", "90", false, false, true, false);
+            attrsInfo["AddressInfoStatus"] = new AttributeInfo(typeof(int), "AttributeAddressInfoStatus", "57", false, false, true, false);
+            attrsInfo["AddressInfoType"] = new AttributeInfo(typeof(AddressInfoType), "AttributeAddressInfoType", "56", false, false, true, false);
+            attrsInfo["AddressType"] = new AttributeInfo(typeof(AddressType), "AttributeAddressType", "47", false, false, true, false);
+            attrsInfo["AgentID"] = new AttributeInfo(typeof(string), "AttributeAgentID", "14", false, false, true, false);
+            attrsInfo["AgentWorkMode"] = new AttributeInfo(typeof(AgentWorkMode), "AttributeAgentWorkMode", "16", false, false, true, false);
+            attrsInfo["ANI"] = new AttributeInfo(typeof(string), "AttributeANI", "19", false, false, true, false);
+            attrsInfo["ApplicationName"] = new AttributeInfo(typeof(string), "AttributeApplicationName", "64", false, false, true, false);
+            attrsInfo["CallID"] = new AttributeInfo(typeof(int), "AttributeCallID", "3", false, false, true, false);
+            attrsInfo["CallInfoType"] = new AttributeInfo(typeof(CallInfoType), "AttributeCallInfoType", "74", false, false, true, false);
+            attrsInfo["CallState"] = new AttributeInfo(typeof(int), "AttributeCallState", "13", false, false, true, false);
+            attrsInfo["CallType"] = new AttributeInfo(typeof(CallType), "AttributeCallType", "54", false, false, true, false);
+            attrsInfo["Capabilities"] = new CodecAttributeInfo<EventMaskCodec>(typeof(EventMask), "AttributeCapabilities", "63", false, false, true, false);
+            attrsInfo["Cause"] = new AttributeInfo(typeof(Cause), "AttributeCause", "114", false, false, true, false);
+            attrsInfo["ClientID"] = new AttributeInfo(typeof(int), "AttributeClientID", "102", false, false, true, false);
+            attrsInfo["CollectedDigits"] = new AttributeInfo(typeof(string), "AttributeCollectedDigits", "43", false, false, true, false);
+            attrsInfo["ConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
+            attrsInfo["CustomerID"] = new AttributeInfo(typeof(string), "AttributeCustomerID", "76", false, false, true, false);
+            attrsInfo["DNIS"] = new AttributeInfo(typeof(string), "AttributeDNIS", "18", false, false, true, false);
+            attrsInfo["ErrorCode"] = new AttributeInfo(typeof(int), "AttributeErrorCode", "46", false, false, true, false);
+            attrsInfo["ErrorMessage"] = new AttributeInfo(typeof(string), "AttributeErrorMessage", "1", false, false, true, false);
+            attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
+            attrsInfo["FileHandle"] = new AttributeInfo(typeof(int), "AttributeFileHandle", "34", false, false, true, false);
+            attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeFirstTransferConnID", "106", false, false, true, false);
+            attrsInfo["ForwardMode"] = new AttributeInfo(typeof(ForwardMode), "AttributeForwardMode", "67", false, false, true, false);
+            attrsInfo["HomeLocation"] = new AttributeInfo(typeof(string), "AttributeHomeLocation", "75", false, false, true, false);
+            attrsInfo["LastCollectedDigit"] = new AttributeInfo(typeof(int), "AttributeLastCollectedDigit", "44", false, false, true, false);
+            attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeLastTransferConnID", "107", false, false, true, false);
+            attrsInfo["Location"] = new AttributeInfo(typeof(string), "AttributeLocation", "69", false, false, true, false);
+            attrsInfo["LocationInfoType"] = new AttributeInfo(typeof(LocationInfoType), "AttributeLocationInfoType", "98", false, false, true, false);
+            attrsInfo["MakeCallType"] = new AttributeInfo(typeof(MakeCallType), "AttributeMakeCallType", "73", false, false, true, false);
+            attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
+            attrsInfo["NetworkCallID"] = new AttributeInfo(typeof(long), "AttributeNetworkCallID", "5", false, false, true, false);
+            attrsInfo["NetworkCallState"] = new AttributeInfo(typeof(NetworkCallState), "AttributeNetworkCallState", "136", false, false, true, false);
+            attrsInfo["NetworkDestDN"] = new AttributeInfo(typeof(string), "AttributeNetworkDestDN", "140", false, false, true, false);
+            attrsInfo["NetworkDestState"] = new AttributeInfo(typeof(NetworkDestState), "AttributeNetworkDestState", "137", false, false, true, false);
+            attrsInfo["NetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeNetworkNodeID", "6", false, false, true, false);
+            attrsInfo["NetworkOrigDN"] = new AttributeInfo(typeof(string), "AttributeNetworkOrigDN", "139", false, false, true, false);
+            attrsInfo["NetworkPartyRole"] = new AttributeInfo(typeof(NetworkPartyRole), "AttributeNetworkPartyRole", "138", false, false, true, false);
+            attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), "AttributeOtherDN", "24", false, false, true, false);
+            attrsInfo["OtherDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeOtherDNRole", "27", false, false, true, false);
+            attrsInfo["OtherQueue"] = new AttributeInfo(typeof(string), "AttributeOtherQueue", "25", false, false, true, false);
+            attrsInfo["OtherTrunk"] = new AttributeInfo(typeof(int), "AttributeOtherTrunk", "26", false, false, true, false);
+            attrsInfo["Place"] = new AttributeInfo(typeof(string), "AttributePlace", "92", false, false, true, false);
+            attrsInfo["PreviousConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributePreviousConnID", "10", false, false, true, false);
+            attrsInfo["PrivateMsgID"] = new AttributeInfo(typeof(int), "AttributePrivateMsgID", "105", false, false, true, false);
+            attrsInfo["Reasons"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
+            attrsInfo["RemoteDN"] = new AttributeInfo(typeof(string), "AttributeRemoteDN", "72", false, false, true, false);
+            // ReferenceID has a tag here but no parameter in the full constructor. It is filled
+            // only through its property, the indexer or UpdateReference.
+            attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
+            attrsInfo["RegistrationCode"] = new AttributeInfo(typeof(ServerRole), "AttributeRegistrationCode", "95", false, false, true, false);
+            attrsInfo["RouteType"] = new AttributeInfo(typeof(RouteType), "AttributeRouteType", "60", false, false, true, false);
+            attrsInfo["ServerRole"] = new AttributeInfo(typeof(ServerRole), "AttributeServerRole", "62", false, false, true, false);
+            attrsInfo["ServerVersion"] = new AttributeInfo(typeof(string), "AttributeServerVersion", "61", false, false, true, false);
+            attrsInfo["ServerXCapabilities"] = new AttributeInfo(typeof(string), "AttributeServerXCapabilities", "135", false, false, true, false);
+            attrsInfo["SessionID"] = new AttributeInfo(typeof(int), "AttributeSessionID", "108", false, false, true, false);
+            attrsInfo["ThirdPartyDN"] = new AttributeInfo(typeof(string), "AttributeThirdPartyDN", "28", false, false, true, false);
+            attrsInfo["ThirdPartyDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeThirdPartyDNRole", "31", false, false, true, false);
+            attrsInfo["ThirdPartyQueue"] = new AttributeInfo(typeof(string), "AttributeThirdPartyQueue", "29", false, false, true, false);
+            attrsInfo["ThirdPartyTrunk"] = new AttributeInfo(typeof(int), "AttributeThirdPartyTrunk", "30", false, false, true, false);
+            attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
+            attrsInfo["ThisDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeThisDNRole", "23", false, false, true, false);
+            attrsInfo["ThisQueue"] = new AttributeInfo(typeof(string), "AttributeThisQueue", "21", false, false, true, false);
+            attrsInfo["ThisTrunk"] = new AttributeInfo(typeof(int), "AttributeThisTrunk", "22", false, false, true, false);
+            attrsInfo["Timeout"] = new AttributeInfo(typeof(int), "AttributeTimeout", "42", false, false, true, false);
+            attrsInfo["TransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeTransferConnID", "11", false, false, true, false);
+            attrsInfo["TransferredNetworkCallID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkCallID", "7", false, false, true, false);
+            attrsInfo["TransferredNetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkNodeID", "8", false, false, true, false);
+            attrsInfo["TreatmentParameters"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeTreatmentParameters", "84", false, false, true, false);
+            attrsInfo["TreatmentType"] = new AttributeInfo(typeof(TreatmentType), "AttributeTreatmentType", "83", false, false, true, false);
+            attrsInfo["UserData"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeUserData", "51", false, false, true, false);
+            attrsInfo["UserEvent"] = new AttributeInfo(typeof(int), "AttributeUserEvent", "58", false, false, true, false);
+            attrsInfo["XReferenceID"] = new AttributeInfo(typeof(int), "AttributeXReferenceID", "91", false, false, true, false);
+            attrsInfo["CallUuid"] = new AttributeInfo(typeof(string), "AttributeCallUuid", "141", false, false, true, false);
+            attrsInfo["NewCallUuid"] = new AttributeInfo(typeof(string), "AttributeNewCallUuid", "142", false, false, true, false);
+            attrsInfo["OriginalCallUuid"] = new AttributeInfo(typeof(string), "AttributeOriginalCallUuid", "143", false, false, true, false);
+            attrsInfo["PartyUuid"] = new AttributeInfo(typeof(string), "AttributePartyUuid", "145", false, false, true, false);
+            attrsInfo["RefCallUuid"] = new AttributeInfo(typeof(string), "AttributeRefCallUuid", "144", false, false, true, false);
+            attrsInfo["Reliability"] = new AttributeInfo(typeof(Reliability), "AttributeReliability", "119", false, false, true, false);
+            attrsInfo["ServerStartTime"] = new AttributeInfo(typeof(long), "AttributeServerStartTime", "147", false, false, true, false);
+            attrsInfo["EventSequenceNumber"] = new AttributeInfo(typeof(long), "AttributeEventSequenceNumber", "148", false, false, true, false);
+            attrsInfo["MediaType"] = new AttributeInfo(typeof(MediaType), "AttributeMediaType", "97", false, false, true, false);
+            attrsInfo["LocalCallType"] = new AttributeInfo(typeof(CallType), "AttributeLocalCallType", "151", false, false, true, false);
+            attrsInfo["PropagatedCallType"] = new AttributeInfo(typeof(CallType), "AttributePropagatedCallType", "152", false, false, true, false);
+            attrsInfo["SubscriptionID"] = new AttributeInfo(typeof(string), "AttributeSubscriptionID", "150", false, false, true, false);
+            // CallHistory and Time are registered with an empty tag and a shorter argument list.
+            // They are described as entries that are not numbered wire attributes, unlike every
+            // entry above.
+            attrsInfo["CallHistory"] = new AttributeInfo(typeof(CallHistoryInfo), "CallHistory", "", false, true);
+            attrsInfo["Time"] = new AttributeInfo(typeof(TimeStamp), "Time", "", false, true);
+        }
+
+        /// <summary>
+        /// Only Time is stored here. Every other attribute reads as its NullValues default until it
+        /// is set or decoded.
+        /// </summary>
+        public EventACKData(TimeStamp time) : this()
+        {
+            properties["Time"] = time;
+        }
+
+        #endregion
+
+        #region Attributes Properties
+
+        public override string AccessNumber
+        {
+            get
+            {
+                // The getter returns the stored value whenever the key exists, even if that value
+                // is null. The NullValues default is used only when the key is absent.
+                if (properties.Contains("AccessNumber"))
+                {
+                    return (string) properties["AccessNumber"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["AccessNumber"] = value; }
+        }
+
+        public override int AddressInfoStatus
+        {
+            get
+            {
+                if (properties.Contains("AddressInfoStatus"))
+                {
+                    return (int) properties["AddressInfoStatus"];
+                }
+                // An absent int reads as the NullValues default for int, so callers cannot tell an
+                // absent attribute from one set to that value unless they check Contains.
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["AddressInfoStatus"] = value; }
+        }
+
+        public override AddressInfoType AddressInfoType
+        {
+            get
+            {
+                if (properties.Contains("AddressInfoType"))
+                {
+                    return (AddressInfoType) properties["AddressInfoType"];
+                }
+                return (AddressInfoType) NullValues.GetDefault(typeof (AddressInfoType));
+            }
+            set { properties["AddressInfoType"] = value; }
+        }
+
+        public override AddressType AddressType
+        {
+            get
+            {
+                if (properties.Contains("AddressType"))
+                {
+                    return (AddressType) properties["AddressType"];
+                }
+                return (AddressType) NullValues.GetDefault(typeof (AddressType));
+            }
+            set { properties["AddressType"] = value; }
+        }
+
+        public override string AgentID
+        {
+            get
+            {
+                if (properties.Contains("AgentID"))
+                {
+                    return (string) properties["AgentID"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["AgentID"] = value; }
+        }
+
+        public override AgentWorkMode AgentWorkMode
+        {
+            get
+            {
+                if (properties.Contains("AgentWorkMode"))
+                {
+                    return (AgentWorkMode) properties["AgentWorkMode"];
+                }
+                return (AgentWorkMode) NullValues.GetDefault(typeof (AgentWorkMode));
+            }
+            set { properties["AgentWorkMode"] = value; }
+        }
+
+        public override string ANI
+        {
+            get
+            {
+                if (properties.Contains("ANI"))
+                {
+                    return (string) properties["ANI"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ANI"] = value; }
+        }
+
+        public override string ApplicationName
+        {
+            get
+            {
+                if (properties.Contains("ApplicationName"))
+                {
+                    return (string) properties["ApplicationName"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ApplicationName"] = value; }
+        }
+
+        public override int CallID
+        {
+            get
+            {
+                if (properties.Contains("CallID"))
+                {
+                    return (int) properties["CallID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["CallID"] = value; }
+        }
+
+        public override CallInfoType CallInfoType
+        {
+            get
+            {
+                if (properties.Contains("CallInfoType"))
+                {
+                    return (CallInfoType) properties["CallInfoType"];
+                }
+                return (CallInfoType) NullValues.GetDefault(typeof (CallInfoType));
+            }
+            set { properties["CallInfoType"] = value; }
+        }
+
+        public override int CallState
+        {
+            get
+            {
+                if (properties.Contains("CallState"))
+                {
+                    return (int) properties["CallState"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["CallState"] = value; }
+        }
+
+        public override CallType CallType
+        {
+            get
+            {
+                if (properties.Contains("CallType"))
+                {
+                    return (CallType) properties["CallType"];
+                }
+                return (CallType) NullValues.GetDefault(typeof (CallType));
+            }
+            set { properties["CallType"] = value; }
+        }
+
+        public override EventMask Capabilities
+        {
+            get
+            {
+                // Decoding is attempted only when the raw data carries Capabilities and nothing is
+                // stored under that key yet. A value assigned through the setter therefore wins
+                // over the wire value and is never overwritten. After Parse, the value is expected
+                // to be under the same key. If it is not, the getter falls through to the default.
+                if (lazyParser.HasAttribute("Capabilities") &&
+                    !properties.Contains("Capabilities"))
+                {
+                    // This runs EventMaskCodec, the codec named for this key in attrsInfo, so the
+                    // key string must match the attrsInfo entry exactly.
+                    lazyParser.Parse("Capabilities");
+                }
+                if (properties.Contains("Capabilities"))
+                {
+                    return (EventMask) properties["Capabilities"];
+                }
+                return (EventMask) NullValues.GetDefault(typeof (EventMask));
+            }
+            set { properties["Capabilities"] = value; }
+        }
+
+        public override Cause Cause
+        {
+            get
+            {
+                if (properties.Contains("Cause"))
+                {
+                    return (Cause) properties["Cause"];
+                }
+                return (Cause) NullValues.GetDefault(typeof (Cause));
+            }
+            set { properties["Cause"] = value; }
+        }
+
+        public override int ClientID
+        {
+            get
+            {
+                if (properties.Contains("ClientID"))
+                {
+                    return (int) properties["ClientID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["ClientID"] = value; }
+        }
+
+        public override string CollectedDigits
+        {
+            get
+            {
+                if (properties.Contains("CollectedDigits"))
+                {
+                    return (string) properties["CollectedDigits"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["CollectedDigits"] = value; }
+        }
+
+        public override ConnectionId ConnID
+        {
+            get
+            {
+                // This is the same lazy rule as Capabilities. ConnID is decoded through
+                // ConnectionIdCodec on first read and then served from the dictionary. Later reads
+                // skip the parser because the Contains check fails.
+                if (lazyParser.HasAttribute("ConnID") && !properties.Contains("ConnID"))
+                {
+                    lazyParser.Parse("ConnID");
+                }
+                if (properties.Contains("ConnID"))
+                {
+                    return (ConnectionId) properties["ConnID"];
+                }
+                return (ConnectionId) NullValues.GetDefault(typeof (ConnectionId));
+            }
+            set { properties["ConnID"] = value; }
+        }
+
+        public override string CustomerID
+        {
+            get
+            {
+                if (properties.Contains("CustomerID"))
+                {
+                    return (string) properties["CustomerID"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["CustomerID"] = value; }
+        }
+
+        public override string DNIS
+        {
+            get
+            {
+                if (properties.Contains("DNIS"))
+                {
+                    return (string) properties["DNIS"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["DNIS"] = value; }
+        }
+
+        public override int ErrorCode
+        {
+            get
+            {
+                if (properties.Contains("ErrorCode"))
+                {
+                    return (int) properties["ErrorCode"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["ErrorCode"] = value; }
+        }
+
+        public override string ErrorMessage
+        {
+            get
+            {
+                if (properties.Contains("ErrorMessage"))
+                {
+                    return (string) properties["ErrorMessage"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ErrorMessage"] = value; }
+        }
+
+        public override KeyValueCollection Extensions
+        {
+            get
+            {
+                // Extensions is decoded through KeyValueCodec on first read only. The collection
+                // returned afterwards is the stored instance, so changes made to it are seen by
+                // every later reader of this event.
+                if (lazyParser.HasAttribute("Extensions") && !properties.Contains("Extensions"))
+                {
+                    lazyParser.Parse("Extensions");
+                }
+                if (properties.Contains("Extensions"))
+                {
+                    return (KeyValueCollection) properties["Extensions"];
+                }
+                return (KeyValueCollection) NullValues.GetDefault(typeof (KeyValueCollection));
+            }
+            set { properties["Extensions"] = value; }
+        }
+
+        public override int FileHandle
+        {
+            get
+            {
+                if (properties.Contains("FileHandle"))
+                {
+                    return (int) properties["FileHandle"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["FileHandle"] = value; }
+        }
+
+        public override ConnectionId FirstTransferConnID
+        {
+            get
+            {
+                // FirstTransferConnID is decoded on first read through ConnectionIdCodec. An
+                // explicit set before any read means the wire value is never decoded.
+                if (lazyParser.HasAttribute("FirstTransferConnID") &&
+                    !properties.Contains("FirstTransferConnID"))
+                {
+                    lazyParser.Parse("FirstTransferConnID");
+                }
+                if (properties.Contains("FirstTransferConnID"))
+                {
+                    return (ConnectionId) properties["FirstTransferConnID"];
+                }
+                return (ConnectionId) NullValues.GetDefault(typeof (ConnectionId));
+            }
+            set { properties["FirstTransferConnID"] = value; }
+        }
+
+        public override ForwardMode ForwardMode
+        {
+            get
+            {
+                if (properties.Contains("ForwardMode"))
+                {
+                    return (ForwardMode) properties["ForwardMode"];
+                }
+                return (ForwardMode) NullValues.GetDefault(typeof (ForwardMode));
+            }
+            set { properties["ForwardMode"] = value; }
+        }
+
+        public override string HomeLocation
+        {
+            get
+            {
+                if (properties.Contains("HomeLocation"))
+                {
+                    return (string) properties["HomeLocation"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["HomeLocation"] = value; }
+        }
+
+        public override int LastCollectedDigit
+        {
+            get
+            {
+                if (properties.Contains("LastCollectedDigit"))
+                {
+                    return (int) properties["LastCollectedDigit"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["LastCollectedDigit"] = value; }
+        }
+
+        public override ConnectionId LastTransferConnID
+        {
+            get
+            {
+                // LastTransferConnID follows the same first-read decoding rule as the other
+                // ConnectionId attributes.
+                if (lazyParser.HasAttribute("LastTransferConnID") &&
+                    !properties.Contains("LastTransferConnID"))
+                {
+                    lazyParser.Parse("LastTransferConnID");
+                }
+                if (properties.Contains("LastTransferConnID"))
+                {
+                    return (ConnectionId) properties["LastTransferConnID"];
+                }
+                return (ConnectionId) NullValues.GetDefault(typeof (ConnectionId));
+            }
+            set { properties["LastTransferConnID"] = value; }
+        }
+
+        public override string Location
+        {
+            get
+            {
+                if (properties.Contains("Location"))
+                {
+                    return (string) properties["Location"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["Location"] = value; }
+        }
+
+        public override LocationInfoType LocationInfoType
+        {
+            get
+            {
+                if (properties.Contains("LocationInfoType"))
+                {
+                    return (LocationInfoType) properties["LocationInfoType"];
+                }
+                return (LocationInfoType) NullValues.GetDefault(typeof (LocationInfoType));
+            }
+            set { properties["LocationInfoType"] = value; }
+        }
+
+        public override MakeCallType MakeCallType
+        {
+            get
+            {
+                if (properties.Contains("MakeCallType"))
+                {
+                    return (MakeCallType) properties["MakeCallType"];
+                }
+                return (MakeCallType) NullValues.GetDefault(typeof (MakeCallType));
+            }
+            set { properties["MakeCallType"] = value; }
+        }
+
+        public override MonitorNextCallType MonitorNextCallType
+        {
+            get
+            {
+                if (properties.Contains("MonitorNextCallType"))
+                {
+                    return (MonitorNextCallType) properties["MonitorNextCallType"];
+                }
+                return (MonitorNextCallType) NullValues.GetDefault(typeof (MonitorNextCallType));
+            }
+            set { properties["MonitorNextCallType"] = value; }
+        }
+
+        public override long NetworkCallID
+        {
+            get
+            {
+                if (properties.Contains("NetworkCallID"))
+                {
+                    // NetworkCallID is stored as long. Anything put in the dictionary under this
+                    // key must be a boxed long, or this unboxing throws.
+                    return (long) properties["NetworkCallID"];
+                }
+                return (long) NullValues.GetDefault(typeof (long));
+            }
+            set { properties["NetworkCallID"] = value; }
+        }
+
+        public override NetworkCallState NetworkCallState
+        {
+            get
+            {
+                if (properties.Contains("NetworkCallState"))
+                {
+                    return (NetworkCallState) properties["NetworkCallState"];
+                }
+                return (NetworkCallState) NullValues.GetDefault(typeof (NetworkCallState));
+            }
+            set { properties["NetworkCallState"] = value; }
+        }
+
+        public override string NetworkDestDN
+        {
+            get
+            {
+                if (properties.Contains("NetworkDestDN"))
+                {
+                    return (string) properties["NetworkDestDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["NetworkDestDN"] = value; }
+        }
+
+        public override NetworkDestState NetworkDestState
+        {
+            get
+            {
+                if (properties.Contains("NetworkDestState"))
+                {
+                    return (NetworkDestState) properties["NetworkDestState"];
+                }
+                return (NetworkDestState) NullValues.GetDefault(typeof (NetworkDestState));
+            }
+            set { properties["NetworkDestState"] = value; }
+        }
+
+        public override int NetworkNodeID
+        {
+            get
+            {
+                if (properties.Contains("NetworkNodeID"))
+                {
+                    return (int) properties["NetworkNodeID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["NetworkNodeID"] = value; }
+        }
+
+        public override string NetworkOrigDN
+        {
+            get
+            {
+                if (properties.Contains("NetworkOrigDN"))
+                {
+                    return (string) properties["NetworkOrigDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["NetworkOrigDN"] = value; }
+        }
+
+        public override NetworkPartyRole NetworkPartyRole
+        {
+            get
+            {
+                if (properties.Contains("NetworkPartyRole"))
+                {
+                    return (NetworkPartyRole) properties["NetworkPartyRole"];
+                }
+                return (NetworkPartyRole) NullValues.GetDefault(typeof (NetworkPartyRole));
+            }
+            set { properties["NetworkPartyRole"] = value; }
+        }
+
+        public override string OtherDN
+        {
+            get
+            {
+                if (properties.Contains("OtherDN"))
+                {
+                    return (string) properties["OtherDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["OtherDN"] = value; }
+        }
+
+        public override DNRole OtherDNRole
+        {
+            get
+            {
+                if (properties.Contains("OtherDNRole"))
+                {
+                    return (DNRole) properties["OtherDNRole"];
+                }
+                return (DNRole) NullValues.GetDefault(typeof (DNRole));
+            }
+            set { properties["OtherDNRole"] = value; }
+        }
+
+        public override string OtherQueue
+        {
+            get
+            {
+                if (properties.Contains("OtherQueue"))
+                {
+                    return (string) properties["OtherQueue"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["OtherQueue"] = value; }
+        }
+
+        public override int OtherTrunk
+        {
+            get
+            {
+                if (properties.Contains("OtherTrunk"))
+                {
+                    return (int) properties["OtherTrunk"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["OtherTrunk"] = value; }
+        }
+
+        public override string Place
+        {
+            get
+            {
+                if (properties.Contains("Place"))
+                {
+                    return (string) properties["Place"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["Place"] = value; }
+        }
+
+        public override ConnectionId PreviousConnID
+        {
+            get
+            {
+                // PreviousConnID is decoded lazily. The key here, in attrsInfo and in the indexer
+                // must stay identical, or the parsed value lands under a key this getter never
+                // reads.
+                if (lazyParser.HasAttribute("PreviousConnID") && !properties.Contains("PreviousConnID"))
+                {
+                    lazyParser.Parse("PreviousConnID");
+                }
+                if (properties.Contains("PreviousConnID"))
+                {
+                    return (ConnectionId) properties["PreviousConnID"];
+                }
+                return (ConnectionId) NullValues.GetDefault(typeof (ConnectionId));
+            }
+            set { properties["PreviousConnID"] = value; }
+        }
+
+        public override int PrivateMsgID
+        {
+            get
+            {
+                if (properties.Contains("PrivateMsgID"))
+                {
+                    return (int) properties["PrivateMsgID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["PrivateMsgID"] = value; }
+        }
+
+        public override KeyValueCollection Reasons
+        {
+            get
+            {
+                // Reasons is decoded through KeyValueCodec on first access. After that, the stored
+                // collection instance is shared by every caller.
+                if (lazyParser.HasAttribute("Reasons") && !properties.Contains("Reasons"))
+                {
+                    lazyParser.Parse("Reasons");
+                }
+                if (properties.Contains("Reasons"))
+                {
+                    return (KeyValueCollection) properties["Reasons"];
+                }
+                return (KeyValueCollection) NullValues.GetDefault(typeof (KeyValueCollection));
+            }
+            set { properties["Reasons"] = value; }
+        }
+
+        public override string RemoteDN
+        {
+            get
+            {
+                if (properties.Contains("RemoteDN"))
+                {
+                    return (string) properties["RemoteDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["RemoteDN"] = value; }
+        }
+
+        public override int ReferenceID
+        {
+            get
+            {
+                if (properties.Contains("ReferenceID"))
+                {
+                    return (int) properties["ReferenceID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["ReferenceID"] = value; }
+        }
+
+        public override ServerRole RegistrationCode
+        {
+            get
+            {
+                if (properties.Contains("RegistrationCode"))
+                {
+                    // RegistrationCode is typed ServerRole in the table, the constructor and the
+                    // indexer alike, and this cast follows that.
+                    return (ServerRole) properties["RegistrationCode"];
+                }
+                return (ServerRole) NullValues.GetDefault(typeof (ServerRole));
+            }
+            set { properties["RegistrationCode"] = value; }
+        }
+
+        public override RouteType RouteType
+        {
+            get
+            {
+                if (properties.Contains("RouteType"))
+                {
+                    return (RouteType) properties["RouteType"];
+                }
+                return (RouteType) NullValues.GetDefault(typeof (RouteType));
+            }
+            set { properties["RouteType"] = value; }
+        }
+
+        public override ServerRole ServerRole
+        {
+            get
+            {
+                if (properties.Contains("ServerRole"))
+                {
+                    return (ServerRole) properties["ServerRole"];
+                }
+                return (ServerRole) NullValues.GetDefault(typeof (ServerRole));
+            }
+            set { properties["ServerRole"] = value; }
+        }
+
+        public override string ServerVersion
+        {
+            get
+            {
+                if (properties.Contains("ServerVersion"))
+                {
+                    return (string) properties["ServerVersion"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ServerVersion"] = value; }
+        }
+
+        public override string ServerXCapabilities
+        {
+            get
+            {
+                if (properties.Contains("ServerXCapabilities"))
+                {
+                    return (string) properties["ServerXCapabilities"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ServerXCapabilities"] = value; }
+        }
+
+        public override int SessionID
+        {
+            get
+            {
+                if (properties.Contains("SessionID"))
+                {
+                    return (int) properties["SessionID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["SessionID"] = value; }
+        }
+
+        public override string ThirdPartyDN
+        {
+            get
+            {
+                if (properties.Contains("ThirdPartyDN"))
+                {
+                    return (string) properties["ThirdPartyDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ThirdPartyDN"] = value; }
+        }
+
+        public override DNRole ThirdPartyDNRole
+        {
+            get
+            {
+                if (properties.Contains("ThirdPartyDNRole"))
+                {
+                    return (DNRole) properties["ThirdPartyDNRole"];
+                }
+                return (DNRole) NullValues.GetDefault(typeof (DNRole));
+            }
+            set { properties["ThirdPartyDNRole"] = value; }
+        }
+
+        public override string ThirdPartyQueue
+        {
+            get
+            {
+                if (properties.Contains("ThirdPartyQueue"))
+                {
+                    return (string) properties["ThirdPartyQueue"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ThirdPartyQueue"] = value; }
+        }
+
+        public override int ThirdPartyTrunk
+        {
+            get
+            {
+                if (properties.Contains("ThirdPartyTrunk"))
+                {
+                    return (int) properties["ThirdPartyTrunk"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["ThirdPartyTrunk"] = value; }
+        }
+
+        public override string ThisDN
+        {
+            get
+            {
+                if (properties.Contains("ThisDN"))
+                {
+                    return (string) properties["ThisDN"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ThisDN"] = value; }
+        }
+
+        public override DNRole ThisDNRole
+        {
+            get
+            {
+                if (properties.Contains("ThisDNRole"))
+                {
+                    return (DNRole) properties["ThisDNRole"];
+                }
+                return (DNRole) NullValues.GetDefault(typeof (DNRole));
+            }
+            set { properties["ThisDNRole"] = value; }
+        }
+
+        public override string ThisQueue
+        {
+            get
+            {
+                if (properties.Contains("ThisQueue"))
+                {
+                    return (string) properties["ThisQueue"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["ThisQueue"] = value; }
+        }
+
+        public override int ThisTrunk
+        {
+            get
+            {
+                if (properties.Contains("ThisTrunk"))
+                {
+                    return (int) properties["ThisTrunk"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["ThisTrunk"] = value; }
+        }
+
+        public override int Timeout
+        {
+            get
+            {
+                if (properties.Contains("Timeout"))
+                {
+                    return (int) properties["Timeout"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["Timeout"] = value; }
+        }
+
+        public override ConnectionId TransferConnID
+        {
+            get
+            {
+                // TransferConnID is decoded through ConnectionIdCodec on first read and is then
+                // cached in the dictionary.
+                if (lazyParser.HasAttribute("TransferConnID") && !properties.Contains("TransferConnID"))
+                {
+                    lazyParser.Parse("TransferConnID");
+                }
+                if (properties.Contains("TransferConnID"))
+                {
+                    return (ConnectionId) properties["TransferConnID"];
+                }
+                return (ConnectionId) NullValues.GetDefault(typeof (ConnectionId));
+            }
+            set { properties["TransferConnID"] = value; }
+        }
+
+        public override int TransferredNetworkCallID
+        {
+            get
+            {
+                if (properties.Contains("TransferredNetworkCallID"))
+                {
+                    return (int) properties["TransferredNetworkCallID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["TransferredNetworkCallID"] = value; }
+        }
+
+        public override int TransferredNetworkNodeID
+        {
+            get
+            {
+                if (properties.Contains("TransferredNetworkNodeID"))
+                {
+                    return (int) properties["TransferredNetworkNodeID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["TransferredNetworkNodeID"] = value; }
+        }
+
+        public override KeyValueCollection TreatmentParameters
+        {
+            get
+            {
+                // TreatmentParameters is decoded lazily through KeyValueCodec. An assigned value
+                // suppresses decoding of the wire copy.
+                if (lazyParser.HasAttribute("TreatmentParameters") &&
+                    !properties.Contains("TreatmentParameters"))
+                {
+                    lazyParser.Parse("TreatmentParameters");
+                }
+                if (properties.Contains("TreatmentParameters"))
+                {
+                    return (KeyValueCollection) properties["TreatmentParameters"];
+                }
+                return (KeyValueCollection) NullValues.GetDefault(typeof (KeyValueCollection));
+            }
+            set { properties["TreatmentParameters"] = value; }
+        }
+
+        public override TreatmentType TreatmentType
+        {
+            get
+            {
+                if (properties.Contains("TreatmentType"))
+                {
+                    return (TreatmentType) properties["TreatmentType"];
+                }
+                return (TreatmentType) NullValues.GetDefault(typeof (TreatmentType));
+            }
+            set { properties["TreatmentType"] = value; }
+        }
+
+        public override KeyValueCollection UserData
+        {
+            get
+            {
+                // UserData is decoded on first read. Reads through the indexer trigger the same
+                // decoding, so both paths end with one stored instance.
+                if (lazyParser.HasAttribute("UserData") && !properties.Contains("UserData"))
+                {
+                    lazyParser.Parse("UserData");
+                }
+                if (properties.Contains("UserData"))
+                {
+                    return (KeyValueCollection) properties["UserData"];
+                }
+                return (KeyValueCollection) NullValues.GetDefault(typeof (KeyValueCollection));
+            }
+            set { properties["UserData"] = value; }
+        }
+
+        public override int UserEvent
+        {
+            get
+            {
+                if (properties.Contains("UserEvent"))
+                {
+                    return (int) properties["UserEvent"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["UserEvent"] = value; }
+        }
+
+        public override int XReferenceID
+        {
+            get
+            {
+                if (properties.Contains("XReferenceID"))
+                {
+                    return (int) properties["XReferenceID"];
+                }
+                return (int) NullValues.GetDefault(typeof (int));
+            }
+            set { properties["XReferenceID"] = value; }
+        }
+
+        public override string CallUuid
+        {
+            get
+            {
+                if (properties.Contains("CallUuid"))
+                {
+                    return (string) properties["CallUuid"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["CallUuid"] = value; }
+        }
+
+        public override string NewCallUuid
+        {
+            get
+            {
+                if (properties.Contains("NewCallUuid"))
+                {
+                    return (string) properties["NewCallUuid"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["NewCallUuid"] = value; }
+        }
+
+        public override string OriginalCallUuid
+        {
+            get
+            {
+                if (properties.Contains("OriginalCallUuid"))
+                {
+                    return (string) properties["OriginalCallUuid"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["OriginalCallUuid"] = value; }
+        }
+
+        public override string PartyUuid
+        {
+            get
+            {
+                if (properties.Contains("PartyUuid"))
+                {
+                    return (string) properties["PartyUuid"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["PartyUuid"] = value; }
+        }
+
+        public override string RefCallUuid
+        {
+            get
+            {
+                if (properties.Contains("RefCallUuid"))
+                {
+                    return (string) properties["RefCallUuid"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["RefCallUuid"] = value; }
+        }
+
+        public override Reliability Reliability
+        {
+            get
+            {
+                if (properties.Contains("Reliability"))
+                {
+                    return (Reliability) properties["Reliability"];
+                }
+                return (Reliability) NullValues.GetDefault(typeof (Reliability));
+            }
+            set { properties["Reliability"] = value; }
+        }
+
+        public override long ServerStartTime
+        {
+            get
+            {
+                if (properties.Contains("ServerStartTime"))
+                {
+                    // ServerStartTime is kept as long, with the same exact-type unboxing rule as
+                    // NetworkCallID.
+                    return (long) properties["ServerStartTime"];
+                }
+                return (long) NullValues.GetDefault(typeof (long));
+            }
+            set { properties["ServerStartTime"] = value; }
+        }
+
+        public override long EventSequenceNumber
+        {
+            get
+            {
+                if (properties.Contains("EventSequenceNumber"))
+                {
+                    // EventSequenceNumber is kept as long. A boxed int stored directly through
+                    // Properties would make this cast throw.
+                    return (long) properties["EventSequenceNumber"];
+                }
+                return (long) NullValues.GetDefault(typeof (long));
+            }
+            set { properties["EventSequenceNumber"] = value; }
+        }
+
+        public override MediaType MediaType
+        {
+            get
+            {
+                if (properties.Contains("MediaType"))
+                {
+                    return (MediaType) properties["MediaType"];
+                }
+                return (MediaType) NullValues.GetDefault(typeof (MediaType));
+            }
+            set { properties["MediaType"] = value; }
+        }
+
+        public override CallType LocalCallType
+        {
+            get
+            {
+                if (properties.Contains("LocalCallType"))
+                {
+                    return (CallType) properties["LocalCallType"];
+                }
+                return (CallType) NullValues.GetDefault(typeof (CallType));
+            }
+            set { properties["LocalCallType"] = value; }
+        }
+
+        public override CallType PropagatedCallType
+        {
+            get
+            {
+                if (properties.Contains("PropagatedCallType"))
+                {
+                    return (CallType) properties["PropagatedCallType"];
+                }
+                return (CallType) NullValues.GetDefault(typeof (CallType));
+            }
+            set { properties["PropagatedCallType"] = value; }
+        }
+
+        public override string SubscriptionID
+        {
+            get
+            {
+                if (properties.Contains("SubscriptionID"))
+                {
+                    return (string) properties["SubscriptionID"];
+                }
+                return (string) NullValues.GetDefault(typeof (string));
+            }
+            set { properties["SubscriptionID"] = value; }
+        }
+
+        public override CallHistoryInfo CallHistory
+        {
+            get
+            {
+                if (properties.Contains("CallHistory"))
+                {
+                    // CallHistory is not handled by the indexer setter, so it can only be assigned
+                    // through this property, the full constructor or Properties.
+                    return (CallHistoryInfo) properties["CallHistory"];
+                }
+                return (CallHistoryInfo) NullValues.GetDefault(typeof (CallHistoryInfo));
+            }
+            set { properties["CallHistory"] = value; }
+        }
+
+        public override TimeStamp Time
+        {
+            get
+            {
+                if (properties.Contains("Time"))
+                {
+                    // Time has no lazy decoding path. It is only present when a constructor or
+                    // caller stores it.
+                    return (TimeStamp)properties["Time"];
+                }
+                return (TimeStamp)NullValues.GetDefault(typeof(TimeStamp));
+            }
+            set { properties["Time"] = value; }
+        }
+
+        #endregion
+
+        #region DataSupport interface realization
+
+        /// <summary>
+        /// This returns the live dictionary rather than a copy. Writes made through it skip the
+        /// type casts in the indexer, and the typed getters will throw on unboxing if a value of
+        /// the wrong type is stored.
+        /// </summary>
+        public IDictionary Properties
+        {
+            get
+            {
+                return properties;
+            }
+        }
+
+        /// <summary>
+        /// This returns the shared static table, not a per-instance copy.
+        /// </summary>
+        public IDictionary AttrsInfo
+        {
+            get
+            {
+                return attrsInfo;
+            }
+        }
+
+        /// <summary>
+        /// Reads go through the base class property while writes set the field directly. This lets
+        /// the messaging layer assign the endpoint through the interface only.
+        /// </summary>
+        Endpoint IEndpointSupport.Endpoint
+        {
+            get
+            {
+                return base.Endpoint;
+            }
+            set
+            {
+                this.end_point = value;
+            }
+        }
+
+        /// <summary>
+        /// This stores the protocol description used by the base class. It is called by the
+        /// messaging layer after the event is created.
+        /// </summary>
+        public void SetProtocolDescription(ProtocolDescription pd)
+        {
+            this.protocolDescr = pd;
+        }
+
+        /// <summary>
+        /// This overwrites the protocol id held by the base class, so the same event object can be
+        /// tagged with the id of the connection it travels on.
+        /// </summary>
+        public void SetProtocolId(int prot_id)
+        {
+            this.protId = prot_id;
+        }
+
+        /// <summary>
+        /// This returns the packagers list as it stands. It stays null unless something assigns it.
+        /// </summary>
+        public IList CustomPackagers
+        {
+            get
+            {
+                return this.packagers;
+            }
+        }
+
+        /// <summary>
+        /// Returns null rather than 0 when no ReferenceID is stored, so a caller can tell "absent"
+        /// from a real reference of 0. The value comes back boxed as int.
+        /// </summary>
+        public object RetrieveReference()
+        {
+            if(!properties.Contains("ReferenceID"))
+            {
+                return null;
+            }
+            return this.ReferenceID;
+        }
+
+        /// <summary>
+        /// A null reference is ignored and leaves any existing ReferenceID unchanged. Any non-null
+        /// value must be a boxed int, otherwise the cast throws InvalidCastException.
+        /// </summary>
+        public void UpdateReference(object reference)
+        {
+            if(reference == null)
+            {
+                return;
+            }
+            this.ReferenceID = (int)reference;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// A name already in the dictionary is returned as it is, so a value set by hand is never
+        /// replaced by decoding the raw data. Otherwise the lazy parser gets one chance to decode
+        /// the name. The final lookup runs whether or not decoding stored anything.
+        /// HybridDictionary gives null for a missing key, so an absent attribute reads as null
+        /// here, even for value types such as int. The typed properties give the NullValues default
+        /// instead.
+        /// </summary>
+        public override object this[string name]
+        {
+            get
+            {
+                if(properties.Contains(name))
+                {
+                    return this.properties[name];
+                }
+                if(lazyParser.HasAttribute(name))
+                {
+                    lazyParser.Parse(name);
+                }
+                return this.properties[name];
+            }
+            // Each known name is cast to its declared type before it is stored, so the typed
+            // getters can unbox without surprise. A mismatched object throws InvalidCastException.
+            // A boxed 5 (int) sent to "NetworkCallID" throws, because unboxing needs the exact
+            // type long. A null sent to a value-type name throws NullReferenceException on
+            // unboxing, while null is accepted for string and class-typed names. A name that
+            // matches none of the branches leaves the dictionary unchanged and raises no error.
+            // Keys are compared with string.Compare, which is case-sensitive, so "connid" matches
+            // nothing.
+            set
+            {
+                if (string.Compare(name, "AccessNumber") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "AddressInfoStatus") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "AddressInfoType") == 0) { this.properties[name] = (AddressInfoType)value; return; }
+                if (string.Compare(name, "AddressType") == 0) { this.properties[name] = (AddressType)value; return; }
+                if (string.Compare(name, "AgentID") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "AgentWorkMode") == 0) { this.properties[name] = (AgentWorkMode)value; return; }
+                if (string.Compare(name, "ANI") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ApplicationName") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "CallID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "CallInfoType") == 0) { this.properties[name] = (CallInfoType)value; return; }
+                if (string.Compare(name, "CallState") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "CallType") == 0) { this.properties[name] = (CallType)value; return; }
+                if (string.Compare(name, "Capabilities") == 0) { this.properties[name] = (EventMask)value; return; }
+                if (string.Compare(name, "Cause") == 0) { this.properties[name] = (Cause)value; return; }
+                if (string.Compare(name, "ClientID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "CollectedDigits") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ConnID") == 0) { this.properties[name] = (ConnectionId)value; return; }
+                if (string.Compare(name, "CustomerID") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "DNIS") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ErrorCode") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "ErrorMessage") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "Extensions") == 0) { this.properties[name] = (KeyValueCollection)value; return; }
+                if (string.Compare(name, "FileHandle") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "FirstTransferConnID") == 0) { this.properties[name] = (ConnectionId)value; return; }
+                if (string.Compare(name, "ForwardMode") == 0) { this.properties[name] = (ForwardMode)value; return; }
+                if (string.Compare(name, "HomeLocation") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "LastCollectedDigit") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "LastTransferConnID") == 0) { this.properties[name] = (ConnectionId)value; return; }
+                if (string.Compare(name, "Location") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "LocationInfoType") == 0) { this.properties[name] = (LocationInfoType)value; return; }
+                if (string.Compare(name, "MakeCallType") == 0) { this.properties[name] = (MakeCallType)value; return; }
+                if (string.Compare(name, "MonitorNextCallType") == 0) { this.properties[name] = (MonitorNextCallType)value; return; }
+                if (string.Compare(name, "NetworkCallID") == 0) { this.properties[name] = (long)value; return; }
+                if (string.Compare(name, "NetworkCallState") == 0) { this.properties[name] = (NetworkCallState)value; return; }
+                if (string.Compare(name, "NetworkDestDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "NetworkDestState") == 0) { this.properties[name] = (NetworkDestState)value; return; }
+                if (string.Compare(name, "NetworkNodeID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "NetworkOrigDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "NetworkPartyRole") == 0) { this.properties[name] = (NetworkPartyRole)value; return; }
+                if (string.Compare(name, "OtherDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "OtherDNRole") == 0) { this.properties[name] = (DNRole)value; return; }
+                if (string.Compare(name, "OtherQueue") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "OtherTrunk") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "Place") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "PreviousConnID") == 0) { this.properties[name] = (ConnectionId)value; return; }
+                if (string.Compare(name, "PrivateMsgID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "Reasons") == 0) { this.properties[name] = (KeyValueCollection)value; return; }
+                if (string.Compare(name, "RemoteDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ReferenceID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "RegistrationCode") == 0) { this.properties[name] = (ServerRole)value; return; }
+                if (string.Compare(name, "RouteType") == 0) { this.properties[name] = (RouteType)value; return; }
+                if (string.Compare(name, "ServerRole") == 0) { this.properties[name] = (ServerRole)value; return; }
+                if (string.Compare(name, "ServerVersion") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ServerXCapabilities") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "SessionID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "ThirdPartyDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ThirdPartyDNRole") == 0) { this.properties[name] = (DNRole)value; return; }
+                if (string.Compare(name, "ThirdPartyQueue") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ThirdPartyTrunk") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "ThisDN") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ThisDNRole") == 0) { this.properties[name] = (DNRole)value; return; }
+                if (string.Compare(name, "ThisQueue") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "ThisTrunk") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "Timeout") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "TransferConnID") == 0) { this.properties[name] = (ConnectionId)value; return; }
+                if (string.Compare(name, "TransferredNetworkCallID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "TransferredNetworkNodeID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "TreatmentParameters") == 0) { this.properties[name] = (KeyValueCollection)value; return; }
+                if (string.Compare(name, "TreatmentType") == 0) { this.properties[name] = (TreatmentType)value; return; }
+                if (string.Compare(name, "UserData") == 0) { this.properties[name] = (KeyValueCollection)value; return; }
+                if (string.Compare(name, "UserEvent") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "XReferenceID") == 0) { this.properties[name] = (int)value; return; }
+                if (string.Compare(name, "CallUuid") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "NewCallUuid") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "OriginalCallUuid") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "PartyUuid") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "RefCallUuid") == 0) { this.properties[name] = (string)value; return; }
+                if (string.Compare(name, "Reliability") == 0) { this.properties[name] = (Reliability)value; return; }
+                if (string.Compare(name, "ServerStartTime") == 0) { this.properties[name] = (long)value; return; }
+                if (string.Compare(name, "EventSequenceNumber") == 0) { this.properties[name] = (long)value; return; }
+                if (string.Compare(name, "MediaType") == 0) { this.properties[name] = (MediaType)value; return; }
+                if (string.Compare(name, "LocalCallType") == 0) { this.properties[name] = (CallType)value; return; }
+                if (string.Compare(name, "PropagatedCallType") == 0) { this.properties[name] = (CallType)value; return; }
+                if (string.Compare(name, "SubscriptionID") == 0) { this.properties[name] = (string)value; return; }
+
+            }
+        }
+
+        /// <summary>
+        /// True when the value is already stored or the raw data still holds it undecoded. Asking
+        /// does not trigger decoding, so Contains can be true while Properties has no entry yet.
+        /// </summary>
+        public override bool Contains(string name)
+        {
+            return properties.Contains(name) || lazyParser.HasAttribute(name);
+        }
+
+        /// <summary>
+        /// Formatting is left to ToStringHelper. The hide and truncate flags are passed through
+        /// unchanged.
+        /// </summary>
+        public override string ToString(bool hide, bool truncate)
+        {
+            return ToStringHelper.ToString(this, hide, truncate);
+        }
+
+    }
+    #endregion
+}

@@ -1,0 +1,2301 @@
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Specialized;
+    using Torravan.Platform.Commons.Collections;
+    using Torravan.Platform.Commons.Protocols;
+    using Torravan.Platform.Commons.Protocols.Internal;
+    using Torravan.Platform.Voice.Protocols.Internal;
+
+
+	/// <summary>
+	/// This serves as the property store for an agent-reserved event. Typed getters fall back to
+	/// defaults, while packed codec attributes are decoded only when first read.
+	/// </summary>
+	[Serializable]
+    internal sealed class EventAgentReservedData : EventAgentReserved, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+	{
+		/// <summary>
+		/// The parser is fixed for the lifetime of the event. It is consulted only for attributes
+		/// not yet in properties.
+		/// </summary>
+		private readonly CodecLazyParser lazyParser;
+
+		public CodecLazyParser LazyParser
+		{
+			get
+			{
+				return lazyParser;
+			}
+		}
+
+		/// <summary>
+		/// Enum values are described through TServerEnumDescription for display, for example in
+		/// ToString output.
+		/// </summary>
+		public string GetEnumDescription(System.Type enumType, int val)
+		{
+            return TServerEnumDescription.GetDescription(enumType, val);
+		}
+
+		/// <summary>
+		/// Each attribute is stored under its property name. A missing key means "not set", and the
+		/// typed getters turn that into a default value. HybridDictionary keeps small sets cheap
+		/// and switches to a hashtable as entries grow.
+		/// </summary>
+		private readonly IDictionary properties = new HybridDictionary();
+
+		/// <summary>
+		/// The parser is bound to this instance, so that parsed values land in this event's
+		/// properties dictionary.
+		/// </summary>
+		public EventAgentReservedData()
+		{
+			this.lazyParser = new CodecLazyParser(this);
+		}
+
+        /// <summary>
+        /// Every argument is stored, even nulls and zero values. After this constructor,
+        /// properties.Contains is true for every listed attribute except ReferenceID, and
+        /// RetrieveReference returns null.
+        /// </summary>
+        public EventAgentReservedData( string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time) : 
+                this()
+			{
+                    this.properties["AccessNumber"] = accessNumber;
+                    this.properties["AddressInfoStatus"] = addressInfoStatus;
+                    this.properties["AddressInfoType"] = addressInfoType;
+                    this.properties["AddressType"] = addressType;
+                    this.properties["AgentID"] = agentID;
+                    this.properties["AgentWorkMode"] = agentWorkMode;
+                    this.properties["ANI"] = aNI;
+                    this.properties["ApplicationName"] = applicationName;
+                    this.properties["CallID"] = callID;
+                    this.properties["CallInfoType"] = callInfoType;
+                    this.properties["CallState"] = callState;
+                    this.properties["CallType"] = callType;
+                    this.properties["Capabilities"] = capabilities;
+                    this.properties["Cause"] = cause;
+                    this.properties["ClientID"] = clientID;
+                    this.properties["CollectedDigits"] = collectedDigits;
+                    this.properties["ConnID"] = connID;
+                    this.properties["CustomerID"] = customerID;
+                    this.properties["DNIS"] = dNIS;
+                    this.properties["ErrorCode"] = errorCode;
+                    this.properties["ErrorMessage"] = errorMessage;
+                    this.properties["Extensions"] = extensions;
+                    this.properties["FileHandle"] = fileHandle;
+                    this.properties["FirstTransferConnID"] = firstTransferConnID;
+                    this.properties["ForwardMode"] = forwardMode;
+                    this.properties["HomeLocation"] = homeLocation;
+                    this.properties["LastCollectedDigit"] = lastCollectedDigit;
+                    this.properties["LastTransferConnID"] = lastTransferConnID;
+                    this.properties["Location"] = location;
+                    this.properties["LocationInfoType"] = locationInfoType;
+                    this.properties["MakeCallType"] = makeCallType;
+                    this.properties["MonitorNextCallType"] = monitorNextCallType;
+                    this.properties["NetworkCallID"] = networkCallID;
+                    this.properties["NetworkCallState"] = networkCallState;
+                    this.properties["NetworkDestDN"] = networkDestDN;
+                    this.properties["NetworkDestState"] = networkDestState;
+                    this.properties["NetworkNodeID"] = networkNodeID;
+                    this.properties["NetworkOrigDN"] = networkOrigDN;
+                    this.properties["NetworkPartyRole"] = networkPartyRole;
+                    this.properties["OtherDN"] = otherDN;
+                    this.properties["OtherDNRole"] = otherDNRole;
+                    this.properties["OtherQueue"] = otherQueue;
+                    this.properties["OtherTrunk"] = otherTrunk;
+                    this.properties["Place"] = place;
+                    this.properties["PreviousConnID"] = previousConnID;
+                    this.properties["PrivateMsgID"] = privateMsgID;
+                    this.properties["Reasons"] = reasons;
+                    this.properties["RemoteDN"] = remoteDN;
+                    this.properties["RegistrationCode"] = registrationCode;
+                    this.properties["RouteType"] = routeType;
+                    this.properties["ServerRole"] = serverRole;
+                    this.properties["ServerVersion"] = serverVersion;
+                    this.properties["ServerXCapabilities"] = serverXCapabilities;
+                    this.properties["SessionID"] = sessionID;
+                    this.properties["ThirdPartyDN"] = thirdPartyDN;
+                    this.properties["ThirdPartyDNRole"] = thirdPartyDNRole;
+                    this.properties["ThirdPartyQueue"] = thirdPartyQueue;
+                    this.properties["ThirdPartyTrunk"] = thirdPartyTrunk;
+                    this.properties["ThisDN"] = thisDN;
+                    this.properties["ThisDNRole"] = thisDNRole;
+                    this.properties["ThisQueue"] = thisQueue;
+                    this.properties["ThisTrunk"] = thisTrunk;
+                    this.properties["Timeout"] = timeout;
+                    this.properties["TransferConnID"] = transferConnID;
+                    this.properties["TransferredNetworkCallID"] = transferredNetworkCallID;
+                    this.properties["TransferredNetworkNodeID"] = transferredNetworkNodeID;
+                    this.properties["TreatmentParameters"] = treatmentParameters;
+                    this.properties["TreatmentType"] = treatmentType;
+                    this.properties["UserData"] = userData;
+                    this.properties["UserEvent"] = userEvent;
+                    this.properties["XReferenceID"] = xReferenceID;
+                    this.properties["CallUuid"] = callUuid;
+                    this.properties["NewCallUuid"] = newCallUuid;
+                    this.properties["OriginalCallUuid"] = originalCallUuid;
+                    this.properties["PartyUuid"] = partyUuid;
+                    this.properties["RefCallUuid"] = refCallUuid;
+                    this.properties["Reliability"] = reliability;
+                    this.properties["ServerStartTime"] = serverStartTime;
+                    this.properties["EventSequenceNumber"] = eventSequenceNumber;
+                    this.properties["MediaType"] = mediaType;
+                    this.properties["LocalCallType"] = localCallType;
+                    this.properties["PropagatedCallType"] = propagatedCallType;
+                    this.properties["SubscriptionID"] = subscriptionID;
+                    this.properties["CallHistory"] = callHistory;
+                    this.properties["Time"] = time;
+				
+			}
+
+		private static readonly System.Collections.Hashtable attrsInfo;
+
+		/// <summary>
+		/// The table is built once per type and shared by all instances through AttrsInfo. Its keys
+		/// must match the property names used with properties and the indexer.
+		/// </summary>
+		static EventAgentReservedData()
+		{
+            // Each entry pairs a property name with its CLR type, wire attribute name and key
+            // string. The boolean flags are passed through unchanged to AttributeInfo.
+            attrsInfo = new System.Collections.Hashtable();
+			attrsInfo["AccessNumber"] = new AttributeInfo(typeof(string), "AttributeAccessNumber", "90", false, false, true, false);
+			attrsInfo["AddressInfoStatus"] = new AttributeInfo(typeof(int), "AttributeAddressInfoStatus", "57", false, false, true, false);
+			attrsInfo["AddressInfoType"] = new AttributeInfo(typeof(AddressInfoType), "AttributeAddressInfoType", "56", false, false, true, false);
+			attrsInfo["AddressType"] = new AttributeInfo(typeof(AddressType), "AttributeAddressType", "47", false, false, true, false);
+			attrsInfo["AgentID"] = new AttributeInfo(typeof(string), "AttributeAgentID", "14", false, false, true, false);
+			attrsInfo["AgentWorkMode"] = new AttributeInfo(typeof(AgentWorkMode), "AttributeAgentWorkMode", "16", false, false, true, false);
+			attrsInfo["ANI"] = new AttributeInfo(typeof(string), "AttributeANI", "19", false, false, true, false);
+			attrsInfo["ApplicationName"] = new AttributeInfo(typeof(string), "AttributeApplicationName", "64", false, false, true, false);
+			attrsInfo["CallID"] = new AttributeInfo(typeof(int), "AttributeCallID", "3", false, false, true, false);
+			attrsInfo["CallInfoType"] = new AttributeInfo(typeof(CallInfoType), "AttributeCallInfoType", "74", false, false, true, false);
+			attrsInfo["CallState"] = new AttributeInfo(typeof(int), "AttributeCallState", "13", false, false, true, false);
+			attrsInfo["CallType"] = new AttributeInfo(typeof(CallType), "AttributeCallType", "54", false, false, true, false);
+			// Codec-backed entries are the ones whose getters go through the lazy parser. Plain
+			// AttributeInfo entries are read straight from properties.
+			attrsInfo["Capabilities"] = new CodecAttributeInfo<EventMaskCodec>(typeof(EventMask), "AttributeCapabilities", "63", false, false, true, false);
+			attrsInfo["Cause"] = new AttributeInfo(typeof(Cause), "AttributeCause", "114", false, false, true, false);
+			attrsInfo["ClientID"] = new AttributeInfo(typeof(int), "AttributeClientID", "102", false, false, true, false);
+			attrsInfo["CollectedDigits"] = new AttributeInfo(typeof(string), "AttributeCollectedDigits", "43", false, false, true, false);
+			// ConnectionId attributes use the ConnectionIdCodec. All six of them have a lazy
+			// getter below.
+			attrsInfo["ConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
+			attrsInfo["CustomerID"] = new AttributeInfo(typeof(string), "AttributeCustomerID", "76", false, false, true, false);
+			attrsInfo["DNIS"] = new AttributeInfo(typeof(string), "AttributeDNIS", "18", false, false, true, false);
+			attrsInfo["ErrorCode"] = new AttributeInfo(typeof(int), "AttributeErrorCode", "46", false, false, true, false);
+			attrsInfo["ErrorMessage"] = new AttributeInfo(typeof(string), "AttributeErrorMessage", "1", false, false, true, false);
+			// KeyValueCollection attributes use KeyValueCodec. Extensions, Reasons,
+			// TreatmentParameters and UserData all decode lazily.
+			attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
+			attrsInfo["FileHandle"] = new AttributeInfo(typeof(int), "AttributeFileHandle", "34", false, false, true, false);
+			attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeFirstTransferConnID", "106", false, false, true, false);
+			attrsInfo["ForwardMode"] = new AttributeInfo(typeof(ForwardMode), "AttributeForwardMode", "67", false, false, true, false);
+			attrsInfo["HomeLocation"] = new AttributeInfo(typeof(string), "AttributeHomeLocation", "75", false, false, true, false);
+			attrsInfo["LastCollectedDigit"] = new AttributeInfo(typeof(int), "AttributeLastCollectedDigit", "44", false, false, true, false);
+			attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeLastTransferConnID", "107", false, false, true, false);
+			attrsInfo["Location"] = new AttributeInfo(typeof(string), "AttributeLocation", "69", false, false, true, false);
+			attrsInfo["LocationInfoType"] = new AttributeInfo(typeof(LocationInfoType), "AttributeLocationInfoType", "98", false, false, true, false);
+			attrsInfo["MakeCallType"] = new AttributeInfo(typeof(MakeCallType), "AttributeMakeCallType", "73", false, false, true, false);
+			attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
+			attrsInfo["NetworkCallID"] = new AttributeInfo(typeof(long), "AttributeNetworkCallID", "5", false, false, true, false);
+			attrsInfo["NetworkCallState"] = new AttributeInfo(typeof(NetworkCallState), "AttributeNetworkCallState", "136", false, false, true, false);
+			attrsInfo["NetworkDestDN"] = new AttributeInfo(typeof(string), "AttributeNetworkDestDN", "140", false, false, true, false);
+			attrsInfo["NetworkDestState"] = new AttributeInfo(typeof(NetworkDestState), "AttributeNetworkDestState", "137", false, false, true, false);
+			attrsInfo["NetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeNetworkNodeID", "6", false, false, true, false);
+			attrsInfo["NetworkOrigDN"] = new AttributeInfo(typeof(string), "AttributeNetworkOrigDN", "139", false, false, true, false);
+			attrsInfo["NetworkPartyRole"] = new AttributeInfo(typeof(NetworkPartyRole), "AttributeNetworkPartyRole", "138", false, false, true, false);
+			attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), "AttributeOtherDN", "24", false, false, true, false);
+			attrsInfo["OtherDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeOtherDNRole", "27", false, false, true, false);
+			attrsInfo["OtherQueue"] = new AttributeInfo(typeof(string), "AttributeOtherQueue", "25", false, false, true, false);
+			attrsInfo["OtherTrunk"] = new AttributeInfo(typeof(int), "AttributeOtherTrunk", "26", false, false, true, false);
+			attrsInfo["Place"] = new AttributeInfo(typeof(string), "AttributePlace", "92", false, false, true, false);
+			attrsInfo["PreviousConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributePreviousConnID", "10", false, false, true, false);
+			attrsInfo["PrivateMsgID"] = new AttributeInfo(typeof(int), "AttributePrivateMsgID", "105", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
+			attrsInfo["RemoteDN"] = new AttributeInfo(typeof(string), "AttributeRemoteDN", "72", false, false, true, false);
+			// ReferenceID is described here although the full constructor does not take it. It can
+			// still arrive through decoding or the indexer.
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
+			attrsInfo["RegistrationCode"] = new AttributeInfo(typeof(ServerRole), "AttributeRegistrationCode", "95", false, false, true, false);
+			attrsInfo["RouteType"] = new AttributeInfo(typeof(RouteType), "AttributeRouteType", "60", false, false, true, false);
+			attrsInfo["ServerRole"] = new AttributeInfo(typeof(ServerRole), "AttributeServerRole", "62", false, false, true, false);
+			attrsInfo["ServerVersion"] = new AttributeInfo(typeof(string), "AttributeServerVersion", "61", false, false, true, false);
+			attrsInfo["ServerXCapabilities"] = new AttributeInfo(typeof(string), "AttributeServerXCapabilities", "135", false, false, true, false);
+			attrsInfo["SessionID"] = new AttributeInfo(typeof(int), "AttributeSessionID", "108", false, false, true, false);
+			attrsInfo["ThirdPartyDN"] = new AttributeInfo(typeof(string), "AttributeThirdPartyDN", "28", false, false, true, false);
+			attrsInfo["ThirdPartyDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeThirdPartyDNRole", "31", false, false, true, false);
+			attrsInfo["ThirdPartyQueue"] = new AttributeInfo(typeof(string), "AttributeThirdPartyQueue", "29", false, false, true, false);
+			attrsInfo["ThirdPartyTrunk"] = new AttributeInfo(typeof(int), "AttributeThirdPartyTrunk", "30", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
+			attrsInfo["ThisDNRole"] = new AttributeInfo(typeof(DNRole), "AttributeThisDNRole", "23", false, false, true, false);
+			attrsInfo["ThisQueue"] = new AttributeInfo(typeof(string), "AttributeThisQueue", "21", false, false, true, false);
+			attrsInfo["ThisTrunk"] = new AttributeInfo(typeof(int), "AttributeThisTrunk", "22", false, false, true, false);
+			attrsInfo["Timeout"] = new AttributeInfo(typeof(int), "AttributeTimeout", "42", false, false, true, false);
+			attrsInfo["TransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), "AttributeTransferConnID", "11", false, false, true, false);
+			attrsInfo["TransferredNetworkCallID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkCallID", "7", false, false, true, false);
+			attrsInfo["TransferredNetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkNodeID", "8", false, false, true, false);
+			attrsInfo["TreatmentParameters"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeTreatmentParameters", "84", false, false, true, false);
+			attrsInfo["TreatmentType"] = new AttributeInfo(typeof(TreatmentType), "AttributeTreatmentType", "83", false, false, true, false);
+			attrsInfo["UserData"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeUserData", "51", false, false, true, false);
+			attrsInfo["UserEvent"] = new AttributeInfo(typeof(int), "AttributeUserEvent", "58", false, false, true, false);
+			attrsInfo["XReferenceID"] = new AttributeInfo(typeof(int), "AttributeXReferenceID", "91", false, false, true, false);
+			attrsInfo["CallUuid"] = new AttributeInfo(typeof(string), "AttributeCallUuid", "141", false, false, true, false);
+			attrsInfo["NewCallUuid"] = new AttributeInfo(typeof(string), "AttributeNewCallUuid", "142", false, false, true, false);
+			attrsInfo["OriginalCallUuid"] = new AttributeInfo(typeof(string), "AttributeOriginalCallUuid", "143", false, false, true, false);
+			attrsInfo["PartyUuid"] = new AttributeInfo(typeof(string), "AttributePartyUuid", "145", false, false, true, false);
+			attrsInfo["RefCallUuid"] = new AttributeInfo(typeof(string), "AttributeRefCallUuid", "144", false, false, true, false);
+			attrsInfo["Reliability"] = new AttributeInfo(typeof(Reliability), "AttributeReliability", "119", false, false, true, false);
+			attrsInfo["ServerStartTime"] = new AttributeInfo(typeof(long), "AttributeServerStartTime", "147", false, false, true, false);
+			attrsInfo["EventSequenceNumber"] = new AttributeInfo(typeof(long), "AttributeEventSequenceNumber", "148", false, false, true, false);
+			attrsInfo["MediaType"] = new AttributeInfo(typeof(MediaType), "AttributeMediaType", "97", false, false, true, false);
+			attrsInfo["LocalCallType"] = new AttributeInfo(typeof(CallType), "AttributeLocalCallType", "151", false, false, true, false);
+			attrsInfo["PropagatedCallType"] = new AttributeInfo(typeof(CallType), "AttributePropagatedCallType", "152", false, false, true, false);
+			attrsInfo["SubscriptionID"] = new AttributeInfo(typeof(string), "AttributeSubscriptionID", "150", false, false, true, false);
+			// CallHistory and Time have an empty key string and use the shorter AttributeInfo
+			// overload. The indexer setter also does not accept them.
+			attrsInfo["CallHistory"] = new AttributeInfo(typeof(CallHistoryInfo), "CallHistory", "", false, true);
+			attrsInfo["Time"] = new AttributeInfo(typeof(TimeStamp), "Time", "", false, true);
+		}
+
+		/// <summary>
+		/// Only Time is stored here. Every other attribute reads as its default, or is decoded from
+		/// packed data if the parser has it.
+		/// </summary>
+		public EventAgentReservedData(TimeStamp time) : 
+			this()
+		{
+			this.properties["Time"] = time;
+		}
+
+		
+		public override string AccessNumber
+		{
+			get
+			{
+				if(this.properties.Contains("AccessNumber"))
+				{
+					return (string)this.properties["AccessNumber"];
+				}
+				
+				// A missing attribute yields the default registered for string in NullValues, not
+				// an exception. This is the same for every typed getter below.
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["AccessNumber"] = value;
+			}
+		}
+
+		
+		public override int AddressInfoStatus
+		{
+			get
+			{
+				if(this.properties.Contains("AddressInfoStatus"))
+				{
+					return (int)this.properties["AddressInfoStatus"];
+				}
+				
+				// For value types, the fallback keeps callers from unboxing null. An attribute
+				// that was never set reads the same as one set to this default.
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["AddressInfoStatus"] = value;
+			}
+		}
+
+		
+		public override AddressInfoType AddressInfoType
+		{
+			get
+			{
+				if(this.properties.Contains("AddressInfoType"))
+				{
+					return (AddressInfoType)this.properties["AddressInfoType"];
+				}
+				
+				return (AddressInfoType)NullValues.GetDefault(typeof(AddressInfoType));
+			}
+			set
+			{
+				this.properties["AddressInfoType"] = value;
+			}
+		}
+
+		
+		public override AddressType AddressType
+		{
+			get
+			{
+				if(this.properties.Contains("AddressType"))
+				{
+					return (AddressType)this.properties["AddressType"];
+				}
+				
+				return (AddressType)NullValues.GetDefault(typeof(AddressType));
+			}
+			set
+			{
+				this.properties["AddressType"] = value;
+			}
+		}
+
+		
+		public override string AgentID
+		{
+			get
+			{
+				if(this.properties.Contains("AgentID"))
+				{
+					return (string)this.properties["AgentID"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["AgentID"] = value;
+			}
+		}
+
+		
+		public override AgentWorkMode AgentWorkMode
+		{
+			get
+			{
+				if(this.properties.Contains("AgentWorkMode"))
+				{
+					return (AgentWorkMode)this.properties["AgentWorkMode"];
+				}
+				
+				return (AgentWorkMode)NullValues.GetDefault(typeof(AgentWorkMode));
+			}
+			set
+			{
+				this.properties["AgentWorkMode"] = value;
+			}
+		}
+
+		
+		public override string ANI
+		{
+			get
+			{
+				if(this.properties.Contains("ANI"))
+				{
+					return (string)this.properties["ANI"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ANI"] = value;
+			}
+		}
+
+		
+		public override string ApplicationName
+		{
+			get
+			{
+				if(this.properties.Contains("ApplicationName"))
+				{
+					return (string)this.properties["ApplicationName"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ApplicationName"] = value;
+			}
+		}
+
+		
+		public override int CallID
+		{
+			get
+			{
+				if(this.properties.Contains("CallID"))
+				{
+					return (int)this.properties["CallID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["CallID"] = value;
+			}
+		}
+
+		
+		public override CallInfoType CallInfoType
+		{
+			get
+			{
+				if(this.properties.Contains("CallInfoType"))
+				{
+					return (CallInfoType)this.properties["CallInfoType"];
+				}
+				
+				return (CallInfoType)NullValues.GetDefault(typeof(CallInfoType));
+			}
+			set
+			{
+				this.properties["CallInfoType"] = value;
+			}
+		}
+
+		
+		public override int CallState
+		{
+			get
+			{
+				if(this.properties.Contains("CallState"))
+				{
+					return (int)this.properties["CallState"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["CallState"] = value;
+			}
+		}
+
+		
+		public override CallType CallType
+		{
+			get
+			{
+				if(this.properties.Contains("CallType"))
+				{
+					return (CallType)this.properties["CallType"];
+				}
+				
+				return (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set
+			{
+				this.properties["CallType"] = value;
+			}
+		}
+
+		
+		public override EventMask Capabilities
+		{
+			get
+			{
+				// Decoding runs only when the raw data has this attribute and no value is stored
+				// yet. After the first read, or after a set, the parser is not consulted again for
+				// this name.
+				if (lazyParser.HasAttribute("Capabilities") && !properties.Contains("Capabilities"))
+				{
+					lazyParser.Parse("Capabilities");
+				}
+
+				if(this.properties.Contains("Capabilities"))
+				{
+					return (EventMask)this.properties["Capabilities"];
+				}
+				
+				return (EventMask)NullValues.GetDefault(typeof(EventMask));
+			}
+			set
+			{
+				this.properties["Capabilities"] = value;
+			}
+		}
+
+		
+		public override Cause Cause
+		{
+			get
+			{
+				if(this.properties.Contains("Cause"))
+				{
+					return (Cause)this.properties["Cause"];
+				}
+				
+				return (Cause)NullValues.GetDefault(typeof(Cause));
+			}
+			set
+			{
+				this.properties["Cause"] = value;
+			}
+		}
+
+		
+		public override int ClientID
+		{
+			get
+			{
+				if(this.properties.Contains("ClientID"))
+				{
+					return (int)this.properties["ClientID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["ClientID"] = value;
+			}
+		}
+
+		
+		public override string CollectedDigits
+		{
+			get
+			{
+				if(this.properties.Contains("CollectedDigits"))
+				{
+					return (string)this.properties["CollectedDigits"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["CollectedDigits"] = value;
+			}
+		}
+
+		
+		public override ConnectionId ConnID
+		{
+			get
+			{
+				// Decoded on first read only. A value set earlier suppresses decoding, and a
+				// missing attribute falls through to the default below.
+				if (lazyParser.HasAttribute("ConnID") && !properties.Contains("ConnID"))
+				{
+					lazyParser.Parse("ConnID");
+				}
+
+				if(this.properties.Contains("ConnID"))
+				{
+					return (ConnectionId)this.properties["ConnID"];
+				}
+				
+				return (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set
+			{
+				this.properties["ConnID"] = value;
+			}
+		}
+
+		
+		public override string CustomerID
+		{
+			get
+			{
+				if(this.properties.Contains("CustomerID"))
+				{
+					return (string)this.properties["CustomerID"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["CustomerID"] = value;
+			}
+		}
+
+		
+		public override string DNIS
+		{
+			get
+			{
+				if(this.properties.Contains("DNIS"))
+				{
+					return (string)this.properties["DNIS"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["DNIS"] = value;
+			}
+		}
+
+		
+		public override int ErrorCode
+		{
+			get
+			{
+				if(this.properties.Contains("ErrorCode"))
+				{
+					return (int)this.properties["ErrorCode"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["ErrorCode"] = value;
+			}
+		}
+
+		
+		public override string ErrorMessage
+		{
+			get
+			{
+				if(this.properties.Contains("ErrorMessage"))
+				{
+					return (string)this.properties["ErrorMessage"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ErrorMessage"] = value;
+			}
+		}
+
+		
+		public override KeyValueCollection Extensions
+		{
+			get
+			{
+				// The key-value collection is decoded on first access and then cached in
+				// properties. Later reads return the same instance, so changes made to it by a
+				// caller are visible to every later reader.
+				if (lazyParser.HasAttribute("Extensions") && !properties.Contains("Extensions"))
+				{
+					lazyParser.Parse("Extensions");
+				}
+
+				if(this.properties.Contains("Extensions"))
+				{
+					return (KeyValueCollection)this.properties["Extensions"];
+				}
+				
+				return (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set
+			{
+				this.properties["Extensions"] = value;
+			}
+		}
+
+		
+		public override int FileHandle
+		{
+			get
+			{
+				if(this.properties.Contains("FileHandle"))
+				{
+					return (int)this.properties["FileHandle"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["FileHandle"] = value;
+			}
+		}
+
+		
+		public override ConnectionId FirstTransferConnID
+		{
+			get
+			{
+				// This follows the same decode-once pattern as ConnID. The stored value, once
+				// present, always takes precedence over the packed data.
+				if (lazyParser.HasAttribute("FirstTransferConnID") && !properties.Contains("FirstTransferConnID"))
+				{
+					lazyParser.Parse("FirstTransferConnID");
+				}
+
+				if(this.properties.Contains("FirstTransferConnID"))
+				{
+					return (ConnectionId)this.properties["FirstTransferConnID"];
+				}
+				
+				return (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set
+			{
+				this.properties["FirstTransferConnID"] = value;
+			}
+		}
+
+		
+		public override ForwardMode ForwardMode
+		{
+			get
+			{
+				if(this.properties.Contains("ForwardMode"))
+				{
+					return (ForwardMode)this.properties["ForwardMode"];
+				}
+				
+				return (ForwardMode)NullValues.GetDefault(typeof(ForwardMode));
+			}
+			set
+			{
+				this.properties["ForwardMode"] = value;
+			}
+		}
+
+		
+		public override string HomeLocation
+		{
+			get
+			{
+				if(this.properties.Contains("HomeLocation"))
+				{
+					return (string)this.properties["HomeLocation"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["HomeLocation"] = value;
+			}
+		}
+
+		
+		public override int LastCollectedDigit
+		{
+			get
+			{
+				if(this.properties.Contains("LastCollectedDigit"))
+				{
+					return (int)this.properties["LastCollectedDigit"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["LastCollectedDigit"] = value;
+			}
+		}
+
+		
+		public override ConnectionId LastTransferConnID
+		{
+			get
+			{
+				// This follows the same decode-once pattern as ConnID.
+				if (lazyParser.HasAttribute("LastTransferConnID") && !properties.Contains("LastTransferConnID"))
+				{
+					lazyParser.Parse("LastTransferConnID");
+				}
+
+				if(this.properties.Contains("LastTransferConnID"))
+				{
+					return (ConnectionId)this.properties["LastTransferConnID"];
+				}
+				
+				return (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set
+			{
+				this.properties["LastTransferConnID"] = value;
+			}
+		}
+
+		
+		public override string Location
+		{
+			get
+			{
+				if(this.properties.Contains("Location"))
+				{
+					return (string)this.properties["Location"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["Location"] = value;
+			}
+		}
+
+		
+		public override LocationInfoType LocationInfoType
+		{
+			get
+			{
+				if(this.properties.Contains("LocationInfoType"))
+				{
+					return (LocationInfoType)this.properties["LocationInfoType"];
+				}
+				
+				return (LocationInfoType)NullValues.GetDefault(typeof(LocationInfoType));
+			}
+			set
+			{
+				this.properties["LocationInfoType"] = value;
+			}
+		}
+
+		
+		public override MakeCallType MakeCallType
+		{
+			get
+			{
+				if(this.properties.Contains("MakeCallType"))
+				{
+					return (MakeCallType)this.properties["MakeCallType"];
+				}
+				
+				return (MakeCallType)NullValues.GetDefault(typeof(MakeCallType));
+			}
+			set
+			{
+				this.properties["MakeCallType"] = value;
+			}
+		}
+
+		
+		public override MonitorNextCallType MonitorNextCallType
+		{
+			get
+			{
+				if(this.properties.Contains("MonitorNextCallType"))
+				{
+					return (MonitorNextCallType)this.properties["MonitorNextCallType"];
+				}
+				
+				return (MonitorNextCallType)NullValues.GetDefault(typeof(MonitorNextCallType));
+			}
+			set
+			{
+				this.properties["MonitorNextCallType"] = value;
+			}
+		}
+
+		
+		public override long NetworkCallID
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkCallID"))
+				{
+					return (long)this.properties["NetworkCallID"];
+				}
+				
+				return (long)NullValues.GetDefault(typeof(long));
+			}
+			set
+			{
+				this.properties["NetworkCallID"] = value;
+			}
+		}
+
+		
+		public override NetworkCallState NetworkCallState
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkCallState"))
+				{
+					return (NetworkCallState)this.properties["NetworkCallState"];
+				}
+				
+				return (NetworkCallState)NullValues.GetDefault(typeof(NetworkCallState));
+			}
+			set
+			{
+				this.properties["NetworkCallState"] = value;
+			}
+		}
+
+		
+		public override string NetworkDestDN
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkDestDN"))
+				{
+					return (string)this.properties["NetworkDestDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["NetworkDestDN"] = value;
+			}
+		}
+
+		
+		public override NetworkDestState NetworkDestState
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkDestState"))
+				{
+					return (NetworkDestState)this.properties["NetworkDestState"];
+				}
+				
+				return (NetworkDestState)NullValues.GetDefault(typeof(NetworkDestState));
+			}
+			set
+			{
+				this.properties["NetworkDestState"] = value;
+			}
+		}
+
+		
+		public override int NetworkNodeID
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkNodeID"))
+				{
+					return (int)this.properties["NetworkNodeID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["NetworkNodeID"] = value;
+			}
+		}
+
+		
+		public override string NetworkOrigDN
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkOrigDN"))
+				{
+					return (string)this.properties["NetworkOrigDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["NetworkOrigDN"] = value;
+			}
+		}
+
+		
+		public override NetworkPartyRole NetworkPartyRole
+		{
+			get
+			{
+				if(this.properties.Contains("NetworkPartyRole"))
+				{
+					return (NetworkPartyRole)this.properties["NetworkPartyRole"];
+				}
+				
+				return (NetworkPartyRole)NullValues.GetDefault(typeof(NetworkPartyRole));
+			}
+			set
+			{
+				this.properties["NetworkPartyRole"] = value;
+			}
+		}
+
+		
+		public override string OtherDN
+		{
+			get
+			{
+				if(this.properties.Contains("OtherDN"))
+				{
+					return (string)this.properties["OtherDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["OtherDN"] = value;
+			}
+		}
+
+		
+		public override DNRole OtherDNRole
+		{
+			get
+			{
+				if(this.properties.Contains("OtherDNRole"))
+				{
+					return (DNRole)this.properties["OtherDNRole"];
+				}
+				
+				return (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set
+			{
+				this.properties["OtherDNRole"] = value;
+			}
+		}
+
+		
+		public override string OtherQueue
+		{
+			get
+			{
+				if(this.properties.Contains("OtherQueue"))
+				{
+					return (string)this.properties["OtherQueue"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["OtherQueue"] = value;
+			}
+		}
+
+		
+		public override int OtherTrunk
+		{
+			get
+			{
+				if(this.properties.Contains("OtherTrunk"))
+				{
+					return (int)this.properties["OtherTrunk"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["OtherTrunk"] = value;
+			}
+		}
+
+		
+		public override string Place
+		{
+			get
+			{
+				if(this.properties.Contains("Place"))
+				{
+					return (string)this.properties["Place"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["Place"] = value;
+			}
+		}
+
+		
+		public override ConnectionId PreviousConnID
+		{
+			get
+			{
+				// This follows the same decode-once pattern as ConnID.
+				if (lazyParser.HasAttribute("PreviousConnID") && !properties.Contains("PreviousConnID"))
+				{
+					lazyParser.Parse("PreviousConnID");
+				}
+
+				if(this.properties.Contains("PreviousConnID"))
+				{
+					return (ConnectionId)this.properties["PreviousConnID"];
+				}
+				
+				return (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set
+			{
+				this.properties["PreviousConnID"] = value;
+			}
+		}
+
+		
+		public override int PrivateMsgID
+		{
+			get
+			{
+				if(this.properties.Contains("PrivateMsgID"))
+				{
+					return (int)this.properties["PrivateMsgID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["PrivateMsgID"] = value;
+			}
+		}
+
+		
+		public override KeyValueCollection Reasons
+		{
+			get
+			{
+				// The collection is decoded on first access and cached. The same instance is
+				// returned on every later read.
+				if (lazyParser.HasAttribute("Reasons") && !properties.Contains("Reasons"))
+				{
+					lazyParser.Parse("Reasons");
+				}
+
+				if(this.properties.Contains("Reasons"))
+				{
+					return (KeyValueCollection)this.properties["Reasons"];
+				}
+				
+				return (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set
+			{
+				this.properties["Reasons"] = value;
+			}
+		}
+
+		
+		public override string RemoteDN
+		{
+			get
+			{
+				if(this.properties.Contains("RemoteDN"))
+				{
+					return (string)this.properties["RemoteDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["RemoteDN"] = value;
+			}
+		}
+
+		
+		/// <summary>
+		/// ReferenceID is not among the full constructor's arguments. It is present only after a
+		/// set, a decode or UpdateReference, so RetrieveReference returns null for freshly built
+		/// events.
+		/// </summary>
+		public override int ReferenceID
+		{
+			get
+			{
+				if(this.properties.Contains("ReferenceID"))
+				{
+					return (int)this.properties["ReferenceID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["ReferenceID"] = value;
+			}
+		}
+
+		
+		public override ServerRole RegistrationCode
+		{
+			get
+			{
+				if(this.properties.Contains("RegistrationCode"))
+				{
+					return (ServerRole)this.properties["RegistrationCode"];
+				}
+				
+				return (ServerRole)NullValues.GetDefault(typeof(ServerRole));
+			}
+			set
+			{
+				this.properties["RegistrationCode"] = value;
+			}
+		}
+
+		
+		public override RouteType RouteType
+		{
+			get
+			{
+				if(this.properties.Contains("RouteType"))
+				{
+					return (RouteType)this.properties["RouteType"];
+				}
+				
+				return (RouteType)NullValues.GetDefault(typeof(RouteType));
+			}
+			set
+			{
+				this.properties["RouteType"] = value;
+			}
+		}
+
+		
+		public override ServerRole ServerRole
+		{
+			get
+			{
+				if(this.properties.Contains("ServerRole"))
+				{
+					return (ServerRole)this.properties["ServerRole"];
+				}
+				
+				return (ServerRole)NullValues.GetDefault(typeof(ServerRole));
+			}
+			set
+			{
+				this.properties["ServerRole"] = value;
+			}
+		}
+
+		
+		public override string ServerVersion
+		{
+			get
+			{
+				if(this.properties.Contains("ServerVersion"))
+				{
+					return (string)this.properties["ServerVersion"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ServerVersion"] = value;
+			}
+		}
+
+		
+		public override string ServerXCapabilities
+		{
+			get
+			{
+				if(this.properties.Contains("ServerXCapabilities"))
+				{
+					return (string)this.properties["ServerXCapabilities"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ServerXCapabilities"] = value;
+			}
+		}
+
+		
+		public override int SessionID
+		{
+			get
+			{
+				if(this.properties.Contains("SessionID"))
+				{
+					return (int)this.properties["SessionID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["SessionID"] = value;
+			}
+		}
+
+		
+		public override string ThirdPartyDN
+		{
+			get
+			{
+				if(this.properties.Contains("ThirdPartyDN"))
+				{
+					return (string)this.properties["ThirdPartyDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ThirdPartyDN"] = value;
+			}
+		}
+
+		
+		public override DNRole ThirdPartyDNRole
+		{
+			get
+			{
+				if(this.properties.Contains("ThirdPartyDNRole"))
+				{
+					return (DNRole)this.properties["ThirdPartyDNRole"];
+				}
+				
+				return (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set
+			{
+				this.properties["ThirdPartyDNRole"] = value;
+			}
+		}
+
+		
+		public override string ThirdPartyQueue
+		{
+			get
+			{
+				if(this.properties.Contains("ThirdPartyQueue"))
+				{
+					return (string)this.properties["ThirdPartyQueue"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ThirdPartyQueue"] = value;
+			}
+		}
+
+		
+		public override int ThirdPartyTrunk
+		{
+			get
+			{
+				if(this.properties.Contains("ThirdPartyTrunk"))
+				{
+					return (int)this.properties["ThirdPartyTrunk"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["ThirdPartyTrunk"] = value;
+			}
+		}
+
+		
+		public override string ThisDN
+		{
+			get
+			{
+				if(this.properties.Contains("ThisDN"))
+				{
+					return (string)this.properties["ThisDN"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ThisDN"] = value;
+			}
+		}
+
+		
+		public override DNRole ThisDNRole
+		{
+			get
+			{
+				if(this.properties.Contains("ThisDNRole"))
+				{
+					return (DNRole)this.properties["ThisDNRole"];
+				}
+				
+				return (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set
+			{
+				this.properties["ThisDNRole"] = value;
+			}
+		}
+
+		
+		public override string ThisQueue
+		{
+			get
+			{
+				if(this.properties.Contains("ThisQueue"))
+				{
+					return (string)this.properties["ThisQueue"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["ThisQueue"] = value;
+			}
+		}
+
+		
+		public override int ThisTrunk
+		{
+			get
+			{
+				if(this.properties.Contains("ThisTrunk"))
+				{
+					return (int)this.properties["ThisTrunk"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["ThisTrunk"] = value;
+			}
+		}
+
+		
+		public override int Timeout
+		{
+			get
+			{
+				if(this.properties.Contains("Timeout"))
+				{
+					return (int)this.properties["Timeout"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["Timeout"] = value;
+			}
+		}
+
+		
+		public override ConnectionId TransferConnID
+		{
+			get
+			{
+				// This follows the same decode-once pattern as ConnID.
+				if (lazyParser.HasAttribute("TransferConnID") && !properties.Contains("TransferConnID"))
+				{
+					lazyParser.Parse("TransferConnID");
+				}
+
+				if(this.properties.Contains("TransferConnID"))
+				{
+					return (ConnectionId)this.properties["TransferConnID"];
+				}
+				
+				return (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set
+			{
+				this.properties["TransferConnID"] = value;
+			}
+		}
+
+		
+		public override int TransferredNetworkCallID
+		{
+			get
+			{
+				if(this.properties.Contains("TransferredNetworkCallID"))
+				{
+					return (int)this.properties["TransferredNetworkCallID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["TransferredNetworkCallID"] = value;
+			}
+		}
+
+		
+		public override int TransferredNetworkNodeID
+		{
+			get
+			{
+				if(this.properties.Contains("TransferredNetworkNodeID"))
+				{
+					return (int)this.properties["TransferredNetworkNodeID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["TransferredNetworkNodeID"] = value;
+			}
+		}
+
+		
+		public override KeyValueCollection TreatmentParameters
+		{
+			get
+			{
+				// The collection is decoded on first access and cached. The same instance is
+				// returned on every later read.
+				if (lazyParser.HasAttribute("TreatmentParameters") && !properties.Contains("TreatmentParameters"))
+				{
+					lazyParser.Parse("TreatmentParameters");
+				}
+
+				if(this.properties.Contains("TreatmentParameters"))
+				{
+					return (KeyValueCollection)this.properties["TreatmentParameters"];
+				}
+				
+				return (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set
+			{
+				this.properties["TreatmentParameters"] = value;
+			}
+		}
+
+		
+		public override TreatmentType TreatmentType
+		{
+			get
+			{
+				if(this.properties.Contains("TreatmentType"))
+				{
+					return (TreatmentType)this.properties["TreatmentType"];
+				}
+				
+				return (TreatmentType)NullValues.GetDefault(typeof(TreatmentType));
+			}
+			set
+			{
+				this.properties["TreatmentType"] = value;
+			}
+		}
+
+		
+		public override KeyValueCollection UserData
+		{
+			get
+			{
+				// The collection is decoded on first access and cached. A caller that changes the
+				// returned collection changes the event's stored UserData.
+				if (lazyParser.HasAttribute("UserData") && !properties.Contains("UserData"))
+				{
+					lazyParser.Parse("UserData");
+				}
+
+				if(this.properties.Contains("UserData"))
+				{
+					return (KeyValueCollection)this.properties["UserData"];
+				}
+				
+				return (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set
+			{
+				this.properties["UserData"] = value;
+			}
+		}
+
+		
+		public override int UserEvent
+		{
+			get
+			{
+				if(this.properties.Contains("UserEvent"))
+				{
+					return (int)this.properties["UserEvent"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["UserEvent"] = value;
+			}
+		}
+
+		
+		public override int XReferenceID
+		{
+			get
+			{
+				if(this.properties.Contains("XReferenceID"))
+				{
+					return (int)this.properties["XReferenceID"];
+				}
+				
+				return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+			{
+				this.properties["XReferenceID"] = value;
+			}
+		}
+
+		
+		public override string CallUuid
+		{
+			get
+			{
+				if(this.properties.Contains("CallUuid"))
+				{
+					return (string)this.properties["CallUuid"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["CallUuid"] = value;
+			}
+		}
+
+		
+		public override string NewCallUuid
+		{
+			get
+			{
+				if(this.properties.Contains("NewCallUuid"))
+				{
+					return (string)this.properties["NewCallUuid"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["NewCallUuid"] = value;
+			}
+		}
+
+		
+		public override string OriginalCallUuid
+		{
+			get
+			{
+				if(this.properties.Contains("OriginalCallUuid"))
+				{
+					return (string)this.properties["OriginalCallUuid"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["OriginalCallUuid"] = value;
+			}
+		}
+
+		
+		public override string PartyUuid
+		{
+			get
+			{
+				if(this.properties.Contains("PartyUuid"))
+				{
+					return (string)this.properties["PartyUuid"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["PartyUuid"] = value;
+			}
+		}
+
+		
+		public override string RefCallUuid
+		{
+			get
+			{
+				if(this.properties.Contains("RefCallUuid"))
+				{
+					return (string)this.properties["RefCallUuid"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["RefCallUuid"] = value;
+			}
+		}
+
+		
+		public override Reliability Reliability
+		{
+			get
+			{
+				if(this.properties.Contains("Reliability"))
+				{
+					return (Reliability)this.properties["Reliability"];
+				}
+				
+				return (Reliability)NullValues.GetDefault(typeof(Reliability));
+			}
+			set
+			{
+				this.properties["Reliability"] = value;
+			}
+		}
+
+		
+		public override long ServerStartTime
+		{
+			get
+			{
+				if(this.properties.Contains("ServerStartTime"))
+				{
+					return (long)this.properties["ServerStartTime"];
+				}
+				
+				return (long)NullValues.GetDefault(typeof(long));
+			}
+			set
+			{
+				this.properties["ServerStartTime"] = value;
+			}
+		}
+
+		
+		public override long EventSequenceNumber
+		{
+			get
+			{
+				if(this.properties.Contains("EventSequenceNumber"))
+				{
+					return (long)this.properties["EventSequenceNumber"];
+				}
+				
+				return (long)NullValues.GetDefault(typeof(long));
+			}
+			set
+			{
+				this.properties["EventSequenceNumber"] = value;
+			}
+		}
+
+		
+		public override MediaType MediaType
+		{
+			get
+			{
+				if(this.properties.Contains("MediaType"))
+				{
+					return (MediaType)this.properties["MediaType"];
+				}
+				
+				return (MediaType)NullValues.GetDefault(typeof(MediaType));
+			}
+			set
+			{
+				this.properties["MediaType"] = value;
+			}
+		}
+
+		
+		public override CallType LocalCallType
+		{
+			get
+			{
+				if(this.properties.Contains("LocalCallType"))
+				{
+					return (CallType)this.properties["LocalCallType"];
+				}
+				
+				return (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set
+			{
+				this.properties["LocalCallType"] = value;
+			}
+		}
+
+		
+		public override CallType PropagatedCallType
+		{
+			get
+			{
+				if(this.properties.Contains("PropagatedCallType"))
+				{
+					return (CallType)this.properties["PropagatedCallType"];
+				}
+				
+				return (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set
+			{
+				this.properties["PropagatedCallType"] = value;
+			}
+		}
+
+		
+		public override string SubscriptionID
+		{
+			get
+			{
+				if(this.properties.Contains("SubscriptionID"))
+				{
+					return (string)this.properties["SubscriptionID"];
+				}
+				
+				return (string)NullValues.GetDefault(typeof(string));
+			}
+			set
+			{
+				this.properties["SubscriptionID"] = value;
+			}
+		}
+
+		
+		public override CallHistoryInfo CallHistory
+		{
+			get
+			{
+				if(this.properties.Contains("CallHistory"))
+				{
+					return (CallHistoryInfo)this.properties["CallHistory"];
+				}
+				
+				return (CallHistoryInfo)NullValues.GetDefault(typeof(CallHistoryInfo));
+			}
+			set
+			{
+				this.properties["CallHistory"] = value;
+			}
+		}
+
+		
+		public override TimeStamp Time
+		{
+			get
+			{
+				if(this.properties.Contains("Time"))
+				{
+					return (TimeStamp)this.properties["Time"];
+				}
+				
+				return (TimeStamp)NullValues.GetDefault(typeof(TimeStamp));
+			}
+			set
+			{
+				this.properties["Time"] = value;
+			}
+		}
+
+		
+		/// <summary>
+		/// This returns the live dictionary, not a copy. Writes through it skip the type casts done
+		/// by the indexer setter.
+		/// </summary>
+		public IDictionary Properties
+		{
+			get
+			{
+				return this.properties;
+			}
+		}
+
+		/// <summary>
+		/// This is the shared static table, so changes made through it affect every instance of
+		/// this event type.
+		/// </summary>
+		public IDictionary AttrsInfo
+		{
+			get
+			{
+				return attrsInfo;
+			}
+		}
+
+		/// <summary>
+		/// The getter reads the base Endpoint, while the setter writes the end_point field
+		/// directly.
+		/// </summary>
+		Endpoint IEndpointSupport.Endpoint
+		{
+			get
+			{
+				return base.Endpoint;
+			}
+			set
+			{
+				this.end_point = value;
+			}
+		}
+
+		/// <summary>
+		/// The description is stored on the base field and used by the protocol layer for this
+		/// event.
+		/// </summary>
+		public void SetProtocolDescription(ProtocolDescription pd)
+		{
+			this.protocolDescr = pd;
+		}
+
+		/// <summary>
+		/// This lets the protocol id be updated after the event has been created.
+		/// </summary>
+		public void SetProtocolId(int prot_id)
+		{
+			this.protId = prot_id;
+		}
+
+		private ArrayList packagers;
+
+		public IList CustomPackagers
+		{
+			get
+			{
+				return this.packagers;
+			}
+		}
+
+		/// <summary>
+		/// This returns the boxed int ReferenceID, or null when none was set, so callers can tell
+		/// whether a reference is attached.
+		/// </summary>
+		public object RetrieveReference()
+		{
+			// The presence check separates "never set" (null) from a stored ReferenceID of 0. The
+			// typed ReferenceID getter would return the default for both.
+			if(!this.properties.Contains("ReferenceID"))
+			{
+				return null;
+			}
+			
+			return this.ReferenceID;
+		}
+
+		public void UpdateReference(object reference)
+		{
+			// A null reference leaves any existing ReferenceID unchanged, rather than clearing it.
+			if(reference == null)
+			{
+				return;
+			}
+			
+			// The reference must be a boxed int. Any other type throws InvalidCastException here.
+			this.ReferenceID = (int)reference;
+		}
+
+		/// <summary>
+		/// Reads go through lazy decoding. Writes only accept the names listed in the setter.
+		/// </summary>
+		public override object this [string name]
+		{
+			get
+			{
+				// A stored value wins over the packed data, so a value set before the first read
+				// is returned as set and is never overwritten by decoding.
+				if (this.properties.Contains(name))
+				{
+					return this.properties[name];
+				}
+
+				// Unlike the typed getters, this getter has no default fallback. A name that is
+				// neither stored nor decodable yields null from the HybridDictionary lookup,
+				// including for int, long and enum attributes.
+				if (lazyParser.HasAttribute(name))
+				{
+					// Parse is expected to place the decoded value into properties under the same
+					// name. The lookup below depends on that.
+					lazyParser.Parse(name);
+				}
+
+				// This is reached both after a successful parse and for unknown names. In the
+				// second case the result is null, not an exception.
+				return this.properties[name];
+
+			}
+			set
+			{
+			    // Only the names in this chain are stored. Any other name, including "CallHistory"
+			    // and "Time", is silently dropped, so a value set through the indexer under one of
+			    // those names is lost without error. Use the typed properties for those two.
+			    if (string.Compare(name, "AccessNumber") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "AddressInfoStatus") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "AddressInfoType") == 0)
+				    properties[name] = (AddressInfoType)value;
+			    else
+				if (string.Compare(name, "AddressType") == 0)
+				    properties[name] = (AddressType)value;
+			    else
+				if (string.Compare(name, "AgentID") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "AgentWorkMode") == 0)
+				    properties[name] = (AgentWorkMode)value;
+			    else
+				if (string.Compare(name, "ANI") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ApplicationName") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "CallID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "CallInfoType") == 0)
+				    properties[name] = (CallInfoType)value;
+			    else
+				if (string.Compare(name, "CallState") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "CallType") == 0)
+				    properties[name] = (CallType)value;
+			    else
+				if (string.Compare(name, "Capabilities") == 0)
+				    properties[name] = (EventMask)value;
+			    else
+				if (string.Compare(name, "Cause") == 0)
+				    properties[name] = (Cause)value;
+			    else
+				if (string.Compare(name, "ClientID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "CollectedDigits") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ConnID") == 0)
+				    properties[name] = (ConnectionId)value;
+			    else
+				if (string.Compare(name, "CustomerID") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "DNIS") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ErrorCode") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "ErrorMessage") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "Extensions") == 0)
+				    properties[name] = (KeyValueCollection)value;
+			    else
+				if (string.Compare(name, "FileHandle") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "FirstTransferConnID") == 0)
+				    properties[name] = (ConnectionId)value;
+			    else
+				if (string.Compare(name, "ForwardMode") == 0)
+				    properties[name] = (ForwardMode)value;
+			    else
+				if (string.Compare(name, "HomeLocation") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "LastCollectedDigit") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "LastTransferConnID") == 0)
+				    properties[name] = (ConnectionId)value;
+			    else
+				if (string.Compare(name, "Location") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "LocationInfoType") == 0)
+				    properties[name] = (LocationInfoType)value;
+			    else
+				if (string.Compare(name, "MakeCallType") == 0)
+				    properties[name] = (MakeCallType)value;
+			    else
+				if (string.Compare(name, "MonitorNextCallType") == 0)
+				    properties[name] = (MonitorNextCallType)value;
+			    else
+				if (string.Compare(name, "NetworkCallID") == 0)
+				    properties[name] = (long)value;
+			    else
+				if (string.Compare(name, "NetworkCallState") == 0)
+				    properties[name] = (NetworkCallState)value;
+			    else
+				if (string.Compare(name, "NetworkDestDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "NetworkDestState") == 0)
+				    properties[name] = (NetworkDestState)value;
+			    else
+				if (string.Compare(name, "NetworkNodeID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "NetworkOrigDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "NetworkPartyRole") == 0)
+				    properties[name] = (NetworkPartyRole)value;
+			    else
+				if (string.Compare(name, "OtherDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "OtherDNRole") == 0)
+				    properties[name] = (DNRole)value;
+			    else
+				if (string.Compare(name, "OtherQueue") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "OtherTrunk") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "Place") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "PreviousConnID") == 0)
+				    properties[name] = (ConnectionId)value;
+			    else
+				if (string.Compare(name, "PrivateMsgID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "Reasons") == 0)
+				    properties[name] = (KeyValueCollection)value;
+			    else
+				if (string.Compare(name, "RemoteDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ReferenceID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "RegistrationCode") == 0)
+				    properties[name] = (ServerRole)value;
+			    else
+				if (string.Compare(name, "RouteType") == 0)
+				    properties[name] = (RouteType)value;
+			    else
+				if (string.Compare(name, "ServerRole") == 0)
+				    properties[name] = (ServerRole)value;
+			    else
+				if (string.Compare(name, "ServerVersion") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ServerXCapabilities") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "SessionID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "ThirdPartyDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ThirdPartyDNRole") == 0)
+				    properties[name] = (DNRole)value;
+			    else
+				if (string.Compare(name, "ThirdPartyQueue") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ThirdPartyTrunk") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "ThisDN") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ThisDNRole") == 0)
+				    properties[name] = (DNRole)value;
+			    else
+				if (string.Compare(name, "ThisQueue") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "ThisTrunk") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "Timeout") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "TransferConnID") == 0)
+				    properties[name] = (ConnectionId)value;
+			    else
+				if (string.Compare(name, "TransferredNetworkCallID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "TransferredNetworkNodeID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "TreatmentParameters") == 0)
+				    properties[name] = (KeyValueCollection)value;
+			    else
+				if (string.Compare(name, "TreatmentType") == 0)
+				    properties[name] = (TreatmentType)value;
+			    else
+				if (string.Compare(name, "UserData") == 0)
+				    properties[name] = (KeyValueCollection)value;
+			    else
+				if (string.Compare(name, "UserEvent") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "XReferenceID") == 0)
+				    properties[name] = (int)value;
+			    else
+				if (string.Compare(name, "CallUuid") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "NewCallUuid") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "OriginalCallUuid") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "PartyUuid") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "RefCallUuid") == 0)
+				    properties[name] = (string)value;
+			    else
+				if (string.Compare(name, "Reliability") == 0)
+				    properties[name] = (Reliability)value;
+			    else
+				if (string.Compare(name, "ServerStartTime") == 0)
+				    properties[name] = (long)value;
+			    else
+				if (string.Compare(name, "EventSequenceNumber") == 0)
+				    properties[name] = (long)value;
+			    else
+				if (string.Compare(name, "MediaType") == 0)
+				    properties[name] = (MediaType)value;
+			    else
+				if (string.Compare(name, "LocalCallType") == 0)
+				    properties[name] = (CallType)value;
+			    else
+				if (string.Compare(name, "PropagatedCallType") == 0)
+				    properties[name] = (CallType)value;
+			    else
+				if (string.Compare(name, "SubscriptionID") == 0)
+				    properties[name] = (string)value;
+			}
+		}
+
+		/// <summary>
+		/// Contains is the only check that sees both stored and packed attributes.
+		/// Properties.Contains alone misses attributes that have not been read yet.
+		/// </summary>
+		public override bool Contains( string name)
+		{
+		    // This reports true for attributes that are still packed and not yet decoded. A true
+		    // result therefore does not mean Properties already holds the key.
+		    return properties.Contains(name) || lazyParser.HasAttribute(name);
+		}
+
+		//used for hide & truncate
+		public override string ToString(bool hide, bool truncate)
+		{
+            return ToStringHelper.ToString(this, hide, truncate);
+		}
+
+	}
+}

@@ -1,0 +1,230 @@
+using System;
+
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+	/// <summary>
+	/// Abstract message for a released call. Callers obtain instances only through the Create
+	/// factories, because the constructor is internal; every factory returns an EventReleasedData,
+	/// which supplies the property storage.
+	/// </summary>
+	[Serializable]
+	public abstract class EventReleased: AbstractMessageBase, IMessage, IProtocolDescriptionSupport, TServerEvent
+	{
+		/// <summary>
+		/// Returned by Name. Keep it equal to the class name, because the identifier and the name
+		/// are published together as constants.
+		/// </summary>
+		public const string MessageName = "EventReleased";
+		/// <summary>
+		/// Numeric message identifier, 65, returned by Id. It must stay distinct from the other
+		/// event identifiers in this protocol, such as EventHeld's 66, or messages would be
+		/// confused.
+		/// </summary>
+		public const int MessageId = 65;
+		/// <summary>
+		/// Returned by the Endpoint property. Nothing in this class assigns it, so the value is
+		/// whatever a subclass or the protocol layer stores; until then it is null.
+		/// </summary>
+		protected Endpoint end_point;
+		/// <summary>
+		/// Returned by ProtocolId. Nothing here assigns it, so it stays zero unless a subclass sets
+		/// it.
+		/// </summary>
+		protected int protId;
+
+		public abstract string AccessNumber { get; set; }
+		public abstract int AddressInfoStatus { get; set; }
+		public abstract AddressInfoType AddressInfoType { get; set; }
+		public abstract AddressType AddressType { get; set; }
+		public abstract string AgentID { get; set; }
+		public abstract AgentWorkMode AgentWorkMode { get; set; }
+		public abstract string ANI { get; set; }
+		public abstract string ApplicationName { get; set; }
+		public abstract int CallID { get; set; }
+		public abstract CallInfoType CallInfoType { get; set; }
+		public abstract int CallState { get; set; }
+		public abstract CallType CallType { get; set; }
+		public abstract EventMask Capabilities { get; set; }
+		public abstract Cause Cause { get; set; }
+		public abstract int ClientID { get; set; }
+		public abstract string CollectedDigits { get; set; }
+		public abstract ConnectionId ConnID { get; set; }
+		public abstract string CustomerID { get; set; }
+		public abstract string DNIS { get; set; }
+		public abstract int ErrorCode { get; set; }
+		public abstract string ErrorMessage { get; set; }
+		public abstract KeyValueCollection Extensions { get; set; }
+		public abstract int FileHandle { get; set; }
+		public abstract ConnectionId FirstTransferConnID { get; set; }
+		public abstract ForwardMode ForwardMode { get; set; }
+		public abstract string HomeLocation { get; set; }
+		public abstract int LastCollectedDigit { get; set; }
+		public abstract ConnectionId LastTransferConnID { get; set; }
+		public abstract string Location { get; set; }
+		public abstract LocationInfoType LocationInfoType { get; set; }
+		public abstract MakeCallType MakeCallType { get; set; }
+		public abstract MonitorNextCallType MonitorNextCallType { get; set; }
+		public abstract long NetworkCallID { get; set; }
+		public abstract NetworkCallState NetworkCallState { get; set; }
+		public abstract string NetworkDestDN { get; set; }
+		public abstract NetworkDestState NetworkDestState { get; set; }
+		public abstract int NetworkNodeID { get; set; }
+		public abstract string NetworkOrigDN { get; set; }
+		public abstract NetworkPartyRole NetworkPartyRole { get; set; }
+		public abstract string OtherDN { get; set; }
+		public abstract DNRole OtherDNRole { get; set; }
+		public abstract string OtherQueue { get; set; }
+		public abstract int OtherTrunk { get; set; }
+		public abstract string Place { get; set; }
+		public abstract ConnectionId PreviousConnID { get; set; }
+		public abstract int PrivateMsgID { get; set; }
+		public abstract KeyValueCollection Reasons { get; set; }
+		public abstract string RemoteDN { get; set; }
+		public abstract int ReferenceID { get; set; }
+		public abstract ServerRole RegistrationCode { get; set; }
+		public abstract RouteType RouteType { get; set; }
+		public abstract ServerRole ServerRole { get; set; }
+		public abstract string ServerVersion { get; set; }
+		public abstract string ServerXCapabilities { get; set; }
+		public abstract int SessionID { get; set; }
+		public abstract string ThirdPartyDN { get; set; }
+		public abstract DNRole ThirdPartyDNRole { get; set; }
+		public abstract string ThirdPartyQueue { get; set; }
+		public abstract int ThirdPartyTrunk { get; set; }
+		public abstract string ThisDN { get; set; }
+		public abstract DNRole ThisDNRole { get; set; }
+		public abstract string ThisQueue { get; set; }
+		public abstract int ThisTrunk { get; set; }
+		public abstract int Timeout { get; set; }
+		public abstract ConnectionId TransferConnID { get; set; }
+		public abstract int TransferredNetworkCallID { get; set; }
+		public abstract int TransferredNetworkNodeID { get; set; }
+		public abstract KeyValueCollection TreatmentParameters { get; set; }
+		public abstract TreatmentType TreatmentType { get; set; }
+		public abstract KeyValueCollection UserData { get; set; }
+		public abstract int UserEvent { get; set; }
+		public abstract int XReferenceID { get; set; }
+		public abstract string CallUuid { get; set; }
+		public abstract string NewCallUuid { get; set; }
+		public abstract string OriginalCallUuid { get; set; }
+		public abstract string PartyUuid { get; set; }
+		public abstract string RefCallUuid { get; set; }
+		public abstract Reliability Reliability { get; set; }
+		public abstract long ServerStartTime { get; set; }
+		public abstract long EventSequenceNumber { get; set; }
+		public abstract MediaType MediaType { get; set; }
+		public abstract CallType LocalCallType { get; set; }
+		public abstract CallType PropagatedCallType { get; set; }
+		public abstract string SubscriptionID { get; set; }
+		public abstract CallHistoryInfo CallHistory { get; set; }
+		public abstract TimeStamp Time { get; set; }
+		/// <summary>
+		/// Gives access to an attribute by its name instead of by its typed property. Use Contains
+		/// first to test whether a named attribute is present.
+		/// </summary>
+		public abstract object this[string name] { get; set; }
+		public abstract bool Contains(string name);
+		/// <summary>
+		/// The hide and truncate flags control how the text is produced. The parameterless ToString
+		/// passes true for both.
+		/// </summary>
+		public abstract string ToString(bool hide, bool truncate);
+
+		/// <summary>
+		/// The constructor is internal, so only this assembly can derive from the class. Outside
+		/// code must go through Create.
+		/// </summary>
+		internal EventReleased()
+		{}
+
+		/// <summary>
+		/// Returns an empty message. Every attribute is left for the caller to set through its
+		/// property.
+		/// </summary>
+		public static EventReleased Create()
+		{
+			return new EventReleasedData();
+		}
+
+		/// <summary>
+		/// Argument order must match the EventReleasedData constructor exactly. Many neighbouring
+		/// parameters share a type, such as string, int, ConnectionId or DNRole, so swapped
+		/// arguments still compile but land in the wrong attribute.
+		/// </summary>
+		public static EventReleased Create(string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time)
+		{
+			return new EventReleasedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType, capabilities, cause, clientID, collectedDigits, connID, customerID, dNIS, errorCode, errorMessage, extensions, fileHandle, firstTransferConnID, forwardMode, homeLocation, lastCollectedDigit, lastTransferConnID, location, locationInfoType, makeCallType, monitorNextCallType, networkCallID, networkCallState, networkDestDN, networkDestState, networkNodeID, networkOrigDN, networkPartyRole, otherDN, otherDNRole, otherQueue, otherTrunk, place, previousConnID, privateMsgID, reasons, remoteDN, registrationCode, routeType, serverRole, serverVersion, serverXCapabilities, sessionID, thirdPartyDN, thirdPartyDNRole, thirdPartyQueue, thirdPartyTrunk, thisDN, thisDNRole, thisQueue, thisTrunk, timeout, transferConnID, transferredNetworkCallID, transferredNetworkNodeID, treatmentParameters, treatmentType, userData, userEvent, xReferenceID, callUuid, newCallUuid, originalCallUuid, partyUuid, refCallUuid, reliability, serverStartTime, eventSequenceNumber, mediaType, localCallType, propagatedCallType, subscriptionID, callHistory, time);
+		}
+
+		/// <summary>
+		/// Returns a message with only its timestamp set.
+		/// </summary>
+		public static EventReleased Create(TimeStamp time)
+		{
+			return new EventReleasedData(time);
+		}
+
+		public string Name
+		{
+			get
+			{
+				return MessageName;
+			}
+		}
+
+		public int Id
+		{
+			get
+			{
+				return MessageId;
+			}
+		}
+
+		/// <summary>
+		/// Defaults to the hidden, truncated form, so logging a message with plain ToString passes
+		/// true for both flags.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+		/// <summary>
+		/// Every instance starts with the shared protocol description from TServerProtocolFactory.
+		/// A subclass can replace it, because the field is protected.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = TServerProtocolFactory.protocolDescription;
+
+		/// <summary>
+		/// Virtual, so a subclass may report the endpoint from its own storage instead of
+		/// end_point.
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			get
+			{
+				return end_point;
+			}
+		}
+
+		public ProtocolDescription ProtocolDescription
+		{
+			get
+			{
+				return protocolDescr;
+			}
+		}
+
+		public int ProtocolId
+		{
+			get
+			{
+				return protId;
+			}
+		}
+	}
+
+}

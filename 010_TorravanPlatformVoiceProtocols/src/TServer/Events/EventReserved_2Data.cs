@@ -1,0 +1,1574 @@
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+	using System;
+	using System.Collections;
+	using System.Collections.Specialized;
+	using Torravan.Platform.Commons.Collections;
+	using Torravan.Platform.Commons.Protocols;
+	using Torravan.Platform.Commons.Protocols.Internal;
+	using Torravan.Platform.Voice.Protocols.Internal;
+
+	/// <summary>
+	/// Instances are serializable. Every value stored in properties must also be serializable, or
+	/// serializing the event fails at run time.
+	/// </summary>
+	[Serializable]
+	sealed class EventReserved_2Data : EventReserved_2, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+	{
+		/// <summary>
+		/// Static metadata keyed by property name. It is shared by every instance and filled once
+		/// by the static constructor.
+		/// </summary>
+		private static readonly Hashtable attrsInfo;
+
+		/// <summary>
+		/// Created in every constructor through this(), so the getters can call it without a null
+		/// check.
+		/// </summary>
+		private readonly CodecLazyParser lazyParser;
+
+		public CodecLazyParser LazyParser
+		{
+			get { return lazyParser; }
+		}
+
+		public string GetEnumDescription(Type enumType, int val)
+		{
+			// Delegates to the TServer enum description table. Any lookup for an unknown value is
+			// handled there and not here.
+			return TServerEnumDescription.GetDescription(enumType, val);
+		}
+
+		/// <summary>
+		/// Holds every attribute value keyed by name. A key's presence, and not its value, decides
+		/// whether an attribute counts as set, so storing null or a default still marks it present.
+		/// </summary>
+		private readonly IDictionary properties = new HybridDictionary();
+
+		/// <summary>
+		/// This field is never assigned in this class, so CustomPackagers returns null unless
+		/// something else sets it.
+		/// </summary>
+		private System.Collections.ArrayList packagers = null;
+
+		/// <summary>
+		/// Every other constructor chains here so the lazy parser exists before any property is
+		/// stored or read.
+		/// </summary>
+		public EventReserved_2Data()
+		{
+			lazyParser = new CodecLazyParser(this);
+		}
+
+		/// <summary>
+		/// Stores every argument, defaults and nulls included. An event built this way reports all
+		/// of these attributes as present, and the lazy parser is never consulted for them.
+		/// </summary>
+		public EventReserved_2Data(
+			string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time)
+			: this()
+		{
+			this.properties["AccessNumber"] = accessNumber;
+			this.properties["AddressInfoStatus"] = addressInfoStatus;
+			this.properties["AddressInfoType"] = addressInfoType;
+			this.properties["AddressType"] = addressType;
+			this.properties["AgentID"] = agentID;
+			this.properties["AgentWorkMode"] = agentWorkMode;
+			this.properties["ANI"] = aNI;
+			this.properties["ApplicationName"] = applicationName;
+			this.properties["CallID"] = callID;
+			this.properties["CallInfoType"] = callInfoType;
+			this.properties["CallState"] = callState;
+			this.properties["CallType"] = callType;
+			this.properties["Capabilities"] = capabilities;
+			this.properties["Cause"] = cause;
+			this.properties["ClientID"] = clientID;
+			this.properties["CollectedDigits"] = collectedDigits;
+			this.properties["ConnID"] = connID;
+			this.properties["CustomerID"] = customerID;
+			this.properties["DNIS"] = dNIS;
+			this.properties["ErrorCode"] = errorCode;
+			this.properties["ErrorMessage"] = errorMessage;
+			this.properties["Extensions"] = extensions;
+			this.properties["FileHandle"] = fileHandle;
+			this.properties["FirstTransferConnID"] = firstTransferConnID;
+			this.properties["ForwardMode"] = forwardMode;
+			this.properties["HomeLocation"] = homeLocation;
+			this.properties["LastCollectedDigit"] = lastCollectedDigit;
+			this.properties["LastTransferConnID"] = lastTransferConnID;
+			this.properties["Location"] = location;
+			this.properties["LocationInfoType"] = locationInfoType;
+			this.properties["MakeCallType"] = makeCallType;
+			this.properties["MonitorNextCallType"] = monitorNextCallType;
+			this.properties["NetworkCallID"] = networkCallID;
+			this.properties["NetworkCallState"] = networkCallState;
+			this.properties["NetworkDestDN"] = networkDestDN;
+			this.properties["NetworkDestState"] = networkDestState;
+			this.properties["NetworkNodeID"] = networkNodeID;
+			this.properties["NetworkOrigDN"] = networkOrigDN;
+			this.properties["NetworkPartyRole"] = networkPartyRole;
+			this.properties["OtherDN"] = otherDN;
+			this.properties["OtherDNRole"] = otherDNRole;
+			this.properties["OtherQueue"] = otherQueue;
+			this.properties["OtherTrunk"] = otherTrunk;
+			this.properties["Place"] = place;
+			this.properties["PreviousConnID"] = previousConnID;
+			this.properties["PrivateMsgID"] = privateMsgID;
+			this.properties["Reasons"] = reasons;
+			this.properties["RemoteDN"] = remoteDN;
+			this.properties["RegistrationCode"] = registrationCode;
+			this.properties["RouteType"] = routeType;
+			this.properties["ServerRole"] = serverRole;
+			this.properties["ServerVersion"] = serverVersion;
+			this.properties["ServerXCapabilities"] = serverXCapabilities;
+			this.properties["SessionID"] = sessionID;
+			this.properties["ThirdPartyDN"] = thirdPartyDN;
+			this.properties["ThirdPartyDNRole"] = thirdPartyDNRole;
+			this.properties["ThirdPartyQueue"] = thirdPartyQueue;
+			this.properties["ThirdPartyTrunk"] = thirdPartyTrunk;
+			this.properties["ThisDN"] = thisDN;
+			this.properties["ThisDNRole"] = thisDNRole;
+			this.properties["ThisQueue"] = thisQueue;
+			this.properties["ThisTrunk"] = thisTrunk;
+			this.properties["Timeout"] = timeout;
+			this.properties["TransferConnID"] = transferConnID;
+			this.properties["TransferredNetworkCallID"] = transferredNetworkCallID;
+			this.properties["TransferredNetworkNodeID"] = transferredNetworkNodeID;
+			this.properties["TreatmentParameters"] = treatmentParameters;
+			this.properties["TreatmentType"] = treatmentType;
+			this.properties["UserData"] = userData;
+			this.properties["UserEvent"] = userEvent;
+			this.properties["XReferenceID"] = xReferenceID;
+			this.properties["CallUuid"] = callUuid;
+			this.properties["NewCallUuid"] = newCallUuid;
+			this.properties["OriginalCallUuid"] = originalCallUuid;
+			this.properties["PartyUuid"] = partyUuid;
+			this.properties["RefCallUuid"] = refCallUuid;
+			this.properties["Reliability"] = reliability;
+			this.properties["ServerStartTime"] = serverStartTime;
+			this.properties["EventSequenceNumber"] = eventSequenceNumber;
+			this.properties["MediaType"] = mediaType;
+			this.properties["LocalCallType"] = localCallType;
+			this.properties["PropagatedCallType"] = propagatedCallType;
+			this.properties["SubscriptionID"] = subscriptionID;
+			this.properties["CallHistory"] = callHistory;
+			this.properties["Time"] = time;
+		}
+
+		/// <summary>
+		/// Builds the per-type attribute table once for all instances. Each entry gives the stored
+		/// type, the protocol attribute name, its numeric tag as a string, and flags passed
+		/// straight through to AttributeInfo. The keys must match the keys used in properties, or
+		/// serialization and lookup by name will not line up.
+		/// </summary>
+		static EventReserved_2Data()
+		{
+			attrsInfo = new Hashtable();
+			attrsInfo["AccessNumber"] = new AttributeInfo(typeof(string), @"AttributeAccessNumber", @"90", false, false, true, false);
+			attrsInfo["AddressInfoStatus"] = new AttributeInfo(typeof(int), @"AttributeAddressInfoStatus", @"57", false, false, true, false);
+			attrsInfo["AddressInfoType"] = new AttributeInfo(typeof(AddressInfoType), @"AttributeAddressInfoType", @"56", false, false, true, false);
+			attrsInfo["AddressType"] = new AttributeInfo(typeof(AddressType), @"AttributeAddressType", @"47", false, false, true, false);
+			attrsInfo["AgentID"] = new AttributeInfo(typeof(string), @"AttributeAgentID", @"14", false, false, true, false);
+			attrsInfo["AgentWorkMode"] = new AttributeInfo(typeof(AgentWorkMode), @"AttributeAgentWorkMode", @"16", false, false, true, false);
+			attrsInfo["ANI"] = new AttributeInfo(typeof(string), @"AttributeANI", @"19", false, false, true, false);
+			attrsInfo["ApplicationName"] = new AttributeInfo(typeof(string), @"AttributeApplicationName", @"64", false, false, true, false);
+			attrsInfo["CallID"] = new AttributeInfo(typeof(int), @"AttributeCallID", @"3", false, false, true, false);
+			attrsInfo["CallInfoType"] = new AttributeInfo(typeof(CallInfoType), @"AttributeCallInfoType", @"74", false, false, true, false);
+			attrsInfo["CallState"] = new AttributeInfo(typeof(int), @"AttributeCallState", @"13", false, false, true, false);
+			attrsInfo["CallType"] = new AttributeInfo(typeof(CallType), @"AttributeCallType", @"54", false, false, true, false);
+			// Entries built with CodecAttributeInfo name the codec used for that attribute. These
+			// are exactly the attributes whose getters decode lazily: Capabilities, the
+			// ConnectionId fields and the KeyValueCollection fields.
+			attrsInfo["Capabilities"] = new CodecAttributeInfo<EventMaskCodec>(typeof(EventMask), @"AttributeCapabilities", @"63", false, false, true, false);
+			attrsInfo["Cause"] = new AttributeInfo(typeof(Cause), @"AttributeCause", @"114", false, false, true, false);
+			attrsInfo["ClientID"] = new AttributeInfo(typeof(int), @"AttributeClientID", @"102", false, false, true, false);
+			attrsInfo["CollectedDigits"] = new AttributeInfo(typeof(string), @"AttributeCollectedDigits", @"43", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), @"AttributeConnID", @"9", false, false, true, false);
+			attrsInfo["CustomerID"] = new AttributeInfo(typeof(string), @"AttributeCustomerID", @"76", false, false, true, false);
+			attrsInfo["DNIS"] = new AttributeInfo(typeof(string), @"AttributeDNIS", @"18", false, false, true, false);
+			attrsInfo["ErrorCode"] = new AttributeInfo(typeof(int), @"AttributeErrorCode", @"46", false, false, true, false);
+			attrsInfo["ErrorMessage"] = new AttributeInfo(typeof(string), @"AttributeErrorMessage", @"1", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), @"AttributeExtensions", @"53", false, false, true, false);
+			attrsInfo["FileHandle"] = new AttributeInfo(typeof(int), @"AttributeFileHandle", @"34", false, false, true, false);
+			attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), @"AttributeFirstTransferConnID", @"106", false, false, true, false);
+			attrsInfo["ForwardMode"] = new AttributeInfo(typeof(ForwardMode), @"AttributeForwardMode", @"67", false, false, true, false);
+			attrsInfo["HomeLocation"] = new AttributeInfo(typeof(string), @"AttributeHomeLocation", @"75", false, false, true, false);
+			attrsInfo["LastCollectedDigit"] = new AttributeInfo(typeof(int), @"AttributeLastCollectedDigit", @"44", false, false, true, false);
+			attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), @"AttributeLastTransferConnID", @"107", false, false, true, false);
+			attrsInfo["Location"] = new AttributeInfo(typeof(string), @"AttributeLocation", @"69", false, false, true, false);
+			attrsInfo["LocationInfoType"] = new AttributeInfo(typeof(LocationInfoType), @"AttributeLocationInfoType", @"98", false, false, true, false);
+			attrsInfo["MakeCallType"] = new AttributeInfo(typeof(MakeCallType), @"AttributeMakeCallType", @"73", false, false, true, false);
+			attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(MonitorNextCallType), @"AttributeMonitorNextCallType", @"101", false, false, true, false);
+			attrsInfo["NetworkCallID"] = new AttributeInfo(typeof(long), @"AttributeNetworkCallID", @"5", false, false, true, false);
+			attrsInfo["NetworkCallState"] = new AttributeInfo(typeof(NetworkCallState), @"AttributeNetworkCallState", @"136", false, false, true, false);
+			attrsInfo["NetworkDestDN"] = new AttributeInfo(typeof(string), @"AttributeNetworkDestDN", @"140", false, false, true, false);
+			attrsInfo["NetworkDestState"] = new AttributeInfo(typeof(NetworkDestState), @"AttributeNetworkDestState", @"137", false, false, true, false);
+			attrsInfo["NetworkNodeID"] = new AttributeInfo(typeof(int), @"AttributeNetworkNodeID", @"6", false, false, true, false);
+			attrsInfo["NetworkOrigDN"] = new AttributeInfo(typeof(string), @"AttributeNetworkOrigDN", @"139", false, false, true, false);
+			attrsInfo["NetworkPartyRole"] = new AttributeInfo(typeof(NetworkPartyRole), @"AttributeNetworkPartyRole", @"138", false, false, true, false);
+			attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), @"AttributeOtherDN", @"24", false, false, true, false);
+			attrsInfo["OtherDNRole"] = new AttributeInfo(typeof(DNRole), @"AttributeOtherDNRole", @"27", false, false, true, false);
+			attrsInfo["OtherQueue"] = new AttributeInfo(typeof(string), @"AttributeOtherQueue", @"25", false, false, true, false);
+			attrsInfo["OtherTrunk"] = new AttributeInfo(typeof(int), @"AttributeOtherTrunk", @"26", false, false, true, false);
+			attrsInfo["Place"] = new AttributeInfo(typeof(string), @"AttributePlace", @"92", false, false, true, false);
+			attrsInfo["PreviousConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), @"AttributePreviousConnID", @"10", false, false, true, false);
+			attrsInfo["PrivateMsgID"] = new AttributeInfo(typeof(int), @"AttributePrivateMsgID", @"105", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), @"AttributeReasons", @"17", false, false, true, false);
+			attrsInfo["RemoteDN"] = new AttributeInfo(typeof(string), @"AttributeRemoteDN", @"72", false, false, true, false);
+			// ReferenceID has metadata and a property, but the full constructor does not set it.
+			// It is present only after the setter, the indexer, UpdateReference or decoding.
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), @"AttributeReferenceID", @"2", false, false, true, false);
+			attrsInfo["RegistrationCode"] = new AttributeInfo(typeof(ServerRole), @"AttributeRegistrationCode", @"95", false, false, true, false);
+			attrsInfo["RouteType"] = new AttributeInfo(typeof(RouteType), @"AttributeRouteType", @"60", false, false, true, false);
+			attrsInfo["ServerRole"] = new AttributeInfo(typeof(ServerRole), @"AttributeServerRole", @"62", false, false, true, false);
+			attrsInfo["ServerVersion"] = new AttributeInfo(typeof(string), @"AttributeServerVersion", @"61", false, false, true, false);
+			attrsInfo["ServerXCapabilities"] = new AttributeInfo(typeof(string), @"AttributeServerXCapabilities", @"135", false, false, true, false);
+			attrsInfo["SessionID"] = new AttributeInfo(typeof(int), @"AttributeSessionID", @"108", false, false, true, false);
+			attrsInfo["ThirdPartyDN"] = new AttributeInfo(typeof(string), @"AttributeThirdPartyDN", @"28", false, false, true, false);
+			attrsInfo["ThirdPartyDNRole"] = new AttributeInfo(typeof(DNRole), @"AttributeThirdPartyDNRole", @"31", false, false, true, false);
+			attrsInfo["ThirdPartyQueue"] = new AttributeInfo(typeof(string), @"AttributeThirdPartyQueue", @"29", false, false, true, false);
+			attrsInfo["ThirdPartyTrunk"] = new AttributeInfo(typeof(int), @"AttributeThirdPartyTrunk", @"30", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), @"AttributeThisDN", @"20", false, false, true, false);
+			attrsInfo["ThisDNRole"] = new AttributeInfo(typeof(DNRole), @"AttributeThisDNRole", @"23", false, false, true, false);
+			attrsInfo["ThisQueue"] = new AttributeInfo(typeof(string), @"AttributeThisQueue", @"21", false, false, true, false);
+			attrsInfo["ThisTrunk"] = new AttributeInfo(typeof(int), @"AttributeThisTrunk", @"22", false, false, true, false);
+			attrsInfo["Timeout"] = new AttributeInfo(typeof(int), @"AttributeTimeout", @"42", false, false, true, false);
+			attrsInfo["TransferConnID"] = new CodecAttributeInfo<ConnectionIdCodec>(typeof(ConnectionId), @"AttributeTransferConnID", @"11", false, false, true, false);
+			attrsInfo["TransferredNetworkCallID"] = new AttributeInfo(typeof(int), @"AttributeTransferredNetworkCallID", @"7", false, false, true, false);
+			attrsInfo["TransferredNetworkNodeID"] = new AttributeInfo(typeof(int), @"AttributeTransferredNetworkNodeID", @"8", false, false, true, false);
+			attrsInfo["TreatmentParameters"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), @"AttributeTreatmentParameters", @"84", false, false, true, false);
+			attrsInfo["TreatmentType"] = new AttributeInfo(typeof(TreatmentType), @"AttributeTreatmentType", @"83", false, false, true, false);
+			attrsInfo["UserData"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), @"AttributeUserData", @"51", false, false, true, false);
+			attrsInfo["UserEvent"] = new AttributeInfo(typeof(int), @"AttributeUserEvent", @"58", false, false, true, false);
+			attrsInfo["XReferenceID"] = new AttributeInfo(typeof(int), @"AttributeXReferenceID", @"91", false, false, true, false);
+			attrsInfo["CallUuid"] = new AttributeInfo(typeof(string), @"AttributeCallUuid", @"141", false, false, true, false);
+			attrsInfo["NewCallUuid"] = new AttributeInfo(typeof(string), @"AttributeNewCallUuid", @"142", false, false, true, false);
+			attrsInfo["OriginalCallUuid"] = new AttributeInfo(typeof(string), @"AttributeOriginalCallUuid", @"143", false, false, true, false);
+			attrsInfo["PartyUuid"] = new AttributeInfo(typeof(string), @"AttributePartyUuid", @"145", false, false, true, false);
+			attrsInfo["RefCallUuid"] = new AttributeInfo(typeof(string), @"AttributeRefCallUuid", @"144", false, false, true, false);
+			attrsInfo["Reliability"] = new AttributeInfo(typeof(Reliability), @"AttributeReliability", @"119", false, false, true, false);
+			attrsInfo["ServerStartTime"] = new AttributeInfo(typeof(long), @"AttributeServerStartTime", @"147", false, false, true, false);
+			attrsInfo["EventSequenceNumber"] = new AttributeInfo(typeof(long), @"AttributeEventSequenceNumber", @"148", false, false, true, false);
+			attrsInfo["MediaType"] = new AttributeInfo(typeof(MediaType), @"AttributeMediaType", @"97", false, false, true, false);
+			attrsInfo["LocalCallType"] = new AttributeInfo(typeof(CallType), @"AttributeLocalCallType", @"151", false, false, true, false);
+			attrsInfo["PropagatedCallType"] = new AttributeInfo(typeof(CallType), @"AttributePropagatedCallType", @"152", false, false, true, false);
+			attrsInfo["SubscriptionID"] = new AttributeInfo(typeof(string), @"AttributeSubscriptionID", @"150", false, false, true, false);
+			// CallHistory and Time use a shorter AttributeInfo overload with an empty tag and
+			// different flags. Unlike the entries above, they carry no protocol attribute name of
+			// the "Attribute..." form.
+			attrsInfo["CallHistory"] = new AttributeInfo(typeof(CallHistoryInfo), "CallHistory", "", false, true);
+			attrsInfo["Time"] = new AttributeInfo(typeof(TimeStamp), "Time", "", false, true);
+		}
+
+		/// <summary>
+		/// Only Time is stored. Every other attribute stays absent and reads as its NullValues
+		/// default until it is set or decoded.
+		/// </summary>
+		public EventReserved_2Data(TimeStamp time)
+			: this()
+		{
+			this.properties["Time"] = time;
+		}
+
+		public override string AccessNumber
+		{
+			get
+			{
+				// Typed read. A missing key gives the type default from NullValues. This getter
+				// has no lazy step, because only attributes whose metadata uses a codec are
+				// decoded on demand.
+				return properties.Contains("AccessNumber") ? (string)properties["AccessNumber"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["AccessNumber"] = value; }
+		}
+
+		public override int AddressInfoStatus
+		{
+			get
+			{
+				// The unboxing cast needs the stored object to be exactly an int. A long or a null
+				// put in through Properties would throw here.
+				return properties.Contains("AddressInfoStatus") ? (int)properties["AddressInfoStatus"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["AddressInfoStatus"] = value; }
+		}
+
+		public override AddressInfoType AddressInfoType
+		{
+			get
+			{
+				return properties.Contains("AddressInfoType") ? (AddressInfoType)properties["AddressInfoType"] : (AddressInfoType)NullValues.GetDefault(typeof(AddressInfoType));
+			}
+			set { properties["AddressInfoType"] = value; }
+		}
+
+		public override AddressType AddressType
+		{
+			get
+			{
+				return properties.Contains("AddressType") ? (AddressType)properties["AddressType"] : (AddressType)NullValues.GetDefault(typeof(AddressType));
+			}
+			set { properties["AddressType"] = value; }
+		}
+
+		public override string AgentID
+		{
+			get
+			{
+				return properties.Contains("AgentID") ? (string)properties["AgentID"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["AgentID"] = value; }
+		}
+
+		public override AgentWorkMode AgentWorkMode
+		{
+			get
+			{
+				return properties.Contains("AgentWorkMode") ? (AgentWorkMode)properties["AgentWorkMode"] : (AgentWorkMode)NullValues.GetDefault(typeof(AgentWorkMode));
+			}
+			set { properties["AgentWorkMode"] = value; }
+		}
+
+		public override string ANI
+		{
+			get
+			{
+				return properties.Contains("ANI") ? (string)properties["ANI"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ANI"] = value; }
+		}
+
+		public override string ApplicationName
+		{
+			get
+			{
+				return properties.Contains("ApplicationName") ? (string)properties["ApplicationName"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ApplicationName"] = value; }
+		}
+
+		public override int CallID
+		{
+			get
+			{
+				return properties.Contains("CallID") ? (int)properties["CallID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["CallID"] = value; }
+		}
+
+		public override CallInfoType CallInfoType
+		{
+			get
+			{
+				return properties.Contains("CallInfoType") ? (CallInfoType)properties["CallInfoType"] : (CallInfoType)NullValues.GetDefault(typeof(CallInfoType));
+			}
+			set { properties["CallInfoType"] = value; }
+		}
+
+		public override int CallState
+		{
+			get
+			{
+				return properties.Contains("CallState") ? (int)properties["CallState"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["CallState"] = value; }
+		}
+
+		public override CallType CallType
+		{
+			get
+			{
+				return properties.Contains("CallType") ? (CallType)properties["CallType"] : (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["CallType"] = value; }
+		}
+
+		public override EventMask Capabilities
+		{
+			get
+			{
+				// Decodes on first read only. The properties check stops a value already set by
+				// the setter or the indexer from being replaced by the raw one. If the parser has
+				// no such attribute, the getter falls through to the typed default.
+				if(lazyParser.HasAttribute("Capabilities") && !properties.Contains("Capabilities"))
+				{
+					// Parse is expected to store its result under the same key. If it stores
+					// nothing, the default below is returned and every later read tries to parse
+					// again.
+					lazyParser.Parse("Capabilities");
+				}
+				// An absent attribute yields NullValues' default for the type rather than null or
+				// an exception. Callers cannot tell "absent" from "sent with the default value"
+				// through this property; use Contains for that.
+				return properties.Contains("Capabilities") ? (EventMask)properties["Capabilities"] : (EventMask)NullValues.GetDefault(typeof(EventMask));
+			}
+			set { properties["Capabilities"] = value; }
+		}
+
+		public override Cause Cause
+		{
+			get
+			{
+				return properties.Contains("Cause") ? (Cause)properties["Cause"] : (Cause)NullValues.GetDefault(typeof(Cause));
+			}
+			set { properties["Cause"] = value; }
+		}
+
+		public override int ClientID
+		{
+			get
+			{
+				return properties.Contains("ClientID") ? (int)properties["ClientID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ClientID"] = value; }
+		}
+
+		public override string CollectedDigits
+		{
+			get
+			{
+				return properties.Contains("CollectedDigits") ? (string)properties["CollectedDigits"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CollectedDigits"] = value; }
+		}
+
+		public override ConnectionId ConnID
+		{
+			get
+			{
+				// The same first-read decode as Capabilities. Once ConnID is stored, the raw form
+				// in the parser is no longer consulted.
+				if(lazyParser.HasAttribute("ConnID") && !properties.Contains("ConnID"))
+				{
+					lazyParser.Parse("ConnID");
+				}
+				return properties.Contains("ConnID") ? (ConnectionId)properties["ConnID"] : (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["ConnID"] = value; }
+		}
+
+		public override string CustomerID
+		{
+			get
+			{
+				return properties.Contains("CustomerID") ? (string)properties["CustomerID"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CustomerID"] = value; }
+		}
+
+		public override string DNIS
+		{
+			get
+			{
+				return properties.Contains("DNIS") ? (string)properties["DNIS"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["DNIS"] = value; }
+		}
+
+		public override int ErrorCode
+		{
+			get
+			{
+				return properties.Contains("ErrorCode") ? (int)properties["ErrorCode"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ErrorCode"] = value; }
+		}
+
+		public override string ErrorMessage
+		{
+			get
+			{
+				return properties.Contains("ErrorMessage") ? (string)properties["ErrorMessage"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ErrorMessage"] = value; }
+		}
+
+		public override KeyValueCollection Extensions
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("Extensions") && !properties.Contains("Extensions"))
+				{
+					lazyParser.Parse("Extensions");
+				}
+				return properties.Contains("Extensions") ? (KeyValueCollection)properties["Extensions"] : (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set { properties["Extensions"] = value; }
+		}
+
+		public override int FileHandle
+		{
+			get
+			{
+				return properties.Contains("FileHandle") ? (int)properties["FileHandle"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["FileHandle"] = value; }
+		}
+
+		public override ConnectionId FirstTransferConnID
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("FirstTransferConnID") && !properties.Contains("FirstTransferConnID"))
+				{
+					lazyParser.Parse("FirstTransferConnID");
+				}
+				return properties.Contains("FirstTransferConnID") ? (ConnectionId)properties["FirstTransferConnID"] : (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["FirstTransferConnID"] = value; }
+		}
+
+		public override ForwardMode ForwardMode
+		{
+			get
+			{
+				return properties.Contains("ForwardMode") ? (ForwardMode)properties["ForwardMode"] : (ForwardMode)NullValues.GetDefault(typeof(ForwardMode));
+			}
+			set { properties["ForwardMode"] = value; }
+		}
+
+		public override string HomeLocation
+		{
+			get
+			{
+				return properties.Contains("HomeLocation") ? (string)properties["HomeLocation"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["HomeLocation"] = value; }
+		}
+
+		public override int LastCollectedDigit
+		{
+			get
+			{
+				return properties.Contains("LastCollectedDigit") ? (int)properties["LastCollectedDigit"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["LastCollectedDigit"] = value; }
+		}
+
+		public override ConnectionId LastTransferConnID
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("LastTransferConnID") && !properties.Contains("LastTransferConnID"))
+				{
+					lazyParser.Parse("LastTransferConnID");
+				}
+				return properties.Contains("LastTransferConnID") ? (ConnectionId)properties["LastTransferConnID"] : (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["LastTransferConnID"] = value; }
+		}
+
+		public override string Location
+		{
+			get
+			{
+				return properties.Contains("Location") ? (string)properties["Location"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["Location"] = value; }
+		}
+
+		public override LocationInfoType LocationInfoType
+		{
+			get
+			{
+				return properties.Contains("LocationInfoType") ? (LocationInfoType)properties["LocationInfoType"] : (LocationInfoType)NullValues.GetDefault(typeof(LocationInfoType));
+			}
+			set { properties["LocationInfoType"] = value; }
+		}
+
+		public override MakeCallType MakeCallType
+		{
+			get
+			{
+				return properties.Contains("MakeCallType") ? (MakeCallType)properties["MakeCallType"] : (MakeCallType)NullValues.GetDefault(typeof(MakeCallType));
+			}
+			set { properties["MakeCallType"] = value; }
+		}
+
+		public override MonitorNextCallType MonitorNextCallType
+		{
+			get
+			{
+				return properties.Contains("MonitorNextCallType") ? (MonitorNextCallType)properties["MonitorNextCallType"] : (MonitorNextCallType)NullValues.GetDefault(typeof(MonitorNextCallType));
+			}
+			set { properties["MonitorNextCallType"] = value; }
+		}
+
+		public override long NetworkCallID
+		{
+			get
+			{
+				return properties.Contains("NetworkCallID") ? (long)properties["NetworkCallID"] : (long)NullValues.GetDefault(typeof(long));
+			}
+			set { properties["NetworkCallID"] = value; }
+		}
+
+		public override NetworkCallState NetworkCallState
+		{
+			get
+			{
+				return properties.Contains("NetworkCallState") ? (NetworkCallState)properties["NetworkCallState"] : (NetworkCallState)NullValues.GetDefault(typeof(NetworkCallState));
+			}
+			set { properties["NetworkCallState"] = value; }
+		}
+
+		public override string NetworkDestDN
+		{
+			get
+			{
+				return properties.Contains("NetworkDestDN") ? (string)properties["NetworkDestDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NetworkDestDN"] = value; }
+		}
+
+		public override NetworkDestState NetworkDestState
+		{
+			get
+			{
+				return properties.Contains("NetworkDestState") ? (NetworkDestState)properties["NetworkDestState"] : (NetworkDestState)NullValues.GetDefault(typeof(NetworkDestState));
+			}
+			set { properties["NetworkDestState"] = value; }
+		}
+
+		public override int NetworkNodeID
+		{
+			get
+			{
+				return properties.Contains("NetworkNodeID") ? (int)properties["NetworkNodeID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["NetworkNodeID"] = value; }
+		}
+
+		public override string NetworkOrigDN
+		{
+			get
+			{
+				return properties.Contains("NetworkOrigDN") ? (string)properties["NetworkOrigDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NetworkOrigDN"] = value; }
+		}
+
+		public override NetworkPartyRole NetworkPartyRole
+		{
+			get
+			{
+				return properties.Contains("NetworkPartyRole") ? (NetworkPartyRole)properties["NetworkPartyRole"] : (NetworkPartyRole)NullValues.GetDefault(typeof(NetworkPartyRole));
+			}
+			set { properties["NetworkPartyRole"] = value; }
+		}
+
+		public override string OtherDN
+		{
+			get
+			{
+				return properties.Contains("OtherDN") ? (string)properties["OtherDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OtherDN"] = value; }
+		}
+
+		public override DNRole OtherDNRole
+		{
+			get
+			{
+				return properties.Contains("OtherDNRole") ? (DNRole)properties["OtherDNRole"] : (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["OtherDNRole"] = value; }
+		}
+
+		public override string OtherQueue
+		{
+			get
+			{
+				return properties.Contains("OtherQueue") ? (string)properties["OtherQueue"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OtherQueue"] = value; }
+		}
+
+		public override int OtherTrunk
+		{
+			get
+			{
+				return properties.Contains("OtherTrunk") ? (int)properties["OtherTrunk"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["OtherTrunk"] = value; }
+		}
+
+		public override string Place
+		{
+			get
+			{
+				return properties.Contains("Place") ? (string)properties["Place"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["Place"] = value; }
+		}
+
+		public override ConnectionId PreviousConnID
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("PreviousConnID") && !properties.Contains("PreviousConnID"))
+				{
+					lazyParser.Parse("PreviousConnID");
+				}
+				return properties.Contains("PreviousConnID") ? (ConnectionId)properties["PreviousConnID"] : (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["PreviousConnID"] = value; }
+		}
+
+		public override int PrivateMsgID
+		{
+			get
+			{
+				return properties.Contains("PrivateMsgID") ? (int)properties["PrivateMsgID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["PrivateMsgID"] = value; }
+		}
+
+		public override KeyValueCollection Reasons
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("Reasons") && !properties.Contains("Reasons"))
+				{
+					lazyParser.Parse("Reasons");
+				}
+				return properties.Contains("Reasons") ? (KeyValueCollection)properties["Reasons"] : (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set { properties["Reasons"] = value; }
+		}
+
+		public override string RemoteDN
+		{
+			get
+			{
+				return properties.Contains("RemoteDN") ? (string)properties["RemoteDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["RemoteDN"] = value; }
+		}
+
+		public override int ReferenceID
+		{
+			get
+			{
+				return properties.Contains("ReferenceID") ? (int)properties["ReferenceID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ReferenceID"] = value; }
+		}
+
+		public override ServerRole RegistrationCode
+		{
+			get
+			{
+				return properties.Contains("RegistrationCode") ? (ServerRole)properties["RegistrationCode"] : (ServerRole)NullValues.GetDefault(typeof(ServerRole));
+			}
+			set { properties["RegistrationCode"] = value; }
+		}
+
+		public override RouteType RouteType
+		{
+			get
+			{
+				return properties.Contains("RouteType") ? (RouteType)properties["RouteType"] : (RouteType)NullValues.GetDefault(typeof(RouteType));
+			}
+			set { properties["RouteType"] = value; }
+		}
+
+		public override ServerRole ServerRole
+		{
+			get
+			{
+				return properties.Contains("ServerRole") ? (ServerRole)properties["ServerRole"] : (ServerRole)NullValues.GetDefault(typeof(ServerRole));
+			}
+			set { properties["ServerRole"] = value; }
+		}
+
+		public override string ServerVersion
+		{
+			get
+			{
+				return properties.Contains("ServerVersion") ? (string)properties["ServerVersion"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ServerVersion"] = value; }
+		}
+
+		public override string ServerXCapabilities
+		{
+			get
+			{
+				return properties.Contains("ServerXCapabilities") ? (string)properties["ServerXCapabilities"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ServerXCapabilities"] = value; }
+		}
+
+		public override int SessionID
+		{
+			get
+			{
+				return properties.Contains("SessionID") ? (int)properties["SessionID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["SessionID"] = value; }
+		}
+
+		public override string ThirdPartyDN
+		{
+			get
+			{
+				return properties.Contains("ThirdPartyDN") ? (string)properties["ThirdPartyDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThirdPartyDN"] = value; }
+		}
+
+		public override DNRole ThirdPartyDNRole
+		{
+			get
+			{
+				return properties.Contains("ThirdPartyDNRole") ? (DNRole)properties["ThirdPartyDNRole"] : (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["ThirdPartyDNRole"] = value; }
+		}
+
+		public override string ThirdPartyQueue
+		{
+			get
+			{
+				return properties.Contains("ThirdPartyQueue") ? (string)properties["ThirdPartyQueue"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThirdPartyQueue"] = value; }
+		}
+
+		public override int ThirdPartyTrunk
+		{
+			get
+			{
+				return properties.Contains("ThirdPartyTrunk") ? (int)properties["ThirdPartyTrunk"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ThirdPartyTrunk"] = value; }
+		}
+
+		public override string ThisDN
+		{
+			get
+			{
+				return properties.Contains("ThisDN") ? (string)properties["ThisDN"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThisDN"] = value; }
+		}
+
+		public override DNRole ThisDNRole
+		{
+			get
+			{
+				return properties.Contains("ThisDNRole") ? (DNRole)properties["ThisDNRole"] : (DNRole)NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["ThisDNRole"] = value; }
+		}
+
+		public override string ThisQueue
+		{
+			get
+			{
+				return properties.Contains("ThisQueue") ? (string)properties["ThisQueue"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThisQueue"] = value; }
+		}
+
+		public override int ThisTrunk
+		{
+			get
+			{
+				return properties.Contains("ThisTrunk") ? (int)properties["ThisTrunk"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ThisTrunk"] = value; }
+		}
+
+		public override int Timeout
+		{
+			get
+			{
+				return properties.Contains("Timeout") ? (int)properties["Timeout"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["Timeout"] = value; }
+		}
+
+		public override ConnectionId TransferConnID
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("TransferConnID") && !properties.Contains("TransferConnID"))
+				{
+					lazyParser.Parse("TransferConnID");
+				}
+				return properties.Contains("TransferConnID") ? (ConnectionId)properties["TransferConnID"] : (ConnectionId)NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["TransferConnID"] = value; }
+		}
+
+		public override int TransferredNetworkCallID
+		{
+			get
+			{
+				return properties.Contains("TransferredNetworkCallID") ? (int)properties["TransferredNetworkCallID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["TransferredNetworkCallID"] = value; }
+		}
+
+		public override int TransferredNetworkNodeID
+		{
+			get
+			{
+				return properties.Contains("TransferredNetworkNodeID") ? (int)properties["TransferredNetworkNodeID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["TransferredNetworkNodeID"] = value; }
+		}
+
+		public override KeyValueCollection TreatmentParameters
+		{
+			get
+			{
+				if(lazyParser.HasAttribute("TreatmentParameters") && !properties.Contains("TreatmentParameters"))
+				{
+					lazyParser.Parse("TreatmentParameters");
+				}
+				return properties.Contains("TreatmentParameters") ? (KeyValueCollection)properties["TreatmentParameters"] : (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set { properties["TreatmentParameters"] = value; }
+		}
+
+		public override TreatmentType TreatmentType
+		{
+			get
+			{
+				return properties.Contains("TreatmentType") ? (TreatmentType)properties["TreatmentType"] : (TreatmentType)NullValues.GetDefault(typeof(TreatmentType));
+			}
+			set { properties["TreatmentType"] = value; }
+		}
+
+		public override KeyValueCollection UserData
+		{
+			get
+			{
+				// UserData is decoded on first access. The returned collection is the stored
+				// object itself, so changes to it made by the caller show up in this event.
+				if(lazyParser.HasAttribute("UserData") && !properties.Contains("UserData"))
+				{
+					lazyParser.Parse("UserData");
+				}
+				return properties.Contains("UserData") ? (KeyValueCollection)properties["UserData"] : (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set { properties["UserData"] = value; }
+		}
+
+		public override int UserEvent
+		{
+			get
+			{
+				return properties.Contains("UserEvent") ? (int)properties["UserEvent"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["UserEvent"] = value; }
+		}
+
+		public override int XReferenceID
+		{
+			get
+			{
+				return properties.Contains("XReferenceID") ? (int)properties["XReferenceID"] : (int)NullValues.GetDefault(typeof(int));
+			}
+			set { properties["XReferenceID"] = value; }
+		}
+
+		public override string CallUuid
+		{
+			get
+			{
+				return properties.Contains("CallUuid") ? (string)properties["CallUuid"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CallUuid"] = value; }
+		}
+
+		public override string NewCallUuid
+		{
+			get
+			{
+				return properties.Contains("NewCallUuid") ? (string)properties["NewCallUuid"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NewCallUuid"] = value; }
+		}
+
+		public override string OriginalCallUuid
+		{
+			get
+			{
+				return properties.Contains("OriginalCallUuid") ? (string)properties["OriginalCallUuid"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OriginalCallUuid"] = value; }
+		}
+
+		public override string PartyUuid
+		{
+			get
+			{
+				return properties.Contains("PartyUuid") ? (string)properties["PartyUuid"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["PartyUuid"] = value; }
+		}
+
+		public override string RefCallUuid
+		{
+			get
+			{
+				return properties.Contains("RefCallUuid") ? (string)properties["RefCallUuid"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["RefCallUuid"] = value; }
+		}
+
+		public override Reliability Reliability
+		{
+			get
+			{
+				return properties.Contains("Reliability") ? (Reliability)properties["Reliability"] : (Reliability)NullValues.GetDefault(typeof(Reliability));
+			}
+			set { properties["Reliability"] = value; }
+		}
+
+		public override long ServerStartTime
+		{
+			get
+			{
+				return properties.Contains("ServerStartTime") ? (long)properties["ServerStartTime"] : (long)NullValues.GetDefault(typeof(long));
+			}
+			set { properties["ServerStartTime"] = value; }
+		}
+
+		public override long EventSequenceNumber
+		{
+			get
+			{
+				return properties.Contains("EventSequenceNumber") ? (long)properties["EventSequenceNumber"] : (long)NullValues.GetDefault(typeof(long));
+			}
+			set { properties["EventSequenceNumber"] = value; }
+		}
+
+		public override MediaType MediaType
+		{
+			get
+			{
+				return properties.Contains("MediaType") ? (MediaType)properties["MediaType"] : (MediaType)NullValues.GetDefault(typeof(MediaType));
+			}
+			set { properties["MediaType"] = value; }
+		}
+
+		public override CallType LocalCallType
+		{
+			get
+			{
+				return properties.Contains("LocalCallType") ? (CallType)properties["LocalCallType"] : (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["LocalCallType"] = value; }
+		}
+
+		public override CallType PropagatedCallType
+		{
+			get
+			{
+				return properties.Contains("PropagatedCallType") ? (CallType)properties["PropagatedCallType"] : (CallType)NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["PropagatedCallType"] = value; }
+		}
+
+		public override string SubscriptionID
+		{
+			get
+			{
+				return properties.Contains("SubscriptionID") ? (string)properties["SubscriptionID"] : (string)NullValues.GetDefault(typeof(string));
+			}
+			set { properties["SubscriptionID"] = value; }
+		}
+
+		public override CallHistoryInfo CallHistory
+		{
+			get
+			{
+				// CallHistory is never lazily decoded and cannot be set through the indexer. Use
+				// this property or the full constructor.
+				return properties.Contains("CallHistory") ? (CallHistoryInfo)properties["CallHistory"] : (CallHistoryInfo)NullValues.GetDefault(typeof(CallHistoryInfo));
+			}
+			set { properties["CallHistory"] = value; }
+		}
+
+		public override TimeStamp Time
+		{
+			get
+			{
+				// Time follows the same rules as CallHistory: no lazy decode and no indexer setter
+				// branch.
+				return properties.Contains("Time") ? (TimeStamp)properties["Time"] : (TimeStamp)NullValues.GetDefault(typeof(TimeStamp));
+			}
+			set { properties["Time"] = value; }
+		}
+
+		/// <summary>
+		/// Exposes the live dictionary and not a copy. Writes through it skip the type casts in the
+		/// indexer setter, so a wrongly typed value only fails when a typed getter unboxes it.
+		/// </summary>
+		public IDictionary Properties
+		{
+			get { return properties; }
+		}
+
+		/// <summary>
+		/// Returns the shared static table. A change made through it affects every instance of this
+		/// event type.
+		/// </summary>
+		public IDictionary AttrsInfo
+		{
+			get { return attrsInfo; }
+		}
+
+		Endpoint IEndpointSupport.Endpoint
+		{
+			get { return Endpoint; }
+			set { end_point = value; }
+		}
+
+		/// <summary>
+		/// Stores the description as given. Nothing here checks it for null.
+		/// </summary>
+		public void SetProtocolDescription(ProtocolDescription pd)
+		{
+			protocolDescr = pd;
+		}
+
+		/// <summary>
+		/// Replaces the protocol id with the given value, and nothing here validates it.
+		/// </summary>
+		public void SetProtocolId(int prot_id)
+		{
+			protId = prot_id;
+		}
+
+		public IList CustomPackagers
+		{
+			get { return packagers; }
+		}
+
+		/// <summary>
+		/// Returns the boxed int only when ReferenceID was stored explicitly, and null otherwise.
+		/// This keeps "no reference" apart from a reference of the default value. It does not
+		/// trigger lazy parsing.
+		/// </summary>
+		public object RetrieveReference()
+		{
+			// ReferenceID is checked in properties, not through the getter, because the getter
+			// would turn a missing key into a default value.
+			if(!properties.Contains("ReferenceID"))
+			{
+				return null;
+			}
+			return ReferenceID;
+		}
+
+		/// <summary>
+		/// A null reference leaves any existing ReferenceID untouched instead of clearing it. A
+		/// non-int argument throws InvalidCastException from the unboxing cast.
+		/// </summary>
+		public void UpdateReference(object reference)
+		{
+			if(reference == null)
+			{
+				return;
+			}
+			// The value goes through the ReferenceID setter, which marks the attribute as present
+			// for RetrieveReference.
+			ReferenceID = (int)reference;
+		}
+
+		/// <summary>
+		/// Indexer access by attribute name. A value already stored wins over the lazy parser, so a
+		/// value set before the first read is never overwritten by a decode. A name that is neither
+		/// stored nor parsable returns null, because HybridDictionary yields null for a missing
+		/// key. Value-type attributes can therefore come back as null here, not as their typed
+		/// default.
+		/// </summary>
+		public override object this[string name]
+		{
+			get
+			{
+				if(properties.Contains(name))
+				{
+					return properties[name];
+				}
+				// Decoding happens only when the parser still holds the raw attribute. After the
+				// decode, the value is read from properties, so the parser must write into this
+				// same dictionary for the result to be seen.
+				if(lazyParser.HasAttribute(name))
+				{
+					lazyParser.Parse(name);
+				}
+				return properties[name];
+			}
+			// Each branch casts to the attribute's declared type before storing. A wrongly typed
+			// value fails here with InvalidCastException rather than later in a typed getter.
+			// Unboxing null into int, long or an enum also throws. A name that matches no branch
+			// is dropped silently, and that includes CallHistory and Time; those two can only be
+			// set through their properties or a constructor.
+			set
+			{
+				// String.Compare with no comparison type is culture-sensitive and case-sensitive.
+				// Names must match the keys exactly, such as "ANI" and not "Ani".
+				if(String.Compare(name, "AccessNumber") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "AddressInfoStatus") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "AddressInfoType") == 0)
+				{
+					properties[name] = (AddressInfoType)value;
+				}
+				else if(String.Compare(name, "AddressType") == 0)
+				{
+					properties[name] = (AddressType)value;
+				}
+				else if(String.Compare(name, "AgentID") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "AgentWorkMode") == 0)
+				{
+					properties[name] = (AgentWorkMode)value;
+				}
+				else if(String.Compare(name, "ANI") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ApplicationName") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "CallID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "CallInfoType") == 0)
+				{
+					properties[name] = (CallInfoType)value;
+				}
+				else if(String.Compare(name, "CallState") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "CallType") == 0)
+				{
+					properties[name] = (CallType)value;
+				}
+				else if(String.Compare(name, "Capabilities") == 0)
+				{
+					properties[name] = (EventMask)value;
+				}
+				else if(String.Compare(name, "Cause") == 0)
+				{
+					properties[name] = (Cause)value;
+				}
+				else if(String.Compare(name, "ClientID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "CollectedDigits") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ConnID") == 0)
+				{
+					properties[name] = (ConnectionId)value;
+				}
+				else if(String.Compare(name, "CustomerID") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "DNIS") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ErrorCode") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "ErrorMessage") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "Extensions") == 0)
+				{
+					properties[name] = (KeyValueCollection)value;
+				}
+				else if(String.Compare(name, "FileHandle") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "FirstTransferConnID") == 0)
+				{
+					properties[name] = (ConnectionId)value;
+				}
+				else if(String.Compare(name, "ForwardMode") == 0)
+				{
+					properties[name] = (ForwardMode)value;
+				}
+				else if(String.Compare(name, "HomeLocation") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "LastCollectedDigit") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "LastTransferConnID") == 0)
+				{
+					properties[name] = (ConnectionId)value;
+				}
+				else if(String.Compare(name, "Location") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "LocationInfoType") == 0)
+				{
+					properties[name] = (LocationInfoType)value;
+				}
+				else if(String.Compare(name, "MakeCallType") == 0)
+				{
+					properties[name] = (MakeCallType)value;
+				}
+				else if(String.Compare(name, "MonitorNextCallType") == 0)
+				{
+					properties[name] = (MonitorNextCallType)value;
+				}
+				else if(String.Compare(name, "NetworkCallID") == 0)
+				{
+					properties[name] = (long)value;
+				}
+				else if(String.Compare(name, "NetworkCallState") == 0)
+				{
+					properties[name] = (NetworkCallState)value;
+				}
+				else if(String.Compare(name, "NetworkDestDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "NetworkDestState") == 0)
+				{
+					properties[name] = (NetworkDestState)value;
+				}
+				else if(String.Compare(name, "NetworkNodeID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "NetworkOrigDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "NetworkPartyRole") == 0)
+				{
+					properties[name] = (NetworkPartyRole)value;
+				}
+				else if(String.Compare(name, "OtherDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "OtherDNRole") == 0)
+				{
+					properties[name] = (DNRole)value;
+				}
+				else if(String.Compare(name, "OtherQueue") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "OtherTrunk") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "Place") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "PreviousConnID") == 0)
+				{
+					properties[name] = (ConnectionId)value;
+				}
+				else if(String.Compare(name, "PrivateMsgID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "Reasons") == 0)
+				{
+					properties[name] = (KeyValueCollection)value;
+				}
+				else if(String.Compare(name, "RemoteDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ReferenceID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "RegistrationCode") == 0)
+				{
+					properties[name] = (ServerRole)value;
+				}
+				else if(String.Compare(name, "RouteType") == 0)
+				{
+					properties[name] = (RouteType)value;
+				}
+				else if(String.Compare(name, "ServerRole") == 0)
+				{
+					properties[name] = (ServerRole)value;
+				}
+				else if(String.Compare(name, "ServerVersion") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ServerXCapabilities") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "SessionID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "ThirdPartyDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ThirdPartyDNRole") == 0)
+				{
+					properties[name] = (DNRole)value;
+				}
+				else if(String.Compare(name, "ThirdPartyQueue") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ThirdPartyTrunk") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "ThisDN") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ThisDNRole") == 0)
+				{
+					properties[name] = (DNRole)value;
+				}
+				else if(String.Compare(name, "ThisQueue") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "ThisTrunk") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "Timeout") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "TransferConnID") == 0)
+				{
+					properties[name] = (ConnectionId)value;
+				}
+				else if(String.Compare(name, "TransferredNetworkCallID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "TransferredNetworkNodeID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "TreatmentParameters") == 0)
+				{
+					properties[name] = (KeyValueCollection)value;
+				}
+				else if(String.Compare(name, "TreatmentType") == 0)
+				{
+					properties[name] = (TreatmentType)value;
+				}
+				else if(String.Compare(name, "UserData") == 0)
+				{
+					properties[name] = (KeyValueCollection)value;
+				}
+				else if(String.Compare(name, "UserEvent") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "XReferenceID") == 0)
+				{
+					properties[name] = (int)value;
+				}
+				else if(String.Compare(name, "CallUuid") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "NewCallUuid") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "OriginalCallUuid") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "PartyUuid") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "RefCallUuid") == 0)
+				{
+					properties[name] = (string)value;
+				}
+				else if(String.Compare(name, "Reliability") == 0)
+				{
+					properties[name] = (Reliability)value;
+				}
+				else if(String.Compare(name, "ServerStartTime") == 0)
+				{
+					properties[name] = (long)value;
+				}
+				else if(String.Compare(name, "EventSequenceNumber") == 0)
+				{
+					properties[name] = (long)value;
+				}
+				else if(String.Compare(name, "MediaType") == 0)
+				{
+					properties[name] = (MediaType)value;
+				}
+				else if(String.Compare(name, "LocalCallType") == 0)
+				{
+					properties[name] = (CallType)value;
+				}
+				else if(String.Compare(name, "PropagatedCallType") == 0)
+				{
+					properties[name] = (CallType)value;
+				}
+				else if(String.Compare(name, "SubscriptionID") == 0)
+				{
+					properties[name] = (string)value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Reports an attribute as present when it is stored or still undecoded in the parser. Code
+		/// that asks this can therefore see true while properties itself does not yet hold the key.
+		/// </summary>
+		public override bool Contains(string name)
+		{
+			return properties.Contains(name) || lazyParser.HasAttribute(name);
+		}
+		
+		/// <summary>
+		/// Formatting is delegated. The hide and truncate flags are passed through unchanged.
+		/// </summary>
+		public override string ToString(bool hide, bool truncate)
+		{
+			return ToStringHelper.ToString(this, hide, truncate);
+		}
+	}
+}

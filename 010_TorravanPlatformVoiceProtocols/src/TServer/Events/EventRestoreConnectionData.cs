@@ -1,0 +1,1391 @@
+using System;
+using System.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Voice.Protocols.TServer;
+using Torravan.Platform.Voice.Protocols.Internal;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+	/// <summary>
+	/// Backs the abstract EventRestoreConnection with one dictionary keyed by attribute name. A
+	/// name counts as set only when it is present as a key, so an absent value and a value stored
+	/// as its default are different states, and that difference is what Contains and
+	/// RetrieveReference report.
+	/// </summary>
+	[Serializable]
+	internal sealed class EventRestoreConnectionData: EventRestoreConnection,  Torravan.Platform.Commons.Protocols.Internal.IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+	{
+		/// <summary>
+		/// Static per-type table that maps each attribute name to its declared type, wire attribute
+		/// name and numeric tag. It is shared by every instance and filled once in the static
+		/// constructor, and it is exposed to the codec through AttrsInfo.
+		/// </summary>
+		private static readonly System.Collections.Hashtable attrsInfo;
+		/// <summary>
+		/// Holds the still-encoded values of some attributes until they are first read. Getters and
+		/// the indexer ask it for a name only when properties has no entry for that name yet, so a
+		/// value already in properties always wins over the encoded one.
+		/// </summary>
+		private readonly Torravan.Platform.Commons.Protocols.Internal.CodecLazyParser lazyParser;
+		/// <summary>
+		/// Never assigned in the code shown here, so CustomPackagers returns null unless some other
+		/// code sets this field.
+		/// </summary>
+		private System.Collections.ArrayList packagers;
+		/// <summary>
+		/// HybridDictionary starts as a small list and switches to a hashtable as it grows, which
+		/// suits events that carry few attributes. Keys must match the attrsInfo names exactly,
+		/// because lookups are ordinal and case-sensitive.
+		/// </summary>
+		private readonly System.Collections.IDictionary properties = new System.Collections.Specialized.HybridDictionary();
+
+		#region IDataSupport members
+
+		/// <summary>
+		/// Lets the messaging layer reach the lazy parser so it can register encoded attribute data
+		/// after the event is created.
+		/// </summary>
+		public Torravan.Platform.Commons.Protocols.Internal.CodecLazyParser LazyParser
+		{
+			get
+			{
+				return lazyParser;
+			}
+		}
+
+		/// <summary>
+		/// Turns a numeric enum value into its TServer description, for use by the formatting
+		/// helpers.
+		/// </summary>
+		public string GetEnumDescription(Type enumType, int val)
+		{
+			return TServerEnumDescription.GetDescription(enumType, val);
+		}
+
+		#endregion
+
+
+		#region Public members
+
+		/// <summary>
+		/// Every other constructor chains here, so lazyParser is never null on any instance. It is
+		/// created bound to this object so that values it decodes can land in properties.
+		/// </summary>
+		public EventRestoreConnectionData()
+		{
+			lazyParser = new CodecLazyParser(this);
+		}
+		/// <summary>
+		/// Writes every attribute into properties, including null and zero arguments. After this,
+		/// Contains returns true for each of these names even if the caller passed a default, and
+		/// the lazy parser is never consulted for them. ReferenceID is the only attribute not set
+		/// here, so RetrieveReference returns null until it is assigned.
+		/// </summary>
+		public EventRestoreConnectionData(string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, Torravan.Platform.Commons.Collections.KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, Torravan.Platform.Commons.Collections.KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, Torravan.Platform.Commons.Collections.KeyValueCollection treatmentParameters, TreatmentType treatmentType, Torravan.Platform.Commons.Collections.KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time) : this()
+		{
+			properties["AccessNumber"] = accessNumber;
+			properties["AddressInfoStatus"] = addressInfoStatus;
+			properties["AddressInfoType"] = addressInfoType;
+			properties["AddressType"] = addressType;
+			properties["AgentID"] = agentID;
+			properties["AgentWorkMode"] = agentWorkMode;
+			properties["ANI"] = aNI;
+			properties["ApplicationName"] = applicationName;
+			properties["CallID"] = callID;
+			properties["CallInfoType"] = callInfoType;
+			properties["CallState"] = callState;
+			properties["CallType"] = callType;
+			properties["Capabilities"] = capabilities;
+			properties["Cause"] = cause;
+			properties["ClientID"] = clientID;
+			properties["CollectedDigits"] = collectedDigits;
+			properties["ConnID"] = connID;
+			properties["CustomerID"] = customerID;
+			properties["DNIS"] = dNIS;
+			properties["ErrorCode"] = errorCode;
+			properties["ErrorMessage"] = errorMessage;
+			properties["Extensions"] = extensions;
+			properties["FileHandle"] = fileHandle;
+			properties["FirstTransferConnID"] = firstTransferConnID;
+			properties["ForwardMode"] = forwardMode;
+			properties["HomeLocation"] = homeLocation;
+			properties["LastCollectedDigit"] = lastCollectedDigit;
+			properties["LastTransferConnID"] = lastTransferConnID;
+			properties["Location"] = location;
+			properties["LocationInfoType"] = locationInfoType;
+			properties["MakeCallType"] = makeCallType;
+			properties["MonitorNextCallType"] = monitorNextCallType;
+			properties["NetworkCallID"] = networkCallID;
+			properties["NetworkCallState"] = networkCallState;
+			properties["NetworkDestDN"] = networkDestDN;
+			properties["NetworkDestState"] = networkDestState;
+			properties["NetworkNodeID"] = networkNodeID;
+			properties["NetworkOrigDN"] = networkOrigDN;
+			properties["NetworkPartyRole"] = networkPartyRole;
+			properties["OtherDN"] = otherDN;
+			properties["OtherDNRole"] = otherDNRole;
+			properties["OtherQueue"] = otherQueue;
+			properties["OtherTrunk"] = otherTrunk;
+			properties["Place"] = place;
+			properties["PreviousConnID"] = previousConnID;
+			properties["PrivateMsgID"] = privateMsgID;
+			properties["Reasons"] = reasons;
+			properties["RemoteDN"] = remoteDN;
+			properties["RegistrationCode"] = registrationCode;
+			properties["RouteType"] = routeType;
+			properties["ServerRole"] = serverRole;
+			properties["ServerVersion"] = serverVersion;
+			properties["ServerXCapabilities"] = serverXCapabilities;
+			properties["SessionID"] = sessionID;
+			properties["ThirdPartyDN"] = thirdPartyDN;
+			properties["ThirdPartyDNRole"] = thirdPartyDNRole;
+			properties["ThirdPartyQueue"] = thirdPartyQueue;
+			properties["ThirdPartyTrunk"] = thirdPartyTrunk;
+			properties["ThisDN"] = thisDN;
+			properties["ThisDNRole"] = thisDNRole;
+			properties["ThisQueue"] = thisQueue;
+			properties["ThisTrunk"] = thisTrunk;
+			properties["Timeout"] = timeout;
+			properties["TransferConnID"] = transferConnID;
+			properties["TransferredNetworkCallID"] = transferredNetworkCallID;
+			properties["TransferredNetworkNodeID"] = transferredNetworkNodeID;
+			properties["TreatmentParameters"] = treatmentParameters;
+			properties["TreatmentType"] = treatmentType;
+			properties["UserData"] = userData;
+			properties["UserEvent"] = userEvent;
+			properties["XReferenceID"] = xReferenceID;
+			properties["CallUuid"] = callUuid;
+			properties["NewCallUuid"] = newCallUuid;
+			properties["OriginalCallUuid"] = originalCallUuid;
+			properties["PartyUuid"] = partyUuid;
+			properties["RefCallUuid"] = refCallUuid;
+			properties["Reliability"] = reliability;
+			properties["ServerStartTime"] = serverStartTime;
+			properties["EventSequenceNumber"] = eventSequenceNumber;
+			properties["MediaType"] = mediaType;
+			properties["LocalCallType"] = localCallType;
+			properties["PropagatedCallType"] = propagatedCallType;
+			properties["SubscriptionID"] = subscriptionID;
+			properties["CallHistory"] = callHistory;
+			properties["Time"] = time;
+		}
+
+
+		/// <summary>
+		/// The numeric strings are the wire tags for each attribute, and changing one breaks
+		/// compatibility with the server. The wrapped codec types (ConnectionIdCodec,
+		/// KeyValueCodec, EventMaskCodec) are listed only for attributes that are read through the
+		/// lazy parser.
+		/// </summary>
+		static EventRestoreConnectionData()
+		{
+			attrsInfo = new System.Collections.Hashtable();
+			attrsInfo["AccessNumber"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeAccessNumber", "90", false, false, true, false);
+			attrsInfo["AddressInfoStatus"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeAddressInfoStatus", "57", false, false, true, false);
+			attrsInfo["AddressInfoType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(AddressInfoType), "AttributeAddressInfoType", "56", false, false, true, false);
+			attrsInfo["AddressType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(AddressType), "AttributeAddressType", "47", false, false, true, false);
+			attrsInfo["AgentID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeAgentID", "14", false, false, true, false);
+			attrsInfo["AgentWorkMode"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(AgentWorkMode), "AttributeAgentWorkMode", "16", false, false, true, false);
+			attrsInfo["ANI"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeANI", "19", false, false, true, false);
+			attrsInfo["ApplicationName"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeApplicationName", "64", false, false, true, false);
+			attrsInfo["CallID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeCallID", "3", false, false, true, false);
+			attrsInfo["CallInfoType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(CallInfoType), "AttributeCallInfoType", "74", false, false, true, false);
+			attrsInfo["CallState"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeCallState", "13", false, false, true, false);
+			attrsInfo["CallType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(CallType), "AttributeCallType", "54", false, false, true, false);
+			attrsInfo["Capabilities"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.EventMaskCodec>(typeof(EventMask), "AttributeCapabilities", "63", false, false, true, false);
+			attrsInfo["Cause"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(Cause), "AttributeCause", "114", false, false, true, false);
+			attrsInfo["ClientID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeClientID", "102", false, false, true, false);
+			attrsInfo["CollectedDigits"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeCollectedDigits", "43", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
+			attrsInfo["CustomerID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeCustomerID", "76", false, false, true, false);
+			attrsInfo["DNIS"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeDNIS", "18", false, false, true, false);
+			attrsInfo["ErrorCode"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeErrorCode", "46", false, false, true, false);
+			attrsInfo["ErrorMessage"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeErrorMessage", "1", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
+			attrsInfo["FileHandle"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeFileHandle", "34", false, false, true, false);
+			attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeFirstTransferConnID", "106", false, false, true, false);
+			attrsInfo["ForwardMode"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(ForwardMode), "AttributeForwardMode", "67", false, false, true, false);
+			attrsInfo["HomeLocation"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeHomeLocation", "75", false, false, true, false);
+			attrsInfo["LastCollectedDigit"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeLastCollectedDigit", "44", false, false, true, false);
+			attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeLastTransferConnID", "107", false, false, true, false);
+			attrsInfo["Location"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeLocation", "69", false, false, true, false);
+			attrsInfo["LocationInfoType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(LocationInfoType), "AttributeLocationInfoType", "98", false, false, true, false);
+			attrsInfo["MakeCallType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(MakeCallType), "AttributeMakeCallType", "73", false, false, true, false);
+			attrsInfo["MonitorNextCallType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
+			attrsInfo["NetworkCallID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(long), "AttributeNetworkCallID", "5", false, false, true, false);
+			attrsInfo["NetworkCallState"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(NetworkCallState), "AttributeNetworkCallState", "136", false, false, true, false);
+			attrsInfo["NetworkDestDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeNetworkDestDN", "140", false, false, true, false);
+			attrsInfo["NetworkDestState"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(NetworkDestState), "AttributeNetworkDestState", "137", false, false, true, false);
+			attrsInfo["NetworkNodeID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeNetworkNodeID", "6", false, false, true, false);
+			attrsInfo["NetworkOrigDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeNetworkOrigDN", "139", false, false, true, false);
+			attrsInfo["NetworkPartyRole"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(NetworkPartyRole), "AttributeNetworkPartyRole", "138", false, false, true, false);
+			attrsInfo["OtherDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeOtherDN", "24", false, false, true, false);
+			attrsInfo["OtherDNRole"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(DNRole), "AttributeOtherDNRole", "27", false, false, true, false);
+			attrsInfo["OtherQueue"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeOtherQueue", "25", false, false, true, false);
+			attrsInfo["OtherTrunk"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeOtherTrunk", "26", false, false, true, false);
+			attrsInfo["Place"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributePlace", "92", false, false, true, false);
+			attrsInfo["PreviousConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributePreviousConnID", "10", false, false, true, false);
+			attrsInfo["PrivateMsgID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributePrivateMsgID", "105", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
+			attrsInfo["RemoteDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeRemoteDN", "72", false, false, true, false);
+			// ReferenceID has an entry here and a case in the indexer setter, but the full
+			// constructor never sets it. It is filled through the property, the indexer or
+			// UpdateReference.
+			attrsInfo["ReferenceID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
+			attrsInfo["RegistrationCode"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(ServerRole), "AttributeRegistrationCode", "95", false, false, true, false);
+			attrsInfo["RouteType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(RouteType), "AttributeRouteType", "60", false, false, true, false);
+			attrsInfo["ServerRole"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(ServerRole), "AttributeServerRole", "62", false, false, true, false);
+			attrsInfo["ServerVersion"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeServerVersion", "61", false, false, true, false);
+			attrsInfo["ServerXCapabilities"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeServerXCapabilities", "135", false, false, true, false);
+			attrsInfo["SessionID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeSessionID", "108", false, false, true, false);
+			attrsInfo["ThirdPartyDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeThirdPartyDN", "28", false, false, true, false);
+			attrsInfo["ThirdPartyDNRole"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(DNRole), "AttributeThirdPartyDNRole", "31", false, false, true, false);
+			attrsInfo["ThirdPartyQueue"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeThirdPartyQueue", "29", false, false, true, false);
+			attrsInfo["ThirdPartyTrunk"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeThirdPartyTrunk", "30", false, false, true, false);
+			attrsInfo["ThisDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
+			attrsInfo["ThisDNRole"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(DNRole), "AttributeThisDNRole", "23", false, false, true, false);
+			attrsInfo["ThisQueue"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeThisQueue", "21", false, false, true, false);
+			attrsInfo["ThisTrunk"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeThisTrunk", "22", false, false, true, false);
+			attrsInfo["Timeout"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeTimeout", "42", false, false, true, false);
+			attrsInfo["TransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeTransferConnID", "11", false, false, true, false);
+			attrsInfo["TransferredNetworkCallID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeTransferredNetworkCallID", "7", false, false, true, false);
+			attrsInfo["TransferredNetworkNodeID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeTransferredNetworkNodeID", "8", false, false, true, false);
+			attrsInfo["TreatmentParameters"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeTreatmentParameters", "84", false, false, true, false);
+			attrsInfo["TreatmentType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(TreatmentType), "AttributeTreatmentType", "83", false, false, true, false);
+			attrsInfo["UserData"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeUserData", "51", false, false, true, false);
+			attrsInfo["UserEvent"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeUserEvent", "58", false, false, true, false);
+			attrsInfo["XReferenceID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "AttributeXReferenceID", "91", false, false, true, false);
+			attrsInfo["CallUuid"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeCallUuid", "141", false, false, true, false);
+			attrsInfo["NewCallUuid"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeNewCallUuid", "142", false, false, true, false);
+			attrsInfo["OriginalCallUuid"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeOriginalCallUuid", "143", false, false, true, false);
+			attrsInfo["PartyUuid"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributePartyUuid", "145", false, false, true, false);
+			attrsInfo["RefCallUuid"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeRefCallUuid", "144", false, false, true, false);
+			attrsInfo["Reliability"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(Reliability), "AttributeReliability", "119", false, false, true, false);
+			attrsInfo["ServerStartTime"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(long), "AttributeServerStartTime", "147", false, false, true, false);
+			attrsInfo["EventSequenceNumber"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(long), "AttributeEventSequenceNumber", "148", false, false, true, false);
+			attrsInfo["MediaType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(MediaType), "AttributeMediaType", "97", false, false, true, false);
+			attrsInfo["LocalCallType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(CallType), "AttributeLocalCallType", "151", false, false, true, false);
+			attrsInfo["PropagatedCallType"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(CallType), "AttributePropagatedCallType", "152", false, false, true, false);
+			attrsInfo["SubscriptionID"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "AttributeSubscriptionID", "150", false, false, true, false);
+			// CallHistory and Time carry no wire tag and use a shorter argument list, so they are
+			// described differently from the tagged attributes above. The indexer setter has no
+			// case for either one.
+			attrsInfo["CallHistory"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(CallHistoryInfo), "CallHistory", "", false, true);
+			attrsInfo["Time"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(TimeStamp), "Time", "", false, true);
+		}
+		/// <summary>
+		/// Produces an event with only Time set. Every other getter returns its NullValues default
+		/// until a value is assigned or decoded.
+		/// </summary>
+		public EventRestoreConnectionData(TimeStamp time) : this()
+		{
+			properties["Time"] = time;
+		}
+
+		public override string AccessNumber
+		{
+			get
+			{
+				if(properties.Contains("AccessNumber"))
+					return (string)(properties["AccessNumber"]);
+				// An attribute that is absent yields the library's per-type default rather than
+				// throwing. A caller therefore cannot tell "absent" from "default" through the
+				// getter and must use Contains for that.
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["AccessNumber"] = value; }
+		}
+		public override int AddressInfoStatus
+		{
+			get
+			{
+				if(properties.Contains("AddressInfoStatus"))
+					return (int)(properties["AddressInfoStatus"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["AddressInfoStatus"] = value; }
+		}
+		public override AddressInfoType AddressInfoType
+		{
+			get
+			{
+				if(properties.Contains("AddressInfoType"))
+					return (AddressInfoType)(properties["AddressInfoType"]);
+				return (AddressInfoType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(AddressInfoType));
+			}
+			set { properties["AddressInfoType"] = value; }
+		}
+		public override AddressType AddressType
+		{
+			get
+			{
+				if(properties.Contains("AddressType"))
+					return (AddressType)(properties["AddressType"]);
+				return (AddressType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(AddressType));
+			}
+			set { properties["AddressType"] = value; }
+		}
+		public override string AgentID
+		{
+			get
+			{
+				if(properties.Contains("AgentID"))
+					return (string)(properties["AgentID"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["AgentID"] = value; }
+		}
+		public override AgentWorkMode AgentWorkMode
+		{
+			get
+			{
+				if(properties.Contains("AgentWorkMode"))
+					return (AgentWorkMode)(properties["AgentWorkMode"]);
+				return (AgentWorkMode)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(AgentWorkMode));
+			}
+			set { properties["AgentWorkMode"] = value; }
+		}
+		public override string ANI
+		{
+			get
+			{
+				if(properties.Contains("ANI"))
+					return (string)(properties["ANI"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ANI"] = value; }
+		}
+		public override string ApplicationName
+		{
+			get
+			{
+				if(properties.Contains("ApplicationName"))
+					return (string)(properties["ApplicationName"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ApplicationName"] = value; }
+		}
+		public override int CallID
+		{
+			get
+			{
+				if(properties.Contains("CallID"))
+					return (int)(properties["CallID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["CallID"] = value; }
+		}
+		public override CallInfoType CallInfoType
+		{
+			get
+			{
+				if(properties.Contains("CallInfoType"))
+					return (CallInfoType)(properties["CallInfoType"]);
+				return (CallInfoType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(CallInfoType));
+			}
+			set { properties["CallInfoType"] = value; }
+		}
+		public override int CallState
+		{
+			get
+			{
+				if(properties.Contains("CallState"))
+					return (int)(properties["CallState"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["CallState"] = value; }
+		}
+		public override CallType CallType
+		{
+			get
+			{
+				if(properties.Contains("CallType"))
+					return (CallType)(properties["CallType"]);
+				return (CallType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["CallType"] = value; }
+		}
+		public override EventMask Capabilities
+		{
+			get
+			{
+				// Decodes on first read only. The Contains check skips Parse once a value is
+				// stored, so a value set earlier through the setter is never overwritten by wire
+				// data.
+				if (lazyParser.HasAttribute("Capabilities") && !properties.Contains("Capabilities"))
+					lazyParser.Parse("Capabilities");
+				// Checked again after the parse, because Parse stores into properties and may
+				// still leave the key absent. In that case the default below is returned.
+				if(properties.Contains("Capabilities"))
+					return (EventMask)(properties["Capabilities"]);
+				return (EventMask)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(EventMask));
+			}
+			set { properties["Capabilities"] = value; }
+		}
+		public override Cause Cause
+		{
+			get
+			{
+				if(properties.Contains("Cause"))
+					return (Cause)(properties["Cause"]);
+				return (Cause)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Cause));
+			}
+			set { properties["Cause"] = value; }
+		}
+		public override int ClientID
+		{
+			get
+			{
+				if(properties.Contains("ClientID"))
+					return (int)(properties["ClientID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ClientID"] = value; }
+		}
+		public override string CollectedDigits
+		{
+			get
+			{
+				if(properties.Contains("CollectedDigits"))
+					return (string)(properties["CollectedDigits"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CollectedDigits"] = value; }
+		}
+		public override ConnectionId ConnID
+		{
+			get
+			{
+				// Same read-once decode as Capabilities. ConnectionId values go through
+				// ConnectionIdCodec according to attrsInfo.
+				if (lazyParser.HasAttribute("ConnID") && !properties.Contains("ConnID"))
+					lazyParser.Parse("ConnID");
+				if(properties.Contains("ConnID"))
+					return (ConnectionId)(properties["ConnID"]);
+				return (ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["ConnID"] = value; }
+		}
+		public override string CustomerID
+		{
+			get
+			{
+				if(properties.Contains("CustomerID"))
+					return (string)(properties["CustomerID"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CustomerID"] = value; }
+		}
+		public override string DNIS
+		{
+			get
+			{
+				if(properties.Contains("DNIS"))
+					return (string)(properties["DNIS"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["DNIS"] = value; }
+		}
+		public override int ErrorCode
+		{
+			get
+			{
+				if(properties.Contains("ErrorCode"))
+					return (int)(properties["ErrorCode"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ErrorCode"] = value; }
+		}
+		public override string ErrorMessage
+		{
+			get
+			{
+				if(properties.Contains("ErrorMessage"))
+					return (string)(properties["ErrorMessage"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ErrorMessage"] = value; }
+		}
+		public override Torravan.Platform.Commons.Collections.KeyValueCollection Extensions
+		{
+			get
+			{
+				// KeyValueCollection attributes such as Extensions, Reasons, TreatmentParameters
+				// and UserData are decoded lazily the same way. The stored collection object
+				// itself is returned, so changes made by the caller affect this event.
+				if (lazyParser.HasAttribute("Extensions") && !properties.Contains("Extensions"))
+					lazyParser.Parse("Extensions");
+				if(properties.Contains("Extensions"))
+					return (Torravan.Platform.Commons.Collections.KeyValueCollection)(properties["Extensions"]);
+				return (Torravan.Platform.Commons.Collections.KeyValueCollection)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection));
+			}
+			set { properties["Extensions"] = value; }
+		}
+		public override int FileHandle
+		{
+			get
+			{
+				if(properties.Contains("FileHandle"))
+					return (int)(properties["FileHandle"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["FileHandle"] = value; }
+		}
+		public override ConnectionId FirstTransferConnID
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("FirstTransferConnID") && !properties.Contains("FirstTransferConnID"))
+					lazyParser.Parse("FirstTransferConnID");
+				if(properties.Contains("FirstTransferConnID"))
+					return (ConnectionId)(properties["FirstTransferConnID"]);
+				return (ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["FirstTransferConnID"] = value; }
+		}
+		public override ForwardMode ForwardMode
+		{
+			get
+			{
+				if(properties.Contains("ForwardMode"))
+					return (ForwardMode)(properties["ForwardMode"]);
+				return (ForwardMode)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ForwardMode));
+			}
+			set { properties["ForwardMode"] = value; }
+		}
+		public override string HomeLocation
+		{
+			get
+			{
+				if(properties.Contains("HomeLocation"))
+					return (string)(properties["HomeLocation"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["HomeLocation"] = value; }
+		}
+		public override int LastCollectedDigit
+		{
+			get
+			{
+				if(properties.Contains("LastCollectedDigit"))
+					return (int)(properties["LastCollectedDigit"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["LastCollectedDigit"] = value; }
+		}
+		public override ConnectionId LastTransferConnID
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("LastTransferConnID") && !properties.Contains("LastTransferConnID"))
+					lazyParser.Parse("LastTransferConnID");
+				if(properties.Contains("LastTransferConnID"))
+					return (ConnectionId)(properties["LastTransferConnID"]);
+				return (ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["LastTransferConnID"] = value; }
+		}
+		public override string Location
+		{
+			get
+			{
+				if(properties.Contains("Location"))
+					return (string)(properties["Location"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["Location"] = value; }
+		}
+		public override LocationInfoType LocationInfoType
+		{
+			get
+			{
+				if(properties.Contains("LocationInfoType"))
+					return (LocationInfoType)(properties["LocationInfoType"]);
+				return (LocationInfoType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(LocationInfoType));
+			}
+			set { properties["LocationInfoType"] = value; }
+		}
+		public override MakeCallType MakeCallType
+		{
+			get
+			{
+				if(properties.Contains("MakeCallType"))
+					return (MakeCallType)(properties["MakeCallType"]);
+				return (MakeCallType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(MakeCallType));
+			}
+			set { properties["MakeCallType"] = value; }
+		}
+		public override MonitorNextCallType MonitorNextCallType
+		{
+			get
+			{
+				if(properties.Contains("MonitorNextCallType"))
+					return (MonitorNextCallType)(properties["MonitorNextCallType"]);
+				return (MonitorNextCallType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(MonitorNextCallType));
+			}
+			set { properties["MonitorNextCallType"] = value; }
+		}
+		public override long NetworkCallID
+		{
+			get
+			{
+				if(properties.Contains("NetworkCallID"))
+					return (long)(properties["NetworkCallID"]);
+				return (long)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(long));
+			}
+			set { properties["NetworkCallID"] = value; }
+		}
+		public override NetworkCallState NetworkCallState
+		{
+			get
+			{
+				if(properties.Contains("NetworkCallState"))
+					return (NetworkCallState)(properties["NetworkCallState"]);
+				return (NetworkCallState)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(NetworkCallState));
+			}
+			set { properties["NetworkCallState"] = value; }
+		}
+		public override string NetworkDestDN
+		{
+			get
+			{
+				if(properties.Contains("NetworkDestDN"))
+					return (string)(properties["NetworkDestDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NetworkDestDN"] = value; }
+		}
+		public override NetworkDestState NetworkDestState
+		{
+			get
+			{
+				if(properties.Contains("NetworkDestState"))
+					return (NetworkDestState)(properties["NetworkDestState"]);
+				return (NetworkDestState)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(NetworkDestState));
+			}
+			set { properties["NetworkDestState"] = value; }
+		}
+		public override int NetworkNodeID
+		{
+			get
+			{
+				if(properties.Contains("NetworkNodeID"))
+					return (int)(properties["NetworkNodeID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["NetworkNodeID"] = value; }
+		}
+		public override string NetworkOrigDN
+		{
+			get
+			{
+				if(properties.Contains("NetworkOrigDN"))
+					return (string)(properties["NetworkOrigDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NetworkOrigDN"] = value; }
+		}
+		public override NetworkPartyRole NetworkPartyRole
+		{
+			get
+			{
+				if(properties.Contains("NetworkPartyRole"))
+					return (NetworkPartyRole)(properties["NetworkPartyRole"]);
+				return (NetworkPartyRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(NetworkPartyRole));
+			}
+			set { properties["NetworkPartyRole"] = value; }
+		}
+		public override string OtherDN
+		{
+			get
+			{
+				if(properties.Contains("OtherDN"))
+					return (string)(properties["OtherDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OtherDN"] = value; }
+		}
+		public override DNRole OtherDNRole
+		{
+			get
+			{
+				if(properties.Contains("OtherDNRole"))
+					return (DNRole)(properties["OtherDNRole"]);
+				return (DNRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["OtherDNRole"] = value; }
+		}
+		public override string OtherQueue
+		{
+			get
+			{
+				if(properties.Contains("OtherQueue"))
+					return (string)(properties["OtherQueue"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OtherQueue"] = value; }
+		}
+		public override int OtherTrunk
+		{
+			get
+			{
+				if(properties.Contains("OtherTrunk"))
+					return (int)(properties["OtherTrunk"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["OtherTrunk"] = value; }
+		}
+		public override string Place
+		{
+			get
+			{
+				if(properties.Contains("Place"))
+					return (string)(properties["Place"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["Place"] = value; }
+		}
+		public override ConnectionId PreviousConnID
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("PreviousConnID") && !properties.Contains("PreviousConnID"))
+					lazyParser.Parse("PreviousConnID");
+				if(properties.Contains("PreviousConnID"))
+					return (ConnectionId)(properties["PreviousConnID"]);
+				return (ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["PreviousConnID"] = value; }
+		}
+		public override int PrivateMsgID
+		{
+			get
+			{
+				if(properties.Contains("PrivateMsgID"))
+					return (int)(properties["PrivateMsgID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["PrivateMsgID"] = value; }
+		}
+		public override Torravan.Platform.Commons.Collections.KeyValueCollection Reasons
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("Reasons") && !properties.Contains("Reasons"))
+					lazyParser.Parse("Reasons");
+				if(properties.Contains("Reasons"))
+					return (Torravan.Platform.Commons.Collections.KeyValueCollection)(properties["Reasons"]);
+				return (Torravan.Platform.Commons.Collections.KeyValueCollection)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection));
+			}
+			set { properties["Reasons"] = value; }
+		}
+		public override string RemoteDN
+		{
+			get
+			{
+				if(properties.Contains("RemoteDN"))
+					return (string)(properties["RemoteDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["RemoteDN"] = value; }
+		}
+		public override int ReferenceID
+		{
+			get
+			{
+				if(properties.Contains("ReferenceID"))
+					return (int)(properties["ReferenceID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ReferenceID"] = value; }
+		}
+		public override ServerRole RegistrationCode
+		{
+			get
+			{
+				if(properties.Contains("RegistrationCode"))
+					return (ServerRole)(properties["RegistrationCode"]);
+				return (ServerRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ServerRole));
+			}
+			set { properties["RegistrationCode"] = value; }
+		}
+		public override RouteType RouteType
+		{
+			get
+			{
+				if(properties.Contains("RouteType"))
+					return (RouteType)(properties["RouteType"]);
+				return (RouteType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(RouteType));
+			}
+			set { properties["RouteType"] = value; }
+		}
+		public override ServerRole ServerRole
+		{
+			get
+			{
+				if(properties.Contains("ServerRole"))
+					return (ServerRole)(properties["ServerRole"]);
+				return (ServerRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ServerRole));
+			}
+			set { properties["ServerRole"] = value; }
+		}
+		public override string ServerVersion
+		{
+			get
+			{
+				if(properties.Contains("ServerVersion"))
+					return (string)(properties["ServerVersion"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ServerVersion"] = value; }
+		}
+		public override string ServerXCapabilities
+		{
+			get
+			{
+				if(properties.Contains("ServerXCapabilities"))
+					return (string)(properties["ServerXCapabilities"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ServerXCapabilities"] = value; }
+		}
+		public override int SessionID
+		{
+			get
+			{
+				if(properties.Contains("SessionID"))
+					return (int)(properties["SessionID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["SessionID"] = value; }
+		}
+		public override string ThirdPartyDN
+		{
+			get
+			{
+				if(properties.Contains("ThirdPartyDN"))
+					return (string)(properties["ThirdPartyDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThirdPartyDN"] = value; }
+		}
+		public override DNRole ThirdPartyDNRole
+		{
+			get
+			{
+				if(properties.Contains("ThirdPartyDNRole"))
+					return (DNRole)(properties["ThirdPartyDNRole"]);
+				return (DNRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["ThirdPartyDNRole"] = value; }
+		}
+		public override string ThirdPartyQueue
+		{
+			get
+			{
+				if(properties.Contains("ThirdPartyQueue"))
+					return (string)(properties["ThirdPartyQueue"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThirdPartyQueue"] = value; }
+		}
+		public override int ThirdPartyTrunk
+		{
+			get
+			{
+				if(properties.Contains("ThirdPartyTrunk"))
+					return (int)(properties["ThirdPartyTrunk"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ThirdPartyTrunk"] = value; }
+		}
+		public override string ThisDN
+		{
+			get
+			{
+				if(properties.Contains("ThisDN"))
+					return (string)(properties["ThisDN"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThisDN"] = value; }
+		}
+		public override DNRole ThisDNRole
+		{
+			get
+			{
+				if(properties.Contains("ThisDNRole"))
+					return (DNRole)(properties["ThisDNRole"]);
+				return (DNRole)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(DNRole));
+			}
+			set { properties["ThisDNRole"] = value; }
+		}
+		public override string ThisQueue
+		{
+			get
+			{
+				if(properties.Contains("ThisQueue"))
+					return (string)(properties["ThisQueue"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["ThisQueue"] = value; }
+		}
+		public override int ThisTrunk
+		{
+			get
+			{
+				if(properties.Contains("ThisTrunk"))
+					return (int)(properties["ThisTrunk"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["ThisTrunk"] = value; }
+		}
+		public override int Timeout
+		{
+			get
+			{
+				if(properties.Contains("Timeout"))
+					return (int)(properties["Timeout"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["Timeout"] = value; }
+		}
+		public override ConnectionId TransferConnID
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("TransferConnID") && !properties.Contains("TransferConnID"))
+					lazyParser.Parse("TransferConnID");
+				if(properties.Contains("TransferConnID"))
+					return (ConnectionId)(properties["TransferConnID"]);
+				return (ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(ConnectionId));
+			}
+			set { properties["TransferConnID"] = value; }
+		}
+		public override int TransferredNetworkCallID
+		{
+			get
+			{
+				if(properties.Contains("TransferredNetworkCallID"))
+					return (int)(properties["TransferredNetworkCallID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["TransferredNetworkCallID"] = value; }
+		}
+		public override int TransferredNetworkNodeID
+		{
+			get
+			{
+				if(properties.Contains("TransferredNetworkNodeID"))
+					return (int)(properties["TransferredNetworkNodeID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["TransferredNetworkNodeID"] = value; }
+		}
+		public override Torravan.Platform.Commons.Collections.KeyValueCollection TreatmentParameters
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("TreatmentParameters") && !properties.Contains("TreatmentParameters"))
+					lazyParser.Parse("TreatmentParameters");
+				if(properties.Contains("TreatmentParameters"))
+					return (Torravan.Platform.Commons.Collections.KeyValueCollection)(properties["TreatmentParameters"]);
+				return (Torravan.Platform.Commons.Collections.KeyValueCollection)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection));
+			}
+			set { properties["TreatmentParameters"] = value; }
+		}
+		public override TreatmentType TreatmentType
+		{
+			get
+			{
+				if(properties.Contains("TreatmentType"))
+					return (TreatmentType)(properties["TreatmentType"]);
+				return (TreatmentType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(TreatmentType));
+			}
+			set { properties["TreatmentType"] = value; }
+		}
+		public override Torravan.Platform.Commons.Collections.KeyValueCollection UserData
+		{
+			get
+			{
+				if (lazyParser.HasAttribute("UserData") && !properties.Contains("UserData"))
+					lazyParser.Parse("UserData");
+				if(properties.Contains("UserData"))
+					return (Torravan.Platform.Commons.Collections.KeyValueCollection)(properties["UserData"]);
+				return (Torravan.Platform.Commons.Collections.KeyValueCollection)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection));
+			}
+			set { properties["UserData"] = value; }
+		}
+		public override int UserEvent
+		{
+			get
+			{
+				if(properties.Contains("UserEvent"))
+					return (int)(properties["UserEvent"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["UserEvent"] = value; }
+		}
+		public override int XReferenceID
+		{
+			get
+			{
+				if(properties.Contains("XReferenceID"))
+					return (int)(properties["XReferenceID"]);
+				return (int)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(int));
+			}
+			set { properties["XReferenceID"] = value; }
+		}
+		public override string CallUuid
+		{
+			get
+			{
+				if(properties.Contains("CallUuid"))
+					return (string)(properties["CallUuid"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["CallUuid"] = value; }
+		}
+		public override string NewCallUuid
+		{
+			get
+			{
+				if(properties.Contains("NewCallUuid"))
+					return (string)(properties["NewCallUuid"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["NewCallUuid"] = value; }
+		}
+		public override string OriginalCallUuid
+		{
+			get
+			{
+				if(properties.Contains("OriginalCallUuid"))
+					return (string)(properties["OriginalCallUuid"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["OriginalCallUuid"] = value; }
+		}
+		public override string PartyUuid
+		{
+			get
+			{
+				if(properties.Contains("PartyUuid"))
+					return (string)(properties["PartyUuid"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["PartyUuid"] = value; }
+		}
+		public override string RefCallUuid
+		{
+			get
+			{
+				if(properties.Contains("RefCallUuid"))
+					return (string)(properties["RefCallUuid"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["RefCallUuid"] = value; }
+		}
+		public override Reliability Reliability
+		{
+			get
+			{
+				if(properties.Contains("Reliability"))
+					return (Reliability)(properties["Reliability"]);
+				return (Reliability)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Reliability));
+			}
+			set { properties["Reliability"] = value; }
+		}
+		public override long ServerStartTime
+		{
+			get
+			{
+				if(properties.Contains("ServerStartTime"))
+					return (long)(properties["ServerStartTime"]);
+				return (long)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(long));
+			}
+			set { properties["ServerStartTime"] = value; }
+		}
+		public override long EventSequenceNumber
+		{
+			get
+			{
+				if(properties.Contains("EventSequenceNumber"))
+					return (long)(properties["EventSequenceNumber"]);
+				return (long)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(long));
+			}
+			set { properties["EventSequenceNumber"] = value; }
+		}
+		public override MediaType MediaType
+		{
+			get
+			{
+				if(properties.Contains("MediaType"))
+					return (MediaType)(properties["MediaType"]);
+				return (MediaType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(MediaType));
+			}
+			set { properties["MediaType"] = value; }
+		}
+		public override CallType LocalCallType
+		{
+			get
+			{
+				if(properties.Contains("LocalCallType"))
+					return (CallType)(properties["LocalCallType"]);
+				return (CallType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["LocalCallType"] = value; }
+		}
+		public override CallType PropagatedCallType
+		{
+			get
+			{
+				if(properties.Contains("PropagatedCallType"))
+					return (CallType)(properties["PropagatedCallType"]);
+				return (CallType)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(CallType));
+			}
+			set { properties["PropagatedCallType"] = value; }
+		}
+		public override string SubscriptionID
+		{
+			get
+			{
+				if(properties.Contains("SubscriptionID"))
+					return (string)(properties["SubscriptionID"]);
+				return (string)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(string));
+			}
+			set { properties["SubscriptionID"] = value; }
+		}
+		public override CallHistoryInfo CallHistory
+		{
+			get
+			{
+				if(properties.Contains("CallHistory"))
+					return (CallHistoryInfo)(properties["CallHistory"]);
+				return (CallHistoryInfo)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(CallHistoryInfo));
+			}
+			set { properties["CallHistory"] = value; }
+		}
+		public override TimeStamp Time
+		{
+			get
+			{
+				if(properties.Contains("Time"))
+					return (TimeStamp)(properties["Time"]);
+				return (TimeStamp)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(TimeStamp));
+			}
+			set { properties["Time"] = value; }
+		}
+
+		/// <summary>
+		/// Exposes the live backing dictionary rather than a copy. Writes made through it bypass
+		/// the type casts in the indexer setter.
+		/// </summary>
+		public System.Collections.IDictionary Properties
+		{
+			get
+			{
+				return properties;
+			}
+		}
+		public System.Collections.IDictionary AttrsInfo
+		{
+			get
+			{
+				return attrsInfo;
+			}
+		}
+
+		/// <summary>
+		/// The getter reads through the base Endpoint, while the setter writes the base end_point
+		/// field directly.
+		/// </summary>
+		Torravan.Platform.Commons.Protocols.Endpoint IEndpointSupport.Endpoint
+		{
+			get { return base.Endpoint; }
+			set { end_point = value; }
+		}
+
+		public void SetProtocolDescription(ProtocolDescription pd)
+		{
+			protocolDescr = pd;
+		}
+
+		public void SetProtocolId(int prot_id)
+		{
+			protId = prot_id;
+		}
+
+		public System.Collections.IList CustomPackagers
+		{
+			get
+			{
+				return packagers;
+			}
+		}
+
+		/// <summary>
+		/// Returns null rather than 0 when ReferenceID was never set, so callers can tell an unset
+		/// reference from a reference of zero.
+		/// </summary>
+		public object RetrieveReference()
+		{
+			if(!properties.Contains("ReferenceID"))
+			{
+				return null;
+			}
+
+			return ReferenceID;
+		}
+
+		/// <summary>
+		/// A null reference leaves ReferenceID unchanged. Any non-null value must be a boxed int,
+		/// because the unboxing cast throws InvalidCastException for other types, including long.
+		/// </summary>
+		public void UpdateReference(object reference)
+		{
+			if (reference == null)
+			{
+				return;
+			}
+
+			ReferenceID = (int)reference;
+		}
+
+
+		/// <summary>
+		/// Generic access by attribute name. An unknown name returns null, because IDictionary
+		/// returns null for a missing key.
+		/// </summary>
+		public override object this[string name]
+		{
+			get
+			{
+				if(properties.Contains(name))
+					return properties[name];
+
+				// Parses only when properties has no entry and the parser holds the name. If the
+				// parse stores nothing, null is returned rather than a typed default.
+				if (lazyParser.HasAttribute(name))
+					lazyParser.Parse(name);	
+
+				return properties[name];
+			}
+			set
+			{
+				// Each cast enforces the declared type, and a mismatch throws
+				// InvalidCastException. Casting null to a value type such as int throws
+				// NullReferenceException. Names not listed here, which include CallHistory and
+				// Time, are silently ignored.
+				switch(name)
+				{
+					case "AccessNumber": properties[name] = (string)value; break;
+					case "AddressInfoStatus": properties[name] = (int)value; break;
+					case "AddressInfoType": properties[name] = (AddressInfoType)value; break;
+					case "AddressType": properties[name] = (AddressType)value; break;
+					case "AgentID": properties[name] = (string)value; break;
+					case "AgentWorkMode": properties[name] = (AgentWorkMode)value; break;
+					case "ANI": properties[name] = (string)value; break;
+					case "ApplicationName": properties[name] = (string)value; break;
+					case "CallID": properties[name] = (int)value; break;
+					case "CallInfoType": properties[name] = (CallInfoType)value; break;
+					case "CallState": properties[name] = (int)value; break;
+					case "CallType": properties[name] = (CallType)value; break;
+					case "Capabilities": properties[name] = (EventMask)value; break;
+					case "Cause": properties[name] = (Cause)value; break;
+					case "ClientID": properties[name] = (int)value; break;
+					case "CollectedDigits": properties[name] = (string)value; break;
+					case "ConnID": properties[name] = (ConnectionId)value; break;
+					case "CustomerID": properties[name] = (string)value; break;
+					case "DNIS": properties[name] = (string)value; break;
+					case "ErrorCode": properties[name] = (int)value; break;
+					case "ErrorMessage": properties[name] = (string)value; break;
+					case "Extensions": properties[name] = (Torravan.Platform.Commons.Collections.KeyValueCollection)value; break;
+					case "FileHandle": properties[name] = (int)value; break;
+					case "FirstTransferConnID": properties[name] = (ConnectionId)value; break;
+					case "ForwardMode": properties[name] = (ForwardMode)value; break;
+					case "HomeLocation": properties[name] = (string)value; break;
+					case "LastCollectedDigit": properties[name] = (int)value; break;
+					case "LastTransferConnID": properties[name] = (ConnectionId)value; break;
+					case "Location": properties[name] = (string)value; break;
+					case "LocationInfoType": properties[name] = (LocationInfoType)value; break;
+					case "MakeCallType": properties[name] = (MakeCallType)value; break;
+					case "MonitorNextCallType": properties[name] = (MonitorNextCallType)value; break;
+					case "NetworkCallID": properties[name] = (long)value; break;
+					case "NetworkCallState": properties[name] = (NetworkCallState)value; break;
+					case "NetworkDestDN": properties[name] = (string)value; break;
+					case "NetworkDestState": properties[name] = (NetworkDestState)value; break;
+					case "NetworkNodeID": properties[name] = (int)value; break;
+					case "NetworkOrigDN": properties[name] = (string)value; break;
+					case "NetworkPartyRole": properties[name] = (NetworkPartyRole)value; break;
+					case "OtherDN": properties[name] = (string)value; break;
+					case "OtherDNRole": properties[name] = (DNRole)value; break;
+					case "OtherQueue": properties[name] = (string)value; break;
+					case "OtherTrunk": properties[name] = (int)value; break;
+					case "Place": properties[name] = (string)value; break;
+					case "PreviousConnID": properties[name] = (ConnectionId)value; break;
+					case "PrivateMsgID": properties[name] = (int)value; break;
+					case "Reasons": properties[name] = (Torravan.Platform.Commons.Collections.KeyValueCollection)value; break;
+					case "RemoteDN": properties[name] = (string)value; break;
+					case "ReferenceID": properties[name] = (int)value; break;
+					case "RegistrationCode": properties[name] = (ServerRole)value; break;
+					case "RouteType": properties[name] = (RouteType)value; break;
+					case "ServerRole": properties[name] = (ServerRole)value; break;
+					case "ServerVersion": properties[name] = (string)value; break;
+					case "ServerXCapabilities": properties[name] = (string)value; break;
+					case "SessionID": properties[name] = (int)value; break;
+					case "ThirdPartyDN": properties[name] = (string)value; break;
+					case "ThirdPartyDNRole": properties[name] = (DNRole)value; break;
+					case "ThirdPartyQueue": properties[name] = (string)value; break;
+					case "ThirdPartyTrunk": properties[name] = (int)value; break;
+					case "ThisDN": properties[name] = (string)value; break;
+					case "ThisDNRole": properties[name] = (DNRole)value; break;
+					case "ThisQueue": properties[name] = (string)value; break;
+					case "ThisTrunk": properties[name] = (int)value; break;
+					case "Timeout": properties[name] = (int)value; break;
+					case "TransferConnID": properties[name] = (ConnectionId)value; break;
+					case "TransferredNetworkCallID": properties[name] = (int)value; break;
+					case "TransferredNetworkNodeID": properties[name] = (int)value; break;
+					case "TreatmentParameters": properties[name] = (Torravan.Platform.Commons.Collections.KeyValueCollection)value; break;
+					case "TreatmentType": properties[name] = (TreatmentType)value; break;
+					case "UserData": properties[name] = (Torravan.Platform.Commons.Collections.KeyValueCollection)value; break;
+					case "UserEvent": properties[name] = (int)value; break;
+					case "XReferenceID": properties[name] = (int)value; break;
+					case "CallUuid": properties[name] = (string)value; break;
+					case "NewCallUuid": properties[name] = (string)value; break;
+					case "OriginalCallUuid": properties[name] = (string)value; break;
+					case "PartyUuid": properties[name] = (string)value; break;
+					case "RefCallUuid": properties[name] = (string)value; break;
+					case "Reliability": properties[name] = (Reliability)value; break;
+					case "ServerStartTime": properties[name] = (long)value; break;
+					case "EventSequenceNumber": properties[name] = (long)value; break;
+					case "MediaType": properties[name] = (MediaType)value; break;
+					case "LocalCallType": properties[name] = (CallType)value; break;
+					case "PropagatedCallType": properties[name] = (CallType)value; break;
+					case "SubscriptionID": properties[name] = (string)value; break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// True when the name is already stored or is still waiting in encoded form. A true result
+		/// does not guarantee that reading the value yields a non-default value.
+		/// </summary>
+		public override bool Contains(string name)
+		{
+			return properties.Contains(name) || lazyParser.HasAttribute(name);
+		}
+
+		/// <summary>
+		/// Formatting is delegated to ToStringHelper. The hide and truncate flags are passed
+		/// through unchanged.
+		/// </summary>
+		public override string ToString(bool hide, bool truncate)
+		{
+			return Torravan.Platform.Commons.Protocols.Internal.ToStringHelper.ToString(this, hide, truncate);
+		}
+		#endregion
+
+	}
+}

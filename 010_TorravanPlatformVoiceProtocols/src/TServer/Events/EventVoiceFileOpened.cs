@@ -1,0 +1,758 @@
+using System;
+using System.Runtime.Serialization.Formatters.Binary;
+
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Impl;
+using Torravan.Platform.Commons.Protocols.Internal.Exceptions;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Collections.Serializers;
+using Torravan.Platform.Commons.Collections.Binding;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Events
+{
+	/// <summary>
+	/// Abstract face of the voice-file-opened event; every field is abstract and the only concrete
+	/// type made here is EventVoiceFileOpenedData, so all storage and lookup live there.
+	/// </summary>
+	[Serializable]
+	public abstract class EventVoiceFileOpened : AbstractMessageBase, IMessage, IProtocolDescriptionSupport, TServerEvent
+	{
+
+		/// <summary>
+		/// Every instance points at the shared description held by TServerProtocolFactory, so
+		/// ProtocolDescription returns the same object for all messages of this protocol.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = TServerProtocolFactory.protocolDescription;
+
+
+		/// <summary>
+		/// Internal, so code outside this assembly cannot subclass the event and must go through
+		/// the Create methods.
+		/// </summary>
+		internal EventVoiceFileOpened()
+		{
+		}
+
+		/// <summary>
+		/// Returns an event with no fields set; callers fill properties afterwards.
+		/// </summary>
+		public static EventVoiceFileOpened Create() 
+		{
+			return new EventVoiceFileOpenedData();
+		}
+
+		/// <summary>
+		/// Arguments pass through to EventVoiceFileOpenedData in the same order. The list holds two
+		/// ServerRole values (registrationCode then serverRole) and four CallType values, so
+		/// swapping neighbours of the same type still compiles but stores the wrong field.
+		/// </summary>
+		public static EventVoiceFileOpened Create(string accessNumber, int addressInfoStatus, AddressInfoType addressInfoType, AddressType addressType, string agentID, AgentWorkMode agentWorkMode, string aNI, string applicationName, int callID, CallInfoType callInfoType, int callState, CallType callType, EventMask capabilities, Cause cause, int clientID, string collectedDigits, ConnectionId connID, string customerID, string dNIS, int errorCode, string errorMessage, KeyValueCollection extensions, int fileHandle, ConnectionId firstTransferConnID, ForwardMode forwardMode, string homeLocation, int lastCollectedDigit, ConnectionId lastTransferConnID, string location, LocationInfoType locationInfoType, MakeCallType makeCallType, MonitorNextCallType monitorNextCallType, long networkCallID, NetworkCallState networkCallState, string networkDestDN, NetworkDestState networkDestState, int networkNodeID, string networkOrigDN, NetworkPartyRole networkPartyRole, string otherDN, DNRole otherDNRole, string otherQueue, int otherTrunk, string place, ConnectionId previousConnID, int privateMsgID, KeyValueCollection reasons, string remoteDN, ServerRole registrationCode, RouteType routeType, ServerRole serverRole, string serverVersion, string serverXCapabilities, int sessionID, string thirdPartyDN, DNRole thirdPartyDNRole, string thirdPartyQueue, int thirdPartyTrunk, string thisDN, DNRole thisDNRole, string thisQueue, int thisTrunk, int timeout, ConnectionId transferConnID, int transferredNetworkCallID, int transferredNetworkNodeID, KeyValueCollection treatmentParameters, TreatmentType treatmentType, KeyValueCollection userData, int userEvent, int xReferenceID, string callUuid, string newCallUuid, string originalCallUuid, string partyUuid, string refCallUuid, Reliability reliability, long serverStartTime, long eventSequenceNumber, MediaType mediaType, CallType localCallType, CallType propagatedCallType, string subscriptionID, CallHistoryInfo callHistory, TimeStamp time)
+		{
+			return new EventVoiceFileOpenedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType, capabilities, cause, clientID, collectedDigits, connID, customerID, dNIS, errorCode, errorMessage, extensions, fileHandle, firstTransferConnID, forwardMode, homeLocation, lastCollectedDigit, lastTransferConnID, location, locationInfoType, makeCallType, monitorNextCallType, networkCallID, networkCallState, networkDestDN, networkDestState, networkNodeID, networkOrigDN, networkPartyRole, otherDN, otherDNRole, otherQueue, otherTrunk, place, previousConnID, privateMsgID, reasons, remoteDN, registrationCode, routeType, serverRole, serverVersion, serverXCapabilities, sessionID, thirdPartyDN, thirdPartyDNRole, thirdPartyQueue, thirdPartyTrunk, thisDN, thisDNRole, thisQueue, thisTrunk, timeout, transferConnID, transferredNetworkCallID, transferredNetworkNodeID, treatmentParameters, treatmentType, userData, userEvent, xReferenceID, callUuid, newCallUuid, originalCallUuid, partyUuid, refCallUuid, reliability, serverStartTime, eventSequenceNumber, mediaType, localCallType, propagatedCallType, subscriptionID, callHistory, time);
+		}
+
+		/// <summary>
+		/// Only the timestamp is set; every other field is left as the data class leaves it.
+		/// </summary>
+		public static EventVoiceFileOpened Create(TimeStamp time) 
+		{
+			return new EventVoiceFileOpenedData(time);
+		}
+
+		public string Name
+		{
+			get
+			{
+				return MessageName;
+			}
+		}
+		/// <summary>
+		/// A const, so the name is compiled into callers; changing it needs them rebuilt as well.
+		/// </summary>
+		public const string MessageName = "EventVoiceFileOpened";
+
+		public int Id
+		{
+			get
+			{
+				return MessageId;
+			}
+		}
+		/// <summary>
+		/// 81 is the id for this event; EventVoiceFileClosed uses 82, and the two must stay
+		/// distinct for Id to tell them apart. Being const, it is also copied into callers at build
+		/// time.
+		/// </summary>
+		public const int MessageId = 81;
+
+		/// <summary>
+		/// Plain ToString passes true for both hide and truncate, so the default text is the hidden
+		/// and truncated form.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+		public abstract string AccessNumber
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int AddressInfoStatus
+		{
+			get;
+			set;
+		}
+
+
+		public abstract AddressInfoType AddressInfoType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract AddressType AddressType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string AgentID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract AgentWorkMode AgentWorkMode
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ANI
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ApplicationName
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int CallID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract CallInfoType CallInfoType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int CallState
+		{
+			get;
+			set;
+		}
+
+
+		public abstract CallType CallType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract EventMask Capabilities
+		{
+			get;
+			set;
+		}
+
+
+		public abstract Cause Cause
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int ClientID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string CollectedDigits
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ConnectionId ConnID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string CustomerID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string DNIS
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int ErrorCode
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ErrorMessage
+		{
+			get;
+			set;
+		}
+
+
+		public abstract KeyValueCollection Extensions
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int FileHandle
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ConnectionId FirstTransferConnID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ForwardMode ForwardMode
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string HomeLocation
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int LastCollectedDigit
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ConnectionId LastTransferConnID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string Location
+		{
+			get;
+			set;
+		}
+
+
+		public abstract LocationInfoType LocationInfoType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract MakeCallType MakeCallType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract MonitorNextCallType MonitorNextCallType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract long NetworkCallID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract NetworkCallState NetworkCallState
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string NetworkDestDN
+		{
+			get;
+			set;
+		}
+
+
+		public abstract NetworkDestState NetworkDestState
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int NetworkNodeID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string NetworkOrigDN
+		{
+			get;
+			set;
+		}
+
+
+		public abstract NetworkPartyRole NetworkPartyRole
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string OtherDN
+		{
+			get;
+			set;
+		}
+
+
+		public abstract DNRole OtherDNRole
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string OtherQueue
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int OtherTrunk
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string Place
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ConnectionId PreviousConnID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int PrivateMsgID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract KeyValueCollection Reasons
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string RemoteDN
+		{
+			get;
+			set;
+		}
+
+
+		/// <summary>
+		/// Declared here but not among the Create parameters, so the full Create never sets it;
+		/// xReferenceID feeds XReferenceID instead.
+		/// </summary>
+		public abstract int ReferenceID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ServerRole RegistrationCode
+		{
+			get;
+			set;
+		}
+
+
+		public abstract RouteType RouteType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ServerRole ServerRole
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ServerVersion
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ServerXCapabilities
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int SessionID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ThirdPartyDN
+		{
+			get;
+			set;
+		}
+
+
+		public abstract DNRole ThirdPartyDNRole
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ThirdPartyQueue
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int ThirdPartyTrunk
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ThisDN
+		{
+			get;
+			set;
+		}
+
+
+		public abstract DNRole ThisDNRole
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string ThisQueue
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int ThisTrunk
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int Timeout
+		{
+			get;
+			set;
+		}
+
+
+		public abstract ConnectionId TransferConnID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int TransferredNetworkCallID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int TransferredNetworkNodeID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract KeyValueCollection TreatmentParameters
+		{
+			get;
+			set;
+		}
+
+
+		public abstract TreatmentType TreatmentType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract KeyValueCollection UserData
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int UserEvent
+		{
+			get;
+			set;
+		}
+
+
+		public abstract int XReferenceID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string CallUuid
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string NewCallUuid
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string OriginalCallUuid
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string PartyUuid
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string RefCallUuid
+		{
+			get;
+			set;
+		}
+
+
+		public abstract Reliability Reliability
+		{
+			get;
+			set;
+		}
+
+
+		public abstract long ServerStartTime
+		{
+			get;
+			set;
+		}
+
+
+		public abstract long EventSequenceNumber
+		{
+			get;
+			set;
+		}
+
+
+		public abstract MediaType MediaType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract CallType LocalCallType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract CallType PropagatedCallType
+		{
+			get;
+			set;
+		}
+
+
+		public abstract string SubscriptionID
+		{
+			get;
+			set;
+		}
+
+
+		public abstract CallHistoryInfo CallHistory
+		{
+			get;
+			set;
+		}
+
+
+		public abstract TimeStamp Time
+		{
+			get;
+			set;
+		}
+
+
+		/// <summary>
+		/// Virtual so a subclass can report a different endpoint; by default it returns end_point,
+		/// which nothing in this class assigns.
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			get
+			{
+				return end_point;
+			}
+		}
+
+		protected Endpoint end_point;
+
+
+		public ProtocolDescription ProtocolDescription
+		{
+			get
+			{
+				return protocolDescr;
+			}
+		}
+
+
+		/// <summary>
+		/// Returns protId, which this class never assigns, so it stays 0 unless a subclass sets it.
+		/// </summary>
+		public int ProtocolId
+		{
+			get
+			{
+				return protId;
+			}
+		}
+
+		protected int protId;
+		/// <summary>
+		/// Named field access; which names are accepted and what happens on an unknown one is up to
+		/// the subclass.
+		/// </summary>
+		public abstract object this[string name]
+		{
+			get;
+			set;
+		}
+
+		public abstract bool Contains(string name);
+
+		/// <summary>
+		/// hide and truncate choose how the text is produced; the parameterless ToString passes
+		/// true for both.
+		/// </summary>
+		public abstract string ToString(bool hide, bool truncate);
+	}
+}

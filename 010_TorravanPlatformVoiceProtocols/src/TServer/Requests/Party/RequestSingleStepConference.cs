@@ -1,0 +1,248 @@
+using System;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Protocols.Internal.Exceptions;
+using Torravan.Platform.Commons.Serialization;
+using Torravan.Platform.Commons.Serialization.Internal;
+using Torravan.Platform.Commons.Serialization.Internal.Json;
+using Torravan.Platform.Commons.Serialization.Internal.Xml;
+using Torravan.Platform.Commons.Collections;
+
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
+{
+	/// <version>8.1.0</version>
+	[Serializable]
+	abstract public class RequestSingleStepConference : AbstractMessageBase,
+		IMessage,
+		// do not remove used to ensure protocol is available
+		IProtocolDescriptionSupport
+	// do not remove used to ensure protocol is available
+	{
+		#region Public constants
+		/// <summary>
+		/// RequestSingleStepConference name ('RequestSingleStepConference').
+		/// </summary>
+		public const String MessageName = "RequestSingleStepConference";
+
+		/// <summary>
+		/// RequestSingleStepConference ID (120).
+		/// </summary>
+		public const int MessageId = 0x0078;
+
+		#endregion
+
+		#region Protected data
+		/// <summary>
+		/// Endpoint
+		/// </summary>
+		protected Endpoint end_point = null;
+
+		/// <summary>
+		/// Protocol Id
+		/// </summary>
+		protected int protId;
+
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Get or Set property for ReferenceID.
+		/// </summary>
+		abstract public int ReferenceID { get; set; }
+
+		/// <summary>
+		/// Get or Set property for ThisDN.
+		/// </summary>
+		abstract public String ThisDN { get; set; }
+
+		/// <summary>
+		/// Get or Set property for ConnID.
+		/// </summary>
+		abstract public ConnectionId ConnID { get; set; }
+
+		/// <summary>
+		/// Get or Set property for OtherDN.
+		/// </summary>
+		abstract public String OtherDN { get; set; }
+
+		/// <summary>
+		/// Get or Set property for Location.
+		/// </summary>
+		abstract public String Location { get; set; }
+
+		/// <summary>
+		/// Get or Set property for UserData.
+		/// </summary>
+		abstract public KeyValueCollection UserData { get; set; }
+
+		/// <summary>
+		/// Get or Set property for Reasons.
+		/// </summary>
+		abstract public KeyValueCollection Reasons { get; set; }
+
+		/// <summary>
+		/// Get or Set property for Extensions.
+		/// </summary>
+		abstract public KeyValueCollection Extensions { get; set; }
+
+		/// <summary>
+		/// Indexed accessor access to all message properties.
+		/// </summary>
+		abstract public object this[string name] { get; set; }
+
+		#endregion
+		
+		#region Public methods
+
+		/// <summary>
+		/// Determine if a message property is present in this message.
+		/// </summary>
+		/// <param name="name">Name of the message property.</param>
+		/// <returns>true if found, false otherwise.</returns>
+		abstract public bool Contains(string name);
+
+		/// <summary>
+		/// Gets message content as formatted string.
+		/// </summary>
+		/// <param name="hide">Hide sensitive values.</param>
+		/// <param name="truncate">Truncate long values.</param>
+		/// <returns>The content of this message.</returns>
+		abstract public String ToString(bool hide, bool truncate);
+
+		#endregion
+		
+		#region Public methodsToString methodsCreate methods
+
+		///<summary>
+		/// Protocol Description
+		///</summary>
+		protected ProtocolDescription protocolDescr = TServerProtocolFactory.protocolDescription;
+
+		///<summary>
+		/// Constructor 
+		///</summary>
+		internal RequestSingleStepConference()
+		{
+		}
+
+
+		/// <summary>
+		/// Factory method to create a new instance of <c>RequestSingleStepConference</c> message.
+		/// </summary>
+		/// <return>The constructed message with all parameters left empty. </return>
+		static public RequestSingleStepConference Create()
+		{
+			// Returns the concrete RequestSingleStepConferenceData, with ThisDN, ConnID and
+			// OtherDN unset.
+			return new RequestSingleStepConferenceData();
+		}
+
+		/// <summary>
+		/// Factory method to create a new message instance and fills it with data.
+		/// </summary>
+		/// <param name="thisDN">ThisDN</param>
+		/// <param name="connID">ConnID</param>
+		/// <param name="otherDN">OtherDN</param>
+		/// <param name="location">Location</param>
+		/// <param name="userData">UserData</param>
+		/// <param name="reasons">Reasons</param>
+		/// <param name="extensions">Extensions</param>
+		/// <return>The constructed message.</return>
+		static public RequestSingleStepConference Create(String thisDN, ConnectionId connID, String otherDN, String location, KeyValueCollection userData, KeyValueCollection reasons, KeyValueCollection extensions)
+		{
+			// Forwards all seven values in order. Location comes before the three collections, and
+			// userData, reasons and extensions are three same-typed parameters that the compiler
+			// cannot tell apart if swapped.
+			return new RequestSingleStepConferenceData(thisDN, connID, otherDN, location, userData, reasons, extensions);
+		}
+
+		/// <summary>
+		/// Factory method to create a new message instance and fills it with mandatory parameters.
+		/// </summary>
+		/// <param name="thisDN">ThisDN</param>
+		/// <param name="connID">ConnID</param>
+		/// <param name="otherDN">OtherDN</param>
+		/// <return>The constructed message.</return>
+		static public RequestSingleStepConference Create(String thisDN, ConnectionId connID, String otherDN)
+		{
+			// Fills ThisDN, ConnID and OtherDN. Location, UserData, Reasons and Extensions stay
+			// unset.
+			return new RequestSingleStepConferenceData(thisDN, connID, otherDN);
+		}
+	
+		/// <summary>
+		/// Name of this message.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public String Name
+		{
+			// Returns the constant, so the name is the same for every instance.
+			get{ return MessageName; }
+		}
+
+		/// <summary>
+		/// Id of this message.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public int	Id
+		{
+			// Returns MessageId, which is 0x0078, or 120 in decimal.
+			get{ return MessageId; }
+		}
+
+		/// <summary>
+		/// Gets message content as formatted string.
+		/// </summary>
+		/// <returns>The complete content of this message.</returns>
+		public override String ToString()
+		{
+			// Defaults to hide=true and truncate=true, so logged output masks sensitive values and
+			// shortens long ones.
+			return ToString(true, true);
+		}
+
+		#endregion
+
+		#region Public methods to implement interface IMessage
+
+		/// <summary>
+		/// Endpoint is a custom notion that helps to identify where do they come from and where they go.<br/>
+		/// Upon receipt of any message, this field should be populated with the endpoint that identifies the source.<br/>
+		/// Before sending any event, this field should be populated with the endpoint(s) that represent the destinations.
+		/// If the destination is not assigned, the message is an <c>event</c>.
+		/// If the destination is assigned, the message is a <c>request</c>.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public virtual Endpoint Endpoint
+		{
+			// Returns end_point, which is initialised to null and is not assigned in this class.
+			get{ return end_point; }
+		}
+
+		///<summary>
+		/// Retrieves the protocol description.
+		///</summary>
+		///<value>Protocol Description</value>
+		public ProtocolDescription ProtocolDescription
+		{
+			// Returns the protocol description shared from TServerProtocolFactory.
+			get { return protocolDescr; }
+		}
+
+		///<summary>
+		/// Retrieves the protocol ID.
+		///</summary>
+		///<value>Protocol Id</value>
+		public int ProtocolId
+		{
+			// Returns protId, which stays 0 unless a subclass assigns it.
+			get { return protId; }
+		}
+		#endregion
+
+	} // RequestSingleStepConference
+
+} // Torravan.Platform.Voice.Protocols.TServer.Requests.Party

@@ -1,0 +1,337 @@
+namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
+{
+	using System;
+	using System.Collections;
+	using Torravan.Platform.Commons.Protocols;
+	using Torravan.Platform.Commons.Protocols.Internal;
+	using Torravan.Platform.Commons.Collections;
+	using System.Collections.Specialized;
+	using Torravan.Platform.Voice.Protocols.Internal;
+
+	/// <summary>
+	/// The same layout as the mute-transfer message. Values live in properties, and wire values are
+	/// decoded on first read.
+	/// </summary>
+	[global::System.Serializable]
+	internal sealed class RequestSingleStepTransferData : RequestSingleStepTransfer, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+	{
+		/// <summary>
+		/// Shared by all instances and built once. Its keys must match the property keys exactly
+		/// for lookups by name to work.
+		/// </summary>
+		private static readonly Hashtable attrsInfo;
+
+		#region Fields
+		/// <summary>
+		/// A dictionary of data properties that maintains it's state 
+		/// </summary>
+		private readonly IDictionary properties = new HybridDictionary();
+
+		/// <summary>
+		/// Decodes one named attribute on demand. Contains can be true while Properties still lacks
+		/// the key.
+		/// </summary>
+		private readonly CodecLazyParser lazyParser;
+
+		private System.Collections.ArrayList  packagers;
+		public CodecLazyParser LazyParser	
+		{	
+			get	
+			{	
+				return this.lazyParser;	
+			}			
+		}	
+
+		#endregion ///< Fields
+
+		public string GetEnumDescription( Type enumType, int val )
+		{
+			return TServerEnumDescription.GetDescription( enumType, val );
+		}
+
+		#region ConstructorsAndDestructors
+		/// <summary>
+		/// Default constructor.
+		/// </summary>
+		public RequestSingleStepTransferData() : base()
+		{
+			lazyParser = new CodecLazyParser( this );
+		}
+		
+		/// <summary>
+		/// Null arguments become stored entries. Contains then reports them, and lazy parsing is
+		/// skipped for those keys.
+		/// </summary>
+		public RequestSingleStepTransferData(string thisDN, ConnectionId connID, string otherDN, string location, KeyValueCollection userData, KeyValueCollection reasons, KeyValueCollection extensions) : this()
+		{
+				this.properties["ThisDN"] = thisDN;
+				this.properties["ConnID"] = connID;
+				this.properties["OtherDN"] = otherDN;
+				this.properties["Location"] = location;
+				this.properties["UserData"] = userData;
+				this.properties["Reasons"] = reasons;
+				this.properties["Extensions"] = extensions;
+		}
+
+		/// <summary>
+		/// The keys registered here match the names the indexer setter accepts.
+		/// </summary>
+		static RequestSingleStepTransferData()
+		{
+			attrsInfo = new Hashtable();
+			attrsInfo["ReferenceID"] = new AttributeInfo( typeof(int), "AttributeReferenceID", "2", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo( typeof(string), "AttributeThisDN", "20", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>( typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
+			attrsInfo["OtherDN"] = new AttributeInfo( typeof(string), "AttributeOtherDN", "24", false, false, true, false);
+			attrsInfo["Location"] = new AttributeInfo( typeof(string), "AttributeLocation", "69", false, false, true, false);
+			attrsInfo["UserData"] = new CodecAttributeInfo<KeyValueCodec>( typeof(KeyValueCollection), "AttributeUserData", "51", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<KeyValueCodec>( typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>( typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
+		}
+		
+		/// <summary>
+		/// Constructor with mandatory properties.
+		/// </summary>
+		public RequestSingleStepTransferData(string thisDN, ConnectionId connID, string otherDN) : this()
+		{
+			// The remaining attributes stay unset, and their getters fall back to the NullValues
+			// defaults.
+			this.properties["ThisDN"] = thisDN;
+			this.properties["ConnID"] = connID;
+			this.properties["OtherDN"] = otherDN;
+
+		}
+		#endregion
+
+		#region Properties
+
+		public override int ReferenceID
+		{
+			// An absent key gives the NullValues int default, while RetrieveReference gives null
+			// for the same state.
+			get => this.properties.Contains("ReferenceID") ? (int)this.properties["ReferenceID"] : (int)NullValues.GetDefault( typeof(int) );
+			set => this.properties["ReferenceID"] = value;
+		}
+
+		public override string ThisDN
+		{
+			get => this.properties.Contains("ThisDN") ? (string)this.properties["ThisDN"] : (string)NullValues.GetDefault( typeof(string) );
+			set => this.properties["ThisDN"] = value;
+		}
+
+		public override ConnectionId ConnID
+		{
+			get
+			{
+				// Parse runs before the lookup so the first read caches the decoded value. If the
+				// property was set earlier, the wire value is never decoded.
+				if ( this.lazyParser.HasAttribute("ConnID") && !this.properties.Contains("ConnID") )
+				{
+					this.lazyParser.Parse("ConnID");
+				}
+				return this.properties.Contains("ConnID") ? (ConnectionId)this.properties["ConnID"] : (ConnectionId)NullValues.GetDefault( typeof(ConnectionId) );
+			}
+			set => this.properties["ConnID"] = value;
+		}
+
+		public override string OtherDN
+		{
+			// Only stored values are returned. This getter never calls the parser.
+			get => this.properties.Contains("OtherDN") ? (string)this.properties["OtherDN"] : (string)NullValues.GetDefault( typeof(string) );
+			set => this.properties["OtherDN"] = value;
+		}
+
+		public override string Location
+		{
+			get => this.properties.Contains("Location") ? (string)this.properties["Location"] : (string)NullValues.GetDefault( typeof(string) );
+			set => this.properties["Location"] = value;
+		}
+
+		public override KeyValueCollection UserData
+		{
+			get
+			{
+				// The same parse-once rule as ConnID: after the first read, the cached entry is
+				// returned.
+				if ( this.lazyParser.HasAttribute("UserData") && !this.properties.Contains("UserData") )
+				{
+					this.lazyParser.Parse("UserData");
+				}
+				return this.properties.Contains("UserData") ? (KeyValueCollection)this.properties["UserData"] : (KeyValueCollection)NullValues.GetDefault( typeof(KeyValueCollection) );
+			}
+			set => this.properties["UserData"] = value;
+		}
+
+		public override KeyValueCollection Reasons
+		{
+			get
+			{
+				if ( this.lazyParser.HasAttribute("Reasons") && !this.properties.Contains("Reasons") )
+				{
+					this.lazyParser.Parse("Reasons");
+				}
+				return this.properties.Contains("Reasons") ? (KeyValueCollection)this.properties["Reasons"] : (KeyValueCollection)NullValues.GetDefault( typeof(KeyValueCollection) );
+			}
+			set => this.properties["Reasons"] = value;
+		}
+
+		public override KeyValueCollection Extensions
+		{
+			get
+			{
+				if ( this.lazyParser.HasAttribute("Extensions") && !this.properties.Contains("Extensions") )
+				{
+					this.lazyParser.Parse("Extensions");
+				}
+				return this.properties.Contains("Extensions") ? (KeyValueCollection)this.properties["Extensions"] : (KeyValueCollection)NullValues.GetDefault( typeof(KeyValueCollection) );
+			}
+			set => this.properties["Extensions"] = value;
+		}
+		#endregion
+
+		#region IDataSupport Members
+
+		/// <summary>
+		/// Get the full list of data properties and their values
+		/// </summary>
+		/// <value>The data dictionary.</value>
+		public IDictionary Properties => this.properties;
+
+		public IDictionary AttrsInfo => attrsInfo;
+		#endregion
+
+		#region IProtocolDescriptionSupport Members
+		Endpoint IEndpointSupport.Endpoint
+		{
+			get => base.Endpoint;
+		    set => end_point = value;
+		}
+
+		public void SetProtocolDescription(ProtocolDescription pd)
+		{
+			protocolDescr = pd;
+		}
+		#endregion
+
+		#region IProtocolIdSupport Members
+		public void SetProtocolId(int prot_id)
+		{
+			protId = prot_id;
+		}
+		#endregion
+
+		public IList CustomPackagers => 			packagers;
+
+
+		#region IReferenceable Members
+		/// <summary>
+		/// Returns the reference of the current message
+		/// </summary>
+		/// <returns>The reference.</returns>
+		public object RetrieveReference()
+		{
+			// Null signals "never set", which keeps it distinct from a stored ReferenceID of 0.
+			if (!properties.Contains("ReferenceID"))
+				return null;
+			return ReferenceID;
+		}
+		/// <summary>
+		/// Updates the reference of the current message. If
+		/// the reference parameter is null, the update is doing nothing.
+		/// </summary>
+		/// <param name="reference">The reference.</param>
+		public void UpdateReference(object reference)
+		{
+			if (reference == null) return;
+			// A value that is not a boxed int throws InvalidCastException, and ReferenceID keeps
+			// its old value.
+			ReferenceID = (int) reference;
+		}
+		#endregion
+
+		#region Specific Methods
+		/// <summary>
+		/// Get known or custom attribute value.
+		/// </summary>
+		/// <value>The attribute value.</value>
+		public override object this[ string name ]
+		{
+			get
+			{
+                if (this.properties.Contains(name))
+                {
+                    return this.properties[name];
+                }
+                // For a name the parser does not know, nothing is parsed and the lookup below
+                // returns null.
+                if (this.lazyParser.HasAttribute(name))
+                {
+                    this.lazyParser.Parse(name);
+                }
+                return this.properties[name];
+            }
+			set
+			{
+            			// Matching is case-sensitive, so "thisdn" does not match "ThisDN". A value
+            			// of the wrong type throws on the cast before the dictionary changes.
+            			if (string.Compare(name, "ReferenceID") == 0)
+			{
+				this.properties[name] = (int)value;
+    }
+			else
+				if (string.Compare(name, "ThisDN") == 0)
+			{
+				this.properties[name] = (string)value;
+    }
+			else
+				if (string.Compare(name, "ConnID") == 0)
+			{
+				this.properties[name] = (ConnectionId)value;
+    }
+			else
+				if (string.Compare(name, "OtherDN") == 0)
+			{
+				this.properties[name] = (string)value;
+    }
+			else
+				if (string.Compare(name, "Location") == 0)
+			{
+				this.properties[name] = (string)value;
+    }
+			else
+				if (string.Compare(name, "UserData") == 0)
+			{
+				this.properties[name] = (KeyValueCollection)value;
+    }
+			else
+				if (string.Compare(name, "Reasons") == 0)
+			{
+				this.properties[name] = (KeyValueCollection)value;
+    }
+			else
+				if (string.Compare(name, "Extensions") == 0)
+			{
+				this.properties[name] = (KeyValueCollection)value;
+    }
+            }
+        }
+
+		/// <summary>
+		/// Gets a value indicating whether this instance contains attribute with specified name
+		/// </summary>
+		/// <param name="name">The name of the attribute.</param>
+		/// <returns>true if contains the specified attribute; otherwise, false.</returns>
+		public override bool Contains(string name)		
+		{
+			// This also counts attributes still undecoded in the wire data, not only entries
+			// already in Properties.
+			return this.properties.Contains(name) || this.lazyParser.HasAttribute(name);
+		}
+		#endregion
+
+		public override string ToString(bool hide, bool truncate)
+		{
+			return ToStringHelper.ToString(this, hide, truncate);
+		}
+	}
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Collections.Binding;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Memory;
+using Torravan.Platform.Voice.Protocols.TServer.Events;
+using Torravan.Platform.Voice.Protocols.TServer;
+using Torravan.Platform.Voice.Protocols.Internal;
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Queries {
+
+
+		/// <remarks>Module is Voice,Message Type is RequestQueryServer</remarks>
+	[Serializable]
+	sealed class RequestQueryServerData : RequestQueryServer 	    , IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
+	{
+		static readonly Hashtable attrsInfo;
+		/// <summary>
+		/// HybridDictionary suits the small number of fields a single request carries.
+		/// </summary>
+		readonly IDictionary properties = new System.Collections.Specialized.HybridDictionary();
+		readonly CodecLazyParser lazyParser;
+		ArrayList packagers;
+
+		public CodecLazyParser LazyParser => lazyParser;
+
+		public string GetEnumDescription(Type enumType, int val) {
+            return TServerEnumDescription.GetDescription(enumType, val);
+        }
+
+		public RequestQueryServerData() {
+								// The lazy parser is bound to this instance so that decoding a
+								// field on demand can write the result into properties.
+								lazyParser = new CodecLazyParser(this);
+		}
+
+		public RequestQueryServerData(KeyValueCollection extensions) : this() {
+            this.properties["Extensions"] = extensions;
+        }
+	  
+		/// <summary>
+		/// Filled once per type; the indexer, Contains and text output all look fields up under
+		/// these same names.
+		/// </summary>
+		static RequestQueryServerData() {
+			attrsInfo = new Hashtable();
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
+													// Extensions uses its own codec, which is why it,
+													// and not the plain fields, is decoded only on first
+													// access.
+													attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
+		}
+
+		
+		public override int ReferenceID {
+			get {
+
+				// An unset ReferenceID reads as the default for int rather than failing, so a read
+				// alone cannot tell unset from zero.
+				if (properties.Contains("ReferenceID"))
+				{
+					return (int) properties["ReferenceID"];
+				}
+				else
+					return (int)NullValues.GetDefault(typeof(int));
+			}
+			set
+		 	{ 
+				properties["ReferenceID"] = value;
+			 
+			}
+
+		}
+
+		
+		public override KeyValueCollection Extensions {
+			get {
+				// Decoding happens at most once: after Parse stores the value, the Contains check
+				// skips the parser on later reads.
+				if (lazyParser.HasAttribute("Extensions") && !properties.Contains("Extensions"))
+				{
+					lazyParser.Parse("Extensions");
+				}
+				if (properties.Contains("Extensions"))
+				{
+					return (KeyValueCollection) properties["Extensions"];
+				}
+				else
+					return (KeyValueCollection)NullValues.GetDefault(typeof(KeyValueCollection));
+			}
+			set
+		 	{ 
+				properties["Extensions"] = value;
+			 
+			}
+
+		}
+		public IDictionary Properties => properties;
+
+		public IDictionary AttrsInfo => attrsInfo;
+
+		/// <summary>
+		/// Reads go to the base Endpoint while writes set end_point directly, so both must stay the
+		/// same storage.
+		/// </summary>
+		Endpoint IEndpointSupport.Endpoint { get { return base.Endpoint; } set { end_point = value; } }
+
+		public void SetProtocolDescription(ProtocolDescription pd) { protocolDescr = pd; }
+		public void SetProtocolId(int prot_id) { protId = prot_id; }
+
+            public IList CustomPackagers => packagers;
+
+        public object RetrieveReference()
+		{
+			// Returns null, not the default, when no ReferenceID was set, so callers can tell an
+			// unassigned reference apart.
+			if (!properties.Contains("ReferenceID"))
+				return null;
+
+			return this.ReferenceID;
+		}
+
+		public void UpdateReference(object reference)
+		{
+			// A null reference is ignored and leaves any existing ReferenceID unchanged; a non-int
+			// value throws on the cast.
+			if ( reference == null )
+				return;
+			ReferenceID = (int) reference;
+		}
+
+		public override object this[string name] 
+		{
+			get
+			{
+				// Values already set or decoded are returned without touching the parser.
+				if (properties.Contains(name))
+				{
+					return properties[name];
+				}
+				else
+				{
+					if (lazyParser.HasAttribute(name))
+					{
+						lazyParser.Parse(name);
+					}
+					// An unknown name, or one the parser did not store, yields null from the
+					// dictionary instead of throwing.
+					return properties[name];
+				}
+			}
+			set
+			{
+								// Only known field names are stored, with a cast that throws on a
+								// wrong type; any other name is silently ignored.
+								if ( string.Compare(name, "ReferenceID") == 0)
+				{ 
+					properties[name] =(int)value;
+					return;
+				}
+								if ( string.Compare(name, "Extensions") == 0)
+				{ 
+					properties[name] =(KeyValueCollection)value;
+					return;
+				}
+			}
+		}
+
+		public override bool Contains(string name)
+		{
+			// True for a field that is still encoded and not yet decoded, so Contains may be true
+			// before any getter has run.
+			return (properties.Contains(name) || lazyParser.HasAttribute(name));
+		}
+
+		public override string ToString(bool hide, bool truncate)
+		{
+			return ToStringHelper.ToString(this, hide, truncate);
+		}
+	}
+	
+}

@@ -1,0 +1,214 @@
+using System;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Protocols.Internal.Exceptions;
+using Torravan.Platform.Commons.Serialization;
+using Torravan.Platform.Commons.Serialization.Internal;
+using Torravan.Platform.Commons.Serialization.Internal.Json;
+using Torravan.Platform.Commons.Serialization.Internal.Xml;
+using Torravan.Platform.Commons.Collections;
+
+
+namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Queries
+{
+	/// <version>8.1.0</version>
+	[Serializable]
+	abstract public class RequestQuerySwitch : AbstractMessageBase,
+		IMessage,
+		// do not remove used to ensure protocol is available
+		IProtocolDescriptionSupport
+	// do not remove used to ensure protocol is available
+	{
+		#region Public constants
+		/// <summary>
+		/// RequestQuerySwitch name ('RequestQuerySwitch').
+		/// </summary>
+		public const String MessageName = "RequestQuerySwitch";
+
+		/// <summary>
+		/// RequestQuerySwitch ID (121).
+		/// </summary>
+		public const int MessageId = 0x0079;
+
+		#endregion
+
+		#region Protected data
+		/// <summary>
+		/// Endpoint
+		/// </summary>
+		protected Endpoint end_point = null;
+
+		/// <summary>
+		/// Protocol Id
+		/// </summary>
+		protected int protId;
+
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Get or Set property for ReferenceID.
+		/// </summary>
+		abstract public int ReferenceID { get; set; }
+
+		/// <summary>
+		/// Get or Set property for SwitchInfoType.
+		/// </summary>
+		abstract public SwitchInfoType SwitchInfoType { get; set; }
+
+		/// <summary>
+		/// Get or Set property for Extensions.
+		/// </summary>
+		abstract public KeyValueCollection Extensions { get; set; }
+
+		/// <summary>
+		/// Indexed accessor access to all message properties.
+		/// </summary>
+		abstract public object this[string name] { get; set; }
+
+		#endregion
+		
+		#region Public methods
+
+		/// <summary>
+		/// Determine if a message property is present in this message.
+		/// </summary>
+		/// <param name="name">Name of the message property.</param>
+		/// <returns>true if found, false otherwise.</returns>
+		abstract public bool Contains(string name);
+
+		/// <summary>
+		/// Gets message content as formatted string.
+		/// </summary>
+		/// <param name="hide">Hide sensitive values.</param>
+		/// <param name="truncate">Truncate long values.</param>
+		/// <returns>The content of this message.</returns>
+		abstract public String ToString(bool hide, bool truncate);
+
+		#endregion
+		
+		#region Public methodsToString methodsCreate methods
+
+		///<summary>
+		/// Protocol Description
+		///</summary>
+		protected ProtocolDescription protocolDescr = TServerProtocolFactory.protocolDescription;
+
+		///<summary>
+		/// Constructor 
+		///</summary>
+		internal RequestQuerySwitch()
+		{
+		}
+
+
+		/// <summary>
+		/// Factory method to create a new instance of <c>RequestQuerySwitch</c> message.
+		/// </summary>
+		/// <return>The constructed message with all parameters left empty. </return>
+		static public RequestQuerySwitch Create()
+		{
+			// Returns the concrete RequestQuerySwitchData with SwitchInfoType unset.
+			return new RequestQuerySwitchData();
+		}
+
+		/// <summary>
+		/// Factory method to create a new message instance and fills it with data.
+		/// </summary>
+		/// <param name="switchInfoType">SwitchInfoType</param>
+		/// <param name="extensions">Extensions</param>
+		/// <return>The constructed message.</return>
+		static public RequestQuerySwitch Create(SwitchInfoType switchInfoType, KeyValueCollection extensions)
+		{
+			// This message has no DN or connection fields, only SwitchInfoType and Extensions.
+			// Extensions may be null.
+			return new RequestQuerySwitchData(switchInfoType, extensions);
+		}
+
+		/// <summary>
+		/// Factory method to create a new message instance and fills it with mandatory parameters.
+		/// </summary>
+		/// <param name="switchInfoType">SwitchInfoType</param>
+		/// <return>The constructed message.</return>
+		static public RequestQuerySwitch Create(SwitchInfoType switchInfoType)
+		{
+			// Fills SwitchInfoType alone, leaving Extensions unset.
+			return new RequestQuerySwitchData(switchInfoType);
+		}
+	
+		/// <summary>
+		/// Name of this message.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public String Name
+		{
+			// Returns the constant name, which is independent of the instance.
+			get{ return MessageName; }
+		}
+
+		/// <summary>
+		/// Id of this message.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public int	Id
+		{
+			// Returns MessageId, which is 0x0079, or 121 in decimal.
+			get{ return MessageId; }
+		}
+
+		/// <summary>
+		/// Gets message content as formatted string.
+		/// </summary>
+		/// <returns>The complete content of this message.</returns>
+		public override String ToString()
+		{
+			// Uses hide=true and truncate=true, so default output masks sensitive values and
+			// shortens long ones.
+			return ToString(true, true);
+		}
+
+		#endregion
+
+		#region Public methods to implement interface IMessage
+
+		/// <summary>
+		/// Endpoint is a custom notion that helps to identify where do they come from and where they go.<br/>
+		/// Upon receipt of any message, this field should be populated with the endpoint that identifies the source.<br/>
+		/// Before sending any event, this field should be populated with the endpoint(s) that represent the destinations.
+		/// If the destination is not assigned, the message is an <c>event</c>.
+		/// If the destination is assigned, the message is a <c>request</c>.
+		/// </summary>
+		/// <value>This is a read-only property.</value>
+		public virtual Endpoint Endpoint
+		{
+			// Returns end_point, which is null at construction and never assigned here.
+			get{ return end_point; }
+		}
+
+		///<summary>
+		/// Retrieves the protocol description.
+		///</summary>
+		///<value>Protocol Description</value>
+		public ProtocolDescription ProtocolDescription
+		{
+			// Returns the protocol description shared from TServerProtocolFactory for all
+			// instances.
+			get { return protocolDescr; }
+		}
+
+		///<summary>
+		/// Retrieves the protocol ID.
+		///</summary>
+		///<value>Protocol Id</value>
+		public int ProtocolId
+		{
+			// protId defaults to 0 because this class does not assign it.
+			get { return protId; }
+		}
+		#endregion
+
+	} // RequestQuerySwitch
+
+} // Torravan.Platform.Voice.Protocols.TServer.Requests.Queries

@@ -1,0 +1,208 @@
+using System;
+using System.Xml.Linq;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Connection;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Impl;
+using Torravan.Platform.Commons.Protocols.Internal.Impl.Tlv;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+using Torravan.Platform.Configuration.Protocols.Types;
+
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
+{
+	/// <summary>
+	/// The EventAccountUpdated event is sent by Configuration Server to all subscribed clients when 
+	/// account information for an Application or Person changes.
+	/// </summary>
+	[Serializable]
+	public abstract class EventAccountUpdated : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		/// <summary>
+		/// Defines the EventAccountUpdated message name,
+		/// value: EventAccountUpdated.
+		/// </summary>
+		public const string MessageName = "EventAccountUpdated"; 
+		/// <summary>
+		/// Defines the EventAccountUpdated message id,
+		/// value: 33.
+		/// </summary>
+		public const int MessageId = 33;
+
+		/// <summary>
+		/// Endpoint of the message sender.
+		/// </summary>
+		protected Torravan.Platform.Commons.Protocols.Endpoint end_point;
+		/// <summary>
+		/// Id of the protocol that defines the message.
+		/// </summary>
+		protected int protId;
+
+		#region Properties
+
+		/// <summary>
+		/// Reference Identifier
+		/// </summary>
+		public abstract System.Int32 ReferenceId { get; set;}
+	
+		/// <summary>
+		/// Application ID
+		///
+		/// Information about the application where the account has changed.
+		/// </summary>
+		public abstract System.Xml.Linq.XDocument ApplicationId { get; set;}
+	
+		/// <summary>
+		/// Account ID
+		///
+		/// Account information.
+		/// </summary>
+		public abstract System.Xml.Linq.XDocument AccountId { get; set;}
+	
+		/// <summary>
+		/// Unsolisited Event Number
+		///
+		/// Identifier of the changed account information.
+		/// </summary>
+		public abstract System.Int32 UnsolisitedEventNumber { get; set;}
+	
+		/// <summary>
+		/// Time
+		///
+		/// Time of the last change to the information.
+		/// </summary>
+		public abstract System.Int32 Time { get; set;}
+	
+		/// <summary>
+		/// Gets a message field value by field name.
+		/// </summary>
+		/// <param name="name">The name of the field that are you trying to get.</param>
+		/// <returns>The value of the field.</returns>
+		/// <exception cref="System.Collections.Generic.KeyNotFoundException">The field is not found.</exception>
+		public abstract object this[string name] { get; set; }
+	
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Determines whether the message contains a certain field.
+		/// </summary>
+		/// <param name="name">Name of the field.</param>
+		/// <returns>true if the message contains the field; otherwise, false.</returns>
+		public abstract bool Contains(string name);
+
+		/// <summary>
+		/// Returns a string that represents the current message.
+		/// </summary>
+		/// <param name="hide">true to hide sensitive details such as user name and password, etc.</param>
+		/// <param name="truncate">true to truncate the string.</param>
+		/// <returns>
+		/// A string that represents the current message.
+		/// </returns>
+		public abstract string ToString(bool hide, bool truncate);
+
+		#endregion
+		
+		/// <summary>
+		/// Protocol description of Configuration Server, which defines the set of requests, events and types.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="EventAccountUpdated"/> class.
+		/// </summary>
+		internal EventAccountUpdated()
+		{
+		}
+
+		/// <summary>
+		/// Create a new object.
+		/// </summary>
+		public static EventAccountUpdated Create()
+		{
+			// Returns the data type, with both documents null and both Int32 fields at zero.
+			return new EventAccountUpdatedData();
+		}
+
+		/// <summary>
+		/// Create a new object with specified field values.
+		/// </summary>
+		public static EventAccountUpdated Create(System.Xml.Linq.XDocument applicationId, System.Xml.Linq.XDocument accountId, System.Int32 unsolisitedEventNumber, System.Int32 time)
+		{
+			// Arguments go in parameter order. applicationId and accountId are both XDocument, so
+			// swapping them still compiles.
+			return new EventAccountUpdatedData( applicationId, accountId, unsolisitedEventNumber, time);
+		}
+						
+		/// <summary>
+		/// Create a new object with specified field values.
+		/// </summary>
+		public static EventAccountUpdated Create(System.Xml.Linq.XDocument applicationId, System.Xml.Linq.XDocument accountId)
+		{
+			// Short form that leaves the event number and time at zero.
+			return new EventAccountUpdatedData( applicationId, accountId);
+		}
+		/// <summary>
+		/// Gets the message name.
+		/// </summary>
+		/// <value>Type: System.String.</value>
+		public string Name
+		{
+			// Name constant that pairs with MessageId 33.
+			get { return MessageName; }
+		}
+		/// <summary>
+		/// Gets the id of the message.
+		/// </summary>
+		/// <value>Type: System.Int32.</value>
+		public int Id
+		{
+			// The constant 33 must stay unique among Configuration Server messages.
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Returns a string that represents the current object.
+		/// </summary>
+		/// <returns>
+		/// A string that represents the current object.
+		/// </returns>
+		public override string ToString()
+		{
+			// The hidden form keeps account details out of default string output.
+			return ToString(true, true);
+		}
+
+		/// <summary>
+		/// Gets the endpoint of the message sender.
+		/// </summary>
+		/// <value>Type: Torravan.Platform.Commons.Protocols.Endpoint.</value>
+		public virtual Torravan.Platform.Commons.Protocols.Endpoint Endpoint
+		{
+			// Null unless end_point is assigned.
+			get { return end_point; }
+		}
+		
+		/// <summary>
+		/// Gets <see cref="Torravan.Platform.Commons.Protocols.ProtocolDescription" />.
+		/// </summary>
+		/// <value>Type: Torravan.Platform.Commons.Protocols.ProtocolDescription.</value>
+		public ProtocolDescription ProtocolDescription
+		{
+			// Shared Configuration Server description.
+			get{ return protocolDescr; }
+		}
+				
+		/// <summary>
+		/// Gets the id of protocol that defines the message.
+		/// </summary>
+		/// <value>Type: System.Int32.</value>
+		public int ProtocolId
+		{
+			// Zero until protId is set.
+			get{ return protId; }
+		}
+	}
+}

@@ -1,0 +1,167 @@
+using System;
+
+
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Connection.Configuration;
+using Torravan.Platform.Commons.Memory;
+
+
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
+{
+	/// <summary>
+	/// This message is sent after the server successfully completes the Register Client Notifications operation. The client starts receiving notifications about changes in the specified objects.
+	/// </summary>
+	[Serializable]
+	public abstract class EventNotificationRegistered : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+	
+		/// <summary>
+		/// The name of the message.
+		/// </summary>
+		public const string MessageName = "EventNotificationRegistered";
+
+		/// <summary>
+		/// The ID of the message.
+		/// </summary>
+		public const int MessageId = 13;
+
+		/// <summary>
+		/// Returned by the Endpoint property. This class never assigns it, so it stays null unless
+		/// a subclass sets it.
+		/// </summary>
+		protected Endpoint end_point;
+
+		/// <summary>
+		/// Returned by ProtocolId. This class never assigns it, so it stays zero unless a subclass
+		/// sets it.
+		/// </summary>
+		protected int protId;
+		#region Properties
+		
+		public abstract int ReferenceId { get; set; }
+		
+		/// <summary>
+		/// The object type the new subscription covers. It shares its numeric type codes with the
+		/// object-read request.
+		/// </summary>
+		public abstract int ObjectType { get; set; }
+
+		public abstract object this[string name] { get; set; }
+		#endregion
+	
+		#region AbstractReadonlyProperties
+		
+		public abstract bool Contains(string name);
+		#endregion
+	
+		/// <summary>
+		/// Returns the string that represents the message with/without attribute values.
+		/// </summary>
+		/// <param name="hide">The flag that indicates whether encrypted or sensitive values should be hidden.</param>
+		/// <param name="truncate">The flag that indicates whether long values should be truncated.</param>
+		/// <returns>String representation of the message.</returns>
+		public abstract string ToString(bool hide, bool truncate);
+
+		/// <summary>
+		/// Read from the factory's static field when each instance is constructed, so every message
+		/// shares that description.
+		/// </summary>
+		protected Torravan.Platform.Commons.Protocols.ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+
+
+		#region Constructors
+		/// <summary>
+		/// Internal, so only this assembly can supply concrete subclasses.
+		/// </summary>
+		internal EventNotificationRegistered()
+		{
+		}
+
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static EventNotificationRegistered Create()
+		{
+			// With this overload ObjectType keeps the data type's default until it is set.
+			return new EventNotificationRegisteredData();
+		}
+		
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <param name="objectType"></param>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static EventNotificationRegistered Create(int objectType)
+		{
+			// The type code passes through unchecked.
+			return new EventNotificationRegisteredData(objectType);
+		}
+
+		#endregion
+	
+		/// <summary>
+		/// Readonly property for message name
+		/// </summary>
+		public string Name
+		{
+			get{return MessageName;}
+		}
+
+		/// <summary>
+		/// Readonly property for message ID
+		/// </summary>
+		public int Id
+		{
+            // A const value, compiled into referencing assemblies; it must stay distinct from the
+            // unregistered event's 12.
+            get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Property that casts message to string
+		/// </summary>
+		public override string ToString() 
+		{
+			// Defaults to the hidden and truncated form, so it is suitable for logging.
+			return this.ToString(true, true);
+		}
+
+		#region IMessage Members
+		
+		public virtual Endpoint Endpoint
+		{
+			get
+			{
+				return this.end_point;
+			}
+		}
+		#endregion
+		
+		#region IProtocolDescriptionSupport Members
+		
+		public Torravan.Platform.Commons.Protocols.ProtocolDescription ProtocolDescription
+		{
+			get
+			{
+                return this.protocolDescr;
+			}
+		}
+
+		#endregion
+	
+		#region INotifiableAttribute Members
+		
+		public int ProtocolId
+		{
+			get
+			{
+				return this.protId;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,94 @@
+#pragma warning disable 1591
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Objects
+{
+    using System;
+
+    using Torravan.Platform.Configuration.Protocols.Types;
+    using Torravan.Platform.Configuration.Protocols.Events;
+
+    using Torravan.Platform.Commons.Protocols;
+    using Torravan.Platform.Commons.Protocols.Internal.Custom;
+    using Torravan.Platform.Commons.Memory;
+    using Torravan.Platform.Commons.Collections;
+
+    /// <summary>
+    /// Abstract base for the read-objects request; instances come from Create, which returns
+    /// RequestReadObjectsData.
+    /// </summary>
+    [Serializable]
+    public abstract class RequestReadObjects : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Constants and fields
+
+        /// <summary>
+        /// Name and id identify this message in the protocol; changing either changes what the
+        /// server receives.
+        /// </summary>
+        public const string MessageName = "RequestReadObjects";
+		public const int MessageId = 10;
+		protected Endpoint end_point;
+        protected int protId;
+		#endregion
+
+        public abstract int ReferenceId { get; set; }
+		public abstract int ObjectType { get; set; }
+		/// <summary>
+		/// Key-value filter that selects which objects of ObjectType are read.
+		/// </summary>
+		public abstract KeyValueCollection Filter { get; set; }
+		public abstract object this[string name]{ get; set; }
+		public abstract bool Contains(string name);
+		public abstract new string ToString(bool hide, bool truncate);
+
+		#region Constructors
+
+		/// <summary>
+		/// Internal so only this assembly can derive; callers use Create.
+		/// </summary>
+		internal RequestReadObjects()
+		{
+		}
+		/// <summary>
+		/// Parameterless Create leaves ObjectType and Filter to the data class defaults.
+		/// </summary>
+		public static RequestReadObjects Create() { return new RequestReadObjectsData(); }
+		public static RequestReadObjects Create(int objectType, KeyValueCollection filter) { return new RequestReadObjectsData(objectType, filter); }
+        
+		#endregion
+		public string Name
+		{
+			get {return MessageName;}
+		}
+
+		public int Id
+		{
+			get {return MessageId;}
+		}
+
+		public override string ToString()
+		{
+			// Defaults to hiding and truncating values for logging.
+			return ToString(true, true);
+		}
+
+		public virtual Endpoint Endpoint
+		{
+			get {return end_point;}
+		}
+
+		/// <summary>
+		/// All instances share the protocol factory's single description.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+		public ProtocolDescription ProtocolDescription
+		{
+			get {return protocolDescr;}
+		}
+		
+		public int ProtocolId
+		{
+			get {return protId;}
+		}
+	}
+}
+#pragma warning restore 1591

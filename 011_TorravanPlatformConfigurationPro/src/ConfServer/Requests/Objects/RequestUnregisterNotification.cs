@@ -1,0 +1,174 @@
+using System;
+
+
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Connection.Configuration;
+using Torravan.Platform.Commons.Memory;
+using Torravan.Platform.Commons.Collections;
+
+
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Objects
+{
+	/// <summary>
+	/// The request to stop receiving notifications about configuration object changes.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestUnregisterNotification : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+	
+		/// <summary>
+		/// The name of the message.
+		/// </summary>
+		public const string MessageName = "RequestUnregisterNotification";
+
+		/// <summary>
+		/// The ID of the message.
+		/// </summary>
+		public const int MessageId = 77;
+
+		/// <summary>
+		/// Returned by the Endpoint property. This class never assigns it, so it stays null unless
+		/// a subclass sets it.
+		/// </summary>
+		protected Endpoint end_point;
+
+		/// <summary>
+		/// Returned by ProtocolId. This class never assigns it, so it stays zero unless a subclass
+		/// sets it.
+		/// </summary>
+		protected int protId;
+		#region Properties
+		
+		public abstract int ReferenceId { get; set; }
+		
+        /// <summary>
+        /// The key-value set describing which notifications to stop. It has the same shape as in
+        /// the register request, so a caller can pass the same collection back.
+        /// </summary>
+        public abstract KeyValueCollection Subscription { get; set; }
+
+		/// <summary>
+		/// Named access works alongside the typed Subscription property.
+		/// </summary>
+		public abstract object this[string name] { get; set; }
+		#endregion
+	
+		#region AbstractReadonlyProperties
+		
+		public abstract bool Contains(string name);
+		#endregion
+	
+		/// <summary>
+		/// Returns the string that represents the message with/without attribute values.
+		/// </summary>
+		/// <param name="hide">The flag that indicates whether encrypted or sensitive values should be hidden.</param>
+		/// <param name="truncate">The flag that indicates whether long values should be truncated.</param>
+		/// <returns>String representation of the message.</returns>
+		public abstract string ToString(bool hide, bool truncate);
+
+		/// <summary>
+		/// Read from the factory's static field when each instance is constructed, so every message
+		/// shares that description.
+		/// </summary>
+		protected Torravan.Platform.Commons.Protocols.ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+
+
+		#region Constructors
+		/// <summary>
+		/// Internal, so only this assembly can supply concrete subclasses.
+		/// </summary>
+		internal RequestUnregisterNotification()
+		{
+		}
+
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static RequestUnregisterNotification Create()
+		{
+			// With this overload Subscription is left at the data type's default until it is
+			// assigned.
+			return new RequestUnregisterNotificationData();
+		}
+		
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <param name="subscription"></param>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static RequestUnregisterNotification Create(Torravan.Platform.Commons.Collections.KeyValueCollection subscription)
+		{
+			// The collection reference is handed to the data type; this method neither checks it
+			// for null nor copies it here.
+			return new RequestUnregisterNotificationData(subscription);
+		}
+
+		#endregion
+	
+		/// <summary>
+		/// Readonly property for message name
+		/// </summary>
+		public string Name
+		{
+			get{return MessageName;}
+		}
+
+		/// <summary>
+		/// Readonly property for message ID
+		/// </summary>
+		public int Id
+		{
+            // A const value, compiled into referencing assemblies; it must stay distinct from the
+            // register message's ID.
+            get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Property that casts message to string
+		/// </summary>
+		public override string ToString() 
+		{
+			// Defaults to the hidden and truncated form; long subscription collections are
+			// shortened in this output.
+			return this.ToString(true, true);
+		}
+
+		#region IMessage Members
+		
+		public virtual Endpoint Endpoint
+		{
+			get
+			{
+				return this.end_point;
+			}
+		}
+		#endregion
+		
+		#region IProtocolDescriptionSupport Members
+		
+		public Torravan.Platform.Commons.Protocols.ProtocolDescription ProtocolDescription
+		{
+			get
+			{
+                return this.protocolDescr;
+			}
+		}
+
+		#endregion
+	
+		#region INotifiableAttribute Members
+		
+		public int ProtocolId
+		{
+			get
+			{
+				return this.protId;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,175 @@
+using System;
+
+
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Connection.Configuration;
+using Torravan.Platform.Commons.Memory;
+
+
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
+{
+	/// <summary>
+	/// Request to change the password of a user.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestChangePassword : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+	
+		/// <summary>
+		/// The name of the message.
+		/// </summary>
+		public const string MessageName = "RequestChangePassword";
+
+		/// <summary>
+		/// The ID of the message.
+		/// </summary>
+		public const int MessageId = 81;
+
+		/// <summary>
+		/// Returned by the Endpoint property. This class never assigns it, so it stays null unless
+		/// a subclass sets it.
+		/// </summary>
+		protected Endpoint end_point;
+
+		/// <summary>
+		/// Returned by ProtocolId. This class never assigns it, so it stays zero unless a subclass
+		/// sets it.
+		/// </summary>
+		protected int protId;
+		#region Properties
+		
+		public abstract int ReferenceId { get; set; }
+		
+		public abstract string UserName { get; set; }
+		
+		/// <summary>
+		/// The current password. It and NewUserPassword are credentials, which is why default
+		/// output hides values.
+		/// </summary>
+		public abstract string UserPassword { get; set; }
+		
+		public abstract string NewUserPassword { get; set; }
+
+		/// <summary>
+		/// Named access reaches both passwords unmasked; avoid logging attributes read through it.
+		/// </summary>
+		public abstract object this[string name] { get; set; }
+		#endregion
+	
+		#region AbstractReadonlyProperties
+		
+		public abstract bool Contains(string name);
+		#endregion
+	
+		/// <summary>
+		/// Returns the string that represents the message with/without attribute values.
+		/// </summary>
+		/// <param name="hide">The flag that indicates whether encrypted or sensitive values should be hidden.</param>
+		/// <param name="truncate">The flag that indicates whether long values should be truncated.</param>
+		/// <returns>String representation of the message.</returns>
+		public abstract string ToString(bool hide, bool truncate);
+
+		/// <summary>
+		/// Read from the factory's static field when each instance is constructed, so every message
+		/// shares that description.
+		/// </summary>
+		protected Torravan.Platform.Commons.Protocols.ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+
+
+		#region Constructors
+		/// <summary>
+		/// Internal, so only this assembly can supply concrete subclasses.
+		/// </summary>
+		internal RequestChangePassword()
+		{
+		}
+
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static RequestChangePassword Create()
+		{
+			return new RequestChangePasswordData();
+		}
+		
+		/// <summary>
+		/// The static constructor that allows
+		/// achieving the same result using a slightly different syntax.
+		/// </summary>
+		/// <param name="userName"></param>
+		/// <param name="userPassword"></param>
+		/// <param name="newUserPassword"></param>
+		/// <returns>An instance of BaseMessage object.</returns>
+		public static RequestChangePassword Create(string userName, string userPassword, string newUserPassword)
+		{
+			// The argument order is name, old password, then new password; swapping the two
+			// strings still compiles. No values are checked here.
+			return new RequestChangePasswordData(userName, userPassword, newUserPassword);
+		}
+
+		#endregion
+	
+		/// <summary>
+		/// Readonly property for message name
+		/// </summary>
+		public string Name
+		{
+			get{return MessageName;}
+		}
+
+		/// <summary>
+		/// Readonly property for message ID
+		/// </summary>
+		public int Id
+		{
+            // A const value, compiled into referencing assemblies.
+            get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Property that casts message to string
+		/// </summary>
+		public override string ToString() 
+		{
+			// Keep hide = true here so that plain ToString never prints either password.
+			return this.ToString(true, true);
+		}
+
+		#region IMessage Members
+		
+		public virtual Endpoint Endpoint
+		{
+			get
+			{
+				return this.end_point;
+			}
+		}
+		#endregion
+		
+		#region IProtocolDescriptionSupport Members
+		
+		public Torravan.Platform.Commons.Protocols.ProtocolDescription ProtocolDescription
+		{
+			get
+			{
+                return this.protocolDescr;
+			}
+		}
+
+		#endregion
+	
+		#region INotifiableAttribute Members
+		
+		public int ProtocolId
+		{
+			get
+			{
+				return this.protId;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,96 @@
+#pragma warning disable 1591
+namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
+{
+    using System;
+    using System.Xml.Linq;
+
+    using Torravan.Platform.Configuration.Protocols.Types;
+    using Torravan.Platform.Configuration.Protocols.Events;
+
+    using Torravan.Platform.Commons.Protocols;
+    using Torravan.Platform.Commons.Protocols.Internal.Custom;
+    using Torravan.Platform.Commons.Memory;
+    using Torravan.Platform.Commons.Collections;
+
+    /// <summary>
+    /// Abstract base for the update-permissions request; instances come from Create, which returns
+    /// RequestUpdatePermissionsData.
+    /// </summary>
+    [Serializable]
+    public abstract class RequestUpdatePermissions : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Constants and fields
+
+        /// <summary>
+        /// Name and id identify this message in the protocol; changing either changes what the
+        /// server receives.
+        /// </summary>
+        public const string MessageName = "RequestUpdatePermissions";
+		public const int MessageId = 26;
+		protected Endpoint end_point;
+        protected int protId;
+		#endregion
+
+        public abstract int ReferenceId { get; set; }
+		/// <summary>
+		/// The permissions to apply travel as an XML document.
+		/// </summary>
+		public abstract XDocument ConfPermissions { get; set; }
+		public abstract int Recursion { get; set; }
+		public abstract object this[string name]{ get; set; }
+		public abstract bool Contains(string name);
+		public abstract new string ToString(bool hide, bool truncate);
+
+		#region Constructors
+
+		/// <summary>
+		/// Internal so only this assembly can derive; callers use Create.
+		/// </summary>
+		internal RequestUpdatePermissions()
+		{
+		}
+		public static RequestUpdatePermissions Create() { return new RequestUpdatePermissionsData(); }
+		public static RequestUpdatePermissions Create(XDocument confPermissions, int recursion) { return new RequestUpdatePermissionsData(confPermissions, recursion); }
+		/// <summary>
+		/// Overload without recursion; Recursion is then left to the data class default.
+		/// </summary>
+		public static RequestUpdatePermissions Create(XDocument confPermissions) { return new RequestUpdatePermissionsData(confPermissions); }
+        
+		#endregion
+		public string Name
+		{
+			get {return MessageName;}
+		}
+
+		public int Id
+		{
+			get {return MessageId;}
+		}
+
+		public override string ToString()
+		{
+			// Defaults to hiding and truncating values for logging.
+			return ToString(true, true);
+		}
+
+		public virtual Endpoint Endpoint
+		{
+			get {return end_point;}
+		}
+
+		/// <summary>
+		/// All instances share the protocol factory's single description.
+		/// </summary>
+		protected ProtocolDescription protocolDescr = ConfServerProtocolFactory.protocolDescription;
+		public ProtocolDescription ProtocolDescription
+		{
+			get {return protocolDescr;}
+		}
+		
+		public int ProtocolId
+		{
+			get {return protId;}
+		}
+	}
+}
+#pragma warning restore 1591

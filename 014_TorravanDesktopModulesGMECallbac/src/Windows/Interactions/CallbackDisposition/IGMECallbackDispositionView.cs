@@ -1,0 +1,13 @@
+using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Modules.Windows.Interactions.CallResult;
+
+namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackDisposition
+{
+    /// <summary>
+    /// Model is the disposition view model this view presents.
+    /// </summary>
+    public interface IGMECallbackDispositionView : IView
+    {
+        IGMECallbackDispositionViewModel Model { get; set; }
+    }
+}

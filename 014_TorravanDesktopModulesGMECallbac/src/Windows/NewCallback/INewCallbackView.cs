@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Modules.Windows.Commands;
+
+namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
+{
+    /// <summary>
+    /// No access modifier is given, so this interface is internal to its assembly.
+    /// </summary>
+    interface INewCallbackView : IView
+    {
+        // A note about our use of DataContext versus IsAdornment/IsAdornmentVisible:
+        // The adorned control, which is the parent container of the adorner, is the
+        // UI element with the visible keyboard focus.  Because of this, the adorner 
+        // actually appears in UI even if it is not currently visible because visibility 
+        // is based on IsAdornmentVisible.  If this clashes with what we want the UI to 
+        // do then we can still set DataContext after wrapping the visual in the adorner.
+        INewCallbackViewModel Model { get; set; }
+
+        /// <summary>
+        /// This returns the same Dictionary&lt;string, object&gt; type that ScheduleGMSCallback
+        /// accepts.
+        /// </summary>
+        Dictionary<string, object> GetDataToScheduleCallback();
+
+    }
+}

@@ -1,0 +1,30 @@
+using Torravan.Platform.Commons.Collections.Binding;
+using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
+
+
+namespace Torravan.Platform.Contacts.Protocols.ContactServer
+{
+	// Action for setting StandardResponseId in Object  RequestAddStdRespUsage
+	internal class RequestAddStdRespUsageStandardResponseIdAction : IAction
+	{
+        /// <summary>
+        /// Stores the string as StandardResponseId; the context is returned unchanged because
+        /// nothing nested follows.
+        /// </summary>
+        public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
+		{
+			((RequestAddStdRespUsage) ctx.CurrentObject).StandardResponseId = (string) val;
+			ctx.ListParsed = true;
+			return ctx;
+		}
+
+        /// <summary>
+        /// Accepts only a string or null on a RequestAddStdRespUsage.
+        /// </summary>
+        public bool CheckConditions(string key, object val, UnmarshalContext ctx)
+		{
+			return (ctx.CurrentObject is RequestAddStdRespUsage) && 
+				((val is string) || (val == null));
+		}
+	}
+}

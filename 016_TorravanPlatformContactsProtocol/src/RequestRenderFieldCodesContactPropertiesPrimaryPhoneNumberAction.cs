@@ -1,0 +1,29 @@
+ /* Generated source from template. ECalcStyleClass.CLASS XCalcStyle.BODY_STRINGS/FIELD_GETTER_SETTER/TO_STRING/POST_SERIALIZE/POST_PARSE */
+using Torravan.Platform.Commons.Collections.Binding;
+using Torravan.Platform.Commons.Collections.Marshalling;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+
+namespace Torravan.Platform.Contacts.Protocols.ContactServer
+{
+	internal class RequestRenderFieldCodesContactPropertiesPrimaryPhoneNumberAction : IAction
+	{
+		/// <summary>
+		/// Kept as a string, not a number, so leading zeros and symbols such as '+' survive. Null
+		/// is admitted by CheckConditions and clears the field.
+		/// </summary>
+		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
+		{
+			((ContactProperties)ctx.CurrentObject).PrimaryPhoneNumber = (string)val;
+            ctx.ListParsed = true;
+            return ctx;
+		}
+
+		public bool CheckConditions(string key, object val, UnmarshalContext ctx)
+		{
+	        return ((ctx.CurrentObject is ContactProperties) && ((val is string) || (val == null)));
+		}
+	}
+}

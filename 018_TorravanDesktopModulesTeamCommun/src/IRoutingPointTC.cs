@@ -1,0 +1,16 @@
+using System.ComponentModel;
+
+namespace Torravan.Desktop.Modules.TeamCommunicator
+{
+    /// <summary>
+    /// A routing point entry that can be reached by name or number.
+    /// </summary>
+    public interface IRoutingPointTC : IObjectTC
+    {
+        string Name { get; set; }
+
+        string Number { get; set; }
+
+        string DisplayName { get; set; }
+    }
+}

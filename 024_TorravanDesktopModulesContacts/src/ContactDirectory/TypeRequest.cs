@@ -1,0 +1,11 @@
+namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
+{
+	/// <summary>
+	/// Kind of the last request.
+	/// </summary>
+	public enum TypeRequest
+	{
+		SimpleSearch,
+		AdvancedSearch
+	}
+}

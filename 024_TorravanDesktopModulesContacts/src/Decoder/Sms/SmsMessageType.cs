@@ -1,0 +1,23 @@
+namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
+{
+    /// <summary>
+    /// Sms message type.
+    /// </summary>
+    public enum SmsMessageType
+    {
+        /// <summary>
+        /// Normal message
+        /// </summary>
+        Message = 0,
+
+        /// <summary>
+        /// List of customer or user
+        /// </summary>
+        System = 1,
+
+        /// <summary>
+        /// Customer left the conversation
+        /// </summary>
+        ClientLeft = 2
+    }
+}

@@ -1,0 +1,13 @@
+using Torravan.Desktop.Infrastructure.ViewManagement;
+
+namespace Torravan.Desktop.Modules.Contacts.HistoryMenu
+{
+    public interface IHistoryMenuView
+    {
+
+        /// <summary>
+        /// Sets the position of the view in the menu ordering.
+        /// </summary>
+        void SetSortIndex(int iSortIndex);
+    }
+}

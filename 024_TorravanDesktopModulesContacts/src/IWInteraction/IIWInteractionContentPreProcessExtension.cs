@@ -1,0 +1,13 @@
+using Torravan.Desktop.Modules.Contacts.IWContact;
+using Torravan.Desktop.Modules.Core.Configuration.Option;
+
+namespace Torravan.Desktop.Modules.Contacts.IWInteraction
+{
+    /// <summary>
+    /// Extension point that returns a normalized form of the content before use.
+    /// </summary>
+    public interface IIWInteractionContentPreProcessExtension
+    {
+        IIWInteractionContent GetNormalizedContent(IIWInteractionContent interactionContent);
+    }
+}

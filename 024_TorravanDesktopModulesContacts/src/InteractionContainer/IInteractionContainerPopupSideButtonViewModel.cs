@@ -1,0 +1,15 @@
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+
+namespace Torravan.Desktop.Modules.Contacts.InteractionContainer
+{
+    /// <summary>
+    /// Interaction container PopupSideButton view model interface.
+    /// </summary>
+    public interface IInteractionContainerPopupSideButtonViewModel
+    {
+        /// <summary>
+        /// [Set] Sets the current case.
+        /// </summary>
+        ICase Case { get; set;}
+    }
+}

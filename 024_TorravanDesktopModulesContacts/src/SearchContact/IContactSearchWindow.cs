@@ -1,0 +1,15 @@
+using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Infrastructure.ViewManagement;
+
+using System.ComponentModel;
+
+namespace Torravan.Desktop.Modules.Contacts.SearchContact
+{
+    /// <summary>
+    /// Window for picking contacts as message targets.
+    /// </summary>
+    public interface IContactSearchWindow : IView, INotifyPropertyChanged
+    {
+        IContactSearchWindowModel Model { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+namespace Torravan.Enterprise.Model.ComponentModel
+{
+    /// <summary>
+    /// This indicates the visibility of the people we have lookup on.
+    /// </summary>
+    [DataContractAttribute(Namespace = "http://torravan.com/enterprise/xsd/2009/05", Name = "Visibility")]
+    public enum Visibility
+    {
+        /// <summary>
+        /// Zero default used when nothing was set; distinct from Unknown, which is 1.
+        /// </summary>
+        [EnumMember()]
+        NotSet = 0,
+        /// <summary>
+        /// Explicit unknown value, separate from NotSet.
+        /// </summary>
+        [EnumMember()]
+        Unknown = 1,
+        /// <summary>
+        /// Explicit numbers keep the serialized values stable if members are reordered.
+        /// </summary>
+        [EnumMember()]
+        All = 2,
+        /// <summary>
+        /// Int is 3; the member name is used as it stands.
+        /// </summary>
+        [EnumMember()]
+        Int = 3,
+        /// <summary>
+        /// Highest defined value.
+        /// </summary>
+        [EnumMember()]
+        Vip = 4
+    }
+}

@@ -1,0 +1,34 @@
+namespace Torravan.Enterprise.Model.Interaction
+{
+	/// <summary>
+	/// State of a payload context, with Unknown as the zero default.
+	/// </summary>
+	public enum ContextStateType
+	{
+		/// <summary>
+		/// Default (0).
+		/// </summary>
+		Unknown = 0,
+		/// <summary>
+		/// Values 1 to 5 are explicit.
+		/// </summary>
+		Created = 1,
+		/// <summary>
+		/// Value 2.
+		/// </summary>
+		Updated = 2,
+		/// <summary>
+		/// Value 3.
+		/// </summary>
+		Merged = 3,
+		/// <summary>
+		/// Value 4.
+		/// </summary>
+		Deleted = 4,
+		/// <summary>
+		/// Value 5.
+		/// </summary>
+		Error = 5
+	}
+
+}

@@ -1,0 +1,58 @@
+namespace Torravan.Enterprise.Model.Interaction
+{
+	using System;
+	using Torravan.Enterprise.Model.Contact;
+
+	/// <summary>
+	/// Flags value, but the attribute members share bits. StrategyAttribute 0x0101 is
+	/// ObjectAttribute 0x0100 plus ObjectState 0x0001, so a HasFlag test for ObjectAttribute or
+	/// ObjectState also matches it.
+	/// </summary>
+	[Flags]
+	public enum ReasonTypes
+	{
+		/// <summary>
+		/// Zero, so HasFlag(None) is true for every value.
+		/// </summary>
+		None, // 0
+
+		ObjectState = 0x0001,
+		ObjectComposition = 0x0002,
+		ObjectSubscriber = 0x0004,
+		ObjectListener = 0x0008,
+		ObjectContainer = 0x0010,
+		ObjectForwardMode = 0x0020,
+		ObjectDndMode = 0x0040,
+
+		ObjectAttribute = 0x0100,
+		StrategyAttribute = 0x0101,
+		ContextAttribute = 0x0102,
+		CapableAttribute = 0x0103,
+		AliasAttribute = 0x0104,
+		RoleAttribute = 0x0105,
+		MediaProtocolAttribute = 0x0106,
+		ConfigurableAttribute = 0x0107,
+		FilterAttribute = 0x0108,
+		ControllerAttribute = 0x0109,
+		CredentialAttribute = 0x010A,
+		ExtensionAttribute = 0x010B,
+		PartyAttribute = 0x010C,
+		SubscriberAttribute = 0x010D,
+		CustomDataAttribute = 0x010E,
+
+		SubSystem = 0x010F,
+
+		ReasonState = 0x0120,
+
+		ForcedAgentState = 0x0140,
+
+
+
+		/// <summary>
+		/// Covers every bit defined above.
+		/// </summary>
+		ALL = 0xffff,
+
+	}
+
+}

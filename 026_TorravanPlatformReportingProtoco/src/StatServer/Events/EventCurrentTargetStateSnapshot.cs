@@ -1,0 +1,138 @@
+namespace Torravan.Platform.Reporting.Protocols.StatServer.Events
+{
+	using System;
+		
+	using Torravan.Platform.Commons.Protocols;
+	using Torravan.Platform.Commons.Protocols.Internal;
+	using Torravan.Platform.Commons.Protocols.Internal.Helpers;
+	using Torravan.Platform.Commons.Collections;
+	using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+	/// <summary>
+	/// Abstract base for EventCurrentTargetStateSnapshot; Create returns an
+	/// EventCurrentTargetStateSnapshotData.
+	/// </summary>
+	[Serializable]
+	public abstract class EventCurrentTargetStateSnapshot : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		public const string MessageName = "EventCurrentTargetStateSnapshot";
+		/// <summary>
+		/// Message id 17 must stay unique among this protocol's messages.
+		/// </summary>
+		public const int MessageId = 17;
+
+		protected Endpoint end_point;
+		protected int protId;
+
+		public abstract int ReferenceId {get; set;}
+		public abstract int Tag {get; set;}
+		public abstract int Timestamp {get; set;}
+		public abstract int IntervalLength {get; set;}
+		public abstract int IntValue {get; set;}
+		public abstract string StringValue {get; set;}
+		protected abstract byte[] VoidValueEx {get; set;}
+		/// <summary>
+		/// Snapshot payload; only the full Create overload sets it.
+		/// </summary>
+		public abstract CurrentTargetStateSnapshot CurrentTargetStateSnapshot {get; set;}
+
+		public abstract object this[string name] { get; set; }
+		public abstract bool Contains(string name);
+		public abstract string ToString(bool hide, bool truncate);
+
+/// <summary>
+/// Shared protocol description, the same object for every instance.
+/// </summary>
+protected Torravan.Platform.Commons.Protocols.ProtocolDescription protocolDescr = StatServerProtocolFactory.protocolDescription;
+
+		#region STATIC FACTORY
+		/// <summary>
+		/// Internal constructor, so outside code must use the Create factories.
+		/// </summary>
+		internal EventCurrentTargetStateSnapshot()
+		{
+		}
+
+		/// <summary>
+		///  Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventCurrentTargetStateSnapshot"/> message<para>.</para>
+		/// </summary>
+		public static EventCurrentTargetStateSnapshot Create()
+		{
+				return new EventCurrentTargetStateSnapshotData();
+		}
+		/// <summary>
+		///  Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventCurrentTargetStateSnapshot"/> message with properties<para>.</para>
+		/// </summary>
+		/// <param name="tag">Tag</param>
+		public static EventCurrentTargetStateSnapshot Create(System.Int32 tag, System.Int32 timestamp, System.Int32 intervalLength, System.Int32 intValue, System.String stringValue, CurrentTargetStateSnapshot currentTargetStateSnapshot)
+		{
+				return new EventCurrentTargetStateSnapshotData(tag, timestamp, intervalLength, intValue, stringValue, currentTargetStateSnapshot);
+		}
+		/// <summary>
+		///   Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventCurrentTargetStateSnapshot"/>
+		///   with required
+		///   parameters only.<para>.</para>
+		/// </summary>
+		public static EventCurrentTargetStateSnapshot Create(System.Int32 timestamp, System.Int32 intervalLength, System.Int32 intValue)
+		{
+				return new EventCurrentTargetStateSnapshotData(timestamp, intervalLength, intValue);
+		}
+		#endregion
+
+		#region IDENTIFICATION
+
+        public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{
+			get { return MessageId; }
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Defaults to the hidden, truncated form so a large snapshot does not flood logs.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+
+		#region IProtocolDescriptionSupport Members
+
+		/// <summary>
+		/// Gets the end point.
+		/// </summary>
+		/// <value>The end point.</value>
+		public virtual Endpoint Endpoint
+		{
+			// Null unless end_point is set by a derived type or on receipt.
+			get { return end_point; }
+		}
+
+		/// <summary>
+		/// Gets the protocol description.
+		/// </summary>
+		/// <value>The protocol description.</value>
+		public ProtocolDescription ProtocolDescription
+		{
+            get { return protocolDescr; }
+		}
+
+		/// <summary>
+		/// Gets the protocol id.
+		/// </summary>
+		/// <value>The protocol id.</value>
+		public int ProtocolId
+		{
+			// 0 unless set, because this class never assigns protId.
+			get { return protId; }
+		}
+
+		#endregion
+	}
+
+}

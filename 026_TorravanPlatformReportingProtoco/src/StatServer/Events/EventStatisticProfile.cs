@@ -1,0 +1,140 @@
+namespace Torravan.Platform.Reporting.Protocols.StatServer.Events
+{
+	using System;
+		
+	using Torravan.Platform.Commons.Protocols;
+	using Torravan.Platform.Commons.Protocols.Internal;
+	using Torravan.Platform.Commons.Protocols.Internal.Helpers;
+	using Torravan.Platform.Commons.Collections;
+	using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+	/// <summary>
+	/// Abstract base for EventStatisticProfile, which adds a Profile collection to the common
+	/// statistic fields; Create returns an EventStatisticProfileData.
+	/// </summary>
+	[Serializable]
+	public abstract class EventStatisticProfile : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		public const string MessageName = "EventStatisticProfile";
+		/// <summary>
+		/// Message id 4 must stay unique among this protocol's messages.
+		/// </summary>
+		public const int MessageId = 4;
+
+		protected Endpoint end_point;
+		protected int protId;
+
+		public abstract int ReferenceId {get; set;}
+		public abstract int Tag {get; set;}
+		public abstract int Timestamp {get; set;}
+		public abstract int IntervalLength {get; set;}
+		public abstract int IntValue {get; set;}
+		public abstract string StringValue {get; set;}
+		protected abstract byte[] VoidValueEx {get; set;}
+		/// <summary>
+		/// Statistic profile, Statistic Definition as defined in the Statistical Design document. This is sent for the valid statistic
+		///  and UDP statistics and it is empty for the invalid statistic.
+		/// 
+		/// </summary>
+		public abstract KeyValueCollection Profile {get; set;}
+
+		public abstract object this[string name] { get; set; }
+		public abstract bool Contains(string name);
+		public abstract string ToString(bool hide, bool truncate);
+
+/// <summary>
+/// Shared protocol description, the same object for every instance.
+/// </summary>
+protected Torravan.Platform.Commons.Protocols.ProtocolDescription protocolDescr = StatServerProtocolFactory.protocolDescription;
+
+		#region STATIC FACTORY
+		/// <summary>
+		/// Internal constructor, so instances come from Create or from derived types in this
+		/// assembly.
+		/// </summary>
+		internal EventStatisticProfile()
+		{
+		}
+
+		/// <summary>
+		///  Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventStatisticProfile"/> message<para>.</para>
+		/// </summary>
+		public static EventStatisticProfile Create()
+		{
+				return new EventStatisticProfileData();
+		}
+		/// <summary>
+		///  Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventStatisticProfile"/> message with properties<para>.</para>
+		/// </summary>
+		/// <param name="tag">Tag</param>
+		public static EventStatisticProfile Create(System.Int32 tag, System.Int32 timestamp, System.Int32 intervalLength, System.Int32 intValue, System.String stringValue, KeyValueCollection profile)
+		{
+				return new EventStatisticProfileData(tag, timestamp, intervalLength, intValue, stringValue, profile);
+		}
+		/// <summary>
+		///   Creates a new <c cref="Torravan.Platform.Reporting.Protocols.StatServer.Events.EventStatisticProfile"/> with required
+		///   parameters only.<para>.</para>
+		/// </summary>
+		public static EventStatisticProfile Create(System.Int32 timestamp, System.Int32 intervalLength, System.Int32 intValue, KeyValueCollection profile)
+		{
+				return new EventStatisticProfileData(timestamp, intervalLength, intValue, profile);
+		}
+		#endregion
+
+		#region IDENTIFICATION
+
+        public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id
+		{
+			get { return MessageId; }
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Defaults to the hidden, truncated form so a large profile does not flood logs.
+		/// </summary>
+		public override string ToString()
+		{
+			return ToString(true, true);
+		}
+
+		#region IProtocolDescriptionSupport Members
+
+		/// <summary>
+		/// Gets the end point.
+		/// </summary>
+		/// <value>The end point.</value>
+		public virtual Endpoint Endpoint
+		{
+			// Null unless end_point is set by a derived type or on receipt.
+			get { return end_point; }
+		}
+
+		/// <summary>
+		/// Gets the protocol description.
+		/// </summary>
+		/// <value>The protocol description.</value>
+		public ProtocolDescription ProtocolDescription
+		{
+            get { return protocolDescr; }
+		}
+
+		/// <summary>
+		/// Gets the protocol id.
+		/// </summary>
+		/// <value>The protocol id.</value>
+		public int ProtocolId
+		{
+			// 0 unless set, because this class never assigns protId.
+			get { return protId; }
+		}
+
+		#endregion
+	}
+
+}

@@ -1,0 +1,462 @@
+using Torravan.Enterprise.Services;
+using Torravan.Platform.Configuration.Protocols.Types;
+using System;
+using Tomers.WPF.Localization;
+
+namespace Torravan.Desktop.Modules.Outbound.Model
+{
+  /// <summary>
+  /// Converts outbound calling-list enum values into localized display text. Each case passes a
+  /// resource key under "Outbound.*" and an English fallback to Translate. Results are cast with
+  /// "as string", so a dictionary entry that is not a string comes back as null rather than
+  /// throwing.
+  /// </summary>
+  public static class OutboundFieldsConversion
+  {
+    /// <summary>
+    /// Turns a raw field-type integer into display text. Enum.ToObject accepts undefined values, so
+    /// unknown integers fall to the default case and give an empty string.
+    /// </summary>
+    public static string IntToOutboundFieldTypeString(int index)
+    {
+      CfgFieldType index1 = (CfgFieldType) Enum.ToObject(typeof (CfgFieldType), index);
+      return OutboundFieldsConversion.OutboundFieldTypeToString(new CfgFieldType?(index1));
+    }
+
+    /// <summary>
+    /// Null, CFTNoFieldType, CFTCustom and any unnamed value all give an empty string. Callers must
+    /// treat empty as "nothing to show".
+    /// </summary>
+    public static string OutboundFieldTypeToString(CfgFieldType? fieldType)
+    {
+      // The dictionary is resolved from the current culture before the null check, so every call
+      // depends on LanguageContext.Instance being set.
+      LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
+      if (!fieldType.HasValue)
+        return "";
+      switch (fieldType.GetValueOrDefault())
+      {
+        case CfgFieldType.CFTCallTime:
+          return dictionary.Translate("Outbound.FieldType.CallTime", "String", (object) "Call Time", typeof (string)) as string;
+        case CfgFieldType.CFTDialResult:
+          return dictionary.Translate("Outbound.FieldType.DialResult", "String", (object) "Dial Result", typeof (string)) as string;
+        case CfgFieldType.CFTEmailSubject:
+          return dictionary.Translate("Outbound.FieldType.EmailSubject", "String", (object) "Email Subject", typeof (string)) as string;
+        case CfgFieldType.CFTEmailTemplateID:
+          return dictionary.Translate("Outbound.FieldType.EmailTemplateID", "String", (object) "Email Template ID", typeof (string)) as string;
+        case CfgFieldType.CFTFrom:
+          return dictionary.Translate("Outbound.FieldType.From", "String", (object) "From", typeof (string)) as string;
+        case CfgFieldType.CFTInfoDigits:
+          return dictionary.Translate("Outbound.FieldType.InfoDigits", "String", (object) "Info Digits", typeof (string)) as string;
+        case CfgFieldType.CFTANI:
+          return dictionary.Translate("Outbound.FieldType.ANI", "String", (object) "ANI", typeof (string)) as string;
+        case CfgFieldType.CFTLATA:
+          return dictionary.Translate("Outbound.FieldType.LATA", "String", (object) "LATA", typeof (string)) as string;
+        case CfgFieldType.CFTMaxFieldType:
+          return dictionary.Translate("Outbound.FieldType.MaxFieldType", "String", (object) "Max Field Type", typeof (string)) as string;
+        case CfgFieldType.CFTMediaRef:
+          return dictionary.Translate("Outbound.FieldType.MediaReference", "String", (object) "Media Reference", typeof (string)) as string;
+        // These field types deliberately have no label. They share the empty result with the null
+        // and default cases.
+        case CfgFieldType.CFTNoFieldType:
+          return "";
+        case CfgFieldType.CFTCustom:
+          return "";
+        case CfgFieldType.CFTGroupDBID:
+          return dictionary.Translate("Outbound.FieldType.GroupDBID", "String", (object) "Group DBID", typeof (string)) as string;
+        case CfgFieldType.CFTAppDBID:
+          return dictionary.Translate("Outbound.FieldType.AppDBID", "String", (object) "Application DBID", typeof (string)) as string;
+        case CfgFieldType.CFTNPA:
+          return dictionary.Translate("Outbound.FieldType.NPA", "String", (object) "NPA", typeof (string)) as string;
+        case CfgFieldType.CFTNPANXX:
+          return dictionary.Translate("Outbound.FieldType.NPANXX", "String", (object) "NPA NXX", typeof (string)) as string;
+        case CfgFieldType.CFTNumberInChain:
+          return dictionary.Translate("Outbound.FieldType.NumberInChain", "String", (object) "Number in chain", typeof (string)) as string;
+        case CfgFieldType.CFTNumberOfAttempts:
+          return dictionary.Translate("Outbound.FieldType.NumberOfAttempts", "String", (object) "Number of attempts", typeof (string)) as string;
+        case CfgFieldType.CFTPhone:
+          return dictionary.Translate("Outbound.FieldType.Phone", "String", (object) "Phone", typeof (string)) as string;
+        case CfgFieldType.CFTPhoneType:
+          return dictionary.Translate("Outbound.FieldType.PhoneType", "String", (object) "Phone Type", typeof (string)) as string;
+        case CfgFieldType.CFTRecordID:
+          return dictionary.Translate("Outbound.FieldType.RecordId", "String", (object) "Record Id", typeof (string)) as string;
+        case CfgFieldType.CFTRecordStatus:
+          return dictionary.Translate("Outbound.FieldType.RecordStatus", "String", (object) "Record Status", typeof (string)) as string;
+        case CfgFieldType.CFTRecordType:
+          return dictionary.Translate("Outbound.FieldType.RecordType", "String", (object) "Record Type", typeof (string)) as string;
+        case CfgFieldType.CFTScheduledTime:
+          return dictionary.Translate("Outbound.FieldType.ScheduledTime", "String", (object) "Scheduled Time", typeof (string)) as string;
+        case CfgFieldType.CFTStateCode:
+          return dictionary.Translate("Outbound.FieldType.StateCode", "String", (object) "StateCode", typeof (string)) as string;
+        case CfgFieldType.CFTSwitchID:
+          return dictionary.Translate("Outbound.FieldType.SwitchID", "String", (object) "SwitchID", typeof (string)) as string;
+        case CfgFieldType.CFTTreatments:
+          return dictionary.Translate("Outbound.FieldType.Treatments", "String", (object) "Treatments", typeof (string)) as string;
+        case CfgFieldType.CFTTimeZone:
+          return dictionary.Translate("Outbound.FieldType.TimeZone", "String", (object) "TimeZone", typeof (string)) as string;
+        case CfgFieldType.CFTUntil:
+          return dictionary.Translate("Outbound.FieldType.Until", "String", (object) "Until", typeof (string)) as string;
+        case CfgFieldType.CFTCountryCode:
+          return dictionary.Translate("Outbound.FieldType.CountryCode", "String", (object) "Country Code", typeof (string)) as string;
+        case CfgFieldType.CFTChainID:
+          return dictionary.Translate("Outbound.FieldType.ChainId", "String", (object) "Chain Id", typeof (string)) as string;
+        case CfgFieldType.CFTAgentID:
+          return dictionary.Translate("Outbound.FieldType.AgentId", "String", (object) "Agent Id", typeof (string)) as string;
+        case CfgFieldType.CFTCampaignID:
+          return dictionary.Translate("Outbound.FieldType.CampaignID", "String", (object) "Campaign Id", typeof (string)) as string;
+        default:
+          return "";
+      }
+    }
+
+    /// <summary>
+    /// T must be an enum type, or Enum.ToObject throws ArgumentException. The integer is not
+    /// range-checked, so the result may be a value with no named member.
+    /// </summary>
+    public static T IntToType<T>(int index)
+    {
+      return (T) Enum.ToObject(typeof (T), index);
+    }
+
+    /// <summary>
+    /// Undefined integers are not rejected here. PhoneTypeToString shows them as "(None)".
+    /// </summary>
+    public static string IntToPhoneTypeString(int index)
+    {
+      PhoneType index1 = (PhoneType) Enum.ToObject(typeof (PhoneType), index);
+      return OutboundFieldsConversion.PhoneTypeToString(index1);
+    }
+
+    /// <summary>
+    /// Unknown values reuse the NoType key and fallback, so they look the same as an explicit
+    /// NoType. Adding a member without a case here silently shows "(None)".
+    /// </summary>
+    public static string PhoneTypeToString(PhoneType phoneType)
+    {
+      LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
+      switch (phoneType)
+      {
+        case PhoneType.NoType:
+          return dictionary.Translate("Outbound.PhoneType.NoType", "String", (object) "(None)", typeof (string)) as string;
+        case PhoneType.HomePhone:
+          return dictionary.Translate("Outbound.PhoneType.HomePhone", "String", (object) "Home Phone", typeof (string)) as string;
+        case PhoneType.DirectBusinessPhone:
+          return dictionary.Translate("Outbound.PhoneType.DirectBusinessPhone", "String", (object) "Direct Business Phone", typeof (string)) as string;
+        case PhoneType.BusinessWithExtension:
+          return dictionary.Translate("Outbound.PhoneType.BusinessWithExtension", "String", (object) "Business With Extension", typeof (string)) as string;
+        case PhoneType.VacationPhone:
+          return dictionary.Translate("Outbound.PhoneType.VacationPhone", "String", (object) "Vacation Phone", typeof (string)) as string;
+        case PhoneType.Mobile:
+          return dictionary.Translate("Outbound.PhoneType.Mobile", "String", (object) "Mobile", typeof (string)) as string;
+        case PhoneType.Pager:
+          return dictionary.Translate("Outbound.PhoneType.Pager", "String", (object) "Pager", typeof (string)) as string;
+        case PhoneType.Modem:
+          return dictionary.Translate("Outbound.PhoneType.Modem", "String", (object) "Modem", typeof (string)) as string;
+        case PhoneType.VoiceMail:
+          return dictionary.Translate("Outbound.PhoneType.VoiceMail", "String", (object) "Voice Mail", typeof (string)) as string;
+        case PhoneType.PinPager:
+          return dictionary.Translate("Outbound.PhoneType.PinPager", "String", (object) "Pin Pager", typeof (string)) as string;
+        case PhoneType.EmailAddress:
+          return dictionary.Translate("Outbound.PhoneType.EmailAddress", "String", (object) "Email Address", typeof (string)) as string;
+        case PhoneType.InstantMessaging:
+          return dictionary.Translate("Outbound.PhoneType.InstantMessaging", "String", (object) "Instant Messaging", typeof (string)) as string;
+        // Keep this key and fallback identical to the NoType case so both render the same text.
+        default:
+          return dictionary.Translate("Outbound.PhoneType.NoType", "String", (object) "(None)", typeof (string)) as string;
+      }
+    }
+
+    /// <summary>
+    /// Undefined integers pass through Enum.ToObject unchecked and are shown with the "No Record
+    /// Type" text.
+    /// </summary>
+    public static string IntToRecordTypeString(int index)
+    {
+      RecordType index1 = (RecordType) Enum.ToObject(typeof (RecordType), index);
+      return OutboundFieldsConversion.RecordTypeToString(index1);
+    }
+
+    /// <summary>
+    /// Unknown record types share the NoRecordType key, so they cannot be told apart from an
+    /// explicit NoRecordType in the display.
+    /// </summary>
+    public static string RecordTypeToString(RecordType recordType)
+    {
+      LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
+      switch (recordType)
+      {
+        case RecordType.NoRecordType:
+          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
+        case RecordType.Unknown:
+          return dictionary.Translate("Outbound.RecordType.Unknown", "String", (object) "Unknown", typeof (string)) as string;
+        case RecordType.General:
+          return dictionary.Translate("Outbound.RecordType.General", "String", (object) "General", typeof (string)) as string;
+        case RecordType.CampaignRescheduled:
+          return dictionary.Translate("Outbound.RecordType.CampaignRescheduled", "String", (object) "Campaign Rescheduled", typeof (string)) as string;
+        case RecordType.Rescheduled:
+          return dictionary.Translate("Outbound.RecordType.Rescheduled", "String", (object) "Rescheduled", typeof (string)) as string;
+        case RecordType.PersonalCallback:
+          return dictionary.Translate("Outbound.RecordType.PersonalCallback", "String", (object) "Personal Callback", typeof (string)) as string;
+        case RecordType.CampaignCallback:
+          return dictionary.Translate("Outbound.RecordType.CampaignCallback", "String", (object) "Campaign Callback", typeof (string)) as string;
+        case RecordType.NoCall:
+          return dictionary.Translate("Outbound.RecordType.NoCall", "String", (object) "No Call", typeof (string)) as string;
+        default:
+          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
+      }
+    }
+
+    /// <summary>
+    /// Undefined integers are shown with the "No Record Status" text rather than raising an error.
+    /// </summary>
+    public static string IntToRecordStatusString(int index)
+    {
+      RecordStatus index1 = (RecordStatus) Enum.ToObject(typeof (RecordStatus), index);
+      return OutboundFieldsConversion.RecordStatusToString(index1);
+    }
+
+    /// <summary>
+    /// Any status without a case here falls back to the NoRecordStatus key and text.
+    /// </summary>
+    public static string RecordStatusToString(RecordStatus recordStatus)
+    {
+      LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
+      switch (recordStatus)
+      {
+        case RecordStatus.NoRecordStatus:
+          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
+        case RecordStatus.Ready:
+          return dictionary.Translate("Outbound.RecordStatus.Ready", "String", (object) "Ready", typeof (string)) as string;
+        case RecordStatus.Retrieved:
+          return dictionary.Translate("Outbound.RecordStatus.Retrieved", "String", (object) "Retrieved", typeof (string)) as string;
+        case RecordStatus.Updated:
+          return dictionary.Translate("Outbound.RecordStatus.Updated", "String", (object) "Updated", typeof (string)) as string;
+        case RecordStatus.Stale:
+          return dictionary.Translate("Outbound.RecordStatus.Stale", "String", (object) "Stale", typeof (string)) as string;
+        case RecordStatus.Cancelled:
+          return dictionary.Translate("Outbound.RecordStatus.Cancelled", "String", (object) "Cancelled", typeof (string)) as string;
+        case RecordStatus.AgentError:
+          return dictionary.Translate("Outbound.RecordStatus.AgentError", "String", (object) "Agent Error", typeof (string)) as string;
+        case RecordStatus.ChainUpdated:
+          return dictionary.Translate("Outbound.RecordStatus.ChainUpdated", "String", (object) "Chain Updated", typeof (string)) as string;
+        case RecordStatus.MissedCallback:
+          return dictionary.Translate("Outbound.RecordStatus.MissedCallback", "String", (object) "Missed Callback", typeof (string)) as string;
+        default:
+          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
+      }
+    }
+
+    /// <summary>
+    /// Enum.ToObject does not check that the integer is a defined member. An out-of-range value
+    /// reaches CallResultToString and shows the "Not Specified" text instead of throwing.
+    /// </summary>
+    public static string IntToCallResultString(int index)
+    {
+      CallResult index1 = (CallResult) Enum.ToObject(typeof (CallResult), index);
+      return OutboundFieldsConversion.CallResultToString(new CallResult?(index1));
+    }
+
+    /// <summary>
+    /// Unlike the phone, record type and status converters, this one takes a nullable value. Null
+    /// gives empty text, while an unlisted value gives "Not Specified".
+    /// </summary>
+    public static string CallResultToString(CallResult? callResult)
+    {
+      // The dictionary is looked up for the current culture on every call, so a language switch
+      // shows up on the next conversion. It is fetched even when the input is null.
+      LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
+      // Only a null input gives an empty string. Every non-null value, known or not, gets
+      // translated text.
+      if (!callResult.HasValue)
+        return "";
+      switch (callResult.GetValueOrDefault())
+      {
+        case CallResult.Busy:
+          return dictionary.Translate("Outbound.CallResult.Busy", "String", (object) "Busy", typeof (string)) as string;
+        case CallResult.Dropped:
+          return dictionary.Translate("Outbound.CallResult.Dropped", "String", (object) "Dropped", typeof (string)) as string;
+        case CallResult.Unknown:
+          return dictionary.Translate("Outbound.CallResult.Unknown", "String", (object) "Unknown", typeof (string)) as string;
+        case CallResult.NoAnswer:
+          return dictionary.Translate("Outbound.CallResult.NoAnswer", "String", (object) "No Answer", typeof (string)) as string;
+        case CallResult.Answered:
+          return dictionary.Translate("Outbound.CallResult.Answered", "String", (object) "Answered", typeof (string)) as string;
+        case CallResult.SitDetected:
+          return dictionary.Translate("Outbound.CallResult.SitDetected", "String", (object) "Sit Detected", typeof (string)) as string;
+        case CallResult.FaxDetected:
+          return dictionary.Translate("Outbound.CallResult.FaxDetected", "String", (object) "Fax Detected", typeof (string)) as string;
+        case CallResult.PagerDetected:
+          return dictionary.Translate("Outbound.CallResult.PagerDetected", "String", (object) "Pager Detected", typeof (string)) as string;
+        case CallResult.NuTone:
+          return dictionary.Translate("Outbound.CallResult.NuTone", "String", (object) "Nu Tone", typeof (string)) as string;
+        case CallResult.SitInvalidNum:
+          return dictionary.Translate("Outbound.CallResult.SitInvalidNum", "String", (object) "Sit Invalid Num", typeof (string)) as string;
+        case CallResult.SitVacant:
+          return dictionary.Translate("Outbound.CallResult.SitVacant", "String", (object) "Sit Vacant", typeof (string)) as string;
+        case CallResult.SitOperintercept:
+          return dictionary.Translate("Outbound.CallResult.SitOperintercept", "String", (object) "Sit Operintercept", typeof (string)) as string;
+        case CallResult.SitUnknown:
+          return dictionary.Translate("Outbound.CallResult.SitUnknown", "String", (object) "Sit Unknown", typeof (string)) as string;
+        case CallResult.SitNoCircuit:
+          return dictionary.Translate("Outbound.CallResult.SitNoCircuit", "String", (object) "Sit No Circuit", typeof (string)) as string;
+        case CallResult.SitReorder:
+          return dictionary.Translate("Outbound.CallResult.SitReorder", "String", (object) "Sit Reorder", typeof (string)) as string;
+        case CallResult.NoDialTone:
+          return dictionary.Translate("Outbound.CallResult.NoDialTone", "String", (object) "No Dial Tone", typeof (string)) as string;
+        case CallResult.NoProgress:
+          return dictionary.Translate("Outbound.CallResult.NoProgress", "String", (object) "No Progress", typeof (string)) as string;
+        case CallResult.NoRingback:
+          return dictionary.Translate("Outbound.CallResult.NoRingback", "String", (object) "No Ringback", typeof (string)) as string;
+        // The resource key is spelled differently from the enum member. Translation files must use
+        // "NoEstablished" as written in the key.
+        case CallResult.NoExtablished:
+          return dictionary.Translate("Outbound.CallResult.NoEstablished", "String", (object) "No Established", typeof (string)) as string;
+        case CallResult.WrongParty:
+          return dictionary.Translate("Outbound.CallResult.WrongParty", "String", (object) "Wrong Party", typeof (string)) as string;
+        case CallResult.AnsweringMachine:
+          return dictionary.Translate("Outbound.CallResult.AnsweringMachine", "String", (object) "Answering Machine", typeof (string)) as string;
+        case CallResult.AllTrunksBusy:
+          return dictionary.Translate("Outbound.CallResult.AllTrunksBusy", "String", (object) "All Trunks Busy", typeof (string)) as string;
+        case CallResult.DialError:
+          return dictionary.Translate("Outbound.CallResult.DialError", "String", (object) "Dial Error", typeof (string)) as string;
+        case CallResult.CallDropError:
+          return dictionary.Translate("Outbound.CallResult.CallDropError", "String", (object) "Call Drop Error", typeof (string)) as string;
+        case CallResult.SwitchError:
+          return dictionary.Translate("Outbound.CallResult.SwitchError", "String", (object) "Switch Error", typeof (string)) as string;
+        case CallResult.NoFreePortError:
+          return dictionary.Translate("Outbound.CallResult.NoFreePortError", "String", (object) "No Free Port Error", typeof (string)) as string;
+        case CallResult.TransferError:
+          return dictionary.Translate("Outbound.CallResult.TransferError", "String", (object) "Transfer Error", typeof (string)) as string;
+        case CallResult.Stale:
+          return dictionary.Translate("Outbound.CallResult.Stale", "String", (object) "Stale", typeof (string)) as string;
+        case CallResult.AgentCallbackError:
+          return dictionary.Translate("Outbound.CallResult.AgentCallbackError", "String", (object) "Agent Callback Error", typeof (string)) as string;
+        case CallResult.GroupCallbackError:
+          return dictionary.Translate("Outbound.CallResult.GroupCallbackError", "String", (object) "Group Callback Error", typeof (string)) as string;
+        case CallResult.Silence:
+          return dictionary.Translate("Outbound.CallResult.Silence", "String", (object) "Silence", typeof (string)) as string;
+        case CallResult.Abandoned:
+          return dictionary.Translate("Outbound.CallResult.Abandoned", "String", (object) "Abandoned", typeof (string)) as string;
+        case CallResult.GeneralError:
+          return dictionary.Translate("Outbound.CallResult.GeneralError", "String", (object) "General Error", typeof (string)) as string;
+        case CallResult.SystemError:
+          return dictionary.Translate("Outbound.CallResult.SystemError", "String", (object) "System Error", typeof (string)) as string;
+        case CallResult.DroppedNoAnswer:
+          return dictionary.Translate("Outbound.CallResult.DroppedNoAnswer", "String", (object) "Dropped No Answer", typeof (string)) as string;
+        case CallResult.Ok:
+          return dictionary.Translate("Outbound.CallResult.Ok", "String", (object) "Ok", typeof (string)) as string;
+        case CallResult.DoNotCall:
+          return dictionary.Translate("Outbound.CallResult.DoNotCall", "String", (object) "Do Not Call", typeof (string)) as string;
+        case CallResult.CancelRecord:
+          return dictionary.Translate("Outbound.CallResult.CancelRecord", "String", (object) "Cancel Record", typeof (string)) as string;
+        case CallResult.WrongNumber:
+          return dictionary.Translate("Outbound.CallResult.WrongNumber", "String", (object) "Wrong Number", typeof (string)) as string;
+        // Results with no case of their own show "Not Specified" rather than an empty string. So
+        // do integers that Enum.ToObject turned into unnamed values.
+        default:
+          return dictionary.Translate("Outbound.CallResult.NotSpecified", "String", (object) "Not Specified", typeof (string)) as string;
+      }
+    }
+
+    /// <summary>
+    /// Maps a configured option value back to a call result. The match is exact and case-sensitive,
+    /// so "ok" or " Ok" gives null, just like an unknown name. Null means "no result configured",
+    /// never a default result.
+    /// </summary>
+    public static CallResult? OptionStringValueToCallResult(string callResultOptionStringValue)
+    {
+      // Null and empty are handled here before the switch. Both mean the option was not set, not
+      // that it was invalid.
+      if (string.IsNullOrEmpty(callResultOptionStringValue))
+        return new CallResult?();
+      switch (callResultOptionStringValue)
+      {
+        case "Ok":
+          return new CallResult?(CallResult.Ok);
+        case "Abandoned":
+          return new CallResult?(CallResult.Abandoned);
+        case "AgentCallbackError":
+          return new CallResult?(CallResult.AgentCallbackError);
+        case "AllTrunksBusy":
+          return new CallResult?(CallResult.AllTrunksBusy);
+        case "AnsweringMachine":
+          return new CallResult?(CallResult.AnsweringMachine);
+        case "Busy":
+          return new CallResult?(CallResult.Busy);
+        case "CallDropError":
+          return new CallResult?(CallResult.CallDropError);
+        case "DroppedNoAnswer":
+          return new CallResult?(CallResult.DroppedNoAnswer);
+        case "DialError":
+          return new CallResult?(CallResult.DialError);
+        case "Dropped":
+          return new CallResult?(CallResult.Dropped);
+        case "FaxDetected":
+          return new CallResult?(CallResult.FaxDetected);
+        case "GeneralError":
+          return new CallResult?(CallResult.GeneralError);
+        case "GroupCallbackError":
+          return new CallResult?(CallResult.GroupCallbackError);
+        case "NoAnswer":
+          return new CallResult?(CallResult.NoAnswer);
+        case "Answered":
+          return new CallResult?(CallResult.Answered);
+        case "NoDialTone":
+          return new CallResult?(CallResult.NoDialTone);
+        // This case label must spell the option value exactly as the enum member is named. The
+        // display key for the same member is "Outbound.CallResult.NoEstablished", so the option
+        // value and the resource key differ on purpose.
+        case "NoExtablished":
+          return new CallResult?(CallResult.NoExtablished);
+        case "NoFreePortError":
+          return new CallResult?(CallResult.NoFreePortError);
+        case "NoProgress":
+          return new CallResult?(CallResult.NoProgress);
+        case "NuTone":
+          return new CallResult?(CallResult.NuTone);
+        case "NoRingback":
+          return new CallResult?(CallResult.NoRingback);
+        case "PagerDetected":
+          return new CallResult?(CallResult.PagerDetected);
+        case "Silence":
+          return new CallResult?(CallResult.Silence);
+        case "SitDetected":
+          return new CallResult?(CallResult.SitDetected);
+        case "SitInvalidNum":
+          return new CallResult?(CallResult.SitInvalidNum);
+        case "SitNoCircuit":
+          return new CallResult?(CallResult.SitNoCircuit);
+        case "SitOperintercept":
+          return new CallResult?(CallResult.SitOperintercept);
+        case "SitReorder":
+          return new CallResult?(CallResult.SitReorder);
+        case "SitUnknown":
+          return new CallResult?(CallResult.SitUnknown);
+        case "SitVacant":
+          return new CallResult?(CallResult.SitVacant);
+        case "Stale":
+          return new CallResult?(CallResult.Stale);
+        case "SwitchError":
+          return new CallResult?(CallResult.SwitchError);
+        case "SystemError":
+          return new CallResult?(CallResult.SystemError);
+        case "TransferError":
+          return new CallResult?(CallResult.TransferError);
+        case "Unknown":
+          return new CallResult?(CallResult.Unknown);
+        case "WrongNumber":
+          return new CallResult?(CallResult.WrongNumber);
+        case "WrongParty":
+          return new CallResult?(CallResult.WrongParty);
+        case "CancelRecord":
+          return new CallResult?(CallResult.CancelRecord);
+        case "DoNotCall":
+          return new CallResult?(CallResult.DoNotCall);
+        // Any name not listed, including call results that have no case here, yields null. Callers
+        // cannot tell an unset option from a misspelled one.
+        default:
+          return new CallResult?();
+      }
+    }
+  }
+}

@@ -1,0 +1,26 @@
+using Torravan.Enterprise.Model.Context;
+using System;
+
+namespace Torravan.Desktop.Modules.Outbound.Model
+{
+    public static class OutboundHelper
+    {
+        public static TimeZoneInfo GetTimeZoneInfo(string timeZoneId, int timeZoneOffset)
+        {
+            // timeZoneOffset is read as seconds; 19800 gives 05:30:00.
+            TimeSpan timeZoneOffsetOfDateTimeOffset = new TimeSpan(0, 0, timeZoneOffset);
+            var allTimeZoneSystems = TimeZoneInfo.GetSystemTimeZones();
+            foreach (var timeZone in allTimeZoneSystems)
+            {
+                // The first zone whose offset matches at the current local time is returned, so
+                // daylight saving affects which zone matches; timeZoneId is never read.
+                if (timeZone.GetUtcOffset(DateTime.Now) == timeZoneOffsetOfDateTimeOffset)
+                {
+                    return timeZone;
+                }
+            }
+            return null;
+
+        }
+    }
+}

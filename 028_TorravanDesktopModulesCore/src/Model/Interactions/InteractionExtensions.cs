@@ -1,0 +1,53 @@
+using Torravan.Enterprise.Model.Interaction;
+
+namespace Torravan.Desktop.Modules.Core.Model.Interactions
+{
+    public static class InteractionExtensions
+    {
+        /// <summary>
+        /// Checks Profile only; State is not considered.
+        /// </summary>
+        public static bool IsConsultCall(this IInteraction entrepriseInteraction)
+        {
+            return entrepriseInteraction.Profile == ProfileType.InteractionProfileConsultCall;
+        }
+
+        /// <summary>
+        /// IsNonIdle and IsIdle check disjoint lists of states. A state in neither list returns
+        /// false from both.
+        /// </summary>
+        public static bool IsNonIdle(this IInteraction entrepriseInteraction)
+        {
+            return entrepriseInteraction.State == InteractionStateType.Dialing
+                || entrepriseInteraction.State == InteractionStateType.Inviting
+                || entrepriseInteraction.State == InteractionStateType.Notify
+                || entrepriseInteraction.State == InteractionStateType.Connected
+                || entrepriseInteraction.State == InteractionStateType.Wrapup
+                || entrepriseInteraction.State == InteractionStateType.Waiting
+                || entrepriseInteraction.State == InteractionStateType.Ringing
+                || entrepriseInteraction.State == InteractionStateType.Alerting;
+        }
+
+        /// <summary>
+        /// Outgoing counts as idle here, not as non-idle.
+        /// </summary>
+        public static bool IsIdle(this IInteraction entrepriseInteraction)
+        {
+            return entrepriseInteraction.State == InteractionStateType.Finished
+                || entrepriseInteraction.State == InteractionStateType.Releasing
+                || entrepriseInteraction.State == InteractionStateType.Voided
+                || entrepriseInteraction.State == InteractionStateType.Outgoing;
+        }
+
+        /// <summary>
+        /// True only for Connected, Wrapup and Waiting, which are all states that IsNonIdle also
+        /// accepts.
+        /// </summary>
+        public static bool IsHeld(this IInteraction entrepriseInteraction)
+        {
+            return entrepriseInteraction.State == InteractionStateType.Connected
+                || entrepriseInteraction.State == InteractionStateType.Wrapup
+                || entrepriseInteraction.State == InteractionStateType.Waiting;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Torravan.Platform.Reporting.Protocols.StatServer.Events;
+
+namespace Torravan.Desktop.Modules.Core.SDK.Presence
+{
+    /// <summary>
+    /// Callback for queue and routing point presence changes.
+    /// </summary>
+    public delegate void ObjStatPresenceMethodDelegate(ObjectStatisticPresence status);
+
+    public enum ObjectStatisticPresenceStatus
+    {
+        Free,
+        Warning,
+        Error,
+        /// <summary>
+        /// Status when no other state applies.
+        /// </summary>
+        Undefined
+    }
+    /// <summary>
+    /// Which side of a threshold a warning is on.
+    /// </summary>
+    public enum WarningDirection
+    {
+        Upper,
+        Lower
+    }
+}

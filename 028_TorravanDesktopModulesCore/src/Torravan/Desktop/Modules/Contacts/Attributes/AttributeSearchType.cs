@@ -1,0 +1,16 @@
+namespace Torravan.Desktop.Modules.Contacts.Attributes
+{
+    /// <summary>
+    /// Mirrors AttributeDisplayType value for value.
+    /// </summary>
+    public enum AttributeSearchType
+    {
+        String = 0,
+        Date = 1,
+        Int = 2,
+        Custom = 4,
+        Boolean = 8,
+        TCContact = 16,
+        TCAgent = 32
+    }
+}

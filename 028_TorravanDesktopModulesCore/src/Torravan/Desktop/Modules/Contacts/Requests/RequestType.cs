@@ -1,0 +1,25 @@
+using Torravan.Desktop.Modules.Contacts.Requests;
+using Microsoft.Practices.Unity;
+using Torravan.Platform.Commons.Logging;
+using Microsoft.Practices.Composite.Modularity;
+using Torravan.Desktop.Modules.Contacts.IWContact;
+using Torravan.Desktop.Modules.Contacts.Services;
+using Torravan.Desktop.Modules.Contacts.Events;
+
+namespace Torravan.Desktop.Modules.Contacts.Requests
+{
+    /// <summary>
+    /// Operations a contact handling response can report.
+    /// </summary>
+    public enum RequestType
+    {
+        GetContactAttributes,
+        CreateContact,
+        UpdateContact,
+        DeleteContact,
+        MergeContact,
+        UnmergeContact,
+        MergeThisInteraction,
+        SearchOneContactAfterUnmerge
+    }
+}

@@ -1,0 +1,5 @@
+using Torravan.Platform.Commons.Protocols;
+
+namespace Torravan.Platform.WebMedia.Protocols.Email
+{
+}

@@ -1,0 +1,13 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
+{
+    /// <summary>
+    /// Where an interaction is displayed; the values are set explicitly.
+    /// </summary>
+    public enum InteractionContainerType
+    {
+        Window = 0,
+        MainToolBar = 1,
+        Popup = 2
+    }
+
+}

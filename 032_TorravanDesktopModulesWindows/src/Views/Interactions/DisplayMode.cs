@@ -1,0 +1,12 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Interactions
+{
+    /// <summary>
+    /// Where an interaction view is shown.
+    /// </summary>
+    public enum DisplayMode
+    {
+        Unknow,
+        Pinned,
+        Floating
+    }
+}

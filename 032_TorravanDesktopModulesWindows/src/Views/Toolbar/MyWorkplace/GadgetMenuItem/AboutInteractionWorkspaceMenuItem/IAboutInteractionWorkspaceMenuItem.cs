@@ -1,0 +1,12 @@
+using Torravan.Desktop.WPFCommon.Commands;
+
+namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.AboutInteractionWorkspaceMenuItem
+{
+    public interface IAboutInteractionWorkspaceMenuItem
+    {
+        /// <summary>
+        /// Sets this item's position in the gadget menu.
+        /// </summary>
+        void SetSortIndex(int iSortIndex);
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Runtime.Serialization;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Connection;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+using Torravan.Platform.Commons.Protocols.Internal.Extensions;
+using Torravan.Platform.Commons.Protocols.Internal.Helpers;
+
+
+
+
+namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.Applications
+{
+	/// <summary>
+	/// Interface for the message 'RequestStopApplication'.
+	/// 
+	/// Stop the specified application.
+	/// </summary>
+	[Serializable]
+	public abstract class RequestStopApplication 
+		: AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		#region Abstract methods
+
+		/// <summary>
+		/// Control object type
+		/// </summary>
+		protected abstract ControlObjectType ControlObjectType
+		{
+			 // Protected and absent from both Create overloads. Only a derived type can assign it.
+			 get; 
+			 set; 
+		}
+			
+		/// <summary>
+		/// Optional user data.
+		/// </summary>
+		public abstract int ReferenceId
+		{
+			 // Not a Create parameter. Assign it afterwards if needed.
+			 get; 
+			 set; 
+		}
+			
+		/// <summary>
+		/// Configuration ID of the Application Object
+		/// </summary>
+		public abstract int ControlObjectId
+		{
+			 // This is the only public field besides ReferenceId, which is why the fullest Create
+			 // takes just this id.
+			 get; 
+			 set; 
+		}
+		
+		#endregion
+		
+		#region Extended Attribute constructors
+
+		/// <summary>
+		/// Create message and parse data
+		/// </summary>
+		/// <param name='info'></param>
+		/// <param name='context'></param>
+		protected RequestStopApplication(SerializationInfo info,
+					StreamingContext context)
+			: base(info, context)
+		{
+		}
+
+		#endregion
+
+		#region Base constructor
+
+		/// <summary>
+		/// The internal constructor keeps subclasses inside this assembly.
+		/// </summary>
+		internal RequestStopApplication()
+			: base()
+		{
+		}
+
+		#endregion
+
+		#region Factory Methods
+
+		/// <summary>
+		/// Create TRequestStopApplicationData instance via factory.
+		/// </summary>
+		/// <returns>A new empty message instance.</returns>
+		public static RequestStopApplication Create()
+		{
+			// No field is assigned, so the id stays at the data type's default until it is set.
+			return new RequestStopApplicationData();
+		}
+
+
+		/// <summary>
+		/// Create TRequestStopApplicationData instance using mandatory fields 
+		/// and fields with default values as parameters.
+		/// </summary>
+		/// <param name='controlObjectId'>Configuration ID of the Application Object</param>
+		/// <returns>A new initialized message instance</returns>
+		public static RequestStopApplication Create(int controlObjectId)
+		{
+			// Forwards the id with no check. The object type is left to the derived type.
+			return new RequestStopApplicationData(controlObjectId);
+		}		
+		
+		#endregion
+
+		#region Message Properties
+
+		public string Name
+		{
+			// MessageName is a const declared near the end of the class and inlined into any
+			// assembly that reads it.
+			get { return MessageName; }
+		}
+
+		/// <summary>
+		/// Message ID, for this message its value is 2.
+		/// </summary>
+		public int Id
+		{
+			// Always 2 through the constant, regardless of the instance's runtime type.
+			get { return MessageId; }
+		}
+
+		/// <summary>
+		/// Returns the message as string aiding debugging puroposes
+		/// </summary>
+		/// <returns>The message as string.</returns>
+		public override string ToString()
+		{
+	 		// Passes true for both hide and truncate.
+	 		return ToString(true, true);
+		}
+		#endregion
+
+		#region Attribute access member
+
+		/// <summary>
+		/// Get or set the given message attribute 'name'.
+		/// </summary>
+		public abstract object this[string name] { get; set; }
+		/// <summary>
+		/// </summary>
+		/// <param name='name'>Returns true if name exists in attribute chain</param>
+		public abstract bool Contains(string name);
+
+
+		#endregion
+
+		#region Members
+
+		/// <summary>
+		/// Message endpoint<para/>
+		/// Information about endpoint (local or remote) to which message will be sent or was retrieved
+		/// </summary>
+		protected Endpoint end_point;
+
+		/// <summary>
+		/// Message endpoint
+		/// </summary>
+		public virtual Endpoint Endpoint
+		{
+			// Null unless a derived type assigns end_point.
+			get { return end_point; }
+		}
+
+		/// <summary>
+		/// Protocol Description
+		/// </summary>
+		protected ProtocolDescription protocolDescr = SolutionControlServerProtocolFactory.protocolDescription;
+
+		/// <summary>
+		/// Protocol Description
+		/// </summary>
+		public ProtocolDescription ProtocolDescription
+		{
+			// The reference comes from the factory's static field, copied when the instance is
+			// built.
+			get { return protocolDescr; }
+		}
+
+		/// <summary>
+		/// Protocol Id
+		/// </summary>
+		protected int protId;
+
+		/// <summary>
+		/// Protocol Id
+		/// </summary>
+		public int ProtocolId
+		{
+			// 0 unless a derived type assigns protId.
+			get { return protId; }
+		}
+
+		/// <summary>
+		/// Message name for debugging
+		/// </summary>
+		public const string MessageName = "RequestStopApplication";
+
+		/// <summary>
+		/// Message ID.
+		/// </summary>
+		public const int MessageId = 2;
+
+		#endregion
+
+		#region To string
+
+		/// <summary>
+		/// For internal use only.
+		/// </summary>
+		/// <param name='hide'>Flag indicating whether hide or not</param>
+		/// <param name='truncate'>Flag indicating whether truncate or not</param>
+		/// <returns>String representation of message for logging on Trace Level</returns>
+		public abstract string ToString(bool hide, bool truncate);
+		#endregion
+	}
+}
