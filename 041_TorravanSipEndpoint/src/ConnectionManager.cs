@@ -166,5 +166,7 @@ namespace Torravan.Sip.Endpoint
                 ConnectionStatusChanged(this, new ConnectionEventArgs(connection, connection.Status, properties));
             }
         }
+
+        private ConnectionCollection connections;
     }
 }

@@ -79,7 +79,13 @@ namespace Torravan.Sip.Endpoint
         /// indicates that the connection has successfully completed an
         /// standalone connection to registrar server.
         /// </summary>
-        Standalone
+        Standalone,
+
+        /// <summary>
+        /// indicates that the connection is registered with the registrar server and open for
+        /// calls.
+        /// </summary>
+        Opened
 
     }
 }

@@ -7,7 +7,7 @@ namespace Torravan.Sip.Endpoint
     /// Client-side endpoint: takes an XML configuration, activates, and exposes the session and
     /// connection managers.
     /// </summary>
-    public interface IEndpoint
+    public partial interface IEndpoint
     {
         void ApplyConfiguration(XElement conf);
 

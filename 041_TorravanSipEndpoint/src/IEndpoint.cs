@@ -4,21 +4,8 @@ using System.Xml.Linq;
 
 namespace Torravan.Sip.Endpoint
 {
-    public interface IEndpoint : IDisposable
+    public partial interface IEndpoint : IDisposable
     {
-        void ApplyConfiguration(XElement conf);
-        void BeginActivate();
-        void Activate();
-        void Start();
-        void Deactivate();
-        object Resolve(object key);
-
-        EndpointStatus Status { get; }
-
-        ISessionManager SessionManager { get; }
-        IConnectionManager ConnectionManager { get; }
-
-        event EventHandler<EndpointEventArgs> StatusChanged;
     }
 
     public class EndpointContext

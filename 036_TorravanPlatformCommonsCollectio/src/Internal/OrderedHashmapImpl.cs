@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Security.Permissions;
+using OrderedValue = Torravan.Platform.Commons.Collections.Internal.OrderedKeyValue;
 
 namespace Torravan.Platform.Commons.Collections.Internal
 {

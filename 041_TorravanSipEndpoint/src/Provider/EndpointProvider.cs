@@ -42,6 +42,9 @@ namespace Torravan.Sip.Endpoint.Provider
 
         public abstract void Start();
 
+        public abstract System.Uri Uri { get; }
+        public abstract int SessionId { get; }
+
         public EndpointProviderInfo Info { get; protected set; }
 
         public EndpointProviderStatus Status
@@ -78,6 +81,19 @@ namespace Torravan.Sip.Endpoint.Provider
         }
 
         public event EventHandler<EndpointProviderEventArgs> StatusChanged;
+
+        protected void AddService(object name, object service)
+        {
+            this.services[name] = service;
+        }
+
+        protected void FireStatusChanged(EndpointProviderEventArgs args)
+        {
+            if (this.StatusChanged != null)
+            {
+                this.StatusChanged(this, args);
+            }
+        }
 
         protected EndpointProviderBase()
         {

@@ -125,7 +125,9 @@ namespace Torravan.Sip.Endpoint.Provider
         GsStatusInvalidArg,
         GsStatusCallNotConnectedToBridge,
         GsStatusFailure,
-        GsStatusDeviceBusy
+        GsStatusDeviceBusy,
+        GServerStillConnected,
+        GServerNotConnected
     };
 
     /// <summary>

@@ -1,0 +1,4 @@
+namespace Torravan.Processing.Events.Remoting
+{
+	public delegate void ProcessCallback(object element);
+}

@@ -1,0 +1,6 @@
+namespace Torravan.Processing
+{
+	public interface IQueue : ISource, ISink
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Torravan.Security.Sessions
+{
+    public interface ISessionInfo
+    {
+        UserSession Session { get; }
+    }
+}
