@@ -27,6 +27,7 @@ namespace DirectShowLib
   {
     int QueryDirection(out PinDirection pPinDir);
     int ConnectedTo(out IPin ppPin);
+    int Disconnect();
   }
 
   public interface IEnumPins

@@ -45,7 +45,7 @@ namespace Lucene.Net.Documents
   {
     private readonly List<Fieldable> fields = new List<Fieldable>();
 
-    public void Add(Field field) { fields.Add(field); }
+    public void Add(Fieldable field) { fields.Add(field); }
 
     /// <summary>The first field of that name, or null.</summary>
     public Field GetField(string name)
@@ -54,6 +54,11 @@ namespace Lucene.Net.Documents
     }
 
     public IList<Fieldable> GetFields() { return fields; }
+
+    public override string ToString()
+    {
+      return "Document<" + string.Join(" ", fields.Select(f => f.Name() + ":" + f.StringValue())) + ">";
+    }
 
     internal LD.Document ToServed()
     {
