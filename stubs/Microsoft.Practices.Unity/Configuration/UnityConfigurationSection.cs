@@ -20,7 +20,15 @@ namespace Microsoft.Practices.Unity.Configuration
 
     [ConfigurationProperty("containers")]
     [ConfigurationCollection(typeof(UnityContainerElement), AddItemName = "container")]
-    public UnityContainerElementCollection Containers { get { return (UnityContainerElementCollection)this["containers"]; } }
+    public UnityContainerElementCollection Containers
+    {
+      get
+      {
+        var containers = (UnityContainerElementCollection)this["containers"];
+        foreach (var c in containers) c.Section = this;
+        return containers;
+      }
+    }
 
     internal Type GetType(string name)
     {
@@ -54,6 +62,8 @@ namespace Microsoft.Practices.Unity.Configuration
 
   public class UnityContainerElement : ConfigurationElement
   {
+    internal UnityConfigurationSection Section;
+
     [ConfigurationProperty("name")]
     public string Name { get { return (string)this["name"]; } }
 
@@ -63,7 +73,7 @@ namespace Microsoft.Practices.Unity.Configuration
 
     public void Configure(IUnityContainer container)
     {
-      var section = (UnityConfigurationSection)CurrentConfiguration.GetSection("unity");
+      var section = Section;
       foreach (var t in Types)
       {
         var lifetimeType = section.GetType(t.Lifetime.TypeName);
