@@ -98,10 +98,11 @@ namespace Torravan.Platform.Commons.Connection
 
   /// <summary>
   /// Sees the raw packets of a connection before they are parsed: it tells the length of the next
-  /// packet and may consume packets of its own protocol.
+  /// packet and may consume packets of its own protocol. It is configured with the connection.
   /// </summary>
   public interface IInterceptor
   {
+    void Configure(IConnectionConfiguration config);
     void ExecuteCommand(ICommand command);
     int GetPacketLength(byte[] buffer, int offset, int len);
     int GetPacketLength(ShiftByteArrayOutputStream stream);
@@ -109,11 +110,10 @@ namespace Torravan.Platform.Commons.Connection
   }
 
   /// <summary>
-  /// Interceptor that a connection configures, starts and releases.
+  /// Interceptor that a connection starts and releases.
   /// </summary>
   public interface IInterceptorProvider : IInterceptor
   {
-    void Configure(IConnectionConfiguration config);
     void Start();
     void Dispose();
   }

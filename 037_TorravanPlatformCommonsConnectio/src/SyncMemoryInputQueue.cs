@@ -97,6 +97,7 @@ using Torravan.Platform.Commons.Logging;
       public byte[] Read(out SocketError socketError, out Exception exception, AutoResetEvent eventNotEmpty)
       {
          int size = 0;
+         Queue queue = new Queue();
 
          lock (_lockObject)
          {
@@ -111,7 +112,6 @@ using Torravan.Platform.Commons.Logging;
                return null;
             }
 
-            Queue queue = new Queue();
             while (_blockQueue.Count > 0)
             {
                object data = _blockQueue.Dequeue();

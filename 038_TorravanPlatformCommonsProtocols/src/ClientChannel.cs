@@ -1558,6 +1558,11 @@ namespace Torravan.Platform.Commons.Protocols
                 var sw = Stopwatch.StartNew();
                 while (!_registrationComplete.WaitOne(0))
                 {
+                    // A custom registration handler takes the parked messages itself.
+                    if (_channel.regHandler != null)
+                    {
+                        return _registrationComplete.WaitOne(timeOut < TimeSpan.Zero ? TimeSpan.FromMilliseconds(-1) : timeOut);
+                    }
                     IMessage message = null;
                     if (timeOut < TimeSpan.Zero)
                     {

@@ -1473,9 +1473,9 @@ namespace Torravan.Platform.Commons.Protocols
 				if (!verifySupport.VerifyMessage(MessageVerificationReason.BeforeSend, message))
 					throw new ArgumentException("[DuplexChannel.DoSend] Message verification on send is failed.", "message");
 			}
-			else if (!ProtocolDescription.Equals(message.ProtocolDescription))
+			else if (!MessageFactory.ProtocolDescription.Equals(message.ProtocolDescription))
 				throw new ArgumentException(string.Format("[DuplexChannel.DoSend] Message belongs to other protocol. Expected: {0} => Actual: {1}",
-                    ProtocolDescription,
+                    MessageFactory.ProtocolDescription,
                     message.ProtocolDescription), "message");
 
 			OnSend(message);
@@ -3354,7 +3354,7 @@ namespace Torravan.Platform.Commons.Protocols
 				// act on the transport.
 				if(Channel._externalTransport == null)
 				{
-					Channel.connection = Channel.CreateConnection(Channel.Endpoint, context.TimeOut);
+					Channel.connection = Channel.CreateConnection(Channel.Endpoint);
 				}
 			}
 

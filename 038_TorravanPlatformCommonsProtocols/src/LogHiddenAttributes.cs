@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Torravan.Core;
 using Torravan.Platform.Commons.Connection;
 
 namespace Torravan.Platform.Commons.Protocols

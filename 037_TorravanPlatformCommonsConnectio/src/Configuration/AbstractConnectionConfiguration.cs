@@ -2,12 +2,11 @@ using System;
 using System.Security.Authentication;
 
 using Torravan.Platform.Commons.Logging;
-using Torravan.Core;
-
-using Torravan.Configuration.PsdkCustomization;
 
 namespace Torravan.Platform.Commons.Connection.Configuration
 {
+    using Utils = Torravan.Configuration.PsdkCustomization.Utils;
+
     /// <summary>
     /// Default implementation of IConfiguration interface.
     /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Serialization;
 using System.Runtime.Serialization;
 
 namespace Torravan.Platform.Commons.Protocols.Custom

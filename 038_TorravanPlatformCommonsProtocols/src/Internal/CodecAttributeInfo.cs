@@ -47,6 +47,23 @@ namespace Torravan.Platform.Commons.Protocols.Internal
         {
         }
 
+        /// <summary>
+        /// Same argument order as the six-argument AttributeInfo constructor; the attribute stays public.
+        /// </summary>
+        public CodecAttributeInfo(System.Type type, string name, string id, bool hidden, bool isComplex,
+                                  bool isSerializationHidden)
+            : this(type, name, id, hidden, isComplex, true, isSerializationHidden)
+        {
+        }
+
+        /// <summary>
+        /// Same as the three-argument AttributeInfo constructor: not hidden, not complex, public.
+        /// </summary>
+        public CodecAttributeInfo(System.Type type, string name, string id)
+            : this(type, name, id, false, false, true, false)
+        {
+        }
+
         public CodecAttributeInfo(System.Type type, string name, string id, bool hidden, bool isComplex, bool isPublic,
                                   bool isSerializationHidden, string propName, bool isInternal, bool hasDefalutValue)
             : this(type, name, id, hidden, isComplex, isPublic, false, isSerializationHidden, propName, isInternal, hasDefalutValue)

@@ -1,7 +1,6 @@
 using System;
 
 using Torravan.Configuration;
-using Torravan.Core;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Processing;
 

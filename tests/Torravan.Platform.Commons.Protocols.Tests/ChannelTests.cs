@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Net;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Custom;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Xunit;
+
+namespace Torravan.Platform.Commons.Protocols.Tests
+{
+    /// <summary>
+    /// A client channel and a server channel of one small protocol over 127.0.0.1. Its messages are
+    /// the library's generic messages with three attributes: the reference, a text and a
+    /// key-value collection. The server answers each request with the text followed by the address
+    /// it sees the client at, and the same collection.
+    /// </summary>
+    public class ChannelTests : IDisposable
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        private readonly EchoFactory factory = new EchoFactory();
+        private readonly ServerChannel server;
+
+        public ChannelTests()
+        {
+            server = new ServerChannel(new Endpoint("127.0.0.1", 0), factory);
+            server.Received += (sender, e) =>
+            {
+                var client = (DuplexChannel)sender;
+                var request = (IMessage)((MessageEventArgs)e).Message;
+                IMessage reply = factory.CreateMessage(EchoFactory.ReplyId);
+                reply["ReferenceId"] = request["ReferenceId"];
+                reply["Text"] = request["Text"] + "@" + client.RemoteEndPoint;
+                reply["Data"] = request["Data"];
+                client.Send(reply);
+            };
+            server.Open();
+        }
+
+        public void Dispose()
+        {
+            server.Close();
+            server.Dispose();
+        }
+
+        private ClientChannel OpenClient()
+        {
+            int port = ((IPEndPoint)server.LocalEndPoint).Port;
+            var client = new ClientChannel(factory, new Endpoint("127.0.0.1", port), new IntReferenceBuilder());
+            client.Open(Wait);
+            return client;
+        }
+
+        private IMessage Ask(ClientChannel client, string text)
+        {
+            return Ask(client, text, null);
+        }
+
+        private IMessage Ask(ClientChannel client, string text, KeyValueCollection data)
+        {
+            IMessage request = factory.CreateMessage(EchoFactory.RequestId);
+            request["Text"] = text;
+            request["Data"] = data;
+            return client.Request(request, Wait);
+        }
+
+        [Fact]
+        public void RequestGetsCorrelatedReplyAndCloses()
+        {
+            ClientChannel client = OpenClient();
+            IMessage reply = Ask(client, "hello");
+            string local = client.LocalEndPoint.ToString();
+            client.Close(Wait);
+
+            Assert.NotNull(reply);
+            Assert.Equal(EchoFactory.ReplyId, reply.Id);
+            Assert.Equal("hello@" + local, reply["Text"]);
+            Assert.Equal(ChannelState.Closed, client.State);
+        }
+
+        [Fact]
+        public void RequestAfterCloseIsRefused()
+        {
+            ClientChannel client = OpenClient();
+            client.Close(Wait);
+
+            Assert.Throws<ChannelClosedOnSendException>(() => Ask(client, "late"));
+        }
+
+        [Fact]
+        public void ServerTellsTwoClientsApart()
+        {
+            ClientChannel first = OpenClient();
+            ClientChannel second = OpenClient();
+            try
+            {
+                IMessage firstReply = Ask(first, "a");
+                IMessage secondReply = Ask(second, "b");
+
+                Assert.Equal("a@" + first.LocalEndPoint, firstReply["Text"]);
+                Assert.Equal("b@" + second.LocalEndPoint, secondReply["Text"]);
+                Assert.Equal(2, server.Channels.Count);
+            }
+            finally
+            {
+                first.Close(Wait);
+                second.Close(Wait);
+            }
+        }
+
+        [Fact]
+        public void KeyValueAttributeTravelsBothWays()
+        {
+            var data = new KeyValueCollection();
+            data.Add("name", "value");
+            data.Add("count", 7);
+            var inner = new KeyValueCollection();
+            inner.Add("bytes", new byte[] { 1, 2, 3 });
+            data.Add("inner", inner);
+
+            ClientChannel client = OpenClient();
+            IMessage reply = Ask(client, "kv", data);
+            client.Close(Wait);
+
+            var echoed = (KeyValueCollection)reply["Data"];
+            Assert.Equal("value", echoed["name"]);
+            Assert.Equal(7, echoed["count"]);
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((KeyValueCollection)echoed["inner"])["bytes"]);
+        }
+
+        [Fact]
+        public void MessageLongerThanOnePacketArrivesWhole()
+        {
+            string text = new string('x', 40000);
+
+            ClientChannel client = OpenClient();
+            IMessage reply = Ask(client, text);
+            string local = client.LocalEndPoint.ToString();
+            client.Close(Wait);
+
+            Assert.Equal(text + "@" + local, reply["Text"]);
+        }
+
+        private sealed class EchoFactory : IMessageFactory
+        {
+            public const int RequestId = 1;
+            public const int ReplyId = 2;
+
+            private static readonly ProtocolDescription Description = new ProtocolDescription("Tests", "Echo");
+
+            public ProtocolDescription ProtocolDescription
+            {
+                get { return Description; }
+            }
+
+            public object ProtocolData { get; set; }
+
+            public IMessage CreateMessage(int id)
+            {
+                var attributes = new Hashtable
+                {
+                    { "ReferenceId", new AttributeInfo(typeof(int), "ReferenceId", "1") },
+                    { "Text", new AttributeInfo(typeof(string), "Text", "2") },
+                    { "Data", new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "Data", "3", false, false, true, false) }
+                };
+                return ProtocolUnknownMessage.Create(id, attributes, "ReferenceId", Description);
+            }
+
+            public IMessage CreateMessage(int id, string name)
+            {
+                return CreateMessage(id);
+            }
+        }
+    }
+}
