@@ -2,9 +2,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-using Torravan.Platform.Commons.Protocols.Internal.ProtocolVars;
-using Torravan.Platform.Commons.Protocols.Internal.SerializationHelpers;
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
@@ -42,7 +39,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.CommonNullable))]
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.ClientServices.DumpProtocol.Messages.HexBinary))]
     [Serializable]
-    public abstract class ActorInfo : IComplexClass
+    public abstract partial class ActorInfo : IComplexClass
     {
         /// <summary>
         /// Every ActorInfo resolves to the single shared InteractionServer protocol description.

@@ -2,9 +2,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-using Torravan.Platform.Commons.Protocols.Internal.ProtocolVars;
-using Torravan.Platform.Commons.Protocols.Internal.SerializationHelpers;
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
@@ -41,7 +38,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.CommonNullable))]
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.ClientServices.DumpProtocol.Messages.HexBinary))]
     [Serializable]
-    public abstract class ReasonInfo : IComplexClass
+    public abstract partial class ReasonInfo : IComplexClass
     {
         /// <summary>
         /// Every ReasonInfo resolves to the single shared InteractionServer protocol description.

@@ -3,7 +3,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Serialization;
 
 namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
 {
@@ -11,70 +10,9 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
     /// Reason attached to a request such as stopping processing; concrete instances come from the
     /// Create methods.
     /// </summary>
-    [Serializable]
-    public abstract class ReasonInfo : AbstractMessageBase, IComplexClass
+    public abstract partial class ReasonInfo : AbstractMessageBase, IComplexClass
     {
         public const string MessageName = "ReasonInfo";
-
-        //--- Fields
-        /// <summary>
-        /// ReasonSystemName: 
-        /// </summary>
-        public abstract string ReasonSystemName { get; set; }
-
-
-        /// <summary>
-        /// ReasonDescription: 
-        /// </summary>
-        public abstract string ReasonDescription { get; set; }
-
-
-        /// <summary>
-        /// Reason: (OBSOLETE)
-        /// Obsolete. Must be always 0. Will be removed in future version.
-        /// </summary>
-        [Obsolete("Obsolete. Must be always 0. Will be removed in future version.")]
-        public abstract int Reason { get; set; }
-
-        //----------------------------------------------------------------------------
-        /// <summary>
-        /// Gets or sets the values of the indexer
-        /// </summary>
-        public abstract object this[string name] { get; set; }
-
-        /// <summary>
-        /// Determines is the value of indexer defined
-        /// </summary>
-        public abstract bool Contains(string name);
-
-        /// <summary>
-        /// Published fields
-        /// </summary>
-        public abstract string ToString(bool hide, bool truncate);
-
-        //----------------------------------------------------------------------------
-
-        internal ReasonInfo() {}
-
-        /// <summary>
-        /// Creates an instance of ReasonInfo.
-        /// </summary>
-        public static ReasonInfo Create()
-        {
-            return new ReasonInfoData();
-        }
-
-        /// <summary>
-        /// Creates an instance of ReasonInfo.
-        /// </summary>
-        /// <param name="reasonSystemName"> ReasonSystemName. </param>
-        /// <param name="reasonDescription"> ReasonDescription. </param>
-        /// <param name="reason"> Reason. </param>
-        [Obsolete("Contains obsolete parameters.")]
-        public static ReasonInfo Create(string reasonSystemName, string reasonDescription, int reason)
-        {
-            return new ReasonInfoData(reasonSystemName, reasonDescription, reason);
-        }
 
         /// <summary>
         /// Creates an instance of ReasonInfo.
@@ -84,11 +22,6 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
         public static ReasonInfo Create(string reasonSystemName, string reasonDescription)
         {
             return new ReasonInfoData(reasonSystemName, reasonDescription);
-        }
-        /// <summary>Protocol message name</summary>
-        public string Name
-        {
-            get { return MessageName; }
         }
 
         /// <summary>

@@ -345,6 +345,15 @@ namespace Torravan.Platform.Configuration.Protocols
 				get { return aesUtility; }
 				set { aesUtility = value; }
 			}
+
+			public void Dispose()
+			{
+				if (printer != null)
+				{
+					printer.Dispose();
+					printer = null;
+				}
+			}
 		}
 
         internal void RestoreAddpSettings()

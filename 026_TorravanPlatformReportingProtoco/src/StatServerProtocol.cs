@@ -9,6 +9,8 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using ReportingProtocolContantValue = Torravan.Platform.Reporting.Protocols.StatServer.StatServerProtocolFactory;
+using Requests = Torravan.Platform.Reporting.Protocols.StatServer.Requests;
+using Events = Torravan.Platform.Reporting.Protocols.StatServer.Events;
 namespace Torravan.Platform.Reporting.Protocols
 {
 	/// <summary>

@@ -1542,7 +1542,9 @@ namespace Torravan.Platform.Commons.Protocols
                 {
                     while (_messageQueue.Count > 0)
                     {
-                        _channel.Send(_messageQueue.Dequeue());
+                        // The channel is still Opening during the handshake, so the open-state
+                        // check of Send is skipped.
+                        _channel.DoSend(_messageQueue.Dequeue());
                     }
                 }
             }

@@ -1,5 +1,4 @@
 using System;
-using Torravan.Core.Tracing;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Management.Protocols.SolutionControlServer;

@@ -1,9 +1,6 @@
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-using Torravan.Platform.Commons.Protocols.Internal.ProtocolVars;
-using Torravan.Platform.Commons.Protocols.Internal.SerializationHelpers;
 using System;
 using System.Collections;
 using System.Runtime.Serialization;
@@ -43,7 +40,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.CommonNullable))]
     [KnownType(typeof(Torravan.Platform.Commons.Protocols.Internal.ClientServices.DumpProtocol.Messages.HexBinary))]
     [Serializable]
-    public abstract class AgentDescription : IComplexClass
+    public abstract partial class AgentDescription : IComplexClass
     {
         /// <summary>
         /// Every AgentDescription resolves to the single shared InteractionServer protocol

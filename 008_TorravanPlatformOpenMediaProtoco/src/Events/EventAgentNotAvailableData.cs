@@ -3,7 +3,6 @@ using System.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 using Torravan.Platform.Commons.Collections;
 
 namespace  Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events

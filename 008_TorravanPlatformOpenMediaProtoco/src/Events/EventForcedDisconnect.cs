@@ -5,10 +5,6 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Protocols.Internal;
-	using Torravan.Platform.Commons.Protocols.Internal.Builders;
-	using Torravan.Platform.Commons.Protocols.Internal.Compression;
-	using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-	using Torravan.Platform.Commons.Protocols.Internal.Conversion;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 	/// <summary>

@@ -22,7 +22,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events
         /// </summary>
         public String GetEnumDescription(Type enumType, int val)
         {
-            return EnumDescription.InteractionServer.InteractionServerEnumDescription.GetDescription(enumType, val);
+            return InteractionServerEnumDescription.GetDescription(enumType, val);
         }
 #endregion
 

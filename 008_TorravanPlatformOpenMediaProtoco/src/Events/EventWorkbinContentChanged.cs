@@ -2,14 +2,6 @@ using System;
 
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Conversion;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Dom;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Packing;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.TDataHelpers;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.TlvObjects;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.TlvReaders;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.TlvWriters;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;

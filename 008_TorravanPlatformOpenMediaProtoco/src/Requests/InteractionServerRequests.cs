@@ -5,7 +5,6 @@ using System.Text;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 
-using Encoding = Torravan.Platform.Commons.Collections.Encoding;
 
 namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests
 {

@@ -116,7 +116,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal
                 if (channel != null)
                 {
                     if (channel.Context.ServerEncoding != null)
-                        ((msg as Configuration.Protocols.ConfServer.Requests.Connectivity.RequestRegisterClient).ClientEncoding = channel.Context.ServerEncoding.Value);
+                        (msg as Configuration.Protocols.ConfServer.Requests.Connectivity.RequestRegisterClient).ClientEncoding = channel.Context.ServerEncoding.Value;
                 }
                 AssignKerberosTicket(msg as Configuration.Protocols.ConfServer.Requests.Connectivity.RequestRegisterClient);
             }
@@ -125,7 +125,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal
                 if (channel != null)
                 {
                     if (channel.Context.ServerEncoding != null)
-                        ((msg as Configuration.Protocols.ConfServer.Requests.Connectivity.RequestRegisterClient2).ClientEncoding = channel.Context.ServerEncoding.Value);
+                        (msg as Configuration.Protocols.ConfServer.Requests.Connectivity.RequestRegisterClient2).ClientEncoding = channel.Context.ServerEncoding.Value;
                 }
             }
             return msg;

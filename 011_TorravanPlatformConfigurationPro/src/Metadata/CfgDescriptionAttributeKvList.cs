@@ -1,6 +1,5 @@
 using System.Xml.Linq;
 using Torravan.Platform.Configuration.Protocols.Utilities.Extensions;
-using Torravan.Platform.Configuration.Protocols.Serialization;
 
 namespace Torravan.Platform.Configuration.Protocols.Metadata
 {
@@ -41,7 +40,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
                 {
                     // Looked up lazily from the delta class and cached; a null result is not
                     // cached and is looked up again on the next read.
-                    deletedItemsAttributeDescription = Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Remove);
+                    deletedItemsAttributeDescription = (CfgDescriptionAttributeReference)Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Remove);
                 }
                 return deletedItemsAttributeDescription;
             }
@@ -54,7 +53,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
             {
                 if (changedItemsAttributeDescription == null)
                 {
-                    changedItemsAttributeDescription = Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Change);
+                    changedItemsAttributeDescription = (CfgDescriptionAttributeReference)Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Change);
                 }
                 return changedItemsAttributeDescription;
             }
@@ -67,7 +66,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
             {
                 if (addedItemsAttributeDescription == null)
                 {
-                    addedItemsAttributeDescription = Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Add);
+                    addedItemsAttributeDescription = (CfgDescriptionAttributeReference)Parent.Delta.ClassDescription.GetDeltaListAttribute(Name, CfgOperation.Add);
                 }
                 return addedItemsAttributeDescription;
             }

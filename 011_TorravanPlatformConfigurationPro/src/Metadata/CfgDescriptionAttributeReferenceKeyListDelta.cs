@@ -15,7 +15,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		{
 			// Only "intlist" gives Int; every other style, including "strlist", is treated as
 			// String.
-			TypeMask |= (attrInfo.Attribute("style").Value == "intlist" ? CfgTypeMask.Int : CfgTypeMask.String);
+			TypeMask |= (attrInfo.Attribute("style").Value == "intlist" ? CfgTypeMask.Integer : CfgTypeMask.String);
 			// String lists name items after the "ref" value, so "ref" is required for them;
 			// integer lists use the fixed IntID name.
 			itemName = IsCfgType(CfgTypeMask.String)

@@ -108,10 +108,10 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
                 object item = null;                
                 // The true argument allows the non-public parameterless constructor to be used.
                 item = Activator.CreateInstance(enumItemType, true);
-                item.InvokePropertySetter("EnumDescription", this);
-                item.InvokePropertySetter("Name", literalValues[i]);
-                item.InvokePropertySetter("DefaultEnumValue", enumItem);
-                item.InvokePropertySetter("Index", i++);
+                CfgUtilities.InvokePropertySetter(item, "EnumDescription", this);
+                CfgUtilities.InvokePropertySetter(item, "Name", literalValues[i]);
+                CfgUtilities.InvokePropertySetter(item, "DefaultEnumValue", enumItem);
+                CfgUtilities.InvokePropertySetter(item, "Index", i++);
                 AddItem(item as CfgDescriptionAttributeEnumItem<E>);
             }
         }

@@ -49,7 +49,7 @@ namespace Torravan.Platform.Reporting.Protocols.Internal
 
 		public void EncodeToXml(object customTypeObject, ref XmlElement attributeElement)
 		{
-			StatObjectXmlEngine.EncodeToXml(customTypeObject, ref attributeElement, includeClassName: true);
+			StatObjectXmlEngine.EncodeToXml(customTypeObject, ref attributeElement, writeTypeAttribute: true);
 		}
 
 		public object DecodeFromXml(XPathNavigator attributeElement, AttributeInfo ai)

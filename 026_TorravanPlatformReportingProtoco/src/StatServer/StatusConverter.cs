@@ -67,7 +67,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 			case StatisticObjectType.Agent:
 				return new AgentStatus(buf, ref idx, iv, encoding);
 			case StatisticObjectType.AgentPlace:
-				return new PlaceStatus(buf, ref idx, iv, jsonStatistics: false, encoding);
+				return new PlaceStatus(buf, ref idx, iv, inAgentStatus: false, encoding);
 			case StatisticObjectType.RoutePoint:
 			case StatisticObjectType.Queue:
 			case StatisticObjectType.RegularDN:

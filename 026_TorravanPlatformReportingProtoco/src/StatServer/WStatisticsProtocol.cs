@@ -835,9 +835,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer {
 			this.action = (DnActions)BinaryParsingHelper.GetWord(buf, ref pos);
 			this.timeActive = BinaryParsingHelper.GetDWord(buf, ref pos);
 			this.actionDataType = (ActionDataType)BinaryParsingHelper.GetWord(buf, ref pos);
-			// With ADT_None the record ends after the action, time and data-type words.
+			// With NoData the record ends after the action, time and data-type words.
 			// ConnectionId, DNIS, ANI and UserData are then left at their defaults.
-			if (this.actionDataType == ActionDataType.ADT_None) return;
+			if (this.actionDataType == ActionDataType.NoData) return;
 			
 			// The connection ID is read from a fixed 8-byte field without advancing pos, so pos is
 			// moved past those 8 bytes by hand on the next line.

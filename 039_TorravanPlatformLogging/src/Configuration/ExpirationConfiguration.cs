@@ -1,6 +1,6 @@
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Logging.Internal;
-using Torravan.Platform.Logging.Internal.OptionsDescriptions;
+using static Torravan.Platform.Logging.Internal.OptionsDescriptions;
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;

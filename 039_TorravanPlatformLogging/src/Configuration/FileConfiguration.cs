@@ -1,4 +1,4 @@
-using Torravan.Platform.Logging.Internal.OptionsDescriptions;
+using static Torravan.Platform.Logging.Internal.OptionsDescriptions;
 using System;
 using System.Globalization;
 using System.Text;

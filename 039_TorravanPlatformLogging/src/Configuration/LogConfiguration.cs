@@ -1,4 +1,4 @@
-using Torravan.Platform.Logging.Internal.OptionsDescriptions;
+using static Torravan.Platform.Logging.Internal.OptionsDescriptions;
 using Torravan.Platform.Management.Protocols.MessageServer;
 using System;
 using System.Collections.Generic;

@@ -25,15 +25,15 @@ namespace Torravan.Platform.Logging.Internal
             switch(lmsBasedLogLevel)
             {
                 case LmsBasedLogLevel.Alarm:
-                    return LogLevel.Error;
+                    return LogLevel.Alarm;
                 case LmsBasedLogLevel.Debug:
                     return LogLevel.Debug;
                 case LmsBasedLogLevel.Standard:
-                    return LogLevel.Warn;
+                    return LogLevel.Standard;
                 case LmsBasedLogLevel.Trace:
                     return LogLevel.Trace;
                 case LmsBasedLogLevel.Interaction:
-                    return LogLevel.Info;
+                    return LogLevel.Interaction;
             }
 
             return LogLevel.Unknown;
@@ -47,11 +47,11 @@ namespace Torravan.Platform.Logging.Internal
         {
             switch (level)
             {
-                case LogLevel.Error:
+                case LogLevel.Alarm:
                     return VerboseLevel.Alarm;
-                case LogLevel.Warn:
+                case LogLevel.Standard:
                     return VerboseLevel.Standard;
-                case LogLevel.Info:
+                case LogLevel.Interaction:
                     return VerboseLevel.Interaction;
                 case LogLevel.Trace:
                     return VerboseLevel.Trace;

@@ -260,7 +260,7 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent
             ti.OsThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             ti.LogicId = threadLogicId;
             ti.ThreadClass = threadClass;
-            ti.State = Torravan.Diagnostics.ThreadMonitoring.State.Alive;
+            ti.State = Torravan.Diagnostics.ThreadMonitoring.State.Active;
             ti.DeletedCounter = -1;
             // Keyed by managed thread id, so registering again from the same thread replaces the
             // earlier record and clears any deleted mark.

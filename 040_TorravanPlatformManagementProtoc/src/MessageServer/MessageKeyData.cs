@@ -97,28 +97,28 @@ namespace Torravan.Platform.Management.Protocols.MessageServer
 			// true, and under its property name with from_masked false.
 			attrsInfo = new Hashtable();
 			// Declared as writable but not readable; the same holds for every key attribute below.
-			AttributeInfo attributeInfo = new AttributeInfo(typeof(int), "attr_key_flags", "7", false, false, is_writable: true, is_readable: false, "KeyFlags", from_masked: true, throw_if_masked: false, try_parse: false);
+			AttributeInfo attributeInfo = new AttributeInfo(typeof(int), "attr_key_flags", "7", false, false, true, false, "KeyFlags", true, false, false);
 			attrsInfo["7"] = attributeInfo;
-			attributeInfo = new AttributeInfo(typeof(int), "attr_key_flags", "7", false, false, is_writable: true, is_readable: false, "KeyFlags", from_masked: false, throw_if_masked: false, try_parse: false);
+			attributeInfo = new AttributeInfo(typeof(int), "attr_key_flags", "7", false, false, true, false, "KeyFlags", false, false, false);
 			attrsInfo["KeyFlags"] = attributeInfo;
-			AttributeInfo attributeInfo2 = new AttributeInfo(typeof(int), "attr_key_int", "8", false, false, is_writable: true, is_readable: false, "KeyInteger", from_masked: true, throw_if_masked: false, try_parse: false);
+			AttributeInfo attributeInfo2 = new AttributeInfo(typeof(int), "attr_key_int", "8", false, false, true, false, "KeyInteger", true, false, false);
 			attrsInfo["8"] = attributeInfo2;
-			attributeInfo2 = new AttributeInfo(typeof(int), "attr_key_int", "8", false, false, is_writable: true, is_readable: false, "KeyInteger", from_masked: false, throw_if_masked: false, try_parse: false);
+			attributeInfo2 = new AttributeInfo(typeof(int), "attr_key_int", "8", false, false, true, false, "KeyInteger", false, false, false);
 			attrsInfo["KeyInteger"] = attributeInfo2;
 			// KeyLong is registered as int, not long, matching the int property.
-			AttributeInfo attributeInfo3 = new AttributeInfo(typeof(int), "attr_key_long", "9", false, false, is_writable: true, is_readable: false, "KeyLong", from_masked: true, throw_if_masked: false, try_parse: false);
+			AttributeInfo attributeInfo3 = new AttributeInfo(typeof(int), "attr_key_long", "9", false, false, true, false, "KeyLong", true, false, false);
 			attrsInfo["9"] = attributeInfo3;
-			attributeInfo3 = new AttributeInfo(typeof(int), "attr_key_long", "9", false, false, is_writable: true, is_readable: false, "KeyLong", from_masked: false, throw_if_masked: false, try_parse: false);
+			attributeInfo3 = new AttributeInfo(typeof(int), "attr_key_long", "9", false, false, true, false, "KeyLong", false, false, false);
 			attrsInfo["KeyLong"] = attributeInfo3;
-			AttributeInfo attributeInfo4 = new AttributeInfo(typeof(string), "attr_key_string", "10", false, false, is_writable: true, is_readable: false, "KeyString", from_masked: true, throw_if_masked: false, try_parse: false);
+			AttributeInfo attributeInfo4 = new AttributeInfo(typeof(string), "attr_key_string", "10", false, false, true, false, "KeyString", true, false, false);
 			attrsInfo["10"] = attributeInfo4;
-			attributeInfo4 = new AttributeInfo(typeof(string), "attr_key_string", "10", false, false, is_writable: true, is_readable: false, "KeyString", from_masked: false, throw_if_masked: false, try_parse: false);
+			attributeInfo4 = new AttributeInfo(typeof(string), "attr_key_string", "10", false, false, true, false, "KeyString", false, false, false);
 			attrsInfo["KeyString"] = attributeInfo4;
 			// The key/value list needs a codec, so it is the only entry using CodecAttributeInfo
 			// and is the part the lazy parser defers.
-			CodecAttributeInfo<KeyValueCodec> codecAttributeInfo = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "attr_key_kv_list", "11", false, false, is_writable: true, is_readable: false, "KeyKVList", from_masked: true, throw_if_masked: false, try_parse: false);
+			CodecAttributeInfo<KeyValueCodec> codecAttributeInfo = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "attr_key_kv_list", "11", false, false, true, false, "KeyKVList", true, false, false);
 			attrsInfo["11"] = codecAttributeInfo;
-			codecAttributeInfo = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "attr_key_kv_list", "11", false, false, is_writable: true, is_readable: false, "KeyKVList", from_masked: false, throw_if_masked: false, try_parse: false);
+			codecAttributeInfo = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "attr_key_kv_list", "11", false, false, true, false, "KeyKVList", false, false, false);
 			attrsInfo["KeyKVList"] = codecAttributeInfo;
 		}
 

@@ -1,4 +1,3 @@
-using Torravan.Core.Tracing;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 

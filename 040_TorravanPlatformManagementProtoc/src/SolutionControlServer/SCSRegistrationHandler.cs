@@ -1,6 +1,6 @@
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.ClientChannel;
+using static Torravan.Platform.Commons.Protocols.ClientChannel;
 using Torravan.Platform.Management.Protocols.SolutionControlServer.Events;
 using System;
 

@@ -323,7 +323,19 @@ namespace Torravan.Platform.Management.Protocols.MessageServer
 		/**!
 		Alarm
 		/!**/
-		Alarm = 0x0005
+		Alarm = 0x0005,
+		// The logging library's names for the same levels: None to Alarm on its scale, and the
+		// ILogger names it maps them from.
+		None = Unknown,
+		Trace = Info,
+		Standard = Error,
+		Warn = Interaction,
+		LL_NONE = None,
+		LL_DEBUG = Debug,
+		LL_TRACE = Trace,
+		LL_INTERACTION = Interaction,
+		LL_STANDARD = Standard,
+		LL_ALARM = Alarm
 	};
 
 	/**

@@ -5,7 +5,6 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Agent
 	using System.Collections.Specialized;
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Commons.Protocols;
-	using Torravan.Platform.Commons.Protocols.Binding;
 	using Torravan.Platform.Commons.Protocols.Internal;
 
 	/// <summary>

@@ -8,7 +8,6 @@ using KeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollect
 
 namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement
 {
-	using Attributes = Torravan.Platform.OpenMedia.Protocols.InteractionServer.Attributes;
 	using Events = Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
 
     /// <summary>

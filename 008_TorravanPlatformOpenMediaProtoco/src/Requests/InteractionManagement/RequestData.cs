@@ -15,7 +15,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Inter
 	/// it is first read.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestTakeSnapshotData : RequestTakeSnapshot, IDataSupport
+	internal sealed class RequestTakeSnapshotData : RequestTakeSnapshot, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
 		/// <summary>
 		/// This table is shared by every instance and filled once by the static constructor. Each
@@ -408,7 +408,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Inter
 	/// SnapshotId, StartFrom and NumberOfInteractions.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestGetSnapshotInteractionsData : RequestGetSnapshotInteractions, IDataSupport
+	internal sealed class RequestGetSnapshotInteractionsData : RequestGetSnapshotInteractions, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
 		readonly CodecLazyParser lazyParser;
@@ -716,7 +716,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Inter
 	/// Request message that locks a single item, named by InteractionId, within a snapshot.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestLockInteractionData : RequestLockInteraction, IDataSupport
+	internal sealed class RequestLockInteractionData : RequestLockInteraction, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
 		readonly CodecLazyParser lazyParser;

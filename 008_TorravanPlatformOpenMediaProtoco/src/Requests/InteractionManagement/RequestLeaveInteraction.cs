@@ -1,8 +1,6 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internals;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 #pragma warning disable 1591

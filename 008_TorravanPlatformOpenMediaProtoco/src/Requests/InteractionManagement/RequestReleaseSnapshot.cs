@@ -1,7 +1,6 @@
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Tlv;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement

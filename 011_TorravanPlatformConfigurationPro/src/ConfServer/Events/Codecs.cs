@@ -10,7 +10,6 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.Codecs;
     
     [Serializable]
     internal sealed class EventOperationalModeChangedData : EventOperationalModeChanged, IDataSupport,
@@ -261,7 +260,6 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.Codecs;
     
     /// <summary>
     /// Same storage scheme as the changed event, but carries only the request id and the
@@ -437,7 +435,6 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.Codecs;
     
     /// <summary>
     /// Carries only the request id and the unsolicited event number. Both are int attributes, and
@@ -611,7 +608,6 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.Codecs;
     using Torravan.Platform.Configuration.Protocols.Internal.Codecs;
     
     /// <summary>
@@ -830,7 +826,6 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.Codecs;
     
     /// <summary>
     /// Carries the request id and an integer permissions value read from the wire.

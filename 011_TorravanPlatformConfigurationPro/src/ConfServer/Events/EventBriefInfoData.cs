@@ -20,7 +20,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 
 		public string GetEnumDescription(System.Type enumType, int val)
 		{
-			return global::Torravan.Platform.Configuration.Protocols.ConfServer.Events.ConfServerEnumDescription.GetDescription(enumType, val);
+			return global::Torravan.Platform.Configuration.Protocols.ConfServer.ConfServerEnumDescription.GetDescription(enumType, val);
 		}
 
 		public EventBriefInfoData()

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Reflection;
 
 namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 {

@@ -3,7 +3,6 @@ using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Reflection;
 
 namespace Torravan.Platform.Configuration.Protocols.ConfServer.Events
 {

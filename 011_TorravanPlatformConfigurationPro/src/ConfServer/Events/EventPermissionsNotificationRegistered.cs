@@ -3,8 +3,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Impl;
-using Torravan.Platform.Commons.Protocols.Internal.Impl.Tlv;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 using Torravan.Platform.Configuration.Protocols.Types;

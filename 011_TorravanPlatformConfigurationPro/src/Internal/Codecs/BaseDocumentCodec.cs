@@ -32,9 +32,9 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
         internal const string Brief = "Brief";
         internal const string Xml = "xml";
 
-        internal const string ConfId = "CfgID";
-        internal const string ConfAcl = "CfgACL";
-        internal const string ConfLocale = "cfglib_schema";
+        internal readonly string ConfId = "CfgID";
+        internal readonly string ConfAcl = "CfgACL";
+        internal readonly string ConfLocale = "cfglib_schema";
 
         protected int objectType;
         protected string confObject;

@@ -16,6 +16,7 @@ using Torravan.Platform.Configuration.Protocols;
 using Torravan.Platform.Configuration.Protocols.ConfServer;
 using Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Objects;
 using Torravan.Platform.Configuration.Protocols.ConfServer.Events;
+using Torravan.Platform.Configuration.Protocols.Types;
 
 using System.Xml.Linq;
 

@@ -6,7 +6,6 @@ using Torravan.Platform.Configuration.Protocols.Internal.TokenReaders;
 using Torravan.Platform.Configuration.Protocols.Metadata;
 using Torravan.Platform.Configuration.Protocols.Utilities.Extensions;
 using System.Globalization;
-using Torravan.Platform.Configuration.Protocols.Internal.TokenWriters;
 
 namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 {

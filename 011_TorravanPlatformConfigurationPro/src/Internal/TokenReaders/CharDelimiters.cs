@@ -57,6 +57,31 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.TokenReaders
             CfgLibV7Struct,            
         };
 
+        /// <summary>
+        /// Indexes into CfgLibV7 that the writers use: a container opens with Start and closes
+        /// with End; a list, key-value list or object opens with its type marker after Start.
+        /// </summary>
+        internal enum CfgDelimiters
+        {
+            ListBegin = (int)DelimiterV7.Start,
+            ListEnd = (int)DelimiterV7.End,
+            IntegerBegin = (int)DelimiterV7.Integer,
+            StringBegin = (int)DelimiterV7.String,
+            Separator = (int)DelimiterV7.List,
+            KVListEqual = (int)DelimiterV7.KVList,
+            BinaryBegin = (int)DelimiterV7.Binary,
+            ObjectBegin = (int)DelimiterV7.Struct
+        }
+
+        internal const int ListBegin = (int)CfgDelimiters.ListBegin;
+        internal const int ListEnd = (int)CfgDelimiters.ListEnd;
+        internal const int IntegerBegin = (int)CfgDelimiters.IntegerBegin;
+        internal const int StringBegin = (int)CfgDelimiters.StringBegin;
+        internal const int Separator = (int)CfgDelimiters.Separator;
+        internal const int KVListEqual = (int)CfgDelimiters.KVListEqual;
+        internal const int BinaryBegin = (int)CfgDelimiters.BinaryBegin;
+        internal const int ObjectBegin = (int)CfgDelimiters.ObjectBegin;
+
         private CharDelimiters()
         {
         }

@@ -6,13 +6,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events
 	using Torravan.Platform.Commons.Protocols;
 
 	using Torravan.Platform.Commons.Protocols.Internal;
-	using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-	using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
-	using Torravan.Platform.Commons.Protocols.Serialization;
 	
-	using Torravan.Platform.Commons.Attributes;
 
 	/// <summary>
 	/// Abstract base for the statistic event info carried in replies; every instance comes from

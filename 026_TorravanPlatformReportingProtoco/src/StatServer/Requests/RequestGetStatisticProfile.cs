@@ -6,13 +6,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Requests
 	using Torravan.Platform.Commons.Protocols;
 
 	using Torravan.Platform.Commons.Protocols.Internal;
-	using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-	using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
-	using Torravan.Platform.Commons.Protocols.Serialization;
 	
-	using Torravan.Platform.Commons.Attributes;
 
 	/// <summary>
 	/// Requests a statistic profile; the tag is optional.

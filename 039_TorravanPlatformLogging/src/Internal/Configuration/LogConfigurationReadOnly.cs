@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using Torravan.Platform.Logging.Configuration;
-using Torravan.Platform.Logging.Extension;
 using Torravan.Platform.Management.Protocols.MessageServer;
 
 namespace Torravan.Platform.Logging.Internal.Configuration

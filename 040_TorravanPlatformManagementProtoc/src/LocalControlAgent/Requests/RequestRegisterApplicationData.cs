@@ -126,9 +126,9 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Requests
 			attrsInfo["6"] = ai8;
 			AttributeInfo ai9 = new AttributeInfo(typeof(int), "attr_proc_id", "6", false, false, true, false, "ProcessId", false, false, false);
 			attrsInfo["ProcessId"] = ai9;
-			AttributeInfo ai10 = new AttributeInfo(typeof(Torravan.Platform.Management.Protocols.LocalControlAgent.ApplicationExecutionMode), "attr_run_mode", "8", false, false, true, false, "ExecutionMode", true, false, false);
+			AttributeInfo ai10 = new AttributeInfo(typeof(Torravan.Platform.Management.Protocols.ApplicationExecutionMode), "attr_run_mode", "8", false, false, true, false, "ExecutionMode", true, false, false);
 			attrsInfo["8"] = ai10;
-			AttributeInfo ai11 = new AttributeInfo(typeof(Torravan.Platform.Management.Protocols.LocalControlAgent.ApplicationExecutionMode), "attr_run_mode", "8", false, false, true, false, "ExecutionMode", false, false, false);
+			AttributeInfo ai11 = new AttributeInfo(typeof(Torravan.Platform.Management.Protocols.ApplicationExecutionMode), "attr_run_mode", "8", false, false, true, false, "ExecutionMode", false, false, false);
 			attrsInfo["ExecutionMode"] = ai11;
 			AttributeInfo ai12 = new AttributeInfo(typeof(int), "attr_status", "1", false, false, true, false, "ControlStatus", true, false, false);
 			attrsInfo["1"] = ai12;
@@ -626,7 +626,7 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Requests
                 }
                 if (string.Compare(name, "ExecutionMode") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Management.Protocols.LocalControlAgent.ApplicationExecutionMode)value; 
+                    properties[name] = (Torravan.Platform.Management.Protocols.ApplicationExecutionMode)value; 
                     return;
                 }
                 if (string.Compare(name, "ControlStatus") == 0)

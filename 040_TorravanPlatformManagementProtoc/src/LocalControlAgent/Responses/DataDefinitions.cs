@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Torravan.Core;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections.Internal;

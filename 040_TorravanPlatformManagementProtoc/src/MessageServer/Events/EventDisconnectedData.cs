@@ -6,9 +6,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Internal;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Extractor;
-using Torravan.Platform.Commons.Protocols.Internal.Packager;
-using Torravan.Platform.Commons.Protocols.Internal.Tracelibrary;
 
 // Generated file: message Event Disconnected wrapper
 

@@ -135,11 +135,11 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests
 
 		#region Properties
 
-		protected override Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes MessageType
+		protected override Torravan.Platform.Management.Protocols.MessageServer.MessageTypes MessageType
 		{
 			get
 			{
-				return properties.Contains("MessageType") ? (Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes)properties["MessageType"] : (Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes));
+				return properties.Contains("MessageType") ? (Torravan.Platform.Management.Protocols.MessageServer.MessageTypes)properties["MessageType"] : (Torravan.Platform.Management.Protocols.MessageServer.MessageTypes)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.MessageTypes));
 			}
 			set { properties["MessageType"] = value; }
 		}
@@ -153,11 +153,11 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests
 			set { properties["Priority"] = value; }
 		}
 
-		public override Torravan.Platform.Commons.Protocols.MessageKey MessageKey
+		public override Torravan.Platform.Management.Protocols.MessageServer.MessageKey MessageKey
 		{
 			get
 			{
-				return properties.Contains("MessageKey") ? (Torravan.Platform.Commons.Protocols.MessageKey)properties["MessageKey"] : (Torravan.Platform.Commons.Protocols.MessageKey)NullValues.GetDefault(typeof(Torravan.Platform.Commons.Protocols.MessageKey));
+				return properties.Contains("MessageKey") ? (Torravan.Platform.Management.Protocols.MessageServer.MessageKey)properties["MessageKey"] : (Torravan.Platform.Management.Protocols.MessageServer.MessageKey)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.MessageKey));
 			}
 			set { properties["MessageKey"] = value; }
 		}

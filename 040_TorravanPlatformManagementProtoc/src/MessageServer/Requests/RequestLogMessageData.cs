@@ -220,13 +220,13 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests
 
 		#region Properties
 
-		protected override Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes MessageType
+		protected override Torravan.Platform.Management.Protocols.MessageServer.MessageTypes MessageType
 		{
 			get
 			{
 				// A missing entry yields the type default from NullValues instead of throwing; the
 				// same pattern holds for every property below.
-				return properties.Contains("MessageType") ? (Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes)properties["MessageType"] : (Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.Requests.MessageTypes));
+				return properties.Contains("MessageType") ? (Torravan.Platform.Management.Protocols.MessageServer.MessageTypes)properties["MessageType"] : (Torravan.Platform.Management.Protocols.MessageServer.MessageTypes)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.MessageTypes));
 			}
 			set { properties["MessageType"] = value; }
 		}
@@ -325,11 +325,11 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests
 			set { properties["Attributes"] = value; }
 		}
 
-		protected override Torravan.Platform.Commons.Protocols.MessageKey MessageKey
+		protected override Torravan.Platform.Management.Protocols.MessageServer.MessageKey MessageKey
 		{
 			get
 			{
-				return properties.Contains("MessageKey") ? (Torravan.Platform.Commons.Protocols.MessageKey)properties["MessageKey"] : (Torravan.Platform.Commons.Protocols.MessageKey)NullValues.GetDefault(typeof(Torravan.Platform.Commons.Protocols.MessageKey));
+				return properties.Contains("MessageKey") ? (Torravan.Platform.Management.Protocols.MessageServer.MessageKey)properties["MessageKey"] : (Torravan.Platform.Management.Protocols.MessageServer.MessageKey)NullValues.GetDefault(typeof(Torravan.Platform.Management.Protocols.MessageServer.MessageKey));
 			}
 			set { properties["MessageKey"] = value; }
 		}

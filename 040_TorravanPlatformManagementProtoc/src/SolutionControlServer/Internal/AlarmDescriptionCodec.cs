@@ -59,7 +59,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
         }
     }
 
-    object ICustomTypeCodec.EncodeForConnection(object customTypeObject, string id, Torravan.Platform.Commons.Connection.IMessageTransport transport, Object transportState)
+    public object EncodeForConnection(object customTypeObject, string id, Torravan.Platform.Commons.Connection.IMessageTransport transport, Object transportState)
     {
       if (customTypeObject is AlarmDescription)
       {
@@ -74,7 +74,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       return transportState;
     }
 
-    object IAttributeTypeCodec.DecodeFromConnection(Object obj, AttributeInfo ai)
+    public object DecodeFromConnection(Object obj, AttributeInfo ai)
     {
            if (obj is byte[])
            {
@@ -86,7 +86,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
     }
 
 
-    void ICustomTypeCodec.EncodeToXml(object customTypeObject, ref XmlElement attributeElement)
+    public void EncodeToXml(object customTypeObject, ref XmlElement attributeElement)
     {
       if (customTypeObject is AlarmDescription)
       {
@@ -120,7 +120,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       }
     }
 
-    void IXDocumentCodec.EncodeToXDocument(object customTypeObject, ref XElement attributeElement)
+    public void EncodeToXDocument(object customTypeObject, ref XElement attributeElement)
     {
       if (customTypeObject is AlarmDescription)
       {
@@ -147,7 +147,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       }
     }
 
-    object ICustomTypeCodec.DecodeFromXml(XPathNavigator xmlNav, AttributeInfo ai)
+    public object DecodeFromXml(XPathNavigator xmlNav, AttributeInfo ai)
     {
       if( xmlNav == null ) {
         throw new ArgumentNullException("xmlNav");
@@ -199,7 +199,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       return retVal;
     }
 
-    object IXDocumentCodec.DecodeFromXDocument(XElement attributeElement, AttributeInfo ai)
+    public object DecodeFromXDocument(XElement attributeElement, AttributeInfo ai)
     {
       AlarmDescription retVal = new AlarmDescription();
 
@@ -242,11 +242,11 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       return retVal;
     }
 
-    void ICustomTypeCodec.SetProtocolData(Object protocolData)
+    public void SetProtocolData(Object protocolData)
     {
     }
 
-    void ICustomTypeCodec.SetMessage(IMessage message)
+    public void SetMessage(IMessage message)
     {
         msg = message;
     }
@@ -258,7 +258,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
       return "AlarmDescription";
     }
 
-    void IPrintable.AppendLogValue(StringBuilder buf, object customTypeObject, int indent, bool truncate, bool hide)
+    public void AppendLogValue(StringBuilder buf, object customTypeObject, int indent, bool truncate, bool hide)
     {
       if (customTypeObject is AlarmDescription)
         {

@@ -91,7 +91,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
 			// Couldn't find solution, why KeyValueCollection codec 
 			//  is invoked, instead of custom codec. So another agreement is to 
 			//  clone kv codec, and cast back it's output to KeyValueCollection.
-			IAttributeTypeCodec cd = new XkvToKvCodec();
+			var cd = new XkvToKvCodec();
 			if (cd is IConfigurationSupport)
 			{
 				((IConfigurationSupport)cd).Configure(_configuration);

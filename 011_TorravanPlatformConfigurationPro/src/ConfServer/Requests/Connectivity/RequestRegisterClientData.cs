@@ -6,8 +6,6 @@ using System.Collections.Specialized;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Events;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 using Torravan.Platform.Configuration.Protocols.Internal.Codecs;
 
 namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Connectivity

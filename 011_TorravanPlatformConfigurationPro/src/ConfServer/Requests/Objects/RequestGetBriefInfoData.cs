@@ -12,7 +12,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Objects
 	/// Filter.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestGetBriefInfoData: RequestGetBriefInfo, IDataSupport
+	internal sealed class RequestGetBriefInfoData: RequestGetBriefInfo, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
         #region Data Operation
         private static readonly Hashtable attrsInfo;

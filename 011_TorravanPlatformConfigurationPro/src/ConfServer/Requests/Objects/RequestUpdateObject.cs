@@ -5,11 +5,9 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Objects
     using System.Xml.Linq;
 
     using Torravan.Platform.Configuration.Protocols.Types;
-    using Torravan.Platform.Configuration.Protocols.Events;
 
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal.Custom;
-    using Torravan.Platform.Commons.Memory;
     using Torravan.Platform.Commons.Collections;
 
     /// <summary>

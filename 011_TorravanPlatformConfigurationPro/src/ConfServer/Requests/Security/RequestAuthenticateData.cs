@@ -4,16 +4,10 @@ using System.Linq;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Formatters;
-using Torravan.Platform.Commons.Protocols.Internal.HeaderFormatters;
-using Torravan.Platform.Commons.Protocols.Internal.Matchers;
 using Torravan.Platform.Configuration.Protocols;
 using Torravan.Platform.Configuration.Protocols.ConfServer;
-using Torravan.Platform.Configuration.Protocols.ConfServer.Extensions;
 using Torravan.Platform.Configuration.Protocols.Internal;
 using Torravan.Platform.Configuration.Protocols.Internal.Codecs;
-using Torravan.Platform.Configuration.Protocols.Internal.Formatters;
-using Torravan.Platform.Configuration.Protocols.Internal.Matchers;
 
  
  

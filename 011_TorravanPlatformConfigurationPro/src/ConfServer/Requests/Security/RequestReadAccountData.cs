@@ -12,7 +12,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
 	/// Request to read the account of the application named by ApplicationId.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestReadAccountData: RequestReadAccount, IDataSupport
+	internal sealed class RequestReadAccountData: RequestReadAccount, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
         #region Data Operation
         private static readonly Hashtable attrsInfo;

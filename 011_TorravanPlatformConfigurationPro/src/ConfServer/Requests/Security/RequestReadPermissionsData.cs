@@ -14,7 +14,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
 	/// and it is decoded on first access.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestReadPermissionsData: RequestReadPermissions, IDataSupport
+	internal sealed class RequestReadPermissionsData: RequestReadPermissions, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
         #region Data Operation
         /// <summary>

@@ -4,7 +4,6 @@ using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Connection.Configuration;
-using Torravan.Platform.Commons.Memory;
 
 
 namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security

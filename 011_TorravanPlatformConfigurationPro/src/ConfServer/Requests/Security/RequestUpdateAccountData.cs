@@ -13,7 +13,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
 	/// encoded with XDocumentCodecV6.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestUpdateAccountData: RequestUpdateAccount, IDataSupport
+	internal sealed class RequestUpdateAccountData: RequestUpdateAccount, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
         #region Data Operation
         private static readonly Hashtable attrsInfo;

@@ -13,7 +13,7 @@ namespace Torravan.Platform.Configuration.Protocols.ConfServer.Requests.Security
 	/// XDocumentCodecV6 codec, and Recursion is a plain integer.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestUpdatePermissionsData: RequestUpdatePermissions, IDataSupport
+	internal sealed class RequestUpdatePermissionsData: RequestUpdatePermissions, IDataSupport, IEndpointSupport, IProtocolDescriptionSupport, IUpdatableProtocolId, IReferenceable
 	{
         #region Data Operation
         private static readonly Hashtable attrsInfo;

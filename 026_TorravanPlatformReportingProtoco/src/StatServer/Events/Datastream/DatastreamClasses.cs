@@ -235,7 +235,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 		/// Writes go to the base Message field directly, while reads go through the public Endpoint
 		/// property.
 		/// </summary>
-		Endpoint IEndpointSupport.Endpoint { set { ((Message)this).end_point= value;} get {return  ((Message)this ).Endpoint; } }
+		Endpoint IEndpointSupport.Endpoint { set { this.end_point= value;} get {return  this.Endpoint; } }
 
 		#endregion
 
@@ -590,7 +590,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 
 		#region IEndpointSupport implementation
 
-		Endpoint IEndpointSupport.Endpoint { set { ((Message)this).end_point= value;} get {return  ((Message)this ).Endpoint; } }
+		Endpoint IEndpointSupport.Endpoint { set { this.end_point= value;} get {return  this.Endpoint; } }
 
 		#endregion
 
@@ -961,7 +961,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 
 		#region IEndpointSupport implementation
 
-		Endpoint IEndpointSupport.Endpoint { set { ((Message)this).end_point= value;} get {return  ((Message)this ).Endpoint; } }
+		Endpoint IEndpointSupport.Endpoint { set { this.end_point= value;} get {return  this.Endpoint; } }
 
 		#endregion
 

@@ -4,7 +4,6 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 		
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Protocols.Internal;
-	using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 

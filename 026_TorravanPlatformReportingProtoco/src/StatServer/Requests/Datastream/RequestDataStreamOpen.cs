@@ -1,5 +1,3 @@
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 using Torravan.Platform.Commons.Protocols.Internal;
 
 namespace Torravan.Platform.Reporting.Protocols.StatServer.Requests.Datastream
@@ -11,9 +9,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Requests.Datastream
 	using Torravan.Platform.Commons.Protocols.Internal;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
-	using Torravan.Platform.Commons.Protocols.Serialization;
 	
-	using Torravan.Platform.Commons.Attributes;
 
 	/// <summary>
 	/// Opens a data stream described by the stream info.

@@ -1,5 +1,3 @@
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
 
@@ -12,9 +10,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Requests.Datastream
 	using Torravan.Platform.Commons.Protocols.Internal;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
-	using Torravan.Platform.Commons.Protocols.Serialization;
 	
-	using Torravan.Platform.Commons.Attributes;
 
 	/// <summary>
 	/// Sends a collection of data on an open stream.

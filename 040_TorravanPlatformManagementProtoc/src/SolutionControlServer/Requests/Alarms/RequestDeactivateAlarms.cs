@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Diagnostics;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.Alarms

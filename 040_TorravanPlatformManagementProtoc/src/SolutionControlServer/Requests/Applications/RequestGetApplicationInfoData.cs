@@ -11,7 +11,6 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Protocols.Internal;
 
-	using Field = Torravan.Platform.Commons.Protocols.Internal.Field;
 
 	/// <summary>
 	/// Message data for a get-application-info request. Attributes live in an ordered dictionary

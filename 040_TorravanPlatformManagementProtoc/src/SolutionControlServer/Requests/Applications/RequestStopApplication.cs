@@ -5,8 +5,6 @@ using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Extensions;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
 
 
 

@@ -6,7 +6,6 @@ using System.Linq;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Collections.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Templates;
 using Torravan.Platform.Management.Protocols.SolutionControlServer;
 
 namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.Solutions

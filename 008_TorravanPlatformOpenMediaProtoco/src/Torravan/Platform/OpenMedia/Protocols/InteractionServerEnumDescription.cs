@@ -1,11 +1,5 @@
 using System;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
-using Torravan.Platform.OpenMedia.Protocols.UniversalRouter.Events;
-using Torravan.Platform.OpenMedia.Protocols.ThirdParty.Events;
-using Torravan.Platform.OpenMedia.Protocols.MediaServer.Events;
-using Torravan.Platform.OpenMedia.Protocols.RoutingEngine.Events;
-using Torravan.Platform.OpenMedia.Protocols.AgentApplication.Events;
-using Torravan.Platform.OpenMedia.Protocols.ReportingEngine.Events;
 
 namespace Torravan.Platform.OpenMedia.Protocols
 {

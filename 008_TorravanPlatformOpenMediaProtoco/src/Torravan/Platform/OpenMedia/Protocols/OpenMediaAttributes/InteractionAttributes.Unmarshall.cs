@@ -1,8 +1,6 @@
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Collections.Impl;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Impl.Composers;
 namespace Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes
 {
 	/// <summary>

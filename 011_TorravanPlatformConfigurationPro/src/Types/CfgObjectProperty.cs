@@ -1,0 +1,21 @@
+namespace Torravan.Platform.Configuration.Protocols.Types
+{
+    /// <summary>
+    /// Property ids of object attributes: the "libid" of each attribute in the metadata schema
+    /// (Internal/Schemas/cfglibschema.xml), and the high part of a server error code.
+    /// </summary>
+    public enum CfgObjectProperty
+    {
+        CFGNoProperty = 0,
+        CFGDBID,
+        CFGTenantDBID,
+        CFGFirstName,
+        CFGLastName,
+        CFGUserName,
+        CFGEmployeeID,
+        CFGEmailAddress,
+        CFGIsAgent,
+        CFGState,
+        CFGUserProperties
+    };
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Runtime.Serialization;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal.Custom;
+
+namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Events
+{
+	/// <summary>
+	/// Event by which the local control agent confirms the application's registration.
+	/// </summary>
+	[Serializable]
+	public abstract class EventApplicationRegistered : AbstractMessageBase, IMessage, IProtocolDescriptionSupport
+	{
+		public const string MessageName = "EventApplicationRegistered";
+
+		public const int MessageId = 11;
+
+		protected Endpoint end_point;
+
+		protected int protId;
+
+		protected ProtocolDescription protocolDescr = LocalControlAgentProtocolFactory.protocolDescription;
+
+		public abstract int ProcessId { get; set; }
+		public abstract int ReferenceId { get; set; }
+		public abstract ApplicationExecutionMode ExecutionMode { get; set; }
+		public abstract int ControlObjectId { get; set; }
+
+		protected EventApplicationRegistered(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+		}
+
+		internal EventApplicationRegistered()
+		{
+		}
+
+		public static EventApplicationRegistered Create()
+		{
+			return new EventApplicationRegisteredData();
+		}
+
+		public string Name
+		{
+			get { return MessageName; }
+		}
+
+		public int Id => MessageId;
+
+		public abstract object this[string name] { get; set; }
+
+		public abstract bool Contains(string name);
+
+		public override string ToString()
+		{
+			return ToString(hide: true, truncate: true);
+		}
+
+		public abstract string ToString(bool hide, bool truncate);
+
+		public virtual Endpoint Endpoint
+		{
+			get { return end_point; }
+		}
+
+		public ProtocolDescription ProtocolDescription
+		{
+			get { return protocolDescr; }
+		}
+
+		public int ProtocolId
+		{
+			get { return protId; }
+		}
+	}
+}
