@@ -3,7 +3,7 @@ using System.Text;
 
 #region Class ConnectionId
 
-namespace Torravan.Platform.Voice.Protocols
+namespace Torravan.Platform.Voice.Protocols.TServer
 {
 	/// <summary>
 	/// Eight-byte identifier stored big-endian; equality and hashing compare the bytes, so two

@@ -4,7 +4,7 @@ using Torravan.Platform.Commons.Protocols.Internal;
 
 #region Class EventMask
 
-namespace Torravan.Platform.Voice.Protocols
+namespace Torravan.Platform.Voice.Protocols.TServer
 {
 	/// <summary>
 	/// Fixed 64-byte bit set, giving bit numbers 0..511; bit nn lives in byte nn/8 at position

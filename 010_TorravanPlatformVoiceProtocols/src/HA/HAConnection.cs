@@ -21,7 +21,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
         /// Fans interceptor calls out to both proxies' interceptors. A proxy that is null or has no
         /// interceptor is skipped.
         /// </summary>
-        private class HAInterceptor : IInterceptor
+        private class HAInterceptor : NoInterceptor, IInterceptor
         {
             private HAConnection outer;
 
@@ -132,6 +132,11 @@ namespace Torravan.Platform.Voice.Protocols.HA
             }
 
             public Object OnAttribute(Object state, string attributeId, byte[] value)
+            {
+                return state;
+            }
+
+            public Object OnRawAttribute(Object state, string attributeId, Object value)
             {
                 return state;
             }

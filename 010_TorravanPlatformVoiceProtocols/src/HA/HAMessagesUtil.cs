@@ -92,14 +92,14 @@ namespace Torravan.Platform.Voice.Protocols.HA
         {
             ConnectionSettings newSettings = null;
             KeyValueCollection extensions = GetLinkMessageExtensions(linkMessage, log);
-            if (extensions != null && ((KeyValueCollectionBase<OrderedHashmapImpl>)extensions).HasKeys())
+            if (extensions != null && ((KeyValueCollectionBase<KvListTableImpl>)extensions).HasKeys())
             {
-                String host = ((KeyValueCollectionBase<OrderedHashmapImpl>)extensions).GetAsString(ExtensionHostKey);
+                String host = ((KeyValueCollectionBase<KvListTableImpl>)extensions).GetAsString(ExtensionHostKey);
                 // The default port is 0, and is used when "port-0" is absent. A value that is
                 // present but not an int throws InvalidCastException.
                 int port = 0;	// not set, getAsInt() generates an exception
 
-                Object portValue = ((KeyValueCollectionBase<OrderedHashmapImpl>)extensions)[ExtensionPortKey];
+                Object portValue = ((KeyValueCollectionBase<KvListTableImpl>)extensions)[ExtensionPortKey];
                 if (portValue != null)
                 {
                     port = (int)portValue;

@@ -60,12 +60,12 @@ namespace Torravan.Platform.Voice.Protocols.HA
 
 			// A restore tells which role the server now holds; the message is consumed whichever
 			// way it goes.
-			if (message.Id == (int) EventRestoreConnection.ID)
+			if (message.Id == (int) EventRestoreConnection.MessageId)
 			{
 				CheckSwitchover(message);
 				return true;
 			}
-			if (message.Id == (int) EventLinkConnected.ID)
+			if (message.Id == (int) EventLinkConnected.MessageId)
 			{
 				IConnectionProxy proxy = Proxy;
 
@@ -80,7 +80,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
 
 				return true;
 			}
-			if (message.Id == (int) EventPrimaryChanged.ID)
+			if (message.Id == (int) EventPrimaryChanged.MessageId)
 			{
 				Logger.Debug("EventPrimaryChanged in primaryNoLink, switchover by timeout?");
 			}
@@ -96,7 +96,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
 			// If the server still reports this side as Primary, only the sibling moves to
 			// connecting as backup; otherwise this connection itself drops to backup without a
 			// link.
-			if (restoreMessage.ServerRole == EventRestoreConnection.ServerRoleType.Primary)
+			if (restoreMessage.ServerRole == TServer.ServerRole.Primary)
 			{
 				sibling = SiblingProxy;
 

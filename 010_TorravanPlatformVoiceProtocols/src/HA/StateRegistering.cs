@@ -32,7 +32,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
 			base.Init();
 
 			IConnectionProxy proxy = Proxy;
-			@Connection conn = proxy.Connection;
+			var conn = proxy.Connection;
 
 			MessageGun.ChargeRegisterClient(proxy, Logger);
 		}

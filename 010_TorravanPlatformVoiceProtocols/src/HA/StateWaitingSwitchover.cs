@@ -42,7 +42,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
 			}
 			else
 			{
-				@Connection conn = RealConnection;
+				IConnection conn = RealConnection;
 				// A connection that is missing or not open cannot wait for a switchover, so it
 				// goes straight to not available.
 				if (conn == null || (conn != null && conn.State != ConnectionState.Opened))
@@ -58,7 +58,7 @@ namespace Torravan.Platform.Voice.Protocols.HA
 		public override void ProcessMessage(IMessage message)
 		{
 		    int type = message.Id;
-			if (type == (int) EventRestoreConnection.ID)
+			if (type == (int) EventRestoreConnection.MessageId)
 			{
 				// A restore naming this side Primary is ignored here; the switchover timer or a
 				// later event settles it.
@@ -84,14 +84,14 @@ namespace Torravan.Platform.Voice.Protocols.HA
 					}
 				}
 			}
-			else if (type == (int) EventLinkConnected.ID)
+			else if (type == (int) EventLinkConnected.MessageId)
 			{
 				StatePrimary state = new StatePrimary(Proxy);
 				state.EnableLogging(ParentLogger.CreateChildLogger("StatePrimary"));
 
 				MakeTransition(state);
 			}
-			else if (type == (int) EventPrimaryChanged.ID)
+			else if (type == (int) EventPrimaryChanged.MessageId)
 			{
 				StatePrimary state = new StatePrimary(Proxy, (EventPrimaryChanged) message);
 				state.EnableLogging(ParentLogger.CreateChildLogger("StatePrimary"));

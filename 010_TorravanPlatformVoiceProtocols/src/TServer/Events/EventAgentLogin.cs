@@ -8,7 +8,6 @@ using Reasons = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using Extensions = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using Torravan.Platform.Voice.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer;
-using Torravan.Platform.Voice.Protocols.Events;
 namespace Torravan.Platform.Voice.Protocols.TServer.Events
 {
     /// <summary>

@@ -12,7 +12,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
     /// Create methods, which return the EventAnswerAccessNumberData subclass.
     /// </summary>
     [Serializable]
-    public abstract class EventAnswerAccessNumber : AbstractMessageBase, TServerEvent
+    public abstract class EventAnswerAccessNumber : AbstractMessageBase, IMessage, TServerEvent
     {
         /// <summary> Name of [EventAnswerAccessNumber] message </summary>
         public const string MessageName = "EventAnswerAccessNumber";

@@ -6,7 +6,6 @@ using System.Collections.Specialized;
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Protocols.Internal;
 	using System.Collections.Generic;
-	using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Voice.Protocols.Internal;
 

@@ -10,11 +10,8 @@ using System.Xml.Serialization;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-using Torravan.Platform.Commons.Protocols.Internal.Deserialization;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Voice.Protocols.Internal;
-using MessageId = Torravan.Platform.Commons.Protocols.Internal.MessageId;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events
 { 

@@ -1,7 +1,6 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.StreamProcessing;
 using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events

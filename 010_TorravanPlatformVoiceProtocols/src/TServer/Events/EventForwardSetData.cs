@@ -78,51 +78,51 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 			, Torravan.Platform.Voice.Protocols.TServer.AddressInfoType addressInfoType
 			, Torravan.Platform.Voice.Protocols.TServer.AddressType addressType
 			, string agentID
-			, Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode agentWorkMode
+			, Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode agentWorkMode
 			, string aNI
 			, string applicationName
 			, int callID
-			, Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType callInfoType
+			, Torravan.Platform.Voice.Protocols.TServer.CallInfoType callInfoType
 			, int callState
 			, Torravan.Platform.Voice.Protocols.TServer.CallType callType
-			, Torravan.Platform.Voice.Protocols.TServer.Events.EventMask capabilities
-			, Torravan.Platform.Voice.Protocols.TServer.Events.Cause cause
+			, Torravan.Platform.Voice.Protocols.TServer.EventMask capabilities
+			, Torravan.Platform.Voice.Protocols.TServer.Cause cause
 			, int clientID
 			, string collectedDigits
-			, Torravan.Platform.Voice.Commons.ConnectionId connID
+			, Torravan.Platform.Voice.Protocols.TServer.ConnectionId connID
 			, string customerID
 			, string dNIS
 			, int errorCode
 			, string errorMessage
 			, Torravan.Platform.Commons.Collections.KeyValueCollection extensions
 			, int fileHandle
-			, Torravan.Platform.Voice.Commons.ConnectionId firstTransferConnID
-			, Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode forwardMode
+			, Torravan.Platform.Voice.Protocols.TServer.ConnectionId firstTransferConnID
+			, Torravan.Platform.Voice.Protocols.TServer.ForwardMode forwardMode
 			, string homeLocation
 			, int lastCollectedDigit
-			, Torravan.Platform.Voice.Commons.ConnectionId lastTransferConnID
+			, Torravan.Platform.Voice.Protocols.TServer.ConnectionId lastTransferConnID
 			, string location
-			, Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType locationInfoType
-			, Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType makeCallType
-			, Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType monitorNextCallType
+			, Torravan.Platform.Voice.Protocols.TServer.LocationInfoType locationInfoType
+			, Torravan.Platform.Voice.Protocols.TServer.MakeCallType makeCallType
+			, Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType monitorNextCallType
 			, long networkCallID
-			, Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState networkCallState
+			, Torravan.Platform.Voice.Protocols.TServer.NetworkCallState networkCallState
 			, string networkDestDN
-			, Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState networkDestState
+			, Torravan.Platform.Voice.Protocols.TServer.NetworkDestState networkDestState
 			, int networkNodeID
 			, string networkOrigDN
-			, Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole networkPartyRole
+			, Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole networkPartyRole
 			, string otherDN
 			, Torravan.Platform.Voice.Protocols.TServer.DNRole otherDNRole
 			, string otherQueue
 			, int otherTrunk
 			, string place
-			, Torravan.Platform.Voice.Commons.ConnectionId previousConnID
+			, Torravan.Platform.Voice.Protocols.TServer.ConnectionId previousConnID
 			, int privateMsgID
 			, Torravan.Platform.Commons.Collections.KeyValueCollection reasons
 			, string remoteDN
 			, Torravan.Platform.Voice.Protocols.TServer.ServerRole registrationCode
-			, Torravan.Platform.Voice.Protocols.TServer.Events.RouteType routeType
+			, Torravan.Platform.Voice.Protocols.TServer.RouteType routeType
 			, Torravan.Platform.Voice.Protocols.TServer.ServerRole serverRole
 			, string serverVersion
 			, string serverXCapabilities
@@ -136,11 +136,11 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 			, string thisQueue
 			, int thisTrunk
 			, int timeout
-			, Torravan.Platform.Voice.Commons.ConnectionId transferConnID
+			, Torravan.Platform.Voice.Protocols.TServer.ConnectionId transferConnID
 			, int transferredNetworkCallID
 			, int transferredNetworkNodeID
 			, Torravan.Platform.Commons.Collections.KeyValueCollection treatmentParameters
-			, Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType treatmentType
+			, Torravan.Platform.Voice.Protocols.TServer.TreatmentType treatmentType
 			, Torravan.Platform.Commons.Collections.KeyValueCollection userData
 			, int userEvent
 			, int xReferenceID
@@ -149,14 +149,14 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 			, string originalCallUuid
 			, string partyUuid
 			, string refCallUuid
-			, Torravan.Platform.Voice.Protocols.TServer.Events.Reliability reliability
+			, Torravan.Platform.Voice.Protocols.TServer.Reliability reliability
 			, long serverStartTime
 			, long eventSequenceNumber
-			, Torravan.Platform.Voice.Protocols.TServer.Events.MediaType mediaType
+			, Torravan.Platform.Voice.Protocols.TServer.MediaType mediaType
 			, Torravan.Platform.Voice.Protocols.TServer.CallType localCallType
 			, Torravan.Platform.Voice.Protocols.TServer.CallType propagatedCallType
 			, string subscriptionID
-			, Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo callHistory
+			, Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo callHistory
 			, Torravan.Platform.Voice.Protocols.TServer.TimeStamp time
 		) : this() {
 			this.properties["AccessNumber"] = accessNumber;
@@ -251,46 +251,46 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
             attrsInfo["AddressInfoType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.AddressInfoType), "AttributeAddressInfoType", "56", false, false, true, false);
             attrsInfo["AddressType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.AddressType), "AttributeAddressType", "47", false, false, true, false);
             attrsInfo["AgentID"] = new AttributeInfo(typeof(string), "AttributeAgentID", "14", false, false, true, false);
-            attrsInfo["AgentWorkMode"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode), "AttributeAgentWorkMode", "16", false, false, true, false);
+            attrsInfo["AgentWorkMode"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode), "AttributeAgentWorkMode", "16", false, false, true, false);
             attrsInfo["ANI"] = new AttributeInfo(typeof(string), "AttributeANI", "19", false, false, true, false);
             attrsInfo["ApplicationName"] = new AttributeInfo(typeof(string), "AttributeApplicationName", "64", false, false, true, false);
             attrsInfo["CallID"] = new AttributeInfo(typeof(int), "AttributeCallID", "3", false, false, true, false);
-            attrsInfo["CallInfoType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType), "AttributeCallInfoType", "74", false, false, true, false);
+            attrsInfo["CallInfoType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.CallInfoType), "AttributeCallInfoType", "74", false, false, true, false);
             attrsInfo["CallState"] = new AttributeInfo(typeof(int), "AttributeCallState", "13", false, false, true, false);
             attrsInfo["CallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.CallType), "AttributeCallType", "54", false, false, true, false);
-            attrsInfo["Capabilities"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.EventMaskCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.EventMask), "AttributeCapabilities", "63", false, false, true, false);
-            attrsInfo["Cause"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.Cause), "AttributeCause", "114", false, false, true, false);
+            attrsInfo["Capabilities"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.EventMaskCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.EventMask), "AttributeCapabilities", "63", false, false, true, false);
+            attrsInfo["Cause"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Cause), "AttributeCause", "114", false, false, true, false);
             attrsInfo["ClientID"] = new AttributeInfo(typeof(int), "AttributeClientID", "102", false, false, true, false);
             attrsInfo["CollectedDigits"] = new AttributeInfo(typeof(string), "AttributeCollectedDigits", "43", false, false, true, false);
-            attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Commons.ConnectionId), "AttributeConnID", "9", false, false, true, false);
+            attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), "AttributeConnID", "9", false, false, true, false);
             attrsInfo["CustomerID"] = new AttributeInfo(typeof(string), "AttributeCustomerID", "76", false, false, true, false);
             attrsInfo["DNIS"] = new AttributeInfo(typeof(string), "AttributeDNIS", "18", false, false, true, false);
             attrsInfo["ErrorCode"] = new AttributeInfo(typeof(int), "AttributeErrorCode", "46", false, false, true, false);
             attrsInfo["ErrorMessage"] = new AttributeInfo(typeof(string), "AttributeErrorMessage", "1", false, false, true, false);
             attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
             attrsInfo["FileHandle"] = new AttributeInfo(typeof(int), "AttributeFileHandle", "34", false, false, true, false);
-            attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Commons.ConnectionId), "AttributeFirstTransferConnID", "106", false, false, true, false);
-            attrsInfo["ForwardMode"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode), "AttributeForwardMode", "67", false, false, true, false);
+            attrsInfo["FirstTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), "AttributeFirstTransferConnID", "106", false, false, true, false);
+            attrsInfo["ForwardMode"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.ForwardMode), "AttributeForwardMode", "67", false, false, true, false);
             attrsInfo["HomeLocation"] = new AttributeInfo(typeof(string), "AttributeHomeLocation", "75", false, false, true, false);
             attrsInfo["LastCollectedDigit"] = new AttributeInfo(typeof(int), "AttributeLastCollectedDigit", "44", false, false, true, false);
-            attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Commons.ConnectionId), "AttributeLastTransferConnID", "107", false, false, true, false);
+            attrsInfo["LastTransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), "AttributeLastTransferConnID", "107", false, false, true, false);
             attrsInfo["Location"] = new AttributeInfo(typeof(string), "AttributeLocation", "69", false, false, true, false);
-            attrsInfo["LocationInfoType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType), "AttributeLocationInfoType", "98", false, false, true, false);
-            attrsInfo["MakeCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType), "AttributeMakeCallType", "73", false, false, true, false);
-            attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
+            attrsInfo["LocationInfoType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.LocationInfoType), "AttributeLocationInfoType", "98", false, false, true, false);
+            attrsInfo["MakeCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.MakeCallType), "AttributeMakeCallType", "73", false, false, true, false);
+            attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
             attrsInfo["NetworkCallID"] = new AttributeInfo(typeof(long), "AttributeNetworkCallID", "5", false, false, true, false);
-            attrsInfo["NetworkCallState"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState), "AttributeNetworkCallState", "136", false, false, true, false);
+            attrsInfo["NetworkCallState"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkCallState), "AttributeNetworkCallState", "136", false, false, true, false);
             attrsInfo["NetworkDestDN"] = new AttributeInfo(typeof(string), "AttributeNetworkDestDN", "140", false, false, true, false);
-            attrsInfo["NetworkDestState"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState), "AttributeNetworkDestState", "137", false, false, true, false);
+            attrsInfo["NetworkDestState"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkDestState), "AttributeNetworkDestState", "137", false, false, true, false);
             attrsInfo["NetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeNetworkNodeID", "6", false, false, true, false);
             attrsInfo["NetworkOrigDN"] = new AttributeInfo(typeof(string), "AttributeNetworkOrigDN", "139", false, false, true, false);
-            attrsInfo["NetworkPartyRole"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole), "AttributeNetworkPartyRole", "138", false, false, true, false);
+            attrsInfo["NetworkPartyRole"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole), "AttributeNetworkPartyRole", "138", false, false, true, false);
             attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), "AttributeOtherDN", "24", false, false, true, false);
             attrsInfo["OtherDNRole"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.DNRole), "AttributeOtherDNRole", "27", false, false, true, false);
             attrsInfo["OtherQueue"] = new AttributeInfo(typeof(string), "AttributeOtherQueue", "25", false, false, true, false);
             attrsInfo["OtherTrunk"] = new AttributeInfo(typeof(int), "AttributeOtherTrunk", "26", false, false, true, false);
             attrsInfo["Place"] = new AttributeInfo(typeof(string), "AttributePlace", "92", false, false, true, false);
-            attrsInfo["PreviousConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Commons.ConnectionId), "AttributePreviousConnID", "10", false, false, true, false);
+            attrsInfo["PreviousConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), "AttributePreviousConnID", "10", false, false, true, false);
             attrsInfo["PrivateMsgID"] = new AttributeInfo(typeof(int), "AttributePrivateMsgID", "105", false, false, true, false);
             attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
             attrsInfo["RemoteDN"] = new AttributeInfo(typeof(string), "AttributeRemoteDN", "72", false, false, true, false);
@@ -298,7 +298,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
             // constructor takes no argument for it. It is only present once it is set or decoded.
             attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
             attrsInfo["RegistrationCode"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.ServerRole), "AttributeRegistrationCode", "95", false, false, true, false);
-            attrsInfo["RouteType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.RouteType), "AttributeRouteType", "60", false, false, true, false);
+            attrsInfo["RouteType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.RouteType), "AttributeRouteType", "60", false, false, true, false);
             attrsInfo["ServerRole"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.ServerRole), "AttributeServerRole", "62", false, false, true, false);
             attrsInfo["ServerVersion"] = new AttributeInfo(typeof(string), "AttributeServerVersion", "61", false, false, true, false);
             attrsInfo["ServerXCapabilities"] = new AttributeInfo(typeof(string), "AttributeServerXCapabilities", "135", false, false, true, false);
@@ -312,11 +312,11 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
             attrsInfo["ThisQueue"] = new AttributeInfo(typeof(string), "AttributeThisQueue", "21", false, false, true, false);
             attrsInfo["ThisTrunk"] = new AttributeInfo(typeof(int), "AttributeThisTrunk", "22", false, false, true, false);
             attrsInfo["Timeout"] = new AttributeInfo(typeof(int), "AttributeTimeout", "42", false, false, true, false);
-            attrsInfo["TransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Commons.ConnectionId), "AttributeTransferConnID", "11", false, false, true, false);
+            attrsInfo["TransferConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), "AttributeTransferConnID", "11", false, false, true, false);
             attrsInfo["TransferredNetworkCallID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkCallID", "7", false, false, true, false);
             attrsInfo["TransferredNetworkNodeID"] = new AttributeInfo(typeof(int), "AttributeTransferredNetworkNodeID", "8", false, false, true, false);
             attrsInfo["TreatmentParameters"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeTreatmentParameters", "84", false, false, true, false);
-            attrsInfo["TreatmentType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType), "AttributeTreatmentType", "83", false, false, true, false);
+            attrsInfo["TreatmentType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.TreatmentType), "AttributeTreatmentType", "83", false, false, true, false);
             attrsInfo["UserData"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "AttributeUserData", "51", false, false, true, false);
             attrsInfo["UserEvent"] = new AttributeInfo(typeof(int), "AttributeUserEvent", "58", false, false, true, false);
             attrsInfo["XReferenceID"] = new AttributeInfo(typeof(int), "AttributeXReferenceID", "91", false, false, true, false);
@@ -325,16 +325,16 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
             attrsInfo["OriginalCallUuid"] = new AttributeInfo(typeof(string), "AttributeOriginalCallUuid", "143", false, false, true, false);
             attrsInfo["PartyUuid"] = new AttributeInfo(typeof(string), "AttributePartyUuid", "145", false, false, true, false);
             attrsInfo["RefCallUuid"] = new AttributeInfo(typeof(string), "AttributeRefCallUuid", "144", false, false, true, false);
-            attrsInfo["Reliability"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.Reliability), "AttributeReliability", "119", false, false, true, false);
+            attrsInfo["Reliability"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Reliability), "AttributeReliability", "119", false, false, true, false);
             attrsInfo["ServerStartTime"] = new AttributeInfo(typeof(long), "AttributeServerStartTime", "147", false, false, true, false);
             attrsInfo["EventSequenceNumber"] = new AttributeInfo(typeof(long), "AttributeEventSequenceNumber", "148", false, false, true, false);
-            attrsInfo["MediaType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MediaType), "AttributeMediaType", "97", false, false, true, false);
+            attrsInfo["MediaType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.MediaType), "AttributeMediaType", "97", false, false, true, false);
             attrsInfo["LocalCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.CallType), "AttributeLocalCallType", "151", false, false, true, false);
             attrsInfo["PropagatedCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.CallType), "AttributePropagatedCallType", "152", false, false, true, false);
             attrsInfo["SubscriptionID"] = new AttributeInfo(typeof(string), "AttributeSubscriptionID", "150", false, false, true, false);
             // CallHistory and Time have no wire attribute id, and their entries use the shorter
             // AttributeInfo overload, unlike the numbered attributes above.
-            attrsInfo["CallHistory"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo), "CallHistory", "", false, true);
+            attrsInfo["CallHistory"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo), "CallHistory", "", false, true);
             attrsInfo["Time"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.TimeStamp), "Time", "", false, true);
         }
         /// <summary>
@@ -479,13 +479,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///configuration, otherwise the field will be sent blank.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode AgentWorkMode {
+        public override Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode AgentWorkMode {
             get {
                 if (properties.Contains("AgentWorkMode")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode)(properties["AgentWorkMode"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode)(properties["AgentWorkMode"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode)));
                 }
             }
             set { properties["AgentWorkMode"] = value;}
@@ -557,13 +557,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///assigned to a local queue.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType CallInfoType {
+        public override Torravan.Platform.Voice.Protocols.TServer.CallInfoType CallInfoType {
             get {
                 if (properties.Contains("CallInfoType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType)(properties["CallInfoType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.CallInfoType)(properties["CallInfoType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.CallInfoType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.CallInfoType)));
                 }
             }
             set { properties["CallInfoType"] = value;}
@@ -619,7 +619,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///event, the field will be sent blank.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.EventMask Capabilities {
+        public override Torravan.Platform.Voice.Protocols.TServer.EventMask Capabilities {
             get {
                 // This is the lazy-read pattern used by the codec-backed attributes (connection
                 // IDs, key-value collections, the event mask). The parser is asked only when the
@@ -630,12 +630,12 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
                     lazyParser.Parse("Capabilities");
                 }
                 if (properties.Contains("Capabilities")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.EventMask)(properties["Capabilities"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.EventMask)(properties["Capabilities"]));
                 }
                 else {
                     // When the attribute is absent both from the dictionary and from the wire
                     // data, the type's registered null default is returned instead of throwing.
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.EventMask)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.EventMask)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.EventMask)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.EventMask)));
                 }
             }
             set { properties["Capabilities"] = value;}
@@ -649,13 +649,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///explicitly specified call statuses. This is a 32-bit type.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.Cause Cause {
+        public override Torravan.Platform.Voice.Protocols.TServer.Cause Cause {
             get {
                 if (properties.Contains("Cause")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.Cause)(properties["Cause"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.Cause)(properties["Cause"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.Cause)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.Cause)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.Cause)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Cause)));
                 }
             }
             set { properties["Cause"] = value;}
@@ -708,16 +708,16 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///ConnID(9):
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Commons.ConnectionId ConnID {
+        public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId ConnID {
             get {
                 if (lazyParser.HasAttribute("ConnID") && !properties.Contains("ConnID")) {
                     lazyParser.Parse("ConnID");
                 }
                 if (properties.Contains("ConnID")) {
-                    return((Torravan.Platform.Voice.Commons.ConnectionId)(properties["ConnID"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)(properties["ConnID"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Commons.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Commons.ConnectionId)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId)));
                 }
             }
             set { properties["ConnID"] = value;}
@@ -863,16 +863,16 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///calls created as a result of transfers.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Commons.ConnectionId FirstTransferConnID {
+        public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId FirstTransferConnID {
             get {
                 if (lazyParser.HasAttribute("FirstTransferConnID") && !properties.Contains("FirstTransferConnID")) {
                     lazyParser.Parse("FirstTransferConnID");
                 }
                 if (properties.Contains("FirstTransferConnID")) {
-                    return((Torravan.Platform.Voice.Commons.ConnectionId)(properties["FirstTransferConnID"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)(properties["FirstTransferConnID"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Commons.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Commons.ConnectionId)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId)));
                 }
             }
             set { properties["FirstTransferConnID"] = value;}
@@ -886,13 +886,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///Always.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode ForwardMode {
+        public override Torravan.Platform.Voice.Protocols.TServer.ForwardMode ForwardMode {
             get {
                 if (properties.Contains("ForwardMode")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode)(properties["ForwardMode"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ForwardMode)(properties["ForwardMode"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ForwardMode)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ForwardMode)));
                 }
             }
             set { properties["ForwardMode"] = value;}
@@ -947,16 +947,16 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///created as a result of transfers.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Commons.ConnectionId LastTransferConnID {
+        public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId LastTransferConnID {
             get {
                 if (lazyParser.HasAttribute("LastTransferConnID") && !properties.Contains("LastTransferConnID")) {
                     lazyParser.Parse("LastTransferConnID");
                 }
                 if (properties.Contains("LastTransferConnID")) {
-                    return((Torravan.Platform.Voice.Commons.ConnectionId)(properties["LastTransferConnID"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)(properties["LastTransferConnID"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Commons.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Commons.ConnectionId)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId)));
                 }
             }
             set { properties["LastTransferConnID"] = value;}
@@ -990,13 +990,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///included in the event.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType LocationInfoType {
+        public override Torravan.Platform.Voice.Protocols.TServer.LocationInfoType LocationInfoType {
             get {
                 if (properties.Contains("LocationInfoType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType)(properties["LocationInfoType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.LocationInfoType)(properties["LocationInfoType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.LocationInfoType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.LocationInfoType)));
                 }
             }
             set { properties["LocationInfoType"] = value;}
@@ -1010,13 +1010,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///interpret it as having the default value.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType MakeCallType {
+        public override Torravan.Platform.Voice.Protocols.TServer.MakeCallType MakeCallType {
             get {
                 if (properties.Contains("MakeCallType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType)(properties["MakeCallType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.MakeCallType)(properties["MakeCallType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.MakeCallType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.MakeCallType)));
                 }
             }
             set { properties["MakeCallType"] = value;}
@@ -1029,13 +1029,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///TServer should be monitoring.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType MonitorNextCallType {
+        public override Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType MonitorNextCallType {
             get {
                 if (properties.Contains("MonitorNextCallType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType)(properties["MonitorNextCallType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType)(properties["MonitorNextCallType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType)));
                 }
             }
             set { properties["MonitorNextCallType"] = value;}
@@ -1067,13 +1067,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///IsCallStateUnknown(0) is always present.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState NetworkCallState {
+        public override Torravan.Platform.Voice.Protocols.TServer.NetworkCallState NetworkCallState {
             get {
                 if (properties.Contains("NetworkCallState")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState)(properties["NetworkCallState"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.NetworkCallState)(properties["NetworkCallState"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.NetworkCallState)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkCallState)));
                 }
             }
             set { properties["NetworkCallState"] = value;}
@@ -1105,13 +1105,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///NetworkDestState(137)
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState NetworkDestState {
+        public override Torravan.Platform.Voice.Protocols.TServer.NetworkDestState NetworkDestState {
             get {
                 if (properties.Contains("NetworkDestState")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState)(properties["NetworkDestState"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.NetworkDestState)(properties["NetworkDestState"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.NetworkDestState)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkDestState)));
                 }
             }
             set { properties["NetworkDestState"] = value;}
@@ -1160,13 +1160,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///if it supports these features. Otherwise, the value is blank.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole NetworkPartyRole {
+        public override Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole NetworkPartyRole {
             get {
                 if (properties.Contains("NetworkPartyRole")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole)(properties["NetworkPartyRole"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole)(properties["NetworkPartyRole"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole)));
                 }
             }
             set { properties["NetworkPartyRole"] = value;}
@@ -1283,16 +1283,16 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///PreviousConnID(10): It may have the same value as TransferConnID.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Commons.ConnectionId PreviousConnID {
+        public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId PreviousConnID {
             get {
                 if (lazyParser.HasAttribute("PreviousConnID") && !properties.Contains("PreviousConnID")) {
                     lazyParser.Parse("PreviousConnID");
                 }
                 if (properties.Contains("PreviousConnID")) {
-                    return((Torravan.Platform.Voice.Commons.ConnectionId)(properties["PreviousConnID"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)(properties["PreviousConnID"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Commons.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Commons.ConnectionId)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId)));
                 }
             }
             set { properties["PreviousConnID"] = value;}
@@ -1413,13 +1413,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///kinds of calls see LocalCallType and PropagatedCallType attributes.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.RouteType RouteType {
+        public override Torravan.Platform.Voice.Protocols.TServer.RouteType RouteType {
             get {
                 if (properties.Contains("RouteType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.RouteType)(properties["RouteType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.RouteType)(properties["RouteType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.RouteType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.RouteType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.RouteType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.RouteType)));
                 }
             }
             set { properties["RouteType"] = value;}
@@ -1693,7 +1693,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///TransferConnID(11):
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Commons.ConnectionId TransferConnID {
+        public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId TransferConnID {
             get {
                 // Connection IDs go through ConnectionIdCodec, so each one is decoded only on its
                 // first read.
@@ -1701,10 +1701,10 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
                     lazyParser.Parse("TransferConnID");
                 }
                 if (properties.Contains("TransferConnID")) {
-                    return((Torravan.Platform.Voice.Commons.ConnectionId)(properties["TransferConnID"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)(properties["TransferConnID"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Commons.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Commons.ConnectionId)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.ConnectionId)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId)));
                 }
             }
             set { properties["TransferConnID"] = value;}
@@ -1782,13 +1782,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///TreatmentType(83):
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType TreatmentType {
+        public override Torravan.Platform.Voice.Protocols.TServer.TreatmentType TreatmentType {
             get {
                 if (properties.Contains("TreatmentType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType)(properties["TreatmentType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.TreatmentType)(properties["TreatmentType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.TreatmentType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.TreatmentType)));
                 }
             }
             set { properties["TreatmentType"] = value;}
@@ -1976,13 +1976,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///Reliability(119) This attribute is deprecated
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.Reliability Reliability {
+        public override Torravan.Platform.Voice.Protocols.TServer.Reliability Reliability {
             get {
                 if (properties.Contains("Reliability")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.Reliability)(properties["Reliability"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.Reliability)(properties["Reliability"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.Reliability)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.Reliability)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.Reliability)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Reliability)));
                 }
             }
             set { properties["Reliability"] = value;}
@@ -2033,13 +2033,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///MediaType(97):
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.MediaType MediaType {
+        public override Torravan.Platform.Voice.Protocols.TServer.MediaType MediaType {
             get {
                 if (properties.Contains("MediaType")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.MediaType)(properties["MediaType"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.MediaType)(properties["MediaType"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.MediaType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.MediaType)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.MediaType)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.MediaType)));
                 }
             }
             set { properties["MediaType"] = value;}
@@ -2117,13 +2117,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         ///includes calls making in the past from earliest to the last.
         ///</para>
         ///</summary>
-        public override Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo CallHistory {
+        public override Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo CallHistory {
             get {
                 if (properties.Contains("CallHistory")) {
-                    return((Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo)(properties["CallHistory"]));
+                    return((Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo)(properties["CallHistory"]));
                 }
                 else {
-                    return ((Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Events.CallHistoryInfo)));
+                    return ((Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo)NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo)));
                 }
             }
             set { properties["CallHistory"] = value;}
@@ -2289,7 +2289,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "AgentWorkMode") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.AgentWorkMode)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.AgentWorkMode)value;
                     return;
                 }
 
@@ -2313,7 +2313,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "CallInfoType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.CallInfoType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.CallInfoType)value;
                     return;
                 }
 
@@ -2331,13 +2331,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "Capabilities") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.EventMask)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.EventMask)value;
                     return;
                 }
 
                 if (string.Compare(name, "Cause") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.Cause)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Cause)value;
                     return;
                 }
 
@@ -2355,7 +2355,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "ConnID") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Commons.ConnectionId)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
                     return;
                 }
 
@@ -2397,13 +2397,13 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "FirstTransferConnID") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Commons.ConnectionId)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
                     return;
                 }
 
                 if (string.Compare(name, "ForwardMode") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.ForwardMode)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ForwardMode)value;
                     return;
                 }
 
@@ -2421,7 +2421,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "LastTransferConnID") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Commons.ConnectionId)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
                     return;
                 }
 
@@ -2433,19 +2433,19 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "LocationInfoType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.LocationInfoType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.LocationInfoType)value;
                     return;
                 }
 
                 if (string.Compare(name, "MakeCallType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.MakeCallType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.MakeCallType)value;
                     return;
                 }
 
                 if (string.Compare(name, "MonitorNextCallType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.MonitorNextCallType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType)value;
                     return;
                 }
 
@@ -2457,7 +2457,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "NetworkCallState") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.NetworkCallState)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.NetworkCallState)value;
                     return;
                 }
 
@@ -2469,7 +2469,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "NetworkDestState") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.NetworkDestState)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.NetworkDestState)value;
                     return;
                 }
 
@@ -2487,7 +2487,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "NetworkPartyRole") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.NetworkPartyRole)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.NetworkPartyRole)value;
                     return;
                 }
 
@@ -2523,7 +2523,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "PreviousConnID") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Commons.ConnectionId)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
                     return;
                 }
 
@@ -2559,7 +2559,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "RouteType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.RouteType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.RouteType)value;
                     return;
                 }
 
@@ -2643,7 +2643,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "TransferConnID") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Commons.ConnectionId)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
                     return;
                 }
 
@@ -2667,7 +2667,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "TreatmentType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.TreatmentType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.TreatmentType)value;
                     return;
                 }
 
@@ -2721,7 +2721,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "Reliability") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.Reliability)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Reliability)value;
                     return;
                 }
 
@@ -2739,7 +2739,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
 
                 if (string.Compare(name, "MediaType") == 0)
                 {
-                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Events.MediaType)value;
+                    properties[name] = (Torravan.Platform.Voice.Protocols.TServer.MediaType)value;
                     return;
                 }
 

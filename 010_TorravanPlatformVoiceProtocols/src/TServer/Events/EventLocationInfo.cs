@@ -1,7 +1,6 @@
 using System;
 
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Serialization;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols.Internal;

@@ -334,7 +334,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events {
         /// Records only the timestamp. Every other attribute starts absent and reads as its
         /// default.
         /// </summary>
-        public EventLocationInfoData(Commons.Protocols.TimeStamp time) : this() {
+        public EventLocationInfoData(TimeStamp time) : this() {
 			properties["Time"] = time;
 		}
 		#endregion

@@ -10,7 +10,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
     /// monitoring set up through the mailbox.
     /// </summary>
     [Serializable]
-    public abstract class EventMailBoxLogin : AbstractMessageBase, TServerEvent
+    public abstract class EventMailBoxLogin : AbstractMessageBase, IMessage, TServerEvent
     {
         /// <summary>
         /// The message name

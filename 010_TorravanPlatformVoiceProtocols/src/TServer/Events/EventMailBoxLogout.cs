@@ -13,7 +13,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
     /// EventServerInfo for details.
     /// </summary>
     [Serializable]
-    public abstract class EventMailBoxLogout : AbstractMessageBase, TServerEvent
+    public abstract class EventMailBoxLogout : AbstractMessageBase, IMessage, TServerEvent
     {
         /// <summary>
         /// The message name

@@ -2,7 +2,6 @@ using System;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Serialization;
 using Torravan.Platform.Voice.Protocols.TServer;
 
 

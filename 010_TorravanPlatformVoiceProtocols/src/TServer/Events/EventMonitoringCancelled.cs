@@ -1,13 +1,7 @@
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internal.Generators;
-using Torravan.Platform.Commons.Protocols.Internal.WrongFormatException;
-using Torravan.Platform.Commons.Protocols.Internal.Adapters;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Parsers;
 using System;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Serialization.Json;
-using Torravan.Platform.Commons.Serialization.Tlv;
 using uint16 = System.UInt16;
 using uint32 = System.UInt32;
 namespace Torravan.Platform.Voice.Protocols.TServer.Events

@@ -6,11 +6,8 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 using Torravan.Platform.Voice.Protocols.Internal;
 using Torravan.Platform.Commons.Collections.Binding;
-using Torravan.Platform.Commons.Collections.Conversion;
-using Torravan.Platform.Commons.Collections.Impl;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events
 {

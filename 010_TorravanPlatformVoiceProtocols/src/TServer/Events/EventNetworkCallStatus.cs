@@ -1,6 +1,5 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internal.Custom.Attributes;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections;
 

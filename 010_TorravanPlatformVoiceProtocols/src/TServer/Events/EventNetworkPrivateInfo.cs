@@ -12,7 +12,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 	/// </summary>
 	[Serializable]
 	public abstract class EventNetworkPrivateInfo : 
-		AbstractMessageBase, TServerEvent
+		AbstractMessageBase, IMessage, TServerEvent
 	{
 		/// <summary>
 		/// Event Name.

@@ -1,7 +1,6 @@
 using System;
 
 using com = Torravan.Platform.Commons.Collections;
-using cm = Torravan.Platform.Commons.Memory;
 using cp = Torravan.Platform.Commons.Protocols;
 using CommonsConnection = Torravan.Platform.Commons.Connection;
 using CommonsProtocols = Torravan.Platform.Commons.Protocols;
@@ -9,7 +8,6 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Voice.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
-using Torravan.Platform.Voice.Protocols.TServerCommon;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 

@@ -1,13 +1,8 @@
 using System;
 
-using Torravan.Platform.Commons.Memory;
-using Torravan.Platform.Commons.Serialization;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Events;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-using Torravan.Platform.Voice.Protocols.Internal.Serialization.TServer;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Voice.Protocols.TServer; 

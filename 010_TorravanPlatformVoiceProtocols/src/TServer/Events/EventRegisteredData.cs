@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using System.Collections;
-using Torravan.Platform.Commons.Transport;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Commons.Protocols;

@@ -3,7 +3,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Serializers;
 using Torravan.Platform.Voice.Protocols.TServer;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events {

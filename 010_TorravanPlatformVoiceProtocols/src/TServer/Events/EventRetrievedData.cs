@@ -7,7 +7,6 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
     using Torravan.Platform.Commons.Protocols;
     using Torravan.Platform.Commons.Protocols.Internal;
     using Torravan.Platform.Voice.Protocols.Internal;
-    using Torravan.Platform.Commons.Protocols.Internal.CustomDataModel;
 
     /// <summary>
     /// Holds the fields of one retrieved-data event in a name-keyed dictionary. Fields whose wire

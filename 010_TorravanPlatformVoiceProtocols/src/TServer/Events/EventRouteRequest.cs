@@ -31,7 +31,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 	/// </p>
 	/// </summary>
 	[Serializable]
-    public abstract class EventRouteRequest : AbstractMessageBase, TServerEvent
+    public abstract class EventRouteRequest : AbstractMessageBase, IMessage, TServerEvent
 	{
 		/// <summary>
 		/// Name and Id return this constant. The Name property and the protocol layer identify the

@@ -991,7 +991,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 				true);
 
 			attrsInfo["Time"] = new AttributeInfo(
-				typeof(Torravan.Platform.Commons.Protocols.TimeStamp), 
+				typeof(Torravan.Platform.Voice.Protocols.TServer.TimeStamp), 
 				"Time", 
 				"",
 				false, 

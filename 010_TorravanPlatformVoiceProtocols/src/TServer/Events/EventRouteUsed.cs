@@ -35,7 +35,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 	/// </p>
 	/// </summary>
 	[Serializable]
-	public abstract class EventRouteUsed : AbstractMessageBase, TServerEvent
+	public abstract class EventRouteUsed : AbstractMessageBase, IMessage, TServerEvent
 	{
 		/// <summary>
 		/// Name and Id return this constant, and the protocol layer identifies the event by this

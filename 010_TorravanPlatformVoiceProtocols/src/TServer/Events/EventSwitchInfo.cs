@@ -13,7 +13,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
     /// live in that subclass.
     /// </summary>
     [Serializable]
-    public abstract class EventSwitchInfo : AbstractMessageBase, TServerEvent
+    public abstract class EventSwitchInfo : AbstractMessageBase, IMessage, TServerEvent
     {
         /// <summary> Name of [EventSwitchInfo] message </summary>
         public const string MessageName = "EventSwitchInfo";

@@ -12,7 +12,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 	/// </summary>
 	[Serializable]
 	public abstract class EventTransactionStatus : 
-		AbstractMessageBase, TServerEvent
+		AbstractMessageBase, IMessage, TServerEvent
 	{
 		/// <summary>
 		/// Event Name.

@@ -1,7 +1,5 @@
 using System;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Custom.Attributes;
-using Torravan.Platform.Commons.Representation;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;

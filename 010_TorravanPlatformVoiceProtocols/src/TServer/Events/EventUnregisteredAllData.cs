@@ -4,12 +4,9 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Collections.Binding;
-using DictionaryForBinding = Torravan.Platform.Commons.Collections.DictionaryForBinding;
-using ListForBinding = Torravan.Platform.Commons.Collections.ListForBinding;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Platform.Voice.Protocols.Internal;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
-using Torravan.Platform.Voice.Protocols.TServer.Events.Data;
 
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events

@@ -155,7 +155,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 			Torravan.Platform.Voice.Protocols.TServer.CallType propagatedCallType,
 			System.String subscriptionID,
 			Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo callHistory,
-			Torravan.Platform.Commons.Protocols.TimeStamp time
+			Torravan.Platform.Voice.Protocols.TServer.TimeStamp time
 		)
 			: this()
 		{
@@ -348,7 +348,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 			// CallHistory and Time use the shorter constructor with an empty attribute number.
 			// They do not map to a numbered wire attribute the way the other entries do.
 			attrsInfo[@"CallHistory"] = new AttributeInfo(typeof (global::Torravan.Platform.Voice.Protocols.TServer.CallHistoryInfo), @"CallHistory", "", false, true);
-			attrsInfo[@"Time"] = new AttributeInfo(typeof (Torravan.Platform.Commons.Protocols.TimeStamp), @"Time", "", false, true);
+			attrsInfo[@"Time"] = new AttributeInfo(typeof (Torravan.Platform.Voice.Protocols.TServer.TimeStamp), @"Time", "", false, true);
 		}
 
 		/// <summary>

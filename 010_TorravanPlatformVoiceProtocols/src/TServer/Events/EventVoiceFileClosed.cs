@@ -4,10 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Impl;
-using Torravan.Platform.Commons.Protocols.Internal.Exceptions;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Collections.Serializers;
 using Torravan.Platform.Commons.Collections.Binding;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events

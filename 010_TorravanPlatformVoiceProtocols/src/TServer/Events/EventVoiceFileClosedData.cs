@@ -6,7 +6,6 @@ using System.Collections.Specialized;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Protocols.Internal.Uui;
 using Torravan.Platform.Voice.Protocols.Internal;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Events

@@ -11,7 +11,6 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 	using Torravan.Platform.Commons.Connection;
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Protocols.Internal;
-	using Torravan.Platform.Commons.Protocols.Internal.Multiplexing;
 	using Torravan.Platform.Voice.Protocols.Internal;
 
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Collections;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Packaging;
 using Torravan.Platform.Voice.Protocols.Internal;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Platform.Voice.Protocols.TServer;

@@ -49,7 +49,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Dn
 			lazyParser = new CodecLazyParser(this);
 		}
 		
-		public RequestMonitorNextCallData(string thisDN, string otherDN, Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType monitorNextCallType, KeyValueCollection reasons, KeyValueCollection extensions) : this()
+		public RequestMonitorNextCallData(string thisDN, string otherDN, Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType monitorNextCallType, KeyValueCollection reasons, KeyValueCollection extensions) : this()
 		{
 			
 			properties["ThisDN"] = thisDN;
@@ -70,7 +70,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Dn
 			
 				attrsInfo["OtherDN"] = new AttributeInfo(typeof(String), "AttributeOtherDN", "24", false, false, true, false);
 			
-				attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
+				attrsInfo["MonitorNextCallType"] = new AttributeInfo(typeof(Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType), "AttributeMonitorNextCallType", "101", false, false, true, false);
 			
 				// Reasons and Extensions are key-value collections with their own codec.
 				attrsInfo["Reasons"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
@@ -78,7 +78,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Dn
 				attrsInfo["Extensions"] = new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
 			}
 		
-		public RequestMonitorNextCallData(string thisDN, string otherDN, Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType monitorNextCallType) : this()
+		public RequestMonitorNextCallData(string thisDN, string otherDN, Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType monitorNextCallType) : this()
 		{
 			
 			properties["ThisDN"] = thisDN;
@@ -152,17 +152,17 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Dn
 		}
 		
 		
-		public override Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType MonitorNextCallType
+		public override Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType MonitorNextCallType
 		{
 			get 
 			{
 				if(properties.Contains("MonitorNextCallType"))
 				{
-				     return (Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType)properties["MonitorNextCallType"];
+				     return (Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType)properties["MonitorNextCallType"];
 				}
 				else 
 				{
-					return (Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType) Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType));
+					return (Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType) Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType));
 				}
 			}
 			set
@@ -340,7 +340,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Dn
 				}
 				else if(string.Compare(name, "MonitorNextCallType") == 0)
 				{
-					this.properties[name] = (Torravan.Platform.Voice.Protocols.TServer.Dn.MonitorNextCallType) value;
+					this.properties[name] = (Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType) value;
 					return;
 				}
 				else if(string.Compare(name, "Reasons") == 0)

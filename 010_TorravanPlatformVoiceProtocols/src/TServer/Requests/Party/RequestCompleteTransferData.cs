@@ -6,7 +6,6 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Voice.Protocols.Internal;
 
-using Message = Torravan.Platform.Commons.Protocols.Message;
 
 
 #endregion

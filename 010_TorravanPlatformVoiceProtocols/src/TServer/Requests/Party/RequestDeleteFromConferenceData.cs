@@ -14,7 +14,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 	/// RequestDeleteFromConference message.
 	/// </summary>
 	[Serializable()]
-	sealed class RequestDeleteFromConferenceData : RequestDeleteFromConference, IDataSupport, IUpdatableProtocolId
+	sealed class RequestDeleteFromConferenceData : RequestDeleteFromConference, IDataSupport, IUpdatableProtocolId, IEndpointSupport, IProtocolDescriptionSupport, IReferenceable
 	{
 		/// <summary>
 		/// Attribute metadata keyed by property name, shared by every instance; filled once in the

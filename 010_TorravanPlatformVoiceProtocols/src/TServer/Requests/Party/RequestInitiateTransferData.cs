@@ -14,7 +14,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 	/// RequestInitiateTransfer message.
 	/// </summary>
 	[Serializable()]
-	sealed class RequestInitiateTransferData : RequestInitiateTransfer, IDataSupport, IUpdatableProtocolId
+	sealed class RequestInitiateTransferData : RequestInitiateTransfer, IDataSupport, IUpdatableProtocolId, IEndpointSupport, IProtocolDescriptionSupport, IReferenceable
 	{
 		/// <summary>
 		/// Static attribute metadata shared by all instances; the static constructor builds it once

@@ -2,7 +2,6 @@ using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Serialization;
 using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party

@@ -4,7 +4,6 @@ using Torravan.Platform.Voice.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Parsing;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 {

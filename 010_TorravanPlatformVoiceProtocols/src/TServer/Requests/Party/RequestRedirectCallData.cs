@@ -1,14 +1,10 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.CfgMessage.Codec;
-using Torravan.Platform.Voice.Protocols.Internal.Codecs;
-using Torravan.Platform.Commons.Protocols.Internal.Codecs;
 using Torravan.Platform.Commons.Collections;
 
 using System.Collections;
 
-using Torravan.Platform.Voice.Protocols.Internal.Messages.Request.Party;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 {

@@ -2,11 +2,6 @@ using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Exceptions;
-using Torravan.Platform.Commons.Serialization;
-using Torravan.Platform.Commons.Serialization.Internal;
-using Torravan.Platform.Commons.Serialization.Internal.Json;
-using Torravan.Platform.Commons.Serialization.Internal.Xml;
 using Torravan.Platform.Commons.Collections;
 
 

@@ -4,7 +4,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Platform.Voice.Protocols.Internal;

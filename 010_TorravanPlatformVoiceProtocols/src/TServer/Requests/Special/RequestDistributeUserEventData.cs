@@ -1,11 +1,9 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.CfgMessage.Codec;
 
 using System.Collections;
 
-using Torravan.Platform.Voice.Protocols.Internal.Messages.Request.Special;
 
 namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Special
 {

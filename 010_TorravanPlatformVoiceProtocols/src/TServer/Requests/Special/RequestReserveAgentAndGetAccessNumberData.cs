@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Collections;
 
 

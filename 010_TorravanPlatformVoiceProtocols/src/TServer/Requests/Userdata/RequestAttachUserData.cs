@@ -1,5 +1,4 @@
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internal.Impl.TLV;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;

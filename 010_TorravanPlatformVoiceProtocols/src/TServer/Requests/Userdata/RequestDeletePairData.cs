@@ -46,7 +46,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata
 		}
 
 		public RequestDeletePairData(System.String thisDN, 
-				Torravan.Platform.Voice.Protocols.ConnectionId connID, System.String dataKey)
+				Torravan.Platform.Voice.Protocols.TServer.ConnectionId connID, System.String dataKey)
 			: this()
 		{
 			// Null arguments are still stored as keys, so Contains reports true for them and the
@@ -63,7 +63,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata
 				"AttributeReferenceID", "2", false, false, true, false);
 			attrsInfo["ThisDN"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(System.String), 
 				"AttributeThisDN", "20", false, false, true, false);
-			attrsInfo["ConnID"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.ConnectionId), 
+			attrsInfo["ConnID"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId), 
 				"AttributeConnID", "9", false, false, true, false);
 			attrsInfo["DataKey"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(System.String), 
 				"AttributeDataKey", "52", false, false, true, false);
@@ -108,7 +108,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata
 			}
 		}
 
-		public override Torravan.Platform.Voice.Protocols.ConnectionId ConnID
+		public override Torravan.Platform.Voice.Protocols.TServer.ConnectionId ConnID
 		{
 			get
 			{
@@ -120,11 +120,11 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata
 				}
 				if (properties.Contains("ConnID"))
 				{
-					return (Torravan.Platform.Voice.Protocols.ConnectionId)properties["ConnID"];
+					return (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)properties["ConnID"];
 				}
 				else
 				{
-					return (Torravan.Platform.Voice.Protocols.ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.ConnectionId));
+					return (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.Voice.Protocols.TServer.ConnectionId));
 				}
 			}
 			set
@@ -262,7 +262,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata
 				}
 				if (0 == string.Compare(name, "ConnID"))
 				{
-					properties[name] = (Torravan.Platform.Voice.Protocols.ConnectionId)value;
+					properties[name] = (Torravan.Platform.Voice.Protocols.TServer.ConnectionId)value;
 					return;
 				}
 				if (0 == string.Compare(name, "DataKey"))
