@@ -8,6 +8,7 @@ using log4net;
 using log4net.Appender;
 using log4net.Core;
 using Torravan.Platform.Commons.Logging;
+using ILogger = Torravan.Platform.Commons.Logging.ILogger;
 using Torravan.Desktop.Infrastructure.Traces;
 
 

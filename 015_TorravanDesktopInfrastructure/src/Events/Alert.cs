@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System;
-using Torravan.Desktop.Resources;
 using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Infrastructure.Events

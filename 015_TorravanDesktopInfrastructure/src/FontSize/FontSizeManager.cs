@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 
-using Torravan.Desktop.Infrastructure.ConfigAdapter;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 
 
-using Torravan.Desktop.Infrastructure.ConfigAdapter;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 

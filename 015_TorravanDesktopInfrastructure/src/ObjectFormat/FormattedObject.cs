@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Tomers.WPF.Localization;
 namespace Torravan.Desktop.Infrastructure.ObjectFormat
 {

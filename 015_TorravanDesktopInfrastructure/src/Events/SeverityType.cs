@@ -1,0 +1,14 @@
+namespace Torravan.Desktop.Infrastructure.Events
+{
+    public enum SeverityType
+    {
+        Error,
+        Warning,
+        Message,
+        Information,
+        Track,
+        Info,
+        Warn,
+        Critical
+    }
+}
