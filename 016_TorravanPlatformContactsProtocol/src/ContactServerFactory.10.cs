@@ -390,10 +390,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.Options;
 			if(val != null)
 			{
-				// Options go through the base factory's general Marshal(object), and the result is
+				// Options go through the factory's general Marshal(object), and the result is
 				// cast. If that call returns anything other than a KeyValueCollection, the cast
 				// throws InvalidCastException instead of skipping the key.
-				aResponse.Add("Options", (KeyValueCollection)base.Marshal((object)obj.Options));
+				aResponse.Add("Options", (KeyValueCollection)Marshal((object)obj.Options));
 			}
 			return aResponse;
 		}
@@ -489,9 +489,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.Properties;
 			if(val != null)
 			{
-				// Properties rely on the same base Marshal and cast as Options, so a
+				// Properties rely on the same general Marshal and cast as Options, so a
 				// non-collection result throws here.
-				aResponse.Add("Properties", (KeyValueCollection)base.Marshal((object)obj.Properties));
+				aResponse.Add("Properties", (KeyValueCollection)Marshal((object)obj.Properties));
 			}
 			return aResponse;
 		}
@@ -533,7 +533,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.Properties;
 			if(val != null)
 			{
-				aResponse.Add("Properties", (KeyValueCollection)base.Marshal((object)obj.Properties));
+				aResponse.Add("Properties", (KeyValueCollection)Marshal((object)obj.Properties));
 			}
 			return aResponse;
 		}

@@ -3,10 +3,8 @@ using System;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 using Torravan.Platform.Commons.Protocols;
-using IProtocolFactory = Torravan.Platform.Commons.Protocols.IProtocolFactory;
 
 using Torravan.Platform.Commons.Collections;
-using MessageResponseType = Torravan.Platform.Contacts.Protocols.EventResponseType;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Commons.Collections.Binding;
 namespace Torravan.Platform.Contacts.Protocols.ContactServer

@@ -1,6 +1,3 @@
-using Torravan.Platform.Commons.Protocols.Internal.Common.Serialization;
-using Torravan.Platform.Commons.Protocols.Internal.Common.ProtocolDecoding;
-using Torravan.Platform.Commons.Protocols.Internal.Common.SessionProvider;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
@@ -96,9 +93,9 @@ public KeyValueCollection Marshal(Events.EventGetInteractionContent obj)
 	tmp = obj.EntityAttributes;
 	if (tmp != null)
 	{
-		// The cast to object picks the base factory's general Marshal rather than one of the typed
+		// The cast to object picks the factory's general Marshal rather than one of the typed
 		// overloads in this class.
-		retval.Add("EntityAttributes", base.Marshal((object)obj.EntityAttributes));
+		retval.Add("EntityAttributes", Marshal((object)obj.EntityAttributes));
 	}
 
 	tmp = obj.Attachments;

@@ -3,8 +3,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Runtime.Attributes;
-using Torravan.Platform.Commons.Protocols.Internal.Runtime.Serializers;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;

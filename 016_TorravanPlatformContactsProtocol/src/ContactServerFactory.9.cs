@@ -368,7 +368,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // Each criterion marshals itself and receives this factory, so the concrete
                 // criterion type decides its own layout. The nested result is added under the
                 // repeated "SearchCriteria" key.
-                foreach(var item in obj.SearchCriteria)
+                foreach(BaseSearchCriteria item in obj.SearchCriteria)
                 {
                     collection.Add("SearchCriteria", item.Marshal(this));
                 }
@@ -581,7 +581,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             tmpObj = obj.SearchCriteria;
             if (tmpObj != null)
             {
-                foreach(var item in obj.SearchCriteria)
+                foreach(BaseSearchCriteria item in obj.SearchCriteria)
                 {
                     // This is the same per-item, self-marshalling scheme as in
                     // RequestInteractionListGet. Criteria keep their list order.

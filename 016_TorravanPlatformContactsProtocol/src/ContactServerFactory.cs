@@ -5,7 +5,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer {
 	/// <summary>
 	/// Provides factory of UCS messages.
 	/// </summary>
-	public class ContactServerFactory : AbstractBindingFactory {
+	public partial class ContactServerFactory : AbstractBindingFactory {
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ContactServerFactory"/> class.

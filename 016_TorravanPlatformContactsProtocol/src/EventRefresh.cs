@@ -2,7 +2,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Common;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Contacts.Protocols.Internal;
 namespace Torravan.Platform.Contacts.Protocols.ContactServer
@@ -13,9 +12,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	using Torravan.Platform.Commons.Protocols;
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Contacts.Protocols.ContactServer;
-	using Torravan.Platform.Contacts.Protocols.QueryPresence;
 	using Torravan.Platform.Commons.Protocols.Internal.Custom;
-	using Torravan.Platform.OpenMedia.Protocols.OpenMediaService;
 	using Torravan.Platform.Contacts.Protocols.Internal;
 	/// <summary >
 	/// Total number of items that have been successfully updated since this refresh request attached to CS.

@@ -1,12 +1,8 @@
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internal.Marshalling;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
-using Torravan.Platform.Commons.Collections.Parsing;
 
-using Actions = System.Collections.Generic.Dictionary<Torravan.Platform.Commons.Protocols.MessageId, Torravan.Platform.Commons.Collections.Binding.IAction>;
-using Keys = System.Collections.Generic.Dictionary<Torravan.Platform.Commons.Protocols.MessageId, System.Collections.Generic.Dictionary<string, Torravan.Platform.Commons.Collections.Binding.IAction>>;
 
 #pragma warning disable 1591
 namespace Torravan.Platform.Contacts.Protocols.ContactServer {

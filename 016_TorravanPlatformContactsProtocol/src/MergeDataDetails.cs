@@ -4,7 +4,6 @@ using System.Text;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Contacts;
 using Torravan.Platform.Commons.Collections;
 
 

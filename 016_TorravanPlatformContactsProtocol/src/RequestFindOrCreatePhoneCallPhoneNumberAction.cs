@@ -1,6 +1,5 @@
  /* Generated source from template. ECalcStyleClass.CLASS XCalcStyle.BODY_STRINGS/FIELD_GETTER_SETTER/TO_STRING/POST_SERIALIZE/POST_PARSE */
 using Torravan.Platform.Commons.Collections.Binding;
-using Torravan.Platform.Commons.Collections.Marshalling;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;

@@ -2,7 +2,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Common;
 using Torravan.Platform.Contacts.Protocols.Internal;
 namespace Torravan.Platform.Contacts.Protocols.ContactServer
 {

@@ -7,7 +7,6 @@ using System.Xml.Schema;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Serializers;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections.Internal;
 using Torravan.Platform.Contacts.Protocols.Internal;

@@ -1,8 +1,6 @@
 using System.IO;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Contacts.Protocols.Messages;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
-using Torravan.Platform.Commons.Protocols.Internal.Parsing;
 
 namespace Torravan.Platform.Contacts.Protocols.ContactServer
 {
@@ -38,7 +36,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
             public IMessage CreateMessage(int id, string name)
             {
-                return ContactServerFactory.Create(name);
+                return ContactServerFactory.Create(name) as IMessage;
             }
 
             public object ProtocolData {

@@ -513,8 +513,12 @@ namespace Torravan.Platform.Commons.Protocols
                     // asynchronous registration step to consume it.
                     if (regHandler != null)
                     {
-                        ProcessRegistrationStepDelegate prsDelegate = ProcessRegistrationStep;
-                        var asyncMethod = prsDelegate.BeginInvoke(null, this);
+                        // A channel that submits its registration itself polls them in ProcessRegistration.
+                        if (!SubmitsRegistration)
+                        {
+                            ProcessRegistrationStepDelegate prsDelegate = ProcessRegistrationStep;
+                            var asyncMethod = prsDelegate.BeginInvoke(null, this);
+                        }
                     }
                     else
                     {
@@ -712,6 +716,11 @@ namespace Torravan.Platform.Commons.Protocols
                     // Cleared so the first step sends the handler's first message instead of
                     // matching replies against a message from the last connection.
                     _registeringMessage = null;                    
+                    if (SubmitsRegistration)
+                    {
+                        ThreadPool.QueueUserWorkItem(RunRegistration);
+                        return;
+                    }
                     ProcessRegistrationStepDelegate prsDelegate = ProcessRegistrationStep;
                     // Runs asynchronously, because OnOpened must go on to wait for registration
                     // completion on this thread.
@@ -921,6 +930,37 @@ namespace Torravan.Platform.Commons.Protocols
         }
 
         /// <summary>
+        /// True for a channel that overrides SubmitRegistrationMessage: its registration runs
+        /// through ProcessRegistration, the loop that calls it.
+        /// </summary>
+        private bool SubmitsRegistration
+        {
+            get
+            {
+                return GetType().GetMethod("SubmitRegistrationMessage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .DeclaringType != typeof(ClientChannel);
+            }
+        }
+
+        /// <summary>
+        /// Runs ProcessRegistration off the opening thread, with the channel negotiating so that
+        /// registration requests may be sent, and completes or aborts the handshake OnOpened waits on.
+        /// </summary>
+        private void RunRegistration(object state)
+        {
+            try
+            {
+                SetState(ChannelState.Negotiating);
+                ProcessRegistration();
+                _handshake.CompleteRegistration();
+            }
+            catch (Exception e)
+            {
+                _handshake.AbortRegistration(e);
+            }
+        }
+
+        /// <summary>
         /// Referenceable messages go through the correlator with the channel Timeout. Other
         /// messages are sent plainly and the reply is taken from regSync, which throws on timeout.
         /// A null message sends nothing and only waits for the next parked message.
@@ -932,9 +972,9 @@ namespace Torravan.Platform.Commons.Protocols
 
             if (regMessage is IReferenceable)
             {
-                // Outside Initialized or Opened the message is not sent and null is returned with
-                // a warning.
-                if (State == ChannelState.Initialized || State == ChannelState.Opened)
+                // Outside Initialized, Negotiating or Opened the message is not sent and null is
+                // returned with a warning.
+                if (State == ChannelState.Initialized || State == ChannelState.Negotiating || State == ChannelState.Opened)
                 {
                     response = DoRequest(regMessage, responseTimeout);
                 }

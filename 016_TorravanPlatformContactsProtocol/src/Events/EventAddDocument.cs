@@ -1,5 +1,5 @@
 using System;
-using Torravan.Platform.OpenMedia.Protocols.ContactServer;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using System.Runtime.Serialization.Formatters.Binary;
 using Torravan.Platform.Commons.Collections;

@@ -2,7 +2,6 @@ using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 namespace Torravan.Platform.Contacts.Protocols.ContactServer.Events

@@ -1,12 +1,7 @@
 using System;
-using Torravan.Core;
-using Torravan.Core.Options;
-using Torravan.Core.Security;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Interaction;
-using Torravan.Platform.Commons.Protocols.Internal.Voice;
 using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 

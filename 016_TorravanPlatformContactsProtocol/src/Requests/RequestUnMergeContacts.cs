@@ -5,7 +5,6 @@ using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Connection;
-using Torravan.Platform.Commons.Core;
 using Torravan.Platform.OpenMedia.Protocols;
 
 

@@ -3,7 +3,6 @@ using System.Globalization;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Outbound.Protocols.Internal;
 
 
 namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop

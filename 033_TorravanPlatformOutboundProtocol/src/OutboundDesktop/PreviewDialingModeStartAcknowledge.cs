@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Outbound.Protocols.Internal;
 
 namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Protocols.Serialization;
-using Torravan.Platform.Outbound.Protocols.Serialization.OutboundDesktop;
 #region Using directives
 
 using Torravan.Platform.Commons.Protocols.Internal;

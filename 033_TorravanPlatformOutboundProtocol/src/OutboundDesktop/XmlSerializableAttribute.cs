@@ -16,6 +16,10 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
 		{
 		}
 
+		public XmlSerializableAttribute(string name)
+		{
+		}
+
 		public ICustomTypeCodec GetCodec(Type t)
 		{
 			ICustomTypeCodec rv = null;

@@ -27,7 +27,7 @@ internal sealed class RequestRegisterCampaignData : RequestRegisterCampaign, glo
 		#region IProtocolDescriptionSupport Members
 		public string GetEnumDescription(global::System.Type enumType, int val)
 		{
-			return global::Torravan.Platform.Outbound.Protocols.OutboundServerEnumDescription.GetDescription(enumType, val);
+			return global::Torravan.Platform.Outbound.Protocols.OutboundServer.OutboundServerEnumDescription.GetDescription(enumType, val);
 		}
 		#endregion
 		/// <summary>
@@ -325,7 +325,7 @@ internal sealed class RequestUnregisterCampaignData : RequestUnregisterCampaign,
 		#region IProtocolDescriptionSupport Members
 		public string GetEnumDescription(global::System.Type enumType, int val)
 		{
-			return global::Torravan.Platform.Outbound.Protocols.OutboundServerEnumDescription.GetDescription(enumType, val);
+			return global::Torravan.Platform.Outbound.Protocols.OutboundServer.OutboundServerEnumDescription.GetDescription(enumType, val);
 		}
 		#endregion
 		/// <summary>
@@ -571,7 +571,7 @@ internal sealed class RequestForceUnloadCampaignData : RequestForceUnloadCampaig
 		#region IProtocolDescriptionSupport Members
 		public string GetEnumDescription(global::System.Type enumType, int val)
 		{
-			return global::Torravan.Platform.Outbound.Protocols.OutboundServerEnumDescription.GetDescription(enumType, val);
+			return global::Torravan.Platform.Outbound.Protocols.OutboundServer.OutboundServerEnumDescription.GetDescription(enumType, val);
 		}
 		#endregion
 		/// <summary>
@@ -822,7 +822,7 @@ internal sealed class RequestCompleteCampaignData : RequestCompleteCampaign, glo
 		#region IProtocolDescriptionSupport Members
 		public string GetEnumDescription(global::System.Type enumType, int val)
 		{
-			return global::Torravan.Platform.Outbound.Protocols.OutboundServerEnumDescription.GetDescription(enumType, val);
+			return global::Torravan.Platform.Outbound.Protocols.OutboundServer.OutboundServerEnumDescription.GetDescription(enumType, val);
 		}
 		#endregion
 		/// <summary>

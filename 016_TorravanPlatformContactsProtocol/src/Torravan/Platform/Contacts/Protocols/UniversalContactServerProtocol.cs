@@ -7,7 +7,6 @@ using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Parsing;
 using Torravan.Platform.Contacts.Protocols.Internal;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.OpenMedia.Protocols;
