@@ -209,7 +209,7 @@ namespace Torravan.Platform.WebMedia.Protocols {
         }
 
         /// <summary>
-        /// Before sending a notify request, a Normal notice is changed. If it has text it goes out
+        /// Before sending a notify request, a notice of type None is changed. If it has text it goes out
         /// as Custom. If its text is empty the notice is removed. Any other request is sent
         /// unchanged.
         /// </summary>
@@ -219,9 +219,9 @@ namespace Torravan.Platform.WebMedia.Protocols {
             {
                 RequestNotify theMes = (RequestNotify)message;
                 if (theMes.NoticeText != null 
-                    && theMes.NoticeText.NoticeType == NoticeType.Normal)
+                    && theMes.NoticeText.NoticeType == NoticeType.None)
                 {
-                    // Text is not checked for null here, so a Normal notice with null Text throws.
+                    // Text is not checked for null here, so a None notice with null Text throws.
                     if (theMes.NoticeText.Text.Length != 0)
                         theMes.NoticeText.NoticeType = NoticeType.Custom;
                     else

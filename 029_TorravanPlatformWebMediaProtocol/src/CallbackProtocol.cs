@@ -1,11 +1,9 @@
 using System;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Connection.Bos;
 using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.WebMedia.Protocols.Callback;
 using Torravan.Platform.Commons.Connection.Xml;
-using Torravan.Platform.Commons.Memory;
 
 namespace Torravan.Platform.WebMedia.Protocols
 {

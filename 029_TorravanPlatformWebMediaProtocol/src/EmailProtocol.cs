@@ -1,6 +1,5 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.ClientChannel;
 using Torravan.Platform.Commons.Connection.Xml;
 
 using Torravan.Platform.WebMedia.Protocols.Email;

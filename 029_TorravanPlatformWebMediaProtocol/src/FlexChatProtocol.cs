@@ -2,7 +2,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Connection.Xml;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.ClientChannel;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.WebMedia.Protocols.FlexChat;
 using Torravan.Platform.WebMedia.Protocols.FlexChat.Events;

@@ -5,7 +5,6 @@ using System.Xml.XPath;
 using System.Runtime.InteropServices;
  
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Connection.Xml;
 using Torravan.Platform.Commons.Protocols.Internal;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Xml;
-using Torravan.Platform.Commons.Strings;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;

@@ -170,7 +170,7 @@ namespace Torravan.Platform.WebMedia.Protocols.EspEmail
         /// Reverse of ToEnum. A null input gives null, and so does any ErrorCodes value without a
         /// branch below, so new enum members need a line here as well as in ToEnum.
         /// </summary>
-        public static string FromEnum(ErrorCodes? val)
+        public static string FromEnum(NullableErrorCodes val)
         {
             if (val == null)
                 return null;

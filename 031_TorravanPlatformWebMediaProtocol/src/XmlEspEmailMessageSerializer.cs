@@ -46,7 +46,7 @@ namespace Torravan.Platform.WebMedia.Protocols.EspEmail
 
 			public IMessage CreateMessage(int id, string name)
 			{
-				return EspEmailFactory.Create(name);
+				return (IMessage)EspEmailFactory.Create(name);
 			}
 
 			public object ProtocolData

@@ -1,12 +1,7 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Binary;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Xml;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Json;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 using Torravan.Platform.Commons.Collections;
 using System.IO;
 

@@ -1,7 +1,6 @@
 using System;
 
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.WebMedia.Protocols.BasicChat.Events;
 using Torravan.Platform.Commons.Protocols.Internal;

@@ -2,9 +2,7 @@ using System;
 using Torravan.Platform.WebMedia.Protocols.BasicChat.Requests;
 using Torravan.Platform.WebMedia.Protocols.BasicChat.Events;
 
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Connection.Bos;
 using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Platform.WebMedia.Protocols.BasicChat

@@ -56,7 +56,7 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
         /// Stores both values directly. Because they are already in the dictionary, the getters
         /// never parse these names for this instance.
         /// </summary>
-        public NoticeTextData(Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType noticeType, string text) : 
+        public NoticeTextData(Torravan.Platform.WebMedia.Protocols.NoticeType noticeType, string text) : 
                 this() {
             properties["NoticeType"] = noticeType;
             properties["Text"] = text;
@@ -67,7 +67,7 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
         /// </summary>
         static NoticeTextData() {
             attrsInfo = new System.Collections.Hashtable();
-            attrsInfo["NoticeType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeTypeEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType), "NoticeType", "noticeType", false, false, true, false);
+            attrsInfo["NoticeType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.NoticeTypeEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.NoticeType), "NoticeType", "noticeType", false, false, true, false);
             attrsInfo["Text"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "Text", "text", false, false, true, false);
         }
 
@@ -80,7 +80,7 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
             properties["Text"] = text;
         }
 
-        public override Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType NoticeType {
+        public override Torravan.Platform.WebMedia.Protocols.NoticeType NoticeType {
             get {
                 // The parser runs only when the wire holds the value and nothing has been stored
                 // yet. Because of that, a value set through the setter always wins over the wire
@@ -89,10 +89,10 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
                     lazyParser.Parse("NoticeType");
                 }
                 if (properties.Contains("NoticeType")) {
-                    return ((Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType)(properties["NoticeType"]));
+                    return ((Torravan.Platform.WebMedia.Protocols.NoticeType)(properties["NoticeType"]));
                 }
                 // This is reached when the value is neither stored nor on the wire.
-                return ((Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType)(Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType))));
+                return ((Torravan.Platform.WebMedia.Protocols.NoticeType)(Torravan.Platform.Commons.Protocols.Internal.NullValues.GetDefault(typeof(Torravan.Platform.WebMedia.Protocols.NoticeType))));
             }
             set {
                 properties["NoticeType"] = value;
@@ -151,7 +151,7 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
                 // string.Compare with two arguments is case-sensitive, so "noticetype" does not
                 // match here.
                 if ((string.Compare(name, "NoticeType") == 0)) {
-                    properties[name] = ((Torravan.Platform.WebMedia.Protocols.BasicChat.NoticeType)(value));
+                    properties[name] = ((Torravan.Platform.WebMedia.Protocols.NoticeType)(value));
                     return;
                 }
                 if ((string.Compare(name, "Text") == 0)) {
@@ -483,11 +483,11 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
             attrsInfo = new System.Collections.Hashtable();
             attrsInfo["PersonId"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "PersonId", "personId", false, false, true, false);
             attrsInfo["UserNickname"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "UserNickname", "userNick", false, false, true, false);
-            attrsInfo["UserType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.BasicChat.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.UserType), "UserType", "userType", false, false, true, false);
+            attrsInfo["UserType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.UserType), "UserType", "userType", false, false, true, false);
             // SecureKey carries its own flag set, which ToStringHelper reads when hide is
             // requested.
             attrsInfo["SecureKey"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "SecureKey", "secureKey", true, false, true, true);
-            attrsInfo["ProtocolType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.BasicChat.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.ProtocolType), "ProtocolType", "protocolType", false, false, true, false);
+            attrsInfo["ProtocolType"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.ProtocolType), "ProtocolType", "protocolType", false, false, true, false);
             attrsInfo["TimeZoneOffset"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "TimeZoneOffset", "timeZoneOffset", false, false, true, false);
         }
 
@@ -715,10 +715,10 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat {
             attrsInfo = new System.Collections.Hashtable();
             attrsInfo["UserId"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(string), "UserId", "userId", false, false, true, false);
             attrsInfo["TimeShift"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "TimeShift", "timeShift", false, false, true, false);
-            attrsInfo["Visibility"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.BasicChat.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.Visibility), "Visibility", "visibility", false, false, true, false);
+            attrsInfo["Visibility"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.XmlEnumCodec>(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.Visibility), "Visibility", "visibility", false, false, true, false);
             // UserData is decoded by XmlKeyValueCodec into a KeyValueCollection the first time it
             // is read.
-            attrsInfo["UserData"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.BasicChat.XmlKeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "UserData", "userData", false, false, true, false);
+            attrsInfo["UserData"] = new Torravan.Platform.Commons.Protocols.Internal.CodecAttributeInfo<Torravan.Platform.WebMedia.Protocols.XmlKeyValueCodec>(typeof(Torravan.Platform.Commons.Collections.KeyValueCollection), "UserData", "userData", false, false, true, false);
             attrsInfo["EventId"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(int), "EventId", "eventId", false, false, true, false);
             attrsInfo["UserInfo"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.UserInfo), "UserInfo", "userInfo", false, true);
             attrsInfo["MessageText"] = new Torravan.Platform.Commons.Protocols.Internal.AttributeInfo(typeof(Torravan.Platform.WebMedia.Protocols.BasicChat.MessageText), "MessageText", "msgText", false, true);

@@ -4,12 +4,10 @@ using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Connection.Xml;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Connection.Bos;
-using Torravan.Platform.Commons.Connection.Bos.Model;
+using Torravan.Platform.Commons.Connection;
 
 
 namespace Torravan.Platform.WebMedia.Protocols.Callback {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.XPath;
  
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Connection.Xml;
 using Torravan.Platform.Commons.Protocols.Internal;

@@ -3,7 +3,6 @@ using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols.Internal;
 
 namespace Torravan.Platform.WebMedia.Protocols.Callback

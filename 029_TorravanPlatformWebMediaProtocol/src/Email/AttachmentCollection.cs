@@ -2,10 +2,8 @@ using System.Collections;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Strings;
 using Torravan.Platform.WebMedia.Protocols.Email.Requests;
 
-using Torravan.Platform.WebMedia.Protocols.Email.Bindings;
 using Torravan.Platform.WebMedia.Protocols.Email.Internal;
 
 namespace Torravan.Platform.WebMedia.Protocols.Email

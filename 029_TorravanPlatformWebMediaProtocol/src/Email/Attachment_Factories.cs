@@ -1,7 +1,6 @@
 using System;
 
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Collections.Serialization;
 using Torravan.Platform.Commons.Collections.Binding;
 
 using Torravan.Platform.WebMedia.Protocols;

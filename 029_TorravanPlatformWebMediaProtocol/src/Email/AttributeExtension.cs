@@ -1,8 +1,5 @@
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Event;
-using Torravan.Platform.Commons.Protocols.Internal.ClientRequest;
-using Torravan.Platform.Commons.Protocols.Internal.ServerResponse;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Binding;
 using Torravan.Platform.WebMedia.Protocols.Email.Requests;

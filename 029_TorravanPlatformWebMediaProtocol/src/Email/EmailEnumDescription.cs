@@ -1,10 +1,6 @@
 using System;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Correction;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Event;
-using Torravan.Platform.Commons.Protocols.Internal.ClientRequest;
-using Torravan.Platform.Commons.Protocols.Internal.ServerResponse;
 
 namespace Torravan.Platform.WebMedia.Protocols.Email
 {

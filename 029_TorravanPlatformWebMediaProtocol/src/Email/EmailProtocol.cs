@@ -1,12 +1,7 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Aspect;
-using Torravan.Platform.Commons.Protocols.Internal.ClientRequest;
-using Torravan.Platform.Commons.Protocols.Internal.Correction;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.Event;
-using Torravan.Platform.Commons.Protocols.Internal.ServerResponse;
 using Torravan.Platform.WebMedia.Protocols.Email.Requests;
 using Torravan.Platform.WebMedia.Protocols.Email.Events;
 

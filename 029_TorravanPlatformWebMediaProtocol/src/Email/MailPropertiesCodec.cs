@@ -13,7 +13,7 @@ using Torravan.Platform.WebMedia.Protocols.Email.Requests;
 
 using IXmlStructureHandler = Torravan.Platform.Commons.Connection.Xml.IXmlStructureHandler;
 
-using EmailFactory = Torravan.Platform.WebMedia.Protocols.Email.Bindings.EmailFactory;
+using EmailFactory = Torravan.Platform.WebMedia.Protocols.Email.EmailFactory;
 using Torravan.Platform.WebMedia.Protocols.Email.Internal;
 
 namespace Torravan.Platform.WebMedia.Protocols.Email
@@ -35,7 +35,7 @@ namespace Torravan.Platform.WebMedia.Protocols.Email
                                             state as IDataSupport,
                                             attributeId);
 
-            KeyValueCollection dataList = GetList();
+            KeyValueCollection dataList = GetList() ?? (state as IDataSupport).Properties[ai.Name] as KeyValueCollection;
 
             // Wire layout is converted to internal layout before the factory builds the object.
             object newValue = mailKVbindingFactory.Unmarshal("", ExtToInt(dataList));

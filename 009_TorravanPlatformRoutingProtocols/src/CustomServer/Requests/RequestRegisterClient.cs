@@ -1,8 +1,6 @@
 using System;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Helpers;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 
 namespace Torravan.Platform.Routing.Protocols.CustomServer.Requests

@@ -13,9 +13,11 @@ namespace Torravan.Platform.Routing.Protocols.RoutingServer.Requests
 	/// Debug request carrying a single text message next to the reference id.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestDebugData : RequestDebug, IDataSupport
+	internal sealed class RequestDebugData : RequestDebug, IDataSupport, IEndpointSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
+		private const string ReferenceIdAttrKey = "ReferenceId";
+		private const string DebugMessageAttrKey = "DebugMessage";
 
 		private readonly CodecLazyParser lazyParser;
 

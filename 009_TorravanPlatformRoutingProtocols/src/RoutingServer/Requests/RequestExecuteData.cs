@@ -14,9 +14,11 @@ namespace Torravan.Platform.Routing.Protocols.RoutingServer.Requests
 	/// codec on first read.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestExecuteData : RequestExecute, IDataSupport
+	internal sealed class RequestExecuteData : RequestExecute, IDataSupport, IEndpointSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
+		private const string ReferenceIdAttrKey = "ReferenceId";
+		private const string EnvelopeAttrKey = "Envelope";
 
 		private readonly CodecLazyParser lazyParser;
 

@@ -7,7 +7,6 @@ using System.Xml.XPath;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
 
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Routing.Protocols.RoutingServer;

@@ -13,9 +13,13 @@ namespace Torravan.Platform.Routing.Protocols.RoutingServer.Requests
 	/// Request to run a named routing strategy for a tenant with an operation context.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestExecuteStrategyData : RequestExecuteStrategy, IDataSupport
+	internal sealed class RequestExecuteStrategyData : RequestExecuteStrategy, IDataSupport, IEndpointSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
+		private const string ReferenceIdAttrKey = "ReferenceId";
+		private const string StrategyAttrKey = "Strategy";
+		private const string TenantAttrKey = "Tenant";
+		private const string ContextAttrKey = "Context";
 
 		private readonly CodecLazyParser lazyParser;
 

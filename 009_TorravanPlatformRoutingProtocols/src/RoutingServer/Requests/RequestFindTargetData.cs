@@ -14,9 +14,18 @@ namespace Torravan.Platform.Routing.Protocols.RoutingServer.Requests
 	/// selection, virtual queue, priority and media type.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestFindTargetData : RequestFindTarget, IDataSupport
+	internal sealed class RequestFindTargetData : RequestFindTarget, IDataSupport, IEndpointSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
+		private const string ReferenceIdAttrKey = "ReferenceId";
+		private const string TenantAttrKey = "Tenant";
+		private const string TargetsAttrKey = "Targets";
+		private const string TimeoutAttrKey = "Timeout";
+		private const string StatisticAttrKey = "Statistic";
+		private const string StatisticUsageAttrKey = "StatisticUsage";
+		private const string VirtualQueueAttrKey = "VirtualQueue";
+		private const string PriorityAttrKey = "Priority";
+		private const string MediaTypeAttrKey = "MediaType";
 
 		private readonly CodecLazyParser lazyParser;
 

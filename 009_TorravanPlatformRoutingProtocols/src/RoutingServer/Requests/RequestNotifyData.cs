@@ -14,9 +14,10 @@ namespace Torravan.Platform.Routing.Protocols.RoutingServer.Requests
 	/// its attribute key, and only the reference id is declared.
 	/// </summary>
 	[Serializable]
-	internal sealed class RequestNotifyData : RequestNotify, IDataSupport
+	internal sealed class RequestNotifyData : RequestNotify, IDataSupport, IEndpointSupport, IUpdatableProtocolId, IReferenceable
 	{
 		private static readonly Hashtable attrsInfo;
+		private const string ReferenceIdAttrKey = "ReferenceId";
 
 		static RequestNotifyData()
 		{

@@ -1,11 +1,5 @@
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Binary;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Xml;
-using Torravan.Platform.Commons.Protocols.Internal.Serialization.Json;
-using Torravan.Platform.Commons.Protocols.Internal.Attributes;
-using Torravan.Platform.Commons.Protocols.Internal.Builders;
 using System;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;

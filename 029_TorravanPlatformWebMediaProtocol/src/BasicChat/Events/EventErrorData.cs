@@ -4,11 +4,8 @@ using System.Collections;
 using System.Xml.XPath;
 
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Connection.Bos;
-using Torravan.Platform.Commons.Connection.Bos.Model;
 using Torravan.Platform.Commons.Connection.Xml;
 using Torravan.Platform.Commons.Connection.Configuration;
 

@@ -1,6 +1,5 @@
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Platform.Commons.Protocols.Internal.ContainerSupport;
 
 using System;
 using Torravan.Platform.Commons.Protocols;

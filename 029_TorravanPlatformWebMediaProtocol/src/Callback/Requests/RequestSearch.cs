@@ -1,10 +1,8 @@
 using System;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Commons.Memory;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.Commons.Connection.Bos;
 
 namespace Torravan.Platform.WebMedia.Protocols.Callback.Requests
 {

@@ -5,7 +5,6 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Routing.Protocols.RoutingServer.Events;
 using Torravan.Platform.Routing.Protocols.RoutingServer.Requests;
-using Torravan.Platform.Routing.Protocols.RoutingServer.Responses;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,8 +5,6 @@ using System.Xml.XPath;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
-using Torravan.Platform.Commons.Protocols.Internal.Binding;
-using Torravan.Platform.Commons.Utilities;
 using Torravan.Platform.Routing.Protocols.RoutingServer;
 using Torravan.Platform.Commons.Connection;
 
