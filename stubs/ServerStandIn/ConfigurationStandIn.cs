@@ -1,0 +1,90 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Custom;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Configuration.Protocols;
+using Torravan.Platform.Configuration.Protocols.Types;
+
+namespace ServerStandIn
+{
+    /// <summary>
+    /// Configuration server (base port + 1): registers the client and reads the persons of
+    /// App.config (CfgPersons) as CfgLib text. The library keeps the server's side of its messages
+    /// to itself, so they are generic messages by wire id.
+    /// </summary>
+    sealed class ConfigurationStandIn : StandIn
+    {
+        // CfgLib text delimiters: open, close, and the integer, string, key-value and object marks.
+        private const char Open = '\u0017', Close = '\u0018', Int = '\u0019', Str = '\u001B', Kv = '\u001D', Obj = '\u001F';
+
+        private static readonly Hashtable Attributes = new Hashtable
+        {
+            { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
+            { "OldProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOL", "1") },
+            { "ConfObject", new AttributeInfo(typeof(string), "SATRCFG_OBJECT", "9") },
+            { "ObjectType", new AttributeInfo(typeof(int), "IATRCFG_OBJECTTYPE", "10") },
+            { "Filter", new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "BATRCFG_FILTER", "15", false, false, true, false) },
+            { "ObjectCount", new AttributeInfo(typeof(int), "IATRCFG_OBJECTCOUNT", "16") },
+            { "SessionId", new AttributeInfo(typeof(int), "IATRCFG_SESSIONNUMBER", "22") },
+            { "ServerDbid", new AttributeInfo(typeof(int), "IATRCFG_CFGSERVERDBID", "34") },
+            { "ProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOLEX", "41") }
+        };
+
+        public ConfigurationStandIn(int basePort) : base(basePort + 1, new Factory()) { }
+
+        private static IMessage Event(int id, params object[] attributes)
+        {
+            IMessage message = ProtocolUnknownMessage.Create(id, Attributes, "ReferenceId", ConfServerProtocol.Description);
+            for (int i = 0; i < attributes.Length; i += 2)
+                message[(string)attributes[i]] = attributes[i + 1];
+            return message;
+        }
+
+        private static string I(int value) { return "" + Open + Int + value + Close; }
+
+        private static string S(string value) { return "" + Open + Str + value + Close; }
+
+        /// <summary>A CfgPerson: DBID, tenant, last, first and user name, employee id, no e-mail, agent, enabled, no options.</summary>
+        private static string Person(int dbid, string[] p)
+        {
+            return "" + Open + Obj + I(dbid) + I(1) + S(p[2]) + S(p[1]) + S(p[0]) + S("E-" + dbid) + Open + Close
+                + I(2) + I(1) + Open + Kv + Close + Close;
+        }
+
+        protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
+        {
+            switch (request.Id)
+            {
+                case 49: // RequestProtocolVersion
+                    yield return Event(50, "OldProtocolVersion", "CfgProtocol 5.1.3.80");
+                    break;
+                case 3: // RequestRegisterClient
+                    yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
+                    break;
+                case 10: // RequestReadObjects: the configured persons the filter's user_name picks
+                    var filter = (KeyValueCollection)request["Filter"];
+                    string user = filter == null ? null : filter.GetAsString("user_name");
+                    var persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
+                        .Select((p, i) => new { User = p[0], Text = Person(101 + i, p) })
+                        .Where(p => (int)request["ObjectType"] == (int)CfgObjectType.CFGPerson && (user == null || user == p.User)).ToArray();
+                    yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
+                    break;
+            }
+        }
+
+        private sealed class Factory : IMessageFactory
+        {
+            public ProtocolDescription ProtocolDescription { get { return ConfServerProtocol.Description; } }
+
+            public object ProtocolData { get; set; }
+
+            public IMessage CreateMessage(int id) { return Event(id); }
+
+            public IMessage CreateMessage(int id, string name) { return Event(id); }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using Torravan.Platform.Commons.Protocols;
+
+namespace ServerStandIn
+{
+    /// <summary>
+    /// One stand-in server: a server channel of one protocol on 127.0.0.1 that answers each
+    /// request of a client with the messages of <see cref="Answer"/>; the first carries the request's
+    /// reference.
+    /// </summary>
+    abstract class StandIn : ServerChannel
+    {
+        protected StandIn(int port, IMessageFactory factory)
+            : base(new Endpoint("127.0.0.1", port), factory)
+        {
+            Received += (sender, e) =>
+            {
+                var request = (IMessage)((MessageEventArgs)e).Message;
+                Console.WriteLine("{0}: {1} #{2}", GetType().Name, request.Name, request.Id);
+                try
+                {
+                    var referenceable = request as IReferenceable;
+                    object reference = referenceable == null ? null : referenceable.RetrieveReference();
+                    foreach (IMessage reply in Answer(request, (DuplexChannel)sender))
+                    {
+                        if (reference != null && reply is IReferenceable)
+                            ((IReferenceable)reply).UpdateReference(reference);
+                        reference = null;
+                        ((DuplexChannel)sender).Send(reply);
+                    }
+                }
+                catch (Exception error)
+                {
+                    Console.WriteLine("{0}: {1}", GetType().Name, error);
+                }
+            };
+        }
+
+        protected abstract IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client);
+    }
+}
