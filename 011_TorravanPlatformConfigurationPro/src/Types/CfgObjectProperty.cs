@@ -16,6 +16,25 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGEmailAddress,
         CFGIsAgent,
         CFGState,
-        CFGUserProperties
+        CFGUserProperties,
+        CFGName,
+        CFGPassword,
+        CFGType,
+        CFGIPaddress,
+        CFGIsPrimary,
+        CFGRedundancyType,
+        CFGHostDBID,
+        CFGPort,
+        CFGBackupServerDBID,
+        CFGTimeout,
+        CFGAttempts,
+        CFGAppServerDBID,
+        CFGConnProtocol,
+        CFGTimoutLocal,
+        CFGTimoutRemote,
+        CFGMode,
+        CFGID,
+        CFGDescription,
+        CFGTransportParams
     };
 }
