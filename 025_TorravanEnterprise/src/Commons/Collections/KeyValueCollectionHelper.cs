@@ -35,8 +35,8 @@ namespace Torravan.Enterprise.Commons.Collections
 
             for (int i = 0; i < collection.Count; i++)
             {
-                string key = collection.GetKey(i);
-                object value = collection[i];
+                string key = collection.AllKeys[i];
+                object value = collection[key];
 
                 NullableInt nullableInt = value as NullableInt;
                 if (nullableInt != null)
@@ -73,7 +73,7 @@ namespace Torravan.Enterprise.Commons.Collections
             }
         }
 
-        public static Enterprise.Commons.Collections.KeyValueCollection ConvertToEnterpriseKeyValueCollection(Platform.Commons.Collections.KeyValueCollection collection)
+        public static KeyValueCollection ConvertToEnterpriseKeyValueCollection(Platform.Commons.Collections.KeyValueCollection collection)
         {
             try
             {
@@ -83,7 +83,7 @@ namespace Torravan.Enterprise.Commons.Collections
             {
                 return null;
             }
-            KeyValueCollection result = new Enterprise.Commons.Collections.KeyValueCollection();
+            KeyValueCollection result = new KeyValueCollection();
 
             // Entries are read by enumeration as DictionaryEntry with a string key.
             IEnumerator en = collection.GetEnumerator();
@@ -122,7 +122,7 @@ namespace Torravan.Enterprise.Commons.Collections
             return result;
         }
 
-        public static Enterprise.Commons.Collections.KeyValueCollection ConvertToEnterpriseKeyValueCollection(IAttributeDataManager<IDynamicAttribute> collection)
+        public static KeyValueCollection ConvertToEnterpriseKeyValueCollection(IAttributeDataManager<IDynamicAttribute> collection)
         {
             try
             {
@@ -132,7 +132,7 @@ namespace Torravan.Enterprise.Commons.Collections
             {
                 return null;
             }
-            KeyValueCollection result = new Commons.Collections.KeyValueCollection();
+            KeyValueCollection result = new KeyValueCollection();
 
             // Values are fetched by key, so if the manager holds duplicate keys each lookup may
             // return the same element.

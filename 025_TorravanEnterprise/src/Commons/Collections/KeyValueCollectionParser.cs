@@ -78,21 +78,6 @@ namespace Torravan.Enterprise.Commons.Collections
             return list.Aggregate((a, b) => a + "," + b);
         }
 
-        public static KeyValueCollection Parse(KeyValueCollection kvc)
-        {
-            if (kvc == null)
-                throw new ArgumentNullException("kvc", "input collection cannot be null");
-            string[] arr=null;
-            lock (mListLock)
-            {
-                if (list == null)
-                    InitParser();
-                // A snapshot of the list is taken under the lock, so filtering runs without
-                // holding it.
-                arr = list.ToArray();
-            }
-            return Filter(kvc, arr);
-        }
         public static Torravan.Platform.Commons.Collections.KeyValueCollection Parse(Torravan.Platform.Commons.Collections.KeyValueCollection kvc)
         {
             if (kvc == null)
@@ -217,29 +202,6 @@ namespace Torravan.Enterprise.Commons.Collections
                         // value for that key, so repeated keys do not add more entries.
                         if (!newKvc.ContainsKey(key))
                             newKvc.Add(key,value);
-                    }
-                }
-                return newKvc;
-            }
-            else
-            return kvc;
-        }
-
-        private static KeyValueCollection Filter(KeyValueCollection kvc, String[] listOfKeysToRemove)
-        {
-            if (kvc != null && kvc.Count > 0)
-            {
-                if (list == null)
-                    InitParser();
-                var newKvc = new KeyValueCollection();
-
-                foreach (var key in kvc.AllKeys)
-                {
-                    if (CheckKey(key, listOfKeysToRemove))
-                    {
-                        var value = kvc[key];
-                        if (!newKvc.ContainsKey(key))
-                            newKvc.Add(key, value);
                     }
                 }
                 return newKvc;

@@ -15,7 +15,7 @@ namespace Torravan.Enterprise.Model.Attributes
         /// Returns null when the mapping attributes are missing or incomplete, or no loaded
         /// assembly holds the target type; enumInitial must be non-null.
         /// </summary>
-        public static object EsdkToPsdk(object enumInitial)
+        public static object EsdkToPsdk(this object enumInitial)
         {
             Type enumType = enumInitial.GetType();
 

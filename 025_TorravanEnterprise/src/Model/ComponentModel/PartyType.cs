@@ -29,8 +29,9 @@ namespace Torravan.Enterprise.Model.ComponentModel
         /// <summary>
         /// An other User.
         /// </summary>
-        External
-
-    }
+        External,
+        GeneralAdmin,
+        Person,
+       }
 
 }

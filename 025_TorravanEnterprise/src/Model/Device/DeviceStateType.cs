@@ -1,5 +1,4 @@
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Model.Device.Attributes;
 using System;
 
 
@@ -35,6 +34,9 @@ namespace Torravan.Enterprise.Model.Device
 		/// <summary>
 		/// The device is unavailable.
 		/// </summary>
-		Unavailable = 5
+		Unavailable = 5,
+		Available,
+		Logined,
+		On,
 	};
 }

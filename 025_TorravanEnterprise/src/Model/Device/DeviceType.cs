@@ -37,6 +37,11 @@ namespace Torravan.Enterprise.Model.Device
 		/// The address represents a virtual Device. E.g. A ring back device, Voice mail, IVR
 		/// </summary>
 		[EnumMember()]
-		VirtualDevice = 5
+		VirtualDevice = 5,
+		ACD_Position,
+		Agent,
+		Any,
+		DeviceID,
+		Media,
 	}
 }

@@ -28,7 +28,20 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// <summary>
 		/// Value 5.
 		/// </summary>
-		Error = 5
+		Error = 5,
+		Asynchronous,
+		CONTEXT_STATE_CHANGED,
+		CONTEXT_STATE_UPDATED,
+		Cancel,
+		End,
+		Exit,
+		GetDatafromEnv,
+		HdlrAfter,
+		HdlrDuring,
+		Init,
+		InteractionDelayedPublish,
+		Synchronous,
+		ToClose,
 	}
 
 }

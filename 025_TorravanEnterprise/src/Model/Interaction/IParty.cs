@@ -1,5 +1,4 @@
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Model.CallControl;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
 using System.Collections.Generic;

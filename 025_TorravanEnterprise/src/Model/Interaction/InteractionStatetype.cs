@@ -95,6 +95,14 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// The Interaction could not be completed, because calling party is busy.
 		/// </summary>
 		[EnumMember()]
-		Busy = 13
+		Busy = 13,
+		Active,
+		Close,
+		Completed,
+		Created,
+		Failure,
+		OnHold,
+		Release,
+		Remove,
 	}
 }

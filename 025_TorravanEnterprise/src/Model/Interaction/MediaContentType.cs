@@ -16,6 +16,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// <summary>
 		/// Value 128.
 		/// </summary>
-		Multimedia=128
+		Multimedia=128,
+		FixedMsg,
+		TelephonyIp,
 	}
 }

@@ -36,6 +36,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// <summary>
 		/// Value 7.
 		/// </summary>
-		Target = 7
+		Target = 7,
+		Customer,
+		IVR,
 	};
 }

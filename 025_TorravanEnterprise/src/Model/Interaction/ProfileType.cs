@@ -28,6 +28,18 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// <summary>
 		/// Value 5.
 		/// </summary>
-		Consult = 5
+		Consult = 5,
+		Adhoc,
+		Conference,
+		Confsvc,
+		ConsultPlus,
+		EnterpriseInbound,
+		EnterpriseInboundConference,
+		EnterpriseInboundExternal,
+		EnterpriseInboundInternal,
+		ICDInbound,
+		IClientInboundAgentPlacing,
+		Monitored,
+		Monitoring,
 	}
 }

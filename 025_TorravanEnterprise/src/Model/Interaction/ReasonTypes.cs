@@ -1,7 +1,6 @@
 namespace Torravan.Enterprise.Model.Interaction
 {
 	using System;
-	using Torravan.Enterprise.Model.Contact;
 
 	/// <summary>
 	/// Flags value, but the attribute members share bits. StrategyAttribute 0x0101 is
@@ -52,7 +51,30 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// Covers every bit defined above.
 		/// </summary>
 		ALL = 0xffff,
-
+		Unknown = None,
+		Undefined = None,
+		Undifined = None,
+		ChannelMessageOut = 0x0080,
+		Channels = 0x0200,
+		ConnectionClear = 0x0400,
+		Created = 0x0800,
+		Creation = 0x1000,
+		Data = 0x2000,
+		DataProcessed = 0x4000,
+		Default = 0x8000,
+		Device = 0x10000,
+		Error = 0x20000,
+		Initial = 0x40000,
+		InnerSpawn = 0x80000,
+		Ins = 0x100000,
+		NodeInfo = 0x200000,
+		Parameter = 0x400000,
+		PartyChanged = 0x800000,
+		RemoteState = 0x1000000,
+		RouteInfo = 0x2000000,
+		Spawn = 0x4000000,
+		State = 0x8000000,
+		CallState = 0x10000000,
 	}
 
 }

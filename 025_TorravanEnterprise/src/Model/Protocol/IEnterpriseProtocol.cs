@@ -1,6 +1,5 @@
 using Torravan.Enterprise.Model.Attributes;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Protocols.Interaction;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 using System;
 using System.Collections;
@@ -90,7 +89,10 @@ namespace Torravan.Enterprise.Model.Protocol
 		/// </summary>
 		Custom = 0xffff,
 
-		All = 0xffff
+		All = 0xffff,
+		Im = 0x0040,
+		Invalid = Unknown,
+		Undefined = Unknown,
 	}
 
 

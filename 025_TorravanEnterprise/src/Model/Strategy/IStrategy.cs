@@ -1,4 +1,3 @@
-using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Interaction;
 
 namespace Torravan.Enterprise.Model.Strategy
@@ -22,6 +21,23 @@ namespace Torravan.Enterprise.Model.Strategy
 		/// Indicates the object must run a query function
 		/// </summary>
 		Request,
+		FSM,
+		Publisher,
+		Intercept,
+		Attach,
+		StrategyTypePerChannel,
+		Unknown,
+		Read = Filter,
+		Outbound = Filter,
+		Filtering = Filter,
+		Inbound = Filter,
+		INBOUND = Filter,
+		LocalStrategy = FSM,
+		Service = FSM,
+		ServiceEvent = FSM,
+		None = FSM,
+		Default = FSM,
+		Process = FSM,
 	}
 
 	/// <summary>
@@ -30,7 +46,21 @@ namespace Torravan.Enterprise.Model.Strategy
 	public enum StrategyStateType
 	{
 		Success,
-		Failure
+		Failure,
+		None,
+		Running,
+		Good = Success,
+		Bad = Failure,
+		InError = Failure,
+		Unknown = None,
+		Default = None,
+		Undefined = None,
+		STRATEGY_STATE_UNDEFINED = None,
+		NotEntered = None,
+		Initial = None,
+		Active = Running,
+		STATE_WORKING = Running,
+		ChangedState = Running,
 	}
 
 	/// <summary>

@@ -1,0 +1,54 @@
+using System;
+
+namespace Torravan.Enterprise.Exceptions
+{
+  /// <summary>
+  /// A fault of the enterprise layer; the code tells the kind of fault in the message.
+  /// </summary>
+  [Serializable]
+  public class EnterpriseException : Exception
+  {
+    public EnterpriseException(string message) : base(message) { }
+    public EnterpriseException(int errorCode, string message, Exception innerException = null) : base("[" + errorCode + "] " + message, innerException) { }
+  }
+}
+
+namespace Torravan.Enterprise.Exceptions.Broker
+{
+  /// <summary>A broker refused a subscription.</summary>
+  [Serializable]
+  public class BrokerException : EnterpriseException
+  {
+    public BrokerException(string message) : base(message) { }
+  }
+}
+
+namespace Torravan.Enterprise.Exceptions.Channel
+{
+  /// <summary>A channel could not be made, found or used.</summary>
+  [Serializable]
+  public class ChannelException : EnterpriseException
+  {
+    public ChannelException(string message) : base(message) { }
+    public ChannelException(int errorCode, string message, Exception innerException = null) : base(errorCode, message, innerException) { }
+  }
+}
+
+namespace Torravan.Enterprise.Exceptions.Strategy
+{
+  /// <summary>Why a strategy was refused.</summary>
+  public enum StrategyErrorType
+  {
+    NotFilterKind = 1,
+    WrongStrategyType = 1,
+    InvalidParameter = 2
+  }
+
+  /// <summary>A strategy that cannot be used where it was given.</summary>
+  [Serializable]
+  public class StrategyException : EnterpriseException
+  {
+    public StrategyException(string strategyName, int errorCode, string message) : base(errorCode, message) { }
+    public StrategyException(string strategyName, StrategyErrorType errorType, string message) : this(strategyName, (int)errorType, message) { }
+  }
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Torravan.Enterprise.Commons;
+using Torravan.Enterprise.Core;
+using Torravan.Enterprise.Core.Commons;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.ComponentModel;
+using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.Protocol;
+using Torravan.Enterprise.Model.Strategy;
+using Torravan.Platform.Commons.Protocols;
+
+namespace Torravan.Enterprise.Core
+{
+  /// <summary>
+  /// A data section of an interaction (its attached data and the like).
+  /// </summary>
+  [Serializable]
+  public class InteractionData : AttributeDataManager
+  {
+    public InteractionData(object owner, string section) : base(owner, section) { }
+  }
+}
+
+namespace Torravan.Enterprise.Interaction
+{
+  /// <summary>
+  /// The kind of an interaction: its media and direction.
+  /// </summary>
+  [Serializable]
+  public class InteractionType : IInteractionType
+  {
+    public InteractionType(MediaContentType mediaType, MediaDirectionType direction)
+    {
+      MediaType = mediaType;
+      Direction = direction;
+    }
+    public MediaContentType MediaType { get; private set; }
+    public MediaDirectionType Direction { get; set; }
+    public bool? Internal { get; set; }
+    public string Subtype { get; set; }
+    public string SubMediaType { get; set; }
+    public IInteractionType ShallowCopy() { return (IInteractionType)MemberwiseClone(); }
+    public IInteractionType DeepCopy() { return ShallowCopy(); }
+  }
+
+  /// <summary>
+  /// A name of a party under one of its translations.
+  /// </summary>
+  [Serializable]
+  public class PartyDescription
+  {
+    public string Name { get; set; }
+    public PartyTranslationType Description { get; set; }
+  }
+
+  /// <summary>
+  /// A party of an interaction: a device owner or a remote number.
+  /// </summary>
+  [Serializable]
+  public class Party : IParty
+  {
+    private readonly List<PartyDescription> descriptions;
+
+    public Party(string name, string displayName, PartyInfoType partyType, bool isIdentified, IDevice[] devices, bool isOwner,
+      bool isMonitored, IContext context, IRole role, IEnumerable<PartyDescription> descriptions)
+    {
+      Name = name;
+      DisplayName = displayName ?? name;
+      PartyType = partyType;
+      IsIdentified = isIdentified;
+      Device = devices ?? new IDevice[0];
+      IsOwner = isOwner;
+      IsMonitored = isMonitored;
+      Context = context;
+      Role = role;
+      this.descriptions = descriptions != null ? descriptions.ToList() : new List<PartyDescription>();
+      Attributes = new SafeIDictionary<string, IDynamicAttribute>();
+      Extensions = new SafeIDictionary<string, IExtension>();
+    }
+
+    public string Name { get; private set; }
+    public string DisplayName { get; private set; }
+    public PartyInfoType PartyType { get; private set; }
+    public IDictionary<string, IDynamicAttribute> Attributes { get; private set; }
+    public IContext Context { get; set; }
+    public IDevice[] Device { get; private set; }
+    public IInteraction Interaction { get; internal set; }
+    public IDictionary<string, IExtension> Extensions { get; private set; }
+    public bool IsOwner { get; private set; }
+    public bool IsMonitored { get; private set; }
+    public bool IsIdentified { get; private set; }
+    public IRole Role { get; private set; }
+    public bool IsUserEventParty { get; set; }
+    public bool IsTlibExtensionParty { get { return false; } }
+    public bool IsValidatedByUserEvent { get; set; }
+
+    public string Translate(PartyTranslationType description)
+    {
+      var d = descriptions.FirstOrDefault(x => x.Description == description);
+      return d != null ? d.Name : Name;
+    }
+
+    public IParty ShallowCopy() { return (IParty)MemberwiseClone(); }
+    public IParty DeepCopy() { return ShallowCopy(); }
+  }
+
+  /// <summary>
+  /// A voice interaction on devices. Its id, state, remote party and dates follow the call
+  /// events it is given.
+  /// </summary>
+  [Serializable]
+  public class Interaction : IInteraction, ISubscribeable<IEnvelope<IRequest>>
+  {
+    private readonly List<IParty> parties = new List<IParty>();
+    private bool[] actionsTransitions;
+
+    public Interaction(IEnumerable<IDevice> devices)
+    {
+      FQName = Guid.NewGuid().ToString();
+      Channels = new SafeIDictionary<string, IClientChannel>();
+      Strategy = new SafeICollection<IStrategy>();
+      Data = new InteractionDataBag(this);
+      IdType = new InteractionType(MediaContentType.MediaVoice, MediaDirectionType.Unknown);
+      var owned = devices != null ? devices.ToArray() : new IDevice[0];
+      Owner = new Party(owned.Length > 0 ? owned[0].Name : null, null, PartyInfoType.Unknown, true, owned, true, false, null, null, null);
+      AddParty(Owner);
+      StartDate = DateTime.Now;
+    }
+
+    public Interaction(IInteraction currentInteraction, IEnumerable<IDevice> devices) : this(devices)
+    {
+      if (currentInteraction == null) return;
+      Id = currentInteraction.Id;
+      RelatedId = currentInteraction.RelatedId;
+      ActiveChannel = currentInteraction.ActiveChannel;
+      foreach (var c in currentInteraction.Channels) Channels[c.Key] = c.Value;
+      State = currentInteraction.State;
+    }
+
+    public Interaction(IInteraction relatedInteraction, IEnumerable<IDevice> devices, IParty customer) : this(devices)
+    {
+      if (relatedInteraction != null)
+      {
+        RelatedId = new[] { relatedInteraction.Id };
+        ActiveChannel = relatedInteraction.ActiveChannel;
+      }
+      Customer = customer;
+      if (customer != null) AddParty(customer);
+    }
+
+    private sealed class InteractionDataBag : DataBag
+    {
+      public InteractionDataBag(object owner) : base(owner) { }
+      protected override IAttributeDataManager<IDynamicAttribute> CreateSection(string section) { return new InteractionData(Owner, section); }
+    }
+
+    private void AddParty(IParty party)
+    {
+      var p = party as Party;
+      if (p != null) p.Interaction = this;
+      lock (parties) parties.Add(party);
+    }
+
+    public IDictionary<string, IClientChannel> Channels { get; private set; }
+    public IClientChannel ActiveChannel { get; set; }
+    public object this[string name] { get { return Data["UserData"].GetElementAsObject(name); } }
+    public string FQName { get; private set; }
+    public string Id { get; private set; }
+    public IParty Owner { get; private set; }
+    public IParty Originator { get; set; }
+    public IParty Target { get; private set; }
+    public IParty Customer { get; private set; }
+    public IInteractionType IdType { get; private set; }
+    public string[] RelatedId { get; set; }
+    public InteractionStateType State { get; private set; }
+    public ProfileType Profile { get; private set; }
+    public IParty[] Parties { get { lock (parties) return parties.ToArray(); } }
+    public object Controller { get { return null; } }
+    public ICollection<IStrategy> Strategy { get; private set; }
+    public IDataBag<IAttributeDataManager<IDynamicAttribute>> Data { get; private set; }
+    public DateTime StartDate { get; private set; }
+    public DateTime EndDate { get; private set; }
+    public string[] Queue { get; private set; }
+    public bool IsDone() { return State == InteractionStateType.Ended || State == InteractionStateType.Abandonned || State == InteractionStateType.Completed; }
+    public bool IsArchive { get { return IsDone(); } }
+    public bool[] ActionsTransitions { get { return actionsTransitions; } }
+    public void SetActionsTransitions(bool[] transitions) { actionsTransitions = transitions; }
+
+    public IPredicatable<IEnvelope<IRequest>> Filter { get { return null; } }
+
+    private static readonly Dictionary<string, InteractionStateType> States = new Dictionary<string, InteractionStateType>
+    {
+      { "EventRinging", InteractionStateType.PresentedIn }, { "EventDialing", InteractionStateType.PresentedOut },
+      { "EventEstablished", InteractionStateType.Connected }, { "EventRetrieved", InteractionStateType.Connected },
+      { "EventHeld", InteractionStateType.Held }, { "EventReleased", InteractionStateType.Ended },
+      { "EventAbandoned", InteractionStateType.Abandonned }, { "EventQueued", InteractionStateType.Queued },
+      { "EventDiverted", InteractionStateType.Redirected }, { "EventDestinationBusy", InteractionStateType.Busy }
+    };
+
+    /// <summary>
+    /// Takes a call event: the connection id names the interaction, the event gives its state
+    /// and the other party becomes its target.
+    /// </summary>
+    public void Handle(IEnvelope<IRequest> obj)
+    {
+      var msg = obj != null && obj.Header != null && obj.Header.CurrentContext != null ? obj.Header.CurrentContext.msg : null;
+      if (msg == null) return;
+      var connId = msg.Contains("ConnID") ? msg["ConnID"] : null;
+      if (Id == null && connId != null) Id = connId.ToString();
+      InteractionStateType state;
+      if (States.TryGetValue(msg.Name, out state))
+      {
+        State = state;
+        if (msg.Name == "EventDialing") ((InteractionType)IdType).Direction = MediaDirectionType.Out;
+        if (msg.Name == "EventRinging") ((InteractionType)IdType).Direction = MediaDirectionType.In;
+        if (IsDone()) EndDate = DateTime.Now;
+      }
+      var other = msg.Contains("OtherDN") ? msg["OtherDN"] as string : null;
+      if (other != null && Target == null)
+      {
+        Target = new Party(other, null, PartyInfoType.Unknown, false, null, false, false, null, null, null);
+        AddParty(Target);
+      }
+      if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
+    }
+
+    public void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      info.AddValue("Id", Id);
+      info.AddValue("FQName", FQName);
+      info.AddValue("State", State);
+    }
+
+    public IInteraction ShallowCopy() { return (IInteraction)MemberwiseClone(); }
+    public IInteraction DeepCopy() { return ShallowCopy(); }
+
+    public override string ToString() { return Id ?? FQName; }
+  }
+
+  /// <summary>
+  /// An instant messaging interaction: a voice interaction with its messages.
+  /// </summary>
+  [Serializable]
+  public class IMInteraction : Interaction, IIMInteraction
+  {
+    public IMInteraction(IEnumerable<IDevice> devices) : base(devices) { Init(); }
+    public IMInteraction(IInteraction currentInteraction, IEnumerable<IDevice> devices) : base(currentInteraction, devices) { Init(); }
+
+    private void Init()
+    {
+      IMEvent = new SafeICollection<IIMEvent>();
+      Transcript = new SafeICollection<IIMEvent>();
+    }
+
+    public ICollection<IIMEvent> IMEvent { get; private set; }
+    public ICollection<IIMEvent> Transcript { get; private set; }
+  }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using Torravan.Enterprise.Model.ComponentModel;
+using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.Protocol;
+using Torravan.Platform.Commons.Protocols;
+
+namespace Torravan.Enterprise.SwitchAbstraction
+{
+  /// <summary>
+  /// The actions a switch may or may not allow on a device or a call.
+  /// </summary>
+  public enum ProtocolAction
+  {
+    AgentGroupQuery, AgentLogin, Alternate, AnswerCall, AttachUserData, CallErrorOperation, CallbackQuery, CancelCallback, CancelCallbackByCall, CancelForward, CompleteConference, CompleteTransfer, Consult, DeleteFromConference, DeleteFromQueue, DeleteUserData, DirectCallbackQuery, DndOff, DndOn, EstablishCompanyCallback, ForwardCancel, ForwardSet, GetDeviceQuery, Hold, HoldCall, InitConference, InitTransfer, InitiateCompanyCallback, InitiateDepartmentCallback, InitiateEntityCallback, InitiateTransfer, ListenDisconnect, ListenReconnect, Login, Logout, MakeCall, MuteOff, MuteOn, MuteTransfer, NotReady, Ready, ReadyWorkMode, Reconnect, ReconnectCall, ReconnectConsultation, RedirectCall, RedirectNotReady, ReleaseCall, ReleaseInConsultation, ReleaseInConsultationTransfer, ReleaseInTransfer, Retrieve, RetrieveCall, Routing, RoutingStrategyQuery, RoutingTargetQuery, SendDTMF, SetDNDOff, SetDNDOn, SetForward, SingleStepConference, SingleStepTransfer, UpdateUserData
+  }
+
+  /// <summary>
+  /// What to do with a switch event against the request that is pending.
+  /// </summary>
+  public enum ActionMode
+  {
+    Match,
+    Compare,
+    ExtendRequest,
+    ImplicitRelease,
+    WaitNewEvent,
+    WaitPreviousEvents
+  }
+
+  /// <summary>
+  /// How a virtual device picks one of its devices.
+  /// </summary>
+  public enum DeviceModeType
+  {
+    RoundRobin
+  }
+
+  /// <summary>
+  /// Properties of switch events whose attribute differs from one switch to another.
+  /// </summary>
+  public enum HandleNameEnum
+  {
+    THIS_DN,
+    OTHER_DN,
+    THIRD_PARTY_DN
+  }
+
+  /// <summary>
+  /// What a switch does: the functions it allows and how its events answer requests.
+  /// </summary>
+  public interface ISwitchProfile
+  {
+    bool IsFunctionAvailable(object context, IMessage request);
+    object GetFunctionHandlingContext(IInteraction interaction, IInteraction relatedInteraction);
+    object GetFunctionHandlingContext(IDevice device);
+    IDevice FindVirtualDevice(IController[] controllers, IDevice[] devices, DeviceModeType mode, IMessage request);
+    string FindVirtualProperty(IMessage msg, HandleNameEnum name);
+    object FindVirtualInstruction(object guidance, IMessage request, out IMessage next, ref ActionMode action);
+  }
+
+  /// <summary>
+  /// The rules of a switch type: its profile and the device sets it groups.
+  /// </summary>
+  public interface IProtocolRule
+  {
+    string SwitchType { get; }
+    ISwitchProfile GetSwitchProfile();
+    string[] ListRawSwitches();
+    SwitchConfig[] GetSwitchConfig(string switchType);
+  }
+
+  /// <summary>
+  /// A set of device types that together make one virtual device.
+  /// </summary>
+  public class SwitchConfig
+  {
+    public SwitchConfig(DeviceType[] entry) { this.entry = entry; }
+    public DeviceType[] entry;
+    public override string ToString() { return string.Join("+", entry); }
+  }
+
+  /// <summary>
+  /// The rules of a switch that behaves the standard way: every function is allowed, an event
+  /// answers the request it carries the reference of, and properties keep their usual names.
+  /// </summary>
+  public class SimpleSwitchPolicy : IProtocolRule, ISwitchProfile
+  {
+    private int next;
+
+    public SimpleSwitchPolicy() : this(null) { }
+    public SimpleSwitchPolicy(string switchType) { SwitchType = switchType; }
+
+    public static string GetSPLSwitchName(SwitchModelType switchModel)
+    {
+      return switchModel == SwitchModelType.Unknown ? null : switchModel.ToString();
+    }
+
+    public string SwitchType { get; private set; }
+    public ISwitchProfile GetSwitchProfile() { return this; }
+    public string[] ListRawSwitches() { return Enum.GetNames(typeof(SwitchModelType)).Where(n => n != "Unknown").ToArray(); }
+    public SwitchConfig[] GetSwitchConfig(string switchType) { return new[] { new SwitchConfig(new[] { DeviceType.Extension }) }; }
+
+    public bool IsFunctionAvailable(object context, IMessage request) { return true; }
+    public object GetFunctionHandlingContext(IInteraction interaction, IInteraction relatedInteraction) { return null; }
+    public object GetFunctionHandlingContext(IDevice device) { return null; }
+
+    public IDevice FindVirtualDevice(IController[] controllers, IDevice[] devices, DeviceModeType mode, IMessage request)
+    {
+      if (devices == null || devices.Length == 0) return null;
+      return devices[(next++ & int.MaxValue) % devices.Length];
+    }
+
+    public string FindVirtualProperty(IMessage msg, HandleNameEnum name)
+    {
+      var key = name == HandleNameEnum.THIS_DN ? "ThisDN" : name == HandleNameEnum.OTHER_DN ? "OtherDN" : "ThirdPartyDN";
+      return msg != null && msg.Contains(key) ? msg[key] as string : null;
+    }
+
+    public object FindVirtualInstruction(object guidance, IMessage request, out IMessage next, ref ActionMode action)
+    {
+      next = request;
+      return guidance;
+    }
+  }
+}
