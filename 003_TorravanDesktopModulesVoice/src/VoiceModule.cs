@@ -21,7 +21,6 @@ using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.DialPlan;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.RoutingBase;
-using Torravan.Desktop.Modules.Voice.Model.Transactions;
 using Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView;
 using Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.InteractionIMView;
 using Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.InteractionVoiceView;

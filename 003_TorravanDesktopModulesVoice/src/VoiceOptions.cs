@@ -5,7 +5,6 @@ using System.Linq;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.DataProvider;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model;

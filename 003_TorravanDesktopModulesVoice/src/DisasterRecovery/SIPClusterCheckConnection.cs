@@ -17,7 +17,6 @@ using Torravan.Platform.Voice.Protocols.TServer.Requests.Special;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Desktop.WPFCommon.MessageBoxes;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;

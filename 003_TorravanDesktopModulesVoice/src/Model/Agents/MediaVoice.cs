@@ -69,14 +69,12 @@ using Torravan.Desktop.Modules.Core.Model.Contacts.Organizations;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Setup;
 
-using Torravan.Desktop.Modules.Voice.Commands;
 using Torravan.Desktop.Modules.Voice.DisplayFormat;
 using Torravan.Desktop.Modules.Voice.Model.DialPlan;
-using Torravan.Desktop.Modules.Voice.Setup;
-using Torravan.Desktop.Modules.Voice.SDK.Protocol;
 using Torravan.Desktop.Modules.Voice.DisasterRecovery;
 
 using IAgent = Torravan.Enterprise.Agent.IAgent;
+using MakeCallType = Torravan.Enterprise.Model.Interaction.MakeCallType;
 #endregion
 
 namespace Torravan.Desktop.Modules.Voice.Model.Agents

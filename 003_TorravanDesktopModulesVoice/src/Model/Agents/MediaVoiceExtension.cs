@@ -12,7 +12,6 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.Modules.Voice.Model.Parties;
 using Tomers.WPF.Localization;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Extensions;

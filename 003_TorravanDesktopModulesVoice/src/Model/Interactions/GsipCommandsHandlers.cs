@@ -9,7 +9,6 @@ using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Collections;

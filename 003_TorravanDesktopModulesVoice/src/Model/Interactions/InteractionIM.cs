@@ -37,7 +37,6 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Sounds;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
-using Torravan.Desktop.Modules.Voice.Configuration;
 
 #endregion
 

@@ -22,7 +22,6 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Platform.Configuration.Protocols;
-using Torravan.Platform.Configuration.Protocols.ConfigClasses;
 using Torravan.Enterprise.Services;
 using Torravan.Desktop.Infrastructure.Configuration;
 using System.Threading.Tasks;
@@ -46,6 +45,7 @@ using IEnterpriseInteraction = Torravan.Enterprise.Model.Interaction.IInteractio
 using AgentStatus = Torravan.Desktop.Modules.Core.Model.Agents.Status;
 using ConfigOptions = Torravan.Desktop.Infrastructure.Configuration.Options;
 using PsdkKeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollection;
+using Action = System.Action;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {

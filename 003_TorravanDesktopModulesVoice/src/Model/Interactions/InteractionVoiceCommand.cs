@@ -12,7 +12,6 @@ using Torravan.Enterprise.Model.Protocol;
 
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Voice.Model.Voice;
 using Torravan.Desktop.Modules.Voice.Model.DialPlan;
 
 using Torravan.Enterprise.Model.ServiceModel;

@@ -1,7 +1,6 @@
 using System;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Voice.Services;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Voice.Services;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {

@@ -12,7 +12,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Commons.Timing;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Principal;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions

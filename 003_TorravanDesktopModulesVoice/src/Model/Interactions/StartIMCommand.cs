@@ -21,7 +21,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.Windows;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Enterprise.Interaction;
-using Torravan.Desktop.Modules.Voice.Model.MediaContact;
 
 using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using InteractionType = Torravan.Enterprise.Interaction.InteractionType;

@@ -22,6 +22,20 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             IFormattedObject displayObject);
     }
 
+    /// <summary>
+    /// Routing-based requests made from the voice media (make call, make IM).
+    /// </summary>
+    public interface IRoutingBasedMediaVoice : IRoutingBasedVoice
+    {
+    }
+
+    /// <summary>
+    /// Routing-based requests made from a voice interaction (transfer, conference).
+    /// </summary>
+    public interface IRoutingBasedInteractionVoice : IRoutingBasedVoice
+    {
+    }
+
     public enum RoutingBaseVoiceContextCommand
     {
         None,

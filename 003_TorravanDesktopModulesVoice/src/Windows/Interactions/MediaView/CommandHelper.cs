@@ -13,17 +13,13 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.ControlArea;
-using Torravan.Desktop.Infrastructure.DataProvider;
 using Torravan.Desktop.Modules.Core.Commands.Framework;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Voice.Windows.Interactions.Voice;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Services;
-using Torravan.Desktop.Infrastructure.ServiceLocation;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Commons.Logging;
 

@@ -10,14 +10,12 @@ using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Sounds;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Enterprise.Interaction;
-using Torravan.Desktop.Modules.Voice.SubSystem.Interaction.Impl;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message;
 using Torravan.Desktop.Infrastructure.Theming;
@@ -31,14 +29,12 @@ using System.Windows.Media;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Incoming;
-using Torravan.Desktop.Modules.Voice.Model.Interactions.Impl;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionMediaView;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using System.Windows.Threading;
 
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container.Flash;
-using Torravan.Desktop.Infrastructure.Settings.Impl;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView
 {
