@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.SIPEndpointCommunication.Model;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 

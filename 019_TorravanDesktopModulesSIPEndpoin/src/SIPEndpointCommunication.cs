@@ -10,7 +10,6 @@ using System.Net;
 using System.Net.Sockets;
 
 using System.ServiceModel;
-using Resources;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using System.Threading;
@@ -20,7 +19,6 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Infrastructure.Log;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.VDI;
@@ -30,17 +28,13 @@ using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
-using Torravan.Desktop.WPFCommon.Localization;
-using Torravan.Desktop.WPFCommon.ViewModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Collections;
 using PluginsEvents = Torravan.Desktop.Modules.Core.ViewModel.Events;
 
 using Torravan.Enterprise.Model.ServiceModel;
-using Torravan.Enterprise.Communication;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.OpenMedia;
 
 
 namespace Torravan.Desktop.Modules.SIPEndpointCommunication

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Configuration.Sections.Options;
 
 namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 {

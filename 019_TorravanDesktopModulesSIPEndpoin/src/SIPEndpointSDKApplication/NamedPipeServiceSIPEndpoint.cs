@@ -8,25 +8,6 @@ using Torravan.Platform.Commons.Logging;
 namespace SIPEndpointSDKApplication
 {
 	/// <summary>
-	/// Operation request or result exchanged with the softphone over both channels.
-	/// </summary>
-	[DataContract]
-	[KnownType(typeof(System.IO.MemoryStream))]
-	public class OperationContent
-	{
-		[DataMember]
-		public String Operation { get; set; }
-		[DataMember]
-		public String Id { get; set; }
-		[DataMember]
-		public String Parameter { get; set; }
-		[DataMember]
-		public Dictionary<String, Object> Parameters { get; set; }
-		[DataMember]
-		public System.IO.MemoryStream FileContent { get; set; }
-	}
-
-	/// <summary>
 	/// Adapter that forwards calls to a named-pipe service. It allows one call at a time through a
 	/// busy flag and counts completed calls to gate device members.
 	/// </summary>

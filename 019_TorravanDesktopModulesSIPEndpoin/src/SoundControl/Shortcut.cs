@@ -6,7 +6,6 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.WPFCommon.Util.Command.GlobalCommand.Management;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 

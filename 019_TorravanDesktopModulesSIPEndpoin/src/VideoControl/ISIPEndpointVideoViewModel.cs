@@ -1,11 +1,9 @@
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using SIPEndpointSDKApplication;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.MVP;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.SIPEndpointCommunication;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels;
-using Torravan.Desktop.Modules.SIPEndpointCommunication.Model;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Configuration;
@@ -15,7 +13,6 @@ using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.WPFCommon.Converters;
 using Torravan.Desktop.WPFCommon.Controls;
 
 namespace Torravan.Desktop.Modules.SIPEndpointCommunication.VideoControl

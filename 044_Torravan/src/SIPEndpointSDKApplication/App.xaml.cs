@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Globalization;
 using System.Windows.Markup;
-using Torravan.Desktop.Infrastructure.Logs;
 using SIPEndpointSDKApplication.Channels.HTTP;
 
 namespace SIPEndpointSDKApplication

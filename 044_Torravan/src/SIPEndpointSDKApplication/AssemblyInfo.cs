@@ -138,20 +138,4 @@ namespace SIPEndpointSDKApplication
     }
     #endregion
 
-    #region Step 1bis: Define a Service Contract for Streaming
-
-    [System.ServiceModel.ServiceContract]
-    public interface IServiceSIPEndpointStreaming
-    {
-        [System.ServiceModel.OperationContract]
-        bool Stream(OperationContent operation);
-
-		[System.Runtime.Serialization.DataMemberAttribute]
-        OperationContent Result
-        {
-              get;
-              set;
-        }
-    }
-    #endregion
 }

@@ -14,7 +14,7 @@ namespace SIPEndpointSDKApplication
     /// </summary>
     public class LanguageDictionary
     {
-        public static PropertyChangedDelegate PropertyChanged;
+        public static PropertyChangedEventHandler PropertyChanged;
 
         private static XElement _dictionary;
 

@@ -15,13 +15,12 @@ using Torravan.Sip.Endpoint;
 
 using Torravan.Platform.Commons.Logging;
 using SIPEndpointSDKApplication.Channels.HTTP;
+using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 using SIPEndpointSDKApplication.Update;
-using SIPEndpointSDKApplication.Update.Registry;
 using Torravan.Platform.Logging.Configuration;
 using Torravan.Platform.Logging;
 
 using Torravan.Desktop.Infrastructure.Theming;
-using Torravan.Desktop.Infrastructure.ExtensionService;
 using Torravan.Desktop.Infrastructure;
 using Microsoft.Practices.Composite.UnityExtensions;
 using System.Reflection;
@@ -1003,7 +1002,7 @@ namespace SIPEndpointSDKApplication
                     fileConfig.Segmentation = seg;
                 }
 
-                fileConfig.MessageHeaderFormat = MessageHeaderFormat.Version2;
+                fileConfig.MessageHeaderFormat = MessageHeaderFormat.Short;
                 config.Targets.Files.Add(fileConfig);
             }
 
@@ -1019,11 +1018,11 @@ namespace SIPEndpointSDKApplication
             {
                 if (num == 0)
                 {
-                    return new ExpirationConfiguration(ExpirationStrategy.None, 0);
+                    return new ExpirationConfiguration(ExpirationStrategy.Off, 0);
                 }
                 else
                 {
-                    return new ExpirationConfiguration(ExpirationStrategy.FileCount, num);
+                    return new ExpirationConfiguration(ExpirationStrategy.NumberOfFiles, num);
                 }
             }
             return null;

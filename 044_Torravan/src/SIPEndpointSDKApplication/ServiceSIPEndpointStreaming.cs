@@ -13,20 +13,11 @@ using Torravan.Desktop.Infrastructure.ImageSize;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.Localization;
-using Torravan.Desktop.Infrastructure.LoggerHelper;
-using Torravan.Desktop.Infrastructure.Presentation;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Theming;
-using Torravan.Desktop.Modules.Core.Model.Applications;
-using Torravan.Desktop.Modules.Core.Model.OpenMedia;
-using Torravan.Desktop.Modules.Core.Model.Statistics;
-using Torravan.Desktop.Modules.Core.Model.Voice.DTMF;
-using Torravan.Desktop.Modules.InteractionWorkspace.Model;
-using Torravan.Desktop.Modules.InteractionWorkspace.Services;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Sip.Endpoint;
 using Microsoft.Practices.Unity;
-using InteractionWorkspaceSIPEndpoint.Properties;
 
 namespace SIPEndpointSDKApplication
 {

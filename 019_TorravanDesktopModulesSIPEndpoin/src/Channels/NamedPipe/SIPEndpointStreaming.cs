@@ -7,7 +7,6 @@ using System.Windows;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Misc;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Windows;

@@ -10,6 +10,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using Torravan.Platform.Commons.Logging;
 using System.Web.Script.Serialization;
+using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 
 namespace SIPEndpointSDKApplication.Channels.HTTP
 {

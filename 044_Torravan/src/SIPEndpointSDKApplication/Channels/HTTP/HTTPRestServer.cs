@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Torravan.Platform.Commons.Logging;
+using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 
 namespace SIPEndpointSDKApplication.Channels.HTTP
 {

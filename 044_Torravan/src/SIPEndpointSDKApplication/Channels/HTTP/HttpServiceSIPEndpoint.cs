@@ -4,6 +4,7 @@ using System.ServiceModel;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Sip.Endpoint;
 using System.Collections.Generic;
+using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 
 namespace SIPEndpointSDKApplication.Channels.HTTP
 {

@@ -168,6 +168,21 @@ namespace Torravan.Sip.Endpoint.Provider
         NV12,
         NV21,
         BGRA,
+        // The names the SIP application (044) uses; those without a format above take 14 and on.
+        RENDER_FORMAT_RGB555,
+        RENDER_FORMAT_RGBA,
+        RENDER_FORMAT_BGR,
+        RENDER_FORMAT_AYUV,
+        RENDER_FORMAT_P010,
+        RENDER_FORMAT_P016,
+        RENDER_FORMAT_YUY2 = YUY2,
+        RENDER_FORMAT_YV12 = YV12,
+        RENDER_FORMAT_NV12 = NV12,
+        RENDER_FORMAT_I420 = i420,
+        RENDER_FORMAT_RGB565 = RGB565,
+        RENDER_FORMAT_RGB = RGB24,
+        RENDER_FORMAT_MJPEG = MJPEG,
+        RENDER_FORMAT_BGRA = BGRA,
         /// <summary>
         /// The explicit 99 keeps Unknown apart from the sequential formats. New formats can take 14
         /// and above without clashing, provided they stay below 99.

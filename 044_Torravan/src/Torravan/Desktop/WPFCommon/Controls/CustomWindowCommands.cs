@@ -10,6 +10,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
         /// </summary>
         public static readonly ICommand MinimizeWindow = new RoutedCommand("MinimizeWindowCommand", typeof(CustomWindowCommands));
         public static readonly ICommand MaximizeWindow = new RoutedCommand("MaximizeWindowCommand", typeof(CustomWindowCommands));
+        public static readonly ICommand CloseWindow = new RoutedCommand("CloseWindowCommand", typeof(CustomWindowCommands));
         public static readonly ICommand DisplayOfficeButtonOptions = new RoutedCommand("DisplayOfficeButtonOptions", typeof(CustomWindowCommands));
     }
 }

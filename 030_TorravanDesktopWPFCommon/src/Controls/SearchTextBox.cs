@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Torravan.Desktop.WPFCommon.Controls
+{
+    /// <summary>
+    /// Text box for a search string: Enter raises Search, Escape raises Clear.
+    /// </summary>
+    public class SearchTextBox : TextBox
+    {
+        public static readonly RoutedEvent SearchEvent = EventManager.RegisterRoutedEvent("Search", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
+        public static readonly RoutedEvent ClearEvent = EventManager.RegisterRoutedEvent("Clear", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
+
+        public event RoutedEventHandler Search
+        {
+            add { AddHandler(SearchEvent, value); }
+            remove { RemoveHandler(SearchEvent, value); }
+        }
+
+        public event RoutedEventHandler Clear
+        {
+            add { AddHandler(ClearEvent, value); }
+            remove { RemoveHandler(ClearEvent, value); }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter || e.Key == Key.Escape)
+            {
+                RaiseEvent(new RoutedEventArgs(e.Key == Key.Enter ? SearchEvent : ClearEvent, this));
+                e.Handled = true;
+                return;
+            }
+            base.OnKeyDown(e);
+        }
+    }
+}
