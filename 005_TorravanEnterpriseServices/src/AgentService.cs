@@ -20,7 +20,7 @@ namespace Torravan.Enterprise.Services
 	using Model.Identity;	
 	
 	
-	using Commons.Collections;
+	using Torravan.Platform.Commons.Collections;
 
 
 	/// <summary>

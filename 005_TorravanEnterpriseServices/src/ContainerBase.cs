@@ -5,7 +5,6 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Attributes;
 using System.Collections;
 using System.Reflection;
-using Torravan.Enterprise.Framework.Configuration;
 using System.Configuration;
 using System.ComponentModel;
 using Torravan.Platform.Commons.Logging;

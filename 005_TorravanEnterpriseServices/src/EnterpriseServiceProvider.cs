@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services.Container.Unity;
-using Torravan.Enterprise.Services.Unity.UnityRegistrationChecker;
+using static Torravan.Enterprise.Services.Unity.UnityRegistrationChecker;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Unity.Configuration;
 using Torravan.Platform.Commons.Logging;

@@ -1,6 +1,6 @@
 using System;
 using Torravan.Enterprise.Core;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;

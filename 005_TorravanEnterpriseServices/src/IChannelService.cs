@@ -2,9 +2,8 @@ using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Strategy;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
-using System.ServiceModel;
 using Torravan.Enterprise.Core;
 
 namespace Torravan.Enterprise.Services

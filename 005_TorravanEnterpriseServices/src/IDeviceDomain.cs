@@ -11,6 +11,7 @@ using Torravan.Enterprise.Model.Identity;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Model.ComponentModel;
 using System.ServiceModel;
+using IClientChannel = Torravan.Enterprise.Model.Channel.IClientChannel;
 using Torravan.Enterprise.Model.Protocol;
 using System.ComponentModel;
 using Torravan.Enterprise.SwitchAbstraction;

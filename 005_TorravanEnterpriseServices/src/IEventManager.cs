@@ -3,7 +3,6 @@ using System.Linq;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Model.ComponentModel;
-using System.ServiceModel;
 
 namespace Torravan.Enterprise.Services
 {

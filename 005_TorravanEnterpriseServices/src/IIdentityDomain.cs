@@ -12,7 +12,7 @@ namespace Torravan.Enterprise.Services
     /// and ListIdentities takes an identity to enumerate from. Devices are attached per identity
     /// through SetDevice and RemoveDevice.
     /// </summary>
-    public interface IIdentityDomain : IStrategyManager<IIdentity>, IAliasManager, IRoleManager<IIdentity>
+    public interface IIdentityDomain : IStrategyManager<IIdentity>, IRoleManager<IIdentity>
     {
         IIdentity CreateIdentity(string name);
         IIdentity CreateIdentity(string name, object controller);

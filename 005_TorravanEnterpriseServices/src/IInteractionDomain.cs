@@ -110,7 +110,7 @@ namespace Torravan.Enterprise.Services
         /// </summary>
         /// <param name="interaction">The interaction.</param>
         /// <returns></returns>
-        Enterprise.Commons.Collections.KeyValueCollection GetAttachedData(IInteraction interaction);
+        Platform.Commons.Collections.KeyValueCollection GetAttachedData(IInteraction interaction);
 
         /// <summary>
         /// Sets the attached data.
@@ -127,7 +127,7 @@ namespace Torravan.Enterprise.Services
         /// <param name="interaction">The interaction.</param>
         /// <param name="data">The data.</param>
         /// <returns></returns>
-        IInteraction SetAttachedData(IInteraction interaction, Enterprise.Commons.Collections.KeyValueCollection data);
+        IInteraction SetAttachedData(IInteraction interaction, Platform.Commons.Collections.KeyValueCollection data);
 
         /// <summary>
         /// Removes the attached data.

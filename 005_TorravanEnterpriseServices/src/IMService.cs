@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Framework;
 using Torravan.Enterprise.Framework.Strategy;
 using Torravan.Enterprise.Model.Channel;
@@ -17,7 +17,6 @@ using Torravan.Enterprise.Core;
 using Microsoft.Practices.Unity;
 
 using Torravan.Platform.Voice.Protocols.TServer;
-using Torravan.Enterprise.Model.Detail;
 
 namespace Torravan.Enterprise.Services
 {

@@ -166,8 +166,33 @@ namespace Torravan.Enterprise.Services
         /// <summary>
         /// The UpdateUserData
         /// </summary>
-        UpdateUserData
-    }
+        UpdateUserData,
+        AgentGroupQuery,
+        AgentLogin,
+        CallErrorOperation,
+        CallbackQuery,
+        CancelCallback,
+        CancelCallbackByCall,
+        Consult,
+        DeleteFromQueue,
+        DirectCallbackQuery,
+        EstablishCompanyCallback,
+        GetDeviceQuery,
+        InitiateCompanyCallback,
+        InitiateDepartmentCallback,
+        InitiateEntityCallback,
+        InitiateTransfer,
+        ReadyWorkMode,
+        ReconnectConsultation,
+        RedirectNotReady,
+        ReleaseInConsultation,
+        ReleaseInConsultationTransfer,
+        ReleaseInTransfer,
+        RetrieveCall,
+        Routing,
+        RoutingStrategyQuery,
+        RoutingTargetQuery,
+       }
     
     /// <summary>
     /// Service that tells which actions are possible or supported.

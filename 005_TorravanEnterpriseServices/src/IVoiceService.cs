@@ -24,7 +24,7 @@ namespace Torravan.Enterprise.Services
     /// </summary>
     [EnterpriseService("voiceService")]
     public interface IVoiceService : IInteractionDomain, IEventManager<IVoiceService, IEnvelope<IInteraction>>,
-        IChannelMonitor<IVoiceService>, IPersistable<IInteraction>
+        IChannelMonitor<IVoiceService>, IPersistable<IInteraction>, IBrokerPublisher, IBrokerSubscriber<IEnvelope<IInteraction>>, Model.ServiceModel.IService
     {
         /// <summary>
         /// Filters are attached per interaction and listed by their type parameter.

@@ -23,13 +23,10 @@ using Torravan.Platform.Voice.Protocols.TServer.Events;
 
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Model.Identity;
-using Torravan.Enterprise.Model.LifeTimeManagement;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Model.Party;
-using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Attributes;
 using Torravan.Enterprise.Model.Channel;
 
@@ -42,8 +39,6 @@ using Torravan.Enterprise.Framework;
 using Torravan.Enterprise.SwitchAbstraction;
 
 using Torravan.Platform.Commons.Logging;
-using Torravan.Enterprise.Logger;
-using Torravan.Platform.SwitchPolicy.ExPolicy;
 
 
 namespace Torravan.Enterprise.Services
@@ -54,7 +49,7 @@ namespace Torravan.Enterprise.Services
     /// switch policy through ArePossible and IsPossible, and from server-reported capabilities
     /// through IsCapable and AreCapable. It also wraps a child dependency container.
     /// </summary>
-    public class PSTServiceImpl : IPSTService
+    public partial class PSTServiceImpl : IPSTService, IEnterpriseServiceProvider
     {
         #region members
         private IEnterpriseServiceProvider m_LocalContainer;
@@ -1077,7 +1072,7 @@ namespace Torravan.Enterprise.Services
                     // through to null.
                     case 93:
                         EventServerInfo evt = eventServerInfo as EventServerInfo;
-                        Torravan.Platform.Voice.Protocols.EventMask capabilitiesMask = evt.Capabilities;
+                        Torravan.Platform.Voice.Protocols.TServer.EventMask capabilitiesMask = evt.Capabilities;
                         return ConvertMask(capabilitiesMask);
                 }
             }
@@ -1090,7 +1085,7 @@ namespace Torravan.Enterprise.Services
         /// slots, so any action value below 512 indexes into it, and actions not listed below stay
         /// false. Each line copies the mask bit at the given position into that action's slot.
         /// </summary>
-        public bool[] ConvertMask(Torravan.Platform.Voice.Protocols.EventMask mask)
+        public bool[] ConvertMask(Torravan.Platform.Voice.Protocols.TServer.EventMask mask)
         {
             bool[] binMask = new bool[512];
 

@@ -1,4 +1,3 @@
-using Torravan.Enterprise.Core.Builder;
 using Torravan.Enterprise.Model.ComponentModel;
 
 namespace Torravan.Enterprise.Services

@@ -4,7 +4,6 @@ using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Exceptions;
 using Torravan.Enterprise.Framework;
-using Torravan.Enterprise.Framework.LinqExtension;
 using Torravan.Enterprise.Framework.StateMachine;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ComponentModel;
@@ -21,11 +20,7 @@ using Torravan.Platform.Voice.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Platform.Voice.Protocols.TServer.Requests;
-using Torravan.Platform.Voice.Protocols.TServer.Responses;
 using Torravan.Platform.SwitchPolicy;
-using Torravan.Platform.SwitchPolicy.Events;
-using Torravan.Platform.SwitchPolicy.Configuration;
-using IADU=Torravan.Enterprise.Model.Detail;
 
 namespace Torravan.Enterprise.Services
 {

@@ -28,7 +28,7 @@ namespace Torravan.Enterprise.Services
     /// </summary>
     public class SupervisorService :
                     CustomSubscriber<IEnvelope<ISupervisorInfo>>,
-                    ISupervisorService
+                    ISupervisorService, ISubscribeable<IEnvelope<IRequest>>
     {
         #region Properties
 

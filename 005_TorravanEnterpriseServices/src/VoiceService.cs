@@ -33,6 +33,7 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Processor;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Voice.Protocols;
+using ConnectionId = Torravan.Platform.Voice.Protocols.TServer.ConnectionId;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata;
 
 using Torravan.Enterprise.Services.Commons;
@@ -967,7 +968,7 @@ namespace Torravan.Enterprise.Services
 		/// </summary>
 		/// <param name="interaction">The interaction.</param>
 		/// <returns></returns>
-		public Enterprise.Commons.Collections.KeyValueCollection GetAttachedData(IInteraction interaction)
+		public Platform.Commons.Collections.KeyValueCollection GetAttachedData(IInteraction interaction)
 		{
             if (interaction == null)
             {
@@ -1050,12 +1051,12 @@ namespace Torravan.Enterprise.Services
 
 						requestUserData.UserData.Add(key, rawData);
 					}
-					else if (typeof(Enterprise.Commons.Collections.KeyValueCollection) == paramValue)
+					else if (typeof(Platform.Commons.Collections.KeyValueCollection) == paramValue)
 					{
                         // An enterprise collection replaces the whole UserData and the key
                         // argument is ignored. A value of this type therefore sends all of its
                         // pairs at top level.
-                        requestUserData.UserData = KeyValueCollectionHelper.ConvertToPSDKKeyValueCollection((Enterprise.Commons.Collections.KeyValueCollection)parameter.Value);
+                        requestUserData.UserData = KeyValueCollectionHelper.ConvertToPSDKKeyValueCollection((Platform.Commons.Collections.KeyValueCollection)parameter.Value);
 					}
 				}
 				// Release, Remove and Failure count as finished. For those states the request is
@@ -1109,7 +1110,7 @@ namespace Torravan.Enterprise.Services
 		/// <param name="interaction">The interaction.</param>
 		/// <param name="data">The data.</param>
 		/// <returns></returns>
-		public IInteraction SetAttachedData(IInteraction interaction, Enterprise.Commons.Collections.KeyValueCollection data)
+		public IInteraction SetAttachedData(IInteraction interaction, Platform.Commons.Collections.KeyValueCollection data)
 		{
 			if (interaction == null)
 			{

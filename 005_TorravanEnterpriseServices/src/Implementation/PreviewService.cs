@@ -4,19 +4,17 @@ using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Agent;
 using System.Globalization;
 using Torravan.Enterprise.Exceptions.Protocol;
 using Microsoft.Practices.Unity;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Enterprise.Services.Implementation
 {

@@ -1,10 +1,5 @@
 using System;
 using Torravan.Enterprise.Agent;
-using Torravan.Enterprise.AgentGroup;
-using Torravan.Enterprise.Core.Controls;
-using Torravan.Enterprise.Core.StateAndEvent;
-using Torravan.Enterprise.Model.Connection;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Identity;
 using Torravan.Enterprise.Model.Strategy;

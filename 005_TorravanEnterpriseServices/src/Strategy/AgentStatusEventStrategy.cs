@@ -19,6 +19,7 @@ using Torravan.Enterprise.Core;
 
 namespace Torravan.Enterprise.Services.Strategy
 {
+    using MediaType = Torravan.Enterprise.Model.Protocol.MediaType;
     /// <summary>
     /// Turns a telephony event carried in an envelope into agent state changes on the agent's
     /// controllers. It keeps per-call results in fields (Reasons, State, EventAllowed), so one

@@ -9,16 +9,12 @@ using Torravan.Enterprise.Commons;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.FilteringEngine;
 
-using Torravan.Enterprise.Commons.GenericFilter;
-using Torravan.Enterprise.Commons.Filter;
 using Torravan.Enterprise.Framework;
 using Torravan.Enterprise.Framework.Attributes;
 
 using Platform = Torravan.Platform;
 using Model = Torravan.Enterprise.Model;
-using Torravan.Enterprise.Model.Switch;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Model.Envelope;
@@ -26,7 +22,6 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Services.Commons;
-using Torravan.Enterprise.Core.ExtendedProperty;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Core.Commons;
 

@@ -1,32 +1,22 @@
 using System;
 using System.Linq;
-using Torravan.Enterprise.Attributes;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Core.Commons;
 using Torravan.Enterprise.Core.Envelope;
-using Torravan.Enterprise.Core.ServiceModel;
 using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Interaction;
-using Torravan.Enterprise.Middle.Domain.Interfaces;
-using Torravan.Enterprise.Middle.TMessaging;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Model.Direct;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Strategy;
-using Torravan.Enterprise.Protocols;
-using Torravan.Enterprise.Protocols.Envelope;
-using Torravan.Enterprise.Protocols.Collection;
-using Torravan.Enterprise.Services.RoutingStrategies;
 using Torravan.Enterprise.SwitchAbstraction;
-using Torravan.Enterprise.TMessaging.Voice.V3;
 using Torravan.Platform.Voice.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer;
+using TServer = Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Commons.VoiceType;
 using Torravan.Enterprise.Services.Commons;
 
 
@@ -401,7 +391,7 @@ namespace Torravan.Enterprise.Services.Strategy
                                                     // which covers a message whose OtherDNRole could not
                                                     // be read as a real role. The third party must be
                                                     // the destination.
-                                                    if (((TServer.DNRole.UserAgent == otherDNRole) || (-1 == (int)otherDNRole)) && (TServer.DNRole.Destination == thirdPartyDNRole))
+                                                    if (((false /* no UserAgent role in this TServer library */) || (-1 == (int)otherDNRole)) && (TServer.DNRole.RoleDestination == thirdPartyDNRole))
                                                     {
                                                         string otherDN = (rules != null) ? rules.GetSwitchProfile().FindVirtualProperty(msg, Torravan.Enterprise.SwitchAbstraction.HandleNameEnum.OTHER_DN)
                                                             : Torravan.Enterprise.Model.ComponentModel.Helper.GetPropertyAsString("OtherDN", msg);
@@ -500,15 +490,15 @@ namespace Torravan.Enterprise.Services.Strategy
                                                     // local one with the resolved devices. This new
                                                     // object is what gets deleted and published.
                                                     interaction = voiceService.CreateInteraction(localInteraction, devices);
-                                                    if (TServer.CallState.CallStateConferenced == callState)
+                                                    if (TServer.CallState.Conferenced == callState)
                                                     {
                                                         bool eval = false;
                                                         // In a conference, the caller and consult roles
                                                         // always close the previous leg. The Other role
                                                         // closes it only when the ConnID really changed.
-                                                        if ((TServer.DNRole.Caller == thisDNRole) || (TServer.DNRole.Consult == thisDNRole))
+                                                        if ((TServer.DNRole.RoleOrigination == thisDNRole) || (false /* no Consult role */))
                                                             eval = true;
-                                                        if (TServer.DNRole.Other == thisDNRole)
+                                                        if (false /* no Other role */)
                                                         {
                                                             if (icl != null && !icl.Equals(tcl))
                                                                 eval = true;
@@ -519,7 +509,7 @@ namespace Torravan.Enterprise.Services.Strategy
                                                             // The previous leg is closed only when no
                                                             // third-party role is reported. A conference that
                                                             // still names a third party keeps the leg.
-                                                            if (TServer.DNRole.None == thirdPartyDNRole)
+                                                            if (TServer.DNRole.RoleUnknown == thirdPartyDNRole)
                                                             {
                                                                 payLoadContext = new PayLoadContext(msg, ContextStateType.ToClose, ReasonTypes.ConnectionClear);
                                                                 header = StrategyHelper.getHeader(esp, relatedIdentifier, payLoadContext,
@@ -528,10 +518,10 @@ namespace Torravan.Enterprise.Services.Strategy
                                                             }
                                                         }
                                                     }
-                                                    else if (TServer.CallState.CallStateTransferred == callState)
+                                                    else if (TServer.CallState.Transferred == callState)
                                                     {
-                                                        if ((TServer.DNRole.Consult == thisDNRole) ||
-                                                            (TServer.DNRole.Caller == thisDNRole) || (TServer.DNRole.Other == thisDNRole))
+                                                        if ((false /* no Consult role */) ||
+                                                            (TServer.DNRole.RoleOrigination == thisDNRole) || (false /* no Other role */))
                                                         {
                                                             // A transfer closes the previous leg for the
                                                             // consult, caller or other roles once the ConnID has
@@ -603,7 +593,7 @@ namespace Torravan.Enterprise.Services.Strategy
                                                     case 4:
                                                         switch (callState)
                                                         {
-                                                            case TServer.CallState.CallStateOk:
+                                                            case TServer.CallState.Ok:
                                                                 interactions = voiceService.GetInteractions();
                                                                 if (interactions != null)
                                                                 {

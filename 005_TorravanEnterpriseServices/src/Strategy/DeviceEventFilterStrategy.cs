@@ -5,6 +5,7 @@ using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Strategy;
+using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons;
 using System.Globalization;
 using Torravan.Enterprise.Core.Commons;
@@ -82,13 +83,12 @@ namespace Torravan.Enterprise.Services.Strategy
             {
               // These events are always accepted, whatever the device, but EventAllowed is
               // cleared.
-              case (int)EventParameterTypes.EventDestinationBusy:
-              case (int)EventParameterTypes.EventError:
-              case (int)EventParameterTypes.EventNotReadyForNetworkCalls:
+              case Torravan.Platform.Voice.Protocols.TServer.Events.EventDestinationBusy.MessageId:
+              case Torravan.Platform.Voice.Protocols.TServer.Events.EventError.MessageId:
                 blockEvent = true;
                 m_EventAllowed = false;
                 break;
-              case (int)EventParameterTypes.EventPartyChanged:
+              case Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyChanged.MessageId:
               default:
                 // With no device, or no value for m_key, the event is not accepted and
                 // EventAllowed keeps its previous value.

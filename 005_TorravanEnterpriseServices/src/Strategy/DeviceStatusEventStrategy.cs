@@ -5,7 +5,6 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Model.ServiceModel;
 
-using Torravan.Platform.Commons.Attributes;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
@@ -480,7 +479,7 @@ namespace Torravan.Enterprise.Services.Strategy
 							// AS OF TServer Version 7.1 Reactive Routing and
 							// newly implemented Parallel Ringing will return
 							// different Call Forwarding - New AddressInfoStatus
-							ForwardMode forwardMode = ForwardMode.Unknown;
+							ForwardMode forwardMode = ForwardMode.None;
 							// ForwardMode wins over AddressInfoStatus when both are present. With
 							// neither, the mode is Unknown.
 							if (msg["ForwardMode"] != null)

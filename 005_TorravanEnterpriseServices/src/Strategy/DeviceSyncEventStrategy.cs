@@ -9,7 +9,6 @@ using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Core.Commons;
-using Torravan.Enterprise.Utility;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Enterprise.Model.Channel;
@@ -18,7 +17,6 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Enterprise.Model.Device;
 using System.Globalization;
-using Torravan.Enterprise.Services.Pst;
 
 namespace Torravan.Enterprise.Services.Strategy
 {
@@ -191,7 +189,6 @@ namespace Torravan.Enterprise.Services.Strategy
 
                             case EventPartyChanged.MessageId:
                             case EventRegistered.MessageId:
-                            case EventRegisterFailed.MessageId:
 
                                 if (null != m_log)
                                     m_log.Debug("Processing msg " + msg.Name);
@@ -257,7 +254,7 @@ namespace Torravan.Enterprise.Services.Strategy
 										// Register failed: query the address again. Registered:
 										// activate. Party changed: query first, then activate even
 										// if already registered.
-										if (msg.Id == EventRegisterFailed.MessageId)
+										if (msg.Name == "EventRegisterFailed")
 										{
 											StrategyHelper.QueryAddress(inputDevice, channel);
 										}

@@ -5,7 +5,6 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Model.ServiceModel;
 
-using Torravan.Platform.Commons.Attributes;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Voice.Protocols.TServer.Events;

@@ -256,11 +256,8 @@ namespace Torravan.Enterprise.Services.Strategy
                         // returns true.
                         switch (msg.Id)
                         {
-                            case EventResponse.MessageId:
-                                break;
                             case EventLinkConnected.MessageId:
                             case EventLinkDisconnected.MessageId:
-                            case EventHistoryLog.MessageId:
                                 // The events are filtered
                                 break;
                             default:

@@ -206,7 +206,7 @@ namespace Torravan.Enterprise.Services.Strategy
                   // device.
                   IMessage rawmsg = (envelope.Header.CurrentContext != null) ? envelope.Header.CurrentContext.RawRequest : null;
 
-                  if (rawmsg != null && (rawmsg.Id == (uint)EventParameterTypes.EventRouteRequest || rawmsg.Id == (uint)EventParameterTypes.EventNetworkCalled))
+                  if (rawmsg != null && (rawmsg.Id == Torravan.Platform.Voice.Protocols.TServer.Events.EventRouteRequest.MessageId || rawmsg.Name == "EventNetworkCalled"))
                     // This device explicitly targeted by message
                     contextable.SupervisorClientId = mmClientId;
 

@@ -459,7 +459,7 @@ namespace Torravan.Enterprise.Services.Strategy
                 }
             }
 
-            return DeviceStateType.Unknow;
+            return DeviceStateType.Unknown;
         }
 
         /// <summary>

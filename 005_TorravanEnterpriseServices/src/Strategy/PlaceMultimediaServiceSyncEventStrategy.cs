@@ -13,10 +13,8 @@ using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Model.Endpoint;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Sender;
 using Torravan.Enterprise.Model.Strategy;
 
 namespace Torravan.Enterprise.Services.Strategy

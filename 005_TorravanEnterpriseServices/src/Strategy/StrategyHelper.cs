@@ -18,7 +18,6 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Identity;
 using Torravan.Enterprise.Model.Protocol;
 
-using Torravan.Enterprise.Model.State;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Interaction;
 
@@ -338,7 +337,7 @@ namespace Torravan.Enterprise.Services.Strategy
             return MediaType.Invalid;
         }
 
-        public static void Activate(IDevice device, IClientChannel channel, Torravan.Enterprise.Commons.Collections.KeyValueCollection extensions)
+        public static void Activate(IDevice device, IClientChannel channel, Torravan.Platform.Commons.Collections.KeyValueCollection extensions)
         {
             // The protocol lookups throw a ChannelException when the channel has no "device"
             // protocol or no request of this name. The checks on the device come after this, so

@@ -226,10 +226,6 @@ namespace Torravan.Enterprise.Services.Strategy
                                 break;
                             // Accepted but not published. Processing goes on (false) and
                             // EventAllowed stays false.
-                            case EventConnInfoChanged.MessageId:
-                                m_EventAllowed = false;   
-                                shouldWeTerminate = false; 
-                                break;
                             case EventPartyInfo.MessageId:
                                 {
                                     EventPartyInfo evt = msg as EventPartyInfo;
@@ -239,7 +235,7 @@ namespace Torravan.Enterprise.Services.Strategy
                                         // CallInfoType at all, is applied. Any other type leaves
                                         // the flags as they were and returns true.
                                         if (null == msg["CallInfoType"]
-                                            || CallInfoType.Aggregated == evt.CallInfoType)
+                                            || CallInfoType.PartiesQuery == evt.CallInfoType)
                                         {
                                             connId = Helper.GetPropertyAsString(kConnId, msg);
                                             // The interaction key is the connection ID joined to
@@ -422,8 +418,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                     //
                                     // filter only DN event
                                     //
-                                    if (AddressType.GeneralTN == addressType
-                                        || AddressType.Routing == addressType
+                                    if (AddressType.DN == addressType
+                                        || AddressType.RouteDN == addressType
                                         || AddressType.DN == addressType)
                                     {
                                         int dataUpdated = 0;
@@ -612,7 +608,7 @@ namespace Torravan.Enterprise.Services.Strategy
                                                     // Aggregated call query sent once the interaction
                                                     // exists, whether it was just created or already
                                                     // known.
-                                                    var evtQueryCall = RequestQueryCall.Create(thisDn, new ConnectionId(connIdKvp), CallInfoType.Aggregated);
+                                                    var evtQueryCall = RequestQueryCall.Create(thisDn, new ConnectionId(connIdKvp), CallInfoType.PartiesQuery);
                                                     key = (connIdKvp + thisDn);
                                                     targetInteractions = voiceService.GetInteractions(connIdKvp);
                                                     currentInteraction = Utils.GetTargetInteraction(targetInteractions, thisDn);
@@ -654,8 +650,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                                                                                               , evtInit.ANI
                                                                                                               , evtInit.ApplicationName
                                                                                                               , evtInit.CallID
-                                                                                                              , CallInfoType.Aggregated
-                                                                                                              , (CallState)evtInit.CallState
+                                                                                                              , CallInfoType.PartiesQuery
+                                                                                                              , evtInit.CallState
                                                                                                               , (CallType)callTypeKvp
                                                                                                               , evtInit.Capabilities
                                                                                                               , evtInit.Cause
@@ -745,8 +741,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                                                                                               , evtInit.ANI
                                                                                                               , evtInit.ApplicationName
                                                                                                               , evtInit.CallID
-                                                                                                              , CallInfoType.Aggregated
-                                                                                                              , (CallState)evtInit.CallState
+                                                                                                              , CallInfoType.PartiesQuery
+                                                                                                              , evtInit.CallState
                                                                                                               , (CallType)callTypeKvp
                                                                                                               , evtInit.Capabilities
                                                                                                               , evtInit.Cause
@@ -836,8 +832,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                                                                                               , evtInit.ANI
                                                                                                               , evtInit.ApplicationName
                                                                                                               , evtInit.CallID
-                                                                                                              , CallInfoType.Aggregated
-                                                                                                              , (CallState)evtInit.CallState
+                                                                                                              , CallInfoType.PartiesQuery
+                                                                                                              , evtInit.CallState
                                                                                                               , (CallType)callTypeKvp
                                                                                                               , evtInit.Capabilities
                                                                                                               , evtInit.Cause
@@ -926,8 +922,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                                                                                               , evtInit.ANI
                                                                                                               , evtInit.ApplicationName
                                                                                                               , evtInit.CallID
-                                                                                                              , CallInfoType.Aggregated
-                                                                                                              , (CallState)evtInit.CallState
+                                                                                                              , CallInfoType.PartiesQuery
+                                                                                                              , evtInit.CallState
                                                                                                               , (CallType)callTypeKvp
                                                                                                               , evtInit.Capabilities
                                                                                                               , evtInit.Cause

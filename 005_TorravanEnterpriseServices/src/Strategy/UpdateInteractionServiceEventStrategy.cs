@@ -422,7 +422,7 @@ namespace Torravan.Enterprise.Services.Strategy
                       if (_InnerSpawn)
                       {
                         if (DNRole.RoleConferenceMember == myRol || DNRole.RoleDestination == myRol || DNRole.RoleOrigination == myRol ||
-                            DNRole.RoleRoutedBy == myRol)
+                            false /* no RoleRoutedBy role in this TServer library */)
                         {
                           var thirdPartyRole = (DNRole)Helper.GetPropertyAsIntValue("ThirdPartyDNRole", msg);
 
@@ -505,7 +505,7 @@ namespace Torravan.Enterprise.Services.Strategy
 
 
                         }
-                        else if (DNRole.RoleRoutedBy == myRol)
+                        else if (false /* no RoleRoutedBy role in this TServer library */)
                         {
                           primaryInteraction = voiceService.CreateInteraction(targetInteraction, devices);
                           primaryContext = new PayLoadContext(msg, ContextStateType.CONTEXT_STATE_CHANGED,
@@ -597,7 +597,7 @@ namespace Torravan.Enterprise.Services.Strategy
                             primaryInteraction = voiceService.CreateInteraction(ringingInteraction, devices);
                           }
                         }
-                        else if (DNRole.RoleRoutedBy == otherRole)
+                        else if (false /* no RoleRoutedBy role */)
                         {
                           primaryContext = new PayLoadContext(msg, ContextStateType.CONTEXT_STATE_UPDATED,
                             ReasonTypes.Spawn);

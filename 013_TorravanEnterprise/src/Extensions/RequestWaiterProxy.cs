@@ -11,6 +11,7 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Exceptions.Protocol;
+using ProtocolException = Torravan.Enterprise.Exceptions.Protocol.ProtocolException;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Core.Commons;

@@ -108,6 +108,12 @@ namespace Torravan.Enterprise.Interaction
         /// Returns a field-by-field clone. Later property sets on the clone do not affect this
         /// instance, but the device object is shared.
         /// </summary>
+        public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+        {
+            info.AddValue("Name", Name);
+            info.AddValue("State", State);
+        }
+
         public ICampaign ShallowCopy()
         {
             // MemberwiseClone copies every field, including m_Device by reference. Campaign

@@ -9,7 +9,6 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.Outbound;
 using Torravan.Platform.Commons.Collections;
 
 #endregion

@@ -4,7 +4,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Enterprise.Interaction
 {

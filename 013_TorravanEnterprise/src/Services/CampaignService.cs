@@ -17,8 +17,7 @@ using Torravan.Enterprise.Services.Commons;
 using Torravan.Enterprise.Services.Strategy;
 
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.ObjectModel;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Channel;

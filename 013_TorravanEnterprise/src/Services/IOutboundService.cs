@@ -5,7 +5,7 @@ using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Framework.Attributes;
 
@@ -261,7 +261,7 @@ namespace Torravan.Enterprise.Services
     IEventManager<IOutboundService, IEnvelope<IChainRecord>>,
     IChannelMonitor<IOutboundService>,
     IBrokerSubscriber<IEnvelope<IChainRecord>>,
-    IBrokerPublisher,
+    IBrokerPublisher, Torravan.Enterprise.Model.ServiceModel.IService,
 		ISubscribeable<IEnvelope<IRequest>>,
     IPersistable<IChainRecord>
   {

@@ -20,7 +20,7 @@ using Torravan.Enterprise.Exceptions;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Framework.Strategy;
 
-using KeyValueCollection = Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+using KeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using StrategyException = Torravan.Enterprise.Exceptions.Strategy.StrategyException;
 using ProtocolException = Torravan.Enterprise.Exceptions.Protocol.ProtocolException;
 

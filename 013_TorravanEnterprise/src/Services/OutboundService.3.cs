@@ -5,22 +5,20 @@ using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Core.Device;
 using Torravan.Enterprise.Exceptions;
 using Torravan.Enterprise.Exceptions.Protocol;
+using ProtocolException = Torravan.Enterprise.Exceptions.Protocol.ProtocolException;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Enterprise.Model.Event;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Request;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer.Requests;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests;
-using CM = Torravan.Enterprise.Commons.Collections;
+using CM = Torravan.Platform.Commons.Collections;
 using OMR = Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests;
 using Torravan.Enterprise.Model.Strategy;
-using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Collections;
 using Interaction = Torravan.Enterprise.Interaction;
@@ -193,7 +191,7 @@ namespace Torravan.Enterprise.Services
 					OutboundServiceHelper.FillUpUserData(record, userData);
 					userData.Add("GSW_AGENT_REQ_TYPE", "AddRecord");
 					// The request is sent with the parsed copy of the user data.
-					CM.KeyValueCollection userEvent = CM.KeyValueCollectionParser.Parse(userData);
+					CM.KeyValueCollection userEvent = Torravan.Enterprise.Commons.Collections.KeyValueCollectionParser.Parse(userData);
 
 					reqId = request.With(
 						device != null ? device.ClientId : -1,
@@ -293,7 +291,7 @@ namespace Torravan.Enterprise.Services
 					OutboundServiceHelper.FilterOutCustomFieldsTypes(record, customFields, userData, m_Log);
 					OutboundServiceHelper.FillUpUserData(record, userData);
 					userData.Add("GSW_AGENT_REQ_TYPE", "AddRecord");
-					CM.KeyValueCollection userEvent = CM.KeyValueCollectionParser.Parse(userData);
+					CM.KeyValueCollection userEvent = Torravan.Enterprise.Commons.Collections.KeyValueCollectionParser.Parse(userData);
 
 					// Unlike the multimedia path, no client extension is sent here; slot 3 is
 					// ignored.

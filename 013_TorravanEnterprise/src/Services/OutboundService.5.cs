@@ -1,6 +1,8 @@
 using System;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Exceptions.Protocol;
+using ProtocolException = Torravan.Enterprise.Exceptions.Protocol.ProtocolException;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Channel;

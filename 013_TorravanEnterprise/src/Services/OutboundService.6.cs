@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Channel;

@@ -6,6 +6,7 @@ using System.Text;
 
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
@@ -13,7 +14,6 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.Strategy;
-using Torravan.Enterprise.Services.Multimedia;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 

@@ -13,13 +13,8 @@ using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Strategy;
-using Torravan.Enterprise.Model.Message;
-using Torravan.Enterprise.Model.Protocol.Server;
-using Torravan.Enterprise.Model.Proxy.Voice;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Enterprise.Logger;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Enterprise.Model.Configuration;
 using System.Diagnostics;
 using System.Globalization;
 using Torravan.Enterprise.Exceptions;
@@ -27,14 +22,11 @@ using Torravan.Enterprise.Services.Commons;
 using Torravan.Enterprise.Services.Strategy;
 using System.Collections;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Request;
-using Torravan.Enterprise.Model.Event;
 using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Framework.Strategy;
-using Torravan.Enterprise.Model.Transaction;
 
 namespace Torravan.Enterprise.Services
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Torravan.Enterprise.Framework;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model;
 using Torravan.Platform.Commons.Logging;
 

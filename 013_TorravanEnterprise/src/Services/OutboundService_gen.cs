@@ -1,14 +1,13 @@
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Services;
 using Torravan.Enterprise.Model.Strategy;
 using System;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Interaction;
 using System.Collections.Generic;

@@ -84,7 +84,7 @@ namespace Torravan.Enterprise.Agent
   public class Agent : Identity, IAgent, IBrokerSubscriber<IEnvelope<IAgent>>, IPublishable<IEnvelope<IAgent>>,
     ISubscribeable<IEnvelope<IDevice>>, ISubscribeable<IEnvelope<IDN>>
   {
-    private const string kVoice = "VoiceCall";
+    private static readonly string kVoice = Model.Protocol.MediaType.VoiceCall.ToString();
     private readonly BrokerHost<IEnvelope<IAgent>> broker;
 
     public Agent(string name, object controller) : base(name, controller)
@@ -121,7 +121,7 @@ namespace Torravan.Enterprise.Agent
     public void Handle(IEnvelope<IDN> obj) { Process(obj, obj != null ? obj.Header : null); }
 
     /// <summary>
-    /// Runs the strategies on a device envelope and publishes the agent when one of them took it.
+    /// Runs every strategy on a device envelope and publishes the agent when one of them took it.
     /// </summary>
     private void Process(object envelope, IHeader header)
     {
@@ -132,7 +132,6 @@ namespace Torravan.Enterprise.Agent
       {
         if (s == null || !s.Enabled || s.TargetStrategy == StrategyType.Filter) continue;
         if (s.Evaluate(envelope, this) && s.EventAllowed) { taken = true; reasons |= s.Reasons; }
-        else if (s.ExitOnError) break;
       }
       if (!taken) return;
       var context = header != null ? header.CurrentContext : null;

@@ -20,7 +20,7 @@ namespace Torravan.Enterprise.Core.Device
   /// answering false with ExitOnError ends the chain.
   /// </summary>
   [Serializable]
-  public class Device : IDevice, IBrokerSubscriber<IEnvelope<IDevice>>, IPublishable<IEnvelope<IDevice>>, ISubscribeable<IEnvelope<IRequest>>
+  public class Device : IDevice, IContextable, IBrokerSubscriber<IEnvelope<IDevice>>, IPublishable<IEnvelope<IDevice>>, ISubscribeable<IEnvelope<IRequest>>
   {
     private readonly BrokerHost<IEnvelope<IDevice>> broker;
     private bool[] actionsTransitions;
@@ -57,6 +57,10 @@ namespace Torravan.Enterprise.Core.Device
     public bool[] ActionsTransitions { get { return actionsTransitions; } }
     public void SetActionsTransitions(bool[] transitions) { actionsTransitions = transitions; }
 
+    public int ClientId { get; set; }
+    public int SupervisorClientId { get; set; }
+    public IContext Context { get; set; }
+
     public virtual DeviceType DeviceProfileType { get { return DeviceType.Place; } }
 
     public IServiceSubscriber<IEnvelope<IDevice>> EventSubscription { get { return broker.EventSubscription; } }
@@ -73,8 +77,9 @@ namespace Torravan.Enterprise.Core.Device
     }
 
     /// <summary>
-    /// Runs the strategies on the event; true when none of them ended the chain. Filter
-    /// strategies serve subscriptions and are not run here.
+    /// Runs the strategies on the event; true when none of them ended the chain. A strategy
+    /// ends it when it answers false while set to exit on error (as it was before the event).
+    /// Filter strategies serve subscriptions and are not run here.
     /// </summary>
     protected bool RunStrategies(IEnvelope<IRequest> envelope, out ReasonTypes reasons)
     {
@@ -82,9 +87,10 @@ namespace Torravan.Enterprise.Core.Device
       foreach (var s in Strategy.ToArray())
       {
         if (s == null || !s.Enabled || s.TargetStrategy == StrategyType.Filter) continue;
+        bool exitOnError = s.ExitOnError;
         bool goOn = s.Evaluate(envelope, this);
         reasons |= s.Reasons;
-        if (!goOn && s.ExitOnError) return false;
+        if (!goOn && exitOnError) return false;
       }
       return true;
     }
@@ -124,7 +130,8 @@ namespace Torravan.Enterprise.Core
     }
 
     public IProtocolRule ProtocolRule { get; private set; }
-    public string DnAdress { get { return Name; } }
+    /// <summary>The address type the DN registers with (1, a plain DN, unless set).</summary>
+    public int DnAdress { get; set; } = 1;
 
     public override DeviceType DeviceProfileType
     {

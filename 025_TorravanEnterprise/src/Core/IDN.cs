@@ -9,7 +9,7 @@ namespace Torravan.Enterprise.Core
   public interface IDN : IDevice
   {
     string Tenant { get; }
-    string DnAdress { get; }
+    int DnAdress { get; }
     IProtocolRule ProtocolRule { get; }
   }
 }

@@ -31,6 +31,35 @@ namespace Torravan.Enterprise.Exceptions.Channel
   {
     public ChannelException(string message) : base(message) { }
     public ChannelException(int errorCode, string message, Exception innerException = null) : base(errorCode, message, innerException) { }
+    public ChannelException(ChannelErrorCode errorCode, string message) : base(errorCode.ToString() + ": " + message) { }
+  }
+
+  /// <summary>Why a channel refused a request.</summary>
+  public enum ChannelErrorCode
+  {
+    ProtocolUnavailable
+  }
+}
+
+namespace Torravan.Enterprise.Exceptions.Protocol
+{
+  using Torravan.Enterprise.Model.ComponentModel;
+
+  /// <summary>A protocol request that could not be made.</summary>
+  [Serializable]
+  public class ProtocolException : EnterpriseException
+  {
+    public ProtocolException(string message) : base(message) { }
+    public ProtocolException(ExceptionType type, string message) : base(type.ToString() + ": " + message) { }
+  }
+}
+
+namespace Torravan.Enterprise.Model.ComponentModel
+{
+  /// <summary>The kind of a fault of the enterprise layer.</summary>
+  public enum ExceptionType
+  {
+    INVALID_INVOCATION
   }
 }
 
@@ -50,5 +79,16 @@ namespace Torravan.Enterprise.Exceptions.Strategy
   {
     public StrategyException(string strategyName, int errorCode, string message) : base(errorCode, message) { }
     public StrategyException(string strategyName, StrategyErrorType errorType, string message) : this(strategyName, (int)errorType, message) { }
+    public StrategyException(string strategyName, ErrorType errorType, string message) : this(strategyName, (int)errorType, message) { }
+  }
+}
+
+namespace Torravan.Enterprise.Exceptions
+{
+  /// <summary>Why an operation of the enterprise layer was refused.</summary>
+  public enum ErrorType
+  {
+    FilterStrategyTypeMismatch = 1,
+    IllegalState = 2
   }
 }

@@ -34,8 +34,10 @@ namespace Torravan.Enterprise.Interaction
   [Serializable]
   public class InteractionType : IInteractionType
   {
-    public InteractionType(MediaContentType mediaType, MediaDirectionType direction)
+    public InteractionType(MediaContentType mediaType, MediaDirectionType direction, bool? isInternal = null, string subtype = null)
     {
+      Internal = isInternal;
+      Subtype = subtype;
       MediaType = mediaType;
       Direction = direction;
     }
@@ -170,14 +172,14 @@ namespace Torravan.Enterprise.Interaction
     public IClientChannel ActiveChannel { get; set; }
     public object this[string name] { get { return Data["UserData"].GetElementAsObject(name); } }
     public string FQName { get; private set; }
-    public string Id { get; private set; }
+    public string Id { get; protected set; }
     public IParty Owner { get; private set; }
     public IParty Originator { get; set; }
     public IParty Target { get; private set; }
     public IParty Customer { get; private set; }
-    public IInteractionType IdType { get; private set; }
+    public IInteractionType IdType { get; protected set; }
     public string[] RelatedId { get; set; }
-    public InteractionStateType State { get; private set; }
+    public InteractionStateType State { get; protected set; }
     public ProfileType Profile { get; private set; }
     public IParty[] Parties { get { lock (parties) return parties.ToArray(); } }
     public object Controller { get { return null; } }
@@ -206,7 +208,7 @@ namespace Torravan.Enterprise.Interaction
     /// Takes a call event: the connection id names the interaction, the event gives its state
     /// and the other party becomes its target.
     /// </summary>
-    public void Handle(IEnvelope<IRequest> obj)
+    public virtual void Handle(IEnvelope<IRequest> obj)
     {
       var msg = obj != null && obj.Header != null && obj.Header.CurrentContext != null ? obj.Header.CurrentContext.msg : null;
       if (msg == null) return;
@@ -236,10 +238,62 @@ namespace Torravan.Enterprise.Interaction
       info.AddValue("State", State);
     }
 
-    public IInteraction ShallowCopy() { return (IInteraction)MemberwiseClone(); }
-    public IInteraction DeepCopy() { return ShallowCopy(); }
+    public virtual IInteraction ShallowCopy() { return (IInteraction)MemberwiseClone(); }
+    public virtual IInteraction DeepCopy() { return ShallowCopy(); }
 
     public override string ToString() { return Id ?? FQName; }
+  }
+
+  /// <summary>
+  /// An open media interaction (e.g. a work item) offered to a place by the interaction
+  /// server: its id and state follow the server's events.
+  /// </summary>
+  [Serializable]
+  public class OpenMediaInteraction : Interaction, IOpenMediaInteraction
+  {
+    public OpenMediaInteraction() : this((IEnumerable<IDevice>)null) { }
+    public OpenMediaInteraction(IEnumerable<IDevice> devices) : base(devices) { Devices = devices; }
+    public OpenMediaInteraction(IInteraction interaction, IEnumerable<IDevice> devices) : base(interaction, devices) { Devices = devices; }
+
+    /// <summary>The devices (places) the interaction is offered on.</summary>
+    public IEnumerable<IDevice> Devices { get; private set; }
+
+    /// <summary>The id and kind, for subclasses that name the interaction themselves.</summary>
+    protected string m_Id { get { return Id; } set { Id = value; } }
+    protected IInteractionType m_IdType { get { return IdType; } set { IdType = value; } }
+
+    private static readonly Dictionary<string, InteractionStateType> OpenMediaStates = new Dictionary<string, InteractionStateType>
+    {
+      { "EventInvite", InteractionStateType.PresentedIn }, { "EventRevoked", InteractionStateType.Ended },
+      { "EventPartyRemoved", InteractionStateType.Ended }, { "EventProcessingStopped", InteractionStateType.Ended }
+    };
+
+    /// <summary>
+    /// The interaction id of an interaction server message: its own, or that of the interaction
+    /// properties it carries.
+    /// </summary>
+    public static string InteractionIdOf(IMessage msg)
+    {
+      if (msg == null) return null;
+      if (msg.Contains("InteractionId") && msg["InteractionId"] is string) return (string)msg["InteractionId"];
+      var properties = msg.Contains("Interaction") ? msg["Interaction"] as Platform.Commons.Protocols.Internal.IDataSupport : null;
+      return properties != null ? properties.Properties["InteractionId"] as string : null;
+    }
+
+    /// <summary>
+    /// Takes an interaction server event: the interaction id names it; an invite presents it,
+    /// the acknowledgement of its accept connects it, a revoke or a stop ends it.
+    /// </summary>
+    public override void Handle(IEnvelope<IRequest> obj)
+    {
+      var context = obj != null && obj.Header != null ? obj.Header.CurrentContext : null;
+      var msg = context != null ? context.msg : null;
+      if (msg == null) return;
+      if (Id == null) Id = InteractionIdOf(msg);
+      InteractionStateType state;
+      if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
+      else if (msg.Name == "EventAck" && context.RawRequest != null && context.RawRequest.Name == "RequestAccept") State = InteractionStateType.Connected;
+    }
   }
 
   /// <summary>

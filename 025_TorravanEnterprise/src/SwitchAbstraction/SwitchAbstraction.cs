@@ -5,6 +5,7 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.SwitchPolicy;
 
 namespace Torravan.Enterprise.SwitchAbstraction
 {
@@ -82,8 +83,9 @@ namespace Torravan.Enterprise.SwitchAbstraction
   }
 
   /// <summary>
-  /// The rules of a switch that behaves the standard way: every function is allowed, an event
-  /// answers the request it carries the reference of, and properties keep their usual names.
+  /// The rules of a switch known by its switch policy label: its device configurations come
+  /// from the switch's policy; every function is allowed, an event answers the request it
+  /// carries the reference of, and properties keep their usual names.
   /// </summary>
   public class SimpleSwitchPolicy : IProtocolRule, ISwitchProfile
   {
@@ -92,15 +94,34 @@ namespace Torravan.Enterprise.SwitchAbstraction
     public SimpleSwitchPolicy() : this(null) { }
     public SimpleSwitchPolicy(string switchType) { SwitchType = switchType; }
 
+    private static readonly System.Collections.Generic.Dictionary<SwitchModelType, string> Labels = new System.Collections.Generic.Dictionary<SwitchModelType, string>
+    {
+      { SwitchModelType.AlcatelOxeClassic, "AlcatelA4400DHS3::Classic" }, { SwitchModelType.AlcatelOxeSubstitute, "AlcatelA4400DHS3::Substitute" },
+      { SwitchModelType.CiscoCM, "CiscoCM::8.1.2" }, { SwitchModelType.CiscoCM_8, "CiscoCM::8.1.2" }, { SwitchModelType.CiscoCM_812, "CiscoCM::8.1.2" },
+      { SwitchModelType.NortelMeridianCallCenter, "NortelMeridianCallCenter::MLS" }, { SwitchModelType.SelrebexSip, "SIPSwitch::8.0.4" },
+      { SwitchModelType.SelrebexSip_804, "SIPSwitch::8.0.4" }
+    };
+
+    /// <summary>
+    /// The switch policy label of a switch model; null when there is no policy for it.
+    /// </summary>
     public static string GetSPLSwitchName(SwitchModelType switchModel)
     {
-      return switchModel == SwitchModelType.Unknown ? null : switchModel.ToString();
+      string label;
+      if (!Labels.TryGetValue(switchModel, out label)) label = switchModel.ToString();
+      return FunctionAvailabilityPolicy.ForSwitch(label) != null ? label : null;
     }
 
     public string SwitchType { get; private set; }
     public ISwitchProfile GetSwitchProfile() { return this; }
-    public string[] ListRawSwitches() { return Enum.GetNames(typeof(SwitchModelType)).Where(n => n != "Unknown").ToArray(); }
-    public SwitchConfig[] GetSwitchConfig(string switchType) { return new[] { new SwitchConfig(new[] { DeviceType.Extension }) }; }
+    public string[] ListRawSwitches() { return FunctionAvailabilityPolicy.SwitchNames; }
+
+    public SwitchConfig[] GetSwitchConfig(string switchType)
+    {
+      var policy = FunctionAvailabilityPolicy.ForSwitch(switchType);
+      return policy == null ? new SwitchConfig[0] : policy.Configurations
+        .Select(c => new SwitchConfig(c.Select(t => t == FunctionAvailabilityPolicy.Position ? DeviceType.Acdposition : DeviceType.Extension).ToArray())).ToArray();
+    }
 
     public bool IsFunctionAvailable(object context, IMessage request) { return true; }
     public object GetFunctionHandlingContext(IInteraction interaction, IInteraction relatedInteraction) { return null; }

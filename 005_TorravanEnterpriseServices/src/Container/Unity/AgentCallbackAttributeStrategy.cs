@@ -5,7 +5,6 @@ namespace Torravan.Enterprise.Services.Container.Unity
     using Torravan.Enterprise.Framework;
     using Torravan.Enterprise.Framework.Attributes;
     using Torravan.Enterprise.Framework.Container.Unity;
-    using Torravan.Enterprise.Model.Contact;
     using Torravan.Enterprise.Model.ServiceModel;
     using Microsoft.Practices.ObjectBuilder2;
     using Microsoft.Practices.Unity;
@@ -112,7 +111,7 @@ namespace Torravan.Enterprise.Services.Container.Unity
                                                         // filter attributes are not passed.
                                                         if (strategyAttribute.GetLength(0) > 0)
                                                         {
-                                                            router.RegisterEvents<Torravan.Enterprise.Agent.IAgent>(identity, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Agent.IAgent>>)action, strategyAttribute, filterAttribute);
+                                                            router.RegisterEvents(identity, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Agent.IAgent>>)action, strategyAttribute, filterAttribute);
                                                         }
                                                         else
                                                         {
@@ -176,7 +175,7 @@ namespace Torravan.Enterprise.Services.Container.Unity
                                                         }
                                                         if (strategyAttribute.GetLength(0) > 0)
                                                         {
-                                                            router.RegisterEvents<Torravan.Enterprise.Agent.IAgent>(identity, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Agent.IAgent>>)action, strategyAttribute, filterAttribute);
+                                                            router.RegisterEvents(identity, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Agent.IAgent>>)action, strategyAttribute, filterAttribute);
                                                         }
                                                         else
                                                         {

@@ -5,7 +5,6 @@ namespace Torravan.Enterprise.Services.Container.Unity
     using Torravan.Enterprise.Framework;
     using Torravan.Enterprise.Framework.Attributes;
     using Torravan.Enterprise.Framework.Container.Unity;
-    using Torravan.Enterprise.Model.Contact;
     using Torravan.Enterprise.Model.ServiceModel;
     using Microsoft.Practices.ObjectBuilder2;
     using Microsoft.Practices.Unity;
@@ -94,7 +93,7 @@ namespace Torravan.Enterprise.Services.Container.Unity
                                                         // here.
                                                         if (strategyAttribute.GetLength(0) > 0)
                                                         {
-                                                            router.RegisterEvents<Torravan.Enterprise.Core.IDN>(dev, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>>)action, strategyAttribute, filterAttribute);
+                                                            router.RegisterEvents(dev, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>>)action, strategyAttribute, filterAttribute);
                                                         }
                                                         else
                                                         {
@@ -154,7 +153,7 @@ namespace Torravan.Enterprise.Services.Container.Unity
 
                                                         if (strategyAttribute.GetLength(0) > 0)
                                                         {
-                                                            router.RegisterEvents<Torravan.Enterprise.Core.IDN>(dev, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>>)action, strategyAttribute, filterAttribute);
+                                                            router.RegisterEvents(dev, (Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>>)action, strategyAttribute, filterAttribute);
                                                         }
                                                         else
                                                         {

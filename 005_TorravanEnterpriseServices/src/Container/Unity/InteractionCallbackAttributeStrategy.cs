@@ -6,7 +6,6 @@ namespace Torravan.Enterprise.Services.Container.Unity
     using Torravan.Enterprise.Framework.Attributes;
     using Torravan.Enterprise.Framework.Container.Unity;
     using Torravan.Enterprise.Model.Channel;
-    using Torravan.Enterprise.Model.Contact;
     using Torravan.Enterprise.Model.ServiceModel;
     using Microsoft.Practices.ObjectBuilder2;
     using Microsoft.Practices.Unity;

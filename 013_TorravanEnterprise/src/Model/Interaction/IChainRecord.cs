@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;

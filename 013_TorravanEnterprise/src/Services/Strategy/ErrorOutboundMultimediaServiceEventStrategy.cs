@@ -1,6 +1,5 @@
 using System;
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Logging;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Core.Commons;
 using Torravan.Enterprise.Core.Envelope;
@@ -9,11 +8,9 @@ using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Model.Endpoint;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Routing;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Services;
@@ -21,7 +18,6 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.OpenMedia.Protocols;
 using System.Linq;
-using Torravan.Enterprise.Services.Multimedia;
 
 namespace Torravan.Enterprise.Services.Strategy
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
@@ -49,7 +50,14 @@ namespace Torravan.Enterprise.Core.Envelope
 
     public Header(IPayLoadContext context, string correlatorData) : this(context, null, null, correlatorData) { }
 
-    public Header(IPayLoadContext context, string sourceName, string sourceUid, string correlatorData)
+    public Header(IPayLoadContext context) : this(context, null, null, null) { }
+
+    public Header(IPayLoadContext[] contexts, string sourceName, string sourceUid, string correlatorData = null) : this((IPayLoadContext)null, sourceName, sourceUid, correlatorData)
+    {
+      if (contexts != null) this.contexts.AddRange(contexts.Where(c => c != null));
+    }
+
+    public Header(IPayLoadContext context, string sourceName, string sourceUid, string correlatorData = null)
     {
       if (context != null) contexts.Add(context);
       SourceName = sourceName;

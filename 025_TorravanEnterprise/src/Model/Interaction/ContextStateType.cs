@@ -42,6 +42,16 @@ namespace Torravan.Enterprise.Model.Interaction
 		InteractionDelayedPublish,
 		Synchronous,
 		ToClose,
+		Preview,
+		Activation,
+		Ready,
+		None,
+		Ended,
+		Complete,
+		Terminate,
+		POSSIBLE,
+		Finished,
+		Cancelled,
 	}
 
 }

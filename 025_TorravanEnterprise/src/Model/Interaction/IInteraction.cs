@@ -163,3 +163,13 @@ namespace Torravan.Enterprise.Model.Interaction
 		bool[] ActionsTransitions { get; }  
 	}
 }
+
+namespace Torravan.Enterprise.Model.Interaction
+{
+	/// <summary>
+	/// An interaction of an open media (offered by the interaction server rather than a switch).
+	/// </summary>
+	public interface IOpenMediaInteraction : IInteraction
+	{
+	}
+}

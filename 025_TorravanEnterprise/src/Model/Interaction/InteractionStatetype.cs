@@ -104,5 +104,9 @@ namespace Torravan.Enterprise.Model.Interaction
 		OnHold,
 		Release,
 		Remove,
+		WaitingProcessing,
+		Paused,
+		InConversation,
+		InCall,
 	}
 }

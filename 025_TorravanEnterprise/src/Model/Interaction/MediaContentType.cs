@@ -19,5 +19,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		Multimedia=128,
 		FixedMsg,
 		TelephonyIp,
+		Voice = MediaVoice,
 	}
 }

@@ -39,5 +39,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		Target = 7,
 		Customer,
 		IVR,
+		CallingParty,
 	};
 }

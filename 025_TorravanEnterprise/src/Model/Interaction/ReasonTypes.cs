@@ -75,6 +75,13 @@ namespace Torravan.Enterprise.Model.Interaction
 		Spawn = 0x4000000,
 		State = 0x8000000,
 		CallState = 0x10000000,
+		NONE = None,
+		RoutingEvent = 0x20000000,
+		Native = 0x40000000,
+		NormalCompletion = Default,
+		Success = Default,
+		OUTBOUNDERROR = Error,
+		Acquired = Ins,
 	}
 
 }

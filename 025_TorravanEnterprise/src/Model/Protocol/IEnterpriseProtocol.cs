@@ -93,6 +93,7 @@ namespace Torravan.Enterprise.Model.Protocol
 		Im = 0x0040,
 		Invalid = Unknown,
 		Undefined = Unknown,
+		VoiceCall = Voice,
 	}
 
 

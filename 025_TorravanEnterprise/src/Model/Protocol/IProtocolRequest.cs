@@ -56,6 +56,11 @@ namespace Torravan.Enterprise.Model.Protocol
 		object Get(String name);
 
 		/// <summary>
+		/// The message the request builds.
+		/// </summary>
+		object Get();
+
+		/// <summary>
 		/// Sends the request to the given channel.
 		/// </summary>
 		Int32 To(IClientChannel channel);

@@ -23,7 +23,6 @@ namespace Torravan.Enterprise.Model.Strategy
 		Request,
 		FSM,
 		Publisher,
-		Intercept,
 		Attach,
 		StrategyTypePerChannel,
 		Unknown,
@@ -38,6 +37,12 @@ namespace Torravan.Enterprise.Model.Strategy
 		None = FSM,
 		Default = FSM,
 		Process = FSM,
+		Intercept = FSM,
+		Normal = FSM,
+		Presence = Publisher,
+		ExitOnEvent = FSM,
+		Event = FSM,
+		AllServices = FSM,
 	}
 
 	/// <summary>

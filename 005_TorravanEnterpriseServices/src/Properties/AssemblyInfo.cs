@@ -1,0 +1,4 @@
+using System.Reflection;
+
+// The service provider logs this copyright line when it starts.
+[assembly: AssemblyCopyright("Copyright (c) Torravan")]

@@ -1,0 +1,82 @@
+using System;
+using System.Collections;
+using System.Net;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Custom;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Voice.Protocols.TServer;
+using Torravan.Platform.Voice.Protocols.TServer.Events;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Agent;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Dn;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Party;
+
+namespace Torravan.Enterprise.Services.Tests
+{
+    /// <summary>
+    /// A telephony server on 127.0.0.1 (the project's server channel): it answers registration
+    /// with EventLinkConnected and each request with the event a telephony server sends for it,
+    /// carrying the request's reference and attributes back.
+    /// </summary>
+    public sealed class TServerStandIn : IDisposable
+    {
+        public static readonly ConnectionId Call = new ConnectionId(0x1001);
+        private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue" };
+        private readonly ServerChannel server;
+
+        public TServerStandIn()
+        {
+            server = new ServerChannel(new Endpoint("127.0.0.1", 0), new StandInFactory());
+            server.Received += (sender, e) => ((DuplexChannel)sender).Send(Answer((IMessage)((MessageEventArgs)e).Message));
+            server.Open();
+        }
+
+        public Uri Uri { get { return new Uri("tcp://127.0.0.1:" + ((IPEndPoint)server.LocalEndPoint).Port); } }
+
+        public void Dispose()
+        {
+            server.Close();
+            server.Dispose();
+        }
+
+        private static IMessage Answer(IMessage request)
+        {
+            IMessage reply;
+            switch (request.Id)
+            {
+                case 0: return EventLinkConnected.Create();
+                case RequestRegisterAddress.MessageId: reply = EventRegistered.Create(); break;
+                case RequestAgentLogin.MessageId: reply = EventAgentLogin.Create(); break;
+                case RequestAgentReady.MessageId: reply = EventAgentReady.Create(); break;
+                case RequestAgentNotReady.MessageId: reply = EventAgentNotReady.Create(); break;
+                case RequestAgentLogout.MessageId: reply = EventAgentLogout.Create(); break;
+                case RequestMakeCall.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Call; break;
+                case RequestReleaseCall.MessageId: reply = EventReleased.Create(); break;
+                default:
+                    EventError error = EventError.Create();
+                    error.ReferenceID = (int)request["ReferenceID"];
+                    error.ErrorCode = 56;
+                    error.ErrorMessage = "Not supported";
+                    return error;
+            }
+            foreach (string name in Copied)
+                if (request.Contains(name) && !reply.Contains(name)) reply[name] = request[name];
+            return reply;
+        }
+
+        private sealed class StandInFactory : TServerProtocolFactory
+        {
+            protected override IMessage CreateRequest(int id)
+            {
+                if (id != 0) return base.CreateRequest(id);
+                var attributes = new Hashtable
+                {
+                    { "ProtocolVersion", new AttributeInfo(typeof(string), "ProtocolVersion", "0") },
+                    { "SessionID", new AttributeInfo(typeof(int), "SessionID", "108") },
+                    { "ApplicationName", new AttributeInfo(typeof(string), "ApplicationName", "64") },
+                    { "Password", new AttributeInfo(typeof(string), "Password", "65") }
+                };
+                return ProtocolUnknownMessage.Create(0, attributes, null, ProtocolDescription);
+            }
+        }
+    }
+}
