@@ -105,7 +105,10 @@ namespace Torravan.Enterprise.Model.Protocol
 	{
 		Unknown = 0,
 		In = 1,
-		Out = 2
+		Out = 2,
+		MDTNone = Unknown,
+		MDTInbound = In,
+		MDTOutbound = Out
 	}
 
 	/// <summary>
