@@ -6,8 +6,6 @@ using System.Linq;
 
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Tenants;
-using Torravan.Desktop.Modules.Outbound.FormatHelper;
 using Torravan.Desktop.Infrastructure.Config;
 
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;

@@ -1,4 +1,3 @@
-using Torravan.Enterprise.Model.Context;
 using System;
 
 namespace Torravan.Desktop.Modules.Outbound.Model

@@ -4,13 +4,8 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Outbound.Model.CompletedCall;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Enterprise.Configuration;
-using Torravan.Enterprise.Configuration.Protocol.ConfigServer.ConfigurationObjects;
-using Torravan.Enterprise.Model.ConfigurationObjects;
-using Torravan.Enterprise.Model.Messages;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
@@ -20,7 +15,6 @@ using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Platform.Commons.Logging;
 using System;
 using System.Linq;
-using Torravan.Enterprise.Services.Outbound;
 using System.Threading;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Campaign

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using System.Collections.Specialized;
 
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Infrastructure.Controls.Docking.Events;
 using System.Windows;
 using Torravan.Desktop.Infrastructure.Events;
 using Microsoft.Practices.Composite.Events;
@@ -31,7 +30,6 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Modules;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
 {

@@ -18,7 +18,7 @@ using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Enterprise.Interaction;
 using Microsoft.Practices.Composite.Events;
 using System.Windows.Threading;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using System;
 using Torravan.Desktop.Infrastructure.Events;

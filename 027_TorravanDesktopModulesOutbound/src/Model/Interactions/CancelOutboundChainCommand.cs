@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Preview;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;

@@ -15,23 +15,16 @@ using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Situations;
-using Torravan.Desktop.Modules.Controls;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.DisplayFormat;
-using Torravan.Desktop.Modules.Core.Commands;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core.Configurations;
-using Torravan.Desktop.Modules.Outbound.Model.Parties;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Attributes;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Outbound.Model.Agents;
-using Torravan.Desktop.Modules.Outbound.Model.Interactions.Attributes;
-using Torravan.Desktop.Modules.Outbound.Model.Interactions.Interface;
 using Torravan.Enterprise.Commons;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
@@ -307,7 +300,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
         /// applied to outbound record case
         /// </summary>
         /// <returns> operation result </returns>
-        public override bool SetAttachedData(Torravan.Enterprise.Commons.Collections.KeyValueCollection attacheddata)
+        public override bool SetAttachedData(Torravan.Platform.Commons.Collections.KeyValueCollection attacheddata)
         {
             log.Debug("SetAttachedData");
 
@@ -368,7 +361,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
         /// applied to outbound record case
         /// </summary>
         /// <returns></returns>
-        public override Torravan.Enterprise.Commons.Collections.KeyValueCollection GetAllAttachedData()
+        public override Torravan.Platform.Commons.Collections.KeyValueCollection GetAllAttachedData()
         {
             log.Debug("GetAllAttachedData");
 

@@ -1,24 +1,19 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Configuration.CustomObject;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Configurations;
-using Torravan.Desktop.Modules.Core.Commands;
-using Torravan.Desktop.Modules.Core.CoreServices;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Work;
 using Torravan.Desktop.Modules.Outbound.Model.DisplayFormat;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Outbound;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
@@ -28,7 +23,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
-using Torravan.Desktop.Modules.Core.Commands.Toolbar;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Preview;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
-using Torravan.Enterprise.Model.Route;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {

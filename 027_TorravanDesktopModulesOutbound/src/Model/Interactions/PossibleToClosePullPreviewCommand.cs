@@ -2,21 +2,15 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Preview;
-using Torravan.Desktop.Modules.Outbound.Windows.OutboundDialingManager;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Core.Events;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Services;
-using Torravan.Desktop.Modules.Outbound.Model.ContactAttempts;
-using Torravan.Desktop.Modules.Outbound.Model.CustomContact;
 using Torravan.Desktop.Modules.Outbound.Model;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions

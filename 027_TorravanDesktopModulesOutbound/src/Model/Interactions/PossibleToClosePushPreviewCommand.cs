@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Services.Outbound;
 using Torravan.Enterprise.Services;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Commands;

@@ -9,11 +9,7 @@ using Torravan.Desktop.Infrastructure.Events;
 
 using Torravan.Enterprise.Model.Interaction;
 
-using Torravan.Enterprise.Core.Events;
-using Torravan.Enterprise.Core.Events.Route;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Contact;
-using Torravan.Enterprise.Model.Route;
 
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Commons.Collections;

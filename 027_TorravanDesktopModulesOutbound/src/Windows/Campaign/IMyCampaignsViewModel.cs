@@ -1,7 +1,6 @@
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Desktop.Modules.Core.Model.Handlers;
 using Torravan.Platform.Commons.Threading;
 using Torravan.Desktop.Modules.Outbound.Model;
 using Torravan.Desktop.Infrastructure.Collections;
@@ -11,8 +10,6 @@ using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Core.Sounds;
 using System.Windows;
 using Torravan.Desktop.Modules.Outbound.Model.Campaign;
-using Torravan.Desktop.Modules.Windows.Controls.Sorting;
-using Torravan.Desktop.Modules.Windows.Controls.Grid.Column;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign

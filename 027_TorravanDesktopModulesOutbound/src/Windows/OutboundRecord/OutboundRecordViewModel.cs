@@ -17,14 +17,13 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.ViewManager;
 using Torravan.Desktop.Modules.Outbound.Model;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.Campaign;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;

@@ -4,7 +4,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.OpenMedia;
 using Torravan.Desktop.Modules.Outbound.Model.Campaign;
-using Torravan.Desktop.Modules.Voice.Membership;
 using Microsoft.Practices.Unity;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Negociated

@@ -5,7 +5,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Services.Outbound;
+using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.PushPreview

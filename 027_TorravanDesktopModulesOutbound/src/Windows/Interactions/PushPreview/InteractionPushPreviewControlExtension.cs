@@ -14,8 +14,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.Windows.Interactions.CrossPlatform.Voice;
-using Torravan.Desktop.Modules.Windows.Utils;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 using Torravan.Desktop.WPFCommon;

@@ -3,7 +3,7 @@ using Torravan.Desktop.Infrastructure.ViewManager;
 using Microsoft.Practices.Composite.Regions;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Enterprise.Services.Outbound;
+using Torravan.Enterprise.Services;
 using System.Windows.Controls;
 using System;
 

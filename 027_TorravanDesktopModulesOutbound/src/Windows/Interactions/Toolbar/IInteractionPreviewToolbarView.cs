@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Torravan.Desktop.Infrastructure.WPF.Services;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Commands;

@@ -6,7 +6,6 @@ using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Model.Outbound;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;

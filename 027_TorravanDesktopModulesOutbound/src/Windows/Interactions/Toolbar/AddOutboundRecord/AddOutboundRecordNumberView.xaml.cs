@@ -23,7 +23,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.AddOutb
 	using Torravan.Desktop.Modules.Core;
 	using Core.Model.Interactions;
 	using Platform.Commons.Logging;
-	using Enterprise.Services.Outbound;
+	using Enterprise.Services;
 	using interactionModel = Torravan.Enterprise.Model.Interaction;
 
 	/// <summary>

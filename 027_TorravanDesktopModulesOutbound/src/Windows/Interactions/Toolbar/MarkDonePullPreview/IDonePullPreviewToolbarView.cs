@@ -1,4 +1,3 @@
-using Torravan.Desktop.Infrastructure.WPF.Services;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Outbound.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Commands;
