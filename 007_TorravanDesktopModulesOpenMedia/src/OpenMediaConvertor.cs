@@ -5,15 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.ServiceManager;
-using Torravan.Desktop.Infrastructure.Services;
 using Torravan.Desktop.Modules.Windows;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Torravan.Desktop.Modules.OpenMedia.Forms;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Data;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
-using Torravan.Desktop.Modules.OpenMedia.Workbins;
 using Torravan.Desktop.WPFCommon;
 using System.Text.RegularExpressions;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;

@@ -16,22 +16,17 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Contacts.Interactions;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.WPFCommon.Controls;
 
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Calls;
-using Torravan.Desktop.Modules.Core.Model.Media;
 
 using Torravan.Desktop.Modules.Contacts;
 using Torravan.Desktop.Modules.Contacts.Common;
-using Torravan.Desktop.Modules.Contacts.Container;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Desktop.Modules.Contacts.ContactDetail;
-using Torravan.Desktop.Modules.Contacts.ContactInteractionDetail;
 
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Common.StaticCaseData;
@@ -47,7 +42,6 @@ using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Desktop.Modules.OpenMedia.View;
 using Torravan.Desktop.Modules.OpenMedia.View.DimSize;
-using Torravan.Desktop.Modules.OpenMedia.View.Container.Common;
 using Torravan.Desktop.Modules.OpenMedia.View.Container.Hamburger;
 using Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerButtonView;
 using Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView;

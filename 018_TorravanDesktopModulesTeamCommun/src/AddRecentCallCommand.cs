@@ -11,6 +11,7 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator
 {

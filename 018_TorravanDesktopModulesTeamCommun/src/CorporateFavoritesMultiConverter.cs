@@ -61,7 +61,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
                 if (contactTCView != null)
                 {
-                    System.Collections.ObjectModel.ObservableCollection<object> o2 = contactTCView.Grouping;
+                    bool o2 = contactTCView.Grouping;
                 }
 
                 Image imageFavorite = Utils.FindVisualChildByName<Image>(frameworkElement, "ImageFavorite");
@@ -260,7 +260,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
                 if (contactTCView != null)
                 {
-                    System.Collections.ObjectModel.ObservableCollection<object> o2 = contactTCView.Grouping;
+                    bool o2 = contactTCView.Grouping;
                 }
 
                 Image imageFavorite = Utils.FindVisualChildByName<Image>(frameworkElement, "ImageFavorite");

@@ -8,34 +8,17 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Core.Common.Chat;
-using Torravan.Desktop.Core.Common.Email;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Callbacks;
-using Torravan.Desktop.Modules.Core.Model.Cfg;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.StatServer;
-using Torravan.Desktop.Modules.Core.Model.Voice;
-using Torravan.Desktop.Modules.Core.Model.Workbin;
-using Torravan.Desktop.Modules.Windows.View;
-using Torravan.Enterprise.Model.InteractionQueue;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.WPFCommon.Behaviors.DragDropLibrary;
-using Torravan.Desktop.Modules.Core.Presentation;
 using System.Windows.Documents;
 using System.Windows;
 using Torravan.Desktop.Modules.Core.SDK;
-using Torravan.Desktop.Modules.Core.SDK.Dnd;
 using Torravan.Platform.Commons.Protocols;
 using System.Net.Sockets;
 using System.Linq;
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
-using Torravan.Desktop.Modules.Core.SDK.Search;
-using IndexingService = Torravan.Desktop.Modules.Core.SDK.Search.IndexingService;
-using IndexFieldDefinition = Torravan.Desktop.Modules.Core.SDK.Search.IndexFieldDefinition;
-using IndexScopeDefinition = Torravan.Desktop.Modules.Core.SDK.Search.IndexScopeDefinition;
-using MetaCategory = Torravan.Desktop.Modules.Core.SDK.Search.MetaCategory;
 using PresenceOptions = Torravan.Desktop.Modules.Core.SDK.Presence.PresenceOptions;
 using WindowsOptions = Torravan.Desktop.Modules.Windows.WindowsOptions;
 using MediaStatus = Torravan.Enterprise.Services.Model.MediaStatus;
@@ -489,7 +472,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         /// <param name="selection"></param>
         /// <param name="isCorporate"></param>
         
-        public void SetCategorySelection(string selection, bool isCorporate)
+        public void SetCategorySelection(string selection, bool isCorporate = false)
         {
             Category.Selection = selection;
             // The selection is set even when it is empty or null. Only a non-empty name is added
@@ -683,7 +666,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         /// </summary>
         /// <param name="Analyse"></param>
         /// <returns></returns>
-        public virtual MediaInfo WhatIsDefaultMedia(string Analyse)
+        public virtual MediaInfo WhatIsDefaultMedia(string Analyse = null)
         {
             IAgentTC agentTC = this as IAgentTC;
             if (!string.IsNullOrEmpty(Analyse))

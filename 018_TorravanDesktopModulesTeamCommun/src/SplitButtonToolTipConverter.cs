@@ -2,7 +2,6 @@ using System;
 using System.Windows.Data;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Infrastructure.Languages.Extensions;
 using System.Windows;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator

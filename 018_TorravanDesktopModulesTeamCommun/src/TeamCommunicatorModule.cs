@@ -18,13 +18,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
     using Torravan.Desktop.Modules.TeamCommunicator.Extension;
     using Torravan.Desktop.Modules.TeamCommunicator.LuceneTC;
     using Torravan.Desktop.Modules.TeamCommunicator.NewContact;
-    using Torravan.Desktop.Modules.TeamCommunicator.Options;
     using Torravan.Desktop.Modules.TeamCommunicator.TCManager;
     using Torravan.Desktop.Modules.TeamCommunicator.TCPopupInteraction;
-    using Torravan.Desktop.Modules.Contacts.Common;
     using Torravan.Desktop.Modules.Contacts.Requests;
     using Torravan.Desktop.Infrastructure.Events;
-    using Torravan.Desktop.Infrastructure.Events.PopupMessage;
 
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Regions;
@@ -38,7 +35,6 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
     using System.ComponentModel;
     using Torravan.Desktop.Modules.Core.Model.RoutingBase;
     using Torravan.Desktop.Modules.Core.Model.Agents;
-    using Torravan.Desktop.Modules.TeamCommunicator.TCManager.TCConfSolution;
     #endregion
 
     public class TeamCommunicatorModule : IModule

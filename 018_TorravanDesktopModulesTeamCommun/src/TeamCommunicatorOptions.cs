@@ -7,7 +7,6 @@ using System.Text;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Modules.TeamCommunicator.Extension;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Contact;

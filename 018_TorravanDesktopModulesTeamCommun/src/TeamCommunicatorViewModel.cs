@@ -14,8 +14,6 @@ using System.Windows.Threading;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Controls;
-using Torravan.Desktop.Infrastructure.Controls.Dialog;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Contacts.Attributes;
@@ -29,14 +27,10 @@ using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.Presence;
 using Torravan.Desktop.Modules.TeamCommunicator.ActiveConsultation;
 using Torravan.Desktop.Modules.TeamCommunicator.CrossData;
-using Torravan.Desktop.Modules.TeamCommunicator.InteractionConsultation;
 using Torravan.Desktop.Modules.TeamCommunicator.LuceneTC;
 using Torravan.Desktop.Modules.Windows.CrossData.TeamCommunicator;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Views.Controls.Dialog;
-using Torravan.Desktop.Modules.Windows.Views.Controls.Toasting;
 using Torravan.Desktop.Modules.Windows.Views.Error;
-using Torravan.Desktop.Modules.Windows.Views.Error.InProgress;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget;
@@ -50,7 +44,6 @@ using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
 
 using System.Xml.Serialization;
-using Microsoft.Win32;
 
 #endregion
 

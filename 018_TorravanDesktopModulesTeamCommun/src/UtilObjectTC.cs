@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using CfgContact = Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgContact;
-using CfgAgent = Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgAgent;
 using Torravan.Desktop.Modules.Core;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator

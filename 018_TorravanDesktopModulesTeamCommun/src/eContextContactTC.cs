@@ -7,5 +7,6 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
     {
         MainDialer,
         InteractionDialer,
+        SearchFilter,
     }
 }

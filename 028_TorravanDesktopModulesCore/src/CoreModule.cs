@@ -44,6 +44,7 @@ using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using System.Reflection;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.Core
 {
@@ -147,6 +148,7 @@ namespace Torravan.Desktop.Modules.Core
 		    container.RegisterType<ISecondTimer, SecondTimer>(new ContainerControlledLifetimeManager());
 			
 			// Object
+			container.RegisterInstance<Torravan.Enterprise.Model.ServiceModel.IEnterpriseServiceProvider>(new Torravan.Enterprise.Services.EnterpriseServiceProvider(container, log.CreateChildLogger("ESDK")));
 			container.RegisterType<IFolderManager, FolderManager>(new ContainerControlledLifetimeManager());
 			// The agent is a container-wide singleton. A place is transient, so every resolve of
 			// IPlace creates a new Place.

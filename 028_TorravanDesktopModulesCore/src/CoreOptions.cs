@@ -1903,11 +1903,11 @@ namespace Torravan.Desktop.Modules.Core
 			return configManager.GetValueAsString("standard-response.field." + FieldCodeName, "");
         }
 
-		public Torravan.Enterprise.Commons.Collections.KeyValueCollection CustomFieldCodes
+		public Torravan.Platform.Commons.Collections.KeyValueCollection CustomFieldCodes
 		{
 			get
 			{
-				Torravan.Enterprise.Commons.Collections.KeyValueCollection fieldsCode = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+				Torravan.Platform.Commons.Collections.KeyValueCollection fieldsCode = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 				foreach (String fieldKey in configManager.AllKeys)
 				{
 					// Consider only standard-response.field.TITLE

@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.Core.Model.Tasks;
 
 namespace Torravan.Desktop.Modules.Core
 {

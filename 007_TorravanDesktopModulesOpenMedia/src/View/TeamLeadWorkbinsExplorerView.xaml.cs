@@ -10,7 +10,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Windows.Common.DimSizeManager;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 
 using Microsoft.Practices.Composite.Events;

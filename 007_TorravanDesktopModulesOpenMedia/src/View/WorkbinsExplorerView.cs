@@ -25,11 +25,8 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Views.Error;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
-using Torravan.Desktop.Modules.Windows.Views.Settings;
-using Torravan.Desktop.Modules.OpenMedia.View.Settings;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsExplorer;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.OpenMedia.Model.Settings;
 
 using Torravan.Desktop.WPFCommon.Controls;
 #endregion

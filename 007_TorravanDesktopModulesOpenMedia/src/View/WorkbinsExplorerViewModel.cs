@@ -8,10 +8,6 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Platform.Commons.Logging;
 
-using Torravan.Enterprise.Model.AgentWorkspace;
-using Torravan.Enterprise.Model.DataCache;
-using Torravan.Enterprise.Model.Voice;
-using Torravan.Enterprise.Model.DataCache.Handling;
 using Torravan.Enterprise.Model.Device;
 
 using Torravan.Desktop.Infrastructure;
@@ -22,7 +18,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
-using Torravan.Desktop.Modules.Core.DisplayFormat.Entities;
 
 using Torravan.Desktop.Modules.OpenMedia.View;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsExplorer;

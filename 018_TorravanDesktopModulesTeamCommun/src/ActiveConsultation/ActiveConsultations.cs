@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Torravan.Desktop.Modules.Core.SDK.Language;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
@@ -14,10 +13,7 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.SDK.Configuration;
-using Torravan.Desktop.Modules.Configuration;
 using Torravan.Desktop.Modules.Core.SDK.Presence;
-using Torravan.Desktop.Modules.Configuration.ConfigurationManagement;
 using System.Collections;
 using System.Windows;
 using Torravan.Desktop.Modules.TeamCommunicator.ContactsTC;

@@ -6,18 +6,14 @@ using System.Windows.Threading;
 using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.AlertBarService;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Desktop.Modules.Core.Model.DataExchange;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Configuration;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views;
 using Torravan.Desktop.Modules.TeamCommunicator.ContactsTC;
-using Torravan.Desktop.Modules.TeamCommunicator.TeamCom;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.Common
 {

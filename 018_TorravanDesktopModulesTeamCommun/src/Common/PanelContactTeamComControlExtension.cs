@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Infrastructure.ViewManager.Layout.Container;
 using Torravan.Desktop.Modules.Windows.Interactions;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.Common

@@ -342,6 +342,15 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
             }
 
             public event PropertyChangedEventHandler PropertyChanged;
+
+            private void OnPropertyChanged(string propertyName)
+            {
+                PropertyChangedEventHandler handler = PropertyChanged;
+                if (handler != null)
+                {
+                    handler(this, new PropertyChangedEventArgs(propertyName));
+                }
+            }
         }
         #endregion
     }

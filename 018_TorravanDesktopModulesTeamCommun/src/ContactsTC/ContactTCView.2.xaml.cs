@@ -20,20 +20,13 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Platform.Reporting.Protocols.StatServer;
-using Torravan.Desktop.Infrastructure.LinkExtractors;
 using Torravan.Desktop.Modules.TeamCommunicator.Extension;
 using Torravan.Desktop.Modules.TeamCommunicator.LuceneTC;
-using Torravan.Desktop.Modules.TeamCommunicator.ResourcesTC;
-using Torravan.Desktop.Modules.TeamCommunicator.Configuration;
 using Torravan.Desktop.Modules.TeamCommunicator.Common;
 using Torravan.Desktop.Modules.Windows.Views.Error;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Enterprise.Contacts;
 using Torravan.Enterprise.Model.Contact;
-using Torravan.Enterprise.Model.Meeting;
-using Torravan.Enterprise.Model.Queuing;
 using Torravan.Platform.ApplicationBlocks.Commons;
-using Torravan.Platform.Commons.Diagnostics;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 {

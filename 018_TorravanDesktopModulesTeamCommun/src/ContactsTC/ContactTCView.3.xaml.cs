@@ -8,13 +8,11 @@ using Torravan.Desktop.Modules.Core.SDK.Presence;
 using System.ComponentModel;
 using Torravan.Desktop.Modules.TeamCommunicator.ActiveConsultation;
 using System.Windows.Controls.Primitives;
-using IWTranslate = Torravan.Desktop.Infrastructure.Translation.IFormatTranslator;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Utils;
-using Torravan.Desktop.Modules.Core.Model.VoiceInteractions;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 

@@ -18,48 +18,26 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Services;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.Windows.Utilities;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.TeamCommunicator.Common;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ControlModel;
-using Torravan.Desktop.Infrastructure.Commands.CompositeCommand;
-using Torravan.Desktop.Infrastructure.Services;
-using Torravan.Desktop.Modules.Core.Command;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Presence;
 using Torravan.Desktop.Modules.TeamCommunicator.LuceneTC;
-using Torravan.Desktop.Modules.TeamCommunicator.Request;
-using Torravan.Desktop.Modules.TeamCommunicator.Shell;
-using Torravan.Desktop.Modules.TeamCommunicator.Shell.Events;
-using Torravan.Desktop.Modules.TeamCommunicator.Shell.QueryArgs;
 using Torravan.Desktop.Modules.TeamCommunicator.TCManager;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.TeamCommunicator.ActiveConsultation;
-using Torravan.Desktop.Modules.Core.Model.Environment;
-using Torravan.Desktop.Modules.Core.Model.Workspace.Interactions;
-using IWorkspaceView = Torravan.Desktop.Modules.Windows.IWorkspaceView;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.Core.Model.Environment.Voice;
-using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.TeamCommunicator.Properties;
-using Torravan.Desktop.Modules.TeamCommunicator.InteractionTC;
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Desktop.Modules.Contacts.ServiceMetaData;
 using Torravan.Desktop.Modules.Contacts;
-using Torravan.Desktop.Modules.Windows.CrossData;
+using Torravan.Desktop.Modules.Windows.CrossData.TeamCommunicator;
 using Torravan.Desktop.Modules.TeamCommunicator.CrossData;
-using Torravan.Desktop.Modules.Voice.InteractionVoice;
 using Torravan.Desktop.Modules.Contacts.Events;
 using Torravan.Desktop.Modules.Contacts.Requests;
-using Torravan.Desktop.Modules.TeamCommunicator.Favorites;
-using Torravan.Desktop.Modules.Windows.Command;
 using ComboBox=System.Windows.Controls.ComboBox;
 
-using Torravan.Desktop.Modules.Contacts.Storage;
 using Torravan.Desktop.Modules.Contacts.General;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
@@ -589,7 +567,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
         {            
             GenericEvent ev = EventObject as GenericEvent;
             int l = 0;
-            int ContextId = GestDictionnary.GetContextId(Context);
+            string ContextId = GestDictionnary.GetContextId(Context);
             // Only generic events for this panel's context with the target "ContactTCView" are
             // handled; all others return at once.
             if (ev == null || ev.Context != Context || ev.Target != "ContactTCView")

@@ -12,12 +12,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Torravan.Desktop.Infrastructure.Services;
 using Torravan.Desktop.Modules.Contacts.General;
-using Torravan.Desktop.Modules.Contacts.Hierarchy;
-using Torravan.Desktop.Modules.Contacts.Voice.Interaction;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.Core.DialogServices;
 using Torravan.Desktop.Infrastructure.Commands;
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -25,22 +21,16 @@ using System.Windows.Data;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Windows.Known;
-using Torravan.Desktop.Modules.Windows.Core;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Facilities;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
-using Torravan.Desktop.Modules.Contacts.Settings;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Modules.Contacts.Voice;
 using Torravan.Desktop.WPFCommon;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Collections.Generic;
-using Torravan.Desktop.Modules.TeamCommunicator.History;
 using System.Windows.Media.Effects;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
@@ -166,7 +156,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                 {
                     (toolbarWindow as ToolbarWindow)?.Activate();
 
-                    int id = GestDictionnary.GetContextId(Context);
+                    string id = GestDictionnary.GetContextId(Context);
                     Dictionary<string, object> paramPutFocusTo = new Dictionary<string, object>() { { "PutFocusTo", "FocusToQuickSearch" } };
                     eventAggregator.GetEvent<GenericViewEvent>().Publish(
                         new GenericEvent()
@@ -189,7 +179,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                 {
                     (gadget as GadgetWindow)?.Activate();
 
-                    int id = GestDictionnary.GetContextId(Context);
+                    string id = GestDictionnary.GetContextId(Context);
                     Dictionary<string, object> paramPutFocusTo = new Dictionary<string, object>() { { "PutFocusTo", "FocusToQuickSearch" } };
                     eventAggregator.GetEvent<GenericViewEvent>().Publish(
                         new GenericEvent()

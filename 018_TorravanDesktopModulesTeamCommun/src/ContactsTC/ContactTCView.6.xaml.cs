@@ -14,15 +14,10 @@ using System.Windows.Media;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Infrastructure.Security ;
-using Torravan.Desktop.Infrastructure.UserNotification;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.RequestActions;
-using Torravan.Desktop.Modules.Core.Model.RequestActions.Events;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.TeamCommunicator.ActiveConsultation;
-using Torravan.Desktop.Modules.TeamCommunicator.Interface;
 using Torravan.Desktop.Modules.TeamCommunicator.TCPopupInteraction;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Interactions;
@@ -469,7 +464,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
             // The handler added on the next lines is added on every opening without being removed,
             // so it fires once per earlier opening.
             TCContextMenuOpening = true;
-            oSplitButton.Placement = PlacementMode.Bottom;
+            ContextMenuService.SetPlacement(oSplitButton, PlacementMode.Bottom);
             oSplitButton.ContextMenu.PlacementTarget = oSplitButton;
             oSplitButton.ContextMenu.Placement = PlacementMode.Bottom;
             ObjectTC oContactSelected = oSplitButton.DataContext as ObjectTC;

@@ -15,8 +15,6 @@ using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Channels;
-using Torravan.Desktop.Modules.Core.Model.CommonDefinition;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.Core.SDK.Presence;

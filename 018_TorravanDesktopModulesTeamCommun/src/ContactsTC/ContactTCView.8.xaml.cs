@@ -518,7 +518,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 						{
 							if (requestedAction != null && !string.IsNullOrEmpty(requestedAction.Type))
 							{
-								ObservableCollection<MediaInfo> medias = structActionContact.objectTC.ListMediaTargetFree(requestedAction.Type);
+								ObservableCollection<MediaInfo> medias = UtilObjectTC.ListMediaTargetFree(structActionContact.objectTC, requestedAction.Type);
 								foreach (MediaInfo mi in medias)
 								{
 									if (IsPossibleTarget(requestedAction.PossibleTarget, structActionContact.objectTC.TypeTC.ToNameString()))

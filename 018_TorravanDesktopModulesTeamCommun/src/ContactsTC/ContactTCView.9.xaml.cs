@@ -10,39 +10,24 @@ using Torravan.Desktop.Modules.TeamCommunicator.Common;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Composite.Events;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.Localization;
-using Torravan.Desktop.Infrastructure.NotificationResource;
-using Torravan.Desktop.Infrastructure.Presence;
-using Torravan.Desktop.Infrastructure.Resources;
-using Torravan.Desktop.Infrastructure.Windows;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Common;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Licenses;
-using Torravan.Desktop.Modules.Core.Model.LoadedPlugins;
-using Torravan.Desktop.Modules.Core.Model.Media;
-using Torravan.Desktop.Modules.Core.Model.Persons;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
-using Torravan.Desktop.Modules.Core.Model.Statistic;
-using Torravan.Desktop.Modules.Core.Model.Themes;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Core.SDK.DirectoryService.Currents;
-using Torravan.Desktop.Modules.Core.SDK.Groups;
-using Torravan.Desktop.Modules.TeamCommunicator.Model;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Reporting.Protocols.StatServer;
 using Microsoft.Practices.Composite.Events;
 using Tomers.WPF.Localization;
-using Torravan.Enterprise.Services.Presence;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using System.IO.Packaging;
@@ -79,7 +64,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 
 			ITeamCommunicatorViewModel model = GetModel();
 		
-			Torravan.Enterprise.Commons.Collections.KeyValueCollection userData = new KeyValueCollection();
+			Torravan.Platform.Commons.Collections.KeyValueCollection userData = new KeyValueCollection();
 			// The collection is put into Parameters before it is filled, so every key added to
 			// userData further down, including SharedInformation and the outbound attached data,
 			// still reaches the routing request.
@@ -98,7 +83,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 				}
 			}
 
-			Torravan.Enterprise.Commons.Collections.KeyValueCollection extensions = new KeyValueCollection();
+			Torravan.Platform.Commons.Collections.KeyValueCollection extensions = new KeyValueCollection();
 			Parameters.Add("Extensions", extensions);
 			if (CurrentExtensions != null)
 			{
@@ -125,7 +110,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 					media = agent.FirstMediaIM;
 				}
 
-				Torravan.Enterprise.Commons.Collections.KeyValueCollection sharedInformation = new KeyValueCollection();
+				Torravan.Platform.Commons.Collections.KeyValueCollection sharedInformation = new KeyValueCollection();
 				if (interaction.UserData != null && interaction.UserData.ContainsKey("Contact.Id"))
 				{
 					// Transfer to a customer : add email address
@@ -600,7 +585,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
             // parent named SplitButtonAction.
             if (fs != null && actionButton == null)
             {
-                actionButton = fs.FindParentByName<SplitButton>("SplitButtonAction");
+                actionButton = Utils.FindParentByName<SplitButton>(fs, "SplitButtonAction");
             }
 
             if (actionButton == null) return;
@@ -814,7 +799,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 							{
 								if (group == currentCollectionViewGroup)
 								{
-									StackPanel stackPanelParent = expanderParent.FindParent<StackPanel>();
+									StackPanel stackPanelParent = Utils.FindParent<StackPanel>(expanderParent);
 
 									if (stackPanelParent != null)
 									{
@@ -833,7 +818,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 														(nextCollectionViewGroup.Name != null && nextCollectionViewGroup.Name.Equals(prevGroup.Name)))
 													{
 														// Check if the group was expended
-														Expander nextExpander = nextGroupItem.FindVisualChild<Expander>();
+														Expander nextExpander = Utils.FindVisualChild<Expander>(nextGroupItem);
 														// An expanded previous group is not focused on its
 														// header; focus moves instead to its last item
 														// below.
@@ -844,7 +829,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 														}
 
 														// Get the toogle button
-														Primitives.ToggleButton myToggleButton = nextGroupItem.FindVisualChild<Primitives.ToggleButton>();
+														Primitives.ToggleButton myToggleButton = Utils.FindVisualChild<Primitives.ToggleButton>(nextGroupItem);
 														if (myToggleButton == null)
 															break;
 
@@ -914,7 +899,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 									// does not move.
 									if (getNext)
 									{
-										StackPanel stackPanelParent = expanderParent.FindParent<StackPanel>();
+										StackPanel stackPanelParent = Utils.FindParent<StackPanel>(expanderParent);
 
 										if (stackPanelParent == null)
 											break;
@@ -931,7 +916,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 						    ) ||
 						    (nextCollectionViewGroup.Name != null && nextCollectionViewGroup.Name.Equals(group.Name)))
 													{
-														Primitives.ToggleButton myToggleButton = nextGroupItem.FindVisualChild<Primitives.ToggleButton>();
+														Primitives.ToggleButton myToggleButton = Utils.FindVisualChild<Primitives.ToggleButton>(nextGroupItem);
 														if (myToggleButton == null)
 															break;
 

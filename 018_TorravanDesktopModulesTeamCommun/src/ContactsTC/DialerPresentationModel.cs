@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 
-using Torravan.Desktop.Modules.Core.SDK.Device;
-using Torravan.Desktop.Modules.Core.SDK.Language;
-using Torravan.Desktop.Modules.Core.Model.Agents.States;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Platform.Commons.Logging;

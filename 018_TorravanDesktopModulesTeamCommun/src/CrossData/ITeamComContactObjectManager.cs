@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Modules.Windows.CrossData.TeamCommunicator;
-using Torravan.Desktop.Modules.Windows.CrossData.TeamCommunicator.Data;
 using Lucene.Net.Documents;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.CrossData

@@ -6,7 +6,6 @@ using Torravan.Enterprise.Model.Contact;
 
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
-using Torravan.Desktop.Modules.Windows.TeamCommunicator;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.DisplayFormat
 {

@@ -5,7 +5,6 @@ using System.Linq;
 
 using Microsoft.Practices.Unity;
 
-using Torravan.Desktop.Modules.Windows.TeamCommunicator;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.Extension

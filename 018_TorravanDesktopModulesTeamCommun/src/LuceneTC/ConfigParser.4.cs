@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 
 using System.Xml.Linq;
-using Torravan.Platform.Contacts.Protocols.UniversalContactServer;
-using Torravan.Platform.Contacts.Protocols.UniversalContactServer.Requests;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;

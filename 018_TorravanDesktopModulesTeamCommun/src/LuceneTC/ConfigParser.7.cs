@@ -7,7 +7,6 @@ using Lucene.Net.Index;
 using Lucene.Net.Store;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Platform.Configuration.Protocols.Events;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Configuration.Protocols.Types;
@@ -15,7 +14,6 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using System.Xml;
 using System.Xml.Linq;
-using Torravan.Desktop.Infrastructure.ObjectFormat.Templates;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
@@ -146,9 +144,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
 			// ExtractConfigurationRecord
 			result.Add("ContactType", "cfgAgentGroup");
-			XElement cfgGroup = cfgAgentGroup.GetChild("CfgGroup");
-			result.Add("DBID", cfgGroup.GetProperty("DBID"));
-			result.Add("Name", cfgGroup.GetProperty("name"));
+			XElement cfgGroup = HelperConfReadObjects.GetChild(cfgAgentGroup, "CfgGroup");
+			result.Add("DBID", HelperConfReadObjects.GetProperty(cfgGroup, "DBID"));
+			result.Add("Name", HelperConfReadObjects.GetProperty(cfgGroup, "name"));
 
 			if (LevelType != null)
 				result.Add("LevelType", LevelType);

@@ -5,25 +5,19 @@ using System.Text;
 using System.Windows;
 using System.Collections.Generic;
 using LuceneAnalysis = Lucene.Net.Analysis;
-using LuceneStandard = Lucene.Net.Analysis.Standard;
 
 using System.Runtime.Serialization.Formatters.Binary;
 
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.CustomContacts;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Events;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Collections.Internal;
-using Torravan.Desktop.Modules.Windows.Lucene;
 using Torravan.Platform.Configuration.Protocols;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
-using Torravan.Desktop.Modules.TeamCommunicator.Configuration;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 {

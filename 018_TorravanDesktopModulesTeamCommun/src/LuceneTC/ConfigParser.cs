@@ -2,34 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Platform.Configuration.Protocols.ConfServer.Response;
 using Torravan.Platform.Configuration.Protocols.ConfServer;
-using Torravan.Platform.Configuration.Protocols.ObjectPropertyNames;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using System.Linq;
 using System.Globalization;
-using Torravan.Platform.Contacts.Protocols.EventInfo;
-using Torravan.Platform.Contacts.Protocols.EventPackage;
-using Torravan.Platform.Contacts.Protocols.RequestPackage;
-using Torravan.Platform.Contacts.Protocols.ResponsePackage;
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjectsCreator;
-using Torravan.Desktop.Modules.Windows.TeamCommunicator;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Platform.Commons.Logging;
 using System.Collections;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Objects;
-using Torravan.Desktop.Modules.Windows.TeamCommunicator.SmartTransfer;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 {
@@ -204,7 +194,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                         // The existing record is read before it is removed below.
                                         // The update branch patches this copy and re-adds it, so
                                         // this read must stay ahead of RemoveRecord.
-                                        record = ConfigParser.ReadPersonRecord(luceneSearcher, keyId);
+                                        record = ReadPersonRecord(luceneSearcher, keyId);
                                     }
                                 } else
                                     p_sInfo = "cfgPerson";
@@ -221,7 +211,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                     if (Fields != null && Fields.DeltaGroupInfo != null && Fields.DeltaGroupInfo.Name != null)
                                     {
                                         p_sInfo = "cfgAgentGroup";
-                                        record = ConfigParser.ReadAgentGroupRecord(luceneSearcher, keyId);
+                                        record = ReadAgentGroupRecord(luceneSearcher, keyId);
                                     }
                                 } else
                                     p_sInfo = "cfgAgentGroup";
@@ -236,7 +226,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                     if (Fields != null && Fields.Name != null)
                                     {
                                         p_sInfo = "cfgSkill";
-                                        record = ConfigParser.ReadSkillRecord(luceneSearcher, keyId);
+                                        record = ReadSkillRecord(luceneSearcher, keyId);
                                     }
                                 } else
                                     p_sInfo = "cfgSkill";

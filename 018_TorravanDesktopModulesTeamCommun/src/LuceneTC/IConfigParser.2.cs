@@ -19,7 +19,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
     /// <summary>
     /// Loads and saves contact and favourite lists between configuration, files and search indexes.
     /// </summary>
-    public interface IConfigParser
+    public partial interface IConfigParser
     {
         /// <summary>
         /// rebuild the management of the corporate favlist and the user list threadYield

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Torravan.Desktop.Modules.TeamCommunicator;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using System.Collections.ObjectModel;
-using Torravan.Desktop.Modules.Windows.CrossData.Core;
 namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 {
     /// <summary>

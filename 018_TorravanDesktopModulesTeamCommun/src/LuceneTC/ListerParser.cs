@@ -4,7 +4,6 @@ using Lucene.Net.Documents;
 using Lucene.Net.QueryParsers;
 using System.Collections.Generic;
 using System.IO;
-using Lucene.Net.Analysis.Standard;
 using System.Text.RegularExpressions;
 
 

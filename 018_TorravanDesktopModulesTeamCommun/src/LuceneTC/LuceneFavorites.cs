@@ -31,15 +31,9 @@ using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
-using Torravan.Desktop.Modules.Core.DisplayFormat.CfgObjects;
 using Torravan.Platform.Commons.Protocols;
 
-using Torravan.Desktop.Modules.TeamCommunicator.ContactObject;
-using Torravan.Desktop.Modules.TeamCommunicator.ContactObject.Configuration;
-using TypeOfSearchers = Torravan.Desktop.Modules.TeamCommunicator.ContactObject.Configuration.ConfigParser.TypeOfSearchers;
-using Torravan.Desktop.Modules.TeamCommunicator.Model;
 using Torravan.Desktop.Modules.TeamCommunicator.TCManager;
-using Torravan.Platform.Contacts.Protocols.Contacts;
 using Torravan.Desktop.Modules.TeamCommunicator.CrossData;
 using Torravan.Desktop.Modules.Windows.CrossData.TeamCommunicator;
 
@@ -1833,7 +1827,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
                             // Each address is checked with ',' as the separator. An address that
                             // fails the check is left out of the media list.
-                            if (MediaInfo.IsStringValidEmailAddress(emailAddress, ','))
+                            if (MediaInfo.IsStringValidEmailAddress(emailAddress, new char[] { ',' }))
                             {
                                 customContact.AddMedia(eMedia.Email, field_EmailAddress, emailAddress);
                             }

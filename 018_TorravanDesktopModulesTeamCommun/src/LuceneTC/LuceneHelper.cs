@@ -12,7 +12,6 @@ using Lucene.Net.QueryParsers;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
 using Lucene.Net.Index;
-using Lucene.Net.Analysis.Standard;
 #endregion
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Configuration.Protocols.Types;

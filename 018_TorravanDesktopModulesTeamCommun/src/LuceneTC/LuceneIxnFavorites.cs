@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Lucene.Net.Search;
 using Lucene.Net.Documents;
-using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Index;
 
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Infrastructure.ViewManager.Events;
 
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Threading;
@@ -16,23 +14,14 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.SearchConditions;
 using Torravan.Platform.Configuration.Protocols;
-using Torravan.Platform.Configuration.Protocols.Events;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Desktop.Infrastructure.ConfigService;
 using Torravan.Desktop.Modules.TeamCommunicator;
-using Torravan.Desktop.Modules.Configuration.ConfigService.BusinessAttributes;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Core.Model.ExternalServices;
 using Lucene.Net.QueryParsers;
-using Torravan.Enterprise.Model.ObjectsOnFly;
 using Torravan.Desktop.Modules.TeamCommunicator.CrossData;
-using Torravan.Enterprise.Model.Historical;
-using Torravan.Desktop.Modules.Configuration.ConfigService;
-using Torravan.Enterprise.Model.Historical.Filters;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC

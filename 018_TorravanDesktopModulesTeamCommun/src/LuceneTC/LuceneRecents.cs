@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Lucene.Net.Documents;
 using Lucene.Net.Search;
 using Lucene.Net.QueryParsers;
@@ -796,7 +795,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 // A missing category is replaced with an empty list before the object is indexed.
                 if (objectTC.Category == null)
                 {
-                    objectTC.Category = new SelectorListString();
+                    objectTC.Category = new SelectorListString(null);
                 }
 
                 // Each type check below is independent. An object that matches more than one of
@@ -1301,6 +1300,29 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Nothing to reload: the recents index is kept current by the add and remove methods.
+        /// </summary>
+        public void Reload()
+        {
+        }
+
+        /// <summary>
+        /// True when the recents hold a record with the target's id.
+        /// </summary>
+        public bool CheckContact(ObjectTC objectTC)
+        {
+            if (string.IsNullOrEmpty(objectTC.Id))
+            {
+                return false;
+            }
+            IndexSearcher searcher = new IndexSearcher(MyDirectory);
+            Hits results = searcher.Search(new QueryParser(field_DBID, MyIndexAnalyzer).Parse(EscapeSpecialCharacters(objectTC.Id)));
+            bool found = results.Length() > 0;
+            searcher.Close();
+            return found;
         }
 
         public void RemoveCustomContact(string contactId)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Torravan.Desktop.Modules.TeamCommunicator.Contact;
 using Torravan.Desktop.Modules.TeamCommunicator.ContactsTC;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Tomers.WPF.Localization;
@@ -277,7 +276,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.TCPopupInteraction
                 // missing. Inside a GadgetWindow the "Search" entry is used instead.
                 string QuickSearch = languageDictionnary.Translate("TeamCommunicator.TeamCommunicatorView.WatermarkQuickSearch", "String", "Quick Search", typeof(string)) as string;
 
-                GadgetWindow g = DimSize.ToolsWindow.FindParent<GadgetWindow>(this);
+                GadgetWindow g = Windows.Common.DimSize.ToolsWindow.FindParent<GadgetWindow>(this);
                 if (g != null && g != null)
                 {
                     QuickSearch = languageDictionnary.Translate("TeamCommunicator.TeamCommunicatorView.WatermarkSearch", "String", "Search", typeof(string)) as string;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Infrastructure.Commons.CE;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Platform.ApplicationBlocks.Commons;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
@@ -12,8 +11,6 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Enterprise.Model.Dependencies;
-using Torravan.Enterprise.Commons.Log;
 
 namespace Torravan.Desktop.Modules.Core.Configuration
 {

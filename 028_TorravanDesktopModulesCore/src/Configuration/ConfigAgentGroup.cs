@@ -362,7 +362,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                 }
                 else
                 {
-                    changed = new ConfigElement(key, value, ConfigElement.Kind.New);
+                    changed = new ConfigElement(key, value, ConfigElement.Kind.Added);
                     if (this.log.IsDebugEnabled)
                         this.log.Debug("Added (" + key + "," + value + ")");
                 }
@@ -384,7 +384,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                     if (this.log.IsDebugEnabled)
                         this.log.Debug("Remove key:" + key);
                     this.keyValueCollection.Remove(key);
-                    changed = new ConfigElement(key, null, ConfigElement.Kind.Deleted);
+                    changed = new ConfigElement(key, null, ConfigElement.Kind.Removed);
                 }
             }
             return changed;

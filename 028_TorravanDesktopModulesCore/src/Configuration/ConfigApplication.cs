@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Enterprise.Commons.Configuration;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.Commons;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
@@ -227,7 +226,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 			{
 				if (keyValueCollection.ContainsKey(key))
 				{
-					change = new ConfigElement(key, value, ConfigElement.Kind.Update);
+					change = new ConfigElement(key, value, ConfigElement.Kind.Updated);
 					if ( log.IsDebugEnabled )
 					{
 						log.Debug("Updated (" + key + "," + value+ ")");
@@ -235,7 +234,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 				}
 				else
 				{
-					change = new ConfigElement(key, value, ConfigElement.Kind.Add);
+					change = new ConfigElement(key, value, ConfigElement.Kind.Added);
 					if ( log.IsDebugEnabled )
 					{
 						log.Debug("Added (" + key + "," + value + ")");
@@ -262,7 +261,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 						log.Debug("Remove key:" + key);
 					}
 					keyValueCollection.Remove(key);
-					change = new ConfigElement(key, null, ConfigElement.Kind.Remove);
+					change = new ConfigElement(key, null, ConfigElement.Kind.Removed);
 				}
 			}
 			return change;

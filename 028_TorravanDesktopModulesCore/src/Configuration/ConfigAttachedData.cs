@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 
 namespace Torravan.Desktop.Modules.Core.Configuration
@@ -16,7 +16,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
     internal class ConfigAttachedData : ConfigDictionary, Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedData
     {
 
-        private Torravan.Enterprise.Commons.Collections.KeyValueCollection keyValueCollection = null;
+        private Torravan.Platform.Commons.Collections.KeyValueCollection keyValueCollection = null;
         private readonly object lockCollection = new object();
 
         public ConfigAttachedData()
@@ -33,7 +33,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
             get { return OwnName; }
         }
 
-        public Enterprise.Commons.Collections.KeyValueCollection AttachedData
+        public Platform.Commons.Collections.KeyValueCollection AttachedData
         {
             get { return keyValueCollection; }
             set
@@ -132,7 +132,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                 {
                     switch (element.Type)
                     {
-                        case DictionaryElement.Kind.Updated:
+                        case DictionaryElement.Kind.Update:
                             if (keyValueCollection != null)
                             {
                                 if (keyValueCollection.ContainsKey(element.Key))
@@ -149,7 +149,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                                 }
                             }
                             break;
-                        case DictionaryElement.Kind.Removed:
+                        case DictionaryElement.Kind.Remove:
                             if (keyValueCollection != null && keyValueCollection.ContainsKey(element.Key))
                             {
                                 // This clears Value on the caller's element as well, so the

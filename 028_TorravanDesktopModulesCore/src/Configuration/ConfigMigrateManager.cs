@@ -4,7 +4,6 @@ using System.IO;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Lucene;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Objects;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;

@@ -8,14 +8,12 @@ using Torravan.Platform.Configuration.Protocols.Types;
 using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Composite;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Infrastructure.Core;
 using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Infrastructure.Log;
 using Torravan.Desktop.Infrastructure.Comparer;
 using Torravan.Platform.Commons.Logging;
 
@@ -291,7 +289,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
       {
         if (taskKeyValueCollection.ContainsKey(key))
         {
-          ce = new ConfigElement(key, value, ConfigElement.Kind.Modified);
+          ce = new ConfigElement(key, value, ConfigElement.Kind.Updated);
           if (log.IsDebugEnabled) log.Debug("Updated (" + key + "," + value + ")");
         }
         else
@@ -315,7 +313,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
         {
           if (log.IsDebugEnabled) log.Debug("Remove key:" + key);
           taskKeyValueCollection.Remove(key);
-          ce = new ConfigElement(key, null, ConfigElement.Kind.Deleted);
+          ce = new ConfigElement(key, null, ConfigElement.Kind.Removed);
         }
       }
       return ce;

@@ -185,7 +185,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                     }
 
                     this.keyValueCollection.Remove(key);
-                    configElement = new ConfigElement(key, null, ConfigElement.Kind.Deleted);
+                    configElement = new ConfigElement(key, null, ConfigElement.Kind.Removed);
                 }
             }
 

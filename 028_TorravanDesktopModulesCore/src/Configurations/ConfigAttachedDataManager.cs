@@ -5,8 +5,7 @@ using System.Text;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Commons.Configuration;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.Commons;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
@@ -64,7 +63,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
 	                        {
 	                            // The indexers throw for a transaction that is not cached; the
 	                            // subscription filter only passes DBIDs already in the map.
-	                            Torravan.Enterprise.Commons.Collections.KeyValueCollection col = transactions[
+	                            Torravan.Platform.Commons.Collections.KeyValueCollection col = transactions[
 	                                transactionDbidToName[delta.DBID]];
 	                            foreach (string keyValue in elmt.Keys)
 	                            {
@@ -84,7 +83,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
 	                    {
 	                        lock (lockCollection)
 	                        {
-	                            Torravan.Enterprise.Commons.Collections.KeyValueCollection col = transactions[
+	                            Torravan.Platform.Commons.Collections.KeyValueCollection col = transactions[
 	                                transactionDbidToName[delta.DBID]];
 	                            foreach (string keyValue in elmt.Keys)
 	                            {
@@ -102,7 +101,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
 	                    {
 	                        lock (lockCollection)
 	                        {
-	                            Torravan.Enterprise.Commons.Collections.KeyValueCollection col = transactions[
+	                            Torravan.Platform.Commons.Collections.KeyValueCollection col = transactions[
 	                                transactionDbidToName[delta.DBID]];
 	                            foreach (string key in elmt.Keys)
 	                            {
@@ -120,7 +119,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
 	            {
 	                lock (lockCollection)
 	                {
-	                    Torravan.Enterprise.Commons.Collections.KeyValueCollection col = transactions[
+	                    Torravan.Platform.Commons.Collections.KeyValueCollection col = transactions[
 	                        transactionDbidToName[delta.DBID]];
 	                    transactions.Remove(transactionDbidToName[delta.DBID]);
 	                    transactionDbidToName[delta.DBID] = delta.Name;
@@ -316,7 +315,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
 			{
 				CfgTransactionQuery query = new CfgTransactionQuery();
 				query.TenantDbid = configurationService.WorkingTenant;
-				query.ObjectType = CfgTransactionType.CFGTRTList;
+				query.ObjectType = CfgTransactionType.CFGTransactionList;
 				query.Name = name;
 				if (log.IsDebugEnabled)
 				{

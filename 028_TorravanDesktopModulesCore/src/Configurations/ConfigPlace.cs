@@ -7,7 +7,6 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using log4net;
 using Torravan.Platform.ApplicationBlocks.Commons;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Desktop.Infrastructure.Log;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.Core.Configurations

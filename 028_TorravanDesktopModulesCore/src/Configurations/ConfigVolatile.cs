@@ -1,5 +1,5 @@
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.Core.Configurations
@@ -61,7 +61,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
                     // Checking ContainsKey first decides whether the event reports Update or Add.
                     if (keyValueCollection.ContainsKey(key))
                     {
-                        args = new DynamicCollectionEventArgs(key, value, DynamicCollectionEventArgs.Kind.Update);
+                        args = new DynamicCollectionEventArgs(key, value, DynamicCollectionEventArgs.Kind.Updated);
 
                         // The IsDebugEnabled check avoids building the message string when debug
                         // logging is off.
@@ -72,7 +72,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
                     }
                     else
                     {
-                        args = new DynamicCollectionEventArgs(key, value, DynamicCollectionEventArgs.Kind.Add);
+                        args = new DynamicCollectionEventArgs(key, value, DynamicCollectionEventArgs.Kind.Added);
 
                         if (log.IsDebugEnabled)
                             log.Debug("Added (" + key + "," + value + ")\t" + Name);
@@ -107,7 +107,7 @@ namespace Torravan.Desktop.Modules.Core.Configurations
                         log.Debug("Remove key:" + key + "\t" + Name);
 
                     // Remove events carry a null value.
-                    OnDictionaryChanged(new DynamicCollectionEventArgs(key, null, DynamicCollectionEventArgs.Kind.Remove));
+                    OnDictionaryChanged(new DynamicCollectionEventArgs(key, null, DynamicCollectionEventArgs.Kind.Removed));
 
                     return true;
                 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Core.Configurations
 {

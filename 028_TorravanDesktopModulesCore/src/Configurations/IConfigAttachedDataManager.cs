@@ -1,4 +1,4 @@
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Core.Configurations
 {

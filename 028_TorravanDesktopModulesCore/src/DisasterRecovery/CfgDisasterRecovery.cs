@@ -606,8 +606,8 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                     case CfgHAType.CFGHTWarmStanby: return "WarmStandby";
                     case CfgHAType.CFGHTHotStanby: return "HotStandby";
                     case CfgHAType.CFGHTColdStanby: return "ColdStandby";
-                    case CfgHAType.CFGMaxHAType: return "MaxStandby";
-                    case CfgHAType.CFGNoHAType:
+                    case CfgHAType.CFGHTMaxHAtype: return "MaxStandby";
+                    case CfgHAType.CFGHTNoHAType:
                         return "None";
                 }
             return "None";
@@ -734,7 +734,7 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             Platform.ApplicationBlocks.Commons.Protocols.FaultToleranceMode iFaultToleranceMode;
             // Only two modes come out here: none, or warm standby for any other redundancy type,
             // hot standby included. BackupConfiguration maps each type by name instead.
-            if ((application.RedundancyType == CfgHAType.CFGNoHAType))
+            if ((application.RedundancyType == CfgHAType.CFGHTNoHAType))
                 iFaultToleranceMode = Torravan.Platform.ApplicationBlocks.Commons.Protocols.FaultToleranceMode.None;
             else
                 iFaultToleranceMode =Torravan.Platform.ApplicationBlocks.Commons.Protocols.FaultToleranceMode.WarmStandby;

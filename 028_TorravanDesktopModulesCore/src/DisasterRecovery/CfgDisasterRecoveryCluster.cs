@@ -331,7 +331,7 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             {
                 // Each site is stored under exactly one of the two key families, chosen by
                 // connection mode, and the key from the other family is deleted.
-                if (ConnectionDefinitionPreferredSite.ConnectionMode == ConnectionMode.ConnectionToWDE)
+                if (ConnectionDefinitionPreferredSite.ConnectionMode == ConnectionMode.PrimaryBackup)
                 {
                     CoreOptions.Default.SetConfigBackupServer(
                         DisasterRecoverySetting_PreferredLocation,
@@ -349,7 +349,7 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
 
             if (ConnectionDefinitionPeerSite != null)
             {
-                if (ConnectionDefinitionPeerSite.ConnectionMode == ConnectionMode.ConnectionToWDE)
+                if (ConnectionDefinitionPeerSite.ConnectionMode == ConnectionMode.PrimaryBackup)
                 {
                     CoreOptions.Default.SetConfigBackupServer(
                         DisasterRecoverySetting_PeerLocation,

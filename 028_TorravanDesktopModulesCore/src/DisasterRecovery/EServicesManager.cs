@@ -104,7 +104,7 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
 
         void configurationManager_DictionaryChanged(object sender, DynamicCollectionEventArgs e)
         {
-            if (e.Key == "disaster-recovery.eservices-site" && e.Type == DynamicCollectionEventArgs.Kind.Changed)
+            if (e.Key == "disaster-recovery.eservices-site" && e.Type == DynamicCollectionEventArgs.Kind.Updated)
             {
                 string newSite = e.Value as string;
 

@@ -173,7 +173,7 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
 				{
 					if (InteractionType.Internal == true)
 					{
-						if (ProfileType == ProfileType.ConsultCall)
+						if (ProfileType == ProfileType.Consult)
 						{
 							return LanguageDictionary.Current.Translate<string>("InteractionType.Consult", "String") + UserStatus;
 						}
@@ -184,7 +184,7 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
 					}
 					else
 					{
-						if (ProfileType == ProfileType.ConsultCall)
+						if (ProfileType == ProfileType.Consult)
 						{
 							return LanguageDictionary.Current.Translate<string>("InteractionType.Consult", "String") + UserStatus;
 						}

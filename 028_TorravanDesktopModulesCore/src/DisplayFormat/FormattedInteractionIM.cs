@@ -157,7 +157,7 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
 				{
 					if (InteractionType.Internal == true)
 					{
-						if (ProfileType == ProfileType.ConsultCall)
+						if (ProfileType == ProfileType.Consult)
 						{
 							return LanguageDictionary.Current.Translate<string>("InteractionType.Consult", "String");
 						}

@@ -6,9 +6,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using Torravan.Enterprise.Model.Contact;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
-using Torravan.Desktop.Infrastructure.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Core.DisplayFormat
 {

@@ -47,7 +47,7 @@ namespace Torravan.Desktop.Modules.Core.ExceptionAnalyze
                     default:
                         // Unknown codes show the generic login error with the exception's own
                         // message in place of the caller's parameters.
-                        PublishError(section, "Windows.ErrorLoginView.Error", "Text", channelErr.Message);
+                        PublishError(section, "Windows.ErrorLoginView.Error", "Text", new object[] { channelErr.Message });
                         return;
                 }
 

@@ -5,11 +5,7 @@ using Torravan.Desktop.Infrastructure.ExceptionAnalyze;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Controls;
-using Torravan.Desktop.Modules.Core.SDK.Voice;
-using Torravan.Desktop.Modules.Core.SDK.Email;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Core.IWException;
 
 namespace Torravan.Desktop.Modules.Core.ExceptionAnalyze

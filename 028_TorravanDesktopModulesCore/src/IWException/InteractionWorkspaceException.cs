@@ -17,7 +17,7 @@ namespace Torravan.Desktop.Modules.Core.IWException
         /// The message is built before the fields are set, so GetMessage depends only on its
         /// arguments.
         /// </summary>
-        public InteractionWorkspaceException(InteractionWorkspaceExceptionErrorCode errorCode, object[] parameters)
+        public InteractionWorkspaceException(InteractionWorkspaceExceptionErrorCode errorCode, params object[] parameters)
             : base(GetMessage(errorCode, parameters))
         {
             this.m_errorCode = errorCode;

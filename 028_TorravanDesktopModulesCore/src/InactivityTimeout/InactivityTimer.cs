@@ -6,10 +6,9 @@ using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Composite.Events;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using System.Windows;
 using System.Runtime.InteropServices;
-using Torravan.Security;
+using System.Security;
 
 namespace Torravan.Desktop.Modules.Core.InactivityTimeout
 {

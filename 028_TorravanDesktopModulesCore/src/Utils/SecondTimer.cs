@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Threading;
 using System.Windows.Threading;
-using Torravan.Desktop.Modules.Core.SDK.Utils;
 
 namespace Torravan.Desktop.Modules.Core.Utils
 {

@@ -2,7 +2,6 @@ using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Media;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents

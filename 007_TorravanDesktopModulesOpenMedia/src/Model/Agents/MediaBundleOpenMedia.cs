@@ -10,11 +10,7 @@ using System.ComponentModel;
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
     using Torravan.Desktop.Infrastructure;
-    using Torravan.Desktop.Infrastructure.Models;
-    using Torravan.Desktop.Infrastructure.Extensions;
-    using Torravan.Desktop.Infrastructure.TabFolders;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Desktop.Modules.Core.SDK.Phone;
     using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 
     using Tomers.WPF.Localization;

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.SDK.Interactions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure.Events;
@@ -12,9 +11,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
     using System.Windows;
     using System.Windows.Media.Imaging;
-    using Torravan.Desktop.Infrastructure.Models;
-    using Torravan.Desktop.Infrastructure.TabFolders;
-    using Torravan.Desktop.Modules.Core.Model.Lists;
     using Torravan.Desktop.WPFCommon;
     using Tomers.WPF.Localization;
 

@@ -6,20 +6,16 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
-using Torravan.Desktop.WPFCommon.Events;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Container;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Identity;
-using Torravan.Enterprise.Model.Voice;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
@@ -27,7 +23,6 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Reporting;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Changes;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Torravan.Enterprise.Model.ServiceModel;

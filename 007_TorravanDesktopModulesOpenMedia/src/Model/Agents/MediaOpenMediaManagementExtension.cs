@@ -5,7 +5,6 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Place;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

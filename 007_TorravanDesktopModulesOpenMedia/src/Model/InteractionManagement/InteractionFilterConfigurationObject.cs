@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.OpenMedia.View.SearchResults;
 using Microsoft.Practices.Composite.Modularity;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement

@@ -11,7 +11,6 @@ using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Teams;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 
 using Torravan.Enterprise.Model.Interaction;

@@ -1,9 +1,6 @@
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ContextSvc;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
-using Torravan.Desktop.Modules.Core.Services.Contacts;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Core;

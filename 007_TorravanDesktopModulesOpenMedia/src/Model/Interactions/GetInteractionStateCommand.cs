@@ -16,7 +16,6 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Protocols;
 
-using Torravan.Enterprise.Model.Person;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions

@@ -5,8 +5,6 @@ using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Model.Cumulus;
-using Torravan.Enterprise.Model.Email;
 using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Services.Multimedia;
@@ -20,18 +18,10 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Themes;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Utils.Context;
-using Torravan.Desktop.Modules.Core.Utils.EventAggregation;
-using Torravan.Desktop.Modules.Core.Utils.ErrorHandler;
-using Torravan.Desktop.Modules.Core.Utils.Localization;
-using Torravan.Desktop.Modules.Windows.InteractionWindow;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.WPFCommon.Themes;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.Icm.Agent;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.Icm.Agent;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions

@@ -12,7 +12,6 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Desktop.Infrastructure.ConfigurationStorage;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ObjectFormat;

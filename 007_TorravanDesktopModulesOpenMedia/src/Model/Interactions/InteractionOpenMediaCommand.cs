@@ -11,7 +11,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 
-using Torravan.Desktop.Modules.OpenMedia.OpenMedia.InteractionProcess;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {

@@ -13,7 +13,6 @@ using Torravan.Enterprise.Model.Interaction;
 
 using Tomers.WPF.Localization;
 
-using Torravan.Desktop.Modules.OpenMedia.OpenMedia.InteractionProcess;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {

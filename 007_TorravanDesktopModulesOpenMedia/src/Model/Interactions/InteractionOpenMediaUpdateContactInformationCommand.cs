@@ -8,24 +8,15 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
-using Torravan.Desktop.Modules.Windows.Controller;
-using Torravan.Desktop.Modules.Windows.Model.Statistics;
-using Torravan.Desktop.Modules.Windows.Utils;
-using Torravan.Desktop.Modules.Windows.Util;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Desktop.Modules.OpenMedia.Util;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Model.Interactions;
 using Microsoft.Practices.Composite.Events;
 using Tomers.WPF.Localization;
 using Torravan.Enterprise.Model.Contact;
-using Torravan.Desktop.Modules.OpenMedia.Model.Contact;
-using Torravan.Desktop.Modules.Contacts.Model.Contact;
-using Torravan.Desktop.WPFCommon.DragDrop;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {

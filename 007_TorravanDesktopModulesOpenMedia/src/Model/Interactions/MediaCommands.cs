@@ -2,7 +2,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {
     using Torravan.Desktop.Infrastructure;
     using Torravan.Desktop.Infrastructure.Commands;
-    using Torravan.Desktop.Modules.Core.Model.ViewsManagement;
     using Torravan.Desktop.Modules.Core.Utils.Context;
     using Torravan.Desktop.Modules.OpenMedia.Interactions;
     using Torravan.Enterprise.Commons.Collections;
@@ -13,8 +12,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     using System;
     using System.Collections.Generic;
     using Torravan.Enterprise.Model.ComponentModel;
-    using Torravan.Desktop.Modules.Core.Model.Session;
-    using Torravan.Desktop.Modules.OpenMedia.Controller.Notepad;
     using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 
     [ElementOfCommandAttribute(parameters = 

@@ -8,18 +8,12 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
-using Torravan.Desktop.Modules.Windows.Controller;
-using Torravan.Desktop.Modules.Windows.Model.Statistics;
-using Torravan.Desktop.Modules.Windows.Utils;
-using Torravan.Desktop.Modules.Windows.Util;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Desktop.Modules.OpenMedia.Util;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
-using Torravan.Desktop.Modules.OpenMedia.View.WorkbinView;
 using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions

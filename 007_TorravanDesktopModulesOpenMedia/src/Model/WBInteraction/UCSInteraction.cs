@@ -4,7 +4,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using System.ComponentModel;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 

@@ -8,25 +8,17 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Platform.Configuration.Protocols.ObjectPropertyNames;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Core.Model.ContactCenterObjects;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
-using Torravan.Desktop.Modules.Core.Model.UsersConfiguration;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Filters;
 
 using Torravan.Platform.Configuration.Protocols;
-using Torravan.Desktop.Modules.Core.Commands;
 
-using Torravan.Desktop.Modules.OpenMedia.Core.Data;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Enterprise.Model.ChannelModel;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Core.CommandParameters;
 using Torravan.Enterprise.Extensions;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;

@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ModuleCore;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;

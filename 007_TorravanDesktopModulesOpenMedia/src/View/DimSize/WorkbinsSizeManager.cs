@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Modules;
-using Torravan.Desktop.Modules.Windows.ViewManager;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Microsoft.Practices.Unity;
-using MinSizeProperties = Torravan.Desktop.Modules.Windows.Common.DimSize.MinSizeProperties;
 using Torravan.Platform.Commons.Logging;
 using System.Windows;
 

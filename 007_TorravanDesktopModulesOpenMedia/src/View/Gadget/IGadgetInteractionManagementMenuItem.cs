@@ -3,8 +3,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Composite.Wpf.Commands;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
-using Torravan.Desktop.Modules.OpenMedia.View.MenuManager;
-using Torravan.Desktop.Modules.OpenMedia.Model.Menus;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.Gadget
 {

@@ -4,13 +4,9 @@ using Torravan.Enterprise.Agent;
 using Microsoft.Practices.Composite.Wpf.Commands;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.TextCategoryCounter.View;
 using System.Windows.Threading;
-using Torravan.Desktop.WPFCommon.Controls.TextCategoryCounters;
 using System.Windows.Controls;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsExplorer;
-using Torravan.Desktop.Modules.OpenMedia.View.MenuManager;
-using Torravan.Desktop.Modules.OpenMedia.Model.Menus;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.Gadget
 {

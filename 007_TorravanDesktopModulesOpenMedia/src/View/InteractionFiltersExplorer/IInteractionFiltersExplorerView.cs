@@ -1,21 +1,7 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Container;
-using Torravan.Desktop.Infrastructure.Controller;
-using Torravan.Desktop.Infrastructure.PresentationService;
-using Torravan.Desktop.Infrastructure.ServiceDiscovery;
-using Torravan.Desktop.Infrastructure.ViewManager.ViewAttributes;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.OpenMedia.Model.ConfigurationObjectModel;
-using Torravan.Desktop.Modules.OpenMedia.Model.EnterpriseConfigurationManager;
-using Torravan.Desktop.Modules.OpenMedia.Model.EnterpriseConfigurationManagerServerAware;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
-using Torravan.Desktop.Modules.OpenMedia.Service.InteractionFiltersManager;
-using Torravan.Desktop.Modules.OpenMedia.View.Workbins;
-using Torravan.Desktop.Modules.Windows.Common.ScreenManagement;
-using Torravan.Desktop.Modules.Windows.Common.Security;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
-using Torravan.Desktop.Modules.Windows.Views.Workspace;
-using Torravan.Desktop.WPFCommon.MenuExtension;
 using Torravan.Enterprise.Model.Channel;
 using System.ComponentModel;
 

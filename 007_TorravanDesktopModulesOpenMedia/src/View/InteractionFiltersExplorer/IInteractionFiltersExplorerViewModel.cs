@@ -1,16 +1,8 @@
-using Torravan.Desktop.Modules.OpenMedia.Model.EnterpriseConfigurationManagerServerAware;
-using Torravan.Desktop.Modules.OpenMedia.Service.InteractionFiltersManager;
-using Torravan.Desktop.Modules.OpenMedia.Service.InteractionFiltersManager.Events;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Views.Interactions.InteractionView;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.OpenMedia.Service.ManagerOpenMedia.Events;
 using Torravan.Desktop.Infrastructure.Collections;
-using Torravan.Desktop.Modules.OpenMedia.Model.ConfigurationObjectModel;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
-using Torravan.Desktop.Modules.OpenMedia.View.Workbins;
 using System.ComponentModel;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
-using Torravan.Desktop.Modules.OpenMedia.Presenter.InteractionFiltersExplorer.Events;
 using Torravan.Enterprise.Model.Interaction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer

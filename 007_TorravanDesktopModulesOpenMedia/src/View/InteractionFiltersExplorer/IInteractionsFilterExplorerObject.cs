@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
-using Torravan.Desktop.Modules.Windows.Interactions.InteractionView;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Desktop.Infrastructure.Collections;
 using Torravan.Enterprise.Model.Interaction;

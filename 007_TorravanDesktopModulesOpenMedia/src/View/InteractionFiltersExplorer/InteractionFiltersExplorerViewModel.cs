@@ -5,11 +5,8 @@ using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Desktop.Modules.OpenMedia.ViewModel;
-using Torravan.Desktop.Infrastructure.Skins;
 using Torravan.Desktop.Infrastructure.Collections;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
-using Torravan.Desktop.Modules.OpenMedia.Model.LoggingInteractionComboBox;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer
 {

@@ -3,7 +3,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Agent;
 using Microsoft.Practices.Composite.Wpf.Commands;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Desktop.Modules.Windows.Common.MouseManager;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Desktop.Infrastructure.Collections;
 

@@ -13,18 +13,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Configuration;
-using Torravan.Desktop.Modules.Core.Model.Environment;
-using Torravan.Desktop.Modules.Core.UserControls.CustomColumn;
-using Torravan.Desktop.Modules.OpenMedia.Common;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
-using Torravan.Desktop.Modules.OpenMedia.Model.InteractionContext;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.OpenMedia.SignalsHandling;
-using Torravan.Desktop.Modules.OpenMedia.ViewModel.InteractionContext;
-using Torravan.Desktop.Modules.OpenMedia.ViewModel.Workbins;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.WPFCommon;
@@ -51,12 +43,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
     /// </summary>
     public partial class WorkbinsView : UserControl, IWorkbinsView, IMin
     {
-        #region IWorkbinsView
-
-        public IWorkbinsViewModel Model { get; set; }
-
-        #endregion
-
         #region Private Methods
 
         /// <summary>

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Core.Model.Application;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Person;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Toaster
 {

@@ -7,18 +7,13 @@ using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.Modules.Core;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Desktop.Modules.Contacts.ViewModels.Interfaces;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Contacts;
-using Torravan.Desktop.Modules.Core.Model.Contacts.ContactInformation;
 using Torravan.Desktop.Modules.Contacts.Utils;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Toolbar.OpenMediaEntity;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
-using Torravan.Platform.WebMedia.Protocols.WebMediaInteractionServer.Events;
 using Torravan.Desktop.WPFCommon;
 using Tomers.WPF.Localization;
 

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Command;
 using Torravan.Enterprise.Model.Device;
-using Torravan.Enterprise.Model.Environment;
 using Torravan.Enterprise.Model.ServiceModel;
-using Torravan.Enterprise.Model.Statistic;
-using Torravan.Enterprise.Model.Telephony;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.SwitchAbstraction;
 using Torravan.Platform.Commons.Collections;
@@ -18,27 +14,18 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Enterprise.Agent;
-using Torravan.Desktop.Modules.Core.Events;
 using Torravan.Desktop.Modules.Core.Model.Agents.ActionCode;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.LightWizard;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Presentation.Regions;
 using Torravan.Desktop.Modules.Core.IWException;
-using Torravan.Desktop.Modules.Core.Model.Themes;
-using Torravan.Enterprise.Protocols.EventRegistry;
 using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Xml.Linq;
-using Torravan.Desktop.Modules.Core.Model.Preferences;
-using Torravan.Desktop.Modules.Core.Model.Extensibility;
-using Torravan.Desktop.Modules.Core.Model.Session;
 using System;
-using Torravan.Desktop.Modules.Core.Model.Channels;
 using Microsoft.Practices.Composite.Events;
 using ILogger = Torravan.Platform.Commons.Logging.ILogger;
-using Torravan.Desktop.Infrastructure.ViewModel;
 using System.ComponentModel;
 using System.Security.Authentication;
 
@@ -382,7 +369,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
             if (isFirstTimeStatusReadyOrNotReady
                  && MediaState.State != Status.Logout
                  && MediaState.State != Status.OutOfService
-                 && MediaState.State != Status.NotDefined)
+                 && MediaState.State != Status.Unknown)
             {
                 // Cleared before calling Ready or NotReady. If those actions raise a state change
                 // that calls back in, the decision is not repeated.

@@ -832,7 +832,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         /// <summary>
         /// Property containing the entreprise agent
         /// </summary>
-        public virtual IAgent EntrepriseAgent
+        public virtual Torravan.Enterprise.Agent.IAgent EntrepriseAgent
         {
             get
             {

@@ -12,16 +12,13 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.Commons;
 using Torravan.Platform.ApplicationBlocks.Commons.Broker;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
-using Torravan.Platform.Configuration.Protocols.StatServerRequests;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Core;
-using Torravan.Enterprise.Messaging;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.Multimedia;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
@@ -31,14 +28,9 @@ using Torravan.Desktop.Infrastructure.ExceptionAnalyze;
 using Torravan.Desktop.Infrastructure.Configuration;
 
 using Torravan.Desktop.Modules.Core.IWException;
-using Torravan.Desktop.Modules.Core.Model.Task;
-using Torravan.Desktop.Modules.Core.Model.Media;
-using Torravan.Desktop.Modules.Core.Model.Finesse;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.Core.Model.Configuration;
-using Torravan.Desktop.Modules.Core.Model.Agents.Observers;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Core.Model.Finesse.Contacts;
 
 using Torravan.Desktop.Modules.Core.Configurations;
 

@@ -138,7 +138,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                         {
                             // The same place is already used.
                             if ((mediaItem.MediaState.State == Status.OutOfService)
-                                || (mediaItem.MediaState.State == Status.Undefined)
+                                || (mediaItem.MediaState.State == Status.Unknown)
                                || (mediaItem.MediaState.State == Status.Logout))
                             {
                                 // enable restore Logout state.
@@ -716,7 +716,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                                     // the place as taken.
                                     for (int i = 0; i < dnStatus.ActionCount; i++)
                                     {
-                                        if (dnStatus.Actions[i].Action == DnActions.Login)
+                                        if (dnStatus.Actions[i].Action == DnActions.LoggedIn)
                                         {
                                             isFreeByCstaStatus = false;
                           break;

@@ -175,13 +175,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 var mediaType = interaction.EntrepriseInteractionCurrent.IdType.MediaType;
                 switch (mediaType)
                 {
-                    case MediaContentType.Voice:
-                    case MediaContentType.EMail:
+                    case MediaContentType.MediaVoice:
+                    case MediaContentType.Multimedia:
                         activeChannel = interaction.EntrepriseInteractionCurrent.ActiveChannel;
                         thisDn = interaction.EntrepriseLastInteractionEvent["ThisDN"] as string;
                         key = GetChannelKey(interaction.EntrepriseInteractionCurrent.ActiveChannel, thisDn);
                         break;
-                    case MediaContentType.Im:
+                    case MediaContentType.MediaIM:
                         activeChannel = interaction.EntrepriseInteractionCurrent.IdType.SubMediaType;
                         key = activeChannel;
                         break;
@@ -247,13 +247,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                         var mediaType = interaction.Body.IdType.MediaType;
                         switch (mediaType)
                         {
-                            case MediaContentType.Voice:
-                            case MediaContentType.EMail:
+                            case MediaContentType.MediaVoice:
+                            case MediaContentType.Multimedia:
                                 activeChannel = interaction.Body.ActiveChannel;
                                 thisDn = interaction.Body["ThisDN"] as string;
                                 key = GetChannelKey(interaction.Body.ActiveChannel, thisDn);
                                 break;
-                            case MediaContentType.Im:
+                            case MediaContentType.MediaIM:
                                 activeChannel = interaction.Body.IdType.SubMediaType;
                                 key = activeChannel;
                                 break;
@@ -304,13 +304,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                         var mediaType = interaction.Body.IdType.MediaType;
                         switch (mediaType)
                         {
-                            case MediaContentType.Voice:
-                            case MediaContentType.EMail:
+                            case MediaContentType.MediaVoice:
+                            case MediaContentType.Multimedia:
                                 activeChannel = interaction.Body.ActiveChannel;
                                 thisDn = interaction.Body["ThisDN"] as string;
                                 key = GetChannelKey(interaction.Body.ActiveChannel, thisDn);
                                 break;
-                            case MediaContentType.Im:
+                            case MediaContentType.MediaIM:
                                 activeChannel = interaction.Body.IdType.SubMediaType;
                                 key = activeChannel;
                                 break;

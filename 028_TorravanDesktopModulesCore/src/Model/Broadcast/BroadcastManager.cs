@@ -19,7 +19,6 @@ using Microsoft.Practices.Composite.Events;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Desktop.Modules.Core.Events;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.SDK.Broker;
 
 namespace Torravan.Desktop.Modules.Core.Model.Broadcast
 {

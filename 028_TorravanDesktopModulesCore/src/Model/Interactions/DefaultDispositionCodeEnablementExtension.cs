@@ -28,7 +28,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             // monitoring mode.
             if (interaction.IsMarkedConsultation) return false;
             if (interaction.GetIWCallType() == "Coaching") return false;
-            if ((interaction.MonitoringMode == SupervisorMode.None) ||
+            if ((interaction.MonitoringMode == SupervisorMode.SilentMonitoring) ||
                 (interaction.MonitoringMode == SupervisorMode.Coaching)) return false;
 
             // All other interactions are OK

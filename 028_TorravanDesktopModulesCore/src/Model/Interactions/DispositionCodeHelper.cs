@@ -3,10 +3,7 @@ using System.Linq;
 
 using Torravan.Enterprise.Agent;
 
-using Torravan.Desktop.Infrastructure.Interactions;
-using Torravan.Desktop.Infrastructure.Logging;
 
-using Torravan.Desktop.Modules.Core.Model.Cfg;
 
 namespace Torravan.Desktop.Modules.Core.Model.Interactions
 {

@@ -1,7 +1,5 @@
 using System;
 
-using Torravan.Desktop.Infrastructure.Interactions;
-using Torravan.Desktop.Infrastructure.Logging;
 
 namespace Torravan.Desktop.Modules.Core.Model.Interactions
 {
@@ -36,12 +34,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     // a fallback to the Type check.
                     if (interaction.EntrepriseInteractionCurrent.IdType != null)
                     {
-                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Voice)
+                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MediaVoice)
                         {
                             mediaType = "voice";
                         }
                         else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType ==
-                            Torravan.Enterprise.Model.Interaction.MediaContentType.InstantMessaging)
+                            Torravan.Enterprise.Model.Interaction.MediaContentType.MediaIM)
                         {
                             mediaType = "im";
                         }

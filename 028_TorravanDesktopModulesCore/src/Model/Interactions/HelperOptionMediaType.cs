@@ -1,6 +1,5 @@
 using System;
 
-using Torravan.Desktop.Infrastructure.Interactions;
 
 namespace Torravan.Desktop.Modules.Core.Model.Interactions
 {
@@ -42,12 +41,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 {
                     if (interaction.EntrepriseInteractionCurrent.IdType != null)
                     {
-                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Voice)
+                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MediaVoice)
                         {
                             mediaType = "voice";
                         }
                         else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType ==
-                            Torravan.Enterprise.Model.Interaction.MediaContentType.InstantMessaging)
+                            Torravan.Enterprise.Model.Interaction.MediaContentType.MediaIM)
                         {
                             mediaType = "im";
                         }

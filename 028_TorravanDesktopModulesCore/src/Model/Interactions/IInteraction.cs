@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Platform.Commons.Protocols;
 

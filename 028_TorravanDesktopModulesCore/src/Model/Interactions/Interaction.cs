@@ -16,7 +16,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.Configurations;
-using Torravan.Desktop.Modules.Core.BusinessLogicExtension;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
@@ -28,6 +27,7 @@ using IAgent = Torravan.Desktop.Modules.Core.Model.Agents.IAgent;
 using IParty = Torravan.Enterprise.Model.Interaction.IParty;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.ServiceModel;
@@ -36,8 +36,6 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Desktop.Modules.Core.Model.WorkItems;
-using Torravan.Desktop.Modules.Core.SDK.Tenants;
 
 namespace Torravan.Desktop.Modules.Core.Model.Interactions
 {
@@ -260,7 +258,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 				((IConfigAttachedData) configAttachedData).OverrideKey = CoreOptions.Default.InteractionOverWriteOptions;
 			}
 
-			IConfigDictionary volatileData = container.Resolve<IConfigDictionary>("ConfigVolatile");
+			ConfigDictionary volatileData = (ConfigDictionary)container.Resolve<IConfigDictionary>("ConfigVolatile");
 			volatileData.SetName("IWInxVolatile");
 
 			// This works on a per-interaction clone of the configuration. The attached-data layer
@@ -757,7 +755,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 							{
 								if (value != userCfgDict.AttachedData.GetAsString(key))
 								{
-									elementsChanged.Add(new DictionaryElement(key, value, DictionaryElement.Kind.Modify));
+									elementsChanged.Add(new DictionaryElement(key, value, DictionaryElement.Kind.Update));
 								}
 
 								attachedDataOrdersLight.Remove(key);
@@ -769,7 +767,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 							var value = overRidenData.GetAsString(key);
 							if (value != null)
 							{
-								elementsChanged.Add(new DictionaryElement(key, value, DictionaryElement.Kind.Modify));
+								elementsChanged.Add(new DictionaryElement(key, value, DictionaryElement.Kind.Update));
 							}
 						}
 

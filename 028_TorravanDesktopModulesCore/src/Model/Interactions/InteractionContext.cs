@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Torravan.Enterprise.Interaction;
-using Torravan.Enterprise.Messaging;
-using Torravan.Enterprise.Messaging.Parameters.Interaction;
-using Torravan.Enterprise.Messaging.Parameters.Interaction.Command;
 using Torravan.Enterprise.Services;
 
 namespace Torravan.Desktop.Modules.Core.Model.Interactions

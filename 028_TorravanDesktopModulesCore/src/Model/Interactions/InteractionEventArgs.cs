@@ -9,10 +9,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
     /// </summary>
     public class InteractionEventArgs : EventArgs
     {
-        public InteractionEventArgs(IEnvelope<IInteraction> interaction)
+        public InteractionEventArgs(IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> interaction)
         {
             ESDKInteraction = interaction;
         }
-        public IEnvelope<IInteraction> ESDKInteraction { get; private set; }
+        public IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> ESDKInteraction { get; private set; }
     }
 }

@@ -7,16 +7,16 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// <summary>
         /// Checks Profile only; State is not considered.
         /// </summary>
-        public static bool IsConsultCall(this IInteraction entrepriseInteraction)
+        public static bool IsConsultCall(this Torravan.Enterprise.Model.Interaction.IInteraction entrepriseInteraction)
         {
-            return entrepriseInteraction.Profile == ProfileType.InteractionProfileConsultCall;
+            return entrepriseInteraction.Profile == ProfileType.Consult;
         }
 
         /// <summary>
         /// IsNonIdle and IsIdle check disjoint lists of states. A state in neither list returns
         /// false from both.
         /// </summary>
-        public static bool IsNonIdle(this IInteraction entrepriseInteraction)
+        public static bool IsNonIdle(this Torravan.Enterprise.Model.Interaction.IInteraction entrepriseInteraction)
         {
             return entrepriseInteraction.State == InteractionStateType.Dialing
                 || entrepriseInteraction.State == InteractionStateType.Inviting
@@ -31,7 +31,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// <summary>
         /// Outgoing counts as idle here, not as non-idle.
         /// </summary>
-        public static bool IsIdle(this IInteraction entrepriseInteraction)
+        public static bool IsIdle(this Torravan.Enterprise.Model.Interaction.IInteraction entrepriseInteraction)
         {
             return entrepriseInteraction.State == InteractionStateType.Finished
                 || entrepriseInteraction.State == InteractionStateType.Releasing
@@ -43,7 +43,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// True only for Connected, Wrapup and Waiting, which are all states that IsNonIdle also
         /// accepts.
         /// </summary>
-        public static bool IsHeld(this IInteraction entrepriseInteraction)
+        public static bool IsHeld(this Torravan.Enterprise.Model.Interaction.IInteraction entrepriseInteraction)
         {
             return entrepriseInteraction.State == InteractionStateType.Connected
                 || entrepriseInteraction.State == InteractionStateType.Wrapup

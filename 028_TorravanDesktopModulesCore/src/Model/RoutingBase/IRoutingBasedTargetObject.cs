@@ -93,5 +93,8 @@ namespace Torravan.Desktop.Modules.Core.Model.RoutingBase
         /// External.
         /// </summary>
         External,
+        TypeCustomContact,
+        PhoneNumber,
+        Script,
     }
 }

@@ -13,6 +13,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
         /// <summary>
         /// Each event is dispatched in the UI thread.
         /// </summary>
-        UIDispatcher
+        UIDispatcher,
+        On,
+        Normal,
+        Auto
     }
 }

@@ -15,7 +15,12 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
         /// <summary>
         /// Status when no other state applies.
         /// </summary>
-        Undefined
+        Undefined,
+        NOT_READY_PRESENCE_STATE,
+        Empty,
+        PartiallyFull,
+        Full,
+        Statistic
     }
     /// <summary>
     /// Which side of a threshold a warning is on.

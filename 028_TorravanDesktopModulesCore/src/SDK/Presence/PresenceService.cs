@@ -668,7 +668,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
             {
                 logger.Debug(string.Format("PresenceService.GetInteractionQueueStatus({0},{1})", queueName, tenantName));
             }
-            return GetStatObject(queueName, tenantName, tenantPwd, StatisticObjectType.InteractionQueue);
+            return GetStatObject(queueName, tenantName, tenantPwd, StatisticObjectType.StagingArea);
         }
 
         /// <summary>
@@ -714,7 +714,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
             {
                 logger.Debug(string.Format("PresenceService.SubscribeInteractionQueueStatus({0},{1})", queueName, tenantName));
             }
-            SubscribeStatObject(queueName, tenantName, tenantPwd, StatisticObjectType.InteractionQueue, qpmd);
+            SubscribeStatObject(queueName, tenantName, tenantPwd, StatisticObjectType.StagingArea, qpmd);
         }
 
         /// <summary>
@@ -742,7 +742,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
             {
                 logger.Debug(string.Format("PresenceService.GetRoutingPointStatus({0},{1})", routingPointName, tenantName));
             }
-            return GetStatObject(routingPointName, tenantName, tenantPwd, StatisticObjectType.RoutingPoint);
+            return GetStatObject(routingPointName, tenantName, tenantPwd, StatisticObjectType.RoutePoint);
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
             {
                 logger.Debug(string.Format("PresenceService.SubscribeRoutingPointStatus({0},{1})", routingPointName, tenantName));
             }
-            SubscribeStatObject(routingPointName, tenantName, tenantPwd, StatisticObjectType.RoutingPoint, rpmd);
+            SubscribeStatObject(routingPointName, tenantName, tenantPwd, StatisticObjectType.RoutePoint, rpmd);
         }
 
         /// <summary>
@@ -1266,7 +1266,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                     }
                     break;
 
-                case StatisticObjectType.InteractionQueue:
+                case StatisticObjectType.StagingArea:
                     if (interactionQueuesPresenceMapping.ContainsKey(objectName))
                     {
                         presence = interactionQueuesPresenceMapping[objectName];
@@ -1277,7 +1277,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                     }
                     break;
 
-                case StatisticObjectType.RoutingPoint:
+                case StatisticObjectType.RoutePoint:
                     if (routingPointsPresenceMapping.ContainsKey(objectName))
                     {
                         presence = routingPointsPresenceMapping[objectName];
@@ -1453,7 +1453,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                     }
                     break;
 
-                case StatisticObjectType.InteractionQueue:
+                case StatisticObjectType.StagingArea:
                     if (interactionQueuesPresenceMapping.ContainsKey(objName))
                     {
                         statText = interactionQueuesPresenceMapping[objName].StatisticText;
@@ -1464,7 +1464,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                     }
                     break;
 
-                case StatisticObjectType.RoutingPoint:
+                case StatisticObjectType.RoutePoint:
                     if (routingPointsPresenceMapping.ContainsKey(objName))
                     {
                         statText = routingPointsPresenceMapping[objName].StatisticText;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 
-using Torravan.Desktop.Infrastructure.Trace;
-using Torravan.Desktop.Modules.Core.SDK.Base;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Utils.DataCenter;
 
@@ -19,7 +17,6 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Configuration.Protocols.Types;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
-using Torravan.Platform.Commons.Protocols.TlsConnectionConfigurable;
 
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster;

@@ -2,6 +2,7 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Configuration.Protocols.Types;
 using Torravan.Enterprise.Model.Channel;
+using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 
 namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 {

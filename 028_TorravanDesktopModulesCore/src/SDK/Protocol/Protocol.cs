@@ -2,7 +2,6 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests;
-using Torravan.Platform.OpenMedia.Protocols.UniversalInteractionRouter.Requests;
 
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Logging;
@@ -10,11 +9,7 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Entities;
-using Torravan.Desktop.Modules.Core.Model.Accounts; using Torravan.Enterprise.Model.Agent;
 
-using Torravan.Desktop.Modules.Core.SDK.Converters;
-using Torravan.Desktop.Modules.Core.SDK.Cohanding;
 using Microsoft.Practices.Unity;
 
 using Torravan.Platform.Reporting.Protocols.StatServer;

@@ -1136,7 +1136,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
                 }
                 else //SipCluster mode 
                 {
-                    if (connDef.ConnectionMode == ConnectedMode.Protected)
+                    if (connDef.ConnectionMode == ConnectionMode.PrimaryBackup)
                     {
                         CfgApplication application = connDef.ReferenceApplication;
                         if (log.IsDebugEnabled)

@@ -27,6 +27,7 @@ using Torravan.Platform.Reporting.Protocols.StatServer.Events;
 using Torravan.Platform.Reporting.Protocols.StatServer.Requests;
 using Torravan.Enterprise.Protocols;
 using EventArgs = System.EventArgs;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.Core.SDK.StatServers
 {

@@ -3,20 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.SDK.Cohanding;
 using Torravan.Enterprise.Core;
 
-using Torravan.Enterprise.Services.Presence;
 using Torravan.Platform.Commons.Connection;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Platform.OpenMedia.Protocols.UniversalInteractionRouter;
 
 using System.Net;
 
 using Torravan.Platform.Reporting.Protocols.StatServer;
 
-using Torravan.Enterprise.Extensions.Presence;
 using System.Runtime.Serialization.Json;
 using System.IO;
 using System.Runtime.Serialization;
@@ -576,7 +572,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
                 case "AGENT":
                     return StatisticObjectType.Agent;
                 case "PLACE":
-                    return StatisticObjectType.Place;
+                    return StatisticObjectType.AgentPlace;
                 case "CALLINGLIST":
                     return StatisticObjectType.CallingList;
                 case "CAMPAIGN":
@@ -623,7 +619,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
             {
                 case StatisticObjectType.Agent:
                     return "Agent";
-                case StatisticObjectType.Place:
+                case StatisticObjectType.AgentPlace:
                     return "Place";
                 case StatisticObjectType.CallingList:
                     return "CallingList";

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;

@@ -7,7 +7,6 @@ using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Modules.Core.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Core.SDK.Utils.Lucene;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Commons.Collections;

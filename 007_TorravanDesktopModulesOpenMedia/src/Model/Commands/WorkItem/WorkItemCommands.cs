@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
-using IInteractionWorkItem = Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem.IInteractionWorkItem;
 using IOpenMedia = Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.Core.Events;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
-using Torravan.Desktop.Modules.Core.Services;
-using Torravan.Desktop.Modules.OpenMedia.Model.Disposition;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
@@ -20,27 +16,20 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interaction;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Contacts.Model.Interactions;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Contacts.Protocols.ContactServer;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Contacts.Services;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise;
 using Torravan.Enterprise.Extensions;
-using Torravan.Desktop.Infrastructure.Commands.Composite;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using System.Linq;
 using Torravan.Desktop.Modules.OpenMedia.Model;
-using Torravan.Desktop.Modules.OpenMedia.Events;
 using System.Windows.Threading;
 using System.Windows;
 using Torravan.Desktop.Modules.Core.Utils.Context;
-using Torravan.Enterprise.Model.Outbound;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
 {

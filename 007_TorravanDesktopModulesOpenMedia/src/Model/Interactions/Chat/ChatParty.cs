@@ -4,7 +4,6 @@ using System.Linq;
 using Torravan.Enterprise.Services.Multimedia.Chat.ForAgent;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Configuration;
-using Torravan.Enterprise.Services.Interaction;
 
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;

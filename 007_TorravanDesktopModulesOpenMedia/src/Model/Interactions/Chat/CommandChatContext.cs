@@ -1,10 +1,8 @@
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Cumulus;
 using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Services.Multimedia.Chat;
 using Torravan.Enterprise.Services.Multimedia.Chat.ForAgent;
-using Torravan.Enterprise.Services.Screenplay;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 {

@@ -5,18 +5,14 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
-using Torravan.Desktop.Modules.OpenMedia.Model.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.OpenMedia;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Model.Media;
 using Torravan.Desktop.Modules.Core.Utils.Context;
-using Torravan.Desktop.Modules.Core.Modules.InteractionProcess;
 using Torravan.Enterprise.Model.ComponentModel;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat

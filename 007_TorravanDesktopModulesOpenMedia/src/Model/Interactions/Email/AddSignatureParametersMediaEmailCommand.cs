@@ -11,7 +11,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     using Torravan.Enterprise.Model.Interaction;
     using Model;
 
-    using Agent = Torravan.Enterprise.Agent.Agent;
 
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Core.Services;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.DispositionCodeView;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Windows;

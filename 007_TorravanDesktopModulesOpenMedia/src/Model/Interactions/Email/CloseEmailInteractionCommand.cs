@@ -3,8 +3,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
-using ServiceLocator = Torravan.Desktop.Infrastructure.ServiceLocator;
-using Torravan.Desktop.Modules.Contacts.Model.Interaction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

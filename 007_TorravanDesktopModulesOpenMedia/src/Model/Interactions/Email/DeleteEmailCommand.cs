@@ -3,7 +3,6 @@ using System;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Core.Services;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Core.Model.Configuration;

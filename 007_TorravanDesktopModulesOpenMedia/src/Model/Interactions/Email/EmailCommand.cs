@@ -16,7 +16,6 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Model.OpenMedia.Interactions.ReceiveMessage;
 using Torravan.Enterprise.Model.Interaction;
 
 
@@ -24,13 +23,10 @@ using Torravan.Enterprise.Model.Interaction;
 
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Core.Routing;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Services.Contact;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Protocols;
-using Torravan.Desktop.Modules.Windows.Components.Dialogs;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
 using Torravan.Desktop.Infrastructure.Events;

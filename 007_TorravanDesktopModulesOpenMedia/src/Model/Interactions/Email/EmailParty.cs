@@ -1,6 +1,4 @@
-using Torravan.Desktop.Infrastructure.Model;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.ParticipantActions;
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {
     using System;

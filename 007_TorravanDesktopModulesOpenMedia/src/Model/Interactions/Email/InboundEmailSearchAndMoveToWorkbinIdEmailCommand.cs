@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.OpenMedia.Configuration;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Core.Session;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

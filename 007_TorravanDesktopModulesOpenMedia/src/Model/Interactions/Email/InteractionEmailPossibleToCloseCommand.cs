@@ -5,7 +5,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.Contacts.Model.Interaction;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email

@@ -6,7 +6,6 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.Contacts.Model.Interaction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

@@ -4,14 +4,12 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Interaction;
-using Torravan.Enterprise.Protocols.StatServerProtocol;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {
-    using Agent = Torravan.Enterprise.Agent.Agent;
 
     /// <summary>
     /// Base for the email command elements: holds the container and a child logger, and its Execute

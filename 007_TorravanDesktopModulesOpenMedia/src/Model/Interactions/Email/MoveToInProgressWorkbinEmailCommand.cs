@@ -7,7 +7,6 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Context;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

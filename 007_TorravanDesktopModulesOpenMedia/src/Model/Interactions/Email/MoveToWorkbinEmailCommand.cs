@@ -7,8 +7,6 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Context;
-using Torravan.Desktop.Modules.Contacts.Model.Interaction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Common;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;

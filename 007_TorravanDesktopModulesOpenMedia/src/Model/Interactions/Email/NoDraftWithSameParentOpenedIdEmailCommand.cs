@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Common;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Core;

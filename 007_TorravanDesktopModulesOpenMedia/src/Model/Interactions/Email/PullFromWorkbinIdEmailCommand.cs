@@ -5,8 +5,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.OpenMedia.Properties;
-using Torravan.Desktop.Modules.OpenMedia.Services;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Interaction;

@@ -7,8 +7,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.OpenMedia.Properties;
-using Torravan.Desktop.Modules.OpenMedia.Services;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.Windows;

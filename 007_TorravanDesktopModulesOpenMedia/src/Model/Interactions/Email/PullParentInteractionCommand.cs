@@ -5,19 +5,15 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Context;
-using Torravan.Enterprise.Commons.Log;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Interaction.Attributes.Common;
 using Torravan.Enterprise.Model.Device;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.OpenMedia.Windows.MyWindows;
 using Torravan.Desktop.Modules.OpenMedia.Windows;
-using Torravan.Desktop.Infrastructure.ViewModel;
 using Torravan.Enterprise.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email

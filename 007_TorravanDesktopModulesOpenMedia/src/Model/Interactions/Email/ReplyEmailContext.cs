@@ -2,9 +2,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {
     using System.Collections.Generic;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Enterprise.Commons.Protocols;
-    using Torravan.Enterprise.Model.Endpoint.Attributes;
-    using Torravan.Enterprise.Model.Interaction.Attributes.Email;
 
     /// <summary>
     /// Carries the values used to build a reply to an inbound email: addresses, subject, body text,

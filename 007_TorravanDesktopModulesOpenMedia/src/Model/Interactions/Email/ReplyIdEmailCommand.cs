@@ -14,7 +14,6 @@ using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Common;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 using Torravan.Enterprise.Commons.Collections;

@@ -6,7 +6,6 @@ using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Desktop.Modules.Core.Services;
 using System;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Model.Configuration;

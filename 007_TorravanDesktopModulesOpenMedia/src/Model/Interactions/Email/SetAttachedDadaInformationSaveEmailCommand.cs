@@ -10,9 +10,7 @@ using Torravan.Enterprise.Services.Multimedia;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Configuration;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
-using Torravan.Desktop.Infrastructure.Interactions;
 using Torravan.Desktop.Infrastructure.Events;
 using Microsoft.Practices.Composite.Events;
 

@@ -5,7 +5,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Contacts;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Tomers.WPF.Localization;

@@ -1,6 +1,5 @@
 #region + Using Directives +
 
-using Torravan.Desktop.Modules.OpenMedia.Properties;
 using Torravan.Enterprise.Model.Interaction;
 
 #endregion

@@ -6,8 +6,7 @@ using System.Collections.Generic;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.WPFCommon.Utils;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Voice;
+using Torravan.Desktop.WPFCommon;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem
 {
@@ -124,7 +123,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem
                     // so the asynchronous workflow reports back to the same batch.
                     parameters = MultipleInteractionsCommandContext.AddMultipleInteractionsCommandContextIdToCommandParameters(contextManager, tsp.Header.CorrelatorData, parameters);
                     var cmd = commandManager.GetChainOfCommandByName("InteractionWorkitemWorkflowFromInteractionESDK");
-                    CommandExtension.ExecuteAsynchronousCommand(cmd, parameters, null);
+                    Utils.ExecuteAsynchronousCommand(cmd, parameters, null);
 
                     contextManager.RemoveContext(tsp.Header.CorrelatorData, "SilentWorkflowWorkitemContext");
                     return true;

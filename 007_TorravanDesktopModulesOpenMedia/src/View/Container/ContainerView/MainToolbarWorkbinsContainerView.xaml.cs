@@ -11,7 +11,6 @@ using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Core.Model.Common;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.AlertMessage;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace;
@@ -21,7 +20,6 @@ using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
-using SubjectConstants = Torravan.Desktop.Modules.Core.Model.Common.SubjectConstants;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView
 {

@@ -8,13 +8,11 @@ using System.Windows.Documents;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView;
-using Torravan.Desktop.Modules.OpenMedia.WorkbinsContextsManager;
 using Torravan.Enterprise.Multimedia;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail.TreeView;
 using System.Xml;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail

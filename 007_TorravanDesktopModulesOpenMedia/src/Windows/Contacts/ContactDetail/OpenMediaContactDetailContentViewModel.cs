@@ -29,7 +29,6 @@ using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email;
-using Torravan.Desktop.Modules.OpenMedia.Windows.MediaView.Chat;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 using Torravan.Desktop.WPFCommon;

@@ -7,7 +7,6 @@ using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Windows.Interactions.Controls;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
@@ -26,7 +25,6 @@ using Torravan.Desktop.Modules.Windows.Views.Common.Editor;
 using Torravan.Enterprise.Interaction;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
-using Torravan.Enterprise.Model.Classes.ContactServer;
 using System.Windows.Media.Imaging;
 using Torravan.Desktop.Modules.Contacts;
 using Tomers.WPF.Localization;
@@ -38,16 +36,13 @@ using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Desktop.Modules.Core.SDK;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.OpenMedia.Model.Configuration;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
-using Torravan.Desktop.Modules.Core.Model.OpenMedia;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.Inbound.InteractionInboundEmailForwardView;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Constants;
 
 #pragma warning disable 1591
 

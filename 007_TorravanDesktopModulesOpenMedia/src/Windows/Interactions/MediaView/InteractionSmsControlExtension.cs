@@ -36,7 +36,6 @@ using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Enterprise.Services.Contact;
 using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 

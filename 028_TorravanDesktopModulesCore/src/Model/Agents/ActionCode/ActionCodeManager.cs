@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
@@ -137,7 +137,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode
                         sendValue = actionCode.Name;
                     }
                     reason.Add(sendKey, sendValue);
-                    ret.WorkMode = WorkMode.Default;
+                    ret.WorkMode = WorkMode.Unknown;
                     switch(request)
                     { 
                         case RequestAttribute.Extensions:
@@ -196,7 +196,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode
                     catch (Exception ex)
                     {
                         log.Warn("aux-work, apply a normal not ready  Exception", ex);
-                        ret.WorkMode = WorkMode.Default;
+                        ret.WorkMode = WorkMode.Unknown;
                         ret.Reasons = null;
                         ret.Extensions = null;
                     }
@@ -283,7 +283,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode
                     }
                     
                     reason.Add(sendKey, sendValue);
-                    ret.WorkMode = WorkMode.Default;
+                    ret.WorkMode = WorkMode.Unknown;
                     switch (request)
                     {
                         case RequestAttribute.Reasons:
@@ -300,7 +300,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode
                 }
             }
 
-            ret.WorkMode = WorkMode.Default;
+            ret.WorkMode = WorkMode.Unknown;
             ret.Reasons = null;
             ret.Extensions = null;
             return ret;

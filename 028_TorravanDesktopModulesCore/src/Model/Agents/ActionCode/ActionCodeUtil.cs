@@ -1,4 +1,4 @@
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Identity;
 
 namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode

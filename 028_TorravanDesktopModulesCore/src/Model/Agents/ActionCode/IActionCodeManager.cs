@@ -52,13 +52,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents.ActionCode
         /// Gets or sets the extensions.
         /// </summary>
         /// <value>The extensions.</value>
-        Torravan.Enterprise.Commons.Collections.KeyValueCollection Extensions { get; set; }
+        Torravan.Platform.Commons.Collections.KeyValueCollection Extensions { get; set; }
 
         /// <summary>
         /// Gets or sets the reasons.
         /// </summary>
         /// <value>The reasons.</value>
-        Torravan.Enterprise.Commons.Collections.KeyValueCollection Reasons { get; set; }
+        Torravan.Platform.Commons.Collections.KeyValueCollection Reasons { get; set; }
 
         /// <summary>
         /// Gets or sets the name.

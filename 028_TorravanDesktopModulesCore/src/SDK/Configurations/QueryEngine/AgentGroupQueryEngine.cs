@@ -116,12 +116,12 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 
             ArrayList aryList = new ArrayList();
 
-            IList<string> filters = QueryEngineLibrary.GetFilter(q, UsedFilters);
+            IList<string> filterList = QueryEngineLibrary.GetFilter(q, UsedFilters);
 
             IEnumerable<CfgAgentGroup> groups = storage.Retrieve<CfgAgentGroup>();
             foreach (CfgAgentGroup cfgObj in groups)
             {
-                if (IsMatched(cfgObj, filters, q))
+                if (IsMatched(cfgObj, filterList, q))
                 {
                     aryList.Add(cfgObj);
                 }

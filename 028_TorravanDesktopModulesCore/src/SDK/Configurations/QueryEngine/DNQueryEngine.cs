@@ -131,12 +131,12 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 
             TraceUseCacheRetrieveMultipleObjects(q);
 
-            IList<string> filters = QueryEngineLibrary.GetFilter(q, UsedFilters);
+            IList<string> filterList = QueryEngineLibrary.GetFilter(q, UsedFilters);
 
             IEnumerable<CfgDN> sourceDns = storage.Retrieve<CfgDN>();
             foreach (CfgDN dn in sourceDns)
             {
-                if (IsMatched(dn, filters, q))
+                if (IsMatched(dn, filterList, q))
                 {
                     aryList.Add(dn);
                 }

@@ -126,7 +126,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 
         public override T RetrieveObject<T>(CfgObjectType type, int dbid)
         {
-            return null;
+            return default(T);
         }
 
         public override T RetrieveObject<T>(ICfgQuery query)
@@ -134,7 +134,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
             var filterBasedQuery = query as ICfgFilterBasedQuery;
 			if (filterBasedQuery == null)
 			{
-				return null;
+				return default(T);
 			}
 
             var filter = QueryEngineLibrary.GetFilter(filterBasedQuery, UsedFilters);
@@ -142,7 +142,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
             // null instead of an arbitrary first object.
             if (filter.Count == 0)
 			{
-				return null;
+				return default(T);
 			}
 
             var cfgObjs = storage.Retrieve<CfgPlaceGroup>();
@@ -158,7 +158,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 				}
 			}
 
-            return null;
+            return default(T);
 		}
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 
         public override T RetrieveObject<T>(CfgObjectType type, int dbid)
         {
-            return null;
+            return default(T);
         }
 
         public override T RetrieveObject<T>(ICfgQuery query)
@@ -66,13 +66,13 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
             var filterBasedQuery = query as ICfgFilterBasedQuery;
             if (filterBasedQuery == null)
             {
-                return null;
+                return default(T);
             }
 
             var filter = QueryEngineLibrary.GetFilter(filterBasedQuery, UsedFilters);
             if (filter.Count == 0)
             {
-                return null;
+                return default(T);
             }
 
             List<string> foundFilter;
@@ -131,7 +131,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                 }
             }
 
-            return null;
+            return default(T);
         }
 	}
 }

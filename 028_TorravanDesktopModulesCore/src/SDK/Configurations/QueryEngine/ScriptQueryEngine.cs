@@ -117,7 +117,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 
         public override T RetrieveObject<T>(CfgObjectType type, int dbid)
         {
-            return null;
+            return default(T);
 		}
 
 		public override T RetrieveObject<T>(ICfgQuery query)
@@ -125,14 +125,14 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
             var filterBasedQuery = query as ICfgFilterBasedQuery;
 			if (filterBasedQuery == null)
 			{
-				return null;
+				return default(T);
 			}
 
             var filter = QueryEngineLibrary.GetFilter(filterBasedQuery, UsedFilters);
             // Without a usable filter every script would match, so null is returned instead.
             if (filter.Count == 0)
 			{
-				return null;
+				return default(T);
 			}
 
             var cfgObjs = storage.Retrieve<CfgScript>();
@@ -147,7 +147,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
 				}
 			}
 
-            return null;
+            return default(T);
 		}
 
         /// <summary>

@@ -6,8 +6,6 @@ using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
-using Torravan.Platform.OpenMedia.Protocols.InteractionService;
-using Torravan.Enterprise.Core.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.OpenMedia
 {

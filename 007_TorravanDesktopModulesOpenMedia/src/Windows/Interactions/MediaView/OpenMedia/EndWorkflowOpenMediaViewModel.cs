@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Model.Agent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.OpenMedia
 {

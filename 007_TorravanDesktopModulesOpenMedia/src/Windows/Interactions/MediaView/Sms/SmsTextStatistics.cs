@@ -1,4 +1,3 @@
-using Torravan.Platform.OpenMedia.Protocols.InteractionService;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 {

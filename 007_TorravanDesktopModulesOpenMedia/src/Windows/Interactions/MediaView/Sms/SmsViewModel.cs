@@ -19,7 +19,7 @@ using Torravan.Desktop.Modules.Core.Utils.Controller;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms.FromNumber;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms.InteractionSms;
+using Visibility = System.Windows.Visibility;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Torravan.Platform.Commons.Logging;

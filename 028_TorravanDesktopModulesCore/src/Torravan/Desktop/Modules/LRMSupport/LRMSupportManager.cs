@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Core.Setup;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.LRMSupport
@@ -17,6 +16,14 @@ namespace Torravan.Desktop.Modules.LRMSupport
         public const string AgentId = "R_AgentId";
         public const string AgentDBID = "R_AgentDBID";
         public const string PlaceDBID = "R_PlaceDBID";        
+    }
+
+    /// <summary>
+    /// Follows which interaction has the visual focus and reports its in-focus time; the LRM
+    /// support module registers the implementation and the login resolves it to start it.
+    /// </summary>
+    public interface ILRMInteractionMonitor
+    {
     }
 }
 namespace Torravan.Desktop.Modules.Core.Model.RoutingBase

@@ -22,15 +22,11 @@ using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView.Message;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Windows.Core;
 using Torravan.Desktop.Modules.Windows.GlobalSettingManager;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
-using Torravan.Desktop.Modules.Windows.Views.Common.InteractionHistoryView;
-using Torravan.Desktop.Modules.Windows.Views.Converters;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Services.CommitedInteractions;
 
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Parse;

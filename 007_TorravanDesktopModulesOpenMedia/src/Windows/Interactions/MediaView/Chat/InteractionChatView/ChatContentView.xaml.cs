@@ -1,30 +1,16 @@
 using System;
-using Torravan.Desktop.Infrastructure.Services;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
-using Torravan.Desktop.WPFCommon.Converters;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Contacts.ContactAssociations;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Torravan.Desktop.Modules.Core.Model.Partner;
 using System.Windows.Data;
-using Torravan.Desktop.Modules.Core.Model.ContactServer;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.OpenMedia.Controls.Chat.ChatTranscriptControl;
 using System.Windows;
-using Torravan.Desktop.Modules.OpenMedia.Controls.Chat;
 using Torravan.Desktop.Modules.OpenMedia.Interactions.Chat;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.OpenMedia.Model.OpenMedia.Chat;
 using Torravan.Platform.Commons.Threading;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.Commands;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.Common;
 using System.Windows.Controls;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Main;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Desktop.Modules.OpenMedia.Interactions.Common.Command;
-using Torravan.Desktop.Modules.OpenMedia.Controls.Chat.ChatSendAreaControl;
-using Torravan.Desktop.Windows.Interactions.MediaView.Common;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView
 {

@@ -1,5 +1,4 @@
 using System;
-using Torravan.Desktop.Infrastructure.BindableElement;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView.Message;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;

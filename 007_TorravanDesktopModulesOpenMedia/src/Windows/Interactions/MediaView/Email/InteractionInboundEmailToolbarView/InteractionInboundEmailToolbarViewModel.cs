@@ -1,10 +1,8 @@
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Core.Commands;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.Windows.Helpers;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;

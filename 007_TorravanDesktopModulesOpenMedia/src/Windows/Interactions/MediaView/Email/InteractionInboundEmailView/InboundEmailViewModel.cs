@@ -11,12 +11,9 @@ using Tomers.WPF.Localization;
 using Torravan.Platform.Commons.Logging;
 
 using Torravan.Enterprise.Core;
-using Torravan.Enterprise.Core.Configuration;
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.DataProxy;
-using Torravan.Enterprise.Services.DataProxy.Data;
 using Torravan.Enterprise.Services.Multimedia;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Agents;
@@ -26,7 +23,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 
-using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionInboundEmailView.Converters;
 
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;

@@ -3,14 +3,11 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
-using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.Outbound.ReplyForwardEmailView;
 using Torravan.Desktop.Modules.Windows.Views.Common.DragDropManager;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Torravan.Desktop.Modules.Windows.Views.Common.SpellCheck;
-using Torravan.Desktop.Modules.Core.Model.Application;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionOutboundEmailView {
 	/// <summary>

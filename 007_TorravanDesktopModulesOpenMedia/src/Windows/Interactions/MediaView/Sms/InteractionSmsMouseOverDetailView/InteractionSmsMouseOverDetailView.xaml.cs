@@ -20,12 +20,9 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Infrastructure.Controls.Lists;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Event;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.InteractionWorkspaces;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.Contacts;
 using Torravan.Desktop.Modules.Contacts.Decoder.Sms;
@@ -34,7 +31,6 @@ using Torravan.Desktop.Modules.Windows.GlobalSettingManager;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.WPFCommon.Parse;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Commands;
 using Torravan.Platform.Commons.Logging;
 
 using Tomers.WPF.Localization;
@@ -42,7 +38,6 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.WPFCommon.Attributes;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsMouseOverDetailView
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.WPFCommon.Controls;
 using Microsoft.Practices.Unity;

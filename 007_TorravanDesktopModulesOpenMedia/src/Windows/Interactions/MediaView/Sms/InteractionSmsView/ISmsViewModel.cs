@@ -3,14 +3,11 @@ using System.ComponentModel;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms.FromNumber;
-using Torravan.Desktop.Modules.Core.Model.Interactions.MVP;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionView;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Windows;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms;

@@ -4,7 +4,6 @@ using System.Windows.Threading;
 using System.Windows;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;

@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;

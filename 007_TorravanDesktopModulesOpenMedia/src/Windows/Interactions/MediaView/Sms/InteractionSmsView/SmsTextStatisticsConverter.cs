@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Data;
-using Torravan.Desktop.Modules.Contacts.Settings;
-using Torravan.Desktop.Infrastructure.Library;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Microsoft.Practices.Unity;

@@ -11,7 +11,6 @@ using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Desktop.Modules.Core.Events;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;

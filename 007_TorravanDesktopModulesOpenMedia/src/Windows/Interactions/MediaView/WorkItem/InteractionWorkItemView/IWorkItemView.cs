@@ -1,6 +1,5 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Windows.Views.Common.HTMLEditor;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.WorkItem.InteractionWorkItemView {
 	public interface IWorkItemView: IView {

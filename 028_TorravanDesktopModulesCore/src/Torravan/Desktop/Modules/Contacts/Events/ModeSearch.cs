@@ -2,7 +2,6 @@ using Torravan.Desktop.Modules.Contacts.Requests;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Modularity;
-using Torravan.Desktop.Modules.Contacts.Services;
 
 namespace Torravan.Desktop.Modules.Contacts.Events
 {
@@ -12,6 +11,8 @@ namespace Torravan.Desktop.Modules.Contacts.Events
     public enum ModeSearch
     {
         ModeUCS,
-        ModeLucent
+        ModeLucent,
+        ListMode,
+        searchDirectory
     }
 }

@@ -1,9 +1,7 @@
 using System;
 
 using System.Runtime.Remoting.Messaging;
-using Torravan.Desktop.Modules.Contacts.Services;
 using Torravan.Desktop.Modules.Contacts.Attributes;
-using Torravan.Desktop.Modules.Contacts.Attributes.Info;
 using Torravan.Desktop.Modules.Contacts.Requests;
 
 namespace Torravan.Desktop.Modules.Contacts.Requests

@@ -3,7 +3,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Modularity;
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Desktop.Modules.Contacts.Services;
 using Torravan.Desktop.Modules.Contacts.Events;
 
 namespace Torravan.Desktop.Modules.Contacts.Requests

@@ -5,15 +5,6 @@ using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.Inbound.InboundEmailContainerView
 {
-    public interface IInboundEmailContainerViewModel :IViewModel
-    {
-        IInteractionInboundEmail Interaction
-        {
-            get;
-            set;
-        }
-    }
-
     /// <summary>
     /// Holds the inbound e-mail interaction that the container view shows and watches.
     /// </summary>

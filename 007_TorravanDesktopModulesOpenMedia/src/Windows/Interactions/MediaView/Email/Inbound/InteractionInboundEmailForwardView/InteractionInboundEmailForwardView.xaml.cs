@@ -28,7 +28,6 @@ using Torravan.Desktop.WPFCommon.Controls;
 
 #region usage namespaces
 
-using ICommand = Torravan.Desktop.Infrastructure.Commands.ICommand;
 using Torravan.Desktop.Infrastructure;
 
 #endregion usage namespaces

@@ -10,7 +10,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Services;
 using System.Text;
 using System.Windows;
-using Torravan.Desktop.Modules.Windows.Utilities.TranslationManager;
 using System.Windows.Threading;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.Inbound.InteractionInboundEmailForwardView

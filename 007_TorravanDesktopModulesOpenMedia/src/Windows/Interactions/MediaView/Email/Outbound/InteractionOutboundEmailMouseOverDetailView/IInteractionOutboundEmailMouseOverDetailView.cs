@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Windows.Views.Common.MouseOverDetailView;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.Outbound.InteractionOutboundEmailMouseOverDetailView {

@@ -6,7 +6,6 @@ using System.Globalization;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using System.IO;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System;

@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services;
+using Torravan.Platform.Commons.Logging;
+using EnterpriseInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
+
+namespace Torravan.Desktop.Modules.Core.Model.Interactions
+{
+    /// <summary>
+    /// Keeps the interactions of the agent with their cases and bundles. Media extensions route the
+    /// enterprise interaction events of each registered media here; the first interaction extension
+    /// that accepts an unknown interaction creates it. An interaction stays until CloseInteraction.
+    /// </summary>
+    internal class InteractionManager : IInteractionManager
+    {
+        private readonly IUnityContainer container;
+        private readonly ILogger log;
+        private readonly object syncRoot = new object();
+        private readonly List<IInteractionsBundle> bundles = new List<IInteractionsBundle>();
+        private IEnterpriseServiceProvider entrepriseService;
+
+        public InteractionManager(IUnityContainer container, ILogger log)
+        {
+            this.container = container;
+            this.log = log.CreateChildLogger("InteractionManager");
+            Interactions = new ObservableCollection<IInteraction>();
+            Cases = new ObservableCollection<ICase>();
+        }
+
+        public bool IsInitialized { get; private set; }
+
+        public ObservableCollection<IInteraction> Interactions { get; private set; }
+
+        public ObservableCollection<ICase> Cases { get; private set; }
+
+        public void Initialize(IEnterpriseServiceProvider entrepriseService)
+        {
+            this.entrepriseService = entrepriseService;
+            IsInitialized = true;
+        }
+
+        public void Release()
+        {
+            foreach (IInteraction interaction in Interactions.ToList())
+                CloseInteraction(interaction.InteractionId);
+            IsInitialized = false;
+        }
+
+        public bool IsMainInteraction(IInteraction interaction)
+        {
+            ICase theCase = GetCaseById(interaction.CaseId);
+            return theCase != null && theCase.MainInteraction == interaction;
+        }
+
+        public bool IsMainInteractionInMainBundle(IInteraction interaction)
+        {
+            ICase theCase = GetCaseById(interaction.CaseId);
+            return theCase != null && theCase.MainInteractionsBundle != null
+                && theCase.MainInteractionsBundle.MainInteraction == interaction;
+        }
+
+        /// <summary>
+        /// True for the interaction that follows the main one in the main bundle of its case.
+        /// </summary>
+        public bool IsInteractionNextMainInteractionInMainBundle(IInteraction interaction)
+        {
+            ICase theCase = GetCaseById(interaction.CaseId);
+            if (theCase == null || theCase.MainInteractionsBundle == null)
+                return false;
+            IList<IInteraction> list = theCase.MainInteractionsBundle.Interactions;
+            int main = list.IndexOf(theCase.MainInteractionsBundle.MainInteraction);
+            return main >= 0 && list.IndexOf(interaction) == main + 1;
+        }
+
+        public void Register(Agents.IMedia media)
+        {
+            foreach (IInteractionManagerMediaExtension extension in MediaExtensions(media))
+                extension.Register(media, entrepriseService, OnEnterpriseInteractionEvent);
+        }
+
+        public void Unregister(Agents.IMedia media)
+        {
+            foreach (IInteractionManagerMediaExtension extension in MediaExtensions(media))
+                extension.Unregister(media, entrepriseService, OnEnterpriseInteractionEvent);
+        }
+
+        /// <summary>
+        /// Creates an interaction that has no enterprise interaction yet (for example an
+        /// outgoing one), through the first extension that handles the type.
+        /// </summary>
+        public IInteraction CreateInteraction(Torravan.Enterprise.Model.Interaction.IInteractionType interactionType, object context)
+        {
+            IInteraction interaction = null;
+            foreach (IInteractionManagerInteractionExtension extension in container.ResolveAll<IInteractionManagerInteractionExtension>())
+            {
+                interaction = extension.CreateInteraction(interactionType, context);
+                if (interaction != null)
+                    break;
+            }
+            if (interaction != null)
+                Add(interaction, Guid.NewGuid().ToString());
+            return interaction;
+        }
+
+        public void CloseInteraction(string interactionId)
+        {
+            IInteraction interaction = GetInteractionById(interactionId);
+            if (interaction == null)
+                return;
+            lock (syncRoot)
+                Interactions.Remove(interaction);
+            RaiseEvent(InteractionClosed, interaction);
+
+            IInteractionsBundle bundle = GetBundleById(interaction.BundleId);
+            if (bundle != null)
+            {
+                bundle.Interactions.Remove(interaction);
+                if (bundle.Interactions.Count == 0)
+                {
+                    lock (syncRoot)
+                        bundles.Remove(bundle);
+                    RaiseEvent(BundleClosed, bundle);
+                    bundle.Release();
+                }
+            }
+            ICase theCase = GetCaseById(interaction.CaseId);
+            if (theCase != null)
+            {
+                theCase.Interactions.Remove(interaction);
+                if (theCase.Interactions.Count == 0)
+                    CloseCase(theCase.CaseId);
+            }
+            interaction.Release();
+        }
+
+        public void CloseCase(string caseId)
+        {
+            ICase theCase = GetCaseById(caseId);
+            if (theCase == null)
+                return;
+            foreach (IInteraction interaction in theCase.Interactions.ToList())
+                CloseInteraction(interaction.InteractionId);
+            lock (syncRoot)
+            {
+                if (!Cases.Remove(theCase))
+                    return;
+            }
+            RaiseEvent(CaseClosed, theCase);
+            theCase.Release();
+        }
+
+        public IInteractionsBundle GetBundleById(string bundleId)
+        {
+            lock (syncRoot)
+                return bundles.FirstOrDefault(b => b.BundleId == bundleId);
+        }
+
+        public ICase GetCaseById(string caseId)
+        {
+            lock (syncRoot)
+                return Cases.FirstOrDefault(c => c.CaseId == caseId);
+        }
+
+        public IInteraction GetInteractionById(string interactionId)
+        {
+            lock (syncRoot)
+                return Interactions.FirstOrDefault(i => i.InteractionId == interactionId);
+        }
+
+        public IInteraction GetInteractionByEntrepriseId(string entrepriseInteractionId)
+        {
+            lock (syncRoot)
+                return Interactions.FirstOrDefault(i => i.EntrepriseInteractions.Any(e => e.Id == entrepriseInteractionId));
+        }
+
+        public event EventHandler<EventArgs<IInteraction>> InteractionCreated;
+
+        public event EventHandler<EventArgs<IInteraction>> InteractionEvent;
+
+        public event EventHandler<EventArgs<IInteraction>> InteractionClosed;
+
+        public event EventHandler<EventArgs<ICase>> CaseCreated;
+
+        public event EventHandler<EventArgs<ICase>> CaseClosed;
+
+        public event EventHandler<EventArgs<IInteractionsBundle>> BundleCreated;
+
+        public event EventHandler<EventArgs<IInteractionsBundle>> BundleClosed;
+
+        public void RegisterExternalChannel<T>(IClientChannel channel, IEventManager<T, IEnvelope<EnterpriseInteraction>> eventManager)
+        {
+            eventManager.RegisterEvents(channel, OnEnterpriseInteractionEvent);
+        }
+
+        public void UnregisterExternalChannel<T>(IClientChannel channel, IEventManager<T, IEnvelope<EnterpriseInteraction>> eventManager)
+        {
+            eventManager.UnRegisterEvents(channel, OnEnterpriseInteractionEvent);
+        }
+
+        /// <summary>
+        /// One enterprise interaction event: the interaction it belongs to is found by enterprise
+        /// id, or created by the first extension that accepts it, then updated.
+        /// </summary>
+        private void OnEnterpriseInteractionEvent(IEnvelope<EnterpriseInteraction> envelope)
+        {
+            if (envelope == null || envelope.Body == null)
+                return;
+            IInteraction interaction = GetInteractionByEntrepriseId(envelope.Body.Id);
+            bool created = false;
+            if (interaction == null)
+            {
+                foreach (IInteractionManagerInteractionExtension extension in container.ResolveAll<IInteractionManagerInteractionExtension>())
+                {
+                    interaction = extension.CreateInteraction(envelope);
+                    if (interaction != null)
+                        break;
+                }
+                if (interaction == null)
+                {
+                    log.DebugFormat("No extension for the interaction {0}", envelope.Body.Id);
+                    return;
+                }
+                created = true;
+            }
+            if (!interaction.EntrepriseInteractions.Any(e => e.Id == envelope.Body.Id))
+                interaction.EntrepriseInteractions.Add(envelope.Body);
+            interaction.EntrepriseInteractionCurrent = envelope.Body;
+            if (created)
+                Add(interaction, envelope.Body.Id);
+            interaction.Update(envelope);
+            interaction.OnInteractionEvent(envelope);
+            RaiseEvent(InteractionEvent, interaction);
+        }
+
+        /// <summary>
+        /// Files a new interaction in its case (the parent's for a child interaction) and in a
+        /// bundle; a case's first bundle is its main one, later ones are consultations.
+        /// </summary>
+        private void Add(IInteraction interaction, string interactionId)
+        {
+            if (string.IsNullOrEmpty(interaction.InteractionId))
+                interaction.InteractionId = interactionId;
+            if (string.IsNullOrEmpty(interaction.CaseId) && interaction.ParentInteraction != null)
+                interaction.CaseId = interaction.ParentInteraction.CaseId;
+
+            ICase theCase = GetCaseById(interaction.CaseId);
+            bool newCase = theCase == null;
+            if (newCase)
+            {
+                theCase = container.Resolve<ICase>();
+                theCase.CaseId = string.IsNullOrEmpty(interaction.CaseId) ? Guid.NewGuid().ToString() : interaction.CaseId;
+                interaction.CaseId = theCase.CaseId;
+                theCase.MainInteraction = interaction;
+            }
+            theCase.Interactions.Add(interaction);
+
+            IInteractionsBundle bundle = GetBundleById(interaction.BundleId);
+            bool newBundle = bundle == null;
+            if (newBundle)
+            {
+                bundle = container.Resolve<IInteractionsBundle>();
+                bundle.BundleId = string.IsNullOrEmpty(interaction.BundleId) ? Guid.NewGuid().ToString() : interaction.BundleId;
+                bundle.CaseId = theCase.CaseId;
+                bundle.MainInteraction = interaction;
+                interaction.BundleId = bundle.BundleId;
+                if (theCase.MainInteractionsBundle == null)
+                    theCase.MainInteractionsBundle = bundle;
+                else
+                    theCase.ConsultationInteractionsBundles.Add(bundle);
+            }
+            bundle.Interactions.Add(interaction);
+
+            lock (syncRoot)
+            {
+                if (newCase)
+                    Cases.Add(theCase);
+                if (newBundle)
+                    bundles.Add(bundle);
+                Interactions.Add(interaction);
+            }
+            interaction.Initialize();
+            if (newCase)
+            {
+                theCase.Initialize();
+                RaiseEvent(CaseCreated, theCase);
+            }
+            if (newBundle)
+            {
+                bundle.Initialize();
+                RaiseEvent(BundleCreated, bundle);
+            }
+            RaiseEvent(InteractionCreated, interaction);
+        }
+
+        private IEnumerable<IInteractionManagerMediaExtension> MediaExtensions(Agents.IMedia media)
+        {
+            return container.ResolveAll<IInteractionManagerMediaExtension>().Where(e => e.Type == media.Type);
+        }
+
+        private void RaiseEvent<T>(EventHandler<EventArgs<T>> handler, T value)
+        {
+            if (handler != null)
+                handler(this, new EventArgs<T>(value));
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Unity;
+using Moq;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.Sounds;
+using Torravan.Desktop.Modules.Core.Utils;
+using Torravan.Enterprise.Model.ServiceModel;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Core.Tests
+{
+    /// <summary>
+    /// A channel of the place as a media module gives it: commands are recorded, and the states
+    /// the server reports are set on the media state, as the modules' event handlers do.
+    /// </summary>
+    class ServerMedia : Media
+    {
+        public readonly List<string> Requests = new List<string>();
+
+        public ServerMedia(IUnityContainer container, IAgent agent) : base(container, agent) { Name = "voice"; }
+
+        public void ServerReports(Status state, string actionCode = "")
+        {
+            MediaState.ActionCode = actionCode;
+            MediaState.State = state;
+        }
+
+        public override bool IsSameLoginInformation(IMedia media) { return media == this; }
+        public override IList<string> MediaCapacities { get; } = new List<string> { "voice" };
+        public override bool IsSelectable { get { return true; } }
+        public override IMedia Clone() { return this; }
+        public override string Type { get { return "MediaVoice"; } }
+        public override bool IsPromptInformation { get { return false; } }
+        public override void DndOff() { Requests.Add("DndOff"); }
+        public override void DndOn() { Requests.Add("DndOn"); }
+        public override void Ready() { Requests.Add("Ready"); }
+        public override void NotReady() { Requests.Add("NotReady"); }
+        public override void NotReady(string actionCode) { Requests.Add("NotReady " + actionCode); }
+        public override void LogOff() { Requests.Add("LogOff"); }
+        public override bool LogOn() { Requests.Add("LogOn"); return true; }
+        public override bool LogOffEx() { LogOff(); return true; }
+        public override MediaCommandReturn LogOnEx() { LogOn(); return null; }
+        public override void EmergencyLogoff() { Requests.Add("EmergencyLogoff"); }
+        public override void NotReadyAfterCallWork() { Requests.Add("AfterCallWork"); }
+        protected override void Media_ActiveInteractionEvent(object sender, ActiveInteractionEventArgs e) { }
+    }
+
+    public class AgentTests
+    {
+        static IUnityContainer CreateContainer()
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+            var configuration = new Mock<IConfigurationService>();
+            var mediaController = new Mock<IMediaController>();
+            mediaController.Setup(m => m.GetMediaControllerName()).Returns(new Dictionary<string, IBusinessAttributeValue>());
+            container.RegisterInstance(configuration.Object);
+            container.RegisterInstance(mediaController.Object);
+            container.RegisterInstance(new Mock<ISecondTimer>().Object);
+            container.RegisterInstance(new Mock<IJukebox>().Object);
+            container.RegisterInstance(new Mock<IStateDurationHelper>().Object);
+            container.RegisterInstance("ConfigPlace", new Mock<IConfigDictionary>().Object);
+            container.RegisterInstance(new Mock<IEnterpriseServiceProvider>().Object);
+            container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+            container.RegisterInstance(new Mock<Torravan.Desktop.Modules.Core.Model.Configuration.IConfigurationHelper>().Object);
+            container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
+            Fixtures.Register<IPlace>(container, "Model.Agents.Place");
+            Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
+            Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
+            return container;
+        }
+
+        [Fact]
+        public void TheAgentLogsInOnItsPlaceAndFollowsTheReadyAndNotReadyItsChannelReports()
+        {
+            var container = CreateContainer();
+            var agent = container.Resolve<IAgent>();
+            agent.UserName = "jdoe";
+            agent.Place = container.Resolve<IPlace>();
+            agent.Place.AutoLoad = false;
+            agent.Place.PlaceName = "#IsNoRequiredPlace#";
+            agent.Place.Load();
+            var voice = new ServerMedia(container, agent);
+            agent.Place.ListOfPossibleMedia.Add(voice);
+            var loggedIn = 0;
+            agent.LoggedIn += (s, e) => loggedIn++;
+
+            agent.Login();
+            voice.ServerReports(Status.NotReady);
+
+            Assert.Equal(1, loggedIn);
+            Assert.Contains(voice, agent.Place.ListOfMedia);
+            Assert.Equal(Status.NotReady, agent.MyState.State);
+
+            agent.Ready();
+            voice.ServerReports(Status.Ready);
+            Assert.Equal(Status.Ready, agent.MyState.State);
+
+            agent.NotReady("Break");
+            voice.ServerReports(Status.NotReadyActionCode, "Break");
+            Assert.Equal(Status.NotReadyActionCode, agent.MyState.State);
+            Assert.Equal("Break", agent.MyState.ActionCode);
+            Assert.Equal(new[] { "LogOn", "Ready", "NotReady Break" }, voice.Requests);
+            Assert.Same(voice, agent.FirstMediaVoice);
+        }
+    }
+}

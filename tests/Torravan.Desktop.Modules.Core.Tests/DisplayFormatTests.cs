@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Practices.Unity;
+using Moq;
+using Torravan.Desktop.Infrastructure.ObjectFormat;
+using Torravan.Desktop.Modules.Core.DisplayFormat;
+using Torravan.Enterprise.Model.Interaction;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Core.Tests
+{
+    public class DisplayFormatTests
+    {
+        /// <summary>The caller's number as the voice module shows it: a label formatted as its id.</summary>
+        static IFormattedDisplayLabel Label(IUnityContainer container, string id)
+        {
+            var label = container.Resolve<IFormattedDisplayLabel>();
+            label.DefaultOptionFormat = "$Label.Id$";
+            label.OptionId = "Label";
+            label.Id = id;
+            return label;
+        }
+
+        static IFormattedInteractionVoice VoiceCaption(Dictionary<string, object> options)
+        {
+            var container = Fixtures.CreateContainer(options);
+            Fixtures.Register<IFormattedDisplayLabel>(container, "DisplayFormat.FormattedDisplayLabel");
+            Fixtures.Register<IFormattedInteractionVoice>(container, "DisplayFormat.FormattedInteractionVoice");
+            var caption = container.Resolve<IFormattedInteractionVoice>();
+            caption.MainPartyFormattedObject = Label(container, "5551234");
+            var external = new Mock<IInteractionType>();
+            external.Setup(t => t.Internal).Returns(false);
+            caption.SetInteractionStatus(external.Object, InteractionStateType.Connected, ProfileType.Primary, false);
+            return caption;
+        }
+
+        [Fact]
+        public void AVoiceInteractionCaptionIsRenderedFromTheConfiguredTemplate()
+        {
+            var caption = VoiceCaption(new Dictionary<string, object> { { "display-format.interaction-voice-name", "$Interaction.Type$ call from $Interaction.MainParty$" } });
+
+            Assert.Equal("Inbound call from 5551234", caption.FormattedString);
+        }
+
+        [Fact]
+        public void WithoutATemplateTheDefaultOneFallsBackToTheMainPartyWhenNoContactIsKnown()
+        {
+            var caption = VoiceCaption(new Dictionary<string, object>());
+
+            Assert.Equal("Inbound 5551234", caption.FormattedString);
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Modules.Core;
+using Torravan.Platform.Commons.Logging;
+using Tomers.WPF.Localization;
+
+// The core keeps its options and container in statics, so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Torravan.Desktop.Modules.Core.Tests
+{
+    /// <summary>Options held in memory, as the application's configuration dictionaries hold them.</summary>
+    class MemoryDictionary : ConfigDictionary
+    {
+        readonly Dictionary<string, object> values;
+
+        public MemoryDictionary(Dictionary<string, object> values) { this.values = values; }
+        public override string Name { get { return "Application"; } }
+        public override bool GetValueImpl(string key, out object value) { return values.TryGetValue(key, out value); }
+        public override bool SetValueImpl(string key, object value) { values[key] = value; return true; }
+        public override bool RemoveImpl(string key) { return values.Remove(key); }
+        public override void Register() { }
+        public override void Unregister() { }
+        public override string[] AllKeys { get { return values.Keys.ToArray(); } }
+    }
+
+    /// <summary>English texts the desktop's dictionary gives for the keys the tests show.</summary>
+    class TestDictionary : LanguageDictionary
+    {
+        public static readonly Dictionary<string, string> Texts = new Dictionary<string, string>
+        {
+            { "InteractionType.External", "Inbound" }, { "InteractionType.Internal", "Internal" }, { "InteractionType.Consult", "Consult" }
+        };
+
+        protected override object OnTranslate(string uid, string vid, object defaultValue, Type type)
+        {
+            string text;
+            return Texts.TryGetValue(uid, out text) ? text : defaultValue;
+        }
+    }
+
+    static class Fixtures
+    {
+        const string Core = ", Torravan.Desktop.Modules.Core";
+
+        /// <summary>A container with the logger, the infrastructure's configuration manager and the core options.</summary>
+        public static IUnityContainer CreateContainer(Dictionary<string, object> options)
+        {
+            var container = new UnityContainerEx();
+            container.RegisterInstance<ILogger>(new NullLogger());
+            container.RegisterType(typeof(IConfigManager), Type.GetType("Torravan.Desktop.Infrastructure.Configuration.ConfigManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+            ContainerAccessPoint.Container = container;
+            var configManager = container.Resolve<IConfigManager>();
+            configManager.DictionaryChain.Add(new MemoryDictionary(options));
+            CoreOptions.CreateInstance(configManager);
+            LanguageDictionary.RegisterDictionary(CultureInfo.InvariantCulture, new TestDictionary());
+            return container;
+        }
+
+        /// <summary>Maps an interface to one of the core's internal classes, as the core module does.</summary>
+        public static void Register<T>(IUnityContainer container, string coreClass, bool single = false)
+        {
+            Type type = Type.GetType("Torravan.Desktop.Modules.Core." + coreClass + Core, true);
+            if (single)
+                container.RegisterType(typeof(T), type, new ContainerControlledLifetimeManager());
+            else
+                container.RegisterType(typeof(T), type);
+        }
+    }
+}
