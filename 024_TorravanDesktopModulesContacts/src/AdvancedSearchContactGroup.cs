@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Platform.Commons.Collections;
 
-using Torravan.Desktop.Modules.Contacts.Attributes.Metadata;
 
 namespace Torravan.Desktop.Modules.Contacts
 {

@@ -8,20 +8,12 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.SyntaxControler;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Services.Multimedia;
-using Torravan.Enterprise.Services.Contact;
-using Torravan.Enterprise.Services.Contact.Model;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.Contacts
 {
-    /// <summary>
-    /// These are the two directory display modes that the list and grid option strings map to.
-    /// </summary>
-    public enum ModeListView { ListView, GridView };
     /// <summary>
     /// Configuration options for the contacts module.
     /// </summary>

@@ -9,10 +9,7 @@ using Torravan.Desktop.Modules.Core.SDK;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.Core.Model.Agent;
-using Torravan.Desktop.Modules.Core.Model.Enum;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Services;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.Events;
@@ -21,7 +18,6 @@ using Torravan.Desktop.Modules.Contacts.Search;
 using Microsoft.Practices.Composite.Events;
 
 using System.Windows;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using System.Xml.Serialization;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core;
@@ -105,13 +101,13 @@ namespace Torravan.Desktop.Modules.Contacts
                         GetContactService().IsIndexInteractionEnabled = false;
                         GetContactService().IsIndexSrlEnabled = false;
 
-                        GetContactService().IndexContactProperty = IndexPropertyValue.No;
-                        GetContactService().IndexInteractionProperty = IndexPropertyValue.No;
-                        GetContactService().IndexSRLProperty = IndexPropertyValue.No;
+                        GetContactService().IndexContactProperty = IndexPropertyValue.False;
+                        GetContactService().IndexInteractionProperty = IndexPropertyValue.False;
+                        GetContactService().IndexSRLProperty = IndexPropertyValue.False;
 
-                        IndexContactProperty = IndexPropertyValue.No;
-                        IndexInteractionProperty = IndexPropertyValue.No;
-                        IndexSRLProperty = IndexPropertyValue.No;
+                        IndexContactProperty = IndexPropertyValue.False;
+                        IndexInteractionProperty = IndexPropertyValue.False;
+                        IndexSRLProperty = IndexPropertyValue.False;
 
                         return;
                     }
@@ -137,15 +133,15 @@ namespace Torravan.Desktop.Modules.Contacts
                             if (String.Compare(indexData.IndexName, "contact", true) == 0)
                             {
                                 GetContactService().IsIndexContactEnabled = true;
-                                GetContactService().IndexContactProperty = IndexPropertyValue.Yes;
+                                GetContactService().IndexContactProperty = IndexPropertyValue.True;
 
-                                IndexContactProperty = IndexPropertyValue.Yes;
+                                IndexContactProperty = IndexPropertyValue.True;
                             }
                             if (String.Compare(indexData.IndexName, "interaction", true) == 0)
                             {
                                 GetContactService().IsIndexInteractionEnabled = true;
                                 // Strock the property
-                                IndexInteractionProperty = IndexPropertyValue.Yes;
+                                IndexInteractionProperty = IndexPropertyValue.True;
                                 // Only the interaction index passes its field list on, through
                                 // SetListOfUCSInteractionFields.
                                 SetListOfUCSInteractionFields(indexData.Fields);
@@ -155,30 +151,30 @@ namespace Torravan.Desktop.Modules.Contacts
                             {
                                 GetContactService().IsIndexSrlEnabled =  true;
                                 // Strock the property
-                                GetContactService().IndexSRLProperty = IndexPropertyValue.Yes;
-                                IndexSRLProperty = IndexPropertyValue.Yes;
+                                GetContactService().IndexSRLProperty = IndexPropertyValue.True;
+                                IndexSRLProperty = IndexPropertyValue.True;
                             }
                         }
                     }
 
                     // Any index not found in the reply becomes No. The properties on this object
                     // are not cleared before the scan, so a Yes from an earlier reply is kept.
-                    if (IndexContactProperty != IndexPropertyValue.Yes)
+                    if (IndexContactProperty != IndexPropertyValue.True)
                     {
-                        GetContactService().IndexContactProperty = IndexPropertyValue.No;
-                        IndexContactProperty = IndexPropertyValue.No;
+                        GetContactService().IndexContactProperty = IndexPropertyValue.False;
+                        IndexContactProperty = IndexPropertyValue.False;
                     }
                     // Setting No raises the interaction alert in the setter, but only when the
                     // value actually changes.
-                    if (IndexInteractionProperty != IndexPropertyValue.Yes)
+                    if (IndexInteractionProperty != IndexPropertyValue.True)
                     {
-                        GetContactService().IndexInteractionProperty = IndexPropertyValue.No;
-                        IndexInteractionProperty = IndexPropertyValue.No;
+                        GetContactService().IndexInteractionProperty = IndexPropertyValue.False;
+                        IndexInteractionProperty = IndexPropertyValue.False;
                     }
-                    if (IndexSRLProperty != IndexPropertyValue.Yes)
+                    if (IndexSRLProperty != IndexPropertyValue.True)
                     {
-                        GetContactService().IndexSRLProperty = IndexPropertyValue.No;
-                        IndexSRLProperty = IndexPropertyValue.No;
+                        GetContactService().IndexSRLProperty = IndexPropertyValue.False;
+                        IndexSRLProperty = IndexPropertyValue.False;
                     }
                 }
             }
@@ -356,7 +352,7 @@ namespace Torravan.Desktop.Modules.Contacts
                     // The warning fires only on a change to No, not on repeated No assignments.
                     // SuppressIndexAlert turns off the alert but not the log line; ucsAppName
                     // fills the message parameter.
-                    if (value == IndexPropertyValue.No)
+                    if (value == IndexPropertyValue.False)
                     {
                         log.InfoFormat("Interaction search impossible ");
 

@@ -234,7 +234,7 @@ namespace Torravan.Desktop.Modules.Contacts
             }
 
             //check if index property is not available
-            if (IndexContactProperty != IndexPropertyValue.available)
+            if (IndexContactProperty != IndexPropertyValue.True)
             {
                 log.ErrorFormat("QuickSearch Index Conatct is not available state:{0}", IndexContactProperty.ToString());
                 // errorMessage is whatever the connection check left in it, because that check
@@ -383,7 +383,7 @@ namespace Torravan.Desktop.Modules.Contacts
             }
 
             //check if index property is not available
-            if (IndexContactProperty != IndexPropertyValue.available)
+            if (IndexContactProperty != IndexPropertyValue.True)
             {
                 log.ErrorFormat("QuickSearch Index Conatct is not available state:{0}", IndexContactProperty.ToString());
                 contactRequestResponse.ErrorMessage = errorMessage;

@@ -21,36 +21,18 @@ using Torravan.Platform.Commons.Protocols.Internal.Custom;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 
 
-using Torravan.Desktop.Modules.Contacts.WorkTabs;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Infrastructure.WorkTab;
-using Torravan.Desktop.Modules.Contacts.Channels;
-using Torravan.Desktop.Modules.Contacts.Services;
 using Torravan.Desktop.Modules.Contacts.Requests;
 
-using Torravan.Desktop.Modules.Core.Events;
-using Torravan.Desktop.Modules.Core.Model.Voice;
 using Torravan.Desktop.Modules.Contacts.ContactDirectory;
-using Torravan.Desktop.Modules.Core.BusinessProcess;
 using Torravan.Desktop.Modules.Windows;
 
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
-using Torravan.Desktop.Modules.Contacts.IWAttribute;
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Desktop.Modules.Contacts.IWAttributeValue;
-using Torravan.Desktop.Modules.Contacts.IWMedia;
-using Torravan.Desktop.Modules.Contacts.IWPreference;
-using Torravan.Desktop.Modules.Contacts.ComAgent;
-using Torravan.Desktop.Modules.Contacts.IWActivityHistory;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Groups;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Multimedia.Outbound;
-using Torravan.Desktop.Modules.Core.Model.Multimedia.Outbound.Campaign;
-using Torravan.Desktop.Modules.Core.Model.Multimedia.Outbound.CallList;
-using Torravan.Desktop.Modules.Core.Session;
 using Torravan.Desktop.Modules.Contacts.Search;
 
 

@@ -11,9 +11,6 @@ using Torravan.Desktop.Infrastructure ;
 using Torravan.Desktop.Infrastructure.Collections ;
 using Torravan.Desktop.Modules.Contacts.ContactHistory ;
 using Torravan.Desktop.Modules.Core.Model.Agents ;
-using Torravan.Desktop.Modules.Core.Session ;
-using Torravan.Desktop.Modules.Core.View.ActiveInteraction.Emails ;
-using Torravan.Desktop.Modules.Windows.Services ;
 using Torravan.Platform.Commons.Collections ;
 using Torravan.Platform.Commons.Logging ;
 using Torravan.Platform.Commons.Protocols ;
@@ -24,7 +21,6 @@ using Torravan.Platform.Contacts.Protocols.ContactServer.Requests ;
 using Torravan.Desktop.Modules.Contacts.IWInteraction ;
 using Torravan.Desktop.Modules.Contacts.Requests ;
 using Torravan.Desktop.Modules.Contacts.Search ;
-using Torravan.Enterprise.Model.Contact ;
 using Torravan.Desktop.Modules.Contacts.ContactDirectory ;
 using System.ComponentModel ;
 

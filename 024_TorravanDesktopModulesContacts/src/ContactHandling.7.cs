@@ -20,42 +20,21 @@ using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Infrastructure.ViewManagement;
-using Torravan.Desktop.Modules.Contacts.Core.Command;
 using Torravan.Desktop.Modules.Contacts.Events;
-using Torravan.Desktop.Modules.Contacts.Interactions;
 using Torravan.Desktop.Modules.Contacts.Search;
-using Torravan.Desktop.Modules.Contacts.ContactList;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
-using Torravan.Desktop.Modules.Contacts.SaveContact;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
-using Torravan.Desktop.Modules.Contacts.Partial;
-using Torravan.Desktop.Infrastructure.ContainerRegistration;
-using Torravan.Desktop.Infrastructure.Extensions.UnityExtensions;
-using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Protocols;
-using Torravan.Enterprise.Model.Agent;
-using Torravan.Enterprise.Messaging;
-using Torravan.Enterprise.Model.DataCollection;
-using Torravan.Enterprise.Model.Tenant;
-using ixn = Torravan.Desktop.Modules.Contacts.Interactions;
-using Torravan.Enterprise.Services.Contact;
 using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Contacts
 {
-    using Torravan.Desktop.Infrastructure.Models;
     using Torravan.Desktop.Modules.Core.Model.Agents;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Desktop.Modules.Core.Model.Workspaces;
-    using Torravan.Desktop.Modules.Core.Source;
-    using Torravan.Desktop.Modules.Windows.Timers;
-    using Torravan.Desktop.WPFCommon.Toaster;
     using Microsoft.Practices.Unity.Utility;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
-    using Infrastructure.Utilities;
 
     internal partial class ContactHandling : IContactHandling, IContactRequests, INotifyPropertyChanged
     {

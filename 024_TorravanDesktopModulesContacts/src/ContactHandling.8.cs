@@ -8,11 +8,7 @@ using Torravan.Desktop.Infrastructure.Collections;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK;
-using Torravan.Desktop.Modules.Core.SDK.Agent;
-using Torravan.Desktop.Modules.Core.SDK.Common;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
-using Torravan.Desktop.Modules.Core.SDK.Exceptions;
-using Torravan.Desktop.Modules.Core.SDK.Framework;
 
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Desktop.Modules.Contacts.Search;
@@ -404,7 +400,7 @@ namespace Torravan.Desktop.Modules.Contacts
 
                 // The search index must report Available. ErrorMessage here is the status string
                 // from the connection check, not a message about the index.
-                if (IndexInteractionProperty != IndexPropertyValue.Available)
+                if (IndexInteractionProperty != IndexPropertyValue.True)
                 {
                     log.ErrorFormat("QuickSearch Index Interaction is not available state:{0}",IndexInteractionProperty.ToString());
                     interactionRequestResponse.ErrorMessage = ucsProtocolStatus;
@@ -590,7 +586,7 @@ namespace Torravan.Desktop.Modules.Contacts
                     return false;
                 }
 
-                if (IndexInteractionProperty != IndexPropertyValue.Available)
+                if (IndexInteractionProperty != IndexPropertyValue.True)
                 {
                     log.ErrorFormat("QuickSearch Index Interaction is not available state:{0}",IndexInteractionProperty.ToString());
                     interactionRequestResponse.ErrorMessage = ucsProtocolStatus;

@@ -5,26 +5,20 @@ using System.ComponentModel;
 using System.Linq;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Controls;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using System.Collections.ObjectModel;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Api;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
-using Torravan.Platform.Contacts.Protocols.ContactServer.Responses;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal.Custom;
-using Torravan.Desktop.Modules.Contacts.Views;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.Search;
-using Torravan.Desktop.Modules.Contacts.PullMode.ContactHistoryList;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Collections;
@@ -239,7 +233,7 @@ namespace Torravan.Desktop.Modules.Contacts
 
                     if (contactCache != null && contactCache.obsCollContactCache != null)
                     {
-                        if (cacheUpdateAction == CacheUpdateAction.Add)
+                        if (cacheUpdateAction == CacheUpdateAction.Create)
                         {
                             contactCache.obsCollContactCache.Add(contact);
                         }
@@ -297,7 +291,7 @@ namespace Torravan.Desktop.Modules.Contacts
                         // Update grid interaction cache
                         if (interactionCache.obsCollGridInteractionCache != null)
                         {
-                            if (cacheUpdateAction == CacheUpdateAction.Add)
+                            if (cacheUpdateAction == CacheUpdateAction.Create)
                             {
                                 interactionCache.obsCollGridInteractionCache.Add(interaction);
                             }
@@ -336,7 +330,7 @@ namespace Torravan.Desktop.Modules.Contacts
                         // Update tree cache
                         if (interactionCache.TreeInteractionCache != null)
                         {
-                            if (cacheUpdateAction == CacheUpdateAction.Add)
+                            if (cacheUpdateAction == CacheUpdateAction.Create)
                             {
                                 // Add goes through AddInteractionToTree, which files the
                                 // interaction under the first root of the same thread or makes it

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using System.ComponentModel;
 

@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using System.ComponentModel;

@@ -3,12 +3,10 @@ using System.Windows;
 using System.Windows.Threading;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.Requests;
-using Torravan.Desktop.Modules.Windows.Contacts;
 
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
-using Torravan.Platform.Contacts.Protocols.ContactServer.Responses;
 using Torravan.Platform.Commons.Logging;
 using System.ComponentModel;
 

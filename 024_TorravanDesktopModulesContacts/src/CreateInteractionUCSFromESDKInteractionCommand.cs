@@ -13,14 +13,10 @@ using Torravan.Platform.Contacts.Protocols.ContactServer;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Enterprise.Services.Contact;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ContainerService;
-using Torravan.Desktop.Modules.Core.Model.Applications;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Agents.Handlers;
 using Torravan.Desktop.Modules.Contacts.Customer.Helper;
 
 using Torravan.Desktop.Modules.Contacts.IWInteraction;

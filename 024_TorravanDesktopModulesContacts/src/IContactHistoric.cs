@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

@@ -34,7 +34,7 @@ namespace Torravan.Desktop.Modules.Contacts
             var elementFirst = valueFirst as FrameworkElement;
             if (elementFirst != null)
             {
-                var presenter = elementFirst.FindParent<ContentPresenter>();
+                var presenter = WPFCommon.Utils.FindParent<ContentPresenter>(elementFirst);
                 var advancedContact = elementFirst.DataContext as AdvancedSearchContact;
                 if (advancedContact == null)
                 {
@@ -45,7 +45,7 @@ namespace Torravan.Desktop.Modules.Contacts
 
                 if (presenter != null)
                 {
-                    var itemsControl = presenter.FindParent<ItemsControl>();
+                    var itemsControl = WPFCommon.Utils.FindParent<ItemsControl>(presenter);
                     if (itemsControl != null)
                     {
                         // The index counts every item ahead of the matching one in the nearest

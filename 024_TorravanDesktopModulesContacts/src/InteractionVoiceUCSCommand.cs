@@ -11,7 +11,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
-using Torravan.Platform.Contacts.Protocols.ContactServer.Responses;
 
 namespace Torravan.Desktop.Modules.Contacts
 {

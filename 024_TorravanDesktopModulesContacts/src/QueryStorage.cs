@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Reflection;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Modules.Configuration;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using System;
 using System.Xml;

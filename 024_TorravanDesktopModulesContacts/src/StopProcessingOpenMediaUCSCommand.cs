@@ -1,6 +1,6 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 

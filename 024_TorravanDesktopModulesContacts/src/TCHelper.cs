@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ViewAbstractFactory;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Microsoft.Practices.Unity;

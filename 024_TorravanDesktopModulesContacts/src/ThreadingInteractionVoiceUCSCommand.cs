@@ -1,8 +1,6 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Preferences;
-using Torravan.Desktop.WPFCommon.Dialogs;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Contacts.Protocols;
-using Torravan.Platform.Contacts.Protocols.EventInfo;
-using Torravan.Platform.Contacts.Protocols.StatisticsInfo;
 
 
 namespace Torravan.Desktop.Modules.Contacts

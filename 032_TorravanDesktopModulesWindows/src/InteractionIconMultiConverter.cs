@@ -96,8 +96,8 @@ namespace Torravan.Desktop.Modules.Windows
                         }
                         else if (interaction.IsMonitoredByMe)
                         {
-                            if (interaction.MonitoringMode == SupervisorMode.MuteOn ||
-                                interaction.MonitoringMode == SupervisorMode.MuteOff)
+                            if (interaction.MonitoringMode == SupervisorMode.Coaching ||
+                                interaction.MonitoringMode == SupervisorMode.BargeIn)
                             {
                                 retVal = System.Windows.Visibility.Visible;
                             }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Data;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Infrastructure.Services;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Core;

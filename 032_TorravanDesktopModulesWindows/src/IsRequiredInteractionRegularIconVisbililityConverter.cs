@@ -41,8 +41,8 @@ namespace Torravan.Desktop.Modules.Windows
                         }
                         if (interaction.IsMonitoredByMe)
                         {
-                            if (interaction.MonitoringMode == SupervisorMode.Barge_in ||
-                                interaction.MonitoringMode == SupervisorMode.Silent_monitoring)
+                            if (interaction.MonitoringMode == SupervisorMode.BargeIn ||
+                                interaction.MonitoringMode == SupervisorMode.SilentMonitoring)
                             {
                                 return Visibility.Collapsed;
                             }

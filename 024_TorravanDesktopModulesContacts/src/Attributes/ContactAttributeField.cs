@@ -1,6 +1,5 @@
 namespace Torravan.Desktop.Modules.Contacts.Attributes
 {
-    using Torravan.Desktop.Modules.Contacts.ContactServer;
     using Torravan.Desktop.Modules.Contacts;
     using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 

@@ -1,6 +1,5 @@
 namespace Torravan.Desktop.Modules.Contacts.Common
 {
-    using Torravan.Desktop.Modules.Contacts.Action;
 
     /// <summary>
     /// Pairs an action with its parameters. Both are untyped, so receivers must cast them.

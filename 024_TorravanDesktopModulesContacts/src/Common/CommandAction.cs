@@ -2,7 +2,6 @@ using System.ComponentModel;
 
 namespace Torravan.Desktop.Modules.Contacts.Common
 {
-    using Torravan.Desktop.Modules.Contacts.Action;
 
     /// <summary>
     /// Describes one user command: the group it belongs to, its id, its display text and the

@@ -1,9 +1,5 @@
 namespace Torravan.Desktop.Modules.Contacts.ContactDetail
 {
-	public interface IEmailHeaderGraphic 
-	{
-	}
-
 	/// <summary>
 	/// Plain holder for email header fields, all stored as strings, Date included.
 	/// </summary>

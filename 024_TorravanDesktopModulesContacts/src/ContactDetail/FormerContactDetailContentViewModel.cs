@@ -38,7 +38,6 @@ using Torravan.Desktop.Modules.Contacts.Decoder.Sms;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
-using Torravan.Desktop.Infrastructure.Utilities;
 
 
 

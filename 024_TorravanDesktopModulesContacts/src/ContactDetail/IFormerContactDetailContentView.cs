@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
-using Torravan.Desktop.Modules.Core.Model.Widgets;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 

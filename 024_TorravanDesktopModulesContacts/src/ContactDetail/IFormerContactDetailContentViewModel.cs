@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Documents;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
-using Torravan.Desktop.Modules.Core.Model.Widgets;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDetail

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Torravan.Desktop.Modules.Core.Model.Widgets;
 using Torravan.Platform.Commons.Protocols;
 
 

@@ -1,5 +1,3 @@
-using Torravan.Desktop.Modules.Core.Model.Widgets;
-using Torravan.Desktop.WPFCommon.Constants;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDetail
 {

@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.Core.Model.Widgets;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDetail
 {

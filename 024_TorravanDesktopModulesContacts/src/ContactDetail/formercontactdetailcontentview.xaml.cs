@@ -16,7 +16,6 @@ using System.Collections.Specialized;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Desktop.Modules.Windows.Views.Common.Editor;

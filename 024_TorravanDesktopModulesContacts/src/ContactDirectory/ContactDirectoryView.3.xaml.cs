@@ -19,19 +19,16 @@ using System.Windows.Threading;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Platform.Configuration.Protocols.Events;
 using Torravan.Platform.Commons.Protocols;
 
 #else
 
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model;
 
 #endif
 
 
 using Torravan.Platform.Contacts.Protocols;
-using Torravan.Platform.Contacts.Protocols.Events;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
@@ -51,30 +48,20 @@ using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 
-using Torravan.Desktop.Modules.Contacts.WContact;
 using IWContact = Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
-using Torravan.Desktop.Modules.Contacts.GridViewContact;
 using Torravan.Desktop.Modules.Contacts.Common;
 
-using Division = Torravan.Desktop.Modules.Contacts.IWContact.Division;
 using Torravan.Desktop.Modules.Contacts;
-using Torravan.Desktop.Modules.Contacts.Common.AdvancedSearch;
 using Torravan.Desktop.Modules.Contacts.Attributes;
-using Torravan.Desktop.Modules.Contacts.Common.Adapter;
 using Torravan.Desktop.Modules.Contacts.General;
-using Torravan.Desktop.Modules.Windows.Notification;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Contacts.ContactBoard.History;
-using Torravan.Desktop.Modules.Contacts.ContactBoard.ContactPanel.Attributes;
-using Torravan.Desktop.Modules.Core.Model.FilterContext;
 using Torravan.Desktop.WPFCommon;
 
 using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Contacts.Search;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 {

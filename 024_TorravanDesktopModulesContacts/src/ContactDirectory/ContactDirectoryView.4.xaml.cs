@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
@@ -36,14 +35,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 	{
 		#region FIELDS
 
-		private IEventAggregator aggregator;
 		private bool isAlreadyHere;
 		private string memoStartBasicSearch;
 		private List<StringPersoTab> memoLastListAttributeDirectory;
-		private Button memoControlStartSearch;
 		private IDictionary<string, object> context;
-		private ObservableCollection<IIWContact> observableCollectionContactPrimaryDetail;
-		private ObservableCollection<IIWContact> observableCollectionContactDirectory;
 
 		#endregion
 
@@ -1144,7 +1139,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 		{
 			// Both conditions must hold. A search of that kind must have been done, and it must be
 			// the most recent request type.
-			if (Model.AlreadySimpleSearch && Model.LastRequestSearch == TypeRequest.BasicSearch)
+			if (Model.AlreadySimpleSearch && Model.LastRequestSearch == TypeRequest.SimpleSearch)
 			{
 				return true;
 			}

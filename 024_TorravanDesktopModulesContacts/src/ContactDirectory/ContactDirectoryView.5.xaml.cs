@@ -566,7 +566,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 CallGoAdvancedSearch();
             }
             else
-                if (Model.LastRequestSearch == TypeRequest.BasicSearch && ModeListView == ModeListView.GridView)
+                if (Model.LastRequestSearch == TypeRequest.SimpleSearch && ModeListView == ModeListView.GridView)
                 {
                     CallGoBasicSearch();
                 }

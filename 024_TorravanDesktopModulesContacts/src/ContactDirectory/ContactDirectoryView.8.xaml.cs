@@ -10,19 +10,13 @@ using System.Windows.Input;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using System.Windows.Input;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ObservableList;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Popup;
 using Torravan.Desktop.Modules.Windows.Views.Error;
-using Torravan.Desktop.Modules.Contacts.Core;
 using Torravan.Desktop.Modules.Contacts.Requests;
-using Torravan.Desktop.Modules.Contacts.Views.ContactEdition;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Desktop.Modules.Contacts.Helpers;
-using Torravan.Desktop.Modules.Windows.Services.Theming;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 {
@@ -348,7 +342,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
         {
             // UCSConnectionOn is true only when the protocol is open and the UCS contact index is
             // set.
-            if (!isOpenedProtocol || (Model.IndexUCSContact == Torravan.Desktop.Modules.Contacts.Requests.IndexPropertyValue.NOT_SET))
+            if (!isOpenedProtocol || (Model.IndexUCSContact == Torravan.Desktop.Modules.Contacts.Requests.IndexPropertyValue.Unknown))
             {
                 UCSConnectionOn = false;
                 return;

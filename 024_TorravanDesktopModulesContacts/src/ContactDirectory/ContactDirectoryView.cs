@@ -10,16 +10,13 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.WPFCommon;
 using System.Collections.ObjectModel;
-using Torravan.Desktop.Modules.Windows.Controls.AgentList;
 using System.Windows.Interop;
-using Torravan.Desktop.Modules.WindowManagement;
 using System.Collections;
 using System.Data;
 
@@ -27,26 +24,21 @@ using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Modules.Contacts.Common;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.Events;
-using Torravan.Desktop.Modules.Contacts.Filters;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Commands;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Contacts.Requests;
-using Torravan.Desktop.Modules.Contacts.Exceptions;
 using System.Threading;
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using System.Windows.Markup;
 using Torravan.Desktop.Modules.Contacts.Attributes;
-using Torravan.Enterprise.Model.Media;
 using System.Windows.Controls.Primitives;
 using Torravan.Desktop.Modules.Contacts.Search;
 using Torravan.Enterprise.Model;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Torravan.Desktop.Modules.Contacts.ExportContacts;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactDirectory

@@ -590,7 +590,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 
             // A toolbar window hosts the container in its worksheet region. Any other host falls
             // back to the first gadget workspace shell window found.
-            Window window = Utils.FindParent<Window>(this);
+            Window window = WPFCommon.Utils.FindParent<Window>(this);
             if (window != null && window is IToolbarWindow)
             {
                 container =  viewManager.GetViewInRegion(window, "ToolbarWorksheetRegion", "MainToolbarContainerView") as IMainToolbarContainerView;

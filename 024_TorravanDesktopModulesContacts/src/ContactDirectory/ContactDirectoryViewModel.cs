@@ -20,7 +20,6 @@ using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model;
-using Torravan.Desktop.Infrastructure.ViewManager.MVVM;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
@@ -525,7 +524,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
             }
         }
         /// <summary>
-        /// NotSupported hides list mode. Mandatory allows it and, when the default directory mode
+        /// False (no contact index) hides list mode. True allows it and, when the default directory mode
         /// is 0, switches the view to list view. Any other value leaves IsListModeAvailable as it
         /// was.
         /// </summary>
@@ -536,10 +535,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 IndexUCSContact = contactHandling.IndexContactProperty;
                 switch (IndexUCSContact)
                 {
-                    case IndexPropertyValue.NotSupported:
+                    case IndexPropertyValue.False:
                         IsListModeAvailable = false;
                         break;
-                    case IndexPropertyValue.Mandatory:
+                    case IndexPropertyValue.True:
                         IsListModeAvailable = true;
                         if ((int)ContactsOptions.Default.DirectoryDefaultMode == 0)
                         {
@@ -1581,7 +1580,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 {
                     Dictionary<string, object> paramCommandInvoked =
                     routingBasedParameters["RoutingBaseCommandParameters"] as Dictionary<string, object>;
-                    Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
+                    WPFCommon.Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
                     return true;
                 }
             }
@@ -1643,7 +1642,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 {
                     Dictionary<string, object> paramCommandInvoked =
                     routingBasedParameters["RoutingBaseCommandParameters"] as Dictionary<string, object>;
-                    Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
+                    WPFCommon.Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
 
                     return true;
                 }
@@ -1719,7 +1718,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 {
                     Dictionary<string, object> paramCommandInvoked =
                         routingBasedParameters["RoutingBaseCommandParameters"] as Dictionary<string, object>;
-                    Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
+                    WPFCommon.Utils.ExecuteAsynchronousCommand(chainOfCommandInvoked, paramCommandInvoked, control);
                     return true;
                 }
             }
@@ -1918,7 +1917,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 
             // Merge ids can only be refreshed through the UCS contact index. Without a mandatory
             // index, the un-merged contacts keep no MergeId until a new search is made.
-            if (contactHandling.IndexContactProperty == IndexPropertyValue.Mandatory)
+            if (contactHandling.IndexContactProperty == IndexPropertyValue.True)
             {
                 log.Debug("[.Unmerge.] UndoMergeContacts... "
                     + "Call SearchForOneContactToUpdateAfterUnmerge to know if Contact(Id: "

@@ -17,7 +17,6 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Modules.Contacts.ContactDirectory;
-using Torravan.Desktop.Core;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
@@ -27,25 +26,14 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Enterprise.Model.Directory;
-using Torravan.Enterprise.Model.Contact;
-using Torravan.Enterprise.Model.Contact.Configuration;
-using Torravan.Enterprise.Model.Tenant;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Threading;
-using Torravan.Platform.Configuration.Protocols.ConfServerProtocol.Events;
-using Torravan.Enterprise.Services.Contact;
 using Tomers.WPF.Localization;
 using System.Xml.Schema;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using System.ComponentModel;
-using Torravan.Desktop.Modules.Contacts.Model;
-using Torravan.Enterprise.Services.Multimedia.Models;
-using Torravan.Desktop.WPFCommon.Converters;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Objects;
 using Torravan.Platform.Commons.Collections;
 using System.Windows.Threading;
-using Torravan.Desktop.Modules.Windows.Event.ToasterService;
 using System.ComponentModel.DataAnnotations;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory

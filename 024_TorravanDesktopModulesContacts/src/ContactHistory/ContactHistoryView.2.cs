@@ -17,25 +17,16 @@ using System.Windows.Threading;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.DataGridManager;
-using Torravan.Desktop.Infrastructure.Invoker;
-using Torravan.Desktop.Infrastructure.MOM.Interactions;
 using Torravan.Desktop.Modules.Contacts.Common;
-using Torravan.Desktop.Modules.Contacts.Common.CancelRequest;
-using Torravan.Desktop.Modules.Contacts.ContactProfile;
 using Torravan.Desktop.Modules.Contacts.DimSizeWnd;
 using Torravan.Desktop.Modules.Contacts.General;
 using Torravan.Desktop.Modules.Contacts.Requests;
-using Torravan.Desktop.Modules.Core.Core;
-using Torravan.Desktop.Modules.Core.Model.Agent;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Multimedia;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.WPFCommon.Common.PendingIndicator;
 using Torravan.Desktop.WPFCommon.Controls;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory

@@ -10,24 +10,18 @@ using Torravan.Desktop.Modules.Windows.Event;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.Threading;
-using Torravan.Desktop.Modules.Core.Session;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
 using System.Windows.Media;
-using Composite.UnityExtensions;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Contacts.DataModel;
 using Torravan.Desktop.WPFCommon.Controls;
 using System.Data;
-using Torravan.Desktop.WPFCommon.Util;
 using Torravan.Platform.Commons.Logging;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
-using Torravan.Desktop.Modules.Windows.WindowsOptions;
-using Torravan.Desktop.Modules.Core.Model.I18n;
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 {
     /// <summary>
@@ -416,7 +410,6 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
         }
 
         #region IMyMediaHisotoreyView Membres
-        public event PropertyChangedEventHandler PropertyChanged;
         protected void OnPropertyChanged(string name)
         {
             if (PropertyChanged!=null)            

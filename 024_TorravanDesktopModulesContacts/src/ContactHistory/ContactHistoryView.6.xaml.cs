@@ -21,7 +21,6 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
     using Torravan.Desktop.Modules.Contacts.IWInteraction;
     using Torravan.Desktop.Modules.Contacts.Requests;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Desktop.Modules.Core.Properties;
     using Torravan.Desktop.Modules.Core.Utils;
     using Torravan.Desktop.Modules.Windows.Common.DimSize;
     using Torravan.Desktop.Modules.Windows.Event;

@@ -17,18 +17,12 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Configuration.Protocols.Types;
-using Torravan.Platform.Contacts.Protocols.StatServer;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Contacts.Common;
-using Torravan.Desktop.Infrastructure.SubRoom;
-using Torravan.Desktop.Infrastructure.Controls.ProgressBar;
-using Torravan.Desktop.Infrastructure.Services.OptionLoader;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Contacts.Facade;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
-using Torravan.Desktop.Modules.Contacts.Stats;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Contacts.Utils;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
@@ -41,9 +35,9 @@ using Torravan.Platform.Commons.Threading;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Contacts.DimSizeWnd;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
+using Torravan.Desktop.Modules.Windows.Views.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Event.ViewInfo;
 using Microsoft.Win32;
 using Keyboard = System.Windows.Input.Keyboard;
 using DataFormats = System.Windows.DataFormats;
@@ -57,9 +51,6 @@ using DataObject = System.Windows.DataObject;
 using Panel = System.Windows.Controls.Panel;
 
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Contacts.UpdateContact;
-using Torravan.Desktop.Modules.Contacts.UpdateUI;
-using Torravan.Desktop.Infrastructure.Services.EnterpriseInteraction;
 
 #endregion
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory
@@ -689,9 +680,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 || (GridViewContact.Visibility == Visibility.Visible && GridViewContact.SelectedItems.Count == 1))
             {
                 buttonPrint.IsEnabled = false;
-                // When the period slider sits on the eTimePeriod.ID position, the more-action
+                // When the period slider sits on the one-day position, the more-action
                 // button stays disabled whatever is selected.
-                if ((int)SliderPeriod.Value == (int)eTimePeriod.ID)  // today
+                if ((int)SliderPeriod.Value == (int)eTimePeriod.OneDay)  // today
                 {
                     SplitButtonMoreAction.IsEnabled = false;
                     return;

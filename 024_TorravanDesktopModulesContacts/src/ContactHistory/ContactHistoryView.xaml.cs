@@ -11,30 +11,22 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Collections;
-using Torravan.Desktop.Infrastructure.Presentation;
 using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.Modules.Contacts.Common;
 using Torravan.Desktop.Modules.Contacts.Events;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
-using Torravan.Desktop.Modules.Contacts.InteractionWorkspace;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Module.Views;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Windows.Common.Extensions;
-using Torravan.Desktop.Modules.Windows.Common.Globalization;
-using Torravan.Desktop.Modules.Windows.Configuration;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjectModel;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.WPFCommon;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.Contacts.Toaster;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 {

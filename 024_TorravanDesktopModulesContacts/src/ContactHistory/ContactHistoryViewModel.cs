@@ -20,11 +20,8 @@ using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Contacts.Search;
 using Torravan.Desktop.Modules.Core.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.CallData;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Rendering;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
-using Torravan.Desktop.Modules.Core.Model.Tasks;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
@@ -32,15 +29,13 @@ using Torravan.Platform.Commons.Logging;
 using System.Collections.ObjectModel;
 using System.Text;
 using Torravan.Desktop.Modules.Contacts.Common;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Wpf.Events;
-using Torravan.Desktop.Modules.Core.Modules;
 using Torravan.Platform.Contacts.Protocols;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Contacts.Toolbar;
 using Orientation = System.Windows.Controls.Orientation;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactHistory
@@ -151,7 +146,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             switch (e.PropertyName)
             {
                 case "IndexInteractionProperty":
-                    IsSearchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.IndexedAsProperty);
+                    IsSearchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.True);
                     break;
             }
         }
@@ -741,7 +736,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             {
                 // The current index state is applied before subscribing; later changes arrive
                 // through contactHandling_PropertyChanged.
-                IsSearchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.IndexedAsProperty);
+                IsSearchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.True);
                 contactHandling.PropertyChanged += contactHandling_PropertyChanged;
 
             }
@@ -791,7 +786,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             if (contactHandling == null)
                 return false;
 
-            bool searchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.IndexedAsProperty);
+            bool searchable = (contactHandling.IndexInteractionProperty == IndexPropertyValue.True);
             if (!searchable)
             {
                 log.InfoFormat("Interaction search impossible ");
@@ -1452,7 +1447,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 conditionByfield = ConditionByCustomAttribute[theFilter.InxAttribute] as Hashtable;
             }
 
-            if (filterActivated == typeFilter.Inactive)   // AND
+            if (filterActivated == typeFilter.All)   // AND
             {
                 return null;
             }

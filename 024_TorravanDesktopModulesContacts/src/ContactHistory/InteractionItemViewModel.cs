@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using Torravan.Desktop.Modules.Contacts.DataModel;
 using Torravan.Desktop.Infrastructure.Collections;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 

@@ -6,8 +6,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
     public enum eTimePeriod
     {
         /// <summary>
-        /// Values start at 1, so 0 is not a valid period.
+        /// Values start at 1, so 0 is not a valid period: it marks a slider not set yet.
         /// </summary>
+        Undefined = 0,
         Archive  = 1,
         All      = 2,
         OneMonth = 3,

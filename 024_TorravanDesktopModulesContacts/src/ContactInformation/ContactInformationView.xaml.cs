@@ -26,6 +26,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Contacts.General;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
+using Torravan.Desktop.Modules.Windows.Views.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using Torravan.Desktop.Modules.Windows.Views.Error;
@@ -3623,7 +3624,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
         /// </summary>
         private void PrimaryChoice_Visible(object sender, DependencyPropertyChangedEventArgs e)
         {
-            IList<OverlayRadioButton> listCheckBox = Utils.FindVisualChildren<OverlayRadioButton>(this);
+            IList<OverlayRadioButton> listCheckBox = WPFCommon.Utils.FindVisualChildren<OverlayRadioButton>(this);
             bool BMemVisibility = false;
             foreach (OverlayRadioButton ctrl in listCheckBox)
             {

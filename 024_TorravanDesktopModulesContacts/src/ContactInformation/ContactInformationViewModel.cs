@@ -14,14 +14,12 @@ using Microsoft.Practices.Composite.Wpf.Commands;
 
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.WPFCommon.Attaches;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Attaches;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 
 using Torravan.Desktop.Modules.Contacts.Requests;

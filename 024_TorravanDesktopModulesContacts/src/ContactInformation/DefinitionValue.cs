@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Contacts.Contact.AttributesModel;
 using System.Windows;
-using Torravan.Enterprise.Model.Contact;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactInformation
 {

@@ -9,7 +9,6 @@ using Tomers.WPF.Localization;
 
 
 using Torravan.Desktop.Modules.Contacts.Common;
-using Torravan.Desktop.Modules.Contacts.Contact.BusinessAttribute;
 
 namespace Torravan.Desktop.Modules.Contacts.ContactInformation
 {

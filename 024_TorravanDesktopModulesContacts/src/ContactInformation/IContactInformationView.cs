@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Windows;
 using System.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;

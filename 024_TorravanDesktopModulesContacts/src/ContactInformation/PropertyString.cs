@@ -1,6 +1,5 @@
 using System.Windows;
 using Torravan.Desktop.Modules.Contacts.ContactInformation;
-using Torravan.Desktop.Modules.Contacts.Contact.BusinessAttribute;
 
 
 namespace Torravan.Desktop.Modules.Contacts.ContactInformation

@@ -1,7 +1,4 @@
-using Torravan.Desktop.Infrastructure.Deferred;
-using Torravan.Desktop.Modules.Core.Model.Accounts;
 using Torravan.Desktop.Modules.Core.Model.Configuration;
-using Torravan.Desktop.Modules.Core.Module.ContactDirectory;
 using Torravan.Desktop.Modules.Windows.Event;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Windows.Event;
 
 using Torravan.Desktop.Modules.Windows.Common.DimSize;

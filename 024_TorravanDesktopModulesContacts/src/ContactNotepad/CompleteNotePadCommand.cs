@@ -5,13 +5,12 @@ using System.Collections.Generic;
 using System.Windows;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Tomers.WPF.Localization;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;

@@ -1,14 +1,10 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Contacts;
-using Torravan.Desktop.Modules.Core.Interactions.Voice;
-using Torravan.Desktop.Modules.Core.Model.Accounts;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.ApplicationOptions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.ExecutionMonitoringBlock;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using Torravan.Platform.Commons.Collections;

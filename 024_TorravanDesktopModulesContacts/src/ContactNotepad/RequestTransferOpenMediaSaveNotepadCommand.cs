@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Tomers.WPF.Localization;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Tomers.WPF.Localization;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

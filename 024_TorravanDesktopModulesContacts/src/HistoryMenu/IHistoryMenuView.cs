@@ -1,4 +1,3 @@
-using Torravan.Desktop.Infrastructure.ViewManagement;
 
 namespace Torravan.Desktop.Modules.Contacts.HistoryMenu
 {

@@ -4,7 +4,6 @@ using Torravan.Desktop.Infrastructure;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using System.ComponentModel;
-using Torravan.Desktop.Modules.Contacts.Data;
 using Torravan.Desktop.Modules.Windows;
 
 namespace Torravan.Desktop.Modules.Contacts.IWContact

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Contacts.Data;
 
 namespace Torravan.Desktop.Modules.Contacts.IWContact
 {

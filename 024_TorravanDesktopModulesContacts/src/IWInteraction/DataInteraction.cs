@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Desktop.Modules.Contacts.Data;
 using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Contacts.IWInteraction

@@ -1,5 +1,4 @@
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Desktop.Modules.Core.Configuration.Option;
 
 namespace Torravan.Desktop.Modules.Contacts.IWInteraction
 {

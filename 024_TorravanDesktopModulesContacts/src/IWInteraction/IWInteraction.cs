@@ -1,14 +1,10 @@
 using System;
-using Torravan.Desktop.Modules.Contacts.Data;
 using Microsoft.Practices.Unity;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Torravan.Platform.Commons.Collections;
 using System.Reflection;
-using Torravan.Desktop.Modules.Windows.BaseForView;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
-using Torravan.Desktop.Infrastructure.ViewManagement;
-using Torravan.Desktop.Infrastructure.Search;
 
 namespace Torravan.Desktop.Modules.Contacts.IWInteraction
 {

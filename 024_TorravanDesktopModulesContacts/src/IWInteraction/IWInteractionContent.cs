@@ -1,6 +1,5 @@
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Contacts.Data;
 using System.ComponentModel;
 
 namespace Torravan.Desktop.Modules.Contacts.IWInteraction

@@ -6,7 +6,7 @@ namespace Torravan.Desktop.Modules.Contacts.IWInteraction
     /// Plain holder for one interaction attribute. Value may hold any type, and the setters raise
     /// no change notification.
     /// </summary>
-    public class InteractionAttributeInfo : Data.IInteractionAttributeInfo, INotifyPropertyChanged
+    public class InteractionAttributeInfo : IInteractionAttributeInfo, INotifyPropertyChanged
     {
         public string id { get; set; }
 

@@ -14,6 +14,7 @@ using Torravan.Desktop.Modules.Contacts.DimSizeWnd;
 using Torravan.Desktop.Modules.Contacts.General;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
+using Torravan.Desktop.Modules.Windows.Views.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace;
@@ -319,7 +320,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
             ContactMode = "ContactMain";
 
             // Pour le contact gadget
-            System.Windows.Window parentWindow = Utils.FindParent<Window>(this);
+            System.Windows.Window parentWindow = WPFCommon.Utils.FindParent<Window>(this);
 
             // Outside a toolbar window the view works as the gadget. Both context references get
             // the gadget mode, which ActionEventHandler later matches against.
@@ -540,7 +541,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
         /// </summary>
         public string GetCible()
         {
-            System.Windows.Window parentWindow = Utils.FindParent<System.Windows.Window>(this);
+            System.Windows.Window parentWindow = WPFCommon.Utils.FindParent<System.Windows.Window>(this);
 
             if ((parentWindow != null) && (parentWindow is IToolbarWindow))
             {

@@ -1,7 +1,6 @@
 namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
 {
     using System.ComponentModel;
-    using Torravan.Desktop.Modules.Windows.Contents;
     using Torravan.Desktop.Modules.Windows.Event;
 
     public class MainToolbarContainerViewModel : IMainToolbarContainerViewModel, ISubRoom, INotifyPropertyChanged

@@ -469,7 +469,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 							// zero count skips the loop even if documents are present.
 							if (contactRequestResponse.pageSize > 0)
 							{
-								foreach (var extractData in resultEventSearch.Documents)
+								foreach (DocumentData extractData in resultEventSearch.Documents)
 								{
 									IIWContact iwContact = container.Resolve<IIWContact>();
 
@@ -786,7 +786,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
 							if (resultEventContactList.ContactData != null)
 							{
-								foreach (var contact in resultEventContactList.ContactData)
+								foreach (Contact contact in resultEventContactList.ContactData)
 								{
 									IIWContact iwContact = container.Resolve<IIWContact>();
 
@@ -803,7 +803,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 									if (contact.ContactAttributesList != null)
 									{
 										bool isAtLeastUpdated = false;
-										foreach (var attribute in contact.ContactAttributesList)
+										foreach (Torravan.Platform.Contacts.Protocols.ContactServer.Attribute attribute in contact.ContactAttributesList)
 										{
 											IContactAttributeInfo contactAttributeInfo = container.Resolve<IContactAttributeInfo>();
 											// Each attribute value is read as its string form. A
@@ -1144,7 +1144,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 							interactionRequestResponse.observableCollectionInteractionDirectory.Clear();
 							if (resultEventInteractionListGet.InteractionData != null)
 							{
-								foreach (var interaction in resultEventInteractionListGet.InteractionData)
+								foreach (InteractionData interaction in resultEventInteractionListGet.InteractionData)
 								{
 									IIWInteraction iwInteraction = container.Resolve<IIWInteraction>();
 
@@ -1157,18 +1157,18 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
 									// A missing pending entry, or any source other than RealTime,
 									// marks the interaction as Historical.
-									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime))
+									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main))
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main;
 									}
 									else
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Historical;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive;
 									}
 
 									iwInteraction.isSummary = true;
 
-									foreach (var attribute in interaction.Attributes)
+									foreach (Torravan.Platform.Contacts.Protocols.ContactServer.Attribute attribute in interaction.Attributes)
 									{
 										String attributeValue = ((StringInteger)attribute.AttributeValue).StringValue;
 
@@ -1395,17 +1395,17 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
 							if (resultEventGetInteractionsForContact.ContactInteractions != null)
 							{
-								foreach (var interaction in resultEventGetInteractionsForContact.ContactInteractions)
+								foreach (ContactInteraction interaction in resultEventGetInteractionsForContact.ContactInteractions)
 								{
 									IIWInteraction iwInteraction = container.Resolve<IIWInteraction>();
 
-									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime))
+									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main))
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main;
 									}
 									else
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Historical;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive;
 									}
 
 									iwInteraction.Id = interaction.InteractionId;
@@ -1417,7 +1417,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
 									iwInteraction.isSummary = true;
 
-									foreach (var attribute in interaction.InteractionAttributes)
+									foreach (Torravan.Platform.Contacts.Protocols.ContactServer.Attribute attribute in interaction.InteractionAttributes)
 									{
 										String attributeValue = ((StringInteger)attribute.AttributeValue).StringValue;
 
@@ -1657,18 +1657,18 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 									format = "yyyy.MM.dd.HH.mm.ss";
 								}
 
-								foreach (var extractData in resultEventSearch.Documents)
+								foreach (DocumentData extractData in resultEventSearch.Documents)
 								{
 									IIWInteraction iwInteraction = container.Resolve<IIWInteraction>();
 									iwInteraction.isSummary = true;
 
-									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime))
+									if (contactAsyncResponse != null && contactAsyncResponse.dataSourceType.Equals(Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main))
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.RealTime;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Main;
 									}
 									else
 									{
-										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Historical;
+										iwInteraction.dataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive;
 									}
 
 									// parse the Fields to create a dictionary <attribute name, value>
@@ -1913,8 +1913,8 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
 				EventGetInteractionContent resultEventGetInteractionContent = null;
 				IInteractionContentHandlingResponse interactionContentHandlingResponse = null;
-				// Historical is used unless the pending entry gives another source.
-				DataSourceType dataSourceType = DataSourceType.Historical;
+				// Archive is used unless the pending entry gives another source.
+				DataSourceType dataSourceType = DataSourceType.Archive;
 				
 				try
 				{
@@ -2232,7 +2232,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 							bool isAtLeastUpdated = false;
 							if (resultEventSearch.Documents != null)
 							{
-								foreach (var extractData in resultEventSearch.Documents)
+								foreach (DocumentData extractData in resultEventSearch.Documents)
 								{
 									// parse the Fields to create a dictionary <attribute name, value>
 									Dictionary<string, List<IContactAttributeInfo>> attributes = new Dictionary<string, List<IContactAttributeInfo>>();

@@ -1,4 +1,3 @@
-using Torravan.Enterprise.Contacts;
 using System;
 
 namespace Torravan.Desktop.Modules.Contacts.Search

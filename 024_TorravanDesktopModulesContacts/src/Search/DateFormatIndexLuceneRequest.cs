@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.Core.Configuration.Option;
 
 namespace Torravan.Desktop.Modules.Contacts.Search
 {

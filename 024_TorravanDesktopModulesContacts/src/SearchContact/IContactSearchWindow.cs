@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 
 using System.ComponentModel;
 

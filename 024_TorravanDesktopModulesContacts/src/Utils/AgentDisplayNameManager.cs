@@ -4,7 +4,6 @@ using System.Globalization;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
-using Torravan.Desktop.Modules.Core.SDK.Agent;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;

@@ -11,11 +11,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Medias;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Infrastructure.ViewManager.Regions;
-using Torravan.Desktop.Infrastructure.ViewManager.Views;
-using Torravan.Desktop.Modules.Windows.Models.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Events;
@@ -23,14 +19,11 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Microsoft.Practices.Composite.Services;
 using Torravan.Desktop.Infrastructure.Theming;
-using Torravan.Desktop.Modules.Core.Session;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using Torravan.Desktop.Modules.Core.Constants;
 
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

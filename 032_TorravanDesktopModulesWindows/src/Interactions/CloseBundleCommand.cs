@@ -2,47 +2,24 @@ using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ConfigurationObjectModel;
-using Torravan.Desktop.Infrastructure.Controls.Gadgets;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Modules.Core.Model.Sessions;
-using Torravan.Desktop.Modules.Core.Model.Customers;
-using Torravan.Desktop.Modules.Core.Model.Enums;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.DispositionCode;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.DispositionCodeView;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.PropertyNames;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
-using Torravan.Desktop.Infrastructure.Composite.Events;
-using Torravan.Desktop.Modules.Core.Model.Accounts;
-using Torravan.Desktop.Modules.Windows.AttachedData;
 using Torravan.Desktop.Modules.Core.Configuration;
-using Torravan.Desktop.Modules.Windows.Interaction;
-using Torravan.Desktop.Modules.Windows.Providers.DispositionCode;
 using Torravan.Platform.Commons.Logging;
 using System.Windows;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.CasesView;
 
 using Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView;
 
 using CaseView = Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView;
 
-using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionsView;
 
-using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionsMdiView;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Infrastructure.Controls.Toolbar;
 using System.Reflection.Emit;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.ContactViewEdit;
-using Torravan.Desktop.Modules.Windows.Email;
-using Torravan.Desktop.Modules.Windows.Interactions.ViewModel;
-using Torravan.Enterprise.Commons.Threading;
-using Torravan.Desktop.Modules.Windows.Email.ViewModel;
-using Torravan.Desktop.Modules.Windows.Commons.ViewModel;
-using Torravan.Desktop.Modules.Windows.Email.View;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions
 {

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Places;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.VideoWindow;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions
 {

@@ -1,9 +1,6 @@
 using System;
 
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
-using Torravan.Desktop.Modules.Core.Model.Voice;
-using Torravan.Desktop.Modules.Core.Model.InteractionProperty;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 
-using Torravan.Desktop.Modules.Core.Model.AgentStates;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
-using Torravan.Desktop.Modules.Core.Model.Workbins;
-using Torravan.Desktop.WPFCommon.Controls.AppBar;
 using Torravan.Platform.Configuration.Protocols.Types;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

@@ -1,5 +1,4 @@
 using System;
-using Torravan.Desktop.Infrastructure.ContactServices;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

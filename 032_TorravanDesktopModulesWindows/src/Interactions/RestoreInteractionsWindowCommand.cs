@@ -2,7 +2,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure.Commands;
 using System.Collections.Generic;
-using Torravan.Desktop.Modules.Core.Model.CmeObjects;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.WPFCommon;

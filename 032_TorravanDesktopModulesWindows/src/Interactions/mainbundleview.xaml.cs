@@ -11,9 +11,7 @@ using System.Windows.Threading;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.Windows.Interactions.MediaViews.DynamicInteractionActions;
 using Torravan.Desktop.Modules.Windows.Common;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Windows.Views;
@@ -24,15 +22,12 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Composite.UnityExtensions;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Core.Services.Dispositions;
-using Torravan.Desktop.Modules.Windows.MediaViews.Dispositions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
-using Torravan.Desktop.Modules.Core.Model.Voice;
 
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

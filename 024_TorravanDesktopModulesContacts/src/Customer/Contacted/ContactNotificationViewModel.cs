@@ -12,7 +12,6 @@ using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Utils.Controller;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Contacts.Config;
 using System.Collections.Specialized;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using System.Threading;

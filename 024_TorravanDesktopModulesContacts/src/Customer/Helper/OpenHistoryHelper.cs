@@ -2,14 +2,11 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Core.DatabaseServices;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
-using Torravan.Enterprise.Services.Contact;
 
 
 namespace Torravan.Desktop.Modules.Contacts.Customer.Helper {

@@ -16,12 +16,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Core.Trace;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Core.Commands;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Core.Session;
-using Torravan.Desktop.Modules.Windows.Common.Toolbars;
-using Torravan.Desktop.Infrastructure.ContainerRegistry;
-using Torravan.Desktop.Modules.Windows.Services;
 
 
 namespace Torravan.Desktop.Modules.Windows.Common.DimSize

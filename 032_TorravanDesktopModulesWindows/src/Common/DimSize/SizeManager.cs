@@ -2,6 +2,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows;
 using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Modules.Windows.Views.Common.DimSize;
 using Microsoft.Practices.Unity;
 
 namespace Torravan.Desktop.Modules.Windows.Common.DimSize

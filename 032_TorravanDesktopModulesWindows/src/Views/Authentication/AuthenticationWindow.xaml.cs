@@ -13,7 +13,6 @@ using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.InactivityTimeout;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Enums;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;

@@ -2,7 +2,6 @@ using System;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Windows.Common.DimSizePositioner;
 using Torravan.Desktop.Modules.Windows.Views;
 using Torravan.Desktop.Modules.Windows.Common;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure;
 using Microsoft.Practices.Composite.Regions;
-using Torravan.Desktop.Modules.Core.Model.LayoutElements;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Error
 {

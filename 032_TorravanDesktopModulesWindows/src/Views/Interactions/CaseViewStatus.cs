@@ -1,6 +1,5 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Constants;
 using System.ComponentModel;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Interactions

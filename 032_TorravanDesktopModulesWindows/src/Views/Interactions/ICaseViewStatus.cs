@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.MyWorkspace;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Interactions
 {

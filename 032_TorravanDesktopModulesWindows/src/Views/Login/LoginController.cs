@@ -21,7 +21,6 @@ using Torravan.Desktop.Infrastructure.Config;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ExceptionAnalyze;
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Infrastructure.FontSize;
 using Torravan.Desktop.Infrastructure.ImageSize;
 using Torravan.Desktop.Infrastructure.ObjectFormat;

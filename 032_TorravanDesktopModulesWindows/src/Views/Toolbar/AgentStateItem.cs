@@ -346,7 +346,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                         {
                             return "State.Agent.Logout";
                         }
-                    case Status.LogoutDnd:
+                    case Status.LogoutDndOn:
                         {
                             return "State.Agent.LogoutDnd";
                         }
@@ -354,7 +354,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                         {
                             return "State.Agent.Ready";
                         }
-                    case Status.PartiallyReady:
+                    case Status.PartialReady:
                         {
                             return "State.Agent.PartiallyReady";
                         }
@@ -366,11 +366,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                         {
                             return "State.Agent.NotReadyActionCode";
                         }
-                    case Status.Dnd:
+                    case Status.DndOn:
                         {
                             return "State.Agent.Dnd";
                         }
-                    case Status.AfterCallWork:
+                    case Status.NotReadyAfterCallWork:
                         {
                             return "State.Agent.AfterCallWork";
                         }

@@ -14,7 +14,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Collections;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Theming;
@@ -178,35 +177,35 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
             imageSourcesMain = new Dictionary<Status, string>();
             imageSourcesMain.Add(Status.Unknown, "Common.Images.Main.Agent.State.Unknown");
             imageSourcesMain.Add(Status.OutOfService, "Common.Images.Main.Agent.State.OutOfService");
-            imageSourcesMain.Add(Status.Unavailable, "Common.Images.Main.Agent.State.LoggedOff.White");
-            imageSourcesMain.Add(Status.LoggedOff, "Common.Images.Main.Agent.State.LoggedOff.White");
+            imageSourcesMain.Add(Status.LogoutDndOn, "Common.Images.Main.Agent.State.LoggedOff.White");
+            imageSourcesMain.Add(Status.Logout, "Common.Images.Main.Agent.State.LoggedOff.White");
             imageSourcesMain.Add(Status.Ready, "Common.Images.Main.Agent.State.Ready");
-            imageSourcesMain.Add(Status.PartiallyReady, "Common.Images.Main.Agent.State.PartiallyReady");
+            imageSourcesMain.Add(Status.PartialReady, "Common.Images.Main.Agent.State.PartiallyReady");
             imageSourcesMain.Add(Status.NotReady, "Common.Images.Main.Agent.State.NotReady");
-            // SystemNotReady uses the same image as NotReady in both sets.
-            imageSourcesMain.Add(Status.SystemNotReady, "Common.Images.Main.Agent.State.NotReady");
-            imageSourcesMain.Add(Status.DoNotDisturb, "Common.Images.Main.Agent.State.DoNotDisturb");
+            // NotReadyActionCode uses the same image as NotReady in both sets.
+            imageSourcesMain.Add(Status.NotReadyActionCode, "Common.Images.Main.Agent.State.NotReady");
+            imageSourcesMain.Add(Status.DndOn, "Common.Images.Main.Agent.State.DoNotDisturb");
             imageSourcesMain.Add(Status.NotReadyAfterCallWork, "Common.Images.Main.Agent.State.AfterCallWork");
 
             // This is a separate copy, so changing a tooltip entry does not change the main image
             // set.
             this.imageSourcesMainToolTip = new Dictionary<Status, string>(imageSourcesMain);
 
-            // In the main image set, Unavailable and LoggedOff share the white logged-off image.
-            // The tooltip uses the plain logged-off image for Unavailable only, while LoggedOff
+            // In the main image set, LogoutDndOn and Logout share the white logged-off image.
+            // The tooltip uses the plain logged-off image for LogoutDndOn only, while Logout
             // keeps the white one.
-            this.imageSourcesMainToolTip[Status.Unavailable] = "Common.Images.Main.Agent.State.LoggedOff";
+            this.imageSourcesMainToolTip[Status.LogoutDndOn] = "Common.Images.Main.Agent.State.LoggedOff";
 
             imageSourcesGadget = new Dictionary<Status, string>();
             imageSourcesGadget.Add(Status.Unknown, "Common.Images.Gadget.Agent.State.Unknown");
             imageSourcesGadget.Add(Status.OutOfService, "Common.Images.Gadget.Agent.State.OutOfService");
-            imageSourcesGadget.Add(Status.Unavailable, "Common.Images.Gadget.Agent.State.LoggedOff");
-            imageSourcesGadget.Add(Status.LoggedOff, "Common.Images.Gadget.Agent.State.LoggedOff");
+            imageSourcesGadget.Add(Status.LogoutDndOn, "Common.Images.Gadget.Agent.State.LoggedOff");
+            imageSourcesGadget.Add(Status.Logout, "Common.Images.Gadget.Agent.State.LoggedOff");
             imageSourcesGadget.Add(Status.Ready, "Common.Images.Gadget.Agent.State.Ready");
-            imageSourcesGadget.Add(Status.PartiallyReady, "Common.Images.Gadget.Agent.State.PartiallyReady");
+            imageSourcesGadget.Add(Status.PartialReady, "Common.Images.Gadget.Agent.State.PartiallyReady");
             imageSourcesGadget.Add(Status.NotReady, "Common.Images.Gadget.Agent.State.NotReady");
-            imageSourcesGadget.Add(Status.SystemNotReady, "Common.Images.Gadget.Agent.State.NotReady");
-            imageSourcesGadget.Add(Status.DoNotDisturb, "Common.Images.Gadget.Agent.State.DoNotDisturb");
+            imageSourcesGadget.Add(Status.NotReadyActionCode, "Common.Images.Gadget.Agent.State.NotReady");
+            imageSourcesGadget.Add(Status.DndOn, "Common.Images.Gadget.Agent.State.DoNotDisturb");
             imageSourcesGadget.Add(Status.NotReadyAfterCallWork, "Common.Images.Gadget.Agent.State.AfterCallWork");
 
             agentStateItem = container.Resolve<IAgentStateItem>();

@@ -6,9 +6,7 @@ using System.Windows.Media;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
-using Torravan.Desktop.Modules.Core.ConfigAccess;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Enumeration;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 
@@ -333,12 +331,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 
             switch (state.State)
             {
-                case Status.StatusMax:
-                case Status.MediaNull:
+                case Status.OutOfService:
+                case Status.Unknown:
                     key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.OutOfService", resource);
                     break;
 
-                case Status.LoggedOff:
+                case Status.Logout:
                     key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.LoggedOff", resource);
                     break;
 
@@ -355,21 +353,21 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                     key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.NotReady", resource);
                     break;
 
-                case Status.AfterCallWork:
+                case Status.NotReadyAfterCallWork:
                     key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.AfterCallWork", resource);
                     break;
                 
-                case Status.PartiallyReady:
+                case Status.PartialReady:
                     key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.PartiallyReady", resource);
                     break;
 
             }
 
 
-            // Do-not-disturb replaces every active-state icon except LoggedOff, including the
-            // out-of-service icon for StatusMax and MediaNull. An inactive state returns earlier,
+            // Do-not-disturb replaces every active-state icon except Logout, including the
+            // out-of-service icon for OutOfService and Unknown. An inactive state returns earlier,
             // so it never shows the do-not-disturb icon.
-            if (DndStatus.On.Equals(state.DndStatus) && !Status.LoggedOff.Equals(state.State))
+            if (DndStatus.DndOn.Equals(state.DndStatus) && !Status.Logout.Equals(state.State))
             {
                 key = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.DoNotDisturb", resource);
             }
@@ -409,21 +407,21 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                 return "State.Channel.PassiveDRSite";
             }
 
-            if (Status.StatusMax.Equals(state.State) || Status.MediaNull.Equals(state.State))
+            if (Status.OutOfService.Equals(state.State) || Status.Unknown.Equals(state.State))
             {
                 return "State.Channel.OutOfService";
             }
 
-            if (Status.LoggedOff.Equals(state.State))
+            if (Status.Logout.Equals(state.State))
             {
-                if (DndStatus.On.Equals(state.DndStatus))
+                if (DndStatus.DndOn.Equals(state.DndStatus))
                 {
                     return "State.Channel.LogOffDnd";
                 }
                 return "State.Channel.LogOff";
             }
 
-            if (DndStatus.On.Equals(state.DndStatus))
+            if (DndStatus.DndOn.Equals(state.DndStatus))
             {
                 return "State.Channel.Dnd";
             }
@@ -439,10 +437,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                 case Status.NotReadyActionCode:
                     return "State.Channel.NotReadyActionCode";
 
-                case Status.AfterCallWork:
+                case Status.NotReadyAfterCallWork:
                     return "State.Channel.AfterCallWork";
 
-                case Status.PartiallyReady:
+                case Status.PartialReady:
                     return "State.Channel.PartiallyReady";
 
                 default:

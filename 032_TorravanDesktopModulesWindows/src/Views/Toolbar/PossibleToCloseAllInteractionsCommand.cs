@@ -10,7 +10,6 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure;
 
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Enterprise.Services.Contact;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 {

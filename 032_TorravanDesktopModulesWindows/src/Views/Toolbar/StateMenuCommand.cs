@@ -1,4 +1,3 @@
-using Torravan.Desktop.Modules.Core.Commands;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 {

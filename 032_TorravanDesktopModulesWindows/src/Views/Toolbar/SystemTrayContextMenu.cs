@@ -22,15 +22,14 @@ using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Attributes;
 using Torravan.Desktop.Modules.Windows.DisplayFormat;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Properties;
-using Torravan.Desktop.Modules.Windows.Windows;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using Torravan.Platform.Commons.Logging;
 using Tomers.WPF.Localization;
 
@@ -292,27 +291,27 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 					// point to its own image.
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.Ready", "Ico"), UriKind.RelativeOrAbsolute)); 
 					break;
-				case Status.PartiallyReady:
+				case Status.PartialReady:
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.PartiallyReady", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
 				case Status.NotReady: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.NotReady", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
-				case Status.NotReadyWithReason: 
+				case Status.NotReadyActionCode: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.NotReadyWithReason", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
-				case Status.DoNotDisturb: 
+				case Status.DndOn: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.DoNotDisturb", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
-				case Status.AfterCallWork: 
+				case Status.NotReadyAfterCallWork: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.AfterCallWork", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
-				case Status.LoggedOff: 
+				case Status.Logout: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.LoggedOff", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
 				case Status.OutOfService: 
-				// Undefined uses the same icon as OutOfService.
-				case Status.Undefined: 
+				// Unknown uses the same icon as OutOfService.
+				case Status.Unknown: 
 					this.notifyIcon.Icon = Utils.GetIcon(new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.SystemTray.Agent.State.OutOfService", "Ico"), UriKind.RelativeOrAbsolute));
 					break;
                     // States not listed above fall back to the built-in agent icon.
@@ -547,10 +546,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
                         return;
                     }
 
-					// A tracked interaction stays counted while its state is Notice or Active, or
+					// A tracked interaction stays counted while its state is PresentedIn or Active, or
 					// while it has no current enterprise interaction. Any other state removes it.
 					if ((interaction.EntrepriseInteractionCurrent != null) && 
-						(interaction.EntrepriseInteractionCurrent.State != InteractionStateType.Notice) && 
+						(interaction.EntrepriseInteractionCurrent.State != InteractionStateType.PresentedIn) && 
                         (interaction.EntrepriseInteractionCurrent.State != InteractionStateType.Active))
 					{
 						interactions.Remove(interaction);

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.CalledNumber;
 using Torravan.Desktop.Modules.Windows.Update;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Microsoft.Practices.Composite.Events;

@@ -23,6 +23,7 @@ using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Tomers.WPF.Localization;

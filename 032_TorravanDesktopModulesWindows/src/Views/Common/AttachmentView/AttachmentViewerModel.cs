@@ -11,13 +11,8 @@ using System.Windows;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Model.Common;
-using Torravan.Desktop.Modules.Core.Model.Environment;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
-using Torravan.Desktop.Modules.Core.SDK.Interactions;
-using Torravan.Desktop.Modules.Windows.ExtendedAttributes;
-using Torravan.Desktop.Modules.Windows.Shell;
 using Torravan.Platform.Commons.Logging;
 using System.Printing;
 using Microsoft.Practices.Unity;
@@ -26,7 +21,6 @@ using System.Windows.Threading;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
 using System.Windows.Forms;
 using Tomers.WPF.Localization;
-using Torravan.Desktop.Modules.Core.Model.Subscribers;
 using MessageBoxIcon = Torravan.Desktop.Modules.Windows.IWMessageBox.MessageBoxIcon;
 
 

@@ -6,6 +6,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Services;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView
 {

@@ -7,7 +7,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView
 {
-    using Torravan.Enterprise.Model.Chat;
 
     /// <summary>
     /// View model that applies actions and size, count and type limits to the attachment list.

@@ -18,17 +18,16 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
     using Torravan.Desktop.Modules.Core.DisplayFormat;
     using Torravan.Desktop.Modules.Core.Model.Agents;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Desktop.Modules.Core.Model.Media;
     using Torravan.Desktop.Modules.Core.SDK.Configurations;
     using Torravan.Desktop.Modules.Core.Trace;
     using Torravan.Desktop.Modules.Windows.Interactions;
     using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
-    using Torravan.Desktop.Modules.Windows.Views.Common.HistoricDataView;
     using Torravan.Desktop.Modules.Windows.Views.Interactions;
     using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
     using Torravan.Enterprise.Commons.Collections;
     using Torravan.Enterprise.Model.ComponentModel;
     using Torravan.Enterprise.Model.Interaction;
+    using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
     using Torravan.Enterprise.Model.ServiceModel;
     using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
     using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
@@ -1294,9 +1293,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
 
             // Any other interaction is a toast only while offered, alerting or attempted to
             // transfer.
-            if (interaction.State == InteractionStateType.Offered
-                || interaction.State == InteractionStateType.AttemptedToTransfer
-                || interaction.State == InteractionStateType.Alerting)
+            if (interaction.State == InteractionStateType.PresentedIn
+                || interaction.State == InteractionStateType.Redirected
+                || interaction.State == InteractionStateType.PresentedIn)
             {
                 return true;
             }
@@ -1767,7 +1766,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
 
             if (this.Interaction != null)
             {
-                if (this.Interaction.MonitoringMode == SupervisorMode.Silent || this.Interaction.MonitoringMode == SupervisorMode.Equal)
+                if (this.Interaction.MonitoringMode == SupervisorMode.SilentMonitoring || this.Interaction.MonitoringMode == SupervisorMode.BargeIn)
                 {
                     this.IsItPossibleToAddAdditionalCaseData = false;
                     return;
@@ -1821,7 +1820,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
 
             if (this.Interaction != null)
             {
-                if (this.Interaction.MonitoringMode == SupervisorMode.Silent || this.Interaction.MonitoringMode == SupervisorMode.Equal)
+                if (this.Interaction.MonitoringMode == SupervisorMode.SilentMonitoring || this.Interaction.MonitoringMode == SupervisorMode.BargeIn)
                 {
                     this.ReadOnly = true;
                     return;
@@ -1863,8 +1862,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
             {
                 if (this.Interaction.State == InteractionStateType.Held
                     || this.Interaction.State == InteractionStateType.Completed
-                    || this.Interaction.State == InteractionStateType.Wrapup
-                    || this.Interaction.State == InteractionStateType.Disconnected)
+                    || this.Interaction.State == InteractionStateType.Ended
+                    || this.Interaction.State == InteractionStateType.Release)
                 {
                     return true;
                 }

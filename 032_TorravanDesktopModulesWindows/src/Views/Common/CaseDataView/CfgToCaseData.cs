@@ -10,7 +10,6 @@ using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Windows.Services.Cases;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;

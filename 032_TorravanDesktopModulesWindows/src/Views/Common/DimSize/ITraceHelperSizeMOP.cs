@@ -5,7 +5,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
     /// <summary>
     /// Logging calls for the sizing code, in levels from debug to fatal.
     /// </summary>
-    public interface ITraceHelperSizeMOP
+    public interface ITraceHelperSize
     {
         /// <summary>
         /// Each level comes as a plain message, a message with an exception, and a format string

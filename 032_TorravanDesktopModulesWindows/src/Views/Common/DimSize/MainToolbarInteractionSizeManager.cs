@@ -8,7 +8,6 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Core.Session;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
 {

@@ -888,7 +888,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
 
                 if ( editor.AllowChangeFormat )
                 {
-                    if ( editor.Format == EditorType.PlainText )
+                    if ( editor.Format == EditorType.Text )
                     {
                         // We're changing from HTML to plain text.
                         // Because we dropped many settings, we have to update those.
@@ -1188,7 +1188,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
             // The whole tray is hidden when the toolbar is off or the content is read-only; the
             // formatting toolbar is also hidden in plain text.
             toolBarTray.Visibility = ( !ShowToolbar || IsReadOnly ) ? Visibility.Collapsed : Visibility.Visible;
-            Visibility toolbarVisibility = Format == EditorType.PlainText ? Visibility.Collapsed : Visibility.Visible;
+            Visibility toolbarVisibility = Format == EditorType.Text ? Visibility.Collapsed : Visibility.Visible;
             toolBarHTML.Visibility = toolbarVisibility;
 
             bool useSpellChecker = UseSpellChecker;
@@ -3483,7 +3483,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
             {
                 Clipboard.SetText( editorBox.GetRTF() );
             }
-            else if ( boldcode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.PlainText )
+            else if ( boldcode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.Text )
             {
                 editorBox.BeginChange();
 
@@ -3497,7 +3497,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
 
                 editorBox.EndChange();
             }
-            else if ( italiccode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.PlainText )
+            else if ( italiccode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.Text )
             {
                 editorBox.BeginChange();
 
@@ -3511,7 +3511,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
 
                 editorBox.EndChange();
             }
-            else if ( underlinecode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.PlainText )
+            else if ( underlinecode.Matches( null, e ) && !editorBox.IsReadOnly && !this.EditorBox.IsReadOnlyWithNavigation && this.EditorBox.Format != EditorType.Text )
             {
                 editorBox.BeginChange();
 

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
-using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView.ViewModels;
 using Torravan.Desktop.WPFCommon;
 using Microsoft.Practices.Composite.Regions;
 using Torravan.Platform.Commons.Logging;

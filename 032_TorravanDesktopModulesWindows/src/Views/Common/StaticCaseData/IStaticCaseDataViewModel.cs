@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Media;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Common.StaticCaseData
 {

@@ -26,7 +26,7 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
-using KeyValueCollection = Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+using KeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Commons.Collections;
 

@@ -322,8 +322,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundleToolbarView
             parameters.Add("Button", buttonConsult);
             parameters.Add("ActionTarget", ActionTarget.ConsultationDialer);
 
-            parameters.Add("UserData", new Torravan.Enterprise.Commons.Collections.KeyValueCollection { { "IW_CaseUid", Model.Bundle.CaseId } });
-            parameters.Add("Extensions", new Torravan.Enterprise.Commons.Collections.KeyValueCollection { { "ConsultUserData", "separate" } });
+            parameters.Add("UserData", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "IW_CaseUid", Model.Bundle.CaseId } });
+            parameters.Add("Extensions", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "ConsultUserData", "separate" } });
 
             // Resolved from the container at call time. If no chain has this name nothing happens,
             // and unlike mark done it runs synchronously without disabling the button.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;

@@ -1,12 +1,13 @@
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
+using System.Windows.Media;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure;
 
-using Torravan.Desktop.Modules.Windows.Commands;
 using Torravan.Desktop.Modules.Windows.Common;
-using Torravan.Desktop.Modules.Windows.Views.Controls.Actions;
-using Torravan.Desktop.Modules.Windows.Views.Controls.Screens;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 {
@@ -22,6 +23,58 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 		/// </summary>
 		public MainToolbarInteractionContainerViewModel()
 		{
+		}
+
+		#endregion
+
+		#region IMainToolbarInteractionContainerViewModel Members
+
+		private ICase model;
+
+		public ObservableCollection<IInteractionViewItem> ToolbarViewsList { get; private set; } = new ObservableCollection<IInteractionViewItem>();
+
+		public IMainToolbarInteractionsController ParentController { get; private set; }
+
+		public void InitializeToolbarModel(ObservableCollection<IInteractionViewItem> toolbarViewsList)
+		{
+			ToolbarViewsList = toolbarViewsList;
+			OnPropertyChanged("ToolbarViewsList");
+		}
+
+		public IInteractionViewItem AddNode(IInteraction interaction, ImageSource logo)
+		{
+			var item = new InteractionViewItem(interaction, logo);
+			ToolbarViewsList.Add(item);
+			return item;
+		}
+
+		public bool RemoveNode(IInteraction interaction)
+		{
+			var item = ToolbarViewsList.FirstOrDefault(i => i.Interaction == interaction);
+			return item != null && ToolbarViewsList.Remove(item);
+		}
+
+		public void Release()
+		{
+			ToolbarViewsList.Clear();
+			model = null;
+			ParentController = null;
+		}
+
+		public void Update()
+		{
+			OnPropertyChanged("ToolbarViewsList");
+		}
+
+		public void Refresh()
+		{
+			OnPropertyChanged(string.Empty);
+		}
+
+		public void SetModel(ICase model, ICaseController mainController)
+		{
+			this.model = model;
+			ParentController = mainController as IMainToolbarInteractionsController;
 		}
 
 		#endregion

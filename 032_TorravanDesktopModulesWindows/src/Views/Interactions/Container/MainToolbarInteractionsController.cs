@@ -14,19 +14,14 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 	using Torravan.Desktop.Infrastructure.ViewManager;
 	using Torravan.Desktop.Modules.Core;
 	using Torravan.Desktop.Modules.Core.Model.Interactions;
-	using Torravan.Desktop.Modules.Core.Model.Voice;
 	using Torravan.Desktop.Modules.Windows.Event;
 	using Torravan.Desktop.Modules.Windows.Interactions;
-	using Torravan.Desktop.Modules.Windows.Services.Implementation;
-	using Torravan.Desktop.Modules.Windows.Toolbar;
 	using Torravan.Desktop.Modules.Windows.Views;
 	using Torravan.Desktop.Modules.Windows.Views.Interactions;
-	using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionsSettings;
 	using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 	using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 	using Torravan.Desktop.WPFCommon;
 	using Torravan.Desktop.WPFCommon.Controls;
-	using Torravan.Desktop.WPFCommon.Logging;
 	using Torravan.Platform.Commons.Collections;
 	using Torravan.Platform.Commons.Logging;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torravan.Desktop.Infrastructure.Helper;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.WPFCommon.Controls;
 

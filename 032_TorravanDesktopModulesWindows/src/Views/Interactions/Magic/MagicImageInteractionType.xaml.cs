@@ -6,15 +6,11 @@ using System.ComponentModel;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Desktop.Infrastructure.LogManager;
 using Torravan.Desktop.Infrastructure.ImageSize;
 
 using Tomers.WPF.Localization;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Common;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
-using Torravan.Desktop.Modules.Core.Model.Declarations;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;
 

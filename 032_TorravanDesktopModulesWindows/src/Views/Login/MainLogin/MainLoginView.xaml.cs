@@ -12,7 +12,6 @@ using Torravan.Desktop.Infrastructure.Localization;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Windows.Controllers.Login.MainLogin;
 using Torravan.Desktop.Modules.Windows.Views.Common.Help;
 using Torravan.Desktop.WPFCommon.Controls;
 using Microsoft.Practices.Composite.Events;

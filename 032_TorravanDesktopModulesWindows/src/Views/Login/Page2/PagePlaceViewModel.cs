@@ -196,7 +196,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 						{
 							return true;
 						}
-						else if (agent.Place.TypePlace == TypePlace.PlaceLess &&
+						else if (agent.Place.TypePlace == TypePlace.PlaceGroup &&
 							CoreOptions.Default.PlaceLocationSelectionType.Contains("PlaceGroup"))
 						{
 							if (CoreOptions.Default.LoginAvailblePlaceGroups().Contains("$All$"))
@@ -322,13 +322,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 						// The configured place is skipped when the place is placeless and the
 						// selection type lists PlaceGroup but not Place, or when it is a PLACE and
 						// the type lists Place but not PlaceGroup.
-						if (Place.TypePlace == TypePlace.PlaceLess && 
+						if (Place.TypePlace == TypePlace.PlaceGroup && 
 							CoreOptions.Default.PlaceLocationSelectionType.Contains("PlaceGroup") && 
 							!CoreOptions.Default.PlaceLocationSelectionType.Contains("Place") )
 						{
 							setPlaceFromCfgPlace = false;
 						}
-						if (Place.TypePlace == TypePlace.PLACE && 
+						if (Place.TypePlace == TypePlace.Place && 
 							!CoreOptions.Default.PlaceLocationSelectionType.Contains("PlaceGroup") && 
 							CoreOptions.Default.PlaceLocationSelectionType.Contains("Place"))
 						{
@@ -936,7 +936,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 											doc.Add(new Field("PlaceName", pgname, Field.Store.YES, Field.Index.ANALYZED));
 											doc.Add(new Field("Type", "PlaceGroup", Field.Store.YES, Field.Index.NOT_ANALYZED));
 
-											searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.PlaceLess });
+											searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.PlaceGroup });
 
 											placeGroupByName.Add(pgname);
 											indexWriter.AddDocument(doc);
@@ -970,7 +970,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 											doc.Add(new Field("PlaceName", pgName, Field.Store.YES, Field.Index.ANALYZED));
 											doc.Add(new Field("Type", "PlaceGroup", Field.Store.YES, Field.Index.NOT_ANALYZED));
 
-											searchablePlace.Add(new SearchPlace { Name = pgName, Type = TypePlace.PlaceLess });
+											searchablePlace.Add(new SearchPlace { Name = pgName, Type = TypePlace.PlaceGroup });
 
 											placeGroupByName.Add(pgName);
 											indexWriter.AddDocument(doc);
@@ -1028,7 +1028,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 								doc.Add(new Field("PlaceName", pgname, Field.Store.YES, Field.Index.ANALYZED));
 								doc.Add(new Field("Type", "PlaceGroup", Field.Store.YES, Field.Index.NOT_ANALYZED));
 
-								searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.PlaceLess });
+								searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.PlaceGroup });
 
 								placeGroupByName.Add(pgname);
 								indexWriter.AddDocument(doc);
@@ -1098,7 +1098,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 										doc.Add(new Field("PlaceName", pgname, Field.Store.YES, Field.Index.ANALYZED));
 										doc.Add(new Field("Type", "Place", Field.Store.YES, Field.Index.NOT_ANALYZED));
 
-										searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.PLACE });
+										searchablePlace.Add(new SearchPlace { Name = pgname, Type = TypePlace.Place });
 
 										placeByName.Add(pgname);
 										indexWriter.AddDocument(doc);
@@ -1128,7 +1128,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 										Document doc = new Document();
 										doc.Add(new Field("PlaceName", pname, Field.Store.YES, Field.Index.ANALYZED));
 										doc.Add(new Field("Type", "Place", Field.Store.YES, Field.Index.NOT_ANALYZED));
-										searchablePlace.Add(new SearchPlace { Name = pname, Type = TypePlace.PLACE });
+										searchablePlace.Add(new SearchPlace { Name = pname, Type = TypePlace.Place });
 
 										placeByName.Add(pname);
 										indexWriter.AddDocument(doc);
@@ -1239,7 +1239,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 					{
 						Document doc = new Document();
 						doc.Add(new Field("PlaceName", searchablePlace.Name, Field.Store.YES, Field.Index.ANALYZED));
-						if (searchablePlace.Type == TypePlace.PLACE)
+						if (searchablePlace.Type == TypePlace.Place)
 						{
 							doc.Add(new Field("Type", "Place", Field.Store.YES, Field.Index.NOT_ANALYZED));
 							placeByName.Add(searchablePlace.Name);
@@ -1388,11 +1388,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 				{
 					if (placeByName.Contains(wordToAutoComplete))
 					{
-						pagePlaceViewModel.Place.TypePlace = TypePlace.PLACE;
+						pagePlaceViewModel.Place.TypePlace = TypePlace.Place;
 					}
 					else
 					{
-						pagePlaceViewModel.Place.TypePlace = TypePlace.PlaceLess;
+						pagePlaceViewModel.Place.TypePlace = TypePlace.PlaceGroup;
 					}
 					pagePlaceViewModel.Place.PlaceName = wordToAutoComplete;
 				}

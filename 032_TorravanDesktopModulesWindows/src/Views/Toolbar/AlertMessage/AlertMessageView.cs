@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using Torravan.Desktop.Modules.Windows.Interaction;
-using Torravan.Desktop.Modules.Windows.Resources.Converters;
 using System.ComponentModel;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Modules.Windows.Event;

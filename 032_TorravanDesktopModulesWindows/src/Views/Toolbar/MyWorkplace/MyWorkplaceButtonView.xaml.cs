@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Core.Behavior.Agent;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.WPFCommon.Controls;
 using Microsoft.Practices.Composite.Events;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.ComponentModel;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
-using Torravan.Desktop.Infrastructure.Services;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Platform.Commons.Logging;

@@ -8,14 +8,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundlePartyView.Pa
     using Torravan.Desktop.Infrastructure.Commands;
     using Torravan.Desktop.Infrastructure.ViewManager;
     using Torravan.Desktop.Modules.Contacts.Attributes;
-    using Torravan.Desktop.Modules.Core.Commands;
-    using Torravan.Desktop.Modules.Core.Helpers;
     using Torravan.Desktop.Modules.Core.Model;
-    using Torravan.Desktop.Modules.Core.CustomServices;
     using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
-    using Torravan.Desktop.Modules.Core.Model.Targets;
-    using Torravan.Desktop.Modules.Core.Services;
     using Torravan.Desktop.Modules.Windows.Interactions;
     using Torravan.Desktop.WPFCommon.Controls;
     using Microsoft.Practices.Composite.Regions;

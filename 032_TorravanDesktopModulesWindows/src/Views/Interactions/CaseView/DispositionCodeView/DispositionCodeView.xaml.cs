@@ -8,9 +8,7 @@ using System.Windows.Media;
 using System.Threading;
 using System.Linq;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Core.Model.Email;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Enterprise.Model.Interaction;
@@ -730,7 +728,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
                 InteractionStateType state = interactionVoice.State;
                 // During dialing, ringing or an established call the code list is not reloaded, so
                 // the tree keeps the list it had when the call began.
-                bool isInCall = ((state == InteractionStateType.Dialing) || (state == InteractionStateType.Established) || (state == InteractionStateType.Ringing));
+                bool isInCall = ((state == InteractionStateType.PresentedOut) || (state == InteractionStateType.Connected) || (state == InteractionStateType.PresentedIn));
 
                 if (!isInCall)
                 {

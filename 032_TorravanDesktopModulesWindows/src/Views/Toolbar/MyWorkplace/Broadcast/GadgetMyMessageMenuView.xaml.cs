@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Torravan.Desktop.Modules.Windows.DialogServices;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.Modules.Windows.DialogServices.Gadget;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Broadcast;

@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Media;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
-using Torravan.Desktop.Infrastructure.ObjectBrowser.Model;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Windows.Views.MainForm.Layout;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
 {

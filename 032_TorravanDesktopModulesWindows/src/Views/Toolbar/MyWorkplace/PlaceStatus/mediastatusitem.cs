@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Media;
-using Torravan.Desktop.Modules.Core.Model.Voice;
 using Torravan.Desktop.Infrastructure;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
@@ -451,7 +450,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             string result = "";
             switch (state)
             {
-                case DndStatus.DndOf:
+                case DndStatus.Unknown:
                     result = "Unknown";
                     break;
                 case DndStatus.DndOn:
@@ -478,32 +477,32 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             switch (state.State)
             {
                 case Status.Unknown:
-                case Status.StatusOOS:
+                case Status.OutOfService:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.OutOfService", resource);
                     break;
-                case Status.StatusLogouted:
+                case Status.Logout:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.LoggedOff", resource);
                     break;
-                case Status.StatusREADY:
+                case Status.Ready:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.Ready", resource);
                     break;
-                case Status.StatusNotReady:
+                case Status.NotReady:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.NotReady", resource);
                     break;
-                case Status.StatusNotReadyActionCode:
+                case Status.NotReadyActionCode:
                     // Not ready with an action code uses the same image as plain not ready.
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.NotReady", resource);
                     break;
-                case Status.StatusAcw:
+                case Status.NotReadyAfterCallWork:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.AfterCallWork", resource);
                     break;
-                case Status.StatusPartiallyReady:
+                case Status.PartialReady:
                     result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.PartiallyReady", resource);
                     break;
             }
             // Children are shown only while partially ready. This is set before the DnD check so
             // that DnD can still hide them.
-            if (state.State == Status.StatusPartiallyReady)
+            if (state.State == Status.PartialReady)
             {
                 IsVisibleChild = true;
             }
@@ -512,7 +511,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
                 IsVisibleChild = false;
             }
             // DnD overrides every status image except logged off, and it hides the children.
-            if (DndStatus.DndOn.Equals(state.DndStatus) && !Status.StatusLogouted.Equals(state.State))
+            if (DndStatus.DndOn.Equals(state.DndStatus) && !Status.Logout.Equals(state.State))
             {
                 result = LanguageDictionary.Current.Translate<string>("Common.Images.Main.Agent.State.DoNotDisturb", resource);
                 IsVisibleChild = false;
@@ -561,12 +560,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             var builder = new System.Text.StringBuilder();
             try
             {
-                if (this.Child.Count > 0 && state.State == Status.StatusPartiallyReady)
+                if (this.Child.Count > 0 && state.State == Status.PartialReady)
                 {
                     var readyChildMediaDisplayNames = new List<string>();
                     foreach (var child in this.Child)
                     {
-                        if (child.Media.MediaState.State == Status.StatusREADY)
+                        if (child.Media.MediaState.State == Status.Ready)
                         {
                             var language_key = string.Format("Windows.PlaceStatusView.Child.Ready.{0}", child.Media.MediaCapacities[0]);
                             var readyChildMediaDisplayName = Infrastructure.Extensions.TranslateFormat(LanguageDictionary.Current, language_key, "ToolTipStatus", null);
@@ -627,7 +626,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
         /// </summary>
         protected static string GetLabel(IMediaState state)
         {
-            if (state.State == Status.StatusNotReadyActionCode)
+            if (state.State == Status.NotReadyActionCode)
             {
                 var cfgActionCode = ContainerAccessPoint.Container.Resolve<IFormattedCfgActionCode>();
                 cfgActionCode.Name = state.ActionCode;
@@ -651,11 +650,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             {
                 return "State.Channel.PassiveDRSite";
             }
-            if (Status.StatusOOS.Equals(state.State) || Status.Unknown.Equals(state.State))
+            if (Status.OutOfService.Equals(state.State) || Status.Unknown.Equals(state.State))
             {
                 return "State.Channel.OutOfService";
             }
-            if (Status.StatusLogouted.Equals(state.State))
+            if (Status.Logout.Equals(state.State))
             {
                 if (DndStatus.DndOn.Equals(state.DndStatus))
                 {
@@ -669,15 +668,15 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             }
             switch (state.State)
             {
-                case Status.StatusREADY:
+                case Status.Ready:
                     return "State.Channel.Ready";
-                case Status.StatusNotReady:
+                case Status.NotReady:
                     return "State.Channel.NotReady";
-                case Status.StatusNotReadyActionCode:
+                case Status.NotReadyActionCode:
                     return "State.Channel.NotReadyActionCode";
-                case Status.StatusAcw:
+                case Status.NotReadyAfterCallWork:
                     return "State.Channel.AfterCallWork";
-                case Status.StatusPartiallyReady:
+                case Status.PartialReady:
                     return "State.Channel.PartiallyReady";
                 default:
                     return "";

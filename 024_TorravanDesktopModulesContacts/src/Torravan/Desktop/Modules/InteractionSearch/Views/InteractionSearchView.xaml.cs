@@ -11,7 +11,6 @@ using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Composite.Events;
 using System.ComponentModel;
 using Torravan.Desktop.Modules.Windows.Event;
-using Torravan.Desktop.Modules.Windows.Config;
 using Torravan.Platform.Commons.Logging;
 
 using System.Windows.Controls.Primitives;

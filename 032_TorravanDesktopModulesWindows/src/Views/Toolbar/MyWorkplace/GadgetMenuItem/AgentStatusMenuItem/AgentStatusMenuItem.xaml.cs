@@ -15,8 +15,6 @@ using Torravan.Desktop.Modules.Windows.DisplayFormat;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Enterprise.Model.ActionCodes;
-using Torravan.Enterprise.Model.DataBag;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
@@ -231,29 +229,29 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 
 		private void SetIconAgentStatus()
 		{
-			// LoggedOut shares the NotReady icon. Unknown and any state not listed fall back to
+			// NotReadyActionCode shares the NotReady icon. Unknown and any state not listed fall back to
 			// the generic agent icon.
 			switch (this.Model.Agent.MyState.State)
 			{
 				case Status.Ready:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayReady;
 					break;
-				case Status.PartiallyReady:
+				case Status.PartialReady:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayPartiallyReady;
 					break;
 				case Status.NotReady:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayNotReady;
 					break;
-				case Status.LoggedOut:
+				case Status.NotReadyActionCode:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayNotReady;
 					break;
-				case Status.DoNotDisturb:
+				case Status.DndOn:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayDoNotDisturb;
 					break;
-				case Status.AfterCallWork:
+				case Status.NotReadyAfterCallWork:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayAfterCallWork;
 					break;
-				case Status.LogOut:
+				case Status.Logout:
 					notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.systemTrayLogOut;
 					break;
 				case Status.OutOfService:
@@ -382,7 +380,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 		{
 			IInteraction interaction = e.Value;
 			// Only interactions created in the Incoming state are queued.
-			if (interaction.EntrepriseInteractionCurrent == null || interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.Incoming) return;
+			if (interaction.EntrepriseInteractionCurrent == null || interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.PresentedIn) return;
 			lock (interactions.SyncRoot)
 			{
 				// Guards against the same interaction being queued twice.
@@ -412,7 +410,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 						|| interaction.Type == "InteractionOutboundEmail"
 						|| interaction.Type == "InteractionWorkItem"
 						|| interaction.Type =="InteractionSms")
-						&& interaction.EntrepriseInteractionCurrent != null && interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.Released && interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.Incoming)
+						&& interaction.EntrepriseInteractionCurrent != null && interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.Release && interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.PresentedIn)
 					{
 						interactions.Remove(interaction);
 						RefreshIconNewInteraction();

@@ -1,4 +1,3 @@
-using Torravan.Desktop.WPFCommon.Commands;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.MyMessagesMenuItem
 {

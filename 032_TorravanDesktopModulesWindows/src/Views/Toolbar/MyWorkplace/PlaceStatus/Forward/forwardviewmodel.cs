@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Commands.Implementation;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Microsoft.Practices.Composite.Wpf.Commands;

@@ -1,0 +1,9 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
+{
+    /// <summary>
+    /// My channels item of the gadget menu.
+    /// </summary>
+    public interface IGadgetMyChannelMenuView
+    {
+    }
+}
