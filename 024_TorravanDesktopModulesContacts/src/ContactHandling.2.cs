@@ -193,7 +193,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 }
 
                 // Curation is turned off here because searchCriteria was already curated above.
-                request.SearchCriteria = this.searchHelper.GetSearchCriteria(basicTextSearchCriterion, allowCurationOnCriteria: false);
+                request.SearchCriteria = this.searchHelper.GetSearchCriteria(basicTextSearchCriterion, false);
             }
 
             //build the sort criteria
@@ -359,7 +359,7 @@ namespace Torravan.Desktop.Modules.Contacts
             {
                 // Adding advance search criteria on query string
 
-                request.SearchCriteria = this.searchHelper.GetSearchCriteria(advancedSearchCriteria, allowCurationOnCriteria: true);
+                request.SearchCriteria = this.searchHelper.GetSearchCriteria(advancedSearchCriteria, true);
             }
 
 

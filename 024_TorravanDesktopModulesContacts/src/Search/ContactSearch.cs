@@ -55,7 +55,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                 IContactsearchCriteria searchCriteria = searchCriteriaList.FirstOrDefault();
                 criteria = new SimpleSearchCriteria();
                 criteria.AttrName = searchCriteria.field;
-                criteria.Operator = searchCriteria.criterion;
+                criteria.Operator = (Operators)searchCriteria.criterion;
                 criteria.AttrValue = searchCriteria.value;
                 candidateCriterias.Add(criteria);
             }
@@ -64,11 +64,11 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                 foreach (IContactsearchCriteria searchCriteria in searchCriteriaList)
                 {
                     rootComplexSearchCriteria = new ComplexSearchCriteria();
-                    rootComplexSearchCriteria.Prefix = searchCriteria.combine;
+                    rootComplexSearchCriteria.Prefix = (Prefixes)searchCriteria.combine;
                     rootComplexSearchCriteria.Criterias = new SearchCriteriaCollection();
                     criteria = new SimpleSearchCriteria();
                     criteria.AttrName = searchCriteria.field;
-                    criteria.Operator = searchCriteria.criterion;
+                    criteria.Operator = (Operators)searchCriteria.criterion;
                     criteria.AttrValue = searchCriteria.value;
                     rootComplexSearchCriteria.Criterias.Add(criteria);
                     candidateCriterias.Add(rootComplexSearchCriteria);
@@ -180,7 +180,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                 {
                     criteria = new SimpleSearchCriteria();
                     criteria.AttrName = searchCriteria.field;
-                    criteria.Operator = searchCriteria.criterion;
+                    criteria.Operator = (Operators)searchCriteria.criterion;
                     criteria.AttrValue = searchCriteria.value;
                     // A combine value of 0 adds the row directly into the And group; other values
                     // wrap it in a group with that prefix, unless it is the only row.
@@ -191,7 +191,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                     else
                     {
                         rootComplexSearchCriteria = new ComplexSearchCriteria();
-                        rootComplexSearchCriteria.Prefix = searchCriteria.combine;
+                        rootComplexSearchCriteria.Prefix = (Prefixes)searchCriteria.combine;
                         rootComplexSearchCriteria.Criterias = new SearchCriteriaCollection();
                         rootComplexSearchCriteria.Criterias.Add(criteria);
                         if (searchCriteriaList.Count > 1)
@@ -376,7 +376,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                                     {
                                         SimpleSearchCriteria myCriteria = new SimpleSearchCriteria();
                                         myCriteria.AttrName = currentFieldName.ToString();
-                                        myCriteria.Operator = Operators.StringNotEqual;
+                                        myCriteria.Operator = Operators.NotEqual;
                                         myCriteria.AttrValue = currecntValueName.ToString();
 
                                         ComplexSearchCriteria currentCriteria = null;

@@ -210,7 +210,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Helper
 										cri.Operator = Operators.Equal;
 										cri.AttrValue = attValue;
 										csc = new ComplexSearchCriteria();
-										csc.Prefix = Prefixes.NOT;
+										csc.Prefix = Prefixes.Not;
 										csc.Criterias = new SearchCriteriaCollection();
 										csc.Criterias.Add(cri);
 										col.Add(csc);
@@ -222,7 +222,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Helper
 										{
 											complexSearchCriteria = new ComplexSearchCriteria();
 											complexSearchCriteria.Criterias = col;
-											complexSearchCriteria.Prefix = Prefixes.OR;
+											complexSearchCriteria.Prefix = Prefixes.Or;
 										}
 										else
 										{
@@ -231,7 +231,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Helper
 											complexSearchCriteria = col[0] as ComplexSearchCriteria;
 											if (complexSearchCriteria!=null)
 											{
-												complexSearchCriteria.Prefix = Prefixes.OR;
+												complexSearchCriteria.Prefix = Prefixes.Or;
 											}
 										}
 										if (allCri == null)
@@ -254,7 +254,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Helper
 				{
 					returnCri = new ComplexSearchCriteria();
 					returnCri.Criterias = allCri;
-					returnCri.Prefix = Prefixes.OR;
+					returnCri.Prefix = Prefixes.Or;
 				}
 				else
 				{
