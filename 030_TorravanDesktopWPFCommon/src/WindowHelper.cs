@@ -12,7 +12,7 @@ namespace Torravan.Desktop.WPFCommon
 {
     public static class WindowHelper
     {
-        private const int GWL_STYLE = -16;
+        private const int GWL_STYLE = -16, GWL_EXSTYLE = -20;
 
         [DllImport("user32.dll")]
         private static extern uint GetWindowLong(IntPtr hWnd, int nIndex);
@@ -28,6 +28,79 @@ namespace Torravan.Desktop.WPFCommon
         {
             IntPtr handle = new WindowInteropHelper(window).Handle;
             SetWindowLong(handle, GWL_STYLE, (GetWindowLong(handle, GWL_STYLE) | styleToAdd) & ~styleToRemove);
+        }
+
+        /// <summary>
+        /// Same as ChangeWindowStyle on the extended style, e.g. 0x80 is the tool window style,
+        /// which keeps the window out of the task bar.
+        /// </summary>
+        public static void ChangeWindowStyleEx(Window window, uint styleToAdd, uint styleToRemove)
+        {
+            IntPtr handle = new WindowInteropHelper(window).Handle;
+            SetWindowLong(handle, GWL_EXSTYLE, (GetWindowLong(handle, GWL_EXSTYLE) | styleToAdd) & ~styleToRemove);
+        }
+
+        /// <summary>
+        /// Pixels per WPF unit of the screen, across and down (1.25 at 120 dpi).
+        /// </summary>
+        public static void GetSystemDPIFactors(ref double xFactor, ref double yFactor)
+        {
+            using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+            {
+                xFactor = graphics.DpiX / 96.0;
+                yFactor = graphics.DpiY / 96.0;
+            }
+        }
+
+        public static double ConvertPixelToWPFUnit(double pixels)
+        {
+            double xFactor = 1, yFactor = 1;
+            GetSystemDPIFactors(ref xFactor, ref yFactor);
+            return pixels / xFactor;
+        }
+
+        public static double ConvertWPFUnitToPixel(double units)
+        {
+            double xFactor = 1, yFactor = 1;
+            GetSystemDPIFactors(ref xFactor, ref yFactor);
+            return units * xFactor;
+        }
+
+        /// <summary>
+        /// The working area of the screen showing the window, in WPF units.
+        /// </summary>
+        public static Rect GetRealWorkingArea(Window window)
+        {
+            var area = GetScreen(window).WorkingArea;
+            return new Rect(ConvertPixelToWPFUnit(area.Left), ConvertPixelToWPFUnit(area.Top), ConvertPixelToWPFUnit(area.Width), ConvertPixelToWPFUnit(area.Height));
+        }
+
+        /// <summary>
+        /// Gives a minimized window back its normal size.
+        /// </summary>
+        public static void RestoreWindow(Window window)
+        {
+            if (window.WindowState == WindowState.Minimized) window.WindowState = WindowState.Normal;
+        }
+
+        /// <summary>
+        /// Shows the window restored and above the others, and activates it.
+        /// </summary>
+        public static void BringToFront(Window window)
+        {
+            RestoreWindow(window);
+            window.Show();
+            window.Activate();
+            window.Topmost = !window.Topmost;
+            window.Topmost = !window.Topmost;
+        }
+
+        /// <summary>
+        /// Moves the window with the mouse while its left button is down.
+        /// </summary>
+        public static void DragMove(Window window)
+        {
+            if (Mouse.LeftButton == MouseButtonState.Pressed) window.DragMove();
         }
 
         /// <summary>

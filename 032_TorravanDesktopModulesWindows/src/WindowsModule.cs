@@ -22,6 +22,7 @@ using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetButton;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.MainButtonMenu;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetNotifyBullet;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.SwitchToMainMenu;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.SwitchToGadgetMenu;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.GadgetAlwaysOnTopMenuItem;
@@ -39,6 +40,7 @@ using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.RefinePlaceChannelInformationMenuItem;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.Separator;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.AgentStatusMenuItem;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar.ButtonMenuHelp;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.Hamburger;
 using Torravan.Desktop.Modules.Core.Trace;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
@@ -86,6 +88,7 @@ using Torravan.Desktop.Modules.Windows.Views.Common.Emoticons;
 using Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.AlertMessage;
 using System.Collections.ObjectModel;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar.AlertMessage.Hamburger;
 using Torravan.Desktop.Modules.Windows.Views.Authentication;
 using Torravan.Desktop.Modules.Windows.Views.Authentication.ChangePassword;
 

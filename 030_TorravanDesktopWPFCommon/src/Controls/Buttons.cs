@@ -19,6 +19,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
         {
             if (button.ContextMenu == null || !button.ContextMenu.HasItems) return false;
             button.ContextMenu.PlacementTarget = button;
+            if (button is SplitButton) button.ContextMenu.Placement = ((SplitButton)button).Placement;
             button.ContextMenu.IsOpen = true;
             return true;
         }
@@ -30,6 +31,11 @@ namespace Torravan.Desktop.WPFCommon.Controls
     [TemplatePart(Name = "PART_DropDown", Type = typeof(ButtonBase))]
     public class SplitButton : Button
     {
+        /// <summary>
+        /// Where the context menu opens.
+        /// </summary>
+        public PlacementMode Placement { get; set; } = PlacementMode.Bottom;
+
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();

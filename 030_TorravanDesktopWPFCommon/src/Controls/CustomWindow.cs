@@ -16,6 +16,11 @@ namespace Torravan.Desktop.WPFCommon.Controls
     {
         private const int WM_GETMINMAXINFO = 0x0024, MONITOR_DEFAULTTONEAREST = 2;
 
+        /// <summary>
+        /// Set by a window that must keep its size: it gets no sizing border.
+        /// </summary>
+        protected bool _maskResizeCursor;
+
         public CustomWindow()
         {
             CommandBindings.Add(new CommandBinding(CustomWindowCommands.MinimizeWindow, (sender, e) =>
@@ -51,6 +56,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
+            if (_maskResizeCursor) ResizeMode = ResizeMode.NoResize;
             var source = PresentationSource.FromVisual(this) as HwndSource;
             if (source != null) source.AddHook(WndProc);
         }

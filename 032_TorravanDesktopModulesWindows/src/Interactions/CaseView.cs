@@ -1015,7 +1015,7 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
                     this.ColumnDefinition2.MinWidth = CaseViewSizeManager.MinSizeRight.Width + widthSplitterGrid +2;
                 }
 
-                if (this.InteractionContainer == InteractionContainerType.Basic)
+                if (this.InteractionContainer == InteractionContainerType.Window)
                 {
                     // If the remembered right width is below that minimum, the shortfall is taken
                     // from the left width. Example: right 300, minimum 309, left 600 gives left
@@ -1315,7 +1315,7 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
                                                     this.VisibilityInformation = (Visibility)parameters[0];
                                                     if (this.VisibilityInformation == Visibility.Visible)
                                                     {
-                                                        if (this.InteractionContainer == InteractionContainerType.Basic && 
+                                                        if (this.InteractionContainer == InteractionContainerType.Window && 
                                                             CaseInteractionPanel.Visibility == Visibility.Visible)
                                                         {
                                                             // Removes the pinning of the left column so that the
@@ -1447,9 +1447,9 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
 
         private void RightColumn_SizeChanged(Object sender, SizeChangedEventArgs e)
         {
-            // On the first size change of a Basic view with the left panel shown, the stored
+            // On the first size change of a Window view with the left panel shown, the stored
             // widths replace the current ones as star weights. init keeps this to a single time.
-            if (this.InteractionContainer == InteractionContainerType.Basic &&
+            if (this.InteractionContainer == InteractionContainerType.Window &&
                 CaseInteractionPanel.Visibility == Visibility.Visible &&
                 init)
             {

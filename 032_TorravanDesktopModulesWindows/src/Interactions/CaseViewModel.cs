@@ -15,7 +15,7 @@ using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Unity;
 
 namespace Torravan.Desktop.Modules.Windows.Interactions

@@ -45,11 +45,11 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
                 {
                     if (interaction.EntrepriseInteractionCurrent.IdType != null)
                     {
-                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == MediaContentType.VoiceTransportSession)
+                        if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == MediaContentType.MediaVoice)
                         {
                             selectedInteractionMediaName = "voice";
                         }
-                        else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == MediaContentType.InstantMessagingSession)
+                        else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == MediaContentType.MediaIM)
                         {
                             selectedInteractionMediaName = "im";
                         }

@@ -7,7 +7,7 @@ using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Protocol;
 using Microsoft.Practices.Unity;
 using System;
@@ -730,7 +730,7 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
                         correlatorData = dictionary["CorrelatorData"] as string;
                     }
                     IContextManager contextManager = container.Resolve<IContextManager>();
-                    // Adds an InteractionContext with the Add command that carries
+                    // Adds an InteractionContext with the GetParentBundleId command that carries
                     // IW_ParentBundleUid. The returned string replaces the CorrelatorData entry.
                     correlatorData = contextManager.AddContext(correlatorData, "InteractionContext",
                         new InteractionContext
@@ -739,7 +739,7 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
                             {
                                                         {"IW_ParentBundleUid", bundle.BundleId}
                                                     },
-                            Command = Torravan.Desktop.Modules.Core.Model.Interactions.InteractionContextCommand.Add
+                            Command = Torravan.Desktop.Modules.Core.Model.Interactions.InteractionContextCommand.GetParentBundleId
                         });
                     dictionary["CorrelatorData"] = correlatorData;
                 }

@@ -1,3 +1,4 @@
+using InteractionToolbar = Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -370,7 +370,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Authentication
             bool? updateSuccess = null;
             // A challenge-required error means the password must be changed. This window is hidden
             // while the change dialog runs modally.
-            if (result.IsError && result.CfgErrorType != null && result.CfgErrorType == CfgErrorType.CFGCHALLENGEREQUIRED)
+            if (result.IsError && result.CfgErrorType != null && result.CfgErrorType == CfgErrorType.CFGUserMustChangePassword)
             {
                 this.Visibility = Visibility.Hidden;              //main windows
 

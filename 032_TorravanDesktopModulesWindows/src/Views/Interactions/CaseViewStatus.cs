@@ -35,7 +35,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions
                 if (this.displayMode != value)
                 {
                     this.displayMode = value;
-                    if (this.displayMode != DisplayMode.Undefined)
+                    if (this.displayMode != DisplayMode.Unknow)
                         CoreOptions.Default.SetInteractionBarQuickAccessModesSetting(this.MainMediaType, this.displayMode.ToString());
                     // Get Property Changed Listeners
                     OnPropertyChanged("DisplayMode");

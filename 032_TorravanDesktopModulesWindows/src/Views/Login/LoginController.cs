@@ -618,7 +618,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 						// tried. Any other exception lets the loop go on as it would anyway.
 						if (exLogin is InteractionWorkspaceException
 								&& (exLogin as InteractionWorkspaceException).ErrorCode
-									== InteractionWorkspaceExceptionErrorCode.WAITING_TIMEOUT_EXPIRED
+									== InteractionWorkspaceExceptionErrorCode.Timeout
 							)
 						{
 							// the place is probably busy (Workspace is currently saving intercation)
@@ -839,13 +839,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 							{
 								if (ds.ActionCount > 0)
 								{
-									if (ds.Actions[ds.ActionCount - 1].Action != DnActions.PlaceLogout
-										&& ds.Actions[ds.ActionCount - 1].Action != DnActions.EventNone)
+									if (ds.Actions[ds.ActionCount - 1].Action != DnActions.LoggedOut
+										&& ds.Actions[ds.ActionCount - 1].Action != DnActions.NotMonitored)
 									{
 										// Current state of this device is something other than logout or none
 										for (int i = 0; i < ds.ActionCount; i++)
 										{
-											if (ds.Actions[i].Action == DnActions.Login)
+											if (ds.Actions[i].Action == DnActions.LoggedIn)
 											{
 												// this device has been already used in this session
 												thisIsAFreePlace = false;
@@ -1227,7 +1227,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 					log.Error("[LoginAgent] Exception", ex as Exception);
 					if (ex is InteractionWorkspaceException
 							&& (ex as InteractionWorkspaceException).ErrorCode
-							== InteractionWorkspaceExceptionErrorCode.WAITING_TIMEOUT_EXPIRED
+							== InteractionWorkspaceExceptionErrorCode.Timeout
 						)
 					{
 						// the place is probably busy (Workspace is currently saving intercation)
@@ -1396,7 +1396,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 					if (response.IsError && response.CfgErrorType.HasValue)
 					{
 						// then check CfgErrorType, if error type is CFGPwdChangeRqd ( Password Expires )
-						if (response.CfgErrorType.Value == CfgErrorType.CFGPwdChangeRqd)
+						if (response.CfgErrorType.Value == CfgErrorType.CFGUserMustChangePassword)
 						{
 							// IMPORTANT :
 							// Before showing the ChangePassword windows, the connection to Configuration Server 
@@ -2597,7 +2597,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 					{
 						InteractionWorkspaceException iwException = exception as InteractionWorkspaceException;
 						if (iwException != null
-								&& iwException.ErrorCode == InteractionWorkspaceExceptionErrorCode.WAITING_TIMEOUT_EXPIRED
+								&& iwException.ErrorCode == InteractionWorkspaceExceptionErrorCode.Timeout
 							)
 						{
 							// the place is probably busy (Workspace is currently saving intercation)
@@ -3301,7 +3301,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 			{
 				foreach(CfgApplication cfgApplication in configurationService.ReadableConnectedApplications)
 				{
-					if(cfgApplication.Type == CfgAppType.CFGSIPCluster)
+					if(cfgApplication.Type == CfgAppType.CFGApplicationCluster)
 					{
 						return false;
 					}

@@ -1285,17 +1285,17 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 						case "DeactivateSizeToContent":
 							if ((bool)parameters[0])
 							{
-								// This toggles only when MagicSize is on. True turns
+								// This toggles only when CanSizeToContent is on. True turns
 								// WidthAndHeight into Manual, and false turns Manual back into
 								// WidthAndHeight; any other sizing mode is left unchanged.
-								if (true == this.MagicSize && System.Windows.SizeToContent.WidthAndHeight == this.SizeToContent)
+								if (true == this.CanSizeToContent && System.Windows.SizeToContent.WidthAndHeight == this.SizeToContent)
 								{ // Magic nidicator
 									this.SizeToContent = System.Windows.SizeToContent.Manual;
 								}
 							}
 							else
 							{
-								if (true == this.MagicSize && System.Windows.SizeToContent.Manual == this.SizeToContent)
+								if (true == this.CanSizeToContent && System.Windows.SizeToContent.Manual == this.SizeToContent)
 								{ // Magic nidicator
 									this.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
 								}
@@ -1420,7 +1420,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 					// On ne fait qu'augmenté la taille de la fenetre.
 					// On redimensione aussi uniquement pour le ToolbarWindow
                     // CC-598
-                    if ((e != null) && (e.Target as string == "IToolbarWindow") && (e.Operator == ResizingEvent.OperatorEnum.Nop))
+                    if ((e != null) && (e.Target as string == "IToolbarWindow") && (e.Operator == ResizingEvent.OperatorResize.Nop))
 					{
 						double actualWidth = this.ActualWidth;
 						double actualHeight = this.ActualHeight;
@@ -1593,7 +1593,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 				{
                     // When maximized, the restore bounds are stored with flag 1, so
                     // LoadWindowState maximizes again.
-                    WindowsOptions.Default.ToolbarWindowLocation = string.Format(CultureInfo.InvariantCulture, "{0};{1};{2};{3};1", savedRestoreBounds.Left, savedRestoreBounds.Top, savedRestoreBounds.Width, savedRestoreBounds.Height);
+                    WindowsOptions.Default.ToolbarWindowLocation = string.Format(CultureInfo.InvariantCulture, "{0};{1};{2};{3};1", RestoreBounds.Left, RestoreBounds.Top, RestoreBounds.Width, RestoreBounds.Height);
 				}
 				else
 				{

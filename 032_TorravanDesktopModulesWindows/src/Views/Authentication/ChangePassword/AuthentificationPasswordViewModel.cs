@@ -196,7 +196,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Authentication.ChangePassword
                         // including a null CfgErrorType, falls through to the alert built from
                         // Description.
                         if (switchOverResult.CfgErrorType != null)
-                            if (switchOverResult.CfgErrorType == CfgErrorType.CFG_ERROR_INVALID_PASSWORD)
+                            if (switchOverResult.CfgErrorType == CfgErrorType.CFGLoginIncorrect)
                             {
                                 eventAggregator.GetEvent<AlertEvent>()
                                     .Publish(
@@ -233,7 +233,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Authentication.ChangePassword
                     if (response.IsError)
                     {
                         if (response.CfgErrorType != null)
-                            if (response.CfgErrorType == CfgErrorType.CFG_ERROR_INVALID_PASSWORD)
+                            if (response.CfgErrorType == CfgErrorType.CFGLoginIncorrect)
                             {
                                 eventAggregator.GetEvent<AlertEvent>()
                                     .Publish(

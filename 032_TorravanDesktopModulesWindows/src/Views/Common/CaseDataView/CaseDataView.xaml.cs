@@ -36,7 +36,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
     {
         private readonly IUnityContainer container;
         private readonly IViewManager viewManager;        
-        private DisplayMode displayMode = DisplayMode.None;
+        private DisplayMode displayMode = DisplayMode.Unknow;
 
         private DelegateCommand<object> AddAdditionalCaseData;
 
@@ -203,7 +203,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
             // Loaded can fire more than once. The display mode is resolved only once, and only
             // when the view is visible, so a first load while hidden is retried on the next
             // Loaded.
-            if (displayMode == DisplayMode.None && IsVisible)
+            if (displayMode == DisplayMode.Unknow && IsVisible)
             {
                 // Requires Model.Interaction to be set, which Create does before the view is
                 // shown.

@@ -24,8 +24,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
     using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
     using Torravan.Desktop.Modules.Windows.Views.Interactions;
     using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
-    using Torravan.Enterprise.Commons.Collections;
+    using Torravan.Platform.Commons.Collections;
     using Torravan.Enterprise.Model.ComponentModel;
+    using Visibility = System.Windows.Visibility;
     using Torravan.Enterprise.Model.Interaction;
     using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
     using Torravan.Enterprise.Model.ServiceModel;

@@ -147,7 +147,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
                                                 // Only enabled values with a non-empty name and
                                                 // display name are offered; the others are silently
                                                 // dropped from the list.
-                                                if (value.State == CfgObjectState.Enabled && value.State!=null && value.Name!="" && value.Name!=null && value.DisplayName!="" && value.DisplayName!=null)
+                                                if (value.State == CfgObjectState.CFGEnabled && value.State!=null && value.Name!="" && value.Name!=null && value.DisplayName!="" && value.DisplayName!=null)
                                                 {
                                                     // A fresh attribute formatter is resolved per value
                                                     // and released right after its formatted string is
@@ -180,7 +180,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
                                                     // An explicit default overrides the first-value
                                                     // default; if several values are flagged, the last
                                                     // one in iteration order wins.
-                                                    if (value.IsDefault == CfgFlag.True)
+                                                    if (value.IsDefault == CfgFlag.CFGTrue)
                                                     {
                                                         caseData.AdvancedConfig["list-default-value"] = value.Name;
                                                     }

@@ -36,8 +36,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
             double defaultMinHeight)
         {
             // Init must run before Release or any recalculation, because those read MinSize.
-            MinSize = dl.Resolve<IMSize>();
-            MinSizeHide = dl.Resolve<IMSize>();
+            MinSize = container.Resolve<IMSize>();
+            MinSizeHide = container.Resolve<IMSize>();
 
             // The handler is attached before the defaults are written, so the two assignments
             // below are already forwarded as "MinSize" notifications.
@@ -81,7 +81,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
             if (!ListResizeContainer.ContainsKey(control))
             {
                 // cas d'une container de control qui n'exist pas, on le crée et on met la valeur dans la liste
-                IGestPanelSize panelSize = dl.Resolve<IGestPanelSize>();
+                IGestPanelSize panelSize = container.Resolve<IGestPanelSize>();
                 ListResizeContainer.Add(control, panelSize);
 
                 mSize.PropertyChanged += new PropertyChangedEventHandler(mSize_PropertyChanged);

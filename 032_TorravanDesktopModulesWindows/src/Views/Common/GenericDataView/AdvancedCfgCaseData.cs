@@ -69,7 +69,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
     /// </summary>
     public static class UtilsAdvancedCfgCaseData
     {
-        public static CaseData GetCaseData(object obj)
+        public static CaseData GetCaseData(this object obj)
         {
             CaseData retVal = null;
             if (obj == null)

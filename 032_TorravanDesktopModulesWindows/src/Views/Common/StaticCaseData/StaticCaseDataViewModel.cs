@@ -506,9 +506,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.StaticCaseData
                                         cfgEnumeratorDF.Description = cfgEnumeratorValueConfig.Description;
                                         cfgEnumeratorDF.Parent = cfgEnumerator.Name;
                                         cfgEnumeratorDF.AnnexValue = cfgEnumeratorDF.GetAnnexValue(cfgEnumeratorValueConfig.UserProperties);
-                                        string value = cfgEnumeratorDF.FormattedString;
+                                        string formattedValue = cfgEnumeratorDF.FormattedString;
                                         cfgEnumeratorDF.Release();
-                                        kvc.Add(cfgEnumeratorValueConfig.Name, value);
+                                        kvc.Add(cfgEnumeratorValueConfig.Name, formattedValue);
 
                                         string name = cfgEnumeratorValueConfig.Name;
                                         // Keys missing from the order list get Int32.MaxValue,

@@ -60,7 +60,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundlePartyView
 
 				// Parties added after this point are handled by the event; the loop below creates
 				// panels for the parties already there.
-				this.Model.Bundle.Parties.CollectionChanged += BundlePartyView_CollectionChanged;
+				((INotifyCollectionChanged)this.Model.Bundle.Parties).CollectionChanged += BundlePartyView_CollectionChanged;
 				foreach (var item in Model.Bundle.Parties)
 				{
 					if (log.IsDebugEnabled)
@@ -132,7 +132,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundlePartyView
 			// attached.
 			if (Model.Bundle != null)
 			{
-				this.Model.Bundle.Parties.CollectionChanged -= BundlePartyView_CollectionChanged;
+				((INotifyCollectionChanged)this.Model.Bundle.Parties).CollectionChanged -= BundlePartyView_CollectionChanged;
 			}
 
 			// A failure here is only logged, so Model.Unload still runs.

@@ -516,7 +516,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
                             {
                                 	{ "Case",  this.interactionManager.GetCaseById(_caseId)},
                                 	{ QuickAccessConst.InteractionContainerType,  InteractionContainerType.MainToolBar },
-                                	{ HelperToolbarFramework.ButtonStyleKey,  ButtonStyle.Compact.ToString() },
+                                	{ HelperToolbarFramework.ButtonStyleKey,  ButtonStyle.Dark.ToString() },
 									{ "Unactivate","true"}
                             });
 
@@ -742,7 +742,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 
 
             // The interaction container is found by name in the toolbar's worksheet region.
-            return viewManager.GetViewInRegion(_IToolbarWindow,RegionNames.ToolbarWorksheetRegion,ToolbarWorksheetView.MainToolbarInteractionContainerView);
+            return viewManager.GetViewInRegion(_IToolbarWindow,RegionNames.ToolbarWorksheetRegion,ToolbarWorksheetView.MainToolbarInteractionContainerView.ToString());
             
 
 

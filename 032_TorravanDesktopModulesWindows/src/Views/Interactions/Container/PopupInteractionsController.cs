@@ -263,7 +263,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 							{ 
 								{ "Case", interactionManager.GetCaseById(caseId) },
 								{ "InteractionContainerType", InteractionContainerType.Popup },
-                                { HelperToolbarFramework.ButtonStyleKey, ButtonStyle.Main.ToString() }
+                                { HelperToolbarFramework.ButtonStyleKey, ButtonStyle.Light.ToString() }
 							}
 						);
 						// Case must be set before the panel enters the list, otherwise

@@ -32,20 +32,20 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar
             // Filter override parameters specified by framework if available
             if (context.ContainsKey(ButtonStyleKey))
             {
-                // A value that is not a string, or a name that is not exactly "Image" or "Text"
+                // A value that is not a string, or a name that is not exactly "Dark" or "Light"
                 // (case-sensitive), matches nothing. The method then returns false and leaves
                 // buttonStyle unchanged.
                 string specifiedButtonStyle = context[ButtonStyleKey] as string;
-                if (specifiedButtonStyle == ButtonStyle.Image.ToString())
+                if (specifiedButtonStyle == ButtonStyle.Dark.ToString())
                 {
-                    buttonStyle.ButtonStyle = ButtonStyle.Image;
+                    buttonStyle.ButtonStyle = ButtonStyle.Dark;
                     return true;
 
                 }
 
-                if (specifiedButtonStyle == ButtonStyle.Text.ToString())
+                if (specifiedButtonStyle == ButtonStyle.Light.ToString())
                 {
-                    buttonStyle.ButtonStyle = ButtonStyle.Text;
+                    buttonStyle.ButtonStyle = ButtonStyle.Light;
                     return true;
                 }
             }

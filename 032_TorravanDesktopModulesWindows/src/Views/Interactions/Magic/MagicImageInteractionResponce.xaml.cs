@@ -23,7 +23,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Magic
         public static readonly DependencyProperty MagicModeProperty
             = DependencyProperty.Register("MagicMode",
                                           typeof (MagicMode), typeof (MagicImageInteractionResponce),
-                                          new UIPropertyMetadata(MagicMode.Mode1));
+                                          new UIPropertyMetadata(MagicMode.BindingForeground));
 
         /// <summary>
         /// Defaults to false: visual-state images are used only when a parent sets this to true.

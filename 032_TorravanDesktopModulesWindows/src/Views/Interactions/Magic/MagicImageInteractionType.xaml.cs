@@ -32,7 +32,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Magic
     // styling, binding, etc...
     public static readonly DependencyProperty MagicModeProperty =
         DependencyProperty.Register("MagicMode", typeof(MagicMode), typeof(MagicImageInteractionType),
-                                    new UIPropertyMetadata(MagicMode.Normal));
+                                    new UIPropertyMetadata(MagicMode.None));
 
     public MagicMode MagicMode
     {

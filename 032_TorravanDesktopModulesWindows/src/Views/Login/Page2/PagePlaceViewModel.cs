@@ -1015,7 +1015,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 						pagePlaceViewModel.configurationService.RequestReadObjects(
 							handlerRequestPushObjects,
 							CfgObjectType.CFGPlaceGroup,
-							filters);
+							filters, false);
 					}
 					else
 					{
@@ -1169,7 +1169,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 					pagePlaceViewModel.configurationService.RequestReadObjects(
 						handlerRequestPushObjects,
 						CfgObjectType.CFGPlace,
-						filters);
+						filters, false);
 				}
 				catch (Exception exc)
 				{

@@ -421,7 +421,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundlePartyView.Pa
             var Party = Model.Party;
             if (Party != null)
             {
-                if (Party.PartyType == InteractionPartyType.Contact && ContactAttributeFieldOrder != null && Party.RelatedInteractionParties.Count > 0)
+                if (Party.PartyType == InteractionPartyType.Customer && ContactAttributeFieldOrder != null && Party.RelatedInteractionParties.Count > 0)
                 {
                     IInteractionParty relatedParty = null;
                     foreach (var itInteractionParty in Party.RelatedInteractionParties)

@@ -218,7 +218,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
 					cm.Opened += ContextMenuForward_Opened;
 					label.SetValue(ContextMenuProperty, cm);
 					var b3 = new Binding("IsCapableForward");
-					b3.Converter = new VisibilityConverter();
+					b3.Converter = new BoolToVisibilityConverter();
 					// When the binding cannot resolve, the menu stays collapsed.
 					b3.FallbackValue = Visibility.Collapsed;
 					cm.SetBinding(VisibilityProperty, b3);

@@ -379,7 +379,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 		private void interactionManager_InteractionCreated(object sender, Torravan.Desktop.Infrastructure.EventArgs<IInteraction> e)
 		{
 			IInteraction interaction = e.Value;
-			// Only interactions created in the Incoming state are queued.
+			// Only interactions created in the PresentedIn state are queued.
 			if (interaction.EntrepriseInteractionCurrent == null || interaction.EntrepriseInteractionCurrent.State != Enterprise.Model.Interaction.InteractionStateType.PresentedIn) return;
 			lock (interactions.SyncRoot)
 			{

@@ -1,0 +1,6 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.MyMessagesMenuItem
+{
+    public class MyMessagesMenuItem : SortedMenuItem, IMyMessagesMenuItem
+    {
+    }
+}

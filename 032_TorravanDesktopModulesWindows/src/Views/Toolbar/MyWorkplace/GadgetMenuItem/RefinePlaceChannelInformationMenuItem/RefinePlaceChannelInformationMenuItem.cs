@@ -1,0 +1,6 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.RefinePlaceChannelInformationMenuItem
+{
+    public class RefinePlaceChannelInformationMenuItem : SortedMenuItem, IRefinePlaceChannelInformationMenuItem
+    {
+    }
+}

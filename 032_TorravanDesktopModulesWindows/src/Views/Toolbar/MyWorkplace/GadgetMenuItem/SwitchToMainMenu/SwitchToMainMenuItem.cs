@@ -1,0 +1,6 @@
+namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.SwitchToMainMenu
+{
+    public class SwitchToMainMenuItem : SortedMenuItem, ISwitchToMainMenuItem
+    {
+    }
+}
