@@ -1,8 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Input;
+using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Windows.Update;
+using Torravan.Desktop.Modules.Windows.Views.Login.Page2;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Platform.Commons.Logging;
 using Xunit;
@@ -31,6 +40,39 @@ namespace Torravan.Desktop.Modules.Windows.Tests
     public readonly List<string> Calls = new List<string>();
     public void Accept() { Calls.Add("Accept"); }
     public void Decline() { Calls.Add("Decline"); }
+  }
+
+  /// <summary>
+  /// An object of interface T whose properties hold what the test sets (the type's default
+  /// otherwise), whose other methods do nothing, and whose events the test raises.
+  /// </summary>
+  class Fake<T> : RealProxy
+  {
+    public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+    readonly Dictionary<string, Delegate> events = new Dictionary<string, Delegate>();
+
+    public Fake() : base(typeof(T)) { }
+
+    public T Object { get { return (T)GetTransparentProxy(); } }
+
+    public void Raise(string name)
+    {
+      Delegate handler;
+      if (events.TryGetValue(name, out handler)) handler.DynamicInvoke(Object, EventArgs.Empty);
+    }
+
+    public override IMessage Invoke(IMessage message)
+    {
+      var call = (IMethodCallMessage)message;
+      var method = (MethodInfo)call.MethodBase;
+      string name = method.Name.Length > 4 ? method.Name.Substring(4) : "";
+      object result = null;
+      if (method.Name.StartsWith("add_")) events[name] = Delegate.Combine(events.ContainsKey(name) ? events[name] : null, (Delegate)call.Args[0]);
+      else if (method.Name.StartsWith("set_")) Values[name] = call.Args[0];
+      else if (!(method.Name.StartsWith("get_") && Values.TryGetValue(name, out result)) && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
+        result = Activator.CreateInstance(method.ReturnType);
+      return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
+    }
   }
 
   public class WindowsTests
@@ -67,6 +109,31 @@ namespace Torravan.Desktop.Modules.Windows.Tests
       decline.Execute(null);
       Assert.Equal(new[] { "Accept", "Decline" }, last.Calls);
       Assert.Empty(first.Calls);
+    }
+  
+    [Fact]
+    public void PlacePageRefusesASelectedChannelWhosePhoneNumberIsEmpty()
+    {
+      var container = new UnityContainer();
+      container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      var media = new Fake<IMedia>();
+      media.Values["IsAvailbleMedia"] = true;
+      media.Values["IsSelected"] = true;
+      var loginInformation = new Dictionary<string, object> { { "SIPClusterPhoneNumber", "" } };
+      media.Values["LoginInformation"] = loginInformation;
+      var place = new Fake<IPlace>();
+      place.Values["ListOfPossibleMedia"] = new ObservableCollection<IMedia> { media.Object };
+      var model = (IPagePlaceViewModel)Activator.CreateInstance(
+        Type.GetType("Torravan.Desktop.Modules.Windows.Views.Login.Page2.PagePlaceViewModel, Torravan.Desktop.Modules.Windows", true),
+        container, new NullLogger(), new Fake<IAgent>().Object, place.Object, new Fake<IConfigurationService>().Object, new Fake<IUpdateManager>().Object);
+      model.Caller = CallerChangePlace.ChangePlace;
+
+      place.Raise("Loaded");
+      Assert.False(model.IsPlaceValid);
+
+      loginInformation["SIPClusterPhoneNumber"] = "5000";
+      place.Raise("Loaded");
+      Assert.True(model.IsPlaceValid);
     }
   }
 }
