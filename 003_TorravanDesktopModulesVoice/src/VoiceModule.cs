@@ -14,7 +14,6 @@ using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Transactions;
 using Torravan.Desktop.Modules.Voice.DisasterRecovery;
 using Torravan.Desktop.Modules.Voice.DisplayFormat;
 using Torravan.Desktop.Modules.Voice.Model.Agents;

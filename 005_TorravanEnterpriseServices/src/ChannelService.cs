@@ -1566,6 +1566,99 @@ namespace Torravan.Enterprise.Services
 
 
         /// <summary>
+        /// Creates a channel kept open on the configuration's endpoints, tried in turn (warm
+        /// standby): the protocol type is made from its assembly on the first endpoint, given the
+        /// ProtocolInformation properties, and opened on the others when that one fails or is lost.
+        /// </summary>
+        public IChannelManager CreateChannel(String name, IProtocolConfiguration2 protocolConfiguration)
+        {
+            if (disposed)
+            {
+                throw new ObjectDisposedException("m_Channels", "ChannelService has been disposed");
+            }
+            if (protocolConfiguration == null)
+            {
+                throw new ArgumentNullException("config", "IProtocolConfiguration2 cannot be null");
+            }
+            if (name == null)
+            {
+                throw new ArgumentNullException("name", "Channel name cannot be null");
+            }
+            if (null != GetChannel(name))
+            {
+                throw new ChannelException(3,
+                    string.Format(CultureInfo.InvariantCulture, "Cannot create channel {0}. Already existing", name));
+            }
+            if (ELogger.psdkLog != null)
+            {
+                m_Log = ELogger.psdkLog.CreateChildLogger("ChannelService." + protocolConfiguration.Name);
+            }
+            ClientChannel protocol;
+            Platform.Standby.WarmStandby standby;
+            try
+            {
+                var endpoints = protocolConfiguration.EndPoints.Select(e => new Endpoint(e.Name, e.Uri.Host, e.Uri.Port, e.KeyValueConfiguration)).ToArray();
+                protocol = (ClientChannel)Activator.CreateInstance(protocolConfiguration.ProtocolAssemblyName, protocolConfiguration.ProtocolType, true,
+                    BindingFlags.Instance | BindingFlags.Public, null, new object[] { endpoints[0] }, CultureInfo.CurrentCulture, null).Unwrap();
+                if (protocolConfiguration.ProtocolInformation != null)
+                {
+                    foreach (var prop in protocolConfiguration.ProtocolInformation.Keys)
+                    {
+                        var property = protocol.GetType().GetProperty(prop);
+                        if (property != null)
+                        {
+                            property.SetValue(protocol, protocolConfiguration.ProtocolInformation[prop], null);
+                        }
+                    }
+                }
+                if (m_Log != null)
+                {
+                    protocol.EnableLogging(m_Log);
+                }
+                standby = new Platform.Standby.WarmStandby(name, protocol, endpoints);
+                if (m_Log != null)
+                {
+                    standby.EnableLogging(m_Log);
+                }
+                standby.Configuration.RetryDelay = new[] { protocolConfiguration.RetryDelay };
+                standby.Configuration.ReconnectionRandomDelayRange = protocolConfiguration.ReconnectionRandomDelayRange;
+            }
+            catch (Exception e)
+            {
+                throw new ChannelException(7,
+                    string.Format(CultureInfo.InvariantCulture, "Invalid protocol configuration in channel {0}", name), e);
+            }
+            protocol.SetConnectionInvoker(new SingleThreadInvoker());
+            protocol.Invoker = new SingleThreadInvoker();
+            IClientChannel channel = new Torravan.Enterprise.Core.Channel(name, protocol, standby, Utils.GetSimpleSwitchPolicy(null, m_Log));
+            if (Provider != null)
+            {
+                Provider.Evaluate(channel);
+            }
+            lock (m_Channels)
+            {
+                m_Channels.Add(name, null);
+            }
+            lock (m_ChannelList)
+            {
+                m_ChannelList.Add(new KeyValuePair<string, IClientChannel>(protocolConfiguration.Name, channel));
+            }
+            WireEvents(channel);
+            try
+            {
+                AssignProtocols(channel);
+            }
+            catch (FileLoadException ex)
+            {
+                if (m_Log != null)
+                {
+                    m_Log.Error(string.Format(CultureInfo.InvariantCulture, "Cannot load file {0}", ex.FileName));
+                }
+            }
+            return this;
+        }
+
+        /// <summary>
         /// When both a rule and a switch name are present, the name must equal one of the rule's
         /// raw switch names exactly, case-sensitively, or ChannelException is raised. If either is
         /// missing, nothing is checked. The cast throws InvalidCastException if the rule is not an

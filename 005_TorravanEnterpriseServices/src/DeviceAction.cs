@@ -45,6 +45,14 @@ namespace Torravan.Enterprise.Services
 		/// <summary>
 		/// Set a forward
 		/// </summary>
-		SetForward = 7
+		SetForward = 7,
+
+		/// <summary>
+		/// The names the desktop reads the forward and DND actions under
+		/// </summary>
+		ForwardSet = SetForward,
+		ForwardCancel = CancelForward,
+		DndOn = SetDNDOn,
+		DndOff = SetDNDOff
 	}
 }

@@ -22,6 +22,12 @@ namespace Torravan.Enterprise.Services
         /// </summary>
         /// <value>The protocol manager.</value>
         object ProtocolManager { get;}
+
+        /// <summary>
+        /// The file name pattern of the assemblies whose enterprise protocols a new channel is
+        /// given ("" gives none).
+        /// </summary>
+        string Filter { get; set; }
         
         /// <summary>
         /// Binds the device to a channel.

@@ -192,6 +192,13 @@ namespace Torravan.Enterprise.Services
         Routing,
         RoutingStrategyQuery,
         RoutingTargetQuery,
+        // The names the desktop reads some actions under: the same actions.
+        HoldCall = Hold,
+        ReconnectCall = Reconnect,
+        DndOn = SetDNDOn,
+        DndOff = SetDNDOff,
+        ForwardSet = SetForward,
+        ForwardCancel = CancelForward,
        }
     
     /// <summary>

@@ -14,7 +14,8 @@ namespace Torravan.Enterprise.Services
     /// </summary>
     public enum MessageContentType
     {
-       TextPlain, TextHTML
+       TextPlain, TextHTML,
+       PlainText = TextPlain
     }
 
 

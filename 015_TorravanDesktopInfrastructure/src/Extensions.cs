@@ -25,6 +25,11 @@ namespace Torravan.Desktop.Infrastructure
             return dictionary != null && dictionary.TryGetValue(key, out value) ? value : default(TValue);
         }
 
+        public static object GetValue(this System.Collections.Hashtable table, object key, object defaultValue)
+        {
+            return table != null && table.ContainsKey(key) ? table[key] : defaultValue;
+        }
+
         public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             foreach (T item in items)

@@ -12,6 +12,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 		/// <summary>
 		/// Enum type value form DataSourceType option
 		/// </summary>
-		Archive = 1
+		Archive = 1,
+		/// <summary>
+		/// Enum type value form DataSourceType option
+		/// </summary>
+		REPORTINGSERVER = 2
 	}
 }

@@ -20,6 +20,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 		/// <summary>
 		/// Enum type value form Statuses option
 		/// </summary>
-		Stopped = 3
+		Stopped = 3,
+		/// <summary>
+		/// Enum type value form Statuses option
+		/// </summary>
+		Preview = 4
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Voice.Model.Configuration;
 using Torravan.Desktop.Modules.Windows;
 
 namespace Torravan.Desktop.Modules.SIPEndpointCommunication

@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Core;
 using Microsoft.Practices.Unity;

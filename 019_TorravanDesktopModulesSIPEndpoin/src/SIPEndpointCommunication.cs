@@ -31,7 +31,6 @@ using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Collections;
-using PluginsEvents = Torravan.Desktop.Modules.Core.ViewModel.Events;
 
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;

@@ -2,6 +2,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using System;

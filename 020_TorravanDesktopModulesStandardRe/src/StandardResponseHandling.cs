@@ -285,7 +285,6 @@ namespace Torravan.Desktop.Modules.StandardResponse
             // else case => Server not Connected, no need to open the UCS Connection
         }
 
-        enum ConnectionStatus { NotInitialized, Connection_OK, Connection_NOK }
 
         public void DisconnectFromUCS()
         {

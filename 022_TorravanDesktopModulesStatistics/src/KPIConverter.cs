@@ -5,14 +5,12 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Desktop.Modules.Windows.Views.MainArea.Interaction;
 using Torravan.Desktop.Modules.Statistics.KPIs;
 using Tomers.WPF.Localization;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Windows.Events;
 
 namespace Torravan.Desktop.Modules.Statistics
 {

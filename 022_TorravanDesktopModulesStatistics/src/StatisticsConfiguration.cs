@@ -111,7 +111,7 @@ namespace Torravan.Desktop.Modules.Statistics
                 return;
             }
 
-            var option = StatisticsOptions.CreateInstance(configManager);
+            StatisticsOptions.CreateInstance(configManager);
 
             // Without the person record there is no employee id to open agent statistics under, so
             // setup stops here and the lists stay null.

@@ -1,3 +1,4 @@
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 

@@ -74,8 +74,8 @@ namespace Torravan.Desktop.Modules.Contacts
                     IInteractionHandlingResponse response = container.Resolve<IInteractionHandlingResponse>();
                     response.interaction = container.Resolve<IIWInteraction>();
                     response.interaction.Id = interactionUCSId;
-                    response.ucsRequestType = RequestType.MergeHistoricInteraction;
-                    response.ucsRequestTypeSource = RequestType.MergeHistoricInteraction;
+                    response.ucsRequestType = RequestType.MergeThisInteraction;
+                    response.ucsRequestTypeSource = RequestType.MergeThisInteraction;
 
                     var fromContactId         = contactIdBeforeMerge;
                     var toContactId           = destinationContactId;
@@ -85,7 +85,7 @@ namespace Torravan.Desktop.Modules.Contacts
                     // for the history update.
                     var headerHistoricMessage = new Dictionary<string, object> 
                         { 
-                            {"HistoricMessage", RequestType.MergeHistoricInteraction },
+                            {"HistoricMessage", RequestType.MergeThisInteraction },
                             {"FromContactId",   fromContactId},
                             {"ToContactId",     toContactId},
                             {"InteractionId",   historicInteractionId },
@@ -95,7 +95,7 @@ namespace Torravan.Desktop.Modules.Contacts
                     // the request.
                     var dataSource = new Dictionary<string, object>
                         { 
-                            {"ActionMessage", RequestType.MergeHistoricInteraction },
+                            {"ActionMessage", RequestType.MergeThisInteraction },
                             {"InteractionIdToUpdate", historicInteractionId },
                             {"HistoricMessage", headerHistoricMessage },
                             {"EndHistoricMessage", true},

@@ -7,6 +7,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.Windows;
+using Torravan.Desktop.Modules.Windows.Views.Broadcast;
 using Torravan.Platform.Contacts.Protocols;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;

@@ -19,6 +19,7 @@ using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Model.Channel;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 using Torravan.Enterprise.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;

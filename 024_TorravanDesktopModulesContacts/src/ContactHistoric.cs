@@ -121,7 +121,7 @@ namespace Torravan.Desktop.Modules.Contacts
             attributes.MediaTypeId = InteractionHelper.GetInteractionMediaTypeForVoiceLikeUCSStorageControl(interaction);
             attributes.EntityTypeId = InteractionHelper.GetUCSInteractionEntityTypeForVoiceLikeUCSStorageControl(interaction) ?? EntityTypes.Interaction;
             attributes.TypeId = interaction.EntrepriseInteractionCurrent != null
-                && Torravan.Enterprise.Model.Protocol.MediaDirectionType.Inbound.Equals(interaction.EntrepriseInteractionCurrent.IdType.Direction) ? "Inbound" : "Outbound";
+                && Torravan.Enterprise.Model.Protocol.MediaDirectionType.In.Equals(interaction.EntrepriseInteractionCurrent.IdType.Direction) ? "Inbound" : "Outbound";
             attributes.StartDate = startDate ?? DateTime.Now;
             attributes.Status = Statuses.InProcess;
             if (!string.IsNullOrEmpty(contactId))

@@ -317,8 +317,8 @@ internal class ContactsModule : IModule
 
         this.container.RegisterType<IManagerInteractionContactAttributes, ManagerInteractionContactAttributes>(new ContainerControlledLifetimeManager());
         this.container.RegisterType<IContactAttributeField, ContactAttributeField>();
-        this.container.RegisterType<IIWContact, IWContact>();
-        this.container.RegisterType<IIWInteraction, IWInteraction>();
+        this.container.RegisterType<IIWContact, IWContact.IWContact>();
+        this.container.RegisterType<IIWInteraction, IWInteraction.IWInteraction>();
         this.container.RegisterType<IIWInteractionContent, IWInteractionContent>();
 
         this.container.RegisterType<IDataContact, DataContact>();          

@@ -110,7 +110,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 // Every direction other than Inbound is recorded as "Outbound".
                 interactionUCS.TypeId = "Outbound";
                 interactionUCS.EntityTypeId = EntityTypes.Interaction;
-                if (Torravan.Enterprise.Model.Protocol.MediaDirectionType.Inbound.Equals(esdk_interaction.IdType.Direction))
+                if (Torravan.Enterprise.Model.Protocol.MediaDirectionType.In.Equals(esdk_interaction.IdType.Direction))
                 {
                     interactionUCS.TypeId = "Inbound";
                 }

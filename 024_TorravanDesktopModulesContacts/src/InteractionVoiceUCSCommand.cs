@@ -110,7 +110,7 @@ namespace Torravan.Desktop.Modules.Contacts
             mediaType = "voice";
             optionSectionName = mediaType;
           }
-          else if ((interaction.EntrepriseInteractionCurrent != null) && (interaction.EntrepriseInteractionCurrent.IdType.MediaType == InteractionMediaTypes.Multimedia))
+          else if ((interaction.EntrepriseInteractionCurrent != null) && (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Multimedia))
           {
             mediaType = interaction.EntrepriseInteractionCurrent.IdType.SubMediaType;
             optionSectionName = mediaType;

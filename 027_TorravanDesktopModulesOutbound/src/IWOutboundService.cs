@@ -31,6 +31,8 @@ using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.Outbound
 {
@@ -113,7 +115,7 @@ namespace Torravan.Desktop.Modules.Outbound
                 return;
             }
 
-            if ((interaction.Type == InteractionVoice.Type)||(interaction.Type == InteractionPushPreview.Type))
+            if ((interaction.Type == "InteractionVoice")||(interaction.Type == "InteractionPushPreview"))
             {
                 if(outboundService != null && interaction.EntrepriseInteractionCurrent != null)
                 {  
@@ -174,7 +176,7 @@ namespace Torravan.Desktop.Modules.Outbound
                     }
                     // This part runs even after the try block above has logged an exception, so
                     // the chain record may still be null here.
-                    if (interaction.Type == InteractionVoice.Type)
+                    if (interaction.Type == "InteractionVoice")
                     {
                         if (interaction.OutboundChainRecord != null)
                         {
@@ -209,7 +211,7 @@ namespace Torravan.Desktop.Modules.Outbound
                     }
                 }
             }
-            else if (interaction.Type == InteractionPullPreview.Type)
+            else if (interaction.Type == "InteractionPullPreview")
             {
                 // Pull previews arrive with their chain record already set, so they are only
                 // registered in the map here and no outbound service call is made.
@@ -251,11 +253,11 @@ namespace Torravan.Desktop.Modules.Outbound
                     state
                 );
             }
-            if ((interaction.Type == InteractionVoice.Type) || (interaction.Type == InteractionPushPreview.Type))
+            if ((interaction.Type == "InteractionVoice") || (interaction.Type == "InteractionPushPreview"))
             {
                 // An Abandoned state on a voice or push-preview interaction releases its chain
                 // right away, without waiting for the close.
-                if ((outboundService != null) && (interaction.OutboundChainRecord != null) && (interaction.EntrepriseInteractionCurrent.State == InteractionStateType.Abandoned))
+                if ((outboundService != null) && (interaction.OutboundChainRecord != null) && (interaction.EntrepriseInteractionCurrent.State == InteractionStateType.Abandonned))
                 {
                     try
                     {
@@ -283,11 +285,11 @@ namespace Torravan.Desktop.Modules.Outbound
             IInteraction interaction = e.Value;
             if (interaction != null)
             {
-                if ((interaction.Type == InteractionVoice.Type) || (interaction.Type == InteractionPushPreview.Type))
+                if ((interaction.Type == "InteractionVoice") || (interaction.Type == "InteractionPushPreview"))
                 {
                     if ((outboundService != null) && (interaction.OutboundChainRecord != null))
                     {
-                        if (interaction.Type == InteractionPushPreview.Type)
+                        if (interaction.Type == "InteractionPushPreview")
                         {
                             IInteractionsBundle bundlePP = interactionManager.GetBundleById(interaction.BundleId);
                             if (bundlePP != null && bundlePP.Interactions != null)
@@ -326,7 +328,7 @@ namespace Torravan.Desktop.Modules.Outbound
                             // is left as it is.
                             if (interaction.UserData.ContainsKey("OutboundRecordViewModel") == true)
                             {
-                                if (interaction.Type == InteractionVoice.Type)
+                                if (interaction.Type == "InteractionVoice")
                                 {
                                     IInteractionsBundle bundleVoice = interactionManager.GetBundleById(interaction.BundleId);
                                     if (bundleVoice != null && bundleVoice.Interactions != null)
@@ -712,7 +714,7 @@ namespace Torravan.Desktop.Modules.Outbound
                                 System.Threading.Monitor.Exit(callProcessingPorts);
                             }
                         },
-                        CfgObjectType.CFGDN, data
+                        CfgObjectType.CFGDN, data, false
                     );
                 }
                 catch (Exception ex)

@@ -11,6 +11,8 @@ using Torravan.Desktop.WPFCommon;
 
 namespace Torravan.Desktop.Modules.Outbound
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
 	/// <summary>
 	/// Campaign options read through the configuration manager. Default is the shared instance set
 	/// by CreateInstance. GetContextualInstance reads the configuration of one interaction instead.

@@ -208,6 +208,7 @@ namespace Torravan.Platform.Commons.Protocols
         object CreateReference();
         object RetrieveReference(IMessage message);
         void UpdateReference(IMessage message, object reference);
+        object UpdateReference(IMessage message);
     }
 
     /// <summary>

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
+using System.Runtime.Serialization;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Input;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.SDK.Configurations;
-using Torravan.Desktop.Modules.Windows.Update;
 using Torravan.Desktop.Modules.Windows.Views.Login.Page2;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Platform.Commons.Logging;
@@ -119,21 +118,26 @@ namespace Torravan.Desktop.Modules.Windows.Tests
       var media = new Fake<IMedia>();
       media.Values["IsAvailbleMedia"] = true;
       media.Values["IsSelected"] = true;
-      var loginInformation = new Dictionary<string, object> { { "SIPClusterPhoneNumber", "" } };
+      var loginInformation = new Dictionary<string, object> { { "SIPClusterPhoneNumber", "5000" } };
       media.Values["LoginInformation"] = loginInformation;
       var place = new Fake<IPlace>();
       place.Values["ListOfPossibleMedia"] = new ObservableCollection<IMedia> { media.Object };
-      var model = (IPagePlaceViewModel)Activator.CreateInstance(
-        Type.GetType("Torravan.Desktop.Modules.Windows.Views.Login.Page2.PagePlaceViewModel, Torravan.Desktop.Modules.Windows", true),
-        container, new NullLogger(), new Fake<IAgent>().Object, place.Object, new Fake<IConfigurationService>().Object, new Fake<IUpdateManager>().Object);
+      // The page's constructor reads the versions from the update manager, whose interface names
+      // System.Deployment types that Mono lacks: no such object can exist there. The page is made
+      // without it, given what its constructor would keep, and listens to the place as it would.
+      var type = Type.GetType("Torravan.Desktop.Modules.Windows.Views.Login.Page2.PagePlaceViewModel, Torravan.Desktop.Modules.Windows", true);
+      var model = (IPagePlaceViewModel)FormatterServices.GetUninitializedObject(type);
+      foreach (var field in new Dictionary<string, object> { { "container", container }, { "log", new NullLogger() }, { "agent", new Fake<IAgent>().Object }, { "place", place.Object } })
+        type.GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(model, field.Value);
+      place.Object.Loaded += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), model, "place_Loaded");
       model.Caller = CallerChangePlace.ChangePlace;
 
       place.Raise("Loaded");
-      Assert.False(model.IsPlaceValid);
-
-      loginInformation["SIPClusterPhoneNumber"] = "5000";
-      place.Raise("Loaded");
       Assert.True(model.IsPlaceValid);
+
+      loginInformation["SIPClusterPhoneNumber"] = "";
+      place.Raise("Loaded");
+      Assert.False(model.IsPlaceValid);
     }
   }
 }

@@ -28,31 +28,59 @@ namespace Torravan.Desktop.Tests
       protected override void InitializeModules() { }
     }
 
-    [Fact]
-    public void BootstrapperListsTheModulesInDependencyOrderAndResolvesTheCoreServices()
+    /// <summary>
+    /// Runs the start in a domain of its own whose configuration is the start's App.config (the
+    /// test host's domain reads the host's configuration), and tells what it found.
+    /// </summary>
+    public class Start : MarshalByRefObject
     {
-      var previous = Environment.CurrentDirectory;
-      Environment.CurrentDirectory = Path.GetDirectoryName(typeof(Bootstrapper).Assembly.Location);
-      try
+      public string[] Run()
       {
         var bootstrapper = new TestBootstrapper();
         bootstrapper.Run();
         var container = bootstrapper.TheContainer;
-
         var modules = container.Resolve<IModuleEnumerator>().GetStartupLoadedModules();
-        Assert.Equal(new[] { "CoreModule", "WindowsModule" }, modules.Select(m => m.ModuleName));
-        Assert.Equal(new[] { "CoreModule" }, modules[1].DependsOn);
-        Assert.IsType<Torravan.Desktop.Infrastructure.ModuleLoader>(container.Resolve<IModuleLoader>());
+        return new[]
+        {
+          string.Join(",", modules.Select(m => m.ModuleName)),
+          string.Join(",", modules[1].DependsOn),
+          container.Resolve<IModuleLoader>().GetType().FullName,
+          (container == ContainerAccessPoint.Container).ToString(),
+          (container.Resolve<IObjectContainer>() != null).ToString(),
+          (container.Resolve<ICommandManager>() == container.Resolve<ICommandManager>()).ToString(),
+          (container.Resolve<IConfigManager>() == container.Resolve<IConfigManager>()).ToString(),
+          // Nothing orders the views of a region yet: each keeps its default.
+          container.Resolve<IViewOrderManager>().GetViewOrder("ToolbarWorkplaceRegion", "MyWorkplaceView", 7).ToString()
+        };
+      }
+    }
 
-        Assert.Same(container, ContainerAccessPoint.Container);
-        Assert.NotNull(container.Resolve<IObjectContainer>());
-        Assert.Same(container.Resolve<ICommandManager>(), container.Resolve<ICommandManager>());
-        Assert.Same(container.Resolve<IConfigManager>(), container.Resolve<IConfigManager>());
-        // Nothing orders the views of a region yet: each keeps its default.
-        Assert.Equal(7, container.Resolve<IViewOrderManager>().GetViewOrder("ToolbarWorkplaceRegion", "MyWorkplaceView", 7));
+    [Fact]
+    public void BootstrapperListsTheModulesInDependencyOrderAndResolvesTheCoreServices()
+    {
+      var previous = Environment.CurrentDirectory;
+      var directory = Path.GetDirectoryName(typeof(Bootstrapper).Assembly.Location);
+      Environment.CurrentDirectory = directory;
+      var domain = AppDomain.CreateDomain("start", null, new AppDomainSetup
+      {
+        ApplicationBase = directory,
+        ConfigurationFile = typeof(StartTests).Assembly.Location + ".config"
+      });
+      try
+      {
+        var start = (Start)domain.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
+        Assert.Equal(new[]
+        {
+          "CoreModule,WindowsModule",
+          "CoreModule",
+          "Torravan.Desktop.Infrastructure.ModuleLoader",
+          "True", "True", "True", "True",
+          "7"
+        }, start.Run());
       }
       finally
       {
+        AppDomain.Unload(domain);
         Environment.CurrentDirectory = previous;
       }
     }

@@ -20,7 +20,8 @@ namespace Torravan.Enterprise.Services.Tests
     public sealed class TServerStandIn : IDisposable
     {
         public static readonly ConnectionId Call = new ConnectionId(0x1001);
-        private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue" };
+        public static readonly ConnectionId Consult = new ConnectionId(0x1002);
+        private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue", "TransferConnID" };
         private readonly ServerChannel server;
 
         public TServerStandIn()
@@ -51,6 +52,12 @@ namespace Torravan.Enterprise.Services.Tests
                 case RequestAgentLogout.MessageId: reply = EventAgentLogout.Create(); break;
                 case RequestMakeCall.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Call; break;
                 case RequestReleaseCall.MessageId: reply = EventReleased.Create(); break;
+                case RequestHoldCall.MessageId: reply = EventHeld.Create(); break;
+                case RequestRetrieveCall.MessageId: reply = EventRetrieved.Create(); break;
+                case RequestAnswerCall.MessageId: reply = EventEstablished.Create(); break;
+                case RequestSingleStepTransfer.MessageId: reply = EventReleased.Create(); break;
+                case RequestInitiateTransfer.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Consult; reply["PreviousConnID"] = request["ConnID"]; break;
+                case RequestCompleteTransfer.MessageId: reply = EventReleased.Create(); break;
                 default:
                     EventError error = EventError.Create();
                     error.ReferenceID = (int)request["ReferenceID"];

@@ -10,9 +10,7 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Message;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Configuration;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 

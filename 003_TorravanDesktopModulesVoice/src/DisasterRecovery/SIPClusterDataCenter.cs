@@ -10,6 +10,7 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Platform.Commons.Logging;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
 {

@@ -4,7 +4,6 @@ using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Configuration;
 
 namespace Torravan.Desktop.Modules.Voice.DisplayFormat
 {

@@ -14,6 +14,14 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Services.Strategy;
 using OpenMediaInteraction = Torravan.Enterprise.Interaction.OpenMediaInteraction;
+using EmailInteraction = Torravan.Enterprise.Interaction.EmailInteraction;
+using ChatInteraction = Torravan.Enterprise.Interaction.ChatInteraction;
+using SmsInteraction = Torravan.Enterprise.Interaction.SmsInteraction;
+using Torravan.Enterprise.Model.Protocol;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.OpenMedia.Protocols;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionDelivery;
 
@@ -41,6 +49,7 @@ namespace Torravan.Enterprise.Services
         private const string kInvite = "Invite";
         private readonly Dictionary<IClientChannel, IDevice[]> m_places = new Dictionary<IClientChannel, IDevice[]>();
         private readonly List<IOpenMediaInteraction> m_interactions = new List<IOpenMediaInteraction>();
+        private readonly Dictionary<IMessage, IOpenMediaInteraction> m_pending = new Dictionary<IMessage, IOpenMediaInteraction>();
         private IStrategy m_createStrategy;
         private string m_Description;
 
@@ -65,10 +74,21 @@ namespace Torravan.Enterprise.Services
             return this;
         }
 
+        /// <summary>The channel the place was added on (the first channel when none names it).</summary>
+        public IClientChannel ChannelOf(IDevice place)
+        {
+            lock (m_places) return m_places.Where(p => p.Value.Contains(place)).Select(p => p.Key).FirstOrDefault() ?? m_places.Keys.FirstOrDefault();
+        }
+
         public IOpenMediaInteraction[] GetInteractions(IDevice place)
         {
             lock (m_interactions)
                 return m_interactions.Where(i => place == null || ((OpenMediaInteraction)i).Devices == null || ((OpenMediaInteraction)i).Devices.Contains(place)).ToArray();
+        }
+
+        public IOpenMediaInteraction[] GetInteractions(string interactionId)
+        {
+            lock (m_interactions) return m_interactions.Where(i => i.Id == interactionId).ToArray();
         }
 
         public IPredicatable<IEnvelope<IRequest>> Filter { get { return null; } }
@@ -81,18 +101,29 @@ namespace Torravan.Enterprise.Services
             var id = OpenMediaInteraction.InteractionIdOf(msg) ?? OpenMediaInteraction.InteractionIdOf(context.RawRequest);
             IOpenMediaInteraction interaction;
             lock (m_interactions) interaction = m_interactions.FirstOrDefault(i => id != null && i.Id == id);
+            // The answer to a request of this service is for the interaction the request named.
+            IOpenMediaInteraction requested = null;
+            bool answers;
+            lock (m_pending) answers = context.RawRequest != null && m_pending.TryGetValue(context.RawRequest, out requested);
+            if (interaction == null) interaction = requested;
             var state = ContextStateType.Updated;
-            if (interaction == null)
+            if (interaction == null && (msg.Name == "EventInvite" || msg.Contains("Interaction")))
             {
-                if (msg.Name != "EventInvite") return;
                 interaction = CreateInteraction(obj, msg);
-                interaction.Data[kInvite].SetElement("TicketId", msg["TicketId"]);
+                if (msg.Name == "EventInvite") interaction.Data[kInvite].SetElement("TicketId", msg["TicketId"]);
                 lock (m_interactions) m_interactions.Add(interaction);
                 state = ContextStateType.Created;
             }
-            ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
-            Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, interaction,
-                new Header(new PayLoadContext(msg, context.RawRequest, state, ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData)));
+            if (interaction == null && !answers) return;
+            if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
+            var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
+            if (msg.Name == "EventError")
+            {
+                // The server's error code and text tell the callers why.
+                header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
+                header.Message = msg.Contains("ErrorDescription") ? msg["ErrorDescription"] as string : null;
+            }
+            Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, interaction, header));
         }
 
         private IOpenMediaInteraction CreateInteraction(IEnvelope<IRequest> envelope, Platform.Commons.Protocols.IMessage invite)
@@ -100,6 +131,8 @@ namespace Torravan.Enterprise.Services
             IDevice[] places;
             var channel = m_places.Keys.FirstOrDefault(c => c.Endpoint != null && invite.Endpoint != null && c.Endpoint.Equals(invite.Endpoint.Uri)) ?? m_places.Keys.FirstOrDefault();
             lock (m_places) places = channel != null ? m_places[channel] : new IDevice[0];
+            var properties = invite.Contains("Interaction") ? invite["Interaction"] as Platform.Commons.Protocols.Internal.IDataSupport : null;
+            var mediaType = properties != null ? properties.Properties["InteractionMediatype"] as string : null;
             var container = new CreateInteractionContainer
             {
                 Envelope = envelope,
@@ -110,7 +143,14 @@ namespace Torravan.Enterprise.Services
             var interaction = container.Interaction;
             if (interaction == null)
             {
-                interaction = new OpenMediaInteraction(places);
+                // The interaction's media names the kind of interaction made.
+                switch (mediaType)
+                {
+                    case "email": interaction = new EmailInteraction(places); break;
+                    case "chat": interaction = new ChatInteraction(places); break;
+                    case "sms": interaction = new SmsInteraction(places); break;
+                    default: interaction = new OpenMediaInteraction(places); break;
+                }
                 Evaluate<IInteraction>(interaction);
             }
             interaction.ActiveChannel = channel;
@@ -118,34 +158,219 @@ namespace Torravan.Enterprise.Services
         }
 
         /// <summary>
-        /// Accepts the interaction on its channel and waits, up to the timeout in milliseconds,
-        /// for the server's answer; null when none came.
+        /// Sends the request on the channel and waits, up to the timeout in milliseconds (-1: no
+        /// limit), for the server's answer, published as the interaction's envelope; null when
+        /// none came.
         /// </summary>
-        public IEnvelope<IOpenMediaInteraction> AcceptInteraction(IOpenMediaInteraction interaction, KeyValueCollection extension, int timeout)
+        public IEnvelope<IOpenMediaInteraction> Ask(IClientChannel channel, IOpenMediaInteraction interaction, IMessage request, int timeout, string correlatorData)
         {
-            if (interaction == null) throw new ArgumentNullException("interaction");
-            var channel = interaction.ActiveChannel;
-            if (channel == null) throw new InvalidOperationException("Interaction " + interaction.Id + " has no channel");
-            var ticket = interaction.Data[kInvite].GetElementAsInt("TicketId") ?? 0;
-            var request = RequestAccept.Create(ticket, interaction.Id);
-            if (extension != null) request.Extension = extension;
+            if (channel == null) throw new InvalidOperationException("Interaction " + (interaction != null ? interaction.Id : null) + " has no channel");
             IEnvelope<IOpenMediaInteraction> answer = null;
             var answered = new ManualResetEvent(false);
             Action<IEnvelope<IOpenMediaInteraction>> handler = e =>
             {
-                if (e.Body == interaction && e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
+                if (e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
             };
+            lock (m_pending) m_pending[request] = interaction;
             EventSubscription.Register(handler);
             try
             {
-                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName));
+                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName, correlatorData));
                 answered.WaitOne(timeout);
                 return answer;
             }
             finally
             {
                 EventSubscription.Unregister(handler);
+                lock (m_pending) m_pending.Remove(request);
             }
+        }
+
+        private IEnvelope<IOpenMediaInteraction> Ask(IOpenMediaInteraction interaction, IMessage request, int timeout, string correlatorData)
+        {
+            if (interaction == null) throw new ArgumentNullException("interaction");
+            return Ask(interaction.ActiveChannel, interaction, request, timeout, correlatorData);
+        }
+
+        /// <summary>The reason the callers give as the server's reason.</summary>
+        internal static ReasonInfo Reason(KeyValueCollection reasons)
+        {
+            if (reasons == null || reasons.Count == 0) return null;
+            return ReasonInfo.Create(reasons["ReasonSystemName"] as string, reasons["ReasonDescription"] as string, reasons.ContainsKey("Reason") ? reasons.GetAsInt("Reason") : 0);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> AcceptInteraction(IOpenMediaInteraction interaction, KeyValueCollection extension, int timeout, string correlatorData = null)
+        {
+            if (interaction == null) throw new ArgumentNullException("interaction");
+            var request = RequestAccept.Create(interaction.Data[kInvite].GetElementAsInt("TicketId") ?? 0, interaction.Id);
+            if (extension != null) request.Extension = extension;
+            return Ask(interaction, request, timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> DeclineInteraction(IOpenMediaInteraction interaction, KeyValueCollection reasons, KeyValueCollection extensions, int timeout)
+        {
+            if (interaction == null) throw new ArgumentNullException("interaction");
+            return Ask(interaction, RequestReject.Create(0, extensions, interaction.Data[kInvite].GetElementAsInt("TicketId") ?? 0, interaction.Id, Reason(reasons)), timeout, null);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> LeaveInteraction(IOpenMediaInteraction interaction, KeyValueCollection reasons, KeyValueCollection extensions, int timeout = Timeout.Infinite, string correlatorData = null)
+        {
+            return Ask(interaction, RequestLeaveInteraction.Create(0, extensions, interaction.Id, Reason(reasons)), timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> StopProcessing(IOpenMediaInteraction interaction, KeyValueCollection reasons, KeyValueCollection extensions, int timeout = Timeout.Infinite, string correlatorData = null)
+        {
+            return Ask(interaction, RequestStopProcessing.Create(0, extensions, interaction.Id, Reason(reasons)), timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> PlaceInQueue(IOpenMediaInteraction interaction, string queue, KeyValueCollection reasons, KeyValueCollection extensions, int timeout = Timeout.Infinite, string correlatorData = null)
+        {
+            return Ask(interaction, RequestPlaceInQueue.Create(0, extensions, interaction.Id, queue, Reason(reasons)), timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> PlaceInWorkbin(IClientChannel channel, IOpenMediaInteraction interaction, WorkbinInfo workbin, KeyValueCollection reasons, KeyValueCollection extensions, string correlatorData, int timeout)
+        {
+            return Ask(channel ?? interaction.ActiveChannel, interaction, RequestPlaceInWorkbin.Create(0, extensions, interaction.Id, workbin, Reason(reasons)), timeout, correlatorData);
+        }
+
+        /// <summary>Transfers the interaction to the agent (or place) named by the destination.</summary>
+        public IEnvelope<IOpenMediaInteraction> TransferAgent(IOpenMediaInteraction interaction, string destination, KeyValueCollection reasons, KeyValueCollection extensions, int timeout, string correlatorData)
+        {
+            return Ask(interaction, RequestTransfer.Create(0, extensions, interaction.Id, destination, null), timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> ConferenceAgent(IOpenMediaInteraction interaction, string destination, Visibility visibility, KeyValueCollection extensions, int timeout)
+        {
+            return Ask(interaction, RequestConference.Create(0, extensions, interaction.Id, destination, null, VisibilityMode.Conference), timeout, null);
+        }
+
+        /// <summary>Takes the interaction of that id for the place (from a workbin or a queue).</summary>
+        public IEnvelope<IOpenMediaInteraction> Pull(IClientChannel channel, IDevice place, string interactionId, KeyValueCollection reasons, KeyValueCollection extensions, int timeout, string correlatorData)
+        {
+            var parameters = new KeyValueCollection();
+            parameters.Add("InteractionId", interactionId);
+            IOpenMediaInteraction interaction = GetInteractions(interactionId).FirstOrDefault();
+            return Ask(channel, interaction, RequestPull.Create(0, extensions, "", parameters, 1, 0, false, Reason(reasons)), timeout, correlatorData);
+        }
+
+        public IAsyncResult BeginPull(IClientChannel channel, IDevice place, string interactionId, KeyValueCollection reasons, KeyValueCollection extensions, int timeout, AsyncCallback callback, object state, string correlatorData)
+        {
+            Func<IEnvelope<IOpenMediaInteraction>> pull = () => Pull(channel, place, interactionId, reasons, extensions, timeout, correlatorData);
+            return pull.BeginInvoke(callback, state);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> EndPull(IAsyncResult result)
+        {
+            return ((Func<IEnvelope<IOpenMediaInteraction>>)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate).EndInvoke(result);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> GetInteractionProperties(IClientChannel channel, IDevice place, string interactionId, KeyValueCollection extensions, int timeout = Timeout.Infinite)
+        {
+            return Ask(channel, GetInteractions(interactionId).FirstOrDefault(), RequestGetInteractionProperties.Create(interactionId, 0, false, extensions), timeout, null);
+        }
+
+        /// <summary>The interaction's user data, as this desktop holds it.</summary>
+        public KeyValueCollection GetAttachedData(IOpenMediaInteraction interaction)
+        {
+            return interaction != null ? interaction.AttachedDataInformation : null;
+        }
+
+        /// <summary>Adds or changes the user data and saves them on the server.</summary>
+        public IEnvelope<IOpenMediaInteraction> SetAttachedData(IOpenMediaInteraction interaction, KeyValueCollection data, int timeout = Timeout.Infinite, string correlatorData = null)
+        {
+            var added = new KeyValueCollection();
+            var changed = new KeyValueCollection();
+            foreach (string key in data.AllKeys)
+            {
+                (interaction.AttachedDataInformation.ContainsKey(key) ? changed : added).Add(key, data[key]);
+                interaction.AttachedDataInformation[key] = data[key];
+            }
+            return Ask(interaction, RequestChangeProperties.Create(0, null, interaction.Id, added, changed, null, null), timeout, correlatorData);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> SetAttachedData(IOpenMediaInteraction interaction, string key, object value, int timeout = Timeout.Infinite)
+        {
+            var data = new KeyValueCollection();
+            data.Add(key, value);
+            return SetAttachedData(interaction, data, timeout);
+        }
+
+        public IEnvelope<IOpenMediaInteraction> RemoveAttachedData(IOpenMediaInteraction interaction, string key)
+        {
+            var deleted = new KeyValueCollection();
+            deleted.Add(key, "");
+            interaction.AttachedDataInformation.Remove(key);
+            return Ask(interaction, RequestChangeProperties.Create(0, null, interaction.Id, null, null, deleted, null), Timeout.Infinite, null);
+        }
+
+        /// <summary>Sends the whole user data the desktop holds to the server.</summary>
+        public IEnvelope<IOpenMediaInteraction> SaveAttachedData(IOpenMediaInteraction interaction)
+        {
+            return Ask(interaction, RequestChangeProperties.Create(0, null, interaction.Id, null, interaction.AttachedDataInformation, null, null), Timeout.Infinite, null);
+        }
+
+        /// <summary>Stops the interaction on the server and forgets it.</summary>
+        public IEnvelope<IOpenMediaInteraction> DeleteInteraction(IOpenMediaInteraction interaction)
+        {
+            var answer = StopProcessing(interaction, null, null);
+            lock (m_interactions) m_interactions.Remove(interaction);
+            return answer;
+        }
+
+        /// <summary>
+        /// Submits a new interaction of the media (into the queue) and answers with it, once the
+        /// server made it.
+        /// </summary>
+        public IEnvelope<IOpenMediaInteraction> MakeInteraction(IClientChannel channel, IDevice place, string interactionId, string mediaType, MediaDirectionType direction, string subtype,
+            string parentInteractionId, string queue, KeyValueCollection messageParameters, KeyValueCollection actionsParameters, KeyValueCollection userData, KeyValueCollection extensions,
+            int timeout, string correlatorData)
+        {
+            var request = RequestSubmit.Create(mediaType, direction == MediaDirectionType.Out ? "Outbound" : direction == MediaDirectionType.In ? "Inbound" : "Internal");
+            request.InteractionSubtype = subtype;
+            request.Queue = queue;
+            request.ParentInteractionId = parentInteractionId;
+            request.UserData = userData;
+            if (extensions != null) request.Extension = extensions;
+            if (interactionId != null) request.InteractionId = interactionId;
+            var answer = Ask(channel, null, request, timeout, correlatorData);
+            if (answer == null || answer.Header.State > 0) return answer;
+            // The acknowledgement names the new interaction (in its extension).
+            var ack = answer.Header.CurrentContext.msg;
+            var extension = ack.Contains("Extension") ? ack["Extension"] as KeyValueCollection : null;
+            var id = ack.Contains("InteractionId") ? ack["InteractionId"] as string : extension != null ? extension["InteractionId"] as string : null;
+            if (id == null) return answer;
+            var properties = new System.Collections.Hashtable
+            {
+                { "InteractionId", id }, { "InteractionMediatype", mediaType }, { "InteractionSubtype", subtype },
+                { "InteractionParentInteractionId", parentInteractionId }, { "InteractionUserData", userData ?? new KeyValueCollection() }
+            };
+            var made = mediaType == "email" ? new EmailInteraction(new[] { place }) : mediaType == "sms" ? new SmsInteraction(new[] { place }) : new OpenMediaInteraction(new[] { place });
+            made.SetProperties(properties);
+            made.ActiveChannel = channel;
+            lock (m_interactions) m_interactions.Add(made);
+            return new Envelope<IOpenMediaInteraction>(made, answer.Header);
+        }
+
+        private readonly Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IOpenMediaInteraction>>> m_handlers = new Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IOpenMediaInteraction>>>();
+
+        /// <summary>The handler gets the envelopes of the interactions of the channel.</summary>
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
+        {
+            Action<IEnvelope<IOpenMediaInteraction>> forward = e =>
+            {
+                if (e.Body != null && (channel == null || e.Body.ActiveChannel == channel)) handler(new Envelope<IInteraction>(e.Body, e.Header));
+            };
+            lock (m_handlers) m_handlers[handler] = forward;
+            EventSubscription.Register(forward);
+            return this;
+        }
+
+        public IOpenMediaService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
+        {
+            Action<IEnvelope<IOpenMediaInteraction>> forward;
+            lock (m_handlers) if (m_handlers.TryGetValue(handler, out forward)) m_handlers.Remove(handler);
+            if (forward != null) EventSubscription.Unregister(forward);
+            return this;
         }
     }
 }

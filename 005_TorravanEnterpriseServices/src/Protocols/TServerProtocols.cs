@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Model.Attributes;
 using Torravan.Enterprise.Model.Device;
@@ -102,7 +103,7 @@ namespace Torravan.Enterprise.Protocols
 
         public override ICollection<IProtocolRequest> CreateCommands()
         {
-            return new IProtocolRequest[] { new Activate(), new Unactivate(), new QueryAddress(), new Dnd("SetDNDOn", true), new Dnd("SetDNDOff", false), new ForwardSet(), new ForwardCancel(), new MakeCall(), new ReleaseCall() };
+            return new IProtocolRequest[] { new Activate(), new Unactivate(), new QueryAddress(), new Dnd("SetDNDOn", true), new Dnd("SetDNDOff", false), new ForwardSet(), new ForwardCancel(), new MakeCall(), new ReleaseCall() }.Concat(TServerCallRequest.Create()).ToList();
         }
 
         private static ForwardMode Forward(object forwardMode)

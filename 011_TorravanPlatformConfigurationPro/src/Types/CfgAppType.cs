@@ -206,6 +206,7 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGReservedApplication10,
         CFGReservedGUIApplication1,
         CFGReservedGUIApplication2,
+        CFGSMServer,
         /// <summary>
         /// One past the last application type, used as the upper bound.
         /// </summary>

@@ -52,6 +52,13 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         /// One past the last error code. A received value at or above this bound has no named
         /// member.
         /// </summary>
-        CFGMaxErrorType
+        CFGMaxErrorType,
+        /// <summary>
+        /// Names the desktop gives to the error types of a failed registration (the low byte of the
+        /// code, e.g. 7 of "Code: 2230535 ... Application type doesn't match"); they add no code.
+        /// </summary>
+        CFGEApplicationException = CFGAppSecurityViolation,
+        CFGEPersonException = CFGLoginIncorrect,
+        CFGEInvalidPassword = CFGLoginIncorrect
     };
 }

@@ -550,6 +550,16 @@ namespace Torravan.Enterprise.Services
 			int timeOut);
 
     /// <summary>
+    /// As above, over the channel of the given interaction.
+    /// </summary>
+    IEnvelope<IChainRecord> RecordProcessed(IDevice device,
+			IInteraction interaction,
+			IRecord dataRecord,
+			KeyValueCollection extension,
+			String correlatorData,
+			int timeOut);
+
+    /// <summary>
     /// Gets dial numbers from a list of contact. 
     /// </summary>
     /// <param name="campaign">The campaign.</param>

@@ -497,6 +497,26 @@ namespace Torravan.Enterprise.Services
             }
             return null;
         }
+
+        ///<summary>
+        ///Reports a record as processed over the channel of the given interaction and waits for the
+        ///acknowledgement.
+        ///</summary>
+        public IEnvelope<IChainRecord> RecordProcessed(IDevice device, IInteraction interaction, IRecord dataRecord, KeyValueCollection extension, string correlatorData, int timeOut)
+        {
+            IClientChannel channel = SearchChannel(interaction);
+            if (channel == null) { throw new ArgumentNullException("channel", "IClientChannel is null"); }
+            string protocolName = ((IProtocolDescriptionSupport)channel.Protocol).ProtocolDescription.ProtocolName.ToUpperInvariant();
+            if (protocolName == "INTERACTIONSERVER")
+            {
+                return EndRecordProcessed(BeginRecordProcessedMultimedia(channel, device, dataRecord, extension, timeOut, null, null, correlatorData));
+            }
+            if (protocolName == "TSERVER")
+            {
+                return EndRecordProcessed(BeginRecordProcessedVoice(channel, device, dataRecord, extension, timeOut, null, null, correlatorData));
+            }
+            return null;
+        }
         #endregion
     }
 }

@@ -6,7 +6,6 @@ using Torravan.Desktop.Modules.SIPEndpointCommunication;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
-using Torravan.Desktop.Modules.Voice.Model.Configuration;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Logging;

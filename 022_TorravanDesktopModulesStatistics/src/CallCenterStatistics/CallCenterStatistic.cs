@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Globalization;
 using Torravan.Platform.Reporting.Protocols.StatServer;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
-using Torravan.Platform.Commons.Diagnostics;
 using Torravan.Platform.Reporting.Protocols.StatServer.Events;
 
 namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.Modules.Statistics.KPIs;
 using System.Windows;
-using Torravan.Desktop.Modules.Windows.Events;
 
 namespace Torravan.Desktop.Modules.Statistics.Gadget
 {

@@ -6,7 +6,6 @@ using Torravan.Platform.Configuration.Protocols.Exceptions;
 using Torravan.Platform.Configuration.Protocols.Types;
 using Torravan.Desktop.Modules.Statistics.CallCenterStatistics;
 using System.Collections;
-using Torravan.Platform.Configuration.Protocols.ObjectPropertyNames;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using Torravan.Platform.Reporting.Protocols.StatServer;
 using Torravan.Platform.Reporting.Protocols.StatServer.Events;
 using Torravan.Desktop.Infrastructure;
 using Tomers.WPF.Localization;
-using Torravan.Platform.Commons.Diagnostics;
 
 namespace Torravan.Desktop.Modules.Statistics.KPIs
 {

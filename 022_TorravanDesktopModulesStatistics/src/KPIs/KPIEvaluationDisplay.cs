@@ -10,6 +10,10 @@ namespace Torravan.Desktop.Modules.Statistics.KPIs
         /// fixed.
         /// </summary>
         Evaluation  = 0,
-        Result      = 1
+        Result      = 1,
+        // With Evaluation display the KPI shows its evaluation as a percentage, and its tooltip
+        // carries the result.
+        Percentage  = Evaluation,
+        ToolTip     = Evaluation
     }
 }

@@ -3,6 +3,7 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.InteractionBar.Views
 {

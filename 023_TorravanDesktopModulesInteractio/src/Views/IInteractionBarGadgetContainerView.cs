@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Windows.Controls;
 using Torravan.Desktop.Modules.Windows.Views.Interactions;
 
 namespace Torravan.Desktop.Modules.InteractionBar.Views

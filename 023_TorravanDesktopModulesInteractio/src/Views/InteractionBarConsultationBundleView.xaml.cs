@@ -14,6 +14,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.WPFCommon;
 using System.Windows.Threading;
 using Torravan.Desktop.WPFCommon.Controls;
+using VisibilityConverter = Torravan.Desktop.WPFCommon.Controls.BoolToVisibilityConverter;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Configurations;
 

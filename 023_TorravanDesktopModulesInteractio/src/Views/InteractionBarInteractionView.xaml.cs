@@ -13,6 +13,7 @@ using Torravan.Desktop.Modules.InteractionBar.Helper;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
+using VisibilityConverter = Torravan.Desktop.WPFCommon.Controls.BoolToVisibilityConverter;
 using Torravan.Platform.Commons.Logging;
 
 using Microsoft.Practices.Unity;

@@ -13,6 +13,7 @@ using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
+using VisibilityConverter = Torravan.Desktop.WPFCommon.Controls.BoolToVisibilityConverter;
 using Torravan.Desktop.Modules.InteractionBar.Helper;
 
 namespace Torravan.Desktop.Modules.InteractionBar.Views

@@ -10,6 +10,8 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using System;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
+using KeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using Torravan.Enterprise.Model.ComponentModel;
 
 namespace Torravan.Desktop.Modules.InteractionBar.Views

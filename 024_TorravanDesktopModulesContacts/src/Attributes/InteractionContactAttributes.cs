@@ -1348,7 +1348,7 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
                     valQuery.EnumeratorDbid = (int) enumerator.DBID;
                     valQuery.TenantDbid = configurationService.WorkingTenant;
                     valQuery.State =
-                        Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGObjectStateEnabled;
+                        Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGEnabled;
 
                     if (log.IsDebugEnabled)
                         log.Debug(@"RetrieveMultipleObjects Begin CfgEnumeratorValue");
@@ -1925,7 +1925,7 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
                         Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgEnumeratorValueQuery valQuery = new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgEnumeratorValueQuery();
                         valQuery.EnumeratorDbid = (int)enumerator.DBID;
                         valQuery.TenantDbid = configurationService.WorkingTenant;
-                        valQuery.State = Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGObjectStateEnabled;
+                        valQuery.State = Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGEnabled;
 
                         if (log.IsDebugEnabled)
                             log.Debug(@"RetrieveMultipleObjects Begin CfgEnumeratorValue");
@@ -2092,7 +2092,7 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
                         Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgEnumeratorValueQuery valQuery = new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgEnumeratorValueQuery();
                         valQuery.EnumeratorDbid = (int)enumerator.DBID;
                         valQuery.TenantDbid = configurationService.WorkingTenant;
-                        valQuery.State = Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGObjectStateEnabled;
+                        valQuery.State = Torravan.Platform.Configuration.Protocols.Types.CfgObjectState.CFGEnabled;
 
                         if (log.IsDebugEnabled)
                             log.Debug(@"RetrieveMultipleObjects Begin CfgEnumeratorValue");

@@ -274,7 +274,7 @@ namespace Torravan.Desktop.Modules.Contacts.CalendarWindow
                         if (null != action2process)
                         {
                             string theAction    = action2process.Action as string;
-                            string[] parameters = action2process.Parameters;
+                            string[] parameters = action2process.Parameters as string[];
                         }
                     }
                 }

@@ -12,7 +12,7 @@ namespace Torravan.Desktop.Modules.Contacts.Common
         #endregion FIELDS
 
         #region CONSTRUCTORS
-        public ActionGraphic(object action, object parameters)
+        public ActionGraphic(object action, object parameters = null)
         {
             this.action = action;
             this.parameters = parameters;

@@ -676,7 +676,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
         /// <summary>
         /// Moves the selection after a list change. The third argument is not read.
         /// </summary>
-        private void MustBeSelect(string action, string actionToThisContactID, List<string> listContactIDSelectedBefore)
+        private void MustBeSelect(string action, string actionToThisContactID, List<string> listContactIDSelectedBefore = null)
         {
             if (action == "ObjectCreated")
             {

@@ -49,6 +49,7 @@ using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 
 using IWContact = Torravan.Desktop.Modules.Contacts.IWContact;
+using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
 using Torravan.Desktop.Modules.Contacts.Common;
 
@@ -653,7 +654,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 			ListConditionToSearch = _ConditionToSearchValueList;
 			ObservableCollectionContactDirectory.CollectionChanged += new NotifyCollectionChangedEventHandler(ObservableCollectionContactDirectory_CollectionChanged);
 			UpdateAdvancedSearchContact();
-			ListConditionToSearch.CollectionChanged += ContactDirectoryView_CollectionChanged;
+			((INotifyCollectionChanged)ListConditionToSearch).CollectionChanged += ContactDirectoryView_CollectionChanged;
 		}
 		
 		private void ContactDirectoryView_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

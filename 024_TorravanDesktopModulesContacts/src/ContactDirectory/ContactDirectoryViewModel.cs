@@ -800,7 +800,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                                 // For answers that follow a merge, an unmerge or a search after
                                 // unmerge, the refreshed contact is stored in the caller's own
                                 // actionSource dictionary and published as ObjectUpdated.
-                                if (_sender.ucsRequestTypeSource == RequestType.MergeContacts || _sender.ucsRequestTypeSource == RequestType.UnMergeContacts || _sender.ucsRequestTypeSource == RequestType.SearchForOneContactToUpdate)
+                                if (_sender.ucsRequestTypeSource == RequestType.MergeContact || _sender.ucsRequestTypeSource == RequestType.UnmergeContact || _sender.ucsRequestTypeSource == RequestType.SearchForOneContactToUpdate)
                                 {
                                     IDictionary<string, object> DictionnaryHistoric = _sender.DataSource as IDictionary<string, object>;
                                     // The key guard keeps a second finish notification on the same
@@ -938,8 +938,8 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                                 // shown in the information and history panels.
                                 if (endHistoric)
                                 {
-                                    if (_sender.ucsRequestTypeSource == RequestType.MergeContacts ||
-                                    _sender.ucsRequestTypeSource == RequestType.UnMergeContacts ||
+                                    if (_sender.ucsRequestTypeSource == RequestType.MergeContact ||
+                                    _sender.ucsRequestTypeSource == RequestType.UnmergeContact ||
                                     _sender.ucsRequestType == RequestType.GetInteractionList)
                                     {
                                         ShowIIWContactInformation = _sender.contact;
@@ -1820,7 +1820,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
             IContactHandlingResponse contactHandlingResponse = container.Resolve<IContactHandlingResponse>();
             contactHandlingResponse.contact = destinationWContact;
             contactHandlingResponse.PropertyChanged += contactHandlingResponse_PropertyChanged;
-            contactHandlingResponse.ucsRequestTypeSource = RequestType.MergeContacts;
+            contactHandlingResponse.ucsRequestTypeSource = RequestType.MergeContact;
             // DataSource is the source id string rather than a dictionary, so the finish handler
             // for this response publishes none of the historic events.
             contactHandlingResponse.DataSource = sourceWContact.Id;
@@ -1844,7 +1844,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
             destinationId = destinationWContact.Id;
 
             IDictionary<string, object> historicTemp = new Dictionary<string, object>() { 
-                { "HistoricMessage", RequestType.MergeContacts },
+                { "HistoricMessage", RequestType.MergeContact },
                 { "FromContactId", sourceId },
                 { "ToContactId", mergedId }
             
@@ -1894,7 +1894,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
             IContactHandlingResponse contactHandlingResponse = container.Resolve<IContactHandlingResponse>();
             contactHandlingResponse.contact = iWContact;
             contactHandlingResponse.PropertyChanged += contactHandlingResponse_PropertyChanged;
-            contactHandlingResponse.ucsRequestTypeSource = RequestType.UnMergeContacts;
+            contactHandlingResponse.ucsRequestTypeSource = RequestType.UnmergeContact;
 
 
             bool bRes = contactHandling.UnMergeContacts(iWContact.Id, contactHandlingResponse);
@@ -1940,7 +1940,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 
 
             IDictionary<string, object> historicTemp = new Dictionary<string, object>() { 
-                            { "HistoricMessage", RequestType.UnMergeContacts },
+                            { "HistoricMessage", RequestType.UnmergeContact },
                             { "FromContactId", iWContact.Id }
             };
 
@@ -1963,7 +1963,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 			// A separate history dictionary is built, so the two pending attribute requests share
 			// no mutable dictionary.
 			historicTemp = new Dictionary<string, object>() { 
-							{ "HistoricMessage", RequestType.UnMergeContacts },
+							{ "HistoricMessage", RequestType.UnmergeContact },
 							{ "FromContactId", iWContact.Id }
 			};
 			IDictionary<string, object> ActionMessageTemp = new Dictionary<string, object>() { 

@@ -197,7 +197,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 AdvancedSearchContactGroup advSearchContactGroup = contextMenu.DataContext as AdvancedSearchContactGroup;
                 if (advSearchContactGroup == null ) return;
                 contextMenu.Items.Clear();
-                AdvancedSearchFieldGroupDefault atgroup = advSearchContactGroup.Group;
+                IContactAttributeField atgroup = advSearchContactGroup.Group;
 
                 // Null entries in the field array are skipped, and each remaining field becomes
                 // one condition item tied to this group.

@@ -26,6 +26,7 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
 

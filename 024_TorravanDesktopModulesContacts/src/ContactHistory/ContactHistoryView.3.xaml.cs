@@ -121,7 +121,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             }
         }
 
-        private void MustBeSelect(String action, string actionToThisInteractionID, List<string> listInteractionIDSelectedBefore)
+        private void MustBeSelect(String action, string actionToThisInteractionID, List<string> listInteractionIDSelectedBefore = null)
         {
             // After a create or update, the changed interaction becomes the selection.
             if (action == "InteractionCreated" || action == "InteractionUpdated")

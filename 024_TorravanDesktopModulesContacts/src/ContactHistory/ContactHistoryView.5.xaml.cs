@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using Torravan.Desktop.Modules.Core;
+using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Event;
 using System.Windows.Threading;

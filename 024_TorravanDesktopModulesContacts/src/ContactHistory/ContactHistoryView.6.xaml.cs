@@ -316,7 +316,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 	        {
 	            foreach (IInteractionControlExtension interactionControlExtension in listInteractionControlExtension)
 	            {
-	                IList<RequestedAction> listActions = interactionControlExtension.RequestActions("*", ActionTarget.NewActionTargetOfContactHistoryView , contextDictionary);
+	                IList<RequestedAction> listActions = interactionControlExtension.RequestActions("*", ActionTarget.InteractionActionFromContactHistory , contextDictionary);
 	                if (listActions != null)
 	                {
 	                    availableActions.AddRange(listActions);
@@ -350,7 +350,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 	                            if (log.IsDebugEnabled)
 	                            {
 	                                log.DebugFormat("{0} is overridden Action {1}",
-	                                    ActionTarget.NewActionTargetOfContactHistoryView .ToString(),
+	                                    ActionTarget.InteractionActionFromContactHistory .ToString(),
 	                                    otherRequestActions.NameId);
 	                            }
 	                            availableActions.Remove(otherRequestActions);
@@ -374,7 +374,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 	                            if (log.IsDebugEnabled)
 	                            {
 	                                log.DebugFormat("{0} removes duplicate Action {1}",
-	                                                ActionTarget.NewActionTargetOfContactHistoryView.ToString(),
+	                                                ActionTarget.InteractionActionFromContactHistory.ToString(),
 	                                                requestActions2.NameId);
 	                            }
 	                            availableActions.Remove(requestActions1);

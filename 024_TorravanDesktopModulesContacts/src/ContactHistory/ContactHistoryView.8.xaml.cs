@@ -254,16 +254,16 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 
 					if (fieldGroupValid != null)
 					{
-						foreach (IContactAttributeField groupField in fieldGroupValid)
+						foreach (IContactAttributeField validGroupField in fieldGroupValid)
 						{
 							fieldNames =
 							(Model.GetInteractionContactAttributes() as InteractionContactAttributes)
 							.AttributeGroups
-							.GetGroupAttributeFields( groupField.FieldName );
+							.GetGroupAttributeFields( validGroupField.FieldName );
 
 							if((fieldNames != null) && (fieldNames.Length > 0))
 							{
-								groupFieldCondition = groupField;
+								groupFieldCondition = validGroupField;
 								break;
 							}
 						}

@@ -24,6 +24,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
+using Torravan.Desktop.Modules.Windows.Views.Broadcast;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Commons.Logging;
 using System.Collections.ObjectModel;

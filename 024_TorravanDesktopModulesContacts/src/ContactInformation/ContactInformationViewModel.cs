@@ -671,7 +671,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                     {
                         // UnregisterInteraction removes these handlers.
                         iCase.PropertyChanged += new PropertyChangedEventHandler(ContactInformationViewModel_PropertyChanged);
-                        iCase.MainInteraction.UserData.CollectionChanged += new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
+                        ((INotifyCollectionChanged)iCase.MainInteraction.UserData).CollectionChanged += new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
 
                         PublishContactEvent(interaction);
                     }
@@ -700,7 +700,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                 {
                     iCase.PropertyChanged -= ContactInformationViewModel_PropertyChanged;
                 }
-                interaction.UserData.CollectionChanged -= ContactInformationViewModel_CollectionChanged;
+                ((INotifyCollectionChanged)interaction.UserData).CollectionChanged -= ContactInformationViewModel_CollectionChanged;
             }
         }
         private void ContactInformationViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -711,13 +711,13 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                 // the current main interaction drives reloads.
                 if (interaction != null)
                 {
-                    interaction.UserData.CollectionChanged -= new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
+                    ((INotifyCollectionChanged)interaction.UserData).CollectionChanged -= new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
                 }
 
                 interaction = iCase.MainInteraction;
                 if (iCase.MainInteraction != null)
                 {
-                    iCase.MainInteraction.UserData.CollectionChanged += new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
+                    ((INotifyCollectionChanged)iCase.MainInteraction.UserData).CollectionChanged += new NotifyCollectionChangedEventHandler(ContactInformationViewModel_CollectionChanged);
                     PublishContactEvent(interaction, true);
                 }
             }

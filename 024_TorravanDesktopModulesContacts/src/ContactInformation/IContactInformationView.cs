@@ -31,7 +31,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
         /// Checks for unsaved changes and returns what happened to them, possibly saving; the flag
         /// asks for the view to be refreshed after saving.
         /// </summary>
-        ContactSavedStatus TestIfContactNoSaving(bool refreshViewAfterSaving, object subInformation);
+        ContactSavedStatus TestIfContactNoSaving(bool refreshViewAfterSaving, object subInformation = null);
 
         /// <summary>
         /// True once the user has already been asked about saving.

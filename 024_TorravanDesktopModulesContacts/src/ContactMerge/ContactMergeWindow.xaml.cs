@@ -553,7 +553,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactMerge
       {
         // GetSize overwrites w and h only when it returns true. The stored text is the
         // "width;height" pair written by SaveMemoValue.
-        if (ToolSize.GetSize(ContactsOptions.Default.SizeDialogMergeContact, ref w, ref h))
+        if (ToolSize.GetSize(ContactsOptions.Default.SizeDialogMergeContact, out w, out h))
         {
           this.Width = w;
           this.Height = h;
@@ -561,7 +561,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactMerge
       }
       else if (GetMode() == "MergeInteraction")
       {
-        if (ToolSize.GetSize(ContactsOptions.Default.SizeDialogMergeInteraction, ref w, ref h))
+        if (ToolSize.GetSize(ContactsOptions.Default.SizeDialogMergeInteraction, out w, out h))
         {
           this.Width = w;
           this.Height = h;

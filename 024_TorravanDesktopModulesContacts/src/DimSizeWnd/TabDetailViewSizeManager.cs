@@ -191,7 +191,7 @@ namespace Torravan.Desktop.Modules.Contacts.DimSizeWnd
 
                 double iWidthTemp = 0;
                 double iHeightTemp = 0;
-                CalcPanel(gestPanelSize, ref iWidthTemp, ref iHeightTemp);
+                CalcPanel(gestPanelSize, out iWidthTemp, out iHeightTemp);
 
                 iMaxWidth = ToolSize.GetTheGreatestMinSize(new List<double> { iMaxWidth, iWidthTemp });
                 dMaxHeight = ToolSize.GetTheGreatestMinSize(new List<double> { dMaxHeight, iHeightTemp });

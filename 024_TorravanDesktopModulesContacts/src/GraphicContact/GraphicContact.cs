@@ -19,7 +19,7 @@ namespace Torravan.Desktop.Modules.Contacts.GraphicContact
             MediaType = eMedia.None;
         }
 
-        public void InitMediaInfo(string mediaName, string media, eMedia mediaType, Object attributeInfo )
+        public void InitMediaInfo(string mediaName, string media, eMedia mediaType, Object attributeInfo = null)
         {
             MediaName = mediaName;
             Media = media;

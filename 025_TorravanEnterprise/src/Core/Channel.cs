@@ -11,6 +11,7 @@ using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.Strategy;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Standby;
 
 namespace Torravan.Enterprise.Core
 {
@@ -88,11 +89,26 @@ namespace Torravan.Enterprise.Core
     private readonly RequestManager requests;
     private readonly object rule;
     private ProtocolManagementService manager;
+    [NonSerialized]
+    private readonly WarmStandby standby;
 
     public Channel(string name, IProtocol protocol, object protocolRule, ProtocolManagementService manager)
       : this(name, null, protocol, protocolRule)
     {
       this.manager = manager;
+    }
+
+    /// <summary>
+    /// A channel the warm standby keeps open on its endpoints: opening starts it, and it reports
+    /// each open (ChannelOpened) and each round that opened none (AllEndpointsTriedUnsuccessfully).
+    /// </summary>
+    public Channel(string name, IProtocol protocol, WarmStandby standby, object protocolRule)
+      : this(name, null, protocol, protocolRule)
+    {
+      this.standby = standby;
+      standby.ChannelOpened += (sender, e) => Raise(ChannelOpened, new WSOpenedEventArgs(Protocol.Endpoint));
+      standby.AllEndpointsTriedUnsuccessfully += (sender, e) =>
+        Raise(AllEndpointsTriedUnsuccessfully, new WSAllTriedUnsuccessfullyEventArgs(((WSAllTriedUnsuccessfullyEvent)e).RetryNumber));
     }
 
     public Channel(string name, IProtocolConfiguration configuration, IProtocol protocol, object protocolRule)
@@ -128,6 +144,8 @@ namespace Torravan.Enterprise.Core
     public event EventHandler Error;
     public event EventHandler Opened;
     public event EventHandler SwitchedOver;
+    public event EventHandler ChannelOpened;
+    public event EventHandler AllEndpointsTriedUnsuccessfully;
 
     public IMessageReceiver Receiver { get; set; }
     public bool IsDisposed { get; private set; }
@@ -137,11 +155,35 @@ namespace Torravan.Enterprise.Core
     public IRequestManager Requests { get { return requests; } }
     public IServiceSubscriber<IMessage> RawSubscriber { get; private set; }
 
-    public void Open() { Protocol.Open(); }
-    public void OpenStraightWay() { Protocol.BeginOpen(); }
-    public void Open(int milliseconds) { Protocol.Open(TimeSpan.FromMilliseconds(milliseconds)); }
-    public void Close() { if (Protocol.State != ChannelState.Closed) Protocol.Close(); }
-    public void Close(int milliseconds) { if (Protocol.State != ChannelState.Closed) Protocol.Close(TimeSpan.FromMilliseconds(milliseconds)); }
+    public void Open() { Protocol.Open(); KeepOpen(); }
+    public void OpenStraightWay() { if (standby != null) standby.AutoRestore(); else Protocol.BeginOpen(); }
+    public void Open(int milliseconds) { Protocol.Open(TimeSpan.FromMilliseconds(milliseconds)); KeepOpen(); }
+    public void Close() { if (standby != null) standby.Close(); else if (Protocol.State != ChannelState.Closed) Protocol.Close(); }
+    public void Close(int milliseconds) { if (standby != null) standby.Close(); else if (Protocol.State != ChannelState.Closed) Protocol.Close(TimeSpan.FromMilliseconds(milliseconds)); }
+
+    private void KeepOpen()
+    {
+      if (standby != null) standby.AutoRestore();
+    }
+
+    public void Stop() { Close(); }
+
+    /// <summary>
+    /// Closes the channel, gives its warm standby the endpoints and delays of the configuration
+    /// and opens it on them.
+    /// </summary>
+    public void DoSwitchover(IProtocolConfiguration2 configuration)
+    {
+      if (standby == null) throw new InvalidOperationException("Channel " + Name + " was not made from endpoints");
+      standby.Close();
+      standby.Configuration.Endpoints.Clear();
+      foreach (var e in configuration.EndPoints)
+        standby.Configuration.Endpoints.Add(new Endpoint(e.Name, e.Uri.Host, e.Uri.Port, e.KeyValueConfiguration));
+      standby.Configuration.RetryDelay = new[] { configuration.RetryDelay };
+      standby.Configuration.ReconnectionRandomDelayRange = configuration.ReconnectionRandomDelayRange;
+      standby.AutoRestore();
+      Raise(SwitchedOver);
+    }
 
     /// <summary>
     /// Gives the request its reference, lists it as pending and hands it to the request
@@ -192,6 +234,11 @@ namespace Torravan.Enterprise.Core
       stateBroker.Publish(this);
     }
 
+    private void Raise(EventHandler handler, EventArgs e)
+    {
+      if (handler != null) handler(this, e);
+    }
+
     public IServiceSubscriber<IEnvelope<IRequest>> EventSubscription { get { return broker.EventSubscription; } }
     public int Count { get { return broker.Count; } }
     public IEnumerable<U> GetList<U>(ItemLocation flag) { return broker.GetList<U>(flag); }
@@ -216,6 +263,7 @@ namespace Torravan.Enterprise.Core
         Protocol.Closed -= OnClosed;
         Protocol.Error -= OnError;
         Protocol.Received -= OnReceived;
+        if (standby != null) standby.Close();
         if (manager == null && Protocol.State != ChannelState.Closed) Protocol.Close();
       }
     }

@@ -30,8 +30,24 @@ namespace Torravan.Enterprise.Exceptions.Channel
   public class ChannelException : EnterpriseException
   {
     public ChannelException(string message) : base(message) { }
-    public ChannelException(int errorCode, string message, Exception innerException = null) : base(errorCode, message, innerException) { }
+    public ChannelException(int errorCode, string message, Exception innerException = null) : base(errorCode, message, innerException) { ErrorCode = errorCode; }
     public ChannelException(ChannelErrorCode errorCode, string message) : base(errorCode.ToString() + ": " + message) { }
+
+    /// <summary>The code given when thrown (0 when none was given).</summary>
+    public int ErrorCode { get; private set; }
+  }
+
+  /// <summary>
+  /// Codes of a channel's connection faults, beside the codes the channel service throws
+  /// (2 channel not defined, 3 already existing, 4 invalid timeout, 7 invalid configuration).
+  /// </summary>
+  public enum ChannelExceptionType
+  {
+    UnknownHost = 1,
+    ConnectionIsNotOpen = 5,
+    ConnectionIsNotOpened = 6,
+    OperationTimeout = 8,
+    ErrorHeaderFormat = 9
   }
 
   /// <summary>Why a channel refused a request.</summary>

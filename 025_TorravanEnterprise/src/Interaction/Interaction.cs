@@ -96,6 +96,7 @@ namespace Torravan.Enterprise.Interaction
     public bool IsOwner { get; private set; }
     public bool IsMonitored { get; private set; }
     public bool IsIdentified { get; private set; }
+    public bool IsSuspended { get; set; }
     public IRole Role { get; private set; }
     public bool IsUserEventParty { get; set; }
     public bool IsTlibExtensionParty { get { return false; } }
@@ -175,6 +176,8 @@ namespace Torravan.Enterprise.Interaction
     public string Id { get; protected set; }
     public IParty Owner { get; private set; }
     public IParty Originator { get; set; }
+    public IEnumerable<IDevice> Devices { get { return Owner.Device; } }
+    public IParty PresentedInOriginator { get { return Originator; } }
     public IParty Target { get; private set; }
     public IParty Customer { get; private set; }
     public IInteractionType IdType { get; protected set; }
@@ -290,9 +293,62 @@ namespace Torravan.Enterprise.Interaction
       var msg = context != null ? context.msg : null;
       if (msg == null) return;
       if (Id == null) Id = InteractionIdOf(msg);
+      var properties = msg.Contains("Interaction") ? msg["Interaction"] as Platform.Commons.Protocols.Internal.IDataSupport : null;
+      if (properties != null) SetProperties(properties.Properties);
       InteractionStateType state;
       if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
       else if (msg.Name == "EventAck" && context.RawRequest != null && context.RawRequest.Name == "RequestAccept") State = InteractionStateType.Connected;
+    }
+
+    /// <summary>The interaction server's properties of the interaction, by their names.</summary>
+    public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable();
+
+    /// <summary>
+    /// Takes the properties the server gave: they name the interaction's media and subtype.
+    /// </summary>
+    public void SetProperties(System.Collections.IDictionary properties)
+    {
+      foreach (System.Collections.DictionaryEntry p in properties) Properties[p.Key] = p.Value;
+      if (Id == null) Id = Properties["InteractionId"] as string;
+      IdType = new InteractionType(MediaContentType.Multimedia, IdType.Direction, null, InteractionSubtype) { SubMediaType = MediaType };
+    }
+
+    private string Property(string name) { return Properties[name] as string; }
+
+    public string MediaType { get { return Property("InteractionMediatype"); } }
+    public string InteractionSubtype { get { return Property("InteractionSubtype"); } }
+    public string ParentID { get { return Property("InteractionParentInteractionId"); } }
+    public string AgentId { get { return Property("InteractionAgentId"); } }
+    public string PlaceId { get { return Property("InteractionPlaceId"); } }
+    public string ThreadID { get; set; }
+    public int OwnerID { get; set; }
+    public string Subject { get { return AttachedDataInformation["Subject"] as string; } set { AttachedDataInformation["Subject"] = value; } }
+
+    /// <summary>Whether the interaction is in the server's workflow (in a queue).</summary>
+    public bool IsInWorkflow { get { return !string.IsNullOrEmpty(Property("InteractionQueue")) && !IsDone(); } }
+    public Visibility VisibilityMode { get { return Visibility.All; } }
+    public ICollection<string> InputQueues { get { var queue = Property("InteractionQueue"); return queue != null ? new List<string> { queue } : new List<string>(); } }
+    public ICollection<string> OutputQueues { get; } = new List<string>();
+    public string CategoryId { get { return AttachedDataInformation["CategoryId"] as string; } }
+    public string CategoryRelevancy { get { return AttachedDataInformation["CategoryRelevancy"] as string; } }
+    public IDictionary<string, string> SuggestedCategories { get; } = new Dictionary<string, string>();
+    public string CategoryIdUCS { get; set; }
+    public bool IsCategoryApproved { get; set; }
+
+    public Platform.Commons.Collections.KeyValueCollection AttachedDataInformation
+    {
+      get
+      {
+        var data = Properties["InteractionUserData"] as Platform.Commons.Collections.KeyValueCollection;
+        if (data == null) Properties["InteractionUserData"] = data = new Platform.Commons.Collections.KeyValueCollection();
+        return data;
+      }
+    }
+
+    /// <summary>The server property of that name (with or without its "Interaction" prefix), else the user data's.</summary>
+    public object GetAttributeInteraction(string name)
+    {
+      return Properties[name] ?? Properties["Interaction" + name] ?? AttachedDataInformation[name];
     }
   }
 

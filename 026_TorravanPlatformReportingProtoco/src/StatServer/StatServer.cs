@@ -21,7 +21,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
         GrowingWindow = 0,
         SinceLogin = 1,
         SlidingWindow = 2,
-        SlidingSelection = 3
+        SlidingSelection = 3,
+        Last1Day = 4,
+        Permanent = 5
     } // of StatisticInterval
 
 
@@ -83,7 +85,8 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
         AgentStatus = 2,
         PlaceStatus = 3,
         GroupStatus = 4,
-        CampaignAction = 5
+        CampaignAction = 5,
+        AgentInPlace = 6
     }
 
     // enum DnActions defines what is supported in "use-data" option of statistics
@@ -303,7 +306,10 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
         NotUsed1,
         AgentLogin,
         AgentLogout,
-        LoggedInQueue
+        LoggedInQueue,
+        OutOfService,
+        Unregistered,
+        None
     }
 
     // enum MediaActions defines what is supported in "use-data" option of statistics
@@ -482,7 +488,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 
     /// <summary>
     /// Aggregation category of a statistic; each member has an explicit, contiguous code from 0 to
-    /// 51, and any new category needs the next free number so existing codes stay valid.
+    /// 61, and any new category needs the next free number so existing codes stay valid.
     /// </summary>
     public enum StatisticCategory
     {
@@ -541,7 +547,17 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
         CurrentDistinctNumber = 48,
         CurrentContinuousTime = 49,
         Formula = 50,
-        TotalDistinctTime = 51
+        TotalDistinctTime = 51,
+        AverageAdjustedTime = 52,
+        AverageNumber = 53,
+        CurrentMaxCallWaitingTime = 54,
+        CurrentMaxNumber = 55,
+        CurrentMinNumber = 56,
+        CurrentNumberInStatus = 57,
+        CurrentTimeInStatus = 58,
+        CurrentTotalTime = 59,
+        Reported = 60,
+        TotalNumberErrorsPercentage = 61
     }
 
     #endregion

@@ -442,7 +442,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model
 
                                 if (outboundField != null)
                                 {
-                                    if (field.FieldType == CfgFieldType.CFOCUserData)
+                                    if (field.FieldType == CfgFieldType.CFGFTCustomField)
                                     {
                                         // Fields are keyed by send attribute name, not
                                         // configuration field name. A second field with the same
@@ -577,7 +577,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model
 
                     // User-data fields are editable by default and all system fields are
                     // read-only. The read-only option can override this either way.
-                    if (field.FieldType == CfgFieldType.CFOCUserData)
+                    if (field.FieldType == CfgFieldType.CFGFTCustomField)
                     {
                         retVal.isReadonly = false;
                     }
@@ -693,9 +693,9 @@ namespace Torravan.Desktop.Modules.Outbound.Model
                                             // Otherwise the enum display type is dropped entirely
                                             // and the field falls back to default rendering.
                                             if (kv.ContainsKey("enum.business-attribute") == true &&
-                                                (field.Type == CfgDataType.CFTInt ||
-                                                field.Type == CfgDataType.CFTVarchar ||
-                                                field.Type == CfgDataType.CFTUnknown))
+                                                (field.Type == CfgDataType.CFGDTInt ||
+                                                field.Type == CfgDataType.CFGDTVarChar ||
+                                                field.Type == CfgDataType.CFGDTNoDataType))
                                             {
                                                 string enumAttributeName = kv["enum.business-attribute"] as string;
                                                 if (!string.IsNullOrEmpty(enumAttributeName))
@@ -799,9 +799,9 @@ namespace Torravan.Desktop.Modules.Outbound.Model
                                         }
                                         else if (displayTypeStr == "bool")
                                         {
-                                            if (field.Type == CfgDataType.CFTInt ||
-                                                field.Type == CfgDataType.CFTVarchar ||
-                                                field.Type == CfgDataType.CFTUnknown)
+                                            if (field.Type == CfgDataType.CFGDTInt ||
+                                                field.Type == CfgDataType.CFGDTVarChar ||
+                                                field.Type == CfgDataType.CFGDTNoDataType)
                                             {
                                                 string falseValue = "";
                                                 string trueValue = "";
@@ -845,7 +845,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model
                                 // Datetime fields are always shown as dates, and this overwrites
                                 // any display type set above. The time zone and format are added
                                 // only when they are non-empty.
-                                if (field.Type == CfgDataType.CFTDatetime)
+                                if (field.Type == CfgDataType.CFGDTDateTime)
                                 {
                                     retVal.advancedConfig["display-type"] = "date";
                                     string utcTimeZone = "";

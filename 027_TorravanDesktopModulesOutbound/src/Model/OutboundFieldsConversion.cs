@@ -36,73 +36,73 @@ namespace Torravan.Desktop.Modules.Outbound.Model
         return "";
       switch (fieldType.GetValueOrDefault())
       {
-        case CfgFieldType.CFTCallTime:
+        case CfgFieldType.CFGFTCallTime:
           return dictionary.Translate("Outbound.FieldType.CallTime", "String", (object) "Call Time", typeof (string)) as string;
-        case CfgFieldType.CFTDialResult:
+        case CfgFieldType.CFGFTDialResult:
           return dictionary.Translate("Outbound.FieldType.DialResult", "String", (object) "Dial Result", typeof (string)) as string;
-        case CfgFieldType.CFTEmailSubject:
+        case CfgFieldType.CFGFTEmailSubject:
           return dictionary.Translate("Outbound.FieldType.EmailSubject", "String", (object) "Email Subject", typeof (string)) as string;
-        case CfgFieldType.CFTEmailTemplateID:
+        case CfgFieldType.CFGFTEmailTemplateID:
           return dictionary.Translate("Outbound.FieldType.EmailTemplateID", "String", (object) "Email Template ID", typeof (string)) as string;
-        case CfgFieldType.CFTFrom:
+        case CfgFieldType.CFGFTFrom:
           return dictionary.Translate("Outbound.FieldType.From", "String", (object) "From", typeof (string)) as string;
-        case CfgFieldType.CFTInfoDigits:
+        case CfgFieldType.CFGFTInfoDigits:
           return dictionary.Translate("Outbound.FieldType.InfoDigits", "String", (object) "Info Digits", typeof (string)) as string;
-        case CfgFieldType.CFTANI:
+        case CfgFieldType.CFGFTANI:
           return dictionary.Translate("Outbound.FieldType.ANI", "String", (object) "ANI", typeof (string)) as string;
-        case CfgFieldType.CFTLATA:
+        case CfgFieldType.CFGFTLATA:
           return dictionary.Translate("Outbound.FieldType.LATA", "String", (object) "LATA", typeof (string)) as string;
-        case CfgFieldType.CFTMaxFieldType:
+        case CfgFieldType.CFGFTMaxFieldType:
           return dictionary.Translate("Outbound.FieldType.MaxFieldType", "String", (object) "Max Field Type", typeof (string)) as string;
-        case CfgFieldType.CFTMediaRef:
+        case CfgFieldType.CFGFTMediaRefference:
           return dictionary.Translate("Outbound.FieldType.MediaReference", "String", (object) "Media Reference", typeof (string)) as string;
         // These field types deliberately have no label. They share the empty result with the null
         // and default cases.
-        case CfgFieldType.CFTNoFieldType:
+        case CfgFieldType.CFGFTNoFieldType:
           return "";
-        case CfgFieldType.CFTCustom:
+        case CfgFieldType.CFGFTCustomField:
           return "";
-        case CfgFieldType.CFTGroupDBID:
+        case CfgFieldType.CFGFTGroupDBID:
           return dictionary.Translate("Outbound.FieldType.GroupDBID", "String", (object) "Group DBID", typeof (string)) as string;
-        case CfgFieldType.CFTAppDBID:
+        case CfgFieldType.CFGFTAppDBID:
           return dictionary.Translate("Outbound.FieldType.AppDBID", "String", (object) "Application DBID", typeof (string)) as string;
-        case CfgFieldType.CFTNPA:
+        case CfgFieldType.CFGFTNPA:
           return dictionary.Translate("Outbound.FieldType.NPA", "String", (object) "NPA", typeof (string)) as string;
-        case CfgFieldType.CFTNPANXX:
+        case CfgFieldType.CFGFTNPA_NXX:
           return dictionary.Translate("Outbound.FieldType.NPANXX", "String", (object) "NPA NXX", typeof (string)) as string;
-        case CfgFieldType.CFTNumberInChain:
+        case CfgFieldType.CFGFTNumberInChain:
           return dictionary.Translate("Outbound.FieldType.NumberInChain", "String", (object) "Number in chain", typeof (string)) as string;
-        case CfgFieldType.CFTNumberOfAttempts:
+        case CfgFieldType.CFGFTNumberOfAttempts:
           return dictionary.Translate("Outbound.FieldType.NumberOfAttempts", "String", (object) "Number of attempts", typeof (string)) as string;
-        case CfgFieldType.CFTPhone:
+        case CfgFieldType.CFGFTPhone:
           return dictionary.Translate("Outbound.FieldType.Phone", "String", (object) "Phone", typeof (string)) as string;
-        case CfgFieldType.CFTPhoneType:
+        case CfgFieldType.CFGFTPhoneType:
           return dictionary.Translate("Outbound.FieldType.PhoneType", "String", (object) "Phone Type", typeof (string)) as string;
-        case CfgFieldType.CFTRecordID:
+        case CfgFieldType.CFGFTRecordID:
           return dictionary.Translate("Outbound.FieldType.RecordId", "String", (object) "Record Id", typeof (string)) as string;
-        case CfgFieldType.CFTRecordStatus:
+        case CfgFieldType.CFGFTRecordStatus:
           return dictionary.Translate("Outbound.FieldType.RecordStatus", "String", (object) "Record Status", typeof (string)) as string;
-        case CfgFieldType.CFTRecordType:
+        case CfgFieldType.CFGFTRecordType:
           return dictionary.Translate("Outbound.FieldType.RecordType", "String", (object) "Record Type", typeof (string)) as string;
-        case CfgFieldType.CFTScheduledTime:
+        case CfgFieldType.CFGFTScheduledTime:
           return dictionary.Translate("Outbound.FieldType.ScheduledTime", "String", (object) "Scheduled Time", typeof (string)) as string;
-        case CfgFieldType.CFTStateCode:
+        case CfgFieldType.CFGFTStateCode:
           return dictionary.Translate("Outbound.FieldType.StateCode", "String", (object) "StateCode", typeof (string)) as string;
-        case CfgFieldType.CFTSwitchID:
+        case CfgFieldType.CFGFTSwitchID:
           return dictionary.Translate("Outbound.FieldType.SwitchID", "String", (object) "SwitchID", typeof (string)) as string;
-        case CfgFieldType.CFTTreatments:
+        case CfgFieldType.CFGFTTreatments:
           return dictionary.Translate("Outbound.FieldType.Treatments", "String", (object) "Treatments", typeof (string)) as string;
-        case CfgFieldType.CFTTimeZone:
+        case CfgFieldType.CFGFTTimeZone:
           return dictionary.Translate("Outbound.FieldType.TimeZone", "String", (object) "TimeZone", typeof (string)) as string;
-        case CfgFieldType.CFTUntil:
+        case CfgFieldType.CFGFTUntil:
           return dictionary.Translate("Outbound.FieldType.Until", "String", (object) "Until", typeof (string)) as string;
-        case CfgFieldType.CFTCountryCode:
+        case CfgFieldType.CFGFTCountryCode:
           return dictionary.Translate("Outbound.FieldType.CountryCode", "String", (object) "Country Code", typeof (string)) as string;
-        case CfgFieldType.CFTChainID:
+        case CfgFieldType.CFGFTChainID:
           return dictionary.Translate("Outbound.FieldType.ChainId", "String", (object) "Chain Id", typeof (string)) as string;
-        case CfgFieldType.CFTAgentID:
+        case CfgFieldType.CFGFTAgentID:
           return dictionary.Translate("Outbound.FieldType.AgentId", "String", (object) "Agent Id", typeof (string)) as string;
-        case CfgFieldType.CFTCampaignID:
+        case CfgFieldType.CFGFTCampaignID:
           return dictionary.Translate("Outbound.FieldType.CampaignID", "String", (object) "Campaign Id", typeof (string)) as string;
         default:
           return "";
@@ -136,29 +136,29 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
       switch (phoneType)
       {
-        case PhoneType.NoType:
+        case PhoneType.NO_TYPE:
           return dictionary.Translate("Outbound.PhoneType.NoType", "String", (object) "(None)", typeof (string)) as string;
-        case PhoneType.HomePhone:
+        case PhoneType.HOME_PHONE:
           return dictionary.Translate("Outbound.PhoneType.HomePhone", "String", (object) "Home Phone", typeof (string)) as string;
-        case PhoneType.DirectBusinessPhone:
+        case PhoneType.DIRECT_BUSINESS_PHONE:
           return dictionary.Translate("Outbound.PhoneType.DirectBusinessPhone", "String", (object) "Direct Business Phone", typeof (string)) as string;
-        case PhoneType.BusinessWithExtension:
+        case PhoneType.BUSINESS_WITH_EXTENSION:
           return dictionary.Translate("Outbound.PhoneType.BusinessWithExtension", "String", (object) "Business With Extension", typeof (string)) as string;
-        case PhoneType.VacationPhone:
+        case PhoneType.VACATION_PHONE:
           return dictionary.Translate("Outbound.PhoneType.VacationPhone", "String", (object) "Vacation Phone", typeof (string)) as string;
-        case PhoneType.Mobile:
+        case PhoneType.MOBILE:
           return dictionary.Translate("Outbound.PhoneType.Mobile", "String", (object) "Mobile", typeof (string)) as string;
-        case PhoneType.Pager:
+        case PhoneType.PAGER:
           return dictionary.Translate("Outbound.PhoneType.Pager", "String", (object) "Pager", typeof (string)) as string;
-        case PhoneType.Modem:
+        case PhoneType.MODEM:
           return dictionary.Translate("Outbound.PhoneType.Modem", "String", (object) "Modem", typeof (string)) as string;
-        case PhoneType.VoiceMail:
+        case PhoneType.VOICE_MAIL:
           return dictionary.Translate("Outbound.PhoneType.VoiceMail", "String", (object) "Voice Mail", typeof (string)) as string;
-        case PhoneType.PinPager:
+        case PhoneType.PIN_PAGER:
           return dictionary.Translate("Outbound.PhoneType.PinPager", "String", (object) "Pin Pager", typeof (string)) as string;
-        case PhoneType.EmailAddress:
+        case PhoneType.EMAIL_ADDRESS:
           return dictionary.Translate("Outbound.PhoneType.EmailAddress", "String", (object) "Email Address", typeof (string)) as string;
-        case PhoneType.InstantMessaging:
+        case PhoneType.INSTANT_MESSAGING:
           return dictionary.Translate("Outbound.PhoneType.InstantMessaging", "String", (object) "Instant Messaging", typeof (string)) as string;
         // Keep this key and fallback identical to the NoType case so both render the same text.
         default:
@@ -185,21 +185,21 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
       switch (recordType)
       {
-        case RecordType.NoRecordType:
+        case RecordType.NORECORDTYPE:
           return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
-        case RecordType.Unknown:
+        case RecordType.UNKNOWN:
           return dictionary.Translate("Outbound.RecordType.Unknown", "String", (object) "Unknown", typeof (string)) as string;
-        case RecordType.General:
+        case RecordType.GENERAL:
           return dictionary.Translate("Outbound.RecordType.General", "String", (object) "General", typeof (string)) as string;
-        case RecordType.CampaignRescheduled:
+        case RecordType.CAMPAIGN_RESCHEDULED:
           return dictionary.Translate("Outbound.RecordType.CampaignRescheduled", "String", (object) "Campaign Rescheduled", typeof (string)) as string;
-        case RecordType.Rescheduled:
+        case RecordType.PERSONAL_RESCHEDULED:
           return dictionary.Translate("Outbound.RecordType.Rescheduled", "String", (object) "Rescheduled", typeof (string)) as string;
-        case RecordType.PersonalCallback:
+        case RecordType.PERSONAL_CALLBACK:
           return dictionary.Translate("Outbound.RecordType.PersonalCallback", "String", (object) "Personal Callback", typeof (string)) as string;
-        case RecordType.CampaignCallback:
+        case RecordType.CAMPAIGN_CALLBACK:
           return dictionary.Translate("Outbound.RecordType.CampaignCallback", "String", (object) "Campaign Callback", typeof (string)) as string;
-        case RecordType.NoCall:
+        case RecordType.NOCALL:
           return dictionary.Translate("Outbound.RecordType.NoCall", "String", (object) "No Call", typeof (string)) as string;
         default:
           return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
@@ -223,23 +223,23 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
       switch (recordStatus)
       {
-        case RecordStatus.NoRecordStatus:
+        case RecordStatus.NORECORD_STATUS:
           return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
-        case RecordStatus.Ready:
+        case RecordStatus.READY:
           return dictionary.Translate("Outbound.RecordStatus.Ready", "String", (object) "Ready", typeof (string)) as string;
-        case RecordStatus.Retrieved:
+        case RecordStatus.RETRIEVED:
           return dictionary.Translate("Outbound.RecordStatus.Retrieved", "String", (object) "Retrieved", typeof (string)) as string;
-        case RecordStatus.Updated:
+        case RecordStatus.UPDATED:
           return dictionary.Translate("Outbound.RecordStatus.Updated", "String", (object) "Updated", typeof (string)) as string;
-        case RecordStatus.Stale:
+        case RecordStatus.STALE:
           return dictionary.Translate("Outbound.RecordStatus.Stale", "String", (object) "Stale", typeof (string)) as string;
-        case RecordStatus.Cancelled:
+        case RecordStatus.CANCELLED:
           return dictionary.Translate("Outbound.RecordStatus.Cancelled", "String", (object) "Cancelled", typeof (string)) as string;
-        case RecordStatus.AgentError:
+        case RecordStatus.AGENTERROR:
           return dictionary.Translate("Outbound.RecordStatus.AgentError", "String", (object) "Agent Error", typeof (string)) as string;
-        case RecordStatus.ChainUpdated:
+        case RecordStatus.CHAINUPDATED:
           return dictionary.Translate("Outbound.RecordStatus.ChainUpdated", "String", (object) "Chain Updated", typeof (string)) as string;
-        case RecordStatus.MissedCallback:
+        case RecordStatus.MISSEDCALLBACK:
           return dictionary.Translate("Outbound.RecordStatus.MissedCallback", "String", (object) "Missed Callback", typeof (string)) as string;
         default:
           return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
@@ -271,85 +271,85 @@ namespace Torravan.Desktop.Modules.Outbound.Model
         return "";
       switch (callResult.GetValueOrDefault())
       {
-        case CallResult.Busy:
+        case CallResult.BUSY:
           return dictionary.Translate("Outbound.CallResult.Busy", "String", (object) "Busy", typeof (string)) as string;
-        case CallResult.Dropped:
+        case CallResult.DROPPED:
           return dictionary.Translate("Outbound.CallResult.Dropped", "String", (object) "Dropped", typeof (string)) as string;
-        case CallResult.Unknown:
+        case CallResult.UNKNOWN:
           return dictionary.Translate("Outbound.CallResult.Unknown", "String", (object) "Unknown", typeof (string)) as string;
-        case CallResult.NoAnswer:
+        case CallResult.NO_ANSWER:
           return dictionary.Translate("Outbound.CallResult.NoAnswer", "String", (object) "No Answer", typeof (string)) as string;
-        case CallResult.Answered:
+        case CallResult.ANSWER:
           return dictionary.Translate("Outbound.CallResult.Answered", "String", (object) "Answered", typeof (string)) as string;
-        case CallResult.SitDetected:
+        case CallResult.SIT_DETECTED:
           return dictionary.Translate("Outbound.CallResult.SitDetected", "String", (object) "Sit Detected", typeof (string)) as string;
-        case CallResult.FaxDetected:
+        case CallResult.FAXDETECTED:
           return dictionary.Translate("Outbound.CallResult.FaxDetected", "String", (object) "Fax Detected", typeof (string)) as string;
-        case CallResult.PagerDetected:
+        case CallResult.PAGER_DETECTED:
           return dictionary.Translate("Outbound.CallResult.PagerDetected", "String", (object) "Pager Detected", typeof (string)) as string;
-        case CallResult.NuTone:
+        case CallResult.NUTONE:
           return dictionary.Translate("Outbound.CallResult.NuTone", "String", (object) "Nu Tone", typeof (string)) as string;
-        case CallResult.SitInvalidNum:
+        case CallResult.SIT_INVALID_NUM:
           return dictionary.Translate("Outbound.CallResult.SitInvalidNum", "String", (object) "Sit Invalid Num", typeof (string)) as string;
-        case CallResult.SitVacant:
+        case CallResult.SIT_VACANT:
           return dictionary.Translate("Outbound.CallResult.SitVacant", "String", (object) "Sit Vacant", typeof (string)) as string;
-        case CallResult.SitOperintercept:
+        case CallResult.SIT_OPERINTERCEPT:
           return dictionary.Translate("Outbound.CallResult.SitOperintercept", "String", (object) "Sit Operintercept", typeof (string)) as string;
-        case CallResult.SitUnknown:
+        case CallResult.SIT_UNKNOWN:
           return dictionary.Translate("Outbound.CallResult.SitUnknown", "String", (object) "Sit Unknown", typeof (string)) as string;
-        case CallResult.SitNoCircuit:
+        case CallResult.SIT_NO_CIRCUIT:
           return dictionary.Translate("Outbound.CallResult.SitNoCircuit", "String", (object) "Sit No Circuit", typeof (string)) as string;
-        case CallResult.SitReorder:
+        case CallResult.SIT_REORDER:
           return dictionary.Translate("Outbound.CallResult.SitReorder", "String", (object) "Sit Reorder", typeof (string)) as string;
-        case CallResult.NoDialTone:
+        case CallResult.NO_DIAL_TONE:
           return dictionary.Translate("Outbound.CallResult.NoDialTone", "String", (object) "No Dial Tone", typeof (string)) as string;
-        case CallResult.NoProgress:
+        case CallResult.NO_PROGRESS:
           return dictionary.Translate("Outbound.CallResult.NoProgress", "String", (object) "No Progress", typeof (string)) as string;
-        case CallResult.NoRingback:
+        case CallResult.NO_RINGBACK:
           return dictionary.Translate("Outbound.CallResult.NoRingback", "String", (object) "No Ringback", typeof (string)) as string;
         // The resource key is spelled differently from the enum member. Translation files must use
         // "NoEstablished" as written in the key.
-        case CallResult.NoExtablished:
+        case CallResult.NO_ESTABLISHED:
           return dictionary.Translate("Outbound.CallResult.NoEstablished", "String", (object) "No Established", typeof (string)) as string;
-        case CallResult.WrongParty:
+        case CallResult.WRONG_PARTY:
           return dictionary.Translate("Outbound.CallResult.WrongParty", "String", (object) "Wrong Party", typeof (string)) as string;
-        case CallResult.AnsweringMachine:
+        case CallResult.ANSWERING_MACHINE:
           return dictionary.Translate("Outbound.CallResult.AnsweringMachine", "String", (object) "Answering Machine", typeof (string)) as string;
-        case CallResult.AllTrunksBusy:
+        case CallResult.ALL_TRUNKS_BUSY:
           return dictionary.Translate("Outbound.CallResult.AllTrunksBusy", "String", (object) "All Trunks Busy", typeof (string)) as string;
-        case CallResult.DialError:
+        case CallResult.DIAL_ERROR:
           return dictionary.Translate("Outbound.CallResult.DialError", "String", (object) "Dial Error", typeof (string)) as string;
-        case CallResult.CallDropError:
+        case CallResult.CALL_DROP_ERROR:
           return dictionary.Translate("Outbound.CallResult.CallDropError", "String", (object) "Call Drop Error", typeof (string)) as string;
-        case CallResult.SwitchError:
+        case CallResult.SWITCH_ERROR:
           return dictionary.Translate("Outbound.CallResult.SwitchError", "String", (object) "Switch Error", typeof (string)) as string;
-        case CallResult.NoFreePortError:
+        case CallResult.NO_FREE_PORT_ERROR:
           return dictionary.Translate("Outbound.CallResult.NoFreePortError", "String", (object) "No Free Port Error", typeof (string)) as string;
-        case CallResult.TransferError:
+        case CallResult.TRANSFER_ERROR:
           return dictionary.Translate("Outbound.CallResult.TransferError", "String", (object) "Transfer Error", typeof (string)) as string;
-        case CallResult.Stale:
+        case CallResult.STALE:
           return dictionary.Translate("Outbound.CallResult.Stale", "String", (object) "Stale", typeof (string)) as string;
-        case CallResult.AgentCallbackError:
+        case CallResult.AGENT_CALLBACK_ERROR:
           return dictionary.Translate("Outbound.CallResult.AgentCallbackError", "String", (object) "Agent Callback Error", typeof (string)) as string;
-        case CallResult.GroupCallbackError:
+        case CallResult.GROUP_CALLBACK_ERROR:
           return dictionary.Translate("Outbound.CallResult.GroupCallbackError", "String", (object) "Group Callback Error", typeof (string)) as string;
-        case CallResult.Silence:
+        case CallResult.SILENCE:
           return dictionary.Translate("Outbound.CallResult.Silence", "String", (object) "Silence", typeof (string)) as string;
-        case CallResult.Abandoned:
+        case CallResult.ABANDONED:
           return dictionary.Translate("Outbound.CallResult.Abandoned", "String", (object) "Abandoned", typeof (string)) as string;
-        case CallResult.GeneralError:
+        case CallResult.GENERAL_ERROR:
           return dictionary.Translate("Outbound.CallResult.GeneralError", "String", (object) "General Error", typeof (string)) as string;
-        case CallResult.SystemError:
+        case CallResult.SYSTEM_ERROR:
           return dictionary.Translate("Outbound.CallResult.SystemError", "String", (object) "System Error", typeof (string)) as string;
-        case CallResult.DroppedNoAnswer:
+        case CallResult.DROPPED_NO_ANSWER:
           return dictionary.Translate("Outbound.CallResult.DroppedNoAnswer", "String", (object) "Dropped No Answer", typeof (string)) as string;
-        case CallResult.Ok:
+        case CallResult.OK:
           return dictionary.Translate("Outbound.CallResult.Ok", "String", (object) "Ok", typeof (string)) as string;
-        case CallResult.DoNotCall:
+        case CallResult.DO_NOT_CALL:
           return dictionary.Translate("Outbound.CallResult.DoNotCall", "String", (object) "Do Not Call", typeof (string)) as string;
-        case CallResult.CancelRecord:
+        case CallResult.CANCEL_RECORD:
           return dictionary.Translate("Outbound.CallResult.CancelRecord", "String", (object) "Cancel Record", typeof (string)) as string;
-        case CallResult.WrongNumber:
+        case CallResult.WRONG_NUMBER:
           return dictionary.Translate("Outbound.CallResult.WrongNumber", "String", (object) "Wrong Number", typeof (string)) as string;
         // Results with no case of their own show "Not Specified" rather than an empty string. So
         // do integers that Enum.ToObject turned into unnamed values.
@@ -372,86 +372,86 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (callResultOptionStringValue)
       {
         case "Ok":
-          return new CallResult?(CallResult.Ok);
+          return new CallResult?(CallResult.OK);
         case "Abandoned":
-          return new CallResult?(CallResult.Abandoned);
+          return new CallResult?(CallResult.ABANDONED);
         case "AgentCallbackError":
-          return new CallResult?(CallResult.AgentCallbackError);
+          return new CallResult?(CallResult.AGENT_CALLBACK_ERROR);
         case "AllTrunksBusy":
-          return new CallResult?(CallResult.AllTrunksBusy);
+          return new CallResult?(CallResult.ALL_TRUNKS_BUSY);
         case "AnsweringMachine":
-          return new CallResult?(CallResult.AnsweringMachine);
+          return new CallResult?(CallResult.ANSWERING_MACHINE);
         case "Busy":
-          return new CallResult?(CallResult.Busy);
+          return new CallResult?(CallResult.BUSY);
         case "CallDropError":
-          return new CallResult?(CallResult.CallDropError);
+          return new CallResult?(CallResult.CALL_DROP_ERROR);
         case "DroppedNoAnswer":
-          return new CallResult?(CallResult.DroppedNoAnswer);
+          return new CallResult?(CallResult.DROPPED_NO_ANSWER);
         case "DialError":
-          return new CallResult?(CallResult.DialError);
+          return new CallResult?(CallResult.DIAL_ERROR);
         case "Dropped":
-          return new CallResult?(CallResult.Dropped);
+          return new CallResult?(CallResult.DROPPED);
         case "FaxDetected":
-          return new CallResult?(CallResult.FaxDetected);
+          return new CallResult?(CallResult.FAXDETECTED);
         case "GeneralError":
-          return new CallResult?(CallResult.GeneralError);
+          return new CallResult?(CallResult.GENERAL_ERROR);
         case "GroupCallbackError":
-          return new CallResult?(CallResult.GroupCallbackError);
+          return new CallResult?(CallResult.GROUP_CALLBACK_ERROR);
         case "NoAnswer":
-          return new CallResult?(CallResult.NoAnswer);
+          return new CallResult?(CallResult.NO_ANSWER);
         case "Answered":
-          return new CallResult?(CallResult.Answered);
+          return new CallResult?(CallResult.ANSWER);
         case "NoDialTone":
-          return new CallResult?(CallResult.NoDialTone);
-        // This case label must spell the option value exactly as the enum member is named. The
+          return new CallResult?(CallResult.NO_DIAL_TONE);
+        // This case label must spell the option value exactly as the option gives it. The
         // display key for the same member is "Outbound.CallResult.NoEstablished", so the option
         // value and the resource key differ on purpose.
         case "NoExtablished":
-          return new CallResult?(CallResult.NoExtablished);
+          return new CallResult?(CallResult.NO_ESTABLISHED);
         case "NoFreePortError":
-          return new CallResult?(CallResult.NoFreePortError);
+          return new CallResult?(CallResult.NO_FREE_PORT_ERROR);
         case "NoProgress":
-          return new CallResult?(CallResult.NoProgress);
+          return new CallResult?(CallResult.NO_PROGRESS);
         case "NuTone":
-          return new CallResult?(CallResult.NuTone);
+          return new CallResult?(CallResult.NUTONE);
         case "NoRingback":
-          return new CallResult?(CallResult.NoRingback);
+          return new CallResult?(CallResult.NO_RINGBACK);
         case "PagerDetected":
-          return new CallResult?(CallResult.PagerDetected);
+          return new CallResult?(CallResult.PAGER_DETECTED);
         case "Silence":
-          return new CallResult?(CallResult.Silence);
+          return new CallResult?(CallResult.SILENCE);
         case "SitDetected":
-          return new CallResult?(CallResult.SitDetected);
+          return new CallResult?(CallResult.SIT_DETECTED);
         case "SitInvalidNum":
-          return new CallResult?(CallResult.SitInvalidNum);
+          return new CallResult?(CallResult.SIT_INVALID_NUM);
         case "SitNoCircuit":
-          return new CallResult?(CallResult.SitNoCircuit);
+          return new CallResult?(CallResult.SIT_NO_CIRCUIT);
         case "SitOperintercept":
-          return new CallResult?(CallResult.SitOperintercept);
+          return new CallResult?(CallResult.SIT_OPERINTERCEPT);
         case "SitReorder":
-          return new CallResult?(CallResult.SitReorder);
+          return new CallResult?(CallResult.SIT_REORDER);
         case "SitUnknown":
-          return new CallResult?(CallResult.SitUnknown);
+          return new CallResult?(CallResult.SIT_UNKNOWN);
         case "SitVacant":
-          return new CallResult?(CallResult.SitVacant);
+          return new CallResult?(CallResult.SIT_VACANT);
         case "Stale":
-          return new CallResult?(CallResult.Stale);
+          return new CallResult?(CallResult.STALE);
         case "SwitchError":
-          return new CallResult?(CallResult.SwitchError);
+          return new CallResult?(CallResult.SWITCH_ERROR);
         case "SystemError":
-          return new CallResult?(CallResult.SystemError);
+          return new CallResult?(CallResult.SYSTEM_ERROR);
         case "TransferError":
-          return new CallResult?(CallResult.TransferError);
+          return new CallResult?(CallResult.TRANSFER_ERROR);
         case "Unknown":
-          return new CallResult?(CallResult.Unknown);
+          return new CallResult?(CallResult.UNKNOWN);
         case "WrongNumber":
-          return new CallResult?(CallResult.WrongNumber);
+          return new CallResult?(CallResult.WRONG_NUMBER);
         case "WrongParty":
-          return new CallResult?(CallResult.WrongParty);
+          return new CallResult?(CallResult.WRONG_PARTY);
         case "CancelRecord":
-          return new CallResult?(CallResult.CancelRecord);
+          return new CallResult?(CallResult.CANCEL_RECORD);
         case "DoNotCall":
-          return new CallResult?(CallResult.DoNotCall);
+          return new CallResult?(CallResult.DO_NOT_CALL);
         // Any name not listed, including call results that have no case here, yields null. Callers
         // cannot tell an unset option from a misspelled one.
         default:

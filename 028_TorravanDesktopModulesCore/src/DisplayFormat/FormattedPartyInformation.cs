@@ -2,6 +2,7 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Enterprise.Model.ComponentModel;
 using System;
 using System.Collections;
 using System.Linq;

@@ -36,6 +36,18 @@ namespace Torravan.Desktop.WPFCommon.Controls
         /// </summary>
         public PlacementMode Placement { get; set; } = PlacementMode.Bottom;
 
+        public static readonly DependencyProperty FilterIconActivatedProperty =
+            DependencyProperty.Register("FilterIconActivated", typeof(bool), typeof(SplitButton), new UIPropertyMetadata(false));
+
+        /// <summary>
+        /// Whether the button's style shows its "filter on" icon.
+        /// </summary>
+        public bool FilterIconActivated
+        {
+            get { return (bool)GetValue(FilterIconActivatedProperty); }
+            set { SetValue(FilterIconActivatedProperty, value); }
+        }
+
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();

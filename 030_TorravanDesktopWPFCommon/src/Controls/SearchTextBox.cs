@@ -11,6 +11,16 @@ namespace Torravan.Desktop.WPFCommon.Controls
     {
         public static readonly RoutedEvent SearchEvent = EventManager.RegisterRoutedEvent("Search", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
         public static readonly RoutedEvent ClearEvent = EventManager.RegisterRoutedEvent("Clear", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
+        public static readonly DependencyProperty LabelTextProperty = DependencyProperty.Register("LabelText", typeof(string), typeof(SearchTextBox));
+
+        /// <summary>
+        /// The watermark text the box's style shows while it is empty.
+        /// </summary>
+        public string LabelText
+        {
+            get { return (string)GetValue(LabelTextProperty); }
+            set { SetValue(LabelTextProperty, value); }
+        }
 
         public event RoutedEventHandler Search
         {

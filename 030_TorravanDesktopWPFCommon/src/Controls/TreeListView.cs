@@ -9,6 +9,21 @@ namespace Torravan.Desktop.WPFCommon.Controls
     public class TreeListView : TreeView
     {
         /// <summary>
+        /// The view (a GridView) whose columns the template's header row and the item rows show
+        /// </summary>
+        public static readonly System.Windows.DependencyProperty ViewProperty =
+            System.Windows.DependencyProperty.Register("View", typeof(ViewBase), typeof(TreeListView));
+
+        /// <summary>
+        /// View
+        /// </summary>
+        public ViewBase View
+        {
+            get { return (ViewBase)GetValue(ViewProperty); }
+            set { SetValue(ViewProperty, value); }
+        }
+
+        /// <summary>
         /// Get Container For Item Override
         /// </summary>
         protected override System.Windows.DependencyObject GetContainerForItemOverride()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.ApplicationBlocks.WarmStandby;
 
 namespace Torravan.Platform.ApplicationBlocks.Commons.Protocols
 {
@@ -22,6 +23,8 @@ namespace Torravan.Platform.ApplicationBlocks.Commons.Protocols
   {
     private readonly Dictionary<string, ClientChannel> protocols = new Dictionary<string, ClientChannel>();
     private readonly SharedReceiver receiver = new SharedReceiver();
+    private readonly Dictionary<string, WarmStandbyService> standbys = new Dictionary<string, WarmStandbyService>();
+    private readonly HashSet<IProtocol> monitored = new HashSet<IProtocol>();
 
     private class SharedReceiver : QueueMessageReceiver, IMessageReceiver
     {
@@ -54,6 +57,20 @@ namespace Torravan.Platform.ApplicationBlocks.Commons.Protocols
         protocol.Opened += OnOpened;
         protocol.Closed += OnClosed;
         protocols.Add(configuration.Name, protocol);
+        if (configuration.FaultTolerance == FaultToleranceMode.WarmStandby)
+        {
+          // Switches to WarmStandbyUri and back once the protocol has opened (see OnOpened).
+          var standby = new WarmStandbyService(protocol);
+          if (IsLoggerInitialized) standby.EnableLogging(Logger.CreateChildLogger(configuration.Name + ".WarmStandby"));
+          var uri = configuration.WarmStandbyUri;
+          var backup = uri == null ? null : new Endpoint(configuration.Name, uri.Host, uri.Port, protocol.Endpoint.GetConfiguration());
+          standby.ApplyConfiguration(new WarmStandbyConfiguration(protocol.Endpoint, backup)
+          {
+            Timeout = configuration.WarmStandbyTimeout ?? 10000,
+            Attempts = configuration.WarmStandbyAttempts ?? 1
+          });
+          standbys.Add(configuration.Name, standby);
+        }
         return protocol;
       }
     }
@@ -65,6 +82,8 @@ namespace Torravan.Platform.ApplicationBlocks.Commons.Protocols
       {
         if (name == null || !protocols.TryGetValue(name, out protocol)) return;
         protocols.Remove(name);
+        standbys.Remove(name);
+        monitored.Remove(protocol);
       }
       protocol.Opened -= OnOpened;
       protocol.Closed -= OnClosed;
@@ -72,8 +91,24 @@ namespace Torravan.Platform.ApplicationBlocks.Commons.Protocols
       protocol.Dispose();
     }
 
+    /// <summary>
+    /// The warm standby service of a protocol registered with FaultToleranceMode.WarmStandby,
+    /// else null.
+    /// </summary>
+    public WarmStandbyService GetWarmStandbyService(string name)
+    {
+      lock (protocols) { WarmStandbyService standby; return name != null && standbys.TryGetValue(name, out standby) ? standby : null; }
+    }
+
     private void OnOpened(object sender, EventArgs e)
     {
+      WarmStandbyService standby = null;
+      lock (protocols)
+      {
+        foreach (var pair in protocols)
+          if (pair.Value == sender && monitored.Add(pair.Value)) standbys.TryGetValue(pair.Key, out standby);
+      }
+      if (standby != null) standby.StartMonitoring();
       var handler = ProtocolOpened;
       if (handler != null) handler(this, new ProtocolEventArgs((IProtocol)sender));
     }

@@ -42,8 +42,8 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObject
   {
     internal CfgDeltaAgentGroup(IConfService service, XElement xml) : base(service, xml) { }
     public CfgDeltaGroup DeltaGroupInfo { get { return Struct<CfgDeltaGroup>(); } }
-    public ICollection<int> AddedAgents { get { return Dbids("AddedAgentDBIDs"); } }
-    public ICollection<int> DeletedAgents { get { return Dbids("DeletedAgentDBIDs"); } }
+    public ICollection<CfgPerson> AddedAgents { get { return Links<CfgPerson>(); } }
+    public ICollection<CfgPerson> DeletedAgents { get { return Links<CfgPerson>(); } }
   }
 
   public class CfgDeltaGroup : CfgBase

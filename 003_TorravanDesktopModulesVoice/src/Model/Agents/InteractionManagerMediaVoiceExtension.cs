@@ -5,6 +5,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Agents
 {

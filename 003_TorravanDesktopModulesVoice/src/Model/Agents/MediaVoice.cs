@@ -38,7 +38,6 @@ using Torravan.Enterprise.Protocols;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Interaction;
-using Torravan.Enterprise.Services.Outbound;
 using Torravan.Enterprise.Model.ComponentModel;
 
 
@@ -49,25 +48,18 @@ using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Commands;
 using Torravan.Desktop.Modules.Core.IWException;
 using Torravan.Desktop.Modules.Core.SDK;
 using Torravan.Desktop.Modules.Core.Model;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Agents.ActionCode;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
-using Torravan.Desktop.Modules.Core.Model.Partitions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Configurations;
 using Torravan.Desktop.Modules.Core.DataCenter;
-using Torravan.Desktop.Modules.Core.Partitions;
-using Torravan.Desktop.Modules.Core.SDK.Commands;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.Protocol;
-using Torravan.Desktop.Modules.Core.Model.Contacts.Organizations;
 
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Windows.Setup;
 
 using Torravan.Desktop.Modules.Voice.DisplayFormat;
 using Torravan.Desktop.Modules.Voice.Model.DialPlan;
@@ -407,10 +399,10 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
         /// <value>The IM service.</value>
         public IIMService IMService { get; set; }
 
-        private Torravan.Enterprise.Commons.Collections.KeyValueCollection CreateDNUserProperties()
+        private Torravan.Platform.Commons.Collections.KeyValueCollection CreateDNUserProperties()
         {
             IConfigManager configManager = Container.Resolve<IConfigManager>();
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection config = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+            Torravan.Platform.Commons.Collections.KeyValueCollection config = new Torravan.Platform.Commons.Collections.KeyValueCollection();
             // Every key starting with "cluster.dn." is passed with the prefix removed, e.g.
             // "cluster.dn.mode" becomes "mode".
             foreach (string keyname in configManager.AllKeys)
@@ -1360,7 +1352,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
         }
 
         public bool MakeCall(string phoneNumber, string location, MakeCallType makeTypeCall, 
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection userData, Torravan.Enterprise.Commons.Collections.KeyValueCollection reasons, Torravan.Enterprise.Commons.Collections.KeyValueCollection extensions, 
+            Torravan.Platform.Commons.Collections.KeyValueCollection userData, Torravan.Platform.Commons.Collections.KeyValueCollection reasons, Torravan.Platform.Commons.Collections.KeyValueCollection extensions, 
             string correlatorData)
         {
             return MakeCall(phoneNumber, location, makeTypeCall, 
@@ -1372,7 +1364,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
         /// sent.
         /// </summary>
         public bool MakeCall(string phoneNumber, string location, MakeCallType makeTypeCall, 
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection userData, Torravan.Enterprise.Commons.Collections.KeyValueCollection reasons, Torravan.Enterprise.Commons.Collections.KeyValueCollection extensions, 
+            Torravan.Platform.Commons.Collections.KeyValueCollection userData, Torravan.Platform.Commons.Collections.KeyValueCollection reasons, Torravan.Platform.Commons.Collections.KeyValueCollection extensions, 
             string correlatorData, bool synchrone)
         {
             try
@@ -1409,7 +1401,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                     else
                     {
                         // Without userData, a new collection is created just to carry the number.
-                        userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                        userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                         userData["PhoneNumber"] = phoneNumber;
                         if (log.IsInfoEnabled)
                         {
@@ -1454,8 +1446,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
             }
         }
 
-        public bool MakeIM(string destination, string location, MakeCallType makeTypeCall, Torravan.Enterprise.Commons.Collections.KeyValueCollection userData,
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection reasons, Torravan.Enterprise.Commons.Collections.KeyValueCollection extensions, string correlatorData)
+        public bool MakeIM(string destination, string location, MakeCallType makeTypeCall, Torravan.Platform.Commons.Collections.KeyValueCollection userData,
+            Torravan.Platform.Commons.Collections.KeyValueCollection reasons, Torravan.Platform.Commons.Collections.KeyValueCollection extensions, string correlatorData)
         {
 
             try
@@ -2263,7 +2255,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                     args["Channel"] = Channel;
                     args["Queue"] = Queue;
                     args["WorkMode"] = WorkMode.Unknown;
-                    args["Reasons"] = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                    args["Reasons"] = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                     args["Media"] = this;
                     commandManager.GetChainOfCommandByName("MediaVoiceReady").Execute(args);
                 }

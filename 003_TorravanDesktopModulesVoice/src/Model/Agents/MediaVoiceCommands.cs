@@ -7,6 +7,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Extensions;
@@ -60,8 +61,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 Queue: System.String|
                 WorkMode: Torravan.Enterprise.Model.Identity.WorkMode|
                 Password: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class LogOnVoiceCommand : MediaVoiceCommand
     {
         public LogOnVoiceCommand(IUnityContainer container) : base(container)
@@ -191,8 +192,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 Queue: System.String|
                 Password: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class LogOffVoiceCommand : MediaVoiceCommand
     {
         public LogOffVoiceCommand(IUnityContainer container) : base(container)
@@ -258,8 +259,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 Queue: System.String|
                 WorkMode: Torravan.Enterprise.Model.Identity|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class ReadyVoiceCommand : MediaVoiceCommand
     {
         public ReadyVoiceCommand(IUnityContainer container) : base(container)
@@ -320,8 +321,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 Queue: System.String|
                 WorkMode: Torravan.Enterprise.Model.Identity|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class NotReadyVoiceCommand : MediaVoiceCommand
     {
         public NotReadyVoiceCommand(IUnityContainer container) : base(container)
@@ -379,8 +380,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
     [ElementOfCommand(parameters = @"EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class DNDOnVoiceCommand : MediaVoiceCommand
     {
         public DNDOnVoiceCommand(IUnityContainer container) : base(container)
@@ -430,8 +431,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
     [ElementOfCommand(parameters = @"EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class DNDOffVoiceCommand : MediaVoiceCommand
     {
         public DNDOffVoiceCommand(IUnityContainer container) : base(container)

@@ -16,9 +16,7 @@ using Tomers.WPF.Localization;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Extensions;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Audit;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
-using Torravan.Desktop.Modules.Core.Media;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
@@ -706,7 +704,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 			    // mixed one, so its format may be set more than once.
 			    var voice = res.Cast<IMediaVoice>().Where(value => value.IsMediaCapacity("voice"));
 			    var im = res.Cast<IMediaVoice>().Where(value => value.IsMediaCapacity("im"));
-			    var voiceIM = res.Cast<IMediaVoice>().Where(value => value.IsMediaCapacities("im", "voice"));
+			    var voiceIM = res.Cast<IMediaVoice>().Where(value => value.IsMediaCapacities(new[] { "im", "voice" }));
 
 			    SetName(voice);
                 SetName(im);

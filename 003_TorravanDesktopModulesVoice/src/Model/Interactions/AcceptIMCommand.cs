@@ -4,13 +4,11 @@ using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Authentication;
 
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions

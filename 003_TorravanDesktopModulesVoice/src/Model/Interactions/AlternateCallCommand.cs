@@ -12,8 +12,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     /// Alternate the current call.
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class AlternateCallCommand : InteractionVoiceCommand
     {
         /// <summary>
@@ -46,8 +46,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 // Swaps the held and active calls on the switch and leaves RecentMediaStatus
                 // unchanged.
                 voiceService.AlternateCall(interactionVoice.EntrepriseInteractionCurrent,
-                                           parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                           parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                           parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                           parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
                 return false;
             }
             catch (Exception exc)

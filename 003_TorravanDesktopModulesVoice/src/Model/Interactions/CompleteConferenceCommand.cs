@@ -12,8 +12,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     /// Complete the current conference.
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class CompleteConferenceCommand : InteractionVoiceCommand
     {
         /// <summary>
@@ -48,8 +48,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                     // Returns false after the request is sent and true if the interaction is
                     // missing or the call throws.
                     voiceService.CompleteConference(interactionVoice.EntrepriseInteractionCurrent,
-                                                    parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                                    parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                                    parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                                    parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                     // Status moves from consult to conference, the same value the single-step
                     // conference sets.

@@ -12,8 +12,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     /// Complete the current transfer.
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class CompleteTransferCommand : InteractionVoiceCommand
     {
         /// <summary>
@@ -48,8 +48,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                     // Returns false after the request is sent and true if the interaction is
                     // missing or the call throws.
                     voiceService.CompleteTransfer(interactionVoice.EntrepriseInteractionCurrent,
-                                                  parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                                  parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                                  parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                                  parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                     // Status moves from consult, set when the transfer was started, to transfer.
                     parameters["RecentMediaStatus"] = "transfer";

@@ -10,7 +10,6 @@ using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using System.Text.RegularExpressions;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.SDK.Core;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
@@ -76,7 +75,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             this.switchNameToDbid = new Dictionary<string, int>();
             // The handler subscription keeps this instance referenced by the interaction manager
             // for the manager's lifetime. Nothing in this class unsubscribes.
-            this.interactionManager.InteractionClosed += new EventHandler<Infrastructure.EventArgs<IInteraction>>(interactionManager_InteractionClosed);
+            this.interactionManager.InteractionClosed += new EventHandler<Infrastructure.EventArgs<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction>>(interactionManager_InteractionClosed);
         }
 
 
@@ -474,7 +473,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
         }
 
         #endregion
-        void interactionManager_InteractionClosed(object sender, Infrastructure.EventArgs<IInteraction> e)
+        void interactionManager_InteractionClosed(object sender, Infrastructure.EventArgs<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction> e)
         {
             string interactionKey = e.Value.InteractionId;
 

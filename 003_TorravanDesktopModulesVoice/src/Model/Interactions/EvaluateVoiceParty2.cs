@@ -492,7 +492,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       return null;
     }
 
-    void interactionManager_InteractionClosed(object sender, EventArgs<IInteraction> e)
+    void interactionManager_InteractionClosed(object sender, EventArgs<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction> e)
     {
       // Drops every DN cache entry whose key begins with the closed interaction's id.
       var interactionId = e.Value.InteractionId;

@@ -265,8 +265,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
 
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class AnswerCallCommand : InteractionVoiceCommand
     {
         public AnswerCallCommand(IUnityContainer container)
@@ -293,8 +293,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                         try
                         {
                             voiceService.HoldCall(iVoice.EntrepriseInteractionCurrent,
-                                parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
                         }
                         catch (Exception e)
                         {
@@ -315,7 +315,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 else 
                 {
                     voiceService.AnswerCall(interactionVoice.EntrepriseInteractionCurrent,
-                                            parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);                
+                                            parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection);                
                 }
 
                 return false;
@@ -331,8 +331,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class ReleaseCallCommand : InteractionVoiceCommand
     {
         public ReleaseCallCommand(IUnityContainer container)
@@ -350,8 +350,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 if(!interactionVoice.IsIdle)
                 {
                     voiceService.ReleaseCall(interactionVoice.EntrepriseInteractionCurrent,
-                                            parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                            parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                            parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                            parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
                 }
                 else
                 {
@@ -371,8 +371,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
                 OtherDn: System.String|
                 OtherDnLocation: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class RedirectCallCommand : InteractionVoiceCommand
     {
         public RedirectCallCommand(IUnityContainer container)
@@ -397,8 +397,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 string otherDn = parameters.TryGetValue("OtherDn") as string;
                 string otherDnLocation = parameters.TryGetValue("OtherDnLocation") as string;
                 string rejectMethod = parameters.TryGetValue("RejectMethod") as string;
-                var reasons = parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
-                var extensions = parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                var reasons = parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection;
+                var extensions = parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection;
 
                 // The context is added before any switch request so its guid can be passed with
                 // that request. It is registered whether or not the request later succeeds, and it
@@ -476,7 +476,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                                 // in place.
                                 if (extensions == null)
                                 {
-                                    extensions = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                                    extensions = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                                 }
                                 // In the pullback path the transfer is sent with an empty OtherDN
                                 // and only the location. The "iscc-xaction-type" extension carries
@@ -533,8 +533,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
 
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class HoldCallCommand : InteractionVoiceCommand
     {
         public HoldCallCommand(IUnityContainer container)
@@ -550,8 +550,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             try
             {
                 voiceService.HoldCall(interactionVoice.EntrepriseInteractionCurrent,
-                                            parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                            parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                            parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                            parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
             }
             catch (Exception e)
             {
@@ -565,8 +565,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
 
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class RetrieveCallCommand : InteractionVoiceCommand
     {
         public RetrieveCallCommand(IUnityContainer container)
@@ -582,8 +582,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             try
             {
                 voiceService.RetrieveCall(interactionVoice.EntrepriseInteractionCurrent,
-                                            parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                            parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                            parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                            parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                 return false;
             }
@@ -597,8 +597,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
 
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class ResumeCommand : InteractionVoiceCommand
     {
         public ResumeCommand(IUnityContainer container)
@@ -633,8 +633,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                                 log.InfoFormat("ResumeCommand by AlternateCall {0}", iVoice);
 
                                 voiceService.AlternateCall(iVoice.EntrepriseInteractionCurrent,
-                                                            parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                                            parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                                            parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                                            parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
                             }
                             catch (Exception e)
                             {
@@ -653,8 +653,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                                 log.InfoFormat("ResumeCommand by HoldCall {0}", iVoice);
 
                                 voiceService.HoldCall(iVoice.EntrepriseInteractionCurrent,
-                                                      parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                                      parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                                      parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                                      parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                             }
                             catch (Exception e)
@@ -673,8 +673,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                     log.InfoFormat("ResumeCommand by RetrieveCall {0}", interactionVoice);
 
                     voiceService.RetrieveCall(interactionVoice.EntrepriseInteractionCurrent,
-                                                parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                                                parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                                                parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                                                parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                 }
                 catch (Exception e)

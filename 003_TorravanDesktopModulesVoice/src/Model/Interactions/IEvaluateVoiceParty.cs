@@ -7,12 +7,9 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
-using Torravan.Desktop.Modules.Core.Model.MediaConfiguration;
 using Torravan.Desktop.Modules.Core.Model.Configuration;
-using Torravan.Desktop.Modules.Core.Sequence;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Configuration;
 using Torravan.Desktop.Modules.Voice.DisasterRecovery;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions

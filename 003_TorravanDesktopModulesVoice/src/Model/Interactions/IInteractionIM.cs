@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Dialog;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Core.Model.Dialog;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using System.Collections.ObjectModel;
@@ -16,7 +14,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
    /// <summary>
    /// Instant-messaging interaction, with the flags that enable its toolbar actions.
    /// </summary>
-   public interface IInteractionIM : IInteraction, INotifyPropertyChanged
+   public interface IInteractionIM : Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction, INotifyPropertyChanged
    {
        IDevice[] Device { get; }
        String PhoneNumber { get; }

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Dialog;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
-using Torravan.Desktop.Modules.Core.Model.Dialog;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Model.Device;
@@ -16,7 +14,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     /// Voice call interaction: its parties, connection id and the flags that turn each call action
     /// on or off.
     /// </summary>
-    public interface IInteractionVoice : IInteraction, INotifyPropertyChanged
+    public interface IInteractionVoice : Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction, INotifyPropertyChanged
     {
         IList<Party> Parties { get; }
 

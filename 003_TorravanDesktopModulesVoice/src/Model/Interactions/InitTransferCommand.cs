@@ -5,9 +5,8 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Windows.Services.Keys;
-using Torravan.Desktop.Modules.Windows.Settings;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
@@ -22,9 +21,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
                 Destination: System.String|
                 Location: System.String|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
 				CorrelatorData:System.String")]
     class InitTransferCommand : InteractionVoiceCommand
     {

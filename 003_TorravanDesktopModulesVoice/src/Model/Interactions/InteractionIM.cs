@@ -16,6 +16,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Model.Device;

@@ -5,6 +5,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
@@ -14,7 +15,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Interactions.FormatDataTracking;
 
 using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 

@@ -4,7 +4,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Protocols.Manager;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {
@@ -24,7 +24,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
         /// <summary>
         /// Only the body's IdType is used; a null envelope or body throws here.
         /// </summary>
-        public IInteraction CreateInteraction(IEnvelope<IInteraction> tsp)
+        public IInteraction CreateInteraction(IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> tsp)
         {
             return CreateInteraction(tsp.Body.IdType);
         }

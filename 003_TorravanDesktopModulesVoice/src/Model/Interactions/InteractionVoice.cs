@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core;
-using Torravan.Desktop.Modules.Core.Events;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
@@ -26,16 +25,15 @@ using Torravan.Enterprise.Services;
 using Torravan.Desktop.Infrastructure.Configuration;
 using System.Threading.Tasks;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core.Sounds;
-using Torravan.Desktop.Modules.Core.Model.Capability;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
-using Torravan.Desktop.Modules.Core.Resources;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer;
@@ -472,7 +470,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 			asyncDelegatePublisher.Stop();
 		}
 
-		public override bool SetAttachedData(Torravan.Enterprise.Commons.Collections.KeyValueCollection attacheddata)
+		public override bool SetAttachedData(Torravan.Platform.Commons.Collections.KeyValueCollection attacheddata)
 		{
 			if (voiceService != null && EntrepriseInteractionCurrent != null)
 			{

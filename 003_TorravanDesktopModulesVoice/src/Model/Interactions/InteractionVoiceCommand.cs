@@ -5,6 +5,7 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Core;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Services;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torravan.Enterprise.Model.Voice;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {

@@ -6,9 +6,8 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Commons.Timing;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
@@ -35,9 +34,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 Destination: System.String|
                 Location: System.String|
                 MakeCallType: Torravan.Entreprise.Interaction.MakeCallType|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class MakeIMCommand : InteractionVoiceCommand
 	{
 		public MakeIMCommand(IUnityContainer container)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Timing;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Parties;
 using Torravan.Enterprise.Extensions;
 using Microsoft.Practices.Unity;
 
@@ -16,8 +16,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements Reconnect Call associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class ReconnectCallCommand : InteractionVoiceCommand
   {
     public ReconnectCallCommand(IUnityContainer container)
@@ -54,8 +54,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 interaction.EntrepriseInteractionCurrent,
                 parentInteraction.EntrepriseInteractionCurrent,
                 interaction.Media.Channel,
-                parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
             }
             catch (System.Exception exc)
             {
@@ -74,8 +74,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             {
               voiceService.ReleaseCall(
                    interaction.EntrepriseInteractionCurrent,
-                   parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                   parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                   parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                   parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
             }
             catch (System.Exception exc)
             {
@@ -109,8 +109,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
               interaction.ChildInteractions[0].EntrepriseInteractionCurrent,
               interaction.EntrepriseInteractionCurrent,
                 interaction.Media.Channel,
-              parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-              parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+              parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+              parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
           }
           catch (System.Exception exc)
           {
@@ -133,8 +133,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements SetMuteOn associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                                    Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                                    Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                                    Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                                    Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class MuteOnCommand : InteractionVoiceCommand
   {
     public MuteOnCommand(IUnityContainer container)
@@ -151,8 +151,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
         // Like the other single-request commands here, this returns false when the request was
         // sent and true when the voice service threw. The exception is logged, not rethrown.
         voiceService.SetMuteOn(interaction.EntrepriseInteractionCurrent,
-                    parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                    parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                    parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                    parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
         return false;
       }
       catch (System.Exception exc)
@@ -168,8 +168,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements SetMuteOff associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
-                                    Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                                    Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                                    Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                                    Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class MuteOffCommand : InteractionVoiceCommand
   {
     public MuteOffCommand(IUnityContainer container)
@@ -184,8 +184,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       try
       {
         voiceService.SetMuteOff(interaction.EntrepriseInteractionCurrent,
-                    parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                    parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                    parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                    parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
         return false;
       }
       catch (System.Exception exc)
@@ -202,8 +202,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
                 DtmfDigits: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class SendDTMFCommand : InteractionVoiceCommand
   {
     public SendDTMFCommand(IUnityContainer container)
@@ -222,8 +222,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       try
       {
         voiceService.SendDtmf(interaction.EntrepriseInteractionCurrent, dtmfDigits,
-          parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-          parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+          parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+          parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
 
         return false;
       }
@@ -281,8 +281,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements DeleteFromConference associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.Party|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class DeleteFromConferenceCommand : InteractionVoiceCommand
   {
     public DeleteFromConferenceCommand(IUnityContainer container)
@@ -300,8 +300,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
         // The party's own interaction supplies the call, and the party name identifies which
         // conference member to remove.
         voiceService.DeleteFromConference(partyToDelete.Interaction.EntrepriseInteractionCurrent, partyToDelete.Name,
-                parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
         return false;
       }
       catch (System.Exception exc)
@@ -319,8 +319,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements ListenDisconnect associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.Party|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class ListenDisconnectCommand : InteractionVoiceCommand
   {
     public ListenDisconnectCommand(IUnityContainer container)
@@ -338,8 +338,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
         // Listen-disconnect and listen-reconnect both address a conference member by name on the
         // party's interaction.
         voiceService.ListenDisconnect(partyToDisconnect.Interaction.EntrepriseInteractionCurrent, partyToDisconnect.Name,
-                parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
         return false;
       }
       catch (System.Exception exc)
@@ -357,8 +357,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
   /// Implements ListenReconnect associated with Interaction Voice
   /// </summary>
   [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.Party|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class ListenReconnectCommand : InteractionVoiceCommand
   {
     public ListenReconnectCommand(IUnityContainer container)
@@ -374,8 +374,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       try
       {
         voiceService.ListenReconnect(partyToConnect.Interaction.EntrepriseInteractionCurrent, partyToConnect.Name,
-                parameters.TryGetValue("Reasons") as Enterprise.Commons.Collections.KeyValueCollection,
-                parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+                parameters.TryGetValue("Reasons") as Platform.Commons.Collections.KeyValueCollection,
+                parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
 
         return false;
       }
@@ -397,9 +397,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                 Destination: System.String|
                 Location: System.String|
                 MakeCallType: Torravan.Entreprise.Interaction.MakeCallType|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
   internal class MakeCallCommand : MediaVoiceCommand
   {
     public MakeCallCommand(IUnityContainer container)
@@ -433,8 +433,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
           {
             container.Resolve<Torravan.Enterprise.Model.ServiceModel.IEnterpriseServiceProvider>().Resolve<Torravan.Enterprise.Services.IVoiceService>("voiceService").HoldCall(
               interVoice.EntrepriseInteractionCurrent,
-              parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-              parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+              parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+              parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection);
           }
           catch (System.Exception exc)
           {
@@ -488,9 +488,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       vMedia.MakeCall(parameters.TryGetValue("Destination") as string,
         parameters.TryGetValue("Location") as string,
         (Torravan.Enterprise.Model.Interaction.MakeCallType)parameters.TryGetValue("MakeCallType"),
-        parameters.TryGetValue("UserData") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-        parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-        parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
+        parameters.TryGetValue("UserData") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+        parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+        parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection,
         correlatorDataToSent, manageAnswerCallAfterMakeCallOrConsult);
 
       {
@@ -504,7 +504,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             var pIS = container.Resolve<Torravan.Enterprise.Model.ServiceModel.IEnterpriseServiceProvider>();
             var theVoiceService = pIS.Resolve<Torravan.Enterprise.Services.IVoiceService>("voiceService");
             theVoiceService.AnswerCall(new[] { vMedia.Device }, vMedia.Channel,
-              parameters.TryGetValue("Reasons") as Torravan.Enterprise.Commons.Collections.KeyValueCollection, correlatorData);
+              parameters.TryGetValue("Reasons") as Torravan.Platform.Commons.Collections.KeyValueCollection, correlatorData);
           }
         }
       }

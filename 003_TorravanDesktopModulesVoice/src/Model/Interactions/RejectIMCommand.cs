@@ -14,9 +14,9 @@ using Torravan.Enterprise.Extensions;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Enterprise.Commons.Timing;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {
@@ -26,8 +26,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 	[ElementOfCommand(
 		parameters=@"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionIM|
                 RejectReason: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class RejectIMCommand : InteractionVoiceCommand
 	{
 		public RejectIMCommand(IUnityContainer container)

@@ -6,11 +6,9 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Commons.Timing;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Plugin;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
@@ -20,7 +18,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {
@@ -29,8 +26,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 	/// </summary>
 	[ElementOfCommand(
 		parameters=@"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionIM|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class ReleaseIMCommand : InteractionVoiceCommand
 	{
 		public ReleaseIMCommand(IUnityContainer container)

@@ -5,11 +5,9 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Enterprise.Commons.Timing;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

@@ -2,18 +2,17 @@ using System;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Core.Commands;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Commons.Protocols;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {
     /// <summary>
     /// Set a generated global call UUID to the UserData KeyValueCollection
     /// </summary>
-    [ElementOfCommand(parameters = "UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+    [ElementOfCommand(parameters = "UserData: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class SetCallMonitoringGlobalCallUUIDCommand : IElementOfCommand
     {
         /// <summary>

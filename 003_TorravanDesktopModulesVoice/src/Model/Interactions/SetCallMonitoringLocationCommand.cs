@@ -1,18 +1,17 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Core.Commands;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Commons.Protocols;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 {
     /// <summary>
     /// Set the location of an IInteractionParty to the Extensions KeyValueCollection
     /// </summary>
-    [ElementOfCommand(parameters = "Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+    [ElementOfCommand(parameters = "Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class SetCallMonitoringLocationCommand : IElementOfCommand
     {
         private ILogger log;

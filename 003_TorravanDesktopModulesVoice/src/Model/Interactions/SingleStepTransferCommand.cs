@@ -2,9 +2,8 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Windows.Services.Keys;
-using Torravan.Desktop.Modules.Windows.Settings;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Platform.Commons.Logging;
 using System;
@@ -20,9 +19,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionVoice|
                 Destination: System.String|
                 Location: System.String|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class SingleStepTransferCommand : InteractionVoiceCommand
     {
         /// <summary>

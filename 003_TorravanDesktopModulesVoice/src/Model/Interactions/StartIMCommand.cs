@@ -4,11 +4,8 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Commons;
-using Torravan.Enterprise.Commons.Timing;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Agent;
-using Torravan.Enterprise.Model.Routing;
 
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Services;
@@ -18,7 +15,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Windows;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Enterprise.Interaction;
 

@@ -14,13 +14,11 @@ using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Enterprise.Model.Contacts;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.Contacts;
-using Torravan.Enterprise.Services.Outbound;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Configuration.Protocols.Types;
@@ -189,7 +187,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 // ACTION USING ROUTING BASED
                 callNumber = GetVoiceBaseRoutingPoints(
                     switchName,
-                    CoreOptions.Default.IntercommunicationVoiceRoutingBasePoint());
+                    CoreOptions.Default.IntercommunicationVoiceRoutingBasePoint(new string[0]));
 
                 // With no routing point set for this switch, the call cannot go through the
                 // strategy, so the request fails and an alert names the switch.
@@ -333,7 +331,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                                 // A ProtocolException is taken to mean the config server cannot be
                                 // reached; the user gets the same alert as on a disconnect.
                                 cfgDNRoutingPoint = this.configurationService.RetrieveObject<CfgDN>(
-                                    new CfgDNQuery { Dbid = objectDbid, DnType = CfgDNType.RoutingPoint });
+                                    new CfgDNQuery { Dbid = objectDbid, DnType = CfgDNType.CFGRoutingPoint });
                             }
                             catch (ProtocolException exGetObject)
                             {
@@ -400,7 +398,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                             // a config server alert.
                             cfgDNAcdQueue = this.configurationService.
                                 RetrieveObject<CfgDN>(
-                                new CfgDNQuery { Dbid = objectDbid, DnType = CfgDNType.ACDQueue });
+                                new CfgDNQuery { Dbid = objectDbid, DnType = CfgDNType.CFGACDQueue });
                         }
                         catch (ProtocolException exGetObject)
                         {

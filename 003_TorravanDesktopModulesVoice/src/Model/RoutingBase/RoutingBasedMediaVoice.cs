@@ -25,7 +25,7 @@ using Torravan.Platform.Configuration.Protocols.Types;
 
 using Torravan.Enterprise.Model.Interaction;
 
-using KeyValueCollection = Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+using KeyValueCollection = Torravan.Platform.Commons.Collections.KeyValueCollection;
 namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
 {
     /// <summary>
@@ -185,7 +185,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             else
             {
                 ivrCallRoutingBasePoint = CoreOptions.Default.IntercommunicationVoiceRoutingBasePoint(new string[0]);
-                useVoiceBase = UseVoiceRoutingBase(request, target);
+                useVoiceBase = UseVoiceRoutingBase(request, target, null, null, null);
             }
 
             // With strategy routing, the destination is the routing point configured for the

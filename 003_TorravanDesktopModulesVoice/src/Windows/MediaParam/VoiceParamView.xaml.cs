@@ -12,8 +12,6 @@ using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Configuration;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Configuration;
-using Torravan.Desktop.Modules.Core.View.Session;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Event;

@@ -9,14 +9,15 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Core.Interactions.ContextMenuManager;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Windows.Event;

@@ -21,7 +21,8 @@ namespace Torravan.Enterprise.Model.Interaction
         ENGAGED_POWER = 7,
         PROGRESSIVE_GVP = 8,
         PREDICTIVE_GVP = 9,
-        POWER_GVP = 10
+        POWER_GVP = 10,
+        AUTO_CALLBACK = 11
     };
 
     public enum CampaignState : int

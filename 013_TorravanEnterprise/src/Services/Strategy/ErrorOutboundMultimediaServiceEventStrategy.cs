@@ -33,7 +33,7 @@ namespace Torravan.Enterprise.Services.Strategy
 
 		private readonly string m_name;
 		private string m_description;
-		private StrategyType m_type = StrategyType.AllServices;
+		private StrategyType m_type = StrategyType.Request;
 		private bool m_ExitOnError = false;
 		private bool m_Enabled = true;
 		private bool m_Spawn = false;

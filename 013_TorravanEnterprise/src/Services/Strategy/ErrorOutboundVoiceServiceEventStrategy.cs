@@ -36,7 +36,7 @@ namespace Torravan.Enterprise.Services.Strategy
         private readonly string m_name;
         private string m_description;
         private bool m_ExitOnError;
-        private StrategyType m_type = StrategyType.Normal;
+        private StrategyType m_type = StrategyType.Request;
         private bool m_Enabled = true;
         private bool m_EventAllowed = true;
         private bool m_Spawn;

@@ -111,7 +111,7 @@ namespace Torravan.Enterprise.Services.Strategy
         private readonly string m_name;
         private string m_description;
         private bool m_ExitOnError = false;
-        private StrategyType m_type = StrategyType.ExitOnEvent;
+        private StrategyType m_type = StrategyType.Request;
         private bool m_Enabled = true;
         private bool m_Spawn = false;
         private bool m_EventAllowed = true;

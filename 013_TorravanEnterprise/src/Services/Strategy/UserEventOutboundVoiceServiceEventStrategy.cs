@@ -40,7 +40,7 @@ namespace Torravan.Enterprise.Services.Strategy
 
         private readonly string m_name;
         private string m_description;
-        private StrategyType m_type = StrategyType.Event;
+        private StrategyType m_type = StrategyType.Request;
         private bool m_Enabled = true;
         private bool m_ExitOnError;
         private bool m_EventAllowed = true;

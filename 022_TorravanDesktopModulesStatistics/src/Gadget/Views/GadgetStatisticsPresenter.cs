@@ -13,15 +13,12 @@ using Tomers.WPF.Localization;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Enumerations;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.Modules.Statistics.CallCenterStatistics;
 using Torravan.Desktop.Modules.Statistics.KPIs;
-using Torravan.Desktop.Modules.Statistics.Gadget.Controls;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Statistics.Gadget.Views.SingleStat;
-using Torravan.Desktop.Modules.Statistics.GadgetStatisticsExpander.gadget.Controls;
 
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;

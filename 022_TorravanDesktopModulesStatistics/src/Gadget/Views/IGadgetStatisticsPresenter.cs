@@ -1,4 +1,3 @@
-using Torravan.Desktop.Infrastructure.Services;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;

@@ -15,7 +15,6 @@ using System.Windows.Threading;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using System.Collections;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.SortOrders;
 using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Statistics.KPIs.Views

@@ -196,9 +196,9 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Contacted
             this.bundleParty = party;
             if (this.bundleParty != null)
             {
-                // Only a party whose type is still Undefined listens for PartyType changes. The
+                // Only a party whose type is still Unknown listens for PartyType changes. The
                 // handler detaches itself once the type becomes Customer or Remote.
-                if (bundleParty.PartyType == InteractionPartyType.Undefined)
+                if (bundleParty.PartyType == InteractionPartyType.Unknown)
                 {
                     // This flag is remembered so Release only detaches the PropertyChanged handler
                     // when it was attached here.
@@ -209,7 +209,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Contacted
                 {
                     // A later Add or Replace of ContactId in UserData recomputes the customer
                     // state and can send a new request.
-                    this.bundleParty.UserData.CollectionChanged += new NotifyCollectionChangedEventHandler(UserData_CollectionChanged);
+                    ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged += new NotifyCollectionChangedEventHandler(UserData_CollectionChanged);
                 }
             }
             // This can start the background request straight away when the party is already a
@@ -228,7 +228,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Contacted
                 {
                     // Removing a newly created delegate works because delegate equality compares
                     // target and method, not instance.
-                    this.bundleParty.UserData.CollectionChanged -= new NotifyCollectionChangedEventHandler(UserData_CollectionChanged);
+                    ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged -= new NotifyCollectionChangedEventHandler(UserData_CollectionChanged);
                 }
                 if (this.handlerBundleParty)
                 {
@@ -907,7 +907,7 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Contacted
                                     }
                                 }
                             };
-                            this.bundleParty.UserData.CollectionChanged += ncceh;
+                            ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged += ncceh;
                         }
                         else
                         {

@@ -34,6 +34,11 @@ namespace Torravan.Enterprise.Model.Channel
         IChannelManager CreateChannel(string name, IProtocolConfiguration protocolConfiguration);
 
         /// <summary>
+        /// A channel kept open on the configuration's endpoints, tried in turn (warm standby).
+        /// </summary>
+        IChannelManager CreateChannel(string name, IProtocolConfiguration2 protocolConfiguration);
+
+        /// <summary>
         /// EditorBrowsable Never hides these overloads from IntelliSense while they stay callable.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -30,6 +30,18 @@ namespace Torravan.Enterprise.Model.Channel
         event EventHandler Opened;
         event EventHandler SwitchedOver;
 
+        /// <summary>
+        /// A channel made from endpoints (warm standby) opened on one of them
+        /// (<see cref="WSOpenedEventArgs"/>).
+        /// </summary>
+        event EventHandler ChannelOpened;
+
+        /// <summary>
+        /// A channel made from endpoints opened on none of them in a round of tries
+        /// (<see cref="WSAllTriedUnsuccessfullyEventArgs"/>); it tries again after the retry delay.
+        /// </summary>
+        event EventHandler AllEndpointsTriedUnsuccessfully;
+
         [Obsolete("Since 8.1.4")]
         IMessageReceiver Receiver { get; set; }
         bool IsDisposed { get; }
@@ -44,6 +56,16 @@ namespace Torravan.Enterprise.Model.Channel
         
 		void Close();
         void Close(int milliseconds);
+
+        /// <summary>
+        /// Moves a channel made from endpoints to the endpoints of the configuration and opens it there.
+        /// </summary>
+        void DoSwitchover(IProtocolConfiguration2 configuration);
+
+        /// <summary>
+        /// Stops keeping the channel open and closes it.
+        /// </summary>
+        void Stop();
         int Send(IRequest request);
 		object GetProtocolRule { get; }
         IRequestManager Requests { get; }

@@ -32,6 +32,13 @@ namespace Torravan.Enterprise.Model.ComponentModel
         /// Highest defined value.
         /// </summary>
         [EnumMember()]
-        Vip = 4
+        Vip = 4,
+        /// <summary>
+        /// Parties shown on the incoming side, or seen from a queue.
+        /// </summary>
+        [EnumMember()]
+        Incoming = 5,
+        [EnumMember()]
+        VisibleFromQueue = 6
     }
 }

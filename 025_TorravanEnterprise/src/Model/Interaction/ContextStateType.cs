@@ -52,6 +52,18 @@ namespace Torravan.Enterprise.Model.Interaction
 		POSSIBLE,
 		Finished,
 		Cancelled,
+		THIS_ALERTING,
+		THIS_CLOSED,
+		THIS_INITIATING,
+		/// <summary>
+		/// The request failed: the server answered it with an error.
+		/// </summary>
+		Failed,
+		/// <summary>
+		/// A call is being made for the interaction, or its processing has started.
+		/// </summary>
+		MakeCall,
+		Started,
 	}
 
 }

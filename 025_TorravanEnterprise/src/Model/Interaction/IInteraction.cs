@@ -161,6 +161,16 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// Array of flags for action transitions, matching the member of the same name on IDevice.
 		/// </summary>
 		bool[] ActionsTransitions { get; }  
+
+		/// <summary>
+		/// The devices the interaction is on (its owner's).
+		/// </summary>
+		IEnumerable<Device.IDevice> Devices { get; }
+
+		/// <summary>
+		/// The party the call is presented for while it is offered (its originator); null when none.
+		/// </summary>
+		IParty PresentedInOriginator { get; }
 	}
 }
 
@@ -171,5 +181,27 @@ namespace Torravan.Enterprise.Model.Interaction
 	/// </summary>
 	public interface IOpenMediaInteraction : IInteraction
 	{
+		/// <summary>The media of the interaction server (email, chat, sms, a work item's).</summary>
+		string MediaType { get; }
+		string ParentID { get; }
+		string ThreadID { get; set; }
+		string Subject { get; set; }
+		/// <summary>The person (configuration DBID) the interaction belongs to; 0 for none.</summary>
+		int OwnerID { get; set; }
+		string AgentId { get; }
+		string PlaceId { get; }
+		bool IsInWorkflow { get; }
+		Visibility VisibilityMode { get; }
+		ICollection<string> InputQueues { get; }
+		ICollection<string> OutputQueues { get; }
+		string CategoryId { get; }
+		string CategoryRelevancy { get; }
+		IDictionary<string, string> SuggestedCategories { get; }
+		string CategoryIdUCS { get; set; }
+		bool IsCategoryApproved { get; set; }
+		/// <summary>The user data of the interaction.</summary>
+		KeyValueCollection AttachedDataInformation { get; }
+		/// <summary>The interaction server property of that name.</summary>
+		object GetAttributeInteraction(string name);
 	}
 }

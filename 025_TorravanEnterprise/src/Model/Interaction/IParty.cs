@@ -79,6 +79,11 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// True when this party has been identified.
 		/// </summary>
 		bool IsIdentified { get; } 
+
+		/// <summary>
+		/// True while the party is listen-disconnected (suspended) from the call.
+		/// </summary>
+		bool IsSuspended { get; }
 		#region Party Translation handler
 		/// <summary>
 		/// Translates the current Party according to the specified description.

@@ -20,5 +20,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		FixedMsg,
 		TelephonyIp,
 		Voice = MediaVoice,
+		ContactphoneVoice = MediaVoice,
+		ContactimTextImmediate = MediaIM,
 	}
 }

@@ -373,7 +373,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                     {
                         if (contextMedia.MediaOpenMedia.MediaState == mediaChannelState)
                         {
-                            if (mediaChannelState.State != Status.Unknown && mediaChannelState.State != Status.LogOut)
+                            if (mediaChannelState.State != Status.Unknown && mediaChannelState.State != Status.Logout)
                             {
                                 contextMedia.LogonEvent.Set();
                                 break;
@@ -408,7 +408,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
             Status mediaChannelStatus = e.MediaState.State;
             switch (mediaChannelStatus)
             {
-                case Status.Login:
+                case Status.Ready:
                     mediaVoice.Ready();
                     break;
                 case Status.NotReady:
@@ -558,7 +558,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
         private void WaitingLogOnOpenMedia(ContextMediaPreview context)
         {
             IMediaOpenMedia media = context.MediaOpenMedia;
-            if (media.IsLogOff || media.MediaState.State == Status.LogOut)
+            if (media.IsLogOff || media.MediaState.State == Status.Logout)
             {
                 // Reset before LogOn so a signal from an earlier log on cannot end the wait early.
                 context.LogonEvent.Reset();
@@ -609,7 +609,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                                               });
                         }
 
-                        if (mediaVoice.MediaState.State == Status.Login)
+                        if (mediaVoice.MediaState.State == Status.Ready)
                         {
                             ThreadPool.QueueUserWorkItem(new WaitCallback(UpdatOuboundPreviewMediaStateWorkItem),
                                    new UpdateStateContext
@@ -619,7 +619,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                                    });
                         }
 
-                        if (mediaVoice.MediaState.State == Status.AfterCallWork || mediaVoice.MediaState.State == Status.NotReady)
+                        if (mediaVoice.MediaState.State == Status.NotReadyAfterCallWork || mediaVoice.MediaState.State == Status.NotReady)
                         {
                             ThreadPool.QueueUserWorkItem(new WaitCallback(UpdatOuboundPreviewMediaStateWorkItem),
                                    new UpdateStateContext

@@ -280,7 +280,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
 
                 log.Debug("[.Camp.] media_PropertyChanged:: property MediaStatus changed on media " + thisMedia.Name);
 
-                if ((Torravan.Desktop.Modules.Core.Model.Agents.Status.LoggedOut.Equals(mediaState.State)) || (Torravan.Desktop.Modules.Core.Model.Agents.Status.OutOfService.Equals(mediaState.State)))
+                if ((Torravan.Desktop.Modules.Core.Model.Agents.Status.Logout.Equals(mediaState.State)) || (Torravan.Desktop.Modules.Core.Model.Agents.Status.OutOfService.Equals(mediaState.State)))
                 {
                     log.Debug("[.Camp.] media_PropertyChanged:: The new state of the media is Logout or OutOfService...");
 
@@ -1015,7 +1015,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
                 return;
             }
 
-            if ((campaign.ESdkCampaign.State == CampaignState.Started) || (campaign.ESdkCampaign.CampaignEvent == CAMPAIGN_STOPPED))
+            if ((campaign.ESdkCampaign.State == CampaignState.RUNNING) || (campaign.ESdkCampaign.CampaignEvent == CAMPAIGN_STOPPED))
             {
                 CampaignMode? modeBeforeLogout = campaign.ESdkCampaign.Mode;
                 if (campaign.ESdkCampaign.CampaignEvent == CAMPAIGN_STOPPED)
@@ -1027,8 +1027,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
                 {
                     switch (modeBeforeLogout)
                     {
-                        case CampaignMode.Power:
-                        case CampaignMode.AutoCallback:
+                        case CampaignMode.POWER:
+                        case CampaignMode.AUTO_CALLBACK:
                             campaign.IsItPossibleToRequestLogout = false;
                             break;
 

@@ -124,9 +124,9 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
             IEnvelope<IChainRecord> addRecordResult = outboundService.AddRecord(previewInteraction.OutboundChainRecord.Device, newRecord, null, null, 30000);
             if (addRecordResult != null)
             {
-                // Only UnrecoverableError counts as a failure. Any other context state continues.
+                // Only Error counts as a failure. Any other context state continues.
                 ContextStateType stateContext = addRecordResult.Header.CurrentContext.ContextState;
-                if (stateContext == ContextStateType.UnrecoverableError)
+                if (stateContext == ContextStateType.Error)
                 {
                     log.Debug("AddAndCallNewNumberOutboudRecordCommand... outboundService.AddRecord ERROR: " + addRecordResult.Header.Message);
                     sendAlertEventToDisplay(alertSection, "Outbound.NewNumberDialog.Error.AddRecordFails", addRecordResult.Header.Message);
@@ -146,7 +146,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
             if (getChainRecordResult != null)
             {
                 ContextStateType stateContext = getChainRecordResult.Header.CurrentContext.ContextState;
-                if (stateContext == ContextStateType.UnrecoverableError)
+                if (stateContext == ContextStateType.Error)
                 {
                     log.Debug("AddAndCallNewNumberOutboudRecordCommand... outboundService.GetChainedRecords ERROR: " + getChainRecordResult.Header.Message);
                     sendAlertEventToDisplay(alertSection, "Outbound.NewNumberDialog.Error.GetChainedRecordsFails", getChainRecordResult.Header.Message);
@@ -154,7 +154,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
                     return true;
                 }
                 
-                // Body is read without a null check once the state is not UnrecoverableError.
+                // Body is read without a null check once the state is not Error.
                 outboundChainUpdated = getChainRecordResult.Body;
                 if (outboundChainUpdated.Records != null
                     && outboundChainUpdated.Records.Count > 0)

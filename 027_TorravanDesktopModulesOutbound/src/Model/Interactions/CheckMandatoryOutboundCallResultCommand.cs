@@ -74,9 +74,9 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
             var outboundOptions = OutboundOptions.CreateNewInstance(interaction.ContextualConfigManager);
             if (outboundOptions.OutboundCallResultIsMandatory)
             {
-                // InfoUnknown is treated like no selection, so a mandatory result blocks closing
+                // UNKNOWN is treated like no selection, so a mandatory result blocks closing
                 // in either case.
-                if (callResult == null || callResult == CallResult.InfoUnknown)
+                if (callResult == null || callResult == CallResult.UNKNOWN)
                 {
                     log.Debug("CheckMandatoryOutboundCallResultCommand ... Outbound Call Result is Mandatory but Missing (null or unknown)! Stop the chain of command and display warning message to select a Call Result!");
                     // Later steps or callers can read this flag to know why the chain stopped.

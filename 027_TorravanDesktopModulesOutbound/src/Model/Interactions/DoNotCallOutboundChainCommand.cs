@@ -14,6 +14,7 @@ using Torravan.Desktop.Modules.Core.Model;
 
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions

@@ -1,6 +1,7 @@
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {

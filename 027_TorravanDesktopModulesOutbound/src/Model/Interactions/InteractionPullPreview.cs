@@ -914,7 +914,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
                         // Calling needs both the canMakeCall option and free voice capacity; with
                         // no agent the flag keeps its previous value, which is false after
                         // construction.
-                        IsItPossibleToCallRecord = OutboundOptions.Default.Task["InteractionWorkspace.Voice.canMakeCall"] && agent.HasMediaCapacity(ChannelType.Voice.ToString());
+                        IsItPossibleToCallRecord = OutboundOptions.Default.Task["InteractionWorkspace.Voice.canMakeCall"] && agent.HasMediaCapacity("voice");
                     }
                     IsItPossibleToRejectRecord = OutboundOptions.Default.Task["InteractionWorkspace.Outbound.canRejectRecord"];
                     IsItPossibleToCancelRecord = OutboundOptions.Default.Task["InteractionWorkspace.Outbound.canCancelRecord"];

@@ -24,6 +24,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {
@@ -452,7 +453,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
             outboundDummyParty.FormattedObject.OptionId = CoreOptions.Default.FormatCustomerParty;
             outboundDummyParty.FormattedObject.DefaultOptionFormat = CoreOptions.Default.FormatCustomerPartyDefaultOptionFormat;
             outboundDummyParty.RelatedInteraction = this;
-            outboundDummyParty.InteractionPartyType = InteractionPartyType.CUSTOMER;
+            outboundDummyParty.InteractionPartyType = InteractionPartyType.Customer;
             InteractionParties.Add(outboundDummyParty);
         }
 
@@ -542,7 +543,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
                 switch (EntrepriseInteractionCurrent.State)
                 {
                     case InteractionStateType.Inactive:
-                    case InteractionStateType.Released:
+                    case InteractionStateType.Release:
                     case InteractionStateType.Terminated:
                     // Active also counts as idle, since for a preview the agent is not yet on a
                     // call.

@@ -5,6 +5,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions

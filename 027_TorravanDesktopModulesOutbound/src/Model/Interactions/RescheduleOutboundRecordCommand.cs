@@ -9,6 +9,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {

@@ -18,6 +18,7 @@ using Torravan.Desktop.Modules.Core.Model;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
@@ -114,7 +115,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
                     if (!outboundRecordViewModel.ReadOnly)
                     {
                         // Unknown counts as missing, just like null.
-                        if (opt.OutboundCallResultIsMandatory && (callResult == null || (callResult != null && callResult == CallResult.Unknown)))
+                        if (opt.OutboundCallResultIsMandatory && (callResult == null || (callResult != null && callResult == CallResult.UNKNOWN)))
                         {
                             log.Debug("SetCallResultOutboundRecordCommand ... Outbound Call Result is Mandatory but Missing (null or unknown)! Stop the chain of command and display warning message to select a Call Result!");
 

@@ -17,6 +17,7 @@ using Torravan.Enterprise.Interaction;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Desktop.Modules.Windows.Event;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {
@@ -38,9 +39,9 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
         {
             log.Info("StartPreviewRecordOutboundCommand");
 
-            // No media and an outbound direction. The fourth argument is the preview interaction
+            // Voice media (the type the pull preview extension answers) and an outbound direction. The fourth argument is the preview interaction
             // type name the manager uses to build the interaction.
-            IInteractionType interactionType = new InteractionType(MediaContentType.None, MediaDirectionType.OUTBOUND, true, "OutboundRecordPreview");
+            IInteractionType interactionType = new InteractionType(MediaContentType.Voice, MediaDirectionType.Out, true, "OutboundRecordPreview");
 
             Dictionary<string, object> extraParameters = new Dictionary<string, object>();
             // The whole incoming parameters dictionary is handed on as the preview context, not a

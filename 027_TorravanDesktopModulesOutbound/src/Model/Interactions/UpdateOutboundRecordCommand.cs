@@ -8,6 +8,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 {

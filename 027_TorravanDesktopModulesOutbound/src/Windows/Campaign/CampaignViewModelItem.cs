@@ -101,7 +101,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 
 			switch (mode.Value)
 			{
-				case CampaignMode.Preview:
+				case CampaignMode.PREVIEW:
 					// Manual
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DeliveryModeManual", "Text");
 
@@ -123,27 +123,27 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 
 			switch (mode.Value)
 			{
-				case CampaignMode.Preview:
+				case CampaignMode.PREVIEW:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePreview", "Text");
-				case CampaignMode.Predictive:
+				case CampaignMode.PREDICTIVE:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePredictive", "Text");
-				case CampaignMode.Progressive:
+				case CampaignMode.PROGRESSIVE:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModeProgressive", "Text");
-				case CampaignMode.EngagedPredictive:
+				case CampaignMode.ENGAGED_PREDICTIVE:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModeEngagedPredictive", "Text");
-				case CampaignMode.EngagedProgressive:
+				case CampaignMode.ENGAGED_PROGRESSIVE:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModeEngagedProgressive", "Text");
-				case CampaignMode.Power:
+				case CampaignMode.POWER:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePower", "Text");
-				case CampaignMode.PushPreview:
+				case CampaignMode.PUSH_PREVIEW:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePushPreview", "Text");
-				case CampaignMode.EngagedPower:
+				case CampaignMode.ENGAGED_POWER:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModeEngagedPower", "Text");
-				case CampaignMode.ProgressiveGVP:
+				case CampaignMode.PROGRESSIVE_GVP:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModeProgressiveGVP", "Text");
-				case CampaignMode.PredictiveGVP:
+				case CampaignMode.PREDICTIVE_GVP:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePredictiveGVP", "Text");
-				case CampaignMode.PowerGVP:
+				case CampaignMode.POWER_GVP:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.DialingModePowerGVP", "Text");
 				default:
 					// the default string is the mode name.
@@ -198,9 +198,9 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 		{
 			switch (state)
 			{
-				case CampaignState.Started:
+				case CampaignState.RUNNING:
 					return "Common.Images.Campaign.StateRunning";
-				case CampaignState.Active:
+				case CampaignState.ACTIVE:
 					return "Common.Images.Campaign.StateActive";
 				default:
 					return null;
@@ -214,9 +214,9 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 		{
 			switch (state)
 			{
-				case CampaignState.Started:
+				case CampaignState.RUNNING:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.StatusRunning", "ToolTip");
-				case CampaignState.Active:
+				case CampaignState.ACTIVE:
 					return LanguageDictionary.Current.Translate<string>("Outbound.Campaign.MyCampaignsView.StatusActive", "ToolTip");
 				default:
 					return null;
@@ -337,7 +337,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 			// An Active campaign that has both an unload time and a pending timer shows the
 			// delayed-unload message. That message is formatted with the clean-timeout option in
 			// place of the plain Active tooltip.
-			if (campaign.State == CampaignState.Active && campaign.CampaignUnloadedTime != null && campaign.CampaignUnloadedTimer != null)
+			if (campaign.State == CampaignState.ACTIVE && campaign.CampaignUnloadedTime != null && campaign.CampaignUnloadedTimer != null)
 			{
 				ToolTipState = LanguageDictionary.Current.TranslateFormat("Outbound.Campaign.UnloadedDelayed", "ToolTip",
 																  OutboundOptions.Default.CampaignUnloadedCleanTimeout);
@@ -351,7 +351,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 
 		    // Get Record is possible only for a Preview campaign in the Started state.
 		    // PushPreview, or Preview while Active, gives false.
-		    if (campaign.Mode == CampaignMode.Preview && campaign.State == CampaignState.Started)
+		    if (campaign.Mode == CampaignMode.PREVIEW && campaign.State == CampaignState.RUNNING)
 		    {
 				IsGetRecordPossible = true;
 		    }

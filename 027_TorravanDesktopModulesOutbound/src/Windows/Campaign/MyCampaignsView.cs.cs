@@ -21,6 +21,8 @@ using System.Windows.Input;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
     /// <summary>
     /// Interaction logic for MyCampaignsView.xaml
     /// </summary>

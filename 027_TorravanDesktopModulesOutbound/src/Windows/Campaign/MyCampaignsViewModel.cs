@@ -509,11 +509,11 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 			CampaignViewModelItem ci1 = container.Resolve<CampaignViewModelItem>();
 			ci1.Name = "First Campaign";
 			ci1.Description = "This is the first campaign";
-			ci1.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.Preview);
-			ci1.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.Preview);
+			ci1.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PREVIEW);
+			ci1.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PREVIEW);
 			ci1.StrDate = DateTime.Now.ToString("G");
-			ci1.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.Started);
-			ci1.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.Started);
+			ci1.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.RUNNING);
+			ci1.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.RUNNING);
 			ci1.IsGetRecordPossible = true;
 			CampaignItems.Add(ci1);
 
@@ -521,11 +521,11 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 			CampaignViewModelItem ci2 = container.Resolve<CampaignViewModelItem>();
 			ci2.Name = "Last Campaign";
 			ci2.Description = "This is the last campaign";
-			ci2.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PushPreview);
-			ci2.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PushPreview);
+			ci2.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PUSH_PREVIEW);
+			ci2.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PUSH_PREVIEW);
 			ci2.StrDate = DateTime.Now.AddMinutes(30).ToString("G");
-			ci2.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.Active);
-			ci2.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.Active);
+			ci2.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.ACTIVE);
+			ci2.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.ACTIVE);
 			ci2.IsGetRecordPossible = false;
 			CampaignItems.Add(ci2);
 		}

@@ -1,6 +1,7 @@
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition
 {

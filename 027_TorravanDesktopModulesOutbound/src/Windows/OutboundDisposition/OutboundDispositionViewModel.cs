@@ -15,6 +15,7 @@ using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging ;
 
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition

@@ -5,6 +5,7 @@ using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 {

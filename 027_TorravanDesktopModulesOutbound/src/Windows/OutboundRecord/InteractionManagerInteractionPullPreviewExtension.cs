@@ -11,6 +11,7 @@ using Torravan.Desktop.Infrastructure ;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Platform.Commons.Logging;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
@@ -40,7 +41,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 
         #region IInteractionManagerInteractionExtension Members
 
-        public IInteraction CreateInteraction(IEnvelope<IInteraction> tsp)
+        public IInteraction CreateInteraction(IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> tsp)
         {
             // A missing envelope or body yields null, after logging an error.
             if ((tsp == null) || (tsp.Body == null))

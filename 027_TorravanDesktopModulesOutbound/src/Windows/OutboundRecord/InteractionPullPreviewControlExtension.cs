@@ -31,6 +31,8 @@ using Torravan.Desktop.WPFCommon;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
 	/// <summary>
 	/// Control extension for interactions of type "InteractionPullPreview": places the preview
 	/// toolbar, supplies icons and state labels, and fills the Origin case data entry.
@@ -322,7 +324,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 					if (((IInteractionPreview)interactionPullPreview).OutboundRecord != null)
 					{
 						phoneNumber = ((IInteractionPreview)interactionPullPreview).OutboundRecord.PhoneNumber;
-						isScheduled = ((IInteractionPreview)interactionPullPreview).OutboundRecord.ScheduledMode == CallBackType.ScheduledCallback;
+						isScheduled = ((IInteractionPreview)interactionPullPreview).OutboundRecord.ScheduledMode == CallBackType.Personal;
 					}
 					else
 					{
@@ -331,7 +333,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 							var e = interactionPullPreview.OutboundChainRecord.Records.GetEnumerator();
 							e.MoveNext();
 							phoneNumber = e.Current.PhoneNumber;
-							isScheduled = e.Current.ScheduledMode == CallBackType.ScheduledCallback;
+							isScheduled = e.Current.ScheduledMode == CallBackType.Personal;
 						}
 					}
 

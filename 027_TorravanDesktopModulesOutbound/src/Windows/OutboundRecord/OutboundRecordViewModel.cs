@@ -971,7 +971,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 
                                 caseData.DataValue = cfgToCaseData.DataToGraphicData(caseData.AdvancedConfig, o.ToString());
                                 break;
-                            case CfgFieldType.CFGFTType:
+                            case CfgFieldType.CFGFTRecordType:
                                 if (caseData.AdvancedConfig == null)
                                 {
                                     caseData.AdvancedConfig = new Dictionary<string, object>();
@@ -987,7 +987,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 
                                 caseData.DataValue = cfgToCaseData.DataToGraphicData(caseData.AdvancedConfig, o.ToString());
                                 break;
-                            case CfgFieldType.CFGFTStatus:
+                            case CfgFieldType.CFGFTRecordStatus:
                                 if (caseData.AdvancedConfig == null)
                                 {
                                     caseData.AdvancedConfig = new Dictionary<string, object>();
@@ -1003,7 +1003,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 
                                 caseData.DataValue = cfgToCaseData.DataToGraphicData(caseData.AdvancedConfig, o.ToString());
                                 break;
-                            case CfgFieldType.CFGFTCallResult:
+                            case CfgFieldType.CFGFTDialResult:
                                 if (caseData.AdvancedConfig == null)
                                 {
                                     caseData.AdvancedConfig = new Dictionary<string, object>();
@@ -1044,7 +1044,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             log.Debug("GetFieldInfo...");
             switch (field.Type)
             {
-                case CfgDataType.CFGDTDate:
+                case CfgDataType.CFGDTDateTime:
                     if (o == null)
                     {
                         log.Debug("Can't parse a null value into a DateTime");
@@ -1066,7 +1066,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                         return;
                     }
                     break;
-                case CfgDataType.CFGDTNumber:
+                case CfgDataType.CFGDTFloat:
                     if (o == null)
                     {
                         log.Debug("Can't parse a null value into a float");
@@ -1100,7 +1100,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                     ord.ReadOnly = true;
                     ord.DataValue = cfgToCaseData.DataToGraphicData(null, o.ToString());
                     return;
-                case CfgDataType.CFGDTInteger:
+                case CfgDataType.CFGDTInt:
                     // A boxed Int32 is passed as it is; anything else is parsed from its text.
                     if (o is Int32)
                     {
@@ -1137,7 +1137,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                         return;
                     }
                 case CfgDataType.CFGDTChar:
-                case CfgDataType.CFGDTVarchar:
+                case CfgDataType.CFGDTVarChar:
                     if (ord.AdvancedConfig == null)
                     {
                         ord.AdvancedConfig = new Dictionary<string, object>();
@@ -1288,8 +1288,8 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             if (switchedInteraction != null)
             {
                 // InteractionEventStatus.EventAttachedDataChanged
-                if ((e.ESDKInteraction.Header.CurrentContext.Reason & Commons.Contexts.ContextReason.AllAttachedData)
-                     == Commons.Contexts.ContextReason.AllAttachedData)
+                if ((e.ESDKInteraction.Header.CurrentContext.Reason & Torravan.Enterprise.Model.ComponentModel.BrokerActionReasonFlag.KVChanged)
+                     == Torravan.Enterprise.Model.ComponentModel.BrokerActionReasonFlag.KVChanged)
                 {
                     // Reached only when the event's context reason contains every AllAttachedData
                     // flag.
@@ -1633,7 +1633,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             // A missing list counts as valid.
             if (ListOfCaseData != null)
             {
-                bool isValid = caseDataHelper.IsCaseDataListValid(ListOfCaseData);
+                bool isValid = caseDataHelper.IsCaseDataListValid(new[] { ListOfCaseData });
                 if (log.IsDebugEnabled)
                 {
                     log.DebugFormat("OutboundRecordViewModel::IsCaseDataListValid: {0}", isValid);
@@ -1657,7 +1657,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             {
                 log.Debug("OutboundRecordViewModel::DiscardEditedValues");
             }
-            caseDataHelper.DiscardEditedValues(ListOfCaseData);
+            caseDataHelper.DiscardEditedValues(new[] { ListOfCaseData });
         }
 
         /// <summary>
@@ -1678,12 +1678,12 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             switch (outboundField.cfgField.FieldType)
             {
                 case CfgFieldType.CFGFTPhoneType:
-                case CfgFieldType.CFGFTType:
-                case CfgFieldType.CFGFTStatus:
-                case CfgFieldType.CFGFTCallResult:
+                case CfgFieldType.CFGFTRecordType:
+                case CfgFieldType.CFGFTRecordStatus:
+                case CfgFieldType.CFGFTDialResult:
                 case CfgFieldType.CFGFTPhone:
                 case CfgFieldType.CFGFTProcessed:
-                case CfgFieldType.CFGFTAttempts:
+                case CfgFieldType.CFGFTNumberOfAttempts:
                     break;
                 case CfgFieldType.CFGFTCallTime:
                 case CfgFieldType.CFGFTScheduledTime:
@@ -1778,7 +1778,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
             try
             {
                 // Numbers go back with the configured separator; see UpdateFloatToDatabaseFormat.
-                if (outboundField.cfgField.Type == CfgDataType.CFGDTNumber && value != null)
+                if (outboundField.cfgField.Type == CfgDataType.CFGDTFloat && value != null)
                 {
                     value = UpdateFloatToDatabaseFormat(value);
                 }
@@ -1819,7 +1819,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                 OutboundField outboundField = outboundFields.GetOutboundField(key);
                 if (outboundField != null && outboundField.cfgField != null)
                 {
-                    if (outboundField.cfgField.Type == CfgDataType.CFGDTNumber && newValue != null)
+                    if (outboundField.cfgField.Type == CfgDataType.CFGDTFloat && newValue != null)
                     {
                         newValue = UpdateFloatToDatabaseFormat(newValue);
                     }
@@ -1898,7 +1898,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                 log.Debug("[.Outbound.] SetCallResult... CanSetCallResult is NOT granted so set it to NULL to not have it in RecordProcessed request! ");
             }
 
-            if (callResult == CallResult.Unknown)
+            if (callResult == CallResult.UNKNOWN)
             {
                 log.Debug("[.Outbound.] SetCallResult... CallResult to set is Unknown, so set it to NULL to not have it in RecordProcessed request!");
                 callResult = null;
@@ -1918,7 +1918,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                         OutboundField outboundField = outboundFields.GetOutboundField(key);
                         if (outboundField != null && outboundField.cfgField != null)
                         {
-                            if (outboundField.cfgField.FieldType == CfgFieldType.CFGFTCallResult)
+                            if (outboundField.cfgField.FieldType == CfgFieldType.CFGFTDialResult)
                             {
                                 this.OutboundRecord.SystemFields[key] = callResult;
                                 log.Debug("[.Outbound.] SetCallResult... OutboundRecord.SystemFields[" + key + "] = " + callResult);
@@ -2020,7 +2020,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                                                                                null, // no routing point
                                                                                30000);
                 if (envelope != null && envelope.Header != null && envelope.Header.CurrentContext != null
-                    && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Failed)
+                    && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Error)
                 {
                     log.Debug("OutboundService.UpdateRecord ERROR: " + envelope.Header.Message);
                     eventAggregator.GetEvent<AlertEvent>()
@@ -2257,7 +2257,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
 
                 }
                 if (envelope != null && envelope.Header != null && envelope.Header.CurrentContext != null
-                    && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Failed)
+                    && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Error)
                 {
                     log.Debug("[.Outbound.] OutboundService.RecordProcessed ERROR: " + envelope.Header.Message);
                     eventAggregator.GetEvent<AlertEvent>()
@@ -2305,7 +2305,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                                                                                     30000);
 
                     if (envelope != null && envelope.Header != null && envelope.Header.CurrentContext != null
-                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Failed)
+                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Error)
                     {
                         log.Debug("OutboundService.RejectRecord ERROR: " + envelope.Header.Message);
                         eventAggregator.GetEvent<AlertEvent>()
@@ -2355,7 +2355,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                                                                                     30000);
 
                     if (envelope != null && envelope.Header != null && envelope.Header.CurrentContext != null
-                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Failed)
+                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Error)
                     {
                         log.Debug("OutboundService.CancelRecord ERROR: " + envelope.Header.Message);
                         eventAggregator.GetEvent<AlertEvent>()
@@ -2406,7 +2406,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                                                                                        30000);
 
                     if (envelope != null && envelope.Header != null && envelope.Header.CurrentContext != null
-                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Failed)
+                        && envelope.Header.CurrentContext.ContextState == Torravan.Enterprise.Model.Interaction.ContextStateType.Error)
                     {
                         log.Debug("OutboundService.DoNotCallRecord ERROR: " + envelope.Header.Message);
                         eventAggregator.GetEvent<AlertEvent>()

@@ -4,6 +4,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Toaster
 {

@@ -24,5 +24,9 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// A party shown with no actions offered.
         /// </summary>
         NoAction,
+
+        Remote,
+
+        VirtualCustomer,
     }
 }

@@ -96,5 +96,6 @@ namespace Torravan.Desktop.Modules.Core.Model.RoutingBase
         TypeCustomContact,
         PhoneNumber,
         Script,
+        NodeContactSelectedPhoneNumber,
     }
 }

@@ -384,7 +384,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                 CfgConnInfo theCfgConnInfo = null;
 
-                CfgServerInfo cfgServerInfo = server.ServerInfo;
+                CfgServer cfgServerInfo = server.ServerInfo;
                 CfgHost cfgHost;
                 try
                 {
@@ -522,7 +522,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                     CfgApplication backupServer = configurationService.RetrieveObject<CfgApplication>(new CfgApplicationQuery { Dbid = cfgServerInfo.GetBackupServerDBID().Value });
                     if (backupServer != null)
                     {
-                        CfgServerInfo backupServerInfo = backupServer.ServerInfo;
+                        CfgServer backupServerInfo = backupServer.ServerInfo;
                         CfgHost cfgHostBackup;
                         try
                         {
@@ -604,7 +604,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                         protocolConfiguration.WarmStandbyUri = protocolConfiguration.Uri;
                         protocolConfiguration.WarmStandbyAttempts = 10;
                         protocolConfiguration.WarmStandbyTimeout = 30 * 1000;
-                        protocolConfiguration.FaultTolerance = FaultToleranceMode.WarmStandBy;
+                        protocolConfiguration.FaultTolerance = FaultToleranceMode.WarmStandby;
                         log.InfoFormat("Connection Primary/Backup :'{0},{1}', Mode:{2}, Timeout:{3}', Attempts:{4}",
                             protocolConfiguration.Name,
                             protocolConfiguration.Uri,
@@ -773,7 +773,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             catch (Exception ex)
             {
                 log.Error("ConfigureWarmStandBy, Impossible to configure the application '" + server.Name + "' Exception ", ex);
-                throw new IWException.InteractionWorkspaceException(IWException.InteractionWorkspaceExceptionErrorCode.InvalidConnectionConfiguration, server.Name);
+                throw new IWException.InteractionWorkspaceException(IWException.InteractionWorkspaceExceptionErrorCode.MissingConnectionInformation, server.Name);
             }
         }
 
@@ -1037,13 +1037,13 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                 {
                     case CfgHAType.CFGHTColdStanby:
                     case CfgHAType.CFGHTHotStanby:
-                    case CfgHAType.CFGHTWarmStanby: return FaultToleranceMode.WarmStandBy;
+                    case CfgHAType.CFGHTWarmStanby: return FaultToleranceMode.WarmStandby;
                     default:
                         break;
                 }
             }
 
-            return FaultToleranceMode.NoFaultTolerance;
+            return FaultToleranceMode.None;
         }
 
         /// <summary>

@@ -27,6 +27,7 @@ using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Logging;

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Model.Interaction;

@@ -23,7 +23,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views.SingleStat
     {
         #region Members
 
-        private readonly ViewManager.IViewManager viewManager;
+        private readonly IViewManager viewManager;
         private readonly IEventAggregator eventAggregator;
         private readonly IUnityContainer container;
         private bool registerTheme;
@@ -32,7 +32,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views.SingleStat
            /// The presenter becomes the DataContext, and its View is linked back here before any
            /// statistic is assigned, because that assignment calls Refresh.
            /// </summary>
-           public GadgetSingleStatView(IGadgetSingleStatPresenter presenter, ViewManager.IViewManager viewManager, IEventAggregator eventAggregator, IUnityContainer container)
+           public GadgetSingleStatView(IGadgetSingleStatPresenter presenter, IViewManager viewManager, IEventAggregator eventAggregator, IUnityContainer container)
         {
             InitializeComponent();
                this.container = container;

@@ -38,7 +38,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.PushPreview
         {
            IInteractionOpenMedia interaction = null;
            // OpenMedia
-           if (interactionType.MediaType == MediaTypes.OpenMedia)
+           if (interactionType.MediaType == MediaContentType.Multimedia)
            {
                // Any exception from the lookup or the resolve is swallowed here and yields null.
                // The overload with a context lets such exceptions propagate.
@@ -56,7 +56,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.PushPreview
         public IInteractionOpenMedia CreateInteraction(IInteractionType interactionType, object context)
         {
             // OpenMedia
-            if (interactionType.MediaType == MediaTypes.OpenMedia && _outboundService.PushPreviewMediaTypes.Contains(interactionType.SubMediaType))
+            if (interactionType.MediaType == MediaContentType.Multimedia && _outboundService.PushPreviewMediaTypes.Contains(interactionType.SubMediaType))
             {
                 var interaction = _container.Resolve<IInteractionPushPreview>();
 

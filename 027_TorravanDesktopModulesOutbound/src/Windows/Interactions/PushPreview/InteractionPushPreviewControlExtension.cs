@@ -24,6 +24,8 @@ using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.PushPreview
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
     /// <summary>
     /// Puts push preview interactions into a bundle view or the interaction bar, and supplies their
     /// icons, state label, close commands and Origin case data.

@@ -26,6 +26,8 @@ using System.Reflection;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
     public partial class InteractionPreviewToolbarView : IInteractionPreviewToolbarView, ISortableItem
     {
         private readonly IUnityContainer container;

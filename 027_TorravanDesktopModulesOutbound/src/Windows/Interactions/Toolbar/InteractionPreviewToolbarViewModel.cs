@@ -399,7 +399,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar
                         OutboundField outboundField = outboundFields.GetOutboundField(key);
                         if ((outboundField != null) && (outboundField.cfgField != null))
                         {
-                            if (outboundField.cfgField.FieldType == Torravan.Platform.Configuration.Protocols.Types.CfgFieldType.CFEXPrecallAccepPhone)
+                            if (outboundField.cfgField.FieldType == Torravan.Platform.Configuration.Protocols.Types.CfgFieldType.CFGFTPhoneType)
                             {
                                 if ((record.SystemFields[key] is int))
                                 {

@@ -21,6 +21,7 @@ using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 {
@@ -876,7 +877,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 						OutboundField outboundField = outboundFields.GetOutboundField(key);
 						if (outboundField != null && outboundField.cfgField != null)
 						{
-							if (outboundField.cfgField.FieldType == CfgFieldType.PhoneType)
+							if (outboundField.cfgField.FieldType == CfgFieldType.CFGFTPhoneType)
 							{
 								if (currentRecord.SystemFields[key] is int)
 								{
@@ -1304,10 +1305,10 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 			// service.
 			if (this.rescheduleCommandStatus < RescheduleSteps.RECORD_RESCHEDULED)
 			{	
-				CallBackType cbkType = CallBackType.Scheduled;
+				CallBackType cbkType = CallBackType.Campaign;
 				if (this.RescheduleControl.PersonalCallback)
 				{
-					cbkType = CallBackType.PersonalCallback;	
+					cbkType = CallBackType.Personal;	
 				}
 				
 				log.Debug("[.Outbound.Reschedule.]... RescheduleControl.PersonalCallback = " + this.RescheduleControl.PersonalCallback + " so callback type will be : " + cbkType);

@@ -26,7 +26,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView
         }
     }
 
-    internal class ListAttachmentGraphic : IListAttachmentGraphic
+    public class ListAttachmentGraphic : IListAttachmentGraphic
     {
         public ObservableCollection<IAttachmentGraphic> AllAttachments { get; set; } = new ObservableCollection<IAttachmentGraphic>();
     }

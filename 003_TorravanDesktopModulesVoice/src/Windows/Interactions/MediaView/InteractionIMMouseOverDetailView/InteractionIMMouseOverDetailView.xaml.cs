@@ -14,6 +14,9 @@ using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.GlobalSettingManager;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message;
+using IIMMessage = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IIMMessage;
+using IMMessageType = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IMMessageType;
+using IMPartyType = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IMPartyType;
 using Torravan.Desktop.WPFCommon;
 using Tomers.WPF.Localization;
 
@@ -82,7 +85,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
                 // falls back to the notice without a name.
                 if (Model.Interaction.IsMarkedConsultation)
                 {
-                    Torravan.Enterprise.Commons.Collections.KeyValueCollection attachedData = Model.Interaction.GetAllAttachedData();
+                    Torravan.Platform.Commons.Collections.KeyValueCollection attachedData = Model.Interaction.GetAllAttachedData();
 
                     if (attachedData != null)
                     {
@@ -90,8 +93,8 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
 
                         if ((attachedData.ContainsKey("SharedInformation") == true))
                         {
-                            Torravan.Enterprise.Commons.Collections.KeyValueCollection customerSharedInformation =
-                                (attachedData["SharedInformation"] as Torravan.Enterprise.Commons.Collections.KeyValueCollection);
+                            Torravan.Platform.Commons.Collections.KeyValueCollection customerSharedInformation =
+                                (attachedData["SharedInformation"] as Torravan.Platform.Commons.Collections.KeyValueCollection);
 
                             if ((customerSharedInformation.ContainsKey("DisplayContact") == true))
                                 customerNickname = (customerSharedInformation["DisplayContact"] as string);

@@ -3,7 +3,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionWindow;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Desktop.Infrastructure.Commands;
 

@@ -1217,9 +1217,9 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
 			additionalParameters.Add("Button", buttonSingleStepConference);
 			additionalParameters.Add("ActionTarget", ActionTarget.Conference);
 			// Register the case ID as attached data to all possible targets.
-			additionalParameters.Add("UserData", new Torravan.Enterprise.Commons.Collections.KeyValueCollection { { "IW_CaseUid", this.Model.Interaction.CaseId } });
+			additionalParameters.Add("UserData", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "IW_CaseUid", this.Model.Interaction.CaseId } });
 			// New UI for consult status. Consult in this case is separate and not multiplex.
-			additionalParameters.Add("Extensions", new Torravan.Enterprise.Commons.Collections.KeyValueCollection { { "ConsultUserData", "separate" } });
+			additionalParameters.Add("Extensions", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "ConsultUserData", "separate" } });
 			if (this.Model != null && this.Model.Interaction != null)
 			{
 				// As for transfer: without a direct conference, only completing an active

@@ -22,7 +22,7 @@ using Torravan.Desktop.WPFCommon;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Core.Interactions;
+using Torravan.Platform.Commons.Collections;
 
 #endregion Using
 
@@ -120,7 +120,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
 	/// Defines <see cref="CleanUpVoiceInteractionCommand"/>
 	/// </summary>
 	[ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.Core.Model.Agents.IMediaVoice|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	internal class CleanUpVoiceInteractionCommand : InteractionVoiceCommand
 	{
 		public CleanUpVoiceInteractionCommand(IUnityContainer container): base(container)

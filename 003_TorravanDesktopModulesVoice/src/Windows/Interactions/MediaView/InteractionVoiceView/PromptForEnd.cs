@@ -4,8 +4,6 @@ using System.Windows;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Interactions.Configuration;
-using Torravan.Desktop.Modules.Core.Model.Voice;
 using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.Modules.Windows;

@@ -24,6 +24,8 @@ using DrawingIcon=System.Drawing.Icon;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
 	/// <summary>
 	/// Interaction logic for ToasterBroadcastMessageCampaignContentView.xaml
 	/// </summary>
@@ -97,7 +99,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 
 			// The title is set only when this view is hosted inside a toaster window. Otherwise
 			// the step is skipped.
-			IToasterMessageWindow messageWindow = this.FindParent<Window>() as IToasterMessageWindow;
+			IToasterMessageWindow messageWindow = Utils.FindParent<Window>(this) as IToasterMessageWindow;
 			if (messageWindow != null)
 				{
 					messageWindow.SummaryTitle = this.Model.MessageTypeDisplayName;
@@ -244,7 +246,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 			var dict = new Dictionary<string, object>(Context as IDictionary<string, object>);
 			dict.Add("CommandParameter", interactionCampaign);
 			Utils.ExecuteAsynchronousCommand(Model.GetPreviewRecordCommand, dict, getRecordCampaignToasterButton);
-			IToasterMessageWindow messageWindow = this.FindParent<Window>() as IToasterMessageWindow;
+			IToasterMessageWindow messageWindow = Utils.FindParent<Window>(this) as IToasterMessageWindow;
 			if (messageWindow != null)
 			{
 				messageWindow.CloseWindow();
@@ -261,7 +263,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 		/// </summary>
 		private void okCampaignToasterButton_Click(object sender, RoutedEventArgs e)
 		{
-			IToasterMessageWindow messageWindow = this.FindParent<Window>() as IToasterMessageWindow;
+			IToasterMessageWindow messageWindow = Utils.FindParent<Window>(this) as IToasterMessageWindow;
 			if (messageWindow != null)
 				{
 					messageWindow.CloseWindow();

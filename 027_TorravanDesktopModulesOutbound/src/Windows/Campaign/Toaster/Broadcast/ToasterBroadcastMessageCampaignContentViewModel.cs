@@ -81,7 +81,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
                         CampaignDialingMode = CampaignViewModelItem.CampaignDialingModeToString(message.Campaign.Mode);
                         // The flag is raised only here, for a predictive campaign in the started
                         // state.
-                        if (message.Campaign.Mode != null && message.Campaign.Mode == CampaignMode.Predictive && message.Campaign.State == CampaignState.Started)
+                        if (message.Campaign.Mode != null && message.Campaign.Mode == CampaignMode.PREDICTIVE && message.Campaign.State == CampaignState.RUNNING)
 						{
 							GetRecordEnabled = true;
 						}

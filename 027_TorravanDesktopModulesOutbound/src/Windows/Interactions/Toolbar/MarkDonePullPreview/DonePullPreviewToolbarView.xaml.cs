@@ -17,6 +17,8 @@ using Torravan.Platform.Commons.Logging;
 #endregion
 namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.MarkDonePullPreview
 {
+    using Utils = Torravan.Desktop.WPFCommon.Utils;
+
     /// <summary>
     /// Interaction logic for DonePullPreviewToolbarView.xaml
     /// </summary>
@@ -92,7 +94,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.MarkDon
 
                 container.Resolve<IKeyboardManager>().RegisterCommandAndKeyBinding(this);
 
-                viewData.SetButtonStyle(Model);
+                HelperToolbarFramework.SetButtonStyle(viewData, Model);
 
                 // If not have interaction
                 if (interaction == null)
@@ -200,7 +202,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.MarkDon
                 parameters.Add("CommandParameter", bundle);
                 parameters.Add("Button", SplitButtonMarkDone);
                 var chainOfCommand = commandManager.GetChainOfCommandByName("BundleClose");
-                chainOfCommand.ExecuteAsynchronousCommand(parameters, SplitButtonMarkDone);
+                Utils.ExecuteAsynchronousCommand(chainOfCommand, parameters, SplitButtonMarkDone);
             }
             catch (Exception ex)
             {
@@ -235,7 +237,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.MarkDon
                     { "Button", SplitButtonMarkDone }
                 };
                 var chainOfCommand = commandManager.GetChainOfCommandByName("BundleClose");
-                chainOfCommand.ExecuteAsynchronousCommand(parameters, SplitButtonMarkDone);
+                Utils.ExecuteAsynchronousCommand(chainOfCommand, parameters, SplitButtonMarkDone);
             }
             catch (Exception ex)
             {

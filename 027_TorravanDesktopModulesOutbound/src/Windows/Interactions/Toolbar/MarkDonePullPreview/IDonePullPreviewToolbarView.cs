@@ -5,6 +5,7 @@ using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.MarkDonePullPreview
 {

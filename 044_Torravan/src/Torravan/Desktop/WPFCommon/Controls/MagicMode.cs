@@ -6,5 +6,5 @@ namespace Torravan.Desktop.WPFCommon.Controls
     /// <summary>
     /// None is zero, so an unset MagicMode value means None.
     /// </summary>
-    public enum MagicMode { None, BindingForeground}
+    public enum MagicMode { None, BindingForeground, FromUserBottom}
 }

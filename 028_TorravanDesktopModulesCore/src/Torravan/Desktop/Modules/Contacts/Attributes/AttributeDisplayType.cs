@@ -11,6 +11,13 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
         Custom = 4,
         Boolean = 8,
         TCContact = 16,
-        TCAgent = 32
+        TCAgent = 32,
+        Text,
+        Integer,
+        TEXT,
+        DATE,
+        CHECK,
+        Short,
+        SaType_CustomerDefinedID
     }
 }

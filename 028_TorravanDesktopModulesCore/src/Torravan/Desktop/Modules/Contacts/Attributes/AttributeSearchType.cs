@@ -11,6 +11,24 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
         Custom = 4,
         Boolean = 8,
         TCContact = 16,
-        TCAgent = 32
+        TCAgent = 32,
+        DateTime,
+        IntEnum,
+        QuickSearch,
+        None,
+        Logical,
+        text,
+        StringEnum,
+        MultipleDropdown,
+        List,
+        Flag,
+        Dropdown,
+        CustomEnum,
+        Contact,
+        Agent,
+        UserDefined,
+        Range,
+        NORMAL,
+        Digit
     }
 }

@@ -19,6 +19,16 @@ namespace Torravan.Desktop.Modules.Contacts.Requests
         MergeContact,
         UnmergeContact,
         MergeThisInteraction,
-        SearchOneContactAfterUnmerge
+        SearchOneContactAfterUnmerge,
+        AssignContact,
+        GetContactAttributesFromContactId,
+        GetContactAttributesFromEmailAddress,
+        GetContactAttributesWithWatch,
+        GetInteractionList,
+        LoadContextMenuMoreActionGrid,
+        RequestManageCaseInteraction,
+        SearchForOneContactToUpdate,
+        Undefined,
+        UpdateSimpleReferenceProperty
     }
 }

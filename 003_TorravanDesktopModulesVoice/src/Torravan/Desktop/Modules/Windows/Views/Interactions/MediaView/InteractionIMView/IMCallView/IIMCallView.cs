@@ -1,7 +1,6 @@
 using System;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Core.Dialog;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message;

@@ -18,6 +18,9 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message;
+using IIMMessage = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IIMMessage;
+using IMMessageType = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IMMessageType;
+using IMPartyType = Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionIMView.IMCallView.Message.IMPartyType;
 using Torravan.Desktop.Infrastructure.Theming;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.Modules.Windows.IWMessageBox;
@@ -28,8 +31,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Modules.Voice;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.Incoming;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.InteractionMediaView;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using System.Windows.Threading;
 
@@ -207,13 +208,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.Interact
                 // a null check.
                 if (Model.Interaction.IsMarkedConsultation)
                 {
-                        Torravan.Enterprise.Commons.Collections.KeyValueCollection udata = Model.Interaction.GetAllAttachedData() as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                        Torravan.Platform.Commons.Collections.KeyValueCollection udata = Model.Interaction.GetAllAttachedData() as Torravan.Platform.Commons.Collections.KeyValueCollection;
                         if (udata != null)
                         {
                             string displayContact = "";
                             if (udata.ContainsKey("SharedInformation"))
                             {
-                                Torravan.Enterprise.Commons.Collections.KeyValueCollection kv = udata["SharedInformation"] as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                                Torravan.Platform.Commons.Collections.KeyValueCollection kv = udata["SharedInformation"] as Torravan.Platform.Commons.Collections.KeyValueCollection;
                                 if (kv.ContainsKey("DisplayContact"))
                                 {
                                     displayContact = kv["DisplayContact"] as string;

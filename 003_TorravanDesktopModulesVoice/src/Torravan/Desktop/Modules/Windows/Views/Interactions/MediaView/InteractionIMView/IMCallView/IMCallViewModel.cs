@@ -26,6 +26,7 @@ using IAgent = Torravan.Desktop.Modules.Core.Model.Agents.IAgent;
 using System.Collections.ObjectModel;
 using System.Threading;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Microsoft.Practices.Composite.Events;
 using Tomers.WPF.Localization;
 

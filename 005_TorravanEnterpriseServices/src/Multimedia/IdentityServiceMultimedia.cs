@@ -1,0 +1,91 @@
+using System.Linq;
+using System.Threading;
+using Torravan.Enterprise.Agent;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Envelope;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement;
+
+namespace Torravan.Enterprise.Services
+{
+    /// <summary>
+    /// The agent on an interaction server channel: login on its place with the place's media,
+    /// ready / not ready for a media, do not disturb, logout. An answer that is no error sets the
+    /// agent's state on the channel (IAgent.State(channel)).
+    /// </summary>
+    public static class IdentityServiceMultimedia
+    {
+        private const string kSource = "identityService";
+
+        /// <summary>The agent's place: its device that holds media.</summary>
+        internal static IDevice Place(IAgent agent)
+        {
+            return agent.Devices.Values.FirstOrDefault(d => d.Group.Count > 0) ?? agent.Devices.Values.FirstOrDefault();
+        }
+
+        private static IEnvelope<IAgent> Ask(IAgent agent, IClientChannel channel, IMessage request, AgentStateType state, int timeout, string correlatorData)
+        {
+            var answer = MultimediaRequest.Ask(channel, request, timeout, correlatorData, kSource);
+            var envelope = MultimediaRequest.Envelope<IAgent>(agent, answer, kSource);
+            if (envelope != null && envelope.Header.State == 0 && state != AgentStateType.Unknown)
+                agent.Attributes[channel.Name].SetElement("State", state.ToString());
+            return envelope;
+        }
+
+        public static IEnvelope<IAgent> LoginMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions,
+            bool dndOn, string correlatorData)
+        {
+            var place = Place(agent);
+            var media = new KeyValueCollection();
+            if (place != null) foreach (var device in place.Group.Values) media.Add(device.Name, 0);
+            var devicePlace = place as Core.Device.Device;
+            var tenant = devicePlace != null ? devicePlace.TenantID : 0;
+            var answer = Ask(agent, channel, RequestAgentLogin.Create(0, extensions, tenant, place != null ? place.Name : null, agent.Name, dndOn, media, OpenMediaService.Reason(reasons)),
+                AgentStateType.LoggedOn, Timeout.Infinite, correlatorData);
+            if (answer != null && answer.Header.State == 0 && place != null) place.Attributes[channel.Name].SetElement("LoggedOn", "true");
+            return answer;
+        }
+
+        public static IEnvelope<IAgent> LogoutMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions)
+        {
+            var place = Place(agent);
+            if (place != null) place.Attributes[channel.Name].SetElement("LoggedOn", "false");
+            return Ask(agent, channel, RequestAgentLogout.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.LoggedOff, Timeout.Infinite, null);
+        }
+
+        public static IEnvelope<IAgent> SetDNDOnMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions)
+        {
+            return Ask(agent, channel, RequestDoNotDisturbOn.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+        }
+
+        public static IEnvelope<IAgent> SetDNDOffMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions)
+        {
+            return Ask(agent, channel, RequestDoNotDisturbOff.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+        }
+
+        /// <summary>Ready for the media the device names, on the channel of the agent's place.</summary>
+        public static IEnvelope<IAgent> ReadyMultimedia(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions,
+            int timeout, string correlatorData)
+        {
+            return Ask(agent, Channel(device), RequestCancelNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Ready, timeout, correlatorData);
+        }
+
+        public static IEnvelope<IAgent> NotReadyMultimedia(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions)
+        {
+            return Ask(agent, Channel(device), RequestNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.NotReady, Timeout.Infinite, null);
+        }
+
+        public static IEnvelope<IAgent> ChangeMediaStateReason(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions)
+        {
+            return Ask(agent, Channel(device), RequestChangeMediaStateReason.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+        }
+
+        /// <summary>The channel a media device was added on (DeviceServiceMultimedia.AddDeviceMultimedia).</summary>
+        private static IClientChannel Channel(IDevice device)
+        {
+            return device.Attributes["Multimedia"].GetElementAsObject("Channel") as IClientChannel;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Torravan.Enterprise.Model.Chat;
+
+namespace Torravan.Enterprise.Model.Interaction
+{
+	/// <summary>
+	/// A chat session of an interaction, joined on a chat server: the agent's user id there and
+	/// the transcript of the session's events.
+	/// </summary>
+	public interface IChatInteraction : IOpenMediaInteraction
+	{
+		string UserId { get; }
+		bool IsOnline { get; }
+		DateTime? SessionStartDate { get; }
+		ICollection<IChatEvent> Transcript { get; }
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Net;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Custom;
+using Torravan.Platform.Commons.Protocols.Internal;
+using Torravan.Platform.Voice.Protocols.TServer;
+using Torravan.Platform.Voice.Protocols.TServer.Events;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Dn;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Special;
+
+namespace Torravan.Desktop.Modules.Outbound.Tests
+{
+  /// <summary>
+  /// A telephony server on 127.0.0.1 (the project's server channel) with the campaign server's
+  /// answers: each outbound request (a user event whose GSW_AGENT_REQ_TYPE names it) is answered
+  /// with the user event the campaign server sends for it, on the requesting DN.
+  /// </summary>
+  public sealed class OutboundServerStandIn : IDisposable
+  {
+    public const int ChainId = 11;
+    public const int RecordHandle = 21;
+    private readonly ServerChannel server;
+
+    /// <summary>The user data of each outbound request received, in order.</summary>
+    public readonly BlockingCollection<KeyValueCollection> Requests = new BlockingCollection<KeyValueCollection>();
+
+    public OutboundServerStandIn()
+    {
+      server = new ServerChannel(new Endpoint("127.0.0.1", 0), new StandInFactory());
+      server.Received += (sender, e) =>
+      {
+        IMessage reply = Answer((IMessage)((MessageEventArgs)e).Message);
+        if (reply != null) ((DuplexChannel)sender).Send(reply);
+      };
+      server.Open();
+    }
+
+    public Uri Uri { get { return new Uri("tcp://127.0.0.1:" + ((IPEndPoint)server.LocalEndPoint).Port); } }
+
+    public void Dispose()
+    {
+      server.Close();
+      server.Dispose();
+    }
+
+    private IMessage Answer(IMessage request)
+    {
+      switch (request.Id)
+      {
+        case 0: return EventLinkConnected.Create();
+        case RequestRegisterAddress.MessageId:
+          IMessage registered = EventRegistered.Create();
+          registered["ReferenceID"] = request["ReferenceID"];
+          registered["ThisDN"] = request["ThisDN"];
+          return registered;
+        case RequestDistributeUserEvent.MessageId:
+          var distribute = (RequestDistributeUserEvent)request;
+          KeyValueCollection data = distribute.UserEvent.UserData;
+          Requests.Add(data);
+          KeyValueCollection answer = UserEventFor(data);
+          if (answer == null) return null;
+          EventUserEvent userEvent = EventUserEvent.Create();
+          userEvent["ThisDN"] = distribute.CommunicationDN;
+          userEvent["UserData"] = answer;
+          return userEvent;
+        default:
+          return null;
+      }
+    }
+
+    private static KeyValueCollection UserEventFor(KeyValueCollection request)
+    {
+      var answer = new KeyValueCollection();
+      answer.Add("GSW_CAMPAIGN_NAME", "Campaign1");
+      answer.Add("GSW_APPLICATION_ID", 5);
+      switch ((string)request["GSW_AGENT_REQ_TYPE"])
+      {
+        case "CampaignStatusRequest":
+          answer.Add("GSW_USER_EVENT", "CampaignStarted");
+          answer.Add("GSW_CAMPAIGN_MODE", "Preview");
+          return answer;
+        case "PreviewRecordRequest":
+          answer.Add("GSW_USER_EVENT", "PreviewRecord");
+          break;
+        case "RecordProcessed":
+          answer.Add("GSW_USER_EVENT", "RecordProcessedAcknowledge");
+          break;
+        case "RecordReject":
+          answer.Add("GSW_USER_EVENT", "RecordRejectAcknowledge");
+          break;
+        default:
+          return null;
+      }
+      answer.Add("GSW_CALLING_LIST", "List1");
+      answer.Add("GSW_CHAIN_ID", ChainId);
+      answer.Add("GSW_RECORD_HANDLE", RecordHandle);
+      answer.Add("GSW_PHONE", "5551234");
+      answer.Add("GSW_PHONE_TYPE", 1);
+      return answer;
+    }
+
+    private sealed class StandInFactory : TServerProtocolFactory
+    {
+      protected override IMessage CreateRequest(int id)
+      {
+        if (id != 0) return base.CreateRequest(id);
+        var attributes = new Hashtable
+        {
+          { "ProtocolVersion", new AttributeInfo(typeof(string), "ProtocolVersion", "0") },
+          { "SessionID", new AttributeInfo(typeof(int), "SessionID", "108") },
+          { "ApplicationName", new AttributeInfo(typeof(string), "ApplicationName", "64") },
+          { "Password", new AttributeInfo(typeof(string), "Password", "65") }
+        };
+        return ProtocolUnknownMessage.Create(0, attributes, null, ProtocolDescription);
+      }
+    }
+  }
+}

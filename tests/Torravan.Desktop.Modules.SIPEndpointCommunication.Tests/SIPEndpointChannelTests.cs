@@ -1,0 +1,237 @@
+extern alias sep;
+
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
+using Torravan.Platform.Commons.Logging;
+using Xunit;
+using SepConnection = sep::SIPEndpointSDKApplication.Channels.HTTP.HTTPConnection;
+using SepService = sep::Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP.IHttpServiceSIPEndpoint;
+using SepOperation = sep::SIPEndpointSDKApplication.OperationContent;
+
+namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Tests
+{
+  /// <summary>
+  /// The endpoint service of the SIP application as its HTTP channel sees it; it keeps what it is
+  /// asked (the application's own service is a WinForms form over WPF types, which Mono cannot make).
+  /// </summary>
+  class RecordingService : SepService
+  {
+    public readonly List<string> Calls = new List<string>();
+    bool micMuted;
+    public Dictionary<string, bool> Ping() { Calls.Add("Ping"); return new Dictionary<string, bool> { { "IsActive", true } }; }
+    public void Dispose() { Calls.Add("Dispose"); }
+    public bool MuteMicrophone() { Calls.Add("MuteMicrophone"); micMuted = true; return true; }
+    public bool UnmuteMicrophone() { Calls.Add("UnmuteMicrophone"); micMuted = false; return true; }
+    public bool MuteSpeaker() { Calls.Add("MuteSpeaker"); return true; }
+    public bool UnmuteSpeaker() { Calls.Add("UnmuteSpeaker"); return true; }
+    public string DnSIP { get { return "1000"; } }
+    public string ServerSIP { get { return "127.0.0.1:5060"; } }
+    public Dictionary<string, string> Options { get; set; }
+    public int PingPeriod { get; set; }
+    public string VersionNumber { get { return "8.5.106.1"; } }
+    public Dictionary<string, object> SIPEndpointParameters { get; set; }
+    public bool IsHeadsetAvailable { get { return false; } }
+    public bool IsMicrophoneMuted { get { return micMuted; } }
+    public int SpeakerVolume { get; set; }
+    public int MicrophoneVolume { get; set; }
+    public bool IsSpeakerMuted { get { return false; } }
+    public int NbActiveCalls { get { return 1; } }
+    public bool IsEndpointActive { get { return true; } }
+    public string SpeakerName { get { return "Speaker"; } }
+    public string MicrophoneName { get { return "Microphone"; } }
+    public bool RegisterDn(string[] addresses, string[] users) { Calls.Add("RegisterDn " + string.Join(",", users) + "@" + string.Join(",", addresses)); return true; }
+    public bool UnregisterDn() { Calls.Add("UnregisterDn"); return true; }
+    public bool Stream(SepOperation operation) { Calls.Add("Stream " + operation.Operation); return true; }
+    public SepOperation Result { get; set; }
+  }
+
+  /// <summary>
+  /// The desktop's HTTP client of the endpoint (as the module registers it) and the SIP application's
+  /// HTTP channel serving a recording service, on 127.0.0.1 at a port chosen at run time.
+  /// </summary>
+  public sealed class Link : IDisposable
+  {
+    readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    readonly Thread server;
+    readonly IHttpRestClient client;
+    internal readonly RecordingService Service = new RecordingService();
+    public readonly HttpServiceSIPEndpoint Endpoint;
+
+    static Link()
+    {
+      // Both sides end their HTTP lines with the platform's new line (StringBuilder.AppendLine), CRLF
+      // on the Windows the program runs on; Mono on Linux gives LF, so it is set as on Windows here.
+      if (Environment.NewLine != "\r\n")
+      {
+        typeof(Environment).GetField("nl", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "\r\n");
+      }
+    }
+
+    public Link()
+    {
+      listener.Start();
+      server = new Thread(() =>
+      {
+        try { new SepConnection(new NullLogger(), listener.AcceptTcpClient(), Service, false, null, 0, null).Run(); }
+        catch (SocketException) { }
+      }) { IsBackground = true };
+      server.Start();
+
+      var container = new UnityContainer();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterType<IHttpRestClient, HttpRestClient>(new ContainerControlledLifetimeManager());
+      container.RegisterType<IHttpRequest, HttpRequest>();
+      container.RegisterType<IHttpResponse, HttpResponse>();
+      client = container.Resolve<IHttpRestClient>();
+      client.Start("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "http", false, 0, "", "", "", "");
+      Endpoint = new HttpServiceSIPEndpoint(container, new NullLogger());
+      Endpoint.Initialize(client);
+    }
+
+    public void Dispose()
+    {
+      client.Stop();
+      listener.Stop();
+      Assert.True(server.Join(10000));
+    }
+  }
+
+  public class SIPEndpointChannelTests
+  {
+    [Fact]
+    public void PingMakesTheEndpointAvailableAndReadsItsState()
+    {
+      using (var link = new Link())
+      {
+        Dictionary<string, bool> state = link.Endpoint.Ping();
+
+        Assert.True(link.Endpoint.ServiceAvailable);
+        Assert.Equal(new Dictionary<string, bool> { { "IsActive", true } }, state);
+        Assert.Equal("8.5.106.1", link.Endpoint.VersionNumber);
+        Assert.True(link.Endpoint.IsEndpointActive);
+        Assert.Equal(1, link.Endpoint.NbActiveCalls);
+      }
+    }
+
+    [Fact]
+    public void RegisterAndUnregisterTheAgentLine()
+    {
+      using (var link = new Link())
+      {
+        link.Endpoint.Ping();
+        link.Endpoint.Start(new[] { "127.0.0.1:5060" }, new[] { "1000" });
+        string dn = link.Endpoint.DnSIP;
+        link.Endpoint.Stop();
+
+        Assert.Equal("1000", dn);
+        Assert.Equal(new[] { "Ping", "RegisterDn 1000@127.0.0.1:5060", "UnregisterDn" }, link.Service.Calls);
+      }
+    }
+
+    [Fact]
+    public void MuteAndUnmuteMicrophoneAndSpeaker()
+    {
+      using (var link = new Link())
+      {
+        link.Endpoint.Ping();
+
+        Assert.True(link.Endpoint.MuteMicrophone());
+        Assert.True(link.Endpoint.IsMicrophoneMuted);
+        Assert.True(link.Endpoint.UnmuteMicrophone());
+        Assert.False(link.Endpoint.IsMicrophoneMuted);
+        Assert.True(link.Endpoint.MuteSpeaker());
+        Assert.True(link.Endpoint.UnmuteSpeaker());
+        Assert.Equal(new[] { "Ping", "MuteMicrophone", "UnmuteMicrophone", "MuteSpeaker", "UnmuteSpeaker" }, link.Service.Calls);
+      }
+    }
+
+    [Fact]
+    public void VolumesAreSetAndReadBack()
+    {
+      using (var link = new Link())
+      {
+        link.Endpoint.Ping();
+        link.Endpoint.SpeakerVolume = 30;
+        link.Endpoint.MicrophoneVolume = 70;
+
+        Assert.Equal(30, link.Service.SpeakerVolume);
+        Assert.Equal(30, link.Endpoint.SpeakerVolume);
+        Assert.Equal(70, link.Endpoint.MicrophoneVolume);
+      }
+    }
+
+    [Fact]
+    public void OptionsAndParametersGoAsKeyValuePairsAndComeBack()
+    {
+      using (var link = new Link())
+      {
+        link.Endpoint.Options = new Dictionary<string, string> { { "policy.session.auto_answer", "1" } };
+        link.Endpoint.SIPEndpointParameters = new Dictionary<string, object> { { "VideoAutoActivate", true } };
+
+        Assert.Equal("1", link.Service.Options["policy.session.auto_answer"]);
+        Assert.Equal("1", link.Endpoint.Options["policy.session.auto_answer"]);
+        Assert.Equal(true, link.Endpoint.SIPEndpointParameters["VideoAutoActivate"]);
+      }
+    }
+
+    [Fact]
+    public void ReleaseOfTheActiveCallsIsStreamedToTheEndpoint()
+    {
+      using (var link = new Link())
+      {
+        link.Endpoint.Ping();
+
+        Assert.True(link.Endpoint.Stream(new SIPEndpointSDKApplication.OperationContent { Operation = "ReleaseActiveSessions" }));
+        Assert.Equal(new[] { "Ping", "Stream ReleaseActiveSessions" }, link.Service.Calls);
+      }
+    }
+
+    [Fact]
+    public void BeforeAnyProbeTheGatedCommandsSendNothing()
+    {
+      using (var link = new Link())
+      {
+        Assert.False(link.Endpoint.MuteMicrophone());
+        link.Endpoint.Start(new[] { "127.0.0.1:5060" }, new[] { "1000" });
+        link.Endpoint.SpeakerVolume = 30;
+
+        Assert.Empty(link.Service.Calls);
+        Assert.Equal(0, link.Service.SpeakerVolume);
+      }
+    }
+
+    [Fact]
+    public void AnEndpointThatIsNotListeningFailsThePing()
+    {
+      var free = new TcpListener(IPAddress.Loopback, 0);
+      free.Start();
+      int port = ((IPEndPoint)free.LocalEndpoint).Port;
+      free.Stop();
+      var container = new UnityContainer();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterType<IHttpRequest, HttpRequest>();
+      var client = new HttpRestClient(container, new NullLogger());
+      client.Start("127.0.0.1", port, "http", false, 0, "", "", "", "");
+      var endpoint = new HttpServiceSIPEndpoint(container, new NullLogger());
+      endpoint.Initialize(client);
+
+      Assert.Throws<SocketException>(() => endpoint.Ping());
+      Assert.False(endpoint.ServiceAvailable);
+    }
+
+    [Fact]
+    public void WithoutAnHttpClientEveryCallThrows()
+    {
+      var endpoint = new HttpServiceSIPEndpoint(new UnityContainer(), new NullLogger());
+
+      Assert.Throws<Exception>(() => endpoint.Ping());
+      Assert.Throws<Exception>(() => endpoint.MuteMicrophone());
+    }
+  }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Concurrent;
+using System.Net;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.OpenMedia.Protocols;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
+
+namespace Torravan.Enterprise.Services.Tests
+{
+    /// <summary>
+    /// An interaction server on 127.0.0.1 (the project's server channel): it acknowledges each
+    /// request (a submit with the new interaction's id), answers a workbin content request
+    /// with one email, and a place in the queue "broken" with an error. The requests it got
+    /// are kept in order.
+    /// </summary>
+    public sealed class InteractionServerStandIn : IDisposable
+    {
+        public const int ErrorCode = 54;
+        private readonly ServerChannel server = new ServerChannel(new Endpoint("127.0.0.1", 0), new InteractionServerProtocolFactory());
+        public readonly BlockingCollection<DuplexChannel> Clients = new BlockingCollection<DuplexChannel>();
+        public readonly BlockingCollection<IMessage> Requests = new BlockingCollection<IMessage>();
+
+        public InteractionServerStandIn()
+        {
+            server.Received += (sender, e) =>
+            {
+                var request = (IMessage)((MessageEventArgs)e).Message;
+                if (request.Name != "RequestRegisterClient") Requests.Add(request);
+                IMessage answer;
+                if (request.Name == "RequestPlaceInQueue" && (string)request["Queue"] == "broken")
+                {
+                    EventError error = EventError.Create();
+                    error.ErrorCode = ErrorCode;
+                    error.ErrorDescription = "No such queue";
+                    answer = error;
+                }
+                else if (request.Name == "RequestGetWorkbinContent")
+                {
+                    var email = new KeyValueCollection();
+                    email.Add("InteractionId", "itx-wb");
+                    email.Add("InteractionMediatype", "email");
+                    var interactions = new KeyValueCollection();
+                    interactions.Add("itx-wb", email);
+                    answer = EventWorkbinContent.Create(0, null, interactions, DateTime.Now);
+                }
+                else
+                {
+                    EventAck ack = EventAck.Create();
+                    ack.ProxyClientId = 7;
+                    if (request.Name == "RequestSubmit")
+                    {
+                        ack.Extension = new KeyValueCollection();
+                        ack.Extension.Add("InteractionId", "itx-new");
+                    }
+                    answer = ack;
+                }
+                answer["ReferenceId"] = request["ReferenceId"];
+                ((DuplexChannel)sender).Send(answer);
+                if (request.Name == "RequestRegisterClient") Clients.Add((DuplexChannel)sender);
+            };
+            server.Open();
+        }
+
+        public Endpoint Endpoint { get { return new Endpoint("127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port); } }
+
+        /// <summary>The next request it got (after those taken before), within ten seconds.</summary>
+        public IMessage Next()
+        {
+            IMessage request;
+            if (!Requests.TryTake(out request, 10000)) throw new TimeoutException("no request");
+            return request;
+        }
+
+        public void Dispose()
+        {
+            server.Close();
+            server.Dispose();
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using Torravan.Enterprise.Agent;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.Protocol;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.OpenMedia.Protocols;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
+using Xunit;
+
+namespace Torravan.Enterprise.Services.Tests
+{
+    /// <summary>
+    /// The email, workbin and agent services over an interaction server on 127.0.0.1.
+    /// </summary>
+    public class MultimediaServicesTests : IDisposable
+    {
+        private readonly InteractionServerStandIn server = new InteractionServerStandIn();
+        private readonly EnterpriseServiceProvider provider = new EnterpriseServiceProvider(null);
+        private readonly IClientChannel channel;
+        private readonly IDevice place;
+
+        public MultimediaServicesTests()
+        {
+            var channels = provider.Resolve<IChannelService>("channelService");
+            channels.CreateChannel("media", new InteractionServerProtocol(server.Endpoint) { ClientName = "agent", ClientType = InteractionClient.AgentApplication });
+            channel = channels.GetChannel("media");
+            channels.Connect(channel, 10000);
+            place = provider.Resolve<IDeviceService>("deviceService").CreateDevice("Place1", "Resources", 101, DeviceType.Place);
+            provider.Resolve<IOpenMediaService>("openmediaService").AddChannel(channel, place);
+        }
+
+        public void Dispose()
+        {
+            provider.Dispose();
+            server.Dispose();
+        }
+
+        [Fact]
+        public void MakesAnEmailAndSendsIt()
+        {
+            var emails = provider.Resolve<IEmailService>("emailService");
+            var data = new KeyValueCollection();
+            data.Add(Interaction.EmailInteraction.MAIL_TO, "ann@example.com");
+            var made = emails.MakeEmail(place, "Hello", MediaDirectionType.Out, "OutboundNew", null, "outbound", null, null, data, null, null);
+            var submit = server.Next();
+            Assert.Equal("RequestSubmit", submit.Name);
+            Assert.Equal("email", submit["MediaType"]);
+            Assert.Equal("itx-new", made.Body.Id);
+            Assert.Equal(new[] { "ann@example.com" }, made.Body.To);
+
+            made.Body.Subject = "Offer";
+            var sent = emails.Send(made.Body, "send-queue", null, null, false, null);
+            var saved = server.Next();
+            Assert.Equal("RequestChangeProperties", saved.Name);
+            Assert.Equal("Offer", ((KeyValueCollection)saved["ChangedProperties"])["Subject"]);
+            var queued = server.Next();
+            Assert.Equal("RequestPlaceInQueue", queued.Name);
+            Assert.Equal("send-queue", queued["Queue"]);
+            Assert.Equal(0, sent.Header.State);
+        }
+
+        [Fact]
+        public void AServerErrorFailsTheRequest()
+        {
+            var made = provider.Resolve<IEmailService>("emailService").MakeEmail(place, null, MediaDirectionType.Out, "OutboundNew", null, "outbound", null, null, null, null, null);
+            var answer = provider.Resolve<IOpenMediaService>("openmediaService").PlaceInQueue(made.Body, "broken", null, null, 10000);
+            Assert.Equal(ContextStateType.Failed, answer.Header.CurrentContext.ContextState);
+            Assert.Equal(InteractionServerStandIn.ErrorCode, answer.Header.State);
+            Assert.Equal("No such queue", answer.Header.Message);
+        }
+
+        [Fact]
+        public void GetsTheContentOfAWorkbin()
+        {
+            var workbins = provider.Resolve<IWorkbinService>("workbinService");
+            var bin = workbins.CreateWorkbin(place, WorkbinType.Agent, "Drafts", "agent1", "");
+            var content = workbins.GetWorkbinContent(channel, place, bin, null, null, 10000);
+            var request = server.Next();
+            Assert.Equal("RequestGetWorkbinContent", request.Name);
+            Assert.Equal("agent1", ((WorkbinInfo)request["Workbin"]).WorkbinAgentId);
+            Assert.Equal(0, content.Header.State);
+            Assert.Equal("itx-wb", content.Body.Interactions.Single().Id);
+            Assert.Equal("email", content.Body.Interactions.Single().MediaType);
+        }
+
+        [Fact]
+        public void LogsTheAgentInWithItsMediaAndMakesItReady()
+        {
+            var identities = provider.Resolve<IIdentityService>("identityService");
+            var devices = provider.Resolve<IDeviceService>("deviceService");
+            var agent = (IAgent)identities.CreateIdentity("agent1");
+            identities.SetDevice(agent, place);
+            var email = devices.CreateDevice("email", "Resources", 101, DeviceType.Media);
+            devices.AddDeviceMultimedia(channel, email, place, true);
+
+            var login = identities.LoginMultimedia(agent, channel, null, null, false, null);
+            var request = server.Next();
+            Assert.Equal("RequestAgentLogin", request.Name);
+            Assert.Equal("Place1", request["PlaceId"]);
+            Assert.True(((KeyValueCollection)request["MediaList"]).ContainsKey("email"));
+            Assert.Equal(0, login.Header.State);
+            Assert.Equal(AgentStateType.LoggedOn, agent.State(channel));
+
+            identities.ReadyMultimedia(agent, email, null, null, 10000, null);
+            Assert.Equal("RequestCancelNotReadyForMedia", server.Next().Name);
+            Assert.Equal(AgentStateType.Ready, agent.State(channel));
+        }
+    }
+}
