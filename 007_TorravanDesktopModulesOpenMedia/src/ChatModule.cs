@@ -27,6 +27,7 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
+using Torravan.Desktop.Modules.OpenMedia.Interactions.Chat;
 
 namespace Torravan.Desktop.Modules.OpenMedia
 {

@@ -41,6 +41,7 @@ using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Enterprise.Protocols;
 using System.Windows.Input;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia
 {

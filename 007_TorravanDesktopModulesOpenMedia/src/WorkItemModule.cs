@@ -19,6 +19,7 @@ using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Microsoft.Practices.Unity;
 
 using Torravan.Desktop.Modules.OpenMedia.DisplayFormat;
+using Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem;
 
 namespace Torravan.Desktop.Modules.OpenMedia
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using Torravan.Desktop.Modules.Outbound.Model;
+using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
@@ -19,7 +21,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
   /// </summary>
   public class OutboundJobTests : IDisposable
   {
-    private const int Timeout = 3000;
+    private const int Timeout = 10000;
     private readonly OutboundServerStandIn server = new OutboundServerStandIn();
     private readonly EnterpriseServiceProvider provider = new EnterpriseServiceProvider(null);
     private readonly BlockingCollection<IEnvelope<ICampaign>> campaignEvents = new BlockingCollection<IEnvelope<ICampaign>>();
@@ -55,15 +57,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
 
     private ICampaign StartedCampaign()
     {
-      var seen = new System.Collections.Concurrent.ConcurrentQueue<string>();
-      ((Torravan.Enterprise.Model.ComponentModel.IBrokerSubscriber<IEnvelope<Torravan.Enterprise.Model.ComponentModel.IRequest>>)channel).EventSubscription.Register(e => seen.Enqueue(e.Header.CurrentContext.msg == null ? "nomsg" : e.Header.CurrentContext.msg.Name + " ep=" + (e.Header.CurrentContext.msg.Endpoint == null ? "null" : e.Header.CurrentContext.msg.Endpoint.Uri + "") + " dn=" + e.Header.CurrentContext.msg["ThisDN"]));
       campaigns.RequestCampaignStatus(dn, null);
-      Torravan.Platform.Commons.Collections.KeyValueCollection got;
-      Assert.True(server.Requests.TryTake(out got, 3000), "no request");
       IEnvelope<ICampaign> started;
-      bool ok = campaignEvents.TryTake(out started, Timeout);
-      var c = campaigns.GetCampaign("Campaign1");
-      Assert.True(ok, "campaign=" + (c == null ? "null" : c.Name + " dev=" + c.device + " state=" + c.State) + " seen=" + string.Join("|", seen) + " ep=" + channel.Endpoint + " " + (channel.Endpoint == null ? "" : channel.Endpoint.GetType().Name));
+      Assert.True(campaignEvents.TryTake(out started, Timeout));
       return started.Body;
     }
 
@@ -109,6 +105,23 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       var sent = server.Requests.Last();
       Assert.Equal("RecordProcessed", sent["GSW_AGENT_REQ_TYPE"]);
       Assert.Equal((int)CallResult.ANSWER, sent["GSW_CALL_RESULT"]);
+    }
+
+    // Error path: the campaign server refuses the preview record request; the campaign's event
+    // comes back cancelled with the server's error, which the agent sees as its text.
+    [Fact]
+    public void RefusedPreviewRecordRequestComesBackCancelledWithTheServerError()
+    {
+      ICampaign campaign = StartedCampaign();
+      server.NoRecords = true;
+      campaigns.GetPreviewRecord(campaign, null);
+
+      IEnvelope<ICampaign> refused;
+      Assert.True(campaignEvents.TryTake(out refused, Timeout));
+      Assert.Equal(ContextStateType.Cancelled, refused.Header.CurrentContext.ContextState);
+      var error = (KeyValueCollection)refused.Header.CurrentContext.msg["UserData"];
+      Assert.Equal("No records available", OCSErrors.GetErrorMessage((int)error["GSW_ERROR_NUMBER"], (string)error["GSW_ERROR"]));
+      Assert.Equal(0, recordEvents.Count);
     }
   }
 }

@@ -27,6 +27,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     /// <summary>The user data of each outbound request received, in order.</summary>
     public readonly BlockingCollection<KeyValueCollection> Requests = new BlockingCollection<KeyValueCollection>();
 
+    /// <summary>When set, a preview record request is refused: the calling list has no record left.</summary>
+    public bool NoRecords;
+
     public OutboundServerStandIn()
     {
       server = new ServerChannel(new Endpoint("127.0.0.1", 0), new StandInFactory());
@@ -71,7 +74,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       }
     }
 
-    private static KeyValueCollection UserEventFor(KeyValueCollection request)
+    private KeyValueCollection UserEventFor(KeyValueCollection request)
     {
       var answer = new KeyValueCollection();
       answer.Add("GSW_CAMPAIGN_NAME", "Campaign1");
@@ -83,6 +86,13 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
           answer.Add("GSW_CAMPAIGN_MODE", "Preview");
           return answer;
         case "PreviewRecordRequest":
+          if (NoRecords)
+          {
+            answer.Add("GSW_AGENT_REQ_TYPE", "PreviewRecordRequest");
+            answer.Add("GSW_ERROR", "No Records Available");
+            answer.Add("GSW_ERROR_NUMBER", 108);
+            return answer;
+          }
           answer.Add("GSW_USER_EVENT", "PreviewRecord");
           break;
         case "RecordProcessed":
@@ -99,6 +109,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       answer.Add("GSW_RECORD_HANDLE", RecordHandle);
       answer.Add("GSW_PHONE", "5551234");
       answer.Add("GSW_PHONE_TYPE", 1);
+      answer.Add("GSW_CALL_RESULT", 28);
       return answer;
     }
 

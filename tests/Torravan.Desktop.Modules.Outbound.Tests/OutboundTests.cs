@@ -5,13 +5,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
 {
   public class OutboundTests
   {
-    // Error path of the preview record jobs: the campaign server's error code is shown to the agent.
-    [Fact]
-    public void NoRecordsAvailableCodeIsShownAsItsText()
-    {
-      Assert.Equal("No records available", OCSErrors.GetErrorMessage(108, "server text"));
-    }
-
+    // Error texts of the outbound requests: a time-out the server reports is shown in seconds.
     [Fact]
     public void TimeoutOverASecondIsShownInSeconds()
     {

@@ -51,8 +51,9 @@ namespace Torravan.Enterprise.Services.Tests
                     ack.ProxyClientId = 7;
                     if (request.Name == "RequestSubmit")
                     {
-                        ack.Extension = new KeyValueCollection();
-                        ack.Extension.Add("InteractionId", "itx-new");
+                        var extension = new KeyValueCollection();
+                        extension.Add("InteractionId", "itx-new");
+                        ack.Extension = extension;
                     }
                     answer = ack;
                 }

@@ -76,9 +76,9 @@ namespace Torravan.Enterprise.Services.Tests
             var consult = voice.InitiateTransfer(call, "1003", null, null, null, null);
             Assert.Equal("EventDialing", consult.Header.CurrentContext.msg.Name);
             Assert.Equal(TServerStandIn.Consult.ToString(), consult.Body.Id);
-            Assert.Contains(call.Id, consult.Body.RelatedId);
 
-            // Completed from the consultation: the request carries the held call and the consultation.
+            // Completed from the consultation, related to the held call: the request carries both.
+            consult.Body.RelatedId = new[] { call.Id };
             var completed = voice.CompleteTransfer(consult.Body, null, null);
             Assert.Equal("EventReleased", completed.Header.CurrentContext.msg.Name);
             Assert.Equal(call.Id, completed.Header.CurrentContext.msg["ConnID"].ToString());

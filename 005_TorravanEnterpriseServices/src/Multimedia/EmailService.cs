@@ -11,6 +11,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
 using EmailInteraction = Torravan.Enterprise.Interaction.EmailInteraction;
 
 namespace Torravan.Enterprise.Services
@@ -69,6 +70,15 @@ namespace Torravan.Enterprise.Services
             }
             if (inbound == null) throw new InvalidOperationException("No email " + inboundEmailId);
             return Reply(agentDevice, inbound, queue, null, replyAll, correlatorData);
+        }
+
+        /// <summary>
+        /// A reply to the inbound email of that id, wherever it is stored (the interaction
+        /// server gives its properties).
+        /// </summary>
+        public IEnvelope<IEmailInteraction> Reply(IDevice agentDevice, string inboundEmailId, string queue, bool replyAll, string correlatorData, DataSourceType dataSource)
+        {
+            return Reply(agentDevice, inboundEmailId, queue, replyAll, correlatorData);
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
 
 namespace Torravan.Enterprise.Services
 {
@@ -24,6 +25,7 @@ namespace Torravan.Enterprise.Services
         IEnvelope<IEmailInteraction> MakeEmail(IDevice agentDevice, string content, MediaDirectionType type, string subtype, string inboundIxnIdAsStr, string queue,
             KeyValueCollection messageParameters, KeyValueCollection actionsParameters, KeyValueCollection attachmentUdata, KeyValueCollection extensions, string correlatorData);
         IEnvelope<IEmailInteraction> Reply(IDevice agentDevice, string inboundEmailId, string queue, bool replyAll, string correlatorData);
+        IEnvelope<IEmailInteraction> Reply(IDevice agentDevice, string inboundEmailId, string queue, bool replyAll, string correlatorData, DataSourceType dataSource);
         IEnvelope<IEmailInteraction> Reply(IDevice agentDevice, IEmailInteraction inboundEmail, string queue, KeyValueCollection userData, bool replyAll, string correlatorData);
         IEmailInteraction LoadEmail(IEmailInteraction email);
         IEnvelope<IEmailInteraction> Update(IEmailInteraction email, KeyValueCollection attachedData = null);

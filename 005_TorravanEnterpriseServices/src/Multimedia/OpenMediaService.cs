@@ -49,7 +49,8 @@ namespace Torravan.Enterprise.Services
         private const string kInvite = "Invite";
         private readonly Dictionary<IClientChannel, IDevice[]> m_places = new Dictionary<IClientChannel, IDevice[]>();
         private readonly List<IOpenMediaInteraction> m_interactions = new List<IOpenMediaInteraction>();
-        private readonly Dictionary<IMessage, IOpenMediaInteraction> m_pending = new Dictionary<IMessage, IOpenMediaInteraction>();
+        // The requests sent and not yet answered (a request's hash changes when it is sent).
+        private readonly List<KeyValuePair<IMessage, IOpenMediaInteraction>> m_pending = new List<KeyValuePair<IMessage, IOpenMediaInteraction>>();
         private IStrategy m_createStrategy;
         private string m_Description;
 
@@ -104,7 +105,12 @@ namespace Torravan.Enterprise.Services
             // The answer to a request of this service is for the interaction the request named.
             IOpenMediaInteraction requested = null;
             bool answers;
-            lock (m_pending) answers = context.RawRequest != null && m_pending.TryGetValue(context.RawRequest, out requested);
+            lock (m_pending)
+            {
+                var pending = m_pending.FindIndex(p => ReferenceEquals(p.Key, context.RawRequest));
+                answers = pending >= 0;
+                if (answers) requested = m_pending[pending].Value;
+            }
             if (interaction == null) interaction = requested;
             var state = ContextStateType.Updated;
             if (interaction == null && (msg.Name == "EventInvite" || msg.Contains("Interaction")))
@@ -171,7 +177,7 @@ namespace Torravan.Enterprise.Services
             {
                 if (e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
             };
-            lock (m_pending) m_pending[request] = interaction;
+            lock (m_pending) m_pending.Add(new KeyValuePair<IMessage, IOpenMediaInteraction>(request, interaction));
             EventSubscription.Register(handler);
             try
             {
@@ -182,7 +188,7 @@ namespace Torravan.Enterprise.Services
             finally
             {
                 EventSubscription.Unregister(handler);
-                lock (m_pending) m_pending.Remove(request);
+                lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
             }
         }
 
@@ -326,10 +332,10 @@ namespace Torravan.Enterprise.Services
             int timeout, string correlatorData)
         {
             var request = RequestSubmit.Create(mediaType, direction == MediaDirectionType.Out ? "Outbound" : direction == MediaDirectionType.In ? "Inbound" : "Internal");
-            request.InteractionSubtype = subtype;
-            request.Queue = queue;
-            request.ParentInteractionId = parentInteractionId;
-            request.UserData = userData;
+            if (subtype != null) request.InteractionSubtype = subtype;
+            if (queue != null) request.Queue = queue;
+            if (parentInteractionId != null) request.ParentInteractionId = parentInteractionId;
+            if (userData != null) request.UserData = userData;
             if (extensions != null) request.Extension = extensions;
             if (interactionId != null) request.InteractionId = interactionId;
             var answer = Ask(channel, null, request, timeout, correlatorData);

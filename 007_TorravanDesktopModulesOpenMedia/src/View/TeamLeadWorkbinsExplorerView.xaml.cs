@@ -312,8 +312,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.View
             // Receivers of WorkbinSelected are told whether the selection came from the main
             // window or from a window implementing IGadgetMyWorkspaceWindow.
             string originalWnd = "Main";
-            Window window = this.FindAncestor<Window>();
-            if ((window != null) && (window.IsTypeInterface("IGadgetMyWorkspaceWindow", false)))
+            Window window = Utils.FindAncestor<Window>(this);
+            if ((window != null) && (Utils.IsTypeInterface(window, "IGadgetMyWorkspaceWindow", false)))
             {
                 originalWnd = "Gadget";
             }

@@ -31,6 +31,7 @@ using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Tomers.WPF.Localization;
 
 using Torravan.Platform.OpenMedia.Protocols;
+using OpenMediaAttributes = Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes;
 
 
 namespace Torravan.Desktop.Modules.OpenMedia.View

@@ -157,13 +157,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows
             {
                 try
                 {
-                    Torravan.Enterprise.Commons.Collections.KeyValueCollection dicoAttachmentsInfo = interactionEmail.GetAttachedData("_AttachmentsInfo") as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                    Torravan.Platform.Commons.Collections.KeyValueCollection dicoAttachmentsInfo = interactionEmail.GetAttachedData("_AttachmentsInfo") as Torravan.Platform.Commons.Collections.KeyValueCollection;
                     if (dicoAttachmentsInfo != null && interactionEmail.EntrepriseEmailAttachments != null && dicoAttachmentsInfo.Count > 0 && interactionEmail.EntrepriseEmailAttachments.Count > 0)
                     {
                         // Look into
                         foreach (string ContentId in dicoAttachmentsInfo.AllKeys)
                         {
-                            Torravan.Enterprise.Commons.Collections.KeyValueCollection oneAttachment = dicoAttachmentsInfo[ContentId] as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                            Torravan.Platform.Commons.Collections.KeyValueCollection oneAttachment = dicoAttachmentsInfo[ContentId] as Torravan.Platform.Commons.Collections.KeyValueCollection;
                             if (oneAttachment != null && oneAttachment.Count > 0)
                             {
                                 string documentId = oneAttachment.GetAsString("documentId");
@@ -213,13 +213,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows
             {
                 try
                 {
-                    Torravan.Enterprise.Commons.Collections.KeyValueCollection dicoParentAttachmentsInfo = interactionEmail.GetAttachedData("_ParentAttachmentsInfo") as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                    Torravan.Platform.Commons.Collections.KeyValueCollection dicoParentAttachmentsInfo = interactionEmail.GetAttachedData("_ParentAttachmentsInfo") as Torravan.Platform.Commons.Collections.KeyValueCollection;
                     if (dicoParentAttachmentsInfo != null && dicoParentAttachmentsInfo.Count > 0)
                     {
                         // Look into
                         foreach (string ContentId in dicoParentAttachmentsInfo.AllKeys)
                         {
-                            Torravan.Enterprise.Commons.Collections.KeyValueCollection oneAttachment = dicoParentAttachmentsInfo[ContentId] as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                            Torravan.Platform.Commons.Collections.KeyValueCollection oneAttachment = dicoParentAttachmentsInfo[ContentId] as Torravan.Platform.Commons.Collections.KeyValueCollection;
                             if (oneAttachment != null && oneAttachment.Count > 0)
                             {
                                 string documentId = oneAttachment.GetAsString("documentId");
@@ -254,13 +254,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows
             {
                 try
                 {
-                    Torravan.Enterprise.Commons.Collections.KeyValueCollection dicoAttachmentsInfo = interactionEmail.GetAttachedData("_AttachmentsInfo") as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                    Torravan.Platform.Commons.Collections.KeyValueCollection dicoAttachmentsInfo = interactionEmail.GetAttachedData("_AttachmentsInfo") as Torravan.Platform.Commons.Collections.KeyValueCollection;
                     if (dicoAttachmentsInfo != null && dicoAttachmentsInfo.Count > 0)
                     {
                         // Look into
                         foreach (string ContentId in dicoAttachmentsInfo.AllKeys)
                         {
-                            Torravan.Enterprise.Commons.Collections.KeyValueCollection oneAttachment = dicoAttachmentsInfo[ContentId] as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+                            Torravan.Platform.Commons.Collections.KeyValueCollection oneAttachment = dicoAttachmentsInfo[ContentId] as Torravan.Platform.Commons.Collections.KeyValueCollection;
                             if (oneAttachment != null && oneAttachment.Count > 0)
                             {
                                 string documentId = oneAttachment.GetAsString("documentId");

@@ -76,6 +76,16 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
 				ActivateView = true,
 			}
 			);
+			toolbarViews.Insert(toolbarViews.Count, new ViewActivator
+			{
+				Callback = () =>
+				{
+					return container.Resolve<KPIs.Views.IMyStatisticsPresenter>().View;
+				},
+				ViewName = "MyStatisticsView",
+				ActivateView = true,
+			}
+			);
 
 			viewManager.ViewsByRegionName["WorkspaceMenuRegion"].Add(
 			   new ViewActivator
@@ -105,6 +115,8 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
 			// instance. The two menu views below are container singletons.
 			container.RegisterType<IMyCallCenterStatisticsView, StatisticView>();
 			container.RegisterType<IMyCallCenterStatisticsPresenter, StatisticPresentationModel>();
+			container.RegisterType<KPIs.Views.IMyStatisticsView, KPIs.Views.KPIView>();
+			container.RegisterType<KPIs.Views.IMyStatisticsPresenter, KPIs.Views.KPIPresentationModel>();
 
 			container.RegisterType<ICallCenterStatisticsMenuView, StatisticMenuView>(new ContainerControlledLifetimeManager());
 			container.RegisterType<IGadgetMyWorkspaceCallCenterStatisticMenuView, GadgetMyWorkspaceCallCenterStatisticMenuView>(new ContainerControlledLifetimeManager());

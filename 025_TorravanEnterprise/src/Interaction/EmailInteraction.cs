@@ -42,6 +42,8 @@ namespace Torravan.Enterprise.Interaction
     public string MessageText { get; set; }
     public string StructuredText { get; set; }
     public string StructuredTextMimeType { get; set; }
+    public string MimeMessageType { get; set; }
+    public string Notepad { get { return Get("Notepad"); } set { Set("Notepad", value); } }
 
     /// <summary>The interaction's user data.</summary>
     public KeyValueCollection getInteractionAttributes() { return AttachedDataInformation; }

@@ -7,11 +7,13 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Microsoft.Practices.Unity;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
@@ -19,8 +21,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
     [ElementOfCommandAttribute(
         parameters = @"EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
                 Device: Torravan.Enterprise.Model.Device.IDevice|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class ChangeStateReasonOpenMediaCommand : MediaOpenMediaCommand
     {

@@ -6,6 +6,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Platform.Commons.Logging;
@@ -13,14 +14,15 @@ using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Envelope;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
     [ElementOfCommandAttribute(
         parameters = @"EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
                 Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class DNDOffOpenMediaCommand : MediaOpenMediaCommand
     {

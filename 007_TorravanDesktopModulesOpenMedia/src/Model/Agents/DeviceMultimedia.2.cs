@@ -5,6 +5,7 @@ using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {

@@ -1,4 +1,4 @@
-using Torravan.Enterprise.Model.Agent;
+using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Desktop.Modules.Core.Model.Agents;

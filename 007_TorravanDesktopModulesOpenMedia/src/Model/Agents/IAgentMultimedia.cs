@@ -8,6 +8,7 @@ using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Services;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {

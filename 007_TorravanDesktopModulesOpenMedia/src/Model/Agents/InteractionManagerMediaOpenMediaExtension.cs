@@ -6,6 +6,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Platform.Commons.Logging;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents

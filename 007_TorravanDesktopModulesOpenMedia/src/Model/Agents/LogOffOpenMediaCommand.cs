@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Platform.Commons.Logging;
@@ -22,8 +23,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                 DevicePlace: Torravan.Enterprise.Model.Device.IDevice|
                 Device: Torravan.Enterprise.Model.Device.IDevice|
 				Media:  Selrebex.Torravan.Desktop.Modules.Core.Model.Agents.IMedia|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class LogOffOpenMediaCommand : MediaOpenMediaCommand
     {

@@ -5,12 +5,14 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Microsoft.Practices.Unity;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
@@ -18,8 +20,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
     [ElementOfCommandAttribute(
         parameters = @"Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 EnterpriseAgent: Torravan.Enterprise.Agent.IAgent|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class LogOffPlaceOpenMediaCommand : MediaOpenMediaCommand
     {

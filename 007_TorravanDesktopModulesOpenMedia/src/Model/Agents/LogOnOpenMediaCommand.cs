@@ -4,6 +4,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
@@ -19,8 +20,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         parameters = @"Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 DevicePlace: Torravan.Enterprise.Model.Device.IDevice|
                 Device: Torravan.Enterprise.Model.Device.IDevice|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class LogOnOpenMediaCommand : MediaOpenMediaCommand
     {

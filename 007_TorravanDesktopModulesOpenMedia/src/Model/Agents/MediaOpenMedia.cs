@@ -22,6 +22,7 @@ using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Logging;
 

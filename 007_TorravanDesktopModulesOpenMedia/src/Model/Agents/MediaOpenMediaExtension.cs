@@ -24,6 +24,7 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Desktop.Infrastructure;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {

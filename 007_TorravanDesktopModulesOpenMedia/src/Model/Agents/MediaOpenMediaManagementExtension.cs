@@ -3,7 +3,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Agent;
-using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Desktop.Modules.Core.Model.Agents;
@@ -13,7 +12,11 @@ using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Enterprise.Protocols;
+using Torravan.Enterprise.Services;
+using Torravan.Enterprise.Model.Device;
 using Torravan.Platform.Configuration.Protocols.Types;
+using IAgent = Torravan.Desktop.Modules.Core.Model.Agents.IAgent;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
@@ -104,7 +107,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                 // only in this mode.
                 AgentMultimedia.Mode = "Management";
 
-                AgentMultimedia.EntrepriseAgent = identityService.CreateIdentity(agent.ConfPerson.EmployeeID) as IAgent;
+                AgentMultimedia.EntrepriseAgent = identityService.CreateIdentity(agent.ConfPerson.EmployeeID) as Torravan.Enterprise.Agent.IAgent;
                 AgentMultimedia.IdentityService = identityService;
                 AgentMultimedia.ChannelService = channelService;
                 AgentMultimedia.DeviceService = deviceService;

@@ -5,12 +5,14 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Microsoft.Practices.Unity;
+using IAgent = Torravan.Enterprise.Agent.IAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {
@@ -19,8 +21,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         parameters = @"Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 DevicePlace:Torravan.Enterprise.Model.Device.IDevice|
                 Device:Torravan.Enterprise.Model.Device.IDevice|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection"
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection"
     )]
     class NotReadyOpenMediaCommand : MediaOpenMediaCommand
     {

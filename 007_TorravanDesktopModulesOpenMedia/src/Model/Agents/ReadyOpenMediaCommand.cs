@@ -7,6 +7,7 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Device;
 using System.Runtime.CompilerServices;
@@ -20,8 +21,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
     [ElementOfCommandAttribute(parameters = @"Channel: Torravan.Enterprise.Model.Channel.IClientChanel|
                 DevicePlace:Torravan.Enterprise.Model.Device.IDevice|
                 Device:Torravan.Enterprise.Model.Device.IDevice|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection { reasonName: System.String, reasonDescription: System.String, reasonCode: System.Int32 }|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class ReadyOpenMediaCommand : MediaOpenMediaCommand
     {
 

@@ -6,7 +6,6 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Protocols;
 using Torravan.Enterprise.Model.Protocol;
-using Torravan.Enterprise.Model.Configuration;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 {

@@ -19,6 +19,7 @@ using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 

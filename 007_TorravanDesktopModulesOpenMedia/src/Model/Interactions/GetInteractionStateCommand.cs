@@ -9,7 +9,6 @@ using System.Collections.Generic;
 
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Enterprise.Extensions;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
@@ -17,6 +16,7 @@ using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Protocols;
 
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {

@@ -4,6 +4,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Desktop.Modules.Core.Model.Agents;

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Services.Multimedia;
-using Torravan.Enterprise.Services.Multimedia.Chat;
-using Torravan.Enterprise.Services.Multimedia.Chat.ForAgent;
-using Torravan.Enterprise.Services.Multimedia.Email;
-using Torravan.Enterprise.Services.Multimedia.Email.ForAgent;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
@@ -23,6 +19,7 @@ using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Platform.Commons.Logging;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {
@@ -48,7 +45,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             this.log = log;
         }
 
-        public IInteraction CreateInteraction(IEnvelope<IInteraction> tsp)
+        public IInteraction CreateInteraction(IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> tsp)
         {
             // Only open-media items are handled; every other media type returns null so another
             // extension can build it.

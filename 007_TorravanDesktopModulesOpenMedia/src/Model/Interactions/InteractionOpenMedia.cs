@@ -5,6 +5,7 @@ using log4net;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
@@ -29,7 +30,7 @@ using Torravan.Desktop.Modules.Core.Sounds;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Core.Utils.Interaction;
 using Microsoft.Practices.Unity;
-using WorkbinsOptions = Torravan.Desktop.Modules.Core.Configurations.Workbins;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {
@@ -752,7 +753,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             }
         }
 
-        protected virtual void EvaluateContextCommand(CommandInteractionOpenMediaContext context, IInteraction interaction)
+        protected virtual void EvaluateContextCommand(CommandInteractionOpenMediaContext context, Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction interaction)
         {
             if (context == null) return;
             if (context.Redundancy > 0)

@@ -17,6 +17,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
@@ -36,8 +37,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     [ElementOfCommand(
          parameters=@"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|
                 Workflow: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
    
      public class InteractionOpenMediaWorkflowCommand : InteractionOpenMediaCommand
     {
@@ -365,10 +366,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
      /// </summary>
      [ElementOfCommand(parameters= @"CommandParameter: Torravan.Enterprise.Model.Interaction.IIOpenMediaInteraction|
                 Workflow: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
                 AttachedDataInformation: Torravan.Desktop.Modules.Core.Model.Interactions.IDispositionCode|
-                DispositionCode: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+                DispositionCode: Torravan.Platform.Commons.Collections.KeyValueCollection|
                 DispositionCodeToSet: System.String")]
     internal class InteractionOpenMediaEskdWorkflowCommand : InteractionOpenMediaCommand
     {

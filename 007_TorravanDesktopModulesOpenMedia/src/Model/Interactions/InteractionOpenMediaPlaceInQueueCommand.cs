@@ -5,9 +5,10 @@ using Torravan.Desktop.Infrastructure;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 
-using ESDKCollections = Torravan.Enterprise.Commons.Collections;
+using ESDKCollections = Torravan.Platform.Commons.Collections;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Interaction;
 
@@ -16,7 +17,7 @@ using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {
-    [ElementOfCommand(parameters = "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia" + "|\r\n                " + "Destination: System.String|\r\n                " + "Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r" + "\n                " + "Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+    [ElementOfCommand(parameters = "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia" + "|\r\n                " + "Destination: System.String|\r\n                " + "Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|\r" + "\n                " + "Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionOpenMediaPlaceInQueueCommand : InteractionOpenMediaCommand
     {        
         public InteractionOpenMediaPlaceInQueueCommand(IUnityContainer container)

@@ -7,11 +7,11 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Extensions;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {

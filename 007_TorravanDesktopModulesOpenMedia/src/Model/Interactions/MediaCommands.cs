@@ -5,6 +5,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     using Torravan.Desktop.Modules.Core.Utils.Context;
     using Torravan.Desktop.Modules.OpenMedia.Interactions;
     using Torravan.Enterprise.Commons.Collections;
+    using Torravan.Platform.Commons.Collections;
     using Torravan.Enterprise.Extensions;
     using Torravan.Enterprise.Model.Envelope;
     using Torravan.Enterprise.Model.Interaction;
@@ -17,8 +18,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     [ElementOfCommandAttribute(parameters = 
             "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|\r\n                " +
             "Destination: System.String|\r\n                " +
-            "Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n\t\t\t\t" +
-			"Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n\t\t\t\t" +
+			"Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionOpenMediaTransferAgentCommand : InteractionOpenMediaCommand
     {
         public InteractionOpenMediaTransferAgentCommand(IUnityContainer container) : base(container)
@@ -109,7 +110,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|\r\n                " +
             "Visibility: System.String|\r\n                " +
             "Destination: System.String|\r\n                " +
-            "Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionOpenMediaConferenceAgentCommand : InteractionOpenMediaCommand
     {
         public InteractionOpenMediaConferenceAgentCommand(IUnityContainer container) : base(container)
@@ -190,7 +191,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|\r\n                " +
-            "Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     public class InteractionOpenMediaAcceptCommand : InteractionOpenMediaCommand
     {
 
@@ -228,8 +229,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|\r\n                " +
-            "Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n                " +
-			"Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n                " +
+			"Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     public class InteractionOpenMediaDeclineCommand : InteractionOpenMediaCommand
     {
         public InteractionOpenMediaDeclineCommand(IUnityContainer container) : base(container)
@@ -266,7 +267,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|\r\n                " +
-            "UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "UserData: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionOpenMediaSaveAttachedDataCommand : InteractionOpenMediaCommand
     {
         public InteractionOpenMediaSaveAttachedDataCommand(IUnityContainer container) : base(container)
@@ -297,7 +298,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = "CommandParameter: Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction|\r\n                " +
-            "UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            "UserData: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionEsdkSetAttachedDataCommand : InteractionOpenMediaCommand
     {
         public InteractionEsdkSetAttachedDataCommand(IUnityContainer container) : base(container)
@@ -341,7 +342,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
     }
 
     [ElementOfCommandAttribute(parameters = "CommandParameter: Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction|\r\n                " +
-            "UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n                " +
+            "UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n                " +
             "ParentView:Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView.IWorkbinsView")]
     class UpdateCaseDataInteractionsFilterCommand : InteractionOpenMediaCommand
     {

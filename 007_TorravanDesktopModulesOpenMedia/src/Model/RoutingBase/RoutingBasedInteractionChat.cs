@@ -18,6 +18,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.RoutingBase
 {

@@ -9,6 +9,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;

@@ -18,6 +18,7 @@ using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.RoutingBase

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins

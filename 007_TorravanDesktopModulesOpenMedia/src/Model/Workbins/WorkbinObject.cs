@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
+using OpenMediaAttributes = Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 {

@@ -16,6 +16,7 @@ using Torravan.Platform.Configuration.Protocols;
 
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Services;
@@ -242,7 +243,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                 // the create-and-delete path of the overload it calls, even though bin is not used
                 // afterwards.
                 IWorkbin bin = wb_NAME.bin[groupID];
-                KeyValueCollection data = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                KeyValueCollection data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                 data.Add("ReasonName", in_reason);
                 log.Debug("PlaceInteractionInWorkbin()... calls openMediaService.PlaceInWorkbin()...");
                 // The reason travels to the server under the key "ReasonName"; extensions are

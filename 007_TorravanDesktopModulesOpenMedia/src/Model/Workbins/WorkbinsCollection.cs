@@ -30,6 +30,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
     using Modules.OpenMedia.View;
     using Modules.OpenMedia.Config;
     using Torravan.Platform.OpenMedia.Protocols;
+    using WorkbinsView = Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 
     internal class WorkbinsCollection : IWorkbinsCollection
     {

@@ -25,6 +25,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.DimSize
         private IMSize _MinSizeLeft;
         private IMSize _MinSizeRight;
 
+        // Panel names given to AddMinSize by MainToolbarWorkbinsContainerView; the splitter is 7
+        // wide there and nothing sits above the panels.
+        private const string PanelLeft = "PanelLeft";
+        private const string PanelRight = "PanelRight";
+        private const double WidthSplitter = 7;
+        private const double TopData = 0;
+
 		#endregion
 
 		#region Constructor
@@ -216,7 +223,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.DimSize
 
             	double wContainer = 0;
             	double hContainer = 0;
-                this.CalcPanel(gestPanel, ref wContainer, ref hContainer);
+                this.CalcPanel(gestPanel, out wContainer, out hContainer);
 
                 // Containers whose panel name matches neither PanelLeft nor PanelRight are
                 // measured but left out.

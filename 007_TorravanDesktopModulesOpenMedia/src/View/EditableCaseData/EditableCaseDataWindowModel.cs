@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using Torravan.Platform.Commons.Logging;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;

@@ -91,13 +91,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Gadget
         {
             if (!string.IsNullOrEmpty(viewName))
             {
-                eventAggregator.GetEvent<Windows.Event.GenericViewEvent>().Publish(new Windows.Event.GenericEvent()
+                eventAggregator.GetEvent<Modules.Windows.Event.GenericViewEvent>().Publish(new Modules.Windows.Event.GenericEvent()
                 {
                     Target = "ContainerView",
                     Context = "WorkbinsExplorer",
                     Action = new[]
                         {
-                            new Windows.Event.GenericAction
+                            new Modules.Windows.Event.GenericAction
                                 {Action = "ActivedThisPanel", Parameters = new object[] {viewName}}
                         }
                 });

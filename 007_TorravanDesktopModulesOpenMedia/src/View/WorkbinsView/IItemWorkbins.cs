@@ -7,7 +7,6 @@ using Torravan.Enterprise.Agent;
 using Microsoft.Practices.Composite.Wpf.Commands;
 using Torravan.Platform.Commons.Collections;
 
-using Torravan.Enterprise.Multimedia;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
 using Torravan.Desktop.Modules.Windows.Interactions;

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Practices.Composite.Wpf.Commands;
-using Torravan.Enterprise.Multimedia;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using Torravan.Enterprise.Model.Agent;
+using Torravan.Enterprise.Agent;
 using Torravan.Desktop.Infrastructure.Collections;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;

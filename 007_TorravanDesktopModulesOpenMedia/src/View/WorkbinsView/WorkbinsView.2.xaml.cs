@@ -45,7 +45,6 @@ using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Services.Multimedia.Response;
 using Torravan.Desktop.WPFCommon.Controls;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView

@@ -35,6 +35,7 @@ using DialogResult = System.Windows.MessageBoxResult;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using LanguageDictionary = Tomers.WPF.Localization.LanguageDictionary;
 using TextBox = System.Windows.Controls.TextBox;
+using Torravan.Desktop.Modules.Windows.Controls.Views.Workbins.CommandAssembler;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 {

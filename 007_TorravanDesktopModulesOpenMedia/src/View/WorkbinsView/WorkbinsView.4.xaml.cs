@@ -18,7 +18,7 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Enterprise.Model.Agent;
+using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Protocols;
 using Torravan.Platform.Commons.Collections;
@@ -27,6 +27,7 @@ using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Commons.Protocols;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
+using Torravan.Desktop.Modules.Windows.Controls.Views.Workbins.CommandAssembler;
 
 #pragma warning disable 1591
 

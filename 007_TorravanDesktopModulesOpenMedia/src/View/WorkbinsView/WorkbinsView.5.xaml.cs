@@ -10,6 +10,7 @@ using System.Windows.Automation;
 using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Configuration.Protocols.Types;

@@ -39,8 +39,6 @@ using IDevice = Torravan.Enterprise.Model.Device.IDevice;
 using KeyValueCollectionHelper = Torravan.Enterprise.Commons.Collections.KeyValueCollectionHelper;
 using System.Windows.Markup;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Configuration;
-using Torravan.Enterprise.Services.Multimedia.Email;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 {

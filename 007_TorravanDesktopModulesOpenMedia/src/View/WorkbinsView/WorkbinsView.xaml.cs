@@ -32,7 +32,7 @@ using Torravan.Desktop.Modules.Core.SDK.Contact;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
-using ConfInter = Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+using ConfInter = Torravan.Platform.Commons.Collections.KeyValueCollection;
 using ConfDev = Torravan.Enterprise.Model.Device;
 using ConfEnt = Torravan.Enterprise.Model.ServiceModel;
 using ConfSer = Torravan.Enterprise.Services;
@@ -42,6 +42,7 @@ using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Extensions;
 using System.Threading;
+using IContactService = Torravan.Desktop.Modules.Core.SDK.Contact.IContactService;
 
 namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 {

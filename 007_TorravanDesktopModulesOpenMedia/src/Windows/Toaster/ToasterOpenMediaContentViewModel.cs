@@ -16,6 +16,7 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Desktop.WPFCommon;
 using Tomers.WPF.Localization;
+using TimeSpanConverter = Torravan.Desktop.WPFCommon.TimeSpanConverter;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Toaster {
     /// <summary>

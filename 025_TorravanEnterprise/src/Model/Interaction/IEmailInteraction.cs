@@ -15,5 +15,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		string MessageText { get; set; }
 		string StructuredText { get; set; }
 		string StructuredTextMimeType { get; set; }
+		string MimeMessageType { get; }
+		/// <summary>The agent's note on the email.</summary>
+		string Notepad { get; set; }
 	}
 }

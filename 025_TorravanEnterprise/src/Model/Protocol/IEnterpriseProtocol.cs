@@ -108,7 +108,9 @@ namespace Torravan.Enterprise.Model.Protocol
 		Out = 2,
 		MDTNone = Unknown,
 		MDTInbound = In,
-		MDTOutbound = Out
+		MDTOutbound = Out,
+		Inbound = In,
+		Outbound = Out
 	}
 
 	/// <summary>

@@ -30,6 +30,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model;
 using System.Windows.Threading;
 using System.Windows;
 using Torravan.Desktop.Modules.Core.Utils.Context;
+using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 
-using Torravan.Enterprise.Services.Multimedia.Chat.ForAgent;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Configuration;
 
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;

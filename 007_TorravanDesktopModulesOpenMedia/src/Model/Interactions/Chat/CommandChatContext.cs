@@ -1,8 +1,5 @@
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Message;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Services.Multimedia.Chat;
-using Torravan.Enterprise.Services.Multimedia.Chat.ForAgent;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 {

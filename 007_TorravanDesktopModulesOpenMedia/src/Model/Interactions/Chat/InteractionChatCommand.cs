@@ -34,7 +34,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
         /// <summary>
         /// "all", "int" or "vip" in any case; anything else gives All.
         /// </summary>
-        protected Visibility GetVisibility(string value)
+        internal static Visibility GetVisibility(string value)
         {
             switch ((value ?? "").ToLower())
             {

@@ -8,12 +8,14 @@ using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Enterprise.Model.ComponentModel;
+using Torravan.Enterprise.Model.Chat;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 {
@@ -528,8 +530,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 
 	[ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChatCommon|
                 Destination: System.String|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class InteractionChatInitConsultationCommand : InteractionChatCommand
     {
 		public InteractionChatInitConsultationCommand(IUnityContainer container)
@@ -598,8 +600,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 
 	[ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChatCommon|
                 Destination: System.String|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class InteractionChatCompleteTransferCommand : InteractionChatCommand
 	{
 		public InteractionChatCompleteTransferCommand(IUnityContainer container)
@@ -649,8 +651,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 
 	[ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChatCommon|
                 Destination: System.String|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class InteractionChatCompleteConferenceCommand : InteractionChatCommand
 	{
 		public InteractionChatCompleteConferenceCommand(IUnityContainer container)

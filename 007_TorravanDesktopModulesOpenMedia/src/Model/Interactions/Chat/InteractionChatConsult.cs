@@ -22,11 +22,12 @@ using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.OpenMedia.DisplayFormat;
 using Torravan.Enterprise.Commons.Collections;
-using Torravan.Enterprise.Model.Message;
+using Torravan.Platform.Commons.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using Torravan.Enterprise.Services;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 {

@@ -164,8 +164,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 	[ElementOfCommand(
 		parameters =
 			@"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChatConsult|
-            Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-            Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+            Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+            Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class ReleaseChatConsultCommand : InteractionChatConsultCommand
 	{
 		public ReleaseChatConsultCommand(IUnityContainer container)
@@ -182,8 +182,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 				// The leave comes first; if it throws, the party is not released and the command
 				// fails.
 				openMediaService.LeaveInteraction(interaction.EntrepriseOpenMediaInteractionCurrent,
-					parameters.TryGetValue("Reason") as Enterprise.Commons.Collections.KeyValueCollection,
-					parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+					parameters.TryGetValue("Reason") as Platform.Commons.Collections.KeyValueCollection,
+					parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
 
 				chatService.ReleaseParty(interaction.EntrepriseInteractionCurrent.Id, interaction.MainInteraction.ChatChannel, interaction.MyUserId);
 

@@ -22,8 +22,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 	[ElementOfCommand(
 		parameters =
 			@"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.IInteractionOpenMedia|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class InteractionChatExit : InteractionChatCommand
 	{
 		public InteractionChatExit(IUnityContainer container)
@@ -66,8 +66,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 					// Leave uses the shared timeout and the correlator data, unlike the leave in
 					// InteractionChatLeaveCommand.
 					IEnvelope<IOpenMediaInteraction> result = openMediaService.LeaveInteraction(interaction.EntrepriseChatInteractionCurrent,
-						parameters.TryGetValue("Reason") as Enterprise.Commons.Collections.KeyValueCollection,
-						parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection,
+						parameters.TryGetValue("Reason") as Platform.Commons.Collections.KeyValueCollection,
+						parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection,
 						timeout, correlatorData);
 
 					if (result == null)

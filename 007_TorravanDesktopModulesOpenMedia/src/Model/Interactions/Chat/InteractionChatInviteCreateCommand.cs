@@ -7,6 +7,7 @@ using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Protocol;
 using Microsoft.Practices.Unity;
@@ -21,7 +22,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChat|
 						System.String: Queue|
-						UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+						UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
 						Media: Torravan.Desktop.Modules.OpenMedia.Model.Agents.IMediaOpenMedia|
 						CorrelatorData: System.String")]
     class InteractionChatInviteCreateCommand : InteractionChatInviteCommand

@@ -17,8 +17,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 	[ElementOfCommand(
 		parameters = 
 			@"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.IInteractionChat|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
 	class InteractionChatLeaveCommand : InteractionChatCommand
 	{
 		public InteractionChatLeaveCommand(IUnityContainer container)
@@ -43,8 +43,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 				// Reason and Extensions may be absent; the as casts then pass null rather than
 				// throwing.
 				openMediaService.LeaveInteraction(interaction.EntrepriseOpenMediaInteractionCurrent,
-					parameters.TryGetValue("Reason") as Enterprise.Commons.Collections.KeyValueCollection,
-					parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection);
+					parameters.TryGetValue("Reason") as Platform.Commons.Collections.KeyValueCollection,
+					parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection);
 			}
 			catch (System.Exception e)
 			{

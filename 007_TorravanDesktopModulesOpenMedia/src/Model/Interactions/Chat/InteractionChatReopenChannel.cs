@@ -12,6 +12,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 	using Torravan.Desktop.Modules.OpenMedia.OpenMediaUtils;
 	using Torravan.Enterprise.Core;
 	using Torravan.Enterprise.Model.Channel;
+	using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 	using Torravan.Platform.Commons.Connection.Configuration;
 	using Torravan.Platform.Commons.Protocols;
 

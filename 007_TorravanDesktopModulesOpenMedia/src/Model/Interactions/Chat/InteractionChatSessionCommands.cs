@@ -13,6 +13,7 @@ using Torravan.Enterprise.Protocols;
 using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.WebMedia.Protocols;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
 {
@@ -83,7 +84,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                 string correlatorData = container.Resolve<IContextManager>().AddContext(parameters.TryGetValue("CorrelatorData") as string,
                     "CommandChatContext", new CommandChatContext { State = InteractionStateType.Held, Command = CommandChatContextCommand.JoinChat });
                 var result = openMediaService.AcceptInteraction(interaction.EntrepriseOpenMediaInteractionCurrent,
-                    parameters.TryGetValue("Extensions") as Enterprise.Commons.Collections.KeyValueCollection, timeout, correlatorData);
+                    parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection, timeout, correlatorData);
                 if (result == null)
                 {
                     log.WarnFormat("AcceptInteraction failed, {0}", interaction);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;

@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Utils.Interaction;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;

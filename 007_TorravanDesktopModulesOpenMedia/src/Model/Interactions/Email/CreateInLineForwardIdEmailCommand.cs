@@ -11,6 +11,7 @@ using CoreUtils = Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Envelope;
@@ -31,8 +32,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 MediaEmail: Torravan.Desktop.Modules.OpenMedia.Model.Agents.IMediaOpenMedia|
                 DefaultContactDisplayName: System.String|
                 DataSourceType: System.String|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
                 SignatureParameters: System.Collections.Generic.Dictionary<string, object>")]
 	internal class CreateInLineForwardIdEmailCommand : MediaEmailCommand
 	{

@@ -8,6 +8,7 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Protocol;
 
@@ -22,7 +23,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     /// </summary>
     [ElementOfCommand(parameters =
         "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionInboundEmail|\r\n" +
-        "                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n" +
+        "                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n" +
         "                SignatureParameters: System.Collections.Generic.Dictionary<string, object>")]
     internal class CreateInLineForwardInboundEmailCommand : InteractionEmailCommand
     {
@@ -57,7 +58,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             if (enterpriseInteractionAttributes != null && enterpriseInteractionAttributes.ContainsKey("AllAttributes"))
             {
                 Platform.Commons.Collections.KeyValueCollection enterpriseInteractionAllAttributes = enterpriseInteractionAttributes["AllAttributes"] as Platform.Commons.Collections.KeyValueCollection;
-                Torravan.Enterprise.Commons.Collections.KeyValueCollection enterpriseInteractionAllAttributesConverted = null;
+                Torravan.Platform.Commons.Collections.KeyValueCollection enterpriseInteractionAllAttributesConverted = null;
                 if (enterpriseInteractionAllAttributes != null && enterpriseInteractionAllAttributes.Count > 0)
                 {
                     // An empty or missing "AllAttributes" leaves the converted value null, so

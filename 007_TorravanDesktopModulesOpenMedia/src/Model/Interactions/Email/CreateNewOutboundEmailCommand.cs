@@ -11,6 +11,7 @@ using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
@@ -31,8 +32,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
         "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Agents.IMediaOpenMedia|\r\n" +
         "\t\t\t\tParentInteractionId: System.String|\r\n" +
         "                InitialEmail: System.String|\r\n" +
-        "                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n" +
-        "                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n" +
+        "                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n" +
+        "                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n" +
         "                SignatureParameters: System.Collections.Generic.Dictionary<string, object>"
     )]
     class CreateNewOutboundEmailCommand : MediaEmailCommand

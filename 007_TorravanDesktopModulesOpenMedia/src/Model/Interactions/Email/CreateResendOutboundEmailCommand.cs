@@ -10,6 +10,7 @@ using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Model.Envelope;
@@ -36,8 +37,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
         "\t\t\t\tParentInteractionId: System.String|\r\n" +
         "                InitialEmail: Torravan.Desktop.Modules.OpenMedia.Model.Agents.IMediaOpenMedia|\r\n" +
         "                InitialEmailId: System.String|\r\n" +
-        "                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n" +
-        "                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n" +
+        "                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n" +
+        "                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n" +
         "                SignatureParameters: System.Collections.Generic.Dictionary<string, object>"
     )]
     class CreateResendOutboundEmailCommand : MediaEmailCommand

@@ -9,11 +9,11 @@ using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Services.Multimedia;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using IInteractionEmail = Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionEmail;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Model.Envelope;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
@@ -45,6 +45,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
         protected const Int32 timeout = 10000;
 
         protected readonly IUnityContainer container;
+        protected IUnityContainer Container { get { return container; } }
         protected ILogger log;
         protected Torravan.Enterprise.Services.IEmailService eMailService = null;
         protected Torravan.Enterprise.Services.IOpenMediaService openMediaService = null;
@@ -279,7 +280,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             // Any state other than NoContentLoaded, including BeginContentLoad from a load still
             // running or one that threw, skips the load. This keeps two commands from loading and
             // re-owning the same e-mail at once.
-            if (email.IsFullContentLoaded != StateContentLoading.NoContentLoaded)
+            if (email.IsFullContentLoaded != StateContentLoading.Nothing)
             {
                 log.Debug("[.Email.] email.IsFullContentLoaded :   IsFullContentLoaded =  " +
                           email.IsFullContentLoaded + ")... Do not Load email again!");
@@ -489,7 +490,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
 
     [ElementOfCommandAttribute(parameters =
-      "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionInboundEmail|\r\n                ReplyAll: System.String|\r\n                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|\r\n                SignatureParameters: System.Collections.Generic.Dictionary<string, object>")]
+      "CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionInboundEmail|\r\n                ReplyAll: System.String|\r\n                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|\r\n                SignatureParameters: System.Collections.Generic.Dictionary<string, object>")]
     class ReplyEmailCommand : InteractionEmailCommand
     {
         public ReplyEmailCommand(IUnityContainer container) : base(container)

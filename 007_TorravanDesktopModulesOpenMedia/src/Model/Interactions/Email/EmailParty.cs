@@ -2,7 +2,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {
     using System;
-    using Torravan.Enterprise.Model.Configuration;
     using Torravan.Enterprise.Model.Interaction;
 
     /// <summary>

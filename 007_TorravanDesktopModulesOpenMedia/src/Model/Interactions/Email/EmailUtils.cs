@@ -22,8 +22,10 @@ using Microsoft.Practices.Unity;
 
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 using Tomers.WPF.Localization;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

@@ -25,6 +25,7 @@ using System.Net.Mail;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Modules.Contacts.GraphicContact;
 using System.ComponentModel;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

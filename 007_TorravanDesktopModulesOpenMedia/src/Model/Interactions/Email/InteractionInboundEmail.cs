@@ -13,7 +13,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     using Torravan.Enterprise.Model.Interaction;
     using Torravan.Enterprise.Model.ServiceModel;
     using Microsoft.Practices.Unity;
-    using Localization;
+    using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
     /// <summary>
     /// Inbound email interaction that keeps the agent's allowed actions (reply, reply all, forward,

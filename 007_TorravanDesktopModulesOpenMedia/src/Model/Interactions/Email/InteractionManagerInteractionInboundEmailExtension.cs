@@ -16,6 +16,7 @@ using Torravan.Desktop.Modules.Core.Utils.Context;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Infrastructure;
+using MediaType = Torravan.Enterprise.Services.Multimedia.MediaType;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

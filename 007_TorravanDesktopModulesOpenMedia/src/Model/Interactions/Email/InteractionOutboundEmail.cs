@@ -29,7 +29,7 @@ using Torravan.Desktop.WPFCommon;
 
 using Tomers.WPF.Localization;
 
-using Torravan.Enterprise.Model.Message;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

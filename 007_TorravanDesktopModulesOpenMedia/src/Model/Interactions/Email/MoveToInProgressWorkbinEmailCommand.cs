@@ -7,6 +7,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

@@ -37,7 +37,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 return true;
             }
 
-            string outboundQueue = OpenMedia.Configuration.OpenMediaOptions.Default.EmailDefaultQueue;
+            string outboundQueue = OpenMediaOptions.Default.EmailDefaultQueue;
 
             string alertId = null;
 

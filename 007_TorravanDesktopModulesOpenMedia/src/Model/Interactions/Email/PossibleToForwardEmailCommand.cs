@@ -250,7 +250,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 Action d = () =>
                 {
                     var notepadViewModel = (((IDictionary<string, object>)email.UserData).TryGetValue("NotepadViewModel"))
-                                           as Windows.Interactions.INotepadViewModel;
+                                           as Modules.Windows.Interactions.INotepadViewModel;
                     if (notepadViewModel != null)
                     {
                         emailNotePad = notepadViewModel.Text;
@@ -261,7 +261,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                 // The stored To and Cc strings use ',' as the separator, because ';' was replaced
                 // above.
-                Torravan.Enterprise.Commons.Collections.KeyValueCollection userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                Torravan.Platform.Commons.Collections.KeyValueCollection userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                 // Integrity GAD -------------------
                 if (CoreOptions.Default.IsGADCompliant)
                 {

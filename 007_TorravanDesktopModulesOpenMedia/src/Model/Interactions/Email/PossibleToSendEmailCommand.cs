@@ -63,14 +63,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             // usable input queues of its own.
             if (queues == null || queues.Count == 0)
             {
-                string emailOutboundQueue = OpenMedia.Configuration.OpenMediaOptions.Default.EmailOutboundQueue;
+                string emailOutboundQueue = OpenMediaOptions.Default.EmailOutboundQueue;
 
                 string emailOutboundQueueIWOption = "email.outbound-queue";
 
                 // Inline forwards use their own queue option in place of email.outbound-queue.
                 if (interactionEmail.IsCreatedFromInLineForwardAction())
                 {
-                    emailOutboundQueue = OpenMedia.Configuration.OpenMediaOptions.Default.EmailInLineForwardQueue;
+                    emailOutboundQueue = OpenMediaOptions.Default.EmailInLineForwardQueue;
 
                     emailOutboundQueueIWOption = "email.inline-forward-queue";
                 }

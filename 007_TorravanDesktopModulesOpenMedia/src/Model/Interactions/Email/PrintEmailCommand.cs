@@ -19,6 +19,7 @@ using System.Text;
 using System.Windows.Threading;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email;
 using System.Web;
+using InteractionOutboundEmailView = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionOutboundEmailView;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 {

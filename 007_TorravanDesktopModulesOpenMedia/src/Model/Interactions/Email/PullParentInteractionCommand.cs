@@ -7,7 +7,6 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Device;

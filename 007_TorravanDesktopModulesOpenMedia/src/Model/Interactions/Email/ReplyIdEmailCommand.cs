@@ -17,6 +17,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
@@ -37,7 +38,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     [ElementOfCommand(parameters = @"CommandParameter: System.String|
                 WorkbinId: System.String|
                 ReplyAll: System.String|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
                 SignatureParameters: System.Collections.Generic.Dictionary<string, object>|
                 ESDKInboundEmail: Torravan.Enterprise.Model.IEmailInteraction")]
     class ReplyIdEmailCommand : InteractionEmailCommand

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
 using Torravan.Desktop.Infrastructure;
@@ -22,8 +23,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     /// SendEmailCommand
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionOutboundEmail|
-                Reasons: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reasons: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     internal class SendEmailCommand : InteractionEmailCommand
     {
         /// <summary>

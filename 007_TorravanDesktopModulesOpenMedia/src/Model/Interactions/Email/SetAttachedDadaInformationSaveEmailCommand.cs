@@ -5,6 +5,7 @@ using System.Windows.Threading;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionOutboundEmailView;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services.Multimedia;
 using Microsoft.Practices.Unity;
@@ -22,7 +23,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     /// inline-forward markers, disposition information and the parent workbin.
     /// </summary>
     [ElementOfCommandAttribute(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.IInteractionEmail|
-                UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                UserData: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     internal class SetAttachedDadaInformationSaveEmailCommand : InteractionEmailCommand
     {
         public SetAttachedDadaInformationSaveEmailCommand(IUnityContainer container)

@@ -1,4 +1,5 @@
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email

@@ -10,6 +10,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
         public InteractionInternalConferenceInviteCommand(IUnityContainer container)
             : base(container)
         {
+            InteractionInternalConferenceInviteManager = container.Resolve<IInteractionInternalConferenceInviteManager>();
         }
+
+        protected IInteractionInternalConferenceInviteManager InteractionInternalConferenceInviteManager { get; private set; }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ComponentModel;
@@ -13,6 +14,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
+using Torravan.Desktop.Modules.Core.Utils.Context;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
 {
@@ -23,8 +25,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite.IInteractionInternalConferenceInvite|
 				Queue: System.String|
-				Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-				Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+				Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+				Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
 				CorrelatorData: System.String")]
     class InteractionInternalConferenceInvitePlaceInQueueCommand 
         : InteractionInternalConferenceInviteCommand
@@ -141,7 +143,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite.IInteractionInternalConferenceInvite|
                 Visibility: System.String|
                 Destination: System.String|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     class InteractionInternalConferenceInviteConferenceAgentCommand
         : InteractionInternalConferenceInviteCommand
     {
@@ -232,8 +234,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
 
     #region InteractionInternalConferenceInviteStopProcessingCommand
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Enterprise.Model.Interaction.IIOpenMediaInteraction|
-				Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-				Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+				Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+				Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
 				CorrelatorData: System.String")]
     class InteractionInternalConferenceInviteStopProcessingCommand
         : InteractionInternalConferenceInviteCommand
@@ -425,7 +427,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
                 string correlatorData = parameters.TryGetValue("CorrelatorData") as string;
                 // Tags the correlator data with a Pull context under this key. The incoming value
                 // may be null or may already hold other contexts.
-                correlatorData = ContextManager.AddContext(
+                correlatorData = container.Resolve<IContextManager>().AddContext(
                  correlatorData, "CommandSilentInternalConferenceInviteContext",
                     new CommandInternalConferenceInviteContext()
                     {

@@ -2,6 +2,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
@@ -22,8 +23,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
 						DestinationPhoneNumber: System.String|
 						InputQueues: System.Collections.Generic.ICollection<string>|
 						OutputQueues:System.Collections.Generic.ICollection<string>|
-						UserData: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-						Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+						UserData: Torravan.Platform.Commons.Collections.KeyValueCollection|
+						Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
 						CorrelatorData: System.String")]
     internal class CreateInteractionSmsPageModeCommand : MediaSmsCommand
     {

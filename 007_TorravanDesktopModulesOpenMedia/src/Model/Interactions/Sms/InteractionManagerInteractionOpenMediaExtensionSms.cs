@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;

@@ -23,6 +23,7 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Model.Chat;
 using Torravan.Enterprise.Model.ComponentModel;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
 {
@@ -711,7 +712,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
                                                 // person id or the config lookup finds no person.
                                                 if (party.FormattedObject == null)
                                                 {
-                                                    var formattedParty = container.Resolve<IFormattedParty>();
+                                                    formattedParty = container.Resolve<IFormattedParty>();
                                                     formattedParty.RelatedInteraction = this;
                                                     party.FormattedObject = formattedParty;
                                                     formattedParty.DisplayName = party.NickName;

@@ -5,6 +5,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Protocols;
 using Torravan.Enterprise.Services;
@@ -42,6 +43,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
 
         protected readonly IUnityContainer container;
         protected ILogger gr;
+        protected ILogger _log { get { return gr; } }
         protected IOpenMediaService openMediaService;
         protected IChatService chatService;
         protected ISMSService smsService;

@@ -13,8 +13,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
     /// Command exit an interaction JOIN ISSUE SMS (to client)
     /// </summary>
     [ElementOfCommand(parameters = @"CommandParameter: Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms.IInteractionSms|
-                Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-                Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection")]
+                Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+                Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection")]
     internal class InteractionSmsExitJoinIssue : InteractionSmsCommand
     {
         public InteractionSmsExitJoinIssue(IUnityContainer container)
@@ -58,8 +58,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
                     gr.InfoFormat("InteractionSmsExitJoinIssue calls LeaveInteraction {0}", interactionSms);
                     IEnvelope <IOpenMediaInteraction> interactionEvent = openMediaService.LeaveInteraction(
                         interactionSms.EntrepriseOpenMediaInteractionCurrent,
-                        parameters.TryGetValue("Reason") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
-                        parameters.TryGetValue("Extensions") as Torravan.Enterprise.Commons.Collections.KeyValueCollection,
+                        parameters.TryGetValue("Reason") as Torravan.Platform.Commons.Collections.KeyValueCollection,
+                        parameters.TryGetValue("Extensions") as Torravan.Platform.Commons.Collections.KeyValueCollection,
                         timeout,
                         correlatorData);
 

@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;

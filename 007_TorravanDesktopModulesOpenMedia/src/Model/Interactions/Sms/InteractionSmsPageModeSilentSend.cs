@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 
@@ -29,8 +30,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
     [ElementOfCommand(parameters =
         @"CommandParameter: Torravan.Enterprise.Model.Interaction.ISMSInteraction|
 				OutboundQueue: System.String|
-				Reason: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
-				Extensions: Torravan.Enterprise.Commons.Collections.KeyValueCollection|
+				Reason: Torravan.Platform.Commons.Collections.KeyValueCollection|
+				Extensions: Torravan.Platform.Commons.Collections.KeyValueCollection|
 				CorrelatorData: System.String")]
     internal class InteractionSmsPageModeSilentSend : InteractionSmsCommand
     {

@@ -6,6 +6,7 @@ using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 using Torravan.Enterprise.Model.Interaction;
 

@@ -54,7 +54,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
                     log.DebugFormat("IsItPossibleToCreatePageSmsCommand response:{0}", sendersResponse.ToString());
                 }
 
-                if (sendersResponse.ErrorCode != ISmsFromNumberResponseError.None)
+                if (sendersResponse.ErrorCode != ISmsFromNumberResponseError.No)
                 {
                     switch (sendersResponse.ErrorCode)
                     {

@@ -23,6 +23,7 @@ using Torravan.Enterprise.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Modules.Core;
 using System.Text;
+using IInteraction = Torravan.Enterprise.Model.Interaction.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem
 {

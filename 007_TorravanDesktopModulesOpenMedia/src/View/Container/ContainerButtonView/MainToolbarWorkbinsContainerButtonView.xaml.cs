@@ -16,7 +16,7 @@ using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Model.Agent;
+using Torravan.Enterprise.Agent;
 using System.Threading;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView;

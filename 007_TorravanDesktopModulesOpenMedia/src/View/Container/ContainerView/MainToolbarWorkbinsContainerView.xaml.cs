@@ -94,8 +94,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView
             this.Height = Double.NaN;
 
             // Size des colonnes 
-            ToolSize.GetSize(WorkbinsOptions.Default.SizePrimaryPanelMainWorkbins, ref oldWidthCol1, ref oldHeightRowCol);
-            ToolSize.GetSize(WorkbinsOptions.Default.SizeSecondPanelMainWorkbins, ref oldWidthCol2 , ref oldHeightRowCol);
+            ToolSize.GetSize(WorkbinsOptions.Default.SizePrimaryPanelMainWorkbins, out oldWidthCol1, out oldHeightRowCol);
+            ToolSize.GetSize(WorkbinsOptions.Default.SizeSecondPanelMainWorkbins, out oldWidthCol2 , out oldHeightRowCol);
             // If either stored width is zero, both fall back together to 200 and 350 so the pair
             // stays a consistent ratio.
             if ((oldWidthCol1 == 0) || (oldWidthCol2 == 0))
@@ -206,7 +206,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView
             double width=0.0; 
             double height=0.0;
 
-            if(ToolSize.GetSize(WorkbinsOptions.Default.SizeSecondPanelMainWorkbins, ref width, ref height))
+            if(ToolSize.GetSize(WorkbinsOptions.Default.SizeSecondPanelMainWorkbins, out width, out height))
             {
                 oldPanel2.Width = width;
                 oldPanel2.Height = height;
@@ -214,7 +214,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView
 
             double width1 = 0.0;
             double height1 = 0.0;
-            if(ToolSize.GetSize(WorkbinsOptions.Default.SizePrimaryPanelMainWorkbins, ref width1, ref height1))
+            if(ToolSize.GetSize(WorkbinsOptions.Default.SizePrimaryPanelMainWorkbins, out width1, out height1))
             {
                 // A stored zero falls back to the widths read in the constructor.
                 if ((width1 == 0) || (height1 == 0))
@@ -280,7 +280,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerView
         {
             if (windMainInit == null)
             {
-                windMainInit = Windows.Common.DimSize.ToolsWindow.FindParent<Window>(this);
+                windMainInit = Modules.Windows.Common.DimSize.ToolsWindow.FindParent<Window>(this);
                 MinSizeWindMain.Width = (windMainInit != null) ? windMainInit.MinWidth : 490.0;
                 MinSizeWindMain.Height = (windMainInit != null) ? windMainInit.MinHeight : 50.0;
                 if (windMainInit != null)

@@ -15,6 +15,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.Hamburger
     using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.Separator;
     using Torravan.Platform.Commons.Logging;
     using Torravan.Platform.OpenMedia.Protocols;
+    using OpenMediaAttributes = Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes;
     using System.Threading;
 
     /// <summary>

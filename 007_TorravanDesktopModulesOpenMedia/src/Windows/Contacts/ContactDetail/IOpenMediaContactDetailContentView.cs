@@ -5,7 +5,6 @@ using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView;
-using Torravan.Enterprise.Multimedia;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;

@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 using System.Collections.ObjectModel;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView;
-using Torravan.Enterprise.Multimedia;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;

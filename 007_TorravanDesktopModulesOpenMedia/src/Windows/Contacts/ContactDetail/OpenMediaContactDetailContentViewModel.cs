@@ -44,6 +44,8 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 using IconExtractor = Torravan.Desktop.WPFCommon.IconExtractor;
+using ImageItem = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.ImageItem;
+using InteractionInboundEmailView = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionInboundEmailView;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
 {

@@ -18,6 +18,7 @@ using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Visibility = Torravan.Enterprise.Model.ComponentModel.Visibility;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 {

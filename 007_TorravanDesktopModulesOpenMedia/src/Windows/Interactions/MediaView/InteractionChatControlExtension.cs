@@ -25,6 +25,7 @@ using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Tomers.WPF.Localization;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 {

@@ -43,6 +43,7 @@ using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Collections;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 #pragma warning disable 1591
 
@@ -594,7 +595,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                             }
 
                                             var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromWorkbinById");
-                                            singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                            Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                         };
                                         requestedActions.Add(requestedActionReply);
 
@@ -652,7 +653,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                             }
 
                                             var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromWorkbinById");
-                                            singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                            Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                         };
                                         requestedActions.Add(requestedActionReplyAll);
 
@@ -688,7 +689,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                             }
 
                                             var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromWorkbinById");
-                                            singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                            Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                         };
                                         requestedActions.Add(requestedActionOpen);
 
@@ -772,7 +773,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                     cmdParameters.Add("mediaType" + i, interactionsMediaTypesList[i]);
                                                 }
                                                 var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromWorkbinById");
-                                                singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                             };
                                             requestedActions.Add(requestedActionMarkDone);
                                         }
@@ -993,7 +994,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                 }
 
                                                 var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromHistoryById");
-                                                singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                             };
                                             requestedActions.Add(requestedActionReply);
                                         }
@@ -1058,7 +1059,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                 }
 
                                                 var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromHistoryById");
-                                                singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                             };
                                             requestedActions.Add(requestedActionReplyAll);
                                         }
@@ -1090,11 +1091,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                         // offered.
                                         var emailInteraction = interaction as EmailInteraction;
 
-                                        Torravan.Enterprise.Commons.Collections.KeyValueCollection userParam = null;
+                                        Torravan.Platform.Commons.Collections.KeyValueCollection userParam = null;
                                         bool isEmailCompatible = true;
                                         int statusValue = -1;
                                         ICollection<IAttachment> attachments = new List<IAttachment>();
-                                        Torravan.Enterprise.Commons.Collections.KeyValueCollection userData = null;
+                                        Torravan.Platform.Commons.Collections.KeyValueCollection userData = null;
 
                                         if (emailInteraction != null)
                                         {
@@ -1159,11 +1160,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                             {
                                                                 // A copy, so the recipient fields cleared below do
                                                                 // not change userParam.
-                                                                userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection(userParam);
+                                                                userData = new Torravan.Platform.Commons.Collections.KeyValueCollection(userParam);
                                                             }
                                                             else
                                                             {
-                                                                userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                                                                userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                                                             }
                                                         }
                                                     }
@@ -1196,7 +1197,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                             // as a guard before the indexer writes.
                                             if (userData == null)
                                             {
-                                                userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                                                userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                                             }
                                             // Blank To, Cc and Bcc so the forward does not carry
                                             // the original recipients. The agent fills them in the
@@ -1223,7 +1224,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                     { "DataSourceType", dataSourceType }
                                                 };
 
-                                                singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                             };
                                             requestedActions.Add(requestedActionInLineForward);
                                         }
@@ -1271,7 +1272,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                 }
 
                                                 var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromHistoryById");
-                                                singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                             };
                                             requestedActions.Add(requestedActionInLinePull);
                                         }
@@ -1341,7 +1342,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                                         cmdParameters.Add("mediaType" + i, "email");
                                                     }
                                                     var singleCommand = commandManager.GetChainOfCommandByName("MultipleInteractionsActionFromHistoryById");
-                                                    singleCommand.ExecuteAsynchronousCommand(cmdParameters);
+                                                    Utils.ExecuteAsynchronousCommand(singleCommand, cmdParameters);
                                                 };
                                                 requestedActions.Add(requestedActionMarkDone);
                                             }
@@ -1428,7 +1429,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
             emailIntecaction.UserData.Add("EmailInteractionContent", IWcontent);
 
             var chainOfCommand = commandManager.GetChainOfCommandByName("InteractionEmailPrint");
-            chainOfCommand.ExecuteAsynchronousCommand(new Dictionary<string, Object>() { { "CommandParameter", emailIntecaction } });
+            Utils.ExecuteAsynchronousCommand(chainOfCommand, new Dictionary<string, Object>() { { "CommandParameter", emailIntecaction } });
         }
 
         private delegate void AddEmailAddressActionDelegate(Dictionary<string, object> contextDictionary);

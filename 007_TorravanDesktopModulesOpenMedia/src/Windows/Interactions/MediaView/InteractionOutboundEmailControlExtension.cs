@@ -37,6 +37,7 @@ using EmailInteraction = Torravan.Enterprise.Interaction.EmailInteraction;
 using IAttachment = Torravan.Enterprise.Model.Contact.IAttachment;
 using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.IWContact;
@@ -45,6 +46,7 @@ using Torravan.Desktop.Modules.Contacts.Utils;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionOutboundEmailView;
+using IDevice = Torravan.Enterprise.Model.Device.IDevice;
 
 
 
@@ -689,7 +691,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
                                             // context. The history branch reads the same key as an
                                             // IWInteraction, and PrintOutboundEmail accepts either
                                             // type.
-                                            OpenMedia.Model.Workbins.WorkbinInteraction iwinteraction = contextDictionary.TryGetValue("interaction") as Modules.OpenMedia.Model.Workbins.WorkbinInteraction;
+                                            Modules.OpenMedia.Model.Workbins.WorkbinInteraction iwinteraction = contextDictionary.TryGetValue("interaction") as Modules.OpenMedia.Model.Workbins.WorkbinInteraction;
                                             RequestedAction printInteractionAction = new RequestedAction() {
                                                 Type = mediaEmail,
                                                 NameId = "Windows.EmailView.MenuItemInteractionActionPrint",

@@ -34,9 +34,11 @@ using Torravan.Desktop.WPFCommon;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Desktop.Modules.Windows;
 using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
+using Visibility = System.Windows.Visibility;
 
 
 

@@ -19,6 +19,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 {

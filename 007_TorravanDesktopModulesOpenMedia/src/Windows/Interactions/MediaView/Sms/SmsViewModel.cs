@@ -25,6 +25,9 @@ using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
+using ISmsMessage = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.ISmsMessage;
+using SmsMessagePartyType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessagePartyType;
+using SmsMessageType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessageType;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 {
@@ -764,7 +767,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 										ISmsParty myCustomerParty = GetCustomerParty(myParties);
 										if (myCustomerParty == null)
 										{
-											myCustomerParty = new SmsParty();
+											myCustomerParty = new InteractionSms.SmsParty();
 											myCustomerParty.Name = myNickName;
 
 											IFormattedParty formattedParty = container.Resolve<IFormattedParty>();

@@ -372,7 +372,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                                                     // The destination handed to extensions keeps only
                                                     // the supported phone characters, while the Tag and
                                                     // the visible text keep the number exactly as typed.
-                                                    context.Add("Destination", loopContent.Value.CleanContent(coreOptions.ExpressionPhoneNumberSupportedChars));
+                                                    context.Add("Destination", Utils.CleanContent(loopContent.Value, coreOptions.ExpressionPhoneNumberSupportedChars));
                                                     context.Add("TargetType", RoutingBasedTarget.AgentLogin);
                                                     try
                                                     {

@@ -34,6 +34,7 @@ using Torravan.Desktop.Modules.Windows.Views.Common.Editor.HTMLConverter;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Chat;
@@ -48,6 +49,7 @@ using Tomers.WPF.Localization;
 using EnterpriseChat = Torravan.Enterprise.Model.Chat;
 using IChatMessage = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView.Message.IChatMessage;
 using Visibility = Torravan.Enterprise.Model.ComponentModel.Visibility;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView
 {

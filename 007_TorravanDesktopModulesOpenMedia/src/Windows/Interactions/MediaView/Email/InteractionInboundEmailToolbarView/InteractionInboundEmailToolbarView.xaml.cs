@@ -7,6 +7,7 @@ using Torravan.Desktop.Infrastructure.ViewManager;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;

@@ -21,9 +21,9 @@ using Torravan.Desktop.Modules.OpenMedia;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Windows.Views.Common.Editor;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
-using Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Inputs;
 using Torravan.Desktop.Infrastructure;
@@ -34,8 +34,6 @@ using Torravan.Desktop.Modules.Core.Model;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Interaction;
-using Torravan.Enterprise.Multimedia;
-using Torravan.Enterprise.Multimedia.Email;
 using Torravan.Enterprise.Protocols;
 
 

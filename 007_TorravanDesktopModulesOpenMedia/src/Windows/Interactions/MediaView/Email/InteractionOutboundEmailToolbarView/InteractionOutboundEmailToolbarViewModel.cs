@@ -365,11 +365,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
                     // The third argument is the fallback text used when the dictionary has no
                     // entry. {0} receives the configured shortcut as text from
                     // ShortcutToStringConverter.
-                    return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCompleteInLineForward", "ToolTip", "Complete the In-line Forward to External Resource {0}", typeof(string)), 
+                    return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCompleteInLineForward", "ToolTip", "Complete the In-line Forward to External Resource {0}", typeof(string)), 
                         new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSend, null, null, null));
                 }
 
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSend", "ToolTip", "Send the email {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSend", "ToolTip", "Send the email {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSend, null, null, null));
             }
         }
@@ -380,10 +380,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             {
                 if (Interaction != null && Interaction.IsCreatedFromInLineForwardAction())
                 {
-                    return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCompleteInLineForward", "Name", "Conplete the In-line Forward to External Resource {0}", typeof(string)), 
+                    return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCompleteInLineForward", "Name", "Conplete the In-line Forward to External Resource {0}", typeof(string)), 
                         new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSend, null, null, null));
                 }
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSend", "Name", "Send the email {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSend", "Name", "Send the email {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSend, null, null, null));
             }
         }
@@ -392,7 +392,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSave", "ToolTip", "Save {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSave", "ToolTip", "Save {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSave, null, null, null));
             }
         }
@@ -401,7 +401,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSave", "Name", "Save the email {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonSave", "Name", "Save the email {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSave, null, null, null));
             }
         }
@@ -412,7 +412,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             {
                 // The translated format takes the bin label as {0} and the shortcut text as {1}.
                 // The same applies to the name variant and the put-back pair below.
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.SaveInWorkbin", "ToolTip", "{}{0} {1}", typeof(string)), SaveInWorkbinLabel, 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.SaveInWorkbin", "ToolTip", "{}{0} {1}", typeof(string)), SaveInWorkbinLabel, 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSaveInWorkbin, null, null, null));
             }
         }
@@ -421,7 +421,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.SaveInWorkbin", "Name", "{}{0} {1}", typeof(string)), SaveInWorkbinLabel, 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.SaveInWorkbin", "Name", "{}{0} {1}", typeof(string)), SaveInWorkbinLabel, 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailSaveInWorkbin, null, null, null));
             }
         }
@@ -430,7 +430,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.PutBackInOriginalSource", "ToolTip", "{}{0} {1}", typeof(string)), PutBackInQueueLabel, 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.PutBackInOriginalSource", "ToolTip", "{}{0} {1}", typeof(string)), PutBackInQueueLabel, 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailPutBackToOriginQueue, null, null, null));
             }
         }
@@ -439,7 +439,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.PutBackInOriginalSource", "Name", "{}{0} {1}", typeof(string)), PutBackInQueueLabel, 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.PutBackInOriginalSource", "Name", "{}{0} {1}", typeof(string)), PutBackInQueueLabel, 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailPutBackToOriginQueue, null, null, null));
             }
         }
@@ -448,7 +448,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonAddAttachments", "ToolTip", "Add Attachments {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonAddAttachments", "ToolTip", "Add Attachments {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailAddAttachments, null, null, null));
             }
         }
@@ -457,7 +457,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonAddAttachments", "Name", "Add Attachments to the email{0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonAddAttachments", "Name", "Add Attachments to the email{0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailAddAttachments, null, null, null));
             }
         }
@@ -468,11 +468,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             {
                 if (Interaction != null && Interaction.IsCreatedFromInLineForwardAction())
                 {
-                    return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCancelInLineForward", "ToolTip", "Cancel the in-line Forward to External Resource {0}", typeof(string)), 
+                    return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCancelInLineForward", "ToolTip", "Cancel the in-line Forward to External Resource {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailDelete, null, null, null));
                 }
 
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonDelete", "ToolTip", "Delete the email {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonDelete", "ToolTip", "Delete the email {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailDelete, null, null, null));
             }
         }
@@ -483,11 +483,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             {
                 if (Interaction != null && Interaction.IsCreatedFromInLineForwardAction())
                 {
-                    return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCancelInLineForward", "Name", "Cancel the in-line Forward to External Resource {0}", typeof(string)), 
+                    return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonCancelInLineForward", "Name", "Cancel the in-line Forward to External Resource {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailDelete, null, null, null));
                 }
 
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonDelete", "Name", "Delete the email {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonDelete", "Name", "Delete the email {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailDelete, null, null, null));
             }
         }
@@ -496,7 +496,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonTransfer", "ToolTip", "Transfer {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonTransfer", "ToolTip", "Transfer {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailTransfer, null, null, null));
             }
         }
@@ -505,7 +505,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonTransfer", "Name", "Transfer {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonTransfer", "Name", "Transfer {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailTransfer, null, null, null));
             }
         }
@@ -514,7 +514,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonPrint", "ToolTip", "Print {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonPrint", "ToolTip", "Print {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailPrint, null, null, null));
             }
         }
@@ -523,7 +523,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             get
             {
-                return string.Format(LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonPrint", "Name", "Print {0}", typeof(string)), 
+                return string.Format((string)LanguageDictionary.Current.Translate("Windows.ToolbarEmailView.ButtonPrint", "Name", "Print {0}", typeof(string)), 
                     new ShortcutToStringConverter().Convert(OpenMediaOptions.Default.ShortcutInteractionEmailPrint, null, null, null));
             }
         }

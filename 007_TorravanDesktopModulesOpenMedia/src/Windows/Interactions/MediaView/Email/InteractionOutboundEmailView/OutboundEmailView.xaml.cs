@@ -38,6 +38,7 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
 
 using Microsoft.Practices.Composite.Logging;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ServiceModel;

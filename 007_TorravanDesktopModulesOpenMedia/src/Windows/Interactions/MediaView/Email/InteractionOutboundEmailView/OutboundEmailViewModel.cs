@@ -22,6 +22,7 @@ using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 using Torravan.Desktop.Modules.Windows.Views.Common.DragDropManager;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ServiceModel;

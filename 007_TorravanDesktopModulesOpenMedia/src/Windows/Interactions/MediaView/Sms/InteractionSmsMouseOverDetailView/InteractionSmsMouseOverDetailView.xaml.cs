@@ -38,6 +38,9 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message;
 using Torravan.Desktop.WPFCommon;
+using ISmsMessage = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.ISmsMessage;
+using SmsMessagePartyType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessagePartyType;
+using SmsMessageType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessageType;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsMouseOverDetailView
 {

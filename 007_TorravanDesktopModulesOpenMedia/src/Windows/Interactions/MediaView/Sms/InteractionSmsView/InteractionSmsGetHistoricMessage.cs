@@ -5,6 +5,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms;
+using Torravan.Desktop.Infrastructure;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView
 {

@@ -8,6 +8,7 @@ using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Platform.Commons.Logging;
+using Torravan.Desktop.Infrastructure;
 
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView

@@ -41,7 +41,13 @@ using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms.FromNumber;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using System.Windows.Controls.Primitives;
+using IWMessageBox = Torravan.Desktop.Modules.Windows.IWMessageBox;
+using ISmsMessage = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.ISmsMessage;
+using SmsMessagePartyType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessagePartyType;
+using SmsMessageType = Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView.Message.SmsMessageType;
+using Visibility = System.Windows.Visibility;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView
 {

@@ -4,6 +4,7 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 using Microsoft.Practices.Unity;
+using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.InteractionSmsView
 {

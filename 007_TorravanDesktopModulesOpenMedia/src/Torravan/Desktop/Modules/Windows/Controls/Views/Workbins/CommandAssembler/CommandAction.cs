@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView;
 
 namespace Torravan.Desktop.Modules.Windows.Controls.Views.Workbins.CommandAssembler
 {
