@@ -5,6 +5,7 @@ namespace Torravan.Desktop.Modules.LRMSupport {
     using Torravan.Desktop.Modules.Core.Model.Interactions;
     using Torravan.Desktop.Modules.Windows.Event;
     using Torravan.Enterprise.Model.Interaction;
+    using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
     using Torravan.Platform.Commons.Collections;
     using Torravan.Platform.Commons.Logging;
     using Torravan.Platform.Commons.Protocols;

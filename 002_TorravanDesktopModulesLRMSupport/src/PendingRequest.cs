@@ -3,6 +3,7 @@ namespace Torravan.Desktop.Modules.LRMSupport {
     using Torravan.Desktop.Modules.Core.Model.Agents;
     using Torravan.Desktop.Modules.Core.Model.Interactions;
     using Torravan.Enterprise.Model.Interaction;
+    using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
     using Torravan.Platform.Commons.Logging;
     using Torravan.Platform.Commons.Protocols;
     using Microsoft.Practices.Unity;

@@ -1,5 +1,5 @@
 using Torravan.Desktop.Infrastructure.Configuration;
-using Torravan.Desktop.Infrastructure.Extensions;
+using Torravan.Desktop.Infrastructure;
 
 namespace Torravan.Desktop.Modules.Broadcasting
 {

@@ -18,6 +18,7 @@ using System.Windows.Threading;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Enterprise.Model.Channel;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 using Torravan.Platform.Configuration.Protocols.Types;
 
 namespace Torravan.Desktop.Modules.Broadcasting

@@ -185,7 +185,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 								// Show warning message
 								System.Windows.Application.Current.Dispatcher.Invoke(() => 
 								{
-									IWMessageBoxView.Show(this.container, this.container.Resolve<IViewManager>(), System.Windows.Application.Current.MainWindow, message, IWMessageBoxButtons.OK, MessageBoxIcon.Information);
+									IWMessageBoxView.Show(this.container, this.container.Resolve<IViewManager>(), System.Windows.Application.Current.MainWindow, message, IWMessageBoxButtons.Ok, MessageBoxIcon.Information);
 									IWMessageBoxView.DestroyBoxResult();
 								});
 							}

@@ -19,40 +19,67 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
   /// channel to the campaign server stand-in: the agent's campaign shows up with its state, a
   /// preview record is fetched and rejected, and a record is marked done with a call result.
   /// </summary>
-  public class OutboundJobTests : IDisposable
+  public class OutboundJobTests : IClassFixture<OutboundJobTests.Desktop>
   {
     private const int Timeout = 10000;
-    private readonly OutboundServerStandIn server = new OutboundServerStandIn();
-    private readonly EnterpriseServiceProvider provider = new EnterpriseServiceProvider(null);
-    private readonly BlockingCollection<IEnvelope<ICampaign>> campaignEvents = new BlockingCollection<IEnvelope<ICampaign>>();
-    private readonly BlockingCollection<IEnvelope<IChainRecord>> recordEvents = new BlockingCollection<IEnvelope<IChainRecord>>();
-    private readonly IChannelService channels;
-    private readonly IClientChannel channel;
+    private readonly OutboundServerStandIn server;
+    private readonly BlockingCollection<IEnvelope<ICampaign>> campaignEvents;
+    private readonly BlockingCollection<IEnvelope<IChainRecord>> recordEvents;
     private readonly IDevice dn;
     private readonly ICampaignService campaigns;
     private readonly IOutboundService outbound;
 
-    public OutboundJobTests()
+    /// <summary>
+    /// One service provider for the class: under Mono a provider can be built only before the
+    /// desktop core (whose WPF-typed fields do not load there) is in the domain, and scanning this
+    /// module's types loads it.
+    /// </summary>
+    public sealed class Desktop : IDisposable
     {
-      channels = provider.Resolve<IChannelService>("channelService");
-      channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = server.Uri });
-      channel = channels.GetChannel("voice");
-      channels.Connect(channel, Timeout);
-      provider.Resolve<IVoiceService>("voiceService").AddChannel(channel);
-      dn = provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
-      channels.BindDevice(dn, channel);
-      campaigns = provider.Resolve<ICampaignService>("campaignService");
-      campaigns.RegisterEvents(dn, campaignEvents.Add);
-      outbound = provider.Resolve<IOutboundService>("outboundService");
-      outbound.AddChannel(channel);
-      outbound.RegisterEvents(channel, recordEvents.Add);
+      public readonly OutboundServerStandIn Server = new OutboundServerStandIn();
+      public readonly EnterpriseServiceProvider Provider = new EnterpriseServiceProvider(null);
+      public readonly BlockingCollection<IEnvelope<ICampaign>> CampaignEvents = new BlockingCollection<IEnvelope<ICampaign>>();
+      public readonly BlockingCollection<IEnvelope<IChainRecord>> RecordEvents = new BlockingCollection<IEnvelope<IChainRecord>>();
+      public readonly IChannelService Channels;
+      public readonly IClientChannel Channel;
+      public readonly IDevice Dn;
+
+      public Desktop()
+      {
+        Channels = Provider.Resolve<IChannelService>("channelService");
+        Channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = Server.Uri });
+        Channel = Channels.GetChannel("voice");
+        Channels.Connect(Channel, Timeout);
+        Provider.Resolve<IVoiceService>("voiceService").AddChannel(Channel);
+        Dn = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
+        Channels.BindDevice(Dn, Channel);
+        Provider.Resolve<ICampaignService>("campaignService").RegisterEvents(Dn, CampaignEvents.Add);
+        IOutboundService outbound = Provider.Resolve<IOutboundService>("outboundService");
+        outbound.AddChannel(Channel);
+        outbound.RegisterEvents(Channel, RecordEvents.Add);
+      }
+
+      public void Dispose()
+      {
+        Channels.Disconnect(Channel);
+        Provider.Dispose();
+        Server.Dispose();
+      }
     }
 
-    public void Dispose()
+    public OutboundJobTests(Desktop desktop)
     {
-      channels.Disconnect(channel);
-      provider.Dispose();
-      server.Dispose();
+      server = desktop.Server;
+      server.NoRecords = false;
+      campaignEvents = desktop.CampaignEvents;
+      recordEvents = desktop.RecordEvents;
+      IEnvelope<ICampaign> campaignLeft;
+      while (campaignEvents.TryTake(out campaignLeft)) { }
+      IEnvelope<IChainRecord> recordLeft;
+      while (recordEvents.TryTake(out recordLeft)) { }
+      dn = desktop.Dn;
+      campaigns = desktop.Provider.Resolve<ICampaignService>("campaignService");
+      outbound = desktop.Provider.Resolve<IOutboundService>("outboundService");
     }
 
     private ICampaign StartedCampaign()

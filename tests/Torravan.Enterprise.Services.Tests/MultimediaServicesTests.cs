@@ -82,8 +82,8 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal("RequestGetWorkbinContent", request.Name);
             Assert.Equal("agent1", ((WorkbinInfo)request["Workbin"]).WorkbinAgentId);
             Assert.Equal(0, content.Header.State);
-            Assert.Equal("itx-wb", content.Body.Interactions.Single().Id);
-            Assert.Equal("email", content.Body.Interactions.Single().MediaType);
+            Assert.Equal("itx-wb", content.Body.Interactions["itx-wb"].Id);
+            Assert.Equal("email", content.Body.Interactions["itx-wb"].MediaType);
         }
 
         [Fact]
@@ -103,10 +103,11 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.True(((KeyValueCollection)request["MediaList"]).ContainsKey("email"));
             Assert.Equal(0, login.Header.State);
             Assert.Equal(AgentStateType.LoggedOn, agent.State(channel));
+            Assert.Equal(AgentStateType.LoginSucceeded, agent.State(email));
 
             identities.ReadyMultimedia(agent, email, null, null, 10000, null);
             Assert.Equal("RequestCancelNotReadyForMedia", server.Next().Name);
-            Assert.Equal(AgentStateType.Ready, agent.State(channel));
+            Assert.Equal(AgentStateType.Available, agent.State(email));
         }
     }
 }

@@ -86,6 +86,14 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void StartsIMSession()
+        {
+            var session = provider.Resolve<IIMService>("IMService").MakeIM(agent, channel, "1002", MakeCallType.Regular, null, null, null, null);
+            Assert.Equal("EventDialing", session.Header.CurrentContext.msg.Name);
+            Assert.Equal(TServerStandIn.Call.ToString(), session.Body.Id);
+        }
+
+        [Fact]
         public void TransfersCallInOneStep()
         {
             var transferred = voice.SingleStepTransfer(Call(), "1003", null, null, null, null);

@@ -1,4 +1,4 @@
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using System.Collections.Generic;
 
 namespace Torravan.Desktop.Modules.LRMSupport.Signature

@@ -1,4 +1,4 @@
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -26,7 +26,8 @@ namespace Torravan.Enterprise.Extensions
             return Voice(service).MakeCall(agent, channel, destination, makeCallType, location, userData, reasons, extensions, correlatorData);
         }
 
-        public static IEnvelope<IInteraction> SendMessage(this IIMService service, IIMInteraction interaction, string message, MessageContentType contentType,
+        /// <summary>Sends the message without waiting: the server gives no answer of the call.</summary>
+        public static IAsyncResult SendMessage(this IIMService service, IIMInteraction interaction, string message, MessageContentType contentType,
             KeyValueCollection reasons, KeyValueCollection extensions)
         {
             return Voice(service).Send(interaction, message, contentType.ToString());

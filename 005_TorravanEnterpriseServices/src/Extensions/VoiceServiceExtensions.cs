@@ -166,10 +166,11 @@ namespace Torravan.Enterprise.Extensions
             return Begin(channel, "SetCallQualification", null, callBack, context, device, connectionId, userData);
         }
 
-        /// <summary>Sends an IM message on the session's call.</summary>
-        internal static IEnvelope<IInteraction> Send(this IVoiceService service, IInteraction interaction, string message, string contentType)
+        /// <summary>Sends an IM message on the session's call, without waiting for an answer.</summary>
+        internal static IAsyncResult Send(this IVoiceService service, IInteraction interaction, string message, string contentType)
         {
-            return OnCall(service, interaction, "SendMessage", null, message, contentType);
+            if (interaction == null) throw new ArgumentNullException("interaction");
+            return Begin(interaction.ActiveChannel, "SendMessage", null, null, null, interaction, message, contentType);
         }
 
         /// <summary>The first call related to the call given (the other call of a consultation).</summary>

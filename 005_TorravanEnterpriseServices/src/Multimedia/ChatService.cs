@@ -9,6 +9,7 @@ using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Model.Strategy;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.WebMedia.Protocols;
@@ -30,7 +31,8 @@ namespace Torravan.Enterprise.Services
     {
         private const string kSource = "chatService";
         private readonly Dictionary<string, ChatInteraction> m_sessions = new Dictionary<string, ChatInteraction>();
-        private readonly List<IClientChannel> m_channels = new List<IClientChannel>();
+        private readonly Dictionary<IClientChannel, Action<IEnvelope<IRequest>>> m_channels = new Dictionary<IClientChannel, Action<IEnvelope<IRequest>>>();
+        private readonly Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IChatInteraction>>> m_handlers = new Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IChatInteraction>>>();
         private string m_Description;
 
         [InjectionConstructor]
@@ -68,14 +70,14 @@ namespace Torravan.Enterprise.Services
         }
 
         /// <summary>Takes the session information (state, transcript) the server sent.</summary>
-        private void Take(EventSessionInfo info)
+        private ChatInteraction Take(EventSessionInfo info)
         {
             var transcript = info.ChatTranscript;
-            if (transcript == null) return;
+            if (transcript == null) return null;
             ChatInteraction session;
             lock (m_sessions) m_sessions.TryGetValue(transcript.SessionId ?? "", out session);
-            if (session == null) return;
-            session.IsOnline = info.SessionStatus == SessionStatus.Alive;
+            if (session == null) return null;
+            session.SessionAlive = info.SessionStatus == SessionStatus.Alive;
             DateTime start;
             if (session.SessionStartDate == null && DateTime.TryParse(transcript.StartAt, out start)) session.SessionStartDate = start;
             if (transcript.ChatEventList != null)
@@ -84,20 +86,66 @@ namespace Torravan.Enterprise.Services
                     var chatEvent = ChatEvent.Of(entry);
                     if (chatEvent != null && !session.Transcript.Any(e => e.EventId == chatEvent.EventId)) session.Transcript.Add(chatEvent);
                 }
+            return session;
         }
 
+        /// <summary>
+        /// Takes the session information the channel's server sends of itself (what the other
+        /// parties said and did) and publishes the session.
+        /// </summary>
         private void Listen(IClientChannel channel)
         {
-            lock (m_channels)
-            {
-                if (m_channels.Contains(channel)) return;
-                m_channels.Add(channel);
-            }
-            ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription.Register(e =>
+            Action<IEnvelope<IRequest>> listener = e =>
             {
                 var info = e.Header.CurrentContext.msg as EventSessionInfo;
-                if (info != null) Take(info);
-            });
+                var session = info != null && e.Header.CurrentContext.RawRequest == null ? Take(info) : null;
+                if (session != null) Publish<IEnvelope<IChatInteraction>>(MultimediaRequest.Envelope<IChatInteraction>(session, e, kSource));
+            };
+            lock (m_channels)
+            {
+                if (m_channels.ContainsKey(channel)) return;
+                m_channels[channel] = listener;
+            }
+            MultimediaRequest.Listen(channel, listener);
+        }
+
+        public IChatService AddChannel(IClientChannel channel)
+        {
+            Listen(channel);
+            return this;
+        }
+
+        public IChatService RemoveChannel(IClientChannel channel)
+        {
+            Action<IEnvelope<IRequest>> listener;
+            lock (m_channels) if (m_channels.TryGetValue(channel, out listener)) m_channels.Remove(channel);
+            if (listener != null) ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription.Unregister(listener);
+            return this;
+        }
+
+        /// <summary>The handler gets the envelopes of the sessions on the channel.</summary>
+        public IChatService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
+        {
+            Listen(channel);
+            Action<IEnvelope<IChatInteraction>> forward = e =>
+            {
+                if (e.Body != null && e.Body.Channels.Values.Contains(channel)) handler(new Core.Envelope.Envelope<IInteraction>(e.Body, e.Header));
+            };
+            lock (m_handlers) m_handlers[handler] = forward;
+            EventSubscription.Register(forward);
+            return this;
+        }
+
+        public IChatService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, string[] strategyList, IFilter[] filterList) { return RegisterEvents(channel, handler); }
+        public IChatService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, IStrategy[] strategyList, IFilter[] filterList) { return RegisterEvents(channel, handler); }
+        public IChatService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, Attribute[] strategyList, Attribute[] filterList) { return RegisterEvents(channel, handler); }
+
+        public IChatService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
+        {
+            Action<IEnvelope<IChatInteraction>> forward;
+            lock (m_handlers) if (m_handlers.TryGetValue(handler, out forward)) m_handlers.Remove(handler);
+            if (forward != null) EventSubscription.Unregister(forward);
+            return this;
         }
 
         private IEnvelope<IChatInteraction> Ask(IClientChannel channel, ChatInteraction session, IMessage request, int timeout, string correlatorData)

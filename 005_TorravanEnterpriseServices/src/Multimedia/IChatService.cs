@@ -14,7 +14,7 @@ namespace Torravan.Enterprise.Services
     /// timeout (milliseconds, -1: no limit) for the server's answer; null when none came.
     /// </summary>
     [EnterpriseService("chatService")]
-    public interface IChatService
+    public interface IChatService : IEventManager<IChatService, IEnvelope<IInteraction>>
     {
         IEnvelope<IChatInteraction> Join(string sessionId, IClientChannel channel, Visibility visibility, string subject, string text, int timeout = Timeout.Infinite, string correlatorData = null);
         IEnvelope<IChatInteraction> SendMessage(IChatInteraction interaction, Visibility visibility, string text, MessageContentType contentType = MessageContentType.PlainText);

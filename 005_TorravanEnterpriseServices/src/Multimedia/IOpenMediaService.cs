@@ -15,7 +15,7 @@ namespace Torravan.Enterprise.Services
     /// The open media service: the interactions the interaction server offers to places.
     /// </summary>
     [EnterpriseService("openmediaService")]
-    public interface IOpenMediaService
+    public interface IOpenMediaService : IEventManager<IOpenMediaService, IEnvelope<IInteraction>>
     {
         IOpenMediaInteraction[] GetInteractions(IDevice place);
 
@@ -26,8 +26,6 @@ namespace Torravan.Enterprise.Services
 
         IOpenMediaService AddChannel(IClientChannel channel, params IDevice[] places);
         IClientChannel ChannelOf(IDevice place);
-        IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler);
-        IOpenMediaService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler);
 
         // The requests wait up to the timeout (milliseconds, -1: no limit) for the server's answer;
         // null when none came. An error answer has a Failed context and the error code as state.

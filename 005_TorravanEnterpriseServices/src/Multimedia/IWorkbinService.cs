@@ -27,5 +27,7 @@ namespace Torravan.Enterprise.Services
         IEnvelope<IWorkbin> SearchWorkbinContent(IClientChannel channel, IDevice place, IWorkbin workbin, KeyValueCollection reasons, KeyValueCollection extensions,
             string condition, string order, int maxResult = 0);
         IEnvelope<IWorkbin> RegisterNotifications(IClientChannel channel, IDevice place, IWorkbin workbin);
+        IEnvelope<IOpenMediaInteraction> Pull(IClientChannel channel, IDevice place, IWorkbin workbin, string interactionId, KeyValueCollection reasons,
+            KeyValueCollection extensions, string correlatorData);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Torravan.Enterprise.Agent;
@@ -25,13 +26,25 @@ namespace Torravan.Enterprise.Services
             return agent.Devices.Values.FirstOrDefault(d => d.Group.Count > 0) ?? agent.Devices.Values.FirstOrDefault();
         }
 
-        private static IEnvelope<IAgent> Ask(IAgent agent, IClientChannel channel, IMessage request, AgentStateType state, int timeout, string correlatorData)
+        /// <summary>
+        /// Sends the request; once the server took it, the agent has the state on the channel
+        /// and the value under the key on each of the media.
+        /// </summary>
+        private static IEnvelope<IAgent> Ask(IAgent agent, IClientChannel channel, IMessage request, AgentStateType state, int timeout, string correlatorData,
+            IEnumerable<IDevice> media, string key, string value)
         {
             var answer = MultimediaRequest.Ask(channel, request, timeout, correlatorData, kSource);
             var envelope = MultimediaRequest.Envelope<IAgent>(agent, answer, kSource);
-            if (envelope != null && envelope.Header.State == 0 && state != AgentStateType.Unknown)
-                agent.Attributes[channel.Name].SetElement("State", state.ToString());
+            if (envelope == null || envelope.Header.State != 0) return envelope;
+            if (state != AgentStateType.Unknown) agent.Attributes[channel.Name].SetElement("State", state.ToString());
+            foreach (var device in media) agent.Attributes["Media:" + device.Name].SetElement(key, value);
             return envelope;
+        }
+
+        private static IEnumerable<IDevice> Media(IAgent agent)
+        {
+            var place = Place(agent);
+            return place != null ? place.Group.Values.ToArray() : new IDevice[0];
         }
 
         public static IEnvelope<IAgent> LoginMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions,
@@ -43,7 +56,7 @@ namespace Torravan.Enterprise.Services
             var devicePlace = place as Core.Device.Device;
             var tenant = devicePlace != null ? devicePlace.TenantID : 0;
             var answer = Ask(agent, channel, RequestAgentLogin.Create(0, extensions, tenant, place != null ? place.Name : null, agent.Name, dndOn, media, OpenMediaService.Reason(reasons)),
-                AgentStateType.LoggedOn, Timeout.Infinite, correlatorData);
+                AgentStateType.LoggedOn, Timeout.Infinite, correlatorData, media.Count > 0 ? place.Group.Values.ToArray() : new IDevice[0], "State", AgentStateType.LoginSucceeded.ToString());
             if (answer != null && answer.Header.State == 0 && place != null) place.Attributes[channel.Name].SetElement("LoggedOn", "true");
             return answer;
         }
@@ -52,34 +65,47 @@ namespace Torravan.Enterprise.Services
         {
             var place = Place(agent);
             if (place != null) place.Attributes[channel.Name].SetElement("LoggedOn", "false");
-            return Ask(agent, channel, RequestAgentLogout.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.LoggedOff, Timeout.Infinite, null);
+            return Ask(agent, channel, RequestAgentLogout.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.LoggedOff, Timeout.Infinite, null,
+                Media(agent), "State", AgentStateType.LogoutEnded.ToString());
         }
 
         public static IEnvelope<IAgent> SetDNDOnMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions)
         {
-            return Ask(agent, channel, RequestDoNotDisturbOn.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+            return Ask(agent, channel, RequestDoNotDisturbOn.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null,
+                Media(agent), "DndState", "On");
         }
 
         public static IEnvelope<IAgent> SetDNDOffMultimedia(this IIdentityService service, IAgent agent, IClientChannel channel, KeyValueCollection reasons, KeyValueCollection extensions)
         {
-            return Ask(agent, channel, RequestDoNotDisturbOff.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+            return Ask(agent, channel, RequestDoNotDisturbOff.Create(0, extensions, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null,
+                Media(agent), "DndState", "Off");
         }
 
         /// <summary>Ready for the media the device names, on the channel of the agent's place.</summary>
         public static IEnvelope<IAgent> ReadyMultimedia(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions,
             int timeout, string correlatorData)
         {
-            return Ask(agent, Channel(device), RequestCancelNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Ready, timeout, correlatorData);
+            return Ask(agent, Channel(device), RequestCancelNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Ready, timeout, correlatorData,
+                new[] { device }, "State", AgentStateType.Available.ToString());
         }
 
         public static IEnvelope<IAgent> NotReadyMultimedia(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions)
         {
-            return Ask(agent, Channel(device), RequestNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.NotReady, Timeout.Infinite, null);
+            var answer = Ask(agent, Channel(device), RequestNotReadyForMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.NotReady, Timeout.Infinite, null,
+                new[] { device }, "State", AgentStateType.NotReady.ToString());
+            if (answer != null && answer.Header.State == 0) agent.Attributes["Media:" + device.Name].SetElement("Reason", ReasonName(reasons));
+            return answer;
         }
 
         public static IEnvelope<IAgent> ChangeMediaStateReason(this IIdentityService service, IAgent agent, IDevice device, KeyValueCollection reasons, KeyValueCollection extensions)
         {
-            return Ask(agent, Channel(device), RequestChangeMediaStateReason.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null);
+            return Ask(agent, Channel(device), RequestChangeMediaStateReason.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), AgentStateType.Unknown, Timeout.Infinite, null,
+                new[] { device }, "Reason", ReasonName(reasons));
+        }
+
+        private static string ReasonName(KeyValueCollection reasons)
+        {
+            return reasons == null ? null : reasons["ReasonSystemName"] as string ?? reasons["ReasonDescription"] as string;
         }
 
         /// <summary>The channel a media device was added on (DeviceServiceMultimedia.AddDeviceMultimedia).</summary>

@@ -371,6 +371,25 @@ namespace Torravan.Enterprise.Services
             return this;
         }
 
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, string[] strategyList, IFilter[] filterList) { return RegisterEvents(channel, handler); }
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, IStrategy[] strategyList, IFilter[] filterList) { return RegisterEvents(channel, handler); }
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler, Attribute[] strategyList, Attribute[] filterList) { return RegisterEvents(channel, handler); }
+
+        /// <summary>Takes the channel's messages for the places it already serves (none when new).</summary>
+        public IOpenMediaService AddChannel(IClientChannel channel)
+        {
+            IDevice[] places;
+            lock (m_places) m_places.TryGetValue(channel, out places);
+            return AddChannel(channel, places);
+        }
+
+        public IOpenMediaService RemoveChannel(IClientChannel channel)
+        {
+            lock (m_places) m_places.Remove(channel);
+            ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription.Unregister(this);
+            return this;
+        }
+
         public IOpenMediaService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
         {
             Action<IEnvelope<IOpenMediaInteraction>> forward;

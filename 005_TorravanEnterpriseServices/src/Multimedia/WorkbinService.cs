@@ -43,7 +43,9 @@ namespace Torravan.Enterprise.Services
             public WorkbinType Type { get; set; }
             public string Actor { get; set; }
             public string Parameter { get; set; }
-            public ICollection<IOpenMediaInteraction> Interactions { get; set; }
+            public IDictionary<string, IOpenMediaInteraction> Interactions { get; set; }
+            public string ID { get { return Name + ":" + Actor; } }
+            public string ActorID { get { return Actor; } }
 
             /// <summary>The server's description of the workbin.</summary>
             public WorkbinInfo Info()
@@ -66,7 +68,7 @@ namespace Torravan.Enterprise.Services
             {
                 var description = types[name] as KeyValueCollection;
                 var type = description != null && description.ContainsKey("WorkbinType") ? description.GetAsInt("WorkbinType") : 1;
-                bins.Add(new Workbin { Name = name, Type = type >= 1 && type < Types.Length ? Types[type] : WorkbinType.Agent, Interactions = new List<IOpenMediaInteraction>() });
+                bins.Add(new Workbin { Name = name, Type = type >= 1 && type < Types.Length ? Types[type] : WorkbinType.Agent, Interactions = new Dictionary<string, IOpenMediaInteraction>() });
             }
             return bins;
         }
@@ -78,7 +80,7 @@ namespace Torravan.Enterprise.Services
 
         public IWorkbin CreateWorkbin(IDevice place, WorkbinType type, string name, string parameter, string description)
         {
-            var bin = new Workbin { Name = name, Type = type, Actor = parameter, Parameter = parameter, Interactions = new List<IOpenMediaInteraction>() };
+            var bin = new Workbin { Name = name, Type = type, Actor = parameter, Parameter = parameter, Interactions = new Dictionary<string, IOpenMediaInteraction>() };
             lock (m_workbins) m_workbins.Add(bin);
             return bin;
         }
@@ -87,9 +89,9 @@ namespace Torravan.Enterprise.Services
         public void DeleteWorkbins() { lock (m_workbins) m_workbins.Clear(); }
 
         /// <summary>The interactions of the content event, as open media interactions.</summary>
-        private static List<IOpenMediaInteraction> Interactions(KeyValueCollection content, IClientChannel channel)
+        private static Dictionary<string, IOpenMediaInteraction> Interactions(KeyValueCollection content, IClientChannel channel)
         {
-            var interactions = new List<IOpenMediaInteraction>();
+            var interactions = new Dictionary<string, IOpenMediaInteraction>();
             if (content == null) return interactions;
             foreach (string id in content.AllKeys)
             {
@@ -98,7 +100,7 @@ namespace Torravan.Enterprise.Services
                 if (properties != null) interaction.SetProperties(properties);
                 if (interaction.Id == null) interaction.SetProperties(new System.Collections.Hashtable { { "InteractionId", id } });
                 interaction.ActiveChannel = channel;
-                interactions.Add(interaction);
+                interactions[id] = interaction;
             }
             return interactions;
         }
@@ -126,6 +128,13 @@ namespace Torravan.Enterprise.Services
             if (order != null) extension.Add("order-by", order);
             if (maxResult > 0) extension.Add("max-results", maxResult);
             return Content(channel, workbin, RequestGetWorkbinContent.Create(0, extension, ((Workbin)workbin).Info(), OpenMediaService.Reason(reasons)), Timeout.Infinite);
+        }
+
+        /// <summary>Takes the interaction out of the workbin for the place (the open media service's pull).</summary>
+        public IEnvelope<IOpenMediaInteraction> Pull(IClientChannel channel, IDevice place, IWorkbin workbin, string interactionId, KeyValueCollection reasons,
+            KeyValueCollection extensions, string correlatorData)
+        {
+            return Provider.Resolve<IOpenMediaService>("openmediaService").Pull(channel, place, interactionId, reasons, extensions, Timeout.Infinite, correlatorData);
         }
 
         public IEnvelope<IWorkbin> RegisterNotifications(IClientChannel channel, IDevice place, IWorkbin workbin)

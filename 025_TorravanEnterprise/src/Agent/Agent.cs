@@ -106,6 +106,16 @@ namespace Torravan.Enterprise.Agent
       return controller != null && Enum.TryParse(controller.State.ToString(), out state) ? state : AgentStateType.Unknown;
     }
 
+    /// <summary>The state the interaction server gave the agent on the media (kept in the agent's attributes of the media).</summary>
+    public AgentStateType State(IDevice media)
+    {
+      AgentStateType state;
+      return Enum.TryParse(Attributes["Media:" + media.Name].GetElementAsString("State"), out state) ? state : AgentStateType.Unknown;
+    }
+
+    public string ReasonState(IDevice media) { return Attributes["Media:" + media.Name].GetElementAsString("Reason"); }
+    public bool DndState(IDevice media) { return "On".Equals(Attributes["Media:" + media.Name].GetElementAsString("DndState")); }
+
     public bool DndState(IClientChannel channel) { return "On".Equals(Attributes[kVoice].GetElementAsString("DndState")); }
     public string ForwardNumber(IClientChannel channel) { return Attributes[kVoice].GetElementAsString("ForwardNumber"); }
     public string LastUpdateQueue(IClientChannel channel) { return Attributes[kVoice].GetElementAsString("Queue"); }

@@ -1,4 +1,5 @@
 using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Identity;
 
 namespace Torravan.Enterprise.Agent
@@ -14,7 +15,12 @@ namespace Torravan.Enterprise.Agent
     Ready,
     NotReady,
     AfterCallWork,
-    OutOfService
+    OutOfService,
+    // The states of the agent on a media of an interaction server.
+    LoginSucceeded,
+    Available,
+    LogoutEnded,
+    Unreachable
   }
 
   /// <summary>
@@ -24,6 +30,11 @@ namespace Torravan.Enterprise.Agent
   {
     AgentStateType State(IClientChannel channel);
     bool DndState(IClientChannel channel);
+    /// <summary>The agent's state on the media the device names (on an interaction server).</summary>
+    AgentStateType State(IDevice media);
+    bool DndState(IDevice media);
+    /// <summary>The reason of the agent's state on the media.</summary>
+    string ReasonState(IDevice media);
     string ForwardNumber(IClientChannel channel);
     string LastUpdateQueue(IClientChannel channel);
   }

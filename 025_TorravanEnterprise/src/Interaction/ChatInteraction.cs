@@ -17,7 +17,10 @@ namespace Torravan.Enterprise.Interaction
     public ChatInteraction(IEnumerable<IDevice> devices) : base(devices) { }
 
     public string UserId { get; set; }
-    public bool IsOnline { get; set; }
+    /// <summary>Whether the chat server's session is alive.</summary>
+    public bool SessionAlive { get; set; }
+    public override bool IsOnline { get { return SessionAlive; } }
+    public bool IsConnected { get { return IsOnline && UserId != null; } }
     public DateTime? SessionStartDate { get; set; }
     public ICollection<IChatEvent> Transcript { get; } = new SafeICollection<IChatEvent>();
   }

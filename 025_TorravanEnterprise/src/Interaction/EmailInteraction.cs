@@ -43,6 +43,8 @@ namespace Torravan.Enterprise.Interaction
     public string StructuredText { get; set; }
     public string StructuredTextMimeType { get; set; }
     public string MimeMessageType { get; set; }
+    /// <summary>The contact server's reference of the email this one answers.</summary>
+    public string ReferenceId { get; set; }
     public string Notepad { get { return Get("Notepad"); } set { Set("Notepad", value); } }
 
     /// <summary>The interaction's user data.</summary>

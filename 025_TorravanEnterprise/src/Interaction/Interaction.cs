@@ -320,6 +320,35 @@ namespace Torravan.Enterprise.Interaction
     public string ParentID { get { return Property("InteractionParentInteractionId"); } }
     public string AgentId { get { return Property("InteractionAgentId"); } }
     public string PlaceId { get { return Property("InteractionPlaceId"); } }
+    string IOpenMediaInteraction.Queue { get { return Property("InteractionQueue"); } }
+
+    /// <summary>The server's state of the interaction (its "InteractionState" property, by name).</summary>
+    public IxnServerInteractionState IxnServerInteractionState
+    {
+      get
+      {
+        var state = Properties["InteractionState"];
+        IxnServerInteractionState value;
+        return state != null && Enum.TryParse("OpenMediaIxn" + state, out value) ? value : IxnServerInteractionState.OpenMediaIxnUnknown;
+      }
+    }
+
+    public string AgentGroupId { get { return Property("InteractionGroupId"); } }
+    public string PlaceGroupId { get { return Property("InteractionPlaceGroupId"); } }
+    public string AssignedTo { get { return Property("InteractionAssignedTo"); } }
+    public string Workbin { get { return Property("InteractionWorkbinTypeId"); } }
+    public virtual bool IsOnline { get { return Properties["InteractionIsOnline"] as bool? ?? false; } }
+
+    public Platform.Commons.Collections.KeyValueCollection AllAttributes
+    {
+      get
+      {
+        var all = new Platform.Commons.Collections.KeyValueCollection();
+        foreach (System.Collections.DictionaryEntry p in Properties)
+          if (p.Value is string || p.Value is int || p.Value is Platform.Commons.Collections.KeyValueCollection) all.Add((string)p.Key, p.Value);
+        return all;
+      }
+    }
     public string ThreadID { get; set; }
     public int OwnerID { get; set; }
     public string Subject { get { return AttachedDataInformation["Subject"] as string; } set { AttachedDataInformation["Subject"] = value; } }

@@ -6,5 +6,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
     internal static class CommandProperties
     {
         public const string CommandParameter = "CommandParameter";
+        public const string Media = "Media";
+        public const string InteractionId = "InteractionId";
+        public const string InFocusTime = "InFocusTime";
+        public const string ReturnCommandValue = "ReturnCommandValue";
     }
 }

@@ -11,7 +11,8 @@ namespace Torravan.Enterprise.Model.Interaction
 	public interface IChatInteraction : IOpenMediaInteraction
 	{
 		string UserId { get; }
-		bool IsOnline { get; }
+		/// <summary>Whether the agent is in the session (joined, and the session alive).</summary>
+		bool IsConnected { get; }
 		DateTime? SessionStartDate { get; }
 		ICollection<IChatEvent> Transcript { get; }
 	}

@@ -190,6 +190,18 @@ namespace Torravan.Enterprise.Model.Interaction
 		int OwnerID { get; set; }
 		string AgentId { get; }
 		string PlaceId { get; }
+		/// <summary>The interaction server's queue the interaction is in.</summary>
+		new string Queue { get; }
+		/// <summary>Where the interaction is in the interaction server.</summary>
+		IxnServerInteractionState IxnServerInteractionState { get; }
+		string AgentGroupId { get; }
+		string PlaceGroupId { get; }
+		string AssignedTo { get; }
+		/// <summary>The type of the workbin the interaction is in, if any.</summary>
+		string Workbin { get; }
+		bool IsOnline { get; }
+		/// <summary>The interaction server's properties, by their names.</summary>
+		KeyValueCollection AllAttributes { get; }
 		bool IsInWorkflow { get; }
 		Visibility VisibilityMode { get; }
 		ICollection<string> InputQueues { get; }

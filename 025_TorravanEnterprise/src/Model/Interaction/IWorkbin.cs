@@ -8,10 +8,14 @@ namespace Torravan.Enterprise.Model.Interaction
 	/// </summary>
 	public interface IWorkbin
 	{
+		/// <summary>The workbin's id: its type and its actor's id.</summary>
+		string ID { get; }
 		string Name { get; }
 		WorkbinType Type { get; }
 		string Actor { get; }
+		string ActorID { get; }
 		string Parameter { get; }
-		ICollection<IOpenMediaInteraction> Interactions { get; }
+		/// <summary>The interactions it holds, by id.</summary>
+		IDictionary<string, IOpenMediaInteraction> Interactions { get; }
 	}
 }

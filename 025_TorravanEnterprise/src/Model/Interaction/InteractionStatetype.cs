@@ -125,5 +125,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		Notify,
 		TransferConnect,
 		ConfConnect,
+		Closed,
 	}
 }

@@ -19,6 +19,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		Multimedia=128,
 		FixedMsg,
 		TelephonyIp,
+		Background,
+		WebCallback,
 		Voice = MediaVoice,
 		ContactphoneVoice = MediaVoice,
 		ContactimTextImmediate = MediaIM,

@@ -8,6 +8,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		Agent,
 		Place,
 		PlaceGroup,
-		Group
+		Group,
+		AgentGroup = Group
 	}
 }

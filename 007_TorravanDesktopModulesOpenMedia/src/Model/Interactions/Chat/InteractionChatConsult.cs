@@ -225,6 +225,22 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
       }
     }
 
+    private bool isItPossibleToCancelStartConference;
+
+    public virtual bool IsItPossibleToCancelStartConference
+    {
+      get { return isItPossibleToCancelStartConference; }
+      set
+      {
+        if (isItPossibleToCancelStartConference != value)
+        {
+          isItPossibleToCancelStartConference = value;
+
+          OnPropertyChanged("IsItPossibleToCancelStartConference");
+        }
+      }
+    }
+
     public IChatInteraction EntrepriseChatInteractionCurrent
     {
       get { return EntrepriseInteractionCurrent as IChatInteraction; }

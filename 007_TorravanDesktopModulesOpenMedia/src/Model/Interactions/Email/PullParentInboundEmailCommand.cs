@@ -322,12 +322,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 // place the interaction.
                 if (string.IsNullOrEmpty(workbinParameter))
                 {
-                    opRes = wbOp.PlaceInteractionToWorkbin(workbinId, interactionEmail);
+                    opRes = wbOp.PlaceInteractionToWorkbin(workbinId, interactionEmail, null);
                 }
                 else
                 {
                     log.DebugFormat("[.Email.] PullParentInboundEmailCommand :   wbId={0}, wbParam:{1}... use PlaceInteractionToGroupWorkbin", workbinId, workbinParameter);
-                    opRes = wbOp.PlaceInteractionToGroupWorkbin(workbinId, workbinParameter, interactionEmail);
+                    opRes = wbOp.PlaceInteractionToGroupWorkbin(workbinId, workbinParameter, interactionEmail, null, null);
                 }
 
                 if (!opRes)

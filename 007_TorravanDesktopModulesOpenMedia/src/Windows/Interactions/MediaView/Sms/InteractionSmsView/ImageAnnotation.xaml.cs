@@ -20,5 +20,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
         public string Name { get; set; }
 
         public bool CanSave { get; set; }
+
+        public byte[] ImageContent { get; set; }
     }
 }
