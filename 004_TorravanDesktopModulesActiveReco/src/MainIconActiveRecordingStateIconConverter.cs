@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Torravan.Desktop.Modules.ActiveRecording.Properties;
 
 namespace Torravan.Desktop.Modules.ActiveRecording
 {

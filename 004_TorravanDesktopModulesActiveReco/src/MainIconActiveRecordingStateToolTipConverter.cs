@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Resources;
 using System.Windows.Data;
-using Torravan.Desktop.Modules.ActiveRecording.Properties;
 using Tomers.WPF.Localization;
 
 

@@ -93,9 +93,10 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     private IRecord PreviewRecord()
     {
       campaigns.GetPreviewRecord(StartedCampaign(), null);
+      // An acknowledgement of the previous test's request may still come in first.
       IEnvelope<IChainRecord> preview;
-      Assert.True(recordEvents.TryTake(out preview, Timeout));
-      Assert.Equal(ContextStateType.None, preview.Header.CurrentContext.ContextState);
+      do Assert.True(recordEvents.TryTake(out preview, Timeout));
+      while (preview.Header.CurrentContext.ContextState != ContextStateType.None);
       Assert.Equal(OutboundServerStandIn.ChainId, preview.Body.ChainID);
       return preview.Body.Records.Single();
     }

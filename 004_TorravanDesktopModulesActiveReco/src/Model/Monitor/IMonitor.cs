@@ -31,6 +31,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
 
 
         bool IsScreenRecordingPermitted { get; }
+        bool IsConsultRecordingPermitted { get; }
         bool IsVoiceRecordingPermitted { get; }
         bool IsPrimaryInteraction { get; }
 

@@ -9,7 +9,6 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Desktop.WPFCommon;
-using Torravan.Desktop.Modules.ActiveRecording.Model.Resources;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;

@@ -7,7 +7,6 @@ namespace Torravan.Desktop.Modules.VoiceMail.Views.Gadget
     using System.ComponentModel;
     using Torravan.Desktop.Infrastructure;
     using Torravan.Desktop.Infrastructure.ViewManager;
-    using Torravan.Desktop.Modules.Core.Presentation.AuthenticationViewModels;
     using Torravan.Desktop.Modules.VoiceMail.Model;
     using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem;
     using Torravan.Desktop.WPFCommon.Controls;

@@ -5,8 +5,8 @@ using System.Windows.Media.Imaging;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
-using Torravan.Desktop.Modules.Windows.Views.Hamburger;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar.Hamburger;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Enterprise.Model.Interaction;
 

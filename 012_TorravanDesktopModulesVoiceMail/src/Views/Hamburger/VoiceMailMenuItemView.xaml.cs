@@ -5,7 +5,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.VoiceMail.Model;
 using Torravan.Desktop.WPFCommon.Controls;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
