@@ -1,25 +1,19 @@
 using System.Collections.Generic;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Enterprise.Model.Agent;
-using Torravan.Enterprise.Model.Callback;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Actions;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Enterprise.Model.Configuration.Entities;
-using Torravan.Enterprise.Model.Configuration;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
-using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Objects;
 using Torravan.Desktop.Modules.OpenMedia.Model;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Enterprise.Services;
-using Torravan.Enterprise.Messaging.Events.Callback;
 
 namespace Torravan.Desktop.Modules.Callback
 {

@@ -22,6 +22,7 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.WPFCommon;
 using Torravan.Desktop.Modules.Core;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Callback
 {

@@ -5,10 +5,11 @@ using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Utils.Interaction;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Callback.Windows
 {

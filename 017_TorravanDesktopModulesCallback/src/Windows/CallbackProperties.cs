@@ -1,8 +1,8 @@
 using System;
-using Torravan.Desktop.Modules.Core.Services;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Callback.Model.Interactions;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Callback.Windows
 {
@@ -96,7 +96,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public CallbackProperties(Torravan.Enterprise.Commons.Collections.KeyValueCollection attributes)
+		public CallbackProperties(Torravan.Platform.Commons.Collections.KeyValueCollection attributes)
 		{
 			Initialise(attributes);
 		}
@@ -137,7 +137,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows
 		/// <summary>
 		/// Initialises the properties.
 		/// </summary>
-		public void Initialise(Torravan.Enterprise.Commons.Collections.KeyValueCollection attributes)
+		public void Initialise(Torravan.Platform.Commons.Collections.KeyValueCollection attributes)
 		{
 			// Every field is reset first so a second call never keeps values from an earlier
 			// source.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Torravan.Desktop.Infrastructure.Licensing;
-using Torravan.Desktop.Infrastructure.Factory;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using Microsoft.Practices.Unity;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Source;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;
 

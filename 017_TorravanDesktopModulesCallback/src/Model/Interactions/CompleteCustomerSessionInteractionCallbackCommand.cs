@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Source;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Model;
-using Torravan.Desktop.Modules.Core.Model.ConnId;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
-using Torravan.Desktop.Modules.Core.Model.Capabilities;
 using Torravan.Desktop.Infrastructure;
 
 namespace Torravan.Desktop.Modules.Callback.Model.Interactions

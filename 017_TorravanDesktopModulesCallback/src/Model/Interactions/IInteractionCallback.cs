@@ -1,11 +1,7 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Infrastructure.Artifacts;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Desktop.Modules.Core.Model.Configuration.KeyValueCollectionDecorator;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.Dispositions;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;

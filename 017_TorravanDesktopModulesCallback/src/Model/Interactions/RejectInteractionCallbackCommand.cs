@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Torravan.Desktop.Infrastructure.Extensions;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Extensions;
 
 namespace Torravan.Desktop.Modules.Callback.Model.Interactions

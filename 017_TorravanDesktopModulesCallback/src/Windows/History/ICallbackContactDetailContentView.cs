@@ -1,8 +1,6 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Contacts.ContactDetail;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
-using Torravan.Desktop.Infrastructure.ModuleManagement.ViewModule;
-using Torravan.Desktop.Modules.Contacts.Windows.ContactDetail;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 using Torravan.Desktop.Modules.Callback.Model.Interactions;
 

@@ -3,7 +3,6 @@ using System.Windows;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Core.Model.Configuration.KeyValueCollectionDecorator;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Enterprise.Model.Channel;
@@ -41,7 +40,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Toaster
       }
     }
 
-    public IToasterWindow AddToaster(Core.Model.Interactions.IInteraction interaction, ViewManager.IViewManager viewManager)
+    public IToasterWindow AddToaster(Core.Model.Interactions.IInteraction interaction, IViewManager viewManager)
     {
       return ExtensionOpenMedia.AddToaster(interaction, viewManager);
     }

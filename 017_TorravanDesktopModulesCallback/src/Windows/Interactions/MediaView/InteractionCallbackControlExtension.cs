@@ -17,6 +17,7 @@ using Microsoft.Practices.Unity;
 using Tomers.WPF.Localization;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
 {

@@ -7,9 +7,7 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
 
 using Torravan.Desktop.Modules.Windows;
-using Torravan.Desktop.Modules.Windows.Controls;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Callback.Model.Interactions;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Platform.Commons.Logging;
@@ -17,8 +15,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using System.Collections.Generic;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
-using Torravan.Desktop.Modules.Core.Model.Enumeration;
-using Torravan.Enterprise.Services.Base;
 using Torravan.Platform.Commons.Collections;
 
 

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Globalization;
 
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Windows.Controls;
 using System.Windows;
 
 namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.CallbackReschedule

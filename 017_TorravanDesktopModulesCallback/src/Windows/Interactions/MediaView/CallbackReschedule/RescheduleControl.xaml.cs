@@ -12,7 +12,6 @@ using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Platform.Commons.Logging;
 using System.Diagnostics;
 using System.Windows.Threading;
-using Torravan.Desktop.Modules.Windows.Interactions.MediaView.Utilities;
 using System.Windows.Controls.Primitives;
 using Tomers.WPF.Localization;
 using System.Globalization;

@@ -1,10 +1,9 @@
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ViewManagement;
 using Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.CallbackReschedule;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using System.Collections.ObjectModel;
 
 namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.CallbackToolbar

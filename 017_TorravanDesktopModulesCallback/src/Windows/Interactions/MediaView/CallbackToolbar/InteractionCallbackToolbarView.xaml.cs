@@ -11,7 +11,6 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Infrastructure.Controls;
 using Torravan.Desktop.Infrastructure.Inputs;
 using System.Windows.Documents;
 using Torravan.Desktop.Modules.Callback;

@@ -18,7 +18,7 @@ using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Desktop.Modules.Callback.Windows.History;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
