@@ -385,8 +385,8 @@ namespace Torravan.Desktop.Modules.GMECallback
 
             // This is the Enterprise KeyValueCollection, not the Platform one imported at the top;
             // a value of another type is ignored.
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection interactionAttachedData = parameters.TryGetValue( "InteractionAttachedData" )
-				as Torravan.Enterprise.Commons.Collections.KeyValueCollection;
+            Torravan.Platform.Commons.Collections.KeyValueCollection interactionAttachedData = parameters.TryGetValue( "InteractionAttachedData" )
+				as Torravan.Platform.Commons.Collections.KeyValueCollection;
 
             if (interactionAttachedData!=null) 
             {

@@ -244,7 +244,7 @@ namespace Torravan.Desktop.Modules.Callback
             {
                 // An unset option gives the empty string to ConvertKeyGesture, so whatever it
                 // returns for empty input becomes the gesture that gets registered.
-                return Utils.ConvertKeyGesture(
+                return WPFCommon.Utils.ConvertKeyGesture(
                     configManager.GetValueAsString(ShortcutInteractionCallbackCallContactKey, ""));
             }
         }
@@ -256,7 +256,7 @@ namespace Torravan.Desktop.Modules.Callback
         {
             get
             {
-                return Utils.ConvertKeyGesture(
+                return WPFCommon.Utils.ConvertKeyGesture(
                     configManager.GetValueAsString(ShortcutInteractionCallbackMarkDoneKey, ""));
             }
         }

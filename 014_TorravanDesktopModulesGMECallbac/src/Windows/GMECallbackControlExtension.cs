@@ -4,8 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Media;
 
-using Torravan.Enterprise.Services.Outbound;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;

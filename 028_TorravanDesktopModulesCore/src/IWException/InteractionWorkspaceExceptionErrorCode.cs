@@ -22,6 +22,11 @@ namespace Torravan.Desktop.Modules.Core.IWException
         MissingConnectionInformation = 11,
         MissingLocationInformation = 12,
         MissingConfigurationInformation = 13,
-        MediaPlaceGroupLoginFailure = 14
+        MediaPlaceGroupLoginFailure = 14,
+        EservicesBroken = 15,
+        InvalidServiceCredentials = 16,
+        MediaMustReload = 17,
+        Timeout = 18,
+        TserverNotDefined = 19
     }
 }

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Windows.Controls.Cases;
 using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.GMECallback.Model.Interactions

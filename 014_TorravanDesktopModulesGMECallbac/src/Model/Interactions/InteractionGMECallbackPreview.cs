@@ -8,14 +8,12 @@ using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Interactions.CallData;
-using Torravan.Desktop.Modules.GMECallback.Configuration;
 using Torravan.Desktop.Modules.GMECallback.Model.DisplayFormat;
 using Torravan.Enterprise.Model.ServiceModel;
 using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.GMECallback.Model.Interactions

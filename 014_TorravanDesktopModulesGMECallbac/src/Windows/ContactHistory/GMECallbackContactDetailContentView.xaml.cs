@@ -9,7 +9,6 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.ContactHistory
     using Torravan.Desktop.Modules.Contacts;
     using Torravan.Desktop.Modules.Contacts.ContactDetail;
     using Torravan.Desktop.Modules.Contacts.IWInteraction;
-    using Torravan.Desktop.Modules.Windows.Views.Common.CustomDataView;
     using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
     using Torravan.Platform.Commons.Logging;
 

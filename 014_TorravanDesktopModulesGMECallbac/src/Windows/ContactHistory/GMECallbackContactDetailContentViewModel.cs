@@ -10,9 +10,8 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.ContactHistory
     using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
     using DependencyInjection = Torravan.Desktop.Infrastructure.DependencyInjection.ContainerAccessPoint;
     using Microsoft.Practices.Unity;
-    using Torravan.Desktop.Modules.Windows.Views.Common.StatusTimeView;
     using Torravan.Desktop.Modules.Core.Utils.Interaction;
-    using Torravan.Enterprise.Commons.Collections;
+    using Torravan.Platform.Commons.Collections;
     using Torravan.Desktop.Modules.Windows.Views.Common;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.Windows.Commands;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
 {

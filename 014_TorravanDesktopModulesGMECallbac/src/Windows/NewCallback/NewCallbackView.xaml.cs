@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Torravan.Platform.Commons.Logging;
-using Torravan.Enterprise.Model.Contacts;
 using System.Windows.Threading;
 using System.Windows;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
@@ -32,7 +31,7 @@ using Torravan.Desktop.Modules.Windows.Views.Error.Last;
 using Tomers.WPF.Localization;
 using Torravan.Desktop.WPFCommon;
 using System.Reflection;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using System.Net.NetworkInformation;
 using System.Web.Script.Serialization;
 using Torravan.Desktop.Modules.Contacts;
@@ -42,7 +41,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
     /// <summary>
     /// Interaction logic for NewCallbackView.xaml
     /// </summary>
-    public partial class NewCallbackView : UserControl, INewCallbackView
+    public partial class NewCallbackView : UserControl, INewCallbackView, IDisposable
     {
         private readonly ILogger log;
         private readonly IViewManager viewManager;

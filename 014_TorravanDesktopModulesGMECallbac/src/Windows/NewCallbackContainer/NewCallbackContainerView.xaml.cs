@@ -22,7 +22,6 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallbackContainer
    using Torravan.Desktop.Modules.GMECallback.Windows;
    using Torravan.Desktop.Modules.GMECallback.Windows.NewCallback;
    using Torravan.Desktop.Modules.Windows.Event;
-   using Torravan.Desktop.Modules.Windows.Feature;
    using Torravan.Desktop.WPFCommon.Controls;
    using Torravan.Platform.Commons.Logging;
    using MyLanguage = Tomers.WPF.Localization.LanguageDictionary;

@@ -19,8 +19,6 @@ using Torravan.Desktop.Modules.Windows.Common;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.Modules.Windows.Views.Common;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
-using Torravan.Desktop.Modules.Windows.Controls;
-using Torravan.Desktop.Modules.Windows.Controls.Calls;
 using Torravan.Desktop.Modules.Contacts;
 using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Contacts.IWContact;

@@ -32,6 +32,9 @@ namespace Torravan.Enterprise.Model.ComponentModel
         External,
         GeneralAdmin,
         Person,
+        Internal,
+        BargeInAgent,
+        System,
        }
 
 }

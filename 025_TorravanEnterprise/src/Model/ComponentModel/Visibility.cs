@@ -39,6 +39,32 @@ namespace Torravan.Enterprise.Model.ComponentModel
         [EnumMember()]
         Incoming = 5,
         [EnumMember()]
-        VisibleFromQueue = 6
+        VisibleFromQueue = 6,
+        CoachingOnly = 7,
+        MonitoringAndCoachingAllowed = 8,
+        MonitoringOnly = 9,
+        Silent = 10,
+        SilentMonitoring = 11,
+        CompletelyVisible = 12,
+        Consult = 13,
+        Consultation = 14,
+        Except = 15,
+        Hidden = 16,
+        Interaction = 17,
+        Internal = 18,
+        International = 19,
+        Invisible = 20,
+        Local = 21,
+        Observer = 22,
+        Only = 23,
+        Own = 24,
+        Presenter = 25,
+        Principal = 26,
+        Public = 27,
+        Visible = 28,
+        Connect = 29,
+        Coach = 30,
+        Mute = 31,
+        Listen = 32
     }
 }

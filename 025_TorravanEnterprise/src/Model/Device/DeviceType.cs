@@ -43,5 +43,6 @@ namespace Torravan.Enterprise.Model.Device
 		Any,
 		DeviceID,
 		Media,
+		ACDQueue,
 	}
 }

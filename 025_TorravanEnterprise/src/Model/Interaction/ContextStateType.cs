@@ -64,6 +64,15 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// </summary>
 		MakeCall,
 		Started,
+		ContextSetFailed,
+		FailedToChangeState,
+		Ignored,
+		Incoming,
+		Initiating,
+		Invalid,
+		MessageArrived,
+		Wait,
+		WantEnterReceive,
 	}
 
 }

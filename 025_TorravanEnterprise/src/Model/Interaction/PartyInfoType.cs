@@ -40,5 +40,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		Customer,
 		IVR,
 		CallingParty,
+		Routing,
+		Connected,
 	};
 }

@@ -28,6 +28,16 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// <summary>
 		/// Value 5.
 		/// </summary>
-		Substitute = 5
+		Substitute = 5,
+		Agent = 6,
+		Alias = 7,
+		ApplicationId = 8,
+		DN = 9,
+		DnNumber = 10,
+		EsdkUserId = 11,
+		ExtensionValue = 12,
+		GIH = 13,
+		UserData = 14,
+		UserProperties = 15
 	}
 }

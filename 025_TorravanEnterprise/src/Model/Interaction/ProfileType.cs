@@ -41,5 +41,12 @@ namespace Torravan.Enterprise.Model.Interaction
 		IClientInboundAgentPlacing,
 		Monitored,
 		Monitoring,
+		BlindTransfer,
+		Consult_Held,
+		Consulted,
+		Empty,
+		OneStepConferenceCall,
+		OneStepOutboundConferenceCall,
+		Transfer,
 	}
 }

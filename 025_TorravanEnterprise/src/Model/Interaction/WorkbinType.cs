@@ -9,6 +9,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		Place,
 		PlaceGroup,
 		Group,
-		AgentGroup = Group
+		AgentGroup = Group,
+		PersonalWorkbin,
+		TeamWorkbin,
 	}
 }

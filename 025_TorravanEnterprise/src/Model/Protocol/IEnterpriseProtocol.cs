@@ -94,6 +94,7 @@ namespace Torravan.Enterprise.Model.Protocol
 		Invalid = Unknown,
 		Undefined = Unknown,
 		VoiceCall = Voice,
+		Email = 0x0080,
 	}
 
 

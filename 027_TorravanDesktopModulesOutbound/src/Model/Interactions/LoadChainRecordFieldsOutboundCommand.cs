@@ -11,7 +11,6 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Enterprise.Interaction;
 using Microsoft.Practices.Composite.Events;

@@ -14,7 +14,6 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.RoutingBase;
 using Torravan.Enterprise;
 using Torravan.Enterprise.Interaction;

@@ -1,6 +1,5 @@
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;

@@ -1,7 +1,6 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;
 using System.ComponentModel;

@@ -54,5 +54,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         /// Logged out with do not disturb on.
         /// </summary>
         LogoutDndOn,
+        ACnwState,
+        Busy,
+        ConnectionLost,
+        DRPending,
+        DRRecovery,
+        Reserved,
+        NotMonitored,
     }
 }

@@ -19,5 +19,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         /// A place group.
         /// </summary>
         PlaceGroup,
+        Switch,
     }
 }

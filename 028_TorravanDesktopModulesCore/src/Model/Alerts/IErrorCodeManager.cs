@@ -30,6 +30,11 @@ namespace Torravan.Desktop.Modules.Core.Model.Alerts
         /// The error description part, resolved from a key with a default text as fallback.
         /// </summary>
         ErrorDescription,
+        Unknown,
+        Unreachable,
+        UnableConnectLocalCPServer,
+        AllTServersFailure,
+        UnableConnectLocalTServer,
     }
 
     /// <summary>

@@ -28,5 +28,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         Remote,
 
         VirtualCustomer,
+        AuxiliaryParty,
+        External,
+        Other,
+        Internal,
+        Main,
+        From,
+        To,
     }
 }

@@ -23,6 +23,18 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// <summary>
         /// Not monitored; this is the last member, so it is not the default value.
         /// </summary>
-        NotMonitored,       
+        NotMonitored,
+        Classic,
+        Corporate,
+        Intrusion,
+        Monitored,
+        Monitoring,
+        MonitoringCoaching,
+        Stat,
+        Whisper,
+        ConsultMonitored,
+        MonitoredBargeIn,
+        MonitoredSilent,
+        MonitoredWhisper,       
     }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Misc;
 using System.Windows;
 using Microsoft.Practices.Unity;
 using Torravan.Platform.Commons.Logging;

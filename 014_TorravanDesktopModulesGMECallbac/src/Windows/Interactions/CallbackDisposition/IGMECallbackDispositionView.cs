@@ -1,5 +1,4 @@
 using Torravan.Desktop.Infrastructure;
-using Torravan.Desktop.Modules.Windows.Interactions.CallResult;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackDisposition
 {

@@ -1,6 +1,5 @@
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Windows.Interactions.CallResult;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackDisposition
 {

@@ -18,7 +18,6 @@ using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 
 using Tomers.WPF.Localization;
 using System.Collections.Specialized;
-using Torravan.Desktop.Infrastructure.Logging;
 using Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView;
 
 

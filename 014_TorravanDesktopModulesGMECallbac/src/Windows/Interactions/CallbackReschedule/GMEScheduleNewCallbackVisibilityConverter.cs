@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackReschedule

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 
@@ -33,7 +33,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
 		/// </summary>
 		Dictionary<string, object> GetDataToScheduleCallback();
 		/// <summary>
-		/// This KeyValueCollection comes from Torravan.Enterprise.Commons.Collections. It is not
+		/// This KeyValueCollection comes from Torravan.Platform.Commons.Collections. It is not
 		/// the Platform one used by IGMECallbackType.
 		/// </summary>
 		KeyValueCollection GetRescheduleParametersToAddInAttachedDataBeforeTransfer();

@@ -20,7 +20,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows.Interactions;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
-using Torravan.Desktop.Infrastructure.Logging;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackReschedule
 {
@@ -186,7 +185,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
 
 			theParameters.Add("Button", this.buttonNewGMECallback);
 
-			Torravan.Enterprise.Commons.Collections.KeyValueCollection userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+			Torravan.Platform.Commons.Collections.KeyValueCollection userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
 			// Carries the case and bundle ids of the current interaction to the new callback as
 			// user data.
 			userData.Add("IW_CaseUid", this.Model.Interaction.CaseId);

@@ -14,14 +14,11 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Desktop.WPFCommon.Controls;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Composite.Events;
-using Torravan.Desktop.Modules.Core.Commands;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Platform.Contacts.Protocols.ContactDataModel;
 using Torravan.Desktop.Modules.Voice.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Contacts;
 using Torravan.Desktop.Modules.Contacts.IWContact;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 
 namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackReschedule
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Modules.OpenMedia;
 using Torravan.Desktop.Modules.Outbound.Model.Campaign;
 using Microsoft.Practices.Unity;
 
