@@ -71,7 +71,13 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
         /// <summary>
         /// Selection of Interaction Search Object dialer
         /// </summary>
-        InteractionSearchObjectSelection
+        InteractionSearchObjectSelection,
+
+        OpenInNoSave,
+        TransferConsult,
+        Conference,
+        Favorites,
+        RootControl
     }
 
     /// <summary>

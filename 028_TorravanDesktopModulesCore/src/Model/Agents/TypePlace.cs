@@ -20,5 +20,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         /// </summary>
         PlaceGroup,
         Switch,
+        MediaLess,
     }
 }

@@ -7,5 +7,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Broadcast
     /// </summary>
     public class BindingDictionary<TKey, TValue> : Dictionary<TKey, TValue>
     {
+        public BindingDictionary()
+        {
+        }
+
+        public BindingDictionary(IDictionary<TKey, TValue> dictionary) : base(dictionary)
+        {
+        }
     }
 }

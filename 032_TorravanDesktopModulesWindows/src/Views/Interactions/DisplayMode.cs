@@ -7,6 +7,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions
     {
         Unknow,
         Pinned,
-        Floating
+        Floating,
+        Expended,
+        Collapsed
     }
 }

@@ -7,7 +7,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
     {
         Window = 0,
         MainToolBar = 1,
-        Popup = 2
+        Popup = 2,
+        Inline = 3,
+        Separated = 4,
+        MainToolbarInline = 5
     }
 
 }
