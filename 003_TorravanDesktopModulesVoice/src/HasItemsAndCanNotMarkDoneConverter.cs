@@ -63,7 +63,7 @@ namespace Torravan.Desktop.Modules.Voice
             // Same hiding rule as VisibilityToolbarVoiceConverter: Barge or Corporate mode, or a
             // call monitored by me on Cisco Call Manager media, means the normal Visible result
             // does not apply.
-            if (supervisor.Value == SupervisorMode.Barge || supervisor.Value == SupervisorMode.Corporate)
+            if (supervisor.Value == SupervisorMode.BargeIn || supervisor.Value == SupervisorMode.Corporate)
             {
                 toApply = false;
             }

@@ -24,7 +24,7 @@ namespace Torravan.Desktop.Modules.Voice
                     var supervisorMode = (SupervisorMode)values[0];
                     // Barge and Corporate supervision hide the toolbar whatever the interaction
                     // is.
-                    if (supervisorMode == SupervisorMode.Barge || supervisorMode == SupervisorMode.Corporate)
+                    if (supervisorMode == SupervisorMode.BargeIn || supervisorMode == SupervisorMode.Corporate)
                     {
                         return Visibility.Collapsed;
                     }

@@ -27,7 +27,7 @@ namespace Torravan.Desktop.Modules.OpenMedia
                 {
                     return System.Windows.Visibility.Visible;
                 }
-                Torravan.Desktop.Modules.Core.Model.Interactions.SupervisorMode supervisorMode = Core.Model.Interactions.SupervisorMode.NotSupervised;
+                Torravan.Desktop.Modules.Core.Model.Interactions.SupervisorMode supervisorMode = Core.Model.Interactions.SupervisorMode.NotMonitored;
                 try
                 { 
                     // A missing or wrongly typed mode counts as not supervised, so the flags still
@@ -36,7 +36,7 @@ namespace Torravan.Desktop.Modules.OpenMedia
                 }
                 catch
                 {
-                    supervisorMode = Core.Model.Interactions.SupervisorMode.NotSupervised;
+                    supervisorMode = Core.Model.Interactions.SupervisorMode.NotMonitored;
                 }
                 // Monitoring and statistics sessions always hide the toolbar, whatever the flags
                 // say.

@@ -72,8 +72,8 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
             IsMonolithCluster = false;
             LastMediaState = container.Resolve<IMediaState>();
             LastMediaState.ActionCode = "";
-            LastMediaState.DndStatus = DndStatus.Off;
-            LastMediaState.State = Status.AfterCallWork;
+            LastMediaState.DndStatus = DndStatus.DndOff;
+            LastMediaState.State = Status.NotReadyAfterCallWork;
             LastMediaState.IsActive = true;
             ForwardNumber = "";
         }
@@ -432,7 +432,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
         public void ResetLastMediaState()
         {
             log.Debug("[Cluster][DisasterRecovery]ResetState ");
-            LastMediaState.State = Status.AfterCallWork;
+            LastMediaState.State = Status.NotReadyAfterCallWork;
             LastMediaState.ActionCode = "";
             LastMediaState.DndStatus = DndStatus.Unknown;
             ForwardNumber = "";

@@ -50,7 +50,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
             this.container = container;
             LastMediaState = container.Resolve<IMediaState>();                        
             LastMediaState.ActionCode = "";
-            LastMediaState.DndStatus = DndStatus.DNDOff;
+            LastMediaState.DndStatus = DndStatus.DndOff;
             LastMediaState.State = Status.NotReady;
             LastMediaState.IsActive = true;
             SwitchoverReasonCode = null;
@@ -98,7 +98,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
             { // remember not active
                 if(ms.StateDuration.Ticks == 0)
                 {
-                    LastMediaState.State = Status.AfterCallWork;
+                    LastMediaState.State = Status.NotReadyAfterCallWork;
                 }
                 else
                 {

@@ -8,5 +8,6 @@ namespace Torravan.Enterprise.Services.Multimedia
     public static class MediaType
     {
         public const MediaContentType OpenMedia = MediaContentType.Multimedia;
+        public const MediaContentType Email = MediaContentType.Multimedia;
     }
 }

@@ -218,16 +218,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.View
                         child.DicoDisplayId = wo.cfg.IsDisplayIdInDico();
                         child.Display = GetWorkbinDisplayName(wo);
 
-                        if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.WT_PersonalWorkbinForPerson
-                            || wo.cfg.getType() == OpenMediaAttributes.WorkbinType.WT_PersonalWorkbinForPlace)
+                        if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.Agent
+                            || wo.cfg.getType() == OpenMediaAttributes.WorkbinType.Place)
                         {
-                            if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.WT_PersonalWorkbinForPerson)
+                            if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.Agent)
                             {
                                 // The employee id or the place name becomes ParentGroupId, and
                                 // that value is the key used to read the count from binContext.
                                 child.ParentGroupId = agent.ConfPerson.EmployeeID;
                             }
-                            else if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.WT_PersonalWorkbinForPlace)
+                            else if (wo.cfg.getType() == OpenMediaAttributes.WorkbinType.Place)
                             {
                                 child.ParentGroupId = player.DevicePlace.Name;
                             }

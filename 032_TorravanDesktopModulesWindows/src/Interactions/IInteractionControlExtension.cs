@@ -80,6 +80,12 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
     /// </summary>
     public enum InteractionMediaIconSource {
         Png,
-        Ico
+        Ico,
+        Archive,
+        Icon,
+        Itemplate,
+        Ribbon,
+        ToolTip,
+        WindowIcon
     }
 }

@@ -1493,7 +1493,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 {
                     log.Debug("Forward To " + destination + LogSet);
                 }
-                IEnvelope<IAgent> result = AgentServiceExtensions.CallForwardSet(IdentityService, entrepriseAgent, Channel, destination, ForwardModeType.Forward, null, null);
+                IEnvelope<IAgent> result = AgentServiceExtensions.CallForwardSet(IdentityService, entrepriseAgent, Channel, destination, ForwardModeType.Unconditional, null, null);
                 // A null envelope counts as failure and also raises the forward error alert.
                 if (result == null || (result != null && result.Header.State != MessageResponseState.Success))
                 {
@@ -1522,7 +1522,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 {
                     log.Debug("CancelForward " + LogSet);
                 }
-                IEnvelope<IAgent> returnedResult = AgentServiceExtensions.CallForwardCancel(IdentityService, entrepriseAgent, Channel, ForwardModeType.Forward, null, null);
+                IEnvelope<IAgent> returnedResult = AgentServiceExtensions.CallForwardCancel(IdentityService, entrepriseAgent, Channel, ForwardModeType.Unconditional, null, null);
                 // A failure here returns false without an alert.
                 if (returnedResult == null)
                 {
@@ -1778,7 +1778,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
             get
             {
                 // Status.None also counts as out of service.
-                if ((Status.OutOfService).Equals(MediaState.State) || (Status.None).Equals(MediaState.State))
+                if ((Status.OutOfService).Equals(MediaState.State) || (Status.Unknown).Equals(MediaState.State))
                 {
                     return true;
                 }
@@ -3090,7 +3090,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
             // Only the initial None state is changed to OutOfService. Setting
             // NotFirstConnectTrigger lets the next back-in-service alert show, and anyone waiting
             // on ClusterLoginAvailabilityEvent is released.
-            if (MediaState.State == Status.None)
+            if (MediaState.State == Status.Unknown)
             {
                 MediaState.State = Status.OutOfService;
                 MediaState.ActionCode = "";
@@ -3394,7 +3394,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 {
                     log.DebugFormat("[Cluster]Restoring last seen state {0}, DNDStatus {1}", ClusterDisasterRecovery.LastMediaState.State.ToString(),ClusterDisasterRecovery.LastMediaState.DndStatus.ToString());
                     SetMediaState(ClusterDisasterRecovery.LastMediaState, "DisasterRecovery");
-                    if (ClusterDisasterRecovery.LastMediaState.DndStatus == DndStatus.On)
+                    if (ClusterDisasterRecovery.LastMediaState.DndStatus == DndStatus.DndOn)
                     {
                         DndOn();
                         log.DebugFormat("[Cluster]Restoring State DNDOn for {0} located datacenter",ClusterDisasterRecovery.GetCurrentDataCenter(Channel).GeoLocation);
@@ -3443,7 +3443,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 if (coreOptions.BCRestoreLastState == true)
                 {
                     SetMediaState(disasterRecovery.LastMediaState, "DisasterRecovery");
-                    if (disasterRecovery.LastMediaState.DndStatus == DndStatus.On)
+                    if (disasterRecovery.LastMediaState.DndStatus == DndStatus.DndOn)
                     {
                         DndOn();
                         log.DebugFormat("[DisasterRecovery]Restoring State DNDOn for {0} ", LongName);
@@ -3490,7 +3490,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                             log.DebugFormat("[{2}]Restoring State NotReadyActionCode for {0} ActionCode {1}", LongName, state.ActionCode,reason);
                         }
                         break;
-                    case Status.NotReadyACW:
+                    case Status.NotReadyAfterCallWork:
                         {
                             NotReadyAfterCallWork();
                             log.DebugFormat("[{1}]Restoring State NotReadyACW for {0} ",LongName, reason);
@@ -3516,7 +3516,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                             log.DebugFormat("[{1}]Restoring State LogOut for {0} ", LongName, reason);
                         }
                         break;
-                    case Status.DnDOn:
+                    case Status.DndOn:
                         {
                             DndOn();
                             log.DebugFormat("[{1}]Restoring State DNDOn for {0} ",LongName, reason);
@@ -3854,7 +3854,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                     if (IsItPossibleDRLogOff)
                     {
                         // Logged-out and ACW states are not logged off before the move.
-                        if (MediaState.State != Status.Logout && MediaState.State != Status.AfterCallWork)
+                        if (MediaState.State != Status.Logout && MediaState.State != Status.NotReadyAfterCallWork)
                         {
                             LogOff();
                         }
@@ -4541,7 +4541,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                                 break;
                             case AgentStateType.AfterCallWork:
                                 MediaState.ActionCode = "";
-                                MediaState.State = Status.NotReadyACW;
+                                MediaState.State = Status.NotReadyAfterCallWork;
                                 ManageAutoReady();
                                 break;
                             case AgentStateType.OutOfService:
@@ -4716,11 +4716,11 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                         {
                             if (eventAgent.Body.DndState(Channel))
                             {
-                                MediaState.DndStatus = DndStatus.On;
+                                MediaState.DndStatus = DndStatus.DndOn;
                             }
                             else
                             {
-                                MediaState.DndStatus = DndStatus.Off;
+                                MediaState.DndStatus = DndStatus.DndOff;
                             }
                         }
                         else
@@ -4790,7 +4790,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
                     // ACW is never stored here, so CancelAfterCallWork returns to the last state
                     // that was not after-call work.
-                    if (MediaState.State != Status.NotReadyACW)
+                    if (MediaState.State != Status.NotReadyAfterCallWork)
                     {
                         lastNoneACWStatus.State = MediaState.State;
                         lastNoneACWStatus.ActionCode = MediaState.ActionCode;

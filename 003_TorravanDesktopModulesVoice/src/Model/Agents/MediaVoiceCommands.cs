@@ -126,7 +126,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
                 parameters["ReturnCommandValue"] = true.ToString();
 
-                WorkMode workMode = WorkMode.Undefined;
+                WorkMode workMode = WorkMode.Unknown;
                 if (parameters.ContainsKey("WorkMode"))
                 {
                     // A direct cast: a WorkMode entry of another type throws InvalidCastException
@@ -276,7 +276,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 // falls through to the warning and keeps ReturnCommandValue true.
                 parameters["ReturnCommandValue"] = true.ToString();
 
-                WorkMode workMode = WorkMode.Undefined;
+                WorkMode workMode = WorkMode.Unknown;
                 if (parameters.ContainsKey("WorkMode"))
                 {
                     workMode = (WorkMode)parameters["WorkMode"];
@@ -338,7 +338,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 // exception reports failure.
                 parameters["ReturnCommandValue"] = true.ToString();
 
-                WorkMode workMode = WorkMode.Undefined;
+                WorkMode workMode = WorkMode.Unknown;
                 if (parameters.ContainsKey("WorkMode"))
                 {
                     workMode = (WorkMode)parameters["WorkMode"];

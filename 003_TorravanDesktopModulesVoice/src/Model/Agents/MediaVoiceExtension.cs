@@ -582,7 +582,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 						if (tserverAnnex != null && tserverAnnex.ContainsKey(AgentSubstitue))
 						{
                             
-							if (!configurationHelper.GetBoolean(tserverAnnex[AgentSubstitue] as string).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.Disabled))
+							if (!configurationHelper.GetBoolean(tserverAnnex[AgentSubstitue] as string).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.False))
 							{
 								return "AlcatelA4400DHS3::Substitute";
 							}
@@ -648,7 +648,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 					switch (cdnT)
 					{
                         case CfgDNType.CFGACDPosition:
-                            return DeviceType.Position;
+                            return DeviceType.Acdposition;
 						case CfgDNType.CFGExtension:
 							return DeviceType.Extension;
 					}
@@ -1376,7 +1376,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 												ll.Add(sc);
 											}
 										}
-										if (sc.entry[0].Equals(DeviceType.Position))
+										if (sc.entry[0].Equals(DeviceType.Acdposition))
 										{
 											if (haveMM)
 											{
@@ -1465,7 +1465,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 							multimedia = (string)userpropts["multimedia"];
 							if (voice != null)
 							{
-								if (!configurationHelper.GetBoolean(voice).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.Disabled))
+								if (!configurationHelper.GetBoolean(voice).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.False))
 								{
 									medtmp.Add("voice");
 								}
@@ -1475,7 +1475,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
 							if (multimedia != null)
 							{
-								if (configurationHelper.GetBoolean(multimedia).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.Enabled))
+								if (configurationHelper.GetBoolean(multimedia).Equals(Torravan.Desktop.Modules.Core.Model.Configuration.State.True))
 								{
 									medtmp.Add("im");
 								}

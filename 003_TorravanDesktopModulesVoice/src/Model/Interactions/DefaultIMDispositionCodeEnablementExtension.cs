@@ -14,7 +14,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 		{
 			get
 			{
-				return DispositionCodeEnablementCategory.Default;
+				return DispositionCodeEnablementCategory.DEFAULT;
 			}
 		}
 

@@ -399,7 +399,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             var tmRequest = RequestQueryAddress.Create();
             tmRequest.ThisDN = DN;
             tmRequest.AddressType = AddressType.DN;
-            tmRequest.AddressInfoType = AddressInfoType.All;
+            tmRequest.AddressInfoType = AddressInfoType.AgentStatus;
             log.DebugFormat("[Cluster]RequestQueryAddress issued:\n{0}", tmRequest.ToString());
             // This is a synchronous request on the channel and blocks until the telephony server
             // replies.

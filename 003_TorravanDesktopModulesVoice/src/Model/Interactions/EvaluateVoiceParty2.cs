@@ -418,7 +418,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       var msg = RequestQueryAddress.Create();
       msg.ThisDN = DN;
       msg.AddressType = AddressType.DN;
-      msg.AddressInfoType = AddressInfoType.AgentID;
+      msg.AddressInfoType = AddressInfoType.AgentStatus;
 
       log.DebugFormat("[Cluster]RequestQueryAddress issued:\n{0}", msg.ToString());
 

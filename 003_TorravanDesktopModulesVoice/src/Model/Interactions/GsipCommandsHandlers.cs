@@ -308,7 +308,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             {
                 // A call already released is not answered, but the command still reports success
                 // by returning false.
-                if (interactionVoice.State == Torravan.Enterprise.Model.Interaction.InteractionStateType.Released)
+                if (interactionVoice.State == Torravan.Enterprise.Model.Interaction.InteractionStateType.Release)
                 {
                     log.Debug("Interaction is ended. So, the answer operation is cancelled");
                 }   
@@ -415,7 +415,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                         { "CloseInteraction", interactionVoice },
                         { "CloseThisInteractionReason", "RedirectCallCommand" }                        
                     },
-                        State = Torravan.Enterprise.Model.Interaction.InteractionStateType.Released
+                        State = Torravan.Enterprise.Model.Interaction.InteractionStateType.Release
                     });
 
                 // If OtherDNLocation is not defined in the configuration, then implementing an unconditional redirection

@@ -1057,7 +1057,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                     HandleRingingToneStop(IsAccepted, true);
                 }
 
-                if(state == InteractionStateType.Released || state == InteractionStateType.Closed || state == InteractionStateType.Done)
+                if(state == InteractionStateType.Release || state == InteractionStateType.Closed || state == InteractionStateType.Done)
                 { 
                     if(songRinging != null)
                     {
@@ -1095,7 +1095,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
                 // IsIdle means : I can no longer put a call on hold and answer another call
                //
-                IsIdle = (state == InteractionStateType.Idle || state == InteractionStateType.Released || state == InteractionStateType.Closed || state == InteractionStateType.Done);
+                IsIdle = (state == InteractionStateType.Idle || state == InteractionStateType.Release || state == InteractionStateType.Closed || state == InteractionStateType.Done);
 
                 IsItPossibleToMarkDone = IsIdle;
 
@@ -1270,7 +1270,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
                 // IsReject and IsAccept keep their own flags, so each system message is posted at
                 // most once per interaction.
-                if (state == InteractionStateType.Released)
+                if (state == InteractionStateType.Release)
                 {
                     IsReject();
                 }
@@ -1473,7 +1473,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                         builder.Append("[AgentLogin:" + lTranslate + "]");
                     }
 
-                    lTranslate = party.Translate(PartyTranslationType.PhysicalExtension);
+                    lTranslate = party.Translate(PartyTranslationType.Physical);
                     if (!string.IsNullOrEmpty(lTranslate))
                     {
                         builder.Append("[Physical:" + lTranslate + "]");
@@ -1959,7 +1959,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
                         }
                         break;
                     }
-                case PartyType.Customer:
+                case PartyType.Client:
                     {
                         party.PartyType = IMPartyType.Client;
                         break;

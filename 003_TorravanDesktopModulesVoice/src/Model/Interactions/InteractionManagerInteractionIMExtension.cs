@@ -81,7 +81,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 
 			// A statistics event for IM media gets a fresh IInteractionIM, and IsPending is not
 			// reset on it.
-			if (tsp.Body.State == InteractionStateType.AgentReportStatisticsEvent && tsp.Body.IdType.MediaType == MediaContentType.InteractionIM)
+			if (tsp.Body.State == InteractionStateType.AgentReportStatisticsEvent && tsp.Body.IdType.MediaType == MediaContentType.MediaIM)
 			{
 				return container.Resolve<IInteractionIM>();
 			}
@@ -99,7 +99,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 			IInteraction result = null;
 
 			// Any media type other than InteractionIM yields null.
-			if (interactionType.MediaType == MediaContentType.InteractionIM)
+			if (interactionType.MediaType == MediaContentType.MediaIM)
 			{
 				result = container.Resolve<IInteractionIM>();
 				result.IsPending = false;
@@ -113,7 +113,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 		{
 
 
-			if (interactionType.MediaType == MediaContentType.InteractionIM)
+			if (interactionType.MediaType == MediaContentType.MediaIM)
 			{
 				IInteractionIM result = container.Resolve<IInteractionIM>();
 				result.IsPending = false;

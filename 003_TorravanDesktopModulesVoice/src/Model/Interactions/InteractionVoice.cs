@@ -1050,8 +1050,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 				{
 					case InteractionStateType.Idle:
 					case InteractionStateType.Completed:
-					case InteractionStateType.Failed:
-					case InteractionStateType.Released:
+					case InteractionStateType.Failure:
+					case InteractionStateType.Release:
 						VoiceStatusPossibleToMarkDone = true;
 						break;
 					default:
@@ -2648,7 +2648,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 									isCallMonitored = true;
 								}
 								else if (EntrepriseInteractionCurrent.Parties.Length > iAddedPartyRangeMin ||
-										State == InteractionStateType.Released || State == InteractionStateType.Completed)
+										State == InteractionStateType.Release || State == InteractionStateType.Completed)
 								{
 									continue;
 								}
@@ -2682,12 +2682,12 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 										  (p.Role != null && p.Role.RoleProfile == PartyType.Supervisor))
 									{
 										party.IsSupervisor = true;
-										party.Visibility = p.Role != null ? p.Role.Visibility : Visibility.None;
+										party.Visibility = p.Role != null ? p.Role.Visibility : Visibility.NotSet;
 									}
 									else
 									{
 										party.IsSupervisor = false;
-										party.Visibility = Visibility.None;
+										party.Visibility = Visibility.NotSet;
 									}
 
 									if (p.Context != null && !string.IsNullOrEmpty(p.Context.Location))
@@ -2855,12 +2855,12 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 							  (p.Role != null && p.Role.RoleProfile == PartyType.Supervisor))
 									{
 										party.IsSupervisor = true;
-										party.Visibility = p.Role != null ? p.Role.Visibility : Visibility.None;
+										party.Visibility = p.Role != null ? p.Role.Visibility : Visibility.NotSet;
 									}
 									else
 									{
 										party.IsSupervisor = false;
-										party.Visibility = Visibility.None;
+										party.Visibility = Visibility.NotSet;
 									}
 								}
 
@@ -3185,8 +3185,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 					switch (interactionState)
 					{
 						case InteractionStateType.Idle:
-						case InteractionStateType.Released:
-						case InteractionStateType.Failed:
+						case InteractionStateType.Release:
+						case InteractionStateType.Failure:
 						case InteractionStateType.Completed:
 							flag = true;
 							break;
@@ -4308,7 +4308,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 					{
 						container.Resolve<IEventAggregator>().GetEvent<AlertEvent>().Publish(new AlertWarning(CaseId) { Id = "Warning.Channel.Changed", Target = "Text", Parameters = new object[0] });
 
-						State = InteractionStateType.Released;
+						State = InteractionStateType.Release;
 						IsItPossibleToConsult = false;
 						IsIdle = true;
 						IsItPossibleToMarkDone = true;

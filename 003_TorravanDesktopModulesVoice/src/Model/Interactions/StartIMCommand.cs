@@ -37,8 +37,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 		{
 			log.Info("StartIMCommand");
 			// Describes an outgoing IM interaction for CreateInteraction to build.
-			InteractionType iwInteractionType = new InteractionType(MediaContentType.InteractionIM,
-					MediaDirectionType.Outgoing, true, "");
+			InteractionType iwInteractionType = new InteractionType(MediaContentType.MediaIM,
+					MediaDirectionType.Out, true, "");
 			Dictionary<string, object> context = new Dictionary<string, object>();
 			// The caller's parameter dictionary itself is passed as MakeIMContext, so the IM
 			// extension can read its UserData and IW_ParentBundleUid.

@@ -386,7 +386,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
 
             RoutingBaseVoiceCommandParameters.Add("CommandParameter", voice);
             RoutingBaseVoiceCommandParameters.Add("Destination", destination);
-            RoutingBaseVoiceCommandParameters.Add("MakeCallType", MakeCallType.Normal);
+            RoutingBaseVoiceCommandParameters.Add("MakeCallType", MakeCallType.Regular);
             RoutingBaseVoiceCommandParameters.Add("Location", switchName);
             RoutingBaseVoiceCommandParameters.Add("UserData", userData);
             RoutingBaseVoiceCommandParameters.Add("Reasons", parameters.TryGetValue("Reasons"));

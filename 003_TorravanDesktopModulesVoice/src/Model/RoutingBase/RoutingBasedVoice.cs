@@ -244,7 +244,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             // empty string means the DN was not found or the target has no switch.
             switch (target)
             {
-                case RoutingBasedTarget.RouteDN:
+                case RoutingBasedTarget.RoutingPoint:
                     {
 
                         CfgDN tmp1 = configurationService.RetrieveObject<CfgDN>(new CfgDNQuery
@@ -342,7 +342,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 {
                     // A voice value that GetBoolean does not read as Disabled, including an
                     // unparseable one, still counts as voice.
-                    if (!State.Disabled.Equals(configurationHelper.GetBoolean(voice)))
+                    if (!State.False.Equals(configurationHelper.GetBoolean(voice)))
                     {
                         capacities.Add("voice");
                     }
@@ -352,7 +352,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                     capacities.Add("voice");
                 }
 
-                if (im != null && State.Enabled.Equals(configurationHelper.GetBoolean(im)))
+                if (im != null && State.True.Equals(configurationHelper.GetBoolean(im)))
                 {
                     capacities.Add("im");
                 }
@@ -948,7 +948,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                         foreach (DnStatus dStatus in ps.DnStatuses)
                         {
                             string switchName = dStatus.SwitchId;
-                            if ((dStatus.Status != DnStatusState.Logout) && switchName == mediaVoice.SwitchName && switchDns.ContainsKey(switchName))
+                            if ((dStatus.Status != (int)DnActions.LoggedOut) && switchName == mediaVoice.SwitchName && switchDns.ContainsKey(switchName))
                             {
                                 foreach (CfgDN dn in switchDns[switchName])
                                 {
@@ -980,7 +980,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                         foreach (DnStatus dStatus in ps.DnStatuses)
                         {
                             string switchName = dStatus.SwitchId;
-                            if ((dStatus.Status != DnStatusState.Logout) && switchNames.Contains(switchName) && switchName != mediaVoice.SwitchName && switchDns.ContainsKey(switchName))
+                            if ((dStatus.Status != (int)DnActions.LoggedOut) && switchNames.Contains(switchName) && switchName != mediaVoice.SwitchName && switchDns.ContainsKey(switchName))
                             {
                                 foreach (CfgDN dn in switchDns[switchName])
                                 {

@@ -13,6 +13,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.Windows.Common;
+using DimSize = Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Collections;
@@ -375,7 +376,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
                 }
 
                 // PreviewSingleStep
-                if (InteractionStateType.IsRinging.Equals(Model.Interaction.State))
+                if (InteractionStateType.Ringing.Equals(Model.Interaction.State))
                 {
                     ButtonAcceptPreviewInteractionVoice.Visibility = Visibility.Visible;
                     ButtonAcceptPreviewInteractionVoice.IsDefault = true;
@@ -397,7 +398,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
                     InitializeAutoAnswer("im", VoiceOptions.Default.IMAutoAnswer);
 
                     // PreviewSingleStep
-                    if (InteractionStateType.IsRinging.Equals(Model.Interaction.State))
+                    if (InteractionStateType.Ringing.Equals(Model.Interaction.State))
                     {
                         ButtonAcceptPreviewInteractionVoice.Visibility = Visibility.Visible;
                         ButtonAcceptPreviewInteractionVoice.IsDefault = true;
@@ -462,7 +463,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
 				// A ringing interaction is a preview, so it takes the preview accept command.
 				// Otherwise the "ToasterInteractionAccept" chain runs asynchronously, tied to the
 				// voice accept button.
-				if (Model.Interaction.State == InteractionStateType.IsRinging)
+				if (Model.Interaction.State == InteractionStateType.Ringing)
 				{
 					Model.AcceptPreviewInteractionCommand.Execute(Model.Interaction);
 				}
@@ -481,7 +482,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
 				{
                     ResetAutoAnswerTimer();
 
-                    if (Model.Interaction.State == InteractionStateType.IsRinging)
+                    if (Model.Interaction.State == InteractionStateType.Ringing)
                     {
                         Model.AcceptPreviewInteractionCommand.Execute(Model.Interaction);
                     }
@@ -498,7 +499,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
             var iiv = Model.Interaction as Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice;
             if (iiv != null)
             {
-                if (Model.Interaction.State == InteractionStateType.IsRinging)
+                if (Model.Interaction.State == InteractionStateType.Ringing)
                 {
                     Model.DeclinePreviewInteractionCommand.Execute(Model.Interaction);
                 }

@@ -317,7 +317,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                             media.NotReady();
                             break;
 
-                        case Status.NotReadyWithReasonCode:
+                        case Status.NotReadyActionCode:
                             media.NotReady(state.ActionCode);
                             break;
 

@@ -38,10 +38,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         /// EventError alert.
         /// </summary>
         private static readonly IErrorCodeManagerHelper[] errorCodeManagerHelper =
-            new IErrorCodeManagerHelper[] {ErrorCodeManagerHelper.ServerSide,
-                                           ErrorCodeManagerHelper.SdkSide,
-                                           ErrorCodeManagerHelper.AgentSide,
-                                           ErrorCodeManagerHelper.Unkown}; 
+            new IErrorCodeManagerHelper[] {IErrorCodeManagerHelper.ServerSide,
+                                           IErrorCodeManagerHelper.SdkSide,
+                                           IErrorCodeManagerHelper.AgentSide,
+                                           IErrorCodeManagerHelper.Unknown}; 
 
         private IList<string> newCapacity;
         private List<IDeviceMultimedia> deviceMultimediaList;
@@ -201,7 +201,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             // A channel that has never received a state is given one here, so the UI does not stay
             // on UNKNOWN. An agent multimedia that is itself out of service marks the channel out
             // of service.
-            if (MediaState.State == Status.STATUS_UNKNOWN)
+            if (MediaState.State == Status.Unknown)
             {
                 if (AgentMultimedia != null)
                 {
@@ -210,19 +210,19 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                         if (AgentMultimedia.IsOutOfService == true)
                         {
                             MediaState.ActionCode = string.Empty;
-                            MediaState.State = Status.STATUS_OUT_OF_SERVICE;
+                            MediaState.State = Status.OutOfService;
                         }
                         else
                         {
                             MediaState.ActionCode = string.Empty;
-                            MediaState.State = Status.STATUS_LOGOUT;
+                            MediaState.State = Status.Logout;
                         }
                     }
                 }
                 else
                 {
                     MediaState.ActionCode = string.Empty;
-                    MediaState.State = Status.STATUS_LOGOUT;
+                    MediaState.State = Status.Logout;
                 }
             }
 
@@ -513,7 +513,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                 
             // The already-ready check comes after DndOff, so a ready channel still has DND
             // cleared.
-            if (Status.STATUS_READY == MediaState.State)
+            if (Status.Ready == MediaState.State)
             {
                 log.DebugFormat("The openMedia is already Ready, {0}", LogSet);
                 return;
@@ -563,7 +563,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 
             // Only a reason-less NotReady counts as already done. NotReady with a reason is
             // changed to plain NotReady.
-            if ((Status.STATUS_NOT_READY == MediaState.State) && (string.IsNullOrEmpty(MediaState.ActionCode) == true))
+            if ((Status.NotReady == MediaState.State) && (string.IsNullOrEmpty(MediaState.ActionCode) == true))
             {
                 log.DebugFormat("The openMedia is already NotReady, {0}", LogSet);
                 return;
@@ -577,7 +577,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 
             // An agent who is already not ready gets a reason change instead of a second NotReady
             // request.
-            if ((MediaState.State == Status.STATUS_NOT_READY) || (MediaState.State == Status.STATUS_NOT_READY_REASON))
+            if ((MediaState.State == Status.NotReady) || (MediaState.State == Status.NotReadyActionCode))
             {
                 commandManager.GetChainOfCommandByName("MediaOpenMediaChangeStateReason").Execute(commandParameters);
             }
@@ -651,7 +651,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             commandParameters["Device"] = Device;
             
             
-            if ((MediaState.State == Status.STATUS_NOT_READY) || (MediaState.State == Status.STATUS_NOT_READY_REASON))
+            if ((MediaState.State == Status.NotReady) || (MediaState.State == Status.NotReadyActionCode))
             {
                 commandManager.GetChainOfCommandByName("MediaOpenMediaChangeStateReason").Execute(commandParameters);
             }
@@ -671,7 +671,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                 if ((IsItCapableDnd == true) && (IsItPossibleDndOff == true))
                 {
 
-                    if (MediaState.DndStatus == DndStatus.OFF)
+                    if (MediaState.DndStatus == DndStatus.DndOff)
                     {
                         log.InfoFormat("The media is already DNDOff, {0}", LogSet);
                         return;
@@ -679,7 +679,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 
                     // DND is shared across channels through the agent multimedia. If the agent is
                     // already off, no command is sent even when this channel shows on.
-                    if (AgentMultimedia.MediaState.DndStatus == DndStatus.OFF)
+                    if (AgentMultimedia.MediaState.DndStatus == DndStatus.DndOff)
                     {
                         log.InfoFormat("The AgentMultimedia is already DNDOff, {0}", LogSet);
                         return;
@@ -703,7 +703,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                         {
                             if (val == true)
                             {
-                                AgentMultimedia.MediaState.DndStatus = DndStatus.OFF;
+                                AgentMultimedia.MediaState.DndStatus = DndStatus.DndOff;
                             }
                         }
                     }
@@ -722,13 +722,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             {
                 if ((IsItCapableDnd == true) && (IsItPossibleDndOn == true))
                 {
-                    if (MediaState.DndStatus == DndStatus.ON)
+                    if (MediaState.DndStatus == DndStatus.DndOn)
                     {
                         log.InfoFormat("The media is already DNDOn, {0}", LogSet);
                         return;
                     }
 
-                    if (AgentMultimedia.MediaState.DndStatus == DndStatus.ON)
+                    if (AgentMultimedia.MediaState.DndStatus == DndStatus.DndOn)
                     {
                         log.InfoFormat("The AgentMultimedia is already DNDOn, {0}", LogSet);
                         return;
@@ -748,7 +748,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                         {
                             if (val == true)
                             {
-                                AgentMultimedia.MediaState.DndStatus = DndStatus.ON;
+                                AgentMultimedia.MediaState.DndStatus = DndStatus.DndOn;
                             }
                         }
                     }
@@ -777,7 +777,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         {
             get
             {
-                if (Status.STATUS_LOGOUT.Equals(MediaState.State) == true)
+                if (Status.Logout.Equals(MediaState.State) == true)
                 {
                     return true;
                 }
@@ -792,7 +792,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         {
             get
             {
-                if (Status.STATUS_OUT_OF_SERVICE.Equals(MediaState.State) == true)
+                if (Status.OutOfService.Equals(MediaState.State) == true)
                 {
                     return true;
                 }
@@ -923,7 +923,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                     if (((int)(eventAgent.Header.CurrentContext.Reason) & 0x1) == 0x1
                         || ((int)(eventAgent.Header.CurrentContext.Reason) & (0x2 | 0x4 | 0x8 | 0x100)) == (0x2 | 0x4 | 0x8 | 0x100))
                     {
-                        if (MediaState.State.Equals(Status.STATUS_OUT_OF_SERVICE) == true)
+                        if (MediaState.State.Equals(Status.OutOfService) == true)
                         {
                             // The channel's own state is read here because the place may already
                             // have recovered while this media is still marked out of service.
@@ -952,7 +952,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                 // LogoutEnded, so needToReOpen can never become true here.
                                 if (AgentStateType.LogoutEnded.Equals(stateOnOpenMedia))
                                 {
-                                    if (StateBeforeOutOfService != Status.STATUS_OUT_OF_SERVICE && StateBeforeOutOfService != Status.STATUS_LOGOUT)
+                                    if (StateBeforeOutOfService != Status.OutOfService && StateBeforeOutOfService != Status.Logout)
                                     {
                                         needToReOpen = true;
                                     }
@@ -967,7 +967,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                             // The state before the outage is saved only on the first transition. A
                             // second unreachable event must not overwrite it with
                             // STATUS_OUT_OF_SERVICE, or there would be nothing left to restore.
-                            bool oldMediaStateIsOutOfService = MediaState.State.Equals(Status.STATUS_OUT_OF_SERVICE);
+                            bool oldMediaStateIsOutOfService = MediaState.State.Equals(Status.OutOfService);
 
                             if (oldMediaStateIsOutOfService == false)
                             {
@@ -978,7 +978,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                 // This arms RestoreLastState. The next NotReady or Available event
                                 // for this device will try to put back the saved state.
                                 IsEnabledToRestoreLastMediaState = false;
-                                if (LastMediaStateBeforeOutOfService.DndStatus == DndStatus.ON)
+                                if (LastMediaStateBeforeOutOfService.DndStatus == DndStatus.DndOn)
                                 {
                                     // DND is forced off below, so the agent multimedia is told
                                     // that this channel had asked for DND on.
@@ -990,8 +990,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                             // State never sees the new state paired with the old reason.
                             MediaState.ActionCode = string.Empty;
                             
-                            MediaState.State = Status.STATUS_OUT_OF_SERVICE;
-                            MediaState.DndStatus = DndStatus.OFF;
+                            MediaState.State = Status.OutOfService;
+                            MediaState.DndStatus = DndStatus.DndOff;
 
                             // The alert is raised once per outage, on the transition into
                             // out-of-service, and not on every repeated event.
@@ -1017,7 +1017,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                             if (AgentMultimedia.ContainDevice(Device) == false)
                             {
                                 MediaState.ActionCode = string.Empty;
-                                MediaState.State = Status.STATUS_LOGOUT;
+                                MediaState.State = Status.Logout;
                             }
                         }
 
@@ -1027,11 +1027,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                         if (eventAgent.Body.DndState(Device) == true)
                         {
                             IsItPossibleDndOff = true;
-                            MediaState.DndStatus = DndStatus.ON;
+                            MediaState.DndStatus = DndStatus.DndOn;
                         }
                         else
                         {
-                            MediaState.DndStatus = DndStatus.OFF;
+                            MediaState.DndStatus = DndStatus.DndOff;
                             IsItPossibleDndOn = true;
                         }
 
@@ -1054,7 +1054,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                 case AgentStateType.LoginSucceeded:
                                     {
                                         MediaState.ActionCode = string.Empty;
-                                        MediaState.State = Status.STATUS_NOT_READY;
+                                        MediaState.State = Status.NotReady;
                                     }
                                     break;
 
@@ -1069,12 +1069,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                         if (string.IsNullOrEmpty(notReadyActionCode))
                                         {
                                             this.MediaState.ActionCode = string.Empty;
-                                            this.MediaState.State = Status.STATUS_NOT_READY;
+                                            this.MediaState.State = Status.NotReady;
                                         }
                                         else
                                         {
                                             this.MediaState.ActionCode = notReadyActionCode;
-                                            this.MediaState.State = Status.STATUS_NOT_READY_REASON;
+                                            this.MediaState.State = Status.NotReadyActionCode;
                                         }
 
                                         log.Info("[AgentEvent]  Media '" + Name + "' State NotReady (Action Code:" + notReadyActionCode + ")" + LogSet);
@@ -1091,7 +1091,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                 case AgentStateType.Available:
                                     {
                                         MediaState.ActionCode = string.Empty;
-                                        MediaState.State = Status.STATUS_READY;
+                                        MediaState.State = Status.Ready;
                                         ManageAutoReady();
 
                                         RestoreLastState();
@@ -1102,14 +1102,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                     {
                                         // ActionCode is not cleared here, unlike the other cases,
                                         // so a logged-out channel keeps the last not-ready reason.
-                                        MediaState.State = Status.STATUS_LOGOUT;
+                                        MediaState.State = Status.Logout;
                                     }
                                     break;
 
                                 case AgentStateType.AfterCallWork:
                                     {
                                         MediaState.ActionCode = string.Empty;
-                                        MediaState.State = Status.STATUS_AFTER_CALL_WORK;
+                                        MediaState.State = Status.NotReadyAfterCallWork;
                                     }
                                     break;
 
@@ -1118,7 +1118,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                         // This repeats the place-level outage handling for the
                                         // case where only this channel's device is unreachable.
                                         // The saving and alert rules are the same.
-                                        var oldMediaStateIsOutOfService = MediaState.State.Equals(Status.STATUS_OUT_OF_SERVICE);
+                                        var oldMediaStateIsOutOfService = MediaState.State.Equals(Status.OutOfService);
 
                                         if (oldMediaStateIsOutOfService == false)
                                         {
@@ -1126,7 +1126,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                             LastMediaStateBeforeOutOfService.State = this.MediaState.State;
                                             LastMediaStateBeforeOutOfService.ActionCode = this.MediaState.ActionCode;
                                             LastMediaStateBeforeOutOfService.DndStatus = this.MediaState.DndStatus;
-                                            if (LastMediaStateBeforeOutOfService.DndStatus == DndStatus.ON)
+                                            if (LastMediaStateBeforeOutOfService.DndStatus == DndStatus.DndOn)
                                             {
                                                 AgentMultimedia.IsRequestedDndOnByChannel = true;
                                             }
@@ -1145,8 +1145,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                                         }
 
                                         MediaState.ActionCode = string.Empty;
-                                        MediaState.State = Status.STATUS_OUT_OF_SERVICE;
-                                        MediaState.DndStatus = DndStatus.OFF;
+                                        MediaState.State = Status.OutOfService;
+                                        MediaState.DndStatus = DndStatus.DndOff;
                                     }
                                     break;
 
@@ -1265,16 +1265,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             if (IsEnabledToRestoreLastMediaState == false)
             {
                 IsEnabledToRestoreLastMediaState = true;
-                if (this.MediaState.State != Status.STATUS_LOGOUT && this.MediaState.State != Status.STATUS_OUT_OF_SERVICE && this.MediaState.State != Status.STATUS_UNKNOWN)
+                if (this.MediaState.State != Status.Logout && this.MediaState.State != Status.OutOfService && this.MediaState.State != Status.Unknown)
                 {
-                    if (LastMediaStateBeforeOutOfService.State == Status.STATUS_READY && this.MediaState.State != Status.STATUS_READY)
+                    if (LastMediaStateBeforeOutOfService.State == Status.Ready && this.MediaState.State != Status.Ready)
                     {
                         log.InfoFormat("RestoreLastState, force the ready {0}", LogSet);
                         // The true argument skips DndOff, so restoring the ready state does not
                         // clear DND that was restored separately.
                         Ready(true);
                     }
-                    else if (LastMediaStateBeforeOutOfService.State == Status.STATUS_NOT_READY_REASON && !string.IsNullOrEmpty(LastMediaStateBeforeOutOfService.ActionCode) && LastMediaStateBeforeOutOfService.ActionCode != this.MediaState.ActionCode)
+                    else if (LastMediaStateBeforeOutOfService.State == Status.NotReadyActionCode && !string.IsNullOrEmpty(LastMediaStateBeforeOutOfService.ActionCode) && LastMediaStateBeforeOutOfService.ActionCode != this.MediaState.ActionCode)
                     {
                         // The saved ActionCode holds the display name, which ActionCodeByName
                         // converts back to a code. If that name is no longer configured, an empty
@@ -1283,7 +1283,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                         log.InfoFormat("RestoreLastState, force the not ready '{0}({1})' {2}", LastMediaStateBeforeOutOfService.ActionCode, ActionCodeToUse, LogSet);
                         NotReady(ActionCodeToUse, true);
                     }
-                    else if (LastMediaStateBeforeOutOfService.State == Status.STATUS_NOT_READY && this.MediaState.State != Status.STATUS_NOT_READY)
+                    else if (LastMediaStateBeforeOutOfService.State == Status.NotReady && this.MediaState.State != Status.NotReady)
                     {
                         log.InfoFormat("RestoreLastState, force the not ready {0}", LogSet);
                         NotReady(true);

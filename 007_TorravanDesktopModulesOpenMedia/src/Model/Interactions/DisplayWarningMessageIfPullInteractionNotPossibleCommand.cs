@@ -118,7 +118,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                                 // refresh below runs afterwards.
                                 confirmParentWindow.Dispatcher.Invoke(messageBoxDialog = 
                                     () => {
-                                        messageBoxResult = IWMessageBoxView.Show(confirmParentWindow, abortedMessage, IWMessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                        messageBoxResult = IWMessageBoxView.Show(confirmParentWindow, abortedMessage, IWMessageBoxButtons.Ok, MessageBoxIcon.Warning);
                                         IWMessageBoxView.DestroyBoxResult();
                                         return; }
                                     );

@@ -517,7 +517,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 
             // EntrepriseInteractionCurrent is dereferenced without a null check here, although a
             // null check is made further down.
-            if (EntrepriseInteractionCurrent.State == (InteractionStateType)InteractionState.Ringing)
+            if (EntrepriseInteractionCurrent.State == InteractionStateType.Ringing)
             {
                 // The ringing song is created only on the first Ringing update. Repeated Ringing
                 // events do not restart or duplicate it.
@@ -555,7 +555,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                 // repeated updates in the same state.
                 this.container.Resolve<IJukebox>().PlaySong(coreOptions.AccessibilityInteractionStateChangeBell, true);
             }
-            if (State == (InteractionStateType)InteractionState.Accepted)
+            if (State == InteractionStateType.Accepted)
             {
                 isAccepted = true;
                 //Allow to guarranty to keep the ContactId even if it do not exist (and no eServices session)...
@@ -616,7 +616,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             SetInteractionStatus();
 
             // if interaction has already been answered, not to call TimedOut method
-            if (EntrepriseInteractionCurrent != null && EntrepriseInteractionCurrent.State == (InteractionStateType)InteractionState.TimedOut)
+            if (EntrepriseInteractionCurrent != null && EntrepriseInteractionCurrent.State == InteractionStateType.TimedOut)
             {
                 // if the interaction has been accepted, but is it possible to to retried?
                 // E.G. : Lauching the interaction with manual ringing, the user does not make a release, but close with the closing button of the interfaces :)
@@ -655,7 +655,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                 if (!isAlreadyAbandonned && !isAlreadyInteractionOpenMediaHandlingTimeout)
                 {
                     // PlacementProxy Voice Channel event : Revoked & Declined => Close Interaction
-                    if (State == (InteractionStateType)InteractionState.Revoked || State == (InteractionStateType)InteractionState.Declined)
+                    if (State == InteractionStateType.Revoked || State == InteractionStateType.Declined)
                     {
                         isAlreadyAbandonned = true;
                         IContextManager contextManager = container.Resolve<IContextManager>();

@@ -100,7 +100,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.RoutingBase
         override protected IChainOfCommand GetCommand(String request, RoutingBasedTarget target, IInteractionOpenMedia interaction, String destination)
         {
 
-            if (target == RoutingBasedTarget.Queue)
+            if (target == RoutingBasedTarget.InteractionQueue)
             {
                 return commandManager.GetChainOfCommandByName("InteractionSmsPlaceInQueue");
             }

@@ -248,7 +248,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.RoutingBase
         /// Agent; transfer also allows AgentGroup, Skill and Queue.
         /// </summary>
         protected static readonly String[] OneStepConferencePossibleTarget = { RoutingBasedTarget.Agent.ToString() };
-        protected static readonly String[] OneStepTransferPossibleTarget = { RoutingBasedTarget.Agent.ToString(), RoutingBasedTarget.AgentGroup.ToString(), RoutingBasedTarget.Skill.ToString(),RoutingBasedTarget.Queue.ToString() };
+        protected static readonly String[] OneStepTransferPossibleTarget = { RoutingBasedTarget.Agent.ToString(), RoutingBasedTarget.AgentGroup.ToString(), RoutingBasedTarget.Skill.ToString(),RoutingBasedTarget.InteractionQueue.ToString() };
 
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.RoutingBase
         virtual protected IChainOfCommand GetCommand(String request, RoutingBasedTarget target, IInteractionOpenMedia interaction, String destination)
         {
             // A Queue target always uses the place-in-queue command, whatever the request.
-            if (target == RoutingBasedTarget.Queue)
+            if (target == RoutingBasedTarget.InteractionQueue)
             {
                 return commandManager.GetChainOfCommandByName("InteractionOpenMediaPlaceInQueue");
             }

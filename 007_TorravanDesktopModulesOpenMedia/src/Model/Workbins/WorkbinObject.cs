@@ -444,13 +444,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 			{
 				switch (op)
 				{
-				case WorkbinContentOperation.AddToWorkbin:
+				case WorkbinContentOperation.PlacedIn:
 					this.UpdateAdd(Parameter, i);
 					break;
-				case WorkbinContentOperation.RemoveFromWorkbin:
+				case WorkbinContentOperation.TakenOut:
 					this.UpdateRemove(Parameter, i);
 					break;
-				case WorkbinContentOperation.ChangeWorkbinContent:
+				case WorkbinContentOperation.PropertiesChanged:
 					this.UpdateChange(Parameter, i);
 					break;
 				}

@@ -304,7 +304,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
             {
                 case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.Agent:
                     return WorkbinType.Agent;
-                case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.Group:
+                case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.AgentGroup:
                     return WorkbinType.Group;
                 case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.Place:
                     return WorkbinType.Place;
@@ -335,7 +335,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                     DefaultGroup = wb_NAME.bin.Keys[0];
                     break;
 
-                case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.Group:
+                case Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes.WorkbinType.AgentGroup:
                     {
                         // For Group workbins a configured default agent group is preferred, but
                         // only when bin also holds it; otherwise the first key is used, and a log

@@ -236,7 +236,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 										// is MoveToQueue, MoveToWorkbin, then EditCaseData when
 										// present.
 										requestedActionMoveToQueue.Order = actionList.Count;
-										requestedActionMoveToQueue.PossibleTarget = new[] { RoutingBasedTarget.QUEUE, };
+										requestedActionMoveToQueue.PossibleTarget = new[] { RoutingBasedTarget.InteractionQueue, };
 										requestedActionMoveToQueue.IsPossible = WorkbinsOptions.Default.Task["InteractionWorkspace.InteractionManagement.canMoveToQueue"];
 										requestedActionMoveToQueue.IsPossibleWithoutMedia = true;
 										requestedActionMoveToQueue.IsPossibleOnMultipleInteractions = true;
@@ -353,7 +353,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 										requestedAction.ImageId = "Windows.InteractionManagement.MenuItemInteractionActionMoveToWorkbin";
 										requestedAction.TooltipId = "Windows.InteractionManagement.MenuItemInteractionActionMoveToWorkbin";
 										requestedAction.Order = actionList.Count;
-										requestedAction.PossibleTarget = new[] { RoutingBasedTarget.AGENT, RoutingBasedTarget.AGENT_GROUP };
+										requestedAction.PossibleTarget = new[] { RoutingBasedTarget.Agent, RoutingBasedTarget.AgentGroup };
 										requestedAction.IsPossible = WorkbinsOptions.Default.Task["InteractionWorkspace.InteractionManagement.canMoveToWorkbin"];
 										requestedAction.IsPossibleWithoutMedia = true;
 										requestedAction.IsPossibleOnMultipleInteractions = true;
@@ -518,7 +518,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 									catch { }
 								}
 
-								if (targetType == RoutingBasedTarget.AGENT || targetType == RoutingBasedTarget.AGENT_GROUP)
+								if (targetType == RoutingBasedTarget.Agent || targetType == RoutingBasedTarget.AgentGroup)
 								{
 									// Get worbins collection
 									IWorkbinsCollection workbinsCollection = container.Resolve<IWorkbinsCollection>("WorkbinsCollection");
@@ -534,7 +534,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 										nbInteractions = (int)contextDictionary.TryGetValue("nbInteractions");
 									}
 
-									if (targetType == RoutingBasedTarget.AGENT)
+									if (targetType == RoutingBasedTarget.Agent)
 									{
 										// Check personalworkbins
 										string agentTarget = contextDictionary.TryGetValue("Destination") as string;
@@ -552,7 +552,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 												IWorkbinObject workbinObject = workbinsCollection.GetIWWorkbin(workbin);
 												// Only workbins of the team workbin type are offered
 												// for an agent destination.
-												if (workbinObject != null && workbinObject.cfg != null && workbinObject.cfg.getType() == WorkbinType.CFGIWT_MyTeamWorkbin)
+												if (workbinObject != null && workbinObject.cfg != null && workbinObject.cfg.getType() == WorkbinType.TeamWorkbin)
 												{
 													// A workbin is skipped only when both the workbin
 													// and the agent match the source, so the same
@@ -591,7 +591,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 														requestedActionWorkbin.BasicName = "MoveToWorkbin";
 
 														// Set action for routing
-														requestedActionWorkbin.PossibleTarget = new[] { RoutingBasedTarget.AGENT, };
+														requestedActionWorkbin.PossibleTarget = new[] { RoutingBasedTarget.Agent, };
 														requestedActionWorkbin.RoutingBaseAction = "MoveToWorkbin";
 
 														requestedActionWorkbin.Action = () =>
@@ -703,7 +703,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 											}
 										}
 									}
-									else if (targetType == RoutingBasedTarget.AGENT_GROUP)
+									else if (targetType == RoutingBasedTarget.AgentGroup)
 									{
 										// Check
 										string agentGroupTarget = contextDictionary.TryGetValue("TargetValue") as string;
@@ -720,7 +720,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 												// Only workbins of the agent group type are offered
 												// for a group destination; the source workbin is
 												// skipped by name alone.
-												if (workbinObject != null && workbinObject.cfg != null && workbinObject.cfg.getType() == WorkbinType.CFGIWT_AgentGroupWorkbin)
+												if (workbinObject != null && workbinObject.cfg != null && workbinObject.cfg.getType() == WorkbinType.AgentGroup)
 												{
 													// Skip the source workbin
 													if (workbin != sourceWorkbinName)
@@ -751,7 +751,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 														requestedActionWorkbin.BasicName = "MoveToWorkbin";
 
 														// Set action for routing
-														requestedActionWorkbin.PossibleTarget = new[] { RoutingBasedTarget.AGENT_GROUP, };
+														requestedActionWorkbin.PossibleTarget = new[] { RoutingBasedTarget.AgentGroup, };
 														requestedActionWorkbin.RoutingBaseAction = "MoveToWorkbin";
 
 														requestedActionWorkbin.Action = () =>

@@ -91,7 +91,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
                     // For each value, create a CaseDataBusinessAttributeValue object.
                     foreach (CfgEnumeratorValue ev in lceResultValue)
                     {
-                        if (ev.State == CfgObjectState.CFGActive)
+                        if (ev.State == CfgObjectState.CFGEnabled)
                         {
                             IFormattedCfgBusinessAttribute formattedCfgBusinessAttribute =
                                 container.Resolve<IFormattedCfgBusinessAttribute>();

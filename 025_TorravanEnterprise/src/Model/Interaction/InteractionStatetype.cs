@@ -195,5 +195,10 @@ namespace Torravan.Enterprise.Model.Interaction
 		Talking,
 		Terminated,
 		TransferingConferencing,
+		HeldOffered,
+		NotImportantTerminated,
+		TimedOut,
+		Revoked,
+		Declined
 	}
 }

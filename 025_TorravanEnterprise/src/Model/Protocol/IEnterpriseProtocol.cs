@@ -95,6 +95,7 @@ namespace Torravan.Enterprise.Model.Protocol
 		Undefined = Unknown,
 		VoiceCall = Voice,
 		Email = 0x0080,
+		CallBack = 0x0100,
 	}
 
 

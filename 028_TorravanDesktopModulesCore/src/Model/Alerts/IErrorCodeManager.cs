@@ -35,6 +35,9 @@ namespace Torravan.Desktop.Modules.Core.Model.Alerts
         UnableConnectLocalCPServer,
         AllTServersFailure,
         UnableConnectLocalTServer,
+        ServerSide,
+        SdkSide,
+        AgentSide
     }
 
     /// <summary>

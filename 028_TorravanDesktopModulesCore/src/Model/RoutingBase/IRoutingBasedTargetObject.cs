@@ -118,5 +118,6 @@ namespace Torravan.Desktop.Modules.Core.Model.RoutingBase
         Registrar,
         Team,
         User,
+        Query
     }
 }

@@ -9,6 +9,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions
         Pinned,
         Floating,
         Expended,
-        Collapsed
+        Collapsed,
+        FloatWindow,
+        None,
+        PinnedView
     }
 }

@@ -328,7 +328,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 				case InteractionStateType.Held:
 					stateKey = "State.Interaction.Connected";
 					break;
-				case InteractionStateType.Released:
+				case InteractionStateType.Release:
 				case InteractionStateType.Finished:
 					stateKey = "State.Interaction.Ended";
 					break;
@@ -463,7 +463,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						actionToDo.PossibleTarget = new List<RoutingBasedTarget>
 							{
 								RoutingBasedTarget.Dn, 
-								RoutingBasedTarget.Queue, 
+								RoutingBasedTarget.ACDQueue, 
 								RoutingBasedTarget.Contact,
 								RoutingBasedTarget.User,
 								RoutingBasedTarget.Place
@@ -535,7 +535,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						actionToDo.PossibleTarget = new List<RoutingBasedTarget>
 						{
 							RoutingBasedTarget.Dn, 
-							RoutingBasedTarget.Queue, 
+							RoutingBasedTarget.ACDQueue, 
 							RoutingBasedTarget.Contact,
 							RoutingBasedTarget.User,
 							RoutingBasedTarget.Place,
@@ -611,7 +611,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						actionToDo.PossibleTarget = new List<RoutingBasedTarget>
 							{
 								RoutingBasedTarget.Dn, 
-								RoutingBasedTarget.Queue, 
+								RoutingBasedTarget.ACDQueue, 
 								RoutingBasedTarget.Contact,
 								RoutingBasedTarget.User,
 								RoutingBasedTarget.Place,
@@ -719,7 +719,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						commandParams.Add("TargetId", tmpCfgPerson.EmployeeID);
 						break;
 
-					case InteractionPartyType.Contact:
+					case InteractionPartyType.Customer:
 						string destination = null;
 						target = RoutingBasedTarget.ContactNumber;
 						var dic =
@@ -837,7 +837,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						commandParams.Add("TargetId", tmpCfgPerson.EmployeeID);
 						break;
 
-					case InteractionPartyType.Contact:
+					case InteractionPartyType.Customer:
 						string destination = null;
 						target = RoutingBasedTarget.ContactNumber;
 						var dic =
@@ -1091,7 +1091,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 							// A consultation profile replaces the text just written with the
 							// consultation-call wording, so this check must stay after the plain
 							// inbound case.
-							if (entrepriseInteraction.Profile == ProfileType.Consultation)
+							if (entrepriseInteraction.Profile == ProfileType.Consult)
 							{
 								var formatTextCall = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.TextConsultationCallFrom", "Text");
 

@@ -277,7 +277,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                 }
                 else
                 {
-                    if (!source.Equals(InteractionMediaIconSource.ImageEnum))
+                    if (!source.Equals(InteractionMediaIconSource.Ico))
                     {
                         imageSource.BeginInit();
                         imageSource.UriSource = new Uri(LanguageDictionary.Current.Translate<string>("Common.Images.Media.Voice", "ImageUrl"), UriKind.RelativeOrAbsolute);
@@ -341,7 +341,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         key = "State.Interaction.Connected";
                     }
                     break;
-                case InteractionStateType.Offering:
+                case InteractionStateType.Offered:
                 case InteractionStateType.Ringing:
                     {
                         key = "State.Interaction.Presented";
@@ -366,7 +366,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         key = "State.Interaction.Ended";
                     }
                     break;
-                case InteractionStateType.Abandoned:
+                case InteractionStateType.Abandonned:
                     {
                         isTerminated = true;
                         key = "State.Interaction.Abandonned";
@@ -411,7 +411,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                 {
                     // A supervisor coaching the call sees "Connected", or "Coached" when the call
                     // has more parties than the agent, the customer and an optional record party.
-                    if (interactionVoice.MonitoringMode == SupervisorMode.Coach)
+                    if (interactionVoice.MonitoringMode == SupervisorMode.Coaching)
                     {
                         key = "State.Interaction.Connected";
                         if (bundleParty != null)
@@ -596,7 +596,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                                 action.ImageId = "Windows.VoiceView.MenuItemPartyMakeCallCoach";
                                 action.TooltipId = "Windows.VoiceView.MenuItemPartyMakeCallCoach";
                                 action.Order = OrderActionVoice;
-                                action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number };
+                                action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber };
                                 action.PossibleInteractionParty = new List<InteractionPartyType>() { InteractionPartyType.Agent };
                                 action.IsPossible = true;
 
@@ -686,7 +686,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                                         action.ImageId = "Windows.VoiceView.MenuItemPartyMakeCall";
                                         action.TooltipId = "Windows.VoiceView.MenuItemPartyMakeCall";
                                         action.Order = OrderActionVoice;
-                                        action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number };
+                                        action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber };
                                         action.PossibleInteractionParty = new List<InteractionPartyType>() { InteractionPartyType.External, InteractionPartyType.Agent, InteractionPartyType.Customer };
                                         action.IsPossible = true;
 
@@ -798,7 +798,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                                                 {
                                                     isPossibleToMonitoringCall = true;
                                                     isPossibleToCall = false;
-                                                    if (tmpInteractionVoice.MonitoringMode != SupervisorMode.Silent)
+                                                    if (tmpInteractionVoice.MonitoringMode != SupervisorMode.SilentMonitoring)
                                                     {
                                                         isPossibleToMonitoringCall = false;
                                                     }
@@ -1048,7 +1048,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                     action.ImageId = "Windows.VoiceView.MenuItemMainDialerMakeCall";
                     action.TooltipId = "Windows.VoiceView.MenuItemMainDialerMakeCall";
                     action.Order = OrderActionVoice;
-                    action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                    action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                     action.IsPossible = possible;
                     action.Action = delegate()
                     {
@@ -1109,7 +1109,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                     action.ImageId = "Windows.VoiceView.MenuItemOneStepTransferDialer";
                     action.TooltipId = "Windows.VoiceView.MenuItemOneStepTransferDialer";
                     action.Order = OrderActionVoice;
-                    action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                    action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                     action.IsPossible = (interactionVoice != null) && (interactionVoice.IsItPossibleToCompleteTransferActiveConsultation || interactionVoice.IsItPossibleToOneStepTransfer);
                     action.RoutingBaseAction = "OneStepTransfer";
                     action.Action = delegate()
@@ -1166,7 +1166,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                 action.TooltipId = "Windows.VoiceView.MenuItemOneStepConferenceDialer";
                 action.Order = OrderActionVoice;
                 action.IsPossible = (interactionVoice != null) && (interactionVoice.IsItPossibleToSingleStepConference || interactionVoice.IsItPossibleToCompleteConferenceActiveConsultation);
-                action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                 action.RoutingBaseAction = "OneStepConference";
                 action.Action = delegate()
                 {
@@ -1233,7 +1233,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         action.ImageId = "Windows.VoiceView.MenuItemConsultationDialerConsultCall";
                         action.TooltipId = "Windows.VoiceView.MenuItemConsultationDialerConsultCall";
                         action.Order = OrderActionVoice;
-                        action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                        action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                         action.IsPossible = false;
                         // A new consult call is offered only when no call is active and the place
                         // has a usable voice medium.
@@ -1291,7 +1291,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                             action.ImageId = "Windows.VoiceView.MenuItemConsultationDialerConsultCall";
                             action.TooltipId = "Windows.VoiceView.MenuItemConsultationDialerConsultCall";
                             action.Order = 11;
-                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                             action.IsPossible = (interactionVoice != null) && (interactionVoice.IsItPossibleToConsultCall);
                             action.RoutingBaseAction = "InitTransfer";
                             action.Action = delegate()
@@ -1335,7 +1335,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                             action.ImageId = "Windows.VoiceView.MenuItemConsultationDialerInitTransfer";
                             action.TooltipId = "Windows.VoiceView.MenuItemConsultationDialerInitTransfer";
                             action.Order = 11;
-                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                             action.IsPossible = (interactionVoice != null) && (interactionVoice.IsItPossibleToInitTransfer);
                             action.RoutingBaseAction = "InitTransfer";
                             action.Action = delegate()
@@ -1376,7 +1376,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                             action.TooltipId = "Windows.VoiceView.MenuItemConsultationDialerInitConference";
                             action.Order = 12;
                             action.IsPossible = (interactionVoice != null) && (interactionVoice.IsItPossibleToInitConference);
-                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number, RoutingBasedTarget.Place };
+                            action.PossibleTarget = new List<RoutingBasedTarget>() { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.Place };
                             action.RoutingBaseAction = "InitConference";
                             action.Action = delegate()
                             {
@@ -1520,7 +1520,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                                 IIWContact contactCustomer = ((IDictionary<string, object>)customerParty.RelatedInteraction.UserData).TryGetValue("Contact.Object") as IIWContact;
                                 if (contactCustomer != null)
                                 {
-                                    RoutingBasedTarget[] possibleTarget = { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.Queue, RoutingBasedTarget.Registrar, RoutingBasedTarget.Route, RoutingBasedTarget.Skill, RoutingBasedTarget.Number };
+                                    RoutingBasedTarget[] possibleTarget = { RoutingBasedTarget.Dn, RoutingBasedTarget.Agent, RoutingBasedTarget.ACDQueue, RoutingBasedTarget.Registrar, RoutingBasedTarget.RoutingPoint, RoutingBasedTarget.Skill, RoutingBasedTarget.PhoneNumber };
                                     List<InteractionPartyType> possibleInteractionParty = new List<InteractionPartyType>() { InteractionPartyType.External, InteractionPartyType.Agent, InteractionPartyType.Customer };
                                     
 
@@ -1726,7 +1726,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         break;
                     case InteractionPartyType.Customer:
                         {
-                            routingBasedTarget = RoutingBasedTarget.Number;
+                            routingBasedTarget = RoutingBasedTarget.PhoneNumber;
                             parameters.Add("TargetId", ((IDictionary<string, object>)targetInteractionParty.RelatedInteraction.UserData).TryGetValue("Contact.Id") as string);
                             parameters.Add("Destination", customerPhoneNumber);
                             parameters.Add("TargetValue", customerPhoneNumber);
@@ -1840,7 +1840,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         break;
                     case InteractionPartyType.Customer:
                         {
-                            routingBasedTarget = RoutingBasedTarget.Number;
+                            routingBasedTarget = RoutingBasedTarget.PhoneNumber;
                             parameters.Add("TargetId", ((IDictionary<string, object>)targetInteractionParty.RelatedInteraction.UserData).TryGetValue("Contact.Id") as string);
                             parameters.Add("Destination", customerPhoneNumber);
                             parameters.Add("TargetValue", customerPhoneNumber);
@@ -2180,7 +2180,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 
                     // Monitored by default, fallback to Coaching is approriate
                     string monitoringLabel = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.MonitoringCall", "Text");
-                    if (interactionVoice.MonitoringMode == SupervisorMode.Coach)
+                    if (interactionVoice.MonitoringMode == SupervisorMode.Coaching)
                     {
                         monitoringLabel = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.CoachingCall", "Text");
                     }
@@ -2306,7 +2306,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                                     var first_record = interaction.OutboundChainRecord.Records.GetEnumerator();
                                     first_record.MoveNext();
 
-                                    bool isPersonalCallback = first_record.Current.ScheduledMode == CallBackType.PersonalCallBack;
+                                    bool isPersonalCallback = first_record.Current.ScheduledMode == CallBackType.Personal;
                                     if (isPersonalCallback)
                                     {
                                         originLabelText = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.RescheduledPersonalCallTo", "Text");

@@ -380,7 +380,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
                 }
 
                 // Confirm
-                IWMessageBoxResult result = IWMessageBoxResult.Ok;
+                IWMessageBoxResult result = IWMessageBoxResult.OK;
                 // The message box is shown on the parent window's own dispatcher and blocks until
                 // the agent answers.
                 confirmParentWindow.Dispatcher.Invoke((Action)(() =>

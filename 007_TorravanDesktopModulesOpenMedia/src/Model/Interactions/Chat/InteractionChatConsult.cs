@@ -393,7 +393,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                         {
                           havetobeadded = true;
                         }
-                        if ((SupervisorMode.BargingIn == mainInteraction.MonitoringMode) && (Visibility.All == party.Role.Visibility) && (PartyType.Agent == party.Role.RoleProfile))
+                        if ((SupervisorMode.BargeIn == mainInteraction.MonitoringMode) && (Visibility.All == party.Role.Visibility) && (PartyType.Agent == party.Role.RoleProfile))
                         {
                           havetobeadded = true;
                         }
@@ -477,7 +477,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                         {
                           alwaysConnectedParties.Add(id);
                         }
-                        if ((SupervisorMode.BargingIn == mainInteraction.MonitoringMode) && (Visibility.All == party.Role.Visibility) && (PartyType.Agent == party.Role.RoleProfile))
+                        if ((SupervisorMode.BargeIn == mainInteraction.MonitoringMode) && (Visibility.All == party.Role.Visibility) && (PartyType.Agent == party.Role.RoleProfile))
                         {
                           alwaysConnectedParties.Add(id);
                         }
@@ -525,7 +525,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
         }
         else
         {
-          State = InteractionStateType.Released;
+          State = InteractionStateType.Release;
         }
 
         // A held server state clears the pending flag even though State may have been forced to
@@ -699,7 +699,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
           // before the possibles are recomputed.
           if (mainInteraction != null && MainInteraction.IsDisconnected)
           {
-            State = InteractionStateType.Released;
+            State = InteractionStateType.Release;
           }
           RefreshPossibles(State);
           DisplayPossibles("Attemps");
@@ -724,7 +724,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
           // interaction once cannot revive a disconnected consultation.
           if (mainInteraction != null && MainInteraction.IsDisconnected)
           {
-            State = InteractionStateType.Released;
+            State = InteractionStateType.Release;
           }
 
           RefreshPossibles(State);
@@ -845,7 +845,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
           {
             FormattedInteraction.SetInteractionStatus(EntrepriseInteractionCurrent.IdType,
                                                       EntrepriseInteractionCurrent.State,
-                                                      ProfileType.Consultation,
+                                                      ProfileType.Consult,
                                                       IsMarkedConsultation);
           }
         }
@@ -885,7 +885,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
       // None, Held and Released all count as idle. Idle alone allows mark done.
       IsIdle = (state == InteractionStateType.None ||
                 state == InteractionStateType.Held ||
-                state == InteractionStateType.Released);
+                state == InteractionStateType.Release);
 
       IsItPossibleToMarkDone = IsIdle;
 

@@ -91,11 +91,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     // from the interaction type.
                     if (string.IsNullOrEmpty(direction) && eSdkEmail.IdType != null)
                     {
-                        if (eSdkEmail.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.MDI_INBOUND)
+                        if (eSdkEmail.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.MDTInbound)
                         {
                             direction = "Inbound";
                         }
-                        else if (eSdkEmail.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.MDI_OUTBOUND)
+                        else if (eSdkEmail.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.MDTOutbound)
                         {
                             direction = "Outbound";
                         }

@@ -462,7 +462,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                         // Reason 2 does not.
                         if (openMediaOptions.EmailAutoAnswer &&
                             coreOptions.MediaTypeAutoAnswerTimer("email") <= 0 &&
-                            (((int)tsp.Header.CurrentContext.Reason & 1) == 1 || tsp.Header.CurrentContext.ContextState == ContextStateType.Completed))
+                            (((int)tsp.Header.CurrentContext.Reason & 1) == 1 || tsp.Header.CurrentContext.ContextState == ContextStateType.Complete))
                         {
                             IChainOfCommand acceptEmailCommand = container.Resolve<ICommandManager>().GetChainOfCommandByName("ToasterInteractionEmailAccept");
                             if (acceptEmailCommand != null)
@@ -482,7 +482,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                         break;
                     case InteractionStateType.Completed :
                     case InteractionStateType.Canceled :
-                    case InteractionStateType.Failed :
+                    case InteractionStateType.Failure :
                     // Queued counts as idle, so consult is disabled and no customer party is built
                     // for a queued e-mail.
                     case InteractionStateType.Queued :

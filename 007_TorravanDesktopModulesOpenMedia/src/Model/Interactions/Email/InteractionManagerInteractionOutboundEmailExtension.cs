@@ -11,6 +11,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
     using Core.Utils.Context;
     using WPFCommon;
     using Torravan.Platform.Commons.Logging;
+    using MediaType = Torravan.Enterprise.Services.Multimedia.MediaType;
 
     /// <summary>
     /// Creates outbound email interactions and handles background workflow events for them that

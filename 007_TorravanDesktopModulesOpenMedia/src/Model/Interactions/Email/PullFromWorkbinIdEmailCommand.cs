@@ -122,7 +122,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     if (envelope != null
                         && envelope.Header != null
                         && envelope.Header.CurrentContext != null
-                        && envelope.Header.CurrentContext.ContextState == ContextStateType.ERROR)
+                        && envelope.Header.CurrentContext.ContextState == ContextStateType.Error)
                     {
                         var abortedReasonText =
                                Tomers.WPF.Localization.LanguageDictionary.Current.TranslateFormat(

@@ -206,7 +206,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 if (envelope != null
                     && envelope.Header != null
                     && envelope.Header.CurrentContext != null
-                    && envelope.Header.CurrentContext.ContextState == ContextStateType.ERROR)
+                    && envelope.Header.CurrentContext.ContextState == ContextStateType.Error)
                 {
                     log.Warn("PullParentInboundEmailCommand id = " + interactionEmail.ParentID + ", Pull Interaction from Workbin " + workbinIdParent + " failed... ");
 

@@ -376,7 +376,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Sms
                         // A missing Visibility or Message parameter arrives here as null.
                         chatService.SendMessage(interaction.EntrepriseSmsSessionInteractionCurrent,
                             Chat.InteractionChatCommand.GetVisibility(parameters.TryGetValue("Visibility") as string),
-                            parameters.TryGetValue("Message") as string, MessageContentType.Text);
+                            parameters.TryGetValue("Message") as string, MessageContentType.TextPlain);
                         break;
                     case "sms":
                     case "mms":

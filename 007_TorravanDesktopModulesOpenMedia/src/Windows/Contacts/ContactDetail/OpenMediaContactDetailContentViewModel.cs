@@ -1250,11 +1250,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                             {
                                 Brush brushPromptColor =
                                     ContactDetailGestColorOption.GetBrushPromptColor(
-                                        userType, ContactDetailGestColorOption.Mediatype.Chat);
+                                        userType, ContactDetailGestColorOption.Mediatype.chat);
 
                                 Brush brushTextColor =
                                     ContactDetailGestColorOption.GetBrushTextColor(
-                                        userType, ContactDetailGestColorOption.Mediatype.Chat);
+                                        userType, ContactDetailGestColorOption.Mediatype.chat);
 
                                 // A text message ends any run of uploaded files. The next upload
                                 // then starts a new paragraph instead of being appended to earlier
@@ -1296,7 +1296,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                                 // "Windows.ChatView.System.NewParty" and "partyLeft" gives
                                 // "Windows.ChatView.System.PartyLeft".
                                 string xmlMessageName = string.Format("{0}{1}", char.ToUpper(xmlMessage.Name[0]), xmlMessage.Name.Remove(0, 1)); ;
-                                Brush brushPromptColor = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.Chat);
+                                Brush brushPromptColor = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.chat);
                                 var keySystemName = "Windows.ChatView.System." + xmlMessageName;
                                 var messageParagraph = new Paragraph() { LineHeight = 2d };
 
@@ -1329,7 +1329,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                                 {
                                     case "USER_PUSHED_URL":
                                         {
-                                            Brush brushPromptColorUrl = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.Chat);
+                                            Brush brushPromptColorUrl = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.chat);
                                             var urlParagraph = new Paragraph() { LineHeight = 2d };
                                             // Pushed-URL lines get a time stamp only when time
                                             // stamps are on. Their prefix is "[time] " without the
@@ -1373,8 +1373,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                                     case "IDLE_CONTROL_ALERT":
                                     case "IDLE_CONTROL_CLOSE":
                                         {
-                                            Brush brushPromptColor = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.Chat);
-                                            Brush brushTextColor = ContactDetailGestColorOption.GetBrushTextColor(userType, ContactDetailGestColorOption.Mediatype.Chat);
+                                            Brush brushPromptColor = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.chat);
+                                            Brush brushTextColor = ContactDetailGestColorOption.GetBrushTextColor(userType, ContactDetailGestColorOption.Mediatype.chat);
 
                                             var messageParagraph = new Paragraph() { LineHeight = 2d };
                                             var timePromptMessage = StartDate.AddSeconds(intTimeShift);
@@ -1389,8 +1389,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                                         break;
 
                                     case "SYS_COMMAND":
-                                        Brush brushPromptColorCommand = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.Chat);
-                                        Brush brushTextColorCommand = ContactDetailGestColorOption.GetBrushTextColor(userType, ContactDetailGestColorOption.Mediatype.Chat);  
+                                        Brush brushPromptColorCommand = ContactDetailGestColorOption.GetBrushPromptColor(userType, ContactDetailGestColorOption.Mediatype.chat);
+                                        Brush brushTextColorCommand = ContactDetailGestColorOption.GetBrushTextColor(userType, ContactDetailGestColorOption.Mediatype.chat);  
                                         // Only the "file-uploaded" command produces output. Any
                                         // other SYS_COMMAND text is dropped without a line.
                                         if (strAuxNoticeType.Equals("file-uploaded"))
@@ -2087,15 +2087,15 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
 
                 switch (msg.Type)
                 {
-                    case SmsMessageType.Text:
+                    case SmsMessageType.Message:
                         {
                             Brush brushPromptColor =
                                             ContactDetailGestColorOption.GetBrushPromptColor(
-                                                msg.PartyType, ContactDetailGestColorOption.Mediatype.Sms);
+                                                msg.PartyType, ContactDetailGestColorOption.Mediatype.sms);
 
                             Brush brushTextColor =
                                 ContactDetailGestColorOption.GetBrushTextColor(
-                                    msg.PartyType, ContactDetailGestColorOption.Mediatype.Sms);
+                                    msg.PartyType, ContactDetailGestColorOption.Mediatype.sms);
 
                             var messageParagraph = new Paragraph() { LineHeight = 2d };
                             // SMS prompts always carry the time, for example "[date] nick: ". The
@@ -2168,16 +2168,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                         break;
                     // System messages and unknown types show the time and the raw content without
                     // a nick, and are not parsed for links.
-                    case SmsMessageType.StaticSystem:
+                    case SmsMessageType.System:
                     default:
                         {
                             Brush brushPromptColor =
                                             ContactDetailGestColorOption.GetBrushPromptColor(
-                                                msg.PartyType, ContactDetailGestColorOption.Mediatype.Sms);
+                                                msg.PartyType, ContactDetailGestColorOption.Mediatype.sms);
 
                             Brush brushTextColor =
                                 ContactDetailGestColorOption.GetBrushTextColor(
-                                    msg.PartyType, ContactDetailGestColorOption.Mediatype.Sms);
+                                    msg.PartyType, ContactDetailGestColorOption.Mediatype.sms);
 
                             var messageParagraph = new Paragraph() { LineHeight = 2d };
 
@@ -2737,7 +2737,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                 {
                     var cfgQuery = new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgPersonQuery();
                     cfgQuery.TenantDbid = tenantDBID;
-                    cfgQuery.State = CfgObjectState.CFGActive;
+                    cfgQuery.State = CfgObjectState.CFGEnabled;
                     cfgQuery.EmployeeId = agentId;
 
                     if (log.IsDebugEnabled)
@@ -2793,7 +2793,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                     var cfgQuery = new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgScriptQuery();
                     cfgQuery.ScriptType = CfgScriptType.CFGInteractionQueue;
                     cfgQuery.TenantDbid = tenantDBID;
-                    cfgQuery.State = CfgObjectState.CFGActive;
+                    cfgQuery.State = CfgObjectState.CFGEnabled;
                     cfgQuery.Name = queueName;
                     if (log.IsDebugEnabled)
                         log.Debug("RetrieveObject Begin CfgScript(Interaction Queue)");

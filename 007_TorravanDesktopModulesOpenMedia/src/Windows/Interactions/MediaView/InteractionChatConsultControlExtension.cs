@@ -366,7 +366,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                 case InteractionStateType.Queued:
                     labelKey = "State.Interaction.Queued";
                     break;
-                case InteractionStateType.Abandoned:
+                case InteractionStateType.Abandonned:
                     labelKey = "State.Interaction.Dropped";
                     break;
                 case InteractionStateType.Busy:

@@ -456,7 +456,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 
 					break;
 				case InteractionStateType.Alerting:
-				case InteractionStateType.Offering:
+				case InteractionStateType.Offered:
 					text = "State.Interaction.Presented";
 					break;
 				case InteractionStateType.EstablishingOnHold:
@@ -586,7 +586,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 							PossibleTarget = new[]
 								{
 								   RoutingBasedTarget.Agent,
-								   RoutingBasedTarget.Queue,
+								   RoutingBasedTarget.InteractionQueue,
 								   RoutingBasedTarget.RoutingPoint,
 								   RoutingBasedTarget.Team
 								},
@@ -657,7 +657,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 							PossibleTarget = new[]
 								{
 								   RoutingBasedTarget.Agent,
-								   RoutingBasedTarget.Queue,
+								   RoutingBasedTarget.InteractionQueue,
 								   RoutingBasedTarget.RoutingPoint,
 								   RoutingBasedTarget.Team
 								},
@@ -725,7 +725,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 							PossibleTarget = new[]
 								{
 								   RoutingBasedTarget.Agent,
-								   RoutingBasedTarget.Queue,
+								   RoutingBasedTarget.InteractionQueue,
 								   RoutingBasedTarget.RoutingPoint,
 								   RoutingBasedTarget.Team
 								},
@@ -899,7 +899,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 							"Windows.CaseDataView.MonitoringModeNotMonitored",
 							"Text");
 							break;
-						case SupervisorMode.Silent:
+						case SupervisorMode.SilentMonitoring:
 							monitoringModeUnidentified =
 						LanguageDictionary.Current.Translate<string>(
 							"Windows.CaseDataView.MonitoringModeSilentMonitoring",

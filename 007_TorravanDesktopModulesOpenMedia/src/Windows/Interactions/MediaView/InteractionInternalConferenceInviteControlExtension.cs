@@ -165,7 +165,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                 case Torravan.Enterprise.Model.Interaction.InteractionStateType.Queued:
                     key = "State.Interaction.Queued";
                     break;
-                case Torravan.Enterprise.Model.Interaction.InteractionStateType.Released:
+                case Torravan.Enterprise.Model.Interaction.InteractionStateType.Release:
                     key = "State.Interaction.Dropped";
                     break;
                 case Torravan.Enterprise.Model.Interaction.InteractionStateType.Cleared:

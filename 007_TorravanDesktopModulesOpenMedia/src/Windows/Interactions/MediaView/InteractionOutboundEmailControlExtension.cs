@@ -340,7 +340,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
                         if (!hasEmailInteractionInBundle) {
                             List<InteractionPartyType> mediaparty;
                             mediaparty = new List<InteractionPartyType>
-                            { InteractionPartyType.Agent, InteractionPartyType.Contact };
+                            { InteractionPartyType.Agent, InteractionPartyType.Customer };
 
                             BundleParty bundleparty = contextDictionary.TryGetValue("BundleParty") as BundleParty;
 
@@ -387,7 +387,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
                                             contextDictionary.Add("Destination", relatedInteractionContent.AssociatedAgent.EmailAddress);
                                             contextDictionary.Add("TargetType", RoutingBasedTarget.Agent);
                                             break;
-                                        case InteractionPartyType.Contact:
+                                        case InteractionPartyType.Customer:
                                             contextDictionary.Add("TargetType", RoutingBasedTarget.Contact);
                                             IDictionary<string, string> contactAttributes = relatedInteractionContent.RelatedInteraction.UserData.TryGetValue("Contact.Attribute") as IDictionary<string, string>;
                                             if (contactAttributes != null) {
@@ -1243,7 +1243,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
 
                 if (relatedInteractionContent != null) {
                     InteractionPartyType typeOfRelatedInteraction = relatedInteractionContent.InteractionPartyType;
-                    if (typeOfRelatedInteraction == InteractionPartyType.Contact) {
+                    if (typeOfRelatedInteraction == InteractionPartyType.Customer) {
                         return true;
                     }
                 }
@@ -1299,7 +1299,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
             if (iwcontact != null) {
                 RoutingBasedTarget[] possibleTarget = new[] { RoutingBasedTarget.Agent, RoutingBasedTarget.Contact };
                 List<InteractionPartyType> mediaparty = new List<InteractionPartyType>
-                            { InteractionPartyType.Agent, InteractionPartyType.Contact };
+                            { InteractionPartyType.Agent, InteractionPartyType.Customer };
 
                 IUcsConnectionState ucsConnectionStateWrapper = container.Resolve<IUcsConnectionState>();
                 bool isPossible = false;

@@ -471,7 +471,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                     smsTransfertAction.ImageId = "Windows.SmsView.MenuItemOneStepTransferDialer";
                     smsTransfertAction.TooltipId = "Windows.SmsView.MenuItemOneStepTransferDialer";
                     smsTransfertAction.Order = OrderActionSms;
-                    smsTransfertAction.PossibleTarget = new RoutingBasedTarget[] { RoutingBasedTarget.Phone, RoutingBasedTarget.ContactManagerProfile, RoutingBasedTarget.ContactManagerSearch, RoutingBasedTarget.QuickInteractionView };
+                    smsTransfertAction.PossibleTarget = new RoutingBasedTarget[] { RoutingBasedTarget.PhoneNumber, RoutingBasedTarget.ContactManagerProfile, RoutingBasedTarget.ContactManagerSearch, RoutingBasedTarget.QuickInteractionView };
                     // The transfer action is always added to the list, but it is only enabled when
                     // the bundle holds an SMS interaction that allows a one-step transfer. With no
                     // bundle, or no SMS interaction in it, IsPossible is false.

@@ -391,7 +391,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                 case InteractionStateType.Ended:
                     key = "State.Interaction.Ended";
                     break;
-                case InteractionStateType.Abandoned:
+                case InteractionStateType.Abandonned:
                     // The dictionary key is spelled "Abandonned", and it must match that spelling.
                     key = "State.Interaction.Abandonned";
                     break;

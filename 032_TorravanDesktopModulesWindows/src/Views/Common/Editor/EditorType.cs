@@ -8,6 +8,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
     public enum EditorType
     {
         Text,
-        HTML
+        HTML,
+        Compact,
+        EditableRichFormat,
+        Plain
     }
 }

@@ -10,7 +10,15 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
         Popup = 2,
         Inline = 3,
         Separated = 4,
-        MainToolbarInline = 5
+        MainToolbarInline = 5,
+        ContactView,
+        Flash,
+        FloatingWindow,
+        Main,
+        MainWindow,
+        PinnedView,
+        TabWindow,
+        Undefined
     }
 
 }

@@ -235,7 +235,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
                     case InteractionStateType.DialingHeld: key = "State.Interaction.HeldPresented"; break;
                     case InteractionStateType.Held: key = "State.Interaction.Held"; break;
                     case InteractionStateType.Completed: key = "State.Interaction.Ended"; break;
-                    case InteractionStateType.Abandoned: key = "State.Interaction.Abandonned"; break;
+                    case InteractionStateType.Abandonned: key = "State.Interaction.Abandonned"; break;
                     case InteractionStateType.Redirected: key = "State.Interaction.Redirected"; break;
                     case InteractionStateType.Queued: key = "State.Interaction.Queued"; break;
                     case InteractionStateType.Dropped: key = "State.Interaction.Dropped"; break;
@@ -449,12 +449,12 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
                             break;
                         case InteractionStateType.Completed:
                         case InteractionStateType.Dropped:
-                        case InteractionStateType.Abandoned:
+                        case InteractionStateType.Abandonned:
 
                             // A finished child closes itself only when this event's context is
                             // Completed and the call is not a consultation call. A consultation
                             // child stays open.
-                            if (e.ESDKInteraction.Header.CurrentContext.ContextState == ContextStateType.Completed && !interaction.EntrepriseInteractionCurrent.IsConsultCall())
+                            if (e.ESDKInteraction.Header.CurrentContext.ContextState == ContextStateType.Complete && !interaction.EntrepriseInteractionCurrent.IsConsultCall())
                                 this.interactionManager.CloseInteraction(this.interaction.InteractionId);
                             IInteractionVoice parentInteraction = interaction.ParentInteraction as IInteractionVoice;
                             if (parentInteraction != null)

@@ -94,7 +94,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Open
 						iWMessageBoxResult = IWMessageBoxView.Show(confirmParentWindow,
 								   message,
 								   IWMessageBoxButtons.YesNo,
-							   MessageBoxIcon.Exclamation
+							   MessageBoxIcon.Warning
 							   );
 						result = iWMessageBoxResult == IWMessageBoxResult.No;
 						// The box result is released only after it has been read into result.

@@ -1152,7 +1152,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                         {
                             continue; // can happen if chatParty is a System "chatbot"
                         }
-                        if (chatParty.InteractionPartyType == InteractionPartyType.Client)
+                        if (chatParty.InteractionPartyType == InteractionPartyType.Customer)
                         {
                             waitingAgentResponse = true;
                             break;
@@ -1257,7 +1257,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                         // shown.
                         needPublish = typingParticipants.Add(chatEvent.UserId);
                         IChatParty chatParty = InteractionChatCommon.GetChatParty(chatEvent.UserId);
-                        if (chatParty.InteractionPartyType == InteractionPartyType.Client
+                        if (chatParty.InteractionPartyType == InteractionPartyType.Customer
                             && OpenMediaOptions.Default.Task["InteractionWorkspace.Chat.canPreviewCustomerTyping"])
                         {
                             // This local shadows the field. The field and noticeUserId are set

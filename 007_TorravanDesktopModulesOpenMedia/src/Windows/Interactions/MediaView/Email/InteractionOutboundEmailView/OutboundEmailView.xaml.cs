@@ -449,7 +449,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             if (log.IsDebugEnabled)
                log.Debug("[.Email.] UpdateRichTextBoxesContent...  set Editor format to HTML");
 
-            emailBodyRichTextBox.Format = EditorType.Html;
+            emailBodyRichTextBox.Format = EditorType.HTML;
 
             try
             {
@@ -592,7 +592,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             // if the HTML cannot be displayed.
             if (this.Model.OriginalStructuredText != null)
             {
-               OriginalEmailBodyRichTextBox.Format = EditorType.Html;
+               OriginalEmailBodyRichTextBox.Format = EditorType.HTML;
 
                try
                {
@@ -636,7 +636,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
                log.Debug("[.Email.] UpdateRichTextBoxesContent... UpdateInteractionViewDataDictionary(Subject) = " + emailSubjectRichTextBox.GetText());
             }
             UpdateInteractionViewDataDictionary(ViewDataKey_Subject, emailSubjectRichTextBox.GetText());
-            if (emailBodyRichTextBox.Format == EditorType.Html)
+            if (emailBodyRichTextBox.Format == EditorType.HTML)
             {
                if (log.IsDebugEnabled)
                   log.Debug("[.Email.] UpdateRichTextBoxesContent... UpdateInteractionViewDataDictionary(HtmlBody) = " + emailBodyRichTextBox.GetHTML());
@@ -969,7 +969,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
                log.Debug("[.Email.] myOutboundEmailView_Loaded... UpdateInteractionViewDataDictionary(Subject) = " + emailSubjectRichTextBox.GetText());
             }
             UpdateInteractionViewDataDictionary(ViewDataKey_Subject, emailSubjectRichTextBox.GetText());
-            if (emailBodyRichTextBox.Format == EditorType.Html)
+            if (emailBodyRichTextBox.Format == EditorType.HTML)
             {
                if (log.IsDebugEnabled)
                   log.Debug("[.Email.] myOutboundEmailView_Loaded... UpdateInteractionViewDataDictionary(HtmlBody) = " + emailBodyRichTextBox.GetHTML());
@@ -1124,7 +1124,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 
             // The HTML editor prefers htmlText and falls back to text if the HTML insert throws.
             // The text editor prefers text and uses htmlText only when text is empty.
-            if (emailBodyRichTextBox.Format == EditorType.Html)
+            if (emailBodyRichTextBox.Format == EditorType.HTML)
             {
                if (!string.IsNullOrEmpty(htmlText))
                {
@@ -1252,7 +1252,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 
             string text = emailBodyRichTextBox.GetText();
             string structuredText = null;
-            if (emailBodyRichTextBox.Format == EditorType.Html)
+            if (emailBodyRichTextBox.Format == EditorType.HTML)
             {
                structuredText = emailBodyRichTextBox.GetHTML(isJustCreatedEmail);
             }
@@ -2112,7 +2112,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
                      // any other value, selects text.
                      if (keyValue.Value as string == "text/html; charset=utf-8")
                      {
-                        emailBodyRichTextBox.Format = EditorType.Html;
+                        emailBodyRichTextBox.Format = EditorType.HTML;
                      }
                      else
                      {
@@ -2162,9 +2162,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
                      break;
 
                   case ViewDataKey_HtmlBody:
-                     if (emailBodyRichTextBox.Format != EditorType.Html)
+                     if (emailBodyRichTextBox.Format != EditorType.HTML)
                      {
-                        emailBodyRichTextBox.Format = EditorType.Html;
+                        emailBodyRichTextBox.Format = EditorType.HTML;
                      }
                      if (keyValue.Value != null)
                      {
@@ -2259,7 +2259,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 
       private void emailBodyRichTextBox_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
       {
-         if (emailBodyRichTextBox.Format == EditorType.Html)
+         if (emailBodyRichTextBox.Format == EditorType.HTML)
          {
             UpdateInteractionViewDataDictionary(ViewDataKey_EmbeddedImages, emailBodyRichTextBox.GetEmbeddedImages());
             UpdateInteractionViewDataDictionary(ViewDataKey_HtmlBody, emailBodyRichTextBox.GetHTML());
@@ -2289,7 +2289,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
              // including when it was set from ViewData itself.
              if (e.PropertyName == "Format")
             {
-               if (emailBodyRichTextBox.Format == EditorType.Html)
+               if (emailBodyRichTextBox.Format == EditorType.HTML)
                {
                   UpdateInteractionViewDataDictionary(ViewDataKey_BodyFormat, "text/html; charset=utf-8");
                }

@@ -1412,7 +1412,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
 
             if (Model.Interaction.IsItPossibleToInsertStandardResponse)
             {
-                if (messageEditor.Format == EditorType.Html)
+                if (messageEditor.Format == EditorType.HTML)
                 {
                     if (!String.IsNullOrEmpty(htmlText))
                     {

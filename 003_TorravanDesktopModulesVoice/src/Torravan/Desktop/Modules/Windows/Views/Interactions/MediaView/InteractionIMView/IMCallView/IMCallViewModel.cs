@@ -212,7 +212,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.Interact
                     case InteractionStateType.OtherHeldPresented: stateCode = "State.Interaction.HeldPresented"; break;
                     case InteractionStateType.OtherHeld: stateCode = "State.Interaction.HeldPresented"; break;
                     case InteractionStateType.Connected: stateCode = "State.Interaction.Connected"; break;
-                    case InteractionStateType.Released: stateCode = "State.Interaction.Disconnected"; break;
+                    case InteractionStateType.Release: stateCode = "State.Interaction.Disconnected"; break;
                     case InteractionStateType.Completed: stateCode = "State.Interaction.Disconnected"; break;
                     case InteractionStateType.Redirected: stateCode = "State.Interaction.Redirected"; break;
                     case InteractionStateType.Queued: stateCode = "State.Interaction.Queued"; break;
