@@ -17,6 +17,11 @@ namespace Torravan.Desktop.WPFCommon.Controls
         /// Told the text once a proposal has been taken.
         /// </summary>
         void AutoCompleted(string autoCompletedWord);
+
+        /// <summary>
+        /// What the provider's owner hands it to complete against.
+        /// </summary>
+        object Tag { get; set; }
     }
 
     /// <summary>

@@ -115,7 +115,14 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
         TransferToQueueOnly,
         View,
         Voice,
-        Workbin
+        Workbin,
+        BundlePartyMenu,
+        Consultation,
+        ContactMenu,
+        Dial,
+        Party,
+        QueuePartyMenu,
+        ToolBar
     }
 
     /// <summary>

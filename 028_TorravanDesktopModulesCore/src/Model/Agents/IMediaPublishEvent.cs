@@ -16,6 +16,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         ///<summary>
         /// Gets the event agent.
         ///</summary>
-        IEnvelope<IAgent> EventAgent { get; }
+        IEnvelope<Torravan.Enterprise.Agent.IAgent> EventAgent { get; }
     }
 }

@@ -14,6 +14,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         /// </summary>
         /// <param name="media">The media.</param>
         /// <param name="EventAgent">The event agent.</param>
-        void Publish(IMedia media, IEnvelope<IAgent> EventAgent);
+        void Publish(IMedia media, IEnvelope<Torravan.Enterprise.Agent.IAgent> EventAgent);
     }
 }

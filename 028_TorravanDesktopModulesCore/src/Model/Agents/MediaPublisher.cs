@@ -14,13 +14,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         private List<Action<IMediaPublishEvent>> subscriber = null;
         private class MediaPublishEvent : IMediaPublishEvent
         {
-            public MediaPublishEvent(IMedia media, IEnvelope<IAgent> eventAgent)
+            public MediaPublishEvent(IMedia media, IEnvelope<Torravan.Enterprise.Agent.IAgent> eventAgent)
             {
                 this.Media = media;
                 EventAgent = eventAgent;
             }
             public IMedia Media { get; private set; }
-            public IEnvelope<IAgent> EventAgent { get; private set; }
+            public IEnvelope<Torravan.Enterprise.Agent.IAgent> EventAgent { get; private set; }
         }
         private object lockObject = null;
         #endregion
@@ -60,7 +60,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         #endregion
 
         #region Interface IMediaPublisher
-        public void Publish(IMedia media, IEnvelope<IAgent> eventAgent)
+        public void Publish(IMedia media, IEnvelope<Torravan.Enterprise.Agent.IAgent> eventAgent)
         {
             Action<IMediaPublishEvent>[] suscribersCopy = null;
             IMediaPublishEvent eventArgs = new MediaPublishEvent(media, eventAgent);

@@ -12,6 +12,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions
         Collapsed,
         FloatWindow,
         None,
-        PinnedView
+        PinnedView,
+        EMPTY,
+        OPENED,
+        PINNED
     }
 }

@@ -16,7 +16,6 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Windows.Interactions;
-using Torravan.Desktop.Modules.Voice.Interactions;
 using Torravan.Desktop.Modules.Contacts.IWContact;
 using Torravan.Platform.Commons.Collections;
 

@@ -18,7 +18,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
         MainWindow,
         PinnedView,
         TabWindow,
-        Undefined
+        Undefined,
+        Dockable,
+        Flatable
     }
 
 }
