@@ -71,7 +71,7 @@ namespace Torravan.Desktop.Tests
         var start = (Start)domain.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
         Assert.Equal(new[]
         {
-          "CoreModule,WindowsModule,ContactsModule,StatisticModule,GadgetStatisticsModule,InteractionBarModule,BroadcastingModule,LRMSupportModule,VoiceModule,SipEndpointCommunicationModule",
+          "CoreModule,WindowsModule,ContactsModule,StatisticModule,GadgetStatisticsModule,InteractionBarModule,BroadcastingModule,LRMSupportModule,VoiceModule,SipEndpointCommunicationModule,VoiceMailModule",
           "CoreModule",
           "Torravan.Desktop.Infrastructure.ModuleLoader",
           "True", "True", "True", "True",

@@ -18,7 +18,6 @@ using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Tomers.WPF.Localization;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Voice.Protocols.TServer;
-using Torravan.Desktop.Modules.Voice.Model.Agents.Services;
 
 namespace Torravan.Desktop.Modules.VoiceMail.Model
 {
