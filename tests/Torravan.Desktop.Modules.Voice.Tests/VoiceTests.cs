@@ -25,7 +25,6 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     public override string[] AllKeys { get { return values.Keys.ToArray(); } }
   }
 
-  [Collection("Voice")]
   public class VoiceTests
   {
     static Type VoiceType(string name)
