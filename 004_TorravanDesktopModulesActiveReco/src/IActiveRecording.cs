@@ -235,7 +235,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             {
                 // The SIPActiveRecord value chooses the operation; start, stop, pause and resume
                 // each map to one enum member.
-                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.StartRecording);
+                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.GSIP_RECORD_START);
             }
             return false;
         }
@@ -260,7 +260,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.StopRecording);
+                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.GSIP_RECORD_STOP);
             }
             return false;
         }
@@ -281,7 +281,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.PauseRecording);
+                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.GSIP_RECORD_PAUSE);
             }
             return false;
         }
@@ -302,7 +302,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.ResumeRecording);
+                activeRecordingControl.SendRequestPrivateServiceForVoiceRecording(interaction, SIPActiveRecord.GSIP_RECORD_RESUME);
             }
             return false;
         }
@@ -331,7 +331,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             {
                 // UpFrontPauseRequest and UpFrontResumeRequest are the explicit variants; the
                 // Implicit classes below send the *Implicit values through the same method.
-                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UpFrontPauseRequest);
+                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UPFRONT_EXPLICIT_GSIP_RECORD_PAUSE);
             }
             return false;
         }
@@ -352,7 +352,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UpFrontResumeRequest);
+                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UPFRONT_EXPLICIT_GSIP_RECORD_RESUME);
             }
             return false;
         }
@@ -377,7 +377,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UpFrontResumeRequestImplicit);
+                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UPFRONT_IMPLICIT_GSIP_RECORD_RESUME);
             }
             return false;
         }
@@ -401,7 +401,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
             var interaction = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             if (interaction != null)
             {
-                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UpFrontPauseRequestImplicit);
+                activeRecordingControl.SendExplicitEventNetworkPrivateInfo(interaction, SIPActiveRecord.UPFRONT_IMPLICIT_GSIP_RECORD_PAUSE);
             }
             return false;
         }

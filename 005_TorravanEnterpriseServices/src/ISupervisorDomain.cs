@@ -53,6 +53,13 @@ namespace Torravan.Enterprise.Services
         ISupervisorService UnRegisterFilter<T>(ISupervisorInfo context, T filter);
 
         IEnumerable<T> ListFilter<T>(ISupervisorInfo context);
+
+        // The supervisor's DN monitors the calls of the target (its next call or all of them,
+        // as the mode says) until stopped; each waits for the telephony server's answer.
+        Model.Envelope.IEnvelope<ISupervisorInfo> StartMonitoring(Model.Channel.IClientChannel channel, IDevice supervisor, IDevice target, SupervisorModeType mode,
+            Platform.Commons.Collections.KeyValueCollection reasons, Platform.Commons.Collections.KeyValueCollection extensions);
+        Model.Envelope.IEnvelope<ISupervisorInfo> StopMonitoring(Model.Channel.IClientChannel channel, IDevice supervisor, IDevice target,
+            Platform.Commons.Collections.KeyValueCollection reasons, Platform.Commons.Collections.KeyValueCollection extensions);
     }
 
     public interface ISupervisorDomain : IStrategyManager<ISupervisorInfo>

@@ -266,6 +266,59 @@ namespace Torravan.Enterprise.Services
 
         #region ISupervisorStatus Members
 
+        public IEnvelope<ISupervisorInfo> StartMonitoring(IClientChannel channel, IDevice supervisor, IDevice target, SupervisorModeType mode,
+            Platform.Commons.Collections.KeyValueCollection reasons, Platform.Commons.Collections.KeyValueCollection extensions)
+        {
+            AddRequest(new SupervisorObjectState { Originator = supervisor, Target = target, Mode = mode, State = SupervisorStateType.Unknown });
+            var type = mode == SupervisorModeType.All ? Platform.Voice.Protocols.TServer.MonitorNextCallType.AllCalls : Platform.Voice.Protocols.TServer.MonitorNextCallType.OneCall;
+            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestMonitorNextCall.Create(supervisor.Name, target.Name, type, reasons, extensions), SupervisorStateType.On);
+        }
+
+        public IEnvelope<ISupervisorInfo> StopMonitoring(IClientChannel channel, IDevice supervisor, IDevice target,
+            Platform.Commons.Collections.KeyValueCollection reasons, Platform.Commons.Collections.KeyValueCollection extensions)
+        {
+            RemoveRequest(m_listOfMonitors, new SupervisorObjectState { Originator = supervisor, Target = target });
+            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestCancelMonitoring.Create(supervisor.Name, target.Name, reasons, extensions), SupervisorStateType.Off);
+        }
+
+        /// <summary>
+        /// Sends the request on the channel and waits, up to a minute, for the server's answer to
+        /// it; null when none came. An error answer has its error code as state and its text as
+        /// message.
+        /// </summary>
+        private IEnvelope<ISupervisorInfo> Monitoring(IClientChannel channel, IDevice supervisor, IMessage request, SupervisorStateType state)
+        {
+            if (channel == null) throw new ArgumentNullException("channel");
+            AddChannel(channel);
+            IEnvelope<IRequest> answer = null;
+            var answered = new System.Threading.ManualResetEvent(false);
+            Action<IEnvelope<IRequest>> handler = e =>
+            {
+                if (e.Header.CurrentContext != null && e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
+            };
+            var subscription = ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription;
+            subscription.Register(handler);
+            try
+            {
+                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName));
+                answered.WaitOne(60000);
+            }
+            finally
+            {
+                subscription.Unregister(handler);
+            }
+            if (answer == null) return null;
+            var msg = answer.Header.CurrentContext.msg;
+            var failed = msg.Name == "EventError";
+            var header = new Header(new PayLoadContext(msg, request, failed ? ContextStateType.Failed : ContextStateType.End, ReasonTypes.Parameter), ServiceName, FQName);
+            if (failed)
+            {
+                header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
+                header.Message = msg.Contains("ErrorMessage") ? msg["ErrorMessage"] as string : null;
+            }
+            return new Envelope<ISupervisorInfo>(new MonitorInfo(supervisor.Name, SupervisorObjectType.Device, failed ? SupervisorStateType.Unknown : state, MediaType.Voice), header);
+        }
+
         /// <summary>
         /// Is interaction monitored
         /// </summary>

@@ -84,7 +84,7 @@ namespace Torravan.Desktop.Modules.GMECallback
                }
             }
          }
-         else if (targetType == RoutingBasedTarget.CustomContact)
+         else if (targetType == RoutingBasedTarget.TypeCustomContact)
          {
             // For a custom contact the team communicator passes the typed number as the display
             // name, so it is reused as the phone number.

@@ -30,6 +30,12 @@ namespace Torravan.Desktop.Infrastructure
             return table != null && table.ContainsKey(key) ? table[key] : defaultValue;
         }
 
+        public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue)
+        {
+            TValue value;
+            return dictionary != null && dictionary.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
         public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             foreach (T item in items)
@@ -132,6 +138,15 @@ namespace Torravan.Desktop.Infrastructure
         {
             int value = configManager.GetValueAsInt(key, defaultValue);
             return value < 0 ? defaultValue : value;
+        }
+
+        /// <summary>
+        /// As above, a negative setting giving invalidValue instead of the default.
+        /// </summary>
+        public static int GetValueAsUInt(this IConfigManager configManager, string key, int defaultValue, int invalidValue)
+        {
+            int value = configManager.GetValueAsInt(key, defaultValue);
+            return value < 0 ? invalidValue : value;
         }
 
         public static double GetValueAsDouble(this IConfigManager configManager, string key, double defaultValue)

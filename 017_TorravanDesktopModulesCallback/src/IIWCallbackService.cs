@@ -3,7 +3,6 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Actions;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Core;

@@ -465,7 +465,7 @@ namespace Torravan.Desktop.Modules.Callback
                             {
                                 // In the Error state the message is logged only when the header
                                 // state is not Success.
-                                if (message.Header.State != Torravan.Enterprise.Services.ResultCode.Success)
+                                if (message.Header.State != MessageResponseState.Success)
                                 {
                                     log.ErrorFormat("Error message received: {0}", message.Header.Message);
                                 }

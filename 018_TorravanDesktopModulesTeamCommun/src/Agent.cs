@@ -25,7 +25,6 @@ using Torravan.Desktop.Modules.Core.SDK.Presence;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Modules.Core;
 
-using Torravan.Enterprise.Model.Agent;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Services;
 using Torravan.Enterprise.Services.Model;
@@ -899,7 +898,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 		{
 			IWMediaStatus status = IWMediaStatus.LoggedOff;
 
-			DeviceType dnType = DeviceType.Undefined;
+			DeviceType dnType = DeviceType.Unknown;
 			foreach (string code in mediaCapacities.Keys)
 			{
 				if (mediaStatuses.ContainsKey(code))
@@ -946,7 +945,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 							}
 							else
 							{
-								if (dnType == DeviceType.Undefined || (dnType == DeviceType.DN && monitorMediaStatus.DNType == DeviceType.ACDQueue))
+								if (dnType == DeviceType.Unknown || (dnType == DeviceType.DN && monitorMediaStatus.DNType == DeviceType.ACDQueue))
 								{
 									status = tmpWMediaStatus;
 									dnType = monitorMediaStatus.DNType;

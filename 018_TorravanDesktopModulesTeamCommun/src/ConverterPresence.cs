@@ -402,7 +402,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                 //Can Display Action ?
                                                 if (objecti is IExternalTC)
                                                 {//Cas que ExternalTC
-                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget, RoutingBasedTarget.ExternalTarget.ToString()))
+                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget, RoutingBasedTarget.External.ToString()))
                                                         continue;
                                                 }
                                                 else
@@ -421,7 +421,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                         // with this contact in an active consultation is
                                                         // skipped, so a second consult is not offered on the
                                                         // same media.
-                                                        if (ucTC2.TCActionTarget == ActionTarget.CONSULT)
+                                                        if (ActionTarget.CONSULT.Equals(ucTC2.TCActionTarget))
                                                         {
                                                             var media2 = iccs.WhatMediaIsBusy(objecti);
                                                             if (media2 != null)
@@ -525,7 +525,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                 {
                                                     //Case external call should check possible Target and possible ExternalTarget Type not necessary one and the Other
                                                     if (!ucTC2.IsPossibleTarget(ra.PossibleTarget,
-                                                            RoutingBasedTarget.ExternalTarget.ToString()) ||
+                                                            RoutingBasedTarget.External.ToString()) ||
                                                         !ucTC2.IsPossibleExternalTarget(ra.PossibleExternalTarget,
                                                             (ExternalTC)objecti))
                                                         continue;

@@ -104,11 +104,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             {
                 if (interaction.EntrepriseInteractionCurrent.IdType != null)
                 {
-                    if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MCTVoice)
+                    if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Voice)
                     {
                         strRecentMediaType = "voice";
                     }
-                    else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MCTChat)
+                    else if (interaction.EntrepriseInteractionCurrent.IdType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MediaIM)
                     {
                         strRecentMediaType = "im";
                     }
@@ -205,7 +205,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                             {
                                 return;
                             }
-                            if (interaction.EntrepriseInteractionCurrent.IdType.Internal == true && interaction.EntrepriseInteractionCurrent.Profile != Torravan.Enterprise.Model.Interaction.ProfileType.Consultation && !interaction.IsMarkedConsultation && !Filter.Contains("internal"))
+                            if (interaction.EntrepriseInteractionCurrent.IdType.Internal == true && interaction.EntrepriseInteractionCurrent.Profile != Torravan.Enterprise.Model.Interaction.ProfileType.Consult && !interaction.IsMarkedConsultation && !Filter.Contains("internal"))
                             {
                                 return;
                             }
@@ -213,9 +213,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                             // internal consultations still need the "consultation" filter entry.
                             // && binds tighter than ||, so the middle clause is (not consultation
                             // and not marked consultation).
-                            if (interaction.EntrepriseInteractionCurrent.IdType.Internal == false || interaction.EntrepriseInteractionCurrent.Profile != Torravan.Enterprise.Model.Interaction.ProfileType.Consultation && !interaction.IsMarkedConsultation || Filter.Contains("consultation"))
+                            if (interaction.EntrepriseInteractionCurrent.IdType.Internal == false || interaction.EntrepriseInteractionCurrent.Profile != Torravan.Enterprise.Model.Interaction.ProfileType.Consult && !interaction.IsMarkedConsultation || Filter.Contains("consultation"))
                             {
-                                if (interaction.EntrepriseInteractionCurrent.Profile == Torravan.Enterprise.Model.Interaction.ProfileType.Consultation || interaction.IsMarkedConsultation)
+                                if (interaction.EntrepriseInteractionCurrent.Profile == Torravan.Enterprise.Model.Interaction.ProfileType.Consult || interaction.IsMarkedConsultation)
                                 {
                                     strRecentMediaStatus = "consult";
                                 }
@@ -243,7 +243,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                     }
                     else if (interaction.EntrepriseInteractionCurrent.IdType.Internal != null)
                     {
-                        if (interaction.EntrepriseInteractionCurrent.Profile == Torravan.Enterprise.Model.Interaction.ProfileType.Consultation || interaction.IsMarkedConsultation)
+                        if (interaction.EntrepriseInteractionCurrent.Profile == Torravan.Enterprise.Model.Interaction.ProfileType.Consult || interaction.IsMarkedConsultation)
                         {
                             strRecentMediaStatus = "consult";
                         }
@@ -288,7 +288,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                         {
                             storeRecent = true;
                         }
-                        else if (interaction.State == Torravan.Enterprise.Model.Interaction.InteractionStateType.ISTReleased)
+                        else if (interaction.State == Torravan.Enterprise.Model.Interaction.InteractionStateType.Ended)
                         {
                             lock (recentSyncObject)
                             {

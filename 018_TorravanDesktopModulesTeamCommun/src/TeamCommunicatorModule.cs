@@ -599,9 +599,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         /// </summary>
         private void AlertContactIndex()
         {
-            // IndexPropertyValue.INVALID means the contact store cannot be searched through the
+            // IndexPropertyValue.False means the contact store cannot be searched through the
             // configured index properties.
-            if (this.contactRequests.IndexContactProperty == IndexPropertyValue.INVALID)
+            if (this.contactRequests.IndexContactProperty == IndexPropertyValue.False)
             {
                 this.log.InfoFormat("Contact search impossible ");
                 // The log line is written even when the popup alert is suppressed, so the

@@ -254,7 +254,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         {
             // Re-applies the rule so a box expanded by the button collapses again while cases are
             // still open.
-            if (e.Value.Action == ManagementActionType.CheckedToolbar)
+            if (e.Value.Action == ManagementActionType.ReduceTeamCom)
                 RefreshDisplaySearch();
         }
 

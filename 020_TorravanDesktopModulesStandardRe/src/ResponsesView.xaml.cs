@@ -41,7 +41,6 @@ using V = System.Windows.Controls;
 
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
-using Torravan.Desktop.Modules.Windows.HTMLEditor.General;
 using Torravan.Desktop.Modules.Windows.Views.Common.Editor;
 using Torravan.Desktop.WPFCommon;
 using Microsoft.Practices.Composite.Wpf.Events;

@@ -8,21 +8,19 @@ using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
-using Torravan.Enterprise.Contacts;
 using Torravan.Enterprise.Protocols;
 
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Commons.SelrebexConfiguration;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Enterprise.Commons.Collections;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Services.Contact;
 
 using Torravan.Enterprise.Model.Contact;
-using Torravan.Enterprise.Model.Person;
 using System.Threading;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Core.SDK.Protocol;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure;
@@ -1543,7 +1541,7 @@ namespace Torravan.Desktop.Modules.StandardResponse
         /// <param name="standardResponseId">already known</param>
         /// <param name="interactionId">set the real interaction id</param>
         /// <param name="responseType">only 3 values possible (0, 1, 2)</param>
-        public void AddStdResponseUsage(int agentId, string standardResponseId, string interactionId, Torravan.Enterprise.Model.Contact.ResponseType responseType)
+        public void AddStdResponseUsage(int agentId, string standardResponseId, string interactionId, Torravan.Platform.Contacts.Protocols.ContactServer.ResponseType responseType)
         {
             IContactService contactService = GetContactServiceIW();
             Version ucsVersion = contactService.GetVersion();
@@ -1605,7 +1603,7 @@ namespace Torravan.Desktop.Modules.StandardResponse
             {
                 if (ucsProtocol != null)
                 {
-                    IIndexData[] indexDatas = contactServiceESDK.EndGetIndexProperties(asyncResult);
+                    Platform.Contacts.Protocols.ContactServer.IndexData[] indexDatas = contactServiceESDK.EndGetIndexProperties(asyncResult);
                     if (indexDatas != null)
                     {
                         // IsIndexSrlEnabled is reset first so that a list without an "srl" entry
@@ -1613,7 +1611,7 @@ namespace Torravan.Desktop.Modules.StandardResponse
                         // "srl" both count.
                         GetContactServiceIW().IsIndexSrlEnabled = false;
 
-                        foreach (IIndexData data in indexDatas)
+                        foreach (Platform.Contacts.Protocols.ContactServer.IndexData data in indexDatas)
                         {
                             if (String.Compare(data.IndexName, "srl", true) == 0)
                             {

@@ -234,7 +234,7 @@ namespace Torravan.Desktop.Modules.StandardResponse
         /// Records that the agent used a response in an interaction, which feeds usage statistics
         /// on the server.
         /// </summary>
-        void AddStdResponseUsage (int agentId, string StandardResponseId, string interactionId, Enterprise.Model.Contact.ResponseType responseType);
+        void AddStdResponseUsage (int agentId, string StandardResponseId, string interactionId, Platform.Contacts.Protocols.ContactServer.ResponseType responseType);
         #endregion
     }
 }

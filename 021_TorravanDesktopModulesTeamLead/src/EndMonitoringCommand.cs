@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Commands.Core;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Commands.Core;
 using Torravan.Desktop.Infrastructure;
 
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Infrastructure.Services;
-using Torravan.Desktop.Infrastructure.Services.Core;
 using Torravan.Desktop.Modules.TeamLead.Model;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Commands.Core;
 using Torravan.Desktop.Infrastructure;
 
 using Microsoft.Practices.Unity;

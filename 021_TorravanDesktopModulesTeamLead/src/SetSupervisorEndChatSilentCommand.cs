@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Commands.Core;
 using Torravan.Desktop.Infrastructure;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.Commands.Core;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;

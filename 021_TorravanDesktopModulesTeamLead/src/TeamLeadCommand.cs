@@ -11,7 +11,6 @@ using System.Collections;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Voice;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.Modules.Core.Model.Communication;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Desktop.Modules.OpenMedia.Model.Agents;
 using System.Collections.ObjectModel;
@@ -220,7 +219,7 @@ namespace Torravan.Desktop.Modules.TeamLead {
             IInteractionVoice oMediaVoice = parameters.TryGetValue("CommandParameter") as IInteractionVoice;
             // This step acts only on a call that this supervisor monitors in coach mode; it
             // returns true after switching it back to mute, which stops the chain.
-            if (oMediaVoice!=null && oMediaVoice.IsMonitoredByMe && oMediaVoice.MonitoringMode == SupervisorMode.Coach) {
+            if (oMediaVoice!=null && oMediaVoice.IsMonitoredByMe && oMediaVoice.MonitoringMode == SupervisorMode.Coaching) {
                 // The result of SwitchToMute is ignored; true is returned even if the switch
                 // fails.
                 teamLeadService.SwitchToMute(oMediaVoice);    
@@ -488,7 +487,7 @@ namespace Torravan.Desktop.Modules.TeamLead {
             IInteractionChatConsult oInteractionChatConsult = parameters.TryGetValue("CommandParameter") as IInteractionChatConsult;
             // This step acts only when this supervisor monitors the main interaction and currently
             // has Monitor visibility in the consult.
-            if (oInteractionChatConsult!=null && oInteractionChatConsult.IsMainInteractionMonitoredByMe && oInteractionChatConsult.MyVisibility == Torravan.Enterprise.Model.ComponentModel.Visibility.Monitor) {
+            if (oInteractionChatConsult!=null && oInteractionChatConsult.IsMainInteractionMonitoredByMe && oInteractionChatConsult.MyVisibility == Torravan.Enterprise.Model.ComponentModel.Visibility.Mute) {
                 IInteractionChat oMainInteraction = oInteractionChatConsult.MainInteraction;
                 // At least two parties must remain in the main chat; otherwise nothing is switched
                 // and the chain continues.

@@ -13,5 +13,9 @@ namespace Torravan.Desktop.Modules.Contacts
         /// This overload works from a time period instead of a data source type.
         /// </summary>
         void CheckAndUpdateIfNeededPrintingUIContent(string id, eTimePeriod indataSource);
+        /// <summary>
+        /// This overload reads the main data source.
+        /// </summary>
+        void CheckAndUpdateIfNeededPrintingUIContent(string id);
     }
 }

@@ -34,5 +34,10 @@ namespace Torravan.Desktop.Modules.Contacts
         {
             CheckAndUpdateIfNeededPrintingUIContent(id, indataSource == eTimePeriod.Archive ? DataSourceType.Archive : DataSourceType.Main);
         }
+
+        public void CheckAndUpdateIfNeededPrintingUIContent(string id)
+        {
+            CheckAndUpdateIfNeededPrintingUIContent(id, DataSourceType.Main);
+        }
     }
 }

@@ -422,7 +422,7 @@ namespace Torravan.Desktop.Modules.Outbound
                             // first register event handler for the outbound channels                            
                             foreach (IMedia mediaOutbound in agent.Place.ListOfMedia)
                             {
-                                if (mediaOutbound.Type == MediaVoice.Type && mediaOutbound.Channel != null)
+                                if (mediaOutbound.Type == "MediaVoice" && mediaOutbound.Channel != null)
                                 {
                                     if (!String.IsNullOrEmpty(mediaOutbound.LongName) && !String.IsNullOrEmpty(mediaOutbound.Channel.Name))
                                     {

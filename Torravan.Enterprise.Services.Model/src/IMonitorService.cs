@@ -1,4 +1,5 @@
 using System;
+using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 
@@ -8,6 +9,7 @@ namespace Torravan.Enterprise.Services.Model
     /// Presence of agents and agent groups, read from the statistics server on the channels it
     /// monitors. Status changes of subscribed views reach the handlers given to RegisterEvents.
     /// </summary>
+    [EnterpriseService("MonitorService")]
     public interface IMonitorService : IChannelMonitor<IMonitorService>
     {
         IMonitorService RegisterEvents(IClientChannel channel, Action<IEnvelope<IMonitorEventStatus>> handler);

@@ -36,6 +36,7 @@ namespace Microsoft.Practices.Unity
 
     T Resolve<T>();
     T Resolve<T>(string name);
+    T Resolve<T>(string name, params ResolverOverride[] resolverOverrides);
     object Resolve(Type t);
     object Resolve(Type t, string name);
     IEnumerable<T> ResolveAll<T>();

@@ -165,6 +165,7 @@ namespace Microsoft.Practices.Unity
 
     public T Resolve<T>() { return (T)Resolve(typeof(T), null); }
     public T Resolve<T>(string name) { return (T)Resolve(typeof(T), name); }
+    public T Resolve<T>(string name, params ResolverOverride[] resolverOverrides) { return Resolve<T>(name); }
     public object Resolve(Type t) { return Resolve(t, null); }
     public IEnumerable<T> ResolveAll<T>() { return ResolveAll(typeof(T)).Cast<T>(); }
     public T BuildUp<T>(T existing) { return (T)BuildUp(typeof(T), existing, null); }

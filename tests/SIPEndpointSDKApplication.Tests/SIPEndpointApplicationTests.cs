@@ -1,3 +1,7 @@
+// The recording service is written against these names (the desktop module's tests link it with the
+// SIP application's types under an alias).
+global using SepService = Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP.IHttpServiceSIPEndpoint;
+global using SepOperation = SIPEndpointSDKApplication.OperationContent;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,40 +21,6 @@ using Xunit;
 
 namespace SIPEndpointSDKApplication.Tests
 {
-  /// <summary>
-  /// The endpoint service as the HTTP channel sees it; it keeps what it is asked. (The
-  /// application's own service is a WinForms form over WPF types, which Mono cannot make.)
-  /// </summary>
-  class RecordingService : IHttpServiceSIPEndpoint
-  {
-    public readonly List<string> Calls = new List<string>();
-    public Dictionary<string, bool> Ping() { Calls.Add("Ping"); return new Dictionary<string, bool> { { "IsActive", true } }; }
-    public void Dispose() { Calls.Add("Dispose"); }
-    public bool MuteMicrophone() { Calls.Add("MuteMicrophone"); return true; }
-    public bool UnmuteMicrophone() { Calls.Add("UnmuteMicrophone"); return true; }
-    public bool MuteSpeaker() { Calls.Add("MuteSpeaker"); return true; }
-    public bool UnmuteSpeaker() { Calls.Add("UnmuteSpeaker"); return true; }
-    public string DnSIP { get { return "1000"; } }
-    public string ServerSIP { get { return "127.0.0.1:5060"; } }
-    public Dictionary<string, string> Options { get; set; }
-    public int PingPeriod { get; set; }
-    public string VersionNumber { get { return "8.5.106.1"; } }
-    public Dictionary<string, object> SIPEndpointParameters { get; set; }
-    public bool IsHeadsetAvailable { get { return false; } }
-    public bool IsMicrophoneMuted { get { return false; } }
-    public int SpeakerVolume { get; set; }
-    public int MicrophoneVolume { get; set; }
-    public bool IsSpeakerMuted { get { return false; } }
-    public int NbActiveCalls { get { return 2; } }
-    public bool IsEndpointActive { get { return true; } }
-    public string SpeakerName { get { return "Speaker"; } }
-    public string MicrophoneName { get { return "Microphone"; } }
-    public bool RegisterDn(string[] addresses, string[] users) { Calls.Add("RegisterDn " + string.Join(",", users) + "@" + string.Join(",", addresses)); return true; }
-    public bool UnregisterDn() { Calls.Add("UnregisterDn"); return true; }
-    public bool Stream(OperationContent operation) { Calls.Add("Stream " + operation.Operation); return true; }
-    public OperationContent Result { get; set; }
-  }
-
   /// <summary>
   /// A SIP session as the session manager keeps it (the application's own opens video windows,
   /// WPF types Mono cannot load).
@@ -133,7 +103,7 @@ namespace SIPEndpointSDKApplication.Tests
       Assert.StartsWith("HTTP/1.1 200 OK", answers[0]);
       Assert.Equal("{\"RegisterDnResult\":true}", Body(answers[0]));
       Assert.Equal("{\"MuteMicrophoneResult\":true}", Body(answers[2]));
-      Assert.Equal("{\"get_NbActiveCallsResult\":2}", Body(answers[4]));
+      Assert.Equal("{\"get_NbActiveCallsResult\":1}", Body(answers[4]));
     }
 
     [Fact]

@@ -5,31 +5,14 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Desktop.Modules.LRMSupport.Signature;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Xunit;
 
-// The module keeps its options in a static, so the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Torravan.Desktop.Modules.LRMSupport.Tests
 {
-  /// <summary>Options held in memory, as the application's configuration dictionaries hold them.</summary>
-  class MemoryDictionary : ConfigDictionary
-  {
-    readonly Dictionary<string, object> values;
-
-    public MemoryDictionary(Dictionary<string, object> values) { this.values = values; }
-    public override string Name { get { return "Application"; } }
-    public override bool GetValueImpl(string key, out object value) { return values.TryGetValue(key, out value); }
-    public override bool SetValueImpl(string key, object value) { values[key] = value; return true; }
-    public override bool RemoveImpl(string key) { return values.Remove(key); }
-    public override void Register() { }
-    public override void Unregister() { }
-    public override string[] AllKeys { get { return values.Keys.ToArray(); } }
-  }
-
   public class LRMSupportTests
   {
     const string Login = "Torravan.Desktop.Modules.LRMSupport.Model.Login.";
@@ -38,12 +21,8 @@ namespace Torravan.Desktop.Modules.LRMSupport.Tests
     // signature a singleton; the login chains build their elements from it.
     static IUnityContainer CreateContainer(bool lrmEnabled)
     {
-      var container = new UnityContainerEx();
-      container.RegisterInstance<ILogger>(new NullLogger());
-      container.RegisterType(typeof(IConfigManager), Type.GetType("Torravan.Desktop.Infrastructure.Configuration.ConfigManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
-      var configManager = container.Resolve<IConfigManager>();
-      configManager.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "license.lrm-enabled", lrmEnabled ? "true" : "false" } }));
-      LRMSupportOptions.CreateInstance(configManager, container.Resolve<ILogger>());
+      var container = Fixtures.CreateContainer(new Dictionary<string, object> { { "license.lrm-enabled", lrmEnabled ? "true" : "false" } });
+      LRMSupportOptions.CreateInstance(container.Resolve<IConfigManager>(), container.Resolve<ILogger>());
       container.RegisterType<IIWSignature, IWSignature>(new ContainerControlledLifetimeManager());
       return container;
     }

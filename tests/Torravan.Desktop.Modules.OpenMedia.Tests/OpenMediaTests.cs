@@ -9,6 +9,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
   /// segment counter (GSM 03.38 alphabet) and the order of the interaction filters in the
   /// workbins explorer.
   /// </summary>
+  [Collection("OpenMedia")]
   public class OpenMediaTests
   {
     [Fact]

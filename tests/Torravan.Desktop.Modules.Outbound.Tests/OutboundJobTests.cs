@@ -1,6 +1,20 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Wpf.Events;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Infrastructure.Events;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.Model.Broadcast;
+using Torravan.Desktop.Modules.Outbound.Model.Campaign.Broadcast;
+using Torravan.Desktop.Modules.Outbound.Model.Interactions;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Platform.Commons.Logging;
 using Torravan.Desktop.Modules.Outbound.Model;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
 using Torravan.Platform.Commons.Collections;
@@ -28,6 +42,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     private readonly IDevice dn;
     private readonly ICampaignService campaigns;
     private readonly IOutboundService outbound;
+    private readonly EnterpriseServiceProvider provider;
 
     /// <summary>
     /// One service provider for the class: under Mono a provider can be built only before the
@@ -78,6 +93,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       IEnvelope<IChainRecord> recordLeft;
       while (recordEvents.TryTake(out recordLeft)) { }
       dn = desktop.Dn;
+      provider = desktop.Provider;
       campaigns = desktop.Provider.Resolve<ICampaignService>("campaignService");
       outbound = desktop.Provider.Resolve<IOutboundService>("outboundService");
     }
@@ -92,13 +108,37 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
 
     private IRecord PreviewRecord()
     {
+      // The chain may hold a record an earlier test added to it.
+      return PreviewChain().Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle);
+    }
+
+    private IChainRecord PreviewChain()
+    {
       campaigns.GetPreviewRecord(StartedCampaign(), null);
       // An acknowledgement of the previous test's request may still come in first.
       IEnvelope<IChainRecord> preview;
       do Assert.True(recordEvents.TryTake(out preview, Timeout));
       while (preview.Header.CurrentContext.ContextState != ContextStateType.None);
       Assert.Equal(OutboundServerStandIn.ChainId, preview.Body.ChainID);
-      return preview.Body.Records.Single();
+      return preview.Body;
+    }
+
+    /// <summary>
+    /// Runs the "other number" command (OutboundModule registers it in "CallOutboundRecordNewNumber")
+    /// on a pull preview holding the given chain; the agent has no voice media to dial on here.
+    /// </summary>
+    private bool AddNumberToChain(IChainRecord chain, object preview, List<Alert> alerts)
+    {
+      var container = new UnityContainerEx();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterInstance<IEnterpriseServiceProvider>(provider);
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia>() } }) } }));
+      var events = new EventAggregator();
+      events.GetEvent<AlertEvent>().Subscribe(alerts.Add);
+      container.RegisterInstance<IEventAggregator>(events);
+      var command = (IElementOfCommand)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Interactions.AddAndCallNewNumberOutboudRecordCommand, Torravan.Desktop.Modules.Outbound", true));
+      return command.Execute(new Dictionary<string, object> { { "CommandParameter", preview }, { "OutboundRecord", chain.Records.Single() },
+        { "NewPhoneNumber", "5559876" }, { "PhoneNumberSelectedType", PhoneType.MOBILE }, { "AlertSection", "AddOutboundRecordNumberErrorRegion" } }, null);
     }
 
     [Fact]
@@ -133,6 +173,47 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       var sent = server.Requests.Last();
       Assert.Equal("RecordProcessed", sent["GSW_AGENT_REQ_TYPE"]);
       Assert.Equal((int)CallResult.ANSWER, sent["GSW_CALL_RESULT"]);
+    }
+
+    [Fact]
+    public void OtherNumberIsAddedToThePreviewChainAndBecomesThePreviewRecord()
+    {
+      IChainRecord chain = PreviewChain();
+      var values = new Dictionary<string, object> { { "OutboundChainRecord", chain } };
+      var alerts = new List<Alert>();
+
+      AddNumberToChain(chain, Holder.Of<IInteractionPreview>(values), alerts);
+      var added = server.Requests.Last(r => (string)r["GSW_AGENT_REQ_TYPE"] == "AddRecord");
+      Assert.Equal("5559876", added["GSW_PHONE"]);
+      Assert.Equal((int)PhoneType.MOBILE, added["GSW_PHONE_TYPE"]);
+      Assert.Equal(OutboundServerStandIn.ChainId, added["GSW_CHAIN_ID"]);
+      // The chain read back holds the new record: the preview now shows it, to be dialled.
+      var record = (IRecord)values["OutboundRecord"];
+      Assert.Equal(OutboundServerStandIn.RecordHandle + 1, record.RecordHandle);
+      Assert.Equal("5559876", record.PhoneNumber);
+      Assert.Empty(alerts);
+    }
+
+    [Fact]
+    public void CampaignStartedAlertBecomesAnImmediateBroadcastMessageToTheAgent()
+    {
+      ICampaign campaign = StartedCampaign();
+      var container = new UnityContainerEx();
+      container.RegisterInstance<IObjectContainer>(new ObjectContainer(container));
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "UserName", "agent1" } }));
+      // As OutboundModule registers the campaign's broadcast message and its extension of the broadcast manager.
+      container.RegisterType(typeof(IBroadcastMessageCampaign), Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Campaign.Broadcast.BroadcastMessageCampaign, Torravan.Desktop.Modules.Outbound", true));
+      container.RegisterType(typeof(IBroadcastManagerMessageExtension), Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Campaign.Broadcast.BroadcastManagerMessageCampaignExtension, Torravan.Desktop.Modules.Outbound", true), "BroadcastManagerMessageCampaignExtension");
+      var extension = container.Resolve<IBroadcastManagerMessageExtension>("BroadcastManagerMessageCampaignExtension");
+      // The alert CampaignManager raises in the public section for a started campaign.
+      var alert = new AlertCampaign(AlertSection.Public, campaign, "CampaignStarted") { Id = "Outbound.Campaign.Started", Target = "Text", Parameters = new object[] { campaign.Name } };
+
+      var message = (IBroadcastMessageCampaign)extension.CreateMessage(alert);
+      Assert.Same(campaign, message.Campaign);
+      Assert.Equal(BroadcastMessagePriority.Immediate, message.Priority);
+      Assert.Equal("agent1", message.Topic);
+      Assert.Equal("Outbound.Campaign.Started", message.SubjectKey);
+      Assert.Null(extension.CreateMessage(new AlertError(AlertSection.Public) { Id = "Other" }));
     }
 
     // Error path: the campaign server refuses the preview record request; the campaign's event

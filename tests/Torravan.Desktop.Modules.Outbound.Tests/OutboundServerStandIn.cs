@@ -30,6 +30,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     /// <summary>When set, a preview record request is refused: the calling list has no record left.</summary>
     public bool NoRecords;
 
+    /// <summary>The phone number of the record last added to the chain; the chain read back holds it.</summary>
+    public string AddedPhone;
+
     public OutboundServerStandIn()
     {
       server = new ServerChannel(new Endpoint("127.0.0.1", 0), new StandInFactory());
@@ -37,6 +40,16 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       {
         IMessage reply = Answer((IMessage)((MessageEventArgs)e).Message);
         if (reply != null) ((DuplexChannel)sender).Send(reply);
+        // A chain read back comes as one event per record, then the end of the chain.
+        var record = reply as EventUserEvent;
+        if (record != null && (string)record.UserData["GSW_USER_EVENT"] == "ChainedRecord")
+        {
+          EventUserEvent end = EventUserEvent.Create();
+          end["ThisDN"] = record["ThisDN"];
+          end["UserData"] = new KeyValueCollection { { "GSW_USER_EVENT", "ChainedRecordsDataEnd" }, { "GSW_CAMPAIGN_NAME", "Campaign1" },
+            { "GSW_APPLICATION_ID", 5 }, { "GSW_CALLING_LIST", "List1" }, { "GSW_CHAIN_ID", ChainId }, { "GSW_RECORD_HANDLE", RecordHandle } };
+          ((DuplexChannel)sender).Send(end);
+        }
       };
       server.Open();
     }
@@ -101,6 +114,21 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         case "RecordReject":
           answer.Add("GSW_USER_EVENT", "RecordRejectAcknowledge");
           break;
+        case "AddRecord":
+          AddedPhone = (string)request["GSW_PHONE"];
+          answer.Add("GSW_USER_EVENT", "AddRecordAcknowledge");
+          answer.Add("GSW_CALLING_LIST", "List1");
+          answer.Add("GSW_CHAIN_ID", ChainId);
+          return answer;
+        case "ChainedRecordRequest":
+          answer.Add("GSW_USER_EVENT", "ChainedRecord");
+          answer.Add("GSW_CALLING_LIST", "List1");
+          answer.Add("GSW_CHAIN_ID", ChainId);
+          answer.Add("GSW_RECORD_HANDLE", RecordHandle + 1);
+          answer.Add("GSW_PHONE", AddedPhone);
+          answer.Add("GSW_PHONE_TYPE", 2);
+          answer.Add("GSW_CALL_RESULT", 28);
+          return answer;
         default:
           return null;
       }
@@ -110,6 +138,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       answer.Add("GSW_PHONE", "5551234");
       answer.Add("GSW_PHONE_TYPE", 1);
       answer.Add("GSW_CALL_RESULT", 28);
+      answer.Add("GSW_TZ_NAME", "EST");
       return answer;
     }
 

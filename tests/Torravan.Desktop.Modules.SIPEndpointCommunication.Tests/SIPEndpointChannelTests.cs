@@ -1,5 +1,8 @@
 extern alias sep;
 
+// The recording service (linked from the SIP application's tests) is written against these names.
+global using SepService = sep::Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP.IHttpServiceSIPEndpoint;
+global using SepOperation = sep::SIPEndpointSDKApplication.OperationContent;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -9,48 +12,12 @@ using System.Threading;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
 using Torravan.Platform.Commons.Logging;
+using SIPEndpointSDKApplication.Tests;
 using Xunit;
 using SepConnection = sep::SIPEndpointSDKApplication.Channels.HTTP.HTTPConnection;
-using SepService = sep::Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP.IHttpServiceSIPEndpoint;
-using SepOperation = sep::SIPEndpointSDKApplication.OperationContent;
 
 namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Tests
 {
-  /// <summary>
-  /// The endpoint service of the SIP application as its HTTP channel sees it; it keeps what it is
-  /// asked (the application's own service is a WinForms form over WPF types, which Mono cannot make).
-  /// </summary>
-  class RecordingService : SepService
-  {
-    public readonly List<string> Calls = new List<string>();
-    bool micMuted;
-    public Dictionary<string, bool> Ping() { Calls.Add("Ping"); return new Dictionary<string, bool> { { "IsActive", true } }; }
-    public void Dispose() { Calls.Add("Dispose"); }
-    public bool MuteMicrophone() { Calls.Add("MuteMicrophone"); micMuted = true; return true; }
-    public bool UnmuteMicrophone() { Calls.Add("UnmuteMicrophone"); micMuted = false; return true; }
-    public bool MuteSpeaker() { Calls.Add("MuteSpeaker"); return true; }
-    public bool UnmuteSpeaker() { Calls.Add("UnmuteSpeaker"); return true; }
-    public string DnSIP { get { return "1000"; } }
-    public string ServerSIP { get { return "127.0.0.1:5060"; } }
-    public Dictionary<string, string> Options { get; set; }
-    public int PingPeriod { get; set; }
-    public string VersionNumber { get { return "8.5.106.1"; } }
-    public Dictionary<string, object> SIPEndpointParameters { get; set; }
-    public bool IsHeadsetAvailable { get { return false; } }
-    public bool IsMicrophoneMuted { get { return micMuted; } }
-    public int SpeakerVolume { get; set; }
-    public int MicrophoneVolume { get; set; }
-    public bool IsSpeakerMuted { get { return false; } }
-    public int NbActiveCalls { get { return 1; } }
-    public bool IsEndpointActive { get { return true; } }
-    public string SpeakerName { get { return "Speaker"; } }
-    public string MicrophoneName { get { return "Microphone"; } }
-    public bool RegisterDn(string[] addresses, string[] users) { Calls.Add("RegisterDn " + string.Join(",", users) + "@" + string.Join(",", addresses)); return true; }
-    public bool UnregisterDn() { Calls.Add("UnregisterDn"); return true; }
-    public bool Stream(SepOperation operation) { Calls.Add("Stream " + operation.Operation); return true; }
-    public SepOperation Result { get; set; }
-  }
-
   /// <summary>
   /// The desktop's HTTP client of the endpoint (as the module registers it) and the SIP application's
   /// HTTP channel serving a recording service, on 127.0.0.1 at a port chosen at run time.

@@ -17,43 +17,25 @@ namespace Torravan.Enterprise.Services.Tests
     /// </summary>
     public class AgentServiceTests : IDisposable
     {
-        private const int Timeout = 10000;
-        private readonly TServerStandIn server = new TServerStandIn();
-        private readonly EnterpriseServiceProvider provider = new EnterpriseServiceProvider(null);
-        private readonly IChannelService channels;
+        private const int Timeout = MiddleLayer.Timeout;
+        private readonly MiddleLayer middle = new MiddleLayer();
         private readonly IClientChannel channel;
 
         public AgentServiceTests()
         {
-            channels = provider.Resolve<IChannelService>("channelService");
-            channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = server.Uri });
-            channel = channels.GetChannel("voice");
-            channels.Connect(channel, Timeout);
-            provider.Resolve<IVoiceService>("voiceService").AddChannel(channel);
+            channel = middle.Channel;
         }
 
         public void Dispose()
         {
-            channels.Disconnect(channel);
-            provider.Dispose();
-            server.Dispose();
-        }
-
-        private IAgent AgentOnDn(IIdentityService identities)
-        {
-            var dn = provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
-            channels.BindDevice(dn, channel);
-            var agent = (IAgent)identities.CreateIdentity("agent1");
-            identities.SetDevice(agent, dn);
-            return agent;
+            middle.Dispose();
         }
 
         [Fact]
         public void LogsAgentInOnDnAndSetsReadyAndNotReady()
         {
-            var identities = provider.Resolve<IIdentityService>("identityService");
-            var agent = AgentOnDn(identities);
-            var agents = new AgentService(identities);
+            var agent = middle.Agent;
+            var agents = new AgentService(middle.Identities);
 
             var login = agents.Login(agent, channel, "7000", WorkMode.ManualIn, "secret", null, null, Timeout, null);
             Assert.Equal("EventAgentLogin", login.Header.CurrentContext.msg.Name);
@@ -66,8 +48,8 @@ namespace Torravan.Enterprise.Services.Tests
         [Fact]
         public void MakesAndReleasesCallAndInteractionFollowsCallEvents()
         {
-            var agent = AgentOnDn(provider.Resolve<IIdentityService>("identityService"));
-            var voice = provider.Resolve<IVoiceService>("voiceService");
+            var agent = middle.Agent;
+            var voice = middle.Voice;
 
             var dialing = voice.MakeCall(agent, channel, "1002", MakeCallType.Regular, null, null, null, null, null);
             Assert.Equal("EventDialing", dialing.Header.CurrentContext.msg.Name);

@@ -13,7 +13,7 @@ namespace Torravan.Enterprise.Services.Tests
     /// An interaction server on 127.0.0.1 (the project's server channel): it acknowledges each
     /// request (a submit with the new interaction's id), answers a workbin content request
     /// with one email, and a place in the queue "broken" with an error. The requests it got
-    /// are kept in order.
+    /// are kept in order (but for the registration that opens each connection).
     /// </summary>
     public sealed class InteractionServerStandIn : IDisposable
     {
@@ -21,13 +21,14 @@ namespace Torravan.Enterprise.Services.Tests
         private readonly ServerChannel server = new ServerChannel(new Endpoint("127.0.0.1", 0), new InteractionServerProtocolFactory());
         public readonly BlockingCollection<DuplexChannel> Clients = new BlockingCollection<DuplexChannel>();
         public readonly BlockingCollection<IMessage> Requests = new BlockingCollection<IMessage>();
+        private readonly ConcurrentDictionary<object, bool> connected = new ConcurrentDictionary<object, bool>();
 
         public InteractionServerStandIn()
         {
             server.Received += (sender, e) =>
             {
                 var request = (IMessage)((MessageEventArgs)e).Message;
-                if (request.Name != "RequestRegisterClient") Requests.Add(request);
+                if (request.Name != "RequestRegisterClient" || !connected.TryAdd(sender, true)) Requests.Add(request);
                 IMessage answer;
                 if (request.Name == "RequestPlaceInQueue" && (string)request["Queue"] == "broken")
                 {

@@ -63,6 +63,16 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void BindingAPlaceRegistersItsClient()
+        {
+            channel.EnterpriseProtocols.Add("openmedia", Protocols.OpenMediaProtocolRequest.CreateCommands("multimediaControl"));
+            provider.Resolve<IChannelService>("channelService").BindDevice(place, channel);
+            var register = server.Next();
+            Assert.Equal("RequestRegisterClient", register.Name);
+            Assert.Equal("Place1", register["ClientName"]);
+        }
+
+        [Fact]
         public void AServerErrorFailsTheRequest()
         {
             var made = provider.Resolve<IEmailService>("emailService").MakeEmail(place, null, MediaDirectionType.Out, "OutboundNew", null, "outbound", null, null, null, null, null);

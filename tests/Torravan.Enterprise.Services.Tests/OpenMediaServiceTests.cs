@@ -70,6 +70,7 @@ namespace Torravan.Enterprise.Services.Tests
             IEnvelope<IOpenMediaInteraction> offered;
             Assert.True(created.TryTake(out offered, 10000));
             Assert.Equal(ContextStateType.Created, offered.Header.CurrentContext.ContextState);
+            Assert.Equal(ReasonTypes.Created, offered.Header.CurrentContext.Reason & ContextReasonFlag.New);
             Assert.Equal("itx-1", offered.Body.Id);
             Assert.Equal(InteractionStateType.PresentedIn, offered.Body.State);
             Assert.Same(offered.Body, media.GetInteractions(place)[0]);

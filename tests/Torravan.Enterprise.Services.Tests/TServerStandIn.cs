@@ -9,6 +9,7 @@ using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Agent;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Dn;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Party;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Special;
 
 namespace Torravan.Enterprise.Services.Tests
 {
@@ -21,7 +22,7 @@ namespace Torravan.Enterprise.Services.Tests
     {
         public static readonly ConnectionId Call = new ConnectionId(0x1001);
         public static readonly ConnectionId Consult = new ConnectionId(0x1002);
-        private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue", "TransferConnID" };
+        private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue", "TransferConnID", "Reasons" };
         private readonly ServerChannel server;
 
         public TServerStandIn()
@@ -58,6 +59,8 @@ namespace Torravan.Enterprise.Services.Tests
                 case RequestSingleStepTransfer.MessageId: reply = EventReleased.Create(); break;
                 case RequestInitiateTransfer.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Consult; reply["PreviousConnID"] = request["ConnID"]; break;
                 case RequestCompleteTransfer.MessageId: reply = EventReleased.Create(); break;
+                // The user event goes back to the DN it was sent on (an IM message sent on a session's call).
+                case RequestDistributeUserEvent.MessageId: var sent = (CommonProperties)request["UserEvent"]; reply = EventUserEvent.Create(); reply["ThisDN"] = sent.ThisDN; reply["ConnID"] = sent.ConnID; reply["UserData"] = sent.UserData; break;
                 default:
                     EventError error = EventError.Create();
                     error.ReferenceID = (int)request["ReferenceID"];

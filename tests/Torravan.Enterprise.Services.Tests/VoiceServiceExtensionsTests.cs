@@ -16,34 +16,21 @@ namespace Torravan.Enterprise.Services.Tests
     /// </summary>
     public class VoiceServiceExtensionsTests : IDisposable
     {
-        private const int Timeout = 10000;
-        private readonly TServerStandIn server = new TServerStandIn();
-        private readonly EnterpriseServiceProvider provider = new EnterpriseServiceProvider(null);
-        private readonly IChannelService channels;
+        private readonly MiddleLayer middle = new MiddleLayer();
         private readonly IClientChannel channel;
         private readonly IVoiceService voice;
         private readonly IAgent agent;
 
         public VoiceServiceExtensionsTests()
         {
-            channels = provider.Resolve<IChannelService>("channelService");
-            channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = server.Uri });
-            channel = channels.GetChannel("voice");
-            channels.Connect(channel, Timeout);
-            voice = provider.Resolve<IVoiceService>("voiceService");
-            voice.AddChannel(channel);
-            var dn = provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
-            channels.BindDevice(dn, channel);
-            var identities = provider.Resolve<IIdentityService>("identityService");
-            agent = (IAgent)identities.CreateIdentity("agent1");
-            identities.SetDevice(agent, dn);
+            channel = middle.Channel;
+            voice = middle.Voice;
+            agent = middle.Agent;
         }
 
         public void Dispose()
         {
-            channels.Disconnect(channel);
-            provider.Dispose();
-            server.Dispose();
+            middle.Dispose();
         }
 
         private IInteraction Call()
@@ -88,7 +75,7 @@ namespace Torravan.Enterprise.Services.Tests
         [Fact]
         public void StartsIMSession()
         {
-            var session = provider.Resolve<IIMService>("IMService").MakeIM(agent, channel, "1002", MakeCallType.Regular, null, null, null, null);
+            var session = middle.Provider.Resolve<IIMService>("IMService").MakeIM(agent, channel, "1002", MakeCallType.Regular, null, null, null, null);
             Assert.Equal("EventDialing", session.Header.CurrentContext.msg.Name);
             Assert.Equal(TServerStandIn.Call.ToString(), session.Body.Id);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Torravan.Enterprise.Core.Commons;
 using Torravan.Enterprise.Model.Envelope;
@@ -9,7 +10,8 @@ namespace Torravan.Enterprise.Extensions
     /// Turns a request sent on a channel into a call that ends with the envelope answering it:
     /// the method sends the request and gives its reference id; the envelopes the object
     /// publishes are handed to OnNewEnvelope, and the first one correlated with that reference id
-    /// ends the call. No answer within the timeout ends it with null.
+    /// ends the call (an answer can come before the send gives the id: envelopes seen until then are
+    /// kept and looked at once it is known). No answer within the timeout ends it with null.
     /// </summary>
     public class Proxy<T>
     {
@@ -21,6 +23,8 @@ namespace Torravan.Enterprise.Extensions
         private int refId = -1;
         private string correlatorData;
         private IEnvelope<T> answer;
+        private bool sent;
+        private readonly List<IEnvelope<T>> early = new List<IEnvelope<T>>();
 
         public Proxy(int timeout)
         {
@@ -35,8 +39,10 @@ namespace Torravan.Enterprise.Extensions
             lock (sync)
             {
                 refId = id;
+                sent = true;
                 this.correlatorData = correlatorData;
-                if (id < 0) answered.Set();
+                if (id >= 0) answer = early.Find(e => e.Header.CorrelationId == id);
+                if (id < 0 || answer != null) answered.Set();
             }
             if (proxyDictionary != null) proxyDictionary.Add(result, this);
             if (ELogger.esdkLog != null) ELogger.esdkLog.Debug("Proxy [BeginInvoke] [ReqId] " + id);
@@ -63,6 +69,7 @@ namespace Torravan.Enterprise.Extensions
             if (envelope == null || envelope.Header == null) return;
             lock (sync)
             {
+                if (!sent) { early.Add(envelope); return; }
                 if (answer != null || refId < 0 || envelope.Header.CorrelationId != refId) return;
                 answer = envelope;
             }

@@ -1,6 +1,7 @@
 using Torravan.Enterprise.Model.Chat;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Interaction;
+using Torravan.Platform.Commons.Collections;
 using BasicChat = Torravan.Platform.WebMedia.Protocols.BasicChat;
 
 namespace Torravan.Enterprise.Services
@@ -8,7 +9,7 @@ namespace Torravan.Enterprise.Services
     /// <summary>
     /// The events of a chat server's transcript, as the chat service gives them.
     /// </summary>
-    internal class ChatEvent : IChatEvent
+    public class ChatEvent : IChatEvent
     {
         public ChatEvent(int eventId, string userId, BasicChat.Visibility visibility, int timeShift)
         {
@@ -29,7 +30,7 @@ namespace Torravan.Enterprise.Services
             var message = entry as BasicChat.MessageInfo;
             if (message != null) return new ChatMessage(message);
             var notice = entry as BasicChat.NoticeInfo;
-            if (notice != null) return new Notice(notice);
+            if (notice != null) return new NoticeInfo(notice);
             var party = entry as BasicChat.NewPartyInfo;
             if (party != null) return new NewParty(party);
             var left = entry as BasicChat.PartyLeftInfo;
@@ -51,10 +52,12 @@ namespace Torravan.Enterprise.Services
         public string TreatAs { get; private set; }
     }
 
-    internal class Notice : ChatEvent, INoticeInfo
+    /// <summary>A notice, with the user data the chat server sent with it.</summary>
+    public class NoticeInfo : ChatEvent, INoticeInfo
     {
-        public Notice(BasicChat.NoticeInfo e) : base(e.EventId, e.UserId, e.Visibility, e.TimeShift)
+        internal NoticeInfo(BasicChat.NoticeInfo e) : base(e.EventId, e.UserId, e.Visibility, e.TimeShift)
         {
+            UserData = e.UserData;
             NoticeType type;
             Type = e.NoticeText != null && System.Enum.TryParse(e.NoticeText.NoticeType.ToString(), out type) ? type : NoticeType.None;
             NoticeText = e.NoticeText != null ? e.NoticeText.Text : null;
@@ -64,6 +67,7 @@ namespace Torravan.Enterprise.Services
         public NoticeType Type { get; private set; }
         public string NoticeText { get; private set; }
         public string MessageText { get; private set; }
+        public KeyValueCollection UserData { get; private set; }
     }
 
     internal class NewParty : ChatEvent, INewParty
@@ -87,11 +91,11 @@ namespace Torravan.Enterprise.Services
         public PartyLeft(BasicChat.PartyLeftInfo e) : base(e.EventId, e.UserId, e.Visibility, e.TimeShift)
         {
             AskerId = e.AskerId;
-            Reason = e.Reason != null ? e.Reason.ToString() : null;
+            if (e.Reason != null) Reason = new KeyValueCollection { { "ReasonCode", e.Reason.Code }, { "ReasonText", e.Reason.Text } };
         }
 
         public string AskerId { get; private set; }
-        public string Reason { get; private set; }
+        public KeyValueCollection Reason { get; private set; }
     }
 
     internal class Reenter : ChatEvent, IReenterInfo

@@ -79,7 +79,7 @@ namespace Torravan.Enterprise.Services
             if (session == null) return null;
             session.SessionAlive = info.SessionStatus == SessionStatus.Alive;
             DateTime start;
-            if (session.SessionStartDate == null && DateTime.TryParse(transcript.StartAt, out start)) session.SessionStartDate = start;
+            if (session.SessionStartDate == default(DateTime) && DateTime.TryParse(transcript.StartAt, out start)) session.SessionStartDate = start;
             if (transcript.ChatEventList != null)
                 foreach (var entry in transcript.ChatEventList)
                 {

@@ -49,5 +49,15 @@ namespace Torravan.Enterprise.Services
         IEnvelope<IOpenMediaInteraction> MakeInteraction(IClientChannel channel, IDevice place, string interactionId, string mediaType, MediaDirectionType direction, string subtype,
             string parentInteractionId, string queue, KeyValueCollection messageParameters, KeyValueCollection actionsParameters, KeyValueCollection userData, KeyValueCollection extensions,
             int timeout, string correlatorData);
+
+        // A supervisor: registered on the server for its place, it has the server report the
+        // interactions and agent states of the places it monitors, and may intrude on them.
+        IEnvelope<IInteraction> RegisterClientAsSupervisor(IClientChannel channel, IDevice place, KeyValueCollection extensions);
+        IEnvelope<IInteraction> UnregisterClientAsSupervisor(IClientChannel channel, IDevice place, KeyValueCollection extensions);
+        IEnvelope<IInteraction> StartPlaceReporting(IClientChannel channel, IDevice place, IDevice reportedPlace, KeyValueCollection extensions, string correlatorData);
+        IEnvelope<IInteraction> StopPlaceReporting(IClientChannel channel, IDevice place, IDevice reportedPlace, KeyValueCollection extensions, string correlatorData);
+        IEnvelope<IOpenMediaInteraction> IntrudeInteraction(IClientChannel channel, IDevice place, string interactionId, Visibility visibility, KeyValueCollection extensions, int timeout);
+        IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IMonitoredInteraction>> handler);
+        IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IMonitoredInfo>> handler);
     }
 }

@@ -9,5 +9,6 @@ namespace Torravan.Enterprise.Services.Multimedia
     {
         public const MediaContentType OpenMedia = MediaContentType.Multimedia;
         public const MediaContentType Email = MediaContentType.Multimedia;
+        public const MediaContentType WebCallback = MediaContentType.Multimedia;
     }
 }

@@ -122,7 +122,7 @@ namespace Torravan.Enterprise.Services
             }
             if (interaction == null && !answers) return;
             if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
-            var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
+            var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, state == ContextStateType.Created ? ReasonTypes.Created : ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
             if (msg.Name == "EventError")
             {
                 // The server's error code and text tell the callers why.
@@ -155,6 +155,7 @@ namespace Torravan.Enterprise.Services
                     case "email": interaction = new EmailInteraction(places); break;
                     case "chat": interaction = new ChatInteraction(places); break;
                     case "sms": interaction = new SmsInteraction(places); break;
+                    case "webcallback": interaction = new Torravan.Enterprise.Interaction.CallbackInteraction(places); break;
                     default: interaction = new OpenMediaInteraction(places); break;
                 }
                 Evaluate<IInteraction>(interaction);
@@ -355,6 +356,84 @@ namespace Torravan.Enterprise.Services
             made.ActiveChannel = channel;
             lock (m_interactions) m_interactions.Add(made);
             return new Envelope<IOpenMediaInteraction>(made, answer.Header);
+        }
+
+        /// <summary>
+        /// Registers the place's client as supervisor. The interaction server has no request of its
+        /// own for it: the client registers again, under the place's name.
+        /// </summary>
+        public IEnvelope<IInteraction> RegisterClientAsSupervisor(IClientChannel channel, IDevice place, KeyValueCollection extensions)
+        {
+            var request = Platform.OpenMedia.Protocols.InteractionServer.Requests.RequestRegisterClient.Create(InteractionClient.AgentApplication, place.Name);
+            if (extensions != null) request.Extension = extensions;
+            return AsInteraction(Ask(channel, null, request, Timeout.Infinite, null));
+        }
+
+        public IEnvelope<IInteraction> UnregisterClientAsSupervisor(IClientChannel channel, IDevice place, KeyValueCollection extensions)
+        {
+            return AsInteraction(Ask(channel, null, Platform.OpenMedia.Protocols.InteractionServer.Requests.RequestUnregisterClient.Create(0, extensions), Timeout.Infinite, null));
+        }
+
+        /// <summary>Has the server report the agent states and interactions of the reported place.</summary>
+        public IEnvelope<IInteraction> StartPlaceReporting(IClientChannel channel, IDevice place, IDevice reportedPlace, KeyValueCollection extensions, string correlatorData)
+        {
+            var request = Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement.RequestStartPlaceAgentStateReporting.Create(0, reportedPlace.Name, ((Core.Device.Device)reportedPlace).TenantID, extensions);
+            return AsInteraction(Ask(channel, null, request, Timeout.Infinite, correlatorData));
+        }
+
+        public IEnvelope<IInteraction> StopPlaceReporting(IClientChannel channel, IDevice place, IDevice reportedPlace, KeyValueCollection extensions, string correlatorData)
+        {
+            var request = Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement.RequestStopPlaceAgentStateReporting.Create(0, reportedPlace.Name, ((Core.Device.Device)reportedPlace).TenantID, extensions);
+            return AsInteraction(Ask(channel, null, request, Timeout.Infinite, correlatorData));
+        }
+
+        /// <summary>The place joins the interaction: coaching, muted (monitoring) or in conference.</summary>
+        public IEnvelope<IOpenMediaInteraction> IntrudeInteraction(IClientChannel channel, IDevice place, string interactionId, Visibility visibility, KeyValueCollection extensions, int timeout)
+        {
+            var mode = visibility == Visibility.Coach ? VisibilityMode.Coach : visibility == Visibility.Mute ? VisibilityMode.Monitor : VisibilityMode.Conference;
+            return Ask(channel, GetInteractions(interactionId).FirstOrDefault(), RequestIntrude.Create(0, extensions, mode, interactionId), timeout, null);
+        }
+
+        private static IEnvelope<IInteraction> AsInteraction(IEnvelope<IOpenMediaInteraction> answer)
+        {
+            return answer != null ? new Envelope<IInteraction>(answer.Body, answer.Header) : null;
+        }
+
+        private readonly Dictionary<Tuple<IClientChannel, Delegate>, Action<IEnvelope<IRequest>>> m_reportHandlers = new Dictionary<Tuple<IClientChannel, Delegate>, Action<IEnvelope<IRequest>>>();
+
+        /// <summary>The handler gets the interactions the channel's server events name (once, however often registered).</summary>
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IMonitoredInteraction>> handler)
+        {
+            return Report(channel, handler, "Interaction", m => new MonitoredInteraction(m));
+        }
+
+        /// <summary>The handler gets the agents the channel's server events name (once, however often registered).</summary>
+        public IOpenMediaService RegisterEvents(IClientChannel channel, Action<IEnvelope<IMonitoredInfo>> handler)
+        {
+            return Report(channel, handler, "AgentDescription", m => new MonitoredInfo(m));
+        }
+
+        private IOpenMediaService Report<T>(IClientChannel channel, Action<IEnvelope<T>> handler, string attribute, Func<IMessage, T> body)
+        {
+            var key = Tuple.Create(channel, (Delegate)handler);
+            // The handler gets the events in order, off the channel's receiving thread: it may wait
+            // for the server's answer to a request of its own.
+            var queue = System.Threading.Tasks.Task.FromResult(0) as System.Threading.Tasks.Task;
+            Action<IEnvelope<IRequest>> forward = e =>
+            {
+                var context = e.Header.CurrentContext;
+                if (context == null || context.msg == null || !context.msg.Contains(attribute)) return;
+                var header = new Header(new PayLoadContext(context.msg, context.RawRequest, ContextStateType.Updated, ReasonTypes.None), ServiceName, FQName, e.Header.CorrelatorData);
+                var envelope = new Envelope<T>(e.Body, body(context.msg), header);
+                lock (key) queue = queue.ContinueWith(t => handler(envelope));
+            };
+            lock (m_reportHandlers)
+            {
+                if (m_reportHandlers.ContainsKey(key)) return this;
+                m_reportHandlers[key] = forward;
+            }
+            MultimediaRequest.Listen(channel, forward);
+            return this;
         }
 
         private readonly Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IOpenMediaInteraction>>> m_handlers = new Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IOpenMediaInteraction>>>();

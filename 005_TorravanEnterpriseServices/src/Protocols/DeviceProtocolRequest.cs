@@ -10,7 +10,13 @@ namespace Torravan.Enterprise.Protocols
     {
         public static IEnterpriseProtocol CreateCommands(string name)
         {
-            return new SwitchMedia(name, MediaType.Voice, null).Add(new TServerDeviceProtocol().CreateCommands());
+            return CreateCommands(name, MediaType.Voice);
+        }
+
+        /// <summary>The same requests on a channel of the given media.</summary>
+        public static IEnterpriseProtocol CreateCommands(string name, MediaType mediaType)
+        {
+            return new SwitchMedia(name, mediaType, null).Add(new TServerDeviceProtocol().CreateCommands());
         }
     }
 }

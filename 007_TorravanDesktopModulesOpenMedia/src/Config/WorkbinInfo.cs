@@ -325,7 +325,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Config
         {
             // The definition read from the server is preferred over the configured type, and the
             // queue is marked valid again.
-            if (this.Type != online.Type)
+            if (this.Type != (WorkbinType)online.Type)
             {
                 log.DebugFormat("WorkbinTypeConflict IW->{0} IxnSrv->{1} in configuration. using online information ...", this.Type.ToString(), online.Type.ToString());
                 this.Type = (WorkbinType) online.Type;

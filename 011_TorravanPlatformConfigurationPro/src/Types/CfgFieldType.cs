@@ -34,6 +34,7 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGFTEmailSubject = 29,
         CFGFTEmailTemplateID = 30,
         CFGFTSwitchID = 31,
-        CFGFTMaxFieldType = 32
+        CFGFTMaxFieldType = 32,
+        CFGFTProcessed = 33
     };
 }

@@ -161,7 +161,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
             // If context not null, create new action based on context
             if (contextDictionary != null)
             {
-                if (target == ActionTarget.RoutingBased)
+                if (target == ActionTarget.RoutingBase)
                 {
                     // The callback action is offered only when the task permission is granted;
                     // otherwise an empty list is returned even for a valid target.
@@ -173,7 +173,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                         IMediaVoice mediaVoice = GetVoiceMedia();
 
                         // Determine if the workflow "AddCallback" can be accessible from the current selected contact phone number
-                        RoutingBasedTarget routingBaseTargetInfo = RoutingBasedTarget.display;
+                        RoutingBasedTarget routingBaseTargetInfo = RoutingBasedTarget.Display;
                         // A missing or mistyped TargetType leaves the default display value, which
                         // matches neither branch below and so offers no action.
                         if (contextDictionary.ContainsKey("TargetType"))
@@ -192,7 +192,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                         // Test if asked target is a ContactChoice, or a UniqueProperty Target (FreePhone)
 
                         // ContactChoice case
-                        if (routingBaseTargetInfo == RoutingBasedTarget.contactPhoneNumber)
+                        if (routingBaseTargetInfo == RoutingBasedTarget.ContactNumber)
                         {
                             // A contact target qualifies as soon as any contact in the list is
                             // named PhoneNumber; the attribute loop only runs that check once per
@@ -228,7 +228,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                             }
                         }
                         // UniqueProperty case
-                        else if (routingBaseTargetInfo == RoutingBasedTarget.phoneNumber)
+                        else if (routingBaseTargetInfo == RoutingBasedTarget.PhoneNumber)
                         {
                             // A free phone number qualifies only if its display name matches the
                             // configured phone number expression; a null or non-string value fails
@@ -265,8 +265,8 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                             action.IsPossible = true;
                             action.PossibleTarget = new[]
                                                 {
-                                                    RoutingBasedTarget.phoneNumber,
-                                                    RoutingBasedTarget.contactPhoneNumber
+                                                    RoutingBasedTarget.PhoneNumber,
+                                                    RoutingBasedTarget.ContactNumber
                                                 };
                             action.RoutingBaseAction = "AddNewCallback";
                             // The command chain is looked up by name when the action runs, so a
@@ -317,7 +317,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                                         }
                                     }
 
-                                    if (routingBaseTargetInfo == RoutingBasedTarget.contactPhoneNumber || routingBaseTargetInfo == RoutingBasedTarget.phoneNumber)
+                                    if (routingBaseTargetInfo == RoutingBasedTarget.ContactNumber || routingBaseTargetInfo == RoutingBasedTarget.PhoneNumber)
                                     {
                                         // Target is ok, continue
                                         if (contextDictionary.ContainsKey("AdditionalTargetInformation") && log.IsDebugEnabled)
@@ -337,7 +337,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                                     }
 
                                     // Retrieve also contactId (if Target is a ContactPhoneNumber), to fix issue with multiple contacts in the same team
-                                    if (routingBaseTargetInfo == RoutingBasedTarget.contactPhoneNumber || routingBaseTargetInfo == RoutingBasedTarget.phoneNumber)
+                                    if (routingBaseTargetInfo == RoutingBasedTarget.ContactNumber || routingBaseTargetInfo == RoutingBasedTarget.PhoneNumber)
                                     {
                                         // The TargetId is copied into UserData as ContactId so the
                                         // chain can tell apart contacts that share a phone number

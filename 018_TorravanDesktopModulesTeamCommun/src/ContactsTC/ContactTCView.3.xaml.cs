@@ -530,7 +530,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     ACDQueue acdQueue = objTC as ACDQueue;
                     if (acdQueue != null)
                     {
-                        acdQueue.PresenceStatus = ObjectStatisticPresenceStatus.None;
+                        acdQueue.PresenceStatus = ObjectStatisticPresenceStatus.Undefined;
                         acdQueue.PresenceText = "";
                     }
                     // This check is not chained to the queue check above. Both run for any object
@@ -538,7 +538,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     RoutingPoint routingPoint = objTC as RoutingPoint;
                     if (routingPoint != null)
                     {
-                        routingPoint.PresenceStatus = ObjectStatisticPresenceStatus.None;
+                        routingPoint.PresenceStatus = ObjectStatisticPresenceStatus.Undefined;
                         routingPoint.PresenceText = "";
                     }
                 }

@@ -271,7 +271,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     if (GetInteraction() != null)
                     {
                         interactionType = InteractionCurrent.Type;
-                        if (TCActionTarget == ActionTarget.Management)
+                        if (ActionTarget.Management.Equals(TCActionTarget))
                         {
                             interactionType = "";
                         }
@@ -281,8 +281,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         // Only an id is known here. For these two targets the type stays empty and
                         // the wildcard path is used; for any other target, only a Popup target
                         // sets a type.
-                        if (TCActionTarget == ActionTarget.InteractionSummaries ||
-                            TCActionTarget == ActionTarget.InteractionQueues)
+                        if (ActionTarget.InteractionSummaries.Equals(TCActionTarget) ||
+                            ActionTarget.InteractionQueues.Equals(TCActionTarget))
                         {
                             interactionType = "";
                         }
@@ -291,7 +291,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     {
                         TCActionTarget = ActionTarget.MainMenu;
                     }
-                    else if (TCActionTarget == ActionTarget.Popup)
+                    else if (ActionTarget.Popup.Equals(TCActionTarget))
                     {
                         interactionType = "InteractionSearch"; 
                     }
@@ -332,7 +332,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     // Contact is tested first and IAgentTC near the end.
                     if (oContact != null)
                     {
-                        targetType = RoutingBasedTarget.TypeContact;
+                        targetType = RoutingBasedTarget.Contact;
 
                         // attached data
                         if (oContact.TeamComDataContacts != null && oContact.TeamComDataContacts.Count != 0)
@@ -342,7 +342,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                             dir["AdditionalTargetInformation"] = routingBaseInformation;
                         }
   
-                        if (TCActionTarget == ActionTarget.Popup)
+                        if (ActionTarget.Popup.Equals(TCActionTarget))
                         {
                             // Add throws if ContextI already holds these keys; only TargetType and
                             // AdditionalTargetInformation use the indexer and overwrite.
@@ -355,24 +355,24 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
                     else if (oSkill != null)
                     {
-                        targetType = RoutingBasedTarget.TypeSkill;
+                        targetType = RoutingBasedTarget.Skill;
                     }
                     else if (oAgentGroup != null)
                     {
-                        targetType = RoutingBasedTarget.TypeAgentGroup;
+                        targetType = RoutingBasedTarget.AgentGroup;
                         dir.Add("TargetValue", oAgentGroup.Name);
                     }
                     else if (oacdQueue != null)
                     {
-                        targetType = RoutingBasedTarget.TypeACDQueue;
+                        targetType = RoutingBasedTarget.ACDQueue;
                     }
                     else if (routingQ != null)
                     {
-                        targetType = RoutingBasedTarget.TypeInteractionQueue;
+                        targetType = RoutingBasedTarget.InteractionQueue;
                     }
                     else if (oRoutingPoint != null)
                     {
-                        targetType = RoutingBasedTarget.TypeRoutingPoint;
+                        targetType = RoutingBasedTarget.RoutingPoint;
                     }
                     else if (oAgentTC != null)
                     {
@@ -381,15 +381,15 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         // implementation throws InvalidCastException.
                         dir.Add("AvailableMedia", ((Agent) oAgentTC).AvailableMediaForConsultationCall);
                         dir.Add("AgentName", GetAgentName(oAgentTC));
-                        if (TCActionTarget == ActionTarget.Popup)
+                        if (ActionTarget.Popup.Equals(TCActionTarget))
                         {
                             dir.Add("Dbids", new string[] { oAgentTC.Id});
                         }
-                        targetType = RoutingBasedTarget.TypeAgent;
+                        targetType = RoutingBasedTarget.Agent;
                     }
                     else if (oExternalTC != null)
                     {
-                        targetType = RoutingBasedTarget.TypeExternal;
+                        targetType = RoutingBasedTarget.External;
                     }
                     else
                     {

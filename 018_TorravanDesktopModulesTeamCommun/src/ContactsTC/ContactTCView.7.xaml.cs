@@ -659,7 +659,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 												owner = Application.Current.MainWindow;
 											var mbxres = IWMessageBoxView.Show(owner, LanguageDictionary.Current.Translate<string>("TeamCommunicator.RoutingBaseAction.Message", "Text"),
 												LanguageDictionary.Current.Translate<string>("TeamCommunicator.RoutingBaseAction.MessageCaption", "Text"),
-												IWMessageBoxButtons.NoYes, MessageBoxIcon.None);
+												IWMessageBoxButtons.YesNo, MessageBoxIcon.None);
 
 											// Answering Yes cancels the action and returns focus
 											// to the search box; No lets the action proceed.

@@ -489,7 +489,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 			else if (externalTC != null)
 			{
 				// External target
-				type = RoutingBasedTarget.ExternalTarget;
+				type = RoutingBasedTarget.External;
 
 				if (externalTC.Informations != null)
 				{

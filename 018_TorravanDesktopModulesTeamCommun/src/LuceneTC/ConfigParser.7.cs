@@ -17,6 +17,7 @@ using System.Xml.Linq;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Platform.Commons.Collections;

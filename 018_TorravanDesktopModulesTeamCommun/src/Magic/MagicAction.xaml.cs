@@ -14,7 +14,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.Magic
     /// </summary>
     public partial class MagicAction : UserControl
     {
-        public static readonly DependencyProperty MagicModeProperty = DependencyProperty.Register("MagicMode", typeof(MagicMode), typeof(MagicAction), new UIPropertyMetadata(MagicMode.Normal));
+        public static readonly DependencyProperty MagicModeProperty = DependencyProperty.Register("MagicMode", typeof(MagicMode), typeof(MagicAction), new UIPropertyMetadata(MagicMode.None));
         /// <summary>
         /// Source is a localization key, not a path. A null or empty key hides the control.
         /// </summary>

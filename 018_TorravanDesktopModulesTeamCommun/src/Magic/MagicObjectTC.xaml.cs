@@ -15,7 +15,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.Magic
             "MagicMode",
             typeof(MagicMode),
             typeof(MagicObjectTC),
-            new UIPropertyMetadata(MagicMode.Color));
+            new UIPropertyMetadata(MagicMode.BindingForeground));
         public MagicMode MagicMode
         {
             get { return (MagicMode)GetValue(MagicModeProperty); }

@@ -111,7 +111,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
 
                     // Sets the flag only. Recovery waits until a later event finds an in-service
                     // media that is the same object as the one used to start monitoring.
-                    if (teamLeadMediaVoice != null && teamLeadMediaVoice.MediaState != null && teamLeadMediaVoice.MediaState.State == Desktop.Modules.Core.Model.Agents.Status.Down)
+                    if (teamLeadMediaVoice != null && teamLeadMediaVoice.MediaState != null && teamLeadMediaVoice.MediaState.State == Desktop.Modules.Core.Model.Agents.Status.OutOfService)
                     {
                         isSIPServerDown = true;
                     }
@@ -134,7 +134,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                     // Down state is read from the cached chatMedia, not from the freshly found
                     // media. GetChatMedia only returns available media, so a down media is not
                     // expected to be returned here.
-                    if (chatMedia != null && chatMedia.MediaState != null && chatMedia.MediaState.State == Desktop.Modules.Core.Model.Agents.Status.Down)
+                    if (chatMedia != null && chatMedia.MediaState != null && chatMedia.MediaState.State == Desktop.Modules.Core.Model.Agents.Status.OutOfService)
                     {
                         isIxnServerDown = true;
                     }
@@ -490,7 +490,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
 
             Torravan.Enterprise.Model.Device.IDevice device = DeviceService.CreateDevice(destination, configurationService.WorkingTenantName, Torravan.Enterprise.Model.Device.DeviceType.ACDQueue);
 
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection data = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+            Torravan.Platform.Commons.Collections.KeyValueCollection data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 
             string mode = "";
             string scope = "";
@@ -591,7 +591,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                 return false;
             }
 
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection data = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+            Torravan.Platform.Commons.Collections.KeyValueCollection data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 
             data.Add(MONITOR_MODE, CONNECT);
             data.Add(MONITOR_SCOPE, CALL);
@@ -637,7 +637,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
         {
             log.Debug("SwitchToCoach Voice");
 
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection data = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+            Torravan.Platform.Commons.Collections.KeyValueCollection data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 
             data.Add(MONITOR_MODE, COACH);
             data.Add(MONITOR_SCOPE, AGENT);
@@ -792,10 +792,10 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
 
             if (MonitorService != null && mediaVoice != null)
             {
-                Torravan.Enterprise.Commons.Collections.KeyValueCollection data = null;
+                Torravan.Platform.Commons.Collections.KeyValueCollection data = null;
                 if (!String.IsNullOrEmpty(location) && !String.IsNullOrEmpty(mediaVoice.SwitchName) && !location.Equals(mediaVoice.SwitchName, StringComparison.Ordinal))
                 {
-                    data = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                    data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                     data.Add(LOCATION, location);
                 }
 
@@ -1245,7 +1245,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
             {
                 IEnvelope<Enterprise.Model.Interaction.IOpenMediaInteraction> envelope;
 
-                Torravan.Enterprise.Commons.Collections.KeyValueCollection accessReady = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+                Torravan.Platform.Commons.Collections.KeyValueCollection accessReady = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                 accessReady.Add("IW_SUPERVISOR_INTRUSION", "true");
                 Torravan.Enterprise.Model.ComponentModel.Visibility vi = Visibility.Connect;
 

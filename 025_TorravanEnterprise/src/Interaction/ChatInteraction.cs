@@ -21,7 +21,7 @@ namespace Torravan.Enterprise.Interaction
     public bool SessionAlive { get; set; }
     public override bool IsOnline { get { return SessionAlive; } }
     public bool IsConnected { get { return IsOnline && UserId != null; } }
-    public DateTime? SessionStartDate { get; set; }
+    public DateTime SessionStartDate { get; set; }
     public ICollection<IChatEvent> Transcript { get; } = new SafeICollection<IChatEvent>();
   }
 }

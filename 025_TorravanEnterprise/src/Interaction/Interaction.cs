@@ -34,6 +34,12 @@ namespace Torravan.Enterprise.Interaction
   [Serializable]
   public class InteractionType : IInteractionType
   {
+    public InteractionType(MediaContentType mediaType, MediaDirectionType direction, bool? isInternal, string subtype, string subMediaType)
+      : this(mediaType, direction, isInternal, subtype)
+    {
+      SubMediaType = subMediaType;
+    }
+
     public InteractionType(MediaContentType mediaType, MediaDirectionType direction, bool? isInternal = null, string subtype = null)
     {
       Internal = isInternal;
@@ -317,7 +323,14 @@ namespace Torravan.Enterprise.Interaction
 
     public string MediaType { get { return Property("InteractionMediatype"); } }
     public string InteractionSubtype { get { return Property("InteractionSubtype"); } }
-    public string ParentID { get { return Property("InteractionParentInteractionId"); } }
+    public string ParentID { get { return Property("InteractionParentInteractionId"); } set { Properties["InteractionParentInteractionId"] = value; } }
+    /// <summary>The server's type of the interaction (its "InteractionType" property).</summary>
+    public string InteractionType { get { return Property("InteractionType"); } }
+    /// <summary>The id another system gave the interaction.</summary>
+    public string ExternalID { get { return GetAttributeInteraction("ExternalId") as string; } }
+    public int TimeShift { get { return GetAttributeInteraction("TimeShift") as int? ?? 0; } }
+    /// <summary>The user data key of the contact the interaction belongs to.</summary>
+    public const string INTERACTION_CONTACTID = "ContactId";
     public string AgentId { get { return Property("InteractionAgentId"); } }
     public string PlaceId { get { return Property("InteractionPlaceId"); } }
     string IOpenMediaInteraction.Queue { get { return Property("InteractionQueue"); } }

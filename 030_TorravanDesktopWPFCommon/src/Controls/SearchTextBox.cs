@@ -22,6 +22,12 @@ namespace Torravan.Desktop.WPFCommon.Controls
             set { SetValue(LabelTextProperty, value); }
         }
 
+        /// <summary>
+        /// False while the box shows the text of a search already made: Enter then clears it, as
+        /// Escape does, and the box is back in its search state.
+        /// </summary>
+        public bool RegularStateSearch { get; set; } = true;
+
         public event RoutedEventHandler Search
         {
             add { AddHandler(SearchEvent, value); }
@@ -38,7 +44,9 @@ namespace Torravan.Desktop.WPFCommon.Controls
         {
             if (e.Key == Key.Enter || e.Key == Key.Escape)
             {
-                RaiseEvent(new RoutedEventArgs(e.Key == Key.Enter ? SearchEvent : ClearEvent, this));
+                bool search = e.Key == Key.Enter && RegularStateSearch;
+                if (!search) RegularStateSearch = true;
+                RaiseEvent(new RoutedEventArgs(search ? SearchEvent : ClearEvent, this));
                 e.Handled = true;
                 return;
             }

@@ -88,6 +88,11 @@ namespace Torravan.Desktop.Modules.Windows.IWMessageBox
                         parent, null, message, buttons, icon);
         }
 
+        public static IWMessageBoxResult Show(Window parent, string message, IWMessageBoxButtons buttons)
+        {
+            return Show(parent, message, buttons, MessageBoxIcon.None);
+        }
+
         public static IWMessageBoxResult Show(IUnityContainer container, IViewManager viewManager, Window parent, string message, IWMessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return Show(container, viewManager, parent, null, message, buttons, icon);

@@ -86,6 +86,10 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
         Itemplate,
         Ribbon,
         ToolTip,
-        WindowIcon
+        WindowIcon,
+        InteractionMediaIconSourceCaseHistory,
+        LogList,
+        DesktopIcon,
+        BundleHeader
     }
 }

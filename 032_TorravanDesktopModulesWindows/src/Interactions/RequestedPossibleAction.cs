@@ -122,7 +122,24 @@ namespace Torravan.Desktop.Modules.Windows.Interactions
         Dial,
         Party,
         QueuePartyMenu,
-        ToolBar
+        ToolBar,
+        CONSULT,
+        CallToAdd,
+        Case,
+        ConsultationInteraction,
+        Email,
+        InteractionQueues,
+        InteractionSearchClickButton,
+        InteractionSummaries,
+        InteractionViewSearch,
+        Interactions,
+        MainMenu,
+        Management,
+        Popup,
+        TeamCommunicatorManualDial,
+        TransferToAgentFromWorkbin,
+        TransferToEmailAddress,
+        TransferToGroupFromWorkbin
     }
 
     /// <summary>

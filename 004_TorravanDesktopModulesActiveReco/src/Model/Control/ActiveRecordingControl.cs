@@ -106,7 +106,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Control
                             // Register returns the channel to use from here on. The handler is
                             // attached to that channel's protocol, and Deinitialize and the
                             // unsubscribe callback unregister by its name.
-                            IxnChannel = channelManager.Register(IxnChannel.Name, Constants.AciveRecordingScreen);
+                            IxnChannel = channelManager.Register(IxnChannel.Name, Constants.ActiveRecordingScreen);
 
                             IxnProtocol = IxnChannel.Protocol;
                             log.Debug("OMActiveRecording: Setup UserEvent listener");
@@ -270,7 +270,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Control
                 if (channelManager != null)
                 {
                     log.Debug("OMActiveRecording: Close ProxyChannel \"AciveRecordingScreen\"");
-                    channelManager.Unregister(IxnChannel.Name, Constants.AciveRecordingScreen);
+                    channelManager.Unregister(IxnChannel.Name, Constants.ActiveRecordingScreen);
 
                 }
             }

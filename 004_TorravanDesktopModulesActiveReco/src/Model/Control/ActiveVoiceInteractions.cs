@@ -9,15 +9,8 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.WPFCommon;
 
-using Torravan.Enterprise.Commands;
-using Torravan.Enterprise.Events;
 using Torravan.Enterprise.Model.Interaction;
-using Torravan.Enterprise.Messaging;
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Interaction.Support;
-using Torravan.Enterprise.Services.VoiceInteraction;
-using Torravan.Enterprise.Services.Workspace;
-using Torravan.Enterprise.Core.Services.Workspace;
 
 using System.Windows.Threading;
 using Torravan.Desktop.Modules.Voice;
@@ -215,7 +208,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Control
 
                 // Finished calls are dropped after their last event has been handled, which also
                 // unsubscribes the handler.
-                if (i.State == InteractionStateType.Released || i.State == InteractionStateType.Terminated || i.State == InteractionStateType.Rejected || i.State == InteractionStateType.MessageArrived)
+                if (i.State == InteractionStateType.Release || i.State == InteractionStateType.Terminated || i.State == InteractionStateType.Rejected || i.State == InteractionStateType.MessageArrived)
                 {
                     log.DebugFormat("[ActiveRecording] Interaction {0} removing due to state {1} ({2} interaction remaining active)", i.InteractionId, i.State.ToString(), activeInteractions.Count);
                     Remove(i);

@@ -4,8 +4,6 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using System.ComponentModel;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Enterprise.Model.Notification;
-using Torravan.Enterprise.Model.Notification.DataModel;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;

@@ -354,13 +354,13 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
                         {
                             foreach (Torravan.Desktop.Modules.Voice.Model.Interactions.Party item in voice.Parties)
                             {
-                                if (item.PartyInfoType == Torravan.Enterprise.Model.Interaction.PartyInfoType.Outbound &&
+                                if (item.PartyInfoType == Torravan.Enterprise.Model.Interaction.PartyInfoType.Target &&
                                     false == voice.UserData.ContainsKey(ActiveRecordingOptions.Default.ActiveRecordingAttachToOutbound))
                                 {
                                     voice.SetAttachedData(ActiveRecordingOptions.Default.ActiveRecordingAttachToOutbound, mediaVoice.LoginId);
                                 }
 
-                                if (item.PartyInfoType == Torravan.Enterprise.Model.Interaction.PartyInfoType.Inbound &&
+                                if (item.PartyInfoType == Torravan.Enterprise.Model.Interaction.PartyInfoType.Connected &&
                                     false == voice.UserData.ContainsKey(ActiveRecordingOptions.Default.ActiveRecordingAttachToInbound))
                                 {
                                     voice.SetAttachedData(ActiveRecordingOptions.Default.ActiveRecordingAttachToInbound, mediaVoice.LoginId);

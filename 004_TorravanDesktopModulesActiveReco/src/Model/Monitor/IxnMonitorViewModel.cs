@@ -20,6 +20,7 @@ using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using System.Windows;
 using Torravan.Desktop.Modules.ActiveRecording.Model;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 
 namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
 {
@@ -269,7 +270,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
             if (null != e &&
                 null != e.ESDKInteraction &&
                 null != e.ESDKInteraction.Header &&
-                ContextStateType.Completed == e.ESDKInteraction.Header.CurrentContext.ContextState)
+                ContextStateType.Complete == e.ESDKInteraction.Header.CurrentContext.ContextState)
             {
                 return;
             }

@@ -12,7 +12,6 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 using Torravan.Enterprise.Model.Channel;
-using Torravan.Enterprise.Model.Notification;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Model.Interaction;
 
@@ -383,7 +382,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
         /// </summary>
         public void Load()
         {
-            if (this.Interaction.EntrepriseInteractionCurrent.Profile == ProfileType.Consultation && this.Interaction.Media.IsSIPMedia && !this.IsConsultRecordingPermitted)
+            if (this.Interaction.EntrepriseInteractionCurrent.Profile == ProfileType.Consult && this.Interaction.Media.IsSIPMedia && !this.IsConsultRecordingPermitted)
             {
                 log.Debug("[ActiveRecording]SIP monitor Is not loaded because Recording is not permitted on SIPServer side see \"TServer/record-consult-calls\" option of SIPSeverr...");
                 return;
@@ -402,7 +401,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
         /// </summary>
         private void setState()
         {
-            Torravan.Enterprise.Commons.Collections.KeyValueCollection kvaData = interaction.GetAllAttachedData();
+            Torravan.Platform.Commons.Collections.KeyValueCollection kvaData = interaction.GetAllAttachedData();
             // A value that is not a string also yields null here and is treated like an absent
             // key.
             String temp = kvaData["GSIP_RECORD"] as String;
@@ -480,7 +479,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
                 if ((e.ESDKInteraction != null) && (e.ESDKInteraction.Header != null) && (e.ESDKInteraction.Header.CurrentContext != null))
                 {
                     // Handle Events
-                    if (e.ESDKInteraction.Header.CurrentContext.ContextState != ContextStateType.Completed &&
+                    if (e.ESDKInteraction.Header.CurrentContext.ContextState != ContextStateType.Complete &&
                           Core.CoreOptions.Default.IsActiveRecordingEvent(e.ESDKInteraction.Header.CurrentContext.msg.Id))
                     {
                         // Set the recording state dependant of the UserData "Key":"GSIP_RECORD"

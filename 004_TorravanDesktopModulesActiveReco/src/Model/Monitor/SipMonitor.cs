@@ -11,7 +11,6 @@ using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core;
 using Torravan.Desktop.Modules.Core.Model;
-using Torravan.Desktop.Modules.Core.Model.Session;
 using Torravan.Desktop.Modules.Voice.Model.Agents;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
 using Torravan.Desktop.WPFCommon;

@@ -49,7 +49,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
         {
             // Only open-media items are handled; every other media type returns null so another
             // extension can build it.
-            if (tsp.Body.IdType.MediaType == (MediaType)(int)MediaTypes.OpenMedia)
+            if (tsp.Body.IdType.MediaType == MediaType.OpenMedia)
             {
                 if (Extensions == null)
                 {
@@ -165,7 +165,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
         {
             IInteractionOpenMedia interaction = null;
 
-            if (interactionType.MediaType.Equals((MediaType)(int)MediaTypes.OpenMedia))
+            if (interactionType.MediaType.Equals(MediaType.OpenMedia))
             {
 				if (Extensions == null)
 				{
@@ -211,7 +211,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
         {
             IInteractionOpenMedia interaction = null;
 
-            if (interactionType.MediaType.Equals((MediaType)(int)MediaTypes.OpenMedia))
+            if (interactionType.MediaType.Equals(MediaType.OpenMedia))
             {
 				if (Extensions == null)
 				{

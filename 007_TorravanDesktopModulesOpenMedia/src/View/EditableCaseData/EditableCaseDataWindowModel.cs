@@ -201,7 +201,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.EditableCaseData
             // A null list counts as valid.
             if (this.ListOfCaseData != null)
             {
-                bool valid = caseDataHelper.IsCaseDataListValid(this.ListOfCaseData);
+                bool valid = caseDataHelper.IsCaseDataListValid(new[] { this.ListOfCaseData });
 
                 if (log.IsDebugEnabled)
                     log.DebugFormat("EditableCaseDataWindowModel::IsCaseDataListValid: {0}", valid);

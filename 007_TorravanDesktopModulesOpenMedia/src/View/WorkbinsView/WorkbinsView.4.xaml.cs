@@ -756,14 +756,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 				{
 					if (wbInteraction.RawContent != null && wbInteraction.RawContent.ContainsKey("IW_EmailCreatedFromResendAction"))
 					{
-						var sResendEmail = wbInteraction.RawContent.GetValue("IW_EmailCreatedFromResendAction", null) as string;
+						var sResendEmail = wbInteraction.RawContent.GetAsString("IW_EmailCreatedFromResendAction");
 						// The flags are set only when the stored marker equals this item's own id.
 						if (!string.IsNullOrEmpty(sResendEmail) && wbInteraction.Id != null && sResendEmail == wbInteraction.Id)
 						{
 							parameters.Add("isCreatedFromResendAction", "true");
 						}
 
-						var sForwardEmail = wbInteraction.RawContent.GetValue("IW_EmailCreatedFromInLineForwardAction", null) as string;
+						var sForwardEmail = wbInteraction.RawContent.GetAsString("IW_EmailCreatedFromInLineForwardAction");
 						if (!string.IsNullOrEmpty(sForwardEmail) && wbInteraction.Id != null && sForwardEmail == wbInteraction.Id)
 						{
 							parameters.Add("isCreatedFromInLineForwardAction", "true");

@@ -14,6 +14,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 
 namespace Torravan.Desktop.Modules.GMECallback.Model.Interactions

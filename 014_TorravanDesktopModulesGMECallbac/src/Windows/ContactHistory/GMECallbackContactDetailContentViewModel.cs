@@ -12,6 +12,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.ContactHistory
     using Microsoft.Practices.Unity;
     using Torravan.Desktop.Modules.Core.Utils.Interaction;
     using Torravan.Platform.Commons.Collections;
+    using Torravan.Enterprise.Commons.Collections;
     using Torravan.Desktop.Modules.Windows.Views.Common;
 
     /// <summary>

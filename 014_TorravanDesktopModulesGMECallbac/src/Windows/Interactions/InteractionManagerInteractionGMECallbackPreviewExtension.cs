@@ -39,7 +39,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions
 			// we check if its the creation of a synced Interaction
 			if (tsp.Header != null
 				&& tsp.Header.CurrentContext != null
-				&& tsp.Header.CurrentContext.ContextState == ContextStateType.ContextState_created)
+				&& tsp.Header.CurrentContext.ContextState == ContextStateType.Created)
 			{
 				var interactionManager = container.Resolve<IInteractionManager>();
 
@@ -76,7 +76,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions
 			IInteraction interaction = null;
 
 			// GMECallbackPreview extension
-			if ((interactionType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MediaContentType_Voice)
+			if ((interactionType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Voice)
 				&& interactionType.Subtype == "GMECallbackPreview")
 			{
 				interaction = container.Resolve<InteractionGMECallbackPreview>();
@@ -93,7 +93,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions
 		/// </summary>
 		public IInteraction CreateInteraction(IInteractionType interactionType, Object context)
 		{
-			if ((interactionType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.MediaContentType_Voice)
+			if ((interactionType.MediaType == Torravan.Enterprise.Model.Interaction.MediaContentType.Voice)
 				&& interactionType.Subtype == "GMECallbackPreview")
 			{
 				var interaction = container.Resolve<InteractionGMECallbackPreview>();

@@ -341,7 +341,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
 			{
 				// Undoes the subscription made in UpdateFromInteraction when the contact had not
 				// yet been attached.
-				this.Interaction.UserData.CollectionChanged -= this.InteractionUserData_CollectionChanged;
+				((INotifyCollectionChanged)this.Interaction.UserData).CollectionChanged -= this.InteractionUserData_CollectionChanged;
 			}
 			this.CleanCallbackTypes();
 			this.CleanPhoneNumbers();
@@ -506,7 +506,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
             log.Debug("[.GMECallback.Reschedule.] " + interaction + " updateFromInteraction... Interaction.IsCallFromGMECallback()... Interaction.UserData == NULL !!");
           } else if (!Interaction.UserData.ContainsKey("Contact.Object")) {
             log.Debug("[.GMECallback.Reschedule.] " + interaction + " updateFromInteraction... Interaction.IsCallFromGMECallback()... !Interaction.UserData.ContainsKey(InteractionUserData.ContactObject) !!");
-            Interaction.UserData.CollectionChanged += this.InteractionUserData_CollectionChanged;
+            ((INotifyCollectionChanged)Interaction.UserData).CollectionChanged += this.InteractionUserData_CollectionChanged;
           }
 
         }

@@ -195,7 +195,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallbackContainer
             // event.
             if (e.ClickCount == 2)
             {
-                if (this.ResizeMode != ResizeMode.NoResize)
+                if (this.ResizeMode != System.Windows.ResizeMode.NoResize)
                 {
                     CustomWindowCommands.MaximizeWindow.Execute(null);
                 }

@@ -413,7 +413,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Toaster
         {
             ResetAutoCloseTimer();
 
-            toasterController.RemoveToaster(this.FindParent<Window>() as IToasterWindow);
+            toasterController.RemoveToaster(ToolsWindow.FindParent<Window>(this) as IToasterWindow);
 
             // Stop Toaster Sound
             if (songRinging != null)

@@ -441,6 +441,17 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
         }
 
         /// <summary>
+        /// The number can be called while no call is in progress, the callback is not declined and
+        /// the agent has voice capacity; it can be marked done once no call is in progress and a
+        /// call was made, or it was declined or rescheduled.
+        /// </summary>
+        private void UpdatePossibles(bool callMade, bool declineMade)
+        {
+            IsItPossibleToCallNumber = !callMade && !declineMade && agent != null && agent.HasMediaCapacity("voice");
+            IsItPossibleToMarkDone = !callMade && (nbCallMade > 0 || declineMade || IsRescheduled);
+        }
+
+        /// <summary>
         /// Links or unlinks the outgoing voice call. Passing the same value, including null twice,
         /// is ignored, so the call counter is not bumped twice for one call.
         /// </summary>
@@ -582,7 +593,7 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
 
             // Common Case dummy party
             dummyParty = new CallbackDummyParty();
-            dummyParty.Visibility = Visibility.Display;
+            dummyParty.Visibility = Visibility.Visible;
             // This fixed name is replaced with a unique one in AddDummyParty.
             dummyParty.Name = "DummyParty";
             dummyParty.RelatedInteraction = this;
@@ -680,7 +691,7 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
 
                 // auto answer management
                 if ((EntrepriseInteractionCurrent.State == InteractionStateType.PresentedIn) &&
-                    (((tsp.Header.CurrentContext.Reason & ContextReason.OnCreate) == ContextReason.OnCreate) || (tsp.Header.CurrentContext.ContextState == ContextStateType.Alerting)))
+                    (((tsp.Header.CurrentContext.Reason & ReasonTypes.Created) == ReasonTypes.Created) || (tsp.Header.CurrentContext.ContextState == ContextStateType.THIS_ALERTING)))
                 {
                     // Options are nulled by Release; they are rebuilt here, with the defaults as a
                     // last resort.
@@ -720,7 +731,7 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
                     case InteractionStateType.None:
                     case InteractionStateType.Pending:
                     case InteractionStateType.Completed:
-                    case InteractionStateType.Cancelled:
+                    case InteractionStateType.Canceled:
                         {
                             IsIdle = true;
                             break;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Commands;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
@@ -275,7 +276,7 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
                 var commandInteractionOpenMediaContext = new Torravan.Desktop.Modules.OpenMedia.Model.Interactions.InteractionOpenMedia.CommandInteractionOpenMediaContext()
                 {
                     State = Torravan.Enterprise.Model.Interaction.InteractionStateType.Completed,
-                    Command = Torravan.Desktop.Modules.OpenMedia.Model.Interactions.InteractionOpenMedia.CommandInteractionOpenMediaContextCommand.MarkDoneInteractionContext,
+                    Command = Torravan.Desktop.Modules.OpenMedia.Model.Interactions.InteractionOpenMedia.CommandInteractionOpenMediaContextCommand.CloseInteraction,
                     Redundancy = 2
                 };
                 // The context is merged into any correlator data the caller passed in. The

@@ -129,7 +129,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.History
             {
                 if (interactionContent.InteractionAttributes.AllAttributes != null)
                 {
-                    var callbackAttributes = interactionContent.InteractionAttributes.AllAttributes.ConvertToEnterpriseKeyValueCollection();
+                    var callbackAttributes = Torravan.Enterprise.Commons.Collections.KeyValueCollectionHelper.ConvertToEnterpriseKeyValueCollection(interactionContent.InteractionAttributes.AllAttributes);
 
                     this.ListOfCaseData = CallbackHelper.GetCallbackInformationToDisplay(callbackAttributes);
 

@@ -132,7 +132,7 @@ namespace Torravan.Desktop.Modules.StandardResponse.Windows.DimSize
 				double panelWidth = 0;
 				double panelHeight = 0;
 
-				CalcPanel(item_GPS, ref panelWidth, ref panelHeight);
+				CalcPanel(item_GPS, out panelWidth, out panelHeight);
 
 				max_width = ToolSize.GetTheGreatestMinSize(new System.Collections.Generic.List<double>() { max_width, panelWidth });
 				sum_height += panelHeight;

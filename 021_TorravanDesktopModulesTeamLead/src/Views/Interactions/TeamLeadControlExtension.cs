@@ -26,6 +26,7 @@ using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Enterprise.Services.Model;
 using Torravan.Desktop.Infrastructure;
+using IInteraction = Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction;
 using Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView;
 
 namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
@@ -1282,7 +1283,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
                         if (!canNotMonitorVoice && availableMediaForSelectedTarget.Contains("voice"))
                         {
                             IRoutingBasedVoice rbGlobal = container.Resolve<IRoutingBasedVoice>();
-                            canMonitorVoice = rbGlobal.GetAgentCallNumber(ref destinationDN, ref location, ref agentEntity, mediaVoice, null, employeeId, null, "voice", null);
+                            canMonitorVoice = rbGlobal.GetAgentCallNumber(out destinationDN, out location, out agentEntity, mediaVoice, null, employeeId, null, "voice", null);
                         }
                     }
                 }
@@ -1330,11 +1331,11 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
                         if (status.MediaStatuses.ContainsKey(key))
                         {
                             IMonitorMediaStatus vsMedia = status.MediaStatuses[key];
-                            // Active, Dialing, Held and PendingConference count as a live voice
-                            // call. Only a live call enables the manual "monitor/coach current
-                            // voice" entries further down.
-                            activeVoiceInteraction = (vsMedia.Status == MediaStatus.Active) || (vsMedia.Status == MediaStatus.Dialing) ||
-                                (vsMedia.Status == MediaStatus.Held) || (vsMedia.Status == MediaStatus.PendingConference);
+                            // A call talking in, out (dialing included) or engaged (held,
+                            // consulting) counts as a live voice call. Only a live call enables
+                            // the manual "monitor/coach current voice" entries further down.
+                            activeVoiceInteraction = (vsMedia.Status == MediaStatus.TalkingInbound) || (vsMedia.Status == MediaStatus.TalkingOutbound) ||
+                                (vsMedia.Status == MediaStatus.Engaged);
                         }
                     }
                 }

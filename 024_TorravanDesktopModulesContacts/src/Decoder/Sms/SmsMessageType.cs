@@ -18,6 +18,11 @@ namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
         /// <summary>
         /// Customer left the conversation
         /// </summary>
-        ClientLeft = 2
+        ClientLeft = 2,
+
+        /// <summary>
+        /// A sticker (an image the messenger sends instead of text)
+        /// </summary>
+        Sticker = 3
     }
 }

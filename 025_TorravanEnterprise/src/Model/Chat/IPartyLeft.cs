@@ -6,6 +6,7 @@ namespace Torravan.Enterprise.Model.Chat
 	public interface IPartyLeft : IChatEvent
 	{
 		string AskerId { get; }
-		string Reason { get; }
+		/// <summary>Why it left: the chat server's "ReasonCode" and "ReasonText".</summary>
+		Torravan.Platform.Commons.Collections.KeyValueCollection Reason { get; }
 	}
 }

@@ -8,7 +8,8 @@ namespace Torravan.Enterprise.Model.Contact
 		string Id { get; }
 		string Name { get; }
 		string MimeType { get; }
-		int Size { get; }
+		string Description { get; }
+		int? Size { get; }
 		byte[] Content { get; }
 	}
 }

@@ -44,5 +44,7 @@ namespace Torravan.Enterprise.Model.Device
 		DeviceID,
 		Media,
 		ACDQueue,
+		DN,
+		UserDefined
 	}
 }

@@ -13,7 +13,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		string UserId { get; }
 		/// <summary>Whether the agent is in the session (joined, and the session alive).</summary>
 		bool IsConnected { get; }
-		DateTime? SessionStartDate { get; }
+		DateTime SessionStartDate { get; }
 		ICollection<IChatEvent> Transcript { get; }
 	}
 }

@@ -215,5 +215,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		KeyValueCollection AttachedDataInformation { get; }
 		/// <summary>The interaction server property of that name.</summary>
 		object GetAttributeInteraction(string name);
+
+		/// <summary>The time shift the interaction was recorded with.</summary>
+		int TimeShift { get; }
 	}
 }

@@ -26,6 +26,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// </summary>
 		[EnumMember()]
 		PresentedIn = 1,
+		// The open-media name of the state an interaction server invite gives.
+		Inviting = PresentedIn,
 		/// <summary>
 		/// Presence indicator for outgoing calls (when call,in error progress, areld).
 		/// </summary>
@@ -37,6 +39,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// </summary>
 		[EnumMember()]
 		Connected = 3,
+		// The open-media name of the state an accepted invite gives.
+		Accepted = Connected,
 		/// <summary>
 		/// The interaction connection to the caller has been placed on Hold, typically by the called person's Device.
 		/// </summary>
@@ -121,13 +125,11 @@ namespace Torravan.Enterprise.Model.Interaction
 		Outgoing,
 		Waiting,
 		Wrapup,
-		Inviting,
 		Notify,
 		TransferConnect,
 		ConfConnect,
 		Closed,
 		Aborted,
-		Accepted,
 		AgentReportStatisticsEvent,
 		Answered,
 		BeingRouted,
@@ -199,6 +201,12 @@ namespace Torravan.Enterprise.Model.Interaction
 		NotImportantTerminated,
 		TimedOut,
 		Revoked,
-		Declined
+		Declined,
+		ISTILlegal,
+		ISTNever,
+		Pending,
+		ConnectedReserved,
+		OfferingReserved,
+		Inactive
 	}
 }

@@ -48,5 +48,9 @@ namespace Torravan.Enterprise.Model.Interaction
 		OneStepConferenceCall,
 		OneStepOutboundConferenceCall,
 		Transfer,
+		ConsultationConference,
+		ConsultationConsult,
+		ConsultationTransfer,
+		wrapup
 	}
 }

@@ -1,11 +1,12 @@
 namespace Torravan.Enterprise.Model.Interaction
 {
 	/// <summary>
-	/// Whose a workbin is: an agent's, a place's, or a group's of either.
+	/// Whose a workbin is: an agent's, a place's, or a group's of either (numbered as the
+	/// interaction server numbers them).
 	/// </summary>
 	public enum WorkbinType
 	{
-		Agent,
+		Agent = 1,
 		Place,
 		PlaceGroup,
 		Group,

@@ -17,7 +17,6 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.Outbound.Model.DisplayFormat;
 using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure.Configuration;

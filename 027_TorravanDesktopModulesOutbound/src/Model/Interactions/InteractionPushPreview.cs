@@ -518,7 +518,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
 
                 // maybe update the auto answer timer duration
 
-                if (EntrepriseInteractionCurrent.State == InteractionStateType.Incoming)
+                if (EntrepriseInteractionCurrent.State == InteractionStateType.PresentedIn)
                 {
                     // Falls back to the default options when no contextual instance can be
                     // created.

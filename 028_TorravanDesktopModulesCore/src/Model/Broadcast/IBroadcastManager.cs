@@ -31,6 +31,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Broadcast
         /// Important Priority
         /// </summary>
         Important,
+        /// <summary>
+        /// Immediate Priority
+        /// </summary>
+        Immediate,
     };
     #endregion
 

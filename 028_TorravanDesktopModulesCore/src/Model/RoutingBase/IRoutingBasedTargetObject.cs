@@ -118,6 +118,11 @@ namespace Torravan.Desktop.Modules.Core.Model.RoutingBase
         Registrar,
         Team,
         User,
-        Query
+        Query,
+        Display,
+        Call,
+        DefaultRing,
+        Unknown,
+        InvalidTarget
     }
 }

@@ -907,7 +907,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
             break;
           }
 
-          if (mainInteraction != null && mainInteraction.PersonIdsOnEventInvite.Contains(party.PersonId))
+          if (mainInteraction != null && mainInteraction.PersonIdsOnEventInvite.Contains(((IChatParty)party).PersonId))
           {
             isOtherParty = true;
             break;

@@ -7,6 +7,7 @@ using Torravan.Desktop.Modules.Core.Utils.Interaction;
 using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.OpenMedia.Model.Workbins;

@@ -19,6 +19,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using PSAgent = Torravan.Platform.Commons.Protocols.ChannelState;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email

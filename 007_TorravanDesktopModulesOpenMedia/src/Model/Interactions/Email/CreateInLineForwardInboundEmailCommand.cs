@@ -143,7 +143,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     if (attachments != null)
                     {
                         context = container.Resolve<IContextManager>().AddContext(context, "AttachmentsContext", attachments);
-                        context = container.Resolve<IContextManager>().AddContext(context, "AttachmentsDataSourceTypeContext", Torravan.Enterprise.Services.DataSourceType.DataBase);
+                        context = container.Resolve<IContextManager>().AddContext(context, "AttachmentsDataSourceTypeContext", Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.DataBase);
                         log.Debug("[.Email.InLineFwd.] CreateInLineForwardInboundEmailCommand : Add AttachmentsContext to ContextManager... to call MakeEmail with correlatorData...");
                     }
 #region UserDataManagement

@@ -153,7 +153,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                     // Only a state above Ok counts as failure; a null envelope or header passes as
                     // success.
-                    if (envelope != null && envelope.Header != null && envelope.Header.State > ResponseState.Ok)
+                    if (envelope != null && envelope.Header != null && envelope.Header.State > MessageState.Ok)
                     {
                         log.Error("CreateNewOutboundEmailCommand MakeEmail failed !");
                         return true;

@@ -116,7 +116,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 IInteraction ix = null;
                 if (checkArchive)
                 {
-                    ix = contactService.GetInteractionContent(channel, inboundEmailId, Torravan.Enterprise.Services.DataSourceType.Archive);
+                    ix = contactService.GetInteractionContent(channel, inboundEmailId, Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive);
                 }
                 else
                 {
@@ -268,7 +268,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                     // Only a state above Ok aborts the chain; a null envelope is not treated as
                     // failure.
-                    if (envelope != null && envelope.Header != null && envelope.Header.State > ResponseState.Ok)
+                    if (envelope != null && envelope.Header != null && envelope.Header.State > MessageState.Ok)
                     {
                         log.Error("CreateResendOutboundEmailCommand MakeEmail failed !");
                         return true;

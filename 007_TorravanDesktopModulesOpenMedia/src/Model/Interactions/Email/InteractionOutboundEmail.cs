@@ -650,7 +650,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     // to StopProcessing. That way the stop happens after the pull, and the
                     // disposition and attached data are passed along.
                     if (silentWorkflowEmailContext != null
-                        && tsp.Header.State == Torravan.Enterprise.Model.Interaction.InteractionStateType.Held//==>Requested
+                        && tsp.Header.State == (int)Torravan.Enterprise.Model.Interaction.InteractionStateType.Held//==>Requested
                         && silentWorkflowEmailContext.Command == SilentWorkflowEmailCommand.InboundStopProcessing)
                     {
                         if(string.IsNullOrEmpty(silentWorkflowEmailContext.DispositionCodeToSet))

@@ -20,6 +20,7 @@ using Torravan.Enterprise.Commons.Collections;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Enterprise.Model.Interaction;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Windows;

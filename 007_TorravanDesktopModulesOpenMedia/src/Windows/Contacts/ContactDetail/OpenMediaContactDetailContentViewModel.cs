@@ -322,7 +322,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
 
                 // Remove the embedded images from the attachment list
                 var embeddedImagesDocumentIds = container.Resolve<IAttachmentsInfoHelper>().GetEmbeddedImagesDocumentId(ixnCnt);
-                foreach (var attachment in ixnCnt.Attachments)
+                foreach (Attachment attachment in ixnCnt.Attachments)
                 {
                     if (!embeddedImagesDocumentIds.Contains(attachment.DocumentId))
                     {

@@ -263,7 +263,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                 // Copy the related parties while holding their SyncRoot, then scan the copy
                 // outside the lock, so the lock is held only for the copy and not for the scan
                 // below.
-                lock (bundleParty.RelatedInteractionParties.SyncRoot)
+                lock (((ICollection)bundleParty.RelatedInteractionParties).SyncRoot)
                 {
                     arrayParties = new IInteractionParty[bundleParty.RelatedInteractionParties.Count];
                     bundleParty.RelatedInteractionParties.CopyTo(arrayParties, 0);

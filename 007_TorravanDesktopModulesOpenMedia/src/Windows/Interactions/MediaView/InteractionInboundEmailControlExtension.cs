@@ -1079,7 +1079,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                                         // source. The plain overload is used for the main store.
                                         if (dataSourceType.Equals("Archive"))
                                         {
-                                            interaction = contactService.GetInteractionContent(channel, interactionId, Torravan.Enterprise.Services.DataSourceType.Archive);
+                                            interaction = contactService.GetInteractionContent(channel, interactionId, Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive);
                                         }
                                         else
                                         {

@@ -922,7 +922,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
 
                                 Torravan.Enterprise.Model.Interaction.IInteraction mediaInteraction = null;
                                 if (dataSourceType.Equals("Archive")) {
-                                    mediaInteraction = contactService.GetInteractionContent(channel, interactionId, Torravan.Enterprise.Services.DataSourceType.Archive);
+                                    mediaInteraction = contactService.GetInteractionContent(channel, interactionId, Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType.Archive);
                                 } else {
                                     mediaInteraction = contactService.GetInteractionContent(channel, interactionId);
                                 }

@@ -108,7 +108,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackDisp
 			if (Model.Interaction != null)
 			{
 				Model.Interaction.PropertyChanged += interaction_PropertyChanged;
-				Model.Interaction.ViewData.CollectionChanged += InteractionViewData_CollectionChanged;
+				((INotifyCollectionChanged)Model.Interaction.ViewData).CollectionChanged += InteractionViewData_CollectionChanged;
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackDisp
 			if (Model.Interaction != null)
 			{
 				Model.Interaction.PropertyChanged -= interaction_PropertyChanged;
-				Model.Interaction.ViewData.CollectionChanged -= InteractionViewData_CollectionChanged;
+				((INotifyCollectionChanged)Model.Interaction.ViewData).CollectionChanged -= InteractionViewData_CollectionChanged;
 			}
 		}
 

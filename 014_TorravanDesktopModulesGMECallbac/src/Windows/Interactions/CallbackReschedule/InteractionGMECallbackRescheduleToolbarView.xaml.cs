@@ -185,7 +185,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
 
 			theParameters.Add("Button", this.buttonNewGMECallback);
 
-			Torravan.Platform.Commons.Collections.KeyValueCollection userData = new Torravan.Enterprise.Commons.Collections.KeyValueCollection();
+			Torravan.Platform.Commons.Collections.KeyValueCollection userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 			// Carries the case and bundle ids of the current interaction to the new callback as
 			// user data.
 			userData.Add("IW_CaseUid", this.Model.Interaction.CaseId);

@@ -280,7 +280,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
             // Unsubscribe to events...
             if (Interaction != null && Interaction.UserData != null)
             {
-                Interaction.UserData.CollectionChanged -= InteractionUserData_CollectionChanged;
+                ((INotifyCollectionChanged)Interaction.UserData).CollectionChanged -= InteractionUserData_CollectionChanged;
             }
 
             if (Interaction != null)
@@ -324,7 +324,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
                         else if (!Interaction.UserData.ContainsKey("Contact.Object"))
                         {
                             log.Debug("[.GMECallback.Reschedule.] " + Interaction + " updateFromInteraction... Interaction.IsCallFromGMECallback()... !Interaction.UserData.ContainsKey(InteractionUserData.ContactObject) !!");
-                            Interaction.UserData.CollectionChanged += new NotifyCollectionChangedEventHandler(InteractionUserData_CollectionChanged);
+                            ((INotifyCollectionChanged)Interaction.UserData).CollectionChanged += new NotifyCollectionChangedEventHandler(InteractionUserData_CollectionChanged);
                         }
                     }
 

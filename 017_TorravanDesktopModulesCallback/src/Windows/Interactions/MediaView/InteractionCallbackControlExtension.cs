@@ -282,7 +282,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
                     key = "State.Interaction.Ended";
                     break;
 
-                case InteractionStateType.Abandoned:
+                case InteractionStateType.Abandonned:
                     // The key is spelled "Abandonned" and must match the localization dictionary
                     // entry exactly as written.
                     key = "State.Interaction.Abandonned";
@@ -292,11 +292,11 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
                     key = "State.Interaction.Redirected";
                     break;
 
-                case InteractionStateType.WaitingInQueue:
+                case InteractionStateType.Queued:
                     key = "State.Interaction.Queued";
                     break;
 
-                case InteractionStateType.ConnectedUnrecoverable:
+                case InteractionStateType.Dropped:
                     key = "State.Interaction.Dropped";
                     break;
 

@@ -39,7 +39,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
             IInteractionOpenMedia result = null;
             // An interaction is created only when the media type is web callback and the service
             // lists the sub-media type. Otherwise null is returned.
-            if (interactionType.MediaType == SelrebexMediaType.WebCallback)
+            if (interactionType.MediaType == Enterprise.Services.Multimedia.MediaType.WebCallback)
             {
                 // Any failure while checking the sub-media type or resolving the interaction is
                 // swallowed and null is returned.
@@ -62,7 +62,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
         {
             // Same checks as the overload above, but without the catch, so exceptions reach the
             // caller. The context argument is not used.
-            if (interactionType.MediaType == SelrebexMediaType.WebCallback)
+            if (interactionType.MediaType == Enterprise.Services.Multimedia.MediaType.WebCallback)
             {
                 if (this.callbackService.CallbackMediaTypes.Contains(interactionType.SubMediaType))
                 {

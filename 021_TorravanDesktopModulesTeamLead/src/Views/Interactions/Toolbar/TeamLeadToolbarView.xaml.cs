@@ -14,7 +14,6 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.Toolbar
 	using Torravan.Desktop.Infrastructure.Inputs;
 	using Torravan.Desktop.Infrastructure.ViewManager;
 	using Torravan.Desktop.Modules.Core.Model.Interactions;
-	using Torravan.Desktop.Modules.Windows.Views.Base;
 	using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 	using Torravan.Desktop.WPFCommon;
 

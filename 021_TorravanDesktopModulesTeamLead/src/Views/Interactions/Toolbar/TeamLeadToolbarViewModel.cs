@@ -13,7 +13,6 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat;
 using Torravan.Desktop.Modules.Voice.Model.Interactions;
-using Torravan.Desktop.Modules.Core.SessionManagement;
 using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar;
 

@@ -20,7 +20,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
         TabWindow,
         Undefined,
         Dockable,
-        Flatable
+        Flatable,
+        CustomLayout,
+        History,
+        SimpleContainer
     }
 
 }

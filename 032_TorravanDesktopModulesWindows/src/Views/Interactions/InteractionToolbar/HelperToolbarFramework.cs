@@ -20,7 +20,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.InteractionToolbar
         /// <param name="context"></param>
         /// <param name="buttonStyle"></param>
         /// <returns>return true if the button style is available</returns>
-        public static bool SetButtonStyle(IDictionary<string, object> context, IButtonStyle buttonStyle)
+        public static bool SetButtonStyle(this IDictionary<string, object> context, IButtonStyle buttonStyle)
         {
             // Initialisation detection
             if (context == null)

@@ -432,7 +432,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 					// Detach the Contact.Id waiter set up in GetPageModeHistoric.
 					if (notifyCollectionChangedEventHandler != null)
 					{
-						Interaction.UserData.CollectionChanged -= notifyCollectionChangedEventHandler;
+						((INotifyCollectionChanged)Interaction.UserData).CollectionChanged -= notifyCollectionChangedEventHandler;
 					}
 
 					// idChainOfCommand is still null here if no history request was ever sent.
@@ -559,7 +559,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 								}
 							};
 
-							Interaction.UserData.CollectionChanged += notifyCollectionChangedEventHandler;
+							((INotifyCollectionChanged)Interaction.UserData).CollectionChanged += notifyCollectionChangedEventHandler;
 						}
 					}
 					else

@@ -41,8 +41,8 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.Callb
         void SaveParametersBeforeClose();
 
         /// <summary>
-        /// Returns whether the reschedule succeeded; the out value carries the phone number that
-        /// was used.
+        /// Returns true when the reschedule failed (the reschedule command then stops); the out
+        /// value carries the phone number that was used.
         /// </summary>
         bool RescheduleCallback(out string rescheduledPhoneNumber);
 

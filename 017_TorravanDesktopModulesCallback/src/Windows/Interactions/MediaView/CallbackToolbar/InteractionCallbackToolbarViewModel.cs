@@ -224,7 +224,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.Callb
           // data.
           if (!string.IsNullOrEmpty(contactUUID))
           {
-            dictionary.Add("RoutingBaseVoiceContext", new RoutingBaseVoiceContext() { State = InteractionStateType.Ready, ContactId = contactUUID, Command = RoutingBaseVoiceContextCommand.Select });
+            dictionary.Add("RoutingBaseVoiceContext", new RoutingBaseVoiceContext() { State = InteractionStateType.Ready, ContactId = contactUUID, Command = RoutingBaseVoiceContextCommand.EvaluteContactParty });
           }
           // These assignments use the indexer, so they overwrite any attached-data entries with
           // the same keys that were copied above.

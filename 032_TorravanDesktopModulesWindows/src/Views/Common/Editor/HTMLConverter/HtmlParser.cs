@@ -9,7 +9,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor.HTMLConverter
     /// Reads HTML, even loosely written, into an "html" XML element: tags become elements with
     /// their attributes, text becomes text; an unclosed tag ends with its parent.
     /// </summary>
-    internal static class HtmlParser
+    public static class HtmlParser
     {
         private static readonly HashSet<string> EmptyTags = new HashSet<string> { "br", "hr", "img", "input", "meta", "link", "col", "area", "base", "param" };
 

@@ -42,6 +42,7 @@ using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Platform.Commons.Logging;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
@@ -270,7 +271,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                     {
                         interactionOpenMedia.PropertyChanged += interactionOpenMedia_PropertyChanged;
                         interactionOpenMedia.InteractionEvent += interactionChat_InteractionEvent;
-                        interactionOpenMedia.UserData.CollectionChanged += UserData_CollectionChanged;
+                        ((INotifyCollectionChanged)interactionOpenMedia.UserData).CollectionChanged += UserData_CollectionChanged;
 
                         (interactionOpenMedia as IInteractionChatCommon).ChatEvents.CollectionChanged += ChatEvents_CollectionChanged;
 
@@ -560,7 +561,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                 }
                 interactionOpenMedia.PropertyChanged -= interactionOpenMedia_PropertyChanged;
                 Interaction.InteractionEvent -= interactionChat_InteractionEvent;
-                Interaction.UserData.CollectionChanged -= UserData_CollectionChanged;
+                ((INotifyCollectionChanged)Interaction.UserData).CollectionChanged -= UserData_CollectionChanged;
                 if (interactionOpenMedia is IInteractionChatCommon)
                 {
                     (interactionOpenMedia as IInteractionChatCommon).ChatEvents.CollectionChanged

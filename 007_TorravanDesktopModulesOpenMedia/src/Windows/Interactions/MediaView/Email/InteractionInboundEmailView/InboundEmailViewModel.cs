@@ -14,6 +14,7 @@ using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Model;
 using Torravan.Enterprise.Model.Contact;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Enterprise.Services.Multimedia;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Model.Agents;

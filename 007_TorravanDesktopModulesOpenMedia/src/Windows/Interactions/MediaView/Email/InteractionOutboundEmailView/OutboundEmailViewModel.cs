@@ -27,6 +27,7 @@ using Torravan.Enterprise.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
+using DataSourceType = Torravan.Platform.Contacts.Protocols.ContactServer.DataSourceType;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Microsoft.Practices.Unity;

@@ -598,7 +598,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Work
             }
         }
 
-        private ButtonStyle buttonStyle = null;
+        private ButtonStyle buttonStyle;
         #endregion
     }
 }

@@ -138,7 +138,20 @@ namespace Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes
         Agent = 1,
         Place = 2,
         PlaceGroup = 3,
-        AgentGroup = 4
+        AgentGroup = 4,
+        /// <summary>
+        /// The names the desktop's views give the kinds of workbin: an agent's own (personal)
+        /// workbin, a group's (team, shared) workbin; the current one and the media ones (chat,
+        /// email) are no owner type the server gives.
+        /// </summary>
+        PersonalWorkbin = Agent,
+        WB_PERSONAL = Agent,
+        WB_TYPE_PERSONAL = Agent,
+        TeamWorkbin = AgentGroup,
+        WB_SHARED = AgentGroup,
+        WB_TYPE_CURRENT = 5,
+        chat = 6,
+        email = 7
     }
 
 } //Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes

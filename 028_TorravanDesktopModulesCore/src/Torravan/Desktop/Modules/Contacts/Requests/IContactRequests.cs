@@ -12,7 +12,10 @@ namespace Torravan.Desktop.Modules.Contacts.Requests
     {
         Unknown,
         True,
-        False
+        False,
+        // The standard responses module reads the same states under these names.
+        Enabled = True,
+        Disabled = False
     }
 
     /// <summary>

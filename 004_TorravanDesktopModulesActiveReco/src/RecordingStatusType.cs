@@ -1,0 +1,12 @@
+namespace Torravan.Desktop.Modules.ActiveRecording
+{
+	/// <summary>
+	/// The recording state of one voice call, from its GSIP_RECORD attached data (-1: unknown).
+	/// </summary>
+	public enum RecordingStatusType
+	{
+		Recording = 0,
+		StopRecording = 1,
+		Paused = 2
+	}
+}

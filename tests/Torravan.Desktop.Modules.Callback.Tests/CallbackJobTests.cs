@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Modules.Callback.Model.Interactions;
+using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services;
+using Torravan.Enterprise.Services.Tests;
+using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.OpenMedia.Protocols;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Callback.Tests
+{
+  /// <summary>
+  /// The middle layer on an interaction server stand-in, its callback service registered on the
+  /// multimedia channel as the module's IWCallbackService registers it; made once, before the
+  /// tests load the desktop assemblies (the service provider's scan fails under Mono after that).
+  /// </summary>
+  public sealed class MiddleLayer : IDisposable
+  {
+    public readonly InteractionServerStandIn Server = new InteractionServerStandIn();
+    public readonly EnterpriseServiceProvider Provider = new EnterpriseServiceProvider(null);
+    readonly BlockingCollection<ICallbackInteraction> offered = new BlockingCollection<ICallbackInteraction>();
+    readonly DuplexChannel client;
+    int ticket;
+
+    public MiddleLayer()
+    {
+      var channels = Provider.Resolve<IChannelService>("channelService");
+      channels.CreateChannel("media", new InteractionServerProtocol(Server.Endpoint) { ClientName = "agent", ClientType = InteractionClient.AgentApplication });
+      var channel = channels.GetChannel("media");
+      channels.Connect(channel, 10000);
+      var place = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("Place1", "Resources", DeviceType.Media);
+      Provider.Resolve<IOpenMediaService>("openmediaService").AddChannel(channel, place);
+      Provider.Resolve<ICallbackService>("callbackService").RegisterEvents(channel, e =>
+      {
+        if (e.Header.CurrentContext.ContextState == ContextStateType.Created) offered.Add(e.Body);
+      });
+      Assert.True(Server.Clients.TryTake(out client, 10000));
+    }
+
+    /// <summary>The server offers the place a web callback with these "WCB_" data.</summary>
+    public ICallbackInteraction Offer(string id, string number, int attempts)
+    {
+      var data = new KeyValueCollection();
+      data.Add("WCB_CUSTOMER_NUMBER", number);
+      data.Add("WCB_TYPE", 2);
+      data.Add("WCB_ATTEMPTS", attempts);
+      data.Add("WCB_TIME_SHIFT", 0);
+      data.Add("WCB_START_TIME", "2026-12-14 10:00:00");
+      data.Add("WCB_END_TIME", "2026-12-14 11:00:00");
+      EventInvite invite = EventInvite.Create();
+      invite.TicketId = ++ticket;
+      invite.Interaction = InteractionProperties.Create();
+      invite.Interaction.InteractionId = id;
+      invite.Interaction.InteractionMediatype = "webcallback";
+      invite.Interaction.InteractionUserData = data;
+      client.Send(invite);
+      ICallbackInteraction callback;
+      Assert.True(offered.TryTake(out callback, 10000));
+      Assert.Equal(id, callback.Id);
+      return callback;
+    }
+
+    public void Drain() { IMessage m; while (Server.Requests.TryTake(out m)) { } }
+
+    public void Dispose()
+    {
+      Provider.Dispose();
+      Server.Dispose();
+    }
+  }
+
+  [CollectionDefinition("Callback")]
+  public class CallbackCollection : ICollectionFixture<MiddleLayer> { }
+
+  /// <summary>The module's callback commands, run as its chains run them, against the stand-in.</summary>
+  [Collection("Callback")]
+  public class CallbackJobTests
+  {
+    readonly MiddleLayer middle;
+    readonly IUnityContainer container;
+
+    public CallbackJobTests(MiddleLayer middle)
+    {
+      this.middle = middle;
+      middle.Drain();
+      container = Fixtures.CreateContainer(new Dictionary<string, object>
+      {
+        { CallbackOptions.CallbackCompleteQueueKey, "cb-done" }, { CallbackOptions.CallbackInformationContentKey, "PhoneNumber,Type" }
+      });
+      CallbackOptions.CreateInstance(container.Resolve<IConfigManager>());
+      container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
+      container.RegisterInstance(Holder.Of<IConfigurationService>(new Dictionary<string, object>()));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
+    }
+
+    // Signatures name no desktop type: the test discovery would load the desktop assemblies before the middle layer is made.
+    bool Run(string command, object interaction)
+    {
+      var type = Type.GetType("Torravan.Desktop.Modules.Callback.Model.Interactions." + command + ", Torravan.Desktop.Modules.Callback", true);
+      return ((IElementOfCommand)container.Resolve(type)).Execute(new Dictionary<string, object> { { "CommandParameter", interaction } }, null);
+    }
+
+    static object Desktop(ICallbackInteraction callback, Dictionary<string, object> values = null)
+    {
+      values = values ?? new Dictionary<string, object>();
+      values["EntrepriseCallbackInteractionCurrent"] = callback;
+      return Holder.Of<IInteractionCallback>(values);
+    }
+
+    // A callback the server offers is shown with the number, type and window of its web callback
+    // (the rows CallbackHelper shows are WPF case data: they are built from these properties).
+    [Fact]
+    public void OfferedCallbackIsShownWithItsNumberTypeAndWindow()
+    {
+      var callback = middle.Offer("itx-cb1", "5551234", 1);
+      Assert.Equal("5551234", callback.CbPhoneNumber);
+      Assert.Equal(CallbackType.Scheduled, callback.CbType);
+
+      // CallbackProperties is internal to the module: reached by name.
+      var properties = Type.GetType("Torravan.Desktop.Modules.Callback.Windows.CallbackProperties, Torravan.Desktop.Modules.Callback", true);
+      var shown = Activator.CreateInstance(properties, callback.AttachedDataInformation);
+
+      Assert.Equal("5551234", properties.GetProperty("WcbCustomerNumber").GetValue(shown));
+      Assert.Equal(CallbackType.Scheduled, properties.GetProperty("WcbType").GetValue(shown));
+      Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), properties.GetProperty("WcbStartTime").GetValue(shown));
+    }
+
+    // Marking a callback done records the agent's disposition as its result, then places it in the complete queue.
+    [Fact]
+    public void MarkDoneRecordsTheDispositionAndPlacesTheCallbackInTheCompleteQueue()
+    {
+      var callback = middle.Offer("itx-cb2", "5551234", 1);
+      var answered = Holder.Of<IDispositionCodeValue>(new Dictionary<string, object> { { "Name", "Answered" } });
+      var disposition = Holder.Of<IDispositionCode>(new Dictionary<string, object> { { "SelectedDispositionCodeValue", answered } });
+
+      Assert.False(Run("MarkProcessedInteractionCallbackCommand", Desktop(callback, new Dictionary<string, object> { { "DispositionCode", disposition } })));
+
+      var saved = middle.Server.Next();
+      Assert.Equal("RequestChangeProperties", saved.Name);
+      Assert.Equal("Answered", ((KeyValueCollection)saved["ChangedProperties"])["WCB_RESULT"]);
+      var queued = middle.Server.Next();
+      Assert.Equal("RequestPlaceInQueue", queued.Name);
+      Assert.Equal("cb-done", queued["Queue"]);
+    }
+
+    // A rescheduled callback is not also marked processed: the chain goes on and nothing is sent.
+    [Fact]
+    public void RescheduledCallbackIsNotMarkedProcessed()
+    {
+      var callback = middle.Offer("itx-cb3", "5551234", 1);
+
+      Assert.False(Run("MarkProcessedInteractionCallbackCommand", Desktop(callback, new Dictionary<string, object> { { "IsRescheduled", true } })));
+
+      Assert.Equal(0, middle.Server.Requests.Count);
+    }
+
+    // The call to the customer starts a customer session, which the server counts as an attempt.
+    [Fact]
+    public void CustomerSessionStartedFromTheCallbackCountsAnAttempt()
+    {
+      var callback = middle.Offer("itx-cb4", "5551234", 1);
+
+      Assert.False(Run("ActiveCustomerSessionInteractionCallbackCommand", Desktop(callback)));
+
+      var saved = middle.Server.Next();
+      Assert.Equal("RequestChangeProperties", saved.Name);
+      Assert.Equal(2, ((KeyValueCollection)saved["ChangedProperties"])["WCB_ATTEMPTS"]);
+    }
+
+    // A desktop interaction without its web callback stops the chain instead of sending anything.
+    [Fact]
+    public void CompletingASessionWithoutItsWebCallbackStopsTheChain()
+    {
+      Assert.True(Run("CompleteCustomerSessionInteractionCallbackCommand", Holder.Of<IInteractionCallback>(new Dictionary<string, object>())));
+
+      Assert.Equal(0, middle.Server.Requests.Count);
+    }
+  }
+}
