@@ -57,7 +57,7 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
 
       container = Fixtures.CreateContainer(new Dictionary<string, object> { { "callback.gms-url", url } });
       GMECallbackOptions.CreateInstance(container.Resolve<IConfigManager>());
-      var events = new EventAggregator();
+      var events = new Microsoft.Practices.Composite.Wpf.Events.EventAggregator();
       events.GetEvent<AlertEvent>().Subscribe(a => alerts.Add(a), true);
       container.RegisterInstance<IEventAggregator>(events);
       container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object>()));

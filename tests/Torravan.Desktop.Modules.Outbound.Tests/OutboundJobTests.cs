@@ -137,7 +137,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       events.GetEvent<AlertEvent>().Subscribe(alerts.Add);
       container.RegisterInstance<IEventAggregator>(events);
       var command = (IElementOfCommand)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Interactions.AddAndCallNewNumberOutboudRecordCommand, Torravan.Desktop.Modules.Outbound", true));
-      return command.Execute(new Dictionary<string, object> { { "CommandParameter", preview }, { "OutboundRecord", chain.Records.Single() },
+      return command.Execute(new Dictionary<string, object> { { "CommandParameter", preview }, { "OutboundRecord", chain.Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle) },
         { "NewPhoneNumber", "5559876" }, { "PhoneNumberSelectedType", PhoneType.MOBILE }, { "AlertSection", "AddOutboundRecordNumberErrorRegion" } }, null);
     }
 

@@ -28,11 +28,18 @@ namespace Torravan.Enterprise.Model.Interaction
 		PresentedIn = 1,
 		// The open-media name of the state an interaction server invite gives.
 		Inviting = PresentedIn,
+		// The voice name of the state EventRinging gives.
+		Ringing = PresentedIn,
+		// The open-media names of a presented (invited) interaction.
+		Offered = PresentedIn,
+		Presented = PresentedIn,
 		/// <summary>
 		/// Presence indicator for outgoing calls (when call,in error progress, areld).
 		/// </summary>
 		[EnumMember()]
 		PresentedOut = 2,
+		// The voice name of the state EventDialing gives.
+		Dialing = PresentedOut,
 
 		/// <summary>
 		/// The interaction is normally connected to both parties.
@@ -41,6 +48,9 @@ namespace Torravan.Enterprise.Model.Interaction
 		Connected = 3,
 		// The open-media name of the state an accepted invite gives.
 		Accepted = Connected,
+		// The names of the state EventEstablished gives.
+		Established = Connected,
+		Talking = Connected,
 		/// <summary>
 		/// The interaction connection to the caller has been placed on Hold, typically by the called person's Device.
 		/// </summary>
@@ -52,6 +62,10 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// </summary>
 		[EnumMember()]
 		Ended = 5,
+		// The names of the state EventReleased (or an open-media stop) gives.
+		Release = Ended,
+		Disconnected = Ended,
+		Terminated = Ended,
 
 		/// <summary>
 		/// The Interaction has been dropped by the called person's Device while it is, in New State.The Interaction has been presented to the call control object but not yet answered.
@@ -106,19 +120,14 @@ namespace Torravan.Enterprise.Model.Interaction
 		Created,
 		Failure,
 		OnHold,
-		Release,
 		Remove,
 		WaitingProcessing,
 		Paused,
 		InConversation,
 		InCall,
-		Ringing,
-		Dialing,
 		Alerting,
 		Connecting,
-		Disconnected,
 		PartyDisconnected,
-		Offered,
 		Finished,
 		Releasing,
 		Voided,
@@ -143,7 +152,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		DestroyRequest,
 		DialingHeld,
 		Done,
-		Established,
 		EstablishingOnHold,
 		HeldActive,
 		HeldAlerting,
@@ -183,7 +191,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		PendingReceive,
 		Planned,
 		Preempted,
-		Presented,
 		PreviewOutbound,
 		Ready,
 		Rejected,
@@ -194,8 +201,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		StartingIVR,
 		Stopped,
 		Suspended,
-		Talking,
-		Terminated,
 		TransferingConferencing,
 		HeldOffered,
 		NotImportantTerminated,

@@ -28,7 +28,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
 			this.container = container;
             // The callback service is resolved once here, so resolution failures surface when the
             // extension is constructed.
-            this.callbackService = container.Resolve<IWCallbackService>();
+            this.callbackService = container.Resolve<IIWCallbackService>();
 		}
         #endregion
 
