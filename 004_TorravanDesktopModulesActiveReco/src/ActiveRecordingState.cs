@@ -2,7 +2,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
 {
 	/// <summary>
 	/// Recording state codes of the recording control, as the SIP server's "on", "off" and
-	/// "paused" give them (-1: unknown).
+	/// "paused" give them.
 	/// </summary>
 	public enum ActiveRecordingState
 	{

@@ -1,7 +1,7 @@
 namespace Torravan.Desktop.Modules.ActiveRecording
 {
 	/// <summary>
-	/// The recording state of one voice call, from its GSIP_RECORD attached data (-1: unknown).
+	/// The recording state of one voice call, from its GSIP_RECORD attached data.
 	/// </summary>
 	public enum RecordingStatusType
 	{

@@ -1429,7 +1429,18 @@ namespace Torravan.Enterprise.Services
             string switchType = null;
             // pm stays null, so the channel is stored without a protocol manager.
             ProtocolManagementService pm = null;
-            CheckCreateChannel(name, protocolConfiguration, "IProtocolConfiguration");
+            if (disposed)
+            {
+                throw new ObjectDisposedException("m_Channels", "ChannelService has been disposed");
+            }
+            if (protocolConfiguration == null)
+            {
+                throw new ArgumentNullException("config", "IProtocolConfiguration cannot be null");
+            }
+            if (name == null)
+            {
+                throw new ArgumentNullException("name", "Channel name cannot be null");
+            }
             if (m_Channels != null)
             {
                 var key = protocolConfiguration.Name;
@@ -1516,7 +1527,32 @@ namespace Torravan.Enterprise.Services
                     }
                     if (channel != null)
                     {
-                        ListChannel(name, key, pm, channel, switchType);
+                        CheckSwitchPolicy(channel, switchType);
+                        if (Provider != null)
+                        {
+                            Provider.Evaluate(channel);
+                        }
+                        lock (m_Channels)
+                        {
+                            m_Channels.Add(name, pm);
+                        }
+                        lock (m_ChannelList)
+                        {
+                            m_ChannelList.Add(new KeyValuePair<string, IClientChannel>(key, channel));
+                        }
+                        WireEvents(channel);
+                        try
+                        {
+                            AssignProtocols(channel);
+                        }
+                        catch (FileLoadException ex)
+                        {
+                            if (m_Log != null)
+                            {
+                                m_Log.Error(string.Format(CultureInfo.InvariantCulture,
+                                                            "Cannot load file {0}", ex.FileName));
+                            }
+                        }
                     }
                 }
                 else
@@ -1536,7 +1572,18 @@ namespace Torravan.Enterprise.Services
         /// </summary>
         public IChannelManager CreateChannel(String name, IProtocolConfiguration2 protocolConfiguration)
         {
-            CheckCreateChannel(name, protocolConfiguration, "IProtocolConfiguration2");
+            if (disposed)
+            {
+                throw new ObjectDisposedException("m_Channels", "ChannelService has been disposed");
+            }
+            if (protocolConfiguration == null)
+            {
+                throw new ArgumentNullException("config", "IProtocolConfiguration2 cannot be null");
+            }
+            if (name == null)
+            {
+                throw new ArgumentNullException("name", "Channel name cannot be null");
+            }
             if (null != GetChannel(name))
             {
                 throw new ChannelException(3,
@@ -1584,47 +1631,17 @@ namespace Torravan.Enterprise.Services
             protocol.SetConnectionInvoker(new SingleThreadInvoker());
             protocol.Invoker = new SingleThreadInvoker();
             IClientChannel channel = new Torravan.Enterprise.Core.Channel(name, protocol, standby, Utils.GetSimpleSwitchPolicy(null, m_Log));
-            ListChannel(name, protocolConfiguration.Name, null, channel, null);
-            return this;
-        }
-
-        /// <summary>
-        /// The checks of the overloads that make a channel from a protocol configuration.
-        /// </summary>
-        private void CheckCreateChannel(String name, object protocolConfiguration, string configurationType)
-        {
-            if (disposed)
-            {
-                throw new ObjectDisposedException("m_Channels", "ChannelService has been disposed");
-            }
-            if (protocolConfiguration == null)
-            {
-                throw new ArgumentNullException("config", configurationType + " cannot be null");
-            }
-            if (name == null)
-            {
-                throw new ArgumentNullException("name", "Channel name cannot be null");
-            }
-        }
-
-        /// <summary>
-        /// Lists a channel made from a protocol configuration (under key, with its protocol
-        /// manager, built up by the container first), wires its events and assigns its protocols.
-        /// </summary>
-        private void ListChannel(String name, string key, ProtocolManagementService pm, IClientChannel channel, string switchType)
-        {
-            CheckSwitchPolicy(channel, switchType);
             if (Provider != null)
             {
                 Provider.Evaluate(channel);
             }
             lock (m_Channels)
             {
-                m_Channels.Add(name, pm);
+                m_Channels.Add(name, null);
             }
             lock (m_ChannelList)
             {
-                m_ChannelList.Add(new KeyValuePair<string, IClientChannel>(key, channel));
+                m_ChannelList.Add(new KeyValuePair<string, IClientChannel>(protocolConfiguration.Name, channel));
             }
             WireEvents(channel);
             try
@@ -1635,10 +1652,10 @@ namespace Torravan.Enterprise.Services
             {
                 if (m_Log != null)
                 {
-                    m_Log.Error(string.Format(CultureInfo.InvariantCulture,
-                                                "Cannot load file {0}", ex.FileName));
+                    m_Log.Error(string.Format(CultureInfo.InvariantCulture, "Cannot load file {0}", ex.FileName));
                 }
             }
+            return this;
         }
 
         /// <summary>

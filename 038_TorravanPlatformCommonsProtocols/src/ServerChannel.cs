@@ -936,8 +936,9 @@ namespace Torravan.Platform.Commons.Protocols
 	        acceptor = null;
 	        protocolFactory = null;
 
-            // The dictionary is enumerated without taking its lock.
-            foreach (KeyValuePair<IOutputChannel, Hashtable> entry in channels)
+            // A copy is enumerated: disposing an open client closes it, and its Closed handler
+            // removes it from the dictionary.
+            foreach (KeyValuePair<IOutputChannel, Hashtable> entry in new List<KeyValuePair<IOutputChannel, Hashtable>>(channels))
             {
                 if (entry.Key is IDisposable)
                 {

@@ -14,6 +14,11 @@ namespace Torravan.Enterprise.Services.Model
         OtherReason,
         TalkingInbound,
         TalkingOutbound,
-        Engaged
+        Engaged,
+        PendingConference,
+        // The names the team lead reads for a live call: talking in, dialing out, engaged (held).
+        Active = TalkingInbound,
+        Dialing = TalkingOutbound,
+        Held = Engaged
     }
 }

@@ -12,6 +12,7 @@ using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
+using Torravan.Enterprise.Services.Tests;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
@@ -22,35 +23,14 @@ using IMessage = Torravan.Platform.Commons.Protocols.IMessage;
 
 namespace Torravan.Desktop.Modules.ActiveRecording.Tests
 {
-  /// <summary>A desktop-side object reduced to the properties a test gives it (others return their default).</summary>
-  class Holder : RealProxy
-  {
-    readonly IDictionary<string, object> values;
-
-    public Holder(Type type, IDictionary<string, object> values) : base(type) { this.values = values; }
-
-    public static T Of<T>(IDictionary<string, object> values) { return (T)new Holder(typeof(T), values).GetTransparentProxy(); }
-
-    public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
-    {
-      var m = (IMethodCallMessage)msg;
-      var method = (System.Reflection.MethodInfo)m.MethodBase;
-      object result;
-      if (!values.TryGetValue(m.MethodName.StartsWith("get_") ? m.MethodName.Substring(4) : m.MethodName, out result)
-          && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
-        result = Activator.CreateInstance(method.ReturnType);
-      return new ReturnMessage(result, null, 0, m.LogicalCallContext, m);
-    }
-  }
-
   /// <summary>
-  /// The middle layer's channel connected to the SIP server stand-in. Made once for the collection,
+  /// The middle layer's channel connected to the telephony stand-in (as a SIP server). Made once for the collection,
   /// before the WPF-typed modules load (the service provider scans the loaded assemblies).
   /// </summary>
   public sealed class MiddleLayer : IDisposable
   {
     public const int Timeout = 10000;
-    readonly SipServerStandIn server = new SipServerStandIn();
+    readonly TServerStandIn server = new TServerStandIn();
     public readonly BlockingCollection<IMessage> Requests;
     public readonly EnterpriseServiceProvider Provider = new EnterpriseServiceProvider(null);
     public readonly IChannelService Channels;
@@ -99,10 +79,10 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Tests
       // The module's options, made as its Initialize makes them.
       Type.GetType("Torravan.Desktop.Modules.ActiveRecording.ActiveRecordingOptions" + Module, true).GetMethod("CreateInstance").Invoke(null, new object[] { container.Resolve<IConfigManager>() });
       container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
-      container.RegisterInstance(Holder.Of<Core.Model.Agents.IAgent>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Core.SDK.Configurations.IConfigurationService>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Core.SDK.Protocol.IChannelManager>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Core.Model.Interactions.IInteractionManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Core.Model.Interactions.IInteractionManager>.Create(new Dictionary<string, object>()));
       container.RegisterType(typeof(IActiveRecordingControl), Type.GetType("Torravan.Desktop.Modules.ActiveRecording.Model.Control.ActiveRecordingControl" + Module, true),
         "ActiveRecordingControl", new ContainerControlledLifetimeManager());
     }
@@ -111,10 +91,10 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Tests
     object Call()
     {
       var dn = middle.Provider.Resolve<IDeviceService>("deviceService").CreateDevice("5001", "Resources", DeviceType.Extension);
-      var call = Holder.Of<Enterprise.Model.Interaction.IInteraction>(new Dictionary<string, object> { { "ActiveChannel", middle.Channel }, { "Id", "0000000000001001" } });
-      return Holder.Of<Voice.Model.Interactions.IInteractionVoice>(new Dictionary<string, object>
+      var call = Fake<Enterprise.Model.Interaction.IInteraction>.Create(new Dictionary<string, object> { { "ActiveChannel", middle.Channel }, { "Id", "0000000000001001" } });
+      return Fake<Voice.Model.Interactions.IInteractionVoice>.Create(new Dictionary<string, object>
       {
-        { "Media", Holder.Of<Core.Model.Agents.IMedia>(new Dictionary<string, object> { { "IsSIPMedia", true } }) },
+        { "Media", Fake<Core.Model.Agents.IMedia>.Create(new Dictionary<string, object> { { "IsSIPMedia", true } }) },
         { "TConnectionId", "0000000000001001" }, { "Device", new[] { dn } }, { "EntrepriseInteractionCurrent", call }, { "InteractionId", "call-1" }
       });
     }

@@ -22,6 +22,7 @@ using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
+using Torravan.Desktop.Modules.Outbound.Tests;
 using Xunit;
 
 namespace Torravan.Desktop.Modules.Callback.Tests

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Contacts.Customer.Helper;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
@@ -19,29 +17,6 @@ using Torravan.Platform.OpenMedia.Protocols.ExternalService.Request;
 
 namespace Torravan.Desktop.Modules.Contacts.Tests
 {
-    /// <summary>A stand-in for an interface: a member reads the value given under its name; the rest give defaults.</summary>
-    class Fake<T> : RealProxy
-    {
-        readonly IDictionary<string, object> values;
-
-        Fake(IDictionary<string, object> values) : base(typeof(T)) { this.values = values; }
-
-        public static T Create(IDictionary<string, object> values = null)
-        {
-            return (T)new Fake<T>(values ?? new Dictionary<string, object>()).GetTransparentProxy();
-        }
-
-        public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
-        {
-            var call = (IMethodCallMessage)message;
-            var method = (MethodInfo)call.MethodBase;
-            object value;
-            if (!values.TryGetValue(method.Name.StartsWith("get_") ? method.Name.Substring(4) : method.Name, out value))
-                value = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-        }
-    }
-
     /// <summary>
     /// The contact server on 127.0.0.1 (its calls come wrapped in the external-service protocol),
     /// answering each method with the parameters Answer gives, or a fault where it gives null; the

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
@@ -14,6 +17,29 @@ using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Core.Tests
 {
+    /// <summary>A stand-in for an interface: a member reads the value given under its name; the rest give defaults.</summary>
+    class Fake<T> : RealProxy
+    {
+        readonly IDictionary<string, object> values;
+
+        Fake(IDictionary<string, object> values) : base(typeof(T)) { this.values = values; }
+
+        public static T Create(IDictionary<string, object> values = null)
+        {
+            return (T)new Fake<T>(values ?? new Dictionary<string, object>()).GetTransparentProxy();
+        }
+
+        public override IMessage Invoke(IMessage message)
+        {
+            var call = (IMethodCallMessage)message;
+            var method = (MethodInfo)call.MethodBase;
+            object value;
+            if (!values.TryGetValue(method.Name.StartsWith("get_") ? method.Name.Substring(4) : method.Name, out value))
+                value = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
     /// <summary>Options held in memory, as the application's configuration dictionaries hold them.</summary>
     class MemoryDictionary : ConfigDictionary
     {

@@ -11,11 +11,11 @@ using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Callback.Tests;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Desktop.Modules.GMECallback.Model.CallbackType;
+using Torravan.Desktop.Modules.Outbound.Tests;
 using Xunit;
 
 namespace Torravan.Desktop.Modules.GMECallback.Tests

@@ -22,27 +22,6 @@ using Xunit;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Tests
 {
-  /// <summary>A desktop-side object reduced to the properties a test gives it (others return their default).</summary>
-  class Holder : RealProxy
-  {
-    readonly IDictionary<string, object> values;
-
-    public Holder(Type type, IDictionary<string, object> values) : base(type) { this.values = values; }
-
-    public static T Of<T>(IDictionary<string, object> values) { return (T)new Holder(typeof(T), values).GetTransparentProxy(); }
-
-    public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
-    {
-      var m = (IMethodCallMessage)msg;
-      var method = (System.Reflection.MethodInfo)m.MethodBase;
-      object result;
-      if (!values.TryGetValue(m.MethodName.StartsWith("get_") ? m.MethodName.Substring(4) : m.MethodName, out result)
-          && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
-        result = Activator.CreateInstance(method.ReturnType);
-      return new ReturnMessage(result, null, 0, m.LogicalCallContext, m);
-    }
-  }
-
   /// <summary>
   /// The middle layer connected to an interaction server stand-in, made once for the collection (its
   /// service provider scans the loaded assemblies, which fails under Mono once the WPF-typed modules are
@@ -57,6 +36,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     readonly BlockingCollection<IEnvelope<IOpenMediaInteraction>> created = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
     readonly DuplexChannel client;
     int ticket;
+    /// <summary>The envelope of the last interaction offered.</summary>
+    public IEnvelope<IOpenMediaInteraction> Offered;
 
     public MiddleLayer()
     {
@@ -77,18 +58,20 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>The server offers the place a new interaction of the given media type; returns it as the middle layer made it.</summary>
-    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null)
+    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null)
     {
       EventInvite invite = EventInvite.Create();
       invite.TicketId = ++ticket;
       invite.Interaction = InteractionProperties.Create();
       invite.Interaction.InteractionId = id;
       invite.Interaction.InteractionMediatype = mediaType;
+      invite.Interaction.InteractionQueue = queue;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
       IEnvelope<IOpenMediaInteraction> offered;
       Assert.True(created.TryTake(out offered, 10000));
       Assert.Equal(id, offered.Body.Id);
+      Offered = offered;
       return offered.Body;
     }
 
@@ -119,8 +102,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       this.middle = middle;
       middle.Drain();
       container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Model.Agents.IAgentMultimedia>(new Dictionary<string, object> { { "Channel", middle.Channel }, { "DevicePlace", middle.Place } }));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Agents.IAgentMultimedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "DevicePlace", middle.Place } }));
       Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
     }
 
@@ -136,7 +119,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
 
     static object Desktop<T>(IOpenMediaInteraction interaction, string mediaType)
     {
-      return Holder.Of<T>(new Dictionary<string, object> { { "EntrepriseOpenMediaInteractionCurrent", interaction }, { "EntrepriseInteractionCurrent", interaction }, { "MediaType", mediaType } });
+      return Fake<T>.Create(new Dictionary<string, object> { { "EntrepriseOpenMediaInteractionCurrent", interaction }, { "EntrepriseInteractionCurrent", interaction }, { "MediaType", mediaType } });
     }
 
     [Fact]
@@ -178,24 +161,24 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     public void AcceptedChatConferenceInviteJoinsTheAgentAndAutoAnswersTheOwnerChat()
     {
       OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Microsoft.Practices.Composite.Events.IEventAggregator>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Alerts.IErrorCodeManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Microsoft.Practices.Composite.Events.IEventAggregator>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Alerts.IErrorCodeManager>.Create(new Dictionary<string, object>()));
       // As OpenMediaModule registers them.
       container.RegisterType(typeof(Model.Interactions.Invite.IInteractionInternalConferenceInviteManager), ModuleType("Model.Interactions.Invite.InteractionInternalConferenceInviteManager"), new ContainerControlledLifetimeManager());
       container.RegisterType(typeof(Model.Interactions.Invite.IItemInvite), ModuleType("Model.Interactions.Invite.ItemInvite"));
       var invites = container.Resolve<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>();
 
       var offered = middle.Invite("itx-invite", "chat");
-      var invite = Holder.Of<Model.Interactions.Invite.IInteractionInternalConferenceInvite>(new Dictionary<string, object>
+      var invite = Fake<Model.Interactions.Invite.IInteractionInternalConferenceInvite>.Create(new Dictionary<string, object>
       {
         { "EntrepriseOpenMediaInteractionCurrent", offered }, { "EntrepriseInteractionCurrent", offered }, { "MediaType", "chat" }, { "GetOwnerInteractionId", "itx-owner" }
       });
       var parameters = new Dictionary<string, object> { { "CommandParameter", invite }, { "Destination", "agent1" } };
       // The chat extension's final parameters: an invitation for a consultation joins with internal visibility.
       ((Model.Interactions.Invite.IInteractionInternalConferenceInviteExtension)Activator.CreateInstance(ModuleType("Model.Interactions.Chat.ChatInteractionInternalConferenceInviteExtension")))
-        .UpdateFinalCommandParameters(parameters, Holder.Of<Model.Interactions.Invite.IInteractionInternalConferenceInvite>(new Dictionary<string, object> { { "GetAttachedData", "InitConsultation" } }));
+        .UpdateFinalCommandParameters(parameters, Fake<Model.Interactions.Invite.IInteractionInternalConferenceInvite>.Create(new Dictionary<string, object> { { "GetAttachedData", "InitConsultation" } }));
       Assert.Equal("int", parameters["Visibility"]);
       try
       {
@@ -216,11 +199,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     {
       container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigAttachedData", new MemoryDictionary(new Dictionary<string, object>()));
       container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigVolatile", new MemoryDictionary(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>(new Dictionary<string, object>()));
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager>(new Dictionary<string, object>()));
-      var place = Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
-      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>(new Dictionary<string, object> { { "Place", place } }));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager>.Create(new Dictionary<string, object>()));
+      var place = Fake<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>.Create(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place } }));
       var userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
       userData.Add("InternalConferenceInviteOwnerInteractionId", "itx-owner");
 
@@ -247,6 +230,266 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("queue1", request["Queue"]);
 
       Assert.True(Run("Model.Interactions.InteractionOpenMediaPlaceInQueueCommand", new Dictionary<string, object> { { "CommandParameter", offered }, { "Destination", "broken" } }));
+    }
+
+    /// <summary>The options and desktop services the email commands read, as the desktop core registers them.</summary>
+    void EmailSetUp()
+    {
+      var config = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "email.outbound-queue", "email-out" }, { "email.default-queue", "email-draft" } }));
+      OpenMediaOptions.CreateInstance(config);
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Contact.IContactService>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+    }
+
+    [Fact]
+    public void EmailIsSentBySavingItAndPlacingItInTheOutboundQueue()
+    {
+      EmailSetUp();
+      var draft = middle.Invite("itx-out", "email");
+      var email = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", draft }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+      });
+      // The last step of EmailModule's "InteractionEmailSend" chain.
+      Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+      Assert.Equal("RequestChangeProperties", middle.Next().Name);
+      var request = middle.Next();
+      Assert.Equal("RequestPlaceInQueue", request.Name);
+      Assert.Equal("itx-out", request["InteractionId"]);
+      Assert.Equal("email-out", request["Queue"]);
+    }
+
+    /// <summary>The agent's email media on the place the middle layer bound.</summary>
+    object EmailMedia()
+    {
+      return Fake<Model.Agents.IMediaOpenMedia>.Create(new Dictionary<string, object> { { "AgentMultimedia", container.Resolve<Model.Agents.IAgentMultimedia>() } });
+    }
+
+    [Fact]
+    public void ReplyToAnInboundEmailIsSubmittedAsItsOutboundReply()
+    {
+      EmailSetUp();
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "FirstMediaEmail", EmailMedia() } }));
+      var inbound = middle.Invite("itx-in", "email");
+      var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+      });
+      // The step of EmailModule's "InteractionEmailReply" chain that makes the reply.
+      Assert.False(Run("Model.Interactions.Email.ReplyEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+      var request = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestSubmit)middle.Next();
+      Assert.Equal("itx-in", request.ParentInteractionId);
+      Assert.Equal("OutboundReply", request.InteractionSubtype);
+      Assert.Equal("email-draft", request.Queue);
+    }
+
+    [Fact]
+    public void NewOutboundEmailIsSubmittedAndGivenToTheAgent()
+    {
+      EmailSetUp();
+      var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
+        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
+      person.DBID = 101;
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
+      // The last step of EmailModule's "MediaEmailCreateNewOutboundEmail" chain.
+      Assert.False(Run("Model.Interactions.Email.CreateNewOutboundEmailCommand", new Dictionary<string, object> { { "CommandParameter", EmailMedia() } }));
+      var request = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestSubmit)middle.Next();
+      Assert.Equal("email", request.MediaType);
+      Assert.Equal("Outbound", request.InteractionType);
+      Assert.Equal("OutboundNew", request.InteractionSubtype);
+      var owner = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestChangeProperties)middle.Next();
+      Assert.Equal("itx-new", owner.InteractionId);
+    }
+
+    [Fact]
+    public void PageModeSmsIsSentWithItsTextAndPlacedInTheOutboundQueue()
+    {
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      var draft = middle.Invite("itx-sms-out", "sms");
+      var sms = Fake<Model.Interactions.Sms.IInteractionSms>.Create(new Dictionary<string, object> { { "EntrepriseSmsInteractionCurrent", draft }, { "MediaType", "sms" } });
+      // The last step of SmsModule's "InteractionSmsSendNewMessage" chain.
+      Assert.False(Run("Model.Interactions.Sms.InteractionSmsPageModeSend", new Dictionary<string, object> { { "CommandParameter", sms }, { "Message", "See you at 5" }, { "OutboundQueue", "sms-out" } }));
+      var text = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestChangeProperties)middle.Next();
+      Assert.Equal("See you at 5", text.AddedProperties["_smsText"]);
+      var request = middle.Next();
+      Assert.Equal("RequestPlaceInQueue", request.Name);
+      Assert.Equal("sms-out", request["Queue"]);
+    }
+
+    /// <summary>What the module's interaction classes take from the desktop core when they are made.</summary>
+    void InteractionSetUp()
+    {
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigAttachedData", new MemoryDictionary(new Dictionary<string, object>()));
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigVolatile", new MemoryDictionary(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedParty>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Sounds.IJukebox>.Create(new Dictionary<string, object>()));
+      var place = Fake<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>.Create(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place } }));
+    }
+
+    [Fact]
+    public void InboundSmsTextIsTheFirstMessageOfItsTranscript()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
+      var userData = new Torravan.Platform.Commons.Collections.KeyValueCollection();
+      userData.Add("_smsText", "Is my order shipped?");
+      userData.Add("_smsSrcNumber", "+15550100");
+
+      // As SmsModule registers it for IInteractionSms, typed by the interaction manager's open media extension.
+      var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
+      sms.MediaType = "sms";
+      sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-in", "sms", userData);
+      sms.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(middle.Offered.Body, middle.Offered.Header));
+      var message = Assert.IsAssignableFrom<Model.Interactions.Sms.ISmsMessageEvent>(Assert.Single(sms.Transcript));
+      Assert.Equal("Is my order shipped?", message.MessageText);
+      Assert.Equal("+15550100", ((Model.Interactions.Sms.ISmsEvent)message).UserId);
+    }
+
+    /// <summary>The agent's channel to the chat server stand-in, registered and connected as the chat accept step makes it.</summary>
+    IClientChannel ChatChannel(ChatServerStandIn server)
+    {
+      var channels = middle.Provider.Resolve<IChannelService>("channelService");
+      string name = "ChatChannel" + Guid.NewGuid();
+      channels.CreateChannel(name, new Torravan.Platform.WebMedia.Protocols.BasicChatProtocol(server.Endpoint) { UserNickname = "agent" });
+      var channel = channels.GetChannel(name);
+      var connect = System.Threading.Tasks.Task.Run(() => channels.Connect(channel, 10000));
+      server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventRegistered.Create("2024-01-01T00:00:00Z", "u-agent"));
+      Assert.True(connect.Wait(10000));
+      return channel;
+    }
+
+    static IMessage SessionAlive()
+    {
+      return Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventSessionInfo.Create(Torravan.Platform.WebMedia.Protocols.BasicChat.SessionStatus.Alive, "2024-01-01T00:00:01Z", null);
+    }
+
+    [Fact]
+    public void AcceptedChatJoinsItsSessionOnTheChatServer()
+    {
+      using (var server = new ChatServerStandIn())
+      {
+        var chat = Fake<Model.Interactions.Chat.IInteractionChat>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseInteractionCurrent", middle.Invite("itx-chat", "chat") }, { "ChatChannel", ChatChannel(server) }
+        });
+        // ChatModule's "InteractionChatJoin" chain, which follows the accept.
+        var join = System.Threading.Tasks.Task.Run(() => Run("Model.Interactions.Chat.InteractionChatJoinCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+        var request = (Torravan.Platform.WebMedia.Protocols.BasicChat.Requests.RequestJoin)server.Answer(SessionAlive());
+        Assert.Equal("itx-chat", request.SessionId);
+        Assert.True(join.Wait(10000));
+        Assert.False(join.Result);
+      }
+    }
+
+    [Fact]
+    public void AgentChatMessageIsSentToTheSession()
+    {
+      using (var server = new ChatServerStandIn())
+      {
+        var channel = ChatChannel(server);
+        var join = System.Threading.Tasks.Task.Run(() => middle.Provider.Resolve<IChatService>("chatService").Join("itx-chat-msg", channel, Torravan.Enterprise.Model.ComponentModel.Visibility.All, "", "", 10000));
+        server.Answer(SessionAlive());
+        Assert.True(join.Wait(10000));
+        var chat = Fake<Model.Interactions.Chat.IInteractionChatCommon>.Create(new Dictionary<string, object> { { "EntrepriseChatInteractionCurrent", join.Result.Body } });
+        // ChatModule's "InteractionChatSendMessage" chain.
+        var send = System.Threading.Tasks.Task.Run(() => Run("Model.Interactions.Chat.InteractionChatSendMessageCommand", new Dictionary<string, object> { { "CommandParameter", chat }, { "Message", "How can I help?" } }));
+        var request = (Torravan.Platform.WebMedia.Protocols.BasicChat.Requests.RequestMessage)server.Answer(SessionAlive());
+        Assert.Equal("itx-chat-msg", request.SessionId);
+        Assert.Equal("How can I help?", request.MessageText.Text);
+        Assert.True(send.Wait(10000));
+        Assert.False(send.Result);
+      }
+    }
+
+    [Fact]
+    public void EndedChatReleasesTheAgentFromTheSession()
+    {
+      using (var server = new ChatServerStandIn())
+      {
+        var chat = Fake<Model.Interactions.Chat.IInteractionChat>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseInteractionCurrent", middle.Invite("itx-chat-end", "chat") }, { "ChatChannel", ChatChannel(server) }, { "MyUserId", "u-agent" }
+        });
+        // The step of ChatModule's "InteractionChatDisconnectChat" chain after the end prompt.
+        var end = System.Threading.Tasks.Task.Run(() => Run("Model.Interactions.Chat.InteractionChatDisconnectCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+        var request = (Torravan.Platform.WebMedia.Protocols.BasicChat.Requests.RequestReleaseParty)server.Answer(SessionAlive());
+        Assert.Equal("itx-chat-end", request.SessionId);
+        Assert.Equal("u-agent", request.UserId);
+        Assert.True(end.Wait(10000));
+        Assert.False(end.Result);
+      }
+    }
+
+    [Fact]
+    public void CustomerChatMessageReachesTheChatInteraction()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      using (var server = new ChatServerStandIn())
+      {
+        var channel = ChatChannel(server);
+        var chats = middle.Provider.Resolve<IChatService>("chatService");
+        var received = new BlockingCollection<IEnvelope<IInteraction>>();
+        chats.RegisterEvents(channel, received.Add);
+        var join = System.Threading.Tasks.Task.Run(() => chats.Join("itx-chat-in", channel, Torravan.Enterprise.Model.ComponentModel.Visibility.All, "", "", 10000));
+        server.Answer(SessionAlive());
+        Assert.True(join.Wait(10000));
+        IEnvelope<IInteraction> joined;
+        while (received.TryTake(out joined)) { }
+
+        // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
+        var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
+        chat.MediaType = "chat";
+        chat.EntrepriseInteractionCurrent = join.Result.Body;
+        chat.ChatChannel = channel;
+        server.Transcript("itx-chat-in", "u-customer", "Where is my parcel?");
+        IEnvelope<IInteraction> said;
+        Assert.True(received.TryTake(out said, 10000));
+        chat.Update(said);
+        var message = Assert.IsAssignableFrom<Torravan.Enterprise.Model.Chat.IChatMessage>(Assert.Single(Assert.Single(chat.ChatEvents)));
+        Assert.Equal("Where is my parcel?", message.MessageText);
+        Assert.Equal("u-customer", message.UserId);
+      }
+    }
+
+    [Fact]
+    public void CaseDataEditedForAnInteractionIsSavedOnTheServer()
+    {
+      var offered = middle.Invite("itx-cd", "workitem");
+      var edited = new Torravan.Platform.Commons.Collections.KeyValueCollection();
+      edited.Add("Subject", "Edited");
+      // The first step of OpenMediaModule's "SetAttachedDataAndPutBack" chain.
+      Assert.False(Run("Model.Interactions.InteractionEsdkSetAttachedDataCommand", new Dictionary<string, object> { { "CommandParameter", offered }, { "UserData", edited } }));
+      var request = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestChangeProperties)middle.Next();
+      Assert.Equal("itx-cd", request.InteractionId);
+      Assert.Equal("Edited", request.AddedProperties["Subject"]);
+    }
+
+    [Fact]
+    public void WorkItemMarkedDoneGoesOnInItsWorkflowFromItsInputQueue()
+    {
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      var pulled = middle.Invite("itx-done", "workitem", null, "workitems");
+      // As WorkItemModule's "InteractionWorkitemWorkflowFromInteractionESDK" chain runs it once a work item
+      // marked done in a workbin ("InteractionWorkitemMarkDoneById") is pulled.
+      Assert.False(Run("Model.Interactions.InteractionOpenMediaEskdWorkflowCommand", new Dictionary<string, object> { { "CommandParameter", pulled } }));
+      var request = middle.Next();
+      Assert.Equal("RequestPlaceInQueue", request.Name);
+      Assert.Equal("itx-done", request["InteractionId"]);
+      Assert.Equal("workitems", request["Queue"]);
     }
   }
 }

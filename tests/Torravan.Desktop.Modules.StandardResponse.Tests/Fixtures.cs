@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Xml.Linq;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
@@ -17,6 +14,7 @@ using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.Contact;
+using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Enterprise.Model.Channel;
 using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
@@ -28,49 +26,8 @@ using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService.Event;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService.Request;
 
-// The module keeps its options in statics, so the tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Torravan.Desktop.Modules.StandardResponse.Tests
 {
-    /// <summary>A stand-in for an interface: a member reads the value given under its name; the rest give defaults.</summary>
-    class Fake<T> : RealProxy
-    {
-        readonly IDictionary<string, object> values;
-
-        Fake(IDictionary<string, object> values) : base(typeof(T)) { this.values = values; }
-
-        public static T Create(IDictionary<string, object> values = null)
-        {
-            return (T)new Fake<T>(values ?? new Dictionary<string, object>()).GetTransparentProxy();
-        }
-
-        public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
-        {
-            var call = (IMethodCallMessage)message;
-            var method = (MethodInfo)call.MethodBase;
-            object value;
-            if (!values.TryGetValue(method.Name.StartsWith("get_") ? method.Name.Substring(4) : method.Name, out value))
-                value = method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-        }
-    }
-
-    /// <summary>Options held in memory, as the application's configuration dictionaries hold them.</summary>
-    class MemoryDictionary : ConfigDictionary
-    {
-        readonly Dictionary<string, object> values;
-
-        public MemoryDictionary(Dictionary<string, object> values) { this.values = values; }
-        public override string Name { get { return "Application"; } }
-        public override bool GetValueImpl(string key, out object value) { return values.TryGetValue(key, out value); }
-        public override bool SetValueImpl(string key, object value) { values[key] = value; return true; }
-        public override bool RemoveImpl(string key) { return values.Remove(key); }
-        public override void Register() { }
-        public override void Unregister() { }
-        public override string[] AllKeys { get { return values.Keys.ToArray(); } }
-    }
-
     /// <summary>
     /// The contact server on 127.0.0.1 (its calls come wrapped in the external-service protocol),
     /// answering each method with the parameters Answer gives, or a fault where it gives null; the
@@ -82,7 +39,7 @@ namespace Torravan.Desktop.Modules.StandardResponse.Tests
         public static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
         readonly ExternalServiceProtocolListener server;
         readonly UniversalContactServerProtocol protocol;
-        public readonly IUnityContainer Container = new UnityContainerEx();
+        public readonly IUnityContainer Container;
         public readonly ICase Case;
         public Func<string, KeyValueCollection, KeyValueCollection> Answer = (method, parameters) => null;
         readonly List<KeyValuePair<string, KeyValueCollection>> requests = new List<KeyValuePair<string, KeyValueCollection>>();
@@ -111,11 +68,8 @@ namespace Torravan.Desktop.Modules.StandardResponse.Tests
             protocol.ClientName = "desktop";
             protocol.Open(Wait);
 
-            Container.RegisterInstance<ILogger>(new NullLogger());
-            Container.RegisterType(typeof(IConfigManager), Type.GetType("Torravan.Desktop.Infrastructure.Configuration.ConfigManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+            Container = Fixtures.CreateContainer(options ?? new Dictionary<string, object>());
             var configManager = Container.Resolve<IConfigManager>();
-            configManager.DictionaryChain.Add(new MemoryDictionary(options ?? new Dictionary<string, object>()));
-            CoreOptions.CreateInstance(configManager);
             StandardResponseOptions.CreateInstance(configManager);
 
             // The contact server's channel, registered by the desktop's channel manager; the

@@ -24,27 +24,6 @@ using IMessage = Torravan.Platform.Commons.Protocols.IMessage;
 
 namespace Torravan.Desktop.Modules.TeamLead.Tests
 {
-  /// <summary>A desktop-side object reduced to the properties a test gives it (others return their default).</summary>
-  class Holder : RealProxy
-  {
-    readonly IDictionary<string, object> values;
-
-    public Holder(Type type, IDictionary<string, object> values) : base(type) { this.values = values; }
-
-    public static T Of<T>(IDictionary<string, object> values) { return (T)new Holder(typeof(T), values).GetTransparentProxy(); }
-
-    public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
-    {
-      var m = (IMethodCallMessage)msg;
-      var method = (System.Reflection.MethodInfo)m.MethodBase;
-      object result;
-      if (!values.TryGetValue(m.MethodName.StartsWith("get_") ? m.MethodName.Substring(4) : m.MethodName, out result)
-          && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
-        result = Activator.CreateInstance(method.ReturnType);
-      return new ReturnMessage(result, null, 0, m.LogicalCallContext, m);
-    }
-  }
-
   /// <summary>
   /// An interaction server on 127.0.0.1 (the project's server channel) that acknowledges each request
   /// (and refuses to report on the place "PlaceBad"), and a SIP server stand-in, with the middle layer
@@ -61,7 +40,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
     public readonly IClientChannel Channel;
     public readonly IDevice Place;
     readonly DuplexChannel client;
-    readonly ActiveRecording.Tests.SipServerStandIn sip = new ActiveRecording.Tests.SipServerStandIn();
+    readonly Torravan.Enterprise.Services.Tests.TServerStandIn sip = new Torravan.Enterprise.Services.Tests.TServerStandIn();
     public readonly IClientChannel VoiceChannel;
     public readonly IDevice Dn;
 
@@ -164,15 +143,15 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
       this.middle = middle;
       IMessage earlier;
       while (middle.Requests.TryTake(out earlier)) { }
-      media = Holder.Of<OpenMedia.Model.Agents.IMediaOpenMedia>(new Dictionary<string, object> { { "Channel", middle.Channel } });
+      media = Fake<OpenMedia.Model.Agents.IMediaOpenMedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel } });
       container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
       container.RegisterInstance<IEventAggregator>(events);
-      container.RegisterInstance(Holder.Of<Core.Model.Agents.IAgent>(new Dictionary<string, object>
+      container.RegisterInstance(Fake<Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>
       {
         { "GetAvailableMedia", new List<Core.Model.Agents.IMedia> { (Core.Model.Agents.IMedia)media } }
       }));
-      container.RegisterInstance(Holder.Of<OpenMedia.Model.Agents.IAgentMultimedia>(new Dictionary<string, object> { { "DevicePlace", middle.Place } }));
-      container.RegisterInstance(Holder.Of<Core.SDK.Configurations.IConfigurationService>(new Dictionary<string, object>
+      container.RegisterInstance(Fake<OpenMedia.Model.Agents.IAgentMultimedia>.Create(new Dictionary<string, object> { { "DevicePlace", middle.Place } }));
+      container.RegisterInstance(Fake<Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object>
       {
         { "WorkingTenantName", "Resources" }, { "WorkingTenant", 1 }
       }));
@@ -180,7 +159,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
 
     ITeamLeadService Service(string agentPlace)
     {
-      container.RegisterInstance(Holder.Of<Core.SDK.StatServers.IStatServerService>(new Dictionary<string, object> { { "GetPlaceFromAgent", agentPlace } }));
+      container.RegisterInstance(Fake<Core.SDK.StatServers.IStatServerService>.Create(new Dictionary<string, object> { { "GetPlaceFromAgent", agentPlace } }));
       container.RegisterType<ITeamLeadService, TeamLeadService>(new ContainerControlledLifetimeManager());
       return container.Resolve<ITeamLeadService>();
     }
@@ -189,8 +168,13 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
     {
       for (var waited = 0; waited < Timeout; waited += 50)
       {
-        var chats = service.GetActiveInteractionsForAgent(agent);
-        if (chats != null && chats.ContainsKey(interactionId)) return chats;
+        try
+        {
+          var chats = service.GetActiveInteractionsForAgent(agent);
+          if (chats != null && chats.ContainsKey(interactionId)) return chats;
+        }
+        // The service's event thread may be changing the list while it is read: look again.
+        catch (InvalidOperationException) { }
         Thread.Sleep(50);
       }
       throw new TimeoutException(interactionId + " not tracked");
@@ -224,7 +208,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
     public void MonitorsTheAgentsCallsAndStopsMonitoring()
     {
       var service = Service("PlaceA");
-      var voice = Holder.Of<Voice.Model.Agents.IMediaVoice>(new Dictionary<string, object>
+      var voice = Fake<Voice.Model.Agents.IMediaVoice>.Create(new Dictionary<string, object>
       {
         { "Channel", middle.VoiceChannel }, { "Device", middle.Dn }, { "SwitchName", "SW1" }
       });

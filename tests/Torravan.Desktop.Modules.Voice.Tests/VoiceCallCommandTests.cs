@@ -116,7 +116,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     {
       IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> seen = null;
       var arrived = new System.Threading.ManualResetEventSlim();
-      handler = envelope => { if (envelope.Header.CurrentContext.msg.Name == name) Console.Error.WriteLine("DBGX " + name + " " + envelope.GetHashCode() + " " + envelope.Header.CurrentContext.msg.GetHashCode() + " " + envelope.Header.CurrentContext.msg[attribute]); if (seen == null && envelope.Header.CurrentContext.msg.Name == name && Convert.ToString(envelope.Header.CurrentContext.msg[attribute]) == value) { seen = envelope; arrived.Set(); } };
+      handler = envelope => { if (seen == null && envelope.Header.CurrentContext.msg.Name == name && Convert.ToString(envelope.Header.CurrentContext.msg[attribute]) == value) { seen = envelope; arrived.Set(); } };
       voice.RegisterEvents(channel, handler);
       return () => { Assert.True(arrived.Wait(Timeout)); return seen; };
     }
@@ -202,13 +202,9 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     [Fact]
     public void IMCommandsSendTheMessageOnTheSessionsCallAndReleaseIt()
     {
-      CompleteTransferCommandCompletesFromTheConsultationWithTheHeldCall(); voice.UnRegisterEvents(channel, handler);
-      InitTransferCommandConsultsTheDialPlannedDestination(); voice.UnRegisterEvents(channel, handler);
       var session = new Torravan.Enterprise.Interaction.IMInteraction(Call(), agent.Devices.Values);
       var im = new CallHolder(session, VoiceType("Model.Interactions.IInteractionIM")).GetTransparentProxy();
       var messageEvent = Expect("EventUserEvent", "ConnID", session.Id);
-      int dbg = 0; Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> counter = e => { if (e.Header.CurrentContext.msg.Name == "EventUserEvent") { System.Threading.Interlocked.Increment(ref dbg); Console.Error.WriteLine("DBG " + e.GetHashCode()); } };
-      voice.RegisterEvents(channel, counter);
 
       // As VoiceModule registers them in the "InteractionIMSendMessage" and "InteractionIMReleaseIM" chains.
       Assert.False(((IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.SendMessageCommand"))).Execute(
@@ -216,13 +212,19 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var userData = (KeyValueCollection)messageEvent().Header.CurrentContext.msg["UserData"];
       Assert.Equal("hello", userData.GetAsString("Message"));
       Assert.Equal("PlainText", userData.GetAsString("ContentType"));
-      System.Threading.Thread.Sleep(1000); Console.Error.WriteLine("DBGCOUNT " + dbg); voice.UnRegisterEvents(channel, counter);
 
       voice.UnRegisterEvents(channel, handler);
       var releasedEvent = Expect("EventReleased", "ConnID", session.Id);
+      // A handler registered now gets the message once (registering replays the call's last event); the release must not replay it again.
+      var messages = 0;
+      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> count = e => { if (e.Header.CurrentContext.msg.Name == "EventUserEvent") System.Threading.Interlocked.Increment(ref messages); };
+      voice.RegisterEvents(channel, count);
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => messages == 1, Timeout));
       Assert.False(((IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.ReleaseIMCommand"))).Execute(
         new Dictionary<string, object> { { "CommandParameter", im } }, null));
       releasedEvent();
+      voice.UnRegisterEvents(channel, count);
+      Assert.Equal(1, messages);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Net;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
@@ -16,7 +17,8 @@ namespace Torravan.Enterprise.Services.Tests
     /// <summary>
     /// A telephony server on 127.0.0.1 (the project's server channel): it answers registration
     /// with EventLinkConnected and each request with the event a telephony server sends for it,
-    /// carrying the request's reference and attributes back.
+    /// carrying the request's reference and attributes back (refusing to monitor DN "5999"); it
+    /// keeps every request other than registrations, in order.
     /// </summary>
     public sealed class TServerStandIn : IDisposable
     {
@@ -24,11 +26,17 @@ namespace Torravan.Enterprise.Services.Tests
         public static readonly ConnectionId Consult = new ConnectionId(0x1002);
         private static readonly string[] Copied = { "ReferenceID", "ThisDN", "OtherDN", "ConnID", "AgentID", "AgentWorkMode", "ThisQueue", "TransferConnID", "Reasons" };
         private readonly ServerChannel server;
+        public readonly BlockingCollection<IMessage> Requests = new BlockingCollection<IMessage>();
 
         public TServerStandIn()
         {
             server = new ServerChannel(new Endpoint("127.0.0.1", 0), new StandInFactory());
-            server.Received += (sender, e) => ((DuplexChannel)sender).Send(Answer((IMessage)((MessageEventArgs)e).Message));
+            server.Received += (sender, e) =>
+            {
+                var request = (IMessage)((MessageEventArgs)e).Message;
+                if (request.Id != 0 && request.Id != RequestRegisterAddress.MessageId) Requests.Add(request);
+                ((DuplexChannel)sender).Send(Answer(request));
+            };
             server.Open();
         }
 
@@ -59,6 +67,18 @@ namespace Torravan.Enterprise.Services.Tests
                 case RequestSingleStepTransfer.MessageId: reply = EventReleased.Create(); break;
                 case RequestInitiateTransfer.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Consult; reply["PreviousConnID"] = request["ConnID"]; break;
                 case RequestCompleteTransfer.MessageId: reply = EventReleased.Create(); break;
+                case RequestMonitorNextCall.MessageId:
+                    if ((string)request["OtherDN"] != "5999") { reply = EventMonitoringNextCall.Create(); break; }
+                    EventError refused = EventError.Create();
+                    refused.ErrorCode = 1;
+                    refused.ErrorMessage = "Not allowed";
+                    reply = refused;
+                    break;
+                case RequestCancelMonitoring.MessageId: reply = EventMonitoringCancelled.Create(); break;
+                case RequestInitiateConference.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Consult; reply["PreviousConnID"] = request["ConnID"]; break;
+                // The agent's call becomes a conference.
+                case RequestSingleStepConference.MessageId:
+                case RequestCompleteConference.MessageId: reply = EventPartyChanged.Create(); reply["PreviousConnID"] = request["ConnID"]; reply["CallState"] = (int)CallState.Conferenced; reply["ThisDNRole"] = DNRole.RoleConferenceMember; reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy; break;
                 // The user event goes back to the DN it was sent on (an IM message sent on a session's call).
                 case RequestDistributeUserEvent.MessageId: var sent = (CommonProperties)request["UserEvent"]; reply = EventUserEvent.Create(); reply["ThisDN"] = sent.ThisDN; reply["ConnID"] = sent.ConnID; reply["UserData"] = sent.UserData; break;
                 default:

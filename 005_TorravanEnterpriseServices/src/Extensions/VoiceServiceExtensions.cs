@@ -1,12 +1,16 @@
 using System;
 using System.Linq;
 using Torravan.Enterprise.Agent;
+using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Exceptions.Protocol;
+using Torravan.Enterprise.Framework.Strategy;
 using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
+using Torravan.Enterprise.Model.Strategy;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Collections;
 
@@ -205,7 +209,9 @@ namespace Torravan.Enterprise.Extensions
         {
             var request = Request(channel, name);
             var proxy = new Proxy<IInteraction>(Timeout);
-            service.RegisterEvents(channel, proxy.OnNewEnvelope);
+            // The filters RegisterEvents(channel, handler) sets, without its replay of every call to every handler.
+            service.RegisterEvents(channel, proxy.OnNewEnvelope, new IStrategy[] { new InteractionFilterStrategy("InteractionFilter"), new ChannelFilterPublisherEventStrategy("ChannelFilterPublisherEvent", channel) },
+                new IFilter[] { new EventFilter((Type)null, string.Empty, string.Empty), new EventFilter((Type)null, string.Empty, new string[] { channel.Endpoint.ToString() }) });
             try
             {
                 var result = proxy.BeginInvoke(null, list => request.With(list).To(channel, correlatorData), null, null, correlatorData, parameters);

@@ -94,7 +94,7 @@ namespace Torravan.Enterprise.Services
             if (replyAll) reply.Cc = (inboundEmail.To ?? new string[0]).Concat(inboundEmail.Cc ?? new string[0]).Where(a => a != inboundEmail.Mailbox).ToArray();
             reply.From = inboundEmail.Mailbox;
             reply.Mailbox = inboundEmail.Mailbox;
-            reply.Subject = inboundEmail.Subject != null && !inboundEmail.Subject.StartsWith("Re:", StringComparison.OrdinalIgnoreCase) ? "Re: " + inboundEmail.Subject : inboundEmail.Subject;
+            reply.Subject = inboundEmail.Subject != null && !inboundEmail.Subject.StartsWith("Re:", StringComparison.OrdinalIgnoreCase) ? "Re: " + inboundEmail.Subject : inboundEmail.Subject ?? "";
             Update(reply);
             return answer;
         }

@@ -1331,11 +1331,11 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
                         if (status.MediaStatuses.ContainsKey(key))
                         {
                             IMonitorMediaStatus vsMedia = status.MediaStatuses[key];
-                            // A call talking in, out (dialing included) or engaged (held,
-                            // consulting) counts as a live voice call. Only a live call enables
-                            // the manual "monitor/coach current voice" entries further down.
-                            activeVoiceInteraction = (vsMedia.Status == MediaStatus.TalkingInbound) || (vsMedia.Status == MediaStatus.TalkingOutbound) ||
-                                (vsMedia.Status == MediaStatus.Engaged);
+                            // Active, Dialing, Held and PendingConference count as a live voice
+                            // call. Only a live call enables the manual "monitor/coach current
+                            // voice" entries further down.
+                            activeVoiceInteraction = (vsMedia.Status == MediaStatus.Active) || (vsMedia.Status == MediaStatus.Dialing) ||
+                                (vsMedia.Status == MediaStatus.Held) || (vsMedia.Status == MediaStatus.PendingConference);
                         }
                     }
                 }

@@ -30,8 +30,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		Inviting = PresentedIn,
 		// The voice name of the state EventRinging gives.
 		Ringing = PresentedIn,
-		// The open-media names of a presented (invited) interaction.
-		Offered = PresentedIn,
+		// The open-media name of a presented (invited) interaction.
 		Presented = PresentedIn,
 		/// <summary>
 		/// Presence indicator for outgoing calls (when call,in error progress, areld).
@@ -65,7 +64,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		// The names of the state EventReleased (or an open-media stop) gives.
 		Release = Ended,
 		Disconnected = Ended,
-		Terminated = Ended,
 
 		/// <summary>
 		/// The Interaction has been dropped by the called person's Device while it is, in New State.The Interaction has been presented to the call control object but not yet answered.
@@ -212,6 +210,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		Pending,
 		ConnectedReserved,
 		OfferingReserved,
-		Inactive
+		Inactive,
+		Offered,
+		Terminated
 	}
 }

@@ -11,7 +11,7 @@ namespace Torravan.Enterprise.Model.Interaction
 		PlaceGroup,
 		Group,
 		AgentGroup = Group,
-		PersonalWorkbin,
-		TeamWorkbin,
+		PersonalWorkbin = Agent,
+		TeamWorkbin = AgentGroup,
 	}
 }

@@ -544,6 +544,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
                 {
                     case InteractionStateType.Inactive:
                     case InteractionStateType.Release:
+                    case InteractionStateType.Terminated:
                     // Active also counts as idle, since for a preview the agent is not yet on a
                     // call.
                     case InteractionStateType.Active:

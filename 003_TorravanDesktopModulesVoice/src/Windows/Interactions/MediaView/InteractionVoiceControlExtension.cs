@@ -341,6 +341,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                         key = "State.Interaction.Connected";
                     }
                     break;
+                case InteractionStateType.Offered:
                 case InteractionStateType.Ringing:
                     {
                         key = "State.Interaction.Presented";

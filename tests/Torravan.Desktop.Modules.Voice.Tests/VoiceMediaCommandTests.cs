@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Desktop.Modules.Outbound.Tests;
+using Torravan.Desktop.Modules.Voice.Model.DialPlan;
+using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services;
+using Torravan.Enterprise.Services.Tests;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Voice.Tests
+{
+  /// <summary>The agent's voice media commands, with the voice media as VoiceModule registers it, against the telephony stand-in.</summary>
+  [Collection("Voice")]
+  public class VoiceMediaCommandTests
+  {
+    readonly MiddleLayer middle;
+    readonly IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object> { { "dial-plan-rule-internal", "5XXX => ${DIGITS:1}" } });
+
+    public VoiceMediaCommandTests(MiddleLayer middle)
+    {
+      this.middle = middle;
+      container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
+    }
+
+    static Type VoiceType(string name)
+    {
+      return Type.GetType("Torravan.Desktop.Modules.Voice." + name + ", Torravan.Desktop.Modules.Voice", true);
+    }
+
+    /// <summary>
+    /// The voice media on the agent's DN, as VoiceModule registers it and the core's place loading sets it up
+    /// (typed object: test discovery must not load the desktop core before the middle layer is built).
+    /// </summary>
+    object Media()
+    {
+      VoiceType("VoiceOptions").GetMethod("CreateInstance").Invoke(null, new object[] { container.Resolve<IConfigManager>() });
+      container.RegisterType(typeof(IDialPlanManager), VoiceType("Model.DialPlan.DialPlanManager"), new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(IDialPlanRule), VoiceType("Model.DialPlan.DialPlanRule"));
+      container.RegisterType(typeof(IDialNumber), VoiceType("Model.DialPlan.DialNumber"));
+      Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
+      container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Voice.DisplayFormat.IFormattedDisplayMediaVoice>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPDisasterRecovery>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Voice.Model.Agents.IAgentReservationManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<IInteractionManager>(new Dictionary<string, object> { { "Interactions", new ObservableCollection<IInteraction>() } }));
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object>()));
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)container.Resolve(VoiceType("Model.Agents.MediaVoice"));
+      media.MediaCapacities.Add("voice");
+      media.EntrepriseAgent = middle.Agent;
+      media.Channel = middle.Channel;
+      media.GetType().GetProperty("VoiceService").SetValue(media, middle.Voice);
+      return media;
+    }
+
+    [Fact]
+    public void MakeCallCommandDialsTheDialPlannedNumberFromTheVoiceMedia()
+    {
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)Media();
+      IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> dialing = null;
+      var arrived = new System.Threading.ManualResetEventSlim();
+      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> handler = e => { if (dialing == null && e.Header.CurrentContext.msg.Name == "EventDialing" && Convert.ToString(e.Header.CurrentContext.msg["OtherDN"]) == "125") { dialing = e; arrived.Set(); } };
+      middle.Voice.RegisterEvents(middle.Channel, handler);
+      try
+      {
+        // "MediaVoiceMakeCall" chain.
+        var command = (IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.MakeCallCommand"));
+        Assert.False(command.Execute(new Dictionary<string, object> { { "CommandParameter", media }, { "Destination", "5125" }, { "MakeCallType", Torravan.Enterprise.Model.Interaction.MakeCallType.Regular } }, null));
+        Assert.True(arrived.Wait(MiddleLayer.Timeout));
+      }
+      finally
+      {
+        middle.Voice.UnRegisterEvents(middle.Channel, handler);
+      }
+      Assert.Equal("1001", dialing.Header.CurrentContext.msg["ThisDN"].ToString());
+    }
+
+    [Fact]
+    public void MakeIMCommandStartsTheIMSessionFromTheVoiceMedia()
+    {
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)Media();
+      media.MediaCapacities.Add("im");
+      media.GetType().GetProperty("IMService").SetValue(media, middle.Provider.Resolve<IIMService>("IMService"));
+      IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> dialing = null;
+      var arrived = new System.Threading.ManualResetEventSlim();
+      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> handler = e => { if (dialing == null && e.Header.CurrentContext.msg.Name == "EventDialing" && Convert.ToString(e.Header.CurrentContext.msg["OtherDN"]) == "1006") { dialing = e; arrived.Set(); } };
+      middle.Voice.RegisterEvents(middle.Channel, handler);
+      var parameters = new Dictionary<string, object> { { "CommandParameter", media }, { "Destination", "1006" }, { "MakeCallType", Torravan.Enterprise.Model.Interaction.MakeCallType.Regular }, { "IW_FirstMessage", "hi" } };
+      try
+      {
+        // "MediaVoiceMakeIM" chain: the first message travels in the session's user data.
+        Assert.False(((IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.MakeIMCommand"))).Execute(parameters, null));
+        Assert.True(arrived.Wait(MiddleLayer.Timeout));
+      }
+      finally
+      {
+        middle.Voice.UnRegisterEvents(middle.Channel, handler);
+      }
+      Assert.Equal("hi", ((Torravan.Platform.Commons.Collections.KeyValueCollection)parameters["UserData"]).GetAsString("IW_FirstMessage"));
+    }
+  }
+}
