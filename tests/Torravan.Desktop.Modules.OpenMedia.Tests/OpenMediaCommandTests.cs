@@ -491,5 +491,69 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("itx-done", request["InteractionId"]);
       Assert.Equal("workitems", request["Queue"]);
     }
+
+    /// <summary>A configuration object of the given type holding the given elements.</summary>
+    static T Cfg<T>(params object[] elements) where T : Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObject
+    {
+      var cfg = (T)Activator.CreateInstance(typeof(T), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { null, null }, null);
+      var ns = cfg.ToXml().Name.Namespace;
+      for (int i = 0; i < elements.Length; i += 2)
+        cfg.ToXml().Add(new System.Xml.Linq.XElement(ns + (string)elements[i], elements[i + 1] == null ? null : new System.Xml.Linq.XAttribute("value", elements[i + 1])));
+      return cfg;
+    }
+
+    /// <summary>
+    /// The workbins collection and operation as WorkbinsModule registers them, for an agent whose
+    /// option "workbin.email.in-progress" names the server's workbin type; the configuration service
+    /// gives its CfgScript. Notifications are off, so nothing is loaded in the background.
+    /// </summary>
+    Model.Workbins.IWorkbinsCollection Workbins()
+    {
+      var configManager = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      configManager.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "workbin.email.in-progress", InteractionServerStandIn.WorkbinTypeId }, { "workbins.auto-update", "false" } }));
+      var configuration = Fake<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object>
+      {
+        { "MyApplication", Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgApplication>("options", null) },
+        { "RetrieveObject", Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgScript>("userProperties", null) }
+      });
+      container.RegisterInstance(configuration);
+      WorkbinsOptions.CreateInstance(configManager, new Torravan.Platform.Commons.Logging.NullLogger(), configuration);
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>
+      {
+        { "ConfPerson", Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson>("employeeID", "emp1") },
+        { "MonitoredCfgPersonAgents", new List<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson>() },
+        { "EntrepriseService", middle.Provider }
+      }));
+      container.RegisterType(typeof(Model.Workbins.IWorkbinsCollection), ModuleType("Model.Workbins.WorkbinsCollection"), "WorkbinsCollection", new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(Model.Workbins.IWorkbinOperation), ModuleType("Model.Workbins.WorkbinOperation"));
+      return container.Resolve<Model.Workbins.IWorkbinsCollection>("WorkbinsCollection");
+    }
+
+    [Fact]
+    public void WorkbinsConfiguredForTheAgentAndKnownToTheServerAreListed()
+    {
+      // As the workbins views list them (WorkbinsModule initializes the collection when the place logs on).
+      Assert.Equal(new[] { InteractionServerStandIn.WorkbinTypeId }, Workbins().GetValidWorkbinsNames());
+      Assert.Equal("RequestWorkbinTypesInfo", middle.Next().Name);
+    }
+
+    [Fact]
+    public void EmailMovedToAWorkbinIsPlacedInTheAgentsWorkbin()
+    {
+      Workbins().Initialize();
+      Assert.Equal("RequestWorkbinTypesInfo", middle.Next().Name);
+      var email = Fake<Model.Interactions.Email.IInteractionEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", middle.Invite("itx-move", "email") }, { "IsUcsConnectionOpened", true }
+      });
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Contact.IContactService>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object>()));
+      // The move step of EmailModule's "InteractionEmailMoveToWorkbin" chain.
+      Assert.False(Run("Model.Interactions.Email.MoveToWorkbinEmailCommand", new Dictionary<string, object> { { "CommandParameter", email }, { "WorkbinId", InteractionServerStandIn.WorkbinTypeId } }));
+      var request = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestPlaceInWorkbin)middle.Next();
+      Assert.Equal("itx-move", request.InteractionId);
+      Assert.Equal(InteractionServerStandIn.WorkbinTypeId, request.Workbin.WorkbinTypeId);
+      Assert.Equal("emp1", request.Workbin.WorkbinAgentId);
+    }
   }
 }

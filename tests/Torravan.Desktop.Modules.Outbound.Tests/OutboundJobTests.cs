@@ -24,6 +24,19 @@ using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
+using System.Reflection;
+using Microsoft.Practices.Composite.Wpf.Events;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Modules.Core.Model.Configuration;
+using Torravan.Desktop.Modules.Core.Model.RoutingBase;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.SDK.StatServers;
+using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Desktop.Modules.Outbound.Model.Campaign;
+using Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar;
+using Torravan.Desktop.Modules.Voice.Tests;
+using Torravan.Enterprise.Services.Tests;
+using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Xunit;
 
 namespace Torravan.Desktop.Modules.Outbound.Tests
@@ -33,7 +46,8 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
   /// channel to the campaign server stand-in: the agent's campaign shows up with its state, a
   /// preview record is fetched and rejected, and a record is marked done with a call result.
   /// </summary>
-  public class OutboundJobTests : IClassFixture<OutboundJobTests.Desktop>
+  [Collection("Outbound")]
+  public class OutboundJobTests
   {
     private const int Timeout = 10000;
     private readonly OutboundServerStandIn server;
@@ -43,14 +57,17 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     private readonly ICampaignService campaigns;
     private readonly IOutboundService outbound;
     private readonly EnterpriseServiceProvider provider;
+    private readonly MiddleLayer voice;
 
     /// <summary>
-    /// One service provider for the class: under Mono a provider can be built only before the
+    /// The service providers for the test classes: under Mono a provider can be built only before the
     /// desktop core (whose WPF-typed fields do not load there) is in the domain, and scanning this
     /// module's types loads it.
     /// </summary>
     public sealed class Desktop : IDisposable
     {
+      /// <summary>The agent's voice channel to the telephony stand-in, on which a preview record is called.</summary>
+      public readonly MiddleLayer Voice = new MiddleLayer();
       public readonly OutboundServerStandIn Server = new OutboundServerStandIn();
       public readonly EnterpriseServiceProvider Provider = new EnterpriseServiceProvider(null);
       public readonly BlockingCollection<IEnvelope<ICampaign>> CampaignEvents = new BlockingCollection<IEnvelope<ICampaign>>();
@@ -79,6 +96,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         Channels.Disconnect(Channel);
         Provider.Dispose();
         Server.Dispose();
+        Voice.Dispose();
       }
     }
 
@@ -94,6 +112,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       while (recordEvents.TryTake(out recordLeft)) { }
       dn = desktop.Dn;
       provider = desktop.Provider;
+      voice = desktop.Voice;
       campaigns = desktop.Provider.Resolve<ICampaignService>("campaignService");
       outbound = desktop.Provider.Resolve<IOutboundService>("outboundService");
     }
@@ -139,6 +158,59 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       var command = (IElementOfCommand)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Interactions.AddAndCallNewNumberOutboudRecordCommand, Torravan.Desktop.Modules.Outbound", true));
       return command.Execute(new Dictionary<string, object> { { "CommandParameter", preview }, { "OutboundRecord", chain.Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle) },
         { "NewPhoneNumber", "5559876" }, { "PhoneNumberSelectedType", PhoneType.MOBILE }, { "AlertSection", "AddOutboundRecordNumberErrorRegion" } }, null);
+    }
+
+    [Fact]
+    public void PreviewRecordIsCalledOnTheAgentsVoiceMedia()
+    {
+      IChainRecord preview = PreviewChain();
+      IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      container.RegisterInstance<IEnterpriseServiceProvider>(voice.Provider);
+      var media = (IMedia)VoiceMedia.Create(container, voice);
+      media.MediaState.State = Status.Ready;
+      OutboundOptions.CreateInstance(container.Resolve<IConfigManager>());
+      // The desktop's command manager and the voice media's routing, as the modules register them.
+      container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      // The chain the command manager fills, made without its constructor, which asks the WPF Application (not in Mono) for its dispatcher.
+      Type chainType = Type.GetType("Torravan.Desktop.Infrastructure.Commands.ChainOfCommand, Torravan.Desktop.Infrastructure", true);
+      object chain = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(chainType);
+      chainType.GetField("log", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new NullLogger());
+      chainType.GetField("chainOfcommand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new List<IElementOfCommand>());
+      container.RegisterInstance((IChainOfCommand)chain);
+      // VoiceModule's "MediaVoiceMakeCall" chain (its RegisterCommands names a WPF-typed command Mono cannot load).
+      container.Resolve<ICommandManager>().AddCommandToChainOfCommand("MediaVoiceMakeCall", new List<CommandActivator>
+      {
+        new CommandActivator { CommandType = VoiceMedia.Type("Model.Agents.CheckAgentReservationVoiceMakeCallCommand"), Name = "CheckAgentReservationMakeCall" },
+        new CommandActivator { CommandType = VoiceMedia.Type("Windows.Interactions.MediaView.InteractionVoiceView.CleanUpVoiceInteractionCommand"), Name = "CleanUpInteractionCode" },
+        new CommandActivator { CommandType = typeof(Torravan.Desktop.Modules.Windows.Interactions.ValidateEditableDataInteractionCommand), Name = "ValidateEditableDataInteraction" },
+        new CommandActivator { CommandType = VoiceMedia.Type("Model.Interactions.SetCallMonitoringGlobalCallUUIDCommand"), Name = "GlobalCallUUID" },
+        new CommandActivator { CommandType = VoiceMedia.Type("Model.Interactions.MakeCallCommand"), Name = "MakeCall" }
+      });
+      Fixtures.Register<IRoutingBasedManager>(container, "Model.RoutingBase.RoutingBasedManager", true);
+      container.RegisterType<IRoutingBasedTargetObject, RoutingBasedTargetObject>();
+      container.RegisterInstance<IEventAggregator>(new EventAggregator());
+      container.RegisterInstance(Holder.Of<IConfigurationHelper>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<IStatServerService>(new Dictionary<string, object>()));
+      container.Resolve(VoiceMedia.Type("Model.RoutingBase.RoutingBasedMediaVoice"));
+      var person = (CfgPerson)Activator.CreateInstance(typeof(CfgPerson), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { null, null }, null);
+      typeof(CfgPerson).GetMethod("Set", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(person, new object[] { "E1001", "EmployeeID" });
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "ConfPerson", person },
+        { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { media } } }) } }));
+      container.RegisterInstance(Holder.Of<IOutboundFields>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<ICampaignManager>(new Dictionary<string, object>()));
+      var toolbar = container.Resolve<InteractionPreviewToolbarViewModel>();
+      // The number and record the toolbar's Initialize selects (its list filling makes a WPF combo box item, which Mono cannot load).
+      toolbar.SelectedPhoneNumber = "5551234";
+      toolbar.Interaction = Holder.Of<IInteractionPreview>(new Dictionary<string, object> { { "OutboundChainRecord", preview },
+        { "GetAllAttachedData", new KeyValueCollection() }, { "CaseId", "case1" }, { "BundleId", "bundle1" } });
+      typeof(InteractionPreviewToolbarViewModel).GetProperty("OutboundRecord").SetValue(toolbar, preview.Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle));
+
+      toolbar.CallOutboundPreviewRecord();
+      Torravan.Platform.Commons.Protocols.IMessage request;
+      do Assert.True(voice.Server.Requests.TryTake(out request, Timeout));
+      while (request.Id != Torravan.Platform.Voice.Protocols.TServer.Requests.Party.RequestMakeCall.MessageId);
+      Assert.Equal("5551234", request["OtherDN"]);
+      Assert.Equal("1001", request["ThisDN"]);
     }
 
     [Fact]
@@ -233,4 +305,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       Assert.Equal(0, recordEvents.Count);
     }
   }
+
+  [CollectionDefinition("Outbound")]
+  public class OutboundCollection : ICollectionFixture<OutboundJobTests.Desktop> { }
 }

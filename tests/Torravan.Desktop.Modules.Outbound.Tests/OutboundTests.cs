@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Torravan.Desktop.Modules.Outbound.Tests
 {
+  [Collection("Outbound")]
   public class OutboundTests
   {
     // Error texts of the outbound requests: a time-out the server reports is shown in seconds.

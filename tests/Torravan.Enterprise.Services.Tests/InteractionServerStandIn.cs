@@ -12,12 +12,15 @@ namespace Torravan.Enterprise.Services.Tests
     /// <summary>
     /// An interaction server on 127.0.0.1 (the project's server channel): it acknowledges each
     /// request (a submit with the new interaction's id), answers a workbin content request
-    /// with one email, and a place in the queue "broken" with an error. The requests it got
-    /// are kept in order (but for the registration that opens each connection).
+    /// with one email, a workbin types request with one agent workbin, and a place in the
+    /// queue "broken" with an error. The requests it got are kept in order (but for the
+    /// registration that opens each connection).
     /// </summary>
     public sealed class InteractionServerStandIn : IDisposable
     {
         public const int ErrorCode = 54;
+        /// <summary>The one workbin type it configures (an agent's workbin).</summary>
+        public const string WorkbinTypeId = "WB_InProgress";
         private readonly ServerChannel server = new ServerChannel(new Endpoint("127.0.0.1", 0), new InteractionServerProtocolFactory());
         public readonly BlockingCollection<DuplexChannel> Clients = new BlockingCollection<DuplexChannel>();
         public readonly BlockingCollection<IMessage> Requests = new BlockingCollection<IMessage>();
@@ -45,6 +48,12 @@ namespace Torravan.Enterprise.Services.Tests
                     var interactions = new KeyValueCollection();
                     interactions.Add("itx-wb", email);
                     answer = EventWorkbinContent.Create(0, null, interactions, DateTime.Now);
+                }
+                else if (request.Name == "RequestWorkbinTypesInfo")
+                {
+                    var types = new KeyValueCollection();
+                    types.Add(WorkbinTypeId, new KeyValueCollection());
+                    answer = EventWorkbinTypesInfo.Create(types);
                 }
                 else
                 {

@@ -22,6 +22,8 @@ namespace Torravan.Enterprise.Services.Tests
         public readonly IIdentityService Identities;
         public readonly IAgent Agent;
 
+        public TServerStandIn Server { get { return server; } }
+
         public MiddleLayer()
         {
             Channels = Provider.Resolve<IChannelService>("channelService");

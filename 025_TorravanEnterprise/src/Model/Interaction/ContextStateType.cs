@@ -13,6 +13,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// Values 1 to 5 are explicit.
 		/// </summary>
 		Created = 1,
+		// The open-media name of the context an interaction server invite gives.
+		Incoming = Created,
 		/// <summary>
 		/// Value 2.
 		/// </summary>
@@ -67,7 +69,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		ContextSetFailed,
 		FailedToChangeState,
 		Ignored,
-		Incoming,
 		Initiating,
 		Invalid,
 		MessageArrived,
