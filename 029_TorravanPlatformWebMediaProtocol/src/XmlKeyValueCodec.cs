@@ -271,7 +271,7 @@ namespace Torravan.Platform.WebMedia.Protocols
 
         /// <summary>
         /// Walks each child: a child whose first node is text becomes a typed value, any other
-        /// child holding child nodes becomes a nested collection built from its first child, and an
+        /// child holding child nodes becomes a nested collection built from its own children, and an
         /// empty child is skipped.
         /// </summary>
         private void OnComplexAttributeRec(KeyValueCollection parent, XmlElement complexElement)
@@ -327,10 +327,9 @@ namespace Torravan.Platform.WebMedia.Protocols
                     }
                     else
                     {
-                        // Nested values are read from the child's first element, so a list holds
-                        // its entries one level below the item.
+                        // Nested values are the item's own child items.
                         KeyValueCollection tElement = new KeyValueCollection();
-                        OnComplexAttributeRec(tElement, (XmlElement)node.FirstChild);
+                        OnComplexAttributeRec(tElement, (XmlElement)node);
                         parent.Add(key, tElement);
                     }
                 }

@@ -6,6 +6,8 @@ using Torravan.Platform.WebMedia.Protocols.Email.Events;
 using Torravan.Platform.WebMedia.Protocols.Email.Requests;
 using Xunit;
 using CallbackAck = Torravan.Platform.WebMedia.Protocols.Callback.Events.EventAck;
+using CallbackInfo = Torravan.Platform.WebMedia.Protocols.Callback.Events.EventInfo;
+using CallbackGetInfo = Torravan.Platform.WebMedia.Protocols.Callback.Requests.RequestGetInfo;
 using CallbackRequest = Torravan.Platform.WebMedia.Protocols.Callback.Requests.RequestCallback;
 
 namespace Torravan.Platform.WebMedia.Protocols.Tests
@@ -55,6 +57,30 @@ namespace Torravan.Platform.WebMedia.Protocols.Tests
         Assert.Equal("42", request.UserData.GetAsString("Order"));
         var ack = Assert.IsAssignableFrom<CallbackAck>(client.Receive(XmlServer.Wait));
         Assert.Equal("cb-7", ack.RequestId);
+        client.Close();
+      }
+      finally
+      {
+        server.Close();
+      }
+    }
+
+    [Fact]
+    public void CallbackInfoReadsNestedUserData()
+    {
+      var server = new XmlServer(new CallbackProtocolFactory(), "Callback.CallbackDialect");
+      try
+      {
+        var client = new CallbackProtocol(server.ClientEndpoint, XmlServer.Wait);
+        client.Open();
+        client.Send(CallbackGetInfo.Create("cb-7", "5551234"));
+        var queue = new KeyValueCollection();
+        queue.Add("Name", "CB_Sales");
+        var data = new KeyValueCollection();
+        data.Add("Queue", queue);
+        server.Answer(CallbackInfo.Create("cb-7", "5551234", MediaType.VoiceOverIp, false, "10:00", "11:00", "new", data));
+        var info = Assert.IsAssignableFrom<CallbackInfo>(client.Receive(XmlServer.Wait));
+        Assert.Equal("CB_Sales", info.UserData.GetAsKeyValueCollection("Queue").GetAsString("Name"));
         client.Close();
       }
       finally
