@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService;
@@ -9,7 +10,8 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Contact server (base port + 4), over the external-service protocol that wraps its calls: a
-    /// contact search finds one contact with the last name searched for; other methods get a fault.
+    /// contact search finds the contacts of App.config (Contacts) that meet its criteria; other
+    /// methods get a fault.
     /// </summary>
     sealed class ContactsStandIn : StandIn
     {
@@ -26,12 +28,26 @@ namespace ServerStandIn
                 yield return Event3rdServerFault.Create(answer);
                 yield break;
             }
-            var searched = (KeyValueCollection)call.GetAsKeyValueCollection("Parameters").GetAsKeyValueCollection("SearchCriteria")["Equal"];
-            var attributes = new KeyValueCollection { { searched.GetAsString("AttrName"), searched.GetAsString("AttrValue") }, { "FirstName", "Ann" } };
-            var contact = new KeyValueCollection { { "Id", "C1" }, { "Attributes", attributes } };
-            answer.Add("Parameters", new KeyValueCollection { { "HasNext", "false" }, { "TotalCount", 1 }, { "ScrollId", "S1" },
-                { "ContactData", new KeyValueCollection { { "0", contact } } } });
+            var criteria = call.GetAsKeyValueCollection("Parameters").GetAsKeyValueCollection("SearchCriteria") ?? new KeyValueCollection();
+            var found = new KeyValueCollection();
+            foreach (var entry in Data("Contacts"))
+            {
+                var attributes = new KeyValueCollection();
+                foreach (string[] pair in entry.Value)
+                    attributes.Add(pair[0], pair[1]);
+                if (criteria.AllKeys.Select((op, i) => Matches(op, (KeyValueCollection)criteria.AllValues[i], attributes)).All(m => m))
+                    found.Add(found.Count.ToString(), new KeyValueCollection { { "Id", entry.Key }, { "Attributes", attributes } });
+            }
+            answer.Add("Parameters", new KeyValueCollection { { "HasNext", "false" }, { "TotalCount", found.Count }, { "ScrollId", "S1" },
+                { "ContactData", found } });
             yield return Event3rdServerResponse.Create(answer);
+        }
+
+        /// <summary>Whether a contact's attributes meet a simple Equal or NotEqual criterion; other criteria meet none.</summary>
+        private static bool Matches(string op, KeyValueCollection criterion, KeyValueCollection attributes)
+        {
+            bool equal = attributes.GetAsString(criterion.GetAsString("AttrName")) == criterion.GetAsString("AttrValue");
+            return op == "Equal" ? equal : op == "NotEqual" && !equal;
         }
     }
 }

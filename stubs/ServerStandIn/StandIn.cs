@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
 using Torravan.Platform.Commons.Protocols;
 
 namespace ServerStandIn
@@ -38,5 +40,12 @@ namespace ServerStandIn
         }
 
         protected abstract IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client);
+
+        /// <summary>The entries "name:a=b,c=d" of an App.config setting, in order, split into the name and its pairs.</summary>
+        protected static IEnumerable<KeyValuePair<string, string[][]>> Data(string setting)
+        {
+            return ConfigurationManager.AppSettings[setting].Split(';').Select(e => e.Split(new[] { ':' }, 2))
+                .Select(e => new KeyValuePair<string, string[][]>(e[0], e[1].Split(',').Select(p => p.Split('=')).ToArray()));
+        }
     }
 }

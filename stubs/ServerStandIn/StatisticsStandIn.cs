@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -13,7 +14,8 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Statistics server (base port + 2): registers the client, and an opened statistic gets
-    /// EventStatisticOpened and then its value in an EventInfo.
+    /// EventStatisticOpened and then the value App.config (Statistics) gives it for the object in
+    /// an EventInfo; a statistic it gives none gets an EventError.
     /// </summary>
     sealed class StatisticsStandIn : StandIn
     {
@@ -37,16 +39,23 @@ namespace ServerStandIn
                 registered["StringValue"] = "stand-in";
                 yield return registered;
             }
-            var open = request as RequestOpenStatistic;
-            if (open != null)
+            if (request.Id == RequestOpenStatistic.MessageId) // the library reads no metric back: a generic message
             {
+                int tag = (int)request["Tag"];
+                string objectId = (string)request["ObjectId"], type = (string)request["StatisticType"];
+                string[] value = Data("Statistics").Where(o => o.Key == objectId).SelectMany(o => o.Value).FirstOrDefault(v => v[0] == type);
+                if (value == null)
+                {
+                    yield return EventError.Create(tag, 0, 0, 0, "no statistic " + type + " for " + objectId);
+                    yield break;
+                }
                 EventStatisticOpened opened = EventStatisticOpened.Create();
-                opened.Tag = open.Tag;
+                opened.Tag = tag;
                 yield return opened;
                 EventInfo info = EventInfo.Create();
-                info.Tag = open.Tag;
-                info.IntValue = 300;
-                info.StringValue = open.StatisticObject.ObjectId;
+                info.Tag = tag;
+                info.IntValue = int.Parse(value[1]);
+                info.StringValue = objectId;
                 yield return info;
             }
         }
@@ -55,6 +64,8 @@ namespace ServerStandIn
         {
             protected override IMessage CreateRequest(int id)
             {
+                if (id == RequestOpenStatistic.MessageId)
+                    return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "StatisticType", typeof(string), "36");
                 return id == 1024 ? Generic(1024, "ClientName", typeof(string), "1", "ClientId", typeof(int), "35") : base.CreateRequest(id);
             }
         }
