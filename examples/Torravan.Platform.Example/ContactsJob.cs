@@ -23,7 +23,7 @@ namespace Torravan.Platform.Example
             search.SearchCriteria = new SearchCriteriaCollection { new SimpleSearchCriteria { AttrName = "LastName", AttrValue = "Smith", Operator = Operators.Equal } };
             var found = Expect<EventContactListGet>(protocol.Request(search, Wait));
             Print("{0}: {1} contact(s)", found.Name, found.TotalCount);
-            foreach (Contact contact in found.ContactData)
+            foreach (Contact contact in found.ContactData ?? new ContactDataList()) // none found: no contact data
                 Print("contact {0}: {1}", contact.Id, string.Join(" ", contact.ContactAttributesList.Cast<Attribute>().Select(a => a.AttributeName + "=" + a.AttributeValue)));
             protocol.Close(Wait);
         }
