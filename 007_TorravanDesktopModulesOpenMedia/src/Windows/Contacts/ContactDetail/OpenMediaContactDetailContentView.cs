@@ -13,12 +13,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
     /// Detail of an open media interaction of the contact history; the model builds it from the
     /// interaction content and the contact of the case view the context names ("CaseView").
     /// </summary>
-    public class OpenMediaContactDetailContentView : UserControl, IOpenMediaContactDetailContentView
+    public partial class OpenMediaContactDetailContentView : UserControl, IOpenMediaContactDetailContentView
     {
         private MSize minSize;
 
         public OpenMediaContactDetailContentView(IOpenMediaContactDetailContentViewModel model)
         {
+            InitializeComponent();
             Model = model;
         }
 

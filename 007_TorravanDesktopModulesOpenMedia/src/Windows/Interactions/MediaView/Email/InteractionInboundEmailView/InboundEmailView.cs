@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email;
+using Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Email.InteractionInboundEmailView
 {
@@ -9,10 +11,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
     /// The inbound e-mail view of an interaction: its model loads the e-mail given by the view's
     /// context ("Interaction") on Create and lets it go on Destroy.
     /// </summary>
-    public class InboundEmailView : UserControl, IInboundEmailView
+    public partial class InboundEmailView : UserControl, IInboundEmailView
     {
-        public InboundEmailView(IInboundEmailViewModel model)
+        private readonly IViewManager viewManager;
+
+        public InboundEmailView(IInboundEmailViewModel model, IViewManager viewManager)
         {
+            this.viewManager = viewManager;
+            InitializeComponent();
             Model = model;
         }
 
@@ -30,10 +36,20 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             if (context != null)
                 Model.Interaction = context.TryGetValue("Interaction") as IInteractionInboundEmail;
             Model.Load();
+
+            viewManager.InstantiateViewsInRegion(this, "EmailAttachmentsContentControlRegion");
+            var attachmentsViewer = viewManager.GetViewInRegion(this, "EmailAttachmentsContentControlRegion", "EmailAttachmentsContentControlView") as IAttachmentView;
+            if (attachmentsViewer != null)
+            {
+                attachmentsViewer.Model.ListAttachmentGraphic = Model.Attachments;
+                attachmentsViewer.Model.Interaction = Model.Interaction;
+                attachmentsViewer.AttributDragDrop.TempFolder = Model.AttachmentsTempFolder;
+            }
         }
 
         public void Destroy()
         {
+            viewManager.RemoveAllViewsInRegion(this, "EmailAttachmentsContentControlRegion");
             Model.Unload();
         }
     }

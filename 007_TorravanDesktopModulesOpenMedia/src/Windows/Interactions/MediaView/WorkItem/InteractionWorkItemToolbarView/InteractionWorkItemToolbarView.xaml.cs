@@ -106,6 +106,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Work
             // Destroy.
             container.Resolve<IKeyboardManager>().RegisterCommandAndKeyBinding(this);
 
+            viewManager.InstantiateViewsInRegion(this, "CustomWorkItemToolBarRegion");
 		}
 
 		/// <summary>
