@@ -1,7 +1,8 @@
 // Stub of the composite framework's WPF RegionManager (Microsoft.Practices.Composite.Wpf.Regions):
 // the RegionName / RegionManager attached properties, the region adapters and their mappings. An
 // element with a RegionName becomes a region, through the adapter mapped to its type, of the first
-// region manager found on it or its parents once it is loaded.
+// region manager found on it or its parents once it is loaded, or as soon as that manager's regions
+// are read (a view fills its own regions right after it is created, before it is loaded).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -22,15 +23,29 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     public static readonly DependencyProperty RegionManagerProperty =
       DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager), null);
 
+    static readonly List<WeakReference> pending = new List<WeakReference>();
+
     readonly RegionAdapterMappings mappings;
+    readonly Dictionary<string, IRegion> regions = new Dictionary<string, IRegion>();
 
     public RegionManager(RegionAdapterMappings mappings)
     {
       this.mappings = mappings;
-      Regions = new Dictionary<string, IRegion>();
     }
 
-    public IDictionary<string, IRegion> Regions { get; private set; }
+    public IDictionary<string, IRegion> Regions
+    {
+      get
+      {
+        foreach (var reference in pending.ToList())
+        {
+          var element = reference.Target as FrameworkElement;
+          if (element == null) pending.Remove(reference);
+          else if (FindRegionManager(element) == this && TryAttach(element)) pending.Remove(reference);
+        }
+        return regions;
+      }
+    }
 
     public IRegionManager CreateRegionManager() { return new RegionManager(mappings); }
 
@@ -38,7 +53,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     {
       var region = mappings.GetMapping(regionTarget.GetType()).Initialize(regionTarget);
       region.RegionManager = this;
-      Regions.Add(regionName, region);
+      regions.Add(regionName, region);
     }
 
     public static void SetRegionName(DependencyObject regionTarget, string regionName) { regionTarget.SetValue(RegionNameProperty, regionName); }
@@ -50,23 +65,30 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     {
       var element = d as FrameworkElement;
       if (element == null || DesignerProperties.GetIsInDesignMode(element)) return;
+      if (element.IsLoaded && TryAttach(element)) return;
+      var reference = new WeakReference(element);
+      pending.Add(reference);
       RoutedEventHandler loaded = null;
-      loaded = (s, a) => { if (TryAttach(element)) element.Loaded -= loaded; };
-      if (!element.IsLoaded || !TryAttach(element)) element.Loaded += loaded;
+      loaded = (s, a) => { if (!pending.Contains(reference) || TryAttach(element)) { pending.Remove(reference); element.Loaded -= loaded; } };
+      element.Loaded += loaded;
     }
 
-    static bool TryAttach(FrameworkElement element)
+    static RegionManager FindRegionManager(FrameworkElement element)
     {
       for (DependencyObject o = element; o != null; o = LogicalTreeHelper.GetParent(o) ?? (o is Visual ? VisualTreeHelper.GetParent(o) : null))
       {
         var manager = GetRegionManager(o) as RegionManager;
-        if (manager != null)
-        {
-          manager.AttachNewRegion(element, GetRegionName(element));
-          return true;
-        }
+        if (manager != null) return manager;
       }
-      return false;
+      return null;
+    }
+
+    static bool TryAttach(FrameworkElement element)
+    {
+      var manager = FindRegionManager(element);
+      if (manager == null) return false;
+      manager.AttachNewRegion(element, GetRegionName(element));
+      return true;
     }
   }
 
