@@ -21,6 +21,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.Hamburger
             var button = new Button { Content = "\u2261", ContextMenu = menu };
             button.Click += (sender, e) => menu.IsOpen = true;
             menu.PlacementTarget = button;
+            // The menu is the region's host: the views of the region are its items.
+            Microsoft.Practices.Composite.Wpf.Regions.RegionManager.SetRegionName(menu, "ToolbarHamburgerButtonRegion");
             Content = button;
         }
 
@@ -34,14 +36,15 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.Hamburger
 
         public void Create()
         {
-            var views = viewManager.InstantiateViewsInRegion(this, "ToolbarHamburgerButtonRegion", Context);
-            if (views != null) foreach (var view in views) menu.Items.Add(view.View);
+            // The menu is not in the logical tree: it takes the region manager of this view.
+            viewManager.SetRegionManagerForControl(this, menu);
+            viewManager.InstantiateViewsInRegion(this, "ToolbarHamburgerButtonRegion", Context);
         }
 
         public void Destroy()
         {
-            menu.Items.Clear();
             viewManager.RemoveAllViewsInRegion(this, "ToolbarHamburgerButtonRegion");
+            viewManager.UnsetRegionManagerForControl(menu);
         }
 
         public int SortIndex
