@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Practices.Composite.Wpf.Regions;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Windows.Common.DimSize;
 using Torravan.Desktop.WPFCommon;
@@ -9,7 +13,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget
 {
     /// <summary>
     /// Opens the views the gadget menus offer, each in its own window: a view is added under a
-    /// name (its activator goes in the region of that name) and shown once at a time.
+    /// name (its activator goes in GadgetMyWorkspaceViewRegion under that name) and shown once at a time.
     /// </summary>
     internal class GadgetMyWorkspaceWindowController : IGadgetMyWorkspaceWindowController
     {
@@ -29,8 +33,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget
         public void AddView(ViewActivator viewActivator, string name)
         {
             if (viewActivator.ViewName == null) viewActivator.ViewName = name;
-            if (!viewManager.ViewsByRegionName.ContainsKey(name))
-                viewManager.AddViewsToRegion(name, new List<ViewActivator> { viewActivator });
+            ObservableCollection<ViewActivator> activators;
+            if (!viewManager.ViewsByRegionName.TryGetValue(GadgetMyWorkspaceWindowView.ViewRegion, out activators)
+                || !activators.Any(va => va.ViewName == viewActivator.ViewName))
+                viewManager.AddViewsToRegion(GadgetMyWorkspaceWindowView.ViewRegion, new List<ViewActivator> { viewActivator });
         }
 
         public void ShowView(string view)
@@ -59,10 +65,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget
     }
 
     /// <summary>
-    /// Window of one gadget view: it shows the views of the region named after the view.
+    /// Window of one gadget view: it shows, in its GadgetMyWorkspaceViewRegion, the view of that name.
     /// </summary>
     public class GadgetMyWorkspaceWindowView : Window, IGadgetMyWorkspaceWindow
     {
+        internal const string ViewRegion = "GadgetMyWorkspaceViewRegion";
         private readonly IViewManager viewManager;
         private MSize minSize;
 
@@ -73,6 +80,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget
             Width = 400;
             Height = 500;
             Closed += (sender, e) => Model.Close();
+            var host = new ItemsControl { ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(Grid))) };
+            RegionManager.SetRegionName(host, ViewRegion);
+            Content = host;
         }
 
         public IGadgetMyWorkspaceWindowViewModel Model
@@ -96,13 +106,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget
             if (context != null && context.TryGetValue("ViewName", out name)) Model.ViewName = name as string;
             Model.Initialize();
             SetBinding(TitleProperty, "InteractionWorkspaceLabel");
-            var views = viewManager.InstantiateViewsInRegion(this, Model.ViewName, context);
-            if (views != null && views.Count > 0) Content = views[0].View;
+            viewManager.InstantiateDynamicViewInRegion(this, ViewRegion, Model.ViewName, Model.ViewName, context);
         }
 
         public void Destroy()
         {
-            viewManager.RemoveAllViewsInRegion(this, Model.ViewName);
+            viewManager.RemoveAllViewsInRegion(this, ViewRegion);
             Model.Release();
             Close();
         }
