@@ -41,7 +41,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         {
           var element = reference.Target as FrameworkElement;
           if (element == null) pending.Remove(reference);
-          else if (FindRegionManager(element) == this && TryAttach(element)) pending.Remove(reference);
+          else if (FindRegionManager(element) == this && !regions.ContainsKey(GetRegionName(element)) && TryAttach(element)) pending.Remove(reference);
         }
         return regions;
       }

@@ -105,18 +105,17 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     public IRegionManager Add(object view) { return Add(view, null, false); }
     public IRegionManager Add(object view, string viewName) { return Add(view, viewName, false); }
 
-    /// <summary>With a scope, the view gets a new region manager of its own, which is returned.</summary>
+    /// <summary>
+    /// With a scope, the view gets a new region manager of its own, else the region's; the view
+    /// holds it (so the regions its XAML declares join it) and it is returned.
+    /// </summary>
     public virtual IRegionManager Add(object view, string viewName, bool createRegionManagerScope)
     {
       if (viewName != null && GetView(viewName) != null)
         throw new InvalidOperationException(string.Format("A view named {0} is already in the region.", viewName));
-      var manager = RegionManager;
-      if (createRegionManagerScope)
-      {
-        manager = RegionManager.CreateRegionManager();
-        var element = view as DependencyObject;
-        if (element != null) Regions.RegionManager.SetRegionManager(element, manager);
-      }
+      var manager = createRegionManagerScope ? RegionManager.CreateRegionManager() : RegionManager;
+      var element = view as DependencyObject;
+      if (element != null && manager != null) Regions.RegionManager.SetRegionManager(element, manager);
       itemMetadataCollection.Add(new ItemMetadata(view) { Name = viewName });
       return manager;
     }
