@@ -44,6 +44,14 @@ namespace Microsoft.Practices.Unity
     {
       if (Registering != null) Registering(this, new RegisterEventArgs(from, to, name, lifetimeManager));
       var members = (injectionMembers ?? new InjectionMember[0]).Where(m => m != null).Select(m => m.ToUnity()).ToArray();
+      // As the old container did, the lifetime belongs to the class built, so resolving the
+      // class itself gives the instance its interface gives.
+      if (from != null && to != null && from != to && lifetimeManager != null)
+      {
+        inner.RegisterType(to, to, name, LifetimeAdapter.For(lifetimeManager), members);
+        inner.RegisterType(from, to, name, null);
+        return this;
+      }
       inner.RegisterType(from ?? to, to ?? from, name, LifetimeAdapter.For(lifetimeManager), members);
       return this;
     }
