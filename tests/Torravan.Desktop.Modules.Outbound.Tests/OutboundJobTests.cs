@@ -137,7 +137,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       // An acknowledgement of the previous test's request may still come in first.
       IEnvelope<IChainRecord> preview;
       do Assert.True(recordEvents.TryTake(out preview, Timeout));
-      while (preview.Header.CurrentContext.ContextState != ContextStateType.None);
+      while (preview.Header.CurrentContext.ContextState != ContextStateType.Created);
       Assert.Equal(OutboundServerStandIn.ChainId, preview.Body.ChainID);
       return preview.Body;
     }
@@ -289,9 +289,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     }
 
     // Error path: the campaign server refuses the preview record request; the campaign's event
-    // comes back cancelled with the server's error, which the agent sees as its text.
+    // comes back as an error with the server's code and text, which the agent sees as its text.
     [Fact]
-    public void RefusedPreviewRecordRequestComesBackCancelledWithTheServerError()
+    public void RefusedPreviewRecordRequestComesBackAsAnErrorWithTheServerText()
     {
       ICampaign campaign = StartedCampaign();
       server.NoRecords = true;
@@ -299,10 +299,30 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
 
       IEnvelope<ICampaign> refused;
       Assert.True(campaignEvents.TryTake(out refused, Timeout));
-      Assert.Equal(ContextStateType.Cancelled, refused.Header.CurrentContext.ContextState);
-      var error = (KeyValueCollection)refused.Header.CurrentContext.msg["UserData"];
-      Assert.Equal("No records available", OCSErrors.GetErrorMessage((int)error["GSW_ERROR_NUMBER"], (string)error["GSW_ERROR"]));
+      Assert.Equal(ContextStateType.Error, refused.Header.CurrentContext.ContextState);
+      Assert.Equal(0x6c, refused.Header.State);
+      Assert.Equal("No records available", OCSErrors.GetErrorMessage(refused.Header.State, refused.Header.Message));
       Assert.Equal(0, recordEvents.Count);
+    }
+
+    // Error path of every outbound request (add, reject, processed, reschedule, do-not-call,
+    // cancel, update): the server's refusal ends the request's wait with its text, here the
+    // "other number" command's add-record, which shows it to the agent.
+    [Fact]
+    public void RefusedAddRecordComesBackWithTheServerText()
+    {
+      IChainRecord chain = PreviewChain();
+      var alerts = new List<Alert>();
+      server.RefuseAdd = true;
+      try
+      {
+        Assert.True(AddNumberToChain(chain, Holder.Of<IInteractionPreview>(new Dictionary<string, object> { { "OutboundChainRecord", chain } }), alerts));
+      }
+      finally { server.RefuseAdd = false; }
+
+      Alert alert = Assert.Single(alerts);
+      Assert.Equal("Outbound.NewNumberDialog.Error.AddRecordFails", alert.Id);
+      Assert.Equal(new object[] { "Record already exists" }, alert.Parameters);
     }
   }
 

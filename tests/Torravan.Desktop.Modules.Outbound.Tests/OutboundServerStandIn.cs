@@ -30,6 +30,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     /// <summary>When set, a preview record request is refused: the calling list has no record left.</summary>
     public bool NoRecords;
 
+    /// <summary>When set, a record added to a chain is refused with the server's text, for no record handle yet (0).</summary>
+    public bool RefuseAdd;
+
     /// <summary>The phone number of the record last added to the chain; the chain read back holds it.</summary>
     public string AddedPhone;
 
@@ -115,11 +118,15 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
           answer.Add("GSW_USER_EVENT", "RecordRejectAcknowledge");
           break;
         case "AddRecord":
+          if (RefuseAdd) return Refusal(answer, "AddRecord", 113, "Record already exists", 0);
           AddedPhone = (string)request["GSW_PHONE"];
           answer.Add("GSW_USER_EVENT", "AddRecordAcknowledge");
           answer.Add("GSW_CALLING_LIST", "List1");
           answer.Add("GSW_CHAIN_ID", ChainId);
           return answer;
+        case "LogOut":
+          // The campaign server refuses the negotiated logout (no logout time for this campaign).
+          return Refusal(answer, "LogOut", 0x65, "Agent not in campaign", null);
         case "ChainedRecordRequest":
           answer.Add("GSW_USER_EVENT", "ChainedRecord");
           answer.Add("GSW_CALLING_LIST", "List1");
@@ -139,6 +146,15 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       answer.Add("GSW_PHONE_TYPE", 1);
       answer.Add("GSW_CALL_RESULT", 28);
       answer.Add("GSW_TZ_NAME", "EST");
+      return answer;
+    }
+
+    private static KeyValueCollection Refusal(KeyValueCollection answer, string request, int number, string text, object recordHandle)
+    {
+      answer.Add("GSW_AGENT_REQ_TYPE", request);
+      answer.Add("GSW_ERROR", text);
+      answer.Add("GSW_ERROR_NUMBER", number);
+      if (recordHandle != null) answer.Add("GSW_RECORD_HANDLE", recordHandle);
       return answer;
     }
 

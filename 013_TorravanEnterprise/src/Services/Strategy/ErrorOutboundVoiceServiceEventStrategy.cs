@@ -290,6 +290,8 @@ namespace Torravan.Enterprise.Services.Strategy
                     }
                 }
 
+                int GSW_ERROR_NUMBER = 0;
+                string GSW_ERROR = null;
                 // Only these two event ids are handled; every other id returns true without
                 // building a header or publishing.
                 switch (msg.Id)
@@ -334,9 +336,9 @@ namespace Torravan.Enterprise.Services.Strategy
                             
                             // Error number, campaign name and application id are cast directly and
                             // are expected on every error event.
-                            int GSW_ERROR_NUMBER = (int)userData["GSW_ERROR_NUMBER"];
+                            GSW_ERROR_NUMBER = (int)userData["GSW_ERROR_NUMBER"];
 
-                            string GSW_ERROR = (string)userData["GSW_ERROR"];
+                            GSW_ERROR = (string)userData["GSW_ERROR"];
 
                             string GSW_CALLING_LIST = null;
                             if (userData["GSW_CALLING_LIST"] != null)
@@ -365,7 +367,7 @@ namespace Torravan.Enterprise.Services.Strategy
                             
                             // The OUTBOUNDERROR context is used only when a chain record exists;
                             // otherwise a NONE context is built below.
-                            context = new PayLoadContext(msg, currentRequest, ContextStateType.POSSIBLE, ReasonTypes.OUTBOUNDERROR);
+                            context = new PayLoadContext(msg, currentRequest, ContextStateType.Error, ReasonTypes.OUTBOUNDERROR);
                             possibleAllowed = true;
                             m_EventAllowed = true;
                             ret = false;
@@ -396,7 +398,7 @@ namespace Torravan.Enterprise.Services.Strategy
                 }
                 else
                 {
-                    header = new Header(new PayLoadContext(msg, currentRequest, ContextStateType.POSSIBLE, ReasonTypes.NONE), ((IService)item).ServiceName, ((IService)item).FQName, container.Header.CorrelatorData);
+                    header = new Header(new PayLoadContext(msg, currentRequest, ContextStateType.Error, ReasonTypes.NONE), ((IService)item).ServiceName, ((IService)item).FQName, container.Header.CorrelatorData) { State = GSW_ERROR_NUMBER, Message = GSW_ERROR };
                 }
 
                 // Only a GSW_ERROR event sets this flag, and publishing happens only while there

@@ -311,6 +311,8 @@ namespace Torravan.Enterprise.Services.Strategy
                     IPayLoadContext payLoadContext = null;
                     Campaign userEventCampaign = null;
                     IDevice targetedDevice = null;
+                    int errorCode = 0;
+                    String errorMessage = null;
 
                     if (null != msg)
                     {
@@ -411,8 +413,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                     if (null != userData[@"GSW_ERROR"])
                                     {
 
-                                        int errorCode = (int)((KeyValueCollection)userData)[@"GSW_ERROR_NUMBER"];
-                                        String errorMessage = (String)((KeyValueCollection)userData)[@"GSW_ERROR"];
+                                        errorCode = (int)((KeyValueCollection)userData)[@"GSW_ERROR_NUMBER"];
+                                        errorMessage = (String)((KeyValueCollection)userData)[@"GSW_ERROR"];
                                         String campaignName = (String)((KeyValueCollection)userData)[GSW_CAMPAIGN_NAME];
                                         int ApplicationID = (int)((KeyValueCollection)userData)[GSW_APPLICATION_ID];
                                         String AgentRequestType = (String)((KeyValueCollection)userData)[@"GSW_AGENT_REQ_TYPE"];
@@ -422,11 +424,11 @@ namespace Torravan.Enterprise.Services.Strategy
                                         userEventCampaign = (Campaign)campaignService.GetCampaign(campaignName);
                                         if (null != userEventCampaign)
                                             userEventCampaign.CampaignAgentRequestType = AgentRequestType; // WORK-AROUND to allow to know Multimedia request
-                                        // Error notices finish the context as Cancelled/Error,
-                                        // unlike normal campaign events, which finish as
-                                        // Finished/NormalCompletion.
+                                        // Error notices finish the context as Error/Error, with
+                                        // the server's code and text in the header, unlike normal
+                                        // campaign events, which finish as Finished/NormalCompletion.
                                         payLoadContext = new PayLoadContext(msg, null,
-                                                               ContextStateType.Cancelled, ReasonTypes.Error);
+                                                               ContextStateType.Error, ReasonTypes.Error);
                                         m_EventAllowed = true;
                                     }
                                     else
@@ -587,7 +589,7 @@ namespace Torravan.Enterprise.Services.Strategy
                     //if we match Device
                     if (null != userEventCampaign)
                     {
-                        _Header = new Torravan.Enterprise.Core.Envelope.Header(payLoadContext, ((IService)item).ServiceName, ((IService)item).FQName, envRequest.Header.CorrelatorData);
+                        _Header = new Torravan.Enterprise.Core.Envelope.Header(payLoadContext, ((IService)item).ServiceName, ((IService)item).FQName, envRequest.Header.CorrelatorData) { State = errorCode, Message = errorMessage };
                         // Removal from the store happens after CheckAndStore and before
                         // publishing, so the subscriber still receives the unloaded campaign while
                         // the service no longer holds it.

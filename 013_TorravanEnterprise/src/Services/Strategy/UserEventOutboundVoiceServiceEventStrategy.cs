@@ -507,12 +507,12 @@ namespace Torravan.Enterprise.Services.Strategy
                                 else if (0 == userEvent.CompareTo("PreviewRecord"))
                                 {
                                     m_EventAllowed = true;
-                                    xstate = ContextStateType.None;
+                                    xstate = ContextStateType.Created;
                                 }
                                 else if (0 == userEvent.CompareTo("ScheduledCall"))
                                 {
                                     m_EventAllowed = true;
-                                    xstate = ContextStateType.None;
+                                    xstate = ContextStateType.Created;
                                 }
 
                                 context = new PayLoadContext(msg, xstate, ReasonTypes.RoutingEvent);
@@ -540,12 +540,12 @@ namespace Torravan.Enterprise.Services.Strategy
                                 else if (0 == userEvent.CompareTo("PreviewRecord"))
                                 {
                                     m_EventAllowed = true;
-                                    xstate = ContextStateType.None;
+                                    xstate = ContextStateType.Created;
                                 }
                                 else if (0 == userEvent.CompareTo("ScheduledCall"))
                                 {
                                     m_EventAllowed = true;
-                                    xstate = ContextStateType.None;
+                                    xstate = ContextStateType.Created;
                                 }
 
                                 context = new PayLoadContext(msg, xstate, ReasonTypes.RoutingEvent);
@@ -583,9 +583,9 @@ namespace Torravan.Enterprise.Services.Strategy
                 }
                 else
                 {
-                    // Only records in state None (a preview record or a scheduled call) are put in
+                    // Only records in state Created (a preview record or a scheduled call) are put in
                     // the chain repository before saving. Other states are only saved.
-                    if (context.ContextState == ContextStateType.None)
+                    if (context.ContextState == ContextStateType.Created)
                     {
                         ((OutboundService) svc).SetChainRecordInChainRepository(chainRecord);
                     }
