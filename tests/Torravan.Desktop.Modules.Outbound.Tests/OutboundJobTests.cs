@@ -58,6 +58,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     private readonly IOutboundService outbound;
     private readonly EnterpriseServiceProvider provider;
     private readonly MiddleLayer voice;
+    private readonly Desktop desktop;
 
     /// <summary>
     /// The service providers for the test classes: under Mono a provider can be built only before the
@@ -75,6 +76,12 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       public readonly IChannelService Channels;
       public readonly IClientChannel Channel;
       public readonly IDevice Dn;
+      /// <summary>
+      /// The DN of the agent's voice media in the campaign manager's test, on a channel of its own: the
+      /// campaign service registers its channel handler again on each device of a channel already
+      /// registered, which the channel's broker refuses.
+      /// </summary>
+      public readonly IDevice CampaignDn;
 
       public Desktop()
       {
@@ -85,6 +92,12 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         Provider.Resolve<IVoiceService>("voiceService").AddChannel(Channel);
         Dn = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
         Channels.BindDevice(Dn, Channel);
+        Channels.CreateChannel("campaign", new TServerConfiguration("campaign") { Uri = Server.Uri });
+        IClientChannel campaignChannel = Channels.GetChannel("campaign");
+        Channels.Connect(campaignChannel, Timeout);
+        Provider.Resolve<IVoiceService>("voiceService").AddChannel(campaignChannel);
+        CampaignDn = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("1002", "Resources", DeviceType.Extension);
+        Channels.BindDevice(CampaignDn, campaignChannel);
         Provider.Resolve<ICampaignService>("campaignService").RegisterEvents(Dn, CampaignEvents.Add);
         IOutboundService outbound = Provider.Resolve<IOutboundService>("outboundService");
         outbound.AddChannel(Channel);
@@ -94,6 +107,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       public void Dispose()
       {
         Channels.Disconnect(Channel);
+        Channels.Disconnect(Channels.GetChannel("campaign"));
         Provider.Dispose();
         Server.Dispose();
         Voice.Dispose();
@@ -113,6 +127,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       dn = desktop.Dn;
       provider = desktop.Provider;
       voice = desktop.Voice;
+      this.desktop = desktop;
       campaigns = desktop.Provider.Resolve<ICampaignService>("campaignService");
       outbound = desktop.Provider.Resolve<IOutboundService>("outboundService");
     }
@@ -160,6 +175,136 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         { "NewPhoneNumber", "5559876" }, { "PhoneNumberSelectedType", PhoneType.MOBILE }, { "AlertSection", "AddOutboundRecordNumberErrorRegion" } }, null);
     }
 
+    /// <summary>
+    /// The desktop's command manager with one chain of commands, as the modules register them; the chain
+    /// is made without its constructor, which asks the WPF Application (not in Mono) for its dispatcher.
+    /// </summary>
+    private static void AddChain(IUnityContainer container, string name, List<CommandActivator> commands)
+    {
+      container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      Type chainType = Type.GetType("Torravan.Desktop.Infrastructure.Commands.ChainOfCommand, Torravan.Desktop.Infrastructure", true);
+      object chain = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(chainType);
+      chainType.GetField("log", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new NullLogger());
+      chainType.GetField("chainOfcommand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new List<IElementOfCommand>());
+      container.RegisterInstance((IChainOfCommand)chain);
+      container.Resolve<ICommandManager>().AddCommandToChainOfCommand(name, commands);
+    }
+
+    /// <summary>
+    /// The module's outbound service as OutboundModule registers it, over the agent's voice channel to the
+    /// campaign server, with the "StartPreviewRecordOutbound" chain; each preview interaction it asks
+    /// the interaction manager for is handed to the given action.
+    /// </summary>
+    private IUnityContainer OutboundDesktop(Action<object[]> previews)
+    {
+      IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      OutboundOptions.CreateInstance(container.Resolve<IConfigManager>());
+      AddChain(container, "StartPreviewRecordOutbound", new List<CommandActivator> { new CommandActivator {
+        CommandType = Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Interactions.StartPreviewRecordOutboundCommand, Torravan.Desktop.Modules.Outbound", true), Name = "StartPreviewRecord" } });
+      container.RegisterInstance<IEnterpriseServiceProvider>(provider);
+      container.RegisterInstance<IEventAggregator>(new EventAggregator());
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>(new Dictionary<string, object> { { "CreateInteraction()", previews },
+        { "CreateInteraction", Holder.Of<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction>(new Dictionary<string, object>()) } }));
+      var media = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice>(new Dictionary<string, object> { { "Type", "MediaVoice" }, { "Channel", desktop.Channel } });
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { media } } }) } }));
+      container.RegisterInstance(Holder.Of<IConfigurationService>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<IOutboundFields>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.OpenMedia.Model.Agents.IAgentMultimedia>(new Dictionary<string, object>()));
+      container.RegisterType<IIWOutboundService, IWOutboundService>(new ContainerControlledLifetimeManager());
+      return container;
+    }
+
+    // The campaign server's preview record reaches the module's outbound service, which starts
+    // the preview interaction of the record's chain.
+    [Fact]
+    public void PreviewRecordStartsThePreviewInteraction()
+    {
+      var previews = new BlockingCollection<object[]>();
+      IUnityContainer container = OutboundDesktop(previews.Add);
+      // As OutboundModule does at login, and at logout (finally).
+      container.Resolve<IWOutboundService>().Initialize();
+      try
+      {
+        IChainRecord chain = PreviewChain();
+
+        object[] created;
+        Assert.True(previews.TryTake(out created, Timeout));
+        var context = (IDictionary<string, object>)((IDictionary<string, object>)created[1])["MakeOutboundPreviewContext"];
+        Assert.Same(chain, context["OutboundChainRecord"]);
+      }
+      finally { container.Resolve<IWOutboundService>().Release(); }
+    }
+
+    // OutboundModule initializes its outbound service at each login and releases it at each
+    // logout: after a log-off and a log-on a preview record starts one preview, not one per login.
+    [Fact]
+    public void OutboundServiceIsOneAcrossALogOffAndALogOn()
+    {
+      var previews = new BlockingCollection<object[]>();
+      IUnityContainer container = OutboundDesktop(previews.Add);
+      container.Resolve<IWOutboundService>().Initialize();
+      container.Resolve<IWOutboundService>().Release();
+      container.Resolve<IWOutboundService>().Initialize();
+      try
+      {
+        IRecord record = PreviewRecord();
+        object[] created;
+        Assert.True(previews.TryTake(out created, Timeout));
+        // The acknowledgement of a later request comes after every handler of the preview record ran.
+        outbound.RecordProcessed(dn, record, null, "", Timeout);
+        Assert.Empty(previews);
+      }
+      finally { container.Resolve<IWOutboundService>().Release(); }
+    }
+
+    // A campaign error reaches the module's campaign manager: "no record available" is shown to
+    // the agent, and a negotiated logout the server refuses ends at once, the logout not deferred.
+    // (The manager lists a campaign through a method that reads the WPF Application, which Mono
+    // cannot load: the campaign the agent is on is listed here as it would list it.)
+    [Fact]
+    public void CampaignErrorsAreShownAndEndANegotiatedLogout()
+    {
+      IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      OutboundOptions.CreateInstance(container.Resolve<IConfigManager>());
+      var alerts = new BlockingCollection<Alert>();
+      var events = new EventAggregator();
+      events.GetEvent<AlertEvent>().Subscribe(alerts.Add, true);
+      container.RegisterInstance<IEventAggregator>(events);
+      container.RegisterInstance<IEnterpriseServiceProvider>(provider);
+      var media = Holder.Of<IMedia>(new Dictionary<string, object> { { "Type", "MediaVoice" }, { "Device", desktop.CampaignDn }, { "IsMediaCapacity", true },
+        { "MediaState", Holder.Of<IMediaState>(new Dictionary<string, object>()) } });
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "EntrepriseService", provider },
+        { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { media } } }) } }));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));
+      // As OutboundModule registers the manager and initializes it at login: it asks the campaign status on the agent's voice media.
+      container.RegisterType(typeof(ICampaignManager), Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Campaign.CampaignManager, Torravan.Desktop.Modules.Outbound", true), new ContainerControlledLifetimeManager());
+      ICampaignManager manager = container.Resolve<ICampaignManager>();
+      manager.Initialize();
+      ICampaign started = campaigns.GetCampaign("Campaign1");
+      for (int i = 0; i < 100 && (started == null || started.device != desktop.CampaignDn); i++)
+      {
+        System.Threading.Thread.Sleep(100);
+        started = campaigns.GetCampaign("Campaign1");
+      }
+      manager.IWCampaigns.Add(new IWCampaign { Name = started.Name, Media = media, ESdkCampaign = started, State = started.State, Mode = started.Mode, IsItPossibleToRequestLogout = true });
+
+      server.NoRecords = true;
+      campaigns.GetPreviewRecord(started, null);
+      Alert shown;
+      Assert.True(alerts.TryTake(out shown, Timeout));
+      Assert.Equal("Outbound.Campaign.MyCampaignsView.Error", shown.Id);
+
+      var logout = (IElementOfCommand)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Campaign.NegociatedLogoutCommand, Torravan.Desktop.Modules.Outbound", true));
+      Assert.False(logout.Execute(new Dictionary<string, object> { { "Media", media } }, null));
+      IWCampaign campaign = manager.GetIWCampaignByName(started.Name);
+      Assert.Equal(0, campaign.LogoutTime);
+      Assert.True(campaign.IsItPossibleToRequestLogout);
+    }
+
     [Fact]
     public void PreviewRecordIsCalledOnTheAgentsVoiceMedia()
     {
@@ -169,16 +314,8 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       var media = (IMedia)VoiceMedia.Create(container, voice);
       media.MediaState.State = Status.Ready;
       OutboundOptions.CreateInstance(container.Resolve<IConfigManager>());
-      // The desktop's command manager and the voice media's routing, as the modules register them.
-      container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
-      // The chain the command manager fills, made without its constructor, which asks the WPF Application (not in Mono) for its dispatcher.
-      Type chainType = Type.GetType("Torravan.Desktop.Infrastructure.Commands.ChainOfCommand, Torravan.Desktop.Infrastructure", true);
-      object chain = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(chainType);
-      chainType.GetField("log", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new NullLogger());
-      chainType.GetField("chainOfcommand", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chain, new List<IElementOfCommand>());
-      container.RegisterInstance((IChainOfCommand)chain);
       // VoiceModule's "MediaVoiceMakeCall" chain (its RegisterCommands names a WPF-typed command Mono cannot load).
-      container.Resolve<ICommandManager>().AddCommandToChainOfCommand("MediaVoiceMakeCall", new List<CommandActivator>
+      AddChain(container, "MediaVoiceMakeCall", new List<CommandActivator>
       {
         new CommandActivator { CommandType = VoiceMedia.Type("Model.Agents.CheckAgentReservationVoiceMakeCallCommand"), Name = "CheckAgentReservationMakeCall" },
         new CommandActivator { CommandType = VoiceMedia.Type("Windows.Interactions.MediaView.InteractionVoiceView.CleanUpVoiceInteractionCommand"), Name = "CleanUpInteractionCode" },
