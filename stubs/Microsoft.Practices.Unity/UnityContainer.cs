@@ -46,7 +46,7 @@ namespace Microsoft.Practices.Unity
       var members = (injectionMembers ?? new InjectionMember[0]).Where(m => m != null).Select(m => m.ToUnity()).ToArray();
       // As the old container did, the lifetime belongs to the class built, so resolving the
       // class itself gives the instance its interface gives.
-      if (from != null && to != null && from != to && lifetimeManager != null)
+      if (from != null && to != null && from != to && !to.IsAbstract && lifetimeManager != null)
       {
         inner.RegisterType(to, to, name, LifetimeAdapter.For(lifetimeManager), members);
         inner.RegisterType(from, to, name, null);
