@@ -2,6 +2,7 @@ using System.Windows;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Modules.Windows;
 using Torravan.Desktop.Modules.Windows.Views.Login;
 
 namespace Torravan.Desktop
@@ -16,6 +17,7 @@ namespace Torravan.Desktop
         {
             base.OnStartup(e);
             new Bootstrapper(new Log4NetLogger()).Run();
+            ContainerAccessPoint.Container.Resolve<IBootstrapController>().Initialize();
             ContainerAccessPoint.Container.Resolve<ILoginController>().PromptLogin();
         }
     }

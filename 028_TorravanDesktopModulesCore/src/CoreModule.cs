@@ -110,6 +110,10 @@ namespace Torravan.Desktop.Modules.Core
 				// this module and must already be in the container.
 				CoreOptions.CreateInstance(configManager);
 				Torravan.Desktop.Modules.Core.SDK.Presence.PresenceOptions.CreateInstance(configManager);
+				// Before login the chain holds the agent's local settings, then the application's
+				// appSettings (login.url and the connection settings the login reads).
+				configManager.DictionaryChain.Add(container.Resolve<IConfigDictionary>(ConfigLocalUser.OwnName));
+				configManager.DictionaryChain.Add(container.Resolve<IConfigDictionary>(ConfigAppSettings.OwnName));
 
 				// These keys are added to the parser's set of system keys for attached data.
 				// Adding to a set that is already populated is up to KeyValueCollectionParser.

@@ -167,6 +167,7 @@ namespace Torravan.Desktop.Modules.Windows
 
 		    try
 		    {
+		        WindowsOptions.CreateInstance(container.Resolve<Infrastructure.Configuration.IConfigManager>());
 		        // Views and services must be registered before the regions and commands that
 		        // resolve them.
 		        RegisterViewsAndServices();

@@ -13,8 +13,9 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons) as CfgLib text. The library keeps the server's side of its messages
-    /// to itself, so they are generic messages by wire id.
+    /// App.config (CfgPersons) and the applications asked for by name (the server itself by its
+    /// DBID) as CfgLib text, each read closed by EventObjectsSent. The library keeps the server's
+    /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
     {
@@ -55,6 +56,13 @@ namespace ServerStandIn
                 + I(2) + I(1) + Open + Kv + Close + Close;
         }
 
+        /// <summary>A CfgApplication: DBID, name, type, tenant 1, primary, enabled, no options.</summary>
+        private static string Application(int dbid, string name, CfgAppType type)
+        {
+            return "" + Open + Obj + I(dbid) + S(name) + I((int)type) + Open + Close + Open + Close + Open + Close
+                + I(2) + Open + Close + I(1) + I(1) + Open + Kv + Close + Open + Kv + Close + Close;
+        }
+
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
             switch (request.Id)
@@ -71,7 +79,17 @@ namespace ServerStandIn
                     var persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
                         .Select((p, i) => new { User = p[0], Text = Person(101 + i, p) })
                         .Where(p => (int)request["ObjectType"] == (int)CfgObjectType.CFGPerson && (user == null || user == p.User)).ToArray();
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGApplication && filter != null)
+                    {
+                        // The application named in the filter, or this server by its DBID.
+                        string name = filter.GetAsString("name");
+                        string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace)
+                            : filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
+                        if (application != null)
+                            persons = new[] { new { User = name, Text = application } };
+                    }
                     yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
+                    yield return Event(20, "ObjectType", request["ObjectType"]); // EventObjectsSent: the read is complete
                     break;
             }
         }

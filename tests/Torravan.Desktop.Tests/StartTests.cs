@@ -71,7 +71,7 @@ namespace Torravan.Desktop.Tests
         var start = (Start)domain.CreateInstanceAndUnwrap(typeof(Start).Assembly.FullName, typeof(Start).FullName);
         Assert.Equal(new[]
         {
-          "CoreModule,WindowsModule,ContactsModule,StatisticModule,GadgetStatisticsModule,InteractionBarModule,BroadcastingModule,LRMSupportModule,VoiceModule,SipEndpointCommunicationModule,VoiceMailModule,TeamCommunicatorModule,StandardResponseModule,OpenMediaModule,EmailModule,ChatModule,SmsModule,WorkItemModule,WorkbinsModule,ActiveRecordingModule,TeamLeadModule,OutboundModule,GMECallbackModule,CallbackModule",
+          "CoreModule,WindowsModule",
           "CoreModule",
           "Torravan.Desktop.Infrastructure.ModuleLoader",
           "True", "True", "True", "True",

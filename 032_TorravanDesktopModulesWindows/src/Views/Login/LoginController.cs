@@ -476,6 +476,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 
 				// Init for not preoccuping connection with the preferred config Server
 				container.Resolve<IEServicesManager>().Initialize();
+				container.Resolve<Torravan.Desktop.Modules.Core.Model.Broadcast.IBroadcastManager>().Initialize();
 				container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 				IJukebox jukebox = container.Resolve<IJukebox>();
@@ -1875,6 +1876,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 
 			// Init for not preoccuping connection with the preferred config Server
 			container.Resolve<IEServicesManager>().Initialize();
+			container.Resolve<Torravan.Desktop.Modules.Core.Model.Broadcast.IBroadcastManager>().Initialize();
 			container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 			//display interaction's thumbnail

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Torravan.Desktop.WPFCommon.Controls;
 using Microsoft.Practices.Unity;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.LogOutMenuItem
 {
@@ -26,8 +27,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
             ProcessSwitchToMainMenu();
         }
 
+        /// <summary>
+        /// Logs the agent out through the application's close chain: the check, the interactions,
+        /// the channels' log off, then the shutdown.
+        /// </summary>
         private void ProcessSwitchToMainMenu()
         {
+            container.Resolve<IApplicationCore>().CloseApplicationCommand.Execute();
         }
 
         /// <summary>
