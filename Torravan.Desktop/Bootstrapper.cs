@@ -1,5 +1,7 @@
 using System;
 using System.Configuration;
+using System.Globalization;
+using System.IO;
 using System.Windows;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.UnityExtensions;
@@ -7,6 +9,7 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Unity.Configuration;
 using Torravan.Desktop.Infrastructure.Config;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
+using Torravan.Desktop.Infrastructure.Localization;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Platform.Commons.Logging;
 
@@ -38,6 +41,8 @@ namespace Torravan.Desktop
         {
             // The logger comes first: the module manager logs through it while reading the modules.
             Container.RegisterInstance<ILogger>(logger);
+            // The language dictionaries beside the program, before any view reads a text.
+            XmlLanguageDictionary.AutoLoadDictionary(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages"), CultureInfo.CurrentUICulture, false, logger);
             base.ConfigureContainer();
 
             var section = (UnityConfigurationSection)ConfigurationManager.GetSection("unity");

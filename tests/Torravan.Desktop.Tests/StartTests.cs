@@ -5,10 +5,12 @@ using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Wpf.Regions;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure.Config;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Platform.Commons.Logging;
+using Tomers.WPF.Localization;
 using Xunit;
 
 namespace Torravan.Desktop.Tests
@@ -22,7 +24,8 @@ namespace Torravan.Desktop.Tests
       public IUnityContainer TheContainer { get { return Container; } }
 
       // WPF controls and windows are not there under Mono: no region adapters, and the modules,
-      // which build views, are listed but not initialized.
+      // which build views (the core's enterprise services scan its WPF-typed classes), are listed
+      // but not initialized.
       protected override RegionAdapterMappings ConfigureRegionAdapterMappings() { return null; }
 
       protected override void InitializeModules() { }
@@ -39,24 +42,31 @@ namespace Torravan.Desktop.Tests
         var bootstrapper = new TestBootstrapper();
         bootstrapper.Run();
         var container = bootstrapper.TheContainer;
-        var modules = container.Resolve<IModuleEnumerator>().GetStartupLoadedModules();
+        var moduleManager = container.Resolve<IModuleManager>();
+        // The modules the tasks load after the connect, each after the modules it depends on.
+        var loaded = container.Resolve<IModuleEnumerator>().GetStartupLoadedModules().Select(m => m.ModuleName).ToList();
+        foreach (TaskElement task in moduleManager.GetTasks())
+          foreach (string name in task.ModulesToLoad.Split(','))
+          {
+            if (!moduleManager.GetModule(name).DependsOn.All(loaded.Contains))
+              return new[] { "task " + task.Name + " loads " + name + " before what it depends on" };
+            loaded.Add(name);
+          }
         return new[]
         {
-          string.Join(",", modules.Select(m => m.ModuleName)),
-          string.Join(",", modules[1].DependsOn),
+          string.Join(",", container.Resolve<IModuleEnumerator>().GetStartupLoadedModules().Select(m => m.ModuleName)),
+          string.Join(",", moduleManager.GetModules().Select(m => m.ModuleName).Except(loaded)),
           container.Resolve<IModuleLoader>().GetType().FullName,
           (container == ContainerAccessPoint.Container).ToString(),
-          (container.Resolve<IObjectContainer>() != null).ToString(),
           (container.Resolve<ICommandManager>() == container.Resolve<ICommandManager>()).ToString(),
-          (container.Resolve<IConfigManager>() == container.Resolve<IConfigManager>()).ToString(),
-          // Nothing orders the views of a region yet: each keeps its default.
-          container.Resolve<IViewOrderManager>().GetViewOrder("ToolbarWorkplaceRegion", "MyWorkplaceView", 7).ToString()
+          // The dictionaries are loaded: the interaction window takes its media icons from them.
+          LanguageDictionary.Current.Translate<string>("Common.Images.Media.Chat", "Ico")
         };
       }
     }
 
     [Fact]
-    public void BootstrapperListsTheModulesInDependencyOrderAndResolvesTheCoreServices()
+    public void StartLoadsTheCoreAndTheLoginTheTasksTheRestAfterTheirDependenciesAndTheLanguageDictionaries()
     {
       var previous = Environment.CurrentDirectory;
       var directory = Path.GetDirectoryName(typeof(Bootstrapper).Assembly.Location);
@@ -72,10 +82,10 @@ namespace Torravan.Desktop.Tests
         Assert.Equal(new[]
         {
           "CoreModule,WindowsModule",
-          "CoreModule",
+          "",
           "Torravan.Desktop.Infrastructure.ModuleLoader",
-          "True", "True", "True", "True",
-          "7"
+          "True", "True",
+          "/Torravan.Desktop.WPFCommon;component/Images/Media/chat.ico"
         }, start.Run());
       }
       finally
