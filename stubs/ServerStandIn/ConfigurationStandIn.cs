@@ -89,7 +89,7 @@ namespace ServerStandIn
                             persons = new[] { new { User = name, Text = application } };
                     }
                     yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
-                    yield return Event(20, "ObjectType", request["ObjectType"]); // EventObjectsSent: the read is complete
+                    yield return Event(20, "ObjectType", request["ObjectType"], "ReferenceId", request["ReferenceId"]); // EventObjectsSent: the read is complete
                     break;
             }
         }

@@ -1,0 +1,39 @@
+using System;
+using System.Net;
+using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
+using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
+using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Configuration.Protocols;
+using Xunit;
+
+namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
+{
+  /// <summary>
+  /// The configuration service over the configuration stand-in of stubs/ServerStandIn (on a free
+  /// port of 127.0.0.1), which serves the persons of its App.config.
+  /// </summary>
+  public class ConfigurationStandInTests
+  {
+    [Fact]
+    public void ConfServiceReadsThePersonTheConfigurationStandInHolds()
+    {
+      var server = new ServerStandIn.ConfigurationStandIn(-1);
+      server.Open();
+      var protocol = new ConfServerProtocol(new Endpoint("desktop", "127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port)) { UserName = "asmith", UserPassword = "" };
+      try
+      {
+        protocol.Open(TimeSpan.FromSeconds(10));
+
+        var person = ConfServiceFactory.CreateConfService(protocol).RetrieveObject<CfgPerson>(new CfgPersonQuery { UserName = "asmith" });
+
+        Assert.Equal("Ann", person.FirstName);
+        Assert.Equal("Smith", person.LastName);
+      }
+      finally
+      {
+        protocol.Close(TimeSpan.FromSeconds(10));
+        server.Close();
+      }
+    }
+  }
+}
