@@ -13,8 +13,8 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons) and the applications asked for by name (the server itself by its
-    /// DBID) as CfgLib text, each read closed by EventObjectsSent. The library keeps the server's
+    /// App.config (CfgPersons), their tenant and the applications asked for by name (the server
+    /// itself by its DBID) as CfgLib text, each read closed by EventObjectsSent. The library keeps the server's
     /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
@@ -53,14 +53,19 @@ namespace ServerStandIn
         private static string Person(int dbid, string[] p)
         {
             return "" + Open + Obj + I(dbid) + I(1) + S(p[2]) + S(p[1]) + S(p[0]) + S("E-" + dbid) + Open + Close
-                + I(2) + I(1) + Open + Kv + Close + Close;
+                + I(2) + I(1) + Section + Close;
         }
 
-        /// <summary>A CfgApplication: DBID, name, type, tenant 1, primary, enabled, no options.</summary>
+        /// <summary>An options list with an empty interaction-workspace section (an empty list reads as none).</summary>
+        private static readonly string Section = "" + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close;
+
+        /// <summary>A CfgApplication: DBID, name, type, primary, enabled, an empty interaction-workspace
+        /// options section.</summary>
         private static string Application(int dbid, string name, CfgAppType type)
         {
             return "" + Open + Obj + I(dbid) + S(name) + I((int)type) + Open + Close + Open + Close + Open + Close
-                + I(2) + Open + Close + I(1) + I(1) + Open + Kv + Close + Open + Kv + Close + Close;
+                + I(2) + Open + Close + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
+                + Open + Kv + Close + Close;
         }
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
@@ -84,10 +89,13 @@ namespace ServerStandIn
                         // The application named in the filter, or this server by its DBID.
                         string name = filter.GetAsString("name");
                         string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace)
-                            : filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
+                            : filter.ContainsKey("dbid") && filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
                         if (application != null)
                             persons = new[] { new { User = name, Text = application } };
                     }
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
+                        // The persons' tenant: DBID 1, with an empty interaction-workspace section.
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close } };
                     yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
                     yield return Event(20, "ObjectType", request["ObjectType"], "ReferenceId", request["ReferenceId"]); // EventObjectsSent: the read is complete
                     break;
