@@ -14,7 +14,7 @@ namespace ServerStandIn
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
     /// App.config (CfgPersons), their tenant and the applications asked for by name (the server
-    /// itself by its DBID) as CfgLib text, each read closed by EventObjectsSent. The library keeps the server's
+    /// itself by its DBID) as CfgLib text, each read closed by EventObjectsSent, and (un)registers notifications. The library keeps the server's
     /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
@@ -25,6 +25,8 @@ namespace ServerStandIn
         private static readonly Hashtable Attributes = new Hashtable
         {
             { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
+            { "ErrorCode", new AttributeInfo(typeof(int), "IATRCFG_ERRORCODE", "0") },
+            { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
             { "OldProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOL", "1") },
             { "ConfObject", new AttributeInfo(typeof(string), "SATRCFG_OBJECT", "9") },
             { "ObjectType", new AttributeInfo(typeof(int), "IATRCFG_OBJECTTYPE", "10") },
@@ -77,6 +79,15 @@ namespace ServerStandIn
                     break;
                 case 3: // RequestRegisterClient
                     yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
+                    break;
+                case 43: // RequestReadSchemaInfo: the stand-in keeps no schema information
+                    yield return Event(2, "ErrorCode", 4, "Description", "No schema information");
+                    break;
+                case 78: // RequestRegisterNotification: registered (the stand-in sends no changes)
+                    yield return Event(13);
+                    break;
+                case 77: // RequestUnregisterNotification
+                    yield return Event(12);
                     break;
                 case 10: // RequestReadObjects: the configured persons the filter's user_name picks
                     var filter = (KeyValueCollection)request["Filter"];
