@@ -58,9 +58,11 @@ namespace Torravan.Desktop.Modules.Windows
             }
             log.Info("Show the main window");
             container.Resolve<IViewManager>().InstantiateShell("RootToolbarRegion", "ToolbarWindow", "ToolbarWindow", null);
+            // The layout is chosen before the login handlers run: the Windows module's handler
+            // reads which of the main window and the gadget can still be shown.
+            container.Resolve<IApplicationCore>().InitializeCurrentWindow();
             isLoggedIn = true;
             eventAggregator.GetEvent<LoginEvent>().Publish(null);
-            container.Resolve<IApplicationCore>().InitializeCurrentWindow();
             eventAggregator.GetEvent<CloseLoginWindowEvent>().Publish(null);
             eventAggregator.GetEvent<LoginPostEvent>().Publish(null);
         }
