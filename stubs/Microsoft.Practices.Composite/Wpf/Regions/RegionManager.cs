@@ -1,7 +1,7 @@
 // Stub of the composite framework's WPF RegionManager (Microsoft.Practices.Composite.Wpf.Regions):
 // the RegionName / RegionManager attached properties, the region adapters and their mappings. An
 // element with a RegionName becomes a region, through the adapter mapped to its type, of the first
-// region manager found on it or its parents once it is loaded.
+// region manager found on it or its parents: as soon as it inherits one, or else once it is loaded.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -20,7 +20,11 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
       DependencyProperty.RegisterAttached("RegionName", typeof(string), typeof(RegionManager), new PropertyMetadata(OnSetRegionName));
 
     public static readonly DependencyProperty RegionManagerProperty =
-      DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager), null);
+      DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager),
+        new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits, OnSetRegionManager));
+
+    static readonly DependencyProperty IsAttachedProperty =
+      DependencyProperty.RegisterAttached("IsAttached", typeof(bool), typeof(RegionManager), new PropertyMetadata(false));
 
     readonly RegionAdapterMappings mappings;
 
@@ -51,8 +55,17 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
       var element = d as FrameworkElement;
       if (element == null || DesignerProperties.GetIsInDesignMode(element)) return;
       RoutedEventHandler loaded = null;
-      loaded = (s, a) => { if (TryAttach(element)) element.Loaded -= loaded; };
+      loaded = (s, a) => { if ((bool)element.GetValue(IsAttachedProperty) || TryAttach(element)) element.Loaded -= loaded; };
       if (!element.IsLoaded || !TryAttach(element)) element.Loaded += loaded;
+    }
+
+    /// <summary>A window's views are put in its regions before it is shown: a region joins the
+    /// region manager its element inherits from the window (or view) it is set on.</summary>
+    static void OnSetRegionManager(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+      var element = d as FrameworkElement;
+      if (element != null && e.NewValue != null && GetRegionName(element) != null && !(bool)element.GetValue(IsAttachedProperty))
+        TryAttach(element);
     }
 
     static bool TryAttach(FrameworkElement element)
@@ -63,6 +76,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         if (manager != null)
         {
           manager.AttachNewRegion(element, GetRegionName(element));
+          element.SetValue(IsAttachedProperty, true);
           return true;
         }
       }
