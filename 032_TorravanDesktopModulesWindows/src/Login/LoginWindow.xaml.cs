@@ -130,6 +130,7 @@ namespace Torravan.Desktop.Modules.Windows.Login
             this.regionManager.Regions.Remove("MediaCapsLockRegion");
             this.regionManager.Regions.Remove("LoginErrorRegion");
             this.regionManager.Regions.Remove("RefineMediaRegion");
+            this.regionManager.Regions.Remove("LoginWindowMainRegion");
 
             // Empty the RegionManager attached to this Window
             RegionManager.SetRegionManager(this, null);
