@@ -13,8 +13,9 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons) as CfgLib text. The library keeps the server's side of its messages
-    /// to itself, so they are generic messages by wire id.
+    /// App.config (CfgPersons), their tenant and the applications asked for by name (the server
+    /// itself by its DBID) as CfgLib text, each read closed by EventObjectsSent, and (un)registers notifications. The library keeps the server's
+    /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
     {
@@ -24,6 +25,8 @@ namespace ServerStandIn
         private static readonly Hashtable Attributes = new Hashtable
         {
             { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
+            { "ErrorCode", new AttributeInfo(typeof(int), "IATRCFG_ERRORCODE", "0") },
+            { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
             { "OldProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOL", "1") },
             { "ConfObject", new AttributeInfo(typeof(string), "SATRCFG_OBJECT", "9") },
             { "ObjectType", new AttributeInfo(typeof(int), "IATRCFG_OBJECTTYPE", "10") },
@@ -52,7 +55,19 @@ namespace ServerStandIn
         private static string Person(int dbid, string[] p)
         {
             return "" + Open + Obj + I(dbid) + I(1) + S(p[2]) + S(p[1]) + S(p[0]) + S("E-" + dbid) + Open + Close
-                + I(2) + I(1) + Open + Kv + Close + Close;
+                + I(2) + I(1) + Section + Close;
+        }
+
+        /// <summary>An options list with an empty interaction-workspace section (an empty list reads as none).</summary>
+        private static readonly string Section = "" + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close;
+
+        /// <summary>A CfgApplication: DBID, name, type, primary, enabled, an empty interaction-workspace
+        /// options section.</summary>
+        private static string Application(int dbid, string name, CfgAppType type)
+        {
+            return "" + Open + Obj + I(dbid) + S(name) + I((int)type) + Open + Close + Open + Close + Open + Close
+                + I(2) + Open + Close + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
+                + Open + Kv + Close + Close;
         }
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
@@ -65,13 +80,35 @@ namespace ServerStandIn
                 case 3: // RequestRegisterClient
                     yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;
+                case 43: // RequestReadSchemaInfo: the stand-in keeps no schema information
+                    yield return Event(2, "ErrorCode", 4, "Description", "No schema information");
+                    break;
+                case 78: // RequestRegisterNotification: registered (the stand-in sends no changes)
+                    yield return Event(13);
+                    break;
+                case 77: // RequestUnregisterNotification
+                    yield return Event(12);
+                    break;
                 case 10: // RequestReadObjects: the configured persons the filter's user_name picks
                     var filter = (KeyValueCollection)request["Filter"];
                     string user = filter == null ? null : filter.GetAsString("user_name");
                     var persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
                         .Select((p, i) => new { User = p[0], Text = Person(101 + i, p) })
                         .Where(p => (int)request["ObjectType"] == (int)CfgObjectType.CFGPerson && (user == null || user == p.User)).ToArray();
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGApplication && filter != null)
+                    {
+                        // The application named in the filter, or this server by its DBID.
+                        string name = filter.GetAsString("name");
+                        string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace)
+                            : filter.ContainsKey("dbid") && filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
+                        if (application != null)
+                            persons = new[] { new { User = name, Text = application } };
+                    }
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
+                        // The persons' tenant: DBID 1, with an empty interaction-workspace section.
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close } };
                     yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
+                    yield return Event(20, "ObjectType", request["ObjectType"], "ReferenceId", request["ReferenceId"]); // EventObjectsSent: the read is complete
                     break;
             }
         }

@@ -1,8 +1,7 @@
 // Stub of the composite framework's WPF RegionManager (Microsoft.Practices.Composite.Wpf.Regions):
 // the RegionName / RegionManager attached properties, the region adapters and their mappings. An
 // element with a RegionName becomes a region, through the adapter mapped to its type, of the first
-// region manager found on it or its parents once it is loaded, or as soon as that manager's regions
-// are read (a view fills its own regions right after it is created, before it is loaded).
+// region manager found on it or its parents: as soon as it inherits one, or else once it is loaded.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -21,31 +20,21 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
       DependencyProperty.RegisterAttached("RegionName", typeof(string), typeof(RegionManager), new PropertyMetadata(OnSetRegionName));
 
     public static readonly DependencyProperty RegionManagerProperty =
-      DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager), null);
+      DependencyProperty.RegisterAttached("RegionManager", typeof(IRegionManager), typeof(RegionManager),
+        new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits, OnSetRegionManager));
 
-    static readonly List<WeakReference> pending = new List<WeakReference>();
+    static readonly DependencyProperty IsAttachedProperty =
+      DependencyProperty.RegisterAttached("IsAttached", typeof(bool), typeof(RegionManager), new PropertyMetadata(false));
 
     readonly RegionAdapterMappings mappings;
-    readonly Dictionary<string, IRegion> regions = new Dictionary<string, IRegion>();
 
     public RegionManager(RegionAdapterMappings mappings)
     {
       this.mappings = mappings;
+      Regions = new Dictionary<string, IRegion>();
     }
 
-    public IDictionary<string, IRegion> Regions
-    {
-      get
-      {
-        foreach (var reference in pending.ToList())
-        {
-          var element = reference.Target as FrameworkElement;
-          if (element == null) pending.Remove(reference);
-          else if (FindRegionManager(element) == this && !regions.ContainsKey(GetRegionName(element)) && TryAttach(element)) pending.Remove(reference);
-        }
-        return regions;
-      }
-    }
+    public IDictionary<string, IRegion> Regions { get; private set; }
 
     public IRegionManager CreateRegionManager() { return new RegionManager(mappings); }
 
@@ -53,7 +42,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     {
       var region = mappings.GetMapping(regionTarget.GetType()).Initialize(regionTarget);
       region.RegionManager = this;
-      regions.Add(regionName, region);
+      Regions.Add(regionName, region);
     }
 
     public static void SetRegionName(DependencyObject regionTarget, string regionName) { regionTarget.SetValue(RegionNameProperty, regionName); }
@@ -65,30 +54,34 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
     {
       var element = d as FrameworkElement;
       if (element == null || DesignerProperties.GetIsInDesignMode(element)) return;
-      if (element.IsLoaded && TryAttach(element)) return;
-      var reference = new WeakReference(element);
-      pending.Add(reference);
       RoutedEventHandler loaded = null;
-      loaded = (s, a) => { if (!pending.Contains(reference) || TryAttach(element)) { pending.Remove(reference); element.Loaded -= loaded; } };
-      element.Loaded += loaded;
+      loaded = (s, a) => { if ((bool)element.GetValue(IsAttachedProperty) || TryAttach(element)) element.Loaded -= loaded; };
+      if (!element.IsLoaded || !TryAttach(element)) element.Loaded += loaded;
     }
 
-    static RegionManager FindRegionManager(FrameworkElement element)
+    /// <summary>A window's views are put in its regions before it is shown: a region joins the
+    /// region manager its element inherits from the window (or view) it is set on.</summary>
+    static void OnSetRegionManager(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      for (DependencyObject o = element; o != null; o = LogicalTreeHelper.GetParent(o) ?? (o is Visual ? VisualTreeHelper.GetParent(o) : null))
-      {
-        var manager = GetRegionManager(o) as RegionManager;
-        if (manager != null) return manager;
-      }
-      return null;
+      var element = d as FrameworkElement;
+      if (element != null && e.NewValue != null && GetRegionName(element) != null && !(bool)element.GetValue(IsAttachedProperty))
+        TryAttach(element);
     }
 
     static bool TryAttach(FrameworkElement element)
     {
-      var manager = FindRegionManager(element);
-      if (manager == null) return false;
-      manager.AttachNewRegion(element, GetRegionName(element));
-      return true;
+      for (DependencyObject o = element; o != null; o = LogicalTreeHelper.GetParent(o) ?? (o is Visual ? VisualTreeHelper.GetParent(o) : null))
+      {
+        var manager = GetRegionManager(o) as RegionManager;
+        if (manager != null)
+        {
+          if (manager.Regions.ContainsKey(GetRegionName(element))) return false;
+          manager.AttachNewRegion(element, GetRegionName(element));
+          element.SetValue(IsAttachedProperty, true);
+          return true;
+        }
+      }
+      return false;
     }
   }
 
