@@ -136,7 +136,6 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     {
       var call = Call();
       var consult = voice.InitiateTransfer(call, "1003", null, null, null, null).Body;
-      consult.RelatedId = new[] { call.Id };
       // As VoiceModule registers it in the "InteractionVoiceCompleteTransfer" chain.
       var command = (IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.CompleteTransferCommand"));
       var parameters = new Dictionary<string, object> { { "CommandParameter", new CallHolder(consult).GetTransparentProxy() } };
@@ -217,7 +216,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var releasedEvent = Expect("EventReleased", "ConnID", session.Id);
       // A handler registered now gets the message once (registering replays the call's last event); the release must not replay it again.
       var messages = 0;
-      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> count = e => { if (e.Header.CurrentContext.msg.Name == "EventUserEvent") System.Threading.Interlocked.Increment(ref messages); };
+      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> count = e => { if (e.Header.CurrentContext.msg.Name == "EventUserEvent" && e.Body.Id == session.Id) System.Threading.Interlocked.Increment(ref messages); };
       voice.RegisterEvents(channel, count);
       Assert.True(System.Threading.SpinWait.SpinUntil(() => messages == 1, Timeout));
       Assert.False(((IElementOfCommand)container.Resolve(VoiceType("Model.Interactions.ReleaseIMCommand"))).Execute(

@@ -93,7 +93,6 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Assert.False(string.IsNullOrEmpty(((Torravan.Platform.Commons.Collections.KeyValueCollection)init["UserData"]).GetAsString("IW_BundleUid")));
 
       // "InteractionVoiceCompleteConference" chain, from the consultation: the held call is the one conferenced.
-      consult.RelatedId = new[] { call.Id };
       var complete = new Dictionary<string, object> { { "CommandParameter", new CallHolder(consult).GetTransparentProxy() } };
       var addedEvent = Expect("EventPartyChanged", "ConnID", call.Id);
       Assert.False(Command("CompleteConferenceCommand").Execute(complete, null));

@@ -42,6 +42,9 @@ namespace Torravan.Enterprise.Services.Tests
 
         public Uri Uri { get { return new Uri("tcp://127.0.0.1:" + ((IPEndPoint)server.LocalEndPoint).Port); } }
 
+        /// <summary>Sends an event of its own (a call or a message offered) to every client.</summary>
+        public void Send(IMessage message) { server.Send(message); }
+
         public void Dispose()
         {
             server.Close();

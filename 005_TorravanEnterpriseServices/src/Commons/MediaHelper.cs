@@ -12,7 +12,7 @@ namespace Torravan.Enterprise.Core
             switch (media)
             {
                 case Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaVoice: return MediaType.Voice;
-                case Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaChat: return MediaType.Chat;
+                case Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaChat: return MediaType.Im;
                 default: return MediaType.Unknown;
             }
         }

@@ -10,7 +10,7 @@ namespace Torravan.Enterprise.Protocols
     {
         public static IEnterpriseProtocol CreateCommands(string name)
         {
-            return new SwitchMedia(name, MediaType.Voice, null).Add(TServerCallRequest.Create());
+            return new SwitchMedia(name, MediaType.Im, null).Add(TServerCallRequest.Create());
         }
     }
 }

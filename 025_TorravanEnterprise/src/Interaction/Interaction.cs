@@ -229,6 +229,12 @@ namespace Torravan.Enterprise.Interaction
         State = state;
         if (msg.Name == "EventDialing") ((InteractionType)IdType).Direction = MediaDirectionType.Out;
         if (msg.Name == "EventRinging") ((InteractionType)IdType).Direction = MediaDirectionType.In;
+        // A consultation names the held call it was made from.
+        if ((msg.Name == "EventDialing" || msg.Name == "EventRinging") && msg.Contains("PreviousConnID") && msg["PreviousConnID"] != null)
+        {
+          RelatedId = new[] { msg["PreviousConnID"].ToString() };
+          Profile = ProfileType.Consult;
+        }
         if (IsDone()) EndDate = DateTime.Now;
       }
       var other = msg.Contains("OtherDN") ? msg["OtherDN"] as string : null;
@@ -407,9 +413,51 @@ namespace Torravan.Enterprise.Interaction
     {
       IMEvent = new SafeICollection<IIMEvent>();
       Transcript = new SafeICollection<IIMEvent>();
+      IdType = new InteractionType(MediaContentType.MediaIM, IdType.Direction);
     }
 
     public ICollection<IIMEvent> IMEvent { get; private set; }
     public ICollection<IIMEvent> Transcript { get; private set; }
+
+    /// <summary>
+    /// Takes a call event; a user event carrying a "Message" becomes the message of this copy's
+    /// IMEvent (each published copy holds the messages of its own event).
+    /// </summary>
+    public override void Handle(IEnvelope<IRequest> obj)
+    {
+      base.Handle(obj);
+      var msg = obj != null && obj.Header != null && obj.Header.CurrentContext != null ? obj.Header.CurrentContext.msg : null;
+      var userData = msg != null && msg.Name == "EventUserEvent" && msg.Contains("UserData") ? msg["UserData"] as Platform.Commons.Collections.KeyValueCollection : null;
+      if (userData == null || userData.GetAsString("Message") == null) return;
+      // The answer to the agent's own send carries its reference; other messages come from the other party.
+      var own = msg.Contains("ReferenceID") && msg["ReferenceID"] is int && (int)msg["ReferenceID"] > 0;
+      var sender = userData.GetAsString("Nickname") ?? (own ? msg["ThisDN"] as string : Target != null ? Target.Name : msg["OtherDN"] as string);
+      IMEvent = new SafeICollection<IIMEvent> { new IMMessage(userData.GetAsString("Message"), userData.GetAsString("ContentType"), new IMParty(sender, own ? PartyType.Agent : PartyType.External)) };
+    }
+  }
+
+  /// <summary>A party of an IM session as a message names it.</summary>
+  [Serializable]
+  public class IMParty : IIMParty
+  {
+    public IMParty(string nickname, PartyType type) { Nickname = nickname; Type = type; }
+    public string Nickname { get; private set; }
+    public Visibility Visibility { get { return Visibility.All; } }
+    public PartyType Type { get; private set; }
+    public IIMParty ShallowCopy() { return (IIMParty)MemberwiseClone(); }
+    public IIMParty DeepCopy() { return ShallowCopy(); }
+  }
+
+  /// <summary>A message of an IM session: its text, content type, sender and arrival.</summary>
+  [Serializable]
+  public class IMMessage : IIMMessage
+  {
+    public IMMessage(string content, string contentType, IIMParty party) { Content = content; ContentType = contentType; Party = party; Date = DateTime.Now; }
+    public string Content { get; private set; }
+    public string ContentType { get; private set; }
+    public DateTime Date { get; private set; }
+    public IIMParty Party { get; private set; }
+    public IIMEvent ShallowCopy() { return (IIMEvent)MemberwiseClone(); }
+    public IIMEvent DeepCopy() { return ShallowCopy(); }
   }
 }

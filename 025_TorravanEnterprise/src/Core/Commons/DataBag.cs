@@ -133,7 +133,7 @@ namespace Torravan.Enterprise.Core.Commons
       set { lock (sections) sections[section] = value; }
     }
 
-    protected virtual IAttributeDataManager<IDynamicAttribute> CreateSection(string section) { return new AttributeDataManager(Owner, section); }
+    protected virtual IAttributeDataManager<IDynamicAttribute> CreateSection(string section) { return new InteractionData(Owner, section); }
 
     public string[] ListSections { get { lock (sections) return sections.Keys.ToArray(); } }
 

@@ -24,6 +24,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		Voice = MediaVoice,
 		ContactphoneVoice = MediaVoice,
 		ContactimTextImmediate = MediaIM,
-		Classic,
+		Classic = MediaVoice,
 	}
 }

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.ObjectModel;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Desktop.Modules.Outbound.Tests;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Enterprise.Extensions;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services.Tests;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Voice.Tests
+{
+  /// <summary>
+  /// Calls and IM sessions reaching the core's interaction manager through the voice module's
+  /// extensions, registered as VoiceModule registers them, against the telephony stand-in.
+  /// </summary>
+  [Collection("Voice")]
+  public class VoiceInteractionTests
+  {
+    readonly MiddleLayer middle;
+    readonly IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object> { { "dial-plan-rule-internal", "5XXX => ${DIGITS:1}" } });
+
+    public VoiceInteractionTests(MiddleLayer middle)
+    {
+      this.middle = middle;
+      container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
+    }
+
+    object Manager(object media)
+    {
+      Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
+      Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
+      Fixtures.Register<ICase>(container, "Model.Interactions.Case");
+      Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
+      // The agent's place holds the voice media, as the core's place loading fills it.
+      var place = Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { (IMedia)media } } });
+      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "Place", place } }));
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.DependencyInjection.IObjectContainer>(new Torravan.Desktop.Infrastructure.DependencyInjection.ObjectContainer(container));
+      // What an interaction resolves, as the core module registers it.
+      container.RegisterType(typeof(IConfigDictionary), Type.GetType("Torravan.Desktop.Modules.Core.Configuration.ConfigAttachedData, Torravan.Desktop.Modules.Core", true), "ConfigAttachedData");
+      container.RegisterType(typeof(IConfigDictionary), Type.GetType("Torravan.Desktop.Modules.Core.Configurations.ConfigVolatile, Torravan.Desktop.Modules.Core", true), "ConfigVolatile");
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.StatServers.IStatServerService>(new Dictionary<string, object>()));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCase>(container, "DisplayFormat.FormattedCase");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedBundle>(container, "DisplayFormat.FormattedBundle");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedBundleParty>(container, "DisplayFormat.FormattedBundleParty");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedParty>(container, "DisplayFormat.FormattedParty");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedInteractionVoice>(container, "DisplayFormat.FormattedInteractionVoice");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedInteractionIM>(container, "DisplayFormat.FormattedInteractionIM");
+      container.RegisterType(typeof(IInteractionManagerMediaExtension), VoiceMedia.Type("Model.Agents.InteractionManagerMediaVoiceExtension"), "InteractionManagerMediaVoiceExtension", new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(IInteractionManagerInteractionExtension), VoiceMedia.Type("Model.Interactions.InteractionManagerInteractionVoiceExtension"), "InteractionManagerInteractionVoiceExtension", new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(IInteractionManagerInteractionExtension), VoiceMedia.Type("Model.Interactions.InteractionManagerInteractionIMExtension"), "InteractionManagerInteractionIMExtension", new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice), VoiceMedia.Type("Model.Interactions.InteractionVoice"));
+      container.RegisterType(typeof(Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionIM), VoiceMedia.Type("Model.Interactions.InteractionIM"));
+      var manager = container.Resolve<IInteractionManager>();
+      manager.Initialize(middle.Provider);
+      manager.Register((IMedia)media);
+      return manager;
+    }
+
+    static Torravan.Platform.Voice.Protocols.TServer.Events.EventRinging Ringing(int connId, string from)
+    {
+      var ringing = Torravan.Platform.Voice.Protocols.TServer.Events.EventRinging.Create();
+      ringing.ConnID = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(connId);
+      ringing.ThisDN = "1001";
+      ringing.OtherDN = from;
+      return ringing;
+    }
+
+    [Fact]
+    public void MadeAndIncomingCallsAndIMSessionsBecomeInteractionsOfTheirKind()
+    {
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
+      media.MediaCapacities.Add("im");
+      // The media's start adds the enterprise protocols of its capacities to its channel.
+      VoiceMedia.Type("Model.Agents.MediaVoiceHelper").GetMethod("AddESDKProtocol").Invoke(null, new object[] { middle.Channel, media, new Torravan.Platform.Commons.Logging.NullLogger() });
+      var manager = (IInteractionManager)Manager(media);
+      Func<string, Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction> interaction = id =>
+        System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id) != null, MiddleLayer.Timeout) ? manager.GetInteractionByEntrepriseId(id) : null;
+
+      try
+      {
+        var made = middle.Voice.MakeCall(middle.Agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(interaction(made.Id));
+
+        middle.Server.Send(Ringing(0x2001, "1005"));
+        var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
+        Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
+
+        var offered = Ringing(0x2002, "1007");
+        offered.MediaType = Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaChat;
+        middle.Server.Send(offered);
+        var session = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2002).ToString());
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionIM>(session);
+
+        // A message the other party sends on the session reaches the IM interaction.
+        var message = Torravan.Platform.Voice.Protocols.TServer.Events.EventUserEvent.Create();
+        message.ThisDN = "1001";
+        message.ConnID = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2002);
+        message.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Message", "hello" }, { "ContentType", "PlainText" } };
+        middle.Server.Send(message);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => ((IIMInteraction)session.EntrepriseInteractionCurrent).IMEvent.OfType<IIMMessage>().Any(m => m.Content == "hello" && m.Party.Nickname == "1007"), MiddleLayer.Timeout));
+      }
+      finally
+      {
+        manager.Unregister(media);
+      }
+    }
+  }
+}
