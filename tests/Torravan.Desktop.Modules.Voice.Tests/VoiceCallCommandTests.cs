@@ -23,6 +23,7 @@ using Torravan.Desktop.Modules.Voice.Model.DialPlan;
 using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Enterprise.Model.Identity;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Desktop.Modules.Outbound.Tests;
 using Xunit;
 
 namespace Torravan.Desktop.Modules.Voice.Tests
@@ -91,10 +92,12 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     readonly IIdentityService identities;
     readonly IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object> { { "dial-plan-rule-internal", "5XXX => ${DIGITS:1}" } });
     readonly IChannelService channels;
+    readonly MiddleLayer middle;
     Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> handler;
 
     public VoiceCallCommandTests(MiddleLayer middle)
     {
+      this.middle = middle;
       channels = middle.Channels;
       channel = middle.Channel;
       voice = middle.Voice;
@@ -177,6 +180,12 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var arrived = new System.Threading.ManualResetEventSlim();
       Action<IEnvelope<IAgent>> seen = e => { if (e.Header.CurrentContext.msg.Name == "EventAgentNotReady") { notReady = e; arrived.Set(); } };
       identities.RegisterEvents(agent, seen);
+      // The voice media follows the agent's events as MediaVoiceExtension subscribes it.
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Model.Agents.ActionCode.IActionCodeManager>(container, "Model.Agents.ActionCode.ActionCodeManager");
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>(new Dictionary<string, object> { { "Place", Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>(new Dictionary<string, object>()) } }));
+      Action<IEnvelope<IAgent>> mediaEvent = media.AgentEvent;
+      identities.RegisterEvents(agent, mediaEvent);
       try
       {
         // As VoiceModule registers them in the "MediaVoiceReady" and "MediaVoiceNotReady" chains.
@@ -188,10 +197,12 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         parameters["Reasons"] = new KeyValueCollection { { "ReasonCode", "Break" } };
         ((IElementOfCommand)container.Resolve(VoiceType("Model.Agents.NotReadyVoiceCommand"))).Execute(parameters, null);
         Assert.True(arrived.Wait(Timeout));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => media.MediaState.State == Torravan.Desktop.Modules.Core.Model.Agents.Status.NotReady, Timeout));
       }
       finally
       {
         identities.UnRegisterEvents(agent, seen);
+        identities.UnRegisterEvents(agent, mediaEvent);
       }
       Assert.Equal("True", parameters["ReturnCommandValue"]);
       Assert.Equal(AgentStateType.NotReady, notReady.Body.State(channel));

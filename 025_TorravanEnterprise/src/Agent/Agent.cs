@@ -140,11 +140,14 @@ namespace Torravan.Enterprise.Agent
       if (envelope == null) return;
       bool taken = false;
       var reasons = ReasonTypes.None;
+      var before = State((IClientChannel)null);
       foreach (var s in Strategy.ToArray())
       {
         if (s == null || !s.Enabled || s.TargetStrategy == StrategyType.Filter) continue;
         if (s.Evaluate(envelope, this) && s.EventAllowed) { taken = true; reasons |= s.Reasons; }
       }
+      // A change of the agent's state is the status change its subscribers follow.
+      if (State((IClientChannel)null) != before) reasons |= ReasonTypes.State;
       if (!taken) return;
       var context = header != null ? header.CurrentContext : null;
       Publish(new Core.Envelope.Envelope<IAgent>(this, new Core.Envelope.Header(new PayLoadContext(context != null ? context.msg : null,
