@@ -58,6 +58,8 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       container.RegisterType(typeof(IInteractionManagerInteractionExtension), VoiceMedia.Type("Model.Interactions.InteractionManagerInteractionIMExtension"), "InteractionManagerInteractionIMExtension", new ContainerControlledLifetimeManager());
       container.RegisterType(typeof(Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice), VoiceMedia.Type("Model.Interactions.InteractionVoice"));
       container.RegisterType(typeof(Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionIM), VoiceMedia.Type("Model.Interactions.InteractionIM"));
+      // The stand-in gives every call the same connection id: calls earlier tests left are dropped first.
+      ((Torravan.Enterprise.Services.IInteractionDomain)middle.Voice).DeleteInteractions();
       var manager = container.Resolve<IInteractionManager>();
       manager.Initialize(middle.Provider);
       manager.Register((IMedia)media);
@@ -107,6 +109,32 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         message.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Message", "hello" }, { "ContentType", "PlainText" } };
         middle.Server.Send(message);
         Assert.True(System.Threading.SpinWait.SpinUntil(() => ((IIMInteraction)session.EntrepriseInteractionCurrent).IMEvent.OfType<IIMMessage>().Any(m => m.Content == "hello" && m.Party.Nickname == "1007"), MiddleLayer.Timeout));
+      }
+      finally
+      {
+        manager.Unregister(media);
+      }
+    }
+
+    [Fact]
+    public void TheIMWindowStartedBeforeItsSessionGetsTheSession()
+    {
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
+      media.MediaCapacities.Add("im");
+      media.GetType().GetProperty("IMService").SetValue(media, middle.Provider.Resolve<Torravan.Enterprise.Services.IIMService>("IMService"));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
+      var manager = (IInteractionManager)Manager(media);
+      try
+      {
+        // The team communicator's "InteractionIMStart" chain: the window's interaction first, then the session.
+        var parameters = new Dictionary<string, object> { { "CommandParameter", media }, { "Destination", "1008" }, { "MakeCallType", MakeCallType.Regular } };
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.StartIMCommand"))).Execute(parameters, null));
+        var window = manager.GetInteractionById((string)parameters["CreatedInteraction"]);
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionIM>(window);
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.MakeIMCommand"))).Execute(parameters, null));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => window.EntrepriseInteractionCurrent != null, MiddleLayer.Timeout));
+        Assert.Same(window, manager.GetInteractionByEntrepriseId(window.EntrepriseInteractionCurrent.Id));
+        Assert.Single(manager.Interactions);
       }
       finally
       {

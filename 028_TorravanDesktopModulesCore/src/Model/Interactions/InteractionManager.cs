@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
+using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.ServiceModel;
@@ -206,13 +207,18 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         /// <summary>
         /// One enterprise interaction event: the interaction it belongs to is found by enterprise
-        /// id, or created by the first extension that accepts it, then updated.
+        /// id (or the correlator's created interaction), or created by the first extension that
+        /// accepts it, then updated.
         /// </summary>
         private void OnEnterpriseInteractionEvent(IEnvelope<EnterpriseInteraction> envelope)
         {
             if (envelope == null || envelope.Body == null)
                 return;
             IInteraction interaction = GetInteractionByEntrepriseId(envelope.Body.Id);
+            // An interaction created before its request (an IM window, a preview record) is named
+            // in the request's correlator context.
+            if (interaction == null && envelope.Header != null && !string.IsNullOrEmpty(envelope.Header.CorrelatorData))
+                interaction = GetInteractionById(container.Resolve<IContextManager>().GetContext(envelope.Header.CorrelatorData, "CreatedInteraction") as string);
             bool created = false;
             if (interaction == null)
             {
