@@ -69,8 +69,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
       IEnvelope<IOpenMediaInteraction> offered;
-      Assert.True(created.TryTake(out offered, 10000));
-      Assert.Equal(id, offered.Body.Id);
+      // Interactions other tests submitted were published as created too.
+      do Assert.True(created.TryTake(out offered, 10000)); while (offered.Body.Id != id);
       Offered = offered;
       return offered.Body;
     }

@@ -35,6 +35,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     object Manager(object media)
     {
       Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
       Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
       Fixtures.Register<ICase>(container, "Model.Interactions.Case");
       Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
@@ -122,7 +123,6 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
       media.MediaCapacities.Add("im");
       media.GetType().GetProperty("IMService").SetValue(media, middle.Provider.Resolve<Torravan.Enterprise.Services.IIMService>("IMService"));
-      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
       var manager = (IInteractionManager)Manager(media);
       try
       {

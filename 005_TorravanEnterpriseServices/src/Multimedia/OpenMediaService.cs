@@ -113,7 +113,22 @@ namespace Torravan.Enterprise.Services
             }
             if (interaction == null) interaction = requested;
             var state = ContextStateType.Updated;
-            if (interaction == null && (msg.Name == "EventInvite" || msg.Contains("Interaction")))
+            // The interactions a pull gives the place are offered as an invite offers one.
+            var pulled = msg.Name == "EventPulledInteractions" && msg.Contains("Interactions") ? msg["Interactions"] as KeyValueCollection : null;
+            if (pulled != null && pulled.Count > 0)
+            {
+                foreach (string key in pulled.AllKeys)
+                {
+                    var made = CreateInteraction(obj, msg, pulled[key] as KeyValueCollection);
+                    ((OpenMediaInteraction)made).SetProperties(pulled[key] as KeyValueCollection ?? new KeyValueCollection());
+                    if (made.Id == null) ((OpenMediaInteraction)made).SetProperties(new System.Collections.Hashtable { { "InteractionId", key } });
+                    lock (m_interactions) if (!m_interactions.Any(i => i.Id == made.Id)) m_interactions.Add(made);
+                    Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, made, new Header(new PayLoadContext(msg, context.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, obj.Header.CorrelatorData)));
+                }
+                return;
+            }
+            // Only an invite makes an interaction: an answer carrying an interaction's properties (a property query) does not.
+            if (interaction == null && msg.Name == "EventInvite")
             {
                 interaction = CreateInteraction(obj, msg);
                 if (msg.Name == "EventInvite") interaction.Data[kInvite].SetElement("TicketId", msg["TicketId"]);
@@ -132,13 +147,13 @@ namespace Torravan.Enterprise.Services
             Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, interaction, header));
         }
 
-        private IOpenMediaInteraction CreateInteraction(IEnvelope<IRequest> envelope, Platform.Commons.Protocols.IMessage invite)
+        private IOpenMediaInteraction CreateInteraction(IEnvelope<IRequest> envelope, Platform.Commons.Protocols.IMessage invite, KeyValueCollection pulled = null)
         {
             IDevice[] places;
             var channel = m_places.Keys.FirstOrDefault(c => c.Endpoint != null && invite.Endpoint != null && c.Endpoint.Equals(invite.Endpoint.Uri)) ?? m_places.Keys.FirstOrDefault();
             lock (m_places) places = channel != null ? m_places[channel] : new IDevice[0];
             var properties = invite.Contains("Interaction") ? invite["Interaction"] as Platform.Commons.Protocols.Internal.IDataSupport : null;
-            var mediaType = properties != null ? properties.Properties["InteractionMediatype"] as string : null;
+            var mediaType = properties != null ? properties.Properties["InteractionMediatype"] as string : pulled != null ? pulled["InteractionMediatype"] as string : null;
             var container = new CreateInteractionContainer
             {
                 Envelope = envelope,
@@ -349,13 +364,17 @@ namespace Torravan.Enterprise.Services
             var properties = new System.Collections.Hashtable
             {
                 { "InteractionId", id }, { "InteractionMediatype", mediaType }, { "InteractionSubtype", subtype },
-                { "InteractionParentInteractionId", parentInteractionId }, { "InteractionUserData", userData ?? new KeyValueCollection() }
+                { "InteractionParentInteractionId", parentInteractionId }, { "InteractionUserData", userData ?? new KeyValueCollection() },
+                { "InteractionType", request.InteractionType }
             };
             var made = mediaType == "email" ? new EmailInteraction(new[] { place }) : mediaType == "sms" ? new SmsInteraction(new[] { place }) : new OpenMediaInteraction(new[] { place });
             made.SetProperties(properties);
             made.ActiveChannel = channel;
             lock (m_interactions) m_interactions.Add(made);
-            return new Envelope<IOpenMediaInteraction>(made, answer.Header);
+            // The new interaction reaches the subscribers (the desktop) with the request's correlator.
+            var created = new Envelope<IOpenMediaInteraction>(made, new Header(new PayLoadContext(ack, answer.Header.CurrentContext.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, correlatorData));
+            Publish<IEnvelope<IOpenMediaInteraction>>(created);
+            return created;
         }
 
         /// <summary>

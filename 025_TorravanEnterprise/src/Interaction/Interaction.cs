@@ -284,6 +284,16 @@ namespace Torravan.Enterprise.Interaction
     };
 
     /// <summary>
+    /// The state the acknowledgement of each request of the agent gives, under the names the
+    /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady).
+    /// </summary>
+    protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
+    private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
+    {
+      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done }
+    };
+
+    /// <summary>
     /// The interaction id of an interaction server message: its own, or that of the interaction
     /// properties it carries.
     /// </summary>
@@ -297,7 +307,7 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// Takes an interaction server event: the interaction id names it; an invite presents it,
-    /// the acknowledgement of its accept connects it, a revoke or a stop ends it.
+    /// the acknowledgement of a request gives the state it means, a revoke or a stop ends it.
     /// </summary>
     public override void Handle(IEnvelope<IRequest> obj)
     {
@@ -309,20 +319,23 @@ namespace Torravan.Enterprise.Interaction
       if (properties != null) SetProperties(properties.Properties);
       InteractionStateType state;
       if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
-      else if (msg.Name == "EventAck" && context.RawRequest != null && context.RawRequest.Name == "RequestAccept") State = InteractionStateType.Connected;
+      else if (msg.Name == "EventAck" && context.RawRequest != null && AcknowledgedStates.TryGetValue(context.RawRequest.Name, out state)) State = state;
     }
 
     /// <summary>The interaction server's properties of the interaction, by their names.</summary>
     public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable();
 
     /// <summary>
-    /// Takes the properties the server gave: they name the interaction's media and subtype.
+    /// Takes the properties the server gave: they name the interaction's media and subtype, and
+    /// its type its direction (Inbound, Outbound) or that it is internal.
     /// </summary>
     public void SetProperties(System.Collections.IDictionary properties)
     {
       foreach (System.Collections.DictionaryEntry p in properties) Properties[p.Key] = p.Value;
       if (Id == null) Id = Properties["InteractionId"] as string;
-      IdType = new InteractionType(MediaContentType.Multimedia, IdType.Direction, null, InteractionSubtype) { SubMediaType = MediaType };
+      var type = InteractionType;
+      var direction = type == "Inbound" ? MediaDirectionType.In : type == "Outbound" ? MediaDirectionType.Out : IdType.Direction;
+      IdType = new InteractionType(MediaContentType.Multimedia, direction, type != null ? type == "Internal" : IdType.Internal, InteractionSubtype) { SubMediaType = MediaType };
     }
 
     private string Property(string name) { return Properties[name] as string; }

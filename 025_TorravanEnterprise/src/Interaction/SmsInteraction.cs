@@ -13,6 +13,13 @@ namespace Torravan.Enterprise.Interaction
   {
     public SmsInteraction(IEnumerable<IDevice> devices) : base(devices) { }
 
+    /// <summary>A text message leaves the agent (sent, stopped or deleted) as NotReady.</summary>
+    protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
+    private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
+    {
+      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.NotReady }, { "RequestPlaceInQueue", InteractionStateType.NotReady }
+    };
+
     public string From { get { return AttachedDataInformation["_smsSrcNumber"] as string; } set { AttachedDataInformation["_smsSrcNumber"] = value ?? ""; } }
     public string To { get { return AttachedDataInformation["_smsDestNumber"] as string; } set { AttachedDataInformation["_smsDestNumber"] = value ?? ""; } }
     public string Transcript { get { return AttachedDataInformation["_smsText"] as string; } set { AttachedDataInformation["_smsText"] = value ?? ""; } }

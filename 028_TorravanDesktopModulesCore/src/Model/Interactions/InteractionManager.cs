@@ -241,6 +241,14 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             if (created)
                 Add(interaction, envelope.Body.Id);
             interaction.Update(envelope);
+            // An action the interaction deferred while taking the event (a join, a close) runs now.
+            IContextManager contexts = container.Resolve<IContextManager>();
+            Action postAction = contexts.GetContext(interaction.InteractionId, "PostAction") as Action;
+            if (postAction != null)
+            {
+                contexts.RemoveContext(interaction.InteractionId, "PostAction");
+                postAction();
+            }
             interaction.OnInteractionEvent(envelope);
             RaiseEvent(InteractionEvent, interaction);
         }
