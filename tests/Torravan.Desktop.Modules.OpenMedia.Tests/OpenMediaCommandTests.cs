@@ -58,7 +58,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>The server offers the place a new interaction of the given media type; returns it as the middle layer made it.</summary>
-    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null)
+    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null)
     {
       EventInvite invite = EventInvite.Create();
       invite.TicketId = ++ticket;
@@ -66,6 +66,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionId = id;
       invite.Interaction.InteractionMediatype = mediaType;
       invite.Interaction.InteractionQueue = queue;
+      invite.Interaction.InteractionType = type;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
       IEnvelope<IOpenMediaInteraction> offered;

@@ -12,8 +12,9 @@ namespace Torravan.Enterprise.Services.Tests
     /// <summary>
     /// An interaction server on 127.0.0.1 (the project's server channel): it acknowledges each
     /// request (a submit with the new interaction's id), answers a workbin content request
-    /// with one email, a workbin types request with one agent workbin, and a place in the
-    /// queue "broken" with an error. The requests it got are kept in order (but for the
+    /// with one email, a workbin types request with one agent workbin, a pull with one inbound
+    /// email, a property query with the interaction's properties, and a place in the queue
+    /// "broken" with an error. The requests it got are kept in order (but for the
     /// registration that opens each connection).
     /// </summary>
     public sealed class InteractionServerStandIn : IDisposable
@@ -48,6 +49,24 @@ namespace Torravan.Enterprise.Services.Tests
                     var interactions = new KeyValueCollection();
                     interactions.Add("itx-wb", email);
                     answer = EventWorkbinContent.Create(0, null, interactions, DateTime.Now);
+                }
+                else if (request.Name == "RequestPull")
+                {
+                    // The interaction pulled: an inbound email.
+                    var email = new KeyValueCollection();
+                    email.Add("InteractionId", "itx-pulled");
+                    email.Add("InteractionMediatype", "email");
+                    email.Add("InteractionType", "Inbound");
+                    var interactions = new KeyValueCollection();
+                    interactions.Add("itx-pulled", email);
+                    answer = EventPulledInteractions.Create(7, null, interactions);
+                }
+                else if (request.Name == "RequestGetInteractionProperties")
+                {
+                    var properties = InteractionProperties.Create();
+                    properties.InteractionId = (string)request["InteractionId"];
+                    properties.InteractionMediatype = "email";
+                    answer = EventInteractionProperties.Create(7, DateTime.Now, null, properties);
                 }
                 else if (request.Name == "RequestWorkbinTypesInfo")
                 {

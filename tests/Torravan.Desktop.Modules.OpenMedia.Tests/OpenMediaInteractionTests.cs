@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Enterprise.Model.Interaction;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Enterprise.Services;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.OpenMedia.Tests
+{
+  /// <summary>
+  /// Open media interactions as the middle layer gives them to the desktop, typed by the module's
+  /// own open media extensions as EmailModule registers them, against the interaction server
+  /// stand-in. (The interaction manager's open media extension and the interaction classes it
+  /// makes need WPF's assemblies: the extensions they ask are the nearest piece that runs.)
+  /// </summary>
+  [Collection("OpenMedia")]
+  public class OpenMediaInteractionTests
+  {
+    readonly MiddleLayer middle;
+    readonly IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
+    readonly OpenMediaService openMedia;
+
+    static Type ModuleType(string name)
+    {
+      return Type.GetType("Torravan.Desktop.Modules.OpenMedia." + name + ", Torravan.Desktop.Modules.OpenMedia", true);
+    }
+
+    public OpenMediaInteractionTests(MiddleLayer middle)
+    {
+      this.middle = middle;
+      middle.Drain();
+      openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+      container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.DependencyInjection.IObjectContainer>(new Torravan.Desktop.Infrastructure.DependencyInjection.ObjectContainer(container));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Agents.IAgentMultimedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "DevicePlace", middle.Place } }));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
+      container.RegisterType(typeof(Model.Interactions.IInteractionManagerInteractionOpenMediaExtension), ModuleType("Model.Interactions.Email.InteractionManagerInteractionInboundEmailExtension"), "InteractionManagerInteractionInboundEmailExtension", new ContainerControlledLifetimeManager());
+      container.RegisterType(typeof(Model.Interactions.IInteractionManagerInteractionOpenMediaExtension), ModuleType("Model.Interactions.Email.InteractionManagerInteractionOutboundEmailExtension"), "InteractionManagerInteractionOutboundEmailExtension", new ContainerControlledLifetimeManager());
+      container.RegisterInstance(Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object> { { "MediaType", "inbound" } }));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object> { { "MediaType", "outbound" } }));
+    }
+
+    /// <summary>The interaction the first of the module's open media extensions makes for the type (as the interaction manager's open media extension asks them).</summary>
+    string Kind(IInteractionType type)
+    {
+      var made = container.ResolveAll<Model.Interactions.IInteractionManagerInteractionOpenMediaExtension>().Select(e => e.CreateInteraction(type)).FirstOrDefault(i => i != null);
+      return made != null ? made.MediaType : null;
+    }
+
+    [Fact]
+    public void InboundEmailAndPulledWorkbinItemOpenAsInboundEmailsAndAPropertyQueryAddsNone()
+    {
+      Assert.Equal("inbound", Kind(middle.Invite("itx-mail", "email", null, null, "Inbound").IdType));
+
+      // As the workbins and contact history open an interaction ("InteractionOpenMediaPull" chains).
+      var created = new System.Collections.Concurrent.BlockingCollection<IOpenMediaInteraction>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.ContextState == ContextStateType.Created) created.Add(e.Body); };
+      openMedia.EventSubscription.Register(seen);
+      try
+      {
+        Assert.False(((IElementOfCommand)container.Resolve(ModuleType("Model.Interactions.PullInteractionOpenMediaCommand"))).Execute(new Dictionary<string, object> { { "CommandParameter", "itx-pulled" } }, null));
+        IOpenMediaInteraction pulled;
+        Assert.True(created.TryTake(out pulled, 10000));
+        Assert.Equal("itx-pulled", pulled.Id);
+        Assert.Equal("inbound", Kind(pulled.IdType));
+
+        // A history row's properties are asked for, not offered to the agent.
+        Assert.NotNull(openMedia.GetInteractionProperties(middle.Channel, middle.Place, "itx-history", null, 10000));
+        Assert.Empty(openMedia.GetInteractions("itx-history"));
+        Assert.Empty(created);
+      }
+      finally
+      {
+        openMedia.EventSubscription.Unregister(seen);
+      }
+    }
+  }
+}
