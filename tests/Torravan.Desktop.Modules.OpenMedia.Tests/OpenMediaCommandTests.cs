@@ -352,6 +352,37 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("+15550100", ((Model.Interactions.Sms.ISmsEvent)message).UserId);
     }
 
+    [Fact]
+    public void SentSmsDefersItsCloseUntilTheServerAcknowledgesIt()
+    {
+      InteractionSetUp();
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object> { { "GetChainOfCommandByName", Fake<IChainOfCommand>.Create() } }));
+      var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
+      sms.MediaType = "sms";
+      sms.InteractionId = "sms-1";
+      sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-close", "sms");
+      var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+      var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
+      Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestPlaceInQueue") answers.Add(e); };
+      openMedia.EventSubscription.Register(seen);
+      try
+      {
+        // The last step of SmsModule's "InteractionSmsSendNewMessage" chain; the interaction manager hands the interaction the server's answer.
+        Assert.False(Run("Model.Interactions.Sms.InteractionSmsPageModeSend", new Dictionary<string, object> { { "CommandParameter", sms }, { "Message", "On my way" }, { "OutboundQueue", "sms-out" } }));
+        IEnvelope<IOpenMediaInteraction> acknowledged;
+        Assert.True(answers.TryTake(out acknowledged, 10000));
+        sms.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(acknowledged.Body, acknowledged.Header));
+      }
+      finally
+      {
+        openMedia.EventSubscription.Unregister(seen);
+      }
+      // The close the interaction manager runs after the event.
+      Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("sms-1", "PostAction"));
+    }
+
     /// <summary>The agent's channel to the chat server stand-in, registered and connected as the chat accept step makes it.</summary>
     IClientChannel ChatChannel(ChatServerStandIn server)
     {
