@@ -245,6 +245,59 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void InboundEmailOpensWithItsTextAndIsSavedWithIt()
+    {
+      // A contact server on 127.0.0.1 keeping the email's text; it keeps the requests it got.
+      var requests = new BlockingCollection<Torravan.Platform.Commons.Collections.KeyValueCollection>();
+      using (var ucs = new Torravan.Platform.OpenMedia.Protocols.ExternalServiceProtocolListener(new Endpoint("127.0.0.1", 0)))
+      {
+        ucs.Received += (sender, e) =>
+        {
+          var request = (Torravan.Platform.OpenMedia.Protocols.ExternalService.Request.Request3rdServer)((MessageEventArgs)e).Message;
+          requests.Add(request.Request);
+          var answer = new Torravan.Platform.Commons.Collections.KeyValueCollection(request.Request);
+          answer.Remove("Parameters");
+          if (request.Request.GetAsString("Method") == "UpdateInteraction") answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection());
+          else answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection {
+            { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 }, { "Subject", "Order" } } },
+            { "InteractionContent", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Text", "Please send it" } } } });
+          IMessage reply = Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerResponse.Create(answer);
+          reply["ReferenceId"] = request.ReferenceId;
+          ((DuplexChannel)sender).Send(reply);
+        };
+        ucs.Open();
+        var channels = middle.Provider.Resolve<IChannelService>("channelService");
+        var name = "ucs" + Guid.NewGuid();
+        channels.CreateChannel(name, new Torravan.Platform.Contacts.Protocols.UniversalContactServerProtocol(new Endpoint("127.0.0.1", ((System.Net.IPEndPoint)ucs.LocalEndPoint).Port)) { ClientName = "desktop" });
+        var channel = channels.GetChannel(name);
+        channels.Connect(channel, 10000);
+        EmailSetUp();
+        // The core's channel manager gives the email commands the contact server's channel.
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
+        var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
+          System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
+        person.DBID = 101;
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
+        var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
+        var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+        });
+        // EmailModule's load step, as the inbound email opens: the text comes from the contact server.
+        Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
+        Assert.Equal("Please send it", inbound.MessageText);
+        // The agent takes the email over: it is saved with its text, and the save is known to have gone through.
+        Torravan.Platform.Commons.Collections.KeyValueCollection update;
+        do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
+        Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)((Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"])["InteractionContent"]).GetAsString("Text"));
+        Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful("itx-text"));
+        // The email service is shared by the collection: other tests' commands hand it no contact server.
+        middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
+        channels.Disconnect(channel);
+      }
+    }
+
+    [Fact]
     public void EmailIsSentBySavingItAndPlacingItInTheOutboundQueue()
     {
       EmailSetUp();
@@ -255,8 +308,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       });
       // The last step of EmailModule's "InteractionEmailSend" chain.
       Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+
       Assert.Equal("RequestChangeProperties", middle.Next().Name);
+      // (Its owner is saved too when an earlier test's agent is the one the email commands hold.)
       var request = middle.Next();
+      if (request.Name == "RequestChangeProperties") request = middle.Next();
       Assert.Equal("RequestPlaceInQueue", request.Name);
       Assert.Equal("itx-out", request["InteractionId"]);
       Assert.Equal("email-out", request["Queue"]);

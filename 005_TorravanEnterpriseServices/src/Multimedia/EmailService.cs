@@ -12,6 +12,8 @@ using Torravan.Enterprise.Model.Protocol;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
+using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
+using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 using EmailInteraction = Torravan.Enterprise.Interaction.EmailInteraction;
 
 namespace Torravan.Enterprise.Services
@@ -26,6 +28,7 @@ namespace Torravan.Enterprise.Services
         private IOpenMediaService m_openMedia;
         private IContactService m_contacts;
         private IClientChannel m_contactChannel;
+        private readonly Dictionary<string, bool> m_contactUpdates = new Dictionary<string, bool>();
         private readonly Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IInteraction>>> m_handlers = new Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IInteraction>>>();
         private string m_Description;
 
@@ -41,8 +44,12 @@ namespace Torravan.Enterprise.Services
         public void SetContactService(IContactService contactService) { m_contacts = contactService; }
         public void SetContactServerChannel(IClientChannel channel) { m_contactChannel = channel; }
 
-        /// <summary>The service keeps no contact server copy of its emails, so none failed.</summary>
-        public bool GetLastContactServiceUpdateSuccessful(string interactionId) { return true; }
+        /// <summary>Whether the last save of the email's text on the contact server went through (true when none was made).</summary>
+        public bool GetLastContactServiceUpdateSuccessful(string interactionId)
+        {
+            bool done;
+            lock (m_contactUpdates) return interactionId == null || !m_contactUpdates.TryGetValue(interactionId, out done) || done;
+        }
 
         private static IEnvelope<IEmailInteraction> Email(IEnvelope<IOpenMediaInteraction> answer)
         {
@@ -99,18 +106,38 @@ namespace Torravan.Enterprise.Services
             return answer;
         }
 
-        /// <summary>The email with the properties the server holds now.</summary>
+        /// <summary>The email with the properties the server holds now and the text the contact server keeps.</summary>
         public IEmailInteraction LoadEmail(IEmailInteraction email)
         {
             var answer = OpenMedia.GetInteractionProperties(email.ActiveChannel, null, email.Id, null);
-            return answer != null && answer.Header.State == 0 ? email : null;
+            if (answer == null || answer.Header.State != 0) return null;
+            var stored = m_contacts != null && m_contactChannel != null ? m_contacts.GetInteractionContent(m_contactChannel, email.Id) as IEmailInteraction : null;
+            if (stored != null)
+            {
+                email.MessageText = stored.MessageText;
+                email.StructuredText = stored.StructuredText;
+                email.StructuredTextMimeType = stored.StructuredTextMimeType;
+            }
+            return email;
         }
 
-        /// <summary>Saves the email's user data (its addresses, its subject) on the server.</summary>
+        /// <summary>
+        /// Saves the email's user data (its addresses, its subject) on the interaction server and
+        /// its text with the interaction on the contact server.
+        /// </summary>
         public IEnvelope<IEmailInteraction> Update(IEmailInteraction email, KeyValueCollection attachedData = null)
         {
             if (attachedData != null) foreach (string key in attachedData.AllKeys) email.AttachedDataInformation[key] = attachedData[key];
-            return Email(OpenMedia.SaveAttachedData(email));
+            var answer = Email(OpenMedia.SaveAttachedData(email));
+            if (m_contactChannel == null) return answer;
+            var request = RequestUpdateInteraction.Create();
+            request.InteractionAttributes = new InteractionAttributes { Id = email.Id, Subject = email.Subject };
+            request.InteractionContent = new InteractionContent { Text = email.MessageText, StructuredText = email.StructuredText, StructTextMimeType = email.StructuredTextMimeType };
+            bool done;
+            try { done = m_contactChannel.Protocol.Request(request) is EventUpdateInteraction; }
+            catch (Exception) { done = false; }
+            lock (m_contactUpdates) m_contactUpdates[email.Id] = done;
+            return answer;
         }
 
         /// <summary>Saves the email and places it in the outbound queue, which sends it.</summary>
