@@ -79,5 +79,33 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         openMedia.EventSubscription.Unregister(seen);
       }
     }
+
+    [Fact]
+    public void NewSmsReachesTheDesktopWithItsCorrelator()
+    {
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      var media = Fake<Model.Agents.IMediaOpenMedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "AgentMultimedia", container.Resolve<Model.Agents.IAgentMultimedia>() } });
+      var offered = new System.Collections.Concurrent.BlockingCollection<Torravan.Enterprise.Model.Envelope.IEnvelope<IInteraction>>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<IInteraction>> toDesktop = e => { if (e.Header.CurrentContext.ContextState == ContextStateType.Created) offered.Add(e); };
+      // The interaction manager's handler, as OpenMediaModule's media extension registers it.
+      var extension = (Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManagerMediaExtension)container.Resolve(ModuleType("Model.Agents.InteractionManagerMediaOpenMediaExtension"));
+      extension.Register((Torravan.Desktop.Modules.Core.Model.Agents.IMedia)media, middle.Provider, toDesktop);
+      try
+      {
+        // SmsModule's "MediaSmsCreateNewInteraction" step that makes the message.
+        Assert.False(((IElementOfCommand)container.Resolve(ModuleType("Model.Interactions.Sms.CreateInteractionSmsPageModeCommand"))).Execute(new Dictionary<string, object>
+          { { "CommandParameter", media }, { "Message", "Running late" }, { "DestinationPhoneNumber", "+15550111" }, { "CorrelatorData", "sms-context" } }, null));
+        Torravan.Enterprise.Model.Envelope.IEnvelope<IInteraction> made;
+        Assert.True(offered.TryTake(out made, 10000));
+        Assert.IsAssignableFrom<ISMSInteraction>(made.Body);
+        Assert.Equal("itx-new", made.Body.Id);
+        Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.Out, made.Body.IdType.Direction);
+        Assert.Equal("sms-context", made.Header.CorrelatorData);
+      }
+      finally
+      {
+        extension.Unregister((Torravan.Desktop.Modules.Core.Model.Agents.IMedia)media, middle.Provider, toDesktop);
+      }
+    }
   }
 }
