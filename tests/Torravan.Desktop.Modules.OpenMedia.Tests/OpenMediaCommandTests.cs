@@ -58,7 +58,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>The server offers the place a new interaction of the given media type; returns it as the middle layer made it.</summary>
-    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null)
+    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null, bool online = false)
     {
       EventInvite invite = EventInvite.Create();
       invite.TicketId = ++ticket;
@@ -67,6 +67,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionMediatype = mediaType;
       invite.Interaction.InteractionQueue = queue;
       invite.Interaction.InteractionType = type;
+      invite.Interaction.InteractionIsOnline = online;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
       IEnvelope<IOpenMediaInteraction> offered;
@@ -548,6 +549,45 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         var message = Assert.IsAssignableFrom<Torravan.Enterprise.Model.Chat.IChatMessage>(Assert.Single(Assert.Single(chat.ChatEvents)));
         Assert.Equal("Where is my parcel?", message.MessageText);
         Assert.Equal("u-customer", message.UserId);
+      }
+    }
+
+    [Fact]
+    public void AcceptedChatDefersItsJoinUntilTheServerAcknowledgesTheAccept()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      using (var server = new ChatServerStandIn())
+      {
+        // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
+        var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
+        chat.MediaType = "chat";
+        chat.InteractionId = "chat-1";
+        chat.EntrepriseInteractionCurrent = middle.Invite("itx-chat-acc", "chat", null, null, "Inbound", true);
+        chat.ChatChannel = ChatChannel(server);
+        var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+        var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
+        Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestAccept") answers.Add(e); };
+        openMedia.EventSubscription.Register(seen);
+        try
+        {
+          // ChatModule's "InteractionChatAccept" chain; the interaction manager hands the chat the server's answer.
+          Assert.False(Run("Model.Interactions.Chat.InteractionChatAcceptCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+          IEnvelope<IOpenMediaInteraction> accepted;
+          Assert.True(answers.TryTake(out accepted, 10000));
+          chat.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(accepted.Body, accepted.Header));
+        }
+        finally
+        {
+          openMedia.EventSubscription.Unregister(seen);
+        }
+        // The join the interaction manager runs after the event.
+        Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-1", "PostAction"));
       }
     }
 

@@ -19,7 +19,8 @@ namespace Torravan.Enterprise.Interaction
     public string UserId { get; set; }
     /// <summary>Whether the chat server's session is alive.</summary>
     public bool SessionAlive { get; set; }
-    public override bool IsOnline { get { return SessionAlive; } }
+    /// <summary>Online when the server says the customer's chat is (before the agent joins it) or the session the agent joined is alive.</summary>
+    public override bool IsOnline { get { return SessionAlive || base.IsOnline; } }
     public bool IsConnected { get { return IsOnline && UserId != null; } }
     public DateTime SessionStartDate { get; set; }
     public ICollection<IChatEvent> Transcript { get; } = new SafeICollection<IChatEvent>();
