@@ -58,7 +58,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>The server offers the place a new interaction of the given media type; returns it as the middle layer made it.</summary>
-    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null)
+    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null, bool online = false)
     {
       EventInvite invite = EventInvite.Create();
       invite.TicketId = ++ticket;
@@ -66,11 +66,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionId = id;
       invite.Interaction.InteractionMediatype = mediaType;
       invite.Interaction.InteractionQueue = queue;
+      invite.Interaction.InteractionType = type;
+      invite.Interaction.InteractionIsOnline = online;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
       IEnvelope<IOpenMediaInteraction> offered;
-      Assert.True(created.TryTake(out offered, 10000));
-      Assert.Equal(id, offered.Body.Id);
+      // Interactions other tests submitted were published as created too.
+      do Assert.True(created.TryTake(out offered, 10000)); while (offered.Body.Id != id);
       Offered = offered;
       return offered.Body;
     }
@@ -244,6 +246,59 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void InboundEmailOpensWithItsTextAndIsSavedWithIt()
+    {
+      // A contact server on 127.0.0.1 keeping the email's text; it keeps the requests it got.
+      var requests = new BlockingCollection<Torravan.Platform.Commons.Collections.KeyValueCollection>();
+      using (var ucs = new Torravan.Platform.OpenMedia.Protocols.ExternalServiceProtocolListener(new Endpoint("127.0.0.1", 0)))
+      {
+        ucs.Received += (sender, e) =>
+        {
+          var request = (Torravan.Platform.OpenMedia.Protocols.ExternalService.Request.Request3rdServer)((MessageEventArgs)e).Message;
+          requests.Add(request.Request);
+          var answer = new Torravan.Platform.Commons.Collections.KeyValueCollection(request.Request);
+          answer.Remove("Parameters");
+          if (request.Request.GetAsString("Method") == "UpdateInteraction") answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection());
+          else answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection {
+            { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 }, { "Subject", "Order" } } },
+            { "InteractionContent", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Text", "Please send it" } } } });
+          IMessage reply = Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerResponse.Create(answer);
+          reply["ReferenceId"] = request.ReferenceId;
+          ((DuplexChannel)sender).Send(reply);
+        };
+        ucs.Open();
+        var channels = middle.Provider.Resolve<IChannelService>("channelService");
+        var name = "ucs" + Guid.NewGuid();
+        channels.CreateChannel(name, new Torravan.Platform.Contacts.Protocols.UniversalContactServerProtocol(new Endpoint("127.0.0.1", ((System.Net.IPEndPoint)ucs.LocalEndPoint).Port)) { ClientName = "desktop" });
+        var channel = channels.GetChannel(name);
+        channels.Connect(channel, 10000);
+        EmailSetUp();
+        // The core's channel manager gives the email commands the contact server's channel.
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
+        var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
+          System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
+        person.DBID = 101;
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
+        var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
+        var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+        });
+        // EmailModule's load step, as the inbound email opens: the text comes from the contact server.
+        Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
+        Assert.Equal("Please send it", inbound.MessageText);
+        // The agent takes the email over: it is saved with its text, and the save is known to have gone through.
+        Torravan.Platform.Commons.Collections.KeyValueCollection update;
+        do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
+        Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)((Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"])["InteractionContent"]).GetAsString("Text"));
+        Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful("itx-text"));
+        // The email service is shared by the collection: other tests' commands hand it no contact server.
+        middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
+        channels.Disconnect(channel);
+      }
+    }
+
+    [Fact]
     public void EmailIsSentBySavingItAndPlacingItInTheOutboundQueue()
     {
       EmailSetUp();
@@ -254,8 +309,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       });
       // The last step of EmailModule's "InteractionEmailSend" chain.
       Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+
       Assert.Equal("RequestChangeProperties", middle.Next().Name);
+      // (Its owner is saved too when an earlier test's agent is the one the email commands hold.)
       var request = middle.Next();
+      if (request.Name == "RequestChangeProperties") request = middle.Next();
       Assert.Equal("RequestPlaceInQueue", request.Name);
       Assert.Equal("itx-out", request["InteractionId"]);
       Assert.Equal("email-out", request["Queue"]);
@@ -349,6 +407,37 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       var message = Assert.IsAssignableFrom<Model.Interactions.Sms.ISmsMessageEvent>(Assert.Single(sms.Transcript));
       Assert.Equal("Is my order shipped?", message.MessageText);
       Assert.Equal("+15550100", ((Model.Interactions.Sms.ISmsEvent)message).UserId);
+    }
+
+    [Fact]
+    public void SentSmsDefersItsCloseUntilTheServerAcknowledgesIt()
+    {
+      InteractionSetUp();
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object> { { "GetChainOfCommandByName", Fake<IChainOfCommand>.Create() } }));
+      var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
+      sms.MediaType = "sms";
+      sms.InteractionId = "sms-1";
+      sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-close", "sms");
+      var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+      var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
+      Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestPlaceInQueue") answers.Add(e); };
+      openMedia.EventSubscription.Register(seen);
+      try
+      {
+        // The last step of SmsModule's "InteractionSmsSendNewMessage" chain; the interaction manager hands the interaction the server's answer.
+        Assert.False(Run("Model.Interactions.Sms.InteractionSmsPageModeSend", new Dictionary<string, object> { { "CommandParameter", sms }, { "Message", "On my way" }, { "OutboundQueue", "sms-out" } }));
+        IEnvelope<IOpenMediaInteraction> acknowledged;
+        Assert.True(answers.TryTake(out acknowledged, 10000));
+        sms.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(acknowledged.Body, acknowledged.Header));
+      }
+      finally
+      {
+        openMedia.EventSubscription.Unregister(seen);
+      }
+      // The close the interaction manager runs after the event.
+      Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("sms-1", "PostAction"));
     }
 
     /// <summary>The agent's channel to the chat server stand-in, registered and connected as the chat accept step makes it.</summary>
@@ -460,6 +549,45 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         var message = Assert.IsAssignableFrom<Torravan.Enterprise.Model.Chat.IChatMessage>(Assert.Single(Assert.Single(chat.ChatEvents)));
         Assert.Equal("Where is my parcel?", message.MessageText);
         Assert.Equal("u-customer", message.UserId);
+      }
+    }
+
+    [Fact]
+    public void AcceptedChatDefersItsJoinUntilTheServerAcknowledgesTheAccept()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      using (var server = new ChatServerStandIn())
+      {
+        // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
+        var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
+        chat.MediaType = "chat";
+        chat.InteractionId = "chat-1";
+        chat.EntrepriseInteractionCurrent = middle.Invite("itx-chat-acc", "chat", null, null, "Inbound", true);
+        chat.ChatChannel = ChatChannel(server);
+        var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+        var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
+        Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestAccept") answers.Add(e); };
+        openMedia.EventSubscription.Register(seen);
+        try
+        {
+          // ChatModule's "InteractionChatAccept" chain; the interaction manager hands the chat the server's answer.
+          Assert.False(Run("Model.Interactions.Chat.InteractionChatAcceptCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+          IEnvelope<IOpenMediaInteraction> accepted;
+          Assert.True(answers.TryTake(out accepted, 10000));
+          chat.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(accepted.Body, accepted.Header));
+        }
+        finally
+        {
+          openMedia.EventSubscription.Unregister(seen);
+        }
+        // The join the interaction manager runs after the event.
+        Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-1", "PostAction"));
       }
     }
 

@@ -229,6 +229,12 @@ namespace Torravan.Enterprise.Interaction
         State = state;
         if (msg.Name == "EventDialing") ((InteractionType)IdType).Direction = MediaDirectionType.Out;
         if (msg.Name == "EventRinging") ((InteractionType)IdType).Direction = MediaDirectionType.In;
+        // A consultation names the held call it was made from.
+        if ((msg.Name == "EventDialing" || msg.Name == "EventRinging") && msg.Contains("PreviousConnID") && msg["PreviousConnID"] != null)
+        {
+          RelatedId = new[] { msg["PreviousConnID"].ToString() };
+          Profile = ProfileType.Consult;
+        }
         if (IsDone()) EndDate = DateTime.Now;
       }
       var other = msg.Contains("OtherDN") ? msg["OtherDN"] as string : null;
@@ -278,6 +284,16 @@ namespace Torravan.Enterprise.Interaction
     };
 
     /// <summary>
+    /// The state the acknowledgement of each request of the agent gives, under the names the
+    /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady).
+    /// </summary>
+    protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
+    private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
+    {
+      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done }
+    };
+
+    /// <summary>
     /// The interaction id of an interaction server message: its own, or that of the interaction
     /// properties it carries.
     /// </summary>
@@ -291,7 +307,7 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// Takes an interaction server event: the interaction id names it; an invite presents it,
-    /// the acknowledgement of its accept connects it, a revoke or a stop ends it.
+    /// the acknowledgement of a request gives the state it means, a revoke or a stop ends it.
     /// </summary>
     public override void Handle(IEnvelope<IRequest> obj)
     {
@@ -303,20 +319,23 @@ namespace Torravan.Enterprise.Interaction
       if (properties != null) SetProperties(properties.Properties);
       InteractionStateType state;
       if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
-      else if (msg.Name == "EventAck" && context.RawRequest != null && context.RawRequest.Name == "RequestAccept") State = InteractionStateType.Connected;
+      else if (msg.Name == "EventAck" && context.RawRequest != null && AcknowledgedStates.TryGetValue(context.RawRequest.Name, out state)) State = state;
     }
 
     /// <summary>The interaction server's properties of the interaction, by their names.</summary>
     public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable();
 
     /// <summary>
-    /// Takes the properties the server gave: they name the interaction's media and subtype.
+    /// Takes the properties the server gave: they name the interaction's media and subtype, and
+    /// its type its direction (Inbound, Outbound) or that it is internal.
     /// </summary>
     public void SetProperties(System.Collections.IDictionary properties)
     {
       foreach (System.Collections.DictionaryEntry p in properties) Properties[p.Key] = p.Value;
       if (Id == null) Id = Properties["InteractionId"] as string;
-      IdType = new InteractionType(MediaContentType.Multimedia, IdType.Direction, null, InteractionSubtype) { SubMediaType = MediaType };
+      var type = InteractionType;
+      var direction = type == "Inbound" ? MediaDirectionType.In : type == "Outbound" ? MediaDirectionType.Out : IdType.Direction;
+      IdType = new InteractionType(MediaContentType.Multimedia, direction, type != null ? type == "Internal" : IdType.Internal, InteractionSubtype) { SubMediaType = MediaType };
     }
 
     private string Property(string name) { return Properties[name] as string; }
@@ -407,9 +426,51 @@ namespace Torravan.Enterprise.Interaction
     {
       IMEvent = new SafeICollection<IIMEvent>();
       Transcript = new SafeICollection<IIMEvent>();
+      IdType = new InteractionType(MediaContentType.MediaIM, IdType.Direction);
     }
 
     public ICollection<IIMEvent> IMEvent { get; private set; }
     public ICollection<IIMEvent> Transcript { get; private set; }
+
+    /// <summary>
+    /// Takes a call event; a user event carrying a "Message" becomes the message of this copy's
+    /// IMEvent (each published copy holds the messages of its own event).
+    /// </summary>
+    public override void Handle(IEnvelope<IRequest> obj)
+    {
+      base.Handle(obj);
+      var msg = obj != null && obj.Header != null && obj.Header.CurrentContext != null ? obj.Header.CurrentContext.msg : null;
+      var userData = msg != null && msg.Name == "EventUserEvent" && msg.Contains("UserData") ? msg["UserData"] as Platform.Commons.Collections.KeyValueCollection : null;
+      if (userData == null || userData.GetAsString("Message") == null) return;
+      // The answer to the agent's own send carries its reference; other messages come from the other party.
+      var own = msg.Contains("ReferenceID") && msg["ReferenceID"] is int && (int)msg["ReferenceID"] > 0;
+      var sender = userData.GetAsString("Nickname") ?? (own ? msg["ThisDN"] as string : Target != null ? Target.Name : msg["OtherDN"] as string);
+      IMEvent = new SafeICollection<IIMEvent> { new IMMessage(userData.GetAsString("Message"), userData.GetAsString("ContentType"), new IMParty(sender, own ? PartyType.Agent : PartyType.External)) };
+    }
+  }
+
+  /// <summary>A party of an IM session as a message names it.</summary>
+  [Serializable]
+  public class IMParty : IIMParty
+  {
+    public IMParty(string nickname, PartyType type) { Nickname = nickname; Type = type; }
+    public string Nickname { get; private set; }
+    public Visibility Visibility { get { return Visibility.All; } }
+    public PartyType Type { get; private set; }
+    public IIMParty ShallowCopy() { return (IIMParty)MemberwiseClone(); }
+    public IIMParty DeepCopy() { return ShallowCopy(); }
+  }
+
+  /// <summary>A message of an IM session: its text, content type, sender and arrival.</summary>
+  [Serializable]
+  public class IMMessage : IIMMessage
+  {
+    public IMMessage(string content, string contentType, IIMParty party) { Content = content; ContentType = contentType; Party = party; Date = DateTime.Now; }
+    public string Content { get; private set; }
+    public string ContentType { get; private set; }
+    public DateTime Date { get; private set; }
+    public IIMParty Party { get; private set; }
+    public IIMEvent ShallowCopy() { return (IIMEvent)MemberwiseClone(); }
+    public IIMEvent DeepCopy() { return ShallowCopy(); }
   }
 }
