@@ -6,7 +6,7 @@ using System.Runtime.Remoting.Proxies;
 
 namespace Torravan.Desktop.Modules.Outbound.Tests
 {
-  /// <summary>A desktop-side object reduced to the properties a test gives it and those set on it (others return their default), and the calls a test follows.</summary>
+  /// <summary>A desktop-side object reduced to the properties a test gives it and those set on it (others return their default), and the calls a test follows; equal only to itself.</summary>
   class Holder : RealProxy
   {
     public readonly IDictionary<string, object> Values;
@@ -23,7 +23,8 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       // A method given as "Name()" hands the arguments of each call to the action given for it.
       if (Values.TryGetValue(m.MethodName + "()", out result)) ((Action<object[]>)result)(m.Args);
       result = null;
-      if (m.MethodName.StartsWith("set_")) Values[m.MethodName.Substring(4)] = m.Args[0];
+      if (m.MethodName == "Equals" && m.ArgCount == 1) result = m.Args[0] == GetTransparentProxy();
+      else if (m.MethodName.StartsWith("set_")) Values[m.MethodName.Substring(4)] = m.Args[0];
       else if (!Values.TryGetValue(m.MethodName.StartsWith("get_") ? m.MethodName.Substring(4) : m.MethodName, out result)
                && method.ReturnType.IsValueType && method.ReturnType != typeof(void))
         result = Activator.CreateInstance(method.ReturnType);

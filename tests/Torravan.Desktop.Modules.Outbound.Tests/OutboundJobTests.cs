@@ -77,9 +77,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       public readonly IClientChannel Channel;
       public readonly IDevice Dn;
       /// <summary>
-      /// The DN of the agent's voice media in the campaign manager's test, on a channel of its own: the
-      /// campaign service registers its channel handler again on each device of a channel already
-      /// registered, which the channel's broker refuses.
+      /// The DN of the agent's voice media in the campaign manager's tests, on the same channel (which the
+      /// outbound service also holds): the campaign service keeps one handler per device, and the handler
+      /// of these tests stays on Dn.
       /// </summary>
       public readonly IDevice CampaignDn;
 
@@ -92,12 +92,8 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         Provider.Resolve<IVoiceService>("voiceService").AddChannel(Channel);
         Dn = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("1001", "Resources", DeviceType.Extension);
         Channels.BindDevice(Dn, Channel);
-        Channels.CreateChannel("campaign", new TServerConfiguration("campaign") { Uri = Server.Uri });
-        IClientChannel campaignChannel = Channels.GetChannel("campaign");
-        Channels.Connect(campaignChannel, Timeout);
-        Provider.Resolve<IVoiceService>("voiceService").AddChannel(campaignChannel);
         CampaignDn = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("1002", "Resources", DeviceType.Extension);
-        Channels.BindDevice(CampaignDn, campaignChannel);
+        Channels.BindDevice(CampaignDn, Channel);
         Provider.Resolve<ICampaignService>("campaignService").RegisterEvents(Dn, CampaignEvents.Add);
         IOutboundService outbound = Provider.Resolve<IOutboundService>("outboundService");
         outbound.AddChannel(Channel);
@@ -107,7 +103,6 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       public void Dispose()
       {
         Channels.Disconnect(Channel);
-        Channels.Disconnect(Channels.GetChannel("campaign"));
         Provider.Dispose();
         Server.Dispose();
         Voice.Dispose();
@@ -263,25 +258,61 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     // the agent, and a negotiated logout the server refuses ends at once, the logout not deferred.
     // (The manager lists a campaign through a method that reads the WPF Application, which Mono
     // cannot load: the campaign the agent is on is listed here as it would list it.)
-    [Fact]
-    public void CampaignErrorsAreShownAndEndANegotiatedLogout()
+    /// <summary>
+    /// The module's campaign manager as OutboundModule registers it, over the agent's voice media on
+    /// the voice channel to the campaign server (with the given state); the alerts it shows go to the given action.
+    /// (No desktop core type in its signature: see Desktop.)
+    /// </summary>
+    private IUnityContainer CampaignDesktop(object state, Action<Alert> alerts)
     {
       IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
       OutboundOptions.CreateInstance(container.Resolve<IConfigManager>());
-      var alerts = new BlockingCollection<Alert>();
       var events = new EventAggregator();
-      events.GetEvent<AlertEvent>().Subscribe(alerts.Add, true);
+      events.GetEvent<AlertEvent>().Subscribe(alerts, true);
       container.RegisterInstance<IEventAggregator>(events);
       container.RegisterInstance<IEnterpriseServiceProvider>(provider);
-      var media = Holder.Of<IMedia>(new Dictionary<string, object> { { "Type", "MediaVoice" }, { "Device", desktop.CampaignDn }, { "IsMediaCapacity", true },
-        { "MediaState", Holder.Of<IMediaState>(new Dictionary<string, object>()) } });
+      var media = Holder.Of<IMedia>(new Dictionary<string, object> { { "Type", "MediaVoice" }, { "Device", desktop.CampaignDn }, { "IsMediaCapacity", true }, { "MediaState", state } });
       container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "EntrepriseService", provider },
         { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { media } } }) } }));
       container.RegisterInstance(Holder.Of<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(new Dictionary<string, object>()));
       container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
       container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));
-      // As OutboundModule registers the manager and initializes it at login: it asks the campaign status on the agent's voice media.
       container.RegisterType(typeof(ICampaignManager), Type.GetType("Torravan.Desktop.Modules.Outbound.Model.Campaign.CampaignManager, Torravan.Desktop.Modules.Outbound", true), new ContainerControlledLifetimeManager());
+      return container;
+    }
+
+    private void CampaignStatusRequested()
+    {
+      KeyValueCollection request;
+      do Assert.True(server.Requests.TryTake(out request, Timeout));
+      while ((string)request["GSW_AGENT_REQ_TYPE"] != "CampaignStatusRequest");
+    }
+
+    // The campaign manager asks the campaign status at login, and again when the agent logs the
+    // voice media back on: its campaign events are registered once more on the media's channel.
+    [Fact]
+    public void CampaignStatusIsRequestedAgainAfterALogOffAndALogOn()
+    {
+      var state = (IMediaState)Activator.CreateInstance(Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.MediaState, Torravan.Desktop.Modules.Core", true),
+        Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
+      ICampaignManager manager = CampaignDesktop(state, a => { }).Resolve<ICampaignManager>();
+      KeyValueCollection left;
+      while (server.Requests.TryTake(out left)) { }
+      manager.Initialize();
+      CampaignStatusRequested();
+
+      state.State = Status.Logout;
+      state.State = Status.Ready;
+      CampaignStatusRequested();
+    }
+
+    [Fact]
+    public void CampaignErrorsAreShownAndEndANegotiatedLogout()
+    {
+      var alerts = new BlockingCollection<Alert>();
+      IUnityContainer container = CampaignDesktop(Holder.Of<IMediaState>(new Dictionary<string, object>()), alerts.Add);
+      IMedia media = container.Resolve<IAgent>().Place.ListOfMedia[0];
+      // As OutboundModule registers the manager and initializes it at login: it asks the campaign status on the agent's voice media.
       ICampaignManager manager = container.Resolve<ICampaignManager>();
       manager.Initialize();
       ICampaign started = campaigns.GetCampaign("Campaign1");

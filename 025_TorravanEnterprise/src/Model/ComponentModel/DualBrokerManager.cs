@@ -738,6 +738,13 @@ namespace Torravan.Enterprise.Model.ComponentModel
                             {
                                 foreach (CallbackInfo item in list)
                                 {
+                                    // The tracker keys methods by their text, so a same-named
+                                    // handler of another object shares the list: only the entry
+                                    // of this handler's own target is removed.
+                                    if (null != handler.Target && item.callback != handler.Target)
+                                    {
+                                        continue;
+                                    }
                                     // Removing the key before the item means the tracker never
                                     // keeps a method with an empty list.
                                     if (list.Count == 1)
@@ -746,8 +753,8 @@ namespace Torravan.Enterprise.Model.ComponentModel
                                     }
                                     broker.Unregister(handler);
                                     list.Remove(item);
-                                    // The loop exits after its first pass, so one call removes one
-                                    // tracked entry and unregisters the handler once.
+                                    // The loop exits after the first entry it removes, so one call
+                                    // removes one tracked entry and unregisters the handler once.
                                     break;
                                 }
                             }
