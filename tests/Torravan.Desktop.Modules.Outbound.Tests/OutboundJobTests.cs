@@ -473,6 +473,17 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       Assert.Equal(0, recordEvents.Count);
     }
 
+    // Error path: a request the campaign server does not answer ends at its time-out with the
+    // state the reschedule toolbar reads as a time-out (-9) and a text the agent is shown.
+    [Fact]
+    public void UnansweredRescheduleEndsAsATimeOut()
+    {
+      IEnvelope<IChainRecord> reply = outbound.RescheduledRecord(dn, PreviewRecord(), DateTime.Now.AddHours(1), CallBackType.Personal, null, null, 500);
+      Assert.Equal(ContextStateType.Error, reply.Header.CurrentContext.ContextState);
+      Assert.Equal(-9, reply.Header.State);
+      Assert.StartsWith("Request has timed out after", reply.Header.Message);
+    }
+
     // Error path of every outbound request (add, reject, processed, reschedule, do-not-call,
     // cancel, update): the server's refusal ends the request's wait with its text, here the
     // "other number" command's add-record, which shows it to the agent.

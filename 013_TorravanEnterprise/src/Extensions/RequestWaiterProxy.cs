@@ -369,7 +369,7 @@ namespace Torravan.Enterprise.Extensions
           IMessage error = new ErrorEvent(reqId, -9, "Request has timed out after " + elapsedTime.TotalMilliseconds + " ms"); ;
           IPayLoadContext context = new PayLoadContext(error, ContextStateType.Error, ReasonTypes.None);
 
-          return new Envelope<T>(body, new Header(context, correlator));
+          return new Envelope<T>(body, new Header(context, correlator) { State = -9, Message = (string)error["ErrorMessage"] });
         }
       }
 
