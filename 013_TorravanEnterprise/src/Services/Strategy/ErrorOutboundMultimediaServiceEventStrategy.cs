@@ -308,6 +308,8 @@ namespace Torravan.Enterprise.Services.Strategy
 				string placeValue = null;
 				int tenantValue = -1;
 				IDevice[] devices = null;
+				int wErrorNumber = 0;
+				string wErrorDesc = null;
 
 				switch (msg.Id) {
                   
@@ -367,8 +369,8 @@ namespace Torravan.Enterprise.Services.Strategy
 								return b;
 							}
 
-							int wErrorNumber = (int)((KeyValueCollection)evtContent)["GSW_ERROR_NUMBER"];
-							string wErrorDesc= (string) evtContent["GSW_ERROR"];
+							wErrorNumber = (int)((KeyValueCollection)evtContent)["GSW_ERROR_NUMBER"];
+							wErrorDesc= (string) evtContent["GSW_ERROR"];
 							string wCallingList = null;
 							
 							if (evtContent["GSW_CALLING_LIST"] != null)
@@ -396,8 +398,8 @@ namespace Torravan.Enterprise.Services.Strategy
 								}
 							}
 						
-							// The context marks the event as terminating with reason Acquired.
-							context = new PayLoadContext(msg, rawRequest, ContextStateType.Terminate, ReasonTypes.Acquired);
+							// The context marks the event as an error with reason Acquired.
+							context = new PayLoadContext(msg, rawRequest, ContextStateType.Error, ReasonTypes.Acquired);
 							possibleAllowed = true;
 							m_EventAllowed = true;
 							b = false;
@@ -424,7 +426,7 @@ namespace Torravan.Enterprise.Services.Strategy
 				}
 				else
 				{
-					header = new Header(new PayLoadContext(msg, rawRequest, ContextStateType.Terminate, ReasonTypes.None), (item as IService).ServiceName, (item as IService).FQName, env.Header.CorrelatorData);
+					header = new Header(new PayLoadContext(msg, rawRequest, ContextStateType.Error, ReasonTypes.None), (item as IService).ServiceName, (item as IService).FQName, env.Header.CorrelatorData) { State = wErrorNumber, Message = wErrorDesc };
 				}
 				
 				

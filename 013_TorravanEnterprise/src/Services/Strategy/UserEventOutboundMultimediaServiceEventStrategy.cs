@@ -448,12 +448,12 @@ namespace Torravan.Enterprise.Services.Strategy
                             else if (gswuserevent.CompareTo("PreviewRecord") == 0)
                             {
                                 m_EventAllowed = true;
-                                state = ContextStateType.Ready;
+                                state = ContextStateType.Created;
                             }
                             else if (gswuserevent.CompareTo("ScheduledCall") == 0)
                             {
                                 m_EventAllowed = true;
-                                state = ContextStateType.Ready;
+                                state = ContextStateType.Created;
                             }
                             payLoadContext = new PayLoadContext(msg, state, ReasonTypes.Native);
                         }
@@ -482,12 +482,12 @@ namespace Torravan.Enterprise.Services.Strategy
                                 if (gswuserevent.CompareTo("PreviewRecord") == 0)
                                 {
                                     m_EventAllowed = true;
-                                    state = ContextStateType.Ready;
+                                    state = ContextStateType.Created;
                                 }
                                 else if (gswuserevent.CompareTo("ScheduledCall") == 0)
                                 {
                                     m_EventAllowed = true;
-                                    state = ContextStateType.Ready;
+                                    state = ContextStateType.Created;
                                 }
                             }
 
@@ -515,7 +515,7 @@ namespace Torravan.Enterprise.Services.Strategy
                 header = new Header(payLoadContext, ((IService)item).ServiceName, ((IService)item).FQName, theRequest.Header.CorrelatorData);
                 ((ChainRecord)chainRecord).ActiveChannel = clientChannel;
                 ((ChainRecord)chainRecord).Handle(theRequest, clientChannel);
-                // Ended records are removed. Others are saved, and only Ready ones (preview or
+                // Ended records are removed. Others are saved, and only Created ones (preview or
                 // scheduled call) are also put in the chain repository.
                 if (isProcessed)
                 {
@@ -523,7 +523,7 @@ namespace Torravan.Enterprise.Services.Strategy
                 }
                 else
                 {
-                    if (payLoadContext.ContextState == ContextStateType.Ready)
+                    if (payLoadContext.ContextState == ContextStateType.Created)
                     {
                         ((OutboundService)outboundService).SetChainRecordInChainRepository(chainRecord);
                     }
