@@ -13,8 +13,9 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons), their tenant and the applications asked for by name (the server
-    /// itself by its DBID) as CfgLib text, each read closed by EventObjectsSent, and (un)registers notifications. The library keeps the server's
+    /// App.config (CfgPersons), their tenant, the roles of the registered person (CfgRoles) and the
+    /// applications asked for by name (the server itself by its DBID) as CfgLib text, each read
+    /// closed by EventObjectsSent; tells its version in the schema information and (un)registers notifications. The library keeps the server's
     /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
@@ -25,6 +26,7 @@ namespace ServerStandIn
         private static readonly Hashtable Attributes = new Hashtable
         {
             { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
+            { "UserName", new AttributeInfo(typeof(string), "SATRCFG_USERNAME", "3") },
             { "ErrorCode", new AttributeInfo(typeof(int), "IATRCFG_ERRORCODE", "0") },
             { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
             { "OldProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOL", "1") },
@@ -33,9 +35,17 @@ namespace ServerStandIn
             { "Filter", new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "BATRCFG_FILTER", "15", false, false, true, false) },
             { "ObjectCount", new AttributeInfo(typeof(int), "IATRCFG_OBJECTCOUNT", "16") },
             { "SessionId", new AttributeInfo(typeof(int), "IATRCFG_SESSIONNUMBER", "22") },
+            { "SchemaInfo", new AttributeInfo(typeof(string), "SATRCFG_SCHEMAINFO", "27") },
             { "ServerDbid", new AttributeInfo(typeof(int), "IATRCFG_CFGSERVERDBID", "34") },
             { "ProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOLEX", "41") }
         };
+
+        /// <summary>The schema information: the server's version, in the older CfgLib text (class
+        /// open, class close, string quote and item end marks).</summary>
+        private const string SchemaInfo = "cfglib_schema=\u001DCfgServerVersion=\u001DszVersion=\u001F8.1.300.01\u001F\u0018\u001E\u001E";
+
+        /// <summary>The person each client registered as.</summary>
+        private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
 
         public ConfigurationStandIn(int basePort) : base(basePort + 1, new Factory()) { }
 
@@ -70,6 +80,14 @@ namespace ServerStandIn
                 + Open + Kv + Close + Close;
         }
 
+        /// <summary>A CfgRole: DBID, tenant, name, enabled, and the tasks it grants (task=value) as the
+        /// application namespace's section of its annex, one list with a "value" per task.</summary>
+        private static string Role(int dbid, string name, string ns, IEnumerable<string[]> tasks)
+        {
+            return "" + Open + Obj + I(dbid) + I(1) + S(name) + I(1) + Open + Kv + Open + ns + Kv
+                + string.Concat(tasks.Select(t => "" + Open + t[0] + Kv + Open + "value" + Str + t[1] + Close + Close)) + Close + Close + Close;
+        }
+
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
             switch (request.Id)
@@ -78,10 +96,11 @@ namespace ServerStandIn
                     yield return Event(50, "OldProtocolVersion", "CfgProtocol 5.1.3.80");
                     break;
                 case 3: // RequestRegisterClient
+                    lock (users) users[client] = (string)request["UserName"];
                     yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;
-                case 43: // RequestReadSchemaInfo: the stand-in keeps no schema information
-                    yield return Event(2, "ErrorCode", 4, "Description", "No schema information");
+                case 43: // RequestReadSchemaInfo
+                    yield return Event(44, "SchemaInfo", SchemaInfo);
                     break;
                 case 78: // RequestRegisterNotification: registered (the stand-in sends no changes)
                     yield return Event(13);
@@ -103,6 +122,14 @@ namespace ServerStandIn
                             : filter.ContainsKey("dbid") && filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
                         if (application != null)
                             persons = new[] { new { User = name, Text = application } };
+                    }
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGRole && filter != null)
+                    {
+                        // The roles that have the registered person among their members ("person=user name").
+                        string member;
+                        lock (users) users.TryGetValue(client, out member);
+                        persons = Data("CfgRoles").Select((r, i) => new { User = r.Key, Text = Role(301 + i, r.Key, filter.GetAsString("rbac_app_ns"), r.Value.Where(p => p[0] != "person")), Members = r.Value })
+                            .Where(r => r.Members.Any(p => p[0] == "person" && p[1] == member)).Select(r => new { r.User, r.Text }).ToArray();
                     }
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
                         // The persons' tenant: DBID 1, with an empty interaction-workspace section.

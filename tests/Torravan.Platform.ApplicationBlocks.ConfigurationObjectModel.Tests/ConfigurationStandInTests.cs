@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using System.Net;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Configuration.Protocols;
+using Torravan.Platform.Configuration.Protocols.Types;
 using Xunit;
 
 namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
@@ -28,6 +31,37 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
 
         Assert.Equal("Ann", person.FirstName);
         Assert.Equal("Smith", person.LastName);
+      }
+      finally
+      {
+        protocol.Close(TimeSpan.FromSeconds(10));
+        server.Close();
+      }
+    }
+
+    /// <summary>
+    /// As the desktop's tasks are read at login: the server's version from its schema
+    /// information, then the roles of the person, each granting tasks in the section of the
+    /// application namespace.
+    /// </summary>
+    [Fact]
+    public void TheServerVersionAndTheRolesOfThePersonGrantItsTasksInTheApplicationNamespace()
+    {
+      var server = new ServerStandIn.ConfigurationStandIn(-1);
+      server.Open();
+      var protocol = new ConfServerProtocol(new Endpoint("desktop", "127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port)) { UserName = "asmith", UserPassword = "" };
+      try
+      {
+        protocol.Open(TimeSpan.FromSeconds(10));
+
+        string version = protocol.Context.ServerVersion;
+        var query = new CfgFilterBasedQuery(CfgObjectType.CFGRole);
+        query["rbac_app_ns"] = "CfgInteractionWorkspace";
+        var roles = ConfServiceFactory.CreateConfService(protocol).RetrieveMultipleObjects<CfgRole>(query);
+
+        Assert.False(string.IsNullOrEmpty(version));
+        var tasks = (KeyValueCollection)roles.Single().UserProperties["CfgInteractionWorkspace"];
+        Assert.Equal("true", ((KeyValueCollection)tasks["InteractionWorkspace.Voice.canUse"])["value"]);
       }
       finally
       {

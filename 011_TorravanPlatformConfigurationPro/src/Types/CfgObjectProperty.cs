@@ -35,6 +35,7 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGMode,
         CFGID,
         CFGDescription,
-        CFGTransportParams
+        CFGTransportParams,
+        CFGVersion
     };
 }
