@@ -96,6 +96,15 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
+        // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
+        // interaction's own update, which needs WPF's dispatcher).
+        foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
+          ((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions." + command))).Execute(new Dictionary<string, object> { { "CommandParameter", incoming } }, null);
+        var sent = new List<string>();
+        Torravan.Platform.Commons.Protocols.IMessage request;
+        while (sent.Count < 3 && middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout))
+          if (Convert.ToString(request["ConnID"]) == incoming.EntrepriseInteractionCurrent.Id) sent.Add(request.Name);
+        Assert.Equal(new[] { "RequestAnswerCall", "RequestHoldCall", "RequestRetrieveCall" }, sent);
 
         var offered = Ringing(0x2002, "1007");
         offered.MediaType = Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaChat;
