@@ -377,6 +377,18 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>What the module's interaction classes take from the desktop core when they are made.</summary>
+    /// <summary>What the chat interaction class resolves, beside the interaction setup.</summary>
+    void ChatInteractionSetUp()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+    }
+
     void InteractionSetUp()
     {
       container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigAttachedData", new MemoryDictionary(new Dictionary<string, object>()));
@@ -518,13 +530,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     [Fact]
     public void CustomerChatMessageReachesTheChatInteraction()
     {
-      InteractionSetUp();
-      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      ChatInteractionSetUp();
       using (var server = new ChatServerStandIn())
       {
         var channel = ChatChannel(server);
@@ -555,13 +561,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     [Fact]
     public void AcceptedChatDefersItsJoinUntilTheServerAcknowledgesTheAccept()
     {
-      InteractionSetUp();
-      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionChat>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      ChatInteractionSetUp();
       using (var server = new ChatServerStandIn())
       {
         // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
