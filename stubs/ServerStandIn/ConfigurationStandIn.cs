@@ -21,7 +21,7 @@ namespace ServerStandIn
     sealed class ConfigurationStandIn : StandIn
     {
         // CfgLib text delimiters: open, close, and the integer, string, key-value and object marks.
-        private const char Open = '\u0017', Close = '\u0018', Int = '\u0019', Str = '\u001B', Kv = '\u001D', Obj = '\u001F';
+        private const char Open = '\u0017', Close = '\u0018', Int = '\u0019', Str = '\u001B', List = '\u001C', Kv = '\u001D', Obj = '\u001F';
 
         private static readonly Hashtable Attributes = new Hashtable
         {
@@ -61,11 +61,37 @@ namespace ServerStandIn
 
         private static string S(string value) { return "" + Open + Str + value + Close; }
 
-        /// <summary>A CfgPerson: DBID, tenant, last, first and user name, employee id, no e-mail, agent, enabled, no options.</summary>
+        /// <summary>A CfgPerson: DBID, tenant, last, first and user name, employee id, no e-mail, agent, enabled, no options,
+        /// and its agent info: its place and its agent login (the login of the same index).</summary>
         private static string Person(int dbid, string[] p)
         {
             return "" + Open + Obj + I(dbid) + I(1) + S(p[2]) + S(p[1]) + S(p[0]) + S("E-" + dbid) + Open + Close
-                + I(2) + I(1) + Section + Close;
+                + I(2) + I(1) + Section + Open + Obj + I(PlaceDbid(p[3])) + Open + List + Open + Obj + I(dbid - 101 + 701) + I(0) + Close + Close + Close + Close;
+        }
+
+        /// <summary>The places of App.config (CfgPlaces, DBID 401 on), each with its DNs (DBID 501 on, in order).</summary>
+        private static int PlaceDbid(string name)
+        {
+            return 401 + Data("CfgPlaces").TakeWhile(p => p.Key != name).Count();
+        }
+
+        /// <summary>The DNs of the places: number and type, in order.</summary>
+        private static string[][] DNs()
+        {
+            return Data("CfgPlaces").SelectMany(p => p.Value).ToArray();
+        }
+
+        /// <summary>A CfgPlace: DBID, tenant, name, its DNs' DBIDs, enabled, an empty section.</summary>
+        private static string Place(int dbid, KeyValuePair<string, string[][]> place, int firstDn)
+        {
+            return "" + Open + Obj + I(dbid) + I(1) + S(place.Key) + Open + List + string.Concat(place.Value.Select((d, i) => I(firstDn + i))) + Close
+                + I(1) + Section + Close;
+        }
+
+        /// <summary>A CfgDN on the switch (DBID 601): DBID, switch, tenant, type, number, name, enabled, an empty section.</summary>
+        private static string DN(int dbid, string[] dn)
+        {
+            return "" + Open + Obj + I(dbid) + I(601) + I(1) + I((int)System.Enum.Parse(typeof(CfgDNType), "CFG" + dn[0])) + S(dn[1]) + S(dn[1]) + I(1) + Section + Close;
         }
 
         /// <summary>An options list with an empty interaction-workspace section (an empty list reads as none).</summary>
@@ -131,6 +157,27 @@ namespace ServerStandIn
                         persons = Data("CfgRoles").Select((r, i) => new { User = r.Key, Text = Role(301 + i, r.Key, filter.GetAsString("rbac_app_ns"), r.Value.Where(p => p[0] != "person")), Members = r.Value })
                             .Where(r => r.Members.Any(p => p[0] == "person" && p[1] == member)).Select(r => new { r.User, r.Text }).ToArray();
                     }
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGPlace)
+                    {
+                        // The places, by DBID or name.
+                        int dn = 501;
+                        persons = Data("CfgPlaces").Select((p, i) => new { User = p.Key, Text = Place(401 + i, p, (dn += p.Value.Length) - p.Value.Length), Dbid = 401 + i })
+                            .Where(p => filter == null || (!filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == p.Dbid) && (!filter.ContainsKey("name") || filter.GetAsString("name") == p.User))
+                            .Select(p => new { p.User, p.Text }).ToArray();
+                    }
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGDN)
+                        // The places' DNs, by DBID or number.
+                        persons = DNs().Select((d, i) => new { User = d[1], Text = DN(501 + i, d), Dbid = 501 + i })
+                            .Where(d => filter == null || (!filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == d.Dbid) && (!filter.ContainsKey("dn_number") || filter.GetAsString("dn_number") == d.User))
+                            .Select(d => new { d.User, d.Text }).ToArray();
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGAgentLogin)
+                        // The persons' agent logins (DBID 701 on): switch, tenant, login code, enabled.
+                        persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
+                            .Select((p, i) => new { User = p[4], Text = "" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, Dbid = 701 + i })
+                            .Where(l => filter == null || !filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == l.Dbid).Select(l => new { l.User, l.Text }).ToArray();
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGSwitch)
+                        // The DNs' switch (DBID 601), its T-Server not named.
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I(0) + Open + Close + I(1) + Section + Close } };
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
                         // The persons' tenant: DBID 1, with an empty interaction-workspace section.
                         persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close } };

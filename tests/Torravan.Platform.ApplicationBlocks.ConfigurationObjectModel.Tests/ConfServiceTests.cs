@@ -200,7 +200,7 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       var noticed = new ManualResetEventSlim();
       service.Register(e => { notice = e; noticed.Set(); });
 
-      string change = Object(Object(I(101), None, None, S("Johnny"), None, None, None, None, None, None), None, KvList(Section("agent", Pair("skill", 6))));
+      string change = Object(Object(I(101), None, None, S("Johnny"), None, None, None, None, None, None, None), None, KvList(Section("agent", Pair("skill", 6))));
       peer.Send(Event(75, "ObjectType", (int)CfgObjectType.CFGPerson, "ConfObject", change, "UnsolisitedEventNumber", 12));
 
       Assert.True(noticed.Wait(Wait));

@@ -40,6 +40,35 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
     }
 
     /// <summary>
+    /// As the login's place step reads it: the person's default place from its agent info, then
+    /// the place by that DBID and its DNs.
+    /// </summary>
+    [Fact]
+    public void ThePersonsAgentInfoGivesItsPlaceAndThePlaceItsDNs()
+    {
+      var server = new ServerStandIn.ConfigurationStandIn(-1);
+      server.Open();
+      var protocol = new ConfServerProtocol(new Endpoint("desktop", "127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port)) { UserName = "jdoe", UserPassword = "" };
+      try
+      {
+        protocol.Open(TimeSpan.FromSeconds(10));
+        var service = ConfServiceFactory.CreateConfService(protocol);
+
+        var person = service.RetrieveObject<CfgPerson>(new CfgPersonQuery { UserName = "jdoe" });
+        var place = service.RetrieveObject<CfgPlace>(new CfgPlaceQuery { Dbid = person.AgentInfo.GetPlaceDBID().Value });
+
+        Assert.Equal("Place_5001", place.Name);
+        Assert.Equal("5001", place.DNs.Single().Number);
+        Assert.Equal("5001", person.AgentInfo.AgentLogins.Single().AgentLogin.LoginCode);
+      }
+      finally
+      {
+        protocol.Close(TimeSpan.FromSeconds(10));
+        server.Close();
+      }
+    }
+
+    /// <summary>
     /// As the desktop's tasks are read at login: the server's version from its schema
     /// information, then the roles of the person, each granting tasks in the section of the
     /// application namespace.

@@ -237,7 +237,7 @@ namespace Torravan.Platform.Configuration.Protocols.Tests
                 Assert.IsAssignableFrom<EventNotificationRegistered>(registered);
                 Assert.Equal((int)CfgObjectType.CFGPerson, ((KeyValueCollection)Served(78)["Subscription"]).GetAsInt("object_type"));
 
-                string change = Object(Object(I(101), None, None, S("Johnny"), None, None, None, None, None, None),
+                string change = Object(Object(I(101), None, None, S("Johnny"), None, None, None, None, None, None, None),
                                        None, KvList(Pair("skill", 6)));
                 peer.Send(Event(75, "ObjectType", (int)CfgObjectType.CFGPerson, "ConfObject", change, "UnsolisitedEventNumber", 12));
 

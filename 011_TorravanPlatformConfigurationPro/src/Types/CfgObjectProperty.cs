@@ -36,6 +36,13 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGID,
         CFGDescription,
         CFGTransportParams,
-        CFGVersion
+        CFGVersion,
+        CFGPlaceDBID,
+        CFGAgentLoginDBID,
+        CFGWrapupTime,
+        CFGSwitchDBID,
+        CFGLoginCode,
+        CFGNumber,
+        CFGTServerDBID
     };
 }
