@@ -47,7 +47,10 @@ namespace ServerStandIn
         /// <summary>The person each client registered as.</summary>
         private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
 
-        public ConfigurationStandIn(int basePort) : base(basePort + 1, new Factory()) { }
+        /// <summary>The port the other stand-in servers listen at plus their offsets.</summary>
+        private readonly int basePort;
+
+        public ConfigurationStandIn(int basePort) : base(basePort + 1, new Factory()) { this.basePort = basePort; }
 
         private static IMessage Event(int id, params object[] attributes)
         {
@@ -97,13 +100,25 @@ namespace ServerStandIn
         /// <summary>An options list with an empty interaction-workspace section (an empty list reads as none).</summary>
         private static readonly string Section = "" + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close;
 
-        /// <summary>A CfgApplication: DBID, name, type, primary, enabled, an empty interaction-workspace
-        /// options section.</summary>
-        private static string Application(int dbid, string name, CfgAppType type)
+        /// <summary>A CfgApplication: DBID, name, type, its server on the host 127.0.0.1 (DBID 5) at its port
+        /// (without port, none), its connections to other applications by DBID, the tenant, not primary,
+        /// its port ("default"), enabled, an empty interaction-workspace options section.</summary>
+        private static string Application(int dbid, string name, CfgAppType type, int? port = null, IEnumerable<int> connections = null)
         {
-            return "" + Open + Obj + I(dbid) + S(name) + I((int)type) + Open + Close + Open + Close + Open + Close
-                + I(2) + Open + Close + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
+            return "" + Open + Obj + I(dbid) + S(name) + I((int)type)
+                + (port == null ? "" + Open + Close : "" + Open + Obj + I(5) + S("" + port) + I(0) + I(10) + I(1) + Close)
+                + Open + List + string.Concat((connections ?? new int[0]).Select(c => "" + Open + Obj + I(c) + Open + Close + I(0) + I(0) + I(0) + S("default") + Open + Close + Close)) + Close
+                + Open + List + I(1) + Close + I(2)
+                + (port == null ? "" + Open + Close : "" + Open + List + Open + Obj + S("default") + S("" + port) + S("default") + Open + Close + Close + Close)
+                + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
                 + Open + Kv + Close + Close;
+        }
+
+        /// <summary>The other stand-in servers as applications (CfgApplications: name:type=port offset; DBID 211 on).</summary>
+        private IEnumerable<KeyValuePair<int, string>> Servers()
+        {
+            return Data("CfgApplications").Select((a, i) => new KeyValuePair<int, string>(211 + i,
+                Application(211 + i, a.Key, (CfgAppType)System.Enum.Parse(typeof(CfgAppType), "CFG" + a.Value[0][0]), basePort + int.Parse(a.Value[0][1]))));
         }
 
         /// <summary>A CfgRole: DBID, tenant, name, enabled, and the tasks it grants (task=value) as the
@@ -142,10 +157,12 @@ namespace ServerStandIn
                         .Where(p => (int)request["ObjectType"] == (int)CfgObjectType.CFGPerson && (user == null || user == p.User)).ToArray();
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGApplication && filter != null)
                     {
-                        // The application named in the filter, or this server by its DBID.
+                        // The application named in the filter (connected to the other stand-in servers), this
+                        // server or another stand-in server by its DBID.
                         string name = filter.GetAsString("name");
-                        string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace)
-                            : filter.ContainsKey("dbid") && filter.GetAsInt("dbid") == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : null;
+                        int dbid = filter.ContainsKey("dbid") ? filter.GetAsInt("dbid") : 0;
+                        string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace, null, Servers().Select(a => a.Key))
+                            : dbid == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : Servers().Where(a => a.Key == dbid).Select(a => a.Value).FirstOrDefault();
                         if (application != null)
                             persons = new[] { new { User = name, Text = application } };
                     }
@@ -176,8 +193,11 @@ namespace ServerStandIn
                             .Select((p, i) => new { User = p[4], Text = "" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, Dbid = 701 + i })
                             .Where(l => filter == null || !filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == l.Dbid).Select(l => new { l.User, l.Text }).ToArray();
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGSwitch)
-                        // The DNs' switch (DBID 601), its T-Server not named.
-                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I(0) + Open + Close + I(1) + Section + Close } };
+                        // The DNs' switch (DBID 601) and its T-Server (the first of CfgApplications).
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I(0) + I(211) + I(1) + Section + Close } };
+                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGHost)
+                        // The servers' host (DBID 5): 127.0.0.1.
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(5) + S("127.0.0.1") + S("127.0.0.1") + I(1) + Section + Close } };
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
                         // The persons' tenant: DBID 1, with an empty interaction-workspace section.
                         persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close } };
