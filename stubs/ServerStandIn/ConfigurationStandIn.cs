@@ -102,7 +102,8 @@ namespace ServerStandIn
 
         /// <summary>A CfgApplication: DBID, name, type, its server on the host 127.0.0.1 (DBID 5) at its port
         /// (without port, none), its connections to other applications by DBID, the tenant, not primary,
-        /// its port ("default"), enabled, an empty interaction-workspace options section.</summary>
+        /// its port ("default"), enabled, an empty interaction-workspace options section; a T-Server names
+        /// its switch (DBID 601) in its flexible properties' connection info.</summary>
         private static string Application(int dbid, string name, CfgAppType type, int? port = null, IEnumerable<int> connections = null)
         {
             return "" + Open + Obj + I(dbid) + S(name) + I((int)type)
@@ -111,7 +112,8 @@ namespace ServerStandIn
                 + Open + List + I(1) + Close + I(2)
                 + (port == null ? "" + Open + Close : "" + Open + List + Open + Obj + S("default") + S("" + port) + S("default") + Open + Close + Close + Close)
                 + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
-                + Open + Kv + Close + Close;
+                + Open + Kv + Close
+                + (type == CfgAppType.CFGTServer ? "" + Open + Kv + Open + "CONN_INFO" + Kv + Open + "CFGSwitch" + Kv + Open + "601" + Str + "Switch" + Close + Close + Close + Close : "" + Open + Close) + Close;
         }
 
         /// <summary>The other stand-in servers as applications (CfgApplications: name:type=port offset; DBID 211 on).</summary>
