@@ -195,8 +195,8 @@ namespace ServerStandIn
                             .Select((p, i) => new { User = p[4], Text = "" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, Dbid = 701 + i })
                             .Where(l => filter == null || !filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == l.Dbid).Select(l => new { l.User, l.Text }).ToArray();
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGSwitch)
-                        // The DNs' switch (DBID 601) and its T-Server (the first of CfgApplications).
-                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I(0) + I(211) + I(1) + Section + Close } };
+                        // The DNs' SIP switch (DBID 601) and its T-Server (the first of CfgApplications).
+                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I((int)CfgSwitchType.CFGSIPSwitch) + I(211) + I(1) + Section + Close } };
                     if ((int)request["ObjectType"] == (int)CfgObjectType.CFGHost)
                         // The servers' host (DBID 5): 127.0.0.1.
                         persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(5) + S("127.0.0.1") + S("127.0.0.1") + I(1) + Section + Close } };
