@@ -13,8 +13,10 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons), their tenant, the roles of the registered person (CfgRoles) and the
-    /// applications asked for by name (the server itself by its DBID) as CfgLib text, each read
+    /// App.config (CfgPersons) with their agent info, their tenant, the roles of the registered person (CfgRoles),
+    /// the places and their DNs (CfgPlaces), the agent logins, the switch and its host, and the
+    /// applications asked for by name (connected to the other stand-in servers of CfgApplications; those
+    /// and the server itself by DBID) as CfgLib text, each read
     /// closed by EventObjectsSent; tells its version in the schema information and (un)registers notifications. The library keeps the server's
     /// side of its messages to itself, so they are generic messages by wire id.
     /// </summary>
