@@ -119,15 +119,22 @@ namespace Torravan.Enterprise.Services
             {
                 foreach (string key in pulled.AllKeys)
                 {
-                    var made = CreateInteraction(obj, msg, pulled[key] as KeyValueCollection);
-                    ((OpenMediaInteraction)made).SetProperties(pulled[key] as KeyValueCollection ?? new KeyValueCollection());
-                    if (made.Id == null) ((OpenMediaInteraction)made).SetProperties(new System.Collections.Hashtable { { "InteractionId", key } });
-                    lock (m_interactions) if (!m_interactions.Any(i => i.Id == made.Id)) m_interactions.Add(made);
+                    var properties = pulled[key] as KeyValueCollection ?? new KeyValueCollection();
+                    var pulledId = properties["InteractionId"] as string ?? key;
+                    IOpenMediaInteraction made;
+                    lock (m_interactions) made = m_interactions.FirstOrDefault(i => i.Id == pulledId);
+                    if (made == null)
+                    {
+                        made = CreateInteraction(obj, msg, properties);
+                        ((OpenMediaInteraction)made).SetProperties(properties);
+                        if (made.Id == null) ((OpenMediaInteraction)made).SetProperties(new System.Collections.Hashtable { { "InteractionId", key } });
+                        lock (m_interactions) m_interactions.Add(made);
+                    }
                     Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, made, new Header(new PayLoadContext(msg, context.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, obj.Header.CorrelatorData)));
                 }
                 return;
             }
-            // Only an invite makes an interaction: an answer carrying an interaction's properties (a property query) does not.
+            // An invite makes the interaction.
             if (interaction == null && msg.Name == "EventInvite")
             {
                 interaction = CreateInteraction(obj, msg);
