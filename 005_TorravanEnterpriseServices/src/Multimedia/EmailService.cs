@@ -133,9 +133,7 @@ namespace Torravan.Enterprise.Services
             var request = RequestUpdateInteraction.Create();
             request.InteractionAttributes = new InteractionAttributes { Id = email.Id, Subject = email.Subject };
             request.InteractionContent = new InteractionContent { Text = email.MessageText, StructuredText = email.StructuredText, StructTextMimeType = email.StructuredTextMimeType };
-            bool done;
-            try { done = m_contactChannel.Protocol.Request(request) is EventUpdateInteraction; }
-            catch (Exception) { done = false; }
+            var done = m_contactChannel.Protocol.Request(request) is EventUpdateInteraction;
             lock (m_contactUpdates) m_contactUpdates[email.Id] = done;
             return answer;
         }
@@ -145,6 +143,7 @@ namespace Torravan.Enterprise.Services
         {
             var saved = Update(email);
             if (saved == null || saved.Header.State > 0) return saved;
+            lock (m_contactUpdates) m_contactUpdates.Remove(email.Id);
             return Email(OpenMedia.PlaceInQueue(email, queue, reasons, extensions, Timeout.Infinite, correlatorData));
         }
 
@@ -155,6 +154,7 @@ namespace Torravan.Enterprise.Services
 
         public IEnvelope<IEmailInteraction> Delete(IEmailInteraction email, KeyValueCollection reasons, bool stopProcessing)
         {
+            lock (m_contactUpdates) m_contactUpdates.Remove(email.Id);
             return Email(stopProcessing ? OpenMedia.DeleteInteraction(email) : null);
         }
 
