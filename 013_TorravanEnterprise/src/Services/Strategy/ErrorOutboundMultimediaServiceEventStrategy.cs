@@ -398,8 +398,8 @@ namespace Torravan.Enterprise.Services.Strategy
 								}
 							}
 						
-							// The context marks the event as an error with reason Acquired.
-							context = new PayLoadContext(msg, rawRequest, ContextStateType.Error, ReasonTypes.Acquired);
+							// The context marks the event as terminating with reason Acquired.
+							context = new PayLoadContext(msg, rawRequest, ContextStateType.Terminate, ReasonTypes.Acquired);
 							possibleAllowed = true;
 							m_EventAllowed = true;
 							b = false;

@@ -367,7 +367,7 @@ namespace Torravan.Enterprise.Services.Strategy
                             
                             // The OUTBOUNDERROR context is used only when a chain record exists;
                             // otherwise a NONE context is built below.
-                            context = new PayLoadContext(msg, currentRequest, ContextStateType.Error, ReasonTypes.OUTBOUNDERROR);
+                            context = new PayLoadContext(msg, currentRequest, ContextStateType.POSSIBLE, ReasonTypes.OUTBOUNDERROR);
                             possibleAllowed = true;
                             m_EventAllowed = true;
                             ret = false;
