@@ -243,12 +243,13 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             interaction.Update(envelope);
             // An action the interaction deferred while taking the event (a join, a close) runs now.
             IContextManager contexts = container.Resolve<IContextManager>();
-            Action postAction = contexts.GetContext(interaction.InteractionId, "PostAction") as Action;
-            if (postAction != null)
+            Action postAction;
+            lock (syncRoot)
             {
-                contexts.RemoveContext(interaction.InteractionId, "PostAction");
-                postAction();
+                postAction = contexts.GetContext(interaction.InteractionId, "PostAction") as Action;
+                if (postAction != null) contexts.RemoveContext(interaction.InteractionId, "PostAction");
             }
+            if (postAction != null) postAction();
             interaction.OnInteractionEvent(envelope);
             RaiseEvent(InteractionEvent, interaction);
         }
