@@ -738,8 +738,8 @@ namespace Torravan.Enterprise.Model.ComponentModel
                             {
                                 foreach (CallbackInfo item in list)
                                 {
-                                    // The tracker keys methods by their text, so a same-named
-                                    // handler of another object shares the list: only the entry
+                                    // The tracker keys handlers by their MethodInfo, so the same
+                                    // method of another object shares the list: only the entry
                                     // of this handler's own target is removed.
                                     if (null != handler.Target && item.callback != handler.Target)
                                     {
