@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Torravan.Desktop.WPFCommon.Controls;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.LogOutMenuItem
 {
