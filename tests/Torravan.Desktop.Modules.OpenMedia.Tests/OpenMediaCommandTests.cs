@@ -272,29 +272,35 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         channels.CreateChannel(name, new Torravan.Platform.Contacts.Protocols.UniversalContactServerProtocol(new Endpoint("127.0.0.1", ((System.Net.IPEndPoint)ucs.LocalEndPoint).Port)) { ClientName = "desktop" });
         var channel = channels.GetChannel(name);
         channels.Connect(channel, 10000);
-        EmailSetUp();
-        // The core's channel manager gives the email commands the contact server's channel.
-        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
-        var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
-          System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
-        person.DBID = 101;
-        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
-        var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
-        var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+        try
         {
-          { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
-        });
-        // EmailModule's load step, as the inbound email opens: the text comes from the contact server.
-        Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
-        Assert.Equal("Please send it", inbound.MessageText);
-        // The agent takes the email over: it is saved with its text, and the save is known to have gone through.
-        Torravan.Platform.Commons.Collections.KeyValueCollection update;
-        do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
-        Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)((Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"])["InteractionContent"]).GetAsString("Text"));
-        Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful("itx-text"));
-        // The email service is shared by the collection: other tests' commands hand it no contact server.
-        middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
-        channels.Disconnect(channel);
+          EmailSetUp();
+          // The core's channel manager gives the email commands the contact server's channel.
+          container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
+          var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
+          person.DBID = 101;
+          container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
+          var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
+          var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+          {
+            { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+          });
+          // EmailModule's load step, as the inbound email opens: the text comes from the contact server.
+          Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
+          Assert.Equal("Please send it", inbound.MessageText);
+          // The agent takes the email over: it is saved with its text, and the save is known to have gone through.
+          Torravan.Platform.Commons.Collections.KeyValueCollection update;
+          do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
+          Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)((Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"])["InteractionContent"]).GetAsString("Text"));
+          Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful("itx-text"));
+        }
+        finally
+        {
+          // The email service is shared by the collection: other tests' commands hand it no contact server.
+          middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
+          channels.Disconnect(channel);
+        }
       }
     }
 
@@ -376,7 +382,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("sms-out", request["Queue"]);
     }
 
-    /// <summary>What the module's interaction classes take from the desktop core when they are made.</summary>
     /// <summary>What the chat interaction class resolves, beside the interaction setup.</summary>
     void ChatInteractionSetUp()
     {
@@ -389,6 +394,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
     }
 
+    /// <summary>What the module's interaction classes take from the desktop core when they are made.</summary>
     void InteractionSetUp()
     {
       container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigAttachedData", new MemoryDictionary(new Dictionary<string, object>()));

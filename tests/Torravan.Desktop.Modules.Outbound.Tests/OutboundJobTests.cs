@@ -211,27 +211,6 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       return container;
     }
 
-    // The campaign server's preview record reaches the module's outbound service, which starts
-    // the preview interaction of the record's chain.
-    [Fact]
-    public void PreviewRecordStartsThePreviewInteraction()
-    {
-      var previews = new BlockingCollection<object[]>();
-      IUnityContainer container = OutboundDesktop(previews.Add);
-      // As OutboundModule does at login, and at logout (finally).
-      container.Resolve<IWOutboundService>().Initialize();
-      try
-      {
-        IChainRecord chain = PreviewChain();
-
-        object[] created;
-        Assert.True(previews.TryTake(out created, Timeout));
-        var context = (IDictionary<string, object>)((IDictionary<string, object>)created[1])["MakeOutboundPreviewContext"];
-        Assert.Same(chain, context["OutboundChainRecord"]);
-      }
-      finally { container.Resolve<IWOutboundService>().Release(); }
-    }
-
     // OutboundModule initializes its outbound service at each login and releases it at each
     // logout: after a log-off and a log-on a preview record starts one preview, not one per login.
     [Fact]
@@ -244,9 +223,13 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       container.Resolve<IWOutboundService>().Initialize();
       try
       {
-        IRecord record = PreviewRecord();
+        IChainRecord chain = PreviewChain();
+        IRecord record = chain.Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle);
         object[] created;
         Assert.True(previews.TryTake(out created, Timeout));
+        // The preview started is that of the record's chain.
+        var context = (IDictionary<string, object>)((IDictionary<string, object>)created[1])["MakeOutboundPreviewContext"];
+        Assert.Same(chain, context["OutboundChainRecord"]);
         // The acknowledgement of a later request comes after every handler of the preview record ran.
         outbound.RecordProcessed(dn, record, null, "", Timeout);
         Assert.Empty(previews);
@@ -254,10 +237,6 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       finally { container.Resolve<IWOutboundService>().Release(); }
     }
 
-    // A campaign error reaches the module's campaign manager: "no record available" is shown to
-    // the agent, and a negotiated logout the server refuses ends at once, the logout not deferred.
-    // (The manager lists a campaign through a method that reads the WPF Application, which Mono
-    // cannot load: the campaign the agent is on is listed here as it would list it.)
     /// <summary>
     /// The module's campaign manager as OutboundModule registers it, over the agent's voice media on
     /// the voice channel to the campaign server (with the given state); the alerts it shows go to the given action.
@@ -306,6 +285,10 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       CampaignStatusRequested();
     }
 
+    // A campaign error reaches the module's campaign manager: "no record available" is shown to
+    // the agent, and a negotiated logout the server refuses ends at once, the logout not deferred.
+    // (The manager lists a campaign through a method that reads the WPF Application, which Mono
+    // cannot load: the campaign the agent is on is listed here as it would list it.)
     [Fact]
     public void CampaignErrorsAreShownAndEndANegotiatedLogout()
     {

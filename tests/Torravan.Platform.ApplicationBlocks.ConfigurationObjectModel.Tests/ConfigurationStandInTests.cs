@@ -34,8 +34,8 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       }
       finally
       {
-        protocol.Close(TimeSpan.FromSeconds(10));
-        server.Close();
+        try { protocol.Close(TimeSpan.FromSeconds(10)); }
+        finally { server.Close(); }
       }
     }
 
@@ -63,8 +63,8 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       }
       finally
       {
-        protocol.Close(TimeSpan.FromSeconds(10));
-        server.Close();
+        try { protocol.Close(TimeSpan.FromSeconds(10)); }
+        finally { server.Close(); }
       }
     }
 
@@ -94,8 +94,8 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       }
       finally
       {
-        protocol.Close(TimeSpan.FromSeconds(10));
-        server.Close();
+        try { protocol.Close(TimeSpan.FromSeconds(10)); }
+        finally { server.Close(); }
       }
     }
   }
