@@ -6,6 +6,7 @@
 // logic behind it. Usage: ServerStandIn [basePort] (default: BasePort in App.config);
 // it runs until it is killed.
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Threading;
@@ -14,6 +15,10 @@ namespace ServerStandIn
 {
     static class Program
     {
+        /// <summary>The open servers: held here, as the selector holds its listeners only weakly (else a
+        /// server no client has reached yet is collected, and its connections are never accepted).</summary>
+        private static readonly List<StandIn> Servers = new List<StandIn>();
+
         static void Main(string[] args)
         {
             int basePort = int.Parse(args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["BasePort"]);
@@ -21,6 +26,7 @@ namespace ServerStandIn
             {
                 var server = (StandIn)Activator.CreateInstance(type, basePort);
                 server.Open();
+                Servers.Add(server);
                 Console.WriteLine("{0} listening on {1}", type.Name, server.LocalEndPoint);
             }
             Thread.Sleep(Timeout.Infinite);

@@ -15,7 +15,9 @@ namespace ServerStandIn
     /// <summary>
     /// Statistics server (base port + 2): registers the client, and an opened statistic gets
     /// EventStatisticOpened and then the value App.config (Statistics) gives it for the object in
-    /// an EventInfo; a statistic it gives none gets an EventError.
+    /// an EventInfo; a statistic it gives none gets an EventError. A place status (RequestGetStatisticEx)
+    /// is the current state of a place of App.config (CfgPlaces) or of an agent: logged out, no agent
+    /// on the place, the agent on no place (this stand-in sees no log-on).
     /// </summary>
     sealed class StatisticsStandIn : StandIn
     {
@@ -58,12 +60,32 @@ namespace ServerStandIn
                 info.StringValue = objectId;
                 yield return info;
             }
+            if (request.Id == RequestGetStatisticEx.MessageId)
+            {
+                string objectId = (string)request["ObjectId"];
+                int type = (int)request["ObjectType"], tag = request["Tag"] as int? ?? 0;
+                if (type != (int)StatisticObjectType.Agent && !Data("CfgPlaces").Any(p => p.Key == objectId))
+                {
+                    yield return EventError.Create(tag, 0, 0, 0, "no object " + objectId);
+                    yield break;
+                }
+                // current state: the object type, its id, logged out, no time, no DN or no place, no agent/login
+                var state = new List<byte> { 0, 10, 0, (byte)type, 0, (byte)objectId.Length };
+                state.AddRange(System.Text.Encoding.Default.GetBytes(objectId));
+                state.AddRange(new byte[] { 0, (byte)DnActions.LoggedOut, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+                IMessage info = Generic(EventInfo.MessageId, "Tag", typeof(int), "3", "StateValue", typeof(byte[]), "27");
+                info["Tag"] = tag;
+                info["StateValue"] = state.ToArray();
+                yield return info;
+            }
         }
 
         private sealed class Factory : StatServerProtocolFactory
         {
             protected override IMessage CreateRequest(int id)
             {
+                if (id == RequestGetStatisticEx.MessageId)
+                    return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "ObjectType", typeof(int), "4");
                 if (id == RequestOpenStatistic.MessageId)
                     return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "StatisticType", typeof(string), "36");
                 return id == 1024 ? Generic(1024, "ClientName", typeof(string), "1", "ClientId", typeof(int), "35") : base.CreateRequest(id);
