@@ -631,7 +631,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
             {
                 if (isRegistered == false)
                 {
-                    ((ISubscriptionService<ConfEvent>)configurationService.ConfigService).Register(ConfigServiceHandler, this);
+                    configurationService.ConfigService.Register(ConfigServiceHandler, this);
                     isRegistered = true;
                 }
                 
@@ -658,7 +658,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 {
                     if (isRegistered)
                     {
-                        ((ISubscriptionService<ConfEvent>)configurationService.ConfigService).Unregister(ConfigServiceHandler);
+                        configurationService.ConfigService.Unregister(ConfigServiceHandler);
                         isRegistered = false;
                     }
 
