@@ -38,11 +38,13 @@ namespace Torravan.Enterprise.Model.Device
 		/// </summary>
 		[EnumMember()]
 		VirtualDevice = 5,
-		ACD_Position,
-		Agent,
+		// The device service's names of the two DN kinds a switch configuration groups: a set's
+		// "Extension" (stored as such) and its "Position" (a device ID).
+		ACD_Position = Extension,
+		Agent = 7,
 		Any,
-		DeviceID,
-		Media,
+		DeviceID = Acdposition,
+		Media = 10,
 		ACDQueue,
 		DN,
 		UserDefined
