@@ -133,7 +133,9 @@ namespace Torravan.Enterprise.Agent
     public void Handle(IEnvelope<IDN> obj) { Process(obj, obj != null ? obj.Header : null); }
 
     /// <summary>
-    /// Runs every strategy on a device envelope and publishes the agent when one of them took it.
+    /// Runs the strategies on a device envelope, until one ends the evaluation (answers false), and
+    /// publishes the agent when one of them allowed the event (the sync on a DN's registration
+    /// both ends the evaluation and allows it).
     /// </summary>
     private void Process(object envelope, IHeader header)
     {
@@ -144,7 +146,9 @@ namespace Torravan.Enterprise.Agent
       foreach (var s in Strategy.ToArray())
       {
         if (s == null || !s.Enabled || s.TargetStrategy == StrategyType.Filter) continue;
-        if (s.Evaluate(envelope, this) && s.EventAllowed) { taken = true; reasons |= s.Reasons; }
+        bool goOn = s.Evaluate(envelope, this);
+        if (s.EventAllowed) { taken = true; reasons |= s.Reasons; }
+        if (!goOn) break;
       }
       // A change of the agent's state is the status change its subscribers follow.
       if (State((IClientChannel)null) != before) reasons |= ReasonTypes.State;

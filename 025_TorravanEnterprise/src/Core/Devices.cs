@@ -115,11 +115,11 @@ namespace Torravan.Enterprise.Core.Device
 namespace Torravan.Enterprise.Core
 {
   /// <summary>
-  /// A telephony device (directory number) of a switch. The events of its channel that pass
-  /// its strategies are published to its subscribers as DN envelopes.
+  /// A telephony device (directory number) of a switch. The events of its channel, once its
+  /// strategies have run, are published to its subscribers as DN envelopes.
   /// </summary>
   [Serializable]
-  public class DN : Device.Device, IDN, IBrokerSubscriber<IEnvelope<IDN>>, IPublishable<IEnvelope<IDN>>
+  public class DN : Device.Device, IDN, IBrokerSubscriber<IEnvelope<IDN>>, IPublishable<IEnvelope<IDN>>, ISubscribeable<IEnvelope<IDN>>
   {
     private readonly BrokerHost<IEnvelope<IDN>> dnBroker;
 
@@ -149,10 +149,17 @@ namespace Torravan.Enterprise.Core
     System.Collections.IEnumerable IBrokerSubscriber<IEnvelope<IDN>>.GetList(Type targetObject, ItemLocation flag) { return dnBroker.GetList(targetObject, flag); }
     public IPublishable<IEnvelope<IDN>> Publish(IEnvelope<IDN> obj) { return dnBroker.Publish(obj); }
 
+    IPredicatable<IEnvelope<IDN>> ISubscribeable<IEnvelope<IDN>>.Filter { get { return null; } }
+
+    /// <summary>A member's event, when this DN is a virtual device: handed on to its own subscribers.</summary>
+    public void Handle(IEnvelope<IDN> obj) { if (obj != null) Publish(obj); }
+
     protected override void Process(IEnvelope<IRequest> envelope)
     {
       ReasonTypes reasons;
-      if (!RunStrategies(envelope, out reasons)) return;
+      // A strategy that ends the chain stops the strategies after it, not the event: the DN's
+      // registration ends it (the sync strategy), and the agent still reads it from the DN.
+      RunStrategies(envelope, out reasons);
       var context = envelope.Header != null ? envelope.Header.CurrentContext : null;
       var header = new Envelope.Header(new PayLoadContext(context != null ? context.msg : null, context != null ? context.RawRequest : null,
         ContextStateType.Updated, reasons), Name, FQName, envelope.Header != null ? envelope.Header.CorrelatorData : null);
