@@ -12,7 +12,8 @@ using Torravan.Platform.Voice.Protocols.TServer.Requests.Party;
 namespace ServerStandIn
 {
     /// <summary>
-    /// Telephony server (base port + 0): connects the link, registers a DN, and a made call is
+    /// Telephony server (base port + 0): connects the link, registers a DN (in the event's extensions,
+    /// as a SIP T-Server tells them: its agent logged out, its status in service), and a made call is
     /// dialled and at once answered by the far end (EventDialing, EventEstablished) until released.
     /// </summary>
     sealed class VoiceStandIn : StandIn
@@ -38,7 +39,9 @@ namespace ServerStandIn
                     yield return EventLinkConnected.Create();
                     break;
                 case RequestRegisterAddress.MessageId:
-                    yield return Event(request, EventRegistered.Create());
+                    IMessage registered = Event(request, EventRegistered.Create());
+                    registered["Extensions"] = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "AgentStatus", 0 }, { "status", 0 } };
+                    yield return registered;
                     break;
                 case RequestMakeCall.MessageId:
                     IMessage dialing = EventDialing.Create();
