@@ -6,6 +6,7 @@ using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Voice.Protocols.TServer;
 using Torravan.Platform.Voice.Protocols.TServer.Events;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Agent;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Dn;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Party;
 
@@ -13,12 +14,13 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Telephony server (base port + 0): connects the link, registers a DN (in the event's extensions,
-    /// as a SIP T-Server tells them: its agent logged out, its status in service), and a made call is
+    /// as a SIP T-Server tells them: its agent logged out, its status in service), logs an agent in on
+    /// it, and a made call is
     /// dialled and at once answered by the far end (EventDialing, EventEstablished) until released.
     /// </summary>
     sealed class VoiceStandIn : StandIn
     {
-        private static readonly string[] Copied = { "ThisDN", "OtherDN", "ConnID" };
+        private static readonly string[] Copied = { "ThisDN", "OtherDN", "ConnID", "AgentID" };
         private static int calls = 0x1000;
 
         public VoiceStandIn(int basePort) : base(basePort, new Factory()) { }
@@ -42,6 +44,9 @@ namespace ServerStandIn
                     IMessage registered = Event(request, EventRegistered.Create());
                     registered["Extensions"] = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "AgentStatus", 0 }, { "status", 0 } };
                     yield return registered;
+                    break;
+                case RequestAgentLogin.MessageId:
+                    yield return Event(request, EventAgentLogin.Create());
                     break;
                 case RequestMakeCall.MessageId:
                     IMessage dialing = EventDialing.Create();
