@@ -100,7 +100,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 
         /// <summary>
         /// Binds the place device to the enterprise agent (the identity service logs on the place
-        /// the agent holds) and listens to its events.
+        /// the agent holds) and to the interaction server's channel, and listens to its events.
         /// </summary>
         public bool RegisterDevicePlace(IDevice devicePlace)
         {
@@ -112,6 +112,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             try
             {
                 IdentityService.SetDevice(EntrepriseAgent, devicePlace);
+                ChannelService.BindDevice(devicePlace, Channel);
                 DeviceService.RegisterEvents(devicePlace, DeviceEvent);
                 this.devicePlace = devicePlace;
                 isBound = true;
