@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Wpf.Events;
@@ -57,7 +58,7 @@ namespace Torravan.Desktop.Modules.Windows
                 return;
             }
             log.Info("Show the main window");
-            container.Resolve<IViewManager>().InstantiateShell("RootToolbarRegion", "ToolbarWindow", "ToolbarWindow", null);
+            container.Resolve<IViewManager>().InstantiateShell("RootToolbarRegion", "ToolbarWindow", "ToolbarWindow", new Dictionary<string, object>());
             // The layout is chosen before the login handlers run: the Windows module's handler
             // reads which of the main window and the gadget can still be shown.
             container.Resolve<IApplicationCore>().InitializeCurrentWindow();
