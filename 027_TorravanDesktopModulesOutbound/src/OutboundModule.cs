@@ -1005,8 +1005,8 @@ namespace Torravan.Desktop.Modules.Outbound
             cm.Reset();
             cm.Initialize();
 
-            // This resolves the concrete IWOutboundService type, not the IIWOutboundService
-            // interface registered as a singleton. The call at logout uses the same concrete type.
+            // The concrete IWOutboundService type gives the singleton registered for the
+            // IIWOutboundService interface. The call at logout uses the same concrete type.
             IIWOutboundService iws = container.Resolve<IWOutboundService>();
             iws.Initialize(); 
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization;
@@ -9,7 +10,9 @@ using System.Windows.Input;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling;
 using Torravan.Desktop.Modules.Windows.Views.Login.Page2;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Platform.Commons.Logging;
@@ -138,6 +141,25 @@ namespace Torravan.Desktop.Modules.Windows.Tests
       loginInformation["SIPClusterPhoneNumber"] = "";
       place.Raise("Loaded");
       Assert.False(model.IsPlaceValid);
+    }
+
+    [Fact]
+    public void EditorSpellCheckFlagsAMisspeltWordAndSuggestsTheDictionarysWord()
+    {
+      var container = new UnityContainer();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterType(typeof(IConfigManager), Type.GetType("Torravan.Desktop.Infrastructure.Configuration.ConfigManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      // What the Windows module does first at its initialization (it builds views and cannot run under Mono).
+      WindowsOptions.CreateInstance(container.Resolve<IConfigManager>());
+      var manager = container.Resolve<CheckSpellingManager>();
+
+      // The editor loads the dictionaries of its folder and takes one.
+      manager.LoadDictionaries(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dictionaries"));
+      Assert.True(manager.SetDictionary(Assert.Single(manager.Dictionaries)));
+
+      Assert.True(manager.SpellCheckerEngine.Spell("hello"));
+      Assert.False(manager.SpellCheckerEngine.Spell("helo"));
+      Assert.Contains("hello", manager.SpellCheckerEngine.Suggest("helo"));
     }
   }
 }

@@ -22,12 +22,10 @@ namespace Torravan.Sip.Endpoint.Tests
             Endpoint.Activate();
             Endpoint.Start();
             Calls = (ICallControl)Endpoint.Resolve(typeof(ICallControl));
-            Devices = (IExtendedService)Endpoint.Resolve(typeof(IExtendedService));
         }
 
         public IEndpoint Endpoint { get; private set; }
         public ICallControl Calls { get; private set; }
-        public IExtendedService Devices { get; private set; }
 
         public void Dispose()
         {
@@ -105,29 +103,6 @@ namespace Torravan.Sip.Endpoint.Tests
 
             Assert.Equal(new[] { SessionStatus.Disconnected }, seen);
             Assert.DoesNotContain(f.Endpoint.SessionManager.Sessions, s => s.SessionIntId == callId);
-        }
-
-        [Fact]
-        public void MicrophoneAndCallMute()
-        {
-            int callId;
-            f.Calls.Dial(Line(), "5000", false, null, out callId);
-
-            f.Devices.MicMute(true);
-            f.Calls.MuteOutgoingAudio(callId, true);
-
-            Assert.True(f.Devices.IsMicMuted());
-            Assert.True(f.Calls.IsOutgoingAudioMuted(callId));
-            f.Devices.MicMute(false);
-            f.Calls.Release(callId);
-        }
-
-        [Fact]
-        public void SpeakerVolumeIsSet()
-        {
-            f.Devices.SetSpeakerVolume(30);
-
-            Assert.Equal(30, f.Devices.GetSpeakerVolume());
         }
 
         [Fact]

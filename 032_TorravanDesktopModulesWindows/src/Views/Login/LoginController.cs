@@ -35,6 +35,7 @@ using Torravan.Desktop.Modules.Core.IWException;
 using Torravan.Desktop.Modules.Core.Model;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.Alerts;
+using Torravan.Desktop.Modules.Core.Model.Broadcast;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster;
@@ -476,7 +477,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 
 				// Init for not preoccuping connection with the preferred config Server
 				container.Resolve<IEServicesManager>().Initialize();
-				container.Resolve<Torravan.Desktop.Modules.Core.Model.Broadcast.IBroadcastManager>().Initialize();
+				container.Resolve<IBroadcastManager>().Initialize();
 				container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 				IJukebox jukebox = container.Resolve<IJukebox>();
@@ -1876,7 +1877,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 
 			// Init for not preoccuping connection with the preferred config Server
 			container.Resolve<IEServicesManager>().Initialize();
-			container.Resolve<Torravan.Desktop.Modules.Core.Model.Broadcast.IBroadcastManager>().Initialize();
+			container.Resolve<IBroadcastManager>().Initialize();
 			container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 			//display interaction's thumbnail
