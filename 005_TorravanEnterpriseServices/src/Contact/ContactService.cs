@@ -88,7 +88,7 @@ namespace Torravan.Enterprise.Services
             interaction.SetProperties(new System.Collections.Hashtable {
                 { "InteractionId", attributes.Id }, { "InteractionMediatype", attributes.MediaTypeId },
                 { "InteractionSubtype", attributes.SubtypeId }, { "InteractionParentInteractionId", attributes.ParentId } });
-            interaction.Subject = attributes.Subject;
+            if (attributes.Subject != null) interaction.Subject = attributes.Subject;
             Torravan.Enterprise.Interaction.EmailInteraction email = interaction as Torravan.Enterprise.Interaction.EmailInteraction;
             if (email == null) return interaction;
             if (answer.InteractionContent != null)

@@ -1,3 +1,5 @@
+using System.Linq;
+using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
@@ -26,7 +28,15 @@ namespace Torravan.Enterprise.Services
             device.Attributes["Multimedia"].SetElement("Channel", channel);
             if (!addMedia || !LoggedOn(channel, place)) return null;
             var answer = MultimediaRequest.Ask(channel, RequestAddMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), System.Threading.Timeout.Infinite, null, kSource);
-            return MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
+            var envelope = MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
+            if (envelope == null || envelope.Header.State != 0) return envelope;
+            // The agents on the place are logged in on the media added (not ready).
+            foreach (var agent in place.Identity.Values.OfType<IAgent>())
+            {
+                agent.Attributes["Media:" + device.Name].SetElement("State", AgentStateType.LoginSucceeded.ToString());
+                IdentityServiceMultimedia.Publish(agent, envelope, device);
+            }
+            return envelope;
         }
 
         public static IEnvelope<IDevice> RemoveDeviceMultimedia(this IDeviceService service, IClientChannel channel, IDevice device, IDevice place,

@@ -161,7 +161,8 @@ namespace Torravan.Enterprise.Services
         /// <summary>The handler gets the envelopes of the emails of the channel.</summary>
         public IEmailService RegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
         {
-            Action<IEnvelope<IInteraction>> emails = e => { if (e.Body is IEmailInteraction) handler(e); };
+            // A handler the open media service gives the interactions to already gets the emails from it.
+            Action<IEnvelope<IInteraction>> emails = e => { if (e.Body is IEmailInteraction && !((OpenMediaService)OpenMedia).Delivers(handler)) handler(e); };
             lock (m_handlers) m_handlers[handler] = emails;
             OpenMedia.RegisterEvents(channel, emails);
             return this;

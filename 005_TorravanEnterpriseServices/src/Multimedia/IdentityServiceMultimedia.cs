@@ -2,9 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Torravan.Enterprise.Agent;
+using Torravan.Enterprise.Core;
+using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement;
@@ -38,7 +42,18 @@ namespace Torravan.Enterprise.Services
             if (envelope == null || envelope.Header.State != 0) return envelope;
             if (state != AgentStateType.Unknown) agent.Attributes[channel.Name].SetElement("State", state.ToString());
             foreach (var device in media) agent.Attributes["Media:" + device.Name].SetElement(key, value);
+            foreach (var device in media) Publish(agent, envelope, device);
             return envelope;
+        }
+
+        /// <summary>The agent's subscribers are told of its new state on the media (the envelope resolves the media's device).</summary>
+        internal static void Publish<T>(IAgent agent, IEnvelope<T> answer, IDevice media)
+        {
+            var publisher = agent as IPublishable<IEnvelope<IAgent>>;
+            if (publisher == null) return;
+            var context = answer.Header.CurrentContext;
+            publisher.Publish(new DeviceEnvelope<IAgent>(agent, new Header(new PayLoadContext(context.msg, context.RawRequest, ContextStateType.Updated, ReasonTypes.ObjectState),
+                kSource, null, answer.Header.CorrelatorData), media));
         }
 
         private static IEnumerable<IDevice> Media(IAgent agent)

@@ -495,6 +495,12 @@ namespace Torravan.Enterprise.Services
             return this;
         }
 
+        /// <summary>Whether the handler gets the interactions from this service.</summary>
+        internal bool Delivers(Action<IEnvelope<IInteraction>> handler)
+        {
+            lock (m_handlers) return m_handlers.ContainsKey(handler);
+        }
+
         public IOpenMediaService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
         {
             Action<IEnvelope<IOpenMediaInteraction>> forward;

@@ -224,7 +224,8 @@ namespace Torravan.Enterprise.Core
       }
     }
 
-    private void OnOpened(object sender, EventArgs e) { Raise(Opened); }
+    // Raised off the thread that opened the protocol (it reads the server's answers), so a handler may wait for one.
+    private void OnOpened(object sender, EventArgs e) { System.Threading.ThreadPool.QueueUserWorkItem(state => Raise(Opened)); }
     private void OnClosed(object sender, EventArgs e) { Raise(Closed); }
     private void OnError(object sender, EventArgs e) { Raise(Error); }
 

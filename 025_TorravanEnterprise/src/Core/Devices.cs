@@ -57,7 +57,7 @@ namespace Torravan.Enterprise.Core.Device
     public bool[] ActionsTransitions { get { return actionsTransitions; } }
     public void SetActionsTransitions(bool[] transitions) { actionsTransitions = transitions; }
 
-    public int ClientId { get; set; }
+    public int ClientId { get; set; } = -1;
     public int SupervisorClientId { get; set; }
     public IContext Context { get; set; }
 

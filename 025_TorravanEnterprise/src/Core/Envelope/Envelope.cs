@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torravan.Enterprise.Model.ComponentModel;
+using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Protocols;
@@ -125,5 +126,19 @@ namespace Torravan.Enterprise.Core.Envelope
 
     public IEnvelope<T> ShallowCopy() { return (IEnvelope<T>)MemberwiseClone(); }
     public IEnvelope<T> DeepCopy() { return new Envelope<T>(request, Body, Header != null ? Header.DeepCopy() : null); }
+  }
+
+  /// <summary>
+  /// An envelope that tells of one device of its body (an agent's state on a media of its
+  /// place): the device resolves.
+  /// </summary>
+  [Serializable]
+  public class DeviceEnvelope<T> : Envelope<T>, IDeviceResolver
+  {
+    private readonly IDevice device;
+
+    public DeviceEnvelope(T body, IHeader header, IDevice device) : base(body, header) { this.device = device; }
+
+    public IDevice FindDevice() { return device; }
   }
 }

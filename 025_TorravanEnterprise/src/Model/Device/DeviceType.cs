@@ -44,8 +44,9 @@ namespace Torravan.Enterprise.Model.Device
 		Agent = 7,
 		Any,
 		DeviceID = Acdposition,
-		Media = 10,
-		ACDQueue,
+		// The multimedia device the device service builds is the agent's place at the interaction server.
+		Media = Place,
+		ACDQueue = 11,
 		DN,
 		UserDefined
 	}
