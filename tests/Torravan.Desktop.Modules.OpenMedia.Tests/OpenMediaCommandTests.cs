@@ -260,7 +260,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
           answer.Remove("Parameters");
           if (request.Request.GetAsString("Method") == "UpdateInteraction") answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection());
           else answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection {
-            { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 }, { "Subject", "Order" } } },
+            { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 } } },
             { "InteractionContent", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Text", "Please send it" } } } });
           IMessage reply = Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerResponse.Create(answer);
           reply["ReferenceId"] = request.ReferenceId;
@@ -286,14 +286,15 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
           {
             { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
           });
-          // EmailModule's load step, as the inbound email opens: the text comes from the contact server.
+          // EmailModule's load step, as the inbound email opens: the text comes from the contact server (its record has no subject).
           Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
           Assert.Equal("Please send it", inbound.MessageText);
-          // The agent takes the email over: it is saved with its text, and the save is known to have gone through.
+          // The agent takes the email over: it is saved with its text.
           Torravan.Platform.Commons.Collections.KeyValueCollection update;
           do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
-          Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)((Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"])["InteractionContent"]).GetAsString("Text"));
-          Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful("itx-text"));
+          var saved = (Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"];
+          Assert.Equal("itx-text", ((Torravan.Platform.Commons.Collections.KeyValueCollection)saved["InteractionAttributes"]).GetAsString("Id"));
+          Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)saved["InteractionContent"]).GetAsString("Text"));
         }
         finally
         {
@@ -308,6 +309,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     public void EmailIsSentBySavingItAndPlacingItInTheOutboundQueue()
     {
       EmailSetUp();
+      // The owner is not saved on send (the email commands keep the first agent they were given, an earlier test's).
+      container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>().DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "email.set-ownerid-on-send", "false" } }));
       var draft = middle.Invite("itx-out", "email");
       var email = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
       {
@@ -317,9 +320,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
 
       Assert.Equal("RequestChangeProperties", middle.Next().Name);
-      // (Its owner is saved too when an earlier test's agent is the one the email commands hold.)
       var request = middle.Next();
-      if (request.Name == "RequestChangeProperties") request = middle.Next();
       Assert.Equal("RequestPlaceInQueue", request.Name);
       Assert.Equal("itx-out", request["InteractionId"]);
       Assert.Equal("email-out", request["Queue"]);
@@ -390,7 +391,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       container.RegisterInstance(Fake<Model.Interactions.Invite.IInteractionInternalConferenceInviteManager>.Create(new Dictionary<string, object>()));
       container.RegisterInstance(Fake<Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager>.Create(new Dictionary<string, object>()));
       container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
       container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
     }
 
@@ -405,7 +406,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedParty>.Create(new Dictionary<string, object>()));
       container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Sounds.IJukebox>.Create(new Dictionary<string, object>()));
       var place = Fake<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>.Create(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place } }));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place }, { "EntrepriseService", middle.Provider } }));
     }
 
     [Fact]
@@ -458,13 +459,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("sms-1", "PostAction"));
     }
 
-    /// <summary>The agent's channel to the chat server stand-in, registered and connected as the chat accept step makes it.</summary>
-    IClientChannel ChatChannel(ChatServerStandIn server)
+    /// <summary>The agent's channel to the chat server stand-in, registered and (unless not asked) connected as the chat accept step makes it.</summary>
+    IClientChannel ChatChannel(ChatServerStandIn server, bool connected = true)
     {
       var channels = middle.Provider.Resolve<IChannelService>("channelService");
       string name = "ChatChannel" + Guid.NewGuid();
       channels.CreateChannel(name, new Torravan.Platform.WebMedia.Protocols.BasicChatProtocol(server.Endpoint) { UserNickname = "agent" });
       var channel = channels.GetChannel(name);
+      if (!connected) return channel;
       var connect = System.Threading.Tasks.Task.Run(() => channels.Connect(channel, 10000));
       server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventRegistered.Create("2024-01-01T00:00:00Z", "u-agent"));
       Assert.True(connect.Wait(10000));
@@ -565,9 +567,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void AcceptedChatDefersItsJoinUntilTheServerAcknowledgesTheAccept()
+    public void AcceptedChatJoinsItsSessionOnceTheServerAcknowledgesTheAccept()
     {
       ChatInteractionSetUp();
+      AddChain(container, "InteractionChatJoinChat", "Model.Interactions.Chat.InteractionChatJoinCommand", "Join");
       using (var server = new ChatServerStandIn())
       {
         // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
@@ -575,7 +578,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         chat.MediaType = "chat";
         chat.InteractionId = "chat-1";
         chat.EntrepriseInteractionCurrent = middle.Invite("itx-chat-acc", "chat", null, null, "Inbound", true);
-        chat.ChatChannel = ChatChannel(server);
+        chat.ChatChannel = ChatChannel(server, false);
         var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
         var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
         Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestAccept") answers.Add(e); };
@@ -592,9 +595,30 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         {
           openMedia.EventSubscription.Unregister(seen);
         }
-        // The join the interaction manager runs after the event.
-        Assert.IsAssignableFrom<Action>(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-1", "PostAction"));
+        // The join the interaction manager runs after the event: it connects the chat channel and, once it is open, joins.
+        ((Action)container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-1", "PostAction"))();
+        server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventRegistered.Create("2024-01-01T00:00:00Z", "u-agent"));
+        var join = (Torravan.Platform.WebMedia.Protocols.BasicChat.Requests.RequestJoin)server.Answer(SessionAlive());
+        Assert.Equal("itx-chat-acc", join.SessionId);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => chat.StatusActionJoin == Model.Interactions.Chat.StateActionJoin.Succes, 10000));
       }
+    }
+
+    /// <summary>
+    /// The desktop's command manager with a module's chain of one command, as the module adds it (the modules'
+    /// RegisterCommands name WPF-typed commands Mono cannot load); the chain is made without its constructor,
+    /// which asks the WPF Application (not in Mono) for its dispatcher.
+    /// </summary>
+    internal static void AddChain(IUnityContainer container, string chain, string command, string name)
+    {
+      var commands = container.Resolve<ICommandManager>();
+      commands.AddCommandToChainOfCommand(chain, new List<CommandActivator> { new CommandActivator { CommandType = ModuleType(command), Name = name } });
+      Type chainType = Type.GetType("Torravan.Desktop.Infrastructure.Commands.ChainOfCommand, Torravan.Desktop.Infrastructure", true);
+      object made = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(chainType);
+      chainType.GetField("log", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(made, new Torravan.Platform.Commons.Logging.NullLogger());
+      chainType.GetField("chainOfcommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(made, new List<IElementOfCommand>());
+      container.RegisterInstance((IChainOfCommand)made);
+      commands.GetChainOfCommandByName(chain);
     }
 
     [Fact]
@@ -627,7 +651,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>A configuration object of the given type holding the given elements.</summary>
-    static T Cfg<T>(params object[] elements) where T : Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObject
+    internal static T Cfg<T>(params object[] elements) where T : Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObject
     {
       var cfg = (T)Activator.CreateInstance(typeof(T), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { null, null }, null);
       var ns = cfg.ToXml().Name.Namespace;

@@ -107,5 +107,35 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         extension.Unregister((Torravan.Desktop.Modules.Core.Model.Agents.IMedia)media, middle.Provider, toDesktop);
       }
     }
+
+    [Fact]
+    public void EmailEventReachesTheInteractionManagerOnce()
+    {
+      var media = Fake<Model.Agents.IMediaOpenMedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "IsMediaCapacity", true } });
+      var seen = new System.Collections.Concurrent.ConcurrentQueue<string>();
+      var after = new System.Threading.ManualResetEventSlim();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<IInteraction>> toDesktop = e =>
+      {
+        if (e.Header.CurrentContext.ContextState != ContextStateType.Created) return;
+        seen.Enqueue(e.Body.Id);
+        if (e.Body.Id == "itx-after") after.Set();
+      };
+      // The interaction manager's handler, as OpenMediaModule's media extension registers it for an email channel
+      // (with the open media service and the email service).
+      var extension = (Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManagerMediaExtension)container.Resolve(ModuleType("Model.Agents.InteractionManagerMediaOpenMediaExtension"));
+      extension.Register((Torravan.Desktop.Modules.Core.Model.Agents.IMedia)media, middle.Provider, toDesktop);
+      try
+      {
+        middle.Invite("itx-once", "email", null, null, "Inbound");
+        // A later email: once it is there, so is any second delivery of the first.
+        middle.Invite("itx-after", "email", null, null, "Inbound");
+        Assert.True(after.Wait(10000));
+        Assert.Single(seen, "itx-once");
+      }
+      finally
+      {
+        extension.Unregister((Torravan.Desktop.Modules.Core.Model.Agents.IMedia)media, middle.Provider, toDesktop);
+      }
+    }
   }
 }

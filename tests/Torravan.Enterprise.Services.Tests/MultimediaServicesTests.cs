@@ -70,6 +70,9 @@ namespace Torravan.Enterprise.Services.Tests
             var register = server.Next();
             Assert.Equal("RequestRegisterClient", register.Name);
             Assert.Equal("Place1", register["ClientName"]);
+            // The place is the multimedia device and takes the client id the server's acknowledgement gives it,
+            // so the server's later events for it pass its filter.
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => ((Model.ComponentModel.IContextable)place).ClientId == 7, 10000));
         }
 
         [Fact]
