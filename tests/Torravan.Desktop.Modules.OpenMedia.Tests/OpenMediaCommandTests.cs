@@ -45,14 +45,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       channels.CreateChannel("media", new InteractionServerProtocol(Server.Endpoint) { ClientName = "agent", ClientType = InteractionClient.AgentApplication });
       Channel = channels.GetChannel("media");
       channels.Connect(Channel, 10000);
-      Place = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("Place1", "Resources", DeviceType.Media);
+      // The agent's place as the open medias' log-on makes it (MediaOpenMedia.LogOnEx).
+      Place = Provider.Resolve<IDeviceService>("deviceService").CreateDevice("Place1", "TenantName", 101, DeviceType.Place);
       var media = (OpenMediaService)Provider.Resolve<IOpenMediaService>("openmediaService");
-      // As the module's place media join the channel (UtilsMediaOpenMedia.AddESDKProtocol), then bind the place.
+      // As the login's open media initialization joins the channel (UtilsMediaOpenMedia.AddESDKProtocol, then the open
+      // media service takes it) and the agent's place binds to it (AgentMultimedia.RegisterDevicePlace).
       Type.GetType("Torravan.Desktop.Modules.OpenMedia.Model.Agents.UtilsMediaOpenMedia, Torravan.Desktop.Modules.OpenMedia", true)
         .GetMethod("AddESDKProtocol").Invoke(null, new object[] { Channel, new Torravan.Platform.Commons.Logging.NullLogger() });
+      media.AddChannel(Channel);
       channels.BindDevice(Place, Channel);
       Assert.Equal("RequestRegisterClient", Server.Next().Name);
-      media.AddChannel(Channel, Place);
       media.EventSubscription.Register(e => { if (e.Header.CurrentContext.ContextState == ContextStateType.Created) created.Add(e); });
       Assert.True(Server.Clients.TryTake(out client, 10000));
     }
