@@ -209,8 +209,6 @@ namespace Torravan.Desktop.Modules.GMECallback
 		{
 			log.Debug("[.GMECallback.] StopCallback... Remove connection to T-Server");
 
-			// If the service was never started, this still falls through to Release below, so Stop
-			// always clears the session map.
 			if (StartedAtLogon && mediaVoice != null && mediaVoice.Channel != null && 
 						mediaVoice.Channel.RawSubscriber != null)
 			{
@@ -223,9 +221,7 @@ namespace Torravan.Desktop.Modules.GMECallback
 				log.Error("T-Server connection cannot be removed: no Media Voice DN has been set");
 			}
 
-            // Release unsubscribes from interaction events and nulls the session map; Initialize
-            // must be called before the map is used again.
-            Release();
+            // The interaction events stay subscribed, so a later log-on tracks callbacks again.
 
         	return true;
         }

@@ -43,6 +43,9 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGSwitchDBID,
         CFGLoginCode,
         CFGNumber,
-        CFGTServerDBID
+        CFGTServerDBID,
+        CFGDisplayName,
+        CFGEnumeratorDBID,
+        CFGIsDefault
     };
 }

@@ -381,9 +381,12 @@ namespace Torravan.Desktop.Modules.Statistics.KPIs
                 {
                     agentEvaluationDisplay = value;
                     OnPropertyChanged("AgentEvaluationDisplay");
+                    OnPropertyChanged("Value");
                 }
             }
         }
+
+        public string Value { get { return AgentEvaluationDisplay; } }
 
         public double EvaluationValue
         {
