@@ -88,6 +88,36 @@ namespace Torravan.Desktop.Modules.Core.Tests
             return container;
         }
 
+        /// <summary>
+        /// Makes the unnamed registration of T that a module's method makes (its class, and the lifetime
+        /// manager it gives), read from the method's code: under Mono the method cannot run, for it
+        /// also names the module's WPF views.
+        /// </summary>
+        public static void RegisterAsModule<T>(IUnityContainer container, string module, string method = "RegisterViewsAndServices")
+        {
+            MethodInfo registrations = Type.GetType(module, true).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic);
+            byte[] il = registrations.GetMethodBody().GetILAsByteArray();
+            // The method a call, callvirt or newobj at the offset names, or null where its token names none that loads.
+            Func<int, MethodBase> called = at =>
+            {
+                try { return new byte[] { 0x28, 0x6F, 0x73 }.Contains(il[at]) ? registrations.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1)) : null; }
+                catch (Exception) { return null; }
+            };
+            for (int i = 0; i + 4 < il.Length; i++)
+            {
+                MethodBase register = called(i);
+                if (register == null || register.Name != "RegisterType" || !register.IsGenericMethod
+                    || register.GetGenericArguments()[0] != typeof(T) || register.GetParameters()[0].ParameterType == typeof(string))
+                    continue;
+                // The lifetime manager is built just before the call (its arguments then follow it).
+                MethodBase lifetime = Enumerable.Range(Math.Max(0, i - 12), 12).Select(called)
+                    .FirstOrDefault(c => c != null && c.IsConstructor && typeof(LifetimeManager).IsAssignableFrom(c.DeclaringType));
+                container.RegisterType(typeof(T), register.GetGenericArguments()[1], lifetime == null ? null : (LifetimeManager)Activator.CreateInstance(lifetime.DeclaringType));
+                return;
+            }
+            throw new InvalidOperationException(module + " does not register " + typeof(T));
+        }
+
         /// <summary>Maps an interface to one of the core's internal classes, as the core module does.</summary>
         public static void Register<T>(IUnityContainer container, string coreClass, bool single = false)
         {
