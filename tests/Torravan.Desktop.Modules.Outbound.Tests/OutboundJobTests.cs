@@ -207,7 +207,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       container.RegisterInstance(Holder.Of<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(new Dictionary<string, object>()));
       container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>(new Dictionary<string, object>()));
       container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.OpenMedia.Model.Agents.IAgentMultimedia>(new Dictionary<string, object>()));
-      container.RegisterType<IIWOutboundService, IWOutboundService>(new ContainerControlledLifetimeManager());
+      Fixtures.RegisterAsModule<IIWOutboundService>(container, typeof(OutboundModule).AssemblyQualifiedName);
       return container;
     }
 
