@@ -60,14 +60,14 @@ namespace Torravan.Desktop.Modules.Core.Tests
             server.Application(99, "confserv", CfgAppType.CFGConfigServer);
             server.Application(201, "IW_Desktop", CfgAppType.CFGInteractionWorkspace);
             server.Application(301, "TS_Main", CfgAppType.CFGTServer);
-            var configuration = ConfigurationServiceTests.Connect(container, server);
+            var configuration = server.Connect(container);
             return configuration;
         }
 
         [Fact]
         public void TheChannelManagerOpensTheConfiguredServersChannelAndReopensItWhenTheServerDrops()
         {
-            var container = ConfigurationServiceTests.CreateContainer();
+            var container = ConfigurationServer.CreateContainer();
             var configuration = ReadApplications(container, configurationServer);
             CfgApplication telephony = configuration.RetrieveObject<CfgApplication>(new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgApplicationQuery { Name = "TS_Main" });
 

@@ -3,12 +3,24 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Unity;
+using Moq;
+using Torravan.Desktop.Modules.Core.DisasterRecovery;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster;
+using Torravan.Desktop.Modules.Core.SDK.Protocol;
+using Torravan.Desktop.Modules.Core.Trace;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Logging;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.Configuration.Protocols;
 using Torravan.Platform.Configuration.Protocols.Types;
+using Xunit;
+using IChannelManager = Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager;
 
 namespace Torravan.Desktop.Modules.Core.Tests
 {
@@ -56,6 +68,42 @@ namespace Torravan.Desktop.Modules.Core.Tests
 
         public int Port { get { return ((IPEndPoint)server.LocalEndPoint).Port; } }
 
+        /// <summary>The configuration service with the core services it works with, registered as the core module does.</summary>
+        internal static IUnityContainer CreateContainer()
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+            var loggers = new Mock<ILoggerManager>();
+            loggers.Setup(m => m.GetLogger(It.IsAny<string>())).Returns(new NullLogger());
+            container.RegisterInstance(loggers.Object);
+            container.RegisterInstance(new Mock<ICfgDisasterRecoveryCluster>().Object);
+            container.RegisterInstance(new Mock<IChannelManager>().Object);
+            container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+            Fixtures.Register<IServerHost>(container, "SDK.Protocol.ServerHost");
+            Fixtures.Register<IServerInformation>(container, "SDK.Protocol.ServerInformation");
+            Fixtures.Register<IServerInformationManager>(container, "SDK.Protocol.ServerInformationManager", true);
+            Fixtures.Register<Torravan.Enterprise.Model.Channel.IProtocolConfiguration2>(container, "SDK.Protocol.ProtocolConfigurationInformation2");
+            Fixtures.Register<Torravan.Enterprise.Model.Channel.IEndPointConfiguration>(container, "SDK.Protocol.EndPointConfiguration");
+            Fixtures.Register<IHostHelper>(container, "SDK.Protocol.HostHelper", true);
+            Fixtures.Register<IConnectionHelper>(container, "SDK.Configurations.Cluster.ConnectionHelper", true);
+            Fixtures.Register<IClusterApplication>(container, "SDK.Configurations.Cluster.ClusterApplication");
+            Fixtures.Register<IConfigurationService>(container, "SDK.Configurations.ConfigurationService", true);
+            return container;
+        }
+
+        /// <summary>Logs the desktop "IW_Desktop" in as jdoe on this server.</summary>
+        internal IConfigurationService Connect(IUnityContainer container)
+        {
+            var configuration = container.Resolve<IConfigurationService>();
+            configuration.ConfigurationKey = "127.0.0.1:" + Port;
+            configuration.ApplicationName = "IW_Desktop";
+            configuration.UserName = "jdoe";
+            configuration.Password = "secret";
+            var connect = Task.Run(() => configuration.ConnectEx());
+            Assert.True(connect.Wait(TimeSpan.FromSeconds(20)), "no answer from the configuration service");
+            Assert.False(connect.Result.IsError, connect.Result.Description);
+            return configuration;
+        }
+
         public void Dispose()
         {
             server.Close();
@@ -80,6 +128,24 @@ namespace Torravan.Desktop.Modules.Core.Tests
             string text = "" + Open + Obj + I(dbid) + I(1) + S(last) + S(first) + S(user) + S("E-" + dbid) + None + I(2) + I(1)
                 + Open + Kv + Close + Close;
             objects.Add(Tuple.Create(CfgObjectType.CFGPerson, (IDictionary<string, object>)new Dictionary<string, object> { { "user_name", user }, { "dbid", dbid } }, text));
+        }
+
+        /// <summary>A CfgEnumerator (business attribute): DBID, tenant, name, display name, no description, no options.</summary>
+        public void Enumerator(int dbid, string name, string displayName)
+        {
+            string text = "" + Open + Obj + I(dbid) + I(1) + S(name) + S(displayName) + None + Open + Kv + Close + Close;
+            objects.Add(Tuple.Create(CfgObjectType.CFGEnumerator, (IDictionary<string, object>)new Dictionary<string, object> { { "name", name } }, text));
+        }
+
+        /// <summary>
+        /// A CfgEnumeratorValue (a business attribute's value): DBID, its enumerator, tenant, name,
+        /// display name, no description, not default, enabled, options with the given "settings".
+        /// </summary>
+        public void EnumeratorValue(int dbid, int enumerator, string name, string displayName, string settingKey, string settingValue)
+        {
+            string text = "" + Open + Obj + I(dbid) + I(enumerator) + I(1) + S(name) + S(displayName) + None + I(1) + I(1)
+                + Open + Kv + Open + "settings" + Kv + Open + settingKey + Str + settingValue + Close + Close + Close + Close;
+            objects.Add(Tuple.Create(CfgObjectType.CFGEnumeratorValue, (IDictionary<string, object>)new Dictionary<string, object> { { "enumerator_dbid", enumerator } }, text));
         }
 
         static IMessage Event(int id, params object[] attributes)
