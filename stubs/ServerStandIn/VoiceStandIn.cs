@@ -1,6 +1,12 @@
+// Stand-in for the telephony server (T-Server) of the one SIP switch the configuration stand-in
+// serves: the switch's DNs, the agents logged in on them and the calls between them.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
 using System.Threading;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -9,21 +15,62 @@ using Torravan.Platform.Voice.Protocols.TServer.Events;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Agent;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Dn;
 using Torravan.Platform.Voice.Protocols.TServer.Requests.Party;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Queries;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Special;
+using Torravan.Platform.Voice.Protocols.TServer.Requests.Userdata;
 
 namespace ServerStandIn
 {
     /// <summary>
-    /// Telephony server (base port + 0): connects the link, registers a DN (in the event's extensions,
-    /// as a SIP T-Server tells them: its agent logged out, its status in service), logs an agent in on
-    /// it, and a made call is
-    /// dialled and at once answered by the far end (EventDialing, EventEstablished) until released.
+    /// Telephony server (base port + 0): connects the link and registers a client on a DN of the
+    /// switch (the places' DNs of CfgPlaces and the other DNs of SwitchDNs; others get an EventError),
+    /// telling the DN's agent status in the event's extensions as a SIP T-Server tells them
+    /// (0 logged out, 2 ready, 3 not ready, 4 after call work). An agent logs in on a DN with a login
+    /// code of CfgPersons, and goes ready, not ready and out. A call between DNs goes to the clients
+    /// registered on each party's DN: dialling and ringing, answer, hold, retrieve, release,
+    /// consultation (its PreviousConnID) and its transfer or conference, and the call's user data;
+    /// a number no client holds answers at once (the far end). A user event goes to the clients
+    /// registered on the DN it names. Every event on the requester's DN carries its reference.
     /// </summary>
     sealed class VoiceStandIn : StandIn
     {
         private static readonly string[] Copied = { "ThisDN", "OtherDN", "ConnID", "AgentID" };
         private static int calls = 0x1000;
 
+        /// <summary>An agent logged in on a DN: its login code, its status (as AgentStatus tells it) and work mode.</summary>
+        internal sealed class Agent
+        {
+            public string Id;
+            public int Status;
+            public AgentWorkMode Mode;
+        }
+
+        /// <summary>A call: its parties' DNs, its type, its user data and the call it consults.</summary>
+        private sealed class Call
+        {
+            public string Id;
+            public List<string> Parties = new List<string>();
+            public CallType Type;
+            public KeyValueCollection UserData = new KeyValueCollection();
+            public string Previous;
+        }
+
+        /// <summary>Per DN, the agent logged in on it (read by the statistics stand-in).</summary>
+        internal static readonly Dictionary<string, Agent> Agents = new Dictionary<string, Agent>();
+
+        /// <summary>Per DN, the clients registered on it.</summary>
+        private readonly Dictionary<string, List<DuplexChannel>> clients = new Dictionary<string, List<DuplexChannel>>();
+
+        /// <summary>The calls in progress, by connection id.</summary>
+        private readonly Dictionary<string, Call> active = new Dictionary<string, Call>();
+
         public VoiceStandIn(int basePort) : base(basePort, new Factory()) { }
+
+        /// <summary>The switch's DNs: the places' DNs (CfgPlaces) and the others (SwitchDNs), each "type=number".</summary>
+        internal static IEnumerable<string[]> SwitchDNs()
+        {
+            return Data("CfgPlaces").SelectMany(p => p.Value).Concat(ConfigurationManager.AppSettings["SwitchDNs"].Split(',').Select(d => d.Split('=')));
+        }
 
         private static IMessage Event(IMessage request, IMessage reply)
         {
@@ -33,37 +80,312 @@ namespace ServerStandIn
             return reply;
         }
 
+        private static IMessage Error(string text)
+        {
+            EventError error = EventError.Create();
+            error.ErrorCode = 1;
+            error.ErrorMessage = text;
+            return error;
+        }
+
+        /// <summary>The agent's status on the DN as a registration tells it (0: none logged in), and its extensions.</summary>
+        private static IMessage Status(IMessage reply, string dn)
+        {
+            Agent agent;
+            lock (Agents) Agents.TryGetValue(dn, out agent);
+            if (agent != null)
+                reply["AgentID"] = agent.Id;
+            reply["Extensions"] = new KeyValueCollection { { "AgentStatus", agent == null ? 0 : agent.Status }, { "status", 0 } };
+            return reply;
+        }
+
+        /// <summary>An event of the call on one party's DN: the other party, the call's type, its user data, the
+        /// call it consults and the agent logged in on the DN.</summary>
+        private static IMessage Party(IMessage reply, Call call, string dn, string other = null, string third = null)
+        {
+            reply["ThisDN"] = dn;
+            reply["ConnID"] = new ConnectionId(call.Id);
+            other = other ?? call.Parties.FirstOrDefault(p => p != dn);
+            if (other != null)
+                reply["OtherDN"] = other;
+            if (third != null)
+                reply["ThirdPartyDN"] = third;
+            reply["CallType"] = call.Type;
+            reply["UserData"] = new KeyValueCollection(call.UserData);
+            if (call.Previous != null)
+                reply["PreviousConnID"] = new ConnectionId(call.Previous);
+            Agent agent;
+            lock (Agents) Agents.TryGetValue(dn, out agent);
+            if (agent != null)
+                reply["AgentID"] = agent.Id;
+            return reply;
+        }
+
+        /// <summary>
+        /// Sends each event to the clients registered on its DN; the requester gets the events of
+        /// its own DN (ThisDN) even unregistered, with the request's reference on the first.
+        /// </summary>
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
+            string dn = request.Contains("ThisDN") ? request["ThisDN"] as string : null;
+            var events = new List<KeyValuePair<string, Func<IMessage>>>();
+            IMessage reply;
+            lock (active) reply = Handle(request, client, dn, events);
+            if (reply != null)
+                yield return reply;
+            foreach (var e in events.OrderBy(e => e.Key == dn ? 0 : 1))
+            {
+                List<DuplexChannel> targets;
+                lock (clients) targets = clients.TryGetValue(e.Key, out targets) ? targets.ToList() : new List<DuplexChannel>();
+                if (e.Key == dn && !targets.Contains(client))
+                    targets.Add(client);
+                foreach (DuplexChannel target in targets)
+                {
+                    if (target == client)
+                        yield return e.Value();
+                    else if (target.State == ChannelState.Opened)
+                        target.Send(e.Value());
+                }
+            }
+        }
+
+        /// <summary>Answers a request: a reply for the requester alone, or the events for the DNs they concern.</summary>
+        private IMessage Handle(IMessage request, DuplexChannel client, string dn, List<KeyValuePair<string, Func<IMessage>>> events)
+        {
+            Action<string, Func<IMessage>> to = (d, e) => events.Add(new KeyValuePair<string, Func<IMessage>>(d, e));
+            Call call = null;
+            if (request.Contains("ConnID") && request["ConnID"] != null)
+                active.TryGetValue(request["ConnID"].ToString(), out call);
+            Agent agent;
+            lock (Agents) Agents.TryGetValue(dn ?? "", out agent);
             switch (request.Id)
             {
                 case 0: // registration of the client
-                    yield return EventLinkConnected.Create();
-                    break;
+                    return EventLinkConnected.Create();
                 case RequestRegisterAddress.MessageId:
-                    IMessage registered = Event(request, EventRegistered.Create());
-                    registered["Extensions"] = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "AgentStatus", 0 }, { "status", 0 } };
-                    yield return registered;
-                    break;
+                    if (!SwitchDNs().Any(d => d[1] == dn))
+                        return Error("Unknown DN " + dn);
+                    lock (clients)
+                    {
+                        if (!clients.ContainsKey(dn))
+                            clients[dn] = new List<DuplexChannel>();
+                        if (!clients[dn].Contains(client))
+                            clients[dn].Add(client);
+                    }
+                    return Status(Event(request, EventRegistered.Create()), dn);
+                case RequestUnregisterAddress.MessageId:
+                    lock (clients)
+                        if (clients.ContainsKey(dn))
+                            clients[dn].Remove(client);
+                    return Event(request, EventUnregistered.Create());
+                case RequestQueryAddress.MessageId:
+                    return Status(Event(request, EventAddressInfo.Create()), dn);
                 case RequestAgentLogin.MessageId:
-                    yield return Event(request, EventAgentLogin.Create());
-                    break;
+                    string id = request["AgentID"] as string;
+                    if (!ConfigurationManager.AppSettings["CfgPersons"].Split(';').Any(p => p.Split(',')[4] == id))
+                        return Error("Unknown agent login " + id);
+                    lock (Agents)
+                    {
+                        if (Agents.Any(a => a.Value.Id == id && a.Key != dn))
+                            return Error("Agent " + id + " is logged in on another DN");
+                        var mode = (AgentWorkMode)Convert.ToInt32(request["AgentWorkMode"] ?? 0);
+                        Agents[dn] = new Agent { Id = id, Mode = mode, Status = mode == AgentWorkMode.AutoIn ? 2 : 3 };
+                    }
+                    to(dn, () => Event(request, EventAgentLogin.Create()));
+                    return null;
+                case RequestAgentReady.MessageId:
+                case RequestAgentNotReady.MessageId:
+                case RequestAgentLogout.MessageId:
+                    if (agent == null)
+                        return Error("No agent logged in on " + dn);
+                    bool ready = request.Id == RequestAgentReady.MessageId;
+                    lock (Agents)
+                    {
+                        agent.Mode = (AgentWorkMode)Convert.ToInt32(request.Contains("AgentWorkMode") ? request["AgentWorkMode"] ?? 0 : 0);
+                        agent.Status = ready ? 2 : agent.Mode == AgentWorkMode.AfterCallWork ? 4 : 3;
+                        if (request.Id == RequestAgentLogout.MessageId)
+                            Agents.Remove(dn);
+                    }
+                    to(dn, () =>
+                    {
+                        IMessage e = request.Id == RequestAgentLogout.MessageId ? EventAgentLogout.Create()
+                            : ready ? (IMessage)EventAgentReady.Create() : EventAgentNotReady.Create();
+                        e["ThisDN"] = dn;
+                        e["AgentID"] = agent.Id;
+                        foreach (string name in new[] { "AgentWorkMode", "Reasons", "Extensions" })
+                            if (request.Contains(name) && request[name] != null && request.Id != RequestAgentLogout.MessageId)
+                                e[name] = request[name];
+                        return e;
+                    });
+                    return null;
                 case RequestMakeCall.MessageId:
-                    IMessage dialing = EventDialing.Create();
-                    dialing["ConnID"] = new ConnectionId(Interlocked.Increment(ref calls));
-                    yield return Event(request, dialing);
-                    yield return Event(dialing, EventEstablished.Create());
-                    break;
-                case RequestReleaseCall.MessageId:
-                    yield return Event(request, EventReleased.Create());
-                    break;
-                default:
-                    EventError error = EventError.Create();
-                    error.ErrorCode = 1;
-                    error.ErrorMessage = "Not served by the stand-in";
-                    yield return error;
-                    break;
+                    string other = (string)request["OtherDN"];
+                    call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = SwitchDNs().Any(d => d[1] == other) ? CallType.Internal : CallType.Outbound };
+                    call.Parties.Add(dn);
+                    call.Parties.Add(other);
+                    Merge(call, request["UserData"] as KeyValueCollection);
+                    active[call.Id] = call;
+                    Dial(call, dn, other, to);
+                    return null;
+                case RequestInitiateTransfer.MessageId:
+                case RequestInitiateConference.MessageId:
+                    // A consultation: the call is held, and a consultation call dialled from the same DN.
+                    if (call == null)
+                        return Error("No call " + request["ConnID"]);
+                    Call held = call;
+                    to(dn, () => Party(EventHeld.Create(), held, dn));
+                    other = (string)request["OtherDN"];
+                    call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = CallType.Consult, Previous = held.Id };
+                    call.Parties.Add(dn);
+                    call.Parties.Add(other);
+                    Merge(call, held.UserData);
+                    Merge(call, request["UserData"] as KeyValueCollection);
+                    active[call.Id] = call;
+                    Dial(call, dn, other, to);
+                    return null;
+                case RequestCompleteTransfer.MessageId:
+                case RequestCompleteConference.MessageId:
+                    return Complete(request, dn, to);
             }
+            if (request.Id == RequestDistributeUserEvent.MessageId)
+                return UserEvent((RequestDistributeUserEvent)request, to);
+            if (request.Id == RequestMonitorNextCall.MessageId)
+                return Event(request, EventMonitoringNextCall.Create());
+            if (call == null)
+                // A call this server does not hold (released already): ended for the requester alone.
+                return request.Id == RequestReleaseCall.MessageId ? Event(request, EventReleased.Create()) : Error("Not served by the stand-in");
+            Call c = call;
+            switch (request.Id)
+            {
+                case RequestAnswerCall.MessageId:
+                    foreach (string party in c.Parties)
+                        to(party, () => Party(EventEstablished.Create(), c, party));
+                    return null;
+                case RequestHoldCall.MessageId:
+                    to(dn, () => Party(EventHeld.Create(), c, dn));
+                    return null;
+                case RequestRetrieveCall.MessageId:
+                    to(dn, () => Party(EventRetrieved.Create(), c, dn));
+                    return null;
+                case RequestReleaseCall.MessageId:
+                    // The releasing party leaves; a call left with one party ends for it, with more they see it deleted.
+                    to(dn, () => Party(EventReleased.Create(), c, dn));
+                    c.Parties.Remove(dn);
+                    if (c.Parties.Count > 1)
+                        foreach (string party in c.Parties)
+                            to(party, () => Party(EventPartyDeleted.Create(), c, party, null, dn));
+                    else
+                    {
+                        active.Remove(c.Id);
+                        foreach (string party in c.Parties)
+                            to(party, () => Party(EventReleased.Create(), c, party, dn));
+                    }
+                    return null;
+                case RequestAttachUserData.MessageId:
+                case RequestUpdateUserData.MessageId:
+                case RequestDeletePair.MessageId:
+                case RequestDeleteUserData.MessageId:
+                    if (request.Id == RequestDeleteUserData.MessageId)
+                        c.UserData.Clear();
+                    else if (request.Id == RequestDeletePair.MessageId)
+                        c.UserData.Remove((string)request["Key"]);
+                    else
+                        Merge(c, request["UserData"] as KeyValueCollection);
+                    to(dn, () => Party(EventAttachedDataChanged.Create(), c, dn));
+                    foreach (string party in c.Parties.Where(p => p != dn))
+                        to(party, () => Party(EventAttachedDataChanged.Create(), c, party, null, dn));
+                    return null;
+            }
+            return Error("Not served by the stand-in");
+        }
+
+        /// <summary>The request's user data added to the call's (a key given again takes the new value).</summary>
+        private static void Merge(Call call, KeyValueCollection data)
+        {
+            if (data != null)
+                foreach (string key in data.AllKeys)
+                    call.UserData.Set(key, data[key]);
+        }
+
+        /// <summary>A call dialled from a DN: it rings on the other DN's clients, or a number no client holds answers at once.</summary>
+        private void Dial(Call call, string dn, string other, Action<string, Func<IMessage>> to)
+        {
+            to(dn, () => Party(EventDialing.Create(), call, dn));
+            bool held;
+            lock (clients) held = clients.ContainsKey(other) && clients[other].Count > 0;
+            if (held)
+                to(other, () => Party(EventRinging.Create(), call, other));
+            else
+                to(dn, () => Party(EventEstablished.Create(), call, dn));
+        }
+
+        /// <summary>
+        /// Completes a transfer or conference from the DN: of the two calls, the consultation (the one whose
+        /// PreviousConnID is the other) ends for the DN. In a transfer the DN leaves the first call too and the
+        /// consulted parties take its place; in a conference they join it.
+        /// </summary>
+        private IMessage Complete(IMessage request, string dn, Action<string, Func<IMessage>> to)
+        {
+            string second = request.Contains("TransferConnID") ? request["TransferConnID"] + "" : request["ConferenceConnID"] + "";
+            Call one, two;
+            if (!active.TryGetValue(request["ConnID"] + "", out one) || !active.TryGetValue(second, out two))
+                return Error("No such calls");
+            Call first = two.Previous == one.Id ? one : two, consult = first == one ? two : one;
+            active.Remove(consult.Id);
+            to(dn, () => Party(EventReleased.Create(), consult, dn));
+            List<string> joined = consult.Parties.Where(p => p != dn).ToList();
+            Merge(first, consult.UserData);
+            bool transfer = request.Id == RequestCompleteTransfer.MessageId;
+            List<string> stay = first.Parties.Where(p => p != dn).ToList();
+            if (transfer)
+            {
+                to(dn, () => Party(EventReleased.Create(), first, dn));
+                first.Parties.Remove(dn);
+            }
+            else
+                to(dn, () => Party(EventRetrieved.Create(), first, dn));
+            first.Parties.AddRange(joined);
+            foreach (string party in joined)
+                to(party, () =>
+                {
+                    IMessage e = Party(EventPartyChanged.Create(), first, party, transfer ? stay.FirstOrDefault() : dn, dn);
+                    e["PreviousConnID"] = new ConnectionId(consult.Id);
+                    return e;
+                });
+            foreach (string party in stay)
+                foreach (string added in joined)
+                    to(party, () => Party(transfer ? EventPartyChanged.Create() : (IMessage)EventPartyAdded.Create(), first, party, added, dn));
+            if (!transfer)
+                foreach (string added in joined)
+                    to(dn, () => Party(EventPartyAdded.Create(), first, dn, added));
+            return null;
+        }
+
+        /// <summary>
+        /// A user event: EventUserEvent, with the event's properties, to the clients registered on the DN the
+        /// request names (its CommunicationDN); the requester gets EventACK.
+        /// </summary>
+        private IMessage UserEvent(RequestDistributeUserEvent request, Action<string, Func<IMessage>> to)
+        {
+            CommonProperties properties = request.UserEvent;
+            string target = request.CommunicationDN;
+            to(target, () =>
+            {
+                EventUserEvent e = EventUserEvent.Create();
+                e.ThisDN = properties != null && properties.ThisDN != null ? properties.ThisDN : target;
+                if (properties != null)
+                {
+                    e.OtherDN = properties.OtherDN;
+                    e.ConnID = properties.ConnID;
+                    e.AgentID = properties.AgentID;
+                    e.UserData = properties.UserData;
+                    e.UserEvent = properties.UserEvent;
+                }
+                return e;
+            });
+            IMessage ack = EventACK.Create();
+            ack["ThisDN"] = target;
+            return ack;
         }
 
         /// <summary>
