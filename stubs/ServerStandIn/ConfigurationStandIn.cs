@@ -75,7 +75,7 @@ namespace ServerStandIn
         }
 
         /// <summary>The places of App.config (CfgPlaces, DBID 401 on), each with its DNs (DBID 501 on, in order).</summary>
-        private static int PlaceDbid(string name)
+        internal static int PlaceDbid(string name)
         {
             return 401 + Data("CfgPlaces").TakeWhile(p => p.Key != name).Count();
         }

@@ -1,6 +1,9 @@
+// Stand-in for the statistics server: the statistic values of App.config (Statistics) by object,
+// the agents' current target state as the telephony stand-in knows it, and the places' status.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
@@ -13,15 +16,97 @@ using Torravan.Platform.Reporting.Protocols.StatServer.Requests;
 namespace ServerStandIn
 {
     /// <summary>
-    /// Statistics server (base port + 2): registers the client, and an opened statistic gets
+    /// Statistics server (base port + 2): registers the client, and an opened (or read) statistic gets
     /// EventStatisticOpened and then the value App.config (Statistics) gives it for the object in
-    /// an EventInfo; a statistic it gives none gets an EventError. A place status (RequestGetStatisticEx)
-    /// is the current state of a place of App.config (CfgPlaces) or of an agent: logged out, no agent
-    /// on the place, the agent on no place (this stand-in sees no log-on).
+    /// an EventInfo (its number and text); a statistic it gives none gets an EventError. The current
+    /// target state of a person (by the employee id the configuration stand-in gives it) is the state
+    /// the telephony stand-in knows of its agent login (logged out, ready, not ready, after call work)
+    /// on its DN, sent again to the statistic's subscribers at each change. A place status
+    /// (RequestGetStatisticEx) is the current state of a place of App.config (CfgPlaces) or of an
+    /// agent: logged out, no agent on the place, the agent on no place.
     /// </summary>
     sealed class StatisticsStandIn : StandIn
     {
-        public StatisticsStandIn(int basePort) : base(basePort + 2, new Factory { ProtocolData = 3 }) { }
+        private const string TargetState = "CurrentTargetState";
+
+        /// <summary>The open current target state statistics: client, tag and employee id.</summary>
+        private readonly List<Tuple<DuplexChannel, int, string>> targets = new List<Tuple<DuplexChannel, int, string>>();
+
+        public StatisticsStandIn(int basePort) : base(basePort + 2, new Factory { ProtocolData = 3 })
+        {
+            VoiceStandIn.AgentChanged += login =>
+            {
+                List<Tuple<DuplexChannel, int, string>> open;
+                lock (targets) open = targets.Where(t => Person(t.Item3) != null && Person(t.Item3)[4] == login).ToList();
+                foreach (var target in open)
+                    if (target.Item1.State == ChannelState.Opened)
+                        target.Item1.Send(State(EventCurrentTargetStateTargetUpdated.MessageId, target.Item3, target.Item2));
+            };
+        }
+
+        /// <summary>The person of CfgPersons with the employee id (E-101 on, as the configuration stand-in gives them), or null.</summary>
+        private static string[] Person(string employeeId)
+        {
+            return ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(',')).Where((p, i) => "E-" + (101 + i) == employeeId).FirstOrDefault();
+        }
+
+        private static void Word(List<byte> buffer, int value) { buffer.Add((byte)(value >> 8)); buffer.Add((byte)value); }
+
+        private static void DWord(List<byte> buffer, int value) { Word(buffer, value >> 16); Word(buffer, value); }
+
+        private static void Text(List<byte> buffer, string value)
+        {
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(value ?? "");
+            Word(buffer, bytes.Length);
+            buffer.AddRange(bytes);
+        }
+
+        /// <summary>
+        /// The person's current target state (a snapshot, or an update for the statistic's tag): its agent
+        /// login on the DN the telephony stand-in has it logged in on (else its place's first DN) in the
+        /// state it has there.
+        /// </summary>
+        private static IMessage State(int id, string employeeId, int tag)
+        {
+            string[] person = Person(employeeId);
+            VoiceStandIn.Agent agent = null;
+            string dn;
+            lock (VoiceStandIn.Agents)
+            {
+                dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
+                if (dn != null)
+                    agent = VoiceStandIn.Agents[dn];
+            }
+            dn = dn ?? Data("CfgPlaces").Where(p => p.Key == person[3]).SelectMany(p => p.Value).Select(d => d[1]).FirstOrDefault();
+            var state = new List<byte>();
+            if (id == EventCurrentTargetStateTargetUpdated.MessageId)
+            {
+                Word(state, 1);
+                DWord(state, tag);
+                DWord(state, tag);
+            }
+            else
+                Word(state, 1);
+            DWord(state, 101 + ConfigurationManager.AppSettings["CfgPersons"].Split(';').TakeWhile(p => p.Split(',')[0] != person[0]).Count());
+            DWord(state, ConfigurationStandIn.PlaceDbid(person[3]));
+            Text(state, employeeId);
+            Text(state, person[3]);
+            Text(state, agent == null ? null : agent.Id);
+            Word(state, 0);
+            Word(state, 1);
+            Text(state, dn);
+            Text(state, "Switch");
+            Word(state, 1);
+            Word(state, (int)(agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
+                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall));
+            DWord(state, 0);
+            Word(state, 0);
+            DWord(state, 0);
+            IMessage message = Generic(id, "Tag", typeof(int), "3", "CurrentTargetState", typeof(byte[]), "62");
+            message["Tag"] = tag;
+            message["CurrentTargetState"] = state.ToArray();
+            return message;
+        }
 
         /// <summary>A message of this protocol (the registration ones are internal to the library).</summary>
         private static IMessage Generic(int id, params object[] attributes)
@@ -41,24 +126,45 @@ namespace ServerStandIn
                 registered["StringValue"] = "stand-in";
                 yield return registered;
             }
-            if (request.Id == RequestOpenStatistic.MessageId) // the library reads no metric back: a generic message
+            if (request.Id == RequestOpenStatistic.MessageId || request.Id == RequestGetStatistic.MessageId) // the library reads no metric back: a generic message
             {
                 int tag = (int)request["Tag"];
+                bool open = request.Id == RequestOpenStatistic.MessageId;
                 string objectId = (string)request["ObjectId"], type = (string)request["StatisticType"];
                 string[] value = Data("Statistics").Where(o => o.Key == objectId).SelectMany(o => o.Value).FirstOrDefault(v => v[0] == type);
+                if (type == TargetState && Person(objectId) != null)
+                    value = new string[0];
                 if (value == null)
                 {
                     yield return EventError.Create(tag, 0, 0, 0, "no statistic " + type + " for " + objectId);
                     yield break;
                 }
-                EventStatisticOpened opened = EventStatisticOpened.Create();
-                opened.Tag = tag;
-                yield return opened;
+                if (open)
+                {
+                    EventStatisticOpened opened = EventStatisticOpened.Create();
+                    opened.Tag = tag;
+                    yield return opened;
+                }
+                if (type == TargetState)
+                {
+                    if (open)
+                        lock (targets) targets.Add(Tuple.Create(client, tag, objectId));
+                    yield return State(open ? EventCurrentTargetStateTargetUpdated.MessageId : EventCurrentTargetStateSnapshot.MessageId, objectId, tag);
+                    yield break;
+                }
                 EventInfo info = EventInfo.Create();
                 info.Tag = tag;
                 info.IntValue = int.Parse(value[1]);
-                info.StringValue = objectId;
+                info.StringValue = value[1];
                 yield return info;
+            }
+            if (request.Id == RequestCloseStatistic.MessageId)
+            {
+                int tag = (int)request["StatisticId"];
+                lock (targets) targets.RemoveAll(t => t.Item1 == client && t.Item2 == tag);
+                EventStatisticClosed closed = EventStatisticClosed.Create();
+                closed.Tag = tag;
+                yield return closed;
             }
             if (request.Id == RequestGetStatisticEx.MessageId)
             {
@@ -86,7 +192,7 @@ namespace ServerStandIn
             {
                 if (id == RequestGetStatisticEx.MessageId)
                     return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "ObjectType", typeof(int), "4");
-                if (id == RequestOpenStatistic.MessageId)
+                if (id == RequestOpenStatistic.MessageId || id == RequestGetStatistic.MessageId)
                     return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "StatisticType", typeof(string), "36");
                 return id == 1024 ? Generic(1024, "ClientName", typeof(string), "1", "ClientId", typeof(int), "35") : base.CreateRequest(id);
             }

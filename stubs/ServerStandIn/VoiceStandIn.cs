@@ -55,6 +55,9 @@ namespace ServerStandIn
             public string Previous;
         }
 
+        /// <summary>Raised with an agent's login code when it logs in, changes state or logs out.</summary>
+        internal static event Action<string> AgentChanged = delegate { };
+
         /// <summary>Per DN, the agent logged in on it (read by the statistics stand-in).</summary>
         internal static readonly Dictionary<string, Agent> Agents = new Dictionary<string, Agent>();
 
@@ -191,6 +194,7 @@ namespace ServerStandIn
                         var mode = (AgentWorkMode)Convert.ToInt32(request["AgentWorkMode"] ?? 0);
                         Agents[dn] = new Agent { Id = id, Mode = mode, Status = mode == AgentWorkMode.AutoIn ? 2 : 3 };
                     }
+                    AgentChanged(id);
                     to(dn, () => Event(request, EventAgentLogin.Create()));
                     return null;
                 case RequestAgentReady.MessageId:
@@ -206,6 +210,7 @@ namespace ServerStandIn
                         if (request.Id == RequestAgentLogout.MessageId)
                             Agents.Remove(dn);
                     }
+                    AgentChanged(agent.Id);
                     to(dn, () =>
                     {
                         IMessage e = request.Id == RequestAgentLogout.MessageId ? EventAgentLogout.Create()
