@@ -1,3 +1,5 @@
+// Stand-in for the configuration server: the configuration objects of App.config (persons, roles,
+// places, DNs, agent logins, applications, business attributes, the switch, host and tenant) in CfgLib text.
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
@@ -12,13 +14,16 @@ using Torravan.Platform.Configuration.Protocols.Types;
 namespace ServerStandIn
 {
     /// <summary>
-    /// Configuration server (base port + 1): registers the client and reads the persons of
-    /// App.config (CfgPersons) with their agent info, their tenant, the roles of the registered person (CfgRoles),
-    /// the places and their DNs (CfgPlaces), the agent logins, the switch and its host, and the
-    /// applications asked for by name (connected to the other stand-in servers of CfgApplications; those
-    /// and the server itself by DBID) as CfgLib text, each read
-    /// closed by EventObjectsSent; tells its version in the schema information and (un)registers notifications. The library keeps the server's
-    /// side of its messages to itself, so they are generic messages by wire id.
+    /// Configuration server (base port + 1): registers the client and reads, as CfgLib text, the objects of
+    /// a type that the read's filter picks (each of its keys the object has, equal, a "*" in a text for any
+    /// characters): the persons of App.config (CfgPersons) with their agent info, their tenant, the roles of
+    /// the registered person (CfgRoles), the places (CfgPlaces) and the switch's DNs (theirs and SwitchDNs),
+    /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
+    /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
+    /// server itself, and the business attributes with their values (CfgEnumerators); each read closed by
+    /// EventObjectsSent. It tells its version (CfgServerVersion) in the schema information and (un)registers
+    /// notifications. The library keeps the server's side of its messages to itself, so they are generic
+    /// messages by wire id.
     /// </summary>
     sealed class ConfigurationStandIn : StandIn
     {
@@ -42,9 +47,12 @@ namespace ServerStandIn
             { "ProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOLEX", "41") }
         };
 
-        /// <summary>The schema information: the server's version, in the older CfgLib text (class
+        /// <summary>The schema information: the server's version (CfgServerVersion), in the older CfgLib text (class
         /// open, class close, string quote and item end marks).</summary>
-        private const string SchemaInfo = "cfglib_schema=\u001DCfgServerVersion=\u001DszVersion=\u001F8.1.300.01\u001F\u0018\u001E\u001E";
+        private static string SchemaInfo()
+        {
+            return "cfglib_schema=\u001DCfgServerVersion=\u001DszVersion=\u001F" + ConfigurationManager.AppSettings["CfgServerVersion"] + "\u001F\u0018\u001E\u001E";
+        }
 
         /// <summary>The person each client registered as.</summary>
         private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
@@ -80,10 +88,10 @@ namespace ServerStandIn
             return 401 + Data("CfgPlaces").TakeWhile(p => p.Key != name).Count();
         }
 
-        /// <summary>The DNs of the places: number and type, in order.</summary>
+        /// <summary>The switch's DNs: type and number, in order (the places' first).</summary>
         private static string[][] DNs()
         {
-            return Data("CfgPlaces").SelectMany(p => p.Value).ToArray();
+            return VoiceStandIn.SwitchDNs().ToArray();
         }
 
         /// <summary>A CfgPlace: DBID, tenant, name, its DNs' DBIDs, enabled, an empty section.</summary>
@@ -104,25 +112,122 @@ namespace ServerStandIn
 
         /// <summary>A CfgApplication: DBID, name, type, its server on the host 127.0.0.1 (DBID 5) at its port
         /// (without port, none), its connections to other applications by DBID, the tenant, not primary,
-        /// its port ("default"), enabled, an empty interaction-workspace options section; a T-Server names
+        /// its port ("default"), enabled, its interaction-workspace options section (key=value pairs); a T-Server names
         /// its switch (DBID 601) in its flexible properties' connection info.</summary>
-        private static string Application(int dbid, string name, CfgAppType type, int? port = null, IEnumerable<int> connections = null)
+        private static string Application(int dbid, string name, CfgAppType type, int? port = null, IEnumerable<int> connections = null, IEnumerable<string[]> options = null)
         {
             return "" + Open + Obj + I(dbid) + S(name) + I((int)type)
                 + (port == null ? "" + Open + Close : "" + Open + Obj + I(5) + S("" + port) + I(0) + I(10) + I(1) + Close)
                 + Open + List + string.Concat((connections ?? new int[0]).Select(c => "" + Open + Obj + I(c) + Open + Close + I(0) + I(0) + I(0) + S("default") + Open + Close + Close)) + Close
                 + Open + List + I(1) + Close + I(2)
                 + (port == null ? "" + Open + Close : "" + Open + List + Open + Obj + S("default") + S("" + port) + S("default") + Open + Close + Close + Close)
-                + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv + Close + Close
+                + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv
+                + string.Concat((options ?? new string[0][]).Select(o => "" + Open + o[0] + Str + o[1] + Close)) + Close + Close
                 + Open + Kv + Close
                 + (type == CfgAppType.CFGTServer ? "" + Open + Kv + Open + "CONN_INFO" + Kv + Open + "CFGSwitch" + Kv + Open + "601" + Str + "Switch" + Close + Close + Close + Close : "" + Open + Close) + Close;
         }
 
-        /// <summary>The other stand-in servers as applications (CfgApplications: name:type=port offset; DBID 211 on).</summary>
-        private IEnumerable<KeyValuePair<int, string>> Servers()
+        /// <summary>
+        /// The applications of CfgApplications (name:type=port offset, or name:type for a client; DBID 211 on): the
+        /// servers at the other stand-in servers' ports, the clients connected to those with the options of
+        /// CfgOptions; and this server (DBID 99).
+        /// </summary>
+        private IEnumerable<CfgItem> Applications()
         {
-            return Data("CfgApplications").Select((a, i) => new KeyValuePair<int, string>(211 + i,
-                Application(211 + i, a.Key, (CfgAppType)System.Enum.Parse(typeof(CfgAppType), "CFG" + a.Value[0][0]), basePort + int.Parse(a.Value[0][1]))));
+            var all = Data("CfgApplications").Select((a, i) => new { Dbid = 211 + i, a.Key, Type = (CfgAppType)System.Enum.Parse(typeof(CfgAppType), "CFG" + a.Value[0][0]),
+                Port = a.Value[0].Length > 1 ? basePort + int.Parse(a.Value[0][1]) : (int?)null }).ToArray();
+            int[] servers = all.Where(a => a.Port != null).Select(a => a.Dbid).ToArray();
+            var options = ConfigurationManager.AppSettings["CfgOptions"].Split(',').Select(o => o.Split(new[] { '=' }, 2));
+            return all.Select(a => Item(a.Port != null ? Application(a.Dbid, a.Key, a.Type, a.Port) : Application(a.Dbid, a.Key, a.Type, null, servers, options),
+                    "dbid", a.Dbid, "name", a.Key, "app_type", (int)a.Type))
+                .Concat(new[] { Item(Application(99, "confserv", CfgAppType.CFGConfigServer), "dbid", 99, "name", "confserv", "app_type", (int)CfgAppType.CFGConfigServer) });
+        }
+
+        /// <summary>The DBID of the switch's T-Server: the first T-Server of CfgApplications.</summary>
+        private static int SwitchServer()
+        {
+            return 211 + Data("CfgApplications").TakeWhile(a => a.Value[0][0] != "TServer").Count();
+        }
+
+        /// <summary>One configuration object: its CfgLib text and the fields a read's filter may name.</summary>
+        private sealed class CfgItem
+        {
+            public string Text;
+            public Dictionary<string, object> Fields = new Dictionary<string, object>();
+        }
+
+        private static CfgItem Item(string text, params object[] fields)
+        {
+            var item = new CfgItem { Text = text };
+            for (int i = 0; i < fields.Length; i += 2)
+                item.Fields[(string)fields[i]] = fields[i + 1];
+            return item;
+        }
+
+        /// <summary>Whether the filter picks the object: each of its keys that the object has is equal ("*" in a text: any characters).</summary>
+        private static bool Picks(KeyValueCollection filter, CfgItem item)
+        {
+            return filter == null || filter.AllKeys.Where(k => item.Fields.ContainsKey(k)).All(k =>
+                System.Text.RegularExpressions.Regex.IsMatch("" + item.Fields[k], "^" + string.Join(".*", ("" + filter[k]).Split('*').Select(System.Text.RegularExpressions.Regex.Escape)) + "$"));
+        }
+
+        /// <summary>A CfgEnumerator (DBID 801 on): DBID, tenant, name, display name, no description, an empty section; and
+        /// a CfgEnumeratorValue (DBID 901 on, in order): DBID, its enumerator, tenant, name, display name, no description,
+        /// not default, enabled, an empty section.</summary>
+        private static IEnumerable<CfgItem> Enumerators(bool values)
+        {
+            int value = 901;
+            foreach (var e in Data("CfgEnumerators").Select((e, i) => new { Dbid = 801 + i, e.Key, e.Value }))
+            {
+                if (!values)
+                    yield return Item("" + Open + Obj + I(e.Dbid) + I(1) + S(e.Key) + S(e.Key) + S("") + Section + Close, "dbid", e.Dbid, "name", e.Key, "tenant_dbid", 1);
+                else
+                    foreach (string[] v in e.Value)
+                        yield return Item("" + Open + Obj + I(value) + I(e.Dbid) + I(1) + S(v[0]) + S(v[1]) + S("") + I((int)CfgFlag.CFGFalse) + I(1) + Section + Close,
+                            "dbid", value++, "enumerator_dbid", e.Dbid, "tenant_dbid", 1, "name", v[0], "state", 1);
+            }
+        }
+
+        /// <summary>The objects of the type, with the fields a filter may pick them by.</summary>
+        private IEnumerable<CfgItem> Objects(CfgObjectType type, DuplexChannel client, KeyValueCollection filter)
+        {
+            var persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','));
+            switch (type)
+            {
+                case CfgObjectType.CFGPerson:
+                    return persons.Select((p, i) => Item(Person(101 + i, p), "dbid", 101 + i, "user_name", p[0], "first_name", p[1], "last_name", p[2],
+                        "employee_id", "E-" + (101 + i), "tenant_dbid", 1, "state", 1));
+                case CfgObjectType.CFGApplication:
+                    return Applications();
+                case CfgObjectType.CFGRole:
+                    // The roles that have the registered person among their members ("person=user name").
+                    string member;
+                    lock (users) users.TryGetValue(client, out member);
+                    return Data("CfgRoles").Select((r, i) => new { r.Key, Item = Item(Role(301 + i, r.Key, filter == null ? null : filter.GetAsString("rbac_app_ns"), r.Value.Where(p => p[0] != "person")), "dbid", 301 + i, "name", r.Key), r.Value })
+                        .Where(r => r.Value.Any(p => p[0] == "person" && p[1] == member)).Select(r => r.Item);
+                case CfgObjectType.CFGPlace:
+                    int dn = 501;
+                    return Data("CfgPlaces").Select((p, i) => Item(Place(401 + i, p, (dn += p.Value.Length) - p.Value.Length), "dbid", 401 + i, "name", p.Key, "tenant_dbid", 1, "state", 1)).ToArray();
+                case CfgObjectType.CFGDN:
+                    return DNs().Select((d, i) => Item(DN(501 + i, d), "dbid", 501 + i, "dn_number", d[1], "dn_type", (int)System.Enum.Parse(typeof(CfgDNType), "CFG" + d[0]),
+                        "switch_dbid", 601, "tenant_dbid", 1, "state", 1));
+                case CfgObjectType.CFGAgentLogin:
+                    // The persons' agent logins (DBID 701 on): switch, tenant, login code, enabled.
+                    return persons.Select((p, i) => Item("" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, "dbid", 701 + i, "login_code", p[4], "switch_dbid", 601, "tenant_dbid", 1));
+                case CfgObjectType.CFGSwitch:
+                    // The DNs' SIP switch (DBID 601) and its T-Server.
+                    return new[] { Item("" + Open + Obj + I(601) + I(1) + S("Switch") + I((int)CfgSwitchType.CFGSIPSwitch) + I(SwitchServer()) + I(1) + Section + Close, "dbid", 601, "name", "Switch", "tenant_dbid", 1) };
+                case CfgObjectType.CFGHost:
+                    // The servers' host (DBID 5): 127.0.0.1.
+                    return new[] { Item("" + Open + Obj + I(5) + S("127.0.0.1") + S("127.0.0.1") + I(1) + Section + Close, "dbid", 5, "name", "127.0.0.1") };
+                case CfgObjectType.CFGTenant:
+                    // The persons' tenant: DBID 1, with an empty interaction-workspace section.
+                    return new[] { Item("" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close, "dbid", 1, "name", "Resources") };
+                case CfgObjectType.CFGEnumerator:
+                case CfgObjectType.CFGEnumeratorValue:
+                    return Enumerators(type == CfgObjectType.CFGEnumeratorValue);
+            }
+            return new CfgItem[0];
         }
 
         /// <summary>A CfgRole: DBID, tenant, name, enabled, and the tasks it grants (task=value) as the
@@ -145,7 +250,7 @@ namespace ServerStandIn
                     yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;
                 case 43: // RequestReadSchemaInfo
-                    yield return Event(44, "SchemaInfo", SchemaInfo);
+                    yield return Event(44, "SchemaInfo", SchemaInfo());
                     break;
                 case 78: // RequestRegisterNotification: registered (the stand-in sends no changes)
                     yield return Event(13);
@@ -153,59 +258,10 @@ namespace ServerStandIn
                 case 77: // RequestUnregisterNotification
                     yield return Event(12);
                     break;
-                case 10: // RequestReadObjects: the configured persons the filter's user_name picks
+                case 10: // RequestReadObjects: the objects of the type that the filter picks
                     var filter = (KeyValueCollection)request["Filter"];
-                    string user = filter == null ? null : filter.GetAsString("user_name");
-                    var persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
-                        .Select((p, i) => new { User = p[0], Text = Person(101 + i, p) })
-                        .Where(p => (int)request["ObjectType"] == (int)CfgObjectType.CFGPerson && (user == null || user == p.User)).ToArray();
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGApplication && filter != null)
-                    {
-                        // The application named in the filter (connected to the other stand-in servers), this
-                        // server or another stand-in server by its DBID.
-                        string name = filter.GetAsString("name");
-                        int dbid = filter.ContainsKey("dbid") ? filter.GetAsInt("dbid") : 0;
-                        string application = name != null ? Application(201, name, CfgAppType.CFGInteractionWorkspace, null, Servers().Select(a => a.Key))
-                            : dbid == 99 ? Application(99, "confserv", CfgAppType.CFGConfigServer) : Servers().Where(a => a.Key == dbid).Select(a => a.Value).FirstOrDefault();
-                        if (application != null)
-                            persons = new[] { new { User = name, Text = application } };
-                    }
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGRole && filter != null)
-                    {
-                        // The roles that have the registered person among their members ("person=user name").
-                        string member;
-                        lock (users) users.TryGetValue(client, out member);
-                        persons = Data("CfgRoles").Select((r, i) => new { User = r.Key, Text = Role(301 + i, r.Key, filter.GetAsString("rbac_app_ns"), r.Value.Where(p => p[0] != "person")), Members = r.Value })
-                            .Where(r => r.Members.Any(p => p[0] == "person" && p[1] == member)).Select(r => new { r.User, r.Text }).ToArray();
-                    }
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGPlace)
-                    {
-                        // The places, by DBID or name.
-                        int dn = 501;
-                        persons = Data("CfgPlaces").Select((p, i) => new { User = p.Key, Text = Place(401 + i, p, (dn += p.Value.Length) - p.Value.Length), Dbid = 401 + i })
-                            .Where(p => filter == null || (!filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == p.Dbid) && (!filter.ContainsKey("name") || filter.GetAsString("name") == p.User))
-                            .Select(p => new { p.User, p.Text }).ToArray();
-                    }
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGDN)
-                        // The places' DNs, by DBID or number.
-                        persons = DNs().Select((d, i) => new { User = d[1], Text = DN(501 + i, d), Dbid = 501 + i })
-                            .Where(d => filter == null || (!filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == d.Dbid) && (!filter.ContainsKey("dn_number") || filter.GetAsString("dn_number") == d.User))
-                            .Select(d => new { d.User, d.Text }).ToArray();
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGAgentLogin)
-                        // The persons' agent logins (DBID 701 on): switch, tenant, login code, enabled.
-                        persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(','))
-                            .Select((p, i) => new { User = p[4], Text = "" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, Dbid = 701 + i })
-                            .Where(l => filter == null || !filter.ContainsKey("dbid") || filter.GetAsInt("dbid") == l.Dbid).Select(l => new { l.User, l.Text }).ToArray();
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGSwitch)
-                        // The DNs' SIP switch (DBID 601) and its T-Server (the first of CfgApplications).
-                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(601) + I(1) + S("Switch") + I((int)CfgSwitchType.CFGSIPSwitch) + I(211) + I(1) + Section + Close } };
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGHost)
-                        // The servers' host (DBID 5): 127.0.0.1.
-                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(5) + S("127.0.0.1") + S("127.0.0.1") + I(1) + Section + Close } };
-                    if ((int)request["ObjectType"] == (int)CfgObjectType.CFGTenant)
-                        // The persons' tenant: DBID 1, with an empty interaction-workspace section.
-                        persons = new[] { new { User = (string)null, Text = "" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close } };
-                    yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", persons.Length, "ConfObject", string.Concat(persons.Select(p => p.Text)));
+                    var found = Objects((CfgObjectType)(int)request["ObjectType"], client, filter).Where(o => Picks(filter, o)).Select(o => o.Text).ToArray();
+                    yield return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", found.Length, "ConfObject", string.Concat(found));
                     yield return Event(20, "ObjectType", request["ObjectType"], "ReferenceId", request["ReferenceId"]); // EventObjectsSent: the read is complete
                     break;
             }
