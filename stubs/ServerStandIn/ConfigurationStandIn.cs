@@ -139,8 +139,8 @@ namespace ServerStandIn
             int[] servers = all.Where(a => a.Port != null).Select(a => a.Dbid).ToArray();
             var options = ConfigurationManager.AppSettings["CfgOptions"].Split(',').Select(o => o.Split(new[] { '=' }, 2));
             return all.Select(a => Item(a.Port != null ? Application(a.Dbid, a.Key, a.Type, a.Port) : Application(a.Dbid, a.Key, a.Type, null, servers, options),
-                    "dbid", a.Dbid, "name", a.Key, "app_type", (int)a.Type))
-                .Concat(new[] { Item(Application(99, "confserv", CfgAppType.CFGConfigServer), "dbid", 99, "name", "confserv", "app_type", (int)CfgAppType.CFGConfigServer) });
+                    "dbid", a.Dbid, "name", a.Key, "app_type", (int)a.Type, "backup_server_dbid", 0))
+                .Concat(new[] { Item(Application(99, "confserv", CfgAppType.CFGConfigServer), "dbid", 99, "name", "confserv", "app_type", (int)CfgAppType.CFGConfigServer, "backup_server_dbid", 0) });
         }
 
         /// <summary>The DBID of the switch's T-Server: the first T-Server of CfgApplications.</summary>
@@ -164,10 +164,11 @@ namespace ServerStandIn
             return item;
         }
 
-        /// <summary>Whether the filter picks the object: each of its keys that the object has is equal ("*" in a text: any characters).</summary>
+        /// <summary>Whether the filter picks the object: each of its keys that the object has is equal ("*" in a text: any
+        /// characters; a negative number: any, as the tenant the login reads its person in before it knows it).</summary>
         private static bool Picks(KeyValueCollection filter, CfgItem item)
         {
-            return filter == null || filter.AllKeys.Where(k => item.Fields.ContainsKey(k)).All(k =>
+            return filter == null || filter.AllKeys.Where(k => item.Fields.ContainsKey(k) && !(filter[k] is int && (int)filter[k] < 0)).All(k =>
                 System.Text.RegularExpressions.Regex.IsMatch("" + item.Fields[k], "^" + string.Join(".*", ("" + filter[k]).Split('*').Select(System.Text.RegularExpressions.Regex.Escape)) + "$"));
         }
 

@@ -1,3 +1,5 @@
+// Base of the stand-in servers (stubs/ServerStandIn): one server channel of one protocol on 127.0.0.1 that
+// answers each request with the messages its stand-in computes, and reads their App.config data.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
