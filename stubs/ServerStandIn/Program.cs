@@ -1,9 +1,9 @@
 // A plain stand-in for the servers the Platform SDK talks to (telephony, configuration,
 // statistics, interaction, contacts, outbound, chat, message server), which cannot be had here.
 // It opens one server channel per protocol on 127.0.0.1 with the project's own ServerChannel and
-// protocol classes, and answers what the example program sends with the event a client expects,
-// from the data its App.config holds (persons, statistics, contacts, calling lists). No business
-// logic behind it. Usage: ServerStandIn [basePort] (default: BasePort in App.config);
+// protocol classes, and answers what the example program and the desktop send with the events a
+// server of its kind sends, from the data its App.config holds (persons, places and DNs, statistics,
+// contacts, calling lists) and what its clients have told it. Usage: ServerStandIn [basePort] (default: BasePort in App.config);
 // it runs until it is killed.
 using System;
 using System.Collections.Generic;
