@@ -1,36 +1,386 @@
+// A plain stand-in for the interaction server (base port + 3), which cannot be had here: it
+// registers clients under a proxy client id that each of its events to them carries, keeps each
+// logged-in agent's media and their ready states, and holds the interactions submitted to it. One
+// submitted as inbound to a queue that App.config (Queues) marks inbound is offered (EventInvite)
+// to an agent Ready on its media; the agent's requests on an interaction (accept, reject, stop
+// processing, place in queue or workbin, change properties, transfer, pull) are answered from
+// what it holds, and App.config (Workbins) names the workbin types. A request naming an
+// interaction, queue or agent it doesn't hold gets EventError.
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Commons.Protocols.Internal;
 using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
-using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.AgentManagement;
 
 namespace ServerStandIn
 {
     /// <summary>
-    /// Interaction server (base port + 3): acknowledges the registration and logs the agent in
-    /// on the media of the request.
+    /// Interaction server (base port + 3): registrations, agents and their media, and the
+    /// interactions it holds (see the file's header).
     /// </summary>
     sealed class InteractionStandIn : StandIn
     {
+        /// <summary>An agent logged in through a client: its place, tenant and media (ready or not).</summary>
+        private sealed class Agent
+        {
+            public DuplexChannel Client;
+            public string Id, Place;
+            public int Tenant;
+            public readonly Dictionary<string, bool> Media = new Dictionary<string, bool>();
+        }
+
+        /// <summary>An interaction held: its properties, and the agent it is offered to or handled by.</summary>
+        private sealed class Held
+        {
+            public InteractionProperties Properties;
+            public Agent Agent;
+            public int Ticket;
+            public readonly List<Agent> Rejected = new List<Agent>();
+        }
+
+        private readonly object sync = new object();
+        private readonly Dictionary<DuplexChannel, int> proxies = new Dictionary<DuplexChannel, int>();
+        private readonly Dictionary<DuplexChannel, Agent> agents = new Dictionary<DuplexChannel, Agent>();
+        private readonly Dictionary<string, Held> held = new Dictionary<string, Held>();
+        private readonly Dictionary<string, string[][]> queues = Data("Queues").ToDictionary(q => q.Key, q => q.Value);
+        private int lastProxy, lastTicket, lastInteraction;
+
         public InteractionStandIn(int basePort) : base(basePort + 3, new InteractionServerProtocolFactory()) { }
+
+        private bool Inbound(string queue)
+        {
+            string[][] pairs;
+            return queue != null && queues.TryGetValue(queue, out pairs) && pairs.Any(p => p[0] == "direction" && p[1] == "inbound");
+        }
+
+        /// <summary>The event for the client: it carries the client's proxy id.</summary>
+        private IMessage For(DuplexChannel client, IMessage message)
+        {
+            int proxy;
+            lock (sync) proxies.TryGetValue(client, out proxy);
+            message["ProxyClientId"] = proxy;
+            return message;
+        }
+
+        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent.</summary>
+        private static IMessage Error(int code, string description)
+        {
+            EventError error = EventError.Create();
+            error.ErrorCode = code;
+            error.ErrorDescription = description;
+            return error;
+        }
+
+        private static void Unset(InteractionProperties properties, string name)
+        {
+            ((IDataSupport)properties).Properties.Remove(name);
+        }
+
+        /// <summary>The interaction's properties as a collection (its text, number and collection values).</summary>
+        private static KeyValueCollection Collection(InteractionProperties properties)
+        {
+            var all = new KeyValueCollection();
+            foreach (DictionaryEntry p in ((IDataSupport)properties).Properties)
+                if (p.Value is string || p.Value is int || p.Value is KeyValueCollection) all.Add((string)p.Key, p.Value);
+                else if (p.Value is Enum) all.Add((string)p.Key, p.Value.ToString());
+            return all;
+        }
+
+        private static void Merge(KeyValueCollection into, object changes, bool delete = false)
+        {
+            var pairs = changes as KeyValueCollection;
+            if (pairs != null)
+                foreach (string key in pairs.AllKeys)
+                    if (delete) into.Remove(key); else into[key] = pairs[key];
+        }
+
+        /// <summary>
+        /// Offers the interaction to an agent Ready on its media that has not rejected it (the one
+        /// named when given): EventInvite to that agent's client. False when none is.
+        /// </summary>
+        private bool Offer(Held interaction, Agent to = null)
+        {
+            EventInvite invite;
+            lock (sync)
+            {
+                string media = (string)interaction.Properties["InteractionMediatype"];
+                bool ready;
+                Agent agent = to ?? agents.Values.FirstOrDefault(a => a.Media.TryGetValue(media, out ready) && ready && !interaction.Rejected.Contains(a));
+                if (agent == null) return false;
+                interaction.Agent = agent;
+                interaction.Ticket = ++lastTicket;
+                interaction.Properties["InteractionState"] = InteractionState.Routing;
+                interaction.Properties["InteractionAgentId"] = agent.Id;
+                interaction.Properties["InteractionPlaceId"] = agent.Place;
+                invite = EventInvite.Create();
+                invite.TicketId = interaction.Ticket;
+                invite.Interaction = interaction.Properties;
+                invite.VisibilityMode = VisibilityMode.Conference;
+            }
+            interaction.Agent.Client.Send(For(interaction.Agent.Client, invite));
+            return true;
+        }
+
+        /// <summary>Offers the interactions waiting in inbound queues to whoever is Ready for them.</summary>
+        private void OfferWaiting()
+        {
+            Held[] waiting;
+            lock (sync) waiting = held.Values.Where(h => h.Agent == null && Inbound((string)h.Properties["InteractionQueue"])).ToArray();
+            foreach (Held interaction in waiting) Offer(interaction);
+        }
+
+        private AgentDescription Description(Agent agent)
+        {
+            return AgentDescription.Create(agent.Tenant, agent.Place, agent.Id);
+        }
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
-            var login = request as RequestAgentLogin;
-            if (login != null)
+            Agent agent;
+            lock (sync) agents.TryGetValue(client, out agent);
+            string id = request.Contains("InteractionId") ? request["InteractionId"] as string : null;
+            Held interaction = null;
+            if (id != null) lock (sync) held.TryGetValue(id, out interaction);
+            if (id != null && interaction == null && request.Name != "RequestSubmit")
             {
-                EventAgentLogin loggedIn = EventAgentLogin.Create();
-                loggedIn.MediaList = login.MediaList;
-                loggedIn.AgentDescription = AgentDescription.Create(login.TenantId, login.PlaceId, login.AgentId);
-                loggedIn.Reason = login.Reason;
-                yield return loggedIn;
+                yield return For(client, Error(1, "Interaction " + id + " is not held"));
                 yield break;
             }
-            EventAck ack = EventAck.Create();
-            ack.Extension = new KeyValueCollection { { "ServerVersion", "stand-in" } };
-            yield return ack;
+            if (agent == null && (request.Name.EndsWith("ForMedia") || request.Name.EndsWith("Media") || request.Name == "RequestAgentLogout"))
+            {
+                yield return For(client, Error(3, "No agent is logged in on this client"));
+                yield break;
+            }
+            IMessage reply = null;
+            bool offer = false;
+            string media = request.Contains("MediaTypeName") ? request["MediaTypeName"] as string : null;
+            switch (request.Name)
+            {
+                case "RequestRegisterClient":
+                    EventAck registered = EventAck.Create();
+                    lock (sync) proxies[client] = ++lastProxy;
+                    registered.Extension = new KeyValueCollection { { "ServerVersion", GetType().Assembly.GetName().Version.ToString() } };
+                    reply = registered;
+                    break;
+                case "RequestAgentLogin":
+                    agent = new Agent { Client = client, Id = (string)request["AgentId"], Place = (string)request["PlaceId"], Tenant = request["TenantId"] as int? ?? 0 };
+                    var mediaList = request["MediaList"] as KeyValueCollection ?? new KeyValueCollection();
+                    foreach (string name in mediaList.AllKeys) agent.Media[name] = mediaList.GetAsInt(name) != 0;
+                    lock (sync) agents[client] = agent;
+                    EventAgentLogin loggedIn = EventAgentLogin.Create();
+                    loggedIn.MediaList = mediaList;
+                    loggedIn.AgentDescription = Description(agent);
+                    loggedIn.Reason = (ReasonInfo)request["Reason"];
+                    loggedIn.EventTime = DateTime.Now;
+                    reply = loggedIn;
+                    offer = true;
+                    break;
+                case "RequestAgentLogout":
+                    lock (sync) agents.Remove(client);
+                    reply = EventAgentLogout.Create(DateTime.Now, Description(agent), null);
+                    break;
+                case "RequestAddMedia":
+                    lock (sync) agent.Media[media] = false;
+                    reply = EventMediaAdded.Create();
+                    break;
+                case "RequestRemoveMedia":
+                    lock (sync) agent.Media.Remove(media);
+                    reply = EventMediaRemoved.Create();
+                    break;
+                case "RequestCancelNotReadyForMedia":
+                    lock (sync) agent.Media[media] = offer = true;
+                    reply = EventReadyForMedia.Create();
+                    break;
+                case "RequestNotReadyForMedia":
+                    lock (sync) agent.Media[media] = false;
+                    reply = EventNotReadyForMedia.Create();
+                    break;
+                case "RequestSubmit":
+                    string queue = request["Queue"] as string;
+                    if (queue != null && !queues.ContainsKey(queue))
+                    {
+                        reply = Error(2, "Queue " + queue + " is unknown");
+                        break;
+                    }
+                    InteractionProperties properties = InteractionProperties.Create();
+                    lock (sync) properties["InteractionId"] = id ?? (++lastInteraction).ToString("X4") + DateTime.Now.Ticks.ToString("X");
+                    properties["InteractionMediatype"] = request["MediaType"];
+                    properties["InteractionType"] = request["InteractionType"];
+                    if (request["InteractionSubtype"] != null) properties["InteractionSubtype"] = request["InteractionSubtype"];
+                    if (request["ParentInteractionId"] != null) properties["InteractionParentInteractionId"] = request["ParentInteractionId"];
+                    properties["InteractionTenantId"] = request["TenantId"] as int? ?? (agent != null ? agent.Tenant : 0);
+                    if (queue != null) properties["InteractionQueue"] = queue;
+                    properties["InteractionState"] = InteractionState.Queued;
+                    properties["InteractionSubmittedAt"] = DateTime.Now;
+                    if (agent != null) properties["InteractionSubmittedBy"] = agent.Id;
+                    var userData = new KeyValueCollection();
+                    Merge(userData, request["UserData"]);
+                    // A chat is held in a session of the chat server, beside this one (base port + 6).
+                    var here = (IPEndPoint)LocalEndPoint;
+                    if ("chat".Equals(request["MediaType"]) && !userData.ContainsKey("ChatServerHost"))
+                    {
+                        userData["ChatServerHost"] = here.Address.ToString();
+                        userData["ChatServerPort"] = (here.Port + 3).ToString();
+                    }
+                    properties["InteractionUserData"] = userData;
+                    interaction = new Held { Properties = properties };
+                    lock (sync) held[(string)properties["InteractionId"]] = interaction;
+                    EventAck submitted = EventAck.Create();
+                    submitted.Extension = new KeyValueCollection { { "InteractionId", (string)properties["InteractionId"] } };
+                    reply = submitted;
+                    // The desktop's own drafts (outbound) are held; an inbound one in an inbound queue is offered.
+                    offer = "Inbound".Equals(request["InteractionType"]) && Inbound(queue);
+                    break;
+                case "RequestAccept":
+                    if (interaction.Agent != agent || interaction.Ticket != (int)request["TicketId"])
+                    {
+                        reply = Error(1, "Interaction " + id + " is not offered to this agent under ticket " + request["TicketId"]);
+                        break;
+                    }
+                    interaction.Properties["InteractionState"] = InteractionState.Handling;
+                    interaction.Properties["InteractionAssignedTo"] = agent.Id;
+                    interaction.Properties["InteractionAssignedAt"] = DateTime.Now;
+                    reply = EventAck.Create();
+                    break;
+                case "RequestReject":
+                    lock (sync)
+                    {
+                        interaction.Rejected.Add(interaction.Agent);
+                        interaction.Agent = null;
+                    }
+                    interaction.Properties["InteractionState"] = InteractionState.Queued;
+                    reply = EventAck.Create();
+                    offer = true;
+                    break;
+                case "RequestStopProcessing":
+                    lock (sync) held.Remove(id);
+                    reply = EventAck.Create();
+                    break;
+                case "RequestLeaveInteraction":
+                    lock (sync) interaction.Agent = null;
+                    reply = EventAck.Create();
+                    break;
+                case "RequestPlaceInQueue":
+                    queue = request["Queue"] as string;
+                    if (queue == null || !queues.ContainsKey(queue))
+                    {
+                        reply = Error(2, "Queue " + queue + " is unknown");
+                        break;
+                    }
+                    lock (sync)
+                    {
+                        interaction.Agent = null;
+                        interaction.Rejected.Clear();
+                    }
+                    interaction.Properties["InteractionQueue"] = queue;
+                    interaction.Properties["InteractionState"] = InteractionState.Queued;
+                    Unset(interaction.Properties, "InteractionWorkbinTypeId");
+                    reply = EventAck.Create();
+                    offer = true;
+                    break;
+                case "RequestChangeProperties":
+                    var data = (KeyValueCollection)interaction.Properties["InteractionUserData"];
+                    Merge(data, request["AddedProperties"]);
+                    Merge(data, request["ChangedProperties"]);
+                    Merge(data, request["DeletedProperties"], true);
+                    reply = EventAck.Create();
+                    break;
+                case "RequestTransfer":
+                    Agent target;
+                    lock (sync) target = agents.Values.FirstOrDefault(a => a.Id == request["AgentId"] as string || a.Place == request["PlaceId"] as string);
+                    if (target == null)
+                    {
+                        reply = Error(3, "No agent " + (request["AgentId"] ?? request["PlaceId"]) + " is logged in");
+                        break;
+                    }
+                    reply = EventAck.Create();
+                    yield return For(client, reply);
+                    Offer(interaction, target);
+                    yield break;
+                case "RequestPlaceInWorkbin":
+                    var workbin = (WorkbinInfo)request["Workbin"];
+                    lock (sync) interaction.Agent = null;
+                    interaction.Properties["InteractionWorkbinTypeId"] = workbin.WorkbinTypeId;
+                    Unset(interaction.Properties, "InteractionAgentId");
+                    Unset(interaction.Properties, "InteractionPlaceId");
+                    if (workbin.WorkbinAgentId != null) interaction.Properties["InteractionAgentId"] = workbin.WorkbinAgentId;
+                    if (workbin.WorkbinPlaceId != null) interaction.Properties["InteractionPlaceId"] = workbin.WorkbinPlaceId;
+                    Unset(interaction.Properties, "InteractionQueue");
+                    interaction.Properties["InteractionState"] = InteractionState.Queued;
+                    reply = EventAck.Create();
+                    break;
+                case "RequestGetWorkbinContent":
+                    workbin = (WorkbinInfo)request["Workbin"];
+                    var content = new KeyValueCollection();
+                    lock (sync)
+                        foreach (Held h in held.Values.Where(h => (string)h.Properties["InteractionWorkbinTypeId"] == workbin.WorkbinTypeId
+                            && (workbin.WorkbinAgentId == null || workbin.WorkbinAgentId == (string)h.Properties["InteractionAgentId"])
+                            && (workbin.WorkbinPlaceId == null || workbin.WorkbinPlaceId == (string)h.Properties["InteractionPlaceId"])))
+                            content.Add((string)h.Properties["InteractionId"], Collection(h.Properties));
+                    EventWorkbinContent inBin = EventWorkbinContent.Create();
+                    inBin.Interactions = content;
+                    reply = inBin;
+                    break;
+                case "RequestPull":
+                    var pulled = new KeyValueCollection();
+                    var parameters = request["PullParameters"] as KeyValueCollection ?? new KeyValueCollection();
+                    string wanted = parameters.GetAsString("InteractionId");
+                    lock (sync)
+                        if (wanted != null && held.TryGetValue(wanted, out interaction) && interaction.Agent == null && agent != null)
+                        {
+                            interaction.Agent = agent;
+                            Unset(interaction.Properties, "InteractionWorkbinTypeId");
+                            interaction.Properties["InteractionState"] = InteractionState.Handling;
+                            interaction.Properties["InteractionAgentId"] = agent.Id;
+                            interaction.Properties["InteractionPlaceId"] = agent.Place;
+                            pulled.Add(wanted, Collection(interaction.Properties));
+                        }
+                    if (pulled.Count == 0)
+                    {
+                        reply = Error(1, "Interaction " + wanted + " is not held or is taken");
+                        break;
+                    }
+                    reply = (IMessage)Activator.CreateInstance(typeof(EventPulledInteractions).Assembly.GetType(typeof(EventPulledInteractions).FullName + "Data"), true);
+                    reply["Interactions"] = pulled;
+                    break;
+                case "RequestGetInteractionProperties":
+                    reply = (IMessage)Activator.CreateInstance(typeof(EventInteractionProperties).Assembly.GetType(typeof(EventInteractionProperties).FullName + "Data"), true);
+                    reply["Interaction"] = interaction.Properties;
+                    break;
+                case "RequestWorkbinTypesInfo":
+                    var types = new KeyValueCollection();
+                    foreach (var type in Data("Workbins"))
+                    {
+                        var description = new KeyValueCollection();
+                        foreach (string[] pair in type.Value) description.Add(pair[0], int.Parse(pair[1]));
+                        types.Add(type.Key, description);
+                    }
+                    EventWorkbinTypesInfo info = EventWorkbinTypesInfo.Create();
+                    info.WorkbinTypes = types;
+                    reply = info;
+                    break;
+                default:
+                    reply = EventAck.Create();
+                    break;
+            }
+            if (agent != null && reply.Contains("MediaTypeName") == false && media != null) reply["MediaTypeName"] = media;
+            if (agent != null && (reply is EventMediaAdded || reply is EventMediaRemoved || reply is EventReadyForMedia || reply is EventNotReadyForMedia))
+            {
+                reply["AgentDescription"] = Description(agent);
+                reply["EventTime"] = DateTime.Now;
+                reply["Reason"] = request["Reason"];
+            }
+            // Events without a reference of their own carry the request's in their attribute.
+            if (!(reply is IReferenceable) && request.Contains("ReferenceId")) reply["ReferenceId"] = request["ReferenceId"];
+            yield return For(client, reply);
+            if (offer && interaction != null) Offer(interaction);
+            else if (offer) OfferWaiting();
         }
     }
 }
