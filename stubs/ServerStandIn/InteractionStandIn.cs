@@ -346,12 +346,14 @@ namespace ServerStandIn
                         reply = Error(1, "Interaction " + wanted + " is not held or is taken");
                         break;
                     }
-                    reply = (IMessage)Activator.CreateInstance(typeof(EventPulledInteractions).Assembly.GetType(typeof(EventPulledInteractions).FullName + "Data"), true);
-                    reply["Interactions"] = pulled;
+                    EventPulledInteractions taken = EventPulledInteractions.Create();
+                    taken.Interactions = pulled;
+                    reply = taken;
                     break;
                 case "RequestGetInteractionProperties":
-                    reply = (IMessage)Activator.CreateInstance(typeof(EventInteractionProperties).Assembly.GetType(typeof(EventInteractionProperties).FullName + "Data"), true);
-                    reply["Interaction"] = interaction.Properties;
+                    EventInteractionProperties described = EventInteractionProperties.Create();
+                    described.Interaction = interaction.Properties;
+                    reply = described;
                     break;
                 case "RequestWorkbinTypesInfo":
                     var types = new KeyValueCollection();
@@ -369,12 +371,13 @@ namespace ServerStandIn
                     reply = EventAck.Create();
                     break;
             }
-            if (agent != null && reply.Contains("MediaTypeName") == false && media != null) reply["MediaTypeName"] = media;
-            if (agent != null && (reply is EventMediaAdded || reply is EventMediaRemoved || reply is EventReadyForMedia || reply is EventNotReadyForMedia))
+            // A media's event names the media and the agent (set through the event's own properties).
+            if (agent != null && media != null && reply.GetType().GetProperty("AgentDescription") != null)
             {
-                reply["AgentDescription"] = Description(agent);
-                reply["EventTime"] = DateTime.Now;
-                reply["Reason"] = request["Reason"];
+                reply["MediaTypeName"] = media;
+                reply.GetType().GetProperty("AgentDescription").SetValue(reply, Description(agent));
+                reply.GetType().GetProperty("EventTime").SetValue(reply, DateTime.Now);
+                reply.GetType().GetProperty("Reason").SetValue(reply, request["Reason"]);
             }
             // Events without a reference of their own carry the request's in their attribute.
             if (!(reply is IReferenceable) && request.Contains("ReferenceId")) reply["ReferenceId"] = request["ReferenceId"];
