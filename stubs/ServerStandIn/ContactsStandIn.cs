@@ -1,53 +1,262 @@
+// A plain stand-in for the contact server (base port + 4), which cannot be had here. It reads each
+// call of the external-service protocol that wraps the contact protocol back into the contact
+// request (with the contact library's own factory and marshaling) and answers with the contact
+// event, from the contacts (Contacts) and interactions (Interactions) of App.config and the
+// interactions clients insert or update: a contact search evaluates its criteria (Equal, Like,
+// And, Or, ...) and pages its answer, a contact's history lists its interactions, an interaction's
+// content is read and updated, the index properties name the attributes it holds.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
+using Torravan.Platform.Contacts.Protocols;
+using Torravan.Platform.Contacts.Protocols.ContactServer;
+using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
+using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService.Event;
 using Torravan.Platform.OpenMedia.Protocols.ExternalService.Request;
+using Attribute = Torravan.Platform.Contacts.Protocols.ContactServer.Attribute;
 
 namespace ServerStandIn
 {
     /// <summary>
-    /// Contact server (base port + 4), over the external-service protocol that wraps its calls: a
-    /// contact search finds the contacts of App.config (Contacts) that meet its criteria; other
-    /// methods get a fault.
+    /// Contact server (base port + 4), over the external-service protocol that wraps its calls
+    /// (see the file's header). A call it doesn't serve, or that names a contact, interaction or
+    /// list it doesn't hold, gets a fault.
     /// </summary>
     sealed class ContactsStandIn : StandIn
     {
+        private static readonly Type Marshaling = typeof(UniversalContactServerProtocol).Assembly.GetType("Torravan.Platform.Contacts.Protocols.Internal.UcsCustomMarshalManager");
+        private readonly object marshaling = Activator.CreateInstance(Marshaling, true);
+        private readonly ContactServerFactory factory = new ContactServerFactory();
+        private readonly Dictionary<string, Dictionary<string, string>> contacts = Records("Contacts");
+        private readonly Dictionary<string, Dictionary<string, string>> interactions = Records("Interactions", "Id");
+        private readonly Dictionary<string, string[]> lists = new Dictionary<string, string[]>();
+        private int lastList, lastInteraction;
+
         public ContactsStandIn(int basePort) : base(basePort + 4, new ExternalServiceProtocolFactory()) { }
+
+        /// <summary>The records of the setting by their names (kept as their attribute of that name too, when given).</summary>
+        private static Dictionary<string, Dictionary<string, string>> Records(string setting, string name = null)
+        {
+            return Data(setting).ToDictionary(e => e.Key, e => e.Value.Concat(name == null ? new string[0][] : new[] { new[] { name, e.Key } }).ToDictionary(p => p[0], p => p[1]));
+        }
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
             var call = ((Request3rdServer)request).Request;
             var answer = new KeyValueCollection(call);
             answer.Remove("Parameters");
-            if (call.GetAsString("Method") != "ContactListGet")
+            string method = call.GetAsString("Method");
+            IMessage reply;
+            string fault;
+            lock (marshaling)
             {
-                answer.Add("Parameters", new KeyValueCollection { { "FaultCode", "InvalidMethodName" }, { "FaultString", "Not served by the stand-in" } });
+                var parameters = (KeyValueCollection)Marshaling.GetMethod("UnMarshal").Invoke(marshaling, new object[] { call.GetAsKeyValueCollection("Parameters") ?? new KeyValueCollection() });
+                reply = Serve((factory.Unmarshal("Request" + method, parameters) ?? ContactServerFactory.Create("Request" + method)) as IMessage, out fault);
+                if (reply != null)
+                    answer.Add("Parameters", (KeyValueCollection)Marshaling.GetMethod("Marshal").Invoke(marshaling, new object[] { factory.Marshal(reply) }));
+            }
+            if (reply == null)
+            {
+                answer.Add("Parameters", new KeyValueCollection { { "FaultCode", fault == null ? "InvalidMethodName" : "InvalidParameter" }, { "FaultString", fault ?? method + " is not served" } });
                 yield return Event3rdServerFault.Create(answer);
-                yield break;
             }
-            var criteria = call.GetAsKeyValueCollection("Parameters").GetAsKeyValueCollection("SearchCriteria") ?? new KeyValueCollection();
-            var found = new KeyValueCollection();
-            foreach (var entry in Data("Contacts"))
-            {
-                var attributes = new KeyValueCollection();
-                foreach (string[] pair in entry.Value)
-                    attributes.Add(pair[0], pair[1]);
-                if (criteria.AllKeys.Select((op, i) => Matches(op, (KeyValueCollection)criteria.AllValues[i], attributes)).All(m => m))
-                    found.Add(found.Count.ToString(), new KeyValueCollection { { "Id", entry.Key }, { "Attributes", attributes } });
-            }
-            answer.Add("Parameters", new KeyValueCollection { { "HasNext", "false" }, { "TotalCount", found.Count }, { "ScrollId", "S1" },
-                { "ContactData", found } });
-            yield return Event3rdServerResponse.Create(answer);
+            else
+                yield return Event3rdServerResponse.Create(answer);
         }
 
-        /// <summary>Whether a contact's attributes meet a simple Equal or NotEqual criterion; other criteria meet none.</summary>
-        private static bool Matches(string op, KeyValueCollection criterion, KeyValueCollection attributes)
+        /// <summary>The contact event answering the request; null with the fault's text when it can't be served.</summary>
+        private IMessage Serve(IMessage request, out string fault)
         {
-            bool equal = attributes.GetAsString(criterion.GetAsString("AttrName")) == criterion.GetAsString("AttrValue");
-            return op == "Equal" ? equal : op == "NotEqual" && !equal;
+            fault = null;
+            Dictionary<string, string> record;
+            var search = request as RequestContactListGet;
+            if (search != null)
+            {
+                string[] found = contacts.Where(c => Meets(search.SearchCriteria, c.Value)).Select(c => c.Key).ToArray();
+                int page = search.PageMaxSize == null || search.PageMaxSize.IsNull ? found.Length : Math.Min(found.Length, (int)search.PageMaxSize);
+                string list = "L" + ++lastList;
+                lists[list] = found;
+                var data = new ContactDataList();
+                foreach (string id in found.Take(page))
+                    data.Add(new Contact { Id = id, Index = data.Count, ContactAttributesList = Attributes<ContactAttributeList>(contacts[id], search.AttributeList) });
+                return new EventContactListGet { HasNext = page < found.Length, PageSize = page, ScrollId = list, TotalCount = found.Length, ContactData = data };
+            }
+            var release = request as RequestContactListRelease;
+            if (release != null)
+            {
+                if (lists.Remove(release.ScrollId ?? "")) return new EventContactListRelease();
+                fault = "List " + release.ScrollId + " is not held";
+                return null;
+            }
+            var history = request as RequestGetInteractionsForContact;
+            if (history != null)
+            {
+                if (!contacts.ContainsKey(history.ContactId ?? ""))
+                {
+                    fault = "Contact " + history.ContactId + " is not held";
+                    return null;
+                }
+                var found = new ContactInteractionList();
+                foreach (var i in interactions.Where(i => i.Value.ContainsKey("ContactId") && i.Value["ContactId"] == history.ContactId && Meets(history.SearchCriteria, i.Value)))
+                    found.Add(new ContactInteraction { InteractionId = i.Key, InteractionIndex = found.Count, InteractionAttributes = Attributes<InteractionAttributeList>(i.Value, history.AttributeList) });
+                return new EventGetInteractionsForContact { ContactInteractions = found };
+            }
+            if (request is RequestInteractionListRelease) return new EventInteractionListRelease();
+            if (request is RequestGetIndexProperties)
+            {
+                var indexes = new IndexList();
+                indexes.Add(Index("contact", contacts.Values));
+                indexes.Add(Index("interaction", interactions.Values));
+                return new EventGetIndexProperties { Indexes = indexes };
+            }
+            var read = request as RequestGetInteractionContent;
+            if (read != null)
+            {
+                if (!interactions.TryGetValue(read.InteractionId ?? "", out record))
+                {
+                    fault = "Interaction " + read.InteractionId + " is not held";
+                    return null;
+                }
+                var content = new EventGetInteractionContent { InteractionAttributes = Fill(new InteractionAttributes(), record), InteractionContent = Fill(new InteractionContent(), record) };
+                // The entity (an e-mail's addresses, ...) of the interaction's kind: its own, else that of its media and direction.
+                string media = Get(record, "MediaTypeId"), entity = Get(record, "EntityTypeId")
+                    ?? (media == "email" ? (Get(record, "TypeId") == "Outbound" ? "EmailOut" : "EmailIn") : media == "chat" ? "Chat" : null);
+                if (entity != null)
+                {
+                    content.InteractionAttributes.EntityTypeId = (EntityTypes)Enum.Parse(typeof(EntityTypes), entity);
+                    content.EntityAttributes = Fill((BaseEntityAttributes)ContactServerFactory.Create(entity + "EntityAttributes"), record);
+                }
+                return content;
+            }
+            var update = request as RequestUpdateInteraction;
+            if (update != null)
+            {
+                string id = update.InteractionAttributes == null ? null : update.InteractionAttributes.Id;
+                if (!interactions.TryGetValue(id ?? "", out record))
+                {
+                    fault = "Interaction " + id + " is not held";
+                    return null;
+                }
+                Keep(update.InteractionAttributes, record);
+                Keep(update.EntityAttributes, record);
+                Keep(update.InteractionContent, record);
+                return new EventUpdateInteraction();
+            }
+            var insert = request as RequestInsertInteraction;
+            if (insert != null)
+            {
+                record = new Dictionary<string, string>();
+                Keep(insert.InteractionAttributes, record);
+                Keep(insert.EntityAttributes, record);
+                Keep(insert.InteractionContent, record);
+                string id = Get(record, "Id") ?? "U" + (++lastInteraction).ToString("X4") + DateTime.Now.Ticks.ToString("X");
+                record["Id"] = id;
+                interactions[id] = record;
+                return new EventInsertInteraction { InteractionId = id };
+            }
+            return null;
+        }
+
+        private static string Get(Dictionary<string, string> record, string name)
+        {
+            string value;
+            return record.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>A record's attributes (those named, when the request names some) as the contact protocol's attribute list.</summary>
+        private static T Attributes<T>(Dictionary<string, string> record, StringList names) where T : Torravan.Platform.Commons.Protocols.Internal.Custom.AbstractList<Attribute>, new()
+        {
+            var list = new T();
+            foreach (var pair in record.Where(p => names == null || names.Count == 0 || names.Contains(p.Key)))
+                list.Add(new Attribute { AttributeName = pair.Key, AttributeValue = pair.Value });
+            return list;
+        }
+
+        /// <summary>An index of the attributes the records hold, each searchable and stored.</summary>
+        private static IndexData Index(string name, IEnumerable<Dictionary<string, string>> records)
+        {
+            var fields = new FieldDataList();
+            foreach (string field in records.SelectMany(r => r.Keys).Distinct())
+                fields.Add(new FieldData { FieldName = field, IsSearchable = true, IsStored = true });
+            return new IndexData { IndexName = name, Fields = fields };
+        }
+
+        /// <summary>
+        /// Whether the record meets the criteria, joined in their order: a group (complex criterion)
+        /// joins what comes before it by its prefix (And, Or; Not: and not), its own criteria the
+        /// same way; no criteria: it does.
+        /// </summary>
+        private static bool Meets(SearchCriteriaCollection criteria, Dictionary<string, string> record)
+        {
+            bool? met = null;
+            foreach (BaseSearchCriteria criterion in criteria ?? new SearchCriteriaCollection())
+            {
+                var complex = criterion as ComplexSearchCriteria;
+                bool value = complex != null ? Meets(complex.Criterias, record) : Meets((SimpleSearchCriteria)criterion, record);
+                var prefix = complex == null || complex.Prefix == null || complex.Prefix.IsNull ? Prefixes.And : (Prefixes)complex.Prefix;
+                if (prefix == Prefixes.Not) value = !value;
+                met = met == null ? value : prefix == Prefixes.Or ? met.Value || value : met.Value && value;
+            }
+            return met ?? true;
+        }
+
+        private static bool Meets(SimpleSearchCriteria simple, Dictionary<string, string> record)
+        {
+            string value = Get(record, simple.AttrName ?? "") ?? "", wanted = simple.AttrValue ?? "";
+            int order = string.Compare(value, wanted, StringComparison.OrdinalIgnoreCase);
+            switch ((Operators)simple.Operator)
+            {
+                case Operators.Equal: return order == 0;
+                case Operators.NotEqual: return order != 0;
+                case Operators.Greater: return order > 0;
+                case Operators.GreaterOrEqual: return order >= 0;
+                case Operators.Lesser: return order < 0;
+                case Operators.LesserOrEqual: return order <= 0;
+                default: // Like: * any text, ? any one character
+                    return Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
+            }
+        }
+
+        /// <summary>Sets each property of the object that the record holds a value for (texts, and the nullable values they convert to).</summary>
+        private static T Fill<T>(T target, Dictionary<string, string> record)
+        {
+            foreach (var property in target.GetType().GetProperties().Where(p => p.CanWrite && record.ContainsKey(p.Name)))
+            {
+                string text = record[property.Name];
+                var convert = property.PropertyType.GetMethods().FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == property.PropertyType);
+                if (property.PropertyType == typeof(string))
+                    property.SetValue(target, text);
+                else if (convert != null)
+                {
+                    Type from = convert.GetParameters()[0].ParameterType;
+                    object value = from.IsEnum ? Enum.Parse(from, text) : Convert.ChangeType(text, from, CultureInfo.InvariantCulture);
+                    property.SetValue(target, convert.Invoke(null, new[] { value }));
+                }
+            }
+            return target;
+        }
+
+        /// <summary>Keeps in the record each text or set nullable value the object holds.</summary>
+        private static void Keep(object source, Dictionary<string, string> record)
+        {
+            if (source == null) return;
+            foreach (var property in source.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                object value = property.GetValue(source);
+                var nullable = value as Torravan.Platform.Commons.Collections.INullable;
+                if (nullable != null && !nullable.IsNull)
+                    value = value.GetType().GetProperty("Value").GetValue(value);
+                if (value is DateTime)
+                    record[property.Name] = ((DateTime)value).ToString("o");
+                else if (value is string || value is Enum || value is int || value is bool)
+                    record[property.Name] = Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
         }
     }
 }
