@@ -1,5 +1,8 @@
+// A plain stand-in for the chat server (base port + 6), which cannot be had here: it keeps the
+// chat sessions its users open and join, and carries each party's messages to the others.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Torravan.Platform.Commons.Connection;
@@ -13,13 +16,25 @@ using Torravan.Platform.WebMedia.Protocols.BasicChat.Requests;
 namespace ServerStandIn
 {
     /// <summary>
-    /// Chat server (base port + 6), XML transport with the library's chat dialect: registers the
-    /// user, a join opens the session, and a message comes back in the session's transcript.
+    /// Chat server (base port + 6), XML transport with the library's chat dialect: registers each
+    /// user (nickname, type); a join opens the session of its id (a new one when it names none)
+    /// or enters the one a party opened; each party's message (and joining, leaving) reaches every
+    /// party's transcript: the sender's in the answer to its request, the others' in an event of
+    /// their own; a party's release ends the session for all.
     /// </summary>
     sealed class ChatStandIn : StandIn
     {
+        /// <summary>A session: its parties, its transcript (kind, user id, event id, text) and its start.</summary>
+        private sealed class Session
+        {
+            public readonly List<DuplexChannel> Parties = new List<DuplexChannel>();
+            public readonly List<string[]> Transcript = new List<string[]>();
+            public string StartAt;
+        }
+
         private readonly ConditionalWeakTable<DuplexChannel, XmlMessageTransportImpl> transports = new ConditionalWeakTable<DuplexChannel, XmlMessageTransportImpl>();
-        private int users;
+        private readonly Dictionary<string, Session> sessions = new Dictionary<string, Session>();
+        private int users, opened;
 
         public ChatStandIn(int basePort) : base(basePort + 6, new BasicChatProtocolFactory()) { }
 
@@ -35,38 +50,100 @@ namespace ServerStandIn
 
         private static string Now() { return DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"); }
 
-        protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
+        /// <summary>
+        /// Writes the session's event with the transcript entries through the client's XML
+        /// transport, as a chat server writes it (the library encodes no transcript entries: its
+        /// list codec only decodes); the reference of the client's request, when it answers one.
+        /// </summary>
+        private void Write(DuplexChannel client, string sessionId, Session session, SessionStatus status, int? reference, IEnumerable<string[]> entries)
         {
-            var message = request as RequestMessage;
-            if (request is RequestRegister)
+            XmlMessageTransportImpl t;
+            if (!transports.TryGetValue(client, out t)) return;
+            lock (t)
             {
-                string userId = "u-" + Interlocked.Increment(ref users);
-                GetClientContext(client)["UserId"] = userId;
-                yield return EventRegistered.Create(Now(), userId);
-            }
-            else if (message != null)
-            {
-                // The library encodes no transcript entries (its list codec only decodes), so the
-                // event is written through the XML transport as a chat server writes it.
-                XmlMessageTransportImpl t;
-                transports.TryGetValue(client, out t);
                 object st = t.OnNewMessage(null, EventSessionInfo.MessageId);
-                t.OnAttribute(st, "refId", message.ReferenceId.ToString());
-                t.OnAttribute(st, "sessionStatus", "ALIVE");
+                if (reference != null) t.OnAttribute(st, "refId", reference.ToString());
+                t.OnAttribute(st, "sessionStatus", status == SessionStatus.Over ? "OVER" : "ALIVE");
                 t.OnComplexAttribute(st, "chatTranscript", null);
-                t.OnAttribute(st, "sessionId", message.SessionId);
-                t.OnComplexAttribute(st, "message", null);
-                t.OnAttribute(st, "userId", (string)GetClientContext(client)["UserId"]);
-                t.OnAttribute(st, "timeShift", "0");
-                t.OnComplexAttribute(st, "msgText", null);
-                t.OnAttribute(st, "text", message.MessageText.Text);
-                t.OnComplexEnd(st, "msgText");
-                t.OnComplexEnd(st, "message");
+                t.OnAttribute(st, "sessionId", sessionId);
+                t.OnAttribute(st, "startAt", session.StartAt);
+                foreach (string[] e in entries)
+                {
+                    t.OnComplexAttribute(st, e[0], null);
+                    t.OnAttribute(st, "userId", e[1]);
+                    t.OnAttribute(st, "eventId", e[2]);
+                    t.OnAttribute(st, "timeShift", "0");
+                    if (e[0] == "message")
+                    {
+                        t.OnComplexAttribute(st, "msgText", null);
+                        t.OnAttribute(st, "text", e[3]);
+                        t.OnComplexEnd(st, "msgText");
+                    }
+                    else if (e[0] == "newParty")
+                    {
+                        t.OnComplexAttribute(st, "userInfo", null);
+                        t.OnAttribute(st, "userNick", e[3]);
+                        t.OnAttribute(st, "userType", e[4]);
+                        t.OnComplexEnd(st, "userInfo");
+                    }
+                    t.OnComplexEnd(st, e[0]);
+                }
                 t.OnComplexEnd(st, "chatTranscript");
                 t.OnMessageEnd(st);
             }
-            else
-                yield return EventSessionInfo.Create(request is RequestReleaseParty ? SessionStatus.Over : SessionStatus.Alive, Now(), null);
+        }
+
+        protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
+        {
+            var context = GetClientContext(client);
+            var register = request as RequestRegister;
+            if (register != null)
+            {
+                string userId = (Interlocked.Increment(ref users)).ToString("X4") + DateTime.UtcNow.Ticks.ToString("X");
+                context["UserId"] = userId;
+                context["Nickname"] = register.UserNickname ?? userId;
+                context["UserType"] = register.UserType.ToString().ToUpper();
+                yield return EventRegistered.Create(Now(), userId);
+                yield break;
+            }
+            string user = (string)context["UserId"];
+            var join = request as RequestJoin;
+            string id = (string)request["SessionId"];
+            Session session;
+            var added = new List<string[]>();
+            bool over = request is RequestReleaseParty;
+            lock (sessions)
+            {
+                if (join != null && string.IsNullOrEmpty(id)) id = "S" + Interlocked.Increment(ref opened).ToString("X4") + DateTime.UtcNow.Ticks.ToString("X");
+                if (!sessions.TryGetValue(id ?? "", out session) && join != null)
+                    sessions[id] = session = new Session { StartAt = Now() };
+                if (session != null && join != null && !session.Parties.Contains(client))
+                {
+                    session.Parties.Add(client);
+                    added.Add(new[] { "newParty", user, "", (string)context["Nickname"], (string)context["UserType"] });
+                }
+                var text = request["MessageText"] as MessageText;
+                if (session != null && session.Parties.Contains(client) && text != null && !string.IsNullOrEmpty(text.Text) && !over)
+                    added.Add(new[] { "message", user, "", text.Text });
+                if (session != null && over) added.Add(new[] { "partyLeft", user, "" });
+                if (session != null)
+                    foreach (string[] entry in added)
+                    {
+                        entry[2] = (session.Transcript.Count + 1).ToString();
+                        session.Transcript.Add(entry);
+                    }
+                if (over) sessions.Remove(id);
+            }
+            if (session == null || !session.Parties.Contains(client))
+            {
+                yield return EventError.Create(Now(), "2", Description.Create("Not a party of session " + id));
+                yield break;
+            }
+            SessionStatus status = over ? SessionStatus.Over : SessionStatus.Alive;
+            // The joining party gets the whole transcript; the others and the sender what was added.
+            Write(client, id, session, status, (int)request["ReferenceId"], join != null ? session.Transcript : added);
+            foreach (DuplexChannel party in session.Parties.Where(p => p != client).ToArray())
+                Write(party, id, session, status, null, added);
         }
     }
 }
