@@ -1,3 +1,9 @@
+// A plain stand-in for the outbound (campaign) server, which cannot be had here: it answers the
+// outbound desktop protocol that agents speak in the user data of user events, reached through
+// the telephony stand-in (the agent's DN) or on a port of its own (base port + 5, for the
+// example), from the campaigns of App.config (CallingLists: each campaign's mode, group and
+// records) and the records it has handed out.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torravan.Platform.Commons.Collections;
@@ -10,49 +16,114 @@ using Torravan.Platform.Voice.Protocols.TServer.Requests.Special;
 namespace ServerStandIn
 {
     /// <summary>
-    /// Outbound server (base port + 5), reached as agents reach it: desktop messages in the user
-    /// data of user events on the voice protocol. A preview record request gets the next record of
-    /// the campaign's calling lists in App.config (CallingLists), round again after the last (the
-    /// stand-in keeps no record's result); a campaign with none gets PreviewRecordEmpty.
+    /// Outbound server: a campaign status request is answered with each campaign's state (started
+    /// in its mode, else loaded); a preview record request with the campaign's next record not
+    /// handed out (PreviewRecordEmpty when none is left); a record processed, rejected (back to
+    /// the campaign), rescheduled or cancelled with its acknowledgement, and a record it didn't
+    /// hand out with the protocol's error; the preview dialing mode and logout with theirs.
     /// </summary>
     sealed class OutboundStandIn : StandIn
     {
-        private readonly OutboundDesktopFactory desktop = new OutboundDesktopFactory();
+        private const int RecordNotHandedOut = 109;
+        private static readonly OutboundDesktopFactory Desktop = new OutboundDesktopFactory();
+        private static readonly KeyValuePair<string, string[][]>[] Campaigns = Data("CallingLists").ToArray();
 
-        /// <summary>Per campaign, the handle of the record last handed out (its place in the campaign's records).</summary>
-        private readonly Dictionary<string, int> next = new Dictionary<string, int>();
+        /// <summary>
+        /// Per campaign and record handle (its place in the campaign's records), the client it is
+        /// handed out to, null once done; a record handed to a client gone is free again.
+        /// </summary>
+        private static readonly Dictionary<string, DuplexChannel> Records = new Dictionary<string, DuplexChannel>();
 
         public OutboundStandIn(int basePort) : base(basePort + 5, new VoiceStandIn.Factory()) { }
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
+            return Campaign(request, client) ?? (request is RequestDistributeUserEvent ? new IMessage[0] : new IMessage[] { EventLinkConnected.Create() });
+        }
+
+        private static string Setting(string[][] pairs, string name)
+        {
+            return pairs.Where(p => p[0] == name).Select(p => p[1]).FirstOrDefault();
+        }
+
+        /// <summary>The answer of the outbound server to the user event, null when it carries no outbound desktop request (none when one it doesn't serve).</summary>
+        internal static IEnumerable<IMessage> Campaign(IMessage request, DuplexChannel client)
+        {
             var distribute = request as RequestDistributeUserEvent;
-            if (distribute == null)
+            KeyValueCollection data = distribute == null || distribute.UserEvent == null ? null : distribute.UserEvent.UserData;
+            string type = data == null ? null : data.GetAsString("GSW_AGENT_REQ_TYPE");
+            if (type == null) return null;
+            object asked = Desktop.Unmarshal(data);
+            var answers = new List<object>();
+            int index = Array.FindIndex(Campaigns, c => c.Key == data.GetAsString("GSW_CAMPAIGN_NAME"));
+            string[][] records = index < 0 ? new string[0][] : Campaigns[index].Value.Where(p => p[0] != "mode" && p[0] != "group").ToArray();
+            string key = data.GetAsString("GSW_CAMPAIGN_NAME") + "/" + Convert.ToString(data["GSW_RECORD_HANDLE"]);
+            DuplexChannel holder;
+            lock (Records)
             {
-                yield return EventLinkConnected.Create();
-                yield break;
-            }
-            var preview = desktop.Unmarshal(distribute.UserEvent.UserData) as PreviewRecordRequest;
-            EventUserEvent reply = EventUserEvent.Create();
-            reply.UserData = new KeyValueCollection();
-            string[][] records = preview == null ? null : Data("CallingLists").Where(c => c.Key == preview.CampaignName).SelectMany(c => c.Value).ToArray();
-            if (records != null && records.Length == 0)
-                reply.UserData = desktop.Marshal(new PreviewRecordEmpty { ApplicationId = preview.ApplicationId, CampaignName = preview.CampaignName });
-            else if (records != null)
-            {
-                int handle;
-                lock (next)
+                if (type == "CampaignStatusRequest")
+                    for (int i = 0; i < Campaigns.Length; i++)
+                    {
+                        string mode = Setting(Campaigns[i].Value, "mode"), group = Setting(Campaigns[i].Value, "group");
+                        if (mode != null)
+                            answers.Add(new CampaignStarted { CampaignName = Campaigns[i].Key, ApplicationId = i + 1, CampaignGroupName = group, CampaignMode = (CampaignMode)Enum.Parse(typeof(CampaignMode), mode) });
+                        else
+                            answers.Add(new CampaignLoaded { CampaignName = Campaigns[i].Key, ApplicationId = i + 1, CampaignGroupName = group });
+                    }
+                else if (asked is PreviewRecordRequest)
                 {
-                    next.TryGetValue(preview.CampaignName, out handle);
-                    next[preview.CampaignName] = handle = handle % records.Length + 1;
+                    var preview = (PreviewRecordRequest)asked;
+                    int next = Enumerable.Range(1, records.Length).FirstOrDefault(h => !Records.TryGetValue(preview.CampaignName + "/" + h, out holder)
+                        || holder != null && holder.State != ChannelState.Opened);
+                    if (next == 0)
+                        answers.Add(new PreviewRecordEmpty { ApplicationId = preview.ApplicationId, CampaignName = preview.CampaignName });
+                    else
+                    {
+                        Records[preview.CampaignName + "/" + next] = client;
+                        answers.Add(new PreviewRecord
+                        {
+                            ApplicationId = preview.ApplicationId, CampaignName = preview.CampaignName, CallingList = records[next - 1][0],
+                            RecordHandle = next, ChainId = next, Phone = records[next - 1][1], CallResult = CallResult.Ok, Attempts = 1
+                        });
+                    }
                 }
-                reply.UserData = desktop.Marshal(new PreviewRecord
+                else if (asked is RecordProcessed || asked is RecordReject || asked is RecordReschedule || asked is RequestRecordCancel)
                 {
-                    ApplicationId = preview.ApplicationId, CampaignName = preview.CampaignName, CallingList = records[handle - 1][0],
-                    RecordHandle = handle, Phone = records[handle - 1][1], CallResult = CallResult.Ok, Attempts = 1
-                });
+                    if (!Records.TryGetValue(key, out holder) || holder == null)
+                    {
+                        var other = new KeyValueCollection(data);
+                        answers.Add(new ErrorMessage { ErrorNumber = RecordNotHandedOut, Error = "Record does not exist or has already been processed", OtherFields = other });
+                    }
+                    else
+                    {
+                        // A rejected record goes back to the campaign; the others are done.
+                        if (asked is RecordReject) Records.Remove(key); else Records[key] = null;
+                        answers.Add(Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge() : asked is RecordReject ? new RecordRejectAcknowledge()
+                            : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge() : new RecordCancelAcknowledge()));
+                    }
+                }
+                else if (asked is PreviewDialingModeStart) answers.Add(Acknowledge(asked, new PreviewDialingModeStartAcknowledge()));
+                else if (asked is PreviewDialingModeOver) answers.Add(Acknowledge(asked, new PreviewDialingModeOverAcknowledge()));
+                else if (asked is LogOut) answers.Add(Acknowledge(asked, new LogOutAcknowledge()));
             }
-            yield return reply;
+            return answers.Select(a =>
+            {
+                EventUserEvent reply = EventUserEvent.Create();
+                reply.ThisDN = distribute.CommunicationDN;
+                reply.UserData = Desktop.Marshal(a);
+                return (IMessage)reply;
+            }).ToArray();
+        }
+
+        /// <summary>The acknowledgement with the request's values (campaign, application, calling list, record handle...).</summary>
+        private static object Acknowledge(object request, object acknowledgement)
+        {
+            foreach (var property in acknowledgement.GetType().GetProperties().Where(p => p.CanWrite))
+            {
+                var from = request.GetType().GetProperty(property.Name);
+                if (from != null && from.PropertyType == property.PropertyType) property.SetValue(acknowledgement, from.GetValue(request));
+            }
+            return acknowledgement;
         }
     }
 }

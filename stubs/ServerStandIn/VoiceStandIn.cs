@@ -35,6 +35,13 @@ namespace ServerStandIn
 
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
+            // A user event carrying an outbound desktop request is the outbound server's to answer.
+            IEnumerable<IMessage> campaign = OutboundStandIn.Campaign(request, client);
+            if (campaign != null)
+            {
+                foreach (IMessage reply in campaign) yield return reply;
+                yield break;
+            }
             switch (request.Id)
             {
                 case 0: // registration of the client
