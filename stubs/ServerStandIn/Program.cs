@@ -1,9 +1,11 @@
 // A plain stand-in for the servers the Platform SDK talks to (telephony, configuration,
 // statistics, interaction, contacts, outbound, chat, message server), which cannot be had here.
 // It opens one server channel per protocol on 127.0.0.1 with the project's own ServerChannel and
-// protocol classes, and answers what the example program sends with the event a client expects,
-// from the data its App.config holds (persons, statistics, contacts, calling lists). No business
-// logic behind it. Usage: ServerStandIn [basePort] (default: BasePort in App.config);
+// protocol classes, and answers what the example program and the desktop send with the events a
+// client expects, from the data its App.config holds (persons, statistics, contacts, interactions,
+// queues, calling lists) and what it keeps as a server of its kind does (agents and their media,
+// interactions, chat sessions, records handed out). Usage: ServerStandIn [basePort] (default:
+// BasePort in App.config);
 // it runs until it is killed.
 using System;
 using System.Collections.Generic;
