@@ -68,7 +68,7 @@ namespace ServerStandIn
             return message;
         }
 
-        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent.</summary>
+        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin.</summary>
         private static IMessage Error(int code, string description)
         {
             EventError error = EventError.Create();
@@ -155,6 +155,11 @@ namespace ServerStandIn
             if (agent == null && (request.Name.EndsWith("ForMedia") || request.Name.EndsWith("Media") || request.Name == "RequestAgentLogout"))
             {
                 yield return For(client, Error(3, "No agent is logged in on this client"));
+                yield break;
+            }
+            if (request.Contains("Workbin") && !(request["Workbin"] is WorkbinInfo))
+            {
+                yield return For(client, Error(4, request.Name + " names no workbin"));
                 yield break;
             }
             IMessage reply = null;
