@@ -111,7 +111,7 @@ namespace ServerStandIn
             {
                 string media = (string)interaction.Properties["InteractionMediatype"];
                 bool ready;
-                Agent agent = to ?? agents.Values.FirstOrDefault(a => a.Media.TryGetValue(media, out ready) && ready && !interaction.Rejected.Contains(a));
+                Agent agent = to ?? agents.Values.FirstOrDefault(a => a.Media.TryGetValue(media, out ready) && ready && !interaction.Rejected.Contains(a) && !Gone(a));
                 if (agent == null) return false;
                 interaction.Agent = agent;
                 interaction.Ticket = ++lastTicket;
@@ -127,11 +127,17 @@ namespace ServerStandIn
             return true;
         }
 
-        /// <summary>Offers the interactions waiting in inbound queues to whoever is Ready for them.</summary>
+        /// <summary>Whether the agent's client is gone.</summary>
+        private static bool Gone(Agent agent)
+        {
+            return agent.Client.State != ChannelState.Opened;
+        }
+
+        /// <summary>Offers the interactions waiting in inbound queues (or left by an agent gone) to whoever is Ready for them.</summary>
         private void OfferWaiting()
         {
             Held[] waiting;
-            lock (sync) waiting = held.Values.Where(h => h.Agent == null && Inbound((string)h.Properties["InteractionQueue"])).ToArray();
+            lock (sync) waiting = held.Values.Where(h => (h.Agent == null || Gone(h.Agent)) && Inbound((string)h.Properties["InteractionQueue"])).ToArray();
             foreach (Held interaction in waiting) Offer(interaction);
         }
 
