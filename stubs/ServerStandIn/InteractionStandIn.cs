@@ -158,7 +158,7 @@ namespace ServerStandIn
                 yield return For(client, Error(1, "Interaction " + id + " is not held"));
                 yield break;
             }
-            if (agent == null && (request.Name.EndsWith("ForMedia") || request.Name.EndsWith("Media") || request.Name == "RequestAgentLogout"))
+            if (agent == null && (request.Name.EndsWith("Media") || request.Name == "RequestAgentLogout"))
             {
                 yield return For(client, Error(3, "No agent is logged in on this client"));
                 yield break;
