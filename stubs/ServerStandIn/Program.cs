@@ -3,7 +3,9 @@
 // It opens one server channel per protocol on 127.0.0.1 with the project's own ServerChannel and
 // protocol classes, and answers what the example program and the desktop send with the events a
 // server of its kind sends, from the data its App.config holds (persons, places and DNs, statistics,
-// contacts, calling lists) and what its clients have told it. Usage: ServerStandIn [basePort] (default: BasePort in App.config);
+// contacts, interactions, queues, calling lists) and what it keeps as a server of its kind does (what
+// its clients have told it, agents and their media, interactions, chat sessions, records handed out).
+// Usage: ServerStandIn [basePort] (default: BasePort in App.config);
 // it runs until it is killed.
 using System;
 using System.Collections.Generic;

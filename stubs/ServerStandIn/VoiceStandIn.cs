@@ -130,6 +130,13 @@ namespace ServerStandIn
         /// </summary>
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
+            // A user event carrying an outbound desktop request is the outbound server's to answer.
+            IEnumerable<IMessage> campaign = OutboundStandIn.Campaign(request, client);
+            if (campaign != null)
+            {
+                foreach (IMessage answer in campaign) yield return answer;
+                yield break;
+            }
             string dn = request.Contains("ThisDN") ? request["ThisDN"] as string : null;
             var events = new List<KeyValuePair<string, Func<IMessage>>>();
             IMessage reply;
