@@ -89,7 +89,8 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel
     }
 
     /// <summary>
-    /// The key-value list of the property, or null when the element is absent.
+    /// The key-value list of the property; empty when the element is absent (the protocol writes
+    /// no element for an empty list).
     /// </summary>
     protected KeyValueCollection List([CallerMemberName] string property = null)
     {
@@ -100,7 +101,7 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel
         if (!lists.TryGetValue(name, out list))
         {
           var e = Child(name);
-          lists[name] = list = e == null ? null : ReadList(e);
+          lists[name] = list = e == null ? new KeyValueCollection() : ReadList(e);
         }
         return list;
       }
