@@ -93,7 +93,8 @@ namespace Torravan.Enterprise.Protocols
 
         /// <summary>
         /// The number of the telephony device the request is for: the device given, the owner's
-        /// device of the interaction given, or the agent's first telephony device.
+        /// device of the interaction given, or the agent's first telephony device (a virtual
+        /// device's member DN).
         /// </summary>
         protected string ThisDN()
         {
@@ -105,7 +106,9 @@ namespace Torravan.Enterprise.Protocols
                 var agent = Get("Agent") as IIdentity;
                 device = agent != null ? agent.Devices.Values.FirstOrDefault(d => d is IDN) ?? agent.Devices.Values.FirstOrDefault() : null;
             }
-            return device != null ? device.Name : null;
+            // A virtual device (a switch policy's group) goes out on its member DN.
+            var member = device != null ? device.Group.Values.OfType<IDN>().FirstOrDefault() : null;
+            return member != null ? member.Name : device != null ? device.Name : null;
         }
     }
 }

@@ -78,10 +78,11 @@ namespace Torravan.Enterprise.Core.Device
 
     /// <summary>
     /// Runs the strategies on the event; true when none of them ended the chain. A strategy
-    /// ends it when it answers false while set to exit on error (as it was before the event).
+    /// ends it when it answers false while set to exit on error (as it was before the event),
+    /// unless the chain is to run through (every strategy then takes the event).
     /// Filter strategies serve subscriptions and are not run here.
     /// </summary>
-    protected bool RunStrategies(IEnvelope<IRequest> envelope, out ReasonTypes reasons)
+    protected bool RunStrategies(IEnvelope<IRequest> envelope, out ReasonTypes reasons, bool throughout = false)
     {
       reasons = ReasonTypes.None;
       foreach (var s in Strategy.ToArray())
@@ -90,7 +91,7 @@ namespace Torravan.Enterprise.Core.Device
         bool exitOnError = s.ExitOnError;
         bool goOn = s.Evaluate(envelope, this);
         reasons |= s.Reasons;
-        if (!goOn && exitOnError) return false;
+        if (!goOn && exitOnError && !throughout) return false;
       }
       return true;
     }
@@ -157,10 +158,13 @@ namespace Torravan.Enterprise.Core
     protected override void Process(IEnvelope<IRequest> envelope)
     {
       ReasonTypes reasons;
-      // A strategy that ends the chain stops the strategies after it, not the event: the DN's
-      // registration ends it (the sync strategy), and the agent still reads it from the DN.
-      RunStrategies(envelope, out reasons);
       var context = envelope.Header != null ? envelope.Header.CurrentContext : null;
+      // The DN's own registration runs through the chain: the sync strategy (one for all DNs)
+      // ends the chain on it for good once a DN registered, and the status strategy after it must
+      // still take it. Any other event a strategy ends (another DN's, by the filter) is not published.
+      var msg = context != null ? context.msg : null;
+      bool registered = msg != null && msg.Name == "EventRegistered" && Name.Equals(msg["ThisDN"] as string);
+      if (!RunStrategies(envelope, out reasons, registered)) return;
       var header = new Envelope.Header(new PayLoadContext(context != null ? context.msg : null, context != null ? context.RawRequest : null,
         ContextStateType.Updated, reasons), Name, FQName, envelope.Header != null ? envelope.Header.CorrelatorData : null);
       Publish(new Envelope.Envelope<IDN>(envelope.Body, this, header));

@@ -210,12 +210,13 @@ namespace Torravan.Enterprise.Interaction
       { "EventEstablished", InteractionStateType.Connected }, { "EventRetrieved", InteractionStateType.Connected },
       { "EventHeld", InteractionStateType.Held }, { "EventReleased", InteractionStateType.Ended },
       { "EventAbandoned", InteractionStateType.Abandonned }, { "EventQueued", InteractionStateType.Queued },
-      { "EventDiverted", InteractionStateType.Redirected }, { "EventDestinationBusy", InteractionStateType.Busy }
+      { "EventDiverted", InteractionStateType.Redirected }, { "EventDestinationBusy", InteractionStateType.Busy },
+      { "EventPartyAdded", InteractionStateType.Connected }
     };
 
     /// <summary>
-    /// Takes a call event: the connection id names the interaction, the event gives its state
-    /// and the other party becomes its target.
+    /// Takes a call event: the connection id names the interaction, the event gives its state,
+    /// the other party becomes its target and the attached data is kept.
     /// </summary>
     public virtual void Handle(IEnvelope<IRequest> obj)
     {
@@ -244,6 +245,10 @@ namespace Torravan.Enterprise.Interaction
         AddParty(Target);
       }
       if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
+      // The call's attached data, as the case data and the outbound chain read it.
+      var userData = msg.Contains("UserData") ? msg["UserData"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
+      if (userData != null)
+        foreach (string key in userData.AllKeys) Data["UserData"].SetElement(key, userData[key]);
     }
 
     public void GetObjectData(SerializationInfo info, StreamingContext context)

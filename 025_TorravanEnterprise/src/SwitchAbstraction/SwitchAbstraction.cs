@@ -10,11 +10,15 @@ using Torravan.Platform.SwitchPolicy;
 namespace Torravan.Enterprise.SwitchAbstraction
 {
   /// <summary>
-  /// The actions a switch may or may not allow on a device or a call.
+  /// The actions a switch may or may not allow on a device or a call. The actions the
+  /// possible-actions service maps to a request run from 0 to 31 (its flags are indexed by them);
+  /// near names share their value.
   /// </summary>
   public enum ProtocolAction
   {
-    AgentGroupQuery, AgentLogin, Alternate, AnswerCall, AttachUserData, CallErrorOperation, CallbackQuery, CancelCallback, CancelCallbackByCall, CancelForward, CompleteConference, CompleteTransfer, Consult, DeleteFromConference, DeleteFromQueue, DeleteUserData, DirectCallbackQuery, DndOff, DndOn, EstablishCompanyCallback, ForwardCancel, ForwardSet, GetDeviceQuery, Hold, HoldCall, InitConference, InitTransfer, InitiateCompanyCallback, InitiateDepartmentCallback, InitiateEntityCallback, InitiateTransfer, ListenDisconnect, ListenReconnect, Login, Logout, MakeCall, MuteOff, MuteOn, MuteTransfer, NotReady, Ready, ReadyWorkMode, Reconnect, ReconnectCall, ReconnectConsultation, RedirectCall, RedirectNotReady, ReleaseCall, ReleaseInConsultation, ReleaseInConsultationTransfer, ReleaseInTransfer, Retrieve, RetrieveCall, Routing, RoutingStrategyQuery, RoutingTargetQuery, SendDTMF, SetDNDOff, SetDNDOn, SetForward, SingleStepConference, SingleStepTransfer, UpdateUserData
+    Alternate, AnswerCall, AttachUserData, CancelForward, CompleteConference, CompleteTransfer, DeleteFromConference, DeleteUserData, Hold, InitConference, InitTransfer, ListenDisconnect, ListenReconnect, Login, Logout, MakeCall, MuteOff, MuteOn, MuteTransfer, NotReady, Ready, Reconnect, RedirectCall, ReleaseCall, Retrieve, SendDTMF, SetDNDOff, SetDNDOn, SetForward, SingleStepConference, SingleStepTransfer, UpdateUserData,
+    HoldCall = Hold, RetrieveCall = Retrieve, ReconnectCall = Reconnect, DndOff = SetDNDOff, DndOn = SetDNDOn, ForwardCancel = CancelForward, ForwardSet = SetForward,
+    AgentGroupQuery = 32, AgentLogin, CallErrorOperation, CallbackQuery, CancelCallback, CancelCallbackByCall, Consult, DeleteFromQueue, DirectCallbackQuery, EstablishCompanyCallback, GetDeviceQuery, InitiateCompanyCallback, InitiateDepartmentCallback, InitiateEntityCallback, InitiateTransfer, ReadyWorkMode, ReconnectConsultation, RedirectNotReady, ReleaseInConsultation, ReleaseInConsultationTransfer, ReleaseInTransfer, Routing, RoutingStrategyQuery, RoutingTargetQuery
   }
 
   /// <summary>
@@ -124,8 +128,8 @@ namespace Torravan.Enterprise.SwitchAbstraction
     }
 
     public bool IsFunctionAvailable(object context, IMessage request) { return true; }
-    public object GetFunctionHandlingContext(IInteraction interaction, IInteraction relatedInteraction) { return null; }
-    public object GetFunctionHandlingContext(IDevice device) { return null; }
+    public object GetFunctionHandlingContext(IInteraction interaction, IInteraction relatedInteraction) { return interaction; }
+    public object GetFunctionHandlingContext(IDevice device) { return device; }
 
     public IDevice FindVirtualDevice(IController[] controllers, IDevice[] devices, DeviceModeType mode, IMessage request)
     {

@@ -302,7 +302,7 @@ namespace Torravan.Platform.Commons.Collections.Internal
         /// Returns the value associated with the specified key from this <c>KeyValueCollection</c> instance.
         /// </summary>
         /// <param name="key">The key of the value to return.</param>
-        /// <returns>The value associated with specified key or null if none is found.</returns>
+        /// <returns>The value associated with specified key or null if none is found (or it is not a string).</returns>
         public string GetAsString(string key)
         {
             object obj = map[key];
@@ -312,7 +312,7 @@ namespace Torravan.Platform.Commons.Collections.Internal
                 return ((UtfValue)obj).Value;
             } else
             {
-                return (string)obj;
+                return obj as string;
             }
         }
 

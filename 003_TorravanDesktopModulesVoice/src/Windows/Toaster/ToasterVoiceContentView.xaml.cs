@@ -376,7 +376,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
                 }
 
                 // PreviewSingleStep
-                if (InteractionStateType.Ringing.Equals(Model.Interaction.State))
+                if (InteractionStateType.IsRinging.Equals(Model.Interaction.State))
                 {
                     ButtonAcceptPreviewInteractionVoice.Visibility = Visibility.Visible;
                     ButtonAcceptPreviewInteractionVoice.IsDefault = true;
@@ -398,7 +398,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
                     InitializeAutoAnswer("im", VoiceOptions.Default.IMAutoAnswer);
 
                     // PreviewSingleStep
-                    if (InteractionStateType.Ringing.Equals(Model.Interaction.State))
+                    if (InteractionStateType.IsRinging.Equals(Model.Interaction.State))
                     {
                         ButtonAcceptPreviewInteractionVoice.Visibility = Visibility.Visible;
                         ButtonAcceptPreviewInteractionVoice.IsDefault = true;
@@ -463,7 +463,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
 				// A ringing interaction is a preview, so it takes the preview accept command.
 				// Otherwise the "ToasterInteractionAccept" chain runs asynchronously, tied to the
 				// voice accept button.
-				if (Model.Interaction.State == InteractionStateType.Ringing)
+				if (Model.Interaction.State == InteractionStateType.IsRinging)
 				{
 					Model.AcceptPreviewInteractionCommand.Execute(Model.Interaction);
 				}
@@ -482,7 +482,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
 				{
                     ResetAutoAnswerTimer();
 
-                    if (Model.Interaction.State == InteractionStateType.Ringing)
+                    if (Model.Interaction.State == InteractionStateType.IsRinging)
                     {
                         Model.AcceptPreviewInteractionCommand.Execute(Model.Interaction);
                     }
@@ -499,7 +499,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Toaster
             var iiv = Model.Interaction as Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice;
             if (iiv != null)
             {
-                if (Model.Interaction.State == InteractionStateType.Ringing)
+                if (Model.Interaction.State == InteractionStateType.IsRinging)
                 {
                     Model.DeclinePreviewInteractionCommand.Execute(Model.Interaction);
                 }

@@ -106,6 +106,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// </summary>
 		[EnumMember()]
 		Preview = 12,
+		// The name the voice toaster gives a preview interaction (its preview accept and decline).
+		IsRinging = Preview,
 
 		/// <summary>
 		/// The Interaction could not be completed, because calling party is busy.

@@ -25,6 +25,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         private readonly ILogger log;
         private readonly object syncRoot = new object();
         private readonly List<IInteractionsBundle> bundles = new List<IInteractionsBundle>();
+        private readonly List<Agents.IMedia> medias = new List<Agents.IMedia>();
         private IEnterpriseServiceProvider entrepriseService;
 
         public InteractionManager(IUnityContainer container, ILogger log)
@@ -80,16 +81,41 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             return main >= 0 && list.IndexOf(interaction) == main + 1;
         }
 
+        /// <summary>
+        /// Hands the media's events to the manager through its extensions, once per type and
+        /// channel: the services deliver a channel's events to each handler registered on it, so a
+        /// second media of the same channel (the open medias share the interaction server's) only
+        /// joins the first one's registration.
+        /// </summary>
         public void Register(Agents.IMedia media)
         {
+            lock (syncRoot)
+            {
+                if (medias.Contains(media))
+                    return;
+                medias.Add(media);
+                if (medias.Count(m => SameChannel(m, media)) > 1)
+                    return;
+            }
             foreach (IInteractionManagerMediaExtension extension in MediaExtensions(media))
                 extension.Register(media, entrepriseService, OnEnterpriseInteractionEvent);
         }
 
+        /// <summary>The registration of the media's channel goes with the last media of it.</summary>
         public void Unregister(Agents.IMedia media)
         {
+            lock (syncRoot)
+            {
+                if (!medias.Remove(media) || medias.Any(m => SameChannel(m, media)))
+                    return;
+            }
             foreach (IInteractionManagerMediaExtension extension in MediaExtensions(media))
                 extension.Unregister(media, entrepriseService, OnEnterpriseInteractionEvent);
+        }
+
+        private static bool SameChannel(Agents.IMedia one, Agents.IMedia other)
+        {
+            return one.Type == other.Type && one.Channel == other.Channel;
         }
 
         /// <summary>
@@ -238,6 +264,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             if (!interaction.EntrepriseInteractions.Any(e => e.Id == envelope.Body.Id))
                 interaction.EntrepriseInteractions.Add(envelope.Body);
             interaction.EntrepriseInteractionCurrent = envelope.Body;
+            if (envelope.Header != null && envelope.Header.CurrentContext != null)
+                interaction.EntrepriseLastInteractionEvent = envelope.Header.CurrentContext.msg;
             if (created)
                 Add(interaction, envelope.Body.Id);
             interaction.Update(envelope);
@@ -262,6 +290,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         {
             if (string.IsNullOrEmpty(interaction.InteractionId))
                 interaction.InteractionId = interactionId;
+            // The interaction finds its parent (a consultation's held call) as it initializes.
+            interaction.Initialize();
             if (string.IsNullOrEmpty(interaction.CaseId) && interaction.ParentInteraction != null)
                 interaction.CaseId = interaction.ParentInteraction.CaseId;
 
@@ -300,7 +330,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     bundles.Add(bundle);
                 Interactions.Add(interaction);
             }
-            interaction.Initialize();
             if (newCase)
             {
                 theCase.Initialize();
