@@ -39,9 +39,13 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
       Fixtures.Register<ICase>(container, "Model.Interactions.Case");
       Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
-      // The agent's place holds the voice media, as the core's place loading fills it.
-      var place = Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { (IMedia)media } } });
-      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "Place", place } }));
+      // The agent as the core module registers it; its place offers the voice media, as the core's place loading fills it.
+      container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
+      Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
+      container.RegisterInstance(Holder.Of<IStateDurationHelper>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Sounds.IJukebox>(new Dictionary<string, object>()));
+      ((IMedia)media).IsSelected = true;
+      var place = Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfPossibleMedia", new ObservableCollection<IMedia> { (IMedia)media } }, { "ListOfMedia", new ObservableCollection<IMedia>() } });
       container.RegisterInstance<Torravan.Desktop.Infrastructure.DependencyInjection.IObjectContainer>(new Torravan.Desktop.Infrastructure.DependencyInjection.ObjectContainer(container));
       // What an interaction resolves, as the core module registers it.
       container.RegisterType(typeof(IConfigDictionary), Type.GetType("Torravan.Desktop.Modules.Core.Configuration.ConfigAttachedData, Torravan.Desktop.Modules.Core", true), "ConfigAttachedData");
@@ -63,8 +67,17 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       ((Torravan.Enterprise.Services.IInteractionDomain)middle.Voice).DeleteInteractions();
       var manager = container.Resolve<IInteractionManager>();
       manager.Initialize(middle.Provider);
-      manager.Register((IMedia)media);
+      // The login hands the agent the place's selected medias.
+      var agent = container.Resolve<IAgent>();
+      agent.Place = place;
+      agent.Login();
       return manager;
+    }
+
+    /// <summary>The log out releases the agent's medias.</summary>
+    void Logout()
+    {
+      container.Resolve<IAgent>().Release();
     }
 
     static Torravan.Platform.Voice.Protocols.TServer.Events.EventRinging Ringing(int connId, string from)
@@ -122,7 +135,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       }
       finally
       {
-        manager.Unregister(media);
+        Logout();
       }
     }
 
@@ -147,7 +160,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       }
       finally
       {
-        manager.Unregister(media);
+        Logout();
       }
     }
   }

@@ -91,7 +91,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         {
             lock (syncRoot)
             {
-                if (medias.Contains(media))
+                // By reference: a media's Equals compares its login information.
+                if (medias.Any(m => ReferenceEquals(m, media)))
                     return;
                 medias.Add(media);
                 if (medias.Count(m => SameChannel(m, media)) > 1)
@@ -106,7 +107,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         {
             lock (syncRoot)
             {
-                if (!medias.Remove(media) || medias.Any(m => SameChannel(m, media)))
+                if (medias.RemoveAll(m => ReferenceEquals(m, media)) == 0 || medias.Any(m => SameChannel(m, media)))
                     return;
             }
             foreach (IInteractionManagerMediaExtension extension in MediaExtensions(media))
