@@ -71,6 +71,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
             Fixtures.Register<IPlace>(container, "Model.Agents.Place");
             Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
             Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
+            Fixtures.Register<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
             return container;
         }
 

@@ -103,12 +103,20 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       try
       {
         var made = middle.Voice.MakeCall(middle.Agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
-        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(interaction(made.Id));
+        var madeInteraction = interaction(made.Id);
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(madeInteraction);
+        // A consultation from the call is filed in the call's case.
+        var consult = middle.Voice.InitiateTransfer(made, "1003", null, null, null, null).Body;
+        Assert.Equal(madeInteraction.CaseId, interaction(consult.Id).CaseId);
 
-        middle.Server.Send(Ringing(0x2001, "1005"));
+        // A call rung in with attached data (an integer among it) keeps its data.
+        var ringing = Ringing(0x2001, "1005");
+        ringing.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "CustomerName", "Ann Lee" }, { "GSW_CHAIN_ID", 7 } };
+        middle.Server.Send(ringing);
         var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
+        Assert.Equal("Ann Lee", incoming.EntrepriseInteractionCurrent["CustomerName"]);
         // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
         // interaction's own update, which needs WPF's dispatcher).
         foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
