@@ -148,6 +148,61 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ADNOfAPlaceWithTwoDNsPublishesItsOwnEventsOnly()
+    {
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      var dn = middle.Agent.Devices.Values.First(d => d.Name == "1001");
+      var other = devices.CreateDevice("1002", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      middle.Channels.BindDevice(other, middle.Channel);
+      var seen = new System.Collections.Concurrent.BlockingCollection<string>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>> handler = e => seen.Add(e.Header.CurrentContext.msg.Name + " " + e.Header.CurrentContext.msg["ThisDN"]);
+      devices.RegisterEvents(dn, handler);
+      try
+      {
+        foreach (var number in new[] { "1002", "1001" })
+        {
+          var dnd = Torravan.Platform.Voice.Protocols.TServer.Events.EventDNDOn.Create();
+          dnd.ThisDN = number;
+          middle.Server.Send(dnd);
+        }
+        string first;
+        Assert.True(seen.TryTake(out first, MiddleLayer.Timeout));
+        Assert.Equal("EventDNDOn 1001", first);
+      }
+      finally
+      {
+        devices.UnRegisterEvents(dn, handler);
+        middle.Channels.UnbindDevice(other, middle.Channel);
+      }
+    }
+
+    [Fact]
+    public void ARequestOfTheSwitchPolicysVirtualDeviceGoesOutOnItsMemberDN()
+    {
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      var dn = devices.CreateDevice("1011", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      middle.Channels.BindDevice(dn, middle.Channel);
+      // As the voice media's extension makes the device of a DN on a switch with a policy.
+      var config = new Torravan.Enterprise.SwitchAbstraction.SwitchConfig(new[] { Torravan.Enterprise.Model.Device.DeviceType.Extension });
+      var virtualDevice = devices.CreateDevice("SIPSwitch", "Resources", "SIPSwitch::8.0.4", config, new[] { dn })[0];
+      var agent = (Torravan.Enterprise.Agent.IAgent)middle.Identities.CreateIdentity("agent11");
+      middle.Identities.SetDevice(agent, virtualDevice);
+      try
+      {
+        Torravan.Platform.Commons.Protocols.IMessage request;
+        // Requests of earlier tests are dropped.
+        while (middle.Server.Requests.TryTake(out request)) { }
+        middle.Voice.MakeCall(agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null);
+        while (middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout) && request.Name != "RequestMakeCall") { }
+        Assert.Equal("1011", request["ThisDN"]);
+      }
+      finally
+      {
+        middle.Channels.UnbindDevice(dn, middle.Channel);
+      }
+    }
+
+    [Fact]
     public void TheIMWindowStartedBeforeItsSessionGetsTheSession()
     {
       var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
