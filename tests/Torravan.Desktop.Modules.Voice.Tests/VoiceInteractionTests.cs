@@ -192,9 +192,11 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Torravan.Platform.Commons.Protocols.IMessage request;
         // Requests of earlier tests are dropped.
         while (middle.Server.Requests.TryTake(out request)) { }
-        middle.Voice.MakeCall(agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null);
+        var call = middle.Voice.MakeCall(agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
         while (middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout) && request.Name != "RequestMakeCall") { }
         Assert.Equal("1011", request["ThisDN"]);
+        // The switch's policy allows releasing the dialling call (the toolbar's flags, indexed by action).
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call.ActionsTransitions != null && call.ActionsTransitions[(int)Torravan.Enterprise.SwitchAbstraction.ProtocolAction.ReleaseCall], MiddleLayer.Timeout));
       }
       finally
       {
