@@ -109,14 +109,14 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         var consult = middle.Voice.InitiateTransfer(made, "1003", null, null, null, null).Body;
         Assert.Equal(madeInteraction.CaseId, interaction(consult.Id).CaseId);
 
-        // A call rung in with attached data (an integer among it) keeps its data.
+        // A call rung in with attached data (an integer among it) shows its data, as the case data reads it.
         var ringing = Ringing(0x2001, "1005");
         ringing.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "CustomerName", "Ann Lee" }, { "GSW_CHAIN_ID", 7 } };
         middle.Server.Send(ringing);
         var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
-        Assert.Equal("Ann Lee", incoming.EntrepriseInteractionCurrent["CustomerName"]);
+        Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
         // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
         // interaction's own update, which needs WPF's dispatcher).
         foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
