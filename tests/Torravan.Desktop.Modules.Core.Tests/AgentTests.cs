@@ -22,7 +22,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
     {
         public readonly List<string> Requests = new List<string>();
 
-        public ServerMedia(IUnityContainer container, IAgent agent) : base(container, agent) { Name = "voice"; }
+        public ServerMedia(IUnityContainer container, IAgent agent) : base(container, agent) { Name = "voice"; log = container.Resolve<Torravan.Platform.Commons.Logging.ILogger>(); }
 
         public void ServerReports(Status state, string actionCode = "")
         {
@@ -107,6 +107,32 @@ namespace Torravan.Desktop.Modules.Core.Tests
             Assert.Equal("Break", agent.MyState.ActionCode);
             Assert.Equal(new[] { "LogOn", "Ready", "NotReady Break" }, voice.Requests);
             Assert.Same(voice, agent.FirstMediaVoice);
+        }
+
+        [Fact]
+        public void TheLoginRegistersEachChannelOfTheAgentsMediasWithTheInteractionManagerOnceAndTheReleaseUnregistersIt()
+        {
+            var container = CreateContainer();
+            var extension = new Mock<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManagerMediaExtension>();
+            extension.Setup(e => e.Type).Returns("MediaVoice");
+            container.RegisterInstance("voice", extension.Object);
+            var agent = container.Resolve<IAgent>();
+            agent.Place = container.Resolve<IPlace>();
+            agent.Place.AutoLoad = false;
+            agent.Place.PlaceName = "#IsNoRequiredPlace#";
+            agent.Place.Load();
+            var shared = new Mock<Torravan.Enterprise.Model.Channel.IClientChannel>().Object;
+            var own = new Mock<Torravan.Enterprise.Model.Channel.IClientChannel>().Object;
+            // Two medias on one channel (the handler gets every event of its channel) and one on another.
+            foreach (var channel in new[] { shared, shared, own })
+                agent.Place.ListOfPossibleMedia.Add(new ServerMedia(container, agent) { Channel = channel, IsSelected = true });
+
+            agent.Login();
+            extension.Verify(e => e.Register(It.IsAny<IMedia>(), It.IsAny<IEnterpriseServiceProvider>(), It.IsAny<Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>>()), Times.Exactly(2));
+            extension.Verify(e => e.Unregister(It.IsAny<IMedia>(), It.IsAny<IEnterpriseServiceProvider>(), It.IsAny<Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>>()), Times.Never());
+
+            agent.Release();
+            extension.Verify(e => e.Unregister(It.IsAny<IMedia>(), It.IsAny<IEnterpriseServiceProvider>(), It.IsAny<Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>>()), Times.Exactly(2));
         }
     }
 }
