@@ -148,7 +148,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
-    public void ADNOfAPlaceWithTwoDNsPublishesItsOwnEventsOnly()
+    public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
       var dn = middle.Agent.Devices.Values.First(d => d.Name == "1001");
@@ -159,6 +159,8 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       devices.RegisterEvents(dn, handler);
       try
       {
+        // The second DN's registration reaches its status (the first DN registered before it).
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => "registered".Equals(((Torravan.Enterprise.Model.ComponentModel.IController)other.Controller).State.ToString(), StringComparison.OrdinalIgnoreCase), MiddleLayer.Timeout));
         foreach (var number in new[] { "1002", "1001" })
         {
           var dnd = Torravan.Platform.Voice.Protocols.TServer.Events.EventDNDOn.Create();
