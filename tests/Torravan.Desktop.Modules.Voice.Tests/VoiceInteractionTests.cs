@@ -179,7 +179,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
-    public void ARequestOfTheSwitchPolicysVirtualDeviceGoesOutOnItsMemberDN()
+    public void ARequestOfTheSwitchPolicysVirtualDeviceGoesOutOnItsMemberDNWhoseEventsReachIt()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
       var dn = devices.CreateDevice("1011", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
@@ -189,6 +189,9 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var virtualDevice = devices.CreateDevice("SIPSwitch", "Resources", "SIPSwitch::8.0.4", config, new[] { dn })[0];
       var agent = (Torravan.Enterprise.Agent.IAgent)middle.Identities.CreateIdentity("agent11");
       middle.Identities.SetDevice(agent, virtualDevice);
+      var seen = new System.Collections.Concurrent.BlockingCollection<string>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>> handler = e => { if (e.Header.CurrentContext.msg.Name == "EventDNDOn") seen.Add(e.Header.CurrentContext.msg["ThisDN"] as string); };
+      devices.RegisterEvents(virtualDevice, handler);
       try
       {
         Torravan.Platform.Commons.Protocols.IMessage request;
@@ -199,9 +202,17 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.Equal("1011", request["ThisDN"]);
         // The switch's policy allows releasing the dialling call (the toolbar's flags, indexed by action).
         Assert.True(System.Threading.SpinWait.SpinUntil(() => call.ActionsTransitions != null && call.ActionsTransitions[(int)Torravan.Enterprise.SwitchAbstraction.ProtocolAction.ReleaseCall], MiddleLayer.Timeout));
+
+        var dnd = Torravan.Platform.Voice.Protocols.TServer.Events.EventDNDOn.Create();
+        dnd.ThisDN = "1011";
+        middle.Server.Send(dnd);
+        string first;
+        Assert.True(seen.TryTake(out first, MiddleLayer.Timeout));
+        Assert.Equal("1011", first);
       }
       finally
       {
+        devices.UnRegisterEvents(virtualDevice, handler);
         middle.Channels.UnbindDevice(dn, middle.Channel);
       }
     }
