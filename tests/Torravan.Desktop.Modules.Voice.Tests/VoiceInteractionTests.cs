@@ -117,6 +117,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
         Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
+        Assert.Equal("EventRinging", incoming.EntrepriseLastInteractionEvent.Name);
         // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
         // interaction's own update, which needs WPF's dispatcher).
         foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
