@@ -102,11 +102,13 @@ namespace Torravan.Desktop.Modules.Voice.Tests
 
       try
       {
-        var made = middle.Voice.MakeCall(middle.Agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
-        var madeInteraction = interaction(made.Id);
+        // The "MediaVoiceMakeCall" chain's command, from the voice media.
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.MakeCallCommand"))).Execute(
+          new Dictionary<string, object> { { "CommandParameter", media }, { "Destination", "1002" }, { "MakeCallType", MakeCallType.Regular } }, null));
+        var madeInteraction = interaction(TServerStandIn.Call.ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(madeInteraction);
         // A consultation from the call is filed in the call's case.
-        var consult = middle.Voice.InitiateTransfer(made, "1003", null, null, null, null).Body;
+        var consult = middle.Voice.InitiateTransfer(madeInteraction.EntrepriseInteractionCurrent, "1003", null, null, null, null).Body;
         Assert.Equal(madeInteraction.CaseId, interaction(consult.Id).CaseId);
 
         // A call rung in with attached data (an integer among it) shows its data, as the case data reads it.
