@@ -39,9 +39,13 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
       Fixtures.Register<ICase>(container, "Model.Interactions.Case");
       Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
-      // The agent's place holds the voice media, as the core's place loading fills it.
-      var place = Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { (IMedia)media } } });
-      container.RegisterInstance(Holder.Of<IAgent>(new Dictionary<string, object> { { "Place", place } }));
+      // The agent as the core module registers it; its place offers the voice media, as the core's place loading fills it.
+      container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
+      Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
+      container.RegisterInstance(Holder.Of<IStateDurationHelper>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Sounds.IJukebox>(new Dictionary<string, object>()));
+      ((IMedia)media).IsSelected = true;
+      var place = Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfPossibleMedia", new ObservableCollection<IMedia> { (IMedia)media } }, { "ListOfMedia", new ObservableCollection<IMedia>() } });
       container.RegisterInstance<Torravan.Desktop.Infrastructure.DependencyInjection.IObjectContainer>(new Torravan.Desktop.Infrastructure.DependencyInjection.ObjectContainer(container));
       // What an interaction resolves, as the core module registers it.
       container.RegisterType(typeof(IConfigDictionary), Type.GetType("Torravan.Desktop.Modules.Core.Configuration.ConfigAttachedData, Torravan.Desktop.Modules.Core", true), "ConfigAttachedData");
@@ -63,8 +67,17 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       ((Torravan.Enterprise.Services.IInteractionDomain)middle.Voice).DeleteInteractions();
       var manager = container.Resolve<IInteractionManager>();
       manager.Initialize(middle.Provider);
-      manager.Register((IMedia)media);
+      // The login hands the agent the place's selected medias.
+      var agent = container.Resolve<IAgent>();
+      agent.Place = place;
+      agent.Login();
       return manager;
+    }
+
+    /// <summary>The log out releases the agent's medias.</summary>
+    void Logout()
+    {
+      container.Resolve<IAgent>().Release();
     }
 
     static Torravan.Platform.Voice.Protocols.TServer.Events.EventRinging Ringing(int connId, string from)
@@ -89,13 +102,24 @@ namespace Torravan.Desktop.Modules.Voice.Tests
 
       try
       {
-        var made = middle.Voice.MakeCall(middle.Agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
-        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(interaction(made.Id));
+        // The "MediaVoiceMakeCall" chain's command, from the voice media.
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.MakeCallCommand"))).Execute(
+          new Dictionary<string, object> { { "CommandParameter", media }, { "Destination", "1002" }, { "MakeCallType", MakeCallType.Regular } }, null));
+        var madeInteraction = interaction(TServerStandIn.Call.ToString());
+        Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(madeInteraction);
+        // A consultation from the call is filed in the call's case.
+        var consult = middle.Voice.InitiateTransfer(madeInteraction.EntrepriseInteractionCurrent, "1003", null, null, null, null).Body;
+        Assert.Equal(madeInteraction.CaseId, interaction(consult.Id).CaseId);
 
-        middle.Server.Send(Ringing(0x2001, "1005"));
+        // A call rung in with attached data (an integer among it) shows its data, as the case data reads it.
+        var ringing = Ringing(0x2001, "1005");
+        ringing.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "CustomerName", "Ann Lee" }, { "GSW_CHAIN_ID", 7 } };
+        middle.Server.Send(ringing);
         var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
+        Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
+        Assert.Equal("EventRinging", incoming.EntrepriseLastInteractionEvent.Name);
         // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
         // interaction's own update, which needs WPF's dispatcher).
         foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
@@ -122,7 +146,77 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       }
       finally
       {
-        manager.Unregister(media);
+        Logout();
+      }
+    }
+
+    [Fact]
+    public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
+    {
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      var dn = middle.Agent.Devices.Values.First(d => d.Name == "1001");
+      var other = devices.CreateDevice("1002", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      middle.Channels.BindDevice(other, middle.Channel);
+      var seen = new System.Collections.Concurrent.BlockingCollection<string>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>> handler = e => seen.Add(e.Header.CurrentContext.msg.Name + " " + e.Header.CurrentContext.msg["ThisDN"]);
+      devices.RegisterEvents(dn, handler);
+      try
+      {
+        // The second DN's registration reaches its status (the first DN registered before it).
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => "registered".Equals(((Torravan.Enterprise.Model.ComponentModel.IController)other.Controller).State.ToString(), StringComparison.OrdinalIgnoreCase), MiddleLayer.Timeout));
+        foreach (var number in new[] { "1002", "1001" })
+        {
+          var dnd = Torravan.Platform.Voice.Protocols.TServer.Events.EventDNDOn.Create();
+          dnd.ThisDN = number;
+          middle.Server.Send(dnd);
+        }
+        string first;
+        Assert.True(seen.TryTake(out first, MiddleLayer.Timeout));
+        Assert.Equal("EventDNDOn 1001", first);
+      }
+      finally
+      {
+        devices.UnRegisterEvents(dn, handler);
+        middle.Channels.UnbindDevice(other, middle.Channel);
+      }
+    }
+
+    [Fact]
+    public void ARequestOfTheSwitchPolicysVirtualDeviceGoesOutOnItsMemberDNWhoseEventsReachIt()
+    {
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      var dn = devices.CreateDevice("1011", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      middle.Channels.BindDevice(dn, middle.Channel);
+      // As the voice media's extension makes the device of a DN on a switch with a policy.
+      var config = new Torravan.Enterprise.SwitchAbstraction.SwitchConfig(new[] { Torravan.Enterprise.Model.Device.DeviceType.Extension });
+      var virtualDevice = devices.CreateDevice("SIPSwitch", "Resources", "SIPSwitch::8.0.4", config, new[] { dn })[0];
+      var agent = (Torravan.Enterprise.Agent.IAgent)middle.Identities.CreateIdentity("agent11");
+      middle.Identities.SetDevice(agent, virtualDevice);
+      var seen = new System.Collections.Concurrent.BlockingCollection<string>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Core.IDN>> handler = e => { if (e.Header.CurrentContext.msg.Name == "EventDNDOn") seen.Add(e.Header.CurrentContext.msg["ThisDN"] as string); };
+      devices.RegisterEvents(virtualDevice, handler);
+      try
+      {
+        Torravan.Platform.Commons.Protocols.IMessage request;
+        // Requests of earlier tests are dropped.
+        while (middle.Server.Requests.TryTake(out request)) { }
+        var call = middle.Voice.MakeCall(agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
+        while (middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout) && request.Name != "RequestMakeCall") { }
+        Assert.Equal("1011", request["ThisDN"]);
+        // The switch's policy allows releasing the dialling call (the toolbar's flags, indexed by action).
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call.ActionsTransitions != null && call.ActionsTransitions[(int)Torravan.Enterprise.SwitchAbstraction.ProtocolAction.ReleaseCall], MiddleLayer.Timeout));
+
+        var dnd = Torravan.Platform.Voice.Protocols.TServer.Events.EventDNDOn.Create();
+        dnd.ThisDN = "1011";
+        middle.Server.Send(dnd);
+        string first;
+        Assert.True(seen.TryTake(out first, MiddleLayer.Timeout));
+        Assert.Equal("1011", first);
+      }
+      finally
+      {
+        devices.UnRegisterEvents(virtualDevice, handler);
+        middle.Channels.UnbindDevice(dn, middle.Channel);
       }
     }
 
@@ -147,7 +241,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       }
       finally
       {
-        manager.Unregister(media);
+        Logout();
       }
     }
   }
