@@ -71,6 +71,7 @@ namespace Torravan.Platform.Standby
     private CancellationTokenSource restoring;
     private int next;
     private int looping;
+    private readonly ManualResetEventSlim closedSeen = new ManualResetEventSlim();
 
     public WarmStandby(string name, ClientChannel channel, params Endpoint[] endpoints)
     {
@@ -121,6 +122,7 @@ namespace Torravan.Platform.Standby
 
     private void OnChannelClosed(object sender, EventArgs e)
     {
+      closedSeen.Set();
       CancellationTokenSource token;
       lock (sync) token = restoring;
       var closed = e as ClosedEventArgs;
@@ -165,6 +167,7 @@ namespace Torravan.Platform.Standby
       {
         Logger.InfoFormat("{0}: opening on {1}", name, endpoint);
         channel.Endpoint = endpoint;
+        closedSeen.Reset();
         channel.Open();
         Raise(ChannelOpened, EventArgs.Empty);
         return true;
@@ -172,6 +175,9 @@ namespace Torravan.Platform.Standby
       catch (Exception ex)
       {
         Logger.InfoFormat("{0}: could not open on {1}: {2}", name, endpoint, ex.Message);
+        // The channel's Closed handlers (run on its invoker, before this one's) read why the open failed:
+        // the round is told after them.
+        closedSeen.Wait(1000);
         return false;
       }
     }

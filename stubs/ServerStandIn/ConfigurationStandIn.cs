@@ -34,6 +34,7 @@ namespace ServerStandIn
         {
             { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
             { "UserName", new AttributeInfo(typeof(string), "SATRCFG_USERNAME", "3") },
+            { "ClientName", new AttributeInfo(typeof(string), "SATRCFG_APPNAME", "5") },
             { "ErrorCode", new AttributeInfo(typeof(int), "IATRCFG_ERRORCODE", "0") },
             { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
             { "OldProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOL", "1") },
@@ -112,7 +113,8 @@ namespace ServerStandIn
 
         /// <summary>A CfgApplication: DBID, name, type, its server on the host 127.0.0.1 (DBID 5) at its port
         /// (without port, none), its connections to other applications by DBID, the tenant, not primary,
-        /// its port ("default"), enabled, its interaction-workspace options section (key=value pairs); a T-Server names
+        /// its port ("default"), enabled, its interaction-workspace options section (key=value pairs) and its other
+        /// sections (CfgSections); a T-Server names
         /// its switch (DBID 601) in its flexible properties' connection info.</summary>
         private static string Application(int dbid, string name, CfgAppType type, int? port = null, IEnumerable<int> connections = null, IEnumerable<string[]> options = null)
         {
@@ -122,9 +124,17 @@ namespace ServerStandIn
                 + Open + List + I(1) + Close + I(2)
                 + (port == null ? "" + Open + Close : "" + Open + List + Open + Obj + S("default") + S("" + port) + S("default") + Open + Close + Close + Close)
                 + I(1) + I(1) + Open + Kv + Open + "interaction-workspace" + Kv
-                + string.Concat((options ?? new string[0][]).Select(o => "" + Open + o[0] + Str + o[1] + Close)) + Close + Close
+                + string.Concat((options ?? new string[0][]).Select(o => "" + Open + o[0] + Str + o[1] + Close)) + Close + Sections(name) + Close
                 + Open + Kv + Close
                 + (type == CfgAppType.CFGTServer ? "" + Open + Kv + Open + "CONN_INFO" + Kv + Open + "CFGSwitch" + Kv + Open + "601" + Str + "Switch" + Close + Close + Close + Close : "" + Open + Close) + Close;
+        }
+
+        /// <summary>The application's other option sections (CfgSections: application/section:key=value,...), such as a
+        /// statistics server's statistic definitions and the KPIs of a client's options.</summary>
+        private static string Sections(string application)
+        {
+            return string.Concat(Data("CfgSections").Where(e => e.Key.Split('/')[0] == application).Select(e => "" + Open + e.Key.Split('/')[1] + Kv
+                + string.Concat(e.Value.Select(o => "" + Open + o[0] + Str + o[1] + Close)) + Close));
         }
 
         /// <summary>
@@ -246,7 +256,14 @@ namespace ServerStandIn
                 case 49: // RequestProtocolVersion
                     yield return Event(50, "OldProtocolVersion", "CfgProtocol 5.1.3.80");
                     break;
-                case 3: // RequestRegisterClient
+                case 3: // RequestRegisterClient: an application named that its data lacks is refused (EventError with the
+                        // code of an application error on a CfgApplication, as the login tells "Application not found" by)
+                    string application = (string)request["ClientName"];
+                    if (!string.IsNullOrEmpty(application) && !Applications().Any(a => (string)a.Fields["name"] == application))
+                    {
+                        yield return Event(2, "ErrorCode", 0x220907, "Description", "Application not found");
+                        break;
+                    }
                     lock (users) users[client] = (string)request["UserName"];
                     yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;

@@ -93,10 +93,16 @@ namespace Torravan.Platform.Standby.Tests
     {
       Endpoint down = At(primary);
       primary.Close();
+      // A handler of the channel's Closed attached before the standby, as the desktop's login attaches
+      // its own (slow here), which reads why the open failed.
+      client.Closed += (s, e) => { System.Threading.Thread.Sleep(200); events.Add("closed"); };
       WarmStandby standby = Standby(down);
       standby.AutoRestore();
 
+      // Each round is told after that handler has run.
+      Assert.Equal("closed", Next());
       Assert.Equal("round 0", Next());
+      Assert.Equal("closed", Next());
       Assert.Equal("round 1", Next());
       standby.Close();
       Assert.Equal(ChannelState.Closed, client.State);
