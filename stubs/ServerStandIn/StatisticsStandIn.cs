@@ -21,7 +21,8 @@ namespace ServerStandIn
     /// an EventInfo (its number and text); a statistic it gives none gets an EventError. The current
     /// target state of a person (by the employee id the configuration stand-in gives it) is the state
     /// the telephony stand-in knows of its agent login (logged out, ready, not ready, after call work)
-    /// on its DN, sent again to the statistic's subscribers at each change. A place status
+    /// on its DN: a snapshot answers its open or read, and it is sent again to the statistic's
+    /// subscribers at each change. A place status
     /// (RequestGetStatisticEx) is the current state of a place of App.config (CfgPlaces) or of an
     /// agent: logged out, no agent on the place, the agent on no place.
     /// </summary>
@@ -61,10 +62,20 @@ namespace ServerStandIn
             buffer.AddRange(bytes);
         }
 
+        /// <summary>A voice capacity: the media, none in use, one at most, no extras.</summary>
+        private static void Capacity(List<byte> buffer)
+        {
+            Text(buffer, "voice");
+            DWord(buffer, 0);
+            DWord(buffer, 1);
+            DWord(buffer, 0);
+            DWord(buffer, 0);
+        }
+
         /// <summary>
         /// The person's current target state (a snapshot, or an update for the statistic's tag): its agent
         /// login on the DN the telephony stand-in has it logged in on (else its place's first DN) in the
-        /// state it has there.
+        /// state it has there, with the voice capacity of the agent and of the DN.
         /// </summary>
         private static IMessage State(int id, string employeeId, int tag)
         {
@@ -92,16 +103,31 @@ namespace ServerStandIn
             Text(state, employeeId);
             Text(state, person[3]);
             Text(state, agent == null ? null : agent.Id);
-            Word(state, 0);
+            Word(state, 1);
+            Capacity(state);
             Word(state, 1);
             Text(state, dn);
             Text(state, "Switch");
             Word(state, 1);
-            Word(state, (int)(agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
-                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall));
+            int action = (int)(agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
+                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall);
+            Word(state, action);
+            DWord(state, 0);
+            Word(state, 1);
+            Word(state, action);
             DWord(state, 0);
             Word(state, 0);
-            DWord(state, 0);
+            // The DN's capacities (DEVCAP): one DN, not multimedia, its voice capacity.
+            var devices = new List<byte>();
+            Word(devices, 1);
+            Word(devices, 0);
+            DWord(devices, 1);
+            Capacity(devices);
+            DWord(devices, 0);
+            byte[] extensions = Torravan.Platform.Commons.Collections.KeyValueCollectionSerializer.GetBytes(
+                new Torravan.Platform.Commons.Collections.KeyValueCollection { { "DEVCAP", devices.ToArray() } }, System.Text.Encoding.Default);
+            DWord(state, extensions.Length);
+            state.AddRange(extensions);
             IMessage message = Generic(id, "Tag", typeof(int), "3", "CurrentTargetState", typeof(byte[]), "62");
             message["Tag"] = tag;
             message["CurrentTargetState"] = state.ToArray();
@@ -139,7 +165,7 @@ namespace ServerStandIn
                     yield return EventError.Create(tag, 0, 0, 0, "no statistic " + type + " for " + objectId);
                     yield break;
                 }
-                if (open)
+                if (open && type != TargetState) // a target state is opened with its snapshot
                 {
                     EventStatisticOpened opened = EventStatisticOpened.Create();
                     opened.Tag = tag;
@@ -149,7 +175,7 @@ namespace ServerStandIn
                 {
                     if (open)
                         lock (targets) targets.Add(Tuple.Create(client, tag, objectId));
-                    yield return State(open ? EventCurrentTargetStateTargetUpdated.MessageId : EventCurrentTargetStateSnapshot.MessageId, objectId, tag);
+                    yield return State(EventCurrentTargetStateSnapshot.MessageId, objectId, tag);
                     yield break;
                 }
                 EventInfo info = EventInfo.Create();
