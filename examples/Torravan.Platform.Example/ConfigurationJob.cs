@@ -15,7 +15,7 @@ namespace Torravan.Platform.Example
 
         public override void Run(Endpoint server)
         {
-            var protocol = new ConfServerProtocol(server) { UserName = "jdoe", UserPassword = "secret" };
+            var protocol = new ConfServerProtocol(server) { ClientName = "example", UserName = "jdoe", UserPassword = "secret" };
             protocol.Open(Wait);
             Print("registered, session {0}", protocol.Context.SessionId);
             var filter = new KeyValueCollection { { "user_name", "jdoe" } };
