@@ -113,6 +113,11 @@ namespace ServerStandIn
                 reply["OtherDN"] = other;
             if (third != null)
                 reply["ThirdPartyDN"] = third;
+            if (reply.Id == EventPartyAdded.MessageId)
+            {
+                reply["OtherDNRole"] = DNRole.RoleNewParty;
+                reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy;
+            }
             reply["CallType"] = call.Type;
             reply["UserData"] = new KeyValueCollection(call.UserData);
             if (call.Previous != null)
@@ -369,7 +374,7 @@ namespace ServerStandIn
                     to(party, () => Party(transfer ? EventPartyChanged.Create() : (IMessage)EventPartyAdded.Create(), first, party, added, dn));
             if (!transfer)
                 foreach (string added in joined)
-                    to(dn, () => Party(EventPartyAdded.Create(), first, dn, added));
+                    to(dn, () => Party(EventPartyAdded.Create(), first, dn, added, dn));
             return null;
         }
 

@@ -92,11 +92,11 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Assert.Equal("consult", init["RecentMediaStatus"]);
       Assert.False(string.IsNullOrEmpty(((Torravan.Platform.Commons.Collections.KeyValueCollection)init["UserData"]).GetAsString("IW_BundleUid")));
 
-      // "InteractionVoiceCompleteConference" chain, from the consultation: the held call is the one conferenced.
+      // "InteractionVoiceCompleteConference" chain, from the consultation: the held call is the one conferenced (EventPartyAdded).
       var complete = new Dictionary<string, object> { { "CommandParameter", new CallHolder(consult).GetTransparentProxy() } };
-      var addedEvent = Expect("EventPartyChanged", "ConnID", call.Id);
+      var addedEvent = Expect("EventPartyAdded", "ConnID", call.Id);
       Assert.False(Command("CompleteConferenceCommand").Execute(complete, null));
-      addedEvent();
+      Assert.Equal(InteractionStateType.Connected, addedEvent().Body.State);
       Assert.Equal("conference", complete["RecentMediaStatus"]);
     }
   }

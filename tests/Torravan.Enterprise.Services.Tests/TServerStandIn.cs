@@ -79,9 +79,9 @@ namespace Torravan.Enterprise.Services.Tests
                     break;
                 case RequestCancelMonitoring.MessageId: reply = EventMonitoringCancelled.Create(); break;
                 case RequestInitiateConference.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Consult; reply["PreviousConnID"] = request["ConnID"]; break;
-                // The agent's call becomes a conference.
-                case RequestSingleStepConference.MessageId:
-                case RequestCompleteConference.MessageId: reply = EventPartyChanged.Create(); reply["PreviousConnID"] = request["ConnID"]; reply["CallState"] = (int)CallState.Conferenced; reply["ThisDNRole"] = DNRole.RoleConferenceMember; reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy; break;
+                // The agent's call becomes a conference: the party it added (ThirdPartyDN, the agent's DN) joins the held call.
+                case RequestCompleteConference.MessageId: reply = EventPartyAdded.Create(); reply["OtherDNRole"] = DNRole.RoleNewParty; reply["ThirdPartyDN"] = request["ThisDN"]; reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy; break;
+                case RequestSingleStepConference.MessageId: reply = EventPartyChanged.Create(); reply["PreviousConnID"] = request["ConnID"]; reply["CallState"] = (int)CallState.Conferenced; reply["ThisDNRole"] = DNRole.RoleConferenceMember; reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy; break;
                 // The user event goes back to the DN it was sent on (an IM message sent on a session's call).
                 case RequestDistributeUserEvent.MessageId: var sent = (CommonProperties)request["UserEvent"]; reply = EventUserEvent.Create(); reply["ThisDN"] = sent.ThisDN; reply["ConnID"] = sent.ConnID; reply["UserData"] = sent.UserData; break;
                 default:

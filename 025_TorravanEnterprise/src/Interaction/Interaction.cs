@@ -228,8 +228,9 @@ namespace Torravan.Enterprise.Interaction
       if (States.TryGetValue(msg.Name, out state))
       {
         State = state;
-        if (msg.Name == "EventDialing") ((InteractionType)IdType).Direction = MediaDirectionType.Out;
-        if (msg.Name == "EventRinging") ((InteractionType)IdType).Direction = MediaDirectionType.In;
+        // A call placed from the desktop, or rung in (the profiles a party added to it spawns from).
+        if (msg.Name == "EventDialing") { ((InteractionType)IdType).Direction = MediaDirectionType.Out; Profile = ProfileType.IClientInboundAgentPlacing; }
+        if (msg.Name == "EventRinging") { ((InteractionType)IdType).Direction = MediaDirectionType.In; Profile = ProfileType.EnterpriseInbound; }
         // A consultation names the held call it was made from.
         if ((msg.Name == "EventDialing" || msg.Name == "EventRinging") && msg.Contains("PreviousConnID") && msg["PreviousConnID"] != null)
         {
