@@ -212,6 +212,12 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         string first;
         Assert.True(seen.TryTake(out first, MiddleLayer.Timeout));
         Assert.Equal("1011", first);
+
+        // The agent's state on the channel is the one its member DN's events give (the media's Ready/Not Ready rest on it).
+        var login = Torravan.Platform.Voice.Protocols.TServer.Events.EventAgentLogin.Create();
+        login["ThisDN"] = "1011";
+        middle.Server.Send(login);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => agent.State(middle.Channel) == Torravan.Enterprise.Agent.AgentStateType.LoggedOn, MiddleLayer.Timeout));
       }
       finally
       {

@@ -95,13 +95,15 @@ namespace Torravan.Enterprise.Agent
     /// <summary>
     /// The state the agent has on the channel (a multimedia channel keeps it in the agent's
     /// attributes of the channel), else the state of the controller of the agent's first
-    /// device (the agent's own controller when it has none).
+    /// device (a virtual device's member DN, whose events the controller takes; the agent's own
+    /// controller when it has none).
     /// </summary>
     public AgentStateType State(IClientChannel channel)
     {
       AgentStateType state;
       if (channel != null && Enum.TryParse(Attributes[channel.Name].GetElementAsString("State"), out state)) return state;
       var device = Devices.Values.FirstOrDefault();
+      device = device != null ? device.Group.Values.OfType<Core.IDN>().FirstOrDefault() ?? device : null;
       var controller = (device != null ? Controller(device.Name) : Controller()) as IController;
       return controller != null && Enum.TryParse(controller.State.ToString(), out state) ? state : AgentStateType.Unknown;
     }
