@@ -227,6 +227,36 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ACallOfTheVirtualDeviceTheVoiceMediaBindsIsOwnedByItsMemberDNAndKeptAcrossItsEvents()
+    {
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      middle.Channels.CreateChannel("voice21", new Torravan.Platform.ApplicationBlocks.Commons.Protocols.TServerConfiguration("voice21") { Uri = middle.Server.Uri });
+      var channel = middle.Channels.GetChannel("voice21");
+      middle.Channels.Connect(channel, MiddleLayer.Timeout);
+      middle.Voice.AddChannel(channel);
+      // As the voice media's extension makes the device of its DN and the media binds it to its channel.
+      var dn = devices.CreateDevice("1021", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      var config = new Torravan.Enterprise.SwitchAbstraction.SwitchConfig(new[] { Torravan.Enterprise.Model.Device.DeviceType.Extension });
+      var virtualDevice = devices.CreateDevice("SIPSwitch", "Resources", "SIPSwitch::8.0.4", config, new[] { dn })[0];
+      middle.Channels.BindDevice(virtualDevice, channel);
+      var agent = (Torravan.Enterprise.Agent.IAgent)middle.Identities.CreateIdentity("agent21");
+      middle.Identities.SetDevice(agent, virtualDevice);
+      try
+      {
+        var call = middle.Voice.MakeCall(agent, channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
+        var held = middle.Voice.HoldCall(call, null, null).Body;
+        Assert.Equal("1021", held.Owner.Device[0].Name);
+        Assert.Equal(ProfileType.IClientInboundAgentPlacing, held.Profile);
+        Assert.Equal(InteractionStateType.Held, held.State);
+      }
+      finally
+      {
+        middle.Channels.UnbindDevice(virtualDevice, channel);
+        middle.Channels.Disconnect(channel);
+      }
+    }
+
+    [Fact]
     public void TheIMWindowStartedBeforeItsSessionGetsTheSession()
     {
       var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);

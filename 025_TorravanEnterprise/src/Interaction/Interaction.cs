@@ -135,7 +135,8 @@ namespace Torravan.Enterprise.Interaction
       Strategy = new SafeICollection<IStrategy>();
       Data = new InteractionDataBag(this);
       IdType = new InteractionType(MediaContentType.MediaVoice, MediaDirectionType.Unknown);
-      var owned = devices != null ? devices.ToArray() : new IDevice[0];
+      // A virtual device (a switch policy's DN grouping the DNs) owns its calls through its member DNs.
+      var owned = devices != null ? devices.SelectMany(d => d is Core.IDN && d.Group.Count > 0 ? d.Group.Values : new[] { d }).ToArray() : new IDevice[0];
       Owner = new Party(owned.Length > 0 ? owned[0].Name : null, null, PartyInfoType.Unknown, true, owned, true, false, null, null, null);
       AddParty(Owner);
       StartDate = DateTime.Now;
