@@ -44,8 +44,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       container.RegisterInstance(Fake<IStateDurationHelper>.Create(new Dictionary<string, object>()));
       Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
       container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
-      // OpenMediaModule's chains of the place's and the medias' log-on and states.
-      foreach (var chain in new[] { "LogOnPlace", "LogOn", "Ready", "NotReady" })
+      // OpenMediaModule's chains of the place's and the medias' log-on, log-off and states.
+      foreach (var chain in new[] { "LogOnPlace", "LogOn", "LogOff", "Ready", "NotReady" })
         OpenMediaCommandTests.AddChain(container, "MediaOpenMedia" + chain, "Model.Agents." + chain + "OpenMediaCommand", chain);
       // As OpenMediaModule registers the medias and their agent.
       container.RegisterType(typeof(Model.Agents.IAgentMultimedia), ModuleType("Model.Agents.AgentMultimedia"), new ContainerControlledLifetimeManager());
@@ -109,6 +109,20 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal(Status.NotReady, chat.MediaState.State);
       email.NotReady();
       Assert.True(Comes(() => email.MediaState.State == Status.NotReady));
+    }
+
+    [Fact]
+    public void ChannelLoggedOffAloneShowsLogoutAndTheOtherKeepsItsState()
+    {
+      var email = (Model.Agents.IMediaOpenMedia)Media("email");
+      var chat = (Model.Agents.IMediaOpenMedia)Media("chat");
+      Assert.True(email.LogOn());
+      Assert.True(chat.LogOn());
+      Assert.True(Comes(() => chat.MediaState.State == Status.NotReady));
+      // The agent logs the chat channel off in My Channels (its "MediaOpenMediaLogOff" chain).
+      chat.LogOff();
+      Assert.True(Comes(() => chat.MediaState.State == Status.Logout));
+      Assert.Equal(Status.NotReady, email.MediaState.State);
     }
   }
 }

@@ -45,7 +45,15 @@ namespace Torravan.Enterprise.Services
             place.Group.Remove(device.Name);
             if (!LoggedOn(channel, place)) return null;
             var answer = MultimediaRequest.Ask(channel, RequestRemoveMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), System.Threading.Timeout.Infinite, null, kSource);
-            return MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
+            var envelope = MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
+            if (envelope == null || envelope.Header.State != 0) return envelope;
+            // The agents on the place are logged off the media removed.
+            foreach (var agent in place.Identity.Values.OfType<IAgent>())
+            {
+                agent.Attributes["Media:" + device.Name].SetElement("State", AgentStateType.LogoutEnded.ToString());
+                IdentityServiceMultimedia.Publish(agent, envelope, device);
+            }
+            return envelope;
         }
     }
 }

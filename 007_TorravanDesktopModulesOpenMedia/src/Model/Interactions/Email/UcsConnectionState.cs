@@ -1,5 +1,7 @@
 using System;
 using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Modules.Contacts;
 using Torravan.Desktop.Modules.Windows.Event;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
@@ -11,16 +13,19 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
     /// <summary>
     /// Follows the "UCSConnection" actions that the contact handling publishes on the
-    /// GenericViewEvent (one bool parameter: opened or closed).
+    /// GenericViewEvent (one bool parameter: opened or closed), from the contact handling's state
+    /// when it registers (the contacts module, loaded before, may have opened the connection already).
     /// </summary>
     class UcsConnectionState : IUcsConnectionState
     {
         private readonly IEventAggregator aggregator;
+        private readonly IUnityContainer container;
         private SubscriptionToken token;
 
-        public UcsConnectionState(IEventAggregator aggregator)
+        public UcsConnectionState(IEventAggregator aggregator, IUnityContainer container)
         {
             this.aggregator = aggregator;
+            this.container = container;
         }
 
         public bool IsUcsConnectionOpened { get; set; }
@@ -31,6 +36,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
         {
             if (token == null)
                 token = aggregator.GetEvent<GenericViewEvent>().Subscribe(OnGenericEvent, true);
+            try { IsUcsConnectionOpened = container.Resolve<IContactHandling>().isUCSConnectionOpened(); }
+            catch (ResolutionFailedException) { }
         }
 
         public void Unregister()
