@@ -225,6 +225,7 @@ namespace ServerStandIn
                     properties["InteractionType"] = request["InteractionType"];
                     if (request["InteractionSubtype"] != null) properties["InteractionSubtype"] = request["InteractionSubtype"];
                     if (request["ParentInteractionId"] != null) properties["InteractionParentInteractionId"] = request["ParentInteractionId"];
+                    if (request["IsOnline"] != null) properties["InteractionIsOnline"] = request["IsOnline"];
                     properties["InteractionTenantId"] = request["TenantId"] as int? ?? (agent != null ? agent.Tenant : 0);
                     if (queue != null) properties["InteractionQueue"] = queue;
                     properties["InteractionState"] = InteractionState.Queued;

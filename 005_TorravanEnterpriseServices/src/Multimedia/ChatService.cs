@@ -129,7 +129,9 @@ namespace Torravan.Enterprise.Services
             Listen(channel);
             Action<IEnvelope<IChatInteraction>> forward = e =>
             {
-                if (e.Body != null && e.Body.Channels.Values.Contains(channel)) handler(new Core.Envelope.Envelope<IInteraction>(e.Body, e.Header));
+                // The request that caused it travels along (the chat reads its join's answer by the request's name).
+                var caused = e as Core.Envelope.Envelope<IChatInteraction>;
+                if (e.Body != null && e.Body.Channels.Values.Contains(channel)) handler(new Core.Envelope.Envelope<IInteraction>(caused != null ? caused.request : null, e.Body, e.Header));
             };
             lock (m_handlers) m_handlers[handler] = forward;
             EventSubscription.Register(forward);
@@ -154,6 +156,7 @@ namespace Torravan.Enterprise.Services
             var answer = MultimediaRequest.Ask(channel, request, timeout, correlatorData, kSource);
             var info = answer != null ? answer.Header.CurrentContext.msg as EventSessionInfo : null;
             if (info != null) Take(info);
+            if (answer != null) session.Handle(answer);
             var envelope = MultimediaRequest.Envelope<IChatInteraction>(session, answer, kSource);
             if (envelope != null) Publish<IEnvelope<IChatInteraction>>(envelope);
             return envelope;

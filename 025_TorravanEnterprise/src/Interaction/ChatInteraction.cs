@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using Torravan.Enterprise.Commons;
 using Torravan.Enterprise.Model.Chat;
+using Torravan.Enterprise.Model.ComponentModel;
 using Torravan.Enterprise.Model.Device;
+using Torravan.Enterprise.Model.Envelope;
 using Torravan.Enterprise.Model.Interaction;
 
 namespace Torravan.Enterprise.Interaction
@@ -24,5 +26,17 @@ namespace Torravan.Enterprise.Interaction
     public bool IsConnected { get { return IsOnline && UserId != null; } }
     public DateTime SessionStartDate { get; set; }
     public ICollection<IChatEvent> Transcript { get; } = new SafeICollection<IChatEvent>();
+
+    /// <summary>
+    /// Takes an event; the chat server's answer to the agent's release of its own party leaves the
+    /// interaction held by the agent (until it is marked done).
+    /// </summary>
+    public override void Handle(IEnvelope<IRequest> obj)
+    {
+      base.Handle(obj);
+      var context = obj != null && obj.Header != null ? obj.Header.CurrentContext : null;
+      if (context != null && context.msg != null && context.msg.Name == "EventSessionInfo" && context.RawRequest != null
+          && context.RawRequest.Name == "RequestReleaseParty" && UserId != null && UserId.Equals(context.RawRequest["UserId"])) State = InteractionStateType.Held;
+    }
   }
 }
