@@ -637,7 +637,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void WorkItemMarkedDoneGoesOnInItsWorkflowFromItsInputQueue()
+    public void WorkItemMarkedDoneStopsProcessingRatherThanGoingBackToItsQueue()
     {
       OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
       container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
@@ -647,9 +647,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       // marked done in a workbin ("InteractionWorkitemMarkDoneById") is pulled.
       Assert.False(Run("Model.Interactions.InteractionOpenMediaEskdWorkflowCommand", new Dictionary<string, object> { { "CommandParameter", pulled } }));
       var request = middle.Next();
-      Assert.Equal("RequestPlaceInQueue", request.Name);
+      Assert.Equal("RequestStopProcessing", request.Name);
       Assert.Equal("itx-done", request["InteractionId"]);
-      Assert.Equal("workitems", request["Queue"]);
     }
 
     /// <summary>A configuration object of the given type holding the given elements.</summary>

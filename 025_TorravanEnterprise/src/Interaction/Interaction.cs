@@ -393,7 +393,8 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>Whether the interaction is in the server's workflow (in a queue).</summary>
     public bool IsInWorkflow { get { return !string.IsNullOrEmpty(Property("InteractionQueue")) && !IsDone(); } }
     public Visibility VisibilityMode { get { return Visibility.All; } }
-    public ICollection<string> InputQueues { get { var queue = Property("InteractionQueue"); return queue != null ? new List<string> { queue } : new List<string>(); } }
+    /// <summary>The queues the workflow takes the interaction on to when it is done: none the server names (so it stops; the queue it came from would offer it again).</summary>
+    public ICollection<string> InputQueues { get; } = new List<string>();
     public ICollection<string> OutputQueues { get; } = new List<string>();
     public string CategoryId { get { return AttachedDataInformation["CategoryId"] as string; } }
     public string CategoryRelevancy { get { return AttachedDataInformation["CategoryRelevancy"] as string; } }
