@@ -1,5 +1,6 @@
 // Stand-in for the configuration server: the configuration objects of App.config (persons, roles,
-// places, DNs, agent logins, applications, business attributes, the switch, host and tenant) in CfgLib text.
+// places, DNs, agent logins, applications, business attributes, the interaction server's queues and workbins
+// as scripts, the switch, host and tenant) in CfgLib text.
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
@@ -20,7 +21,8 @@ namespace ServerStandIn
     /// the registered person (CfgRoles), the places (CfgPlaces) and the switch's DNs (theirs and SwitchDNs),
     /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
     /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
-    /// server itself, and the business attributes with their values (CfgEnumerators); each read closed by
+    /// server itself, the business attributes with their values (CfgEnumerators), and the interaction queues and
+    /// workbins (Queues, Workbins) as scripts; each read closed by
     /// EventObjectsSent. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
@@ -227,6 +229,11 @@ namespace ServerStandIn
                 case CfgObjectType.CFGEnumerator:
                 case CfgObjectType.CFGEnumeratorValue:
                     return Enumerators(type == CfgObjectType.CFGEnumeratorValue);
+                case CfgObjectType.CFGScript:
+                    // The interaction server's queues (Queues: interaction queues) and workbins (Workbins), DBID 1001 on: DBID,
+                    // tenant, name, type, enabled, an empty section.
+                    return Data("Queues").Select(q => new { q.Key, Type = CfgScriptType.CFGInteractionQueue }).Concat(Data("Workbins").Select(w => new { w.Key, Type = CfgScriptType.CFGNoScriptType }))
+                        .Select((q, i) => Item("" + Open + Obj + I(1001 + i) + I(1) + S(q.Key) + I((int)q.Type) + I(1) + Section + Close, "dbid", 1001 + i, "name", q.Key, "tenant_dbid", 1, "script_type", (int)q.Type, "state", 1)).ToArray();
             }
             return new CfgItem[0];
         }
