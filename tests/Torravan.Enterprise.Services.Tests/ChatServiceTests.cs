@@ -107,5 +107,31 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal("hello", said.MessageText);
             Assert.Equal("u-1", said.UserId);
         }
+
+        [Fact]
+        public void AgentsChatGetsItsJoinWithTheRequestAndIsHeldOnceTheAgentLeaves()
+        {
+            var channels = provider.Resolve<IChannelService>("channelService");
+            channels.CreateChannel("chat", new BasicChatProtocol(new Endpoint("127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port), Wait) { UserNickname = "Ann" });
+            var channel = channels.GetChannel("chat");
+            var connect = Task.Run(() => channels.Connect(channel, 10000));
+            server.Answer(EventRegistered.Create("2024-01-01T00:00:00Z", "u-1"));
+            Assert.True(connect.Wait(Wait));
+            var chat = provider.Resolve<IChatService>("chatService");
+            // The desktop's chat registers for its channel's events and reads its join by the request's name.
+            var seen = new System.Collections.Concurrent.BlockingCollection<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>();
+            chat.RegisterEvents(channel, seen.Add);
+            var join = Task.Run(() => chat.Join("s-2", channel, Visibility.All, "", "", 10000));
+            server.Answer(EventSessionInfo.Create(SessionStatus.Alive, "2024-01-01T00:00:01Z", null));
+            Assert.True(join.Wait(Wait));
+            Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> joined;
+            Assert.True(seen.TryTake(out joined, 10000));
+            Assert.Equal("RequestJoin", ((Torravan.Enterprise.Core.Envelope.Envelope<Torravan.Enterprise.Model.Interaction.IInteraction>)joined).request.Msg.Name);
+            // The agent ends the chat: it is held (to be marked done), no longer connected.
+            var end = Task.Run(() => chat.ReleaseParty("s-2", channel, "u-1"));
+            server.Answer(EventSessionInfo.Create(SessionStatus.Over, "2024-01-01T00:00:02Z", null));
+            Assert.True(end.Wait(Wait));
+            Assert.Equal(Torravan.Enterprise.Model.Interaction.InteractionStateType.Held, join.Result.Body.State);
+        }
     }
 }
