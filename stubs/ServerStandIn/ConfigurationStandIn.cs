@@ -17,7 +17,7 @@ namespace ServerStandIn
     /// Configuration server (base port + 1): registers the client and reads, as CfgLib text, the objects of
     /// a type that the read's filter picks (each of its keys the object has, equal, a "*" in a text for any
     /// characters): the persons of App.config (CfgPersons) with their agent info, their tenant, the roles of
-    /// the registered person (CfgRoles), the places (CfgPlaces) and the switch's DNs (theirs and SwitchDNs),
+    /// the registered person (CfgRoles), the places (CfgPlaces) and the switch's DNs (theirs and SwitchDNs, with their option sections of CfgDNSections),
     /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
     /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
     /// server itself, and the business attributes with their values (CfgEnumerators); each read closed by
@@ -102,10 +102,12 @@ namespace ServerStandIn
                 + I(1) + Section + Close;
         }
 
-        /// <summary>A CfgDN on the switch (DBID 601): DBID, switch, tenant, type, number, name, enabled, an empty section.</summary>
+        /// <summary>A CfgDN on the switch (DBID 601): DBID, switch, tenant, type, number, name, enabled, an empty
+        /// interaction-workspace section and its option sections (CfgDNSections).</summary>
         private static string DN(int dbid, string[] dn)
         {
-            return "" + Open + Obj + I(dbid) + I(601) + I(1) + I((int)System.Enum.Parse(typeof(CfgDNType), "CFG" + dn[0])) + S(dn[1]) + S(dn[1]) + I(1) + Section + Close;
+            return "" + Open + Obj + I(dbid) + I(601) + I(1) + I((int)System.Enum.Parse(typeof(CfgDNType), "CFG" + dn[0])) + S(dn[1]) + S(dn[1]) + I(1)
+                + Open + Kv + Open + "interaction-workspace" + Kv + Close + Sections(dn[1], "CfgDNSections") + Close + Close;
         }
 
         /// <summary>An options list with an empty interaction-workspace section (an empty list reads as none).</summary>
@@ -130,10 +132,10 @@ namespace ServerStandIn
         }
 
         /// <summary>The application's other option sections (CfgSections: application/section:key=value,...), such as a
-        /// statistics server's statistic definitions and the KPIs of a client's options.</summary>
-        private static string Sections(string application)
+        /// statistics server's statistic definitions and the KPIs of a client's options; or a DN's (CfgDNSections: number/section:...).</summary>
+        private static string Sections(string application, string setting = "CfgSections")
         {
-            return string.Concat(Data("CfgSections").Where(e => e.Key.Split('/')[0] == application).Select(e => "" + Open + e.Key.Split('/')[1] + Kv
+            return string.Concat(Data(setting).Where(e => e.Key.Split('/')[0] == application).Select(e => "" + Open + e.Key.Split('/')[1] + Kv
                 + string.Concat(e.Value.Select(o => "" + Open + o[0] + Str + o[1] + Close)) + Close));
         }
 

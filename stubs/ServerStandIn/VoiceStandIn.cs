@@ -30,7 +30,7 @@ namespace ServerStandIn
     /// registered on each party's DN: dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, and the call's user data;
     /// a number no client holds answers at once (the far end). A user event goes to the clients
-    /// registered on the DN it names. Every event on the requester's DN carries its reference.
+    /// registered on the DN it names, or on a call to its other parties. Every event on the requester's DN carries its reference.
     /// </summary>
     sealed class VoiceStandIn : StandIn
     {
@@ -45,12 +45,13 @@ namespace ServerStandIn
             public AgentWorkMode Mode;
         }
 
-        /// <summary>A call: its parties' DNs, its type, its user data and the call it consults.</summary>
+        /// <summary>A call: its parties' DNs, its type and media (a chat session's, as its request's extensions name it), its user data and the call it consults.</summary>
         private sealed class Call
         {
             public string Id;
             public List<string> Parties = new List<string>();
             public CallType Type;
+            public MediaType Media;
             public KeyValueCollection UserData = new KeyValueCollection();
             public string Previous;
         }
@@ -119,6 +120,7 @@ namespace ServerStandIn
                 reply["ThirdPartyDNRole"] = DNRole.RoleAddedBy;
             }
             reply["CallType"] = call.Type;
+            reply["MediaType"] = call.Media;
             reply["UserData"] = new KeyValueCollection(call.UserData);
             if (call.Previous != null)
                 reply["PreviousConnID"] = new ConnectionId(call.Previous);
@@ -237,7 +239,8 @@ namespace ServerStandIn
                     return null;
                 case RequestMakeCall.MessageId:
                     string other = (string)request["OtherDN"];
-                    call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = SwitchDNs().Any(d => d[1] == other) ? CallType.Internal : CallType.Outbound };
+                    call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = SwitchDNs().Any(d => d[1] == other) ? CallType.Internal : CallType.Outbound,
+                        Media = (MediaType)Convert.ToInt32(request["Extensions"] is KeyValueCollection x ? x["MediaType"] ?? 0 : 0) };
                     call.Parties.Add(dn);
                     call.Parties.Add(other);
                     Merge(call, request["UserData"] as KeyValueCollection);
@@ -380,26 +383,32 @@ namespace ServerStandIn
 
         /// <summary>
         /// A user event: EventUserEvent, with the event's properties, to the clients registered on the DN the
-        /// request names (its CommunicationDN); the requester gets EventACK.
+        /// request names (its CommunicationDN); one on a call (its ConnID) goes to the call's other parties instead,
+        /// each as its own DN with the sender as the other. The requester gets EventACK.
         /// </summary>
         private IMessage UserEvent(RequestDistributeUserEvent request, Action<string, Func<IMessage>> to)
         {
             CommonProperties properties = request.UserEvent;
             string target = request.CommunicationDN;
-            to(target, () =>
-            {
-                EventUserEvent e = EventUserEvent.Create();
-                e.ThisDN = properties != null && properties.ThisDN != null ? properties.ThisDN : target;
-                if (properties != null)
+            string from = properties != null && properties.ThisDN != null ? properties.ThisDN : target;
+            Call call = null;
+            if (properties != null && properties.ConnID != null)
+                active.TryGetValue(properties.ConnID.ToString(), out call);
+            foreach (string party in call != null ? call.Parties.Where(p => p != from).ToList() : new List<string> { target })
+                to(party, () =>
                 {
-                    e.OtherDN = properties.OtherDN;
-                    e.ConnID = properties.ConnID;
-                    e.AgentID = properties.AgentID;
-                    e.UserData = properties.UserData;
-                    e.UserEvent = properties.UserEvent;
-                }
-                return e;
-            });
+                    EventUserEvent e = EventUserEvent.Create();
+                    e.ThisDN = call != null ? party : from;
+                    if (properties != null)
+                    {
+                        e.OtherDN = call != null ? from : properties.OtherDN;
+                        e.ConnID = properties.ConnID;
+                        e.AgentID = properties.AgentID;
+                        e.UserData = properties.UserData;
+                        e.UserEvent = properties.UserEvent;
+                    }
+                    return e;
+                });
             IMessage ack = EventACK.Create();
             ack["ThisDN"] = target;
             return ack;

@@ -257,11 +257,13 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
-    public void TheIMWindowStartedBeforeItsSessionGetsTheSession()
+    public void TheIMWindowStartedBeforeItsSessionGetsTheChatSessionAndItsMessagesBothWays()
     {
       var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
       media.MediaCapacities.Add("im");
       media.GetType().GetProperty("IMService").SetValue(media, middle.Provider.Resolve<Torravan.Enterprise.Services.IIMService>("IMService"));
+      // The media's start adds the enterprise protocols of its capacities to its channel.
+      VoiceMedia.Type("Model.Agents.MediaVoiceHelper").GetMethod("AddESDKProtocol").Invoke(null, new object[] { middle.Channel, media, new Torravan.Platform.Commons.Logging.NullLogger() });
       var manager = (IInteractionManager)Manager(media);
       try
       {
@@ -274,6 +276,27 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.True(System.Threading.SpinWait.SpinUntil(() => window.EntrepriseInteractionCurrent != null, MiddleLayer.Timeout));
         Assert.Same(window, manager.GetInteractionByEntrepriseId(window.EntrepriseInteractionCurrent.Id));
         Assert.Single(manager.Interactions);
+        // The session is a chat session: its call names the chat media, as the telephony server tells it back.
+        var session = Assert.IsAssignableFrom<IIMInteraction>(window.EntrepriseInteractionCurrent);
+
+        // The "InteractionIMSendMessage" chain: the message goes out as a user event on the session's call.
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.SendMessageCommand"))).Execute(
+          new Dictionary<string, object> { { "CommandParameter", window }, { "Message", "hi" } }, null));
+        Torravan.Platform.Commons.Protocols.IMessage request;
+        Torravan.Platform.Voice.Protocols.TServer.CommonProperties sent = null;
+        while (sent == null && middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout))
+          if (request.Name == "RequestDistributeUserEvent") sent = (Torravan.Platform.Voice.Protocols.TServer.CommonProperties)request["UserEvent"];
+        Assert.Equal(session.Id, sent.ConnID.ToString());
+        Assert.Equal("hi", sent.UserData.GetAsString("Message"));
+
+        // The other party's answer on the session reaches it.
+        var answer = Torravan.Platform.Voice.Protocols.TServer.Events.EventUserEvent.Create();
+        answer.ThisDN = "1001";
+        answer.OtherDN = "1008";
+        answer.ConnID = sent.ConnID;
+        answer.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Message", "hello" }, { "ContentType", "PlainText" } };
+        middle.Server.Send(answer);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => ((IIMInteraction)window.EntrepriseInteractionCurrent).IMEvent.OfType<IIMMessage>().Any(m => m.Content == "hello" && m.Party.Nickname == "1008"), MiddleLayer.Timeout));
       }
       finally
       {

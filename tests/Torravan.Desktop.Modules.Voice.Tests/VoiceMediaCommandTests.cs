@@ -69,6 +69,8 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)Media();
       media.MediaCapacities.Add("im");
       media.GetType().GetProperty("IMService").SetValue(media, middle.Provider.Resolve<IIMService>("IMService"));
+      // The media's start adds the enterprise protocols of its capacities (the IM session's chat media) to its channel.
+      VoiceMedia.Type("Model.Agents.MediaVoiceHelper").GetMethod("AddESDKProtocol").Invoke(null, new object[] { middle.Channel, media, new Torravan.Platform.Commons.Logging.NullLogger() });
       IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> dialing = null;
       var arrived = new System.Threading.ManualResetEventSlim();
       Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> handler = e => { if (dialing == null && e.Header.CurrentContext.msg.Name == "EventDialing" && Convert.ToString(e.Header.CurrentContext.msg["OtherDN"]) == "1006") { dialing = e; arrived.Set(); } };

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Net;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -62,7 +63,8 @@ namespace Torravan.Enterprise.Services.Tests
                 case RequestAgentReady.MessageId: reply = EventAgentReady.Create(); break;
                 case RequestAgentNotReady.MessageId: reply = EventAgentNotReady.Create(); break;
                 case RequestAgentLogout.MessageId: reply = EventAgentLogout.Create(); break;
-                case RequestMakeCall.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Call; break;
+                // A chat session's media (its extensions name it) is told back in the call's events.
+                case RequestMakeCall.MessageId: reply = EventDialing.Create(); reply["ConnID"] = Call; reply["MediaType"] = (MediaType)Convert.ToInt32((request["Extensions"] as KeyValueCollection)?["MediaType"] ?? 0); break;
                 case RequestReleaseCall.MessageId: reply = EventReleased.Create(); break;
                 case RequestHoldCall.MessageId: reply = EventHeld.Create(); break;
                 case RequestRetrieveCall.MessageId: reply = EventRetrieved.Create(); break;

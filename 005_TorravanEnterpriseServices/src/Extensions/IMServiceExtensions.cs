@@ -10,7 +10,7 @@ namespace Torravan.Enterprise.Extensions
 {
     /// <summary>
     /// Instant messaging over the IM service's voice interactions: an IM session is a call made
-    /// through its voice service; a message goes out as a user event on the session's call.
+    /// through its voice service, of the chat media; a message goes out as a user event on the session's call.
     /// </summary>
     public static class IMServiceExtensions
     {
@@ -23,6 +23,9 @@ namespace Torravan.Enterprise.Extensions
         public static IEnvelope<IInteraction> MakeIM(this IIMService service, IAgent agent, IClientChannel channel, string destination, MakeCallType makeCallType,
             string location, KeyValueCollection userData, KeyValueCollection reasons, KeyValueCollection extensions, string correlatorData)
         {
+            // The request has no media type of its own: the session's (chat) goes in its extensions, as the events tell it back.
+            extensions = new KeyValueCollection(extensions ?? new KeyValueCollection());
+            extensions.Set("MediaType", (int)Torravan.Platform.Voice.Protocols.TServer.MediaType.MediaChat);
             return Voice(service).MakeCall(agent, channel, destination, makeCallType, location, userData, reasons, extensions, correlatorData);
         }
 
