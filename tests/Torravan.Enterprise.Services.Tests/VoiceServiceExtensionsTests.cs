@@ -75,8 +75,11 @@ namespace Torravan.Enterprise.Services.Tests
         [Fact]
         public void StartsIMSession()
         {
+            // The channel of a voice media with the IM capacity holds the IM protocol (the chat media's events).
+            channel.EnterpriseProtocols.Add("im", IMProtocolRequest.CreateCommands("imControl"));
             var session = middle.Provider.Resolve<IIMService>("IMService").MakeIM(agent, channel, "1002", MakeCallType.Regular, null, null, null, null);
             Assert.Equal("EventDialing", session.Header.CurrentContext.msg.Name);
+            Assert.IsAssignableFrom<IIMInteraction>(session.Body);
             Assert.Equal(TServerStandIn.Call.ToString(), session.Body.Id);
         }
 
