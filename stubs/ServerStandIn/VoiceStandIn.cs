@@ -384,7 +384,7 @@ namespace ServerStandIn
         /// <summary>
         /// A user event: EventUserEvent, with the event's properties, to the clients registered on the DN the
         /// request names (its CommunicationDN); one on a call (its ConnID) goes to the call's other parties instead,
-        /// each as its own DN with the sender as the other. The requester gets EventACK.
+        /// each as its own DN with the sender as the other, and the sender gets it as its answer; otherwise the requester gets EventACK.
         /// </summary>
         private IMessage UserEvent(RequestDistributeUserEvent request, Action<string, Func<IMessage>> to)
         {
@@ -394,21 +394,25 @@ namespace ServerStandIn
             Call call = null;
             if (properties != null && properties.ConnID != null)
                 active.TryGetValue(properties.ConnID.ToString(), out call);
-            foreach (string party in call != null ? call.Parties.Where(p => p != from).ToList() : new List<string> { target })
-                to(party, () =>
+            Func<string, IMessage> make = party =>
+            {
+                EventUserEvent e = EventUserEvent.Create();
+                e.ThisDN = call != null ? party : from;
+                if (properties != null)
                 {
-                    EventUserEvent e = EventUserEvent.Create();
-                    e.ThisDN = call != null ? party : from;
-                    if (properties != null)
-                    {
-                        e.OtherDN = call != null ? from : properties.OtherDN;
-                        e.ConnID = properties.ConnID;
-                        e.AgentID = properties.AgentID;
-                        e.UserData = properties.UserData;
-                        e.UserEvent = properties.UserEvent;
-                    }
-                    return e;
-                });
+                    e.OtherDN = call != null ? (party == from ? call.Parties.FirstOrDefault(p => p != from) : from) : properties.OtherDN;
+                    e.ConnID = properties.ConnID;
+                    e.AgentID = properties.AgentID;
+                    e.UserData = properties.UserData;
+                    e.UserEvent = properties.UserEvent;
+                }
+                return e;
+            };
+            foreach (string party in call != null ? call.Parties.Where(p => p != from).ToList() : new List<string> { target })
+                to(party, () => make(party));
+            // On a call the sender's own party gets the event too, as its answer.
+            if (call != null)
+                return make(from);
             IMessage ack = EventACK.Create();
             ack["ThisDN"] = target;
             return ack;
