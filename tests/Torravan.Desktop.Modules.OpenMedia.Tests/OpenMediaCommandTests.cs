@@ -72,6 +72,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionIsOnline = online;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
       client.Send(invite);
+      return Made(id);
+    }
+
+    /// <summary>The interaction of that id as the middle layer published it created (offered or submitted).</summary>
+    public IOpenMediaInteraction Made(string id)
+    {
       IEnvelope<IOpenMediaInteraction> offered;
       // Interactions other tests submitted were published as created too.
       do Assert.True(created.TryTake(out offered, 10000)); while (offered.Body.Id != id);
@@ -247,85 +253,133 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
     }
 
-    [Fact]
-    public void InboundEmailOpensWithItsTextAndIsSavedWithIt()
+    /// <summary>
+    /// A contact server on 127.0.0.1 answering each call with the parameters the test gives (none: a fault), reached
+    /// through the channel the core's channel manager gives the email commands; it keeps the calls it got.
+    /// </summary>
+    sealed class ContactServer : IDisposable
     {
-      // A contact server on 127.0.0.1 keeping the email's text; it keeps the requests it got.
-      var requests = new BlockingCollection<Torravan.Platform.Commons.Collections.KeyValueCollection>();
-      using (var ucs = new Torravan.Platform.OpenMedia.Protocols.ExternalServiceProtocolListener(new Endpoint("127.0.0.1", 0)))
+      public readonly BlockingCollection<Torravan.Platform.Commons.Collections.KeyValueCollection> Requests = new BlockingCollection<Torravan.Platform.Commons.Collections.KeyValueCollection>();
+      readonly Torravan.Platform.OpenMedia.Protocols.ExternalServiceProtocolListener ucs = new Torravan.Platform.OpenMedia.Protocols.ExternalServiceProtocolListener(new Endpoint("127.0.0.1", 0));
+      readonly IChannelService channels;
+      readonly IClientChannel channel;
+      readonly MiddleLayer middle;
+
+      public ContactServer(MiddleLayer middle, IUnityContainer container, Func<Torravan.Platform.Commons.Collections.KeyValueCollection, Torravan.Platform.Commons.Collections.KeyValueCollection> answer)
       {
+        this.middle = middle;
         ucs.Received += (sender, e) =>
         {
           var request = (Torravan.Platform.OpenMedia.Protocols.ExternalService.Request.Request3rdServer)((MessageEventArgs)e).Message;
-          requests.Add(request.Request);
-          var answer = new Torravan.Platform.Commons.Collections.KeyValueCollection(request.Request);
-          answer.Remove("Parameters");
-          if (request.Request.GetAsString("Method") == "UpdateInteraction") answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection());
-          else answer.Add("Parameters", new Torravan.Platform.Commons.Collections.KeyValueCollection {
-            { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 } } },
-            { "InteractionContent", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Text", "Please send it" } } } });
-          IMessage reply = Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerResponse.Create(answer);
-          reply["ReferenceId"] = request.ReferenceId;
-          ((DuplexChannel)sender).Send(reply);
+          Requests.Add(request.Request);
+          var reply = new Torravan.Platform.Commons.Collections.KeyValueCollection(request.Request);
+          reply.Remove("Parameters");
+          var parameters = answer(request.Request);
+          reply.Add("Parameters", parameters ?? new Torravan.Platform.Commons.Collections.KeyValueCollection { { "FaultCode", "InvalidParameter" }, { "FaultString", "not held" } });
+          IMessage message = parameters != null ? (IMessage)Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerResponse.Create(reply)
+            : Torravan.Platform.OpenMedia.Protocols.ExternalService.Event.Event3rdServerFault.Create(reply);
+          message["ReferenceId"] = request.ReferenceId;
+          ((DuplexChannel)sender).Send(message);
         };
         ucs.Open();
-        var channels = middle.Provider.Resolve<IChannelService>("channelService");
+        channels = middle.Provider.Resolve<IChannelService>("channelService");
         var name = "ucs" + Guid.NewGuid();
         channels.CreateChannel(name, new Torravan.Platform.Contacts.Protocols.UniversalContactServerProtocol(new Endpoint("127.0.0.1", ((System.Net.IPEndPoint)ucs.LocalEndPoint).Port)) { ClientName = "desktop" });
-        var channel = channels.GetChannel(name);
+        channel = channels.GetChannel(name);
         channels.Connect(channel, 10000);
-        try
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
+      }
+
+      /// <summary>The parameters of the next call of the method.</summary>
+      public Torravan.Platform.Commons.Collections.KeyValueCollection Next(string method)
+      {
+        Torravan.Platform.Commons.Collections.KeyValueCollection request;
+        do Assert.True(Requests.TryTake(out request, 10000)); while (request.GetAsString("Method") != method);
+        return (Torravan.Platform.Commons.Collections.KeyValueCollection)request["Parameters"];
+      }
+
+      public void Dispose()
+      {
+        // The email service is shared by the collection: other tests' commands hand it no contact server.
+        middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
+        channels.Disconnect(channel);
+        ucs.Dispose();
+      }
+    }
+
+    static string IdOf(Torravan.Platform.Commons.Collections.KeyValueCollection parameters)
+    {
+      return ((Torravan.Platform.Commons.Collections.KeyValueCollection)parameters["InteractionAttributes"]).GetAsString("Id");
+    }
+
+    [Fact]
+    public void InboundEmailOpensWithItsTextAndIsSavedWithIt()
+    {
+      EmailSetUp();
+      // The contact server keeps the email's text.
+      using (var ucs = new ContactServer(middle, container, request => request.GetAsString("Method") == "UpdateInteraction" ? new Torravan.Platform.Commons.Collections.KeyValueCollection()
+        : new Torravan.Platform.Commons.Collections.KeyValueCollection {
+          { "InteractionAttributes", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Id", "itx-text" }, { "MediaTypeId", "email" }, { "EntityTypeId", 0 } } },
+          { "InteractionContent", new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Text", "Please send it" } } } }))
+      {
+        var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
+          System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
+        person.DBID = 101;
+        container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
+        var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
+        var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
         {
-          EmailSetUp();
-          // The core's channel manager gives the email commands the contact server's channel.
-          container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object> { { "Register", channel } }));
-          var person = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson)Activator.CreateInstance(typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson),
-            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { null, null }, null);
-          person.DBID = 101;
-          container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "ConfPerson", person } }));
-          var inbound = (IEmailInteraction)middle.Invite("itx-text", "email", null, null, "Inbound");
-          var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
-          {
-            { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
-          });
-          // EmailModule's load step, as the inbound email opens: the text comes from the contact server (its record has no subject).
-          Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
-          Assert.Equal("Please send it", inbound.MessageText);
-          // The agent takes the email over: it is saved with its text.
-          Torravan.Platform.Commons.Collections.KeyValueCollection update;
-          do Assert.True(requests.TryTake(out update, 10000)); while (update.GetAsString("Method") != "UpdateInteraction");
-          var saved = (Torravan.Platform.Commons.Collections.KeyValueCollection)update["Parameters"];
-          Assert.Equal("itx-text", ((Torravan.Platform.Commons.Collections.KeyValueCollection)saved["InteractionAttributes"]).GetAsString("Id"));
-          Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)saved["InteractionContent"]).GetAsString("Text"));
-        }
-        finally
-        {
-          // The email service is shared by the collection: other tests' commands hand it no contact server.
-          middle.Provider.Resolve<IEmailService>("emailService").SetContactServerChannel(null);
-          channels.Disconnect(channel);
-        }
+          { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+        });
+        // EmailModule's load step, as the inbound email opens: the text comes from the contact server (its record has no subject).
+        Run("Model.Interactions.Email.LoadEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } });
+        Assert.Equal("Please send it", inbound.MessageText);
+        // The agent takes the email over: it is saved with its text.
+        var saved = ucs.Next("UpdateInteraction");
+        Assert.Equal("itx-text", IdOf(saved));
+        Assert.Equal("Please send it", ((Torravan.Platform.Commons.Collections.KeyValueCollection)saved["InteractionContent"]).GetAsString("Text"));
       }
     }
 
     [Fact]
-    public void EmailIsSentBySavingItAndPlacingItInTheOutboundQueue()
+    public void ReplyIsSentBySavingItAndPlacingItInTheOutboundQueue()
     {
       EmailSetUp();
       // The owner is not saved on send (the email commands keep the first agent they were given, an earlier test's).
       container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>().DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "email.set-ownerid-on-send", "false" } }));
-      var draft = middle.Invite("itx-out", "email");
-      var email = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "FirstMediaEmail", EmailMedia() } }));
+      // The contact server updates only the interactions it was given.
+      var held = new HashSet<string>();
+      using (var ucs = new ContactServer(middle, container, request =>
       {
-        { "EntrepriseEmailInteractionCurrent", draft }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
-      });
-      // The last step of EmailModule's "InteractionEmailSend" chain.
-      Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+        var id = IdOf((Torravan.Platform.Commons.Collections.KeyValueCollection)request["Parameters"]);
+        if (request.GetAsString("Method") == "InsertInteraction" && held.Add(id)) return new Torravan.Platform.Commons.Collections.KeyValueCollection { { "InteractionId", id } };
+        return request.GetAsString("Method") == "UpdateInteraction" && held.Contains(id) ? new Torravan.Platform.Commons.Collections.KeyValueCollection() : null;
+      }))
+      {
+        var inbound = middle.Invite("itx-answered", "email");
+        var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseEmailInteractionCurrent", inbound }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+        });
+        // EmailModule's "InteractionEmailReply" step makes the reply; its "InteractionEmailSend" chain saves it, then sends it.
+        Assert.False(Run("Model.Interactions.Email.ReplyEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+        var reply = (IEmailInteraction)middle.Made("itx-new");
+        var outbound = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+        {
+          { "EntrepriseEmailInteractionCurrent", reply }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }, { "Type", "InteractionOutboundEmail" }
+        });
+        middle.Drain();
+        // The chain's Save step (whose UI-thread read keeps it from running here) stops the chain unless the contact server took the reply's save.
+        Assert.True(middle.Provider.Resolve<IEmailService>("emailService").GetLastContactServiceUpdateSuccessful(reply.Id));
+        Assert.False(Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", outbound } }));
 
-      Assert.Equal("RequestChangeProperties", middle.Next().Name);
-      var request = middle.Next();
-      Assert.Equal("RequestPlaceInQueue", request.Name);
-      Assert.Equal("itx-out", request["InteractionId"]);
-      Assert.Equal("email-out", request["Queue"]);
+        IMessage request;
+        do request = middle.Next(); while (request.Name == "RequestChangeProperties");
+        Assert.Equal("RequestPlaceInQueue", request.Name);
+        Assert.Equal("itx-new", request["InteractionId"]);
+        Assert.Equal("email-out", request["Queue"]);
+      }
     }
 
     /// <summary>The agent's email media on the place the middle layer bound.</summary>

@@ -64,6 +64,15 @@ namespace Torravan.Enterprise.Services
             var answer = Email(service.MakeInteraction(service.ChannelOf(agentDevice), agentDevice, null, "email", type, subtype, inboundIxnIdAsStr, queue,
                 messageParameters, actionsParameters, userData, extensions, Timeout.Infinite, correlatorData));
             if (answer != null && answer.Body != null) answer.Body.MessageText = content;
+            if (answer != null && answer.Body != null && m_contactChannel != null)
+            {
+                // The new email is kept on the contact server too, whose record each save updates.
+                var insert = RequestInsertInteraction.Create();
+                insert.InteractionAttributes = new InteractionAttributes { Id = answer.Body.Id, MediaTypeId = "email", TypeId = ((EmailInteraction)answer.Body).InteractionType,
+                    SubtypeId = subtype, ParentId = inboundIxnIdAsStr, EntityTypeId = type == MediaDirectionType.In ? EntityTypes.EmailIn : EntityTypes.EmailOut };
+                insert.InteractionContent = new InteractionContent { Text = content };
+                m_contactChannel.Protocol.Request(insert);
+            }
             return answer;
         }
 
