@@ -294,7 +294,7 @@ namespace ServerStandIn
                     interaction.Properties["InteractionState"] = InteractionState.Queued;
                     Unset(interaction.Properties, "InteractionWorkbinTypeId");
                     reply = EventAck.Create();
-                    offer = true;
+                    offer = Inbound(queue);
                     break;
                 case "RequestChangeProperties":
                     var data = (KeyValueCollection)interaction.Properties["InteractionUserData"];
