@@ -669,7 +669,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             tmpObj = obj.Documents;
             if (tmpObj != null)
             {
-                foreach(var item in obj.Documents)
+                foreach(DocumentData item in obj.Documents)
                 {
                     // Each document is nested as its own collection under the repeated "Documents"
                     // key.

@@ -3,7 +3,8 @@
 // request (with the contact library's own factory and marshaling) and answers with the contact
 // event, from the contacts (Contacts) and interactions (Interactions) of App.config and the
 // interactions clients insert or update: a contact search evaluates its criteria (Equal, Like,
-// And, Or, ...) and pages its answer, a contact's history lists its interactions, an interaction's
+// And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern
+// terms, AND, OR, NOT, groups), a contact's history lists its interactions, an interaction's
 // content is read and updated, the index properties name the attributes it holds.
 using System;
 using System.Collections.Generic;
@@ -86,6 +87,27 @@ namespace ServerStandIn
                 foreach (string id in found.Take(page))
                     data.Add(new Contact { Id = id, Index = data.Count, ContactAttributesList = Attributes<ContactAttributeList>(contacts[id], search.AttributeList) });
                 return new EventContactListGet { HasNext = page < found.Length, PageSize = page, ScrollId = list, TotalCount = found.Length, ContactData = data };
+            }
+            var lucene = request as RequestSearch;
+            if (lucene != null)
+            {
+                var held = lucene.IndexName == "contact" ? contacts : lucene.IndexName == "interaction" ? interactions : null;
+                if (held == null)
+                {
+                    fault = "Incorrect IndexName specified: '" + lucene.IndexName + "'";
+                    return null;
+                }
+                var terms = Regex.Matches(lucene.Query ?? "", @"\(|\)|(?:\\.|[^\s()\\])+").Cast<Match>().Select(m => m.Value).ToList();
+                var found = held.Where(r => { int at = 0; return Query(terms, ref at, r.Value); }).ToArray();
+                int max = lucene.MaxResults == null || lucene.MaxResults.IsNull ? found.Length : Math.Min(found.Length, (int)lucene.MaxResults);
+                var documents = new DocumentList();
+                foreach (var r in found.Take(max))
+                {
+                    var fields = new KeyValueCollection { { "Id", r.Key } };
+                    foreach (var pair in r.Value.Where(p => p.Key != "Id")) fields.Add(pair.Key, pair.Value);
+                    documents.Add(new DocumentData { DocumentIndex = documents.Count, Fields = fields });
+                }
+                return new EventSearch { FoundDocuments = found.Length, ReturnedDocuments = max, Documents = documents };
             }
             var release = request as RequestContactListRelease;
             if (release != null)
@@ -218,9 +240,50 @@ namespace ServerStandIn
                 case Operators.GreaterOrEqual: return order >= 0;
                 case Operators.Lesser: return order < 0;
                 case Operators.LesserOrEqual: return order <= 0;
-                default: // Like: * any text, ? any one character
-                    return Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
+                default: return Like(value, wanted);
             }
+        }
+
+        /// <summary>Whether the text is like the pattern: * any text, ? any one character, case aside.</summary>
+        private static bool Like(string value, string wanted)
+        {
+            return Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
+        }
+
+        /// <summary>
+        /// Whether the record meets the search index query from the term at: terms (field:pattern,
+        /// met by the field's text or one of its words) joined by AND before OR (or none), NOT, groups.
+        /// </summary>
+        private static bool Query(List<string> terms, ref int at, Dictionary<string, string> record)
+        {
+            bool met = false;
+            while (at < terms.Count && terms[at] != ")")
+            {
+                if (terms[at] == "OR") at++;
+                bool all = Term(terms, ref at, record);
+                while (at < terms.Count && terms[at] == "AND")
+                {
+                    at++;
+                    all &= Term(terms, ref at, record);
+                }
+                met |= all;
+            }
+            return met;
+        }
+
+        private static bool Term(List<string> terms, ref int at, Dictionary<string, string> record)
+        {
+            string term = terms[at++];
+            if (term == "NOT") return !Term(terms, ref at, record);
+            if (term == "(")
+            {
+                bool met = Query(terms, ref at, record);
+                at++;
+                return met;
+            }
+            Match parts = Regex.Match(term, @"^((?:\\.|[^:\\])*):(.*)$");
+            string field = Regex.Replace(parts.Groups[1].Value, @"\\(.)", "$1"), wanted = Regex.Replace(parts.Groups[2].Value, @"\\(.)", "$1"), value = Get(record, field);
+            return parts.Success && value != null && (Like(value, wanted) || Regex.Split(value, @"[^\p{L}\p{N}]+").Any(w => Like(w, wanted)));
         }
 
         /// <summary>Sets each property of the object that the record holds a value for (texts, and the nullable values they convert to).</summary>

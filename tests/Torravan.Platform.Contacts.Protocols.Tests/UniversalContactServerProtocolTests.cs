@@ -155,6 +155,16 @@ namespace Torravan.Platform.Contacts.Protocols.Tests
             Assert.Equal("Order", interactions.ContactInteractions[0].InteractionAttributes[0].AttributeValue);
         }
 
+        // The contact server's answer to a search of its index carries each document found.
+        [Fact]
+        public void MarshalsTheDocumentsOfAnIndexSearch()
+        {
+            var documents = new DocumentList();
+            documents.Add(new DocumentData { DocumentIndex = 0, Fields = new KeyValueCollection { { "LastName", "Smith" } } });
+            KeyValueCollection sent = new ContactServerFactory().Marshal((object)new EventSearch { FoundDocuments = 1, ReturnedDocuments = 1, Documents = documents });
+            Assert.Equal("Smith", ((KeyValueCollection)sent["Documents"]).GetAsString("LastName"));
+        }
+
         [Fact]
         public void AddsNoteToInteraction()
         {
