@@ -295,6 +295,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             interaction.Initialize();
             if (string.IsNullOrEmpty(interaction.CaseId) && interaction.ParentInteraction != null)
                 interaction.CaseId = interaction.ParentInteraction.CaseId;
+            // A call made for an interaction of the desktop (a preview record's) names its case and bundle in its data.
+            IIdTranslator translator = container.Resolve<IIdTranslator>();
+            if (string.IsNullOrEmpty(interaction.CaseId) && !string.IsNullOrEmpty(interaction.ExternalCaseId))
+                interaction.CaseId = translator.TranslateExternalToInternalCaseId(interaction.ExternalCaseId);
+            if (string.IsNullOrEmpty(interaction.BundleId) && !string.IsNullOrEmpty(interaction.ExternalBundleId))
+                interaction.BundleId = translator.TranslateExternalToInternalBundleId(interaction.ExternalBundleId);
 
             ICase theCase = GetCaseById(interaction.CaseId);
             bool newCase = theCase == null;
