@@ -120,6 +120,11 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
         Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
         Assert.Equal("EventRinging", incoming.EntrepriseLastInteractionEvent.Name);
+        // A call whose data names a held case (as a call made for a preview record names the record's) joins it.
+        var named = Ringing(0x2003, "1009");
+        named.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "IW_CaseUid", incoming.CaseId } };
+        middle.Server.Send(named);
+        Assert.Equal(incoming.CaseId, interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2003).ToString()).CaseId);
         // The toaster's and toolbar's chains act on the call the interaction holds (release waits for the
         // interaction's own update, which needs WPF's dispatcher).
         foreach (var command in new[] { "AnswerCallCommand", "HoldCallCommand", "RetrieveCallCommand" })
