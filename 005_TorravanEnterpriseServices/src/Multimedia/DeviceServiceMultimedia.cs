@@ -28,15 +28,8 @@ namespace Torravan.Enterprise.Services
             device.Attributes["Multimedia"].SetElement("Channel", channel);
             if (!addMedia || !LoggedOn(channel, place)) return null;
             var answer = MultimediaRequest.Ask(channel, RequestAddMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), System.Threading.Timeout.Infinite, null, kSource);
-            var envelope = MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
-            if (envelope == null || envelope.Header.State != 0) return envelope;
             // The agents on the place are logged in on the media added (not ready).
-            foreach (var agent in place.Identity.Values.OfType<IAgent>())
-            {
-                agent.Attributes["Media:" + device.Name].SetElement("State", AgentStateType.LoginSucceeded.ToString());
-                IdentityServiceMultimedia.Publish(agent, envelope, device);
-            }
-            return envelope;
+            return Tell(place, device, MultimediaRequest.Envelope<IDevice>(device, answer, kSource), AgentStateType.LoginSucceeded);
         }
 
         public static IEnvelope<IDevice> RemoveDeviceMultimedia(this IDeviceService service, IClientChannel channel, IDevice device, IDevice place,
@@ -45,12 +38,17 @@ namespace Torravan.Enterprise.Services
             place.Group.Remove(device.Name);
             if (!LoggedOn(channel, place)) return null;
             var answer = MultimediaRequest.Ask(channel, RequestRemoveMedia.Create(0, extensions, device.Name, OpenMediaService.Reason(reasons)), System.Threading.Timeout.Infinite, null, kSource);
-            var envelope = MultimediaRequest.Envelope<IDevice>(device, answer, kSource);
-            if (envelope == null || envelope.Header.State != 0) return envelope;
             // The agents on the place are logged off the media removed.
+            return Tell(place, device, MultimediaRequest.Envelope<IDevice>(device, answer, kSource), AgentStateType.LogoutEnded);
+        }
+
+        /// <summary>An accepted answer gives the place's agents the state on the media, and tells their subscribers.</summary>
+        private static IEnvelope<IDevice> Tell(IDevice place, IDevice device, IEnvelope<IDevice> envelope, AgentStateType state)
+        {
+            if (envelope == null || envelope.Header.State != 0) return envelope;
             foreach (var agent in place.Identity.Values.OfType<IAgent>())
             {
-                agent.Attributes["Media:" + device.Name].SetElement("State", AgentStateType.LogoutEnded.ToString());
+                agent.Attributes["Media:" + device.Name].SetElement("State", state.ToString());
                 IdentityServiceMultimedia.Publish(agent, envelope, device);
             }
             return envelope;
