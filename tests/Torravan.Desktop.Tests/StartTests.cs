@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Wpf.Regions;
 using Microsoft.Practices.Unity;
@@ -9,6 +10,8 @@ using Torravan.Desktop.Infrastructure.Config;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Infrastructure.ViewManager;
+using Torravan.Desktop.Modules.Outbound.Windows.Campaign;
+using Torravan.Enterprise.Model.Interaction;
 using Torravan.Platform.Commons.Logging;
 using Tomers.WPF.Localization;
 using Xunit;
@@ -37,7 +40,22 @@ namespace Torravan.Desktop.Tests
     /// </summary>
     public class Start : MarshalByRefObject
     {
-      public string[] Run()
+      // The alert ids the modules raise (Id = "..." and the Target its text is read from) and the keys
+      // read as a format or an image path (string.Format, new Uri of a translation).
+      static readonly Regex AlertRead = new Regex(@"\bId\s*=\s*@?""([\w.]+)""[\s\S]{0,160}?\bTarget\s*=\s*(?:@?""(\w+)""|[\w.]+)");
+      static readonly Regex DataRead = new Regex(@"(?:Format|new Uri)\(\s*LanguageDictionary\.Current\.Translate<string>\(\s*""([\w.]+)""\s*,\s*""(\w+)""\s*\)");
+
+      static string[] KeysWithoutValue(string root)
+      {
+        return Directory.GetFiles(root, "*.cs", SearchOption.AllDirectories)
+          .Where(f => !f.Contains("/tests/") && !f.Contains("/stubs/")).Select(File.ReadAllText)
+          .SelectMany(text => AlertRead.Matches(text).Cast<Match>().Concat(DataRead.Matches(text).Cast<Match>()))
+          // A target named by a constant is the Text property.
+          .Select(m => m.Groups[1].Value + " " + (m.Groups[2].Success ? m.Groups[2].Value : "Text")).Distinct()
+          .Where(read => LanguageDictionary.Current.Translate<string>(read.Split(' ')[0], read.Split(' ')[1]) == null).ToArray();
+      }
+
+      public string[] Run(string root)
       {
         var bootstrapper = new TestBootstrapper();
         bootstrapper.Run();
@@ -60,7 +78,10 @@ namespace Torravan.Desktop.Tests
           (container == ContainerAccessPoint.Container).ToString(),
           (container.Resolve<ICommandManager>() == container.Resolve<ICommandManager>()).ToString(),
           // The dictionaries are loaded: the interaction window takes its media icons from them.
-          LanguageDictionary.Current.Translate<string>("Common.Images.Media.Chat", "Ico")
+          LanguageDictionary.Current.Translate<string>("Common.Images.Media.Chat", "Ico"),
+          string.Join(",", KeysWithoutValue(root)),
+          // My Campaigns: the modes of a preview campaign (the stand-in's Spring).
+          CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PREVIEW) + " " + CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PREVIEW)
         };
       }
     }
@@ -85,8 +106,10 @@ namespace Torravan.Desktop.Tests
           "",
           "Torravan.Desktop.Infrastructure.ModuleLoader",
           "True", "True",
-          "/Torravan.Desktop.WPFCommon;component/Images/Media/chat.ico"
-        }, start.Run());
+          "/Torravan.Desktop.WPFCommon;component/Images/Media/chat.ico",
+          "",
+          "Manual Preview"
+        }, start.Run(Path.GetFullPath(Path.Combine(directory, "../../../../.."))));
       }
       finally
       {
