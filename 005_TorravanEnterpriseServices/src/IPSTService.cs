@@ -188,12 +188,12 @@ namespace Torravan.Enterprise.Services
         ReleaseInConsultation,
         ReleaseInConsultationTransfer,
         ReleaseInTransfer,
-        RetrieveCall,
         Routing,
         RoutingStrategyQuery,
         RoutingTargetQuery,
         // The names the desktop reads some actions under: the same actions.
         HoldCall = Hold,
+        RetrieveCall = Retrieve,
         ReconnectCall = Reconnect,
         DndOn = SetDNDOn,
         DndOff = SetDNDOff,
