@@ -156,6 +156,49 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void AHeldCallOffersRetrieveAndReleaseAndNotMarkDone()
+    {
+      // The agent's roles grant hold/retrieve and release.
+      container.Resolve<IConfigManager>().DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "InteractionWorkspace.Voice.canHoldRetrieveCall", "true" }, { "InteractionWorkspace.Voice.canReleaseCall", "true" } }));
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)VoiceMedia.Create(container, middle);
+      // The agent's DN on a switch with a policy, as the voice media's extension makes its device.
+      var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
+      var dn = devices.CreateDevice("1031", "Resources", Torravan.Enterprise.Model.Device.DeviceType.Extension);
+      middle.Channels.BindDevice(dn, middle.Channel);
+      var config = new Torravan.Enterprise.SwitchAbstraction.SwitchConfig(new[] { Torravan.Enterprise.Model.Device.DeviceType.Extension });
+      var virtualDevice = devices.CreateDevice("SIPSwitch", "Resources", "SIPSwitch::8.0.4", config, new[] { dn })[0];
+      var agent = (Torravan.Enterprise.Agent.IAgent)middle.Identities.CreateIdentity("agent31");
+      middle.Identities.SetDevice(agent, virtualDevice);
+      media.EntrepriseAgent = agent;
+      var manager = (IInteractionManager)Manager(media);
+      try
+      {
+        var ringing = Ringing(0x2004, "1005");
+        ringing.ThisDN = "1031";
+        middle.Server.Send(ringing);
+        var id = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2004).ToString();
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id) != null, MiddleLayer.Timeout));
+        var call = (Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice)manager.GetInteractionByEntrepriseId(id);
+        ((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.AnswerCallCommand"))).Execute(new Dictionary<string, object> { { "CommandParameter", call } }, null);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call.EntrepriseInteractionCurrent.State == InteractionStateType.Connected, MiddleLayer.Timeout));
+        ((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.HoldCallCommand"))).Execute(new Dictionary<string, object> { { "CommandParameter", call } }, null);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call.EntrepriseInteractionCurrent.State == InteractionStateType.Held, MiddleLayer.Timeout));
+
+        // The rights the interaction's own update computes after each event (that update runs on
+        // WPF's dispatcher), which the toolbar's buttons read.
+        call.UpdateActionPossibles(false);
+        Assert.True(call.IsItPossibleToRetrieveCall);
+        Assert.True(call.IsItPossibleToReleaseCall);
+        Assert.False(call.IsItPossibleToMarkDone);
+      }
+      finally
+      {
+        Logout();
+        middle.Channels.UnbindDevice(dn, middle.Channel);
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");

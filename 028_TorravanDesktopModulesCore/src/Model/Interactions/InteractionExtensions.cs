@@ -22,6 +22,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 || entrepriseInteraction.State == InteractionStateType.Inviting
                 || entrepriseInteraction.State == InteractionStateType.Notify
                 || entrepriseInteraction.State == InteractionStateType.Connected
+                || entrepriseInteraction.State == InteractionStateType.Held
                 || entrepriseInteraction.State == InteractionStateType.Wrapup
                 || entrepriseInteraction.State == InteractionStateType.Waiting
                 || entrepriseInteraction.State == InteractionStateType.Ringing
