@@ -27,7 +27,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView
             set { DataContext = value; }
         }
 
-        public IAttributesDragDrop AttributDragDrop { get; set; }
+        public IAttributesDragDrop AttributDragDrop { get; set; } = new AttributesDragDrop();
 
         public object Context { get; set; }
 
