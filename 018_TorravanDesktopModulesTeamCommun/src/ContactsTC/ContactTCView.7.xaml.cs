@@ -756,9 +756,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 
 
 
-                // In a search result, voice and IM media default to the media itself; other media
+                // In a search result (the main dialer's list too), voice and IM media default to the media itself; other media
                 // default to the favourites toggle when both favourite rights are granted.
-                if (enumContextContactTC == eContextContactTC.SearchFilter)
+                if (enumContextContactTC == eContextContactTC.SearchFilter || enumContextContactTC == eContextContactTC.MainDialer)
                 {
                     if (mediaInfo != null)
                     {
