@@ -792,9 +792,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 SliderControl.IsEnabled = true;
             }
 			
-			// The panel's visibility before the toggle decides the direction. A visible panel is
+			// The mode before the toggle decides the direction. A visible panel is
 			// collapsed and a hidden one is shown.
-			if (DockPanelAdvancedSearchContactDirectory.Visibility == Visibility.Visible)
+			if (!ModeAdvancedSearchActived)
 			{
 				if(((ContactHistoryViewModel)Model).CanSearchArchive)
 				{
