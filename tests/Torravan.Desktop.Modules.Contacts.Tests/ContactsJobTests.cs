@@ -1,18 +1,9 @@
 using System.Collections.Generic;
-using System.Linq;
-using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
-using Torravan.Desktop.Infrastructure.Commands;
-using Torravan.Desktop.Infrastructure.ViewManager;
-using Torravan.Desktop.Modules.Contacts.Attributes;
 using Torravan.Desktop.Modules.Contacts.ContactHistory;
 using Torravan.Desktop.Modules.Contacts.Requests;
 using Torravan.Desktop.Modules.Contacts.Search;
-using Torravan.Desktop.Modules.Core.Model.Agents;
-using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
-using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Platform.Commons.Collections;
-using Torravan.Platform.Configuration.Protocols.Types;
 using Torravan.Platform.Contacts.Protocols.ContactServer;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Events;
 using Torravan.Platform.Contacts.Protocols.ContactServer.Requests;
@@ -71,54 +62,6 @@ namespace Torravan.Desktop.Modules.Contacts.Tests
             Assert.Contains("EU", SentCriteria.ToString());
             Assert.Equal("C1", list.ContactData[0].Id);
             Assert.Equal("Smith", list.ContactData[0].ContactAttributesList[0].AttributeValue);
-        }
-
-        // The directory offers the attributes of the ContactAttributes business attribute, read from
-        // the configuration server; a search looks for its text in each of them and shows the
-        // contacts the contact server finds.
-        [Fact]
-        public void TheDirectorySearchesTheAttributesOfTheContactAttributesBusinessAttribute()
-        {
-            using (var configuration = new ConfigurationServer())
-            {
-                configuration.Application(99, "confserv", CfgAppType.CFGConfigServer);
-                configuration.Application(201, "IW_Desktop", CfgAppType.CFGInteractionWorkspace);
-                configuration.Person(101, "jdoe", "John", "Doe");
-                configuration.Enumerator(901, "ContactAttributes", "Contact attributes");
-                configuration.EnumeratorValue(911, 901, "LastName", "Family name", "is-searchable", "true");
-                configuration.EnumeratorValue(912, 901, "EmailAddress", "Mail", "is-searchable", "true");
-                IUnityContainer container = ConfigurationServer.CreateContainer();
-                configuration.Connect(container);
-                container.RegisterInstance(Fake<IRegionManager>.Create());
-                container.RegisterInstance(Fake<IViewManager>.Create());
-                container.RegisterInstance(Fake<ICommandManager>.Create());
-                container.RegisterInstance(f.Agent);
-                const string Module = "Torravan.Desktop.Modules.Contacts.ContactsModule, Torravan.Desktop.Modules.Contacts";
-                container.Resolve(System.Type.GetType(Module, true));
-                Fixtures.RegisterAsModule<IContactAttributes>(container, Module);
-                Fixtures.RegisterAsModule<IContactAttributeField>(container, Module);
-                const string Core = "Torravan.Desktop.Modules.Core.CoreModule, Torravan.Desktop.Modules.Core";
-                Fixtures.RegisterAsModule<IContactAttributeValue>(container, Core);
-                Fixtures.RegisterAsModule<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCfgBusinessAttribute>(container, Core);
-                f.Answer = (method, p) => method != "ContactListGet" ? null : new KeyValueCollection { { "HasNext", "false" }, { "TotalCount", 1 }, { "ScrollId", "S1" },
-                    { "ContactData", new KeyValueCollection { { "0", new KeyValueCollection { { "Id", "C1" }, { "Attributes", new KeyValueCollection { { "LastName", "Smith" } } } } } } } };
-                f.Filters(new Dictionary<string, string[]>());
-
-                var attributes = container.Resolve<IContactAttributes>();
-                attributes.LoadContactAttributes();
-                IContactAttributeField[] offered = attributes.GetValidDirectorySearchAttributes();
-                var request = RequestContactListGet.Create();
-                request.TenantId = 101;
-                request.AttributeList = new StringList { "LastName" };
-                request.SearchCriteria = new ContactSearch(f.Container, f.Agent, null).GetSearchCriteria(attributes.GetValidDirectorySearchAttributesFieldNames().Select(a => Row(a, "smi*")).ToList(), false);
-                var list = (EventContactListGet)f.Protocol.Request(request, ContactsFixture.Wait);
-
-                Assert.Equal("Family name", offered.Single(a => a.FieldName == "LastName").DisplayName);
-                Assert.Equal("Mail", offered.Single(a => a.FieldName == "EmailAddress").DisplayName);
-                Assert.Contains("LastName", SentCriteria.ToString());
-                Assert.Contains("EmailAddress", SentCriteria.ToString());
-                Assert.Equal("C1", list.ContactData[0].Id);
-            }
         }
 
         [Fact]

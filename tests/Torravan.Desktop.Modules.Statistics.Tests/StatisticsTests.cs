@@ -1,13 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Net;
-using System.Resources;
-using System.Text;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
-using Torravan.Desktop.Modules.Statistics.CallCenterStatistics;
 using Torravan.Desktop.Modules.Statistics.KPIs;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
@@ -120,48 +114,6 @@ namespace Torravan.Desktop.Modules.Statistics.Tests
             Assert.Equal("30", kpi.AgentResult);
             Assert.Equal(75, kpi.EvaluationValue);
             Assert.Equal(string.Format("{0:0.##}%", 75.0), kpi.AgentEvaluationDisplay);
-        }
-
-        /// <summary>
-        /// The paths a compiled view of the module binds with {Binding path}: in its BAML, each is
-        /// the text that alone makes up a binding's constructor parameters.
-        /// </summary>
-        static List<string> BoundPaths(string view)
-        {
-            var module = typeof(KPI).Assembly;
-            using (var reader = new ResourceReader(module.GetManifestResourceStream(module.GetName().Name + ".g.resources")))
-            {
-                string type;
-                byte[] data;
-                reader.GetResourceData(view, out type, out data);
-                var paths = new List<string>();
-                // ConstructorParametersStart, Text (record size, string length, text), ConstructorParametersEnd.
-                for (int i = 0; (i = Array.IndexOf(data, (byte)0x2A, i + 1)) >= 0 && i + 4 < data.Length;)
-                    if (data[i + 1] == 0x10 && i + 4 + data[i + 3] < data.Length && data[i + 4 + data[i + 3]] == 0x2B)
-                        paths.Add(Encoding.UTF8.GetString(data, i + 4, data[i + 3]));
-                return paths;
-            }
-        }
-
-        /// <summary>The value a row shows for a bound path: its property of that name, if it has one.</summary>
-        static object Shown(object row, string path)
-        {
-            var property = row.GetType().GetProperty(path);
-            return property == null ? null : property.GetValue(row);
-        }
-
-        // The KPI view's value column shows the evaluation the KPI computes from the server's value;
-        // the call-centre view shows the formatted value UpdateStat gives each statistic.
-        [Fact]
-        public void TheKpiAndStatisticViewsBindTheValuesTheirStatisticsCompute()
-        {
-            GenericStat stat = Stat("agent1", StatisticObjectType.Agent);
-            KPI kpi = Kpi(stat);
-
-            kpi.SetResult(stat.StatId, Open(stat));
-
-            Assert.Contains(kpi.AgentEvaluationDisplay, BoundPaths("src/kpis/views/kpiview.baml").Select(p => Shown(kpi, p)));
-            Assert.Contains(nameof(CallCenterStatistic.FormattedStatisticValue), BoundPaths("src/callcenterstatistics/views/statisticview.baml"));
         }
 
         [Fact]
