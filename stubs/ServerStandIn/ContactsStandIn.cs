@@ -64,7 +64,7 @@ namespace ServerStandIn
             }
             if (reply == null)
             {
-                answer.Add("Parameters", new KeyValueCollection { { "FaultCode", fault == null ? "InvalidMethodName" : "InvalidParameter" }, { "FaultString", fault ?? method + " is not served" } });
+                answer.Add("Parameters", new KeyValueCollection { { "FaultCode", fault == null ? "InvalidMethodName" : "InvalidParameter" }, { "FaultString", fault ?? "Unknown method " + method } });
                 yield return Event3rdServerFault.Create(answer);
             }
             else

@@ -1,3 +1,5 @@
+// Stand-in for the message server (the log messages of the management layer): it connects each client and hands
+// every log message back to it as to a subscriber.
 using System.Collections;
 using System.Collections.Generic;
 using Torravan.Platform.Commons.Protocols;

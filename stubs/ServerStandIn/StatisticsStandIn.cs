@@ -1,5 +1,5 @@
 // Stand-in for the statistics server: the statistic values of App.config (Statistics) by object,
-// the agents' current target state as the telephony stand-in knows it, and the places' status.
+// the agents' current target state and the places' and agents' status as the telephony stand-in knows them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,8 +23,10 @@ namespace ServerStandIn
     /// the telephony stand-in knows of its agent login (logged out, ready, not ready, after call work)
     /// on its DN: a snapshot answers its open or read, and it is sent again to the statistic's
     /// subscribers at each change. A place status
-    /// (RequestGetStatisticEx) is the current state of a place of App.config (CfgPlaces) or of an
-    /// agent: logged out, no agent on the place, the agent on no place.
+    /// (RequestGetStatisticEx) is the current state of a place of App.config (CfgPlaces) or of a
+    /// person (by employee id) as the telephony stand-in knows it: a place's DNs in the state of the
+    /// agent logged in on them (else logged out) and that agent; an agent's state, the place whose DN
+    /// it is logged in on and its login code. Another object gets an EventError.
     /// </summary>
     sealed class StatisticsStandIn : StandIn
     {
@@ -148,7 +150,7 @@ namespace ServerStandIn
             if (request.Id == 1024) // registration
             {
                 IMessage registered = Generic(11, "IntValue", typeof(int), "25", "StringValue", typeof(string), "26");
-                registered["IntValue"] = 3;
+                registered["IntValue"] = 2; // the protocol version whose place status names the agent logged in on it
                 registered["StringValue"] = "stand-in";
                 yield return registered;
             }
@@ -196,20 +198,82 @@ namespace ServerStandIn
             {
                 string objectId = (string)request["ObjectId"];
                 int type = (int)request["ObjectType"], tag = request["Tag"] as int? ?? 0;
-                if (type != (int)StatisticObjectType.Agent && !Data("CfgPlaces").Any(p => p.Key == objectId))
+                string[] person = type == (int)StatisticObjectType.Agent ? Person(objectId) : null;
+                var place = Data("CfgPlaces").FirstOrDefault(p => type == (int)StatisticObjectType.AgentPlace && p.Key == objectId);
+                if (person == null && place.Key == null)
                 {
-                    yield return EventError.Create(tag, 0, 0, 0, "no object " + objectId);
+                    yield return EventError.Create(tag, 0, 0, 0, "no " + (type == (int)StatisticObjectType.Agent ? "agent " : "place ") + objectId);
                     yield break;
                 }
-                // current state: the object type, its id, logged out, no time, no DN or no place, no agent/login
-                var state = new List<byte> { 0, 10, 0, (byte)type, 0, (byte)objectId.Length };
-                state.AddRange(System.Text.Encoding.Default.GetBytes(objectId));
-                state.AddRange(new byte[] { 0, (byte)DnActions.LoggedOut, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+                // current state: the object type, its id, then an agent's state, its place if it is logged in on one's DN and its
+                // login code; a place's state, its DNs and the agent logged in on them
+                var state = new List<byte>();
+                Word(state, 10);
+                Word(state, type);
+                if (person != null)
+                {
+                    string dn;
+                    lock (VoiceStandIn.Agents) dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
+                    place = Data("CfgPlaces").FirstOrDefault(p => p.Value.Any(d => d[1] == dn));
+                    Text(state, objectId);
+                    Word(state, (int)Action(dn));
+                    DWord(state, 0);
+                    Word(state, place.Key == null ? 0 : 1);
+                    if (place.Key != null)
+                        Place(state, place, false);
+                    Text(state, person[4]);
+                }
+                else
+                    Place(state, place, true);
                 IMessage info = Generic(EventInfo.MessageId, "Tag", typeof(int), "3", "StateValue", typeof(byte[]), "27");
                 info["Tag"] = tag;
                 info["StateValue"] = state.ToArray();
                 yield return info;
             }
+        }
+
+        /// <summary>The DN's current action: that of the agent the telephony stand-in has logged in on it, else logged out.</summary>
+        private static DnActions Action(string dn)
+        {
+            VoiceStandIn.Agent agent = null;
+            lock (VoiceStandIn.Agents)
+                if (dn != null)
+                    VoiceStandIn.Agents.TryGetValue(dn, out agent);
+            return agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
+                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall;
+        }
+
+        /// <summary>
+        /// A place's status: its name, its state (that of a DN an agent is logged in on, else logged out), no time, each DN
+        /// on the switch with its current action; on its own, the employee id and login code of the agent logged in on it.
+        /// </summary>
+        private static void Place(List<byte> state, KeyValuePair<string, string[][]> place, bool agent)
+        {
+            string[] dns = place.Value.Select(d => d[1]).ToArray();
+            string login;
+            lock (VoiceStandIn.Agents) login = dns.Where(VoiceStandIn.Agents.ContainsKey).Select(d => VoiceStandIn.Agents[d].Id).FirstOrDefault();
+            Text(state, place.Key);
+            Word(state, (int)dns.Select(Action).Where(a => a != DnActions.LoggedOut).DefaultIfEmpty(DnActions.LoggedOut).First());
+            DWord(state, 0);
+            Word(state, dns.Length);
+            foreach (string dn in dns)
+            {
+                Text(state, dn);
+                Text(state, "Switch");
+                Word(state, 1);
+                Word(state, (int)Action(dn));
+                DWord(state, 0);
+                Word(state, 1);
+                Word(state, (int)Action(dn));
+                DWord(state, 0);
+                Word(state, 0); // no data
+            }
+            if (!agent)
+                return;
+            string[][] persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(',')).ToArray();
+            int index = Array.FindIndex(persons, p => p[4] == login);
+            Text(state, index < 0 ? "" : "E-" + (101 + index));
+            Text(state, login ?? "");
         }
 
         private sealed class Factory : StatServerProtocolFactory

@@ -84,12 +84,13 @@ namespace ServerStandIn
             return reply;
         }
 
-        private static IMessage Error(string text)
+        /// <summary>The request refused, with the text saying what was refused: on the request's DN and call, as its other events.</summary>
+        private static IMessage Error(IMessage request, string text)
         {
             EventError error = EventError.Create();
             error.ErrorCode = 1;
             error.ErrorMessage = text;
-            return error;
+            return Event(request, error);
         }
 
         /// <summary>The agent's status on the DN as a registration tells it (0: none logged in), and its extensions.</summary>
@@ -181,7 +182,7 @@ namespace ServerStandIn
                     return EventLinkConnected.Create();
                 case RequestRegisterAddress.MessageId:
                     if (!SwitchDNs().Any(d => d[1] == dn))
-                        return Error("Unknown DN " + dn);
+                        return Error(request, "Unknown DN " + dn);
                     lock (clients)
                     {
                         if (!clients.ContainsKey(dn))
@@ -200,11 +201,11 @@ namespace ServerStandIn
                 case RequestAgentLogin.MessageId:
                     string id = request["AgentID"] as string;
                     if (!ConfigurationManager.AppSettings["CfgPersons"].Split(';').Any(p => p.Split(',')[4] == id))
-                        return Error("Unknown agent login " + id);
+                        return Error(request, "Unknown agent login " + id);
                     lock (Agents)
                     {
                         if (Agents.Any(a => a.Value.Id == id && a.Key != dn))
-                            return Error("Agent " + id + " is logged in on another DN");
+                            return Error(request, "Agent " + id + " is logged in on another DN");
                         var mode = (AgentWorkMode)Convert.ToInt32(request["AgentWorkMode"] ?? 0);
                         Agents[dn] = new Agent { Id = id, Mode = mode, Status = mode == AgentWorkMode.AutoIn ? 2 : 3 };
                     }
@@ -215,7 +216,7 @@ namespace ServerStandIn
                 case RequestAgentNotReady.MessageId:
                 case RequestAgentLogout.MessageId:
                     if (agent == null)
-                        return Error("No agent logged in on " + dn);
+                        return Error(request, "No agent logged in on " + dn);
                     bool ready = request.Id == RequestAgentReady.MessageId;
                     lock (Agents)
                     {
@@ -251,7 +252,7 @@ namespace ServerStandIn
                 case RequestInitiateConference.MessageId:
                     // A consultation: the call is held, and a consultation call dialled from the same DN.
                     if (call == null)
-                        return Error("No call " + request["ConnID"]);
+                        return Error(request, "No call " + request["ConnID"]);
                     Call held = call;
                     to(dn, () => Party(EventHeld.Create(), held, dn));
                     other = (string)request["OtherDN"];
@@ -273,7 +274,8 @@ namespace ServerStandIn
                 return Event(request, EventMonitoringNextCall.Create());
             if (call == null)
                 // A call this server does not hold (released already): ended for the requester alone.
-                return request.Id == RequestReleaseCall.MessageId ? Event(request, EventReleased.Create()) : Error("Not served by the stand-in");
+                return request.Id == RequestReleaseCall.MessageId ? Event(request, EventReleased.Create())
+                    : Error(request, request.Name + " refused: " + dn + " holds no call " + (request.Contains("ConnID") ? request["ConnID"] : null));
             Call c = call;
             switch (request.Id)
             {
@@ -316,7 +318,7 @@ namespace ServerStandIn
                         to(party, () => Party(EventAttachedDataChanged.Create(), c, party, null, dn));
                     return null;
             }
-            return Error("Not served by the stand-in");
+            return Error(request, request.Name + " is not supported on call " + c.Id);
         }
 
         /// <summary>The request's user data added to the call's (a key given again takes the new value).</summary>
@@ -349,7 +351,7 @@ namespace ServerStandIn
             string second = request.Contains("TransferConnID") ? request["TransferConnID"] + "" : request["ConferenceConnID"] + "";
             Call one, two;
             if (!active.TryGetValue(request["ConnID"] + "", out one) || !active.TryGetValue(second, out two))
-                return Error("No such calls");
+                return Error(request, "No such calls");
             Call first = two.Previous == one.Id ? one : two, consult = first == one ? two : one;
             active.Remove(consult.Id);
             to(dn, () => Party(EventReleased.Create(), consult, dn));
