@@ -3,9 +3,12 @@
 // request (with the contact library's own factory and marshaling) and answers with the contact
 // event, from the contacts (Contacts) and interactions (Interactions) of App.config and the
 // interactions clients insert or update: a contact search evaluates its criteria (Equal, Like,
-// And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern
+// And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern or pattern
 // terms, AND, OR, NOT, groups), a contact's history lists its interactions, an interaction's
-// content is read and updated, the index properties name the attributes it holds.
+// content (with its attached attributes) is read and updated, the index properties name the attributes it holds,
+// a contact's attributes are read and updated; and the standard responses library (SrlCategories,
+// StandardResponses): its categories, responses, search index ("srl"), the agents' favorites, usage and
+// the field codes of a response's text filled in.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +40,9 @@ namespace ServerStandIn
         private readonly Dictionary<string, Dictionary<string, string>> contacts = Records("Contacts");
         private readonly Dictionary<string, Dictionary<string, string>> interactions = Records("Interactions", "Id");
         private readonly Dictionary<string, string[]> lists = new Dictionary<string, string[]>();
+        private readonly Dictionary<string, Dictionary<string, string>> categories = Records("SrlCategories", "CategoryId");
+        private readonly Dictionary<string, Dictionary<string, string>> responses = Records("StandardResponses", "Id");
+        private readonly Dictionary<int, List<string>> favorites = new Dictionary<int, List<string>>();
         private int lastList, lastInteraction;
 
         public ContactsStandIn(int basePort) : base(basePort + 4, new ExternalServiceProtocolFactory()) { }
@@ -91,7 +97,7 @@ namespace ServerStandIn
             var lucene = request as RequestSearch;
             if (lucene != null)
             {
-                var held = lucene.IndexName == "contact" ? contacts : lucene.IndexName == "interaction" ? interactions : null;
+                var held = lucene.IndexName == "contact" ? contacts : lucene.IndexName == "interaction" ? interactions : lucene.IndexName == "srl" ? responses : null;
                 if (held == null)
                 {
                     fault = "Incorrect IndexName specified: '" + lucene.IndexName + "'";
@@ -135,6 +141,7 @@ namespace ServerStandIn
                 var indexes = new IndexList();
                 indexes.Add(Index("contact", contacts.Values));
                 indexes.Add(Index("interaction", interactions.Values));
+                indexes.Add(Index("srl", responses.Values));
                 return new EventGetIndexProperties { Indexes = indexes };
             }
             var read = request as RequestGetInteractionContent;
@@ -146,6 +153,7 @@ namespace ServerStandIn
                     return null;
                 }
                 var content = new EventGetInteractionContent { InteractionAttributes = Fill(new InteractionAttributes(), record), InteractionContent = Fill(new InteractionContent(), record) };
+                content.InteractionAttributes.AllAttributes = new KeyValueCollection();
                 // The entity (an e-mail's addresses, ...) of the interaction's kind: its own, else that of its media and direction.
                 string media = Get(record, "MediaTypeId"), entity = Get(record, "EntityTypeId")
                     ?? (media == "email" ? (Get(record, "TypeId") == "Outbound" ? "EmailOut" : "EmailIn") : media == "chat" ? "Chat" : null);
@@ -154,6 +162,10 @@ namespace ServerStandIn
                     content.InteractionAttributes.EntityTypeId = (EntityTypes)Enum.Parse(typeof(EntityTypes), entity);
                     content.EntityAttributes = Fill((BaseEntityAttributes)ContactServerFactory.Create(entity + "EntityAttributes"), record);
                 }
+                // Its attached attributes: those of the record that none of its attributes, content or entity holds.
+                foreach (var pair in record.Where(p => new object[] { content.InteractionAttributes, content.InteractionContent, content.EntityAttributes }
+                    .All(o => o == null || o.GetType().GetProperty(p.Key) == null)))
+                    content.InteractionAttributes.AllAttributes.Add(pair.Key, pair.Value);
                 return content;
             }
             var update = request as RequestUpdateInteraction;
@@ -182,7 +194,152 @@ namespace ServerStandIn
                 interactions[id] = record;
                 return new EventInsertInteraction { InteractionId = id };
             }
+            return Attributes(request, out fault) ?? Library(request, out fault);
+        }
+
+        /// <summary>A contact's attributes, read or updated (each attribute one value, its id the contact's and the attribute's names).</summary>
+        private IMessage Attributes(IMessage request, out string fault)
+        {
+            fault = null;
+            Dictionary<string, string> record;
+            var read = request as RequestGetAttributes;
+            if (read != null)
+            {
+                if (!contacts.TryGetValue(read.ContactId ?? "", out record))
+                {
+                    fault = "Contact " + read.ContactId + " is not held";
+                    return null;
+                }
+                var found = new AttributesList();
+                foreach (var pair in record.Where(p => read.AttributeList == null || read.AttributeList.Count == 0 || read.AttributeList.Contains(p.Key)))
+                    found.Add(new AttributesHeader { AttrName = pair.Key, AttributesInfoList = new AttributesInfoList { new AttributesInfo { AttrIndex = 0, AttrId = read.ContactId + "-" + pair.Key, AttrValue = pair.Value } } });
+                return new EventGetAttributes { Attributes = found };
+            }
+            var update = request as RequestUpdateAttributes;
+            if (update == null)
+                return null;
+            if (!contacts.TryGetValue(update.ContactId ?? "", out record))
+            {
+                fault = "Contact " + update.ContactId + " is not held";
+                return null;
+            }
+            foreach (DeleteAttributesInfo deleted in update.DeleteAttributes ?? new DeleteAttributesList())
+                record.Remove(deleted.AttrName ?? "");
+            // An inserted or updated attribute takes its first value (the primary one first).
+            var kept = new AttributesList();
+            foreach (AttributesHeader header in (update.InsertAttributes ?? new AttributesList()).Cast<AttributesHeader>().Concat((update.UpdateAttributes ?? new AttributesList()).Cast<AttributesHeader>()))
+            {
+                AttributesInfo value = (header.AttributesInfoList ?? new AttributesInfoList()).Cast<AttributesInfo>().OrderBy(i => i.AttrIndex == null || i.AttrIndex.IsNull ? 1 : (int)i.AttrIndex).FirstOrDefault();
+                if (header.AttrName == null || value == null)
+                    continue;
+                record[header.AttrName] = value.AttrValue == null ? "" : value.AttrValue.StringValue;
+                kept.Add(new AttributesHeader { AttrName = header.AttrName, AttributesInfoList = new AttributesInfoList { new AttributesInfo { AttrIndex = 0, AttrId = update.ContactId + "-" + header.AttrName, AttrValue = record[header.AttrName] } } });
+            }
+            return new EventUpdateAttributes { Attributes = kept };
+        }
+
+        /// <summary>
+        /// The standard responses library (SrlCategories, StandardResponses): its categories as a tree, a category, a response,
+        /// an agent's favorites (kept per agent), a response's usage and the field codes of a text filled in.
+        /// </summary>
+        private IMessage Library(IMessage request, out string fault)
+        {
+            fault = null;
+            Dictionary<string, string> record;
+            if (request is RequestGetAllCategories || request is RequestGetRootCategories)
+            {
+                var roots = new CategoryList();
+                foreach (string id in categories.Where(c => Get(c.Value, "ParentId") == null).Select(c => c.Key))
+                    roots.Add(Category(id));
+                return request is RequestGetAllCategories ? (IMessage)new EventGetAllCategories { SRLContent = roots } : new EventGetRootCategories { Categories = roots };
+            }
+            var category = request as RequestGetCategory;
+            if (category != null)
+            {
+                if (categories.ContainsKey(category.CategoryId ?? ""))
+                    return new EventGetCategory { Category = Category(category.CategoryId) };
+                fault = "Category " + category.CategoryId + " is not held";
+                return null;
+            }
+            var response = request as RequestGetStandardResponse;
+            if (response != null)
+            {
+                if (responses.TryGetValue(response.StandardResponseId ?? "", out record))
+                    return new EventGetStandardResponse { StandardResponse = Fill(new StandardResponse { StandardResponseId = response.StandardResponseId }, record) };
+                fault = "Standard response " + response.StandardResponseId + " is not held";
+                return null;
+            }
+            var favorite = request as RequestGetAgentStdRespFavorites;
+            if (favorite != null)
+            {
+                var list = new StringList();
+                lock (favorites)
+                    if (favorites.ContainsKey((int)favorite.AgentId))
+                        foreach (string id in favorites[(int)favorite.AgentId])
+                            list.Add(id);
+                return new EventGetAgentStdRespFavorites { StandardResponses = list };
+            }
+            var add = request as RequestAddAgentStdRespFavorite;
+            var delete = request as RequestDeleteAgentStdRespFavorite;
+            var usage = request as RequestAddStdRespUsage;
+            string named = add != null ? add.StandardResponse : delete != null ? delete.StandardResponse : usage != null ? usage.StandardResponseId : null;
+            if (named != null && !responses.ContainsKey(named) && !(delete != null && delete.DeleteAll != null && !delete.DeleteAll.IsNull && (bool)delete.DeleteAll))
+            {
+                fault = "Standard response " + named + " is not held";
+                return null;
+            }
+            if (add != null || delete != null)
+            {
+                lock (favorites)
+                {
+                    int agent = add != null ? (int)add.AgentId : (int)delete.AgentId;
+                    if (!favorites.ContainsKey(agent))
+                        favorites[agent] = new List<string>();
+                    if (add != null && !favorites[agent].Contains(named))
+                        favorites[agent].Add(named);
+                    else if (delete != null && (delete.DeleteAll != null && !delete.DeleteAll.IsNull && (bool)delete.DeleteAll))
+                        favorites[agent].Clear();
+                    else if (delete != null)
+                        favorites[agent].Remove(named);
+                }
+                return add != null ? (IMessage)new EventAddAgentStdRespFavorite() : new EventDeleteAgentStdRespFavorite();
+            }
+            if (usage != null)
+                return new EventAddStdRespUsage();
+            var render = request as RequestRenderFieldCodes;
+            if (render != null)
+                return new EventRenderFieldCodes { Text = Regex.Replace(render.Text ?? "", @"<\$\s*(\w+)\.(\w+)\s*\$>", m => FieldCode(render, m.Groups[1].Value, m.Groups[2].Value)) };
             return null;
+        }
+
+        /// <summary>A category of the library with its sub-categories and its responses.</summary>
+        private Category Category(string id)
+        {
+            var category = Fill(new Category(), categories[id]);
+            category.ChildrenCategories = new CategoryList();
+            foreach (string child in categories.Where(c => Get(c.Value, "ParentId") == id).Select(c => c.Key))
+                category.ChildrenCategories.Add(Category(child));
+            category.ChildrenStdResponses = new StandardResponseList();
+            foreach (var r in responses.Where(r => Get(r.Value, "CategoryId") == id))
+                category.ChildrenStdResponses.Add(Fill(new StandardResponse { StandardResponseId = r.Key }, r.Value));
+            return category;
+        }
+
+        /// <summary>
+        /// A field code's value: the property of the render request's interaction, agent or contact of that name, else the
+        /// attribute of the interaction's record (Interaction) or of its contact's (Contact) that the stand-in holds; else empty.
+        /// </summary>
+        private string FieldCode(RequestRenderFieldCodes render, string part, string name)
+        {
+            object given = part == "Interaction" ? render.Interaction : part == "Agent" ? (object)render.Agent : part == "Contact" ? render.Contact : null;
+            var property = given == null ? null : given.GetType().GetProperty(name);
+            string value = property == null ? null : property.GetValue(given) as string;
+            Dictionary<string, string> interaction = null, contact = null;
+            if (value == null && render.Interaction != null && interactions.TryGetValue(render.Interaction.Id ?? "", out interaction))
+                contacts.TryGetValue(Get(interaction, "ContactId") ?? "", out contact);
+            if (value == null && part == "Contact" && render.Contact != null && render.Contact.Id != null)
+                contacts.TryGetValue(render.Contact.Id, out contact);
+            return value ?? (part == "Interaction" && interaction != null ? Get(interaction, name) : part == "Contact" && contact != null ? Get(contact, name) : null) ?? "";
         }
 
         private static string Get(Dictionary<string, string> record, string name)
@@ -251,7 +408,7 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// Whether the record meets the search index query from the term at: terms (field:pattern,
+        /// Whether the record meets the search index query from the term at: terms (field:pattern, or a pattern any field meets,
         /// met by the field's text or one of its words) joined by AND before OR (or none), NOT, groups.
         /// </summary>
         private static bool Query(List<string> terms, ref int at, Dictionary<string, string> record)
@@ -282,8 +439,10 @@ namespace ServerStandIn
                 return met;
             }
             Match parts = Regex.Match(term, @"^((?:\\.|[^:\\])*):(.*)$");
-            string field = Regex.Replace(parts.Groups[1].Value, @"\\(.)", "$1"), wanted = Regex.Replace(parts.Groups[2].Value, @"\\(.)", "$1"), value = Get(record, field);
-            return parts.Success && value != null && (Like(value, wanted) || Regex.Split(value, @"[^\p{L}\p{N}]+").Any(w => Like(w, wanted)));
+            string field = Regex.Replace(parts.Groups[1].Value, @"\\(.)", "$1"), wanted = Regex.Replace(parts.Success ? parts.Groups[2].Value : term, @"\\(.)", "$1");
+            // A pattern without a field is met by any of the record's fields.
+            return (parts.Success ? new[] { Get(record, field) } : record.Values.ToArray()).Any(value =>
+                value != null && (Like(value, wanted) || Regex.Split(value, @"[^\p{L}\p{N}]+").Any(w => Like(w, wanted))));
         }
 
         /// <summary>Sets each property of the object that the record holds a value for (texts, and the nullable values they convert to).</summary>
@@ -305,7 +464,7 @@ namespace ServerStandIn
             return target;
         }
 
-        /// <summary>Keeps in the record each text or set nullable value the object holds.</summary>
+        /// <summary>Keeps in the record each text or set nullable value the object holds, and each of its attached attributes.</summary>
         private static void Keep(object source, Dictionary<string, string> record)
         {
             if (source == null) return;
@@ -319,6 +478,9 @@ namespace ServerStandIn
                     record[property.Name] = ((DateTime)value).ToString("o");
                 else if (value is string || value is Enum || value is int || value is bool)
                     record[property.Name] = Convert.ToString(value, CultureInfo.InvariantCulture);
+                else if (value is KeyValueCollection) // the interaction's attached attributes
+                    foreach (string key in ((KeyValueCollection)value).AllKeys)
+                        record[key] = Convert.ToString(((KeyValueCollection)value)[key], CultureInfo.InvariantCulture);
             }
         }
     }
