@@ -1,6 +1,6 @@
 // Stand-in for the configuration server: the configuration objects of App.config (persons, roles,
 // places, DNs, agent logins, applications, business attributes, the interaction server's queues and workbins
-// as scripts, the switch, host and tenant) in CfgLib text.
+// as scripts, the switch, host and tenant, the calling lists with their formats and fields) in CfgLib text.
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
@@ -22,7 +22,8 @@ namespace ServerStandIn
     /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
     /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
     /// server itself, the business attributes with their values (CfgEnumerators), and the interaction queues and
-    /// workbins (Queues, Workbins) as scripts; each read closed by
+    /// workbins (Queues, Workbins) as scripts, the calling lists' table accesses, formats and fields (CfgCallingLists,
+    /// CfgFormats); each read closed by
     /// EventObjectsSent. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
@@ -229,6 +230,11 @@ namespace ServerStandIn
                 case CfgObjectType.CFGAgentLogin:
                     // The persons' agent logins (DBID 701 on): switch, tenant, login code, enabled.
                     return persons.Select((p, i) => Item("" + Open + Obj + I(701 + i) + I(601) + I(1) + S(p[4]) + I(1) + Section + Close, "dbid", 701 + i, "login_code", p[4], "switch_dbid", 601, "tenant_dbid", 1));
+                case CfgObjectType.CFGCallingList:
+                case CfgObjectType.CFGTableAccess:
+                case CfgObjectType.CFGFormat:
+                case CfgObjectType.CFGField:
+                    return CallingLists(type);
                 case CfgObjectType.CFGSwitch:
                     // The DNs' SIP switch (DBID 601) and its T-Server.
                     return new[] { Item("" + Open + Obj + I(601) + I(1) + S("Switch") + I((int)CfgSwitchType.CFGSIPSwitch) + I(SwitchServer()) + I(1) + Section + Close, "dbid", 601, "name", "Switch", "tenant_dbid", 1) };
@@ -248,6 +254,45 @@ namespace ServerStandIn
                         .Select((q, i) => Item("" + Open + Obj + I(1001 + i) + I(1) + S(q.Key) + I((int)q.Type) + I(1) + Section + Close, "dbid", 1001 + i, "name", q.Key, "tenant_dbid", 1, "script_type", (int)q.Type, "state", 1)).ToArray();
             }
             return new CfgItem[0];
+        }
+
+        /// <summary>
+        /// The calling lists' formats (CfgCallingLists: list:format=format name) and the formats' fields (CfgFormats:
+        /// format:field=data type/field type/send attribute/display name,...): a CfgCallingList (DBID 1101 on): DBID, tenant,
+        /// name, no description, its table access, enabled, an empty section; its CfgTableAccess (DBID 1201 on, the list's
+        /// index): DBID, tenant, name, no description, its format, no database access, enabled, an empty section; a CfgFormat
+        /// (DBID 1301 on): DBID, tenant, name, no description, its fields' DBIDs, enabled, an empty section; a CfgField (DBID
+        /// 1401 on, in order): DBID, tenant, name, data type, no length, field type, nullable unless a record id, no
+        /// description, enabled, and the send attribute (default section) and display name (interaction-workspace) it names.
+        /// </summary>
+        private static IEnumerable<CfgItem> CallingLists(CfgObjectType type)
+        {
+            var formats = Data("CfgFormats").ToArray();
+            var lists = Data("CfgCallingLists").ToArray();
+            int field = 1401;
+            var fields = formats.SelectMany((f, i) => f.Value.Select(d => new { Dbid = field++, Format = 1301 + i, Name = d[0], Info = d[1].Split('/') })).ToArray();
+            switch (type)
+            {
+                case CfgObjectType.CFGCallingList:
+                case CfgObjectType.CFGTableAccess:
+                    return lists.Select((l, i) => type == CfgObjectType.CFGCallingList
+                        ? Item("" + Open + Obj + I(1101 + i) + I(1) + S(l.Key) + S("") + I(1201 + i) + I(1) + Section + Close, "dbid", 1101 + i, "name", l.Key, "tenant_dbid", 1, "state", 1)
+                        : Item("" + Open + Obj + I(1201 + i) + I(1) + S(l.Key) + S("") + I(1301 + System.Array.FindIndex(formats, f => f.Key == l.Value[0][1])) + I(0) + I(1) + Section + Close,
+                            "dbid", 1201 + i, "name", l.Key, "tenant_dbid", 1, "state", 1));
+                case CfgObjectType.CFGFormat:
+                    return formats.Select((f, i) => Item("" + Open + Obj + I(1301 + i) + I(1) + S(f.Key) + S("") + Open + List + string.Concat(fields.Where(d => d.Format == 1301 + i).Select(d => I(d.Dbid))) + Close
+                        + I(1) + Section + Close, "dbid", 1301 + i, "name", f.Key, "tenant_dbid", 1, "state", 1));
+                default:
+                    return fields.Select(d =>
+                    {
+                        var fieldType = (CfgFieldType)System.Enum.Parse(typeof(CfgFieldType), "CFGFT" + d.Info[1]);
+                        return Item("" + Open + Obj + I(d.Dbid) + I(1) + S(d.Name) + I((int)System.Enum.Parse(typeof(CfgDataType), "CFGDT" + d.Info[0])) + I(0) + I((int)fieldType)
+                            + I((int)(fieldType == CfgFieldType.CFGFTRecordID ? CfgFlag.CFGFalse : CfgFlag.CFGTrue)) + S("") + I(1)
+                            + Open + Kv + (d.Info.Length > 2 ? "" + Open + "default" + Kv + Open + "send_attribute" + Str + d.Info[2] + Close + Close : "")
+                            + Open + "interaction-workspace" + Kv + (d.Info.Length > 3 ? "" + Open + "display-name" + Str + d.Info[3] + Close : "") + Close + Close + Close,
+                            "dbid", d.Dbid, "name", d.Name, "format_dbid", d.Format, "tenant_dbid", 1, "state", 1);
+                    });
+            }
         }
 
         /// <summary>A CfgRole: DBID, tenant, name, enabled, and the tasks it grants (task=value) as the

@@ -46,6 +46,7 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGTServerDBID,
         CFGDisplayName,
         CFGEnumeratorDBID,
-        CFGIsDefault
+        CFGIsDefault,
+        CFGLength, CFGFieldType, CFGIsNullable, CFGFormatDBID, CFGDBAccessDBID, CFGTableAccessDBID
     };
 }
