@@ -38,6 +38,11 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       Items(Object(I(202), S("addp"), I(30), I(60), I(1), S("default"), None)),
       Items(I(1)), I(2), Items(Object(S("default"), S("7000"), S("main"), None)), I(2), I(1),
       KvList(Pair("log-level", 2)), None);
+    private static readonly string CallingList = Object(I(1101), I(1), S("SpringList"), S(""), I(1201), I(1), None);
+    private static readonly string TableAccess = Object(I(1201), I(1), S("SpringList"), S(""), I(1301), I(0), I(1), None);
+    private static readonly string Format = Object(I(1301), I(1), S("Customer List"), S(""), Items(I(1401)), I(1), None);
+    private static readonly string Field = Object(I(1401), I(1), S("first_name"), I((int)CfgDataType.CFGDTVarChar), I(64), I((int)CfgFieldType.CFGFTCustomField),
+      I((int)CfgFlag.CFGTrue), S(""), I(1), KvList(Section("default", "" + Open + "send_attribute" + Str + "FirstName" + Close)));
     private static readonly string Backup = Object(I(202), S("StatServer_bk"), I((int)CfgAppType.CFGStatServer),
       None, None, None, I(1), None, None, I(1), None, None);
 
@@ -118,6 +123,10 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
             type == (int)CfgObjectType.CFGTenant ? Tenant :
             type == (int)CfgObjectType.CFGHost ? Host :
             type == (int)CfgObjectType.CFGApplication ? (filter.GetAsString("name") == "StatServer" ? StatServer : Backup) :
+            type == (int)CfgObjectType.CFGCallingList ? CallingList :
+            type == (int)CfgObjectType.CFGTableAccess ? TableAccess :
+            type == (int)CfgObjectType.CFGFormat ? Format :
+            type == (int)CfgObjectType.CFGField ? Field :
             filter.ContainsKey("tenant_dbid") ? null : filter.GetAsString("user_name") == "rroe" ? Rick : John;
           return found == null
             ? new[] { Objects(type, John), Objects(type, Rick), Event(20, "ObjectType", type) }
@@ -170,6 +179,24 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Tests
       Assert.Equal("StatServer_bk", connection.AppServer.Name);
       Assert.Equal("Resources", application.Tenants.Single().Name);
       Assert.Equal(2, application.Options.GetAsInt("log-level"));
+    }
+
+    [Fact]
+    public void ReadsACallingListsFieldsThroughItsTableAccessAndFormat()
+    {
+      IConfService service = ConfServiceFactory.CreateConfService(protocol);
+
+      var list = service.RetrieveMultipleObjects<CfgCallingList>(new CfgCallingListQuery { TenantDbid = 1, Name = "SpringList" }).Single();
+      Assert.Null(list.TableAccess.DbAccess);
+      var field = service.RetrieveMultipleObjects<CfgField>(new CfgFieldQuery { TenantDbid = 1, FormatDbid = list.TableAccess.Format.DBID }).Single();
+
+      Assert.Equal(1301, ((KeyValueCollection)requests.Last(r => r.Id == 10)["Filter"]).GetAsInt("format_dbid"));
+      Assert.Equal("first_name", field.Name);
+      Assert.Equal(CfgDataType.CFGDTVarChar, field.Type);
+      Assert.Equal(CfgFieldType.CFGFTCustomField, field.FieldType);
+      Assert.Equal(64, field.Length);
+      Assert.Equal(CfgFlag.CFGTrue, field.IsNullable);
+      Assert.Equal("FirstName", field.UserProperties.GetAsKeyValueCollection("default").GetAsString("send_attribute"));
     }
 
     [Fact]
