@@ -194,7 +194,8 @@ namespace ServerStandIn
                 interactions[id] = record;
                 return new EventInsertInteraction { InteractionId = id };
             }
-            return Attributes(request, out fault) ?? Library(request, out fault);
+            IMessage attributes = Attributes(request, out fault);
+            return attributes != null || fault != null ? attributes : Library(request, out fault);
         }
 
         /// <summary>A contact's attributes, read or updated (each attribute one value, its id the contact's and the attribute's names).</summary>
