@@ -17,8 +17,8 @@ namespace Torravan.Platform.Example
             var protocol = new InteractionServerProtocol(server) { ClientName = "example", ClientType = InteractionClient.AgentApplication };
             protocol.Open(Wait);
             Print("registered, server version {0}", protocol.ServerContext.ServerVersion);
-            RequestAgentLogin login = RequestAgentLogin.Create(101, "Place1", ReasonInfo.Create("Login", "start of shift"));
-            login.AgentId = "agent1";
+            RequestAgentLogin login = RequestAgentLogin.Create(101, "Place_5001", ReasonInfo.Create("Login", "start of shift"));
+            login.AgentId = "E-101";
             login.MediaList = new KeyValueCollection { { "chat", 1 }, { "email", 1 } };
             var loggedIn = Expect<EventAgentLogin>(protocol.Request(login, Wait));
             Print("{0}: agent {1} at {2}, media {3}", loggedIn.Name, loggedIn.AgentDescription.AgentId,

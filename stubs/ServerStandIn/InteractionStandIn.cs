@@ -4,11 +4,15 @@
 // submitted as inbound to a queue that App.config (Queues) marks inbound is offered (EventInvite)
 // to an agent Ready on its media; the agent's requests on an interaction (accept, reject, stop
 // processing, place in queue or workbin, change properties, transfer, pull) are answered from
-// what it holds, and App.config (Workbins) names the workbin types. A request naming an
-// interaction, queue or agent it doesn't hold gets EventError.
+// what it holds, and App.config (Workbins) names the workbin types; the invite names the queues
+// the submit named (InQueues, OutQueues), and a client that asked for a workbin's notifications is
+// told each interaction placed in or taken out of it. An agent logs in as a person of
+// CfgPersons (by employee id, E-101 on) at a place of CfgPlaces. A request naming an
+// interaction, queue, agent or place it doesn't hold, or one it doesn't serve, gets EventError.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using Torravan.Platform.Commons.Collections;
@@ -39,6 +43,7 @@ namespace ServerStandIn
         private sealed class Held
         {
             public InteractionProperties Properties;
+            public KeyValueCollection InQueues, OutQueues;
             public Agent Agent;
             public int Ticket;
             public readonly List<Agent> Rejected = new List<Agent>();
@@ -49,6 +54,8 @@ namespace ServerStandIn
         private readonly Dictionary<DuplexChannel, Agent> agents = new Dictionary<DuplexChannel, Agent>();
         private readonly Dictionary<string, Held> held = new Dictionary<string, Held>();
         private readonly Dictionary<string, string[][]> queues = Data("Queues").ToDictionary(q => q.Key, q => q.Value);
+        // The workbins each client asked to be notified of.
+        private readonly List<KeyValuePair<DuplexChannel, WorkbinInfo>> watching = new List<KeyValuePair<DuplexChannel, WorkbinInfo>>();
         private int lastProxy, lastTicket, lastInteraction;
 
         public InteractionStandIn(int basePort) : base(basePort + 3, new InteractionServerProtocolFactory()) { }
@@ -68,7 +75,7 @@ namespace ServerStandIn
             return message;
         }
 
-        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin.</summary>
+        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin, 5 a place; 6 a request not served.</summary>
         private static IMessage Error(int code, string description)
         {
             EventError error = EventError.Create();
@@ -121,6 +128,8 @@ namespace ServerStandIn
                 invite = EventInvite.Create();
                 invite.TicketId = interaction.Ticket;
                 invite.Interaction = interaction.Properties;
+                invite.InQueues = interaction.InQueues ?? new KeyValueCollection();
+                invite.OutQueues = interaction.OutQueues ?? new KeyValueCollection();
                 invite.VisibilityMode = VisibilityMode.Conference;
             }
             interaction.Agent.Client.Send(For(interaction.Agent.Client, invite));
@@ -139,6 +148,25 @@ namespace ServerStandIn
             Held[] waiting;
             lock (sync) waiting = held.Values.Where(h => (h.Agent == null || Gone(h.Agent)) && Inbound((string)h.Properties["InteractionQueue"])).ToArray();
             foreach (Held interaction in waiting) Offer(interaction);
+        }
+
+        /// <summary>
+        /// Tells each client watching the workbin the interaction was placed in or taken out of
+        /// (its type, and the agent or place it belongs to) of the change.
+        /// </summary>
+        private void Notify(string type, string agentId, string placeId, InteractionProperties properties, InteractionOperation operation, WorkbinContentOperation change)
+        {
+            KeyValuePair<DuplexChannel, WorkbinInfo>[] told;
+            lock (sync) told = watching.Where(w => w.Value.WorkbinTypeId == type && (w.Value.WorkbinAgentId == null || w.Value.WorkbinAgentId == agentId)
+                && (w.Value.WorkbinPlaceId == null || w.Value.WorkbinPlaceId == placeId) && w.Key.State == ChannelState.Opened).ToArray();
+            foreach (var w in told)
+            {
+                EventWorkbinContentChanged changed = EventWorkbinContentChanged.Create(w.Value);
+                changed.Operation = operation;
+                changed.WorkbinContentOperation = change;
+                changed.Interaction = properties;
+                w.Key.Send(For(w.Key, changed));
+            }
         }
 
         private AgentDescription Description(Agent agent)
@@ -170,6 +198,8 @@ namespace ServerStandIn
             }
             IMessage reply = null;
             bool offer = false;
+            // What the answer is followed by (the notifications of a workbin's change).
+            Action then = null;
             string media = request.Contains("MediaTypeName") ? request["MediaTypeName"] as string : null;
             switch (request.Name)
             {
@@ -180,6 +210,17 @@ namespace ServerStandIn
                     reply = registered;
                     break;
                 case "RequestAgentLogin":
+                    // A person of the configuration (by employee id, as the configuration stand-in gives them) at one of its places.
+                    if (!ConfigurationManager.AppSettings["CfgPersons"].Split(';').Where((p, i) => "E-" + (101 + i) == request["AgentId"] as string).Any())
+                    {
+                        reply = Error(3, "Agent " + request["AgentId"] + " is unknown");
+                        break;
+                    }
+                    if (!Data("CfgPlaces").Any(p => p.Key == request["PlaceId"] as string))
+                    {
+                        reply = Error(5, "Place " + request["PlaceId"] + " is unknown");
+                        break;
+                    }
                     agent = new Agent { Client = client, Id = (string)request["AgentId"], Place = (string)request["PlaceId"], Tenant = request["TenantId"] as int? ?? 0 };
                     var mediaList = request["MediaList"] as KeyValueCollection ?? new KeyValueCollection();
                     foreach (string name in mediaList.AllKeys) agent.Media[name] = mediaList.GetAsInt(name) != 0;
@@ -241,7 +282,7 @@ namespace ServerStandIn
                         userData["ChatServerPort"] = (here.Port + 3).ToString();
                     }
                     properties["InteractionUserData"] = userData;
-                    interaction = new Held { Properties = properties };
+                    interaction = new Held { Properties = properties, InQueues = request["InQueues"] as KeyValueCollection, OutQueues = request["OutQueues"] as KeyValueCollection };
                     lock (sync) held[(string)properties["InteractionId"]] = interaction;
                     EventAck submitted = EventAck.Create();
                     submitted.Extension = new KeyValueCollection { { "InteractionId", (string)properties["InteractionId"] } };
@@ -326,6 +367,7 @@ namespace ServerStandIn
                     Unset(interaction.Properties, "InteractionQueue");
                     interaction.Properties["InteractionState"] = InteractionState.Queued;
                     reply = EventAck.Create();
+                    then = () => Notify(workbin.WorkbinTypeId, workbin.WorkbinAgentId, workbin.WorkbinPlaceId, interaction.Properties, InteractionOperation.PlaceInWorkbin, WorkbinContentOperation.PlacedIn);
                     break;
                 case "RequestGetWorkbinContent":
                     workbin = (WorkbinInfo)request["Workbin"];
@@ -343,9 +385,13 @@ namespace ServerStandIn
                     var pulled = new KeyValueCollection();
                     var parameters = request["PullParameters"] as KeyValueCollection ?? new KeyValueCollection();
                     string wanted = parameters.GetAsString("InteractionId");
+                    string[] bin = null;
                     lock (sync)
                         if (wanted != null && held.TryGetValue(wanted, out interaction) && interaction.Agent == null && agent != null)
                         {
+                            // The workbin it is taken out of, if any.
+                            if (interaction.Properties["InteractionWorkbinTypeId"] != null)
+                                bin = new[] { (string)interaction.Properties["InteractionWorkbinTypeId"], (string)interaction.Properties["InteractionAgentId"], (string)interaction.Properties["InteractionPlaceId"] };
                             interaction.Agent = agent;
                             Unset(interaction.Properties, "InteractionWorkbinTypeId");
                             interaction.Properties["InteractionState"] = InteractionState.Handling;
@@ -361,6 +407,7 @@ namespace ServerStandIn
                     EventPulledInteractions taken = EventPulledInteractions.Create();
                     taken.Interactions = pulled;
                     reply = taken;
+                    if (bin != null) then = () => Notify(bin[0], bin[1], bin[2], interaction.Properties, InteractionOperation.Pull, WorkbinContentOperation.TakenOut);
                     break;
                 case "RequestGetInteractionProperties":
                     EventInteractionProperties described = EventInteractionProperties.Create();
@@ -379,8 +426,12 @@ namespace ServerStandIn
                     info.WorkbinTypes = types;
                     reply = info;
                     break;
-                default:
+                case "RequestWorkbinNotifications":
+                    lock (sync) watching.Add(new KeyValuePair<DuplexChannel, WorkbinInfo>(client, (WorkbinInfo)request["Workbin"]));
                     reply = EventAck.Create();
+                    break;
+                default:
+                    reply = Error(6, request.Name + " is not served");
                     break;
             }
             // A media's event names the media and the agent (set through the event's own properties).
@@ -394,6 +445,7 @@ namespace ServerStandIn
             // Events without a reference of their own carry the request's in their attribute.
             if (!(reply is IReferenceable) && request.Contains("ReferenceId")) reply["ReferenceId"] = request["ReferenceId"];
             yield return For(client, reply);
+            if (then != null) then();
             if (offer && interaction != null) Offer(interaction);
             else if (offer) OfferWaiting();
         }

@@ -377,6 +377,8 @@ namespace Torravan.Enterprise.Services
             var made = mediaType == "email" ? new EmailInteraction(new[] { place }) : mediaType == "sms" ? new SmsInteraction(new[] { place }) : new OpenMediaInteraction(new[] { place });
             made.SetProperties(properties);
             made.ActiveChannel = channel;
+            // The acknowledgement gives the new interaction its state.
+            ((ISubscribeable<IEnvelope<IRequest>>)made).Handle(new Envelope<IRequest>(null, answer.Header));
             lock (m_interactions) m_interactions.Add(made);
             // The new interaction reaches the subscribers (the desktop) with the request's correlator.
             var created = new Envelope<IOpenMediaInteraction>(made, new Header(new PayLoadContext(ack, answer.Header.CurrentContext.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, correlatorData));

@@ -145,17 +145,20 @@ namespace Torravan.Enterprise.Services
 
         /// <summary>
         /// The handler gets the workbins whose content changed on the channel (an interaction
-        /// placed in or taken out of them), with the server's event.
+        /// placed in or taken out of them), with the server's event, and those whose content the
+        /// server gave (the answer to a content request: in notify mode the content comes this way).
         /// </summary>
         public IWorkbinService RegisterEvents(IClientChannel channel, Action<IEnvelope<IWorkbin>> handler)
         {
             Action<IEnvelope<IRequest>> changed = e =>
             {
-                var msg = e.Header.CurrentContext.msg as EventWorkbinContentChanged;
-                if (msg == null || msg.Workbin == null) return;
+                var context = e.Header.CurrentContext;
+                var named = context.msg is EventWorkbinContentChanged ? ((EventWorkbinContentChanged)context.msg).Workbin
+                    : context.msg is EventWorkbinContent && context.RawRequest != null && context.RawRequest.Contains("Workbin") ? context.RawRequest["Workbin"] as WorkbinInfo : null;
+                if (named == null) return;
                 Workbin bin;
-                lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == msg.Workbin.WorkbinTypeId
-                    && (w.Actor == msg.Workbin.WorkbinAgentId || w.Actor == msg.Workbin.WorkbinPlaceId || w.Actor == msg.Workbin.WorkbinGroupId || w.Actor == msg.Workbin.WorkbinPlaceGroupId));
+                lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == named.WorkbinTypeId
+                    && (w.Actor == named.WorkbinAgentId || w.Actor == named.WorkbinPlaceId || w.Actor == named.WorkbinGroupId || w.Actor == named.WorkbinPlaceGroupId));
                 if (bin != null) handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
             };
             lock (m_handlers) m_handlers[handler] = changed;

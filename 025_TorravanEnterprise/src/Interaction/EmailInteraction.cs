@@ -23,6 +23,13 @@ namespace Torravan.Enterprise.Interaction
 
     public EmailInteraction(IEnumerable<IDevice> devices) : base(devices) { }
 
+    /// <summary>An e-mail the agent submitted (a new e-mail or a reply: a draft) is held by the agent until it is sent.</summary>
+    protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return EmailAcknowledged; } }
+    private static readonly Dictionary<string, InteractionStateType> EmailAcknowledged = new Dictionary<string, InteractionStateType>(Acknowledged)
+    {
+      { "RequestSubmit", InteractionStateType.Held }
+    };
+
     private string Get(string key) { return AttachedDataInformation[key] as string; }
     private void Set(string key, string value) { AttachedDataInformation[key] = value ?? ""; }
     private string[] GetList(string key)

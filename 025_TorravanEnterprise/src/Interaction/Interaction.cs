@@ -292,12 +292,14 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// The state the acknowledgement of each request of the agent gives, under the names the
-    /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady).
+    /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady):
+    /// placed in a queue it is Queued, placed in a workbin it has left the agent (Unknown).
     /// </summary>
     protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
-    private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
+    protected static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
     {
-      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done }
+      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done },
+      { "RequestPlaceInQueue", InteractionStateType.Queued }, { "RequestPlaceInWorkbin", InteractionStateType.Unknown }
     };
 
     /// <summary>
@@ -324,9 +326,20 @@ namespace Torravan.Enterprise.Interaction
       if (Id == null) Id = InteractionIdOf(msg);
       var properties = msg.Contains("Interaction") ? msg["Interaction"] as Platform.Commons.Protocols.Internal.IDataSupport : null;
       if (properties != null) SetProperties(properties.Properties);
+      // The queues an invite names: the workflow takes the interaction on to them when it is done.
+      Fill(InputQueues, msg, "InQueues");
+      Fill(OutputQueues, msg, "OutQueues");
       InteractionStateType state;
       if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
       else if (msg.Name == "EventAck" && context.RawRequest != null && AcknowledgedStates.TryGetValue(context.RawRequest.Name, out state)) State = state;
+    }
+
+    private static void Fill(ICollection<string> queues, IMessage msg, string name)
+    {
+      var named = msg.Contains(name) ? msg[name] as Platform.Commons.Collections.KeyValueCollection : null;
+      if (named == null) return;
+      queues.Clear();
+      foreach (string queue in named.AllKeys) queues.Add(queue);
     }
 
     /// <summary>The interaction server's properties of the interaction, by their names.</summary>
@@ -395,7 +408,7 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>Whether the interaction is in the server's workflow (in a queue).</summary>
     public bool IsInWorkflow { get { return !string.IsNullOrEmpty(Property("InteractionQueue")) && !IsDone(); } }
     public Visibility VisibilityMode { get { return Visibility.All; } }
-    /// <summary>The queues the workflow takes the interaction on to when it is done: none the server names (so it stops; the queue it came from would offer it again).</summary>
+    /// <summary>The queues the workflow takes the interaction on to when it is done, as its invite names them (none: it stops; the queue it came from would offer it again).</summary>
     public ICollection<string> InputQueues { get; } = new List<string>();
     public ICollection<string> OutputQueues { get; } = new List<string>();
     public string CategoryId { get { return AttachedDataInformation["CategoryId"] as string; } }

@@ -31,6 +31,10 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// Value 5.
 		/// </summary>
 		Error = 5,
+		/// <summary>
+		/// The request failed: the server answered it with an error (the name of Error the middle layer sets).
+		/// </summary>
+		Failed = Error,
 		Asynchronous,
 		CONTEXT_STATE_CHANGED,
 		CONTEXT_STATE_UPDATED,
@@ -57,10 +61,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		THIS_ALERTING,
 		THIS_CLOSED,
 		THIS_INITIATING,
-		/// <summary>
-		/// The request failed: the server answered it with an error.
-		/// </summary>
-		Failed,
 		/// <summary>
 		/// A call is being made for the interaction, or its processing has started.
 		/// </summary>

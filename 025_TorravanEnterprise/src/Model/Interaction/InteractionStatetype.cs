@@ -50,6 +50,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		// The names of the state EventEstablished gives.
 		Established = Connected,
 		Talking = Connected,
+		// The inbound e-mail's name of the state an accepted invite gives (received by the agent: reply, forward, transfer).
+		PendingReceive = Connected,
 		/// <summary>
 		/// The interaction connection to the caller has been placed on Hold, typically by the called person's Device.
 		/// </summary>
@@ -188,7 +190,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		PartyActive,
 		PartyConferencing,
 		PendingPlacement,
-		PendingReceive,
 		Planned,
 		Preempted,
 		PreviewOutbound,
