@@ -60,7 +60,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>The server offers the place a new interaction of the given media type; returns it as the middle layer made it.</summary>
-    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null, bool online = false)
+    public IOpenMediaInteraction Invite(string id, string mediaType, Torravan.Platform.Commons.Collections.KeyValueCollection userData = null, string queue = null, string type = null, bool online = false,
+      Torravan.Platform.Commons.Collections.KeyValueCollection inQueues = null, Torravan.Platform.Commons.Collections.KeyValueCollection outQueues = null)
     {
       EventInvite invite = EventInvite.Create();
       invite.TicketId = ++ticket;
@@ -71,6 +72,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       invite.Interaction.InteractionType = type;
       invite.Interaction.InteractionIsOnline = online;
       invite.Interaction.InteractionUserData = userData ?? new Torravan.Platform.Commons.Collections.KeyValueCollection();
+      if (inQueues != null) invite.InQueues = inQueues;
+      if (outQueues != null) invite.OutQueues = outQueues;
       client.Send(invite);
       return Made(id);
     }
@@ -364,7 +367,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         });
         // EmailModule's "InteractionEmailReply" step makes the reply; its "InteractionEmailSend" chain saves it, then sends it.
         Assert.False(Run("Model.Interactions.Email.ReplyEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
-        var reply = (IEmailInteraction)middle.Made("itx-new");
+        var reply = (IEmailInteraction)middle.Made("itx-answered-reply");
         var outbound = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
         {
           { "EntrepriseEmailInteractionCurrent", reply }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }, { "Type", "InteractionOutboundEmail" }
@@ -377,7 +380,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         IMessage request;
         do request = middle.Next(); while (request.Name == "RequestChangeProperties");
         Assert.Equal("RequestPlaceInQueue", request.Name);
-        Assert.Equal("itx-new", request["InteractionId"]);
+        Assert.Equal("itx-answered-reply", request["InteractionId"]);
         Assert.Equal("email-out", request["Queue"]);
       }
     }
@@ -718,12 +721,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     /// <summary>
     /// The workbins collection and operation as WorkbinsModule registers them, for an agent whose
     /// option "workbin.email.in-progress" names the server's workbin type; the configuration service
-    /// gives its CfgScript. Notifications are off, so nothing is loaded in the background.
+    /// gives its CfgScript. Notifications are off unless asked, so nothing is loaded in the background.
     /// </summary>
-    Model.Workbins.IWorkbinsCollection Workbins()
+    Model.Workbins.IWorkbinsCollection Workbins(bool notify = false)
     {
       var configManager = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
-      configManager.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "workbin.email.in-progress", InteractionServerStandIn.WorkbinTypeId }, { "workbins.auto-update", "false" } }));
+      configManager.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "workbin.email.in-progress", InteractionServerStandIn.WorkbinTypeId }, { "workbins.auto-update", notify ? "true" : "false" } }));
       var configuration = Fake<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object>
       {
         { "MyApplication", Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgApplication>("options", null) },
@@ -767,6 +770,161 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("itx-move", request.InteractionId);
       Assert.Equal(InteractionServerStandIn.WorkbinTypeId, request.Workbin.WorkbinTypeId);
       Assert.Equal("emp1", request.Workbin.WorkbinAgentId);
+    }
+
+    // The e-mail, work item, workbin and SMS jobs of the open media module as its commands run them (issue 54).
+
+    /// <summary>
+    /// The desktop's e-mail interaction of the class, as EmailModule registers it and the interaction manager's
+    /// open media extension types it, for the middle layer's e-mail; the agent's tasks grant the e-mail actions.
+    /// </summary>
+    T Email<T>(string type, IOpenMediaInteraction current)
+    {
+      InteractionSetUp();
+      var config = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "InteractionWorkspace.Email.canReply", "true" }, { "InteractionWorkspace.Email.canSend", "true" } }));
+      OpenMediaOptions.CreateInstance(config);
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionEmail>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object> { { "IsUcsConnectionOpened", true } }));
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object> { { "GetChainOfCommandByName", Fake<IChainOfCommand>.Create() } }));
+      var email = (Model.Interactions.Email.IInteractionEmail)container.Resolve(ModuleType("Model.Interactions.Email." + type));
+      email.MediaType = "email";
+      email.InteractionId = current.Id;
+      email.EntrepriseInteractionCurrent = current;
+      return (T)email;
+    }
+
+    /// <summary>The server's answer to the request the command sends, as the interaction manager hands it to the interaction.</summary>
+    IEnvelope<IInteraction> Answer(string request, Func<bool> command, bool stops = false)
+    {
+      var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+      var answers = new BlockingCollection<IEnvelope<IOpenMediaInteraction>>();
+      Action<IEnvelope<IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == request) answers.Add(e); };
+      openMedia.EventSubscription.Register(seen);
+      try
+      {
+        Assert.Equal(stops, command());
+        IEnvelope<IOpenMediaInteraction> answer;
+        Assert.True(answers.TryTake(out answer, 10000));
+        return new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(answer.Body, answer.Header);
+      }
+      finally
+      {
+        openMedia.EventSubscription.Unregister(seen);
+      }
+    }
+
+    [Fact]
+    public void AcceptedInboundEmailOffersReply()
+    {
+      var email = Email<Model.Interactions.Email.IInteractionInboundEmail>("InteractionInboundEmail", middle.Invite("itx-accept-mail", "email", null, "Inbound Email", "Inbound"));
+      Assert.False(email.IsItPossibleToReplyEmail);
+      // EmailModule's "ToasterInteractionEmailAccept" step.
+      email.Update(Answer("RequestAccept", () => Run("Model.Interactions.InteractionOpenMediaAcceptCommand", new Dictionary<string, object> { { "CommandParameter", email } })));
+      Assert.True(email.IsItPossibleToReplyEmail);
+    }
+
+    /// <summary>The reply EmailModule's "InteractionEmailReply" step makes to an inbound e-mail.</summary>
+    IEmailInteraction Reply(string inbound)
+    {
+      EmailSetUp();
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "FirstMediaEmail", EmailMedia() } }));
+      var email = Fake<Model.Interactions.Email.IInteractionInboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", middle.Invite(inbound, "email", null, null, "Inbound") }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }
+      });
+      Assert.False(Run("Model.Interactions.Email.ReplyEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+      return (IEmailInteraction)middle.Made(inbound + "-reply");
+    }
+
+    // The desktop's outbound e-mail takes these states in its Update, which Mono cannot compile (it names the WPF
+    // common library's Utils): the tests stop at the state its send list (Held) and its close (Queued) read.
+
+    [Fact]
+    public void DraftReplyIsHeldTheStateThatOffersSend()
+    {
+      Assert.Equal(InteractionStateType.Held, Reply("itx-draft").State);
+    }
+
+    [Fact]
+    public void ReplyPlacedInTheOutboundQueueIsQueued()
+    {
+      var reply = Reply("itx-sent");
+      var outbound = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", reply }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }, { "Type", "InteractionOutboundEmail" }
+      });
+      // The step of EmailModule's "InteractionEmailSend" chain that sends it.
+      Assert.Equal(InteractionStateType.Queued, Answer("RequestPlaceInQueue", () => Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", outbound } })).Body.State);
+    }
+
+    [Fact]
+    public void WorkItemPlacedInAWorkbinLeavesTheAgent()
+    {
+      Workbins().Initialize();
+      var item = middle.Invite("itx-wi-bin", "workitem", null, "Inbound Work Items");
+      // The move step of WorkItemModule's "InteractionWorkItemMoveToWorkbin" chain.
+      var workItem = Fake<Model.Interactions.IInteractionOpenMedia>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseOpenMediaInteractionCurrent", item }, { "EntrepriseInteractionCurrent", item }, { "MediaType", "workitem" }, { "UserData", new Dictionary<string, object>() }
+      });
+      Answer("RequestPlaceInWorkbin", () => Run("Model.Interactions.InteractionOpenMediaMoveToWorkbinCommand", new Dictionary<string, object> { { "CommandParameter", workItem }, { "WorkbinId", InteractionServerStandIn.WorkbinTypeId } }));
+      // The state the module's close context waits for.
+      Assert.Equal(InteractionStateType.Unknown, item.State);
+    }
+
+    [Fact]
+    public void RefusedPullReportsAnError()
+    {
+      // The step of the workbins' "InteractionOpenMediaPullFromWorkbinById" chain: an error stops it.
+      Assert.True(Run("Model.Interactions.PullFromWorkbinIdOpenMediaCommand", new Dictionary<string, object> { { "CommandParameter", "itx-unknown" }, { "WorkbinId", InteractionServerStandIn.WorkbinTypeId } }));
+    }
+
+    [Fact]
+    public void WorkbinContentIsListedInNotifyMode()
+    {
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      // The middle layer is the collection's: the workbins other tests' collections made go, as a collection's reset has them go.
+      middle.Provider.Resolve<IWorkbinService>("workbinService").DeleteWorkbins();
+      var workbins = Workbins(true);
+      workbins.Initialize();
+      // As the workbins view asks for a workbin's content.
+      workbins.RequestWorkbinContent(InteractionServerStandIn.WorkbinTypeId);
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => workbins.GetIWWorkbin(InteractionServerStandIn.WorkbinTypeId).GetContent("emp1").Length == 1, 10000));
+    }
+
+    [Fact]
+    public void InviteQueuesAreTheInteractionsAndMarkDoneTakesItToTheNextOne()
+    {
+      OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      var item = middle.Invite("itx-next", "workitem", null, "workitems", null, false,
+        new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Work Items Done", "" } }, new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Work Items Out", "" } });
+      Assert.Equal(new[] { "Work Items Done" }, item.InputQueues);
+      Assert.Equal(new[] { "Work Items Out" }, item.OutputQueues);
+      // WorkItemModule's mark done ("InteractionWorkitemWorkflowFromInteractionESDK").
+      Assert.False(Run("Model.Interactions.InteractionOpenMediaEskdWorkflowCommand", new Dictionary<string, object> { { "CommandParameter", item } }));
+      var request = middle.Next();
+      Assert.Equal("RequestPlaceInQueue", request.Name);
+      Assert.Equal("Work Items Done", request["Queue"]);
+    }
+
+    [Fact]
+    public void NewSmsLeavesWithTheDefaultQueue()
+    {
+      var config = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "sms.default-queue", "New SMS" } }));
+      OpenMediaOptions.CreateInstance(config);
+      var media = Fake<Model.Agents.IMediaOpenMedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "AgentMultimedia", container.Resolve<Model.Agents.IAgentMultimedia>() } });
+      // SmsModule's "MediaSmsCreateNewInteraction" step that makes the message.
+      Assert.False(Run("Model.Interactions.Sms.CreateInteractionSmsPageModeCommand", new Dictionary<string, object>
+        { { "CommandParameter", media }, { "Message", "Running late" }, { "SourcePhoneNumber", "5550100" }, { "DestinationPhoneNumber", "+15550111" } }));
+      var request = (Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestSubmit)middle.Next();
+      Assert.Equal("New SMS", request.Queue);
+      Assert.Equal("5550100", request.UserData["_smsSrcNumber"]);
+      Assert.Equal("+15550111", request.UserData["_smsDestNumber"]);
+      Assert.Equal("Running late", request.UserData["_smsText"]);
     }
   }
 }

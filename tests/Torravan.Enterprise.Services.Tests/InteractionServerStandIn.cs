@@ -11,10 +11,10 @@ namespace Torravan.Enterprise.Services.Tests
 {
     /// <summary>
     /// An interaction server on 127.0.0.1 (the project's server channel): it acknowledges each
-    /// request (a submit with the new interaction's id), answers a workbin content request
-    /// with one email, a workbin types request with one agent workbin, a pull with one inbound
-    /// email, a property query with the interaction's properties, and a place in the queue
-    /// "broken" with an error. The requests it got are kept in order (but for the
+    /// request (a submit with the new interaction's id: a reply's is its parent's with "-reply"),
+    /// answers a workbin content request with one email, a workbin types request with one agent
+    /// workbin, a pull with one inbound email (of "itx-unknown" with an error), a property query
+    /// with the interaction's properties, and a place in the queue "broken" with an error. The requests it got are kept in order (but for the
     /// registration that opens each connection).
     /// </summary>
     public sealed class InteractionServerStandIn : IDisposable
@@ -34,7 +34,8 @@ namespace Torravan.Enterprise.Services.Tests
                 var request = (IMessage)((MessageEventArgs)e).Message;
                 if (request.Name != "RequestRegisterClient" || !connected.TryAdd(sender, true)) Requests.Add(request);
                 IMessage answer;
-                if (request.Name == "RequestPlaceInQueue" && (string)request["Queue"] == "broken")
+                if ((request.Name == "RequestPlaceInQueue" && (string)request["Queue"] == "broken")
+                    || (request.Name == "RequestPull" && ((KeyValueCollection)request["PullParameters"]).GetAsString("InteractionId") == "itx-unknown"))
                 {
                     EventError error = EventError.Create();
                     error.ErrorCode = ErrorCode;
@@ -81,7 +82,7 @@ namespace Torravan.Enterprise.Services.Tests
                     if (request.Name == "RequestSubmit")
                     {
                         var extension = new KeyValueCollection();
-                        extension.Add("InteractionId", "itx-new");
+                        extension.Add("InteractionId", request["ParentInteractionId"] != null ? request["ParentInteractionId"] + "-reply" : "itx-new");
                         ack.Extension = extension;
                     }
                     answer = ack;

@@ -159,7 +159,10 @@ namespace Torravan.Enterprise.Services
                 Workbin bin;
                 lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == named.WorkbinTypeId
                     && (w.Actor == named.WorkbinAgentId || w.Actor == named.WorkbinPlaceId || w.Actor == named.WorkbinGroupId || w.Actor == named.WorkbinPlaceGroupId));
-                if (bin != null) handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
+                if (bin == null) return;
+                // The workbin holds the content it is given before its handler reads it.
+                if (context.msg is EventWorkbinContent) bin.Interactions = Interactions(((EventWorkbinContent)context.msg).Interactions, channel);
+                handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
             };
             lock (m_handlers) m_handlers[handler] = changed;
             MultimediaRequest.Listen(channel, changed);
