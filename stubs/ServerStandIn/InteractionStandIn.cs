@@ -1,5 +1,5 @@
 // A plain stand-in for the interaction server (base port + 3), which cannot be had here: it
-// registers clients under a proxy client id that each of its events to them carries, keeps each
+// registers clients (and unregisters them) under a proxy client id that each of its events to them carries, keeps each
 // logged-in agent's media and their ready states, and holds the interactions submitted to it. One
 // submitted as inbound to a queue that App.config (Queues) marks inbound is offered (EventInvite)
 // to an agent Ready on its media; the agent's requests on an interaction (accept, reject, stop
@@ -208,6 +208,10 @@ namespace ServerStandIn
                     lock (sync) proxies[client] = ++lastProxy;
                     registered.Extension = new KeyValueCollection { { "ServerVersion", GetType().Assembly.GetName().Version.ToString() } };
                     reply = registered;
+                    break;
+                case "RequestUnregisterClient":
+                    reply = EventAck.Create();
+                    then = () => { lock (sync) proxies.Remove(client); };
                     break;
                 case "RequestAgentLogin":
                     // A person of the configuration (by employee id, as the configuration stand-in gives them) at one of its places.
