@@ -890,7 +890,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       workbins.Initialize();
       // As the workbins view asks for a workbin's content.
       workbins.RequestWorkbinContent(InteractionServerStandIn.WorkbinTypeId);
-      Assert.True(System.Threading.SpinWait.SpinUntil(() => workbins.GetIWWorkbin(InteractionServerStandIn.WorkbinTypeId).GetContent("emp1").Length == 1, 10000));
+      var bin = workbins.GetIWWorkbin(InteractionServerStandIn.WorkbinTypeId);
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => bin.GetContent("emp1").Length == 1, 10000));
+      // A work item the agent moves there (WorkItemModule's "InteractionWorkItemMoveToWorkbin" step) is listed once the server tells it.
+      var item = middle.Invite("itx-wi-listed", "workitem", null, "Inbound Work Items");
+      Run("Model.Interactions.InteractionOpenMediaMoveToWorkbinCommand", new Dictionary<string, object> { { "CommandParameter", item }, { "WorkbinId", InteractionServerStandIn.WorkbinTypeId } });
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => bin.GetContent("emp1").Length == 2, 10000));
     }
 
     [Fact]

@@ -14,7 +14,8 @@ namespace Torravan.Enterprise.Services.Tests
     /// request (a submit with the new interaction's id: a reply's is its parent's with "-reply"),
     /// answers a workbin content request with one email, a workbin types request with one agent
     /// workbin, a pull with one inbound email (of "itx-unknown" with an error), a property query
-    /// with the interaction's properties, and a place in the queue "broken" with an error. The requests it got are kept in order (but for the
+    /// with the interaction's properties, and a place in the queue "broken" with an error; an
+    /// interaction placed in a workbin is told to the client as placed in it. The requests it got are kept in order (but for the
     /// registration that opens each connection).
     /// </summary>
     public sealed class InteractionServerStandIn : IDisposable
@@ -89,6 +90,16 @@ namespace Torravan.Enterprise.Services.Tests
                 }
                 answer["ReferenceId"] = request["ReferenceId"];
                 ((DuplexChannel)sender).Send(answer);
+                if (request.Name == "RequestPlaceInWorkbin")
+                {
+                    var placed = InteractionProperties.Create();
+                    placed.InteractionId = (string)request["InteractionId"];
+                    EventWorkbinContentChanged changed = EventWorkbinContentChanged.Create((WorkbinInfo)request["Workbin"]);
+                    changed.Operation = InteractionOperation.PlaceInWorkbin;
+                    changed.WorkbinContentOperation = WorkbinContentOperation.PlacedIn;
+                    changed.Interaction = placed;
+                    ((DuplexChannel)sender).Send(changed);
+                }
                 if (request.Name == "RequestRegisterClient") Clients.Add((DuplexChannel)sender);
             };
             server.Open();

@@ -93,16 +93,17 @@ namespace Torravan.Enterprise.Services
         {
             var interactions = new Dictionary<string, IOpenMediaInteraction>();
             if (content == null) return interactions;
-            foreach (string id in content.AllKeys)
-            {
-                var properties = content[id] as KeyValueCollection;
-                var interaction = new OpenMediaInteraction();
-                if (properties != null) interaction.SetProperties(properties);
-                if (interaction.Id == null) interaction.SetProperties(new System.Collections.Hashtable { { "InteractionId", id } });
-                interaction.ActiveChannel = channel;
-                interactions[id] = interaction;
-            }
+            foreach (string id in content.AllKeys) interactions[id] = Interaction(id, content[id] as System.Collections.IDictionary, channel);
             return interactions;
+        }
+
+        private static IOpenMediaInteraction Interaction(string id, System.Collections.IDictionary properties, IClientChannel channel)
+        {
+            var interaction = new OpenMediaInteraction();
+            if (properties != null) interaction.SetProperties(properties);
+            if (interaction.Id == null) interaction.SetProperties(new System.Collections.Hashtable { { "InteractionId", id } });
+            interaction.ActiveChannel = channel;
+            return interaction;
         }
 
         private IEnvelope<IWorkbin> Content(IClientChannel channel, IWorkbin workbin, IMessage request, int timeout)
@@ -160,8 +161,12 @@ namespace Torravan.Enterprise.Services
                 lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == named.WorkbinTypeId
                     && (w.Actor == named.WorkbinAgentId || w.Actor == named.WorkbinPlaceId || w.Actor == named.WorkbinGroupId || w.Actor == named.WorkbinPlaceGroupId));
                 if (bin == null) return;
-                // The workbin holds the content it is given before its handler reads it.
+                // The workbin holds the content it is given, and the change it is told of, before its handler reads it.
                 if (context.msg is EventWorkbinContent) bin.Interactions = Interactions(((EventWorkbinContent)context.msg).Interactions, channel);
+                var change = context.msg as EventWorkbinContentChanged;
+                if (change != null && change.Interaction != null && change.WorkbinContentOperation == WorkbinContentOperation.TakenOut) bin.Interactions.Remove(change.Interaction.InteractionId);
+                else if (change != null && change.Interaction != null)
+                    bin.Interactions[change.Interaction.InteractionId] = Interaction(change.Interaction.InteractionId, ((Platform.Commons.Protocols.Internal.IDataSupport)change.Interaction).Properties, channel);
                 handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
             };
             lock (m_handlers) m_handlers[handler] = changed;
