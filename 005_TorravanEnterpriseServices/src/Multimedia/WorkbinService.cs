@@ -93,16 +93,17 @@ namespace Torravan.Enterprise.Services
         {
             var interactions = new Dictionary<string, IOpenMediaInteraction>();
             if (content == null) return interactions;
-            foreach (string id in content.AllKeys)
-            {
-                var properties = content[id] as KeyValueCollection;
-                var interaction = new OpenMediaInteraction();
-                if (properties != null) interaction.SetProperties(properties);
-                if (interaction.Id == null) interaction.SetProperties(new System.Collections.Hashtable { { "InteractionId", id } });
-                interaction.ActiveChannel = channel;
-                interactions[id] = interaction;
-            }
+            foreach (string id in content.AllKeys) interactions[id] = Interaction(id, content[id] as System.Collections.IDictionary, channel);
             return interactions;
+        }
+
+        private static IOpenMediaInteraction Interaction(string id, System.Collections.IDictionary properties, IClientChannel channel)
+        {
+            var interaction = new OpenMediaInteraction();
+            if (properties != null) interaction.SetProperties(properties);
+            if (interaction.Id == null) interaction.SetProperties(new System.Collections.Hashtable { { "InteractionId", id } });
+            interaction.ActiveChannel = channel;
+            return interaction;
         }
 
         private IEnvelope<IWorkbin> Content(IClientChannel channel, IWorkbin workbin, IMessage request, int timeout)
@@ -145,18 +146,28 @@ namespace Torravan.Enterprise.Services
 
         /// <summary>
         /// The handler gets the workbins whose content changed on the channel (an interaction
-        /// placed in or taken out of them), with the server's event.
+        /// placed in or taken out of them), with the server's event, and those whose content the
+        /// server gave (the answer to a content request: in notify mode the content comes this way).
         /// </summary>
         public IWorkbinService RegisterEvents(IClientChannel channel, Action<IEnvelope<IWorkbin>> handler)
         {
             Action<IEnvelope<IRequest>> changed = e =>
             {
-                var msg = e.Header.CurrentContext.msg as EventWorkbinContentChanged;
-                if (msg == null || msg.Workbin == null) return;
+                var context = e.Header.CurrentContext;
+                var named = context.msg is EventWorkbinContentChanged ? ((EventWorkbinContentChanged)context.msg).Workbin
+                    : context.msg is EventWorkbinContent && context.RawRequest != null && context.RawRequest.Contains("Workbin") ? context.RawRequest["Workbin"] as WorkbinInfo : null;
+                if (named == null) return;
                 Workbin bin;
-                lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == msg.Workbin.WorkbinTypeId
-                    && (w.Actor == msg.Workbin.WorkbinAgentId || w.Actor == msg.Workbin.WorkbinPlaceId || w.Actor == msg.Workbin.WorkbinGroupId || w.Actor == msg.Workbin.WorkbinPlaceGroupId));
-                if (bin != null) handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
+                lock (m_workbins) bin = m_workbins.FirstOrDefault(w => w.Name == named.WorkbinTypeId
+                    && (w.Actor == named.WorkbinAgentId || w.Actor == named.WorkbinPlaceId || w.Actor == named.WorkbinGroupId || w.Actor == named.WorkbinPlaceGroupId));
+                if (bin == null) return;
+                // The workbin holds the content it is given, and the change it is told of, before its handler reads it.
+                if (context.msg is EventWorkbinContent) bin.Interactions = Interactions(((EventWorkbinContent)context.msg).Interactions, channel);
+                var change = context.msg as EventWorkbinContentChanged;
+                if (change != null && change.Interaction != null && change.WorkbinContentOperation == WorkbinContentOperation.TakenOut) bin.Interactions.Remove(change.Interaction.InteractionId);
+                else if (change != null && change.Interaction != null)
+                    bin.Interactions[change.Interaction.InteractionId] = Interaction(change.Interaction.InteractionId, ((Platform.Commons.Protocols.Internal.IDataSupport)change.Interaction).Properties, channel);
+                handler(MultimediaRequest.Envelope<IWorkbin>(bin, e, kSource));
             };
             lock (m_handlers) m_handlers[handler] = changed;
             MultimediaRequest.Listen(channel, changed);
