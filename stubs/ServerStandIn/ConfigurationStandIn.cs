@@ -188,7 +188,7 @@ namespace ServerStandIn
 
         /// <summary>A CfgEnumerator (DBID 801 on): DBID, tenant, name, display name, no description, an empty section; and
         /// a CfgEnumeratorValue (DBID 901 on, in order): DBID, its enumerator, tenant, name, display name, no description,
-        /// not default, enabled, an empty section.</summary>
+        /// not default, enabled, its option sections (CfgSections) or an empty one.</summary>
         private static IEnumerable<CfgItem> Enumerators(bool values)
         {
             int value = 901;
@@ -198,9 +198,17 @@ namespace ServerStandIn
                     yield return Item("" + Open + Obj + I(e.Dbid) + I(1) + S(e.Key) + S(e.Key) + S("") + Section + Close, "dbid", e.Dbid, "name", e.Key, "tenant_dbid", 1);
                 else
                     foreach (string[] v in e.Value)
-                        yield return Item("" + Open + Obj + I(value) + I(e.Dbid) + I(1) + S(v[0]) + S(v[1]) + S("") + I((int)CfgFlag.CFGFalse) + I(1) + Section + Close,
+                        yield return Item("" + Open + Obj + I(value) + I(e.Dbid) + I(1) + S(v[0]) + S(v[1]) + S("") + I((int)CfgFlag.CFGFalse) + I(1) + ValueSections(e.Key + "." + v[0]) + Close,
                             "dbid", value++, "enumerator_dbid", e.Dbid, "tenant_dbid", 1, "name", v[0], "state", 1);
             }
+        }
+
+        /// <summary>A business attribute value's options: its sections of CfgSections ("attribute.value/section:..."), else an
+        /// empty interaction-workspace section.</summary>
+        private static string ValueSections(string value)
+        {
+            string sections = Sections(value);
+            return sections.Length == 0 ? Section : "" + Open + Kv + sections + Close;
         }
 
         /// <summary>The objects of the type, with the fields a filter may pick them by.</summary>

@@ -1,5 +1,5 @@
 // A plain stand-in for the servers the Platform SDK talks to (telephony, configuration,
-// statistics, interaction, contacts, outbound, chat, message server), which cannot be had here.
+// statistics, interaction, contacts, outbound, chat, message server; and the callback service, over HTTP), which cannot be had here.
 // It opens one server channel per protocol on 127.0.0.1 with the project's own ServerChannel and
 // protocol classes, and answers what the example program and the desktop send with the events a
 // server of its kind sends, from the data its App.config holds (persons, places and DNs, statistics,
@@ -31,6 +31,9 @@ namespace ServerStandIn
                 Servers.Add(server);
                 Console.WriteLine("{0} listening on {1}", type.Name, server.LocalEndPoint);
             }
+            var callbackService = new CallbackServiceStandIn(basePort);
+            callbackService.Open();
+            Console.WriteLine("CallbackServiceStandIn listening on {0}", callbackService.LocalEndPoint);
             Thread.Sleep(Timeout.Infinite);
         }
     }
