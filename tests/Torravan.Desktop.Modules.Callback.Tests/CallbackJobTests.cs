@@ -96,15 +96,16 @@ namespace Torravan.Desktop.Modules.Callback.Tests
   {
     readonly MiddleLayer middle;
     readonly IUnityContainer container;
+    readonly Dictionary<string, object> options = new Dictionary<string, object>
+    {
+      { CallbackOptions.CallbackCompleteQueueKey, "cb-done" }, { CallbackOptions.CallbackInformationContentKey, "PhoneNumber,Type" }
+    };
 
     public CallbackJobTests(MiddleLayer middle)
     {
       this.middle = middle;
       middle.Drain();
-      container = Fixtures.CreateContainer(new Dictionary<string, object>
-      {
-        { CallbackOptions.CallbackCompleteQueueKey, "cb-done" }, { CallbackOptions.CallbackInformationContentKey, "PhoneNumber,Type" }
-      });
+      container = Fixtures.CreateContainer(options);
       CallbackOptions.CreateInstance(container.Resolve<IConfigManager>());
       container.RegisterInstance<IEnterpriseServiceProvider>(middle.Provider);
       container.RegisterInstance(Holder.Of<IConfigurationService>(new Dictionary<string, object>()));
@@ -159,6 +160,26 @@ namespace Torravan.Desktop.Modules.Callback.Tests
       var queued = middle.Server.Next();
       Assert.Equal("RequestPlaceInQueue", queued.Name);
       Assert.Equal("cb-done", queued["Queue"]);
+    }
+
+    // Without a complete queue in the options a callback is not marked done: the agent is warned of the
+    // option that lacks (the code's OptionNotDefined) and nothing reaches the server.
+    [Fact]
+    public void MarkDoneWithoutACompleteQueueWarnsOfTheOptionAndSendsNothing()
+    {
+      var callback = middle.Offer("itx-cb5", "5551234", 1);
+      options.Remove(CallbackOptions.CallbackCompleteQueueKey);
+      var events = new Microsoft.Practices.Composite.Wpf.Events.EventAggregator();
+      var alerts = new List<Torravan.Desktop.Infrastructure.Events.Alert>();
+      events.GetEvent<Torravan.Desktop.Infrastructure.Events.AlertEvent>().Subscribe(a => alerts.Add(a), true);
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(events);
+
+      Assert.True(Run("MarkProcessedInteractionCallbackCommand", Desktop(callback)));
+
+      var alert = Assert.Single(alerts);
+      Assert.Equal("Warning.EmailActionAborted.OptionNotDefined", alert.Id);
+      Assert.Equal(CallbackOptions.CallbackCompleteQueueKey, alert.Parameters[0]);
+      Assert.Equal(0, middle.Server.Requests.Count);
     }
 
     // A rescheduled callback is not also marked processed: the chain goes on and nothing is sent.

@@ -22,14 +22,15 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
 {
   /// <summary>
   /// A new callback scheduled from the new-callback dialog: the module's schedule command posts it
-  /// to the callback service on 127.0.0.1 (an HTTP stand-in that answers with the callback's id
-  /// when the request names a number).
+  /// to the callback service on 127.0.0.1 (an HTTP stand-in that answers with what the test sets: the
+  /// callback's id, when it holds the callback).
   /// </summary>
   public class GMECallbackScheduleTests : IDisposable
   {
     readonly HttpListener gms = new HttpListener();
     readonly string url;
     string received;
+    string answer = "{\"_id\":\"cb-1\"}";
     readonly IUnityContainer container;
     readonly List<object> alerts = new List<object>();
 
@@ -47,8 +48,8 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
         {
           var context = gms.GetContext();
           received = context.Request.Url.AbsolutePath + " " + new StreamReader(context.Request.InputStream).ReadToEnd();
-          var answer = Encoding.UTF8.GetBytes(received.Contains("_customer_number") ? "{\"_id\":\"cb-1\"}" : "{}");
-          context.Response.OutputStream.Write(answer, 0, answer.Length);
+          var bytes = Encoding.UTF8.GetBytes(answer);
+          context.Response.OutputStream.Write(bytes, 0, bytes.Length);
           context.Response.Close();
         }
         catch (HttpListenerException) { }
@@ -93,6 +94,18 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
       Assert.Contains("\"_customer_number\":\"5551234\"", received);
       Assert.Contains("\"_desired_time\":\"2030-01-01 10:00:00\"", received);
       Assert.IsType<AlertInformation>(Assert.Single(alerts));
+    }
+
+    // An answer without a callback id is no schedule: the chain stops (the dialog stays open) and no toast tells of a callback.
+    [Fact]
+    public void AnswerWithoutACallbackIdIsNoSchedule()
+    {
+      answer = "{\"message\":\"refused\"}";
+
+      Assert.True(Schedule("5551234"));
+
+      Assert.Contains("\"_customer_number\":\"5551234\"", received);
+      Assert.Empty(alerts);
     }
 
     // Without a number nothing is sent: the chain stops and the agent is told why.
