@@ -309,7 +309,6 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 theCase = container.Resolve<ICase>();
                 theCase.CaseId = string.IsNullOrEmpty(interaction.CaseId) ? Guid.NewGuid().ToString() : interaction.CaseId;
                 interaction.CaseId = theCase.CaseId;
-                theCase.MainInteraction = interaction;
             }
             theCase.Interactions.Add(interaction);
 
@@ -339,6 +338,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             }
             if (newCase)
             {
+                // Once the case and its bundle are filed: the main interaction makes its disposition code only as the main one of its case's main bundle.
+                theCase.MainInteraction = interaction;
                 theCase.Initialize();
                 RaiseEvent(CaseCreated, theCase);
             }
