@@ -46,7 +46,15 @@ namespace ServerStandIn
         public void Open()
         {
             listener.Start();
-            new Thread(() => { while (true) Answer(listener.GetContext()); }) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    try { Answer(context); }
+                    catch (Exception error) { Console.WriteLine("CallbackServiceStandIn: {0}", error); }
+                }
+            }) { IsBackground = true }.Start();
         }
 
         private void Answer(HttpListenerContext context)
