@@ -407,6 +407,7 @@ namespace ServerStandIn
                     e.AgentID = properties.AgentID;
                     e.UserData = properties.UserData;
                     e.UserEvent = properties.UserEvent;
+                    e.Extensions = properties.Extensions;
                 }
                 return e;
             };
