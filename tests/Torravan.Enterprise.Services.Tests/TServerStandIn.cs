@@ -59,6 +59,7 @@ namespace Torravan.Enterprise.Services.Tests
             {
                 case 0: return EventLinkConnected.Create();
                 case RequestRegisterAddress.MessageId: reply = EventRegistered.Create(); break;
+                case RequestUnregisterAddress.MessageId: reply = EventUnregistered.Create(); break;
                 case RequestAgentLogin.MessageId: reply = EventAgentLogin.Create(); break;
                 case RequestAgentReady.MessageId: reply = EventAgentReady.Create(); break;
                 case RequestAgentNotReady.MessageId: reply = EventAgentNotReady.Create(); break;
