@@ -1,5 +1,5 @@
 // Stand-in for the configuration server: the configuration objects of App.config (persons, roles,
-// places, DNs, agent logins, applications, business attributes, the interaction server's queues and workbins
+// places, DNs, agent logins, agent groups, applications, business attributes, the interaction server's queues and workbins
 // as scripts, the switch, host and tenant) in CfgLib text.
 using System.Collections;
 using System.Collections.Generic;
@@ -21,9 +21,9 @@ namespace ServerStandIn
     /// the registered person (CfgRoles), the places (CfgPlaces) and the switch's DNs (theirs and SwitchDNs, with their option sections of CfgDNSections),
     /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
     /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
-    /// server itself, the business attributes with their values (CfgEnumerators), and the interaction queues and
-    /// workbins (Queues, Workbins) as scripts; each read closed by
-    /// EventObjectsSent. It tells its version (CfgServerVersion) in the schema information and (un)registers
+    /// server itself, the business attributes with their values (CfgEnumerators), the agent groups with their managers
+    /// (CfgAgentGroups), and the interaction queues and workbins (Queues, Workbins) as scripts; each read closed by
+    /// EventObjectsSent. It registers the persons of CfgPersons only, each client in a session of its own. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
     /// </summary>
@@ -59,6 +59,9 @@ namespace ServerStandIn
 
         /// <summary>The person each client registered as.</summary>
         private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
+
+        /// <summary>The last session number given to a registered client.</summary>
+        private int sessions;
 
         /// <summary>The port the other stand-in servers listen at plus their offsets.</summary>
         private readonly int basePort;
@@ -238,6 +241,14 @@ namespace ServerStandIn
                 case CfgObjectType.CFGTenant:
                     // The persons' tenant: DBID 1, with an empty interaction-workspace section.
                     return new[] { Item("" + Open + Obj + I(1) + S("Resources") + Open + Close + I(1) + Section + Close, "dbid", 1, "name", "Resources") };
+                case CfgObjectType.CFGAgentGroup:
+                    // The agent groups (CfgAgentGroups, DBID 1101 on): its group info (DBID, tenant, name, its managers'
+                    // DBIDs, no route DNs, enabled, an empty section) and its agents' DBIDs, persons by user name.
+                    var dbids = persons.Select((p, i) => new { p, i }).ToDictionary(p => p.p[0], p => 101 + p.i);
+                    return Data("CfgAgentGroups").Select((g, i) => Item("" + Open + Obj + Open + Obj + I(1101 + i) + I(1) + S(g.Key)
+                        + Open + List + string.Concat(g.Value.Where(m => m[0] == "manager").Select(m => I(dbids[m[1]]))) + Close + Open + List + Close + I(1) + Section + Close
+                        + Open + List + string.Concat(g.Value.Where(m => m[0] == "agent").Select(m => I(dbids[m[1]]))) + Close + Close,
+                        "dbid", 1101 + i, "name", g.Key, "tenant_dbid", 1, "state", 1)).ToArray();
                 case CfgObjectType.CFGEnumerator:
                 case CfgObjectType.CFGEnumeratorValue:
                     return Enumerators(type == CfgObjectType.CFGEnumeratorValue);
@@ -273,8 +284,16 @@ namespace ServerStandIn
                         yield return Event(2, "ErrorCode", 0x220907, "Description", "Application not found");
                         break;
                     }
-                    lock (users) users[client] = (string)request["UserName"];
-                    yield return Event(19, "SessionId", 1, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
+                    // A user name that CfgPersons lacks is refused (the code of an incorrect login on a CfgPerson, as the
+                    // login tells an incorrect user by); each client registered gets a session of its own.
+                    string user = (string)request["UserName"];
+                    if (!string.IsNullOrEmpty(user) && !ConfigurationManager.AppSettings["CfgPersons"].Split(';').Any(p => p.Split(',')[0] == user))
+                    {
+                        yield return Event(2, "ErrorCode", 0x590304, "Description", "Login incorrect: no person " + user);
+                        break;
+                    }
+                    lock (users) users[client] = user;
+                    yield return Event(19, "SessionId", System.Threading.Interlocked.Increment(ref sessions), "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;
                 case 43: // RequestReadSchemaInfo
                     yield return Event(44, "SchemaInfo", SchemaInfo());

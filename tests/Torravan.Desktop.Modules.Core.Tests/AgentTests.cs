@@ -110,6 +110,41 @@ namespace Torravan.Desktop.Modules.Core.Tests
         }
 
         [Fact]
+        public void TheAgentLoadedAtLoginMonitorsTheAgentsOfTheGroupsItSupervises()
+        {
+            using (var server = new ConfigurationServer())
+            {
+                server.Application(99, "confserv", Torravan.Platform.Configuration.Protocols.Types.CfgAppType.CFGConfigServer);
+                server.Application(201, "IW_Desktop", Torravan.Platform.Configuration.Protocols.Types.CfgAppType.CFGInteractionWorkspace);
+                server.Tenant(1, "Resources");
+                server.Person(101, "jdoe", "John", "Doe");
+                server.Person(102, "asmith", "Ann", "Smith");
+                server.Person(103, "bwhite", "Bob", "White");
+                server.AgentGroup(1101, "Team Smith", new[] { 101 }, new[] { 102 });
+                server.AgentGroup(1102, "Team Doe", new[] { 102 }, new[] { 101, 103 });
+                // The agent with the core services its load uses, registered as the core module does.
+                var container = ConfigurationServer.CreateContainer();
+                container.RegisterInstance(new Mock<ISecondTimer>().Object);
+                container.RegisterInstance(new Mock<IStateDurationHelper>().Object);
+                container.RegisterInstance(new Mock<IEnterpriseServiceProvider>().Object);
+                container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
+                Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
+                Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCfgAgent>(container, "DisplayFormat.FormattedCfgAgent");
+                Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCfgApplication>(container, "DisplayFormat.FormattedCfgApplication");
+                server.Connect(container);
+                var agent = container.Resolve<IAgent>();
+
+                // The login loads its agent by the user name.
+                agent.UserName = "jdoe";
+                agent.Load();
+
+                Assert.Equal("Team Smith", Assert.Single(agent.MonitoredAgentGroups).GroupInfo.Name);
+                Assert.Equal("asmith", Assert.Single(agent.MonitoredCfgPersonAgents).UserName);
+                Assert.Equal(new[] { "E-102" }, agent.MonitoredAgents);
+            }
+        }
+
+        [Fact]
         public void TheLoginRegistersEachChannelOfTheAgentsMediasWithTheInteractionManagerOnceAndTheReleaseUnregistersIt()
         {
             var container = CreateContainer();

@@ -31,7 +31,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
     /// </summary>
     sealed class ConfigurationServer : IDisposable
     {
-        const char Open = '\u0017', Close = '\u0018', Int = '\u0019', Str = '\u001B', Kv = '\u001D', Obj = '\u001F';
+        const char Open = '\u0017', Close = '\u0018', Int = '\u0019', Str = '\u001B', List = '\u001C', Kv = '\u001D', Obj = '\u001F';
         static readonly string None = "" + Open + Close;
 
         static readonly Hashtable Attributes = new Hashtable
@@ -128,6 +128,21 @@ namespace Torravan.Desktop.Modules.Core.Tests
             string text = "" + Open + Obj + I(dbid) + I(1) + S(last) + S(first) + S(user) + S("E-" + dbid) + None + I(2) + I(1)
                 + Open + Kv + Close + Close;
             objects.Add(Tuple.Create(CfgObjectType.CFGPerson, (IDictionary<string, object>)new Dictionary<string, object> { { "user_name", user }, { "dbid", dbid } }, text));
+        }
+
+        /// <summary>A CfgTenant: DBID, name, no password, enabled, no options.</summary>
+        public void Tenant(int dbid, string name)
+        {
+            objects.Add(Tuple.Create(CfgObjectType.CFGTenant, (IDictionary<string, object>)new Dictionary<string, object> { { "dbid", dbid } },
+                "" + Open + Obj + I(dbid) + S(name) + None + I(1) + Open + Kv + Close + Close));
+        }
+
+        /// <summary>A CfgAgentGroup: its group (DBID, tenant, name, its managers, no route DNs, enabled, no options) and its agents.</summary>
+        public void AgentGroup(int dbid, string name, int[] managers, int[] agents)
+        {
+            string text = "" + Open + Obj + Open + Obj + I(dbid) + I(1) + S(name) + Open + List + string.Concat(managers.Select(I)) + Close + Open + List + Close
+                + I(1) + Open + Kv + Close + Close + Open + List + string.Concat(agents.Select(I)) + Close + Close;
+            objects.Add(Tuple.Create(CfgObjectType.CFGAgentGroup, (IDictionary<string, object>)new Dictionary<string, object> { { "tenant_dbid", 1 } }, text));
         }
 
         /// <summary>A CfgEnumerator (business attribute): DBID, tenant, name, display name, no description, no options.</summary>

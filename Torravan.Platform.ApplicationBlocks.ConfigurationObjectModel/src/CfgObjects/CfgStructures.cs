@@ -46,6 +46,7 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObject
     public CfgObjectState? State { get { return Enum<CfgObjectState>(); } }
     public CfgTenant Tenant { get { return Link<CfgTenant>(); } }
     public int? GetTenantDBID() { return Dbid("Tenant"); }
+    public ICollection<int> GetManagerDBIDs() { return Dbids("ManagerDBIDs"); }
     public ICollection<CfgDN> RouteDNs { get { return Links<CfgDN>(); } }
     public KeyValueCollection UserProperties { get { return List(); } }
   }
