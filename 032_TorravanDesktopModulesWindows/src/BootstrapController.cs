@@ -6,6 +6,7 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ViewManager;
+using Torravan.Desktop.Modules.Windows.Views.Broadcast;
 using Torravan.Desktop.Modules.Windows.Views.Login;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 using Torravan.Platform.Commons.Logging;
@@ -63,6 +64,7 @@ namespace Torravan.Desktop.Modules.Windows
             // reads which of the main window and the gadget can still be shown.
             container.Resolve<IApplicationCore>().InitializeCurrentWindow();
             isLoggedIn = true;
+            eventAggregator.GetEvent<LoginPreEvent>().Publish(null);
             eventAggregator.GetEvent<LoginEvent>().Publish(null);
             eventAggregator.GetEvent<CloseLoginWindowEvent>().Publish(null);
             eventAggregator.GetEvent<LoginPostEvent>().Publish(null);
@@ -76,6 +78,7 @@ namespace Torravan.Desktop.Modules.Windows
                 log.Info("Log out");
                 eventAggregator.GetEvent<LogoutPreEvent>().Publish(null);
                 eventAggregator.GetEvent<LogoutEvent>().Publish(null);
+                container.Resolve<IBroadcastMessageWindowController>().Release();
             }
         }
     }

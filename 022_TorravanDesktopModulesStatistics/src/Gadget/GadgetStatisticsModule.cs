@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using Torravan.Desktop.Modules.Core.SDK.StatServers;
 using Torravan.Desktop.Modules.Statistics.KPIs;
 using System.Windows;
+using Torravan.Desktop.Modules.Windows.Views.Toolbar;
 
 namespace Torravan.Desktop.Modules.Statistics.Gadget
 {
@@ -131,7 +132,10 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget
             {
                 IViewManager viewManager = container.Resolve<IViewManager>();
 
-                viewManager.InstantiateShell("RootGadgetStatisticsRegion", "GadgetStatisticsWindow", "GadgetStatisticsWindow", null);
+                Window gadget = viewManager.InstantiateShell("RootGadgetStatisticsRegion", "GadgetStatisticsWindow", "GadgetStatisticsWindow", null).View as Window;
+                // Its presenter's initialization tells whether it shows at login (gadget-statistics.show).
+                if (gadget != null && container.Resolve<IApplicationCore>().ShowGadgetStatistics)
+                    gadget.Show();
 
                 IConfigManager configManager = container.Resolve<IConfigManager>();
                 // The configuration handler is attached only after the window exists, so a change

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Statistics.CallCenterStatistics.Views;
@@ -33,9 +35,14 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.GadgetMenuItem
         {
             ProcessSwitchToMainMenu();
         }
+        /// <summary>
+        /// Shows the statistics gadget the module's login handler created, and keeps that it is shown.
+        /// </summary>
         private void ProcessSwitchToMainMenu()
         {
-         
+            ((IApplicationCore)DataContext).ShowGadgetStatistics = true;
+            foreach (KeyValuePair<string, IView> gadget in container.Resolve<IViewManager>().GetAllShellViews("IGadgetStatisticsWindow"))
+                ((Window)gadget.Value).Show();
         }
 		
 		#region ISortableItem

@@ -478,6 +478,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 				// Init for not preoccuping connection with the preferred config Server
 				container.Resolve<IEServicesManager>().Initialize();
 				container.Resolve<IBroadcastManager>().Initialize();
+				container.Resolve<Broadcast.IBroadcastMessageWindowController>().Initialize();
 				container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 				IJukebox jukebox = container.Resolve<IJukebox>();
@@ -1878,6 +1879,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 			// Init for not preoccuping connection with the preferred config Server
 			container.Resolve<IEServicesManager>().Initialize();
 			container.Resolve<IBroadcastManager>().Initialize();
+			container.Resolve<Broadcast.IBroadcastMessageWindowController>().Initialize();
 			container.Resolve<IDataCenterConfigurationServerManager>().RefreshConfigurationInformation();
 
 			//display interaction's thumbnail
