@@ -36,7 +36,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.GadgetMenuItem
             ProcessSwitchToMainMenu();
         }
         /// <summary>
-        /// Shows the statistics gadget the module's login handler created, and keeps that it is shown.
+        /// Shows the statistics gadget the module's login handler created, marked shown as its close button marks it hidden.
         /// </summary>
         private void ProcessSwitchToMainMenu()
         {
