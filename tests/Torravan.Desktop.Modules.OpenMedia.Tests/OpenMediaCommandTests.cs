@@ -909,10 +909,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal(new[] { "Work Items Done" }, item.InputQueues);
       Assert.Equal(new[] { "Work Items Out" }, item.OutputQueues);
       // WorkItemModule's mark done ("InteractionWorkitemWorkflowFromInteractionESDK").
-      Assert.False(Run("Model.Interactions.InteractionOpenMediaEskdWorkflowCommand", new Dictionary<string, object> { { "CommandParameter", item } }));
+      Answer("RequestPlaceInQueue", () => Run("Model.Interactions.InteractionOpenMediaEskdWorkflowCommand", new Dictionary<string, object> { { "CommandParameter", item } }));
       var request = middle.Next();
       Assert.Equal("RequestPlaceInQueue", request.Name);
       Assert.Equal("Work Items Done", request["Queue"]);
+      // The state the close context of the work item window's Mark Done (InteractionOpenMediaWorkflowCommand, which Mono
+      // cannot load: it names WPF menus) waits for, while a reply placed in its queue is Queued.
+      Assert.Equal(InteractionStateType.Completed, item.State);
     }
 
     [Fact]

@@ -293,7 +293,7 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>
     /// The state the acknowledgement of each request of the agent gives, under the names the
     /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady):
-    /// placed in a queue it is Queued, placed in a workbin it has left the agent (Unknown).
+    /// placed in a queue it is Queued (Completed when not outbound, see Handle), placed in a workbin it has left the agent (Unknown).
     /// </summary>
     protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
     protected static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
@@ -331,7 +331,10 @@ namespace Torravan.Enterprise.Interaction
       Fill(OutputQueues, msg, "OutQueues");
       InteractionStateType state;
       if (OpenMediaStates.TryGetValue(msg.Name, out state)) State = state;
-      else if (msg.Name == "EventAck" && context.RawRequest != null && AcknowledgedStates.TryGetValue(context.RawRequest.Name, out state)) State = state;
+      else if (msg.Name == "EventAck" && context.RawRequest != null && AcknowledgedStates.TryGetValue(context.RawRequest.Name, out state))
+        // Placed in a queue, the agent's own outbound one (a sent reply) waits there Queued; one it handled is done with
+        // (marked done, it goes on to its next queue): Completed, as the workflow's close context waits for.
+        State = state == InteractionStateType.Queued && IdType.Direction != MediaDirectionType.Out ? InteractionStateType.Completed : state;
     }
 
     private static void Fill(ICollection<string> queues, IMessage msg, string name)
