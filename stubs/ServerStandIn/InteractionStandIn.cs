@@ -7,14 +7,21 @@
 // what it holds, and App.config (Workbins) names the workbin types; the invite names the queues
 // the submit named (InQueues, OutQueues), and a client that asked for a workbin's notifications is
 // told each interaction placed in or taken out of it. An agent logs in as a person of
-// CfgPersons (by employee id, E-101 on) at a place of CfgPlaces. A request naming an
-// interaction, queue, agent or place it doesn't hold, or one it doesn't serve, gets EventError.
+// CfgPersons (by employee id, E-101 on) at a place of CfgPlaces; it sets do-not-disturb on and
+// off and changes the reason of a media's state. A client reporting on a place is told the state
+// of the agent logged in there (its DND and media) at the start and on each change, and each
+// interaction that agent takes on or leaves. A snapshot holds the interactions its condition
+// picks (clauses Name = 'value', <> or like, joined by and / or; Name an interaction property,
+// with or without its "Interaction", or a user data key). An agent added to an interaction
+// (conference: invited; intrude) is one of its parties. A request naming an interaction, queue,
+// agent, place or snapshot it doesn't hold, or one it doesn't serve, gets EventError.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -36,6 +43,7 @@ namespace ServerStandIn
             public DuplexChannel Client;
             public string Id, Place;
             public int Tenant;
+            public bool Dnd;
             public readonly Dictionary<string, bool> Media = new Dictionary<string, bool>();
         }
 
@@ -47,6 +55,8 @@ namespace ServerStandIn
             public Agent Agent;
             public int Ticket;
             public readonly List<Agent> Rejected = new List<Agent>();
+            // The agents added to it (conference, intrude).
+            public readonly List<Agent> Parties = new List<Agent>();
         }
 
         private readonly object sync = new object();
@@ -56,7 +66,10 @@ namespace ServerStandIn
         private readonly Dictionary<string, string[][]> queues = Data("Queues").ToDictionary(q => q.Key, q => q.Value);
         // The workbins each client asked to be notified of.
         private readonly List<KeyValuePair<DuplexChannel, WorkbinInfo>> watching = new List<KeyValuePair<DuplexChannel, WorkbinInfo>>();
-        private int lastProxy, lastTicket, lastInteraction;
+        // The places each client reports on, and the interactions each snapshot holds.
+        private readonly List<KeyValuePair<DuplexChannel, string>> reporting = new List<KeyValuePair<DuplexChannel, string>>();
+        private readonly Dictionary<int, string[]> snapshots = new Dictionary<int, string[]>();
+        private int lastProxy, lastTicket, lastInteraction, lastSnapshot;
 
         public InteractionStandIn(int basePort) : base(basePort + 3, new InteractionServerProtocolFactory()) { }
 
@@ -75,7 +88,7 @@ namespace ServerStandIn
             return message;
         }
 
-        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin, 5 a place; 6 a request not served.</summary>
+        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin, 5 a place; 6 a request not served; 7 a snapshot.</summary>
         private static IMessage Error(int code, string description)
         {
             EventError error = EventError.Create();
@@ -174,6 +187,60 @@ namespace ServerStandIn
             return AgentDescription.Create(agent.Tenant, agent.Place, agent.Id);
         }
 
+        /// <summary>Tells each client reporting on the place the event made for it.</summary>
+        private void Report(string place, Func<IMessage> made)
+        {
+            DuplexChannel[] told;
+            lock (sync) told = reporting.Where(r => r.Value == place && r.Key.State == ChannelState.Opened).Select(r => r.Key).Distinct().ToArray();
+            foreach (DuplexChannel client in told) client.Send(For(client, made()));
+        }
+
+        /// <summary>The agent's state: its DND and its media, each ready (1) or not (0).</summary>
+        private IMessage Status(Agent agent)
+        {
+            var media = new KeyValueCollection();
+            lock (sync) foreach (var m in agent.Media) media.Add(m.Key, m.Value ? 1 : 0);
+            return EventCurrentAgentStatus.Create(0, agent.Dnd, media, new KeyValueCollection(), Description(agent), null, DateTime.Now);
+        }
+
+        /// <summary>The interaction's party the agent is (added: it takes it on; removed: it leaves it), for the clients reporting on its place.</summary>
+        private IMessage Party(bool added, Held interaction, Agent agent)
+        {
+            PartyInfo party = PartyInfo.Create();
+            party.AgentId = agent.Id;
+            party.PlaceId = agent.Place;
+            party.TenantId = agent.Tenant;
+            if (!added) return EventPartyRemoved.Create(DateTime.Now, interaction.Properties, null, party, null);
+            EventPartyAdded partyAdded = EventPartyAdded.Create();
+            partyAdded.EventTime = DateTime.Now;
+            partyAdded.Interaction = interaction.Properties;
+            partyAdded.Party = party;
+            return partyAdded;
+        }
+
+        /// <summary>Whether the snapshot's condition picks the interaction (see the file's header).</summary>
+        private static bool Picks(InteractionProperties properties, string condition)
+        {
+            if (string.IsNullOrWhiteSpace(condition)) return true;
+            KeyValueCollection all = Collection(properties), data = properties["InteractionUserData"] as KeyValueCollection ?? new KeyValueCollection();
+            const RegexOptions ignore = RegexOptions.IgnoreCase;
+            return Regex.Split(condition.Replace("(", " ").Replace(")", " "), @"\s+or\s+", ignore).Any(any => Regex.Split(any, @"\s+and\s+", ignore).All(clause =>
+            {
+                Match m = Regex.Match(clause.Trim(), @"^(\w+)\s*(=|<>|!=|like)\s*'?([^']*)'?$", ignore);
+                if (!m.Success) return false;
+                string name = all.AllKeys.FirstOrDefault(k => string.Equals(k, m.Groups[1].Value, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(k, "Interaction" + m.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
+                object value = name != null ? all[name] : data[m.Groups[1].Value];
+                string text = value != null ? value.ToString() : null, wanted = m.Groups[3].Value;
+                switch (m.Groups[2].Value.ToLowerInvariant())
+                {
+                    case "=": return string.Equals(text, wanted, StringComparison.OrdinalIgnoreCase);
+                    case "like": return text != null && Regex.IsMatch(text, "^" + Regex.Escape(wanted).Replace("%", ".*").Replace("_", ".") + "$", ignore);
+                    default: return !string.Equals(text, wanted, StringComparison.OrdinalIgnoreCase);
+                }
+            }));
+        }
+
         protected override IEnumerable<IMessage> Answer(IMessage request, DuplexChannel client)
         {
             Agent agent;
@@ -186,7 +253,8 @@ namespace ServerStandIn
                 yield return For(client, Error(1, "Interaction " + id + " is not held"));
                 yield break;
             }
-            if (agent == null && (request.Name.EndsWith("Media") || request.Name == "RequestAgentLogout"))
+            if (agent == null && (request.Name.EndsWith("Media") || request.Name.Contains("DoNotDisturb") || request.Name == "RequestChangeMediaStateReason"
+                || request.Name == "RequestAgentLogout" || request.Name == "RequestIntrude"))
             {
                 yield return For(client, Error(3, "No agent is logged in on this client"));
                 yield break;
@@ -196,6 +264,9 @@ namespace ServerStandIn
                 yield return For(client, Error(4, request.Name + " names no workbin"));
                 yield break;
             }
+            // The agent handling the interaction named, before the request.
+            Agent handling = interaction != null ? interaction.Agent : null;
+            Held left = interaction;
             IMessage reply = null;
             bool offer = false;
             // What the answer is followed by (the notifications of a workbin's change).
@@ -240,6 +311,117 @@ namespace ServerStandIn
                 case "RequestAgentLogout":
                     lock (sync) agents.Remove(client);
                     reply = EventAgentLogout.Create(DateTime.Now, Description(agent), null);
+                    Agent gone = agent;
+                    then = () => Report(gone.Place, () => EventAgentLogout.Create(DateTime.Now, Description(gone), null));
+                    break;
+                case "RequestDoNotDisturbOn":
+                case "RequestDoNotDisturbOff":
+                    lock (sync) agent.Dnd = request.Name.EndsWith("On");
+                    EventDoNotDisturbOn dndOn = agent.Dnd ? EventDoNotDisturbOn.Create(DateTime.Now, Description(agent), null) : null;
+                    EventDoNotDisturbOff dndOff = agent.Dnd ? null : EventDoNotDisturbOff.Create(DateTime.Now, Description(agent), null);
+                    if (dndOn != null) dndOn.Reason = (ReasonInfo)request["Reason"]; else dndOff.Reason = (ReasonInfo)request["Reason"];
+                    reply = (IMessage)dndOn ?? dndOff;
+                    break;
+                case "RequestChangeMediaStateReason":
+                    // The media keeps its state (ready or not); its event carries the new reason.
+                    if (media == null || !agent.Media.ContainsKey(media))
+                    {
+                        reply = Error(3, "Agent " + agent.Id + " is not logged in on media " + media);
+                        break;
+                    }
+                    reply = EventMediaStateReasonChanged.Create();
+                    break;
+                case "RequestStartPlaceAgentStateReporting":
+                case "RequestStopPlaceAgentStateReporting":
+                    string reported = request["PlaceId"] as string;
+                    if (!Data("CfgPlaces").Any(p => p.Key == reported))
+                    {
+                        reply = Error(5, "Place " + reported + " is unknown");
+                        break;
+                    }
+                    var reportedOn = new KeyValuePair<DuplexChannel, string>(client, reported);
+                    lock (sync) if (request.Name.Contains("Start")) reporting.Add(reportedOn); else reporting.Remove(reportedOn);
+                    reply = EventAck.Create();
+                    if (request.Name.Contains("Stop")) break;
+                    // The agent logged in there, and the interactions it handles.
+                    then = () =>
+                    {
+                        Agent there;
+                        Held[] handled;
+                        lock (sync)
+                        {
+                            there = agents.Values.FirstOrDefault(a => a.Place == reported && !Gone(a));
+                            handled = held.Values.Where(h => h.Agent == there && there != null && h.Properties["InteractionAssignedTo"] != null).ToArray();
+                        }
+                        if (there == null) return;
+                        client.Send(For(client, Status(there)));
+                        foreach (Held h in handled) client.Send(For(client, Party(true, h, there)));
+                    };
+                    break;
+                case "RequestTakeSnapshot":
+                    string[] picked;
+                    lock (sync)
+                    {
+                        picked = held.Values.Where(h => Picks(h.Properties, request["Condition"] as string)).Select(h => (string)h.Properties["InteractionId"]).ToArray();
+                        snapshots[++lastSnapshot] = picked;
+                    }
+                    reply = EventSnapshotTaken.Create(0, null, lastSnapshot, picked.Length, false);
+                    break;
+                case "RequestGetSnapshotInteractions":
+                case "RequestReleaseSnapshot":
+                    int snapshotId = request["SnapshotId"] as int? ?? 0;
+                    lock (sync) snapshots.TryGetValue(snapshotId, out picked);
+                    if (picked == null)
+                    {
+                        reply = Error(7, "Snapshot " + snapshotId + " is not held");
+                        break;
+                    }
+                    if (request.Name == "RequestReleaseSnapshot")
+                    {
+                        lock (sync) snapshots.Remove(snapshotId);
+                        reply = EventAck.Create();
+                        break;
+                    }
+                    // Those still held, from the one asked for on (numbered from 1), as many as asked (0: all).
+                    int from = Math.Max(1, request["StartFrom"] as int? ?? 1), count = request["NumberOfInteractions"] as int? ?? 0;
+                    var inSnapshot = new KeyValueCollection();
+                    lock (sync)
+                        foreach (string one in picked.Skip(from - 1).Take(count > 0 ? count : picked.Length))
+                            if (held.TryGetValue(one, out interaction)) inSnapshot.Add(one, Collection(interaction.Properties));
+                    EventSnapshotInteractions listed = EventSnapshotInteractions.Create();
+                    listed.SnapshotId = snapshotId;
+                    listed.Interactions = inSnapshot;
+                    reply = listed;
+                    break;
+                case "RequestConference":
+                case "RequestIntrude":
+                    // Conference: the agent named is invited to it; intrude: the agent asking joins it.
+                    Agent added = agent;
+                    if (request.Name == "RequestConference")
+                        lock (sync) added = agents.Values.FirstOrDefault(a => !Gone(a) && (a.Id == request["AgentId"] as string || a.Place == request["PlaceId"] as string));
+                    if (added == null || interaction.Agent == null)
+                    {
+                        reply = added == null ? Error(3, "No agent " + (request["AgentId"] ?? request["PlaceId"]) + " is logged in") : Error(1, "Interaction " + id + " is handled by no agent");
+                        break;
+                    }
+                    lock (sync) if (!interaction.Parties.Contains(added)) interaction.Parties.Add(added);
+                    reply = EventAck.Create();
+                    Held joined = interaction;
+                    var visibility = request["VisibilityMode"] is VisibilityMode ? (VisibilityMode)request["VisibilityMode"] : VisibilityMode.Conference;
+                    then = () =>
+                    {
+                        if (request.Name == "RequestConference")
+                        {
+                            EventInvite invited = EventInvite.Create();
+                            invited.TicketId = joined.Ticket;
+                            invited.Interaction = joined.Properties;
+                            invited.VisibilityMode = visibility;
+                            added.Client.Send(For(added.Client, invited));
+                        }
+                        // Those who handle it are told of the party added.
+                        joined.Agent.Client.Send(For(joined.Agent.Client, Party(true, joined, added)));
+                        Report(joined.Agent.Place, () => Party(true, joined, added));
+                    };
                     break;
                 case "RequestAddMedia":
                     lock (sync) agent.Media[media] = false;
@@ -295,15 +477,18 @@ namespace ServerStandIn
                     offer = "Inbound".Equals(request["InteractionType"]) && Inbound(queue);
                     break;
                 case "RequestAccept":
-                    if (interaction.Agent != agent || interaction.Ticket != (int)request["TicketId"])
+                    if ((interaction.Agent != agent && !interaction.Parties.Contains(agent)) || interaction.Ticket != (int)request["TicketId"])
                     {
                         reply = Error(1, "Interaction " + id + " is not offered to this agent under ticket " + request["TicketId"]);
                         break;
                     }
+                    reply = EventAck.Create();
+                    if (interaction.Agent != agent) break;
                     interaction.Properties["InteractionState"] = InteractionState.Handling;
                     interaction.Properties["InteractionAssignedTo"] = agent.Id;
                     interaction.Properties["InteractionAssignedAt"] = DateTime.Now;
-                    reply = EventAck.Create();
+                    Held accepted = interaction;
+                    then = () => Report(agent.Place, () => Party(true, accepted, agent));
                     break;
                 case "RequestReject":
                     lock (sync)
@@ -438,6 +623,13 @@ namespace ServerStandIn
                     reply = Error(6, request.Name + " is not served");
                     break;
             }
+            // The clients reporting on a place are told of its agent's new state, and of the interaction it left.
+            Action before = then;
+            Agent changed = agent;
+            if (reply.Name != "EventError" && agent != null && !(reply is EventAgentLogout) && reply.GetType().GetProperty("AgentDescription") != null)
+                then = () => { if (before != null) before(); Report(changed.Place, () => Status(changed)); };
+            else if (reply.Name != "EventError" && handling != null && request.Name != "RequestReject" && (interaction.Agent != handling || request.Name == "RequestStopProcessing"))
+                then = () => { if (before != null) before(); Report(handling.Place, () => Party(false, left, handling)); };
             // A media's event names the media and the agent (set through the event's own properties).
             if (agent != null && media != null && reply.GetType().GetProperty("AgentDescription") != null)
             {
