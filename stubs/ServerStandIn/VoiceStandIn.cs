@@ -30,7 +30,11 @@ namespace ServerStandIn
     /// registered on each party's DN: dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, and the call's user data;
     /// a number no client holds answers at once (the far end). A user event goes to the clients
-    /// registered on the DN it names, or on a call to its other parties. Every event on the requester's DN carries its reference.
+    /// registered on the DN it names, or on a call to its other parties. A supervisor's DN monitors a DN's next
+    /// call (or all its calls) in the mode its request names: once a call is established on the monitored DN
+    /// the supervisor's DN joins it as its observer (ringing, then established, as its phone answers a
+    /// monitoring call at once), the call's parties see it added, and it leaves with the monitored DN (scope
+    /// agent) or with the call's end (scope call); a monitoring of one call ends with it. Every event on the requester's DN carries its reference.
     /// </summary>
     sealed class VoiceStandIn : StandIn
     {
@@ -54,6 +58,17 @@ namespace ServerStandIn
             public MediaType Media;
             public KeyValueCollection UserData = new KeyValueCollection();
             public string Previous;
+            /// <summary>The supervisors' DNs observing the call, each with the monitoring that brought it.</summary>
+            public Dictionary<string, Monitor> Observers = new Dictionary<string, Monitor>();
+        }
+
+        /// <summary>A supervisor's DN monitoring a DN: the request's type (one call or all), mode and scope.</summary>
+        private sealed class Monitor
+        {
+            public string Supervisor, Target;
+            public MonitorNextCallType Type;
+            public KeyValueCollection Extensions;
+            public bool Agent { get { return "agent".Equals(Extensions["MonitorScope"] as string ?? "agent"); } }
         }
 
         /// <summary>Raised with an agent's login code when it logs in, changes state or logs out.</summary>
@@ -67,6 +82,9 @@ namespace ServerStandIn
 
         /// <summary>The calls in progress, by connection id.</summary>
         private readonly Dictionary<string, Call> active = new Dictionary<string, Call>();
+
+        /// <summary>The monitorings, by the monitored DN.</summary>
+        private readonly Dictionary<string, Monitor> monitors = new Dictionary<string, Monitor>();
 
         public VoiceStandIn(int basePort) : base(basePort, new Factory()) { }
 
@@ -270,8 +288,8 @@ namespace ServerStandIn
             }
             if (request.Id == RequestDistributeUserEvent.MessageId)
                 return UserEvent((RequestDistributeUserEvent)request, to);
-            if (request.Id == RequestMonitorNextCall.MessageId)
-                return Event(request, EventMonitoringNextCall.Create());
+            if (request.Id == RequestMonitorNextCall.MessageId || request.Id == RequestCancelMonitoring.MessageId)
+                return Monitoring(request, dn);
             if (call == null)
                 // A call this server does not hold (released already): ended for the requester alone.
                 return request.Id == RequestReleaseCall.MessageId ? Event(request, EventReleased.Create())
@@ -282,6 +300,7 @@ namespace ServerStandIn
                 case RequestAnswerCall.MessageId:
                     foreach (string party in c.Parties)
                         to(party, () => Party(EventEstablished.Create(), c, party));
+                    Observe(c, to);
                     return null;
                 case RequestHoldCall.MessageId:
                     to(dn, () => Party(EventHeld.Create(), c, dn));
@@ -291,10 +310,21 @@ namespace ServerStandIn
                     return null;
                 case RequestReleaseCall.MessageId:
                     // The releasing party leaves; a call left with one party ends for it, with more they see it deleted.
+                    // Its observers leave with the DN they monitor (scope agent) or with the call's end.
                     to(dn, () => Party(EventReleased.Create(), c, dn));
+                    if (c.Observers.ContainsKey(dn))
+                    {
+                        Leave(c, dn, to, true);
+                        return null;
+                    }
                     c.Parties.Remove(dn);
+                    foreach (Monitor m in c.Observers.Values.Where(m => c.Parties.Count < 2 || m.Agent && m.Target == dn).ToList())
+                    {
+                        to(m.Supervisor, () => Party(EventReleased.Create(), c, m.Supervisor, m.Target));
+                        Leave(c, m.Supervisor, to, c.Parties.Count > 1);
+                    }
                     if (c.Parties.Count > 1)
-                        foreach (string party in c.Parties)
+                        foreach (string party in c.Parties.Concat(c.Observers.Keys))
                             to(party, () => Party(EventPartyDeleted.Create(), c, party, null, dn));
                     else
                     {
@@ -338,7 +368,91 @@ namespace ServerStandIn
             if (held)
                 to(other, () => Party(EventRinging.Create(), call, other));
             else
+            {
                 to(dn, () => Party(EventEstablished.Create(), call, dn));
+                Observe(call, to);
+            }
+        }
+
+        /// <summary>
+        /// A monitoring asked by the requester's DN (the supervisor) of the DN the request names (OtherDN), in the
+        /// request's type, mode and scope (its extensions MonitorMode and MonitorScope); or its cancel.
+        /// </summary>
+        private IMessage Monitoring(IMessage request, string dn)
+        {
+            string target = request["OtherDN"] as string;
+            Monitor monitor;
+            monitors.TryGetValue(target ?? "", out monitor);
+            if (request.Id == RequestCancelMonitoring.MessageId)
+            {
+                if (monitor == null || monitor.Supervisor != dn)
+                    return Error(request, "RequestCancelMonitoring refused: " + dn + " monitors no DN " + target);
+                monitors.Remove(target);
+                return Event(request, EventMonitoringCancelled.Create());
+            }
+            if (!SwitchDNs().Any(d => d[1] == target) || !SwitchDNs().Any(d => d[1] == dn) || target == dn)
+                return Error(request, "RequestMonitorNextCall refused: no DN " + target + " to monitor from " + dn);
+            if (monitor != null && monitor.Supervisor != dn)
+                return Error(request, "RequestMonitorNextCall refused: " + target + " is monitored by " + monitor.Supervisor);
+            var extensions = request["Extensions"] as KeyValueCollection ?? new KeyValueCollection();
+            monitors[target] = new Monitor { Supervisor = dn, Target = target, Type = (MonitorNextCallType)Convert.ToInt32(request["MonitorNextCallType"] ?? 0), Extensions = extensions };
+            IMessage reply = Event(request, EventMonitoringNextCall.Create());
+            reply["MonitorNextCallType"] = monitors[target].Type;
+            reply["Extensions"] = new KeyValueCollection(extensions);
+            return reply;
+        }
+
+        /// <summary>
+        /// A call established on a monitored DN: its supervisor's DN joins it as observer, ringing and at once
+        /// established, with the monitored DN as the other party; the call's parties see it added as observer.
+        /// </summary>
+        private void Observe(Call call, Action<string, Func<IMessage>> to)
+        {
+            foreach (string target in call.Parties.ToList())
+            {
+                Monitor m;
+                if (!monitors.TryGetValue(target, out m) || call.Parties.Contains(m.Supervisor) || call.Observers.ContainsKey(m.Supervisor))
+                    continue;
+                call.Observers[m.Supervisor] = m;
+                Func<IMessage, IMessage> observer = e =>
+                {
+                    Party(e, call, m.Supervisor, m.Target, call.Parties.FirstOrDefault(p => p != m.Target));
+                    e["ThisDNRole"] = DNRole.RoleObserver;
+                    e["OtherDNRole"] = call.Parties[0] == m.Target ? DNRole.RoleOrigination : DNRole.RoleDestination;
+                    e["Extensions"] = new KeyValueCollection(m.Extensions);
+                    return e;
+                };
+                to(m.Supervisor, () => observer(EventRinging.Create()));
+                to(m.Supervisor, () => observer(EventEstablished.Create()));
+                foreach (string party in call.Parties)
+                    to(party, () =>
+                    {
+                        IMessage e = Party(EventPartyAdded.Create(), call, party, m.Supervisor, m.Supervisor);
+                        e["ThirdPartyDNRole"] = DNRole.RoleObserver;
+                        e["Extensions"] = new KeyValueCollection(m.Extensions);
+                        return e;
+                    });
+            }
+        }
+
+        /// <summary>An observer leaves the call: the parties staying see it deleted; a monitoring of one call ends, told to its supervisor.</summary>
+        private void Leave(Call call, string supervisor, Action<string, Func<IMessage>> to, bool staying)
+        {
+            Monitor m = call.Observers[supervisor];
+            call.Observers.Remove(supervisor);
+            foreach (string party in staying ? call.Parties : new List<string>())
+                to(party, () => Party(EventPartyDeleted.Create(), call, party, null, supervisor));
+            if (m.Type == MonitorNextCallType.OneCall && monitors.TryGetValue(m.Target, out Monitor current) && current == m)
+            {
+                monitors.Remove(m.Target);
+                to(supervisor, () =>
+                {
+                    IMessage e = EventMonitoringCancelled.Create();
+                    e["ThisDN"] = supervisor;
+                    e["OtherDN"] = m.Target;
+                    return e;
+                });
+            }
         }
 
         /// <summary>
