@@ -232,6 +232,24 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
     }
 
     [Fact]
+    public void MonitorsFromTheMemberDnOfTheSupervisorsSwitchDevice()
+    {
+      var service = Service("PlaceA");
+      // The voice media's device is a switch device grouping the agent's DN, as the desktop's is.
+      var devices = middle.Provider.Resolve<IDeviceService>("deviceService");
+      var device = devices.CreateDevice("SW1", "Resources", DeviceType.Extension);
+      devices.AddDevice(devices.CreateDevice("7002", "Resources", DeviceType.Extension), device, false);
+      var voice = Fake<Voice.Model.Agents.IMediaVoice>.Create(new Dictionary<string, object>
+      {
+        { "Channel", middle.VoiceChannel }, { "Device", device }, { "SwitchName", "SW1" }
+      });
+      Assert.True(service.StartMonitoring(voice, "5002", "", SupervisionMode.Single, SupervisionVisibility.Mute, SupervisionScope.Call));
+      var start = middle.NextCallRequest();
+      Assert.Equal("7002", start["ThisDN"]);
+      Assert.Equal(Torravan.Platform.Voice.Protocols.TServer.MonitorNextCallType.OneCall, start["MonitorNextCallType"]);
+    }
+
+    [Fact]
     public void RefusedPlaceReportingAlertsAndMonitorsNothing()
     {
       var service = Service("PlaceBad");
