@@ -199,6 +199,39 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ACallTheSupervisorsDNObservesReachesTheDesktopAsMonitoredInTheEventsMode()
+    {
+      var manager = (IInteractionManager)Manager(VoiceMedia.Create(container, middle));
+      try
+      {
+        // The switch brings the supervisor's DN into the monitored DN's call: ringing, then established, as observer in the request's mode.
+        foreach (var observed in new Torravan.Platform.Voice.Protocols.TServer.Events.EventRinging[] { Ringing(0x2005, "1006"), null })
+        {
+          var e = observed ?? (Torravan.Platform.Commons.Protocols.IMessage)Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
+          e["ConnID"] = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2005);
+          e["ThisDN"] = "1001";
+          e["OtherDN"] = "1006";
+          e["ThisDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleObserver;
+          e["Extensions"] = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "MonitorMode", "coach" }, { "MonitorScope", "agent" } };
+          middle.Server.Send(e);
+        }
+        var id = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2005).ToString();
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id) != null
+          && manager.GetInteractionByEntrepriseId(id).EntrepriseInteractionCurrent.State == InteractionStateType.Connected, MiddleLayer.Timeout));
+        // What the voice interaction's update (run on WPF's dispatcher, not under Mono) reads for its monitoring mode:
+        // its own party a supervisor whose role's visibility is the mode's (coach: Coaching).
+        var owner = manager.GetInteractionByEntrepriseId(id).EntrepriseInteractionCurrent.Owner;
+        Assert.Equal(PartyInfoType.Supervisor, owner.PartyType);
+        Assert.Equal(Torravan.Enterprise.Model.ComponentModel.PartyType.Supervisor, owner.Role.RoleProfile);
+        Assert.Equal(Torravan.Enterprise.Model.ComponentModel.Visibility.CoachingOnly, owner.Role.Visibility);
+      }
+      finally
+      {
+        Logout();
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");

@@ -93,7 +93,7 @@ namespace Torravan.Enterprise.Interaction
 
     public string Name { get; private set; }
     public string DisplayName { get; private set; }
-    public PartyInfoType PartyType { get; private set; }
+    public PartyInfoType PartyType { get; internal set; }
     public IDictionary<string, IDynamicAttribute> Attributes { get; private set; }
     public IContext Context { get; set; }
     public IDevice[] Device { get; private set; }
@@ -103,7 +103,7 @@ namespace Torravan.Enterprise.Interaction
     public bool IsMonitored { get; private set; }
     public bool IsIdentified { get; private set; }
     public bool IsSuspended { get; set; }
-    public IRole Role { get; private set; }
+    public IRole Role { get; internal set; }
     public bool IsUserEventParty { get; set; }
     public bool IsTlibExtensionParty { get { return false; } }
     public bool IsValidatedByUserEvent { get; set; }
@@ -116,6 +116,21 @@ namespace Torravan.Enterprise.Interaction
 
     public IParty ShallowCopy() { return (IParty)MemberwiseClone(); }
     public IParty DeepCopy() { return ShallowCopy(); }
+  }
+
+  /// <summary>
+  /// A supervisor's role in a call it monitors: the visibility its monitoring mode gives.
+  /// </summary>
+  [Serializable]
+  public class SupervisorRole : IRole
+  {
+    public SupervisorRole(Visibility visibility) { Visibility = visibility; }
+    public string Name { get { return "Supervisor"; } }
+    public string Description { get { return Name; } }
+    public PartyType RoleProfile { get { return PartyType.Supervisor; } }
+    public Visibility Visibility { get; set; }
+    public IDictionary<string, ICapability> Capabilities { get; } = new Dictionary<string, ICapability>();
+    public object[] Parameters { get { return new object[0]; } }
   }
 
   /// <summary>
@@ -215,9 +230,16 @@ namespace Torravan.Enterprise.Interaction
       { "EventPartyAdded", InteractionStateType.Connected }
     };
 
+    /// <summary>The visibility of a supervisor in each monitoring mode a request names (MonitorMode).</summary>
+    private static readonly Dictionary<string, Visibility> MonitorModes = new Dictionary<string, Visibility>
+    {
+      { "mute", Visibility.SilentMonitoring }, { "coach", Visibility.CoachingOnly }, { "connect", Visibility.MonitoringAndCoachingAllowed }
+    };
+
     /// <summary>
     /// Takes a call event: the connection id names the interaction, the event gives its state,
-    /// the other party becomes its target and the attached data is kept.
+    /// the other party becomes its target and the attached data is kept. A call the device
+    /// observes (a supervisor's monitoring) makes its owner the supervisor, in the event's MonitorMode.
     /// </summary>
     public virtual void Handle(IEnvelope<IRequest> obj)
     {
@@ -245,6 +267,13 @@ namespace Torravan.Enterprise.Interaction
       {
         Target = new Party(other, null, PartyInfoType.Unknown, false, null, false, false, null, null, null);
         AddParty(Target);
+      }
+      var extensions = msg.Contains("Extensions") ? msg["Extensions"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
+      Visibility mode;
+      if (msg.Contains("ThisDNRole") && Convert.ToString(msg["ThisDNRole"]) == "RoleObserver" && MonitorModes.TryGetValue((extensions != null ? extensions.GetAsString("MonitorMode") : null) ?? "mute", out mode))
+      {
+        ((Party)Owner).PartyType = PartyInfoType.Supervisor;
+        ((Party)Owner).Role = new SupervisorRole(mode);
       }
       if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
       // The call's attached data, as the case data and the outbound chain read it.
