@@ -211,6 +211,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
           e["ConnID"] = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2005);
           e["ThisDN"] = "1001";
           e["OtherDN"] = "1006";
+          e["ThirdPartyDN"] = "1008";
           e["ThisDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleObserver;
           e["Extensions"] = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "MonitorMode", "coach" }, { "MonitorScope", "agent" } };
           middle.Server.Send(e);
@@ -219,8 +220,10 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id) != null
           && manager.GetInteractionByEntrepriseId(id).EntrepriseInteractionCurrent.State == InteractionStateType.Connected, MiddleLayer.Timeout));
         // What the voice interaction's update (run on WPF's dispatcher, not under Mono) reads for its monitoring mode:
-        // its own party a supervisor whose role's visibility is the mode's (coach: Coaching).
-        var owner = manager.GetInteractionByEntrepriseId(id).EntrepriseInteractionCurrent.Owner;
+        // its own party a supervisor whose role's visibility is the mode's (coach: Coaching), beside the monitored DN and the call's other party.
+        var call = manager.GetInteractionByEntrepriseId(id).EntrepriseInteractionCurrent;
+        Assert.Equal(new[] { "1001", "1006", "1008" }, call.Parties.Select(p => p.Name));
+        var owner = call.Owner;
         Assert.Equal(PartyInfoType.Supervisor, owner.PartyType);
         Assert.Equal(Torravan.Enterprise.Model.ComponentModel.PartyType.Supervisor, owner.Role.RoleProfile);
         Assert.Equal(Torravan.Enterprise.Model.ComponentModel.Visibility.CoachingOnly, owner.Role.Visibility);

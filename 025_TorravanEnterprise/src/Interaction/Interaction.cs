@@ -239,7 +239,8 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>
     /// Takes a call event: the connection id names the interaction, the event gives its state,
     /// the other party becomes its target and the attached data is kept. A call the device
-    /// observes (a supervisor's monitoring) makes its owner the supervisor, in the event's MonitorMode.
+    /// observes (a supervisor's monitoring) makes its owner the supervisor, in the event's MonitorMode,
+    /// beside the monitored DN (its other party) and the call's other party (its third party).
     /// </summary>
     public virtual void Handle(IEnvelope<IRequest> obj)
     {
@@ -274,6 +275,9 @@ namespace Torravan.Enterprise.Interaction
       {
         ((Party)Owner).PartyType = PartyInfoType.Supervisor;
         ((Party)Owner).Role = new SupervisorRole(mode);
+        // The monitored call's other party (ThirdPartyDN): the desktop counts three parties while the monitored leg lasts.
+        var third = msg.Contains("ThirdPartyDN") ? msg["ThirdPartyDN"] as string : null;
+        if (third != null && Parties.All(p => p.Name != third)) AddParty(new Party(third, null, PartyInfoType.Unknown, false, null, false, false, null, null, null));
       }
       if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
       // The call's attached data, as the case data and the outbound chain read it.
