@@ -92,7 +92,8 @@ namespace Torravan.Enterprise.Services.Tests
                     error.ReferenceID = (int)request["ReferenceID"];
                     error.ErrorCode = 56;
                     error.ErrorMessage = "Not supported";
-                    return error;
+                    reply = error;
+                    break;
             }
             foreach (string name in Copied)
                 if (request.Contains(name) && !reply.Contains(name)) reply[name] = request[name];

@@ -57,6 +57,19 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void RequestOnReleasedCallReturnsWithItsRefusal()
+        {
+            var call = Call();
+            voice.ReleaseCall(call, null, null);
+
+            // The service no longer holds the call: the refusal (the stand-in serves no mute) goes out with no interaction.
+            var refused = voice.SetMuteOn(call, null, null);
+            Assert.NotNull(refused);
+            Assert.Equal("EventError", refused.Header.CurrentContext.msg.Name);
+            Assert.Null(refused.Body);
+        }
+
+        [Fact]
         public void TransfersCallInTwoSteps()
         {
             var call = Call();

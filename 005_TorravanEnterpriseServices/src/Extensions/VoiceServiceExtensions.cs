@@ -212,6 +212,11 @@ namespace Torravan.Enterprise.Extensions
             // The filters RegisterEvents(channel, handler) sets, without its replay of every call to every handler.
             service.RegisterEvents(channel, proxy.OnNewEnvelope, new IStrategy[] { new InteractionFilterStrategy("InteractionFilter"), new ChannelFilterPublisherEventStrategy("ChannelFilterPublisherEvent", channel) },
                 new IFilter[] { new EventFilter((Type)null, string.Empty, string.Empty), new EventFilter((Type)null, string.Empty, new string[] { channel.Endpoint.ToString() }) });
+            // An error on a call the service no longer holds goes out with no interaction, which the filter drops: the channel's
+            // envelopes without one reach the proxy too, and the one answering its request (by reference) ends the call.
+            Action<IEnvelope<IInteraction>> refused = e => { if (e.Body == null) proxy.OnNewEnvelope(e); };
+            service.RegisterEvents(channel, refused, new IStrategy[] { new ChannelFilterPublisherEventStrategy("ChannelFilterPublisherEvent", channel) },
+                new IFilter[] { new EventFilter((Type)null, string.Empty, new string[] { channel.Endpoint.ToString() }) });
             try
             {
                 var result = proxy.BeginInvoke(null, list => request.With(list).To(channel, correlatorData), null, null, correlatorData, parameters);
@@ -220,6 +225,7 @@ namespace Torravan.Enterprise.Extensions
             finally
             {
                 service.UnRegisterEvents(channel, proxy.OnNewEnvelope);
+                service.UnRegisterEvents(channel, refused);
             }
         }
     }
