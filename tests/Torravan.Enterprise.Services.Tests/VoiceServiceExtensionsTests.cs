@@ -67,6 +67,8 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.NotNull(refused);
             Assert.Equal("EventError", refused.Header.CurrentContext.msg.Name);
             Assert.Null(refused.Body);
+            // Its header tells the refusal, as the desktop's callers read it.
+            Assert.Equal(56, refused.Header.State);
         }
 
         [Fact]

@@ -220,7 +220,16 @@ namespace Torravan.Enterprise.Extensions
             try
             {
                 var result = proxy.BeginInvoke(null, list => request.With(list).To(channel, correlatorData), null, null, correlatorData, parameters);
-                return proxy.EndInvoke(result) as IEnvelope<IInteraction>;
+                var answer = proxy.EndInvoke(result) as IEnvelope<IInteraction>;
+                // A refusal is told in the header's state (its error code), as the other services' answers tell it.
+                var header = answer != null ? answer.Header as Torravan.Enterprise.Core.Envelope.Header : null;
+                var msg = header != null && header.CurrentContext != null ? header.CurrentContext.msg : null;
+                if (msg != null && msg.Name == "EventError" && header.State == MessageResponseState.Success)
+                {
+                    header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
+                    header.Message = msg.Contains("ErrorMessage") ? msg["ErrorMessage"] as string : null;
+                }
+                return answer;
             }
             finally
             {
