@@ -271,22 +271,14 @@ namespace Torravan.Enterprise.Services
         {
             AddRequest(new SupervisorObjectState { Originator = supervisor, Target = target, Mode = mode, State = SupervisorStateType.Unknown });
             var type = mode == SupervisorModeType.All ? Platform.Voice.Protocols.TServer.MonitorNextCallType.AllCalls : Platform.Voice.Protocols.TServer.MonitorNextCallType.OneCall;
-            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestMonitorNextCall.Create(DN(supervisor), target.Name, type, reasons, extensions), SupervisorStateType.On);
+            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestMonitorNextCall.Create(Protocols.ProtocolRequest.MemberDN(supervisor), target.Name, type, reasons, extensions), SupervisorStateType.On);
         }
 
         public IEnvelope<ISupervisorInfo> StopMonitoring(IClientChannel channel, IDevice supervisor, IDevice target,
             Platform.Commons.Collections.KeyValueCollection reasons, Platform.Commons.Collections.KeyValueCollection extensions)
         {
             RemoveRequest(m_listOfMonitors, new SupervisorObjectState { Originator = supervisor, Target = target });
-            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestCancelMonitoring.Create(DN(supervisor), target.Name, reasons, extensions), SupervisorStateType.Off);
-        }
-
-        /// <summary>The supervisor's DN: a virtual device (a switch policy's group) monitors from its member DN, as its other requests go out.</summary>
-        private static string DN(IDevice supervisor)
-        {
-            foreach (IDevice member in supervisor.Group.Values)
-                if (member is IDN) return member.Name;
-            return supervisor.Name;
+            return Monitoring(channel, supervisor, Platform.Voice.Protocols.TServer.Requests.Dn.RequestCancelMonitoring.Create(Protocols.ProtocolRequest.MemberDN(supervisor), target.Name, reasons, extensions), SupervisorStateType.Off);
         }
 
         /// <summary>

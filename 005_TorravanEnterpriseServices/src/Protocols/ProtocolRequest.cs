@@ -106,9 +106,14 @@ namespace Torravan.Enterprise.Protocols
                 var agent = Get("Agent") as IIdentity;
                 device = agent != null ? agent.Devices.Values.FirstOrDefault(d => d is IDN) ?? agent.Devices.Values.FirstOrDefault() : null;
             }
-            // A virtual device (a switch policy's group) goes out on its member DN.
-            var member = device != null ? device.Group.Values.OfType<IDN>().FirstOrDefault() : null;
-            return member != null ? member.Name : device != null ? device.Name : null;
+            return device != null ? MemberDN(device) : null;
+        }
+
+        /// <summary>The number a device's requests go out on: a virtual device (a switch policy's group) goes out on its member DN.</summary>
+        internal static string MemberDN(IDevice device)
+        {
+            var member = device.Group.Values.OfType<IDN>().FirstOrDefault();
+            return member != null ? member.Name : device.Name;
         }
     }
 }
