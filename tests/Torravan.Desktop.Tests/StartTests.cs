@@ -40,18 +40,37 @@ namespace Torravan.Desktop.Tests
     /// </summary>
     public class Start : MarshalByRefObject
     {
-      // The alert ids the modules raise (Id = "..." and the Target its text is read from) and the keys
-      // read as a format or an image path (string.Format, new Uri of a translation).
-      static readonly Regex AlertRead = new Regex(@"\bId\s*=\s*@?""([\w.]+)""[\s\S]{0,160}?\bTarget\s*=\s*(?:@?""(\w+)""|[\w.]+)");
-      static readonly Regex DataRead = new Regex(@"(?:Format|new Uri)\(\s*LanguageDictionary\.Current\.Translate<string>\(\s*""([\w.]+)""\s*,\s*""(\w+)""\s*\)");
+      // (Each form starts at a literal and looks behind, as the sources are large.)
+      const string Key = @"""(?<k>[A-Z]\w*(?:\.\w+)+)""", Tr = @"LanguageDictionary\.Current\.Translate<string>\(\s*",
+        Format = @"Format\(\s*(?:CultureInfo\.InvariantCulture\s*,\s*)?", Helper = @"\((?<=(?<!new )\b(?:Publish\w*|Show\w*Message|\w*Alert\w*)\()";
+      // Where the modules read a text that has no default of its own: the alert ids (Id = "..." and the
+      // Target its text is read from; handed to a helper; set in a variable an alert, a helper or a
+      // format takes, unless the code only probes it), the keys read as a format or an image path
+      // (string.Format, TranslateFormat with arguments and no ?? default, new Uri), the exception ids
+      // the analyzers compose from the codes, and the action names (the team communicator reads a
+      // grouped action's as String).
+      static readonly Regex[] Reads = new[]
+      {
+        @"\bId\s*=\s*@?""(?<k>[\w.]+)""[\s\S]{0,160}?\bTarget\s*=\s*(?:@?""(?<p>\w+)""|[\w.]+)",
+        @"(?<=" + Format + "|new Uri\\()" + Tr + Key + @"\s*,\s*""(?<p>\w+)""\s*\)",
+        @"TranslateFormat\(\s*(?:LanguageDictionary\.Current\s*,\s*)?" + Key + @"\s*,\s*""(?<p>\w+)""\s*,(?![^;]*\?\?)",
+        Helper + @"(?:[^;""{]|""[^""]*"")*?" + Key,
+        @"""(?<=\b(\w+)\s*=\s*@?"")" + Key.Substring(1) + @"\s*;(?![\s\S]{0,2000}?=\s*" + Tr + @"\1\s*,\s*""\w+""\s*\)\s*;)(?=[\s\S]{0,12000}?(?:\bId\s*=\s*\1\b(?:[^}]*?\bTarget\s*=\s*@?""(?<p>\w+)"")?|"
+          + Format + Tr + @"\1\s*,\s*""(?<p>\w+)""|" + Helper + @"[^;{]*\b\1\b))",
+        @"(?<=\b(\w+)\s*=\s*)" + Tr + Key + @"\s*,\s*""(?<p>\w+)""\s*\)\s*;(?=[\s\S]{0,4000}?Format\([^;]*?\b\1\b)",
+        @"(?<c>ChannelException)Type\.(?<k>\w+)\.ToString\(\)",
+        @"new (?<c>InteractionWorkspaceException)\(\s*InteractionWorkspaceExceptionErrorCode\.(?<k>\w+)",
+        @"\bNameId\s*=\s*""(?<k>[\w.]+)""(?:(?=(?:[^;]*;){1,4}\s*\w+\.Group\s*=)(?<g>)|)"
+      }.Select(r => new Regex(r)).ToArray();
 
       static string[] KeysWithoutValue(string root)
       {
         return Directory.GetFiles(root, "*.cs", SearchOption.AllDirectories)
           .Where(f => !f.Contains("/tests/") && !f.Contains("/stubs/")).Select(File.ReadAllText)
-          .SelectMany(text => AlertRead.Matches(text).Cast<Match>().Concat(DataRead.Matches(text).Cast<Match>()))
+          .SelectMany(text => Reads.SelectMany(r => r.Matches(text).Cast<Match>()))
           // A target named by a constant is the Text property.
-          .Select(m => m.Groups[1].Value + " " + (m.Groups[2].Success ? m.Groups[2].Value : "Text")).Distinct()
+          .Select(m => (m.Groups["c"].Success ? m.Groups["c"].Value + "." : "") + m.Groups["k"].Value + " "
+            + (m.Groups["g"].Success ? "String" : m.Groups["p"].Success ? m.Groups["p"].Value : "Text")).Distinct()
           .Where(read => LanguageDictionary.Current.Translate<string>(read.Split(' ')[0], read.Split(' ')[1]) == null).ToArray();
       }
 
