@@ -40,7 +40,6 @@ namespace Torravan.Desktop.Tests
     /// </summary>
     public class Start : MarshalByRefObject
     {
-      // (Each form starts at a literal and looks behind, as the sources are large.)
       const string Key = @"""(?<k>[A-Z]\w*(?:\.\w+)+)""", Tr = @"LanguageDictionary\.Current\.Translate<string>\(\s*",
         Format = @"Format\(\s*(?:CultureInfo\.InvariantCulture\s*,\s*)?", Helper = @"\((?<=(?<!new )\b(?:Publish\w*|Show\w*Message|\w*Alert\w*)\()";
       // Where the modules read a text that has no default of its own: the alert ids (Id = "..." and the
@@ -48,7 +47,7 @@ namespace Torravan.Desktop.Tests
       // format takes, unless the code only probes it), the keys read as a format or an image path
       // (string.Format, TranslateFormat with arguments and no ?? default, new Uri), the exception ids
       // the analyzers compose from the codes, and the action names (the team communicator reads a
-      // grouped action's as String).
+      // grouped action's as String). The forms start at a literal and look behind: the sources are large.
       static readonly Regex[] Reads = new[]
       {
         @"\bId\s*=\s*@?""(?<k>[\w.]+)""[\s\S]{0,160}?\bTarget\s*=\s*(?:@?""(?<p>\w+)""|[\w.]+)",
