@@ -1,6 +1,6 @@
 // Stand-in for the configuration server: the configuration objects of App.config (persons, roles,
 // places, DNs, agent logins, agent groups, applications, business attributes, the interaction server's queues and workbins
-// as scripts, the switch, host and tenant, the calling lists with their formats and fields) in CfgLib text.
+// as scripts, the switch, host and tenant, the campaigns and calling lists with their formats and fields) in CfgLib text.
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
@@ -22,8 +22,8 @@ namespace ServerStandIn
     /// the agent logins, the switch and its host, the applications of CfgApplications (the servers at the
     /// other stand-in servers' ports; the others, with the options of CfgOptions, connected to those) and the
     /// server itself, the business attributes with their values (CfgEnumerators), the agent groups with their managers
-    /// (CfgAgentGroups), and the interaction queues and workbins (Queues, Workbins) as scripts, the calling lists' table
-    /// accesses, formats and fields (CfgCallingLists, CfgFormats); each read closed by
+    /// (CfgAgentGroups), and the interaction queues and workbins (Queues, Workbins) as scripts, the outbound campaigns with
+    /// their calling lists (CallingLists), the calling lists' table accesses, formats and fields (CfgCallingLists, CfgFormats); each read closed by
     /// EventObjectsSent. It registers the persons of CfgPersons only, each client in a session of its own. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
@@ -246,6 +246,13 @@ namespace ServerStandIn
                 case CfgObjectType.CFGFormat:
                 case CfgObjectType.CFGField:
                     return CallingLists(type);
+                case CfgObjectType.CFGCampaign:
+                    // The outbound stand-in's campaigns (CallingLists, DBID 1501 on): DBID, tenant, name, no description, its
+                    // calling lists (those of CfgCallingLists: list, share 10, active), enabled, an empty section.
+                    var listNames = Data("CfgCallingLists").Select(l => l.Key).ToList();
+                    return Data("CallingLists").Select((c, i) => Item("" + Open + Obj + I(1501 + i) + I(1) + S(c.Key) + S("") + Open + List
+                        + string.Concat(c.Value.Select(p => listNames.IndexOf(p[0])).Where(l => l >= 0).Distinct().Select(l => "" + Open + Obj + I(1101 + l) + I(10) + I((int)CfgFlag.CFGTrue) + Close))
+                        + Close + I(1) + Section + Close, "dbid", 1501 + i, "name", c.Key, "tenant_dbid", 1, "state", 1)).ToArray();
                 case CfgObjectType.CFGSwitch:
                     // The DNs' SIP switch (DBID 601) and its T-Server.
                     return new[] { Item("" + Open + Obj + I(601) + I(1) + S("Switch") + I((int)CfgSwitchType.CFGSIPSwitch) + I(SwitchServer()) + I(1) + Section + Close, "dbid", 601, "name", "Switch", "tenant_dbid", 1) };

@@ -18,13 +18,13 @@ namespace ServerStandIn
     /// <summary>
     /// Outbound server: a campaign status request is answered with each campaign's state (started
     /// in its mode, else loaded); a preview record request with the campaign's next record not
-    /// handed out (PreviewRecordEmpty when none is left); a record processed, rejected (back to
-    /// the campaign), rescheduled or cancelled with its acknowledgement, and a record it didn't
+    /// handed out (the protocol's error 108 when none is left); a record processed, rejected (back to
+    /// the campaign), rescheduled or cancelled with its acknowledgement (with the record's calling list), and a record it didn't
     /// hand out with the protocol's error; the preview dialing mode and logout with theirs.
     /// </summary>
     sealed class OutboundStandIn : StandIn
     {
-        private const int RecordNotHandedOut = 109;
+        private const int NoRecordsAvailable = 108, RecordNotHandedOut = 109;
         private static readonly OutboundDesktopFactory Desktop = new OutboundDesktopFactory();
         private static readonly KeyValuePair<string, string[][]>[] Campaigns = Data("CallingLists").ToArray();
 
@@ -76,7 +76,7 @@ namespace ServerStandIn
                     int next = Enumerable.Range(1, records.Length).FirstOrDefault(h => !Records.TryGetValue(preview.CampaignName + "/" + h, out holder)
                         || holder != null && holder.State != ChannelState.Opened);
                     if (next == 0)
-                        answers.Add(new PreviewRecordEmpty { ApplicationId = preview.ApplicationId, CampaignName = preview.CampaignName });
+                        answers.Add(new ErrorMessage { ErrorNumber = NoRecordsAvailable, Error = "No records available", OtherFields = new KeyValueCollection(data) });
                     else
                     {
                         Records[preview.CampaignName + "/" + next] = client;
@@ -98,8 +98,11 @@ namespace ServerStandIn
                     {
                         // A rejected record goes back to the campaign; the others are done.
                         if (asked is RecordReject) Records.Remove(key); else Records[key] = null;
-                        answers.Add(Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge() : asked is RecordReject ? new RecordRejectAcknowledge()
-                            : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge() : new RecordCancelAcknowledge()));
+                        object acknowledgement = Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge() : asked is RecordReject ? new RecordRejectAcknowledge()
+                            : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge() : new RecordCancelAcknowledge());
+                        // The record's calling list, which a reschedule request does not name.
+                        acknowledgement.GetType().GetProperty("CallingList").SetValue(acknowledgement, records[Convert.ToInt32(data["GSW_RECORD_HANDLE"]) - 1][0]);
+                        answers.Add(acknowledgement);
                     }
                 }
                 else if (asked is PreviewDialingModeStart) answers.Add(Acknowledge(asked, new PreviewDialingModeStartAcknowledge()));

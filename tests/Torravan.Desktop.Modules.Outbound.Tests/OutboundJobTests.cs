@@ -457,14 +457,21 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     }
 
     // Error path: a request the campaign server does not answer ends at its time-out with the
-    // state the reschedule toolbar reads as a time-out (-9) and a text the agent is shown.
+    // state the reschedule toolbar reads as a time-out (-9) and a text the agent is shown. The
+    // request carries the date as the campaign server's protocol library reads it.
     [Fact]
     public void UnansweredRescheduleEndsAsATimeOut()
     {
-      IEnvelope<IChainRecord> reply = outbound.RescheduledRecord(dn, PreviewRecord(), DateTime.Now.AddHours(1), CallBackType.Personal, null, null, 500);
+      var at = new DateTime(2030, 4, 1, 14, 30, 0, DateTimeKind.Local);
+      IEnvelope<IChainRecord> reply = outbound.RescheduledRecord(dn, PreviewRecord(), at, CallBackType.Personal, null, null, 500);
       Assert.Equal(ContextStateType.Error, reply.Header.CurrentContext.ContextState);
       Assert.Equal(-9, reply.Header.State);
       Assert.StartsWith("Request has timed out after", reply.Header.Message);
+      KeyValueCollection request;
+      do Assert.True(server.Requests.TryTake(out request, Timeout));
+      while ((string)request["GSW_AGENT_REQ_TYPE"] != "RecordReschedule");
+      var read = (Torravan.Platform.Outbound.Protocols.OutboundDesktop.RecordReschedule)new Torravan.Platform.Outbound.Protocols.OutboundDesktop.OutboundDesktopFactory().Unmarshal(request);
+      Assert.Equal(at.ToUniversalTime(), (DateTime)read.DateTime);
     }
 
     // Error path of every outbound request (add, reject, processed, reschedule, do-not-call,

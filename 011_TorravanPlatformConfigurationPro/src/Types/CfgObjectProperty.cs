@@ -47,6 +47,7 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGDisplayName,
         CFGEnumeratorDBID,
         CFGIsDefault,
-        CFGLength, CFGFieldType, CFGIsNullable, CFGFormatDBID, CFGDBAccessDBID, CFGTableAccessDBID
+        CFGLength, CFGFieldType, CFGIsNullable, CFGFormatDBID, CFGDBAccessDBID, CFGTableAccessDBID,
+        CFGCallingListDBID, CFGShare, CFGIsActive
     };
 }

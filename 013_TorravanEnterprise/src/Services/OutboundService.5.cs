@@ -197,9 +197,9 @@ namespace Torravan.Enterprise.Services
 					var target = concreteDevice.TenantID + "@" + concreteDevice.Name;
 					var extention = new KeyValueCollection();
 					// The quoted separators keep "/" and ":" literal whatever the current culture.
-					// The result is month/day/four-digit year with a 24-hour hour:minute and no
-					// seconds, for example "03/05/yyyy 14:07".
-					var stringDateScheduled = scheduledDate.ToString("MM'/'dd'/'yyyy HH':'mm");
+					// The result is the UTC month/day/four-digit year with a 24-hour hour:minute, no
+					// seconds and a Z, as the outbound protocol reads it, for example "03/05/yyyy 14:07Z".
+					var stringDateScheduled = scheduledDate.ToUniversalTime().ToString("MM'/'dd'/'yyyy HH':'mm'Z'");
 
 					extention.Add("GSW_APPLICATION_ID", dataRecord.CampaignInfo.ApplicationID);
 					extention.Add("GSW_CAMPAIGN_NAME", dataRecord.CampaignInfo.Name);
@@ -242,7 +242,7 @@ namespace Torravan.Enterprise.Services
 				if (myTargetDevice != null)
 				{
 					var myExtention = new KeyValueCollection();
-					var stringDateScheduled = scheduledDate.ToString("MM'/'dd'/'yyyy HH':'mm");
+					var stringDateScheduled = scheduledDate.ToUniversalTime().ToString("MM'/'dd'/'yyyy HH':'mm'Z'");
 
 					myExtention.Add("GSW_APPLICATION_ID", dataRecord.CampaignInfo.ApplicationID);
 					myExtention.Add("GSW_CAMPAIGN_NAME", dataRecord.CampaignInfo.Name);
@@ -407,7 +407,7 @@ namespace Torravan.Enterprise.Services
 
 					if (scheduledDate != null && scheduledDate != null)
 					{
-						var stringDateScheduled = scheduledDate.Value.ToString("MM'/'dd'/'yyyy HH':'mm");
+						var stringDateScheduled = scheduledDate.Value.ToUniversalTime().ToString("MM'/'dd'/'yyyy HH':'mm'Z'");
 						extension.Add("GSW_DATE_TIME", stringDateScheduled);
 					}
 					if (record.IsScheduled)
@@ -492,7 +492,7 @@ namespace Torravan.Enterprise.Services
 					}
 					if (scheduledDate != null && scheduledDate != null)
 					{
-						var stringDateScheduled = scheduledDate.Value.ToString("MM'/'dd'/'yyyy HH':'mm");
+						var stringDateScheduled = scheduledDate.Value.ToUniversalTime().ToString("MM'/'dd'/'yyyy HH':'mm'Z'");
 						extension.Add("GSW_DATE_TIME", stringDateScheduled);
 					}
 					if (record.IsScheduled)
