@@ -232,7 +232,8 @@ namespace Torravan.Enterprise.Services.Model
 
         /// <summary>
         /// An agent's target state: the capacities of its place by media, and the state and
-        /// capacities of each DN by DN id (a multimedia DN is known by its media type, its DN id).
+        /// capacities of each DN by "DN@switch", as the team lead and team communicator read them
+        /// (a multimedia DN is known by its media type, its DN id).
         /// </summary>
         private class AgentState : IMonitorAgentStatus
         {
@@ -252,7 +253,8 @@ namespace Torravan.Enterprise.Services.Model
                 {
                     if (MediaStatuses.Count == 0)
                         Status = ToGroupStatus(dn.Status);
-                    MediaStatuses[dn.DnId] = new DnState
+                    string key = (dn.MultiMedia ?? 0) != 0 ? dn.DnId : dn.DnId + "@" + dn.SwitchId;
+                    MediaStatuses[key] = new DnState
                     {
                         Status = ToMediaStatus(dn.Status),
                         MediaType = (dn.MultiMedia ?? 0) != 0 ? dn.DnId : "voice",
@@ -260,7 +262,7 @@ namespace Torravan.Enterprise.Services.Model
                         MediaActions = Items<DnAction>(dn.Actions).ToList()
                     };
                     if (dn.MediaCapacity != null)
-                        MediaDnCapacities[dn.DnId] = new DnCapacity
+                        MediaDnCapacities[key] = new DnCapacity
                         {
                             MediaCapacities = Items<MediaCapacityInfo>(dn.MediaCapacity).ToDictionary(m => m.MediaType,
                                 m => (IMediaCapacityInfo)new Capacity { MediaCapacity = m.CurrentInteractionsCount ?? 0, MediaMaxCapacity = m.MaxInteractionsCount ?? 0 })

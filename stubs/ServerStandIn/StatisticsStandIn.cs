@@ -1,10 +1,11 @@
-// Stand-in for the statistics server: the statistic values of App.config (Statistics) by object,
-// the agents' current target state and the places' and agents' status as the telephony stand-in knows them.
+// Stand-in for the statistics server: the statistics CfgSections defines (an agent's total login and talk times), the
+// agents' current target state and the places' and agents' status, from what the telephony stand-in knows.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using System.Threading;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -12,20 +13,24 @@ using Torravan.Platform.Reporting.Protocols;
 using Torravan.Platform.Reporting.Protocols.StatServer;
 using Torravan.Platform.Reporting.Protocols.StatServer.Events;
 using Torravan.Platform.Reporting.Protocols.StatServer.Requests;
+using T = Torravan.Platform.Voice.Protocols.TServer.Events;
 
 namespace ServerStandIn
 {
     /// <summary>
-    /// Statistics server (base port + 2): registers the client, and an opened (or read) statistic gets
-    /// EventStatisticOpened and then the value App.config (Statistics) gives it for the object in
-    /// an EventInfo (its number and text); a statistic it gives none gets an EventError. The current
+    /// Statistics server (base port + 2): registers the client, and an opened (or read) statistic that
+    /// CfgSections defines (StatServer/name: Category TotalTime, Subject AgentStatus or DNAction) on a person
+    /// (by employee id) gets EventStatisticOpened and then its value in an EventInfo (its number and text):
+    /// the seconds its agent was logged in, or talked on its DN (calls established to held or released), as the
+    /// telephony stand-in told it since the start; a periodical one gets it again at each period of its open
+    /// until closed. Another statistic or object gets an EventError. The current
     /// target state of a person (by the employee id the configuration stand-in gives it) is the state
     /// the telephony stand-in knows of its agent login (logged out, ready, not ready, after call work)
-    /// on its DN: a snapshot answers its open or read, and it is sent again to the statistic's
+    /// on its DN and its DN's calls: a snapshot answers its open or read, and it is sent again to the statistic's
     /// subscribers at each change. A place status
     /// (RequestGetStatisticEx) is the current state of a place of App.config (CfgPlaces) or of a
     /// person (by employee id) as the telephony stand-in knows it: a place's DNs in the state of the
-    /// agent logged in on them (else logged out) and that agent; an agent's state, the place whose DN
+    /// agent logged in on them (else logged out) and of their calls, and that agent; an agent's state, the place whose DN
     /// it is logged in on and its login code. Another object gets an EventError.
     /// </summary>
     sealed class StatisticsStandIn : StandIn
@@ -35,16 +40,139 @@ namespace ServerStandIn
         /// <summary>The open current target state statistics: client, tag and employee id.</summary>
         private readonly List<Tuple<DuplexChannel, int, string>> targets = new List<Tuple<DuplexChannel, int, string>>();
 
+        /// <summary>The open periodical statistics: client, tag and the timer that sends them.</summary>
+        private readonly List<Tuple<DuplexChannel, int, Timer>> periodicals = new List<Tuple<DuplexChannel, int, Timer>>();
+
+        /// <summary>A DN's action on an established call, by its CallType.</summary>
+        private static readonly DnActions[] Talking = { DnActions.CallUnknown, DnActions.CallInternal, DnActions.CallInbound, DnActions.CallOutbound, DnActions.CallConsult };
+
+        /// <summary>Per DN and call ("DN/ConnID"), the DN's action on it as the telephony stand-in told it.</summary>
+        private static readonly Dictionary<string, DnActions> legs = new Dictionary<string, DnActions>();
+
+        /// <summary>Per agent login code and subject ("5001/AgentStatus": logged in, "5001/DNAction": talking), the seconds of its spans ended.</summary>
+        private static readonly Dictionary<string, double> ended = new Dictionary<string, double>();
+
+        /// <summary>The spans going on (a login by its code, a talk by "DN/ConnID"): what they count for and since when.</summary>
+        private static readonly Dictionary<string, KeyValuePair<string, DateTime>> going = new Dictionary<string, KeyValuePair<string, DateTime>>();
+
         public StatisticsStandIn(int basePort) : base(basePort + 2, new Factory { ProtocolData = 3 })
         {
             VoiceStandIn.AgentChanged += login =>
             {
-                List<Tuple<DuplexChannel, int, string>> open;
-                lock (targets) open = targets.Where(t => Person(t.Item3) != null && Person(t.Item3)[4] == login).ToList();
-                foreach (var target in open)
-                    if (target.Item1.State == ChannelState.Opened)
-                        target.Item1.Send(State(EventCurrentTargetStateTargetUpdated.MessageId, target.Item3, target.Item2));
+                bool on;
+                lock (VoiceStandIn.Agents) on = VoiceStandIn.Agents.Values.Any(a => a.Id == login);
+                lock (legs)
+                    if (on && !going.ContainsKey(login))
+                        going[login] = new KeyValuePair<string, DateTime>(login + "/AgentStatus", DateTime.UtcNow);
+                    else if (!on)
+                        End(login);
+                Update(person => person[4] == login);
             };
+            VoiceStandIn.Told += (dn, e) =>
+            {
+                if (!e.Contains("ConnID") || e["ConnID"] == null)
+                    return;
+                string leg = dn + "/" + e["ConnID"];
+                lock (legs)
+                    switch (e.Id)
+                    {
+                        case T.EventRinging.MessageId: legs[leg] = DnActions.CallRinging; break;
+                        case T.EventDialing.MessageId: legs[leg] = DnActions.CallDialing; break;
+                        case T.EventHeld.MessageId: legs[leg] = DnActions.CallOnHold; End(leg); break;
+                        case T.EventReleased.MessageId: legs.Remove(leg); End(leg); break;
+                        case T.EventPartyChanged.MessageId: // the DN's consultation call became this one
+                            if (!e.Contains("PreviousConnID") || e["PreviousConnID"] == null)
+                                return;
+                            legs.Remove(dn + "/" + e["PreviousConnID"]);
+                            End(dn + "/" + e["PreviousConnID"]);
+                            goto case T.EventEstablished.MessageId;
+                        case T.EventEstablished.MessageId:
+                        case T.EventRetrieved.MessageId:
+                            legs[leg] = Talking[Convert.ToInt32(e["CallType"] ?? 0)];
+                            VoiceStandIn.Agent agent;
+                            lock (VoiceStandIn.Agents) VoiceStandIn.Agents.TryGetValue(dn, out agent);
+                            if (agent != null && !going.ContainsKey(leg))
+                                going[leg] = new KeyValuePair<string, DateTime>(agent.Id + "/DNAction", DateTime.UtcNow);
+                            break;
+                        default: return;
+                    }
+                Update(person => Dn(person, out _) == dn);
+            };
+        }
+
+        /// <summary>The span ends: its seconds join its total.</summary>
+        private static void End(string span)
+        {
+            KeyValuePair<string, DateTime> start;
+            if (!going.TryGetValue(span, out start))
+                return;
+            going.Remove(span);
+            double seconds;
+            ended.TryGetValue(start.Key, out seconds);
+            ended[start.Key] = seconds + (DateTime.UtcNow - start.Value).TotalSeconds;
+        }
+
+        /// <summary>
+        /// The value of a statistic CfgSections defines (StatServer/type: Category TotalTime) for a person (by employee id):
+        /// the seconds its agent spent in its Subject (AgentStatus: logged in; DNAction: talking on its DN); else null.
+        /// </summary>
+        private static int? Value(string type, string objectId)
+        {
+            string[] person = Person(objectId);
+            string[][] definition = Data("CfgSections").Where(s => s.Key == "StatServer/" + type).Select(s => s.Value).FirstOrDefault();
+            string subject = person == null || definition == null || !definition.Any(p => p[0] == "Category" && p[1] == "TotalTime") ? null
+                : definition.Where(p => p[0] == "Subject" && (p[1] == "AgentStatus" || p[1] == "DNAction")).Select(p => p[1]).FirstOrDefault();
+            if (subject == null)
+                return null;
+            string total = person[4] + "/" + subject;
+            lock (legs)
+            {
+                double seconds;
+                ended.TryGetValue(total, out seconds);
+                return (int)(seconds + going.Values.Where(g => g.Key == total).Sum(g => (DateTime.UtcNow - g.Value).TotalSeconds));
+            }
+        }
+
+        private static EventInfo Info(int tag, int value)
+        {
+            EventInfo info = EventInfo.Create();
+            info.Tag = tag;
+            info.IntValue = value;
+            info.StringValue = value.ToString();
+            return info;
+        }
+
+        /// <summary>Sends the current target state again to the subscribers of the persons concerned.</summary>
+        private void Update(Func<string[], bool> concerned)
+        {
+            List<Tuple<DuplexChannel, int, string>> open;
+            lock (targets) open = targets.Where(t => Person(t.Item3) != null && concerned(Person(t.Item3))).ToList();
+            foreach (var target in open)
+                if (target.Item1.State == ChannelState.Opened)
+                    target.Item1.Send(State(EventCurrentTargetStateTargetUpdated.MessageId, target.Item3, target.Item2));
+        }
+
+        /// <summary>Ends the client's periodical statistic of the tag.</summary>
+        private void Close(DuplexChannel client, int tag)
+        {
+            lock (periodicals)
+            {
+                foreach (var periodical in periodicals.Where(p => p.Item1 == client && p.Item2 == tag))
+                    periodical.Item3.Dispose();
+                periodicals.RemoveAll(p => p.Item1 == client && p.Item2 == tag);
+            }
+        }
+
+        /// <summary>The DN the telephony stand-in has the person's agent logged in on (and that agent), else its place's first DN.</summary>
+        private static string Dn(string[] person, out VoiceStandIn.Agent agent)
+        {
+            string dn;
+            lock (VoiceStandIn.Agents)
+            {
+                dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
+                agent = dn == null ? null : VoiceStandIn.Agents[dn];
+            }
+            return dn ?? Data("CfgPlaces").Where(p => p.Key == person[3]).SelectMany(p => p.Value).Select(d => d[1]).FirstOrDefault();
         }
 
         /// <summary>The person of CfgPersons with the employee id (E-101 on, as the configuration stand-in gives them), or null.</summary>
@@ -77,20 +205,13 @@ namespace ServerStandIn
         /// <summary>
         /// The person's current target state (a snapshot, or an update for the statistic's tag): its agent
         /// login on the DN the telephony stand-in has it logged in on (else its place's first DN) in the
-        /// state it has there, with the voice capacity of the agent and of the DN.
+        /// state it and its calls have there, with the voice capacity of the agent and of the DN.
         /// </summary>
         private static IMessage State(int id, string employeeId, int tag)
         {
             string[] person = Person(employeeId);
-            VoiceStandIn.Agent agent = null;
-            string dn;
-            lock (VoiceStandIn.Agents)
-            {
-                dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
-                if (dn != null)
-                    agent = VoiceStandIn.Agents[dn];
-            }
-            dn = dn ?? Data("CfgPlaces").Where(p => p.Key == person[3]).SelectMany(p => p.Value).Select(d => d[1]).FirstOrDefault();
+            VoiceStandIn.Agent agent;
+            string dn = Dn(person, out agent);
             var state = new List<byte>();
             if (id == EventCurrentTargetStateTargetUpdated.MessageId)
             {
@@ -108,17 +229,7 @@ namespace ServerStandIn
             Word(state, 1);
             Capacity(state);
             Word(state, 1);
-            Text(state, dn);
-            Text(state, "Switch");
-            Word(state, 1);
-            int action = (int)(agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
-                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall);
-            Word(state, action);
-            DWord(state, 0);
-            Word(state, 1);
-            Word(state, action);
-            DWord(state, 0);
-            Word(state, 0);
+            DnStatus(state, dn);
             // The DN's capacities (DEVCAP): one DN, not multimedia, its voice capacity.
             var devices = new List<byte>();
             Word(devices, 1);
@@ -159,10 +270,8 @@ namespace ServerStandIn
                 int tag = (int)request["Tag"];
                 bool open = request.Id == RequestOpenStatistic.MessageId;
                 string objectId = (string)request["ObjectId"], type = (string)request["StatisticType"];
-                string[] value = Data("Statistics").Where(o => o.Key == objectId).SelectMany(o => o.Value).FirstOrDefault(v => v[0] == type);
-                if (type == TargetState && Person(objectId) != null)
-                    value = new string[0];
-                if (value == null)
+                int? value = Value(type, objectId);
+                if (value == null && (type != TargetState || Person(objectId) == null))
                 {
                     yield return EventError.Create(tag, 0, 0, 0, "no statistic " + type + " for " + objectId);
                     yield break;
@@ -180,16 +289,30 @@ namespace ServerStandIn
                     yield return State(EventCurrentTargetStateSnapshot.MessageId, objectId, tag);
                     yield break;
                 }
-                EventInfo info = EventInfo.Create();
-                info.Tag = tag;
-                info.IntValue = int.Parse(value[1]);
-                info.StringValue = value[1];
-                yield return info;
+                if (open && Convert.ToInt32(request["Mode"] ?? 0) == (int)NotificationMode.Periodical)
+                {
+                    int period = Math.Max(1, Convert.ToInt32(request["Frequency"] ?? 0)) * 1000;
+                    var timer = new Timer(_ =>
+                    {
+                        try
+                        {
+                            client.Send(Info(tag, Value(type, objectId) ?? 0));
+                        }
+                        catch (Exception)
+                        {
+                            Close(client, tag); // its client is gone
+                        }
+                    });
+                    lock (periodicals) periodicals.Add(Tuple.Create(client, tag, timer));
+                    timer.Change(period, period);
+                }
+                yield return Info(tag, value.Value);
             }
             if (request.Id == RequestCloseStatistic.MessageId)
             {
                 int tag = (int)request["StatisticId"];
                 lock (targets) targets.RemoveAll(t => t.Item1 == client && t.Item2 == tag);
+                Close(client, tag);
                 EventStatisticClosed closed = EventStatisticClosed.Create();
                 closed.Tag = tag;
                 yield return closed;
@@ -232,20 +355,50 @@ namespace ServerStandIn
             }
         }
 
-        /// <summary>The DN's current action: that of the agent the telephony stand-in has logged in on it, else logged out.</summary>
-        private static DnActions Action(string dn)
+        /// <summary>
+        /// The DN's actions: that of the agent the telephony stand-in has logged in on it (else logged out), then
+        /// its calls' as the telephony stand-in told them.
+        /// </summary>
+        private static List<DnActions> Actions(string dn)
         {
             VoiceStandIn.Agent agent = null;
             lock (VoiceStandIn.Agents)
                 if (dn != null)
                     VoiceStandIn.Agents.TryGetValue(dn, out agent);
-            return agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
-                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall;
+            var actions = new List<DnActions> { agent == null ? DnActions.LoggedOut : agent.Status == 2 ? DnActions.WaitForNextCall
+                : agent.Status == 4 ? DnActions.AfterCallWork : DnActions.NotReadyForNextCall };
+            lock (legs)
+                actions.AddRange(legs.Where(l => dn != null && l.Key.StartsWith(dn + "/")).Select(l => l.Value));
+            return actions;
+        }
+
+        /// <summary>The DN's current action: its last (a call's, else its agent's).</summary>
+        private static DnActions Action(string dn)
+        {
+            return Actions(dn).Last();
+        }
+
+        /// <summary>A DN's status: the DN on the switch, an extension, its current action, no time, and each of its actions (no data).</summary>
+        private static void DnStatus(List<byte> state, string dn)
+        {
+            List<DnActions> actions = Actions(dn);
+            Text(state, dn);
+            Text(state, "Switch");
+            Word(state, 1);
+            Word(state, (int)actions.Last());
+            DWord(state, 0);
+            Word(state, actions.Count);
+            foreach (DnActions action in actions)
+            {
+                Word(state, (int)action);
+                DWord(state, 0);
+                Word(state, 0);
+            }
         }
 
         /// <summary>
-        /// A place's status: its name, its state (that of a DN an agent is logged in on, else logged out), no time, each DN
-        /// on the switch with its current action; on its own, the employee id and login code of the agent logged in on it.
+        /// A place's status: its name, its state (that of a DN not logged out, else logged out), no time, each DN's
+        /// status; on its own, the employee id and login code of the agent logged in on it.
         /// </summary>
         private static void Place(List<byte> state, KeyValuePair<string, string[][]> place, bool agent)
         {
@@ -257,17 +410,7 @@ namespace ServerStandIn
             DWord(state, 0);
             Word(state, dns.Length);
             foreach (string dn in dns)
-            {
-                Text(state, dn);
-                Text(state, "Switch");
-                Word(state, 1);
-                Word(state, (int)Action(dn));
-                DWord(state, 0);
-                Word(state, 1);
-                Word(state, (int)Action(dn));
-                DWord(state, 0);
-                Word(state, 0); // no data
-            }
+                DnStatus(state, dn);
             if (!agent)
                 return;
             string[][] persons = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(',')).ToArray();
@@ -283,7 +426,8 @@ namespace ServerStandIn
                 if (id == RequestGetStatisticEx.MessageId)
                     return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "ObjectType", typeof(int), "4");
                 if (id == RequestOpenStatistic.MessageId || id == RequestGetStatistic.MessageId)
-                    return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "StatisticType", typeof(string), "36");
+                    return Generic(id, "Tag", typeof(int), "3", "ObjectId", typeof(string), "5", "StatisticType", typeof(string), "36",
+                        "Mode", typeof(int), "13", "Frequency", typeof(int), "15");
                 return id == 1024 ? Generic(1024, "ClientName", typeof(string), "1", "ClientId", typeof(int), "35") : base.CreateRequest(id);
             }
         }

@@ -74,6 +74,9 @@ namespace ServerStandIn
         /// <summary>Raised with an agent's login code when it logs in, changes state or logs out.</summary>
         internal static event Action<string> AgentChanged = delegate { };
 
+        /// <summary>Raised with each event a DN is told (read by the statistics stand-in for the DNs' calls).</summary>
+        internal static event Action<string, IMessage> Told = delegate { };
+
         /// <summary>Per DN, the agent logged in on it (read by the statistics stand-in).</summary>
         internal static readonly Dictionary<string, Agent> Agents = new Dictionary<string, Agent>();
 
@@ -167,6 +170,8 @@ namespace ServerStandIn
             var events = new List<KeyValuePair<string, Func<IMessage>>>();
             IMessage reply;
             lock (active) reply = Handle(request, client, dn, events);
+            foreach (var e in events)
+                Told(e.Key, e.Value());
             if (reply != null)
                 yield return reply;
             foreach (var e in events.OrderBy(e => e.Key == dn ? 0 : 1))

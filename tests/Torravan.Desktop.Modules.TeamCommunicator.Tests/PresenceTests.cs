@@ -45,18 +45,18 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.Tests
             Assert.Equal("agent1", status.AgentID);
             Assert.Equal(0, status.MediaCapacities["voice"]);
             Assert.Equal(1, status.MediaMaxCapacities["voice"]);
-            IMonitorMediaStatus dn = status.MediaStatuses["7001"];
+            IMonitorMediaStatus dn = status.MediaStatuses["7001@switch1"];
             Assert.Equal(MediaStatus.Ready, dn.Status);
             Assert.Equal("voice", dn.MediaType);
             Assert.Equal(DeviceType.DN, dn.DNType);
             Assert.Equal(DnActions.WaitForNextCall, Assert.Single(dn.MediaActions).Action);
-            Assert.Equal(1, status.MediaDnCapacities["7001"].MediaCapacities["voice"].MediaMaxCapacity);
+            Assert.Equal(1, status.MediaDnCapacities["7001@switch1"].MediaCapacities["voice"].MediaMaxCapacity);
 
             statServer.Dns[0].Item3[0] = DnActions.NotReadyForNextCall;
             statServer.SendAgentUpdate("agent1");
             Assert.True(received.WaitOne(StatServerStandIn.Wait));
             Assert.Equal("agent1", changed.AgentID);
-            Assert.Equal(MediaStatus.NotReady, changed.MediaStatuses["7001"].Status);
+            Assert.Equal(MediaStatus.NotReady, changed.MediaStatuses["7001@switch1"].Status);
         }
 
         [Fact]

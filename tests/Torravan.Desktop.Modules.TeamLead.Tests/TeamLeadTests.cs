@@ -250,6 +250,33 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
     }
 
     [Fact]
+    public void AnAgentsCallShowsInItsPresenceUnderTheKeyTheMenuLooksUp()
+    {
+      using (var statServer = new TeamCommunicator.Tests.StatServerStandIn())
+      {
+        statServer.Dns[0] = Tuple.Create("5002", 1, new[] { Torravan.Platform.Reporting.Protocols.StatServer.DnActions.NotReadyForNextCall,
+          Torravan.Platform.Reporting.Protocols.StatServer.DnActions.CallInternal });
+        // The desktop's presence service, with no presence sections of queues or routing points, on the statistics channel.
+        var desktop = Fixtures.CreateContainer(new Dictionary<string, object>
+        {
+          { "teamcommunicator.queue-presence-metrics", "" }, { "teamcommunicator.interaction-queue-presence-metrics", "" }, { "teamcommunicator.routing-point-presence-metrics", "" }
+        });
+        Core.SDK.Presence.PresenceOptions.CreateInstance(desktop.Resolve<Infrastructure.Configuration.IConfigManager>());
+        desktop.RegisterInstance(Fake<Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "EntrepriseService", middle.Provider } }));
+        desktop.RegisterInstance(Fake<Core.SDK.Configurations.IConfigurationService>.Create());
+        desktop.RegisterInstance(Fake<Core.SDK.StatServers.IStatServerService>.Create(new Dictionary<string, object>
+        {
+          { "StatServerName", "StatServer" }, { "StatServerChannel", new Enterprise.Core.Channel("statistics", (IProtocolConfiguration)null, statServer.Client, null) }
+        }));
+        var presence = desktop.Resolve<Core.SDK.Presence.PresenceService>();
+        presence.SubscribeAgentStatus("E-102", "Resources", "", null);
+        // As TeamLeadControlExtension.IsPossibleToMonitor looks up the agent's call number on its switch.
+        var voice = presence.GetAgentStatus("E-102", "Resources", "").MediaStatuses["5002" + "@" + "switch1"];
+        Assert.Equal(Enterprise.Services.Model.MediaStatus.Held, voice.Status);
+      }
+    }
+
+    [Fact]
     public void RefusedPlaceReportingAlertsAndMonitorsNothing()
     {
       var service = Service("PlaceBad");
