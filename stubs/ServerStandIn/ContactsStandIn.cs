@@ -8,9 +8,10 @@
 // content (with its attached attributes) is read and updated, the index properties name the attributes it holds,
 // a contact's attributes are read and updated; and the standard responses library (SrlCategories,
 // StandardResponses): its categories, responses, search index ("srl"), the agents' favorites, usage and
-// the field codes of a response's text filled in.
+// the field codes of a response's text filled in; and its version (ContactServerVersion).
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -136,6 +137,7 @@ namespace ServerStandIn
                 return new EventGetInteractionsForContact { ContactInteractions = found };
             }
             if (request is RequestInteractionListRelease) return new EventInteractionListRelease();
+            if (request is RequestGetVersion) return new EventGetVersion { Version = ConfigurationManager.AppSettings["ContactServerVersion"] };
             if (request is RequestGetIndexProperties)
             {
                 var indexes = new IndexList();

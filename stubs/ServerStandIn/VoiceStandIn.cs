@@ -28,7 +28,8 @@ namespace ServerStandIn
     /// (0 logged out, 2 ready, 3 not ready, 4 after call work). An agent logs in on a DN with a login
     /// code of CfgPersons, and goes ready, not ready and out. A call between DNs goes to the clients
     /// registered on each party's DN: dialling and ringing, answer, hold, retrieve, release,
-    /// consultation (its PreviousConnID) and its transfer or conference, and the call's user data;
+    /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
+    /// delete from a conference, and the call's user data;
     /// a number no client holds answers at once (the far end). A user event goes to the clients
     /// registered on the DN it names, or on a call to its other parties. A supervisor's DN monitors a DN's next
     /// call (or all its calls) in the mode its request names: once a call is established on the monitored DN
@@ -60,6 +61,8 @@ namespace ServerStandIn
             public string Previous;
             /// <summary>The supervisors' DNs observing the call, each with the monitoring that brought it.</summary>
             public Dictionary<string, Monitor> Observers = new Dictionary<string, Monitor>();
+            /// <summary>The DNs a single-step transfer or conference brought in, ringing: their answer is told to them alone.</summary>
+            public HashSet<string> Joining = new HashSet<string>();
         }
 
         /// <summary>A supervisor's DN monitoring a DN: the request's type (one call or all), mode and scope.</summary>
@@ -298,7 +301,7 @@ namespace ServerStandIn
             switch (request.Id)
             {
                 case RequestAnswerCall.MessageId:
-                    foreach (string party in c.Parties)
+                    foreach (string party in c.Joining.Remove(dn) ? new List<string> { dn } : c.Parties)
                         to(party, () => Party(EventEstablished.Create(), c, party));
                     Observe(c, to);
                     return null;
@@ -347,6 +350,10 @@ namespace ServerStandIn
                     foreach (string party in c.Parties.Where(p => p != dn))
                         to(party, () => Party(EventAttachedDataChanged.Create(), c, party, null, dn));
                     return null;
+                case RequestSingleStepTransfer.MessageId:
+                case RequestSingleStepConference.MessageId:
+                case RequestDeleteFromConference.MessageId:
+                    return OneStep(request, c, dn, to);
             }
             return Error(request, request.Name + " is not supported on call " + c.Id);
         }
@@ -494,6 +501,44 @@ namespace ServerStandIn
             if (!transfer)
                 foreach (string added in joined)
                     to(dn, () => Party(EventPartyAdded.Create(), first, dn, added, dn));
+            return null;
+        }
+
+        /// <summary>
+        /// A single-step transfer or conference brings the DN the request names (OtherDN) into the call: it rings on its
+        /// clients (a number no client holds answers at once); in a transfer the requester leaves and the parties staying
+        /// see theirs changed, in a conference they see it added. A delete from a conference takes the DN out of the call
+        /// (it is released) and the parties staying see it deleted.
+        /// </summary>
+        private IMessage OneStep(IMessage request, Call c, string dn, Action<string, Func<IMessage>> to)
+        {
+            string other = request["OtherDN"] as string;
+            bool delete = request.Id == RequestDeleteFromConference.MessageId, transfer = request.Id == RequestSingleStepTransfer.MessageId;
+            if (string.IsNullOrEmpty(other) || c.Parties.Contains(other) != delete || delete && c.Parties.Count < 3)
+                return Error(request, request.Name + " refused: " + other + (delete ? " is no party of conference " : " is a party of call ") + c.Id);
+            if (delete)
+            {
+                c.Parties.Remove(other);
+                c.Joining.Remove(other);
+                to(other, () => Party(EventReleased.Create(), c, other, dn));
+                foreach (string party in c.Parties.Concat(c.Observers.Keys))
+                    to(party, () => Party(EventPartyDeleted.Create(), c, party, null, other));
+                return null;
+            }
+            Merge(c, request["UserData"] as KeyValueCollection);
+            if (transfer)
+            {
+                to(dn, () => Party(EventReleased.Create(), c, dn, other));
+                c.Parties.Remove(dn);
+            }
+            List<string> told = c.Parties.Concat(c.Observers.Keys).ToList();
+            c.Parties.Add(other);
+            foreach (string party in told)
+                to(party, () => Party(transfer ? EventPartyChanged.Create() : (IMessage)EventPartyAdded.Create(), c, party, other, dn));
+            bool held;
+            lock (clients) held = clients.ContainsKey(other) && clients[other].Count > 0;
+            if (held && c.Joining.Add(other))
+                to(other, () => Party(EventRinging.Create(), c, other, transfer ? told.FirstOrDefault() : dn, dn));
             return null;
         }
 

@@ -289,7 +289,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
                     else if (TCActionTarget == null)
                     {
-                        TCActionTarget = ActionTarget.MainMenu;
+                        TCActionTarget = ActionTarget.MainDialer;
                     }
                     else if (ActionTarget.Popup.Equals(TCActionTarget))
                     {

@@ -993,7 +993,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                 }
             }
 
-            if (target == ActionTarget.ToolBar)
+            if (target == ActionTarget.MainDialer)
             {
                 // Make Call
                 if (this.container.Resolve<IAgent>().HasMediaCapacity("voice") && VoiceOptions.Default.Task["InteractionWorkspace.Voice.canMakeCall"])
