@@ -515,7 +515,7 @@ namespace ServerStandIn
             string other = request["OtherDN"] as string;
             bool delete = request.Id == RequestDeleteFromConference.MessageId, transfer = request.Id == RequestSingleStepTransfer.MessageId;
             if (string.IsNullOrEmpty(other) || c.Parties.Contains(other) != delete || delete && c.Parties.Count < 3)
-                return Error(request, request.Name + " refused: " + other + (delete ? " is no party of conference " : " is a party of call ") + c.Id);
+                return Error(request, request.Name + " refused: " + other + (delete ? " is not one of three or more parties of call " : " is a party of call ") + c.Id);
             if (delete)
             {
                 c.Parties.Remove(other);
