@@ -155,7 +155,8 @@ namespace ServerStandIn
             var all = Data("CfgApplications").Select((a, i) => new { Dbid = 211 + i, a.Key, Type = (CfgAppType)System.Enum.Parse(typeof(CfgAppType), "CFG" + a.Value[0][0]),
                 Port = a.Value[0].Length > 1 ? basePort + int.Parse(a.Value[0][1]) : (int?)null }).ToArray();
             int[] servers = all.Where(a => a.Port != null).Select(a => a.Dbid).ToArray();
-            var options = ConfigurationManager.AppSettings["CfgOptions"].Split(',').Select(o => o.Split(new[] { '=' }, 2));
+            string callbackService = "" + (basePort + int.Parse(ConfigurationManager.AppSettings["CallbackServicePort"]));
+            var options = ConfigurationManager.AppSettings["CfgOptions"].Split(',').Select(o => o.Replace("{CallbackServicePort}", callbackService).Split(new[] { '=' }, 2));
             return all.Select(a => Item(a.Port != null ? Application(a.Dbid, a.Key, a.Type, a.Port) : Application(a.Dbid, a.Key, a.Type, null, servers, options),
                     "dbid", a.Dbid, "name", a.Key, "app_type", (int)a.Type, "backup_server_dbid", 0))
                 .Concat(new[] { Item(Application(99, "confserv", CfgAppType.CFGConfigServer), "dbid", 99, "name", "confserv", "app_type", (int)CfgAppType.CFGConfigServer, "backup_server_dbid", 0) });
