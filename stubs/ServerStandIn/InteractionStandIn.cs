@@ -510,6 +510,8 @@ namespace ServerStandIn
                     break;
                 case "RequestPlaceInQueue":
                     queue = request["Queue"] as string;
+                    // __BACK__: the queue it came from.
+                    if (queue == "__BACK__") queue = (string)interaction.Properties["InteractionQueue"];
                     if (queue == null || !queues.ContainsKey(queue))
                     {
                         reply = Error(2, "Queue " + queue + " is unknown");
@@ -523,6 +525,8 @@ namespace ServerStandIn
                     interaction.Properties["InteractionQueue"] = queue;
                     interaction.Properties["InteractionState"] = InteractionState.Queued;
                     Unset(interaction.Properties, "InteractionWorkbinTypeId");
+                    foreach (string handled in new[] { "InteractionAgentId", "InteractionPlaceId", "InteractionAssignedTo", "InteractionAssignedAt" })
+                        Unset(interaction.Properties, handled);
                     reply = EventAck.Create();
                     offer = Inbound(queue);
                     break;

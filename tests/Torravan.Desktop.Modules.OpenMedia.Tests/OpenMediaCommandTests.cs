@@ -859,6 +859,17 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void EmailPlacedInAQueueWithAutoCloseClosesOnTheServersAnswer()
+    {
+      var email = Email<Model.Interactions.Email.IInteractionInboundEmail>("InteractionInboundEmail", middle.Invite("itx-back", "email", null, "Inbound Email", "Inbound"));
+      // The step of EmailModule's "InteractionEmailPlaceInQueue" chain (the toolbar's Put back, a transfer to a queue), after its "SetAutoClose".
+      email.Update(Answer("RequestPlaceInQueue", () => Run("Model.Interactions.InteractionOpenMediaPlaceInQueueCommand",
+        new Dictionary<string, object> { { "CommandParameter", email }, { "Destination", "queue1" }, { "AutoCloseInteraction", true } })));
+      // The close its context asks for, deferred for the interaction manager to run.
+      Assert.NotNull(container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext(email.InteractionId, "PostAction"));
+    }
+
+    [Fact]
     public void WorkItemPlacedInAWorkbinLeavesTheAgent()
     {
       Workbins().Initialize();

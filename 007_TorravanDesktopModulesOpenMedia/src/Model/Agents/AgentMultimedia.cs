@@ -34,6 +34,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         private bool isOutOfService;
         private bool isLoggingInProgress;
         private int proxyClientId;
+        // The UI thread's (made there), whose views take the place's events; none where no WPF runs.
+        private readonly System.Windows.Threading.Dispatcher dispatcher = System.Windows.Threading.Dispatcher.FromThread(Thread.CurrentThread);
 
         public AgentMultimedia(IUnityContainer container, ILogger log)
         {
@@ -307,7 +309,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
 
         private void Raise(EventHandler<EventArgs<IDevice>> handler)
         {
-            if (handler != null)
+            if (dispatcher != null && !dispatcher.CheckAccess())
+                dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, new Action(() => Raise(handler)));
+            else if (handler != null)
             {
                 handler(this, new EventArgs<IDevice>(devicePlace));
             }

@@ -61,7 +61,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                     correlatorData = parameters.TryGetValue("CorrelatorData") as string;
                     var commandInteractionOpenMediaContext = new InteractionOpenMedia.CommandInteractionOpenMediaContext()
                     {
-                        State = InteractionStateType.Connected,
+                        // The state the acknowledgement of a place in queue gives: an outbound one waits there Queued.
+                        State = esdkOpenMediaInteraction.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.Out ? InteractionStateType.Queued : InteractionStateType.Completed,
                         Command = InteractionOpenMedia.CommandInteractionOpenMediaContextCommand.CloseInteraction
                     };
                     correlatorData = container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().AddContext(correlatorData, "CommandInteractionOpenMediaContext", commandInteractionOpenMediaContext);

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
+using System.Windows.Threading;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Utils.Context;
@@ -27,6 +29,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         private readonly List<IInteractionsBundle> bundles = new List<IInteractionsBundle>();
         private readonly List<Agents.IMedia> medias = new List<Agents.IMedia>();
         private IEnterpriseServiceProvider entrepriseService;
+        // The UI thread's (the manager is made there); none where no WPF runs (the tests).
+        private readonly Dispatcher dispatcher = Dispatcher.FromThread(Thread.CurrentThread);
 
         public InteractionManager(IUnityContainer container, ILogger log)
         {
@@ -133,7 +137,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     break;
             }
             if (interaction != null)
-                Add(interaction, Guid.NewGuid().ToString());
+                Add(interaction, Guid.NewGuid().ToString())();
             return interaction;
         }
 
@@ -267,9 +271,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             interaction.EntrepriseInteractionCurrent = envelope.Body;
             if (envelope.Header != null && envelope.Header.CurrentContext != null)
                 interaction.EntrepriseLastInteractionEvent = envelope.Header.CurrentContext.msg;
-            if (created)
-                Add(interaction, envelope.Body.Id);
+            Action raiseCreated = created ? Add(interaction, envelope.Body.Id) : null;
             interaction.Update(envelope);
+            // Its views are made once its first event is taken (a supervisor's call IsMonitoredByMe).
+            if (raiseCreated != null) raiseCreated();
             // An action the interaction deferred while taking the event (a join, a close) runs now.
             IContextManager contexts = container.Resolve<IContextManager>();
             Action postAction;
@@ -285,9 +290,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         /// <summary>
         /// Files a new interaction in its case (the parent's for a child interaction) and in a
-        /// bundle; a case's first bundle is its main one, later ones are consultations.
+        /// bundle; a case's first bundle is its main one, later ones are consultations. Returns the
+        /// raising of its created events.
         /// </summary>
-        private void Add(IInteraction interaction, string interactionId)
+        private Action Add(IInteraction interaction, string interactionId)
         {
             if (string.IsNullOrEmpty(interaction.InteractionId))
                 interaction.InteractionId = interactionId;
@@ -341,14 +347,15 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 // Once the case and its bundle are filed: the main interaction makes its disposition code only as the main one of its case's main bundle.
                 theCase.MainInteraction = interaction;
                 theCase.Initialize();
-                RaiseEvent(CaseCreated, theCase);
             }
             if (newBundle)
-            {
                 bundle.Initialize();
-                RaiseEvent(BundleCreated, bundle);
-            }
-            RaiseEvent(InteractionCreated, interaction);
+            return () =>
+            {
+                if (newCase) RaiseEvent(CaseCreated, theCase);
+                if (newBundle) RaiseEvent(BundleCreated, bundle);
+                RaiseEvent(InteractionCreated, interaction);
+            };
         }
 
         private IEnumerable<IInteractionManagerMediaExtension> MediaExtensions(Agents.IMedia media)
@@ -356,9 +363,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             return container.ResolveAll<IInteractionManagerMediaExtension>().Where(e => e.Type == media.Type);
         }
 
+        /// <summary>On the UI thread, whose views its handlers make (it comes on the protocol's).</summary>
         private void RaiseEvent<T>(EventHandler<EventArgs<T>> handler, T value)
         {
-            if (handler != null)
+            if (dispatcher != null && !dispatcher.CheckAccess())
+                dispatcher.Invoke(DispatcherPriority.Send, new Action(() => RaiseEvent(handler, value)));
+            else if (handler != null)
                 handler(this, new EventArgs<T>(value));
         }
     }

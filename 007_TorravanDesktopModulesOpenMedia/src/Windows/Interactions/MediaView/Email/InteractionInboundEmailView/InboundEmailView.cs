@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Controls;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
@@ -9,7 +10,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 {
     /// <summary>
     /// The inbound e-mail view of an interaction: its model loads the e-mail given by the view's
-    /// context ("Interaction") on Create and lets it go on Destroy.
+    /// context ("Interaction") on Create, again once its content is loaded (after the accept that
+    /// makes this view), and lets it go on Destroy.
     /// </summary>
     public partial class InboundEmailView : UserControl, IInboundEmailView
     {
@@ -36,6 +38,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
             if (context != null)
                 Model.Interaction = context.TryGetValue("Interaction") as IInteractionInboundEmail;
             Model.Load();
+            if (Model.Interaction != null)
+                Model.Interaction.PropertyChanged += Interaction_PropertyChanged;
 
             viewManager.InstantiateViewsInRegion(this, "EmailAttachmentsContentControlRegion");
             var attachmentsViewer = viewManager.GetViewInRegion(this, "EmailAttachmentsContentControlRegion", "EmailAttachmentsContentControlView") as IAttachmentView;
@@ -49,8 +53,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 
         public void Destroy()
         {
+            if (Model.Interaction != null)
+                Model.Interaction.PropertyChanged -= Interaction_PropertyChanged;
             viewManager.RemoveAllViewsInRegion(this, "EmailAttachmentsContentControlRegion");
             Model.Unload();
+        }
+
+        private void Interaction_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Loaded on a worker thread: shown on the view's.
+            if (e.PropertyName != "IsFullContentLoaded")
+                return;
+            if (!Dispatcher.CheckAccess())
+                Dispatcher.BeginInvoke(new PropertyChangedEventHandler(Interaction_PropertyChanged), sender, e);
+            else
+                Model.Load();
         }
     }
 }
