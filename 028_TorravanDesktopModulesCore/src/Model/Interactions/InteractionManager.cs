@@ -86,10 +86,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         }
 
         /// <summary>
-        /// Hands the media's events to the manager through its extensions, once per type and
-        /// channel: the services deliver a channel's events to each handler registered on it, so a
-        /// second media of the same channel (the open medias share the interaction server's) only
-        /// joins the first one's registration.
+        /// Hands the media's events to the manager through its extensions, once per channel: the
+        /// services deliver a channel's events to each handler registered on it, so a second media
+        /// of the same channel (the open medias, a bundle's too, share the interaction server's)
+        /// only joins the first one's registration.
         /// </summary>
         public void Register(Agents.IMedia media)
         {
@@ -120,7 +120,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         private static bool SameChannel(Agents.IMedia one, Agents.IMedia other)
         {
-            return one.Type == other.Type && one.Channel == other.Channel;
+            return one.Channel == other.Channel;
         }
 
         /// <summary>
@@ -284,6 +284,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 if (postAction != null) contexts.RemoveContext(interaction.InteractionId, "PostAction");
             }
             if (postAction != null) postAction();
+            // One the action closed has left the desktop: no views are made for it again.
+            if (GetInteractionById(interaction.InteractionId) != interaction) return;
             interaction.OnInteractionEvent(envelope);
             RaiseEvent(InteractionEvent, interaction);
         }
