@@ -27,7 +27,8 @@ namespace ServerStandIn
     /// telling the DN's agent status in the event's extensions as a SIP T-Server tells them
     /// (0 logged out, 2 ready, 3 not ready, 4 after call work). An agent logs in on a DN with a login
     /// code of CfgPersons, and goes ready, not ready and out. A call between DNs goes to the clients
-    /// registered on each party's DN: dialling and ringing, answer, hold, retrieve, release,
+    /// registered on each party's DN (one dialled to a routing point of SwitchDNs goes where its attached data's target is,
+    /// as a routing strategy routes it): dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
     /// delete from a conference, and the call's user data;
     /// a number no client holds answers at once (the far end). A user event goes to the clients
@@ -265,14 +266,16 @@ namespace ServerStandIn
                     });
                     return null;
                 case RequestMakeCall.MessageId:
-                    string other = (string)request["OtherDN"];
+                    string other = (string)request["OtherDN"], dialled = other;
+                    if (SwitchDNs().Any(d => d[0] == "RoutingPoint" && d[1] == dialled) && (other = Route(request["UserData"] as KeyValueCollection)) == null)
+                        return Error(request, "No target to route the call dialled to routing point " + dialled);
                     call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = SwitchDNs().Any(d => d[1] == other) ? CallType.Internal : CallType.Outbound,
                         Media = (MediaType)Convert.ToInt32(request["Extensions"] is KeyValueCollection x ? x["MediaType"] ?? 0 : 0) };
                     call.Parties.Add(dn);
                     call.Parties.Add(other);
                     Merge(call, request["UserData"] as KeyValueCollection);
                     active[call.Id] = call;
-                    Dial(call, dn, other, to);
+                    Dial(call, dn, other, to, dialled);
                     return null;
                 case RequestInitiateTransfer.MessageId:
                 case RequestInitiateConference.MessageId:
@@ -371,19 +374,35 @@ namespace ServerStandIn
                     call.UserData.Set(key, data[key]);
         }
 
-        /// <summary>A call dialled from a DN: it rings on the other DN's clients, or a number no client holds answers at once.</summary>
-        private void Dial(Call call, string dn, string other, Action<string, Func<IMessage>> to)
+        /// <summary>A call dialled from a DN: it rings on the other DN's clients, or a number no client holds answers at once;
+        /// one routed from the routing point dialled tells the caller that number and the ringing DN it as third party.</summary>
+        private void Dial(Call call, string dn, string other, Action<string, Func<IMessage>> to, string dialled = null)
         {
-            to(dn, () => Party(EventDialing.Create(), call, dn));
+            dialled = dialled == other ? null : dialled;
+            to(dn, () => Party(EventDialing.Create(), call, dn, dialled));
             bool held;
             lock (clients) held = clients.ContainsKey(other) && clients[other].Count > 0;
             if (held)
-                to(other, () => Party(EventRinging.Create(), call, other));
+                to(other, () => Party(EventRinging.Create(), call, other, null, dialled));
             else
             {
                 to(dn, () => Party(EventEstablished.Create(), call, dn));
                 Observe(call, to);
             }
+        }
+
+        /// <summary>
+        /// Where a routing strategy sends a call dialled to a routing point, from the desktop's attached data: an agent
+        /// (IW_RoutingBasedTargetType Agent, IW_RoutingBasedTargetId its employee id: E-101 on in CfgPersons' order) to the
+        /// DN it is logged in on (none: null), another target to its id as a number.
+        /// </summary>
+        private static string Route(KeyValueCollection data)
+        {
+            string id = data == null ? null : data.GetAsString("IW_RoutingBasedTargetId");
+            if (!"Agent".Equals(data?.GetAsString("IW_RoutingBasedTargetType")))
+                return string.IsNullOrEmpty(id) ? null : id;
+            string login = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Where((p, i) => "E-" + (101 + i) == id).Select(p => p.Split(',')[4]).FirstOrDefault();
+            lock (Agents) return Agents.Where(a => a.Value.Id == login).Select(a => a.Key).FirstOrDefault();
         }
 
         /// <summary>
