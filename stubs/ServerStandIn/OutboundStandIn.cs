@@ -96,8 +96,8 @@ namespace ServerStandIn
                     }
                     else
                     {
-                        // A rejected record goes back to the campaign; the others are done.
-                        if (asked is RecordReject) Records.Remove(key); else Records[key] = null;
+                        // A rejected record goes back to the campaign; a rescheduled one stays the agent's until processed; the others are done.
+                        if (asked is RecordReject) Records.Remove(key); else if (!(asked is RecordReschedule)) Records[key] = null;
                         object acknowledgement = Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge() : asked is RecordReject ? new RecordRejectAcknowledge()
                             : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge() : new RecordCancelAcknowledge());
                         // The record's calling list, which a reschedule request does not name.
