@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Protocol;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.OpenMedia.Protocols;
 using Torravan.Platform.OpenMedia.Protocols.InteractionServer;
+using Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events;
 using Xunit;
 
 namespace Torravan.Enterprise.Services.Tests
@@ -97,6 +101,36 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal(0, content.Header.State);
             Assert.Equal("itx-wb", content.Body.Interactions["itx-wb"].Id);
             Assert.Equal("email", content.Body.Interactions["itx-wb"].MediaType);
+        }
+
+        [Fact]
+        public void ARequestGetsItsAnswerWhileAHandlerOfTheChannelWaitsForIt()
+        {
+            // A channel with threads of its own, as the desktop makes it from its configuration (the class's shares the stand-in's).
+            var channels = provider.Resolve<IChannelService>("channelService");
+            channels.CreateChannel("own", new WarmStandbyChannelTests.Configuration
+            {
+                Name = "own", ProtocolAssemblyName = "Torravan.Platform.OpenMedia.Protocols", ProtocolType = typeof(InteractionServerProtocol).FullName,
+                ProtocolInformation = new Dictionary<string, object> { { "ClientName", "agent" }, { "ClientType", InteractionClient.AgentApplication } },
+                EndPoints = new List<IEndPointConfiguration> { new WarmStandbyChannelTests.EndPoint { Name = "own", Uri = server.Endpoint.Uri } }
+            });
+            var own = channels.GetChannel("own");
+            channels.Connect(own, 10000);
+            // As the desktop's handlers do when they hand an event to the UI thread, the one of an invite waits for the
+            // thread that makes a request meanwhile.
+            var waiting = new ManualResetEventSlim();
+            var returned = new ManualResetEventSlim();
+            MultimediaRequest.Listen(own, e => { waiting.Set(); returned.Wait(10000); });
+            server.Clients.Take();
+            server.Clients.Take().Send(EventInvite.Create());
+            Assert.True(waiting.Wait(10000));
+
+            var workbins = provider.Resolve<IWorkbinService>("workbinService");
+            var content = workbins.GetWorkbinContent(own, place, workbins.CreateWorkbin(place, WorkbinType.Agent, "Drafts", "agent1", ""), null, null, 3000);
+            returned.Set();
+            own.Close();
+            Assert.NotNull(content);
+            Assert.Equal("itx-wb", content.Body.Interactions["itx-wb"].Id);
         }
 
         [Fact]

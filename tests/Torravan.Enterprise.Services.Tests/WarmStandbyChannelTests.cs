@@ -24,7 +24,7 @@ namespace Torravan.Enterprise.Services.Tests
             server.Dispose();
         }
 
-        private class Configuration : IProtocolConfiguration2
+        internal class Configuration : IProtocolConfiguration2
         {
             public string Name { get; set; }
             public string ProtocolAssemblyName { get; set; }
@@ -35,7 +35,7 @@ namespace Torravan.Enterprise.Services.Tests
             public int RetryDelay { get; set; }
         }
 
-        private class EndPoint : IEndPointConfiguration
+        internal class EndPoint : IEndPointConfiguration
         {
             public string Name { get; set; }
             public Uri Uri { get; set; }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Torravan.Enterprise.Core;
 using Torravan.Enterprise.Core.Envelope;
 using Torravan.Enterprise.Model.Channel;
@@ -20,35 +19,26 @@ namespace Torravan.Enterprise.Services
     {
         /// <summary>
         /// Sends the request and waits, up to the timeout in milliseconds (-1: no limit), for the
-        /// message that answers it; null when none came.
+        /// message that answers it; null when none came. The protocol hands the answer over on the
+        /// thread that reads it, not behind the channel's handlers (one may be waiting for this
+        /// thread), and then to them as the request's answer.
         /// </summary>
         public static IEnvelope<IRequest> Ask(IClientChannel channel, IMessage request, int timeout, string correlatorData, string sourceName)
         {
             if (channel == null) throw new ArgumentNullException("channel");
             Publishing(channel);
-            IEnvelope<IRequest> answer = null;
-            var answered = new ManualResetEvent(false);
-            Action<IEnvelope<IRequest>> handler = e =>
-            {
-                if (e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
-            };
-            var subscription = ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription;
-            subscription.Register(handler);
-            try
-            {
-                channel.Send(new Request(request, channel.Endpoint, null, sourceName, correlatorData));
-                answered.WaitOne(timeout);
-                return answer;
-            }
-            finally
-            {
-                subscription.Unregister(handler);
-            }
+            var sent = new Request(request, channel.Endpoint, null, sourceName, correlatorData);
+            channel.Protocol.ReferenceBuilder.UpdateReference(request, channel.Protocol.ReferenceBuilder.CreateReference());
+            ((RequestManager)channel.Requests).Add(sent);
+            var answer = channel.Protocol.Request(request, TimeSpan.FromMilliseconds(timeout));
+            return answer == null ? null : new Envelope<IRequest>(sent,
+                new Header(new PayLoadContext(answer, request, ContextStateType.Unknown, ReasonTypes.Unknown), channel.Name, channel.FQName, correlatorData));
         }
 
-        /// <summary>The channel publishes the messages of its multimedia servers as request envelopes.</summary>
+        /// <summary>The channel publishes the messages of its multimedia servers as request envelopes, the answers its protocol hands to a waiting request too.</summary>
         private static void Publishing(IClientChannel channel)
         {
+            ((ClientChannel)channel.Protocol).CopyResponse = true;
             if (!channel.Strategy.Any(s => s is OpenMediaProtocolEventStrategy)) channel.Strategy.Add(new OpenMediaProtocolEventStrategy("InteractionServer"));
             if (!channel.Strategy.Any(s => s is ChannelMultimediaServiceRequestStrategy)) channel.Strategy.Add(new ChannelMultimediaServiceRequestStrategy("SendOpenMediaRequests"));
             if (!channel.Strategy.Any(s => s is WebMediaProtocolEventStrategy)) channel.Strategy.Add(new WebMediaProtocolEventStrategy("ChatServer"));
