@@ -372,6 +372,8 @@ namespace Torravan.Desktop.Modules.Voice.Tests
           if (request.Name == "RequestDistributeUserEvent") sent = (Torravan.Platform.Voice.Protocols.TServer.CommonProperties)request["UserEvent"];
         Assert.Equal(session.Id, sent.ConnID.ToString());
         Assert.Equal("hi", sent.UserData.GetAsString("Message"));
+        // The server tells it back on the session (the agent's own message); the answer is sent once it is taken, as each event's messages replace the last.
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => ((IIMInteraction)window.EntrepriseInteractionCurrent).IMEvent.OfType<IIMMessage>().Any(m => m.Content == "hi" && m.Party.Nickname == "1001"), MiddleLayer.Timeout));
 
         // The other party's answer on the session reaches it.
         var answer = Torravan.Platform.Voice.Protocols.TServer.Events.EventUserEvent.Create();
