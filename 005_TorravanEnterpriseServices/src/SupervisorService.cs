@@ -312,10 +312,7 @@ namespace Torravan.Enterprise.Services
             var failed = msg.Name == "EventError";
             var header = new Header(new PayLoadContext(msg, request, failed ? ContextStateType.Failed : ContextStateType.End, ReasonTypes.Parameter), ServiceName, FQName);
             if (failed)
-            {
-                header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
-                header.Message = msg.Contains("ErrorMessage") ? msg["ErrorMessage"] as string : null;
-            }
+                Protocols.ProtocolRequest.Refusal(header, msg, "ErrorMessage");
             return new Envelope<ISupervisorInfo>(new MonitorInfo(supervisor.Name, SupervisorObjectType.Device, failed ? SupervisorStateType.Unknown : state, MediaType.Voice), header);
         }
 

@@ -225,10 +225,7 @@ namespace Torravan.Enterprise.Extensions
                 var header = answer != null ? answer.Header as Torravan.Enterprise.Core.Envelope.Header : null;
                 var msg = header != null && header.CurrentContext != null ? header.CurrentContext.msg : null;
                 if (msg != null && msg.Name == "EventError" && header.State == MessageResponseState.Success)
-                {
-                    header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
-                    header.Message = msg.Contains("ErrorMessage") ? msg["ErrorMessage"] as string : null;
-                }
+                    Torravan.Enterprise.Protocols.ProtocolRequest.Refusal(header, msg, "ErrorMessage");
                 return answer;
             }
             finally

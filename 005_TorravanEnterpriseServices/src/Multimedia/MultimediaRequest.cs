@@ -64,9 +64,9 @@ namespace Torravan.Enterprise.Services
                 sourceName, null, answer.Header.CorrelatorData);
             if (failed)
             {
-                header.State = context.msg.Contains("ErrorCode") && context.msg["ErrorCode"] is int ? (int)context.msg["ErrorCode"] : 1;
-                header.Message = context.msg.Contains("ErrorDescription") ? context.msg["ErrorDescription"] as string
-                    : context.msg.Contains("Description") && context.msg["Description"] != null ? context.msg["Description"].ToString() : null;
+                Torravan.Enterprise.Protocols.ProtocolRequest.Refusal(header, context.msg, "ErrorDescription");
+                if (header.Message == null && context.msg.Contains("Description") && context.msg["Description"] != null)
+                    header.Message = context.msg["Description"].ToString();
             }
             return new Envelope<T>(answer.Body, body, header);
         }

@@ -145,12 +145,9 @@ namespace Torravan.Enterprise.Services
             if (interaction == null && !answers) return;
             if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
             var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, state == ContextStateType.Created ? ReasonTypes.Created : ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
+            // The server's error code and text tell the callers why.
             if (msg.Name == "EventError")
-            {
-                // The server's error code and text tell the callers why.
-                header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
-                header.Message = msg.Contains("ErrorDescription") ? msg["ErrorDescription"] as string : null;
-            }
+                Torravan.Enterprise.Protocols.ProtocolRequest.Refusal(header, msg, "ErrorDescription");
             Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, interaction, header));
         }
 

@@ -115,5 +115,12 @@ namespace Torravan.Enterprise.Protocols
             var member = device.Group.Values.OfType<IDN>().FirstOrDefault();
             return member != null ? member.Name : device.Name;
         }
+
+        /// <summary>A refusal (EventError) tells the server's error code in the header's state (1 without one) and its text attribute as message.</summary>
+        internal static void Refusal(Core.Envelope.Header header, IMessage msg, string textAttribute)
+        {
+            header.State = msg.Contains("ErrorCode") && msg["ErrorCode"] is int ? (int)msg["ErrorCode"] : 1;
+            header.Message = msg.Contains(textAttribute) ? msg[textAttribute] as string : null;
+        }
     }
 }
