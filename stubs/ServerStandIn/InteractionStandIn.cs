@@ -286,7 +286,7 @@ namespace ServerStandIn
                     break;
                 case "RequestAgentLogin":
                     // A person of the configuration (by employee id, as the configuration stand-in gives them) at one of its places.
-                    if (!ConfigurationManager.AppSettings["CfgPersons"].Split(';').Where((p, i) => "E-" + (101 + i) == request["AgentId"] as string).Any())
+                    if (Person(request["AgentId"] as string) == null)
                     {
                         reply = Error(3, "Agent " + request["AgentId"] + " is unknown");
                         break;

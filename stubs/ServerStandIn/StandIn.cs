@@ -49,5 +49,11 @@ namespace ServerStandIn
             return ConfigurationManager.AppSettings[setting].Split(';').Select(e => e.Split(new[] { ':' }, 2))
                 .Select(e => new KeyValuePair<string, string[][]>(e[0], e[1].Split(',').Select(p => p.Split('=')).ToArray()));
         }
+
+        /// <summary>The person of CfgPersons with the employee id the configuration stand-in gives it (E-101 on, in order); else null.</summary>
+        protected static string[] Person(string employeeId)
+        {
+            return ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(',')).Where((p, i) => "E-" + (101 + i) == employeeId).FirstOrDefault();
+        }
     }
 }

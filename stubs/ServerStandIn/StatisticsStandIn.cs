@@ -176,11 +176,6 @@ namespace ServerStandIn
         }
 
         /// <summary>The person of CfgPersons with the employee id (E-101 on, as the configuration stand-in gives them), or null.</summary>
-        private static string[] Person(string employeeId)
-        {
-            return ConfigurationManager.AppSettings["CfgPersons"].Split(';').Select(p => p.Split(',')).Where((p, i) => "E-" + (101 + i) == employeeId).FirstOrDefault();
-        }
-
         private static void Word(List<byte> buffer, int value) { buffer.Add((byte)(value >> 8)); buffer.Add((byte)value); }
 
         private static void DWord(List<byte> buffer, int value) { Word(buffer, value >> 16); Word(buffer, value); }

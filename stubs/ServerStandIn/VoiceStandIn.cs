@@ -393,7 +393,7 @@ namespace ServerStandIn
 
         /// <summary>
         /// Where a routing strategy sends a call dialled to a routing point, from the desktop's attached data: an agent
-        /// (IW_RoutingBasedTargetType Agent, IW_RoutingBasedTargetId its employee id: E-101 on in CfgPersons' order) to the
+        /// (IW_RoutingBasedTargetType Agent, IW_RoutingBasedTargetId its employee id) to the
         /// DN it is logged in on (none: null), another target to its id as a number.
         /// </summary>
         private static string Route(KeyValueCollection data)
@@ -401,7 +401,7 @@ namespace ServerStandIn
             string id = data == null ? null : data.GetAsString("IW_RoutingBasedTargetId");
             if (!"Agent".Equals(data?.GetAsString("IW_RoutingBasedTargetType")))
                 return string.IsNullOrEmpty(id) ? null : id;
-            string login = ConfigurationManager.AppSettings["CfgPersons"].Split(';').Where((p, i) => "E-" + (101 + i) == id).Select(p => p.Split(',')[4]).FirstOrDefault();
+            string login = Person(id)?[4];
             lock (Agents) return Agents.Where(a => a.Value.Id == login).Select(a => a.Key).FirstOrDefault();
         }
 
