@@ -98,11 +98,10 @@ namespace ServerStandIn
                     {
                         // A rejected record goes back to the campaign; a rescheduled one stays the agent's until processed; the others are done.
                         if (asked is RecordReject) Records.Remove(key); else if (!(asked is RecordReschedule)) Records[key] = null;
-                        object acknowledgement = Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge() : asked is RecordReject ? new RecordRejectAcknowledge()
-                            : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge() : new RecordCancelAcknowledge());
                         // The record's calling list, which a reschedule request does not name.
-                        acknowledgement.GetType().GetProperty("CallingList").SetValue(acknowledgement, records[Convert.ToInt32(data["GSW_RECORD_HANDLE"]) - 1][0]);
-                        answers.Add(acknowledgement);
+                        string list = records[Convert.ToInt32(data["GSW_RECORD_HANDLE"]) - 1][0];
+                        answers.Add(Acknowledge(asked, asked is RecordProcessed ? new RecordProcessedAcknowledge { CallingList = list } : asked is RecordReject ? new RecordRejectAcknowledge { CallingList = list }
+                            : asked is RecordReschedule ? (object)new RecordRescheduleAcknowledge { CallingList = list } : new RecordCancelAcknowledge { CallingList = list }));
                     }
                 }
                 else if (asked is PreviewDialingModeStart) answers.Add(Acknowledge(asked, new PreviewDialingModeStartAcknowledge()));
@@ -118,13 +117,14 @@ namespace ServerStandIn
             }).ToArray();
         }
 
-        /// <summary>The acknowledgement with the request's values (campaign, application, calling list, record handle...).</summary>
+        /// <summary>The acknowledgement with the values the request has (campaign, application, calling list, record handle...).</summary>
         private static object Acknowledge(object request, object acknowledgement)
         {
             foreach (var property in acknowledgement.GetType().GetProperties().Where(p => p.CanWrite))
             {
                 var from = request.GetType().GetProperty(property.Name);
-                if (from != null && from.PropertyType == property.PropertyType) property.SetValue(acknowledgement, from.GetValue(request));
+                object value = from != null && from.PropertyType == property.PropertyType ? from.GetValue(request) : null;
+                if (value != null) property.SetValue(acknowledgement, value);
             }
             return acknowledgement;
         }

@@ -59,8 +59,7 @@ namespace ServerStandIn
         {
             VoiceStandIn.AgentChanged += login =>
             {
-                bool on;
-                lock (VoiceStandIn.Agents) on = VoiceStandIn.Agents.Values.Any(a => a.Id == login);
+                bool on = VoiceStandIn.DnOfAgent(login) != null;
                 lock (legs)
                     if (on && !going.ContainsKey(login))
                         going[login] = new KeyValuePair<string, DateTime>(login + "/AgentStatus", DateTime.UtcNow);
@@ -169,13 +168,12 @@ namespace ServerStandIn
             string dn;
             lock (VoiceStandIn.Agents)
             {
-                dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
+                dn = VoiceStandIn.DnOfAgent(person[4]);
                 agent = dn == null ? null : VoiceStandIn.Agents[dn];
             }
             return dn ?? Data("CfgPlaces").Where(p => p.Key == person[3]).SelectMany(p => p.Value).Select(d => d[1]).FirstOrDefault();
         }
 
-        /// <summary>The person of CfgPersons with the employee id (E-101 on, as the configuration stand-in gives them), or null.</summary>
         private static void Word(List<byte> buffer, int value) { buffer.Add((byte)(value >> 8)); buffer.Add((byte)value); }
 
         private static void DWord(List<byte> buffer, int value) { Word(buffer, value >> 16); Word(buffer, value); }
@@ -330,8 +328,7 @@ namespace ServerStandIn
                 Word(state, type);
                 if (person != null)
                 {
-                    string dn;
-                    lock (VoiceStandIn.Agents) dn = VoiceStandIn.Agents.Where(a => a.Value.Id == person[4]).Select(a => a.Key).FirstOrDefault();
+                    string dn = VoiceStandIn.DnOfAgent(person[4]);
                     place = Data("CfgPlaces").FirstOrDefault(p => p.Value.Any(d => d[1] == dn));
                     Text(state, objectId);
                     Word(state, (int)Action(dn));

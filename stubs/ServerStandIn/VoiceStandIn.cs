@@ -84,6 +84,12 @@ namespace ServerStandIn
         /// <summary>Per DN, the agent logged in on it (read by the statistics stand-in).</summary>
         internal static readonly Dictionary<string, Agent> Agents = new Dictionary<string, Agent>();
 
+        /// <summary>The DN the agent of a login is logged in on, or null.</summary>
+        internal static string DnOfAgent(string login)
+        {
+            lock (Agents) return Agents.Where(a => a.Value.Id == login).Select(a => a.Key).FirstOrDefault();
+        }
+
         /// <summary>Per DN, the clients registered on it.</summary>
         private readonly Dictionary<string, List<DuplexChannel>> clients = new Dictionary<string, List<DuplexChannel>>();
 
@@ -401,8 +407,7 @@ namespace ServerStandIn
             string id = data == null ? null : data.GetAsString("IW_RoutingBasedTargetId");
             if (!"Agent".Equals(data?.GetAsString("IW_RoutingBasedTargetType")))
                 return string.IsNullOrEmpty(id) ? null : id;
-            string login = Person(id)?[4];
-            lock (Agents) return Agents.Where(a => a.Value.Id == login).Select(a => a.Key).FirstOrDefault();
+            return DnOfAgent(Person(id)?[4]);
         }
 
         /// <summary>
