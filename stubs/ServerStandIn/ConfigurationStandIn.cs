@@ -345,10 +345,10 @@ namespace ServerStandIn
                         yield return Event(2, "ErrorCode", 0x220907, "Description", "Application not found");
                         break;
                     }
-                    // A user name that CfgPersons lacks is refused (the code of an incorrect login on a CfgPerson, as the
-                    // login tells an incorrect user by); each client registered gets a session of its own.
+                    // A user name that CfgPersons lacks, an empty one included, is refused (the code of an incorrect login
+                    // on a CfgPerson, as the login tells an incorrect user by); each client registered gets a session of its own.
                     string user = (string)request["UserName"];
-                    if (!string.IsNullOrEmpty(user) && !ConfigurationManager.AppSettings["CfgPersons"].Split(';').Any(p => p.Split(',')[0] == user))
+                    if (string.IsNullOrEmpty(user) || !ConfigurationManager.AppSettings["CfgPersons"].Split(';').Any(p => p.Split(',')[0] == user))
                     {
                         yield return Event(2, "ErrorCode", 0x590304, "Description", "Login incorrect: no person " + user);
                         break;
