@@ -47,7 +47,11 @@ namespace Torravan.Desktop.Tests
       // format takes, unless the code only probes it), the keys read as a format or an image path
       // (string.Format, TranslateFormat with arguments and no ?? default, new Uri), the exception ids
       // the analyzers compose from the codes, and the action names (the team communicator reads a
-      // grouped action's as String). The forms start at a literal and look behind: the sources are large.
+      // grouped action's as String), and the labels, headers and tooltips read with Translate<string>(key, property)
+      // and no default (images left out: a missing one is a blank placeholder), unless the code never shows them
+      // (a local never read again, a private method never called). The forms start at a literal and look behind:
+      // the sources are large.
+      const string Call = @"LanguageDictionary\.Current\.\s*Translate\s*<[Ss]tring>\s*\(";
       static readonly Regex[] Reads = new[]
       {
         @"\bId\s*=\s*@?""(?<k>[\w.]+)""[\s\S]{0,160}?\bTarget\s*=\s*(?:@?""(?<p>\w+)""|[\w.]+)",
@@ -59,7 +63,10 @@ namespace Torravan.Desktop.Tests
         @"(?<=\b(\w+)\s*=\s*)" + Tr + Key + @"\s*,\s*""(?<p>\w+)""\s*\)\s*;(?=[\s\S]{0,4000}?Format\([^;]*?\b\1\b)",
         @"(?<c>ChannelException)Type\.(?<k>\w+)\.ToString\(\)",
         @"new (?<c>InteractionWorkspaceException)\(\s*InteractionWorkspaceExceptionErrorCode\.(?<k>\w+)",
-        @"\bNameId\s*=\s*""(?<k>[\w.]+)""(?:(?=(?:[^;]*;){1,4}\s*\w+\.Group\s*=)(?<g>)|)"
+        @"\bNameId\s*=\s*""(?<k>[\w.]+)""(?:(?=(?:[^;]*;){1,4}\s*\w+\.Group\s*=)(?<g>)|)",
+        Call + @"(?>(?<=(?:\b(?:var|string)\s+(\w+)\s*=|\bprivate\s+string\s+(\w+)\(\)\s*\{\s*return)\s*(?:Tomers\.WPF\.Localization\.)?" + Call + @")|)\s*"
+          + Key + @"\s*,\s*""(?<p>(?!(?:Source|ResourceKey|ImageUrl)"")\w+)""\s*\)(?!\s*\?\?)(?(1)(?=[\s\S]*?(?<!\b(?:var|string)\s+)\b\1\b))"
+          + @"(?(2)(?:(?=[\s\S]*?\b\2\s*\()|(?<=(?<!\bstring\s+)\b\2\s*\([\s\S]*)))"
       }.Select(r => new Regex(r)).ToArray();
 
       static string[] KeysWithoutValue(string root)
