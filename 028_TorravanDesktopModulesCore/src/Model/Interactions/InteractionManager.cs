@@ -273,7 +273,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                 interaction.EntrepriseLastInteractionEvent = envelope.Header.CurrentContext.msg;
             Action raiseCreated = created ? Add(interaction, envelope.Body.Id) : null;
             interaction.Update(envelope);
-            // Its views are made once its first event is taken (a supervisor's call IsMonitoredByMe).
+            // Its case's views are made once its first event is taken (a supervisor's call IsMonitoredByMe).
             if (raiseCreated != null) raiseCreated();
             // An action the interaction deferred while taking the event (a join, a close) runs now.
             IContextManager contexts = container.Resolve<IContextManager>();
@@ -292,8 +292,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         /// <summary>
         /// Files a new interaction in its case (the parent's for a child interaction) and in a
-        /// bundle; a case's first bundle is its main one, later ones are consultations. Returns the
-        /// raising of its created events.
+        /// bundle; a case's first bundle is its main one, later ones are consultations. Raises its
+        /// InteractionCreated and returns the raising of its case's and bundle's created events.
         /// </summary>
         private Action Add(IInteraction interaction, string interactionId)
         {
@@ -352,11 +352,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             }
             if (newBundle)
                 bundle.Initialize();
+            // Before its first event: its readers watch what that event sets (a call's ParentIWCallbackId).
+            RaiseEvent(InteractionCreated, interaction);
             return () =>
             {
                 if (newCase) RaiseEvent(CaseCreated, theCase);
                 if (newBundle) RaiseEvent(BundleCreated, bundle);
-                RaiseEvent(InteractionCreated, interaction);
             };
         }
 
