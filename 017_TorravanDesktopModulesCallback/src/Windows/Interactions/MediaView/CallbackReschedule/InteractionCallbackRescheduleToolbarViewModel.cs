@@ -147,6 +147,8 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.Callb
             TransferInfoAddPhoneAsNewNumber = RescheduleControl.AddPhoneAsNewNumber;
             if (ParentCallbackInteraction != null)
             {
+                // The toolbar the agent used (of the case's several) is the one the reschedule command finds.
+                ParentCallbackInteraction.UserData[kUserDataKey] = this;
                 ParentCallbackInteraction.IsRescheduled = RescheduleControl.Rescheduled;
                 ParentCallbackInteraction.UpdatePossiblesAfterRescheduledChanged();
             }
