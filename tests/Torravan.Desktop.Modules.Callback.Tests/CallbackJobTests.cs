@@ -206,6 +206,58 @@ namespace Torravan.Desktop.Modules.Callback.Tests
       Assert.Equal(2, ((KeyValueCollection)saved["ChangedProperties"])["WCB_ATTEMPTS"]);
     }
 
+    // The call a web callback makes learns its callback from its first event: the callback service, told of the
+    // new call by the interaction manager, links the call to its callback (which then counts it, so that the
+    // callback may be marked done once the call is gone).
+    [Fact]
+    public void ACallMadeForAWebCallbackIsLinkedToItByItsFirstEvent()
+    {
+      // The core's interaction manager and what it files interactions in, as the core module registers them.
+      Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
+      Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
+      Fixtures.Register<ICase>(container, "Model.Interactions.Case");
+      Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCase>(container, "DisplayFormat.FormattedCase");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedBundle>(container, "DisplayFormat.FormattedBundle");
+      // The callback module's service.
+      Fixtures.RegisterAsModule<IIWCallbackService>(container, "Torravan.Desktop.Modules.Callback.CallbackModule, Torravan.Desktop.Modules.Callback");
+      container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.OpenMedia.Model.Agents.IAgentMultimedia>(new Dictionary<string, object>()));
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(new Dictionary<string, object>()));
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      var manager = container.Resolve<IInteractionManager>();
+      container.Resolve<IIWCallbackService>();
+
+      // The callback and the call the manager's extensions make (the classes of both call WPF, which Mono lacks):
+      // the callback takes the call linked to it; the call's own update takes as its parent the callback its
+      // request's correlator names, as the callback's Call button made it.
+      var linked = new List<object>();
+      var made = new Dictionary<string, object> { { "CreateInteraction", Holder.Of<IInteractionCallback>(new Dictionary<string, object>
+        { { "Type", "InteractionCallback" }, { "EntrepriseInteractions", new List<Torravan.Enterprise.Model.Interaction.IInteraction>() }, { "SetVoiceInteraction()", (Action<object[]>)(a => linked.Add(a[0])) } }) } };
+      container.RegisterInstance("Made", Holder.Of<IInteractionManagerInteractionExtension>(made));
+      var callback = manager.CreateInteraction(null, null);
+      var values = new Dictionary<string, object> { { "Type", "InteractionVoice" }, { "EntrepriseInteractions", new List<Torravan.Enterprise.Model.Interaction.IInteraction>() } };
+      var call = made["CreateInteraction"] = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(values);
+      System.ComponentModel.PropertyChangedEventHandler watchers = null;
+      values["add_PropertyChanged()"] = (Action<object[]>)(a => watchers += (System.ComponentModel.PropertyChangedEventHandler)a[0]);
+      values["Update()"] = (Action<object[]>)(a =>
+      {
+        values["ParentIWCallbackId"] = callback.InteractionId;
+        values["HasParentCallback"] = true;
+        if (watchers != null) watchers(call, new System.ComponentModel.PropertyChangedEventArgs("ParentIWCallbackId"));
+      });
+
+      // The call's first event, from the voice channel the agent's voice media registers.
+      Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> events = null;
+      manager.RegisterExternalChannel(null, Holder.Of<IEventManager<object, IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>>(new Dictionary<string, object>
+        { { "RegisterEvents()", (Action<object[]>)(a => events = (Action<IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>)a[1]) } }));
+      events(new Torravan.Enterprise.Core.Envelope.Envelope<Torravan.Enterprise.Model.Interaction.IInteraction>(
+        Holder.Of<Torravan.Enterprise.Model.Interaction.IInteraction>(new Dictionary<string, object> { { "Id", "call-6" } }), new Torravan.Enterprise.Core.Envelope.Header(null)));
+
+      Assert.Same(call, Assert.Single(linked));
+    }
+
     // A desktop interaction without its web callback stops the chain instead of sending anything.
     [Fact]
     public void CompletingASessionWithoutItsWebCallbackStopsTheChain()
