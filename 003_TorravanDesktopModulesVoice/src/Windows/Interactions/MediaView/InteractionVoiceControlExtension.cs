@@ -1080,7 +1080,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                 }
             }
 
-            if (target == ActionTarget.Dialer)
+            if (target == ActionTarget.OneStepTransferDialer)
             {
                 var currentService = contextDictionary.TryGetValue("Bundle") as IInteractionsBundle;
 

@@ -59,7 +59,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 // The code is enforced only for the action named in ActionTarget: Transfer checks
                 // the transfer flag and Forward checks the forward flag.  Other targets always
                 // pass.
-                if ((actionTarget == ActionTarget.Transfer
+                if ((actionTarget == ActionTarget.OneStepTransferDialer
                      && contextEmailMonitored.DispositionCode.IsMandatoryOnTransferEmailAction)
                     || (actionTarget == ActionTarget.Forward
                         && contextEmailMonitored.DispositionCode.IsMandatoryOnForwardEmailAction))

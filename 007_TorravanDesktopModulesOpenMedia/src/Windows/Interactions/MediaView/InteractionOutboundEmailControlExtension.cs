@@ -439,7 +439,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
                         }
                     }
                     break;
-                case ActionTarget.Transfer:
+                case ActionTarget.OneStepTransferDialer:
                     IInteractionsBundle bundleInteractionsBundle = contextDictionary.TryGetValue("Bundle") as IInteractionsBundle;
                     IInteractionOutboundEmail interactionOpenMedia = null;
                     // The first outbound e-mail in the bundle decides whether one-step transfer is

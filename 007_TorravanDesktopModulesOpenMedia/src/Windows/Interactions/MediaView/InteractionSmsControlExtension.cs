@@ -389,7 +389,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 
             switch (target)
             {
-                case ActionTarget.Dialer:
+                case ActionTarget.MainDialer:
                     {
                         if (container.Resolve<IAgent>().HasMediaCapacity("sms") && OpenMediaOptions.Default.Task["InteractionWorkspace.SMS.canCreate"])
                         {
@@ -447,7 +447,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                         }
                         break;
                     }
-                case ActionTarget.Transfer:
+                case ActionTarget.OneStepTransferDialer:
                     IInteractionsBundle bundleToTransfer = contextDictionary.TryGetValue("Bundle") as IInteractionsBundle;
                     IInteractionSms targetInteraction = null;
 

@@ -1161,7 +1161,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
 			// keys, or Add throws.
 			var additionalParameters = new Dictionary<string, object>(Context as IDictionary<string, object>);
 			additionalParameters.Add("Button", buttonSingleStepTransfer);
-			additionalParameters.Add("ActionTarget", ActionTarget.Transfer);
+			additionalParameters.Add("ActionTarget", ActionTarget.OneStepTransferDialer);
 			// Register the case ID as attached data to all possible targets.
 			additionalParameters.Add("UserData", new Dictionary<string, object> { { "IW_CaseUid", this.Model.Interaction.CaseId }, { "IW_BundleUid", null } });
 			// New UI for consult status. Consult in this case is separate and not multiplex.

@@ -228,7 +228,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         {
             var data = new Dictionary<string, object>(Context as IDictionary<string, object>);
             data.Add("Button", buttonTransferEmail);
-            data.Add("ActionTarget", Desktop.Modules.Windows.Interactions.ActionTarget.Transfer);
+            data.Add("ActionTarget", Desktop.Modules.Windows.Interactions.ActionTarget.OneStepTransferDialer);
             // Transfer and contact forward send a plain dictionary with a null bundle id. Reply
             // and inline forward send a KeyValueCollection with the real bundle id.
             data.Add("UserData", new Dictionary<string, object> { { "IW_CaseUid", Model.Interaction.CaseId }, { "IW_BundleUid", null } });

@@ -126,7 +126,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
             // up in the shared context. Add throws if the context already holds one of these keys.
             Dictionary<string, object> dict = new Dictionary<string, object>(this.Context as IDictionary<string, object>);
             dict.Add("Button", buttonTransfer);
-            dict.Add("ActionTarget", ActionTarget.IndividualTransfer);
+            dict.Add("ActionTarget", ActionTarget.OneStepTransferDialer);
             dict.Add("UserData", new Dictionary<string, object> { { "IW_CaseUid", Model.Interaction.ExternalCaseId }, { "IW_BundleUid", null } });
             dict.Add("CaseUID", Model.Interaction.CaseId);
             dict.Add("CommandParameter", Model.Interaction);
