@@ -34,10 +34,13 @@ namespace Torravan.Platform.Configuration.Protocols.Types
         CFGSimulation,
         CFGSpectrum,
         CFGSwitchA4400,
-        CFGSwitchAspect,
-        CFGSwitchCiscoCallManager,
-        CFGSwitchGenSoftSwitch,
-        CFGSwitchSoftswitch,
-        CFGTadiran
+        CFGTadiran,
+        /// <summary>
+        /// Other names the desktop gives to the kinds above (the voice interaction's); they add no kind.
+        /// </summary>
+        CFGSwitchAspect = CFGAspectACD,
+        CFGSwitchCiscoCallManager = CFGCiscoCallManager,
+        CFGSwitchGenSoftSwitch = CFGSIPSwitch,
+        CFGSwitchSoftswitch = CFGSIPSwitch
     };
 }
