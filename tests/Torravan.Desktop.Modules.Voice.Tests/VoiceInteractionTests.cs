@@ -235,6 +235,42 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ARecordingPartyAddedToTheCallAndDeletedLeavesItsPartiesAsBefore()
+    {
+      var manager = (IInteractionManager)Manager(VoiceMedia.Create(container, middle));
+      try
+      {
+        var id = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2006);
+        // The switch's events on the agent's DN: a call rung in and established, the recorder added to it by the
+        // agent's single-step conference (Record), then deleted (Stop).
+        var established = Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
+        var added = Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyAdded.Create();
+        added["OtherDN"] = "gcti::record";
+        added["OtherDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleNewParty;
+        added["ThirdPartyDN"] = "1001";
+        added["ThirdPartyDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleAddedBy;
+        var deleted = Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyDeleted.Create();
+        deleted["ThirdPartyDN"] = "gcti::record";
+        Func<string[], bool> parties = names => System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id.ToString()) != null
+          && manager.GetInteractionByEntrepriseId(id.ToString()).EntrepriseInteractionCurrent.Parties.Select(p => p.Name).SequenceEqual(names), MiddleLayer.Timeout);
+        middle.Server.Send(Ringing(0x2006, "1005"));
+        foreach (var e in new Torravan.Platform.Commons.Protocols.IMessage[] { established, added, deleted })
+        {
+          e["ConnID"] = id;
+          e["ThisDN"] = "1001";
+          if (!e.Contains("OtherDN")) e["OtherDN"] = "1005";
+          middle.Server.Send(e);
+          // What the voice interaction's update reads for the recording (its gcti::record party).
+          Assert.True(parties(e == added ? new[] { "1001", "1005", "gcti::record" } : new[] { "1001", "1005" }));
+        }
+      }
+      finally
+      {
+        Logout();
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");

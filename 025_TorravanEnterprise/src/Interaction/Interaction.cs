@@ -165,6 +165,9 @@ namespace Torravan.Enterprise.Interaction
       ActiveChannel = currentInteraction.ActiveChannel;
       foreach (var c in currentInteraction.Channels) Channels[c.Key] = c.Value;
       State = currentInteraction.State;
+      // The call's other parties go on in the record spawned from it (an event tells only the party it adds, deletes or changes).
+      foreach (var p in currentInteraction.Parties.Where(p => !p.IsOwner)) AddParty(p);
+      Target = currentInteraction.Target;
     }
 
     public Interaction(IInteraction relatedInteraction, IEnumerable<IDevice> devices, IParty customer) : this(devices)
@@ -238,7 +241,8 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// Takes a call event: the connection id names the interaction, the event gives its state,
-    /// the other party becomes its target and the attached data is kept. A call the device
+    /// the other party becomes its target, a party added, deleted or changed joins or leaves its parties
+    /// and the attached data is kept. A call the device
     /// observes (a supervisor's monitoring) makes its owner the supervisor, in the event's MonitorMode,
     /// beside the monitored DN (its other party) and the call's other party (its third party).
     /// </summary>
@@ -264,10 +268,15 @@ namespace Torravan.Enterprise.Interaction
         if (IsDone()) EndDate = DateTime.Now;
       }
       var other = msg.Contains("OtherDN") ? msg["OtherDN"] as string : null;
-      if (other != null && Target == null)
+      var third = msg.Contains("ThirdPartyDN") ? msg["ThirdPartyDN"] as string : null;
+      // The call's parties as the switch tells them: one deleted (ThirdPartyDN) leaves, one changed (ThirdPartyDN) gives its place to OtherDN, one added (OtherDN) joins.
+      if (third != null && (msg.Name == "EventPartyDeleted" || msg.Name == "EventPartyChanged"))
+        lock (parties) parties.RemoveAll(p => !p.IsOwner && p.Name == third);
+      if (other != null && (Target == null || msg.Name == "EventPartyAdded" || msg.Name == "EventPartyChanged") && Parties.All(p => p.Name != other))
       {
-        Target = new Party(other, null, PartyInfoType.Unknown, false, null, false, false, null, null, null);
-        AddParty(Target);
+        var party = new Party(other, null, PartyInfoType.Unknown, false, null, false, false, null, null, null);
+        Target = Target ?? party;
+        AddParty(party);
       }
       var extensions = msg.Contains("Extensions") ? msg["Extensions"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
       Visibility mode;
@@ -276,7 +285,6 @@ namespace Torravan.Enterprise.Interaction
         ((Party)Owner).PartyType = PartyInfoType.Supervisor;
         ((Party)Owner).Role = new SupervisorRole(mode);
         // The monitored call's other party (ThirdPartyDN): the desktop counts three parties while the monitored leg lasts.
-        var third = msg.Contains("ThirdPartyDN") ? msg["ThirdPartyDN"] as string : null;
         if (third != null && Parties.All(p => p.Name != third)) AddParty(new Party(third, null, PartyInfoType.Unknown, false, null, false, false, null, null, null));
       }
       if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
