@@ -31,12 +31,12 @@ namespace ServerStandIn
     /// as a routing strategy routes it): dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
     /// delete from a conference, and the call's user data;
-    /// a number no client holds answers at once (the far end). A user event goes to the clients
+    /// a number no client holds answers at once (the far end), and an IM session (chat media) is established at once. A user event goes to the clients
     /// registered on the DN it names, or on a call to its other parties. A supervisor's DN monitors a DN's next
     /// call (or all its calls) in the mode its request names: once a call is established on the monitored DN
     /// the supervisor's DN joins it as its observer (ringing, then established, as its phone answers a
     /// monitoring call at once), the call's parties see it added, and it leaves with the monitored DN (scope
-    /// agent) or with the call's end (scope call); a monitoring of one call ends with it. Every event on the requester's DN carries its reference.
+    /// agent) or with the call's end (scope call); a monitoring of one call ends with it, and joins at once the call its DN is on. Every event on the requester's DN carries its reference.
     /// </summary>
     sealed class VoiceStandIn : StandIn
     {
@@ -64,6 +64,8 @@ namespace ServerStandIn
             public Dictionary<string, Monitor> Observers = new Dictionary<string, Monitor>();
             /// <summary>The DNs a single-step transfer or conference brought in, ringing: their answer is told to them alone.</summary>
             public HashSet<string> Joining = new HashSet<string>();
+            /// <summary>Whether the call was established (a monitoring of one call joins it in progress).</summary>
+            public bool Established;
         }
 
         /// <summary>A supervisor's DN monitoring a DN: the request's type (one call or all), mode and scope.</summary>
@@ -300,7 +302,7 @@ namespace ServerStandIn
             if (request.Id == RequestDistributeUserEvent.MessageId)
                 return UserEvent((RequestDistributeUserEvent)request, to);
             if (request.Id == RequestMonitorNextCall.MessageId || request.Id == RequestCancelMonitoring.MessageId)
-                return Monitoring(request, dn);
+                return Monitoring(request, dn, to);
             if (call == null)
                 // A call this server does not hold (released already): ended for the requester alone.
                 return request.Id == RequestReleaseCall.MessageId ? Event(request, EventReleased.Create())
@@ -389,6 +391,10 @@ namespace ServerStandIn
                 to(dn, () => Party(EventEstablished.Create(), call, dn));
                 Observe(call, to);
             }
+            // An IM session (chat media) is established at once for both, as a SIP server in auto-established mode does: nobody answers it.
+            if (held && call.Media == MediaType.MediaChat)
+                foreach (string party in call.Parties)
+                    to(party, () => Party(EventEstablished.Create(), call, party));
         }
 
         /// <summary>
@@ -409,7 +415,7 @@ namespace ServerStandIn
         /// A monitoring asked by the requester's DN (the supervisor) of the DN the request names (OtherDN), in the
         /// request's type, mode and scope (its extensions MonitorMode and MonitorScope); or its cancel.
         /// </summary>
-        private IMessage Monitoring(IMessage request, string dn)
+        private IMessage Monitoring(IMessage request, string dn, Action<string, Func<IMessage>> to)
         {
             string target = request["OtherDN"] as string;
             Monitor monitor;
@@ -430,6 +436,10 @@ namespace ServerStandIn
             IMessage reply = Event(request, EventMonitoringNextCall.Create());
             reply["MonitorNextCallType"] = monitors[target].Type;
             reply["Extensions"] = new KeyValueCollection(extensions);
+            // A monitoring of one call of a DN already on a call joins that call in progress.
+            Call current = monitors[target].Type == MonitorNextCallType.OneCall ? active.Values.FirstOrDefault(c => c.Established && c.Parties.Contains(target)) : null;
+            if (current != null)
+                Observe(current, to);
             return reply;
         }
 
@@ -439,6 +449,7 @@ namespace ServerStandIn
         /// </summary>
         private void Observe(Call call, Action<string, Func<IMessage>> to)
         {
+            call.Established = true;
             foreach (string target in call.Parties.ToList())
             {
                 Monitor m;
