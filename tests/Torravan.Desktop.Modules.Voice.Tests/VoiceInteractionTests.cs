@@ -242,7 +242,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       {
         var id = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2006);
         // The switch's events on the agent's DN: a call rung in and established, the recorder added to it by the
-        // agent's single-step conference (Record), then deleted (Stop).
+        // agent's single-step conference (Record), then deleted (Stop); and so again.
         var established = Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
         var added = Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyAdded.Create();
         added["OtherDN"] = "gcti::record";
@@ -254,7 +254,7 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Func<string[], bool> parties = names => System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(id.ToString()) != null
           && manager.GetInteractionByEntrepriseId(id.ToString()).EntrepriseInteractionCurrent.Parties.Select(p => p.Name).SequenceEqual(names), MiddleLayer.Timeout);
         middle.Server.Send(Ringing(0x2006, "1005"));
-        foreach (var e in new Torravan.Platform.Commons.Protocols.IMessage[] { established, added, deleted })
+        foreach (var e in new Torravan.Platform.Commons.Protocols.IMessage[] { established, added, deleted, added, deleted })
         {
           e["ConnID"] = id;
           e["ThisDN"] = "1001";
