@@ -290,23 +290,7 @@ namespace Torravan.Enterprise.Services
         {
             if (channel == null) throw new ArgumentNullException("channel");
             AddChannel(channel);
-            IEnvelope<IRequest> answer = null;
-            var answered = new System.Threading.ManualResetEvent(false);
-            Action<IEnvelope<IRequest>> handler = e =>
-            {
-                if (e.Header.CurrentContext != null && e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
-            };
-            var subscription = ((IBrokerSubscriber<IEnvelope<IRequest>>)channel).EventSubscription;
-            subscription.Register(handler);
-            try
-            {
-                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName));
-                answered.WaitOne(60000);
-            }
-            finally
-            {
-                subscription.Unregister(handler);
-            }
+            var answer = Protocols.ProtocolRequest.Ask(channel, request, 60000, null, FQName, ServiceName);
             if (answer == null) return null;
             var msg = answer.Header.CurrentContext.msg;
             var failed = msg.Name == "EventError";

@@ -127,10 +127,16 @@ namespace Torravan.Enterprise.Services.Tests
 
             var workbins = provider.Resolve<IWorkbinService>("workbinService");
             var content = workbins.GetWorkbinContent(own, place, workbins.CreateWorkbin(place, WorkbinType.Agent, "Drafts", "agent1", ""), null, null, 3000);
+            // The open media service's requests too: a new e-mail, then its case data saved.
+            var openMedia = provider.Resolve<IOpenMediaService>("openmediaService");
+            var made = openMedia.MakeInteraction(own, place, null, "email", MediaDirectionType.Out, "OutboundNew", null, "outbound", null, null, null, null, 3000, null);
+            var saved = openMedia.SetAttachedData(made.Body, "Subject", "Offer", 3000);
             returned.Set();
             own.Close();
             Assert.NotNull(content);
             Assert.Equal("itx-wb", content.Body.Interactions["itx-wb"].Id);
+            Assert.Equal("itx-new", made.Body.Id);
+            Assert.Equal(0, saved.Header.State);
         }
 
         [Fact]

@@ -27,18 +27,12 @@ namespace Torravan.Enterprise.Services
         {
             if (channel == null) throw new ArgumentNullException("channel");
             Publishing(channel);
-            var sent = new Request(request, channel.Endpoint, null, sourceName, correlatorData);
-            channel.Protocol.ReferenceBuilder.UpdateReference(request, channel.Protocol.ReferenceBuilder.CreateReference());
-            ((RequestManager)channel.Requests).Add(sent);
-            var answer = channel.Protocol.Request(request, TimeSpan.FromMilliseconds(timeout));
-            return answer == null ? null : new Envelope<IRequest>(sent,
-                new Header(new PayLoadContext(answer, request, ContextStateType.Unknown, ReasonTypes.Unknown), channel.Name, channel.FQName, correlatorData));
+            return Torravan.Enterprise.Protocols.ProtocolRequest.Ask(channel, request, timeout, correlatorData, null, sourceName);
         }
 
-        /// <summary>The channel publishes the messages of its multimedia servers as request envelopes, the answers its protocol hands to a waiting request too.</summary>
+        /// <summary>The channel publishes the messages of its multimedia servers as request envelopes.</summary>
         private static void Publishing(IClientChannel channel)
         {
-            ((ClientChannel)channel.Protocol).CopyResponse = true;
             if (!channel.Strategy.Any(s => s is OpenMediaProtocolEventStrategy)) channel.Strategy.Add(new OpenMediaProtocolEventStrategy("InteractionServer"));
             if (!channel.Strategy.Any(s => s is ChannelMultimediaServiceRequestStrategy)) channel.Strategy.Add(new ChannelMultimediaServiceRequestStrategy("SendOpenMediaRequests"));
             if (!channel.Strategy.Any(s => s is WebMediaProtocolEventStrategy)) channel.Strategy.Add(new WebMediaProtocolEventStrategy("ChatServer"));

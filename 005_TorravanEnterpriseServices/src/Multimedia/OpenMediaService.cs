@@ -109,7 +109,7 @@ namespace Torravan.Enterprise.Services
             {
                 var pending = m_pending.FindIndex(p => ReferenceEquals(p.Key, context.RawRequest));
                 answers = pending >= 0;
-                if (answers) requested = m_pending[pending].Value;
+                if (answers) { requested = m_pending[pending].Value; m_pending.RemoveAt(pending); }
             }
             if (interaction == null) interaction = requested;
             var state = ContextStateType.Updated;
@@ -185,30 +185,25 @@ namespace Torravan.Enterprise.Services
 
         /// <summary>
         /// Sends the request on the channel and waits, up to the timeout in milliseconds (-1: no
-        /// limit), for the server's answer, published as the interaction's envelope; null when
-        /// none came.
+        /// limit), for the server's answer, as the interaction's envelope; null when none came. The
+        /// answer is published as the interaction's envelope too, in the channel's order.
         /// </summary>
         public IEnvelope<IOpenMediaInteraction> Ask(IClientChannel channel, IOpenMediaInteraction interaction, IMessage request, int timeout, string correlatorData)
         {
             if (channel == null) throw new InvalidOperationException("Interaction " + (interaction != null ? interaction.Id : null) + " has no channel");
-            IEnvelope<IOpenMediaInteraction> answer = null;
-            var answered = new ManualResetEvent(false);
-            Action<IEnvelope<IOpenMediaInteraction>> handler = e =>
-            {
-                if (e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
-            };
+            IEnvelope<IRequest> answer = null;
             lock (m_pending) m_pending.Add(new KeyValuePair<IMessage, IOpenMediaInteraction>(request, interaction));
-            EventSubscription.Register(handler);
             try
             {
-                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName, correlatorData));
-                answered.WaitOne(timeout);
-                return answer;
+                answer = Torravan.Enterprise.Protocols.ProtocolRequest.Ask(channel, request, timeout, correlatorData, FQName, ServiceName);
+                // The answer gives the interaction its state at once (the channel hands it on again, in order).
+                if (answer != null && interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
+                return MultimediaRequest.Envelope(interaction, answer, ServiceName);
             }
             finally
             {
-                EventSubscription.Unregister(handler);
-                lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
+                // An answer leaves the list when the channel hands it on (Handle).
+                if (answer == null) lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
             }
         }
 

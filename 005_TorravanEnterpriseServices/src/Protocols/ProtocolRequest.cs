@@ -92,6 +92,23 @@ namespace Torravan.Enterprise.Protocols
         }
 
         /// <summary>
+        /// Sends the request on the channel and waits, up to the timeout in milliseconds (-1: no
+        /// limit), for the server's answer; null when none came. The protocol hands the answer over
+        /// on the thread that reads it, not behind the channel's handlers (one may be waiting for
+        /// the asking thread, or be it), and then to them, in order, as the request's answer.
+        /// </summary>
+        internal static Model.Envelope.IEnvelope<Model.ComponentModel.IRequest> Ask(IClientChannel channel, IMessage request, int timeout, string correlatorData, string sourceUid, string sourceName)
+        {
+            ((ClientChannel)channel.Protocol).CopyResponse = true;
+            var sent = new Request(request, channel.Endpoint, sourceUid, sourceName, correlatorData);
+            channel.Protocol.ReferenceBuilder.UpdateReference(request, channel.Protocol.ReferenceBuilder.CreateReference());
+            ((RequestManager)channel.Requests).Add(sent);
+            var answer = channel.Protocol.Request(request, TimeSpan.FromMilliseconds(timeout));
+            return answer == null ? null : new Core.Envelope.Envelope<Model.ComponentModel.IRequest>(sent, new Core.Envelope.Header(
+                new PayLoadContext(answer, request, Model.Interaction.ContextStateType.Unknown, Model.Interaction.ReasonTypes.Unknown), channel.Name, channel.FQName, correlatorData));
+        }
+
+        /// <summary>
         /// The number of the telephony device the request is for: the device given, the owner's
         /// device of the interaction given, or the agent's first telephony device (a virtual
         /// device's member DN).
