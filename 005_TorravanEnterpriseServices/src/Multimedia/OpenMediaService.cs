@@ -109,7 +109,7 @@ namespace Torravan.Enterprise.Services
             {
                 var pending = m_pending.FindIndex(p => ReferenceEquals(p.Key, context.RawRequest));
                 answers = pending >= 0;
-                if (answers) { requested = m_pending[pending].Value; m_pending.RemoveAt(pending); }
+                if (answers) requested = m_pending[pending].Value;
             }
             if (interaction == null) interaction = requested;
             var state = ContextStateType.Updated;
@@ -132,6 +132,7 @@ namespace Torravan.Enterprise.Services
                     }
                     Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, made, new Header(new PayLoadContext(msg, context.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, obj.Header.CorrelatorData)));
                 }
+                lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, context.RawRequest));
                 return;
             }
             // An invite makes the interaction.
@@ -143,7 +144,12 @@ namespace Torravan.Enterprise.Services
                 state = ContextStateType.Created;
             }
             if (interaction == null && !answers) return;
-            if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
+            // Once the interaction took an answer here, its request's Ask no longer gives it.
+            lock (m_pending)
+            {
+                if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
+                if (answers) m_pending.RemoveAll(p => ReferenceEquals(p.Key, context.RawRequest));
+            }
             var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, state == ContextStateType.Created ? ReasonTypes.Created : ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
             // The server's error code and text tell the callers why.
             if (msg.Name == "EventError")
@@ -196,13 +202,14 @@ namespace Torravan.Enterprise.Services
             try
             {
                 answer = Torravan.Enterprise.Protocols.ProtocolRequest.Ask(channel, request, timeout, correlatorData, FQName, ServiceName);
-                // The answer gives the interaction its state at once (the channel hands it on again, in order).
-                if (answer != null && interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
+                // The interaction takes the answer at once, unless the channel handed it on already (it hands it on in order).
+                lock (m_pending)
+                    if (answer != null && interaction != null && m_pending.Any(p => ReferenceEquals(p.Key, request))) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
                 return MultimediaRequest.Envelope(interaction, answer, ServiceName);
             }
             finally
             {
-                // An answer leaves the list when the channel hands it on (Handle).
+                // An answer leaves the list when the channel hands it on.
                 if (answer == null) lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
             }
         }
