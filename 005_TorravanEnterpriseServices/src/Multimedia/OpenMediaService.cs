@@ -132,6 +132,7 @@ namespace Torravan.Enterprise.Services
                     }
                     Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, made, new Header(new PayLoadContext(msg, context.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, obj.Header.CorrelatorData)));
                 }
+                lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, context.RawRequest));
                 return;
             }
             // An invite makes the interaction.
@@ -143,7 +144,12 @@ namespace Torravan.Enterprise.Services
                 state = ContextStateType.Created;
             }
             if (interaction == null && !answers) return;
-            if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
+            // Once the interaction took an answer here, its request's Ask no longer gives it.
+            lock (m_pending)
+            {
+                if (interaction != null) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(obj);
+                if (answers) m_pending.RemoveAll(p => ReferenceEquals(p.Key, context.RawRequest));
+            }
             var header = new Header(new PayLoadContext(msg, context.RawRequest, msg.Name == "EventError" ? ContextStateType.Failed : state, state == ContextStateType.Created ? ReasonTypes.Created : ReasonTypes.None), ServiceName, FQName, obj.Header.CorrelatorData);
             // The server's error code and text tell the callers why.
             if (msg.Name == "EventError")
@@ -185,30 +191,26 @@ namespace Torravan.Enterprise.Services
 
         /// <summary>
         /// Sends the request on the channel and waits, up to the timeout in milliseconds (-1: no
-        /// limit), for the server's answer, published as the interaction's envelope; null when
-        /// none came.
+        /// limit), for the server's answer, as the interaction's envelope; null when none came. The
+        /// answer is published as the interaction's envelope too, in the channel's order.
         /// </summary>
         public IEnvelope<IOpenMediaInteraction> Ask(IClientChannel channel, IOpenMediaInteraction interaction, IMessage request, int timeout, string correlatorData)
         {
             if (channel == null) throw new InvalidOperationException("Interaction " + (interaction != null ? interaction.Id : null) + " has no channel");
-            IEnvelope<IOpenMediaInteraction> answer = null;
-            var answered = new ManualResetEvent(false);
-            Action<IEnvelope<IOpenMediaInteraction>> handler = e =>
-            {
-                if (e.Header.CurrentContext.RawRequest == request) { answer = e; answered.Set(); }
-            };
+            IEnvelope<IRequest> answer = null;
             lock (m_pending) m_pending.Add(new KeyValuePair<IMessage, IOpenMediaInteraction>(request, interaction));
-            EventSubscription.Register(handler);
             try
             {
-                channel.Send(new Request(request, channel.Endpoint, FQName, ServiceName, correlatorData));
-                answered.WaitOne(timeout);
-                return answer;
+                answer = Torravan.Enterprise.Protocols.ProtocolRequest.Ask(channel, request, timeout, correlatorData, FQName, ServiceName);
+                // The interaction takes the answer at once, unless the channel handed it on already (it hands it on in order).
+                lock (m_pending)
+                    if (answer != null && interaction != null && m_pending.Any(p => ReferenceEquals(p.Key, request))) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
+                return MultimediaRequest.Envelope(interaction, answer, ServiceName);
             }
             finally
             {
-                EventSubscription.Unregister(handler);
-                lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
+                // An answer leaves the list when the channel hands it on.
+                if (answer == null) lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, request));
             }
         }
 
