@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using IMessage = Torravan.Platform.Commons.Protocols.IMessage;
 using System.Runtime.Remoting.Proxies;
@@ -595,7 +596,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void CustomerChatMessageReachesTheChatInteraction()
+    public void JoinedChatIsLiveUntilTheAgentEndsItAndTakesEachMessageOnceInTheViewsVisibility()
     {
       ChatInteractionSetUp();
       using (var server = new ChatServerStandIn())
@@ -604,24 +605,43 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         var chats = middle.Provider.Resolve<IChatService>("chatService");
         var received = new BlockingCollection<IEnvelope<IInteraction>>();
         chats.RegisterEvents(channel, received.Add);
-        var join = System.Threading.Tasks.Task.Run(() => chats.Join("itx-chat-in", channel, Torravan.Enterprise.Model.ComponentModel.Visibility.All, "", "", 10000));
-        server.Answer(SessionAlive());
-        Assert.True(join.Wait(10000));
-        IEnvelope<IInteraction> joined;
-        while (received.TryTake(out joined)) { }
-
         // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
         var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
         chat.MediaType = "chat";
-        chat.EntrepriseInteractionCurrent = join.Result.Body;
         chat.ChatChannel = channel;
+        // What the interaction manager does with each envelope of the chat channel.
+        Action next = () =>
+        {
+          IEnvelope<IInteraction> e;
+          Assert.True(received.TryTake(out e, 10000));
+          chat.EntrepriseInteractionCurrent = e.Body;
+          chat.Update(e);
+        };
+        var join = System.Threading.Tasks.Task.Run(() => chats.Join("itx-chat-in", channel, Torravan.Enterprise.Model.ComponentModel.Visibility.All, "", "", 10000));
+        server.Answer(SessionAlive());
+        Assert.True(join.Wait(10000));
+        next();
+        // Joined, the chat is live: its view is made (no longer pending) and it cannot be marked done yet.
+        Assert.Equal(InteractionStateType.Held, chat.State);
+        Assert.False(chat.IsPending);
+        Assert.False(chat.IsItPossibleToMarkDone);
+
         server.Transcript("itx-chat-in", "u-customer", "Where is my parcel?");
-        IEnvelope<IInteraction> said;
-        Assert.True(received.TryTake(out said, 10000));
-        chat.Update(said);
-        var message = Assert.IsAssignableFrom<Torravan.Enterprise.Model.Chat.IChatMessage>(Assert.Single(Assert.Single(chat.ChatEvents)));
-        Assert.Equal("Where is my parcel?", message.MessageText);
-        Assert.Equal("u-customer", message.UserId);
+        next();
+        server.Transcript("itx-chat-in", "u-customer", "It was due Monday.");
+        next();
+        // Each batch holds the events new to it; the customer's messages are in the visibility the agent's view shows.
+        Assert.Equal(new[] { "Where is my parcel?", "It was due Monday." }, chat.ChatEvents.Select(b => Assert.IsAssignableFrom<Torravan.Enterprise.Model.Chat.IChatMessage>(Assert.Single(b)).MessageText));
+        Assert.Equal(Torravan.Enterprise.Model.ComponentModel.Visibility.Int, chat.ChatEvents[0].Single().Visibility);
+
+        // The agent ends the chat (the step of ChatModule's "InteractionChatDisconnectChat" chain): it stays held, now to be marked done.
+        var end = System.Threading.Tasks.Task.Run(() => Run("Model.Interactions.Chat.InteractionChatDisconnectCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+        server.Answer(SessionAlive());
+        Assert.True(end.Wait(10000));
+        next();
+        Assert.Equal(InteractionStateType.Held, chat.State);
+        Assert.True(chat.IsItPossibleToMarkDone);
+        Assert.Equal(2, chat.ChatEvents.Count);
       }
     }
 

@@ -15,7 +15,8 @@ namespace Torravan.Enterprise.Services
         {
             EventId = eventId;
             UserId = userId;
-            Visibility = visibility == BasicChat.Visibility.Int ? Visibility.Int : visibility == BasicChat.Visibility.Vip ? Visibility.Vip : Visibility.All;
+            // The desktop reads All as the agents' own (the chat server's Int) and keeps the conversation (the server's All) as Int.
+            Visibility = visibility == BasicChat.Visibility.Int ? Visibility.All : visibility == BasicChat.Visibility.Vip ? Visibility.Vip : Visibility.Int;
             TimeShift = timeShift;
         }
 

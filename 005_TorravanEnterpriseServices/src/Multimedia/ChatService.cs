@@ -24,8 +24,8 @@ namespace Torravan.Enterprise.Services
 {
     /// <summary>
     /// The chat sessions of the agent on chat server channels: a join makes (or takes, from the
-    /// open media service) the session's chat interaction; the session's transcripts the server
-    /// sends are added to it.
+    /// open media service) the session's chat interaction; each session information the server
+    /// sends gives it the transcript's new events.
     /// </summary>
     public class ChatService : CustomSubscriber<IEnvelope<IChatInteraction>>, IChatService
     {
@@ -80,12 +80,15 @@ namespace Torravan.Enterprise.Services
             session.SessionAlive = info.SessionStatus == SessionStatus.Alive;
             DateTime start;
             if (session.SessionStartDate == default(DateTime) && DateTime.TryParse(transcript.StartAt, out start)) session.SessionStartDate = start;
+            // The events new to this session information: each envelope hands on its own.
+            var events = new Torravan.Enterprise.Commons.SafeICollection<IChatEvent>();
             if (transcript.ChatEventList != null)
                 foreach (var entry in transcript.ChatEventList)
                 {
                     var chatEvent = ChatEvent.Of(entry);
-                    if (chatEvent != null && !session.Transcript.Any(e => e.EventId == chatEvent.EventId)) session.Transcript.Add(chatEvent);
+                    if (chatEvent != null) events.Add(chatEvent);
                 }
+            session.Transcript = events;
             return session;
         }
 
@@ -155,8 +158,8 @@ namespace Torravan.Enterprise.Services
             Listen(channel);
             var answer = MultimediaRequest.Ask(channel, request, timeout, correlatorData, kSource);
             var info = answer != null ? answer.Header.CurrentContext.msg as EventSessionInfo : null;
-            if (info != null) Take(info);
             if (answer != null) session.Handle(answer);
+            if (info != null) Take(info);
             var envelope = MultimediaRequest.Envelope<IChatInteraction>(session, answer, kSource);
             if (envelope != null) Publish<IEnvelope<IChatInteraction>>(envelope);
             return envelope;

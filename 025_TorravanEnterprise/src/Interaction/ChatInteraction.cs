@@ -25,18 +25,21 @@ namespace Torravan.Enterprise.Interaction
     public override bool IsOnline { get { return SessionAlive || base.IsOnline; } }
     public bool IsConnected { get { return IsOnline && UserId != null; } }
     public DateTime SessionStartDate { get; set; }
-    public ICollection<IChatEvent> Transcript { get; } = new SafeICollection<IChatEvent>();
+    /// <summary>The transcript's events new to the last event (the chat service gives each session information's own).</summary>
+    public ICollection<IChatEvent> Transcript { get; set; } = new SafeICollection<IChatEvent>();
 
     /// <summary>
-    /// Takes an event; the chat server's answer to the agent's release of its own party leaves the
-    /// interaction held by the agent (until it is marked done).
+    /// Takes an event; the chat server's answer to the agent's join leaves the interaction held by
+    /// the agent (while it chats, and after it leaves until it is marked done); an event brings no
+    /// transcript events but those the chat service takes from it after.
     /// </summary>
     public override void Handle(IEnvelope<IRequest> obj)
     {
       base.Handle(obj);
       var context = obj != null && obj.Header != null ? obj.Header.CurrentContext : null;
+      Transcript = new SafeICollection<IChatEvent>();
       if (context != null && context.msg != null && context.msg.Name == "EventSessionInfo" && context.RawRequest != null
-          && context.RawRequest.Name == "RequestReleaseParty" && UserId != null && UserId.Equals(context.RawRequest["UserId"])) State = InteractionStateType.Held;
+          && context.RawRequest.Name == "RequestJoin") State = InteractionStateType.Held;
     }
   }
 }
