@@ -213,12 +213,7 @@ namespace Torravan.Desktop.Modules.Callback.Tests
     public void ACallMadeForAWebCallbackIsLinkedToItByItsFirstEvent()
     {
       // The core's interaction manager and what it files interactions in, as the core module registers them.
-      Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
-      Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
-      Fixtures.Register<ICase>(container, "Model.Interactions.Case");
-      Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
-      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCase>(container, "DisplayFormat.FormattedCase");
-      Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedBundle>(container, "DisplayFormat.FormattedBundle");
+      Fixtures.RegisterInteractionManager(container);
       // The callback module's service.
       Fixtures.RegisterAsModule<IIWCallbackService>(container, "Torravan.Desktop.Modules.Callback.CallbackModule, Torravan.Desktop.Modules.Callback");
       container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object>()));

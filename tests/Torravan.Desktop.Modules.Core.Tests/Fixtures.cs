@@ -118,6 +118,17 @@ namespace Torravan.Desktop.Modules.Core.Tests
             throw new InvalidOperationException(module + " does not register " + typeof(T));
         }
 
+        /// <summary>The core's interaction manager and what it files interactions in (cases, bundles and their formats), as the core module registers them.</summary>
+        public static void RegisterInteractionManager(IUnityContainer container)
+        {
+            Register<Model.Interactions.IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
+            Register<Model.Interactions.IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
+            Register<Model.Interactions.ICase>(container, "Model.Interactions.Case");
+            Register<Model.Interactions.IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
+            Register<DisplayFormat.IFormattedCase>(container, "DisplayFormat.FormattedCase");
+            Register<DisplayFormat.IFormattedBundle>(container, "DisplayFormat.FormattedBundle");
+        }
+
         /// <summary>Maps an interface to one of the core's internal classes, as the core module does.</summary>
         public static void Register<T>(IUnityContainer container, string coreClass, bool single = false)
         {

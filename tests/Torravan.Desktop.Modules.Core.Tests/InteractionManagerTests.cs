@@ -14,12 +14,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
         public void ANewCasesMainInteractionMakesItsDispositionCodeAsTheMainOneOfItsMainBundle()
         {
             var container = Fixtures.CreateContainer(new Dictionary<string, object>());
-            Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
-            Fixtures.Register<IIdTranslator>(container, "Model.Interactions.IdTranslator", true);
-            Fixtures.Register<ICase>(container, "Model.Interactions.Case");
-            Fixtures.Register<IInteractionsBundle>(container, "Model.Interactions.InteractionsBundle");
-            Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedCase>(container, "DisplayFormat.FormattedCase");
-            Fixtures.Register<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedBundle>(container, "DisplayFormat.FormattedBundle");
+            Fixtures.RegisterInteractionManager(container);
             var manager = container.Resolve<IInteractionManager>();
             var interaction = new Mock<IInteraction> { DefaultValue = DefaultValue.Mock };
             interaction.SetupAllProperties();
