@@ -9,6 +9,7 @@ using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Core.Utils.Context;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Envelope;
+using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Enterprise.Services;
 using Torravan.Platform.Commons.Logging;
@@ -143,6 +144,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         public void CloseInteraction(string interactionId)
         {
+            if (OnUIThread(() => CloseInteraction(interactionId)))
+                return;
             IInteraction interaction = GetInteractionById(interactionId);
             if (interaction == null)
                 return;
@@ -174,6 +177,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
         public void CloseCase(string caseId)
         {
+            if (OnUIThread(() => CloseCase(caseId)))
+                return;
             ICase theCase = GetCaseById(caseId);
             if (theCase == null)
                 return;
@@ -253,6 +258,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             bool created = false;
             if (interaction == null)
             {
+                // One the desktop no longer holds (closed before its last events came) is not made again by them.
+                if (envelope.Body.State == InteractionStateType.Release || (envelope.Header != null && envelope.Header.CurrentContext != null
+                    && envelope.Header.CurrentContext.ContextState == ContextStateType.ToClose))
+                    return;
                 foreach (IInteractionManagerInteractionExtension extension in container.ResolveAll<IInteractionManagerInteractionExtension>())
                 {
                     interaction = extension.CreateInteraction(envelope);
@@ -297,6 +306,9 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// </summary>
         private Action Add(IInteraction interaction, string interactionId)
         {
+            Action raiseCreated = null;
+            if (OnUIThread(() => raiseCreated = Add(interaction, interactionId)))
+                return raiseCreated;
             if (string.IsNullOrEmpty(interaction.InteractionId))
                 interaction.InteractionId = interactionId;
             // The interaction finds its parent (a consultation's held call) as it initializes.
@@ -364,6 +376,18 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         private IEnumerable<IInteractionManagerMediaExtension> MediaExtensions(Agents.IMedia media)
         {
             return container.ResolveAll<IInteractionManagerMediaExtension>().Where(e => e.Type == media.Type);
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread when called on another, as RaiseEvent does: the views bind
+        /// the interactions, bundles and cases it changes, which two threads must not change at once.
+        /// </summary>
+        private bool OnUIThread(Action action)
+        {
+            if (dispatcher == null || dispatcher.CheckAccess())
+                return false;
+            dispatcher.Invoke(DispatcherPriority.Send, action);
+            return true;
         }
 
         /// <summary>On the UI thread, whose views its handlers make (it comes on the protocol's).</summary>
