@@ -68,7 +68,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
                     new Header(new PayLoadContext(null, context, ReasonTypes.ConnectionClear)));
 
             events(call(InteractionStateType.Release, ContextStateType.Updated));
-            events(call(InteractionStateType.Release, ContextStateType.ToClose));
+            events(call(InteractionStateType.Close, ContextStateType.ToClose));
 
             Assert.Empty(manager.Interactions);
             Assert.Empty(manager.Cases);
