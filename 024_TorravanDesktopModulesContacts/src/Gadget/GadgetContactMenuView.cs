@@ -4,6 +4,7 @@ using Torravan.Desktop.Infrastructure.ViewManager;
 using Torravan.Desktop.Modules.Contacts.MainToolbarContainer;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.Gadget;
 using Torravan.Desktop.WPFCommon.Controls;
+using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Contacts.Gadget
 {
@@ -20,6 +21,7 @@ namespace Torravan.Desktop.Modules.Contacts.Gadget
         public GadgetContactMenuView(IGadgetMyWorkspaceWindowController gadgetMyWorkspaceWindowController)
         {
             this.gadgetMyWorkspaceWindowController = gadgetMyWorkspaceWindowController;
+            Header = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture).Translate("Contacts.ContactDirectoryView.HeaderContactDirectory", "Text", "Contact Directory", typeof(string)) as string;
             gadgetMyWorkspaceWindowController.AddView(new ViewActivator() { ViewType = typeof(IMainToolbarContainerView), ActivateView = false }, viewName);
         }
 

@@ -5,6 +5,7 @@ using Microsoft.Practices.Composite.Events;
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Modules.Windows.Event;
 using Torravan.Desktop.WPFCommon.Controls;
+using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer.ContactMenus
 {
@@ -27,6 +28,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer.ContactMenus
         public ContactMenu(IEventAggregator eventAggregator)
         {
             this.eventAggregator = eventAggregator;
+            Header = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture).Translate("Contacts.ContactDirectoryView.HeaderContactDirectory", "Text", "Contact Directory", typeof(string)) as string;
         }
 
         public object Context { get; set; }

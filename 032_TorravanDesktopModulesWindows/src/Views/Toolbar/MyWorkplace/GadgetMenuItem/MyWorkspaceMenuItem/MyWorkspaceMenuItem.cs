@@ -1,5 +1,6 @@
 using Torravan.Desktop.Infrastructure;
 using Torravan.Desktop.Infrastructure.ViewManager;
+using Tomers.WPF.Localization;
 
 namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuItem.MyWorkspaceMenuItem
 {
@@ -14,6 +15,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
         public MyWorkspaceMenuItem(IViewManager viewManager)
         {
             this.viewManager = viewManager;
+            Header = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture).Translate("Windows.MyWorkplaceView.TextBlockMyWorkspace", "Text", "My Workspace", typeof(string)) as string;
             Microsoft.Practices.Composite.Wpf.Regions.RegionManager.SetRegionName(this, "GadgetMyWorkspaceMenuItemsRegion");
         }
 
