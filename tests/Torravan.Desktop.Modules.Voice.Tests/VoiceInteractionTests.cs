@@ -111,13 +111,16 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         var consult = middle.Voice.InitiateTransfer(madeInteraction.EntrepriseInteractionCurrent, "1003", null, null, null, null).Body;
         Assert.Equal(madeInteraction.CaseId, interaction(consult.Id).CaseId);
 
-        // A call rung in with attached data (an integer among it) shows its data, as the case data reads it.
+        // A call rung in from another DN of the switch (internal) with attached data (an integer among it) is typed
+        // internal, as the interaction bar reads it, and shows its data, as the case data reads it.
         var ringing = Ringing(0x2001, "1005");
+        ringing.CallType = Torravan.Platform.Voice.Protocols.TServer.CallType.Internal;
         ringing.UserData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "CustomerName", "Ann Lee" }, { "GSW_CHAIN_ID", 7 } };
         middle.Server.Send(ringing);
         var incoming = interaction(new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2001).ToString());
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
+        Assert.Equal(true, incoming.EntrepriseInteractionCurrent.IdType.Internal);
         Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
         Assert.Equal("EventRinging", incoming.EntrepriseLastInteractionEvent.Name);
         // A call whose data names a held case (as a call made for a preview record names the record's) joins it.

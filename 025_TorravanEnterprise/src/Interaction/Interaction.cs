@@ -253,6 +253,9 @@ namespace Torravan.Enterprise.Interaction
       var msg = obj != null && obj.Header != null && obj.Header.CurrentContext != null ? obj.Header.CurrentContext.msg : null;
       if (msg == null) return;
       var connId = msg.Contains("ConnID") ? msg["ConnID"] : null;
+      // The switch's type of the call in its first event: internal (a consultation too) or with the outside.
+      var callType = msg.Contains("CallType") ? Convert.ToString(msg["CallType"]) : null;
+      if (Id == null && connId != null && callType != null && callType != "Unknown") ((InteractionType)IdType).Internal = callType == "Internal" || callType == "Consult";
       if (Id == null && connId != null) Id = connId.ToString();
       InteractionStateType state;
       if (States.TryGetValue(msg.Name, out state))
