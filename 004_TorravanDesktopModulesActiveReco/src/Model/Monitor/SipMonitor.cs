@@ -119,7 +119,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
                                 break;
                         }
                     }
-                    
+                    UpdateToolTip();
                     break;
 
             }
@@ -286,6 +286,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
             // Set before Load so that Destroy later removes the region views and calls Unload.
             activeView = true;
             this.Model.Load();
+            UpdateToolTip();
         }
 
         private void Interaction_PropertyChanged(object sender, PropertyChangedEventArgs e)
