@@ -68,12 +68,14 @@ namespace Torravan.Desktop.Tests
           + Key + @"\s*,\s*""(?<p>(?!(?:Source|ResourceKey|ImageUrl)"")\w+)""\s*\)(?!\s*\?\?)(?(1)(?=[\s\S]*?(?<!\b(?:var|string)\s+)\b\1\b))"
           + @"(?(2)(?:(?=[\s\S]*?\b\2\s*\()|(?<=(?<!\bstring\s+)\b\2\s*\([\s\S]*)))"
       }.Select(r => new Regex(r)).ToArray();
+      // And the views' texts: {lang:Loc Key=...,Target=...} in their XAML.
+      static readonly Regex Loc = new Regex(@"\{\s*\w+:Loc\s+Key=(?<k>[\w.]+)\s*,\s*Target=(?<p>\w+)\s*\}");
 
       static string[] KeysWithoutValue(string root)
       {
-        return Directory.GetFiles(root, "*.cs", SearchOption.AllDirectories)
-          .Where(f => !f.Contains("/tests/") && !f.Contains("/stubs/")).Select(File.ReadAllText)
-          .SelectMany(text => Reads.SelectMany(r => r.Matches(text).Cast<Match>()))
+        return Directory.GetFiles(root, "*.*", SearchOption.AllDirectories)
+          .Where(f => (f.EndsWith(".cs") || f.EndsWith(".xaml")) && !f.Contains("/tests/") && !f.Contains("/stubs/"))
+          .SelectMany(f => (f.EndsWith(".xaml") ? new[] { Loc } : Reads).SelectMany(r => r.Matches(File.ReadAllText(f)).Cast<Match>()))
           // A target named by a constant is the Text property.
           .Select(m => (m.Groups["c"].Success ? m.Groups["c"].Value + "." : "") + m.Groups["k"].Value + " "
             + (m.Groups["g"].Success ? "String" : m.Groups["p"].Success ? m.Groups["p"].Value : "Text")).Distinct()

@@ -379,7 +379,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         }
 
         /// <summary>
-        /// Runs the action on the UI thread when called on another, as RaiseEvent does: the views bind
+        /// Runs the action on the UI thread when called on another (the events are raised there too): the views bind
         /// the interactions, bundles and cases it changes, which two threads must not change at once.
         /// </summary>
         private bool OnUIThread(Action action)
@@ -393,9 +393,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
         /// <summary>On the UI thread, whose views its handlers make (it comes on the protocol's).</summary>
         private void RaiseEvent<T>(EventHandler<EventArgs<T>> handler, T value)
         {
-            if (dispatcher != null && !dispatcher.CheckAccess())
-                dispatcher.Invoke(DispatcherPriority.Send, new Action(() => RaiseEvent(handler, value)));
-            else if (handler != null)
+            if (!OnUIThread(() => RaiseEvent(handler, value)) && handler != null)
                 handler(this, new EventArgs<T>(value));
         }
     }
