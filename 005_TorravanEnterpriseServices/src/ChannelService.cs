@@ -1258,6 +1258,8 @@ namespace Torravan.Enterprise.Services
                 {
                     if (!m_Channels.ContainsKey(name) && null == GetChannel(name))
                     {
+                        protocol.SetConnectionInvoker(new SingleThreadInvoker());
+                        protocol.Invoker = new SingleThreadInvoker();
                         IClientChannel channel = new Torravan.Enterprise.Core.Channel(name, protocol,
                             Utils.GetSimpleSwitchPolicy(switchModel, m_Log), null);
                         if (channel != null)

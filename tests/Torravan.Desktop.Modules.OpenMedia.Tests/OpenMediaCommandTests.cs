@@ -600,11 +600,26 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     {
       ChatInteractionSetUp();
       using (var server = new ChatServerStandIn())
+      using (var confServer = new ConfigurationServer())
       {
+        confServer.Enumerator(301, "MediaType", "Media type");
+        // The configuration protocol as the desktop's configuration service opens it and the service it reads through.
+        var confProtocol = new Torravan.Platform.Configuration.Protocols.ConfServerProtocol(new Endpoint("127.0.0.1", confServer.Port)) { UserName = "jdoe", UserPassword = "secret" };
+        confProtocol.Open(TimeSpan.FromSeconds(10));
+        var configuration = Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.ConfServiceFactory.CreateConfService(confProtocol);
         var channel = ChatChannel(server);
         var chats = middle.Provider.Resolve<IChatService>("chatService");
         var received = new BlockingCollection<IEnvelope<IInteraction>>();
-        chats.RegisterEvents(channel, received.Add);
+        var reads = new BlockingCollection<string>();
+        // Each event of the chat channel waits for the UI thread (Interaction.OnInteractionEvent), which meanwhile reads
+        // the media's display name from the configuration: the read is answered while the chat's handler waits.
+        chats.RegisterEvents(channel, e =>
+        {
+          var read = System.Threading.Tasks.Task.Run(() => configuration.RetrieveObject<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgEnumerator>(
+            new Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries.CfgEnumeratorQuery { Name = "MediaType" }));
+          reads.Add(read.Wait(10000) ? read.Result.DisplayName : "no answer");
+          received.Add(e);
+        });
         // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
         var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
         chat.MediaType = "chat";
@@ -612,6 +627,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         // What the interaction manager does with each envelope of the chat channel.
         Action next = () =>
         {
+          string read;
+          Assert.True(reads.TryTake(out read, 20000));
+          Assert.Equal("Media type", read);
           IEnvelope<IInteraction> e;
           Assert.True(received.TryTake(out e, 10000));
           chat.EntrepriseInteractionCurrent = e.Body;
@@ -642,6 +660,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
         Assert.Equal(InteractionStateType.Held, chat.State);
         Assert.True(chat.IsItPossibleToMarkDone);
         Assert.Equal(2, chat.ChatEvents.Count);
+        confProtocol.Close();
       }
     }
 
