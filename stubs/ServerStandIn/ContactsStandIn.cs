@@ -4,7 +4,7 @@
 // event, from the contacts (Contacts) and interactions (Interactions) of App.config and the
 // interactions clients insert or update: a contact search evaluates its criteria (Equal, Like,
 // And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern or pattern
-// terms, AND, OR, NOT, groups), a contact's history lists its interactions, an interaction's
+// terms, AND, OR, NOT, groups; its dates given in UTC as the server gives them), a contact's history lists its interactions, an interaction's
 // content (with its attached attributes) is read and updated, the index properties name the attributes it holds,
 // a contact's attributes are read and updated; and the standard responses library (SrlCategories,
 // StandardResponses): its categories, responses, search index ("srl"), the agents' favorites, usage and
@@ -111,7 +111,7 @@ namespace ServerStandIn
                 foreach (var r in found.Take(max))
                 {
                     var fields = new KeyValueCollection { { "Id", r.Key } };
-                    foreach (var pair in r.Value.Where(p => p.Key != "Id")) fields.Add(pair.Key, pair.Value);
+                    foreach (var pair in r.Value.Where(p => p.Key != "Id")) fields.Add(pair.Key, Indexed(pair.Value));
                     documents.Add(new DocumentData { DocumentIndex = documents.Count, Fields = fields });
                 }
                 return new EventSearch { FoundDocuments = found.Length, ReturnedDocuments = max, Documents = documents };
@@ -343,6 +343,15 @@ namespace ServerStandIn
             if (value == null && part == "Contact" && render.Contact != null && render.Contact.Id != null)
                 contacts.TryGetValue(render.Contact.Id, out contact);
             return value ?? (part == "Interaction" && interaction != null ? Get(interaction, name) : part == "Contact" && contact != null ? Get(contact, name) : null) ?? "";
+        }
+
+        /// <summary>A record's value as the server's index gives it: a date (held as yyyy-MM-ddTHH:mm:ss, its fraction and zone
+        /// optional; none: UTC) in UTC as yyyy-MM-dd'T'HH:mm:ss.fff'Z', another value as it is.</summary>
+        private static string Indexed(string value)
+        {
+            DateTime date;
+            return Regex.IsMatch(value, @"^\d{4}-\d{2}-\d{2}T\d{2}:\d{2}:\d{2}") && DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date)
+                ? date.ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'", CultureInfo.InvariantCulture) : value;
         }
 
         private static string Get(Dictionary<string, string> record, string name)

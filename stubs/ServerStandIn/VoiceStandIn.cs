@@ -27,7 +27,7 @@ namespace ServerStandIn
     /// telling the DN's agent status in the event's extensions as a SIP T-Server tells them
     /// (0 logged out, 2 ready, 3 not ready, 4 after call work). An agent logs in on a DN with a login
     /// code of CfgPersons, and goes ready, not ready and out. A call between DNs goes to the clients
-    /// registered on each party's DN (one dialled to a routing point of SwitchDNs goes where its attached data's target is,
+    /// registered on each party's DN (one dialled, single-step transferred or conferenced to a routing point of SwitchDNs goes where its attached data's target is,
     /// as a routing strategy routes it): dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
     /// delete from a conference, and the call's user data;
@@ -275,8 +275,8 @@ namespace ServerStandIn
                     return null;
                 case RequestMakeCall.MessageId:
                     string other = (string)request["OtherDN"], dialled = other;
-                    if (SwitchDNs().Any(d => d[0] == "RoutingPoint" && d[1] == dialled) && (other = Route(request["UserData"] as KeyValueCollection)) == null)
-                        return Error(request, "No target to route the call dialled to routing point " + dialled);
+                    if (Route(request, ref other) is IMessage refused)
+                        return refused;
                     call = new Call { Id = new ConnectionId(Interlocked.Increment(ref calls)).ToString(), Type = SwitchDNs().Any(d => d[1] == other) ? CallType.Internal : CallType.Outbound,
                         Media = (MediaType)Convert.ToInt32(request["Extensions"] is KeyValueCollection x ? x["MediaType"] ?? 0 : 0) };
                     call.Parties.Add(dn);
@@ -416,6 +416,16 @@ namespace ServerStandIn
             return DnOfAgent(Person(id)?[4]);
         }
 
+        /// <summary>A request's call to the number other: one dialled to a routing point goes where Route tells from the request's
+        /// user data (other its DN), and is refused when its target names nobody (the refusal returned).</summary>
+        private static IMessage Route(IMessage request, ref string other)
+        {
+            string dialled = other;
+            if (SwitchDNs().Any(d => d[0] == "RoutingPoint" && d[1] == dialled) && (other = Route(request["UserData"] as KeyValueCollection)) == null)
+                return Error(request, "No target to route the call dialled to routing point " + dialled);
+            return null;
+        }
+
         /// <summary>
         /// A monitoring asked by the requester's DN (the supervisor) of the DN the request names (OtherDN), in the
         /// request's type, mode and scope (its extensions MonitorMode and MonitorScope); or its cancel.
@@ -545,8 +555,8 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// A single-step transfer or conference brings the DN the request names (OtherDN) into the call: it rings on its
-        /// clients (a number no client holds answers at once); in a transfer the requester leaves and the parties staying
+        /// A single-step transfer or conference brings the DN the request names (OtherDN; a routing point's routed as a call
+        /// dialled to it is) into the call: it rings on its clients (a number no client holds answers at once); in a transfer the requester leaves and the parties staying
         /// see theirs changed, in a conference they see it added. A delete from a conference takes the DN out of the call
         /// (it is released) and the parties staying see it deleted.
         /// </summary>
@@ -554,6 +564,8 @@ namespace ServerStandIn
         {
             string other = request["OtherDN"] as string;
             bool delete = request.Id == RequestDeleteFromConference.MessageId, transfer = request.Id == RequestSingleStepTransfer.MessageId;
+            if (!delete && Route(request, ref other) is IMessage refused)
+                return refused;
             if (string.IsNullOrEmpty(other) || c.Parties.Contains(other) != delete || delete && c.Parties.Count < 3)
                 return Error(request, request.Name + " refused: " + other + (delete ? " is not one of three or more parties of call " : " is a party of call ") + c.Id);
             if (delete)
