@@ -265,6 +265,8 @@ namespace Torravan.Desktop.Modules.Voice.Tests
           middle.Server.Send(e);
           // What the voice interaction's update reads for the recording (its gcti::record party).
           Assert.True(parties(e == added ? new[] { "1001", "1005", "gcti::record" } : new[] { "1001", "1005" }));
+          // And the call stays rung in (the interaction bar's type of it).
+          Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, manager.GetInteractionByEntrepriseId(id.ToString()).EntrepriseInteractionCurrent.IdType.Direction);
         }
       }
       finally

@@ -165,10 +165,11 @@ namespace Torravan.Enterprise.Interaction
       ActiveChannel = currentInteraction.ActiveChannel;
       foreach (var c in currentInteraction.Channels) Channels[c.Key] = c.Value;
       State = currentInteraction.State;
-      // The call's other parties and its profile go on in the record spawned from it (an event tells only the party it
-      // adds, deletes or changes; a party added later spawns from the profile).
+      // The call's other parties, its type (taken from its first events) and its profile go on in the record spawned from it
+      // (an event tells only the party it adds, deletes or changes; a party added later spawns from the profile).
       foreach (var p in currentInteraction.Parties.Where(p => !p.IsOwner)) AddParty(p);
       Target = currentInteraction.Target;
+      IdType = currentInteraction.IdType;
       Profile = currentInteraction.Profile;
     }
 
