@@ -20,7 +20,7 @@ namespace ServerStandIn
     /// in its mode, else loaded); a preview record request with the campaign's next record not
     /// handed out (the protocol's error 108 when none is left); a record processed, rejected (back to
     /// the campaign), rescheduled or cancelled with its acknowledgement (with the record's calling list), and a record it didn't
-    /// hand out with the protocol's error; the preview dialing mode and logout with theirs.
+    /// hand out with the protocol's error; the preview dialing mode and logout with theirs (a logout after its logout time).
     /// </summary>
     sealed class OutboundStandIn : StandIn
     {
@@ -106,7 +106,8 @@ namespace ServerStandIn
                 }
                 else if (asked is PreviewDialingModeStart) answers.Add(Acknowledge(asked, new PreviewDialingModeStartAcknowledge()));
                 else if (asked is PreviewDialingModeOver) answers.Add(Acknowledge(asked, new PreviewDialingModeOverAcknowledge()));
-                else if (asked is LogOut) answers.Add(Acknowledge(asked, new LogOutAcknowledge()));
+                // A logout is answered with the time the agent must stay first (none: the stand-in dials no call for the agent), then acknowledged.
+                else if (asked is LogOut) answers.AddRange(new[] { Acknowledge(asked, new LogOutTime { LogoutTime = 0 }), Acknowledge(asked, new LogOutAcknowledge()) });
             }
             return answers.Select(a =>
             {
