@@ -665,6 +665,36 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void JoinedSmsSessionIsLiveSoItsViewIsMade()
+    {
+      ChatInteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
+      using (var server = new ChatServerStandIn())
+      {
+        var channel = ChatChannel(server);
+        var chats = middle.Provider.Resolve<IChatService>("chatService");
+        var received = new BlockingCollection<IEnvelope<IInteraction>>();
+        chats.RegisterEvents(channel, received.Add);
+        // As SmsModule registers it for IInteractionSms, typed by the interaction manager's open media extension.
+        var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
+        sms.MediaType = "smssession";
+        sms.SmsSessionChannel = channel;
+        sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-session", "smssession");
+        // The join of SmsModule's accept; the interaction manager hands the interaction the chat server's answer.
+        var join = System.Threading.Tasks.Task.Run(() => chats.Join("itx-sms-session", channel, Torravan.Enterprise.Model.ComponentModel.Visibility.All, "", "", 10000));
+        server.Answer(SessionAlive());
+        Assert.True(join.Wait(10000));
+        IEnvelope<IInteraction> e;
+        Assert.True(received.TryTake(out e, 10000));
+        sms.EntrepriseInteractionCurrent = e.Body;
+        sms.Update(e);
+        // Joined, the session is live: no longer pending, so its view is made (InteractionSmsControlExtension).
+        Assert.Equal(InteractionStateType.Suspended, sms.State);
+        Assert.False(sms.IsPending);
+      }
+    }
+
+    [Fact]
     public void AcceptedChatJoinsItsSessionOnceTheServerAcknowledgesTheAccept()
     {
       ChatInteractionSetUp();

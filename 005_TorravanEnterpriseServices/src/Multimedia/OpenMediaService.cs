@@ -178,7 +178,7 @@ namespace Torravan.Enterprise.Services
                 switch (mediaType)
                 {
                     case "email": interaction = new EmailInteraction(places); break;
-                    case "chat": interaction = new ChatInteraction(places); break;
+                    case "chat": case "smssession": interaction = new ChatInteraction(places); break;
                     case "sms": interaction = new SmsInteraction(places); break;
                     case "webcallback": interaction = new Torravan.Enterprise.Interaction.CallbackInteraction(places); break;
                     default: interaction = new OpenMediaInteraction(places); break;

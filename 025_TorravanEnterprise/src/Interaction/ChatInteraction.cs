@@ -30,7 +30,8 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// Takes an event; the chat server's answer to the agent's join leaves the interaction held by
-    /// the agent (while it chats, and after it leaves until it is marked done); an event brings no
+    /// the agent (while it chats, and after it leaves until it is marked done), an SMS session
+    /// suspended (the state its desktop reads as live); an event brings no
     /// transcript events but those the chat service takes from it after.
     /// </summary>
     public override void Handle(IEnvelope<IRequest> obj)
@@ -39,7 +40,7 @@ namespace Torravan.Enterprise.Interaction
       var context = obj != null && obj.Header != null ? obj.Header.CurrentContext : null;
       Transcript = new SafeICollection<IChatEvent>();
       if (context != null && context.msg != null && context.msg.Name == "EventSessionInfo" && context.RawRequest != null
-          && context.RawRequest.Name == "RequestJoin") State = InteractionStateType.Held;
+          && context.RawRequest.Name == "RequestJoin") State = MediaType == "smssession" ? InteractionStateType.Suspended : InteractionStateType.Held;
     }
   }
 }
