@@ -1092,6 +1092,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms
 
 			private void UpdateStatusActionJoin()
 			{
+				if (Application.Current != null && Application.Current.Dispatcher != null && !Application.Current.Dispatcher.CheckAccess())
+				{
+					Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, new Action(UpdateStatusActionJoin));
+					return;
+				}
 				if (InteractionSms != null)
 				{
 					try
