@@ -30,7 +30,7 @@ namespace ServerStandIn
     /// registered on each party's DN (one dialled, single-step transferred or conferenced to a routing point of SwitchDNs goes where its attached data's target is,
     /// as a routing strategy routes it): dialling and ringing, answer, hold, retrieve, release,
     /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
-    /// delete from a conference, and the call's user data;
+    /// delete from a conference, and the call's user data (a SIP server's recording control sets its GSIP_RECORD);
     /// a number no client holds answers at once (the far end), and an IM session (chat media) is established at once. A user event goes to the clients
     /// registered on the DN it names, or on a call to its other parties. A supervisor's DN monitors a DN's next
     /// call (or all its calls) in the mode its request names: once a call is established on the monitored DN
@@ -352,20 +352,27 @@ namespace ServerStandIn
                             to(party, () => Party(EventReleased.Create(), c, party, dn));
                     }
                     return null;
+                case RequestPrivateService.MessageId:
                 case RequestAttachUserData.MessageId:
                 case RequestUpdateUserData.MessageId:
                 case RequestDeletePair.MessageId:
                 case RequestDeleteUserData.MessageId:
+                    // A SIP server's recording control (start 3013, pause 3015, resume 3016, stop 3014) sets the call's GSIP_RECORD, acknowledged.
+                    int record = request.Id == RequestPrivateService.MessageId ? Array.IndexOf(new[] { 3013, 3015, 3016, 3014 }, Convert.ToInt32(request["PrivateMsgID"])) : -1;
+                    if (request.Id == RequestPrivateService.MessageId && record < 0)
+                        break;
                     if (request.Id == RequestDeleteUserData.MessageId)
                         c.UserData.Clear();
                     else if (request.Id == RequestDeletePair.MessageId)
                         c.UserData.Remove((string)request["Key"]);
+                    else if (record >= 0)
+                        c.UserData.Set("GSIP_RECORD", new[] { "on", "paused", "resumed", "off" }[record]);
                     else
                         Merge(c, request["UserData"] as KeyValueCollection);
                     to(dn, () => Party(EventAttachedDataChanged.Create(), c, dn));
                     foreach (string party in c.Parties.Where(p => p != dn))
                         to(party, () => Party(EventAttachedDataChanged.Create(), c, party, null, dn));
-                    return null;
+                    return record < 0 ? null : Event(request, EventACK.Create());
                 case RequestSingleStepTransfer.MessageId:
                 case RequestSingleStepConference.MessageId:
                 case RequestDeleteFromConference.MessageId:
