@@ -24,7 +24,8 @@ namespace ServerStandIn
     /// server itself, the business attributes with their values (CfgEnumerators), the agent groups with their managers
     /// (CfgAgentGroups), and the interaction queues and workbins (Queues, Workbins) as scripts, the outbound campaigns with
     /// their calling lists (CallingLists), the calling lists' table accesses, formats and fields (CfgCallingLists, CfgFormats); each read closed by
-    /// EventObjectsSent. It registers the persons of CfgPersons only, each client in a session of its own. It tells its version (CfgServerVersion) in the schema information and (un)registers
+    /// EventObjectsSent. It registers the persons of CfgPersons only, each client in a session of its own, with the password
+    /// each changed to (any before a change), and authenticates and changes a person's password against that one. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
     /// </summary>
@@ -37,6 +38,8 @@ namespace ServerStandIn
         {
             { "ReferenceId", new AttributeInfo(typeof(int), "IATRCFG_REQUESTID", "2") },
             { "UserName", new AttributeInfo(typeof(string), "SATRCFG_USERNAME", "3") },
+            { "UserPassword", new AttributeInfo(typeof(string), "SATRCFG_USERPASS", "4") },
+            { "NewUserPassword", new AttributeInfo(typeof(string), "SATRCFG_NEWPASS", "46") },
             { "ClientName", new AttributeInfo(typeof(string), "SATRCFG_APPNAME", "5") },
             { "ErrorCode", new AttributeInfo(typeof(int), "IATRCFG_ERRORCODE", "0") },
             { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
@@ -60,6 +63,22 @@ namespace ServerStandIn
 
         /// <summary>The person each client registered as.</summary>
         private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
+
+        /// <summary>The password each person changed to, as the client's codec sends it (the same password comes the same).</summary>
+        private readonly Dictionary<string, string> passwords = new Dictionary<string, string>();
+
+        /// <summary>Whether the password is the person's kept one: any before a change.</summary>
+        private bool Matches(IMessage request)
+        {
+            string kept;
+            lock (passwords) return !passwords.TryGetValue((string)request["UserName"] ?? "", out kept) || kept == (string)request["UserPassword"];
+        }
+
+        /// <summary>The refusal of a wrong password: an incorrect login on a CfgPerson, as the login tells an incorrect user by.</summary>
+        private static IMessage WrongPassword()
+        {
+            return Event(2, "ErrorCode", 0x610304, "Description", "Login incorrect: wrong password");
+        }
 
         /// <summary>The last session number given to a registered client.</summary>
         private int sessions;
@@ -353,8 +372,22 @@ namespace ServerStandIn
                         yield return Event(2, "ErrorCode", 0x590304, "Description", "Login incorrect: no person " + user);
                         break;
                     }
+                    if (!Matches(request))
+                    {
+                        yield return WrongPassword();
+                        break;
+                    }
                     lock (users) users[client] = user;
                     yield return Event(19, "SessionId", System.Threading.Interlocked.Increment(ref sessions), "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
+                    break;
+                case 69: // RequestAuthenticate: EventAuthenticated for the person's password
+                    yield return Matches(request) ? Event(70) : WrongPassword();
+                    break;
+                case 81: // RequestChangePassword: the old password the person's, the new one is kept (EventPasswordChanged)
+                    bool changed = Matches(request);
+                    if (changed)
+                        lock (passwords) passwords[(string)request["UserName"]] = (string)request["NewUserPassword"];
+                    yield return changed ? Event(82) : WrongPassword();
                     break;
                 case 43: // RequestReadSchemaInfo
                     yield return Event(44, "SchemaInfo", SchemaInfo());
