@@ -121,6 +121,9 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         Assert.IsAssignableFrom<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(incoming);
         Assert.Equal(Torravan.Enterprise.Model.Protocol.MediaDirectionType.In, incoming.EntrepriseInteractionCurrent.IdType.Direction);
         Assert.Equal(true, incoming.EntrepriseInteractionCurrent.IdType.Internal);
+        // Its customer, as the interaction and the interaction bar read it, is its other party, identified by its number.
+        Assert.Equal("1005", incoming.EntrepriseInteractionCurrent.Customer?.Name);
+        Assert.True(incoming.EntrepriseInteractionCurrent.Customer.IsIdentified);
         Assert.Equal("Ann Lee", incoming.GetAllAttachedData().GetAsString("CustomerName"));
         Assert.Equal("EventRinging", incoming.EntrepriseLastInteractionEvent.Name);
         // A call whose data names a held case (as a call made for a preview record names the record's) joins it.

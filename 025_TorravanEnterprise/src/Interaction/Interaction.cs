@@ -169,6 +169,7 @@ namespace Torravan.Enterprise.Interaction
       // (an event tells only the party it adds, deletes or changes; a party added later spawns from the profile).
       foreach (var p in currentInteraction.Parties.Where(p => !p.IsOwner)) AddParty(p);
       Target = currentInteraction.Target;
+      Customer = currentInteraction.Customer;
       IdType = currentInteraction.IdType;
       Profile = currentInteraction.Profile;
     }
@@ -244,7 +245,7 @@ namespace Torravan.Enterprise.Interaction
 
     /// <summary>
     /// Takes a call event: the connection id names the interaction, the event gives its state,
-    /// the other party becomes its target, a party added, deleted or changed joins or leaves its parties
+    /// the other party (identified by its number, as every party the switch names) becomes its target and customer, a party added, deleted or changed joins or leaves its parties
     /// and the attached data is kept. A call the device
     /// observes (a supervisor's monitoring) makes its owner the supervisor, in the event's MonitorMode,
     /// beside the monitored DN (its other party) and the call's other party (its third party).
@@ -280,8 +281,9 @@ namespace Torravan.Enterprise.Interaction
         lock (parties) parties.RemoveAll(p => !p.IsOwner && p.Name == third);
       if (other != null && (Target == null || msg.Name == "EventPartyAdded" || msg.Name == "EventPartyChanged") && Parties.All(p => p.Name != other))
       {
-        var party = new Party(other, null, PartyInfoType.Unknown, false, null, false, false, null, null, null);
+        var party = new Party(other, null, PartyInfoType.Unknown, true, null, false, false, null, null, null);
         Target = Target ?? party;
+        Customer = Customer ?? party;
         AddParty(party);
       }
       var extensions = msg.Contains("Extensions") ? msg["Extensions"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
@@ -291,7 +293,7 @@ namespace Torravan.Enterprise.Interaction
         ((Party)Owner).PartyType = PartyInfoType.Supervisor;
         ((Party)Owner).Role = new SupervisorRole(mode);
         // The monitored call's other party (ThirdPartyDN): the desktop counts three parties while the monitored leg lasts.
-        if (third != null && Parties.All(p => p.Name != third)) AddParty(new Party(third, null, PartyInfoType.Unknown, false, null, false, false, null, null, null));
+        if (third != null && Parties.All(p => p.Name != third)) AddParty(new Party(third, null, PartyInfoType.Unknown, true, null, false, false, null, null, null));
       }
       if (msg.Contains("ThisQueue") && msg["ThisQueue"] is string) Queue = new[] { (string)msg["ThisQueue"] };
       // The call's attached data, as the case data and the outbound chain read it.
