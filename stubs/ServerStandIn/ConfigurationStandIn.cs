@@ -243,7 +243,7 @@ namespace ServerStandIn
             {
                 case CfgObjectType.CFGPerson:
                     return persons.Select((p, i) => Item(Person(101 + i, p), "dbid", 101 + i, "user_name", p[0], "first_name", p[1], "last_name", p[2],
-                        "employee_id", "E-" + (101 + i), "tenant_dbid", 1, "state", 1));
+                        "employee_id", "E-" + (101 + i), "tenant_dbid", 1, "state", 1, "login_dbid", 701 + i));
                 case CfgObjectType.CFGApplication:
                     return Applications();
                 case CfgObjectType.CFGRole:

@@ -161,8 +161,9 @@ namespace ServerStandIn
                     ?? (media == "email" ? (Get(record, "TypeId") == "Outbound" ? "EmailOut" : "EmailIn") : media == "chat" ? "Chat" : null);
                 if (entity != null)
                 {
-                    content.InteractionAttributes.EntityTypeId = (EntityTypes)Enum.Parse(typeof(EntityTypes), entity);
-                    content.EntityAttributes = Fill((BaseEntityAttributes)ContactServerFactory.Create(entity + "EntityAttributes"), record);
+                    var type = (EntityTypes)Enum.Parse(typeof(EntityTypes), entity);
+                    content.InteractionAttributes.EntityTypeId = type;
+                    content.EntityAttributes = Fill((BaseEntityAttributes)ContactServerFactory.Create(type + "EntityAttributes"), record);
                 }
                 // Its attached attributes: those of the record that none of its attributes, content or entity holds.
                 foreach (var pair in record.Where(p => new object[] { content.InteractionAttributes, content.InteractionContent, content.EntityAttributes }
@@ -488,7 +489,9 @@ namespace ServerStandIn
                     value = value.GetType().GetProperty("Value").GetValue(value);
                 if (value is DateTime)
                     record[property.Name] = ((DateTime)value).ToString("o");
-                else if (value is string || value is Enum || value is int || value is bool)
+                else if (value is Enum) // its code, as the contact server gives it (a status, an entity type)
+                    record[property.Name] = Convert.ToInt32(value).ToString(CultureInfo.InvariantCulture);
+                else if (value is string || value is int || value is bool)
                     record[property.Name] = Convert.ToString(value, CultureInfo.InvariantCulture);
                 else if (value is KeyValueCollection) // the interaction's attached attributes
                     foreach (string key in ((KeyValueCollection)value).AllKeys)
