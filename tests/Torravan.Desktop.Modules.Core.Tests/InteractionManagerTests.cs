@@ -39,7 +39,8 @@ namespace Torravan.Desktop.Modules.Core.Tests
         }
 
         // A call the desktop closed (its web callback's, or one marked done) while its last events were
-        // still on their way: its release and the middle layer's close of it make no new interaction.
+        // still on their way: its release and the middle layer's close of it make no new interaction;
+        // nor do the answer to a work item's move to a workbin and the workbin's notification of it once the desktop closed it.
         // (The desktop's close itself runs only with WPF: its bundle's handler reads the application.)
         [Fact]
         public void AnEnvelopeEndingAnInteractionAlreadyClosedMakesNone()
@@ -69,6 +70,12 @@ namespace Torravan.Desktop.Modules.Core.Tests
 
             events(call(InteractionStateType.Release, ContextStateType.Updated));
             events(call(InteractionStateType.Close, ContextStateType.ToClose));
+            System.Func<Torravan.Platform.Commons.Protocols.IMessage, IEnvelope<EnterpriseInteraction>> moved = (msg) =>
+                new Envelope<EnterpriseInteraction>(Mock.Of<EnterpriseInteraction>(i => i.Id == "1002" && i.State == InteractionStateType.Unknown),
+                    new Header(new PayLoadContext(msg, msg is Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events.EventAck
+                        ? Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.InteractionManagement.RequestPlaceInWorkbin.Create() : null, ContextStateType.Updated, ReasonTypes.None)));
+            events(moved(Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events.EventAck.Create()));
+            events(moved(Torravan.Platform.OpenMedia.Protocols.InteractionServer.Events.EventWorkbinContentChanged.Create()));
 
             Assert.Empty(manager.Interactions);
             Assert.Empty(manager.Cases);

@@ -258,9 +258,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             bool created = false;
             if (interaction == null)
             {
-                // One the desktop no longer holds (closed before its last events came) is not made again by them.
+                // One the desktop no longer holds (closed before its last events came) is not made again by them, nor by
+                // an update of it (a request's answer, a workbin's notification of it placed there): a new one comes Created.
                 if (envelope.Body.State == InteractionStateType.Release || (envelope.Header != null && envelope.Header.CurrentContext != null
-                    && envelope.Header.CurrentContext.ContextState == ContextStateType.ToClose))
+                    && (envelope.Header.CurrentContext.ContextState == ContextStateType.ToClose || envelope.Header.CurrentContext.ContextState == ContextStateType.Updated)))
                     return;
                 foreach (IInteractionManagerInteractionExtension extension in container.ResolveAll<IInteractionManagerInteractionExtension>())
                 {
