@@ -695,6 +695,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void AcceptedInboundSmsIsLiveSoItsViewIsMade()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
+      // As SmsModule registers it for IInteractionSms, typed by the interaction manager's open media extension.
+      var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
+      sms.MediaType = "sms";
+      sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-accept", "sms", null, "Inbound SMS", "Inbound");
+      // SmsModule's "InteractionSmsAccept" chain; the interaction manager hands the interaction the server's answer.
+      sms.Update(Answer("RequestAccept", () => Run("Model.Interactions.Sms.InteractionSmsAcceptCommand", new Dictionary<string, object> { { "CommandParameter", sms } })));
+      // Accepted, the SMS is live: no longer pending, so its view is made (InteractionSmsControlExtension).
+      Assert.False(sms.IsPending);
+    }
+
+    [Fact]
     public void AcceptedChatJoinsItsSessionOnceTheServerAcknowledgesTheAccept()
     {
       ChatInteractionSetUp();

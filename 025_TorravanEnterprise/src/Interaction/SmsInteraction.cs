@@ -13,11 +13,11 @@ namespace Torravan.Enterprise.Interaction
   {
     public SmsInteraction(IEnumerable<IDevice> devices) : base(devices) { }
 
-    /// <summary>A text message leaves the agent (sent, stopped or deleted) as NotReady.</summary>
+    /// <summary>An accepted text message is Suspended (the state its desktop reads as live); it leaves the agent (sent, stopped or deleted) as NotReady.</summary>
     protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
     private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
     {
-      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.NotReady }, { "RequestPlaceInQueue", InteractionStateType.NotReady }
+      { "RequestAccept", InteractionStateType.Suspended }, { "RequestStopProcessing", InteractionStateType.NotReady }, { "RequestPlaceInQueue", InteractionStateType.NotReady }
     };
 
     public string From { get { return AttachedDataInformation["_smsSrcNumber"] as string; } set { AttachedDataInformation["_smsSrcNumber"] = value ?? ""; } }
