@@ -81,6 +81,26 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void AWorkbinsItemTellsTheMediaItsActionsAreAskedFor()
+    {
+      // A workbin's content as the workbins view lists it (WorkbinObject makes an item of each interaction), then asks the
+      // extensions for the actions of the item's media (the interaction server names it "InteractionMediatype").
+      var workbins = middle.Provider.Resolve<IWorkbinService>("workbinService");
+      var content = workbins.GetWorkbinContent(middle.Channel, middle.Place, workbins.CreateWorkbin(middle.Place, WorkbinType.Agent, "Drafts", "agent1", ""), null, null, 10000);
+      var item = (View.WorkbinsView.IItemWorkbins)Activator.CreateInstance(ModuleType("Model.Workbins.WorkbinInteraction"), "itx-wb", content.Body.Interactions["itx-wb"]);
+      Assert.Equal("email", item.MediaType);
+    }
+
+    [Fact]
+    public void AnItemPulledFromAWorkbinIsTheAgentsAsAnAcceptedOneIs()
+    {
+      // The last step of the workbins' "InteractionOpenMediaPullFromWorkbinById" chain (the workbin view's Open).
+      Assert.False(((IElementOfCommand)container.Resolve(ModuleType("Model.Interactions.PullFromWorkbinIdOpenMediaCommand"))).Execute(new Dictionary<string, object> { { "CommandParameter", "itx-pulled" }, { "WorkbinId", "WB_InProgress" } }, null));
+      // The state the inbound e-mail and the work item read as live (their replies, the view's Connected).
+      Assert.Equal(InteractionStateType.Connected, openMedia.GetInteractions("itx-pulled").Single().State);
+    }
+
+    [Fact]
     public void NewSmsReachesTheDesktopWithItsCorrelator()
     {
       OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());

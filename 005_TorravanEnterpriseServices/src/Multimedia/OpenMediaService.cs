@@ -130,6 +130,7 @@ namespace Torravan.Enterprise.Services
                         if (made.Id == null) ((OpenMediaInteraction)made).SetProperties(new System.Collections.Hashtable { { "InteractionId", key } });
                         lock (m_interactions) m_interactions.Add(made);
                     }
+                    ((ISubscribeable<IEnvelope<IRequest>>)made).Handle(obj);
                     Publish<IEnvelope<IOpenMediaInteraction>>(new Envelope<IOpenMediaInteraction>(obj.Body, made, new Header(new PayLoadContext(msg, context.RawRequest, ContextStateType.Created, ReasonTypes.Created), ServiceName, FQName, obj.Header.CorrelatorData)));
                 }
                 lock (m_pending) m_pending.RemoveAll(p => ReferenceEquals(p.Key, context.RawRequest));

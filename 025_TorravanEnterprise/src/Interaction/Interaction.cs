@@ -382,6 +382,8 @@ namespace Torravan.Enterprise.Interaction
         // Placed in a queue, the agent's own outbound one (a sent reply) waits there Queued; one it handled is done with
         // (marked done, it goes on to its next queue): Completed, as the workflow's close context waits for.
         State = state == InteractionStateType.Queued && IdType.Direction != MediaDirectionType.Out ? InteractionStateType.Completed : state;
+      // Pulled (from a workbin), it is the agent's again: as an accepted one is, its own outbound one (a draft) as a submitted one is.
+      else if (msg.Name == "EventPulledInteractions") State = IdType.Direction == MediaDirectionType.Out ? InteractionStateType.Held : InteractionStateType.Connected;
     }
 
     private static void Fill(ICollection<string> queues, IMessage msg, string name)
@@ -477,10 +479,10 @@ namespace Torravan.Enterprise.Interaction
       }
     }
 
-    /// <summary>The server property of that name (with or without its "Interaction" prefix), else the user data's.</summary>
+    /// <summary>The server property of that name (or with its "Interaction" prefix, in any case: the server names it InteractionMediatype), else the user data's.</summary>
     public object GetAttributeInteraction(string name)
     {
-      return Properties[name] ?? Properties["Interaction" + name] ?? AttachedDataInformation[name];
+      return Properties[name] ?? Properties.Cast<System.Collections.DictionaryEntry>().FirstOrDefault(p => string.Equals(p.Key as string, "Interaction" + name, StringComparison.OrdinalIgnoreCase)).Value ?? AttachedDataInformation[name];
     }
   }
 

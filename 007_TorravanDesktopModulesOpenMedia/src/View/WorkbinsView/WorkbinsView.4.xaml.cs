@@ -836,7 +836,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 					if (toolbarExtension.SupportedMedia.Contains(wbInteraction.MediaType) || toolbarExtension.SupportedMedia.Contains("*") /*ALL MEDIA*/)
 					{
 						var notHandledActions = toolbarExtension.RequestActions(wbInteraction.MediaType,
-																			ActionTarget.Interaction,
+																			ActionTarget.Workbin,
 																			parameters);
 						if (notHandledActions != null)
 							requestedActions.AddRange(notHandledActions);
@@ -851,7 +851,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 					foreach (var toolbarExtension in toolbarExtensions)
 					{
 						requestedActions.AddRange(toolbarExtension.RequestActions(wbInteraction.MediaType,
-						                                                          ActionTarget.Interaction,
+						                                                          ActionTarget.Workbin,
 						                                                          parameters));
 					}
 				}
