@@ -101,6 +101,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void AnInboundEmailPlacedInAWorkbinHasStoppedAsItsCloseWaitsFor()
+    {
+      var email = middle.Invite("itx-saved", "email", null, null, "Inbound");
+      // As the move step of EmailModule's "InteractionEmailMoveToWorkbin" chain places it (WorkbinOperation.PlaceInteractionToWorkbin).
+      openMedia.PlaceInWorkbin(middle.Channel, email, Torravan.Platform.OpenMedia.Protocols.InteractionServer.WorkbinInfo.Create("WB_InProgress"), null, null, null, 10000);
+      // The state on which the inbound e-mail runs its "InteractionEmailClose" chain (it has left the agent).
+      Assert.Equal(InteractionStateType.Stopped, email.State);
+    }
+
+    [Fact]
     public void NewSmsReachesTheDesktopWithItsCorrelator()
     {
       OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
