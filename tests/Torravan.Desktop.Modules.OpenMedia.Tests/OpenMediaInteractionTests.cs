@@ -101,13 +101,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void AnInboundEmailPlacedInAWorkbinHasStoppedAsItsCloseWaitsFor()
+    public void AnEmailPlacedInAWorkbinIsInTheStateItsCloseWaitsFor()
     {
       var email = middle.Invite("itx-saved", "email", null, null, "Inbound");
-      // As the move step of EmailModule's "InteractionEmailMoveToWorkbin" chain places it (WorkbinOperation.PlaceInteractionToWorkbin).
-      openMedia.PlaceInWorkbin(middle.Channel, email, Torravan.Platform.OpenMedia.Protocols.InteractionServer.WorkbinInfo.Create("WB_InProgress"), null, null, null, 10000);
-      // The state on which the inbound e-mail runs its "InteractionEmailClose" chain (it has left the agent).
+      var draft = middle.Invite("itx-drafted", "email", null, null, "Outbound");
+      // As the move step of EmailModule's "InteractionEmailMoveToWorkbin" chain places them (WorkbinOperation.PlaceInteractionToWorkbin).
+      foreach (var placed in new[] { email, draft })
+        openMedia.PlaceInWorkbin(middle.Channel, placed, Torravan.Platform.OpenMedia.Protocols.InteractionServer.WorkbinInfo.Create("WB_InProgress"), null, null, null, 10000);
+      // The states on which the inbound e-mail and the outbound one run their "InteractionEmailClose" chain (they have left the agent).
       Assert.Equal(InteractionStateType.Stopped, email.State);
+      Assert.Equal(InteractionStateType.Queued, draft.State);
     }
 
     [Fact]

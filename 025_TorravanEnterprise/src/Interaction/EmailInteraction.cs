@@ -24,13 +24,13 @@ namespace Torravan.Enterprise.Interaction
     public EmailInteraction(IEnumerable<IDevice> devices) : base(devices) { }
 
     /// <summary>
-    /// An e-mail the agent submitted (a new e-mail or a reply: a draft) is held by the agent until it is sent; an inbound
-    /// e-mail placed in a workbin has stopped being the agent's (Stopped, the state the inbound e-mail closes on).
+    /// An e-mail the agent submitted (a new e-mail or a reply: a draft) is held by the agent until it is sent; placed in a
+    /// workbin it has left the agent in the state its close waits for: a draft Queued, an inbound e-mail Stopped.
     /// </summary>
     protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return IdType.Direction == Model.Protocol.MediaDirectionType.In ? InboundAcknowledged : EmailAcknowledged; } }
     private static readonly Dictionary<string, InteractionStateType> EmailAcknowledged = new Dictionary<string, InteractionStateType>(Acknowledged)
     {
-      { "RequestSubmit", InteractionStateType.Held }
+      ["RequestSubmit"] = InteractionStateType.Held, ["RequestPlaceInWorkbin"] = InteractionStateType.Queued
     };
     private static readonly Dictionary<string, InteractionStateType> InboundAcknowledged = new Dictionary<string, InteractionStateType>(EmailAcknowledged)
     {
