@@ -396,8 +396,8 @@ namespace Torravan.Enterprise.Interaction
       foreach (string queue in named.AllKeys) queues.Add(queue);
     }
 
-    /// <summary>The interaction server's properties of the interaction, by their names.</summary>
-    public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable();
+    /// <summary>The interaction server's properties of the interaction, by their names in any case (the server names the media InteractionMediatype).</summary>
+    public System.Collections.Hashtable Properties { get; } = new System.Collections.Hashtable(StringComparer.OrdinalIgnoreCase);
 
     /// <summary>
     /// Takes the properties the server gave: they name the interaction's media and subtype, and
@@ -481,10 +481,10 @@ namespace Torravan.Enterprise.Interaction
       }
     }
 
-    /// <summary>The server property of that name (or with its "Interaction" prefix, in any case: the server names it InteractionMediatype), else the user data's.</summary>
+    /// <summary>The server property of that name (with or without its "Interaction" prefix), else the user data's.</summary>
     public object GetAttributeInteraction(string name)
     {
-      return Properties[name] ?? Properties.Cast<System.Collections.DictionaryEntry>().FirstOrDefault(p => string.Equals(p.Key as string, "Interaction" + name, StringComparison.OrdinalIgnoreCase)).Value ?? AttachedDataInformation[name];
+      return Properties[name] ?? Properties["Interaction" + name] ?? AttachedDataInformation[name];
     }
   }
 

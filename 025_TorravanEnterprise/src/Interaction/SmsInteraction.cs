@@ -21,7 +21,7 @@ namespace Torravan.Enterprise.Interaction
     protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return IdType.Direction == MediaDirectionType.In ? Handled : Acknowledged; } }
     private static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
     {
-      { "RequestAccept", InteractionStateType.Suspended }, { "RequestStopProcessing", InteractionStateType.NotReady }, { "RequestPlaceInQueue", InteractionStateType.NotReady }
+      { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.NotReady }, { "RequestPlaceInQueue", InteractionStateType.NotReady }
     };
     private static readonly Dictionary<string, InteractionStateType> Handled = new Dictionary<string, InteractionStateType>(OpenMediaInteraction.Acknowledged) { ["RequestAccept"] = InteractionStateType.Suspended };
 
