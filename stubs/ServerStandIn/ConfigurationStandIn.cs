@@ -25,7 +25,7 @@ namespace ServerStandIn
     /// (CfgAgentGroups), and the interaction queues and workbins (Queues, Workbins) as scripts, the outbound campaigns with
     /// their calling lists (CallingLists), the calling lists' table accesses, formats and fields (CfgCallingLists, CfgFormats); each read closed by
     /// EventObjectsSent. It registers the persons of CfgPersons only, each client in a session of its own, with the password
-    /// each changed to (any before a change), and authenticates and changes a person's password against that one. It tells its version (CfgServerVersion) in the schema information and (un)registers
+    /// each first logged in with or changed to, and authenticates and changes a person's password against that one. It tells its version (CfgServerVersion) in the schema information and (un)registers
     /// notifications. The library keeps the server's side of its messages to itself, so they are generic
     /// messages by wire id.
     /// </summary>
@@ -64,10 +64,10 @@ namespace ServerStandIn
         /// <summary>The person each client registered as.</summary>
         private readonly Dictionary<DuplexChannel, string> users = new Dictionary<DuplexChannel, string>();
 
-        /// <summary>The password each person changed to, as the client's codec sends it (the same password comes the same).</summary>
+        /// <summary>The password each person first logged in with or changed to, as the client's codec sends it (the same password comes the same).</summary>
         private readonly Dictionary<string, string> passwords = new Dictionary<string, string>();
 
-        /// <summary>Whether the password is the person's kept one: any before a change.</summary>
+        /// <summary>Whether the password is the person's kept one: any while none is kept (a first login keeps its own).</summary>
         private bool Matches(IMessage request)
         {
             string kept;
@@ -377,6 +377,7 @@ namespace ServerStandIn
                         yield return WrongPassword();
                         break;
                     }
+                    lock (passwords) if (!passwords.ContainsKey(user)) passwords[user] = (string)request["UserPassword"];
                     lock (users) users[client] = user;
                     yield return Event(19, "SessionId", System.Threading.Interlocked.Increment(ref sessions), "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99);
                     break;

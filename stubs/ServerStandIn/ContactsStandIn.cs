@@ -6,7 +6,7 @@
 // And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern or pattern
 // terms, AND, OR, NOT, groups; its dates given in UTC as the server gives them), a contact's history lists its interactions, an interaction's
 // content (with its attached attributes) is read and updated, the index properties name the attributes it holds,
-// a contact's attributes are read and updated; and the standard responses library (SrlCategories,
+// a contact's attributes are read and updated, a new contact inserted (found by a later search); and the standard responses library (SrlCategories,
 // StandardResponses): its categories, responses, search index ("srl"), the agents' favorites, usage and
 // the field codes of a response's text filled in; and its version (ContactServerVersion).
 using System;
@@ -44,7 +44,7 @@ namespace ServerStandIn
         private readonly Dictionary<string, Dictionary<string, string>> categories = Records("SrlCategories", "CategoryId");
         private readonly Dictionary<string, Dictionary<string, string>> responses = Records("StandardResponses", "Id");
         private readonly Dictionary<int, List<string>> favorites = new Dictionary<int, List<string>>();
-        private int lastList, lastInteraction;
+        private int lastList, lastInteraction, lastContact;
 
         public ContactsStandIn(int basePort) : base(basePort + 4, new ExternalServiceProtocolFactory()) { }
 
@@ -196,6 +196,18 @@ namespace ServerStandIn
                 record["Id"] = id;
                 interactions[id] = record;
                 return new EventInsertInteraction { InteractionId = id };
+            }
+            var contact = request as RequestInsert;
+            if (contact != null)
+            {
+                // A new contact: a new id, its tenant, and its attributes kept as an update of them keeps them.
+                string id;
+                do id = "C" + ++lastContact; while (contacts.ContainsKey(id));
+                contacts[id] = new Dictionary<string, string>();
+                if (contact.TenantId != null && !contact.TenantId.IsNull)
+                    contacts[id]["TenantId"] = ((int)contact.TenantId).ToString(CultureInfo.InvariantCulture);
+                Attributes(new RequestUpdateAttributes { ContactId = id, InsertAttributes = contact.Attributes }, out fault);
+                return new EventInsert { ContactId = id };
             }
             IMessage attributes = Attributes(request, out fault);
             return attributes != null || fault != null ? attributes : Library(request, out fault);
