@@ -710,6 +710,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void AcceptedWorkItemIsLiveSoItsViewIsMade()
+    {
+      InteractionSetUp();
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionWorkItem>.Create(new Dictionary<string, object>()));
+      // As WorkItemModule registers it for IInteractionWorkItem, typed by the interaction manager's open media extension.
+      var workItem = (Model.Interactions.WorkItem.IInteractionWorkItem)container.Resolve(ModuleType("Model.Interactions.WorkItem.InteractionWorkItem"));
+      workItem.MediaType = "workitem";
+      workItem.EntrepriseInteractionCurrent = middle.Invite("itx-wi-accept", "workitem", null, "Inbound WorkItem", "Inbound");
+      // WorkItemModule's "InteractionWorkItemAccept" chain; the interaction manager hands the interaction the server's answer.
+      workItem.Update(Answer("RequestAccept", () => Run("Model.Interactions.InteractionOpenMediaAcceptCommand", new Dictionary<string, object> { { "CommandParameter", workItem } })));
+      // Accepted, the work item is live: no longer pending, so its view is made (InteractionWorkItemControlExtension).
+      Assert.False(workItem.IsPending);
+    }
+
+    [Fact]
     public void AcceptedChatJoinsItsSessionOnceTheServerAcknowledgesTheAccept()
     {
       ChatInteractionSetUp();

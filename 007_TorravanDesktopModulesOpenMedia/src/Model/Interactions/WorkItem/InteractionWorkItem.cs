@@ -158,7 +158,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.WorkItem
 					}
 				}
 
-				if (EntrepriseInteractionCurrent.State == InteractionStateType.Disconnected)
+				if (EntrepriseInteractionCurrent.State == InteractionStateType.Accepted)
 				{
 					IsPending = false;
 				}
