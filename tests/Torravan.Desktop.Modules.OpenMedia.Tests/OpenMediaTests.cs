@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using Microsoft.Practices.Unity;
+using Torravan.Desktop.Infrastructure.Commands;
+using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms;
 using Xunit;
@@ -6,12 +10,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
 {
   /// <summary>
   /// The module's logic that runs without WPF's presentation assemblies: the SMS editor's
-  /// segment counter (GSM 03.38 alphabet) and the order of the interaction filters in the
-  /// workbins explorer.
+  /// segment counter (GSM 03.38 alphabet), the order of the interaction filters in the
+  /// workbins explorer, and a chat's Mark Done after a failed join, against the interaction server stand-in.
   /// </summary>
   [Collection("OpenMedia")]
   public class OpenMediaTests
   {
+    readonly MiddleLayer middle;
+
+    public OpenMediaTests(MiddleLayer middle) { this.middle = middle; }
+
     [Fact]
     public void SmsOfBasicGsmCharactersFitsOneMessageUpTo160AndThenSplitsInto153CharacterParts()
     {
@@ -49,6 +57,24 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.True(comparer.Compare(unnamed, chats) < 0);
       Assert.True(comparer.Compare(chats, emails) < 0);
       Assert.True(comparer.Compare(emails, chats) > 0);
+    }
+
+    [Fact]
+    public void AChatLeftAfterItsJoinFailedIsInTheStateItsCloseWaitsFor()
+    {
+      var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      container.RegisterInstance<Torravan.Enterprise.Model.ServiceModel.IEnterpriseServiceProvider>(middle.Provider);
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Model.Agents.IAgentMultimedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "DevicePlace", middle.Place } }));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
+      var offered = (Torravan.Enterprise.Model.Interaction.IChatInteraction)middle.Invite("itx-chat-unjoined", "chat", null, null, "Inbound", true);
+      // An online chat whose join established no connection, as ChatModule's Mark Done ("InteractionChatExit" step) leaves it.
+      var chat = Fake<Model.Interactions.Chat.IInteractionChat>.Create(new Dictionary<string, object>
+        { { "IsOnline", true }, { "IsIdle", false }, { "StatusActionJoin", Model.Interactions.Chat.StateActionJoin.NoConnectionEstablished }, { "EntrepriseChatInteractionCurrent", offered } });
+      var exit = (IElementOfCommand)container.Resolve(System.Type.GetType("Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.InteractionChatExit, Torravan.Desktop.Modules.OpenMedia", true));
+      Assert.True(exit.Execute(new Dictionary<string, object> { { "CommandParameter", chat } }, null));
+      // The state of the close context the step files (InteractionOpenMediaClose runs on it).
+      Assert.Equal(Torravan.Enterprise.Model.Interaction.InteractionStateType.Closed, offered.State);
     }
   }
 }

@@ -342,13 +342,14 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>
     /// The state the acknowledgement of each request of the agent gives, under the names the
     /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady):
-    /// placed in a queue it is Queued (Completed when not outbound, see Handle), placed in a workbin it has left the agent (Unknown).
+    /// placed in a queue it is Queued (Completed when not outbound, see Handle), placed in a workbin it has left the agent (Unknown), left it is Closed.
     /// </summary>
     protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
     protected static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
     {
       { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done },
-      { "RequestPlaceInQueue", InteractionStateType.Queued }, { "RequestPlaceInWorkbin", InteractionStateType.Unknown }
+      { "RequestPlaceInQueue", InteractionStateType.Queued }, { "RequestPlaceInWorkbin", InteractionStateType.Unknown },
+      { "RequestLeaveInteraction", InteractionStateType.Closed }
     };
 
     /// <summary>
