@@ -23,14 +23,14 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Telephony server (base port + 0): connects the link and registers a client on a DN of the
-    /// switch (the places' DNs of CfgPlaces and the other DNs of SwitchDNs; others get an EventError),
+    /// switch (the places' DNs of CfgPlaces and the other DNs of SwitchDNs; others get an EventError), listing the DN's calls,
     /// telling the DN's agent status in the event's extensions as a SIP T-Server tells them
     /// (0 logged out, 2 ready, 3 not ready, 4 after call work). An agent logs in on a DN with a login
     /// code of CfgPersons, and goes ready, not ready and out. A call between DNs goes to the clients
     /// registered on each party's DN (one dialled, single-step transferred or conferenced to a routing point of SwitchDNs goes where its attached data's target is,
     /// as a routing strategy routes it): dialling and ringing, answer, hold, retrieve, release,
-    /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference and a
-    /// delete from a conference, and the call's user data (a SIP server's recording control sets its GSIP_RECORD);
+    /// consultation (its PreviousConnID) and its transfer or conference, single-step transfer and conference (a party a transfer changes told as a switch tells it) and a
+    /// delete from a conference, the call's user data (a SIP server's recording control sets its GSIP_RECORD) and its query;
     /// a number no client holds answers at once (the far end), and an IM session (chat media) is established at once. A user event goes to the clients
     /// registered on the DN it names, or on a call to its other parties. A supervisor's DN monitors a DN's next
     /// call (or all its calls) in the mode its request names: once a call is established on the monitored DN
@@ -137,6 +137,32 @@ namespace ServerStandIn
             return reply;
         }
 
+        /// <summary>The DN's calls in a registration's extensions, as a switch lists them: each call's id (conn-N), type (ct-N)
+        /// and the DN's party state (ps-N: alerting, dialing or connected).</summary>
+        private IMessage Calls(IMessage reply, string dn)
+        {
+            var extensions = (KeyValueCollection)reply["Extensions"];
+            int n = 0;
+            foreach (Call c in active.Values.Where(c => c.Parties.Contains(dn)))
+            {
+                extensions.Add("conn-" + ++n, c.Id);
+                extensions.Add("ct-" + n, (int)c.Type);
+                extensions.Add("ps-" + n, (int)(c.Established && !c.Joining.Contains(dn) ? PartyState.Connected : c.Parties[0] == dn ? PartyState.Dialing | PartyState.Connected : PartyState.Alerting));
+            }
+            return reply;
+        }
+
+        /// <summary>A party's change by a transfer, as a switch tells it: the call's id before (PreviousConnID, the call's own
+        /// when it kept its id), the DN's role in the call, the transferring DN's role and the call's state.</summary>
+        private static IMessage Transferred(IMessage reply, Call call, string dn, string origin, string previous = null)
+        {
+            reply["PreviousConnID"] = new ConnectionId(previous ?? call.Id);
+            reply["ThisDNRole"] = call.Observers.ContainsKey(dn) ? DNRole.RoleObserver : dn == origin ? DNRole.RoleOrigination : DNRole.RoleDestination;
+            reply["ThirdPartyDNRole"] = DNRole.RoleTransferredBy;
+            reply["CallState"] = (int)CallState.Transferred;
+            return reply;
+        }
+
         /// <summary>An event of the call on one party's DN: the other party, the call's type, its user data, the
         /// call it consults and the agent logged in on the DN.</summary>
         private static IMessage Party(IMessage reply, Call call, string dn, string other = null, string third = null)
@@ -225,7 +251,7 @@ namespace ServerStandIn
                         if (!clients[dn].Contains(client))
                             clients[dn].Add(client);
                     }
-                    return Status(Event(request, EventRegistered.Create()), dn);
+                    return Calls(Status(Event(request, EventRegistered.Create()), dn), dn);
                 case RequestUnregisterAddress.MessageId:
                     lock (clients)
                         if (clients.ContainsKey(dn))
@@ -377,6 +403,11 @@ namespace ServerStandIn
                 case RequestSingleStepConference.MessageId:
                 case RequestDeleteFromConference.MessageId:
                     return OneStep(request, c, dn, to);
+                case RequestQueryCall.MessageId:
+                    // The call as the DN sees it (the desktop asks for each call its DN's registration lists).
+                    IMessage info = Party(Event(request, EventPartyInfo.Create()), c, dn);
+                    info["CallInfoType"] = request["CallInfoType"];
+                    return info;
             }
             return Error(request, request.Name + " is not supported on call " + c.Id);
         }
@@ -531,6 +562,7 @@ namespace ServerStandIn
             if (!active.TryGetValue(request["ConnID"] + "", out one) || !active.TryGetValue(second, out two))
                 return Error(request, "No such calls");
             Call first = two.Previous == one.Id ? one : two, consult = first == one ? two : one;
+            string origin = first.Parties[0];
             active.Remove(consult.Id);
             to(dn, () => Party(EventReleased.Create(), consult, dn));
             List<string> joined = consult.Parties.Where(p => p != dn).ToList();
@@ -550,11 +582,11 @@ namespace ServerStandIn
                 {
                     IMessage e = Party(EventPartyChanged.Create(), first, party, transfer ? stay.FirstOrDefault() : dn, dn);
                     e["PreviousConnID"] = new ConnectionId(consult.Id);
-                    return e;
+                    return transfer ? Transferred(e, first, party, consult.Parties[0], consult.Id) : e;
                 });
             foreach (string party in stay)
                 foreach (string added in joined)
-                    to(party, () => Party(transfer ? EventPartyChanged.Create() : (IMessage)EventPartyAdded.Create(), first, party, added, dn));
+                    to(party, () => transfer ? Transferred(Party(EventPartyChanged.Create(), first, party, added, dn), first, party, origin) : Party(EventPartyAdded.Create(), first, party, added, dn));
             if (!transfer)
                 foreach (string added in joined)
                     to(dn, () => Party(EventPartyAdded.Create(), first, dn, added, dn));
@@ -585,6 +617,7 @@ namespace ServerStandIn
                 return null;
             }
             Merge(c, request["UserData"] as KeyValueCollection);
+            string origin = c.Parties[0];
             if (transfer)
             {
                 to(dn, () => Party(EventReleased.Create(), c, dn, other));
@@ -593,7 +626,7 @@ namespace ServerStandIn
             List<string> told = c.Parties.Concat(c.Observers.Keys).ToList();
             c.Parties.Add(other);
             foreach (string party in told)
-                to(party, () => Party(transfer ? EventPartyChanged.Create() : (IMessage)EventPartyAdded.Create(), c, party, other, dn));
+                to(party, () => transfer ? Transferred(Party(EventPartyChanged.Create(), c, party, other, dn), c, party, origin) : Party(EventPartyAdded.Create(), c, party, other, dn));
             bool held;
             lock (clients) held = clients.ContainsKey(other) && clients[other].Count > 0;
             if (held && c.Joining.Add(other))

@@ -279,6 +279,42 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void APartyTheSwitchChangesReplacesTheCallsCustomer()
+    {
+      var manager = (IInteractionManager)Manager(VoiceMedia.Create(container, middle));
+      try
+      {
+        var id = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2007);
+        // A call rung in from 1005 and established; 1005 then single-step transfers it to 1009 (the call keeps its id).
+        var established = Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
+        var changed = Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyChanged.Create();
+        changed["OtherDN"] = "1009";
+        changed["ThirdPartyDN"] = "1005";
+        changed["PreviousConnID"] = id;
+        changed["ThisDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleDestination;
+        changed["ThirdPartyDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleTransferredBy;
+        changed["CallState"] = (int)Torravan.Platform.Voice.Protocols.TServer.CallState.Transferred;
+        middle.Server.Send(Ringing(0x2007, "1005"));
+        foreach (var e in new Torravan.Platform.Commons.Protocols.IMessage[] { established, changed })
+        {
+          e["ConnID"] = id;
+          e["ThisDN"] = "1001";
+          if (!e.Contains("OtherDN")) e["OtherDN"] = "1005";
+          middle.Server.Send(e);
+        }
+        // What the interaction bar and the case read: the party the call is now with.
+        Func<Torravan.Enterprise.Model.Interaction.IInteraction> call = () => manager.GetInteractionByEntrepriseId(id.ToString())?.EntrepriseInteractionCurrent;
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call() != null && call().Parties.Select(p => p.Name).SequenceEqual(new[] { "1001", "1009" }), MiddleLayer.Timeout));
+        Assert.Equal("1009", call().Customer?.Name);
+        Assert.Equal("1009", call().Target?.Name);
+      }
+      finally
+      {
+        Logout();
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");

@@ -282,8 +282,9 @@ namespace Torravan.Enterprise.Interaction
       if (other != null && (Target == null || msg.Name == "EventPartyAdded" || msg.Name == "EventPartyChanged") && Parties.All(p => p.Name != other))
       {
         var party = new Party(other, null, PartyInfoType.Unknown, true, null, false, false, null, null, null);
-        Target = Target ?? party;
-        Customer = Customer ?? party;
+        // The party a change replaces (ThirdPartyDN) gives its place as target and customer too.
+        Target = Target == null || msg.Name == "EventPartyChanged" && Target.Name == third ? party : Target;
+        Customer = Customer == null || msg.Name == "EventPartyChanged" && Customer.Name == third ? party : Customer;
         AddParty(party);
       }
       var extensions = msg.Contains("Extensions") ? msg["Extensions"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
