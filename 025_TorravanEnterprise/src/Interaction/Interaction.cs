@@ -282,8 +282,9 @@ namespace Torravan.Enterprise.Interaction
       if (other != null && (Target == null || msg.Name == "EventPartyAdded" || msg.Name == "EventPartyChanged") && Parties.All(p => p.Name != other))
       {
         var party = new Party(other, null, PartyInfoType.Unknown, true, null, false, false, null, null, null);
-        Target = Target ?? party;
-        Customer = Customer ?? party;
+        // The party a change replaces (ThirdPartyDN) gives its place as target and customer too.
+        Target = Target == null || msg.Name == "EventPartyChanged" && Target.Name == third ? party : Target;
+        Customer = Customer == null || msg.Name == "EventPartyChanged" && Customer.Name == third ? party : Customer;
         AddParty(party);
       }
       var extensions = msg.Contains("Extensions") ? msg["Extensions"] as Torravan.Platform.Commons.Collections.KeyValueCollection : null;
@@ -342,13 +343,14 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>
     /// The state the acknowledgement of each request of the agent gives, under the names the
     /// desktop's close contexts wait for (a text message reports leaving the agent as NotReady):
-    /// placed in a queue it is Queued (Completed when not outbound, see Handle), placed in a workbin it has left the agent (Unknown).
+    /// placed in a queue it is Queued (Completed when not outbound, see Handle), placed in a workbin it has left the agent (Unknown), left it is Closed.
     /// </summary>
     protected virtual IDictionary<string, InteractionStateType> AcknowledgedStates { get { return Acknowledged; } }
     protected static readonly Dictionary<string, InteractionStateType> Acknowledged = new Dictionary<string, InteractionStateType>
     {
       { "RequestAccept", InteractionStateType.Connected }, { "RequestStopProcessing", InteractionStateType.Completed }, { "RequestTransfer", InteractionStateType.Done },
-      { "RequestPlaceInQueue", InteractionStateType.Queued }, { "RequestPlaceInWorkbin", InteractionStateType.Unknown }
+      { "RequestPlaceInQueue", InteractionStateType.Queued }, { "RequestPlaceInWorkbin", InteractionStateType.Unknown },
+      { "RequestLeaveInteraction", InteractionStateType.Closed }
     };
 
     /// <summary>
