@@ -11,8 +11,13 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Commands;
 using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Modules.Core;
+using Torravan.Desktop.Modules.Core.InactivityTimeout;
 using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling;
+using Torravan.Desktop.Modules.Windows.Views.Interactions;
+using Torravan.Desktop.Modules.Windows.Views.Interactions.Container;
 using Torravan.Desktop.Modules.Windows.Views.Login.Page2;
 using Torravan.Desktop.Modules.Windows.Views.Toaster;
 using Torravan.Platform.Commons.Logging;
@@ -160,6 +165,39 @@ namespace Torravan.Desktop.Modules.Windows.Tests
       Assert.True(manager.SpellCheckerEngine.Spell("hello"));
       Assert.False(manager.SpellCheckerEngine.Spell("helo"));
       Assert.Contains("hello", manager.SpellCheckerEngine.Suggest("helo"));
+    }
+
+    [Fact]
+    public void UnlockingAfterInactivitySelectsAgainTheCaseTheLockHid()
+    {
+      var container = new UnityContainer();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterType(typeof(IConfigManager), Type.GetType("Torravan.Desktop.Infrastructure.Configuration.ConfigManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      CoreOptions.CreateInstance(container.Resolve<IConfigManager>());
+      container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      container.RegisterInstance(new Fake<IConfigurationService>().Object);
+      var timer = (IInactivityTimer)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Core.InactivityTimeout.InactivityTimer, Torravan.Desktop.Modules.Core", true));
+      // The case container's constructor also hooks the popup controller, whose interface names WPF
+      // types that Mono lacks: no such object can exist there. The container is made without it, given
+      // what its constructor would keep, and listens to the unlock as it would.
+      var type = Type.GetType("Torravan.Desktop.Modules.Windows.Views.Interactions.Container.ManagerInteractionContainer, Torravan.Desktop.Modules.Windows", true);
+      var manager = (IManagerInteractionContainer)FormatterServices.GetUninitializedObject(type);
+      foreach (var field in new Dictionary<string, object> { { "log", new NullLogger() }, { "displayModeByCase", new System.Collections.Concurrent.ConcurrentDictionary<string, ICaseViewStatus>() } })
+        type.GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, field.Value);
+      container.Resolve<IEventAggregator>().GetEvent<ReauthenticationDetectedEvent>().Subscribe((Action<object>)Delegate.CreateDelegate(typeof(Action<object>), manager, "ReauthenticationHandler"), true);
+      // The interaction bar registers its case's status and marks it selected.
+      var status = (ICaseViewStatus)container.Resolve(Type.GetType("Torravan.Desktop.Modules.Windows.Views.Interactions.CaseViewStatus, Torravan.Desktop.Modules.Windows", true));
+      manager.Register("case1", status);
+      status.IsSelected = true;
+      var actions = new List<ManagementAction>();
+      manager.PublishActionEvent += (sender, e) => actions.Add(e.Value);
+
+      // The lock window's unlock.
+      timer.Restart();
+
+      var select = Assert.Single(actions);
+      Assert.Equal(ManagementActionType.SelectCaseView, select.Action);
+      Assert.Equal("case1", select.Parameters["CaseId"]);
     }
   }
 }

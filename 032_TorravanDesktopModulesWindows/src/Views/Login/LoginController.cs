@@ -221,10 +221,22 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 			{
 				loginWindow.IsEnabled = false;
 			}	
-			container.Resolve<IInactivityTimer>().Stop();
+			container.Resolve<IInactivityTimer>().Start();
+			container.Resolve<IEventAggregator>().GetEvent<InactivityDetectedEvent>().Subscribe(InactivityDetectedHandler, ThreadOption.UIThread, true);
 			// Published from a lowest-priority thread, so this call returns before the main window
 			// handles the event.
 			new Thread(SendShowMainWindowEvent) {Priority = ThreadPriority.Lowest}.Start();
+		}
+
+		/// <summary>
+		/// Opens the lock window once: its shell is removed when it closes on unlock.
+		/// </summary>
+		private void InactivityDetectedHandler(object o)
+		{
+			if (viewManager.GetAllShellViews("IAuthenticationWindow").Length == 0)
+			{
+				((Window)viewManager.InstantiateShell("RootAuthenticationRegion", "AuthenticationWindow", "AuthenticationWindow", null).View).Show();
+			}
 		}
 
 		private void SendShowMainWindowEvent()

@@ -852,8 +852,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Container
 
         private void ReauthenticationHandler(object o)
         {
-           // Only logs; views hidden on inactivity are not shown again here.
            log.Debug("Re-authentication of the agent. Show interaction");
+           // The case selected when inactivity hid the views is selected again, as an alert selects it.
+           OnPublishAction(new ManagementAction
+           {
+               Action = ManagementActionType.SelectCaseView,
+               Parameters = new Dictionary<string, object> { { "CaseId", GetSelectedCaseId() } }
+           });
         }
         private void InactivityDetectedHandler(object o)
         {
