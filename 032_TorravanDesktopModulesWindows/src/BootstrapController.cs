@@ -6,6 +6,8 @@ using Microsoft.Practices.Composite.Wpf.Events;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Events;
 using Torravan.Desktop.Infrastructure.ViewManager;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.SDK.Protocol;
 using Torravan.Desktop.Modules.Windows.Views.Broadcast;
 using Torravan.Desktop.Modules.Windows.Views.Login;
 using Torravan.Desktop.Modules.Windows.Views.Toolbar;
@@ -27,7 +29,8 @@ namespace Torravan.Desktop.Modules.Windows
     /// <summary>
     /// When the login ends ready, it opens the main toolbar window and publishes the login to the
     /// modules, then closes the login window; a login that ends cancelled shuts the application
-    /// down. At exit after a login, the modules get the logout.
+    /// down. At exit after a login, the modules get the logout; at any exit the servers' channels
+    /// and the configuration server's connection close.
     /// </summary>
     internal class BootstrapController : IBootstrapController
     {
@@ -80,6 +83,9 @@ namespace Torravan.Desktop.Modules.Windows
                 eventAggregator.GetEvent<LogoutEvent>().Publish(null);
                 container.Resolve<IBroadcastMessageWindowController>().Release();
             }
+            // An open connection keeps the platform's selector thread, and so the process, alive.
+            container.Resolve<IChannelManager>().CloseAllClientChannels();
+            container.Resolve<IConfigurationService>().Disconnect();
         }
     }
 }
