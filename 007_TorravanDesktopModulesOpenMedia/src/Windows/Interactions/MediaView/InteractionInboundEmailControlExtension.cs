@@ -784,7 +784,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                     }
                     break;
 
-                case ActionTarget.ContactHistory:
+                case ActionTarget.InteractionActionFromContactHistory:
                     {
                         string mediaType = contextDictionary.TryGetValue("mediaType") as string;
                         if (!string.IsNullOrEmpty(mediaType) && !(mediaType != "email"))

@@ -714,7 +714,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView {
                         }
                     }
                     break;
-                case ActionTarget.History:
+                case ActionTarget.InteractionActionFromContactHistory:
                     {
                         if (container.Resolve<IAgent>().HasMediaCapacity("email")) {
                             string mediaHisto = contextDictionary.TryGetValue("mediaType") as string;

@@ -668,7 +668,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
                     }
                     break;
                 }
-                case ActionTarget.ContactHistory:
+                case ActionTarget.InteractionActionFromContactHistory:
                 {
                     string mediaType = contextDictionary.TryGetValue("mediaType") as string;
                     // Email has its own history pull. Other media need a media type and
