@@ -6,7 +6,7 @@ using System.Collections.Specialized;
 namespace Torravan.Desktop.Infrastructure.Collections
 {
     /// <summary>
-    /// Dictionary that reports changes: Add, Replace and Remove carry the KeyValuePair, Clear a
+    /// Dictionary that reports changes: Add, Replace (of a different value) and Remove carry the KeyValuePair, Clear a
     /// Reset. Changes are made under SyncRoot, and reported after it is released.
     /// </summary>
     public class ObservableDictionary<TKey, TValue> : IDictionary<TKey, TValue>, ICollection, INotifyCollectionChanged
@@ -25,6 +25,8 @@ namespace Torravan.Desktop.Infrastructure.Collections
                 lock (syncRoot)
                 {
                     TValue old;
+                    // An unchanged value is no change: its readers (a view writing back what it was told) hear of it no more.
+                    if (dictionary.TryGetValue(key, out old) && EqualityComparer<TValue>.Default.Equals(old, value)) return;
                     var item = new KeyValuePair<TKey, TValue>(key, value);
                     e = dictionary.TryGetValue(key, out old)
                         ? new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, new KeyValuePair<TKey, TValue>(key, old))

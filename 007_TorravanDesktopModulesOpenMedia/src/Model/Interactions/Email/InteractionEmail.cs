@@ -447,9 +447,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                 log.Debug("[.Email.] Update()... " + InteractionId + " State = " + State);
 
-                if (EntrepriseInteractionCurrent.State == InteractionStateType.Accepted)
+                if (EntrepriseInteractionCurrent.State == InteractionStateType.Accepted || EntrepriseInteractionCurrent.State == InteractionStateType.Held)
                 {
-                    // Any Accepted update clears the pending flag.
+                    // Any Accepted update clears the pending flag, and so does a Held one: the agent's own draft (submitted, or pulled from a workbin) is held to be written.
                     IsPending = false; // for Accepted interaction To fix ER#417922927
                 }
 
