@@ -103,15 +103,15 @@ namespace Torravan.Enterprise.Services
         /// </summary>
         public IEnvelope<IEmailInteraction> Reply(IDevice agentDevice, IEmailInteraction inboundEmail, string queue, KeyValueCollection userData, bool replyAll, string correlatorData)
         {
-            var answer = MakeEmail(agentDevice, null, MediaDirectionType.Out, "OutboundReply", inboundEmail.Id, queue, null, null, userData, null, correlatorData);
+            // Submitted with them (its user data): the desktop makes the reply's view as soon as the reply is created.
+            var data = userData != null ? new KeyValueCollection(userData) : new KeyValueCollection();
+            data[EmailInteraction.MAIL_TO] = inboundEmail.ReplyTo ?? inboundEmail.From ?? "";
+            if (replyAll) data[EmailInteraction.MAIL_CC] = string.Join(";", (inboundEmail.To ?? new string[0]).Concat(inboundEmail.Cc ?? new string[0]).Where(a => a != inboundEmail.Mailbox));
+            data[EmailInteraction.MAIL_FROM] = data[EmailInteraction.MAIL_BOX] = inboundEmail.Mailbox ?? "";
+            data["Subject"] = inboundEmail.Subject != null && !inboundEmail.Subject.StartsWith("Re:", StringComparison.OrdinalIgnoreCase) ? "Re: " + inboundEmail.Subject : inboundEmail.Subject ?? "";
+            var answer = MakeEmail(agentDevice, null, MediaDirectionType.Out, "OutboundReply", inboundEmail.Id, queue, null, null, data, null, correlatorData);
             if (answer == null || answer.Body == null) return answer;
-            var reply = answer.Body;
-            reply.To = new[] { inboundEmail.ReplyTo ?? inboundEmail.From };
-            if (replyAll) reply.Cc = (inboundEmail.To ?? new string[0]).Concat(inboundEmail.Cc ?? new string[0]).Where(a => a != inboundEmail.Mailbox).ToArray();
-            reply.From = inboundEmail.Mailbox;
-            reply.Mailbox = inboundEmail.Mailbox;
-            reply.Subject = inboundEmail.Subject != null && !inboundEmail.Subject.StartsWith("Re:", StringComparison.OrdinalIgnoreCase) ? "Re: " + inboundEmail.Subject : inboundEmail.Subject ?? "";
-            Update(reply);
+            Update(answer.Body);
             return answer;
         }
 

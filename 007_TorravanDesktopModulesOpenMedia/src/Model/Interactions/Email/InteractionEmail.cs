@@ -391,11 +391,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 return;
             }
 
-            // Loads only once per accepted interaction: the state must be Accepted and nothing
-            // loaded yet. A UCS reconnect calls this again but does not reload once loading has
+            // Loads only once per accepted (or held: a draft pulled from a workbin) interaction: the state must be Accepted
+            // or Held and nothing loaded yet. A UCS reconnect calls this again but does not reload once loading has
             // begun.
-            if (EntrepriseInteractionCurrent.State ==
-                InteractionStateType.Accepted &&
+            if ((EntrepriseInteractionCurrent.State == InteractionStateType.Accepted || EntrepriseInteractionCurrent.State == InteractionStateType.Held) &&
                 IsFullContentLoaded == StateContentLoading.Nothing)
             {
                 // If the command chain is not registered, nothing loads and no error is raised.
