@@ -76,5 +76,61 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       // The state of the close context the step files (InteractionOpenMediaClose runs on it).
       Assert.Equal(Torravan.Enterprise.Model.Interaction.InteractionStateType.Closed, offered.State);
     }
+
+    [Fact]
+    public void AnAcceptedChatWhoseJoinIsRefusedCanBeMarkedDone()
+    {
+      var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      container.RegisterInstance<Torravan.Enterprise.Model.ServiceModel.IEnterpriseServiceProvider>(middle.Provider);
+      container.RegisterInstance(Fake<Model.Agents.IAgentMultimedia>.Create(new Dictionary<string, object> { { "Channel", middle.Channel }, { "DevicePlace", middle.Place } }));
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>(container, "Utils.Context.ContextManager", true);
+      // What the chat interaction class resolves when it is made.
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigAttachedData", new MemoryDictionary(new Dictionary<string, object>()));
+      container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>("ConfigVolatile", new MemoryDictionary(new Dictionary<string, object>()));
+      foreach (var type in new[] { typeof(Torravan.Desktop.Modules.Core.Utils.ISecondTimer), typeof(Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager), typeof(Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager),
+        typeof(Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedParty), typeof(Torravan.Desktop.Modules.Core.Sounds.IJukebox), typeof(DisplayFormat.IFormattedInteractionChat), typeof(Model.Interactions.Invite.IInteractionInternalConferenceInviteManager),
+        typeof(Torravan.Desktop.Modules.Windows.Views.Common.Emoticons.IEmoticonManager), typeof(Model.Interactions.Email.IUcsConnectionState) })
+        container.RegisterInstance(type, typeof(Fake<>).MakeGenericType(type).GetMethod("Create").Invoke(null, new object[] { new Dictionary<string, object>() }));
+      var place = Fake<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>.Create(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place }, { "EntrepriseService", middle.Provider } }));
+      container.RegisterType(typeof(ICommandManager), System.Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+      OpenMediaCommandTests.AddChain(container, "InteractionChatJoinChat", "Model.Interactions.Chat.InteractionChatJoinCommand", "Join");
+      using (var server = new ChatServerStandIn())
+      {
+        // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
+        var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(System.Type.GetType("Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.InteractionChat, Torravan.Desktop.Modules.OpenMedia", true));
+        chat.MediaType = "chat";
+        chat.InteractionId = "chat-refused";
+        chat.EntrepriseInteractionCurrent = middle.Invite("itx-chat-refused", "chat", null, null, "Inbound", true);
+        var channels = middle.Provider.Resolve<Torravan.Enterprise.Services.IChannelService>("channelService");
+        channels.CreateChannel("ChatChannelRefused", new Torravan.Platform.WebMedia.Protocols.BasicChatProtocol(server.Endpoint) { UserNickname = "agent" });
+        chat.ChatChannel = channels.GetChannel("ChatChannelRefused");
+        var openMedia = (Torravan.Enterprise.Services.OpenMediaService)middle.Provider.Resolve<Torravan.Enterprise.Services.IOpenMediaService>("openmediaService");
+        var answers = new System.Collections.Concurrent.BlockingCollection<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction>>();
+        System.Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction>> seen = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestAccept") answers.Add(e); };
+        openMedia.EventSubscription.Register(seen);
+        try
+        {
+          // ChatModule's "InteractionChatAccept" chain; the interaction manager hands the chat the server's answer.
+          var accept = (IElementOfCommand)container.Resolve(System.Type.GetType("Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat.InteractionChatAcceptCommand, Torravan.Desktop.Modules.OpenMedia", true));
+          Assert.False(accept.Execute(new Dictionary<string, object> { { "CommandParameter", chat } }, null));
+          Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction> accepted;
+          Assert.True(answers.TryTake(out accepted, 10000));
+          chat.Update(new Torravan.Enterprise.Core.Envelope.Envelope<Torravan.Enterprise.Model.Interaction.IInteraction>(accepted.Body, accepted.Header));
+        }
+        finally
+        {
+          openMedia.EventSubscription.Unregister(seen);
+        }
+        // The join the interaction manager runs after the event; the chat server refuses it.
+        ((System.Action)container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-refused", "PostAction"))();
+        server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventRegistered.Create("2024-01-01T00:00:00Z", "u-agent"));
+        server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventError.Create("2024-01-01T00:00:01Z", "2", Torravan.Platform.WebMedia.Protocols.BasicChat.Description.Create("Refused")));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => chat.StatusActionJoin == Model.Interactions.Chat.StateActionJoin.NoConnectionEstablished, 10000));
+        // The bundle's Mark Done is offered, which runs the chat's close chain (InteractionChatExit).
+        Assert.True(chat.IsItPossibleToMarkDone);
+      }
+    }
   }
 }

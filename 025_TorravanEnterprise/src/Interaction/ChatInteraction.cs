@@ -28,6 +28,10 @@ namespace Torravan.Enterprise.Interaction
     /// <summary>The transcript's events new to the last event (the chat service gives each session information's own).</summary>
     public ICollection<IChatEvent> Transcript { get; set; } = new SafeICollection<IChatEvent>();
 
+    /// <summary>Accepted, a chat is held by the agent (its join follows; when the join fails it is marked done so); an SMS session as other open media.</summary>
+    protected override IDictionary<string, InteractionStateType> AcknowledgedStates { get { return MediaType == "smssession" ? base.AcknowledgedStates : ChatAcknowledged; } }
+    private static readonly Dictionary<string, InteractionStateType> ChatAcknowledged = new Dictionary<string, InteractionStateType>(Acknowledged) { ["RequestAccept"] = InteractionStateType.Held };
+
     /// <summary>
     /// Takes an event; the chat server's answer to the agent's join leaves the interaction held by
     /// the agent (while it chats, and after it leaves until it is marked done), an SMS session

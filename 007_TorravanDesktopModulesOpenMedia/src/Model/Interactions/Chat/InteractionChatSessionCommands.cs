@@ -82,7 +82,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                 }
 
                 string correlatorData = container.Resolve<IContextManager>().AddContext(parameters.TryGetValue("CorrelatorData") as string,
-                    "CommandChatContext", new CommandChatContext { State = InteractionStateType.Connected, Command = CommandChatContextCommand.JoinChat });
+                    "CommandChatContext", new CommandChatContext { State = InteractionStateType.Held, Command = CommandChatContextCommand.JoinChat });
                 var result = openMediaService.AcceptInteraction(interaction.EntrepriseOpenMediaInteractionCurrent,
                     parameters.TryGetValue("Extensions") as Platform.Commons.Collections.KeyValueCollection, timeout, correlatorData);
                 if (result == null)
