@@ -25,10 +25,11 @@ namespace Torravan.Desktop.Infrastructure.Collections
                 lock (syncRoot)
                 {
                     TValue old;
+                    bool held = dictionary.TryGetValue(key, out old);
                     // An unchanged value is no change: its readers (a view writing back what it was told) hear of it no more.
-                    if (dictionary.TryGetValue(key, out old) && EqualityComparer<TValue>.Default.Equals(old, value)) return;
+                    if (held && EqualityComparer<TValue>.Default.Equals(old, value)) return;
                     var item = new KeyValuePair<TKey, TValue>(key, value);
-                    e = dictionary.TryGetValue(key, out old)
+                    e = held
                         ? new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, new KeyValuePair<TKey, TValue>(key, old))
                         : new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item);
                     dictionary[key] = value;
