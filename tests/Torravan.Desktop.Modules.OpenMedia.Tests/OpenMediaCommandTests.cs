@@ -695,32 +695,23 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void AcceptedInboundSmsIsLiveSoItsViewIsMade()
+    public void AcceptedInboundSmsAndWorkItemAreLiveSoTheirViewsAreMade()
     {
       InteractionSetUp();
       container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionSms>.Create(new Dictionary<string, object>()));
-      // As SmsModule registers it for IInteractionSms, typed by the interaction manager's open media extension.
+      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionWorkItem>.Create(new Dictionary<string, object>()));
+      // As SmsModule and WorkItemModule register them for IInteractionSms and IInteractionWorkItem, typed by the interaction manager's open media extension.
       var sms = (Model.Interactions.Sms.IInteractionSms)container.Resolve(ModuleType("Model.Interactions.Sms.InteractionSms"));
       sms.MediaType = "sms";
       sms.EntrepriseInteractionCurrent = middle.Invite("itx-sms-accept", "sms", null, "Inbound SMS", "Inbound");
-      // SmsModule's "InteractionSmsAccept" chain; the interaction manager hands the interaction the server's answer.
-      sms.Update(Answer("RequestAccept", () => Run("Model.Interactions.Sms.InteractionSmsAcceptCommand", new Dictionary<string, object> { { "CommandParameter", sms } })));
-      // Accepted, the SMS is live: no longer pending, so its view is made (InteractionSmsControlExtension).
-      Assert.False(sms.IsPending);
-    }
-
-    [Fact]
-    public void AcceptedWorkItemIsLiveSoItsViewIsMade()
-    {
-      InteractionSetUp();
-      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionWorkItem>.Create(new Dictionary<string, object>()));
-      // As WorkItemModule registers it for IInteractionWorkItem, typed by the interaction manager's open media extension.
       var workItem = (Model.Interactions.WorkItem.IInteractionWorkItem)container.Resolve(ModuleType("Model.Interactions.WorkItem.InteractionWorkItem"));
       workItem.MediaType = "workitem";
       workItem.EntrepriseInteractionCurrent = middle.Invite("itx-wi-accept", "workitem", null, "Inbound WorkItem", "Inbound");
-      // WorkItemModule's "InteractionWorkItemAccept" chain; the interaction manager hands the interaction the server's answer.
+      // Their modules' accept chains; the interaction manager hands each interaction the server's answer.
+      sms.Update(Answer("RequestAccept", () => Run("Model.Interactions.Sms.InteractionSmsAcceptCommand", new Dictionary<string, object> { { "CommandParameter", sms } })));
       workItem.Update(Answer("RequestAccept", () => Run("Model.Interactions.InteractionOpenMediaAcceptCommand", new Dictionary<string, object> { { "CommandParameter", workItem } })));
-      // Accepted, the work item is live: no longer pending, so its view is made (InteractionWorkItemControlExtension).
+      // Accepted, each is live: no longer pending, so its view is made (InteractionSmsControlExtension, InteractionWorkItemControlExtension).
+      Assert.False(sms.IsPending);
       Assert.False(workItem.IsPending);
     }
 
