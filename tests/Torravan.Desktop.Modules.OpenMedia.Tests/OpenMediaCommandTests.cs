@@ -753,6 +753,43 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       }
     }
 
+    [Fact]
+    public void AnAcceptedChatWhoseJoinIsRefusedCanBeMarkedDone()
+    {
+      ChatInteractionSetUp();
+      AddChain(container, "InteractionChatJoinChat", "Model.Interactions.Chat.InteractionChatJoinCommand", "Join");
+      using (var server = new ChatServerStandIn())
+      {
+        // As ChatModule registers it for IInteractionChat, typed by the interaction manager's open media extension.
+        var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
+        chat.MediaType = "chat";
+        chat.InteractionId = "chat-refused";
+        chat.EntrepriseInteractionCurrent = middle.Invite("itx-chat-refused", "chat", null, null, "Inbound", true);
+        chat.ChatChannel = ChatChannel(server, false);
+        // ChatModule's "InteractionChatAccept" chain; the interaction manager hands the chat the server's answer.
+        chat.Update(Answer("RequestAccept", () => Run("Model.Interactions.Chat.InteractionChatAcceptCommand", new Dictionary<string, object> { { "CommandParameter", chat } })));
+        // The join the interaction manager runs after the event; the chat server refuses it.
+        ((Action)container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-refused", "PostAction"))();
+        server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventRegistered.Create("2024-01-01T00:00:00Z", "u-agent"));
+        server.Answer(Torravan.Platform.WebMedia.Protocols.BasicChat.Events.EventError.Create("2024-01-01T00:00:01Z", "2", Torravan.Platform.WebMedia.Protocols.BasicChat.Description.Create("Refused")));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => chat.StatusActionJoin == Model.Interactions.Chat.StateActionJoin.NoConnectionEstablished, 10000));
+        // The bundle's Mark Done is offered, which runs the chat's close chain (InteractionChatExit).
+        Assert.True(chat.IsItPossibleToMarkDone);
+      }
+    }
+
+    [Fact]
+    public void AChatLeftAfterItsJoinFailedIsInTheStateItsCloseWaitsFor()
+    {
+      var offered = (IChatInteraction)middle.Invite("itx-chat-unjoined", "chat", null, null, "Inbound", true);
+      // An online chat whose join established no connection, as ChatModule's Mark Done ("InteractionChatExit" step) leaves it.
+      var chat = Fake<Model.Interactions.Chat.IInteractionChat>.Create(new Dictionary<string, object>
+        { { "IsOnline", true }, { "IsIdle", false }, { "StatusActionJoin", Model.Interactions.Chat.StateActionJoin.NoConnectionEstablished }, { "EntrepriseChatInteractionCurrent", offered } });
+      Assert.True(Run("Model.Interactions.Chat.InteractionChatExit", new Dictionary<string, object> { { "CommandParameter", chat } }));
+      // The state of the close context the step files (InteractionOpenMediaClose runs on it).
+      Assert.Equal(InteractionStateType.Closed, offered.State);
+    }
+
     /// <summary>
     /// The desktop's command manager with a module's chain of one command, as the module adds it (the modules'
     /// RegisterCommands name WPF-typed commands Mono cannot load); the chain is made without its constructor,
