@@ -909,7 +909,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     {
       InteractionSetUp();
       var config = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
-      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "InteractionWorkspace.Email.canReply", "true" }, { "InteractionWorkspace.Email.canSend", "true" } }));
+      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "InteractionWorkspace.Email.canReply", "true" }, { "InteractionWorkspace.Email.canSend", "true" }, { "InteractionWorkspace.Email.canSave", "true" } }));
       OpenMediaOptions.CreateInstance(config);
       container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionEmail>.Create(new Dictionary<string, object>()));
       container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object> { { "IsUcsConnectionOpened", true } }));
@@ -939,6 +939,30 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       {
         openMedia.EventSubscription.Unregister(seen);
       }
+    }
+
+    [Fact]
+    public void ADraftReplyIsLiveAndSendable()
+    {
+      // The reply the "InteractionEmailReply" chain asks the e-mail service for (ReplyIdEmailCommand), its created envelope
+      // as the interaction manager hands it to the desktop's outbound e-mail.
+      var inbound = (IEmailInteraction)middle.Invite("itx-live-in", "email", null, null, "Inbound");
+      var reply = middle.Provider.Resolve<IEmailService>("emailService").Reply(middle.Place, inbound, "Email Done", null, false, null);
+      var draft = Email<Model.Interactions.Email.IInteractionOutboundEmail>("InteractionOutboundEmail", reply.Body);
+      // The outbound e-mail's Update names WPF (Mono cannot compile it): its steps that read the state, the e-mail's Update (base.Update) and its own UpdatePossible.
+      var email = ModuleType("Model.Interactions.Email.InteractionEmail");
+      var baseUpdate = new System.Reflection.Emit.DynamicMethod("BaseUpdate", null, new[] { email, typeof(IEnvelope<IInteraction>) }, email, true);
+      var il = baseUpdate.GetILGenerator();
+      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
+      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_1);
+      il.Emit(System.Reflection.Emit.OpCodes.Call, email.GetMethod("Update"));
+      il.Emit(System.Reflection.Emit.OpCodes.Ret);
+      baseUpdate.Invoke(null, new object[] { draft, new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(reply.Body, reply.Header) });
+      draft.UpdatePossible();
+      // Live (its view is made for a draft not pending) and sendable.
+      Assert.False(draft.IsPending);
+      Assert.True(draft.IsItPossibleToSendEmail);
+      Assert.True(draft.IsItPossibleToSaveEmail);
     }
 
     [Fact]

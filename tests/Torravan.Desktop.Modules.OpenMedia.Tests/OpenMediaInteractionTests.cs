@@ -114,47 +114,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
-    public void ADraftReplyIsLiveAndSendable()
-    {
-      // What the desktop's e-mail interactions take from the core when they are made; the agent's tasks grant Send and Save.
-      var place = Fake<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>.Create(new Dictionary<string, object> { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia>() } });
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object> { { "Place", place }, { "EntrepriseService", middle.Provider } }));
-      foreach (var section in new[] { "ConfigAttachedData", "ConfigVolatile" })
-        container.RegisterInstance<Torravan.Desktop.Infrastructure.Configuration.IConfigDictionary>(section, new MemoryDictionary(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Sounds.IJukebox>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Interactions.IInteractionManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Configurations.IConfigAttachedDataManager>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.DisplayFormat.IFormattedParty>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<DisplayFormat.IFormattedInteractionEmail>.Create(new Dictionary<string, object>()));
-      container.RegisterInstance(Fake<Model.Interactions.Email.IUcsConnectionState>.Create(new Dictionary<string, object> { { "IsUcsConnectionOpened", true } }));
-      container.RegisterInstance(Fake<ICommandManager>.Create(new Dictionary<string, object> { { "GetChainOfCommandByName", Fake<IChainOfCommand>.Create() } }));
-      var config = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
-      config.DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "InteractionWorkspace.Email.canSend", "true" }, { "InteractionWorkspace.Email.canSave", "true" } }));
-      OpenMediaOptions.CreateInstance(config);
-      // The reply the "InteractionEmailReply" chain asks the e-mail service for (ReplyIdEmailCommand), its created envelope
-      // as the interaction manager hands it to the desktop's outbound e-mail.
-      var inbound = (IEmailInteraction)middle.Invite("itx-live-in", "email", null, null, "Inbound");
-      var reply = middle.Provider.Resolve<IEmailService>("emailService").Reply(middle.Place, inbound, "Email Done", null, false, null);
-      var draft = (Model.Interactions.Email.IInteractionOutboundEmail)container.Resolve(ModuleType("Model.Interactions.Email.InteractionOutboundEmail"));
-      draft.EntrepriseInteractionCurrent = reply.Body;
-      // The outbound e-mail's Update names WPF (Mono cannot compile it): its steps that read the state, the e-mail's Update (base.Update) and its own UpdatePossible.
-      var email = ModuleType("Model.Interactions.Email.InteractionEmail");
-      var baseUpdate = new System.Reflection.Emit.DynamicMethod("BaseUpdate", null, new[] { email, typeof(Torravan.Enterprise.Model.Envelope.IEnvelope<IInteraction>) }, email, true);
-      var il = baseUpdate.GetILGenerator();
-      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_1);
-      il.Emit(System.Reflection.Emit.OpCodes.Call, email.GetMethod("Update"));
-      il.Emit(System.Reflection.Emit.OpCodes.Ret);
-      baseUpdate.Invoke(null, new object[] { draft, new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(reply.Body, reply.Header) });
-      draft.UpdatePossible();
-      // Live (its view is made for a draft not pending) and sendable.
-      Assert.False(draft.IsPending);
-      Assert.True(draft.IsItPossibleToSendEmail);
-      Assert.True(draft.IsItPossibleToSaveEmail);
-    }
-
-    [Fact]
     public void NewSmsReachesTheDesktopWithItsCorrelator()
     {
       OpenMediaOptions.CreateInstance(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
