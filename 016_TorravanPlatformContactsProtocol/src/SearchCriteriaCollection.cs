@@ -109,9 +109,11 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				KeyValueCollection kv1 = (KeyValueCollection)val;
 				if(key == "SearchCriteria") 
 				{
-					// Only the first key of the wire collection is read, so a top-level
-					// "SearchCriteria" holds a single criteria.
-					return Unmarshal(outKv, kv1.GetAsKeyValueCollection(kv1.AllKeys[0]), kv1.AllKeys[0], key);
+					// Every key of the wire collection is a top-level criteria, as Marshal writes them.
+					MarshalingResult result = MarshalingResult.NotProcessed;
+					foreach (System.Collections.DictionaryEntry entry in kv1)
+						result = Unmarshal(outKv, (KeyValueCollection)entry.Value, (string)entry.Key, key);
+					return result;
 				}
 				else 
 				{

@@ -329,11 +329,11 @@ namespace Torravan.Desktop.Modules.Contacts
                     // Each call starts new polling threads. A second call while connected leaves
                     // the earlier threads running, and they share the same flags.
                     bCheckTimeouts = true;
-                    ThreadCheckTimeouts = new Thread(CheckTimeouts) {Priority = ThreadPriority.Lowest};
+                    ThreadCheckTimeouts = new Thread(CheckTimeouts) {Priority = ThreadPriority.Lowest, IsBackground = true};
                     ThreadCheckTimeouts.Start();
 
                     bCheckCacheTimeouts = true;
-                    ThreadCheckCacheTimeouts = new Thread(CheckCacheTimeouts) {Priority = ThreadPriority.Lowest};
+                    ThreadCheckCacheTimeouts = new Thread(CheckCacheTimeouts) {Priority = ThreadPriority.Lowest, IsBackground = true};
                     ThreadCheckCacheTimeouts.Start();
 
                 }

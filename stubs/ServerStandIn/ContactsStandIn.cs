@@ -5,7 +5,7 @@
 // interactions clients insert or update: a contact search evaluates its criteria (Equal, Like,
 // And, Or, ...) and pages its answer, a search of its index evaluates the query (field:pattern or pattern
 // terms, AND, OR, NOT, groups; its dates given in UTC as the server gives them), a contact's history lists its interactions, an interaction's
-// content (with its attached attributes) is read and updated, the index properties name the attributes it holds,
+// content (with its attached attributes) is read and updated, an interaction stopped (its status Stopped), the index properties name the attributes it holds,
 // a contact's attributes are read and updated, a new contact inserted (found by a later search); and the standard responses library (SrlCategories,
 // StandardResponses): its categories, responses, search index ("srl"), the agents' favorites, usage and
 // the field codes of a response's text filled in; and its version (ContactServerVersion).
@@ -196,6 +196,17 @@ namespace ServerStandIn
                 record["Id"] = id;
                 interactions[id] = record;
                 return new EventInsertInteraction { InteractionId = id };
+            }
+            var stop = request as RequestStopInteraction;
+            if (stop != null)
+            {
+                if (!interactions.TryGetValue(stop.InteractionId ?? "", out record))
+                {
+                    fault = "Interaction " + stop.InteractionId + " is not held";
+                    return null;
+                }
+                record["Status"] = ((int)Statuses.Stopped).ToString(CultureInfo.InvariantCulture);
+                return new EventStopInteraction();
             }
             var contact = request as RequestInsert;
             if (contact != null)

@@ -88,7 +88,7 @@ namespace ServerStandIn
             return message;
         }
 
-        /// <summary>The error for a request naming what isn't held: 1 an interaction, 2 a queue, 3 an agent, 4 a workbin, 5 a place; 6 a request not served; 7 a snapshot.</summary>
+        /// <summary>The error for a request naming what isn't held: Error_unknown_interaction (43) an interaction it doesn't hold, 1 an interaction not in the agent's hands, 2 a queue, 3 an agent, 4 a workbin, 5 a place; 6 a request not served; 7 a snapshot.</summary>
         private static IMessage Error(int code, string description)
         {
             EventError error = EventError.Create();
@@ -250,7 +250,7 @@ namespace ServerStandIn
             if (id != null) lock (sync) held.TryGetValue(id, out interaction);
             if (id != null && interaction == null && request.Name != "RequestSubmit")
             {
-                yield return For(client, Error(1, "Interaction " + id + " is not held"));
+                yield return For(client, Error((int)Errors.Error_unknown_interaction, "Interaction " + id + " is not held"));
                 yield break;
             }
             if (agent == null && (request.Name.EndsWith("Media") || request.Name.Contains("DoNotDisturb") || request.Name == "RequestChangeMediaStateReason"

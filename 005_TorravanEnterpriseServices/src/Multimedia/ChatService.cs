@@ -32,7 +32,7 @@ namespace Torravan.Enterprise.Services
         private const string kSource = "chatService";
         private readonly Dictionary<string, ChatInteraction> m_sessions = new Dictionary<string, ChatInteraction>();
         private readonly Dictionary<IClientChannel, Action<IEnvelope<IRequest>>> m_channels = new Dictionary<IClientChannel, Action<IEnvelope<IRequest>>>();
-        private readonly Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IChatInteraction>>> m_handlers = new Dictionary<Action<IEnvelope<IInteraction>>, Action<IEnvelope<IChatInteraction>>>();
+        private readonly Dictionary<Tuple<IClientChannel, Action<IEnvelope<IInteraction>>>, Action<IEnvelope<IChatInteraction>>> m_handlers = new Dictionary<Tuple<IClientChannel, Action<IEnvelope<IInteraction>>>, Action<IEnvelope<IChatInteraction>>>();
         private string m_Description;
 
         [InjectionConstructor]
@@ -136,7 +136,7 @@ namespace Torravan.Enterprise.Services
                 var caused = e as Core.Envelope.Envelope<IChatInteraction>;
                 if (e.Body != null && e.Body.Channels.Values.Contains(channel)) handler(new Core.Envelope.Envelope<IInteraction>(caused != null ? caused.request : null, e.Body, e.Header));
             };
-            lock (m_handlers) m_handlers[handler] = forward;
+            lock (m_handlers) m_handlers[Tuple.Create(channel, handler)] = forward;
             EventSubscription.Register(forward);
             return this;
         }
@@ -148,7 +148,8 @@ namespace Torravan.Enterprise.Services
         public IChatService UnRegisterEvents(IClientChannel channel, Action<IEnvelope<IInteraction>> handler)
         {
             Action<IEnvelope<IChatInteraction>> forward;
-            lock (m_handlers) if (m_handlers.TryGetValue(handler, out forward)) m_handlers.Remove(handler);
+            var key = Tuple.Create(channel, handler);
+            lock (m_handlers) if (m_handlers.TryGetValue(key, out forward)) m_handlers.Remove(key);
             if (forward != null) EventSubscription.Unregister(forward);
             return this;
         }

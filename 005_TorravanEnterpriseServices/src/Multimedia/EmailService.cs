@@ -105,7 +105,7 @@ namespace Torravan.Enterprise.Services
         {
             // Submitted with them (its user data): the desktop makes the reply's view as soon as the reply is created.
             var data = userData != null ? new KeyValueCollection(userData) : new KeyValueCollection();
-            data[EmailInteraction.MAIL_TO] = inboundEmail.ReplyTo ?? inboundEmail.From ?? "";
+            data[EmailInteraction.MAIL_TO] = (string.IsNullOrEmpty(inboundEmail.ReplyTo) ? inboundEmail.From : inboundEmail.ReplyTo) ?? "";
             if (replyAll) data[EmailInteraction.MAIL_CC] = string.Join(";", (inboundEmail.To ?? new string[0]).Concat(inboundEmail.Cc ?? new string[0]).Where(a => a != inboundEmail.Mailbox));
             data[EmailInteraction.MAIL_FROM] = data[EmailInteraction.MAIL_BOX] = inboundEmail.Mailbox ?? "";
             data["Subject"] = inboundEmail.Subject != null && !inboundEmail.Subject.StartsWith("Re:", StringComparison.OrdinalIgnoreCase) ? "Re: " + inboundEmail.Subject : inboundEmail.Subject ?? "";

@@ -203,6 +203,8 @@ namespace Torravan.Enterprise.Interaction
     public object this[string name] { get { return Data["UserData"].GetElementAsObject(name); } }
     public string FQName { get; private set; }
     public string Id { get; protected set; }
+    /// <summary>The id the call had before the switch renamed it by a party change (null when never renamed).</summary>
+    public string PreviousId { get; private set; }
     public IParty Owner { get; private set; }
     public IParty Originator { get; set; }
     public IEnumerable<IDevice> Devices { get { return Owner.Device; } }
@@ -259,6 +261,8 @@ namespace Torravan.Enterprise.Interaction
       var callType = msg.Contains("CallType") ? Convert.ToString(msg["CallType"]) : null;
       if (Id == null && connId != null && callType != null && callType != "Unknown") ((InteractionType)IdType).Internal = callType == "Internal" || callType == "Consult";
       if (Id == null && connId != null) Id = connId.ToString();
+      // A party change naming the call's id as its previous one (a transfer completed by the other party) gives the call the switch's new id.
+      else if (connId != null && msg.Name == "EventPartyChanged" && Id == Convert.ToString(msg["PreviousConnID"]) && Id != connId.ToString()) { PreviousId = Id; Id = connId.ToString(); }
       InteractionStateType state;
       if (States.TryGetValue(msg.Name, out state))
       {

@@ -255,6 +255,17 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             // in the request's correlator context.
             if (interaction == null && envelope.Header != null && !string.IsNullOrEmpty(envelope.Header.CorrelatorData))
                 interaction = GetInteractionById(container.Resolve<IContextManager>().GetContext(envelope.Header.CorrelatorData, "CreatedInteraction") as string);
+            // A call the switch renamed by a party change is found under its former id (the event's
+            // PreviousConnID) and goes on under the new one.
+            var changed = envelope.Header != null && envelope.Header.CurrentContext != null ? envelope.Header.CurrentContext.msg : null;
+            if (interaction == null && changed != null && changed.Name == "EventPartyChanged" && changed.Contains("PreviousConnID"))
+            {
+                string previous = Convert.ToString(changed["PreviousConnID"]);
+                interaction = GetInteractionByEntrepriseId(previous);
+                if (interaction != null)
+                    foreach (EnterpriseInteraction former in interaction.EntrepriseInteractions.Where(e => e.Id == previous).ToList())
+                        interaction.EntrepriseInteractions.Remove(former);
+            }
             bool created = false;
             if (interaction == null)
             {

@@ -645,12 +645,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     SilentWorkflowEmailContext silentWorkflowEmailContext =
                         contextManager.GetContext(tsp.Header.CorrelatorData, "SilentWorkflowEmailContext") as SilentWorkflowEmailContext;
                     // A silent-workflow request to stop the inbound mail is acted on only when the
-                    // header state is Held. The inbound mail is pulled from the in-progress email
+                    // request succeeded (header state Success). The inbound mail is pulled from the in-progress email
                     // workbin by id, and the pull carries a new context with the command changed
                     // to StopProcessing. That way the stop happens after the pull, and the
                     // disposition and attached data are passed along.
                     if (silentWorkflowEmailContext != null
-                        && tsp.Header.State == (int)Torravan.Enterprise.Model.Interaction.InteractionStateType.Held//==>Requested
+                        && tsp.Header.State == MessageResponseState.Success
                         && silentWorkflowEmailContext.Command == SilentWorkflowEmailCommand.InboundStopProcessing)
                     {
                         if(string.IsNullOrEmpty(silentWorkflowEmailContext.DispositionCodeToSet))
@@ -694,9 +694,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                         // The pull runs asynchronously with no callback, so Update does not wait
                         // for it to finish.
-                        Utils.ExecuteAsynchronousCommand(pullChainOfCommand,
-                                                 commandParameters,
-                                                 null);
+                        pullChainOfCommand.BeginExecute(commandParameters, ar => pullChainOfCommand.EndExecute(ar), null);
                     }
                     // The silent-workflow context is removed whatever its command or state was. It
                     // is therefore acted on during at most one Update.
