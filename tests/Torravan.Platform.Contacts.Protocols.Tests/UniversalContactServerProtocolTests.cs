@@ -155,6 +155,34 @@ namespace Torravan.Platform.Contacts.Protocols.Tests
             Assert.Equal("Order", interactions.ContactInteractions[0].InteractionAttributes[0].AttributeValue);
         }
 
+        // The directory's search sends one Or group per searched attribute; the contact server,
+        // which decodes with this library, reads every group back from the wire.
+        [Fact]
+        public void SearchCriteriaOfSeveralGroupsComeBackFromTheWire()
+        {
+            var search = RequestContactListGet.Create();
+            search.TenantId = 101;
+            search.SearchCriteria = new SearchCriteriaCollection();
+            var searched = new[] { new[] { "FirstName", "Grace*" }, new[] { "EmailAddress", "grace@example.org*" }, new[] { "LastName", "Grace*" } };
+            foreach (var s in searched)
+                search.SearchCriteria.Add(new ComplexSearchCriteria { Prefix = Prefixes.Or, Criterias = new SearchCriteriaCollection { new SimpleSearchCriteria { AttrName = s[0], AttrValue = s[1], Operator = Operators.Like } } });
+            client.Request(search, Wait);
+
+            Type manager = typeof(UniversalContactServerProtocol).Assembly.GetType("Torravan.Platform.Contacts.Protocols.Internal.UcsCustomMarshalManager");
+            var parameters = (KeyValueCollection)manager.GetMethod("UnMarshal").Invoke(Activator.CreateInstance(manager, true), new object[] { Sent });
+            var received = (RequestContactListGet)new ContactServerFactory().Unmarshal("RequestContactListGet", parameters);
+            Assert.Equal(searched.Length, received.SearchCriteria.Count);
+            for (int i = 0; i < searched.Length; i++)
+            {
+                var group = (ComplexSearchCriteria)received.SearchCriteria[i];
+                var like = (SimpleSearchCriteria)group.Criterias[0];
+                Assert.Equal(Prefixes.Or, group.Prefix);
+                Assert.Equal(Operators.Like, like.Operator);
+                Assert.Equal(searched[i][0], like.AttrName);
+                Assert.Equal(searched[i][1], like.AttrValue);
+            }
+        }
+
         // The contact server's answer to a search of its index carries each document found.
         [Fact]
         public void MarshalsTheDocumentsOfAnIndexSearch()
