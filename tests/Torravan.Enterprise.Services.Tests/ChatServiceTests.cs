@@ -55,8 +55,18 @@ namespace Torravan.Enterprise.Services.Tests
             public IMessage AnswerWithTranscript(string userId, string text)
             {
                 var request = ReceiveRequest(Wait).RequestMessage;
+                SendTranscript(request["ReferenceId"].ToString(), userId, text);
+                return request;
+            }
+
+            /// <summary>
+            /// Sends session "s-1"'s transcript holding the user's message to the client connected last: the
+            /// answer to the request of that reference, or (without one) what the server tells of itself.
+            /// </summary>
+            public void SendTranscript(string referenceId, string userId, string text)
+            {
                 object st = Transport.OnNewMessage(null, EventSessionInfo.MessageId);
-                Transport.OnAttribute(st, "refId", request["ReferenceId"].ToString());
+                if (referenceId != null) Transport.OnAttribute(st, "refId", referenceId);
                 Transport.OnAttribute(st, "sessionStatus", "ALIVE");
                 Transport.OnComplexAttribute(st, "chatTranscript", null);
                 Transport.OnAttribute(st, "sessionId", "s-1");
@@ -69,7 +79,6 @@ namespace Torravan.Enterprise.Services.Tests
                 Transport.OnComplexEnd(st, "message");
                 Transport.OnComplexEnd(st, "chatTranscript");
                 Transport.OnMessageEnd(st);
-                return request;
             }
         }
 
@@ -132,6 +141,38 @@ namespace Torravan.Enterprise.Services.Tests
             server.Answer(EventSessionInfo.Create(SessionStatus.Over, "2024-01-01T00:00:02Z", null));
             Assert.True(end.Wait(Wait));
             Assert.Equal(Torravan.Enterprise.Model.Interaction.InteractionStateType.Held, join.Result.Body.State);
+        }
+
+        [Fact]
+        public void SecondChatsEventsStillReachTheHandlerOnceTheFirstChatIsUnregistered()
+        {
+            // Two chats on two channels; the desktop registers the same handler for each chat's channel.
+            var channels = provider.Resolve<IChannelService>("channelService");
+            var chat = provider.Resolve<IChatService>("chatService");
+            IClientChannel Chat(string name, string sessionId)
+            {
+                channels.CreateChannel(name, new BasicChatProtocol(new Endpoint("127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port), Wait) { UserNickname = "Ann" });
+                var channel = channels.GetChannel(name);
+                var connect = Task.Run(() => channels.Connect(channel, 10000));
+                server.Answer(EventRegistered.Create("2024-01-01T00:00:00Z", "u-1"));
+                Assert.True(connect.Wait(Wait));
+                var join = Task.Run(() => chat.Join(sessionId, channel, Visibility.All, "", "", 10000));
+                server.Answer(EventSessionInfo.Create(SessionStatus.Alive, "2024-01-01T00:00:01Z", null));
+                Assert.True(join.Wait(Wait));
+                return channel;
+            }
+            var first = Chat("chat-a", "s-2");
+            var second = Chat("chat-b", "s-1");
+            var seen = new System.Collections.Concurrent.BlockingCollection<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>();
+            chat.RegisterEvents(first, seen.Add);
+            chat.RegisterEvents(second, seen.Add);
+            // The first chat is done with (its registration undone); Bob then writes in the second (session "s-1", on the channel connected last).
+            chat.UnRegisterEvents(first, seen.Add);
+            server.SendTranscript(null, "bob", "Hi");
+            Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction> said;
+            Assert.True(seen.TryTake(out said, 10000));
+            Assert.Equal("s-1", said.Body.Id);
+            Assert.Equal("bob", Assert.IsAssignableFrom<IChatMessage>(((Torravan.Enterprise.Model.Interaction.IChatInteraction)said.Body).Transcript.Single()).UserId);
         }
     }
 }

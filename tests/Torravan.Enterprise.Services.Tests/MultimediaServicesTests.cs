@@ -67,6 +67,20 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void AReplyGoesToTheSenderWhenTheEmailHasNoReplyTo()
+        {
+            // An inbound e-mail as the contact server's history gives it: no Reply-To is kept as "".
+            var inbound = new Interaction.EmailInteraction(null);
+            inbound.SetProperties(new System.Collections.Hashtable { { "InteractionId", "itx-in" }, { "InteractionMediatype", "email" }, { "InteractionType", "Inbound" } });
+            inbound.From = "ann.smith@example.org";
+            inbound.ReplyTo = null;
+            provider.Resolve<IEmailService>("emailService").Reply(place, inbound, "outbound", null, false, null);
+            var submit = server.Next();
+            Assert.Equal("RequestSubmit", submit.Name);
+            Assert.Equal("ann.smith@example.org", ((KeyValueCollection)submit["UserData"])[Interaction.EmailInteraction.MAIL_TO]);
+        }
+
+        [Fact]
         public void BindingAPlaceRegistersItsClient()
         {
             channel.EnterpriseProtocols.Add("openmedia", Protocols.OpenMediaProtocolRequest.CreateCommands("multimediaControl"));
