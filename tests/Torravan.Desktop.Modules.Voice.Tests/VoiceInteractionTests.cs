@@ -315,6 +315,58 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ACallTheSwitchRenamesByAPartyChangeGoesOnUnderItsNewId()
+    {
+      var manager = (IInteractionManager)Manager(VoiceMedia.Create(container, middle));
+      try
+      {
+        var consultation = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2008);
+        var transferred = new Torravan.Platform.Voice.Protocols.TServer.ConnectionId(0x2009);
+        // 1006 consults the agent (rung in and answered), then completes its transfer of 1005's call: the switch
+        // tells the agent's DN the call's own id, the consultation's as the previous one.
+        var established = Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
+        established["ConnID"] = consultation;
+        established["ThisDN"] = "1001";
+        established["OtherDN"] = "1006";
+        var changed = Torravan.Platform.Voice.Protocols.TServer.Events.EventPartyChanged.Create();
+        changed["ConnID"] = transferred;
+        changed["PreviousConnID"] = consultation;
+        changed["ThisDN"] = "1001";
+        changed["OtherDN"] = "1005";
+        changed["ThirdPartyDN"] = "1006";
+        changed["ThisDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleDestination;
+        changed["ThirdPartyDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleTransferredBy;
+        middle.Server.Send(Ringing(0x2008, "1006"));
+        middle.Server.Send(established);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(consultation.ToString()) != null
+          && manager.GetInteractionByEntrepriseId(consultation.ToString()).EntrepriseInteractionCurrent.State == InteractionStateType.Connected, MiddleLayer.Timeout));
+        var call = (Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice)manager.GetInteractionByEntrepriseId(consultation.ToString());
+        middle.Server.Send(changed);
+        // The same interaction of the desktop goes on under the call's id.
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(transferred.ToString()) != null, MiddleLayer.Timeout));
+        Assert.Same(call, manager.GetInteractionByEntrepriseId(transferred.ToString()));
+        Assert.Single(manager.Interactions);
+
+        // The agent's release goes out on the call's id (what the "InteractionVoiceReleaseCall" chain's command sends, its guard
+        // reading the interaction's own update, which needs WPF's dispatcher), and its EventReleased ends the interaction.
+        Torravan.Platform.Commons.Protocols.IMessage request;
+        while (middle.Server.Requests.TryTake(out request)) { }
+        middle.Voice.ReleaseCall(call.EntrepriseInteractionCurrent, null, null);
+        while (middle.Server.Requests.TryTake(out request, MiddleLayer.Timeout) && request.Name != "RequestReleaseCall") { }
+        Assert.Equal(transferred.ToString(), Convert.ToString(request?["ConnID"]));
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => call.EntrepriseLastInteractionEvent.Name == "EventReleased"
+          && call.EntrepriseInteractionCurrent.State == InteractionStateType.Ended, MiddleLayer.Timeout));
+        // The rights the interaction's own update computes (the toolbar's Mark Done).
+        call.UpdateActionPossibles(false);
+        Assert.True(call.IsItPossibleToMarkDone);
+      }
+      finally
+      {
+        Logout();
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
