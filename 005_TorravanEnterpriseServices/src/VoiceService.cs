@@ -614,11 +614,11 @@ namespace Torravan.Enterprise.Services
 									lock (m_interactionLock)
 									{
 										// A call the switch renamed replaces its record under the former id,
-										// and that former record is not saved again.
+										// and that former record is not saved again for the same device.
 										var renamed = interaction as Enterprise.Interaction.Interaction;
 										if (renamed != null && renamed.PreviousId != null)
 											m_interactions.Remove(renamed.PreviousId + name);
-										else if (m_interactions.Values.OfType<Enterprise.Interaction.Interaction>().Any(i => i.PreviousId == interaction.Id))
+										else if (m_interactions.Any(p => { var stored = p.Value as Enterprise.Interaction.Interaction; return stored != null && stored.PreviousId == interaction.Id && p.Key == stored.Id + name; }))
 											return this;
 										// Re-saving under an existing key replaces the stored
 										// reference, so a save is an upsert.
