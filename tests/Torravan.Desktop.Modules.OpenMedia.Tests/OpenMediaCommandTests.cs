@@ -797,8 +797,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     /// </summary>
     internal static void AddChain(IUnityContainer container, string chain, string command, string name)
     {
+      AddChain(container, chain, ModuleType(command), name);
+    }
+
+    /// <summary>The same with a command of any type (the container makes it, as the command manager has it made).</summary>
+    internal static void AddChain(IUnityContainer container, string chain, Type command, string name)
+    {
       var commands = container.Resolve<ICommandManager>();
-      commands.AddCommandToChainOfCommand(chain, new List<CommandActivator> { new CommandActivator { CommandType = ModuleType(command), Name = name } });
+      commands.AddCommandToChainOfCommand(chain, new List<CommandActivator> { new CommandActivator { CommandType = command, Name = name } });
       Type chainType = Type.GetType("Torravan.Desktop.Infrastructure.Commands.ChainOfCommand, Torravan.Desktop.Infrastructure", true);
       object made = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(chainType);
       chainType.GetField("log", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(made, new Torravan.Platform.Commons.Logging.NullLogger());
@@ -949,16 +955,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       var inbound = (IEmailInteraction)middle.Invite("itx-live-in", "email", null, null, "Inbound");
       var reply = middle.Provider.Resolve<IEmailService>("emailService").Reply(middle.Place, inbound, "Email Done", null, false, null);
       var draft = Email<Model.Interactions.Email.IInteractionOutboundEmail>("InteractionOutboundEmail", reply.Body);
-      // The outbound e-mail's Update names WPF (Mono cannot compile it): its steps that read the state, the e-mail's Update (base.Update) and its own UpdatePossible.
-      var email = ModuleType("Model.Interactions.Email.InteractionEmail");
-      var baseUpdate = new System.Reflection.Emit.DynamicMethod("BaseUpdate", null, new[] { email, typeof(IEnvelope<IInteraction>) }, email, true);
-      var il = baseUpdate.GetILGenerator();
-      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-      il.Emit(System.Reflection.Emit.OpCodes.Ldarg_1);
-      il.Emit(System.Reflection.Emit.OpCodes.Call, email.GetMethod("Update"));
-      il.Emit(System.Reflection.Emit.OpCodes.Ret);
-      baseUpdate.Invoke(null, new object[] { draft, new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(reply.Body, reply.Header) });
-      draft.UpdatePossible();
+      draft.Update(new Torravan.Enterprise.Core.Envelope.Envelope<IInteraction>(reply.Body, reply.Header));
       // Live (its view is made for a draft not pending) and sendable.
       Assert.False(draft.IsPending);
       Assert.True(draft.IsItPossibleToSendEmail);
@@ -988,8 +985,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       return (IEmailInteraction)middle.Made(inbound + "-reply");
     }
 
-    // The desktop's outbound e-mail takes these states in its Update, which Mono cannot compile (it names the WPF
-    // common library's Utils): the tests stop at the state its send list (Held) and its close (Queued) read.
+    // The desktop's outbound e-mail takes these states in its Update: Held, which its send list reads, and Queued, on which it closes.
 
     [Fact]
     public void DraftReplyIsHeldTheStateThatOffersSend()
@@ -1007,6 +1003,44 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       });
       // The step of EmailModule's "InteractionEmailSend" chain that sends it.
       Assert.Equal(InteractionStateType.Queued, Answer("RequestPlaceInQueue", () => Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", outbound } })).Body.State);
+    }
+
+    /// <summary>A chain's step that keeps the parameters of each of its runs.</summary>
+    sealed class Recorder : IElementOfCommand
+    {
+      public readonly BlockingCollection<IDictionary<string, object>> Runs = new BlockingCollection<IDictionary<string, object>>();
+      public string Name { get; set; }
+      public bool Execute(IDictionary<string, object> parameters, IProgressUpdater progressUpdater) { Runs.Add(parameters); return false; }
+    }
+
+    [Fact]
+    public void ASentReplyStopsItsInboundEmail()
+    {
+      Workbins();
+      var reply = Reply("itx-replied");
+      var outbound = Email<Model.Interactions.Email.IInteractionOutboundEmail>("InteractionOutboundEmail", reply);
+      // EmailModule's "InteractionEmailPullFromWorkbinById" chain, its step recorded.
+      container.RegisterType(typeof(ICommandManager), Type.GetType("Torravan.Desktop.Infrastructure.Commands.CommandManager, Torravan.Desktop.Infrastructure", true), new ContainerControlledLifetimeManager());
+      var pull = new Recorder();
+      container.RegisterInstance(pull);
+      AddChain(container, "InteractionEmailPullFromWorkbinById", typeof(Recorder), "Pull");
+      // The step of EmailModule's "InteractionEmailSend" chain that sends it, given the reply as ReplyPlacedInTheOutboundQueueIsQueued gives it
+      // (under Mono the step fails a type load on the desktop's e-mail, reading its disposition code); the interaction manager hands the
+      // outbound e-mail the server's answer.
+      var sent = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", reply }, { "IsUcsConnectionOpened", true }, { "MediaType", "email" }, { "Type", "InteractionOutboundEmail" }
+      });
+      outbound.Update(Answer("RequestPlaceInQueue", () => Run("Model.Interactions.Email.SendEmailCommand", new Dictionary<string, object> { { "CommandParameter", sent } })));
+      // The inbound e-mail is pulled from the in-progress workbin, to be stopped once pulled.
+      IDictionary<string, object> pulled;
+      Assert.True(pull.Runs.TryTake(out pulled, 10000));
+      Assert.Empty(pull.Runs);
+      Assert.Equal(InteractionServerStandIn.WorkbinTypeId, pulled["WorkbinId"]);
+      Assert.Equal("itx-replied", pulled["CommandParameter"]);
+      var stop = Assert.IsType<Model.Interactions.Email.SilentWorkflowEmailContext>(pulled["SilentWorkflowEmailContext"]);
+      Assert.Equal(Model.Interactions.Email.SilentWorkflowEmailCommand.StopProcessing, stop.Command);
+      Assert.Equal("itx-replied", stop.EmailId);
     }
 
     [Fact]
