@@ -1,5 +1,7 @@
 // A plain stand-in for the chat server (base port + 6), which cannot be had here: it keeps the
-// chat sessions its users open and join, and carries each party's messages to the others.
+// chat sessions its users open and join, and carries each party's messages to the others. A join
+// that names a session it doesn't hold (one never opened, or one already over) is refused with an
+// error, as a chat server refuses it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,8 +19,8 @@ namespace ServerStandIn
 {
     /// <summary>
     /// Chat server (base port + 6), XML transport with the library's chat dialect: registers each
-    /// user (nickname, type); a join opens the session of its id (a new one when it names none)
-    /// or enters the one a party opened; each party's message (and joining, leaving) reaches every
+    /// user (nickname, type); a join that names no session opens a new one, one that names a
+    /// session enters it (refused when none is held); each party's message (and joining, leaving) reaches every
     /// party's transcript: the sender's in the answer to its request, the others' in an event of
     /// their own; a party's release ends the session for all.
     /// </summary>
@@ -114,9 +116,12 @@ namespace ServerStandIn
             bool over = request is RequestReleaseParty;
             lock (sessions)
             {
-                if (join != null && string.IsNullOrEmpty(id)) id = "S" + Interlocked.Increment(ref opened).ToString("X4") + DateTime.UtcNow.Ticks.ToString("X");
-                if (!sessions.TryGetValue(id ?? "", out session) && join != null)
-                    sessions[id] = session = new Session { StartAt = Now() };
+                if (join != null && string.IsNullOrEmpty(id))
+                {
+                    id = "S" + Interlocked.Increment(ref opened).ToString("X4") + DateTime.UtcNow.Ticks.ToString("X");
+                    sessions[id] = new Session { StartAt = Now() };
+                }
+                sessions.TryGetValue(id ?? "", out session);
                 if (session != null && join != null && !session.Parties.Contains(client))
                 {
                     session.Parties.Add(client);

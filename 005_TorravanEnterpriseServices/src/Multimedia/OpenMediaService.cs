@@ -203,9 +203,13 @@ namespace Torravan.Enterprise.Services
             try
             {
                 answer = Torravan.Enterprise.Protocols.ProtocolRequest.Ask(channel, request, timeout, correlatorData, FQName, ServiceName);
-                // The interaction takes the answer at once, unless the channel handed it on already (it hands it on in order).
+                // The interaction takes the answer at once, unless the channel handed it on already (it hands it on in order)
+                // or has still to hand on an earlier request's answer for it, whose envelope would then show this later state.
                 lock (m_pending)
-                    if (answer != null && interaction != null && m_pending.Any(p => ReferenceEquals(p.Key, request))) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
+                {
+                    int at = m_pending.FindIndex(p => ReferenceEquals(p.Key, request));
+                    if (answer != null && interaction != null && at >= 0 && !m_pending.Take(at).Any(p => p.Value == interaction)) ((ISubscribeable<IEnvelope<IRequest>>)interaction).Handle(answer);
+                }
                 return MultimediaRequest.Envelope(interaction, answer, ServiceName);
             }
             finally
@@ -471,7 +475,9 @@ namespace Torravan.Enterprise.Services
         {
             Action<IEnvelope<IOpenMediaInteraction>> forward = e =>
             {
-                if (e.Body != null && (channel == null || e.Body.ActiveChannel == channel)) handler(new Envelope<IInteraction>(e.Body, e.Header));
+                // The request that caused it travels along (the chat reads its accept's answer by the request's name).
+                var caused = e as Envelope<IOpenMediaInteraction>;
+                if (e.Body != null && (channel == null || e.Body.ActiveChannel == channel)) handler(new Envelope<IInteraction>(caused != null ? caused.request : null, e.Body, e.Header));
             };
             lock (m_handlers) m_handlers[handler] = forward;
             EventSubscription.Register(forward);

@@ -27,6 +27,8 @@ namespace Torravan.Enterprise.Model.Interaction
 		/// Value 4.
 		/// </summary>
 		Deleted = 4,
+		// The middle layer's name of Deleted: a released call's delete.
+		ToClose = Deleted,
 		/// <summary>
 		/// Value 5.
 		/// </summary>
@@ -47,7 +49,6 @@ namespace Torravan.Enterprise.Model.Interaction
 		Init,
 		InteractionDelayedPublish,
 		Synchronous,
-		ToClose,
 		Preview,
 		Activation,
 		Ready,

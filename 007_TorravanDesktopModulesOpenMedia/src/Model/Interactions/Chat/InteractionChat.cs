@@ -715,13 +715,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
         }
 
         /// <summary>
-        /// This runs on a thread-pool thread. It reopens only when the protocol already reports
-        /// Opened; otherwise the tick does nothing and waits for the next close to re-arm it.
+        /// This runs on a thread-pool thread. It reopens the channel when the protocol is Closed; an
+        /// open that fails closes it again, which re-arms the timer for the next attempt.
         /// </summary>
         private void TimerCallbackEvent(object state)
         {
-            //Check if this is open
-            if (this.ChatChannel != null && this.ChatChannel.Protocol != null && this.ChatChannel.Protocol.State == ChannelState.Opened)
+            //Check if this is closed
+            if (this.ChatChannel != null && this.ChatChannel.Protocol != null && this.ChatChannel.Protocol.State == ChannelState.Closed)
             {
                 BasicChatProtocol chatprotocol = this.ChatChannel.Protocol as BasicChatProtocol;
                 if (chatprotocol != null && ReopenCommand != null)
