@@ -104,6 +104,35 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void AnEarlierAnswerHandedOnAfterALaterPlacementDoesNotShowItsState()
+        {
+            var media = provider.Resolve<IOpenMediaService>("openmediaService");
+            var made = provider.Resolve<IEmailService>("emailService").MakeEmail(place, null, MediaDirectionType.Out, "OutboundNew", null, "outbound", null, null, null, null, null);
+            // A subscriber holds the first saved case data's envelope it takes; the channel hands on the later answers behind it.
+            var held = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            var taken = new System.Collections.Concurrent.BlockingCollection<Tuple<string, InteractionStateType>>();
+            media.RegisterEvents(channel, e =>
+            {
+                if (e.Header.CurrentContext.RawRequest.Name == "RequestSubmit") return;
+                if (held.WaitOne(0)) taken.Add(Tuple.Create(e.Header.CurrentContext.RawRequest.Name, e.Body.State));
+                else { held.Set(); release.WaitOne(10000); }
+            });
+            media.SetAttachedData(made.Body, "Subject", "Offer", 10000);
+            Assert.True(held.WaitOne(10000));
+            // Sent while it waits: another save, then the placement, whose answer comes before the save's is handed on.
+            media.SetAttachedData(made.Body, "Subject", "Offer 2", 10000);
+            Assert.Equal(0, media.PlaceInQueue(made.Body, "send-queue", null, null, 10000).Header.State);
+            release.Set();
+            Tuple<string, InteractionStateType> saved, queued;
+            Assert.True(taken.TryTake(out saved, 10000));
+            Assert.Equal("RequestChangeProperties", saved.Item1);
+            Assert.NotEqual(InteractionStateType.Queued, saved.Item2);
+            Assert.True(taken.TryTake(out queued, 10000));
+            Assert.Equal(Tuple.Create("RequestPlaceInQueue", InteractionStateType.Queued), queued);
+        }
+
+        [Fact]
         public void GetsTheContentOfAWorkbin()
         {
             var workbins = provider.Resolve<IWorkbinService>("workbinService");
