@@ -367,6 +367,54 @@ namespace Torravan.Desktop.Modules.Voice.Tests
     }
 
     [Fact]
+    public void ACompletedTwoStepTransfersConsultationReachesTheDesktopReleasedAsTheDeleteItClosesOn()
+    {
+      var manager = (IInteractionManager)Manager(VoiceMedia.Create(container, middle));
+      // The contexts of the consultation's releases the voice service publishes (to the interaction manager as to this handler).
+      var states = new System.Collections.Concurrent.ConcurrentQueue<ContextStateType>();
+      Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> handler = e =>
+      {
+        if (e.Header.CurrentContext.msg.Name == "EventReleased" && e.Body.Id == TServerStandIn.Consult.ToString()) states.Enqueue(e.Header.CurrentContext.ContextState);
+      };
+      middle.Voice.RegisterEvents(middle.Channel, handler);
+      try
+      {
+        // The agent's established call consults 1003 (a two-step transfer).
+        var call = middle.Voice.MakeCall(middle.Agent, middle.Channel, "1002", MakeCallType.Regular, null, null, null, null, null).Body;
+        var established = Torravan.Platform.Voice.Protocols.TServer.Events.EventEstablished.Create();
+        established["ConnID"] = TServerStandIn.Call;
+        established["ThisDN"] = "1001";
+        established["OtherDN"] = "1002";
+        middle.Server.Send(established);
+        Func<Torravan.Enterprise.Model.Interaction.IInteraction> current = () => manager.GetInteractionByEntrepriseId(call.Id)?.EntrepriseInteractionCurrent;
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => current()?.State == InteractionStateType.Connected, MiddleLayer.Timeout));
+        var consult = middle.Voice.InitiateTransfer(current(), "1003", null, null, null, null).Body;
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(consult.Id) != null, MiddleLayer.Timeout));
+        var consultation = manager.GetInteractionByEntrepriseId(consult.Id);
+        // The toolbar's "InteractionVoiceCompleteTransfer" chain on the consultation; the switch releases the held call, then the consultation.
+        Assert.False(((Torravan.Desktop.Infrastructure.Commands.IElementOfCommand)container.Resolve(VoiceMedia.Type("Model.Interactions.CompleteTransferCommand"))).Execute(
+          new Dictionary<string, object> { { "CommandParameter", consultation } }, null));
+        var released = Torravan.Platform.Voice.Protocols.TServer.Events.EventReleased.Create();
+        released["ConnID"] = TServerStandIn.Consult;
+        released["ThisDN"] = "1001";
+        released["OtherDN"] = "1003";
+        released["CallType"] = Torravan.Platform.Voice.Protocols.TServer.CallType.Consult;
+        released["CallState"] = (int)Torravan.Platform.Voice.Protocols.TServer.CallState.Transferred;
+        middle.Server.Send(released);
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => consultation.EntrepriseLastInteractionEvent?.Name == "EventReleased", MiddleLayer.Timeout));
+        // What the voice interaction's update (run on WPF's dispatcher, not under Mono) closes a consultation on by itself,
+        // through the "InteractionVoiceAutoCloseConsult" chain and no Mark Done: a consult call's release published as Deleted.
+        Assert.True(consultation.EntrepriseInteractionCurrent.IsConsultCall());
+        Assert.True(System.Threading.SpinWait.SpinUntil(() => states.Contains(ContextStateType.Deleted), MiddleLayer.Timeout), string.Join(",", states));
+      }
+      finally
+      {
+        middle.Voice.UnRegisterEvents(middle.Channel, handler);
+        Logout();
+      }
+    }
+
+    [Fact]
     public void ASecondDNOfThePlaceRegistersAndEachDNPublishesItsOwnEventsOnly()
     {
       var devices = middle.Provider.Resolve<Torravan.Enterprise.Services.IDeviceService>("deviceService");
