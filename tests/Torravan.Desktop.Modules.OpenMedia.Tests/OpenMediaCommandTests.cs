@@ -791,6 +791,82 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     /// <summary>
+    /// A chat the server offers (online or not) whose attached data names its chat server, 127.0.0.1 at the port, as
+    /// ChatModule makes it for IInteractionChat, with the core's server information the accept and reopen steps read
+    /// (an object: a signature naming the chat's type loads the core before the middle layer scans the loaded assemblies).
+    /// </summary>
+    object ChatOfServer(string id, int port, bool online)
+    {
+      ChatInteractionSetUp();
+      AddChain(container, "InteractionChatJoinChat", "Model.Interactions.Chat.InteractionChatJoinCommand", "Join");
+      AddChain(container, "InteractionChatReopenChannel", "Model.Interactions.Chat.InteractionChatReopenChannel", "Reopen");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.SDK.Protocol.IServerHost>(container, "SDK.Protocol.ServerHost");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.SDK.Protocol.IServerInformation>(container, "SDK.Protocol.ServerInformation");
+      Fixtures.Register<Torravan.Desktop.Modules.Core.SDK.Protocol.IServerInformationManager>(container, "SDK.Protocol.ServerInformationManager", true);
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create());
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Trace.ILoggerManager>.Create(new Dictionary<string, object> { { "GetLogger", new Torravan.Platform.Commons.Logging.NullLogger() } }));
+      var chat = (Model.Interactions.Chat.IInteractionChat)container.Resolve(ModuleType("Model.Interactions.Chat.InteractionChat"));
+      chat.MediaType = "chat";
+      chat.InteractionId = id;
+      var userData = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "ChatServerHost", "127.0.0.1" }, { "ChatServerPort", port.ToString() } };
+      chat.EntrepriseInteractionCurrent = middle.Invite("itx-" + id, "chat", userData, null, "Inbound", online);
+      // The agent the accept step names the chat's party after.
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>.Create(new Dictionary<string, object>
+        { { "ConfPerson", Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgPerson>("employeeID", "emp1") } }));
+      return chat;
+    }
+
+    /// <summary>The alerts the desktop publishes from now on.</summary>
+    BlockingCollection<Torravan.Desktop.Infrastructure.Events.Alert> Alerts()
+    {
+      var alerts = new BlockingCollection<Torravan.Desktop.Infrastructure.Events.Alert>();
+      container.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>().GetEvent<Torravan.Desktop.Infrastructure.Events.AlertEvent>().Subscribe(a => alerts.Add(a), true);
+      return alerts;
+    }
+
+    [Fact]
+    public void AnAcceptedChatWhoseServerCannotBeReachedGivesUpAfterItsAttemptsAndCanBeMarkedDone()
+    {
+      // One reconnect attempt, a second apart.
+      container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>().DictionaryChain.Add(new MemoryDictionary(new Dictionary<string, object> { { "chat.reconnect-timeout", "1" }, { "chat.reconnect-attempts", "1" } }));
+      // Nobody listens on the port its chat server is named at.
+      var chat = (Model.Interactions.Chat.IInteractionChat)ChatOfServer("chat-unreached", 7301, true);
+      var alerts = Alerts();
+      // ChatModule's "InteractionChatAccept" chain (it builds the chat channel); the interaction manager hands the chat the server's answer.
+      chat.Update(Answer("RequestAccept", () => Run("Model.Interactions.Chat.InteractionChatAcceptCommand", new Dictionary<string, object> { { "CommandParameter", chat } })));
+      // The join the interaction manager runs after the event: the connect fails and the reconnect timer reopens the channel until its attempts are spent.
+      ((Action)container.Resolve<Torravan.Desktop.Modules.Core.Utils.Context.IContextManager>().GetContext("chat-unreached", "PostAction"))();
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => alerts.Any(a => a.Id == "Windows.ChatView.ErrorMessageJoin"), 30000));
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => chat.IsItPossibleToMarkDone, 10000));
+    }
+
+    [Fact]
+    public void AnOfflineChatAcceptedIsShownOfflineAndCanBeMarkedDone()
+    {
+      var chat = (Model.Interactions.Chat.IInteractionChat)ChatOfServer("chat-offline", 7302, false);
+      var alerts = Alerts();
+      var openMedia = (OpenMediaService)middle.Provider.Resolve<IOpenMediaService>("openmediaService");
+      var answers = new BlockingCollection<IEnvelope<IInteraction>>();
+      // As the interaction manager takes the envelopes of the agent's open media channel (InteractionManagerMediaBundleOpenMediaExtension).
+      Action<IEnvelope<IInteraction>> taken = e => { if (e.Header.CurrentContext.RawRequest != null && e.Header.CurrentContext.RawRequest.Name == "RequestAccept") answers.Add(e); };
+      openMedia.RegisterEvents(middle.Channel, taken);
+      try
+      {
+        // ChatModule's "InteractionChatAccept" chain; the interaction manager hands the chat the server's answer.
+        Assert.False(Run("Model.Interactions.Chat.InteractionChatAcceptCommand", new Dictionary<string, object> { { "CommandParameter", chat } }));
+        IEnvelope<IInteraction> accepted;
+        Assert.True(answers.TryTake(out accepted, 10000));
+        chat.Update(accepted);
+      }
+      finally
+      {
+        openMedia.UnRegisterEvents(middle.Channel, taken);
+      }
+      Assert.Contains(alerts, a => a.Id == "Windows.ChatView.ErrorMessageIsOffLine");
+      Assert.True(chat.IsItPossibleToMarkDone);
+    }
+
+    /// <summary>
     /// The desktop's command manager with a module's chain of one command, as the module adds it (the modules'
     /// RegisterCommands name WPF-typed commands Mono cannot load); the chain is made without its constructor,
     /// which asks the WPF Application (not in Mono) for its dispatcher.
