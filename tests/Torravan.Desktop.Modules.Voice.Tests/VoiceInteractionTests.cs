@@ -336,16 +336,21 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         changed["ThirdPartyDN"] = "1006";
         changed["ThisDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleDestination;
         changed["ThirdPartyDNRole"] = Torravan.Platform.Voice.Protocols.TServer.DNRole.RoleTransferredBy;
-        middle.Server.Send(Ringing(0x2008, "1006"));
+        // A consultation rings naming the call it was made from.
+        var ringing = Ringing(0x2008, "1006");
+        ringing["PreviousConnID"] = transferred;
+        middle.Server.Send(ringing);
         middle.Server.Send(established);
         Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(consultation.ToString()) != null
           && manager.GetInteractionByEntrepriseId(consultation.ToString()).EntrepriseInteractionCurrent.State == InteractionStateType.Connected, MiddleLayer.Timeout));
         var call = (Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice)manager.GetInteractionByEntrepriseId(consultation.ToString());
+        Assert.True(call.EntrepriseInteractionCurrent.IsConsultCall());
         middle.Server.Send(changed);
-        // The same interaction of the desktop goes on under the call's id.
+        // The same interaction of the desktop goes on under the call's id, no longer a consultation (which its release would close by itself).
         Assert.True(System.Threading.SpinWait.SpinUntil(() => manager.GetInteractionByEntrepriseId(transferred.ToString()) != null, MiddleLayer.Timeout));
         Assert.Same(call, manager.GetInteractionByEntrepriseId(transferred.ToString()));
         Assert.Single(manager.Interactions);
+        Assert.False(call.EntrepriseInteractionCurrent.IsConsultCall());
 
         // The agent's release goes out on the call's id (what the "InteractionVoiceReleaseCall" chain's command sends, its guard
         // reading the interaction's own update, which needs WPF's dispatcher), and its EventReleased ends the interaction.

@@ -261,8 +261,14 @@ namespace Torravan.Enterprise.Interaction
       var callType = msg.Contains("CallType") ? Convert.ToString(msg["CallType"]) : null;
       if (Id == null && connId != null && callType != null && callType != "Unknown") ((InteractionType)IdType).Internal = callType == "Internal" || callType == "Consult";
       if (Id == null && connId != null) Id = connId.ToString();
-      // A party change naming the call's id as its previous one (a transfer completed by the other party) gives the call the switch's new id.
-      else if (connId != null && msg.Name == "EventPartyChanged" && Id == Convert.ToString(msg["PreviousConnID"]) && Id != connId.ToString()) { PreviousId = Id; Id = connId.ToString(); }
+      // A party change naming the call's id as its previous one (a transfer completed by the other party) gives the call the switch's new id:
+      // a consultation is then the call it was made from, no longer a consultation.
+      else if (connId != null && msg.Name == "EventPartyChanged" && Id == Convert.ToString(msg["PreviousConnID"]) && Id != connId.ToString())
+      {
+        PreviousId = Id;
+        Id = connId.ToString();
+        if (Profile == ProfileType.Consult) { Profile = ((InteractionType)IdType).Direction == MediaDirectionType.Out ? ProfileType.IClientInboundAgentPlacing : ProfileType.EnterpriseInbound; RelatedId = null; }
+      }
       InteractionStateType state;
       if (States.TryGetValue(msg.Name, out state))
       {
