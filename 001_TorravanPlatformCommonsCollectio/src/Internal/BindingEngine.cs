@@ -18,6 +18,7 @@ namespace Torravan.Platform.Commons.Collections.Binding.Internal {
 			bool resultFlag = false;			
 			foreach(DictionaryEntry de in col){
 				string key = (string)de.Key;
+				UnmarshalContext keyCtx = ctx;
 				object val = de.Value;
 				// Actions see the unwrapped value, never the UtfValue wrapper.
 				if(val is UtfValue){
@@ -42,6 +43,9 @@ namespace Torravan.Platform.Commons.Collections.Binding.Internal {
 					// The recursive result replaces the keyed result, so a handled key with an
 					// unhandled nested list still falls through to the defaults.
 					actionIsApplied = BindingEngine.Unmarshal((KeyValueCollection)val, actions, ref ctx);
+					if(ctx == keyCtx.ParentContext){
+						ctx = keyCtx;
+					}
 					if(!actionIsApplied && ctx.ParentContext != null){
 						ctx.ParentContext.Log += ctx.Log;
 					}
