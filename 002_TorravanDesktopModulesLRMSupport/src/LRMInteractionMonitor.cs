@@ -222,7 +222,9 @@ namespace Torravan.Desktop.Modules.LRMSupport {
         private bool CheckNotActiveVoice(ICase _case) {
             foreach (var i in _case.Interactions) {
                 if ((isPureVoiceInteraction(i)) && (i.State == InteractionStateType.Active)) {
-                    _case.MainInteraction.StartInFocusDurationTimer();
+                    if (_case.MainInteraction != null) {
+                        _case.MainInteraction.StartInFocusDurationTimer();
+                    }
                     if (log.IsDebugEnabled) {
                         log.DebugFormat("[Check]{0}Active Voice ... ON count", PrintInteraction(i));
                     }
@@ -236,7 +238,9 @@ namespace Torravan.Desktop.Modules.LRMSupport {
                 if (log.IsDebugEnabled) {
                     log.DebugFormat("[Stop]{0} No Active Voice ... OFF count", _case.CaseId);
                 }
-                _case.MainInteraction.StopInFocusDurationTimer();
+                if (_case.MainInteraction != null) {
+                    _case.MainInteraction.StopInFocusDurationTimer();
+                }
                 return (true);
             }
             return (false);
