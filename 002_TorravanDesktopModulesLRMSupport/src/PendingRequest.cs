@@ -86,9 +86,12 @@ namespace Torravan.Desktop.Modules.LRMSupport {
                 if (command != null) {
                     command.BeginExecute(parameters, ar => {
                         command.EndExecute(ar);
-                        // bool.Parse throws if the command left no "True" or "False" here. The
-                        // exception is caught and logged, and then no retry is scheduled.
-                        bool commandResult = bool.Parse(parameters["ReturnCommandValue"] as string);
+                        // A missing or unreadable "True"/"False" value here counts as false, and
+                        // another attempt is scheduled.
+                        object returnedValue;
+                        bool commandResult;
+                        parameters.TryGetValue("ReturnCommandValue", out returnedValue);
+                        bool.TryParse(returnedValue as string, out commandResult);
                         if (commandResult) { OnCompleted(); return; }
                         RescheduleRequest();
                     }, null);
@@ -107,7 +110,10 @@ namespace Torravan.Desktop.Modules.LRMSupport {
                 if (command != null) {
                     command.BeginExecute(parameters, ar => {
                         command.EndExecute(ar);
-                        bool commandResult = bool.Parse(parameters["ReturnCommandValue"] as string);
+                        object returnedValue;
+                        bool commandResult;
+                        parameters.TryGetValue("ReturnCommandValue", out returnedValue);
+                        bool.TryParse(returnedValue as string, out commandResult);
                         if (commandResult) { OnCompleted(); return; }
                         RescheduleRequest();
                     }, null);
