@@ -75,13 +75,12 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
       }
       private set
       {
-        // Handlers attach only when the flag turns on and detach when it turns off, so setting
-        // true twice in a row would attach Opened/Closed/Error twice and each event would then
-        // fire its handler twice.
+        // Handlers attach only when the flag turns on and detach when it turns off; setting
+        // true while it is already on attaches nothing more.
         if (value)
         {
           log.Debug("[Cluster]Connectivity: Callbacks Setup");
-          if (Channel != null && Channel.Protocol != null)
+          if (!isOpening && Channel != null && Channel.Protocol != null)
           {
             Channel.Protocol.Opened += new EventHandler(Channel_Opened);
             Channel.Protocol.Closed += new EventHandler(Channel_Closed);
