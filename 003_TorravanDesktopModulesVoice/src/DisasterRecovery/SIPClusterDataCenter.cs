@@ -107,8 +107,8 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
         /// A host name is resolved again. The first resolved address that is also in the known list
         /// replaces the host, and the URI's port is kept. If the resulting address is in the known
         /// list, its port becomes current and the cursor is left on that address. Otherwise the
-        /// whole string is kept as an external URI until GetNextUri or RefreshDNS clears it. Any
-        /// non-null input returns true.
+        /// whole string is kept as an external URI until GetNextUri, RefreshDNS or a known address
+        /// clears it. Any non-null input returns true.
         /// </summary>
         public bool SetCurrentUri(string uri)
         {
@@ -151,6 +151,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
                         {
                             CurrentPort = tUri.Port.ToString();                        
                             log.DebugFormat("[Cluster] Current URI si set to  {0} in Datacenter {1}, used as is", tUri.ToString(), GeoLocation);
+                            externalUri = null;
                             return true;
                         }
                     }
