@@ -112,7 +112,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
                 // for that location only the wrap-around scan below applies.
                 if (locations[i] == location && i < locations.Length - 1)
                 {
-                    if (DataCenters[locations[i + 1]].IsValid)
+                    if (DataCenters.ContainsKey(locations[i + 1]) && DataCenters[locations[i + 1]].IsValid)
                     {
                         // SetFQDNReconnect runs before HasIPs is read, so HasIPs is checked only
                         // after the reconnect address has been set.
@@ -126,7 +126,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
             // serch from beginning 
             for (int i = 0; i < locations.Length; i++)
             {
-                if (DataCenters[locations[i]].IsValid)
+                if (DataCenters.ContainsKey(locations[i]) && DataCenters[locations[i]].IsValid)
                 {
                     DataCenters[locations[i]].SetFQDNReconnect();
                     if (DataCenters[locations[i]].HasIPs)
@@ -161,7 +161,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
                     {
                         for (i = priority + 1; i <= dataCenterCount; i++)
                         {
-                            if (DataCenters[locations[i]].IsValid)
+                            if (DataCenters.ContainsKey(locations[i]) && DataCenters[locations[i]].IsValid)
                             {
                                 log.DebugFormat("[Cluster]Switchover found reserverd location {0}", locations[i]);
                                 return DataCenters[locations[i]];
@@ -169,9 +169,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
                         }
                     }
                     log.DebugFormat("[Cluster]Switchover reached end of locations list now back to preferred location {0}", locations[0]);
-                    // Throws KeyNotFoundException if the first location never got a data center
-                    // because its endpoint was missing or not resolved.
-                    return DataCenters[locations[0]];
+                    return DataCenters.ContainsKey(locations[0]) ? DataCenters[locations[0]] : null;
                 }
             }
             return null;
@@ -216,9 +214,9 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
 
                                 ISIPClusterDataCenter dc = container.Resolve<ISIPClusterDataCenter>();
                                 dc.Parent = this;
-                                // The counter goes up only for data centers actually added, so a
-                                // skipped or duplicate location leaves no gap in priorities.
-                                dc.Initialize(mediaVoice, loc, dcSipServerUri, de.Port.ToString(), priority++, DN);
+                                // The counter goes up for every configured location, so the
+                                // priority always equals the location's index in the list.
+                                dc.Initialize(mediaVoice, loc, dcSipServerUri, de.Port.ToString(), priority, DN);
                                 log.DebugFormat("[Cluster]Event ++ handler for Event dc.ConnectionAvailable for {0}", dc.GeoLocation);
                                 dc.ConnectionAvailable += Dct_ConnectionAvailable;
                                 log.DebugFormat("[Cluster]Event ++ handler for Event dc.ConnectionNotAvailable for {0}", dc.GeoLocation);
@@ -235,6 +233,7 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
                         {
                             log.ErrorFormat("[Cluster]ConfigurationError datacenter {0} Sip server Uri not defined", loc);
                         }
+                        priority++;
                     }
                     PrintDatacenters();
                     // Only the first configured location can be preferred; if it was skipped, no
