@@ -35,9 +35,10 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
     {
       if (connectedHost == host && connectedPort == port)
         return true;
-      // This makes a DNS lookup on every call; if the name cannot be resolved it throws instead of
-      // returning false.
-      IPAddress[] addrs = Dns.GetHostAddresses(host);
+      // This makes a DNS lookup on every call; if the name cannot be resolved it returns false.
+      IPAddress[] addrs;
+      try { addrs = Dns.GetHostAddresses(host); }
+      catch (System.Net.Sockets.SocketException) { return false; }
       foreach (IPAddress addr in addrs)
       {
         if ((addr.ToString() == connectedHost) && (connectedPort == port))
