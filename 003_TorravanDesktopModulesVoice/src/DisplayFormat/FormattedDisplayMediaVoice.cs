@@ -78,8 +78,9 @@ namespace Torravan.Desktop.Modules.Voice.DisplayFormat
                 {
                     nameKeyValue = value;
                 }
-                // Each assignment adds another subscription, so setting NameKey twice makes the
-                // handler run twice per language change.
+                // The handler is detached before it is attached, so it runs once per language
+                // change however often NameKey is set.
+                LanguageContext.Instance.PropertyChanged -= Instance_PropertyChanged;
                 LanguageContext.Instance.PropertyChanged += Instance_PropertyChanged;
             }
         }
