@@ -3775,13 +3775,21 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 
         private void CheckForDRSwitch(object media)
         {
-
-            // The timer fired but this site has recovered, so no switch is made.
-            if (MediaState.State != Status.OutOfService && isSipEndpointRegistered == true)
+            if (Application.Current.Dispatcher != null && !Application.Current.Dispatcher.CheckAccess())
             {
+                Application.Current.Dispatcher.BeginInvoke(
+                DispatcherPriority.Send, new CheckForDRSwitchDelegate(CheckForDRSwitch), media);
                 return;
             }
-            DoSwitchover(false);
+            lock (agentEventLock)
+            {
+                // The timer fired but this site has recovered, so no switch is made.
+                if (MediaState.State != Status.OutOfService && isSipEndpointRegistered == true)
+                {
+                    return;
+                }
+                DoSwitchover(false);
+            }
         }
 
         public IMediaVoice getDRPair()
@@ -3826,6 +3834,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 // Marks the move as in progress until ResetLocation clears it.
                 clusterNodeMovingInProgress = true;
                 LogOff();
+                Channel.Closed -= new EventHandler(ActiveChannel_Closed);
                 Channel.Close();
                 Channel = ClusterDisasterRecovery.GetPreferredDataCenter().Channel;
                 MediaVoiceHelper.AddESDKProtocol(Channel, this, log);
@@ -3982,7 +3991,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                     }
                     if (MediaState.State == Status.OutOfService)
                     {
-                        isItPossibleDRLogOff = true;
+                        peer.isItPossibleDRLogOff = true;
                         log.Debug("[DisasterRecovery] There is stacked call on disconnected service cleaning up ...");
                         ResetPreferredDR(null);
                         return;
@@ -4387,8 +4396,11 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                                             isDRWaitingForStateLogout = false;
                                             // Disposed and nulled so the next
                                             // TimerCheckDRByDNOutOfService creates a fresh timer.
-                                            checkDRByDNOutOfServiceTimer.Dispose();
-                                            checkDRByDNOutOfServiceTimer = null;
+                                            if (checkDRByDNOutOfServiceTimer != null)
+                                            {
+                                                checkDRByDNOutOfServiceTimer.Dispose();
+                                                checkDRByDNOutOfServiceTimer = null;
+                                            }
                                             isNeedToLogOn = true;
 
                                         }
