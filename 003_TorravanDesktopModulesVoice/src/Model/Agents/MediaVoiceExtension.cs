@@ -1089,9 +1089,13 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 								{
 									if (log.IsDebugEnabled)
 										log.DebugFormat("For TServer {0} Add the Switch:{1}, DBID:{2}", tsrv.Name, sw.Name,sw.DBID);
-									// The table is keyed by TServer, so a TServer linked to two
-									// switches makes Add throw, and the outer catch then returns
-									// only the media built so far.
+									// The table is keyed by TServer, so only the first switch of
+									// a TServer is kept; later ones are skipped with a warning.
+									if (switchs.ContainsKey(tsrv))
+									{
+										log.WarnFormat("TServer {0} is already linked to a switch, Switch:{1} is skipped", tsrv.Name, sw.Name);
+										continue;
+									}
 									switchs.Add(tsrv, sw);
 
 									if (isSipCluster)
@@ -1626,6 +1630,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 							if (!mediaVoice.SwitchName.Equals(lastSwitchName))
 							{
                                 loginQueues = new SortableObservableCollection<IFormattedObject>();
+								acdQueueDns = null;
+								routingPointDns = null;
+								virtualQueueDns = null;
 
 								string[] queueTypes = null;
 
