@@ -36,7 +36,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.DialPlan
 
     public string ResolveDestination(string destination)
     {
-      // Only the one-time load is under the lock; rule lookup runs outside it.
+      // The one-time load and the number translation are under the lock; rule lookup runs outside it.
       lock (synChro)
       {
         if (!initialized)
@@ -49,7 +49,11 @@ namespace Torravan.Desktop.Modules.Voice.Model.DialPlan
       IDialPlanRule rule;
       if (GetDialPlanRule(destination, out rule, out i1))
       {
-        string dn = this.dialNumber.TranslateDialNumber(destination, rule.Digits);
+        string dn;
+        lock (synChro)
+        {
+          dn = this.dialNumber.TranslateDialNumber(destination, rule.Digits);
+        }
           if (log.IsDebugEnabled)
           {
               log.DebugFormat("ResolveDestination {0} to {1}", destination, dn);
