@@ -1708,6 +1708,8 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
             if (mediaVoice != null)
             {
                 mediaVoice.DisasterRecoverySwitchedActivePairChanged -= mediaVoice_DisasterRecoverySwitchedActivePairChanged;
+                mediaVoice.Channel.Closed -= Channel_Closed;
+                mediaVoice.Channel.Opened -= Channel_Opened;
             }
 
             // Owner is cleared only when it has a display object, so an owner without one stays
