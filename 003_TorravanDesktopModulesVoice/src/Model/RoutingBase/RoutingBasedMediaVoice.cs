@@ -300,6 +300,13 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                             return false;
                         }
 
+                        if (routingPointDN == null)
+                        {
+                            log.ErrorFormat("Error not found RoutingPoint, DBIB:'{0}'", intDbid);
+                            aggregator.GetEvent<AlertEvent>().Publish(new AlertError(AlertSection) { Id = "RoutingBased.ActionFailed.RoutingPoint.CallNumber", Target = "Text", Parameters = new[] { request.ToString(), intDbid.ToString() } });
+                            return false;
+                        }
+
                         switchNameDestination = routingPointDN.Switch.Name;
 
                         // A DN on a switch the agent's switch cannot reach is rejected with an
@@ -335,6 +342,13 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                             log.ErrorFormat("Error not found ACDQueue, DBIB:'{0}', the congfiguration server is not connected", intDbid);
                             log.WarnFormat("RequestToDo(ACDQueue): Connection Config Server Exception: {0}", e.Message);
                             aggregator.GetEvent<AlertEvent>().Publish(new AlertError(AlertSection) { Id = "RoutingBased.ActionFailed.ConfigServer", Target = "Text", Parameters = new[] { request.ToString() } });
+                            return false;
+                        }
+
+                        if (dn == null)
+                        {
+                            log.ErrorFormat("Error not found ACDQueue, DBIB:'{0}'", intDbid);
+                            aggregator.GetEvent<AlertEvent>().Publish(new AlertError(AlertSection) { Id = "RoutingBased.ActionFailed.ACDQueue.CallNumber", Target = "Text", Parameters = new[] { request.ToString(), intDbid.ToString() } });
                             return false;
                         }
 
