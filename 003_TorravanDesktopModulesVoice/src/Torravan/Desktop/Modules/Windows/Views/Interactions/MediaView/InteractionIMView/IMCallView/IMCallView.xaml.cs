@@ -614,12 +614,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.Interact
                         {
                             string cmdName = action.Action as string;
 
-                            // Parameters[1] is read after only checking Length > 0, so a
-                            // one-element array throws here.
+                            // Parameters[1] is optional; htmlText stays null when the array
+                            // holds only the text element.
                             if (String.Equals(cmdName, "InsertStandardResponse") && action.Parameters != null && action.Parameters.Length > 0 && this.IsVisible == true)
                             {
                                 string text = action.Parameters[0] as string;
-                                string htmlText = action.Parameters[1] as string;
+                                string htmlText = action.Parameters.Length > 1 ? action.Parameters[1] as string : null;
 
                                 Insert(text, htmlText);
                             }
