@@ -1130,7 +1130,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 				{
 					if (entrepriseInteraction.IdType.Direction == Torravan.Enterprise.Model.Protocol.MediaDirectionType.Inbound)
 					{
-						var formatText = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.TextInternalInstantMessagingTo", "Text");
+						var formatText = LanguageDictionary.Current.Translate<string>("Windows.CaseDataView.TextInternalInstantMessagingFrom", "Text");
 
 						if (entrepriseInteraction.State == InteractionStateType.Scheduled)
 						{
