@@ -127,7 +127,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView.Interact
                 else
                 {
                     /// indique si l'agent doit être notifié dans la conv. lorsque le client est présenté
-                    if (Model.Interaction.HasBeenPresentedIn == true && Model.Interaction.EntrepriseInteractionCurrent.Customer != null)
+                    if (Model.Interaction.HasBeenPresentedIn == true && Model.Interaction.EntrepriseInteractionCurrent != null && Model.Interaction.EntrepriseInteractionCurrent.Customer != null)
                     {
                         // With time stamps on, the line reads "[10:15:02] " followed by the
                         // Initiate text. With them off, the leading space is dropped so the text
