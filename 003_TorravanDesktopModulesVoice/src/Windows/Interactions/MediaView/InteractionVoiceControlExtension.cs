@@ -576,7 +576,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
                             // user monitors.
                             if (((Torravan.Desktop.Infrastructure.Configuration.Options)CoreOptions.Default).Task["InteractionWorkspace.TeamLead.canUse"]
                                 && ((Torravan.Desktop.Infrastructure.Configuration.Options)CoreOptions.Default).Task["InteractionWorkspace.TeamLead.canCoachVoice"]
-                                && currentParty != null && currentParty.PartyType == InteractionPartyType.Agent && currentCase.MainInteractionsBundle == currentService)
+                                && currentParty != null && currentParty.PartyType == InteractionPartyType.Agent && currentCase != null && currentCase.MainInteractionsBundle == currentService)
                             {
                                 var interactions = currentService.Interactions.ToList();
                                 foreach (var interaction in interactions)
