@@ -264,6 +264,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Control
         private void Deinitialize()
         {
             log.Debug("OMActiveRecording: Deinitialize()");
+            IsInitialized = false;
             if (IxnChannel != null && IxnChannel.State == ChannelState.Opened)
             {
                 IChannelManager channelManager = container.Resolve<IChannelManager>();
