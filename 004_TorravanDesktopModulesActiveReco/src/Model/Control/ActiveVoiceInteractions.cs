@@ -180,9 +180,10 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Control
                                     // A release on a consultation call resumes the parent call's
                                     // recording, but only if this class paused it
                                     // (originatedByMyself) and it is still paused; a pause
-                                    // requested elsewhere is left alone. The parent must be
-                                    // tracked here, or the indexer throws.
+                                    // requested elsewhere is left alone. A parent that is not
+                                    // tracked here is skipped.
                                     if (i.ParentInteraction != null &&
+                                        activeInteractions.ContainsKey(i.ParentInteraction.InteractionId) &&
                                         activeInteractions[i.ParentInteraction.InteractionId].state == (int)RecordingStatusType.Paused &&
                                         activeInteractions[i.ParentInteraction.InteractionId].originatedByMyself)
                                     {
