@@ -1876,9 +1876,9 @@ namespace Torravan.Enterprise.Services
 
                                 if (enterpriseMonitorEventAttribute != null)
                                 {
-                                    if (enterpriseInteractionEventAttribute.Channel != null)
+                                    if (enterpriseMonitorEventAttribute.Channel != null)
                                     {
-                                        if (enterpriseInteractionEventAttribute.Channel.Equals(channel.Name))
+                                        if (enterpriseMonitorEventAttribute.Channel.Equals(channel.Name))
                                         {
                                             Delegate del = null;
                                             #region Management of callback with strategies and filters
@@ -2538,6 +2538,7 @@ namespace Torravan.Enterprise.Services
 
                     if (m_ChannelList != null)
                     {
+                        lock (m_Channels)
                         lock (m_ChannelList)
                         {
                             // Takes a snapshot because DeleteChannel removes entries from
@@ -2766,6 +2767,7 @@ namespace Torravan.Enterprise.Services
             var bReturn = false;
             if (channelName != null)
             {
+                lock (m_Channels)
                 lock (m_ChannelList)
                 {
                     foreach (var kd in m_ChannelList)
