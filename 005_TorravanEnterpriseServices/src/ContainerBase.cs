@@ -697,7 +697,7 @@ namespace Torravan.Enterprise.Services
             AssemblyName[] assemblies = assembly.GetReferencedAssemblies();
             foreach (AssemblyName aName in assemblies)
             {
-                if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.FullName != aName.FullName))
+                if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.FullName == aName.FullName))
                     Assembly.Load(aName);
             }
         }
