@@ -1811,10 +1811,10 @@ namespace Torravan.Enterprise.Services
             {
                 if ( devItem.Group != null )
                 {
-                    foreach ( IDevice subItem in devItem.Group.Values )
+                    foreach ( IDevice subItem in devItem.Group.Values.ToArray() )
                     {
                         // REMOVING SUB DEVICE FROM GROUP
-                        this.RemoveDevice( device, subItem ); 
+                        this.RemoveDevice( subItem, devItem ); 
                     }
                     IEnumerable<IStrategy> list = ListStrategies( device);
                     foreach( IStrategy strategy in list )
@@ -2194,7 +2194,8 @@ namespace Torravan.Enterprise.Services
                         {
                             // Without a channel, the search for an existing name goes through
                             // GetDevices over all channels.
-                            IDevice[] iDeviceList = this.GetDevices(tenant, fullNewName);
+                            devExist = null;
+                            IDevice[] iDeviceList = this.GetDevices(fullNewName, tenant);
                             if (iDeviceList != null)
                             {
                                 foreach (IDevice item in iDeviceList)
