@@ -384,7 +384,7 @@ namespace Torravan.Enterprise.Services
             /// The referenced asm are loaded only if not already loaded
             /// </summary>
             foreach (var aName in refAsms)
-                if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.FullName != aName.FullName))
+                if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.FullName == aName.FullName))
                     Assembly.Load(aName);
         }
 
