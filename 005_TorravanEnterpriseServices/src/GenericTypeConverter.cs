@@ -48,7 +48,7 @@ namespace Torravan.Enterprise.Services
         {
             if (destinationType == typeof(string))
             {
-                return ((Torravan.Platform.ApplicationBlocks.Commons.Protocols.ProtocolManagementService)value);
+                return value != null ? value.GetType().FullName + "," + value.GetType().Assembly.GetName().Name : null;
             }
 
             return base.ConvertTo(context, culture, value, destinationType);
