@@ -898,12 +898,12 @@ namespace Torravan.Enterprise.Services
                     {
                         group.Group.Remove(identity.Name);
 
-                        // Unsubscribes the group through the agent-envelope channel, while
-                        // AddIdentity subscribes through the IDN channel.
-                        IBrokerSubscriber<IEnvelope<IAgent>> search = identity as IBrokerSubscriber<IEnvelope<IAgent>>;
+                        // Unsubscribes the group through the IDN channel, the same channel
+                        // AddIdentity subscribes through.
+                        IBrokerSubscriber<IEnvelope<IDN>> search = identity as IBrokerSubscriber<IEnvelope<IDN>>;
                         if (search != null)
                         {
-                            ISubscribeable<IEnvelope<IAgent>> subscribe = group as ISubscribeable<IEnvelope<IAgent>>;
+                            ISubscribeable<IEnvelope<IDN>> subscribe = group as ISubscribeable<IEnvelope<IDN>>;
                             if (subscribe != null)
                             {
                                 search.EventSubscription.Unregister(subscribe);
@@ -936,7 +936,7 @@ namespace Torravan.Enterprise.Services
         }
 
         /// <summary>
-        /// Unsubscribes the identity from the disconnect events of each of its devices and then
+        /// Unsubscribes the identity from the device and disconnect events of each of its devices and then
         /// drops it from the service. Device entries and device-side identity links are left in
         /// place, and unknown identities are ignored.
         /// </summary>
@@ -966,6 +966,16 @@ namespace Torravan.Enterprise.Services
                                         dissearch.EventSubscription.Unregister(dissubscribe);
                                     }
 
+                                }
+                                IBrokerSubscriber<IEnvelope<IDevice>> devsearch = ag as IBrokerSubscriber<IEnvelope<IDevice>>;
+                                if (devsearch != null)
+                                {
+                                    ISubscribeable<IEnvelope<IDevice>> devsubscribe = identity as ISubscribeable<IEnvelope<IDevice>>;
+                                    if (devsubscribe != null)
+                                    {
+                                        devsearch.EventSubscription.Unregister(devsubscribe);
+                                        devsearch.EventSubscription.Unregister(devsubscribe.Handle);
+                                    }
                                 }
                             }
                         }
@@ -1353,7 +1363,7 @@ namespace Torravan.Enterprise.Services
 
         /// <summary>
         /// Registers the mapping To to From with the base object and role as constructor arguments,
-        /// then resolves From under the same name. An unregistered role name throws from the
+        /// then resolves To through it under the same name. An unregistered role name throws from the
         /// dictionary indexer before that.
         /// </summary>
         public IIdentity GetObjectRole(IIdentity baseObject, IRole role)
@@ -1367,7 +1377,7 @@ namespace Torravan.Enterprise.Services
 
             ((IEnterpriseServiceProvider)Container).RegisterType(specifiedRole.To, specifiedRole.From, "Object_" + role.Name, new object[] { baseObject, role });
 
-            IIdentity retval = ((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.From, "Object_" + role.Name) as IIdentity;
+            IIdentity retval = ((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.To, "Object_" + role.Name) as IIdentity;
             return retval;
         }
 
