@@ -205,11 +205,6 @@ namespace Torravan.Enterprise.Services.Strategy
             // #1. Collect input: Data
             IEnvelope<IRequest> env =  data as IEnvelope<IRequest>; 
            
-            var msg = env.Header.CurrentContext.msg;
-            // The media type arrives as an integer property and is cast to the protocol enum
-            // before being mapped to the model's media type.
-            MediaType mediaType = MediaHelper.GetMediaType((Platform.Voice.Protocols.TServer.MediaType)Helper.GetPropertyAsIntValue(kMediaType, msg));
-            
             if (null == env)
             {
                 if (null != m_log)
@@ -218,7 +213,13 @@ namespace Torravan.Enterprise.Services.Strategy
                         string.Format(System.Globalization.CultureInfo.InvariantCulture
                             , "Voice strategy '{0}' Envelope is not defined !", Name));
                 }
+                return result;
             }
+
+            var msg = env.Header.CurrentContext.msg;
+            // The media type arrives as an integer property and is cast to the protocol enum
+            // before being mapped to the model's media type.
+            MediaType mediaType = MediaHelper.GetMediaType((Platform.Voice.Protocols.TServer.MediaType)Helper.GetPropertyAsIntValue(kMediaType, msg));
 
             // #2. Collect input: Item
             var voiceService = item as IVoiceService;
