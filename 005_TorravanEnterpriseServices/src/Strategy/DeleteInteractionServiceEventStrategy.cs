@@ -420,14 +420,17 @@ namespace Torravan.Enterprise.Services.Strategy
                                                                                         // matching related id. When several interactions
                                                                                         // match, the last match decides the header and the
                                                                                         // interaction that is used below.
+                                                                                        IInteraction target = Utils.GetTargetInteraction(voiceService.GetInteractions(inter.Id), thisDN);
+                                                                                        if (target == null)
+                                                                                            continue;
                                                                                         payLoadContext = new PayLoadContext(msg, ContextStateType.ToClose, ReasonTypes.ConnectionClear);
                                                                                         header = StrategyHelper.getHeader(esp, inter.Id + thisDN, payLoadContext,
                                                                                             service.ServiceName, service.FQName, envelope.Header.CorrelatorData);
 
                                                                                         // The interaction is looked up by the matching
-                                                                                        // interaction's id and filtered to ThisDN. The State
-                                                                                        // access that follows assumes this lookup finds one.
-                                                                                        interaction = Utils.GetTargetInteraction(voiceService.GetInteractions(inter.Id), thisDN);
+                                                                                        // interaction's id and filtered to ThisDN. A match
+                                                                                        // without a leg on ThisDN is skipped above.
+                                                                                        interaction = target;
 
                                                                                         // Deletion is not blocked when the leg was still
                                                                                         // open. This state is only logged as a warning.
