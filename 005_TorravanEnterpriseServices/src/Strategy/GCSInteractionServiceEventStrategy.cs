@@ -217,6 +217,8 @@ namespace Torravan.Enterprise.Services.Strategy
                             CultureInfo.InvariantCulture,
                             "Voice strategy '{0}' Envelope is not defined !", new object[] { Name }));
                 }
+
+                return true;
             }
 
             // Only the envelope's header context is used; the message it carries is the source of
