@@ -69,13 +69,13 @@ namespace Torravan.Enterprise.Services.Strategy
                         {
                             foreach (IDevice device2 in devices2)
                             {
-                                if (device.Name != null && device2.Name != null)
+                                if (device.Name != null && device2.Name != null
+                                    && device.ToString().Equals(device2.ToString()))
                                 {
-                                    // Only the first pair of devices where both have a name
-                                    // decides the result, and that pair is compared by their
-                                    // string forms. If no pair has names on both sides, the result
-                                    // is false.
-                                    return device.ToString().Equals(device2.ToString());
+                                    // Any pair of devices where both have a name and whose
+                                    // string forms are equal makes the result true. If no such
+                                    // pair exists, the result is false.
+                                    return true;
                                 }
                             }
                         }
