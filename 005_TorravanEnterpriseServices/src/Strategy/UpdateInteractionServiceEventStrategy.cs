@@ -230,10 +230,10 @@ namespace Torravan.Enterprise.Services.Strategy
           m_log.Error(string.Format(CultureInfo.InvariantCulture, "Voice strategy '{0}' Envelope is not defined !",
             Name));
         }
+        return true;
       }
 
-      // This line reads envelope.Header even on the path where the envelope was null and only
-      // logged above.
+      // The envelope is known to be present here.
       IMessage msg = envelope.Header.CurrentContext.msg;
 	  
       // Both flags are cleared before the switch. Message ids with no case that sets them, such as
@@ -641,8 +641,8 @@ namespace Torravan.Enterprise.Services.Strategy
                       targetId = connId + thirdPartyDN;
                       if (connId != null)
                         interactions = voiceService.GetInteractions(connId);
-                      // The lookup still uses thisDN, which is null on this branch.
-                      var partyInteraction = Utils.GetTargetInteraction(interactions, thisDN);
+                      // The lookup uses the third party DN on this branch.
+                      var partyInteraction = Utils.GetTargetInteraction(interactions, thirdPartyDN);
                       if (partyInteraction != null)
                         primaryInteraction = voiceService.CreateInteraction(partyInteraction, devices);
                     }
