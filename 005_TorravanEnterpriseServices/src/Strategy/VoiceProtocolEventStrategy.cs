@@ -77,7 +77,7 @@ namespace Torravan.Enterprise.Services.Strategy
       {
         // next contains the wrapping event
         // action is the policy to use
-        object guidance = SimpleSwitchService.GetSwitchProfile().FindVirtualInstruction(request.Guidance, request.Msg, out next, ref action);
+        object guidance = SimpleSwitchService.GetSwitchProfile().FindVirtualInstruction(request.Guidance, evt, out next, ref action);
 
         return guidance;
       }
