@@ -583,8 +583,9 @@ namespace Torravan.Enterprise.Services
             }
             if (handler != null)
             {
-                // The handler is unregistered from the channel's subscription, not from this
-                // service's broker, where RegisterEvents put it.
+                // The handler is unregistered from this service's broker, where RegisterEvents
+                // put it, and from the channel's subscription.
+                m_eventSubscriber.Unregister(handler);
                 IBrokerSubscriber<IEnvelope<ISupervisorInfo>> oStatusEvent = channel as IBrokerSubscriber<IEnvelope<ISupervisorInfo>>;
                 if (oStatusEvent != null)
                 {
