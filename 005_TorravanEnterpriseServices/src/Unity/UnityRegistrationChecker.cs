@@ -39,7 +39,7 @@ namespace Torravan.Enterprise.Services.Unity
             // Matches any name, including the default unnamed registration; mapped-to types are
             // not checked.
             return        container.Configure<UnityExtensionWithTypeTracking>().registeredInstanceTypes.Any(t => t.RegisteredType == typeof(T))
-                       || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => t.TypeFrom == typeof(T));
+                       || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => (t.TypeFrom ?? t.TypeTo) == typeof(T));
         }
 
         public static bool CanResolve<T>(this IUnityContainer container, string name)
@@ -47,19 +47,19 @@ namespace Torravan.Enterprise.Services.Unity
             // Named lookup uses ordinal-like invariant comparison and never matches the unnamed
             // registration.
             return container.Configure<UnityExtensionWithTypeTracking>().registeredInstanceTypes.Any(t => t.RegisteredType != null && t.RegisteredType== typeof (T) && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture)) 
-                    || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => t.TypeFrom != null && t.TypeFrom == typeof (T)  && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture));
+                    || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => (t.TypeFrom ?? t.TypeTo) == typeof (T)  && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture));
         }
 
         public static bool CanResolve(this IUnityContainer container, System.Type v)
         {
             return container.Configure<UnityExtensionWithTypeTracking>().registeredInstanceTypes.Any(t => t.RegisteredType == v)
-                || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => t.TypeFrom == v);
+                || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => (t.TypeFrom ?? t.TypeTo) == v);
         }
 
         public static bool CanResolve(this IUnityContainer container, System.Type v, string name)
         {
             return container.Configure<UnityExtensionWithTypeTracking>().registeredInstanceTypes.Any(t => t.RegisteredType != null && t.RegisteredType == v && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture))
-                    || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => t.TypeFrom != null && t.TypeFrom == v && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture));
+                    || container.Configure<UnityExtensionWithTypeTracking>().registeredTypes.Any(t => (t.TypeFrom ?? t.TypeTo) == v && t.Name != null && t.Name.Equals(name, StringComparison.InvariantCulture));
         }
 
     }
