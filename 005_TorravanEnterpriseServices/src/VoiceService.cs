@@ -1216,13 +1216,20 @@ namespace Torravan.Enterprise.Services
                     requestDeleteUserData.ConnID = new ConnectionId(interactionId);
                     requestDeleteUserData.ThisDN = thisDN;
 
-                    // Unlike SetAttachedData, ActiveChannel is used without a null check here, so
-                    // an active interaction needs an active channel.
+                    // As in SetAttachedData, an active interaction without an active channel is
+                    // only logged.
                     if (interaction.State != InteractionStateType.Release && interaction.State != InteractionStateType.Remove && interaction.State != InteractionStateType.Failure)
                     {
                         if (thisDN != null)
                         {
-                            interaction.ActiveChannel.Send(new Request(requestDeleteUserData, interaction.ActiveChannel.Endpoint, FQName, ServiceName));
+                            if (interaction.ActiveChannel != null)
+                            {
+                                interaction.ActiveChannel.Send(new Request(requestDeleteUserData, interaction.ActiveChannel.Endpoint, FQName, ServiceName));
+                            }
+                            else if (m_Log != null)
+                            {
+                                m_Log.Warn(string.Format(CultureInfo.InvariantCulture, "No Active channel found for Interaction [ID] {0}", interaction.Id));
+                            }
                         }
                     }
                     else
@@ -1260,7 +1267,14 @@ namespace Torravan.Enterprise.Services
                         {
                             if (thisDN != null)
                             {
-                                interaction.ActiveChannel.Send(new Request(requestDeletePair, interaction.ActiveChannel.Endpoint, FQName, ServiceName));
+                                if (interaction.ActiveChannel != null)
+                                {
+                                    interaction.ActiveChannel.Send(new Request(requestDeletePair, interaction.ActiveChannel.Endpoint, FQName, ServiceName));
+                                }
+                                else if (m_Log != null)
+                                {
+                                    m_Log.Warn(string.Format(CultureInfo.InvariantCulture, "No Active channel found for Interaction [ID] {0}", interaction.Id));
+                                }
                             }
                         }
                         else
@@ -1361,10 +1375,11 @@ namespace Torravan.Enterprise.Services
 				m_interactions = Resolve<IDictionary<string, IInteraction>>("interactions");
 				if (m_interactions != null)
 				{
-					// Per-interaction strategies are looked up by targetObject.Id alone.
-					if (m_interactions.ContainsKey(targetObject.Id))
+					// Per-interaction strategies are looked up by the same key as SaveInteraction.
+					string key = GetStoreKey(targetObject);
+					if (m_interactions.ContainsKey(key))
 					{
-						m_interactions[targetObject.Id].Strategy.Add(strategy);
+						m_interactions[key].Strategy.Add(strategy);
 					}
 				}
 			}
@@ -1414,9 +1429,10 @@ namespace Torravan.Enterprise.Services
 				m_interactions = Resolve<IDictionary<string, IInteraction>>("interactions");
 				if (m_interactions != null)
 				{
-					if (m_interactions.ContainsKey(targetObject.Id))
+					string key = GetStoreKey(targetObject);
+					if (m_interactions.ContainsKey(key))
 					{
-						m_interactions[targetObject.Id].Strategy.Remove(strategy);
+						m_interactions[key].Strategy.Remove(strategy);
 					}
 				}
 			}
@@ -1455,6 +1471,27 @@ namespace Torravan.Enterprise.Services
 		#endregion
 
 		#region Private methods
+		/// <summary>
+		/// Builds the store key of an interaction the same way SaveInteraction does.
+		/// </summary>
+		private string GetStoreKey(IInteraction interaction)
+		{
+			if (interaction.Parties != null)
+			{
+				foreach (IParty party in interaction.Parties)
+				{
+					if (party.IsOwner && party.Device != null)
+					{
+						foreach (IDevice device in party.Device)
+						{
+							return interaction.Id + (device != null ? device.Name : null);
+						}
+					}
+				}
+			}
+			return interaction.Id;
+		}
+
 		/// <summary>
 		/// Gets the predicate.
 		/// </summary>
