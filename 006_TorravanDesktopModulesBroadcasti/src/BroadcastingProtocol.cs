@@ -222,6 +222,7 @@ namespace Torravan.Desktop.Modules.Broadcasting
 				if ((isAlreadyRegister) && (channel != null))
 				{
 					channel.Protocol.Received -= new EventHandler(ManageUserEvent);
+					isAlreadyRegister = false;
 				}
 
 				var unregisterRequest = TServer.Requests.Dn.RequestUnregisterAddress.Create(DN, TServer.ControlMode.RegisterDefault);
@@ -474,6 +475,10 @@ namespace Torravan.Desktop.Modules.Broadcasting
 						continue;
 					}
 					KeyValueCollection lstSwitchDbids = (KeyValueCollection)flexConnInfo["CFGSwitch"];
+					if (lstSwitchDbids == null)
+					{
+						continue;
+					}
 					foreach (string sDbid in lstSwitchDbids.AllKeys)
 					{
 
