@@ -49,14 +49,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Config
                     return cfgPerson.EmployeeID;
                 case WorkbinType.AgentGroup:
                     var defaultagentKV = cfgPerson.UserProperties["interaction-workspace"] as KeyValueCollection;
-                    if (defaultagentKV != null)
+                    if (defaultagentKV != null && defaultagentKV.GetAsString("default-group") != null)
                         return defaultagentKV.GetAsString("default-group");
                     return AgentGroups == null || AgentGroups.Count == 0 ? "" : AgentGroups[0].GroupInfo.Name;
                 case WorkbinType.Place:
                     return agent.Place.TechnicalPlaceName;
                 case WorkbinType.PlaceGroup:
                     var defaultplaceKV = agent.Place.ConfPlace.UserProperties["interaction-workspace"] as KeyValueCollection;
-                    if (defaultplaceKV != null)
+                    if (defaultplaceKV != null && defaultplaceKV.GetAsString("default-group") != null)
                         return defaultplaceKV.GetAsString("default-group");
                     return PlaceGroups == null || PlaceGroups.Count == 0 ? "" : PlaceGroups[0].GroupInfo.Name;
                 default:
