@@ -286,7 +286,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Config
                 // no key matches, the type stays Agent.
                 var view_query = new CfgScriptQuery { TenantDbid = TenantDBID, Name = view_reference };
                 CfgScript BinView= configurationService.RetrieveObject<CfgScript>(view_query);
-                var scriptcollection = BinView.UserProperties["View"] as KeyValueCollection;
+                var scriptcollection = BinView != null ? BinView.UserProperties["View"] as KeyValueCollection : null;
                 if (scriptcollection != null)
                 {
                     if (scriptcollection.ContainsKey("Condition.agent_id"))
@@ -342,8 +342,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Config
             this.ConfigurationOption = CfgOption;
             this.ScriptName = ScriptName;
             this.TenantDBID = TenantDBID;
+            this.log = log.CreateChildLogger("WorkbinInfo");
 
-            // When the script name is empty or missing, the logger, the service and the name are
+            // When the script name is empty or missing, the service and the name are
             // never set. Later calls that use them depend on them being set.
             if (!String.IsNullOrEmpty(ScriptName))
             {
@@ -363,7 +364,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Config
                 Name = ScriptName;
                 this.configurationService = configurationService;
                 Type = WorkbinType.Agent;
-                this.log = log.CreateChildLogger("WorkbinInfo");
                 this.log.DebugFormat("WorkbinInfo({0})", ScriptName);
                 Namespace = namespaceSection;
                 // This runs after Namespace is assigned, because the display name read here is
