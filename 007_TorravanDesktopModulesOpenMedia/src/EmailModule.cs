@@ -1295,10 +1295,10 @@ namespace Torravan.Desktop.Modules.OpenMedia
                 // that looks the channel up by that name depends on this exact string.
                 IClientChannel clientChannel = channelManager.Register(contactService.UCSApp, "IW@ContactService");
                 // The enterprise protocol is added and the channel opened only when a protocol
-                // object exists and already reports Opened. In any other state the method does
+                // object exists and still reports Closed. In any other state the method does
                 // nothing and does not retry.
                 if (clientChannel.Protocol != null &&
-                  clientChannel.Protocol.State == ChannelState.Opened)
+                  clientChannel.Protocol.State == ChannelState.Closed)
                 {
                     if (log.IsDebugEnabled)
                     {
@@ -1312,7 +1312,7 @@ namespace Torravan.Desktop.Modules.OpenMedia
                           ContactProtocolRequest.CreateCommands("contactsControl"));
                         log.Debug("Add Enterprise Protocol contacts");
                     }
-                    // OpenStraightWay is called only inside the Opened branch, after the
+                    // OpenStraightWay is called only inside the Closed branch, after the
                     // "contacts" protocol is in place, so the channel opens with that protocol
                     // attached.
                     clientChannel.OpenStraightWay();
