@@ -72,13 +72,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
             {
                 try
                 {
-                    // A malformed configured URL is only logged to the console here; the same URL
-                    // is built again below.
+                    // A malformed configured URL is logged to the console here and replaced by
+                    // the default below.
                     image = new BitmapImage(new Uri(defautltURL));
                 }
                 catch (Exception e)
                 {
                     Console.WriteLine(string.Format("GetMediaBitmapImage {0},Exception {1}", media.LogSet, e.StackTrace));
+                    defautltURL = null;
                 }
             }
 
