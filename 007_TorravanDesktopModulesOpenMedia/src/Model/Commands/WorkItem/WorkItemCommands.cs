@@ -358,7 +358,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
 			}
 
             Window confirmParentWindow = GetConfirmParentWindow(parameters);
-            bool confirmed = false;
+            bool confirmed = true;
             if (confirmParentWindow != null)
             {
                 // Find Message to display
@@ -392,9 +392,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
                     IWMessageBoxView.DestroyBoxResult();
                 }));
             }
-            // Confirmed is true only for Yes; with no parent window it stays false, so the action
+            // Confirmed is false only for No; with no parent window it stays true, so the action
             // proceeds unconfirmed.
-            return confirmed;
+            return !confirmed;
 		}
 	}
 
