@@ -151,9 +151,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement
             bool isSearchDisabled = false;
             if (!String.IsNullOrEmpty(filterOptions[InteractionFilterConfigurationData.OptIsSearchDisabled] as string))
             {
-                // bool.Parse throws on anything other than true/false. This value is also always
-                // overwritten below.
-                isSearchDisabled = bool.Parse(filterOptions[InteractionFilterConfigurationData.OptIsSearchDisabled] as string);
+                // Anything other than true/false leaves search enabled. This value is forced to
+                // true below when no search field is defined.
+                bool parsedSearchDisabled;
+                if (bool.TryParse(filterOptions[InteractionFilterConfigurationData.OptIsSearchDisabled] as string, out parsedSearchDisabled))
+                    isSearchDisabled = parsedSearchDisabled;
             }
             if (String.IsNullOrWhiteSpace(quickSearchAttributesStr))
             {
@@ -192,13 +194,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement
                 {
                     isSearchDisabled = true;
                 }
-                else
-                {
-                    isSearchDisabled = false;
-                }
-            }else
-            {
-                isSearchDisabled = false;
             }
             List<IInteractionFilterConfigurationObject> tempList = new List<IInteractionFilterConfigurationObject>();
             // Queues are split on commas only, and the names are not trimmed, so "Q1, Q2" looks up
