@@ -385,13 +385,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                         chatChannel.Error -= this.chatChannel_Error;
                         chatChannel.Closed -= this.chatChannel_Closed;
                     }
-                }
-                chatChannel = value;
-                if (chatChannel != null)
-                {
-                    chatChannel.Opened += this.chatChannel_Opened;
-                    chatChannel.Error += this.chatChannel_Error;
-                    chatChannel.Closed += this.chatChannel_Closed;
+                    chatChannel = value;
+                    if (chatChannel != null)
+                    {
+                        chatChannel.Opened += this.chatChannel_Opened;
+                        chatChannel.Error += this.chatChannel_Error;
+                        chatChannel.Closed += this.chatChannel_Closed;
+                    }
                 }
             }
         }
@@ -697,7 +697,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                     timer.Change(-1, -1);
                     timer.Dispose();
                     timer = null;
-                    timer = new System.Threading.Timer(TimerCallbackReconnectEvent, null, 0, 0);
+                    timer = new System.Threading.Timer(TimerCallbackReconnectEvent, null, Timeout.Infinite, Timeout.Infinite);
                     timer.Change(0, 0);
                 }
             }
@@ -744,7 +744,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                     if (watchDogTimer == null)
                     {
                         // Init Watch Dog timer (has not been Fired yet)
-                        watchDogTimer = new System.Threading.Timer(WatchDogTimerCallbackReconnectEvent, null, 0, 0);
+                        watchDogTimer = new System.Threading.Timer(WatchDogTimerCallbackReconnectEvent, null, Timeout.Infinite, Timeout.Infinite);
                     }
                     // The watchdog waits 5 s beyond the reconnect timeout. A timeout of 10 gives
                     // (10 + 5) * 1000 = 15000 ms, one shot.
@@ -1827,7 +1827,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                 }
 
                 #region N26.02 - Customer should receive an error message when the 3rd party joins (uses the event error received)
-                if (tsp.Header.CurrentContext != null)
+                if (tsp.Header.CurrentContext != null && tsp.Header.CurrentContext.msg != null)
                 {
                     IMessage msg = tsp.Header.CurrentContext.msg;
 
@@ -2356,7 +2356,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
                 if (isItPossibleToCoach != value)
                 {
                     isItPossibleToCoach = value;
-                    OnPropertyChanged("isItPossibleToCoach");
+                    OnPropertyChanged("IsItPossibleToCoach");
                 }
             }
         }
