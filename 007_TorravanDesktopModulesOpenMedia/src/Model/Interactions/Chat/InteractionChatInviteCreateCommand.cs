@@ -131,6 +131,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Chat
             catch (Exception ex)
             {
                 log.Error("InteractionChatInviteCreateCommand, Exception", ex);                
+                return true;
             }
                 
             return false;
