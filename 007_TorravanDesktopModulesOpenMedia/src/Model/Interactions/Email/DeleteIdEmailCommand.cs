@@ -148,6 +148,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                                                     // This callback runs when the pull completes, after
                                                     // Execute has already returned. Its failures can
                                                     // only be reported through the context manager.
+                                                    try
+                                                    {
                                                     var pulledOpenMediaInteraction = openMediaService.EndPull(ar);
 
                                                     if (pulledOpenMediaInteraction != null && pulledOpenMediaInteraction.Header != null
@@ -162,6 +164,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                                                         }
                                                         log.Error("[.Email.SilentWorkflow.] DeleteIdEmailCommand : id = " + outboundEmailId + "... " + abortedMessage);
                                                         MultipleInteractionsCommandContext.SetSingleInteractionCommandContextTemporaryFailure(contextManager, correlatorData, parameters, abortedMessage);
+                                                    }
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                        var exceptionReason = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.Exception", "Text");
+                                                        var abortedException = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", exceptionReason);
+                                                        log.Error("[.Email.SilentWorkflow.] DeleteIdEmailCommand : id = " + outboundEmailId + "... " + abortedException + ex);
+                                                        MultipleInteractionsCommandContext.SetSingleInteractionCommandContextFailure(contextManager, correlatorData, parameters, abortedException);
                                                     }
 
                                                 }, null, correlatorData);
