@@ -278,7 +278,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             }
 
             // Any state other than NoContentLoaded, including BeginContentLoad from a load still
-            // running or one that threw, skips the load. This keeps two commands from loading and
+            // running, skips the load. This keeps two commands from loading and
             // re-owning the same e-mail at once.
             if (email.IsFullContentLoaded != StateContentLoading.Nothing)
             {
@@ -291,8 +291,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             {
                 // The state is marked before the service call so that a second LoadEmailCommand
                 // arriving meanwhile hits the check above. It only moves on to FullContentLoaded
-                // when the load returns an interaction. A null result or an exception leaves it at
-                // BeginContentLoad.
+                // when the load returns an interaction. A null result or an exception puts it back
+                // to NoContentLoaded.
                 email.IsFullContentLoaded = StateContentLoading.BeginContentLoad;
 
 
@@ -403,6 +403,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 {
                     email.IsFullContentLoaded = StateContentLoading.FullContentLoaded;
                 }
+                else
+                {
+                    email.IsFullContentLoaded = StateContentLoading.Nothing;
+                }
                 // Every abort path in these commands returns true; false lets the chain carry on
                 // to its next element.
                 return false;
@@ -410,6 +414,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             catch (Exception e)
             {
                 log.Error("LoadEmailCommand LoadEmail, Exception " + email, e);
+                email.IsFullContentLoaded = StateContentLoading.Nothing;
                 return true;
             }
         }
