@@ -156,7 +156,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
         /// <returns></returns>
         protected static string GetSubjectWithoutActionPrefix(string subject, ICollection<string> prefixCol)
         {
-            string result = subject.Trim();
+            string result = subject == null ? null : subject.Trim();
             if (string.IsNullOrEmpty(result))
             {
                 return subject;
