@@ -350,9 +350,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email.FromAddres
 
 
 
-                // Failures are cached as well, so a default-list error persists until the cache is
-                // replaced.
-                if (isFunctionParamEmailFromAddressesOptionValueIsSameAsDefaultOptionsNewOne)
+                // A Config Server connection failure is not cached, so a later call retries; other
+                // default-list errors persist until the cache is replaced.
+                if (isFunctionParamEmailFromAddressesOptionValueIsSameAsDefaultOptionsNewOne
+                    && localEmailFromAddressResponse.ErrorCode != EmailFromAddressResponseError.ConfigServerNoConnected)
                 {
                     this.emailFromAddressResponse = localEmailFromAddressResponse;
                 }
