@@ -218,7 +218,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                 }
 
                 // send mail
-                var result = eMailService.Send(contextEmailMonitored.EntrepriseEmailInteractionCurrent, queueName, parameters.TryGetValue("Reason") as KeyValueCollection, parameters.TryGetValue("Extensions") as KeyValueCollection, false, correlatorData);
+                var result = eMailService.Send(contextEmailMonitored.EntrepriseEmailInteractionCurrent, queueName, (parameters.TryGetValue("Reasons") ?? parameters.TryGetValue("Reason")) as KeyValueCollection, parameters.TryGetValue("Extensions") as KeyValueCollection, false, correlatorData);
                 // A header State above 0 means failure.  An interim send goes to the workbin
                 // fallback; a final send returns false.
                 if (result != null && result.Header != null && result.Header.State > 0)
