@@ -86,18 +86,17 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                     if (interactionEmail.DispositionCode != null)
                     {
-                        // Add, unlike the indexer, may fail on keys already present when this
-                        // command runs twice. Any exception stops the chain through the catch
-                        // below.
-                        attachedDataInformationValue.Add("DispositionCode.Key", interactionEmail.DispositionCode.CodeKeyName);
-                        attachedDataInformationValue.Add("DispositionCode.Label", interactionEmail.DispositionCode.Label);
+                        // The indexer overwrites keys already present when this command runs
+                        // twice. Any exception stops the chain through the catch below.
+                        attachedDataInformationValue["DispositionCode.Key"] = interactionEmail.DispositionCode.CodeKeyName;
+                        attachedDataInformationValue["DispositionCode.Label"] = interactionEmail.DispositionCode.Label;
 
                         foreach (IDispositionCodeValue item in interactionEmail.DispositionCode.ListOfDispositionCodeValue)
                         {
                             // Values with an empty name are skipped, since they would give a key
                             // of just "DispositionCodeValues.".
                             if (!string.IsNullOrEmpty(item.Name))
-                                attachedDataInformationValue.Add("DispositionCodeValues." + item.Name, item.DisplayName);
+                                attachedDataInformationValue["DispositionCodeValues." + item.Name] = item.DisplayName;
                         }
                     }
                     else
