@@ -392,8 +392,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
         }
 
         /// <summary>
-        /// Pulls the invited work item to this agent. Unlike the other commands, an exception here
-        /// is only logged and the method returns false.
+        /// Pulls the invited work item to this agent. An exception here is logged, the invite is
+        /// marked as failed and the method returns true.
         /// </summary>
         public override bool Execute(IDictionary<string, object> parameters, IProgressUpdater progressUpdater)
         {
@@ -481,7 +481,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Invite
             catch (Exception ex)
             {
                 log.Error("InteractionInternalConferenceInvitePullCommand , Exception", ex);
-
+                InteractionInternalConferenceInviteManager.Error(parameters.TryGetValue("CommandParameter") as string);
+                return true;
             }
 
             return false;
