@@ -145,9 +145,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                                             (ar) =>
                                             {
                                                 // An exception thrown by EndPull inside this
-                                                // callback is not caught here, unlike in the workbin
-                                                // command.
-                                                IEnvelope<IOpenMediaInteraction> pullInteractionEnvelope = openMediaService.EndPull(ar);
+                                                // callback is caught here and recorded in the context.
+                                                IEnvelope<IOpenMediaInteraction> pullInteractionEnvelope = null;
+                                                try
+                                                {
+                                                    pullInteractionEnvelope = openMediaService.EndPull(ar);
+                                                }
+                                                catch (Exception ex)
+                                                {
+                                                    string exReason = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.Exception", "Text");
+                                                    string exMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", exReason);
+                                                    log.Error(exMessage, ex);
+                                                    MultipleInteractionsCommandContext.SetSingleInteractionCommandContextTemporaryFailure(contextManager,
+                                                                                                                                    correlatorData, parameters, exMessage);
+                                                    return;
+                                                }
                                                 if (pullInteractionEnvelope != null)
                                                 {
                                                     if (pullInteractionEnvelope.Header != null &&
