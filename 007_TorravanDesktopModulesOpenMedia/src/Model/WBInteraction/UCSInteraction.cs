@@ -90,10 +90,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.WBInteraction
 
             NullableDataSourceType sourceType = null;
             sourceType = DataSourceType.PlatformUCS;
-            // With the connection closed, the finish event is raised right away with isError still
-            // false, so listeners cannot tell this from a success.
+            // With the connection closed, the finish event is raised right away with isError set.
             if (!checkUCSConnection())
             {
+                ithr.isError = true;
                 InfoPropEventArgs ipe = new InfoPropEventArgs("isFinished", ithr);
                 if (EventNotifyPropChanged != null)
                 {
