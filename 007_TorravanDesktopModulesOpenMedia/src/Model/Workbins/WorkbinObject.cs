@@ -341,6 +341,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 			List<string> list = new List<string>();
 			foreach (IWorkbin current in bin.Values)
 			{
+				if (current.Interactions == null)
+				{
+					continue;
+				}
 				foreach (string current2 in current.Interactions.Keys)
 				{
 					list.Add(current2);
@@ -484,7 +488,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 
 		public void UpdateRemove(string Parameter, InteractionProperties i)
 		{
-			if (content[Parameter] != null && content[Parameter].content.ContainsKey(i.InteractionId))
+			if (content.ContainsKey(Parameter) && content[Parameter] != null && content[Parameter].content.ContainsKey(i.InteractionId))
 			{
 				content[Parameter].content.Remove(i.InteractionId);
 				NotifyUpdate(cfg.GetName(), true, Parameter);
@@ -495,9 +499,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 		{
 			// The item is always removed first and re-added only if the workbin still holds it. An
 			// item missing from the workbin stays removed, and no update is raised.
-			if (content[Parameter] != null && content[Parameter].content != null)
+			if (!content.ContainsKey(Parameter) || (content[Parameter] != null && content[Parameter].content != null))
 			{
-				if (content[Parameter].content.ContainsKey(i.InteractionId))
+				if (content.ContainsKey(Parameter) && content[Parameter].content.ContainsKey(i.InteractionId))
 				{
 					content[Parameter].content.Remove(i.InteractionId);
 				}
