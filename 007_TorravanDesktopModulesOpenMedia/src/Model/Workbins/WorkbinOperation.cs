@@ -107,11 +107,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 
         public bool PlaceInteractionToWorkbin(String workbinScriptName, String workbinParameter, IOpenMediaInteraction interaction, KeyValueCollection reason, KeyValueCollection extensions, String correlatorData)
         {
-            // An empty parameter falls back to the default group. Here the lookup uses the script
-            // name, while PlaceInteractionToGroupWorkbin passes the configured name.
+            // An empty parameter falls back to the default group, looked up by the configured
+            // name of the workbin found under the script name.
             if (string.IsNullOrEmpty(workbinParameter))
             {
-                workbinParameter = getDefaultGroup(workbinScriptName);
+                IWorkbinObject defaultWb = (container.Resolve<IWorkbinsCollection>("WorkbinsCollection") as WorkbinsCollection).GetIWWorkbinByScriptName(workbinScriptName);
+                if (defaultWb != null)
+                    workbinParameter = getDefaultGroup(defaultWb.cfg.GetName());
             }
             if (string.IsNullOrEmpty(workbinParameter))
             {
@@ -239,10 +241,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                 {
                     groupID = getDefaultGroup(adapter);
                 }
-                // The indexer throws when groupID is not a known key, so this method cannot reach
-                // the create-and-delete path of the overload it calls, even though bin is not used
-                // afterwards.
-                IWorkbin bin = wb_NAME.bin[groupID];
+                // An unknown groupID is left to the create-and-delete path of the overload it
+                // calls; bin is not used afterwards.
+                IWorkbin bin = wb_NAME.bin.ContainsKey(groupID) ? wb_NAME.bin[groupID] : null;
                 KeyValueCollection data = new Torravan.Platform.Commons.Collections.KeyValueCollection();
                 data.Add("ReasonName", in_reason);
                 log.Debug("PlaceInteractionInWorkbin()... calls openMediaService.PlaceInWorkbin()...");
