@@ -167,7 +167,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                         // synchronous search fills the bins directly, capped at the configured max
                         // results.
                         SyncRequestSearchWorkbinContent(Name, null, null, WorkbinsOptions.Default.MaxResults(wo.cfg.ConfigurationOption));
-                        wo.isReady = false;
+                        return;
                     }
                 }
                 wo.isReady = false;
@@ -206,10 +206,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                                      });
                             return;
                         }
-                        if (res.Body != null) wo.bin[parameter] = res.Body;
-                        // res.Body is dereferenced here even though the line above checks it for
-                        // null.
-                        wo.Update(res.Body.Parameter, ((EventWorkbinContent)res.Header.CurrentContext.msg).Interactions);
+                        // The bin and its content are updated only when the search returns a body.
+                        if (res.Body != null)
+                        {
+                            wo.bin[parameter] = res.Body;
+                            wo.Update(res.Body.Parameter, ((EventWorkbinContent)res.Header.CurrentContext.msg).Interactions);
+                        }
 
                         // Reset for each bin and set true only after the loop, so readers see the
                         // workbin as not ready until every bin is searched.
@@ -566,9 +568,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                                         bins.Add(iwInfo.GetName(), wbo);
                                         break;
                                     case WorkbinType.PlaceGroup:
-                                        // Unlike AgentGroup, an empty PlaceGroups list still adds
-                                        // the workbin, with no bins inside it.
-                                        if (config.PlaceGroups != null)
+                                        // As with AgentGroup, the workbin is added only when the
+                                        // place belongs to at least one place group.
+                                        if (config.PlaceGroups != null && config.PlaceGroups.Count > 0)
                                         {
                                             log.Debug("[WorkbinType.PlaceGroup]");
                                             foreach (CfgPlaceGroup pg in config.PlaceGroups)
