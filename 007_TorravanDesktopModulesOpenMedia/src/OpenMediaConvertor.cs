@@ -47,10 +47,11 @@ namespace Torravan.Desktop.Modules.OpenMedia
             IItemWorkbins sendInteraction = value as IItemWorkbins;
             // The parameter is used as the name of the interaction attribute that holds the date.
             string dateValue = sendInteraction.GetInteractionAttribute(strParam);
-            // DateTime.Parse uses the current thread culture and throws on text it cannot parse,
-            // so the stored format must match that culture.
-            if (string.IsNullOrEmpty(dateValue) == false)
-                return DateTime.Parse(dateValue).ToLocalTime();
+            // DateTime.TryParse uses the current thread culture; text it cannot parse is shown as
+            // an empty cell, the same as a missing attribute.
+            DateTime parsedDate;
+            if (string.IsNullOrEmpty(dateValue) == false && DateTime.TryParse(dateValue, out parsedDate))
+                return parsedDate.ToLocalTime();
             else
                 return null;
         }
