@@ -125,6 +125,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.ContainerButtonView
             // lockWorkbin, so ReleaseModel cannot interleave with them.
             lock (lockWorkbin)
             {
+                if (alreadyInitializeModel)
+                {
+                    wbins.Synchronized -= new WorkbinsCollectionEventHandler(OnWorkbinsSynchronized);
+                }
                 wbins = container.Resolve<IWorkbinsCollection>("WorkbinsCollection");
                 wbins.Synchronized += new WorkbinsCollectionEventHandler(OnWorkbinsSynchronized);
                 LoadContextMenu(wbins);
