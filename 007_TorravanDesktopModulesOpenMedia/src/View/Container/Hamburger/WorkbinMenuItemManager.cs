@@ -122,10 +122,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.Container.Hamburger
                     // InitModel, so this detaches that handler.
                     this.wbins.Synchronized -= new WorkbinsCollectionEventHandler(this.OnWorkbinsSynchronized);
                     this.wbins = null;
-                    // Only the tracking dictionary is cleared here; the region collection itself
-                    // is not touched.
+                    // The tracked activators are taken out of the region collection, then the
+                    // tracking dictionary is cleared.
                     lock (((System.Collections.ICollection)viewActivators).SyncRoot)
                     {
+                        System.Collections.ObjectModel.ObservableCollection<ViewActivator> viewActivatorCollection = this.viewManager.ViewsByRegionName["ToolbarHamburgerButtonRegion"];
+                        if (viewActivatorCollection != null)
+                        {
+                            foreach (ViewActivator viewActivator in viewActivators.Values)
+                            {
+                                if (viewActivatorCollection.Contains(viewActivator))
+                                {
+                                    viewActivatorCollection.Remove(viewActivator);
+                                }
+                            }
+                        }
                         viewActivators.Clear();
                     }
                 }
