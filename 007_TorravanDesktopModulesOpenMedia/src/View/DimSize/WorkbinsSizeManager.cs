@@ -43,9 +43,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.DimSize
 
 		~WorkbinsSizeManager()
 		{
-            (MinSizeLeft as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSizeLeft_PropertyChanged);
-            (MinSize as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSize_PropertyChanged);
-            (MinSizeRight as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSizeRight_PropertyChanged);
+            if (MinSizeLeft != null)
+                (MinSizeLeft as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSizeLeft_PropertyChanged);
+            if (MinSize != null)
+                (MinSize as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSize_PropertyChanged);
+            if (MinSizeRight != null)
+                (MinSizeRight as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(MinSizeRight_PropertyChanged);
 		} 
 
 		#endregion
