@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer
 {
     /// <summary>
-    /// Orders filters by name using invariant culture. When x has an empty name, x always sorts
-    /// first.
+    /// Orders filters by name using invariant culture. When x has an empty name, x sorts
+    /// first unless y's name is also empty.
     /// </summary>
     public class InteractionsFilterComparer : IComparer<IInteractionsFilterExplorerObject>
     {
@@ -13,7 +13,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer
         {
             if ("".Equals(x.Name))
             {
-                return -1;
+                return "".Equals(y.Name) ? 0 : -1;
             }
             return String.Compare(x.Name, y.Name, StringComparison.InvariantCulture);
         }
