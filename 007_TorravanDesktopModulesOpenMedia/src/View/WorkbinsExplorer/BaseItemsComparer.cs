@@ -10,7 +10,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsExplorer
             // culture.
             if ("".Equals(x.Display))
             {
-                return -1;
+                return "".Equals(y.Display) ? 0 : -1;
             }
 
             return String.Compare(x.Display, y.Display, StringComparison.InvariantCulture);
@@ -24,7 +24,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsExplorer
             // Same ordering as GroupComparer: empty names first, then invariant-culture order.
             if ("".Equals(x.Display))
             {
-                return -1;
+                return "".Equals(y.Display) ? 0 : -1;
             }
 
             return String.Compare(x.Display, y.Display, StringComparison.InvariantCulture);
