@@ -134,7 +134,14 @@ namespace Torravan.Desktop.Modules.OpenMedia.View
                                 // new display name. Others that still resolve keep their old text.
                                 if (!absent)
                                 {
-                                    child.Display = GetWorkbinDisplayName(wo);
+                                    string display = GetWorkbinDisplayName(wo);
+                                    if (WorkbinsOptions.Default.SplitSharedWBForGroups
+                                        && wo.cfg.getType() != OpenMediaAttributes.WorkbinType.Agent
+                                        && wo.cfg.getType() != OpenMediaAttributes.WorkbinType.Place)
+                                    {
+                                        display = string.Format("{0} - {1}", child.ParentGroupId, display);
+                                    }
+                                    child.Display = display;
                                 }
                             }
                             else {
