@@ -422,7 +422,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
                 ucsinteraction.EventNotifyPropChanged -= OnInteractionContentReceived;
                 // UCS is checked again because the connection can drop between the request and its
                 // response.
-                if ( checkUCSConnection() )
+                if ( iWInteractionContent != null && checkUCSConnection() )
                 {
                     log.Debug("OnInteractionContentReceived... now call GetContactAttributesSynchronous... ");
                     // The result starts true. If IContactHandling cannot be resolved (the
