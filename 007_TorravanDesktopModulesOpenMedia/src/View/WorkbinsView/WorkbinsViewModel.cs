@@ -184,7 +184,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 
 		/// <summary>
 		/// The setter stores nothing. The Update methods fill DicoCustomDataHeader first and then
-		/// assign through the setter only to raise "PossibleColumns".
+		/// assign through the setter only to raise "CustomDataHeader" and "PossibleColumns".
 		/// </summary>
 		public IDictionary<string, string> CustomDataHeader
 		{
@@ -194,6 +194,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 			}
 			set
 			{
+				OnPropertyChanged("CustomDataHeader");
 				OnPropertyChanged("PossibleColumns");
 			}
 		}
