@@ -268,6 +268,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
             // Everything from the previously shown interaction is cleared first. Nothing of it can
             // survive into the new one, even when the branches below fill only some fields.
             this.interactionContent = ixnCnt;
+            if (_worker != null)
+            {
+                _worker.CancelAsync();
+                _worker = null;
+            }
             this.TextHtml = "";
             this.PlainText = "";
             this.DetailDocument.Blocks.Clear();
@@ -1171,7 +1176,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                 // any other GUID comes from a worker that has since been replaced, so it is
                 // dropped. CancelAsync only sets a flag, and reports that were already queued
                 // still arrive here.
-                if (guidCurrent != nReport.guidCurrent)
+                if (guidCurrent != nReport.guidCurrent || s != this._worker)
                 {
                    return;
                 }
@@ -1710,7 +1715,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Contacts.ContactDetail
                             dictionary.Translate(
                                 "Contacts.ContactDetailView.SummaryChatCallNoDuration",
                                 "String",
-                                "Chat session with {0} during {1}.",
+                                "Chat session with {0}.",
                                 typeof(string)) as string;
 
                         this.GenericTopHeaderDetailGraphic.Summary =
