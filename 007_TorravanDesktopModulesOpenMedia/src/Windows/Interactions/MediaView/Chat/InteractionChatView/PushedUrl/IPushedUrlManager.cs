@@ -101,7 +101,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
             // fields are tokenized for word search.
             doc.Add(new Field("Id", (url), Field.Store.YES, Field.Index.UN_TOKENIZED));
             doc.Add(new Field(URL, url, Field.Store.YES, Field.Index.TOKENIZED));
-            doc.Add(new Field(TITLE, title, Field.Store.YES, Field.Index.TOKENIZED));
+            doc.Add(new Field(TITLE, title ?? String.Empty, Field.Store.YES, Field.Index.TOKENIZED));
             return (
                 doc);
         }
@@ -286,7 +286,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                     // IsDeleted.
                     for (int i = 0; i < reader.MaxDoc(); i++)
                     {
-                        Document doc = indexSearcher.Doc(i);
+                        Document doc = reader.IsDeleted(i) ? null : indexSearcher.Doc(i);
                         if (doc != null && !reader.IsDeleted(i))
                         {
                             UrlItem item = new UrlItem(); 
@@ -425,7 +425,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                     {
                         for (int i = 0; i < indexSearcher.GetIndexReader().MaxDoc(); i++)
                         {
-                            Document doc = indexSearcher.GetIndexReader().Document(i);
+                            Document doc = reader.IsDeleted(i) ? null : indexSearcher.GetIndexReader().Document(i);
 
                             if (doc != null && !reader.IsDeleted(i))
                             {
