@@ -87,6 +87,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 			{
 				if (inboundEmail != value)
 				{
+					if (inboundEmail != null)
+						inboundEmail.InteractionEvent -= interactionEmail_InteractionEvent;
 					inboundEmail = value;
 					OnPropertyChanged("Interaction");
 					OnPropertyChanged("PropertiesNameInteractionType");
@@ -308,6 +310,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
 				SentDateStr = "";
 			}
 
+			Attachments.Clear();
 			if (Interaction.EntrepriseEmailAttachments != null && Interaction.EntrepriseEmailAttachments.Count > 0)
 			{
 				// Ids in this set belong to images embedded in the body, which are left out of the
