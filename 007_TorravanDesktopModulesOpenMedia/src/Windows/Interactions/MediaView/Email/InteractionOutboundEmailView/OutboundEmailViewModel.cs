@@ -1538,7 +1538,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Emai
         }
       }
 
-      lastSavedAttachmentsIds.Clear();
+      if (lastSavedAttachmentsIds != null)
+        lastSavedAttachmentsIds.Clear();
     }
     #endregion
 
