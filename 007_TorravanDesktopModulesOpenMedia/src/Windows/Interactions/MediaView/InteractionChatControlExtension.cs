@@ -100,7 +100,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView
 			{
 				// Internal conference invites never get a chat control, whatever their pending or
 				// idle state.
-				if (interaction.EntrepriseInteractionCurrent.IdType.Subtype == "InternalConferenceInvite")
+				if (interaction.EntrepriseInteractionCurrent != null
+					&& interaction.EntrepriseInteractionCurrent.IdType.Subtype == "InternalConferenceInvite")
 				{
 					return false;
 				}
