@@ -7,7 +7,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Open
 	/// Holds the interaction shown in the end-of-workflow window; the view uses this model as its
 	/// DataContext.
 	/// </summary>
-	internal class EndWorkflowOpenMediaViewModel : IEndWorkflowOpenMediaViewModel
+	internal class EndWorkflowOpenMediaViewModel : IEndWorkflowOpenMediaViewModel, INotifyPropertyChanged
 	{
 		#region Fields
 
