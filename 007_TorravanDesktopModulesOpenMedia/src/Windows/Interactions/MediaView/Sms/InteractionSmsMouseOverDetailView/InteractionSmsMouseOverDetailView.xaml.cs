@@ -259,7 +259,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
         /// <summary>
         /// loadDate to check the Datetime of Header of each message , Only take date if Date !=Loaddate
         /// </summary>
-        private DateTime loadDate;
+        private DateTime loadDate = DateTime.Now;
 
         public void RenderMessages(IList<ISmsMessage> list, out IList<Paragraph> paragraphs)
         {
@@ -297,9 +297,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
                             string dt = message.Date.ToLongTimeString();
                             // The prompt shows the time of day only when the message falls on the
                             // same day as loadDate. Otherwise it shows the short date instead of
-                            // the time. loadDate is never assigned here, so it keeps its default
-                            // value of 1 January 0001, and in practice every message gets the
-                            // date-only prompt.
+                            // the time. loadDate is set when the view is created, so only messages
+                            // from other days get the date-only prompt.
                             if (loadDate.ToShortDateString() != message.Date.ToShortDateString()) { dt = message.Date.ToShortDateString(); }
                             string prompt = string.Format(format, message.Party.NickName, dt);
                             // The tooltip is built from the same format but with the full
