@@ -1639,6 +1639,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
 					}
 					transcriptBackground = !transcriptBackground;
 
+					messages.Clear();
 					foreach (ISmsMessage message in threadMessage.SmsMessages)
 					{
 						messages.Add(message);
