@@ -4,7 +4,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 
 namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.WorkItem.InteractionWorkItemMouseOverDetailView
 {
-	public class WorkItemMouseOverDetailViewModel : IWorkItemMouseOverDetailViewModel
+	public class WorkItemMouseOverDetailViewModel : IWorkItemMouseOverDetailViewModel, INotifyPropertyChanged
 	{
 		#region Private Fields/Constants
 
