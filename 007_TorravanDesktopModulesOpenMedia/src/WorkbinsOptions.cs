@@ -413,7 +413,7 @@ namespace Torravan.Desktop.Modules.OpenMedia
                         string sizeForColumn;
                         if ((sizes != null) && (i < sizes.Length) && double.TryParse(sizes[i], NumberStyles.Float, CultureInfo.InvariantCulture, out size))
                         {
-                            sizeForColumn = size.ToString();
+                            sizeForColumn = size.ToString(CultureInfo.InvariantCulture);
                         }
                         else
                         {
