@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 
 
 using Torravan.Platform.Commons;
@@ -87,7 +88,8 @@ namespace Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes
             }
             // Throws FormatException unless the text matches the pattern exactly, including the
             // trailing Z.
-            DateTime dt = DateTime.ParseExact(val , @"yyyy-MM-ddTHH:mm:ssZ", null);
+            DateTime dt = DateTime.ParseExact(val , @"yyyy-MM-ddTHH:mm:ssZ", null,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
             return new NullableDateTime(dt.ToUniversalTime());
         }
     }
