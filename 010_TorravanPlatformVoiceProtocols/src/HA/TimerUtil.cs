@@ -172,7 +172,11 @@ namespace Torravan.Platform.Voice.Protocols.HA
 			{
 				Logger.Debug("Switchover timer triggered");
 
-				checkDisconection();
+				object mutex = proxy.GetSync();
+				lock (mutex)
+				{
+					checkDisconection();
+				}
 
 				// Clearing the ticket after the check lets a later wait start a new switchover
 				// timer.
