@@ -87,9 +87,13 @@ namespace Torravan.Platform.Configuration.Protocols
 					IMessage req = RequestReadSchemaInfo.Create();
 					IMessage response = channel.Request(req);
 
-					// If the response is not EventSchemaInfoRead, evt is null and the next line
-					// throws NullReferenceException.
+					// If the response is not EventSchemaInfoRead, evt is null and a
+					// ProtocolException is thrown.
 					var evt = response as Torravan.Platform.Configuration.Protocols.ConfServer.Events.EventSchemaInfoRead;
+					if (evt == null)
+					{
+						throw new ProtocolException("Unexpected response to schema info request: " + response);
+					}
 
 					XDocument schemaInfo = evt.SchemaInfo;
 					serverVersion = schemaInfo.Element("ConfData".GetXName()).Element("cfglib_schema".GetXName()).Element(
