@@ -45,7 +45,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 
 		void ICustomTypeCodec.EncodeToXml(object customTypeObject, ref XmlElement attributeElement)
 		{
-			attributeElement.OwnerDocument.CreateElement((string)customTypeObject, attributeElement.NamespaceURI);
+			attributeElement.InnerText = (string)customTypeObject;
 		}
 
 		object ICustomTypeCodec.DecodeFromXml(XPathNavigator xmlNav, AttributeInfo ai)
