@@ -41,9 +41,21 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
             // returning to the parent.
             while (tokenReader.Read() && tokenReader.TokenType != TokenType.End)
             {
-                KeyValueCollection kvCollection = tokenReader.TokenType == TokenType.KVList
-                    ? serializeKvList(tokenReader)
-                    : serializeKvPair(tokenReader);
+                KeyValueCollection kvCollection;
+                if (tokenReader.TokenType == TokenType.KVList && tokenReader.TokenKey != null)
+                {
+                    string listKey = tokenReader.TokenKey;
+                    KeyValueCollection nested = serializeKvList(tokenReader);
+                    kvCollection = new KeyValueCollection();
+                    kvCollection.Set(listKey, nested);
+                }
+                else
+                {
+                    // A list without a key, such as the outer list itself, is read into this one.
+                    kvCollection = tokenReader.TokenType == TokenType.KVList
+                        ? serializeKvList(tokenReader)
+                        : serializeKvPair(tokenReader);
+                }
 
                 if (kvCollection != null)
                 {
@@ -75,9 +87,9 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
             }
             else if (tokenReader.TokenType == TokenType.Binary)
             {
-                // The binary text is uppercased and then parsed with byte.Parse under the current
-                // culture, so values outside 0 to 255 throw. The result is stored as an int.
-                result.Set(tokenReader.TokenKey, (int)byte.Parse(value));
+                // The binary text is uppercased and then parsed as hexadecimal under the invariant
+                // culture. The result is stored as an int.
+                result.Set(tokenReader.TokenKey, int.Parse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture));
             }
             else
             {
