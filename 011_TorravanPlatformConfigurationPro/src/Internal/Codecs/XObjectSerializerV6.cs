@@ -165,9 +165,8 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
         }
 
         /// <summary>
-        /// Always returns true, even when the element is missing and an empty list was written. The
-        /// caller then still calls MoveToNext, so it moves past the current element even though
-        /// that element was not consumed.
+        /// Returns true only when the list element was found. When it is missing, an empty list is
+        /// written and the navigator stays on the current element for the next attribute.
         /// </summary>
         protected override bool DeserializeObjList(CfgDescriptionAttributeReference parentAttributeDescription, 
                                                    XPathNavigator navigator, StringWriter cfgWriter)
@@ -194,11 +193,11 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
             }
             cfgWriter.Write(CharDelimiters.CfgLibV6[5]);
 
-            return true;
+            return parentAttributeDescription.Name == navigator.Name;
         }
 
         /// <summary>
-        /// The key is taken from the current element's name rather than from the metadata. If that
+        /// The key is taken from the referenced class name in the metadata. If the current element's
         /// name does not match the referenced class, an empty object is written and false is
         /// returned.
         /// </summary>
@@ -206,7 +205,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
                                                    XPathNavigator navigator, StringWriter cfgWriter)
         {
             bool hasElems = false;
-            cfgWriter.Write(navigator.Name);
+            cfgWriter.Write(parentAttributeDescription.Class.Name);
             cfgWriter.Write('=');
             cfgWriter.Write(CharDelimiters.CfgLibV6[6]);
             
