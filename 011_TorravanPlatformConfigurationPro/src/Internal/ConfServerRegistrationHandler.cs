@@ -587,6 +587,11 @@ namespace Torravan.Platform.Configuration.Protocols.Internal
                     {
                         logger.Warn("RequestProtocolVersion failed.");
                     }
+                    if (channel != null)
+                    {
+                        channel.ContinuouslyReading = true;
+                        channel.RestoreAddpSettings();
+                    }
                     // A second increment happens in isResponseAccepted's caller path only on id
                     // match. Here it is the only advance, so the next request is the register
                     // step.
