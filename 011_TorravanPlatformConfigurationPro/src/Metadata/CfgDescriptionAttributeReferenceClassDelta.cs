@@ -83,9 +83,9 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		{
 			get
 			{
-				// Looks up an attribute whose name equals its own subject class's name; this
-				// returns null unless such an attribute exists.
-				return ((ICfgClassOperationalInfo)Class).SubjectClassDescription[SubjectName];
+				// Looks up the attribute named after the referenced subject class in the parent
+				// delta class's subject class.
+				return ((ICfgClassOperationalInfo)Parent).SubjectClassDescription[SubjectName];
 			}
 		}
 		#endregion
