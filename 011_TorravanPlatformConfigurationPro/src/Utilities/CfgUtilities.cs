@@ -940,11 +940,11 @@ namespace Torravan.Platform.Configuration.Protocols.Utilities
                     foreach (XElement element in deletedElements)
                     {
                         IEnumerable<XElement> keys = attributeDescription.Class.GetKeys<XElement>(element);
-                        // An item without keys stops all remaining deletions, and any items
-                        // collected before it are still returned.
+                        // An item without keys is skipped, and the remaining items are still
+                        // processed.
                         if (keys.Count() == 0)
                         {
-                            return;
+                            continue;
                         }
                         XElement keyElement = new XElement(((ICfgListItemInfo)deletedListItemsAttributeDescription).ItemName.GetXName());
                         foreach (XElement key in keys)
@@ -1210,7 +1210,7 @@ namespace Torravan.Platform.Configuration.Protocols.Utilities
                     else
                     {
                         // Added items lose child elements whose value is empty. A child with no
-                        // value attribute makes Attribute return null, and the lookup throws.
+                        // value attribute is kept.
                         subjectElement.Add(deltaElement.Elements().Select(element => cleanUpElement(element)));
                     }
                     break;
@@ -1317,8 +1317,8 @@ namespace Torravan.Platform.Configuration.Protocols.Utilities
 
         private static XElement cleanUpElement(XElement deltaElement)
         {
-            // A child with no value attribute throws here.
-            deltaElement.Elements().Where(element => element.Attribute("value").Value == null || element.Attribute("value").Value == String.Empty).Remove();
+            // A child with no value attribute is kept.
+            deltaElement.Elements().Where(element => element.Attribute("value") != null && element.Attribute("value").Value == String.Empty).Remove();
             return deltaElement;
         }
 
