@@ -166,6 +166,10 @@ namespace Torravan.Enterprise.Extensions
         m_ExpectedChainID = expectedChainID;
         m_ExpectedRecordHandle = expectedRecordHandle;
 
+        _newEvent = false;
+        wh.Reset();
+        envelopeDictionary.Remove(m_ExpectedEvent + m_ErrorEvent + m_ExpectedDevice.Name + m_ExpectedChainID.ToString(System.Globalization.CultureInfo.InvariantCulture) + m_ExpectedRecordHandle.ToString(System.Globalization.CultureInfo.InvariantCulture));
+
         // The delegate's BeginInvoke is ended right away with EndInvoke, so the send happens
         // synchronously under lockProxy. The reference id returned by the send is known before the
         // callback is queued.
@@ -235,6 +239,10 @@ namespace Torravan.Enterprise.Extensions
         m_ExpectedDevice = expectedDevice;
         m_ExpectedChainID = expectedChainID;
         m_ExpectedRecordHandle = expectedRecordHandle;
+
+        _newEvent = false;
+        wh.Reset();
+        envelopeDictionary.Remove(m_ExpectedEvent + m_ErrorEvent + m_ExpectedDevice.Name + m_ExpectedChainID.ToString(System.Globalization.CultureInfo.InvariantCulture) + m_ExpectedRecordHandle.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         iaRes = functionDelegate.BeginInvoke(list, acb, context);
         ar = iaRes as System.Runtime.Remoting.Messaging.AsyncResult;
@@ -327,8 +335,8 @@ namespace Torravan.Enterprise.Extensions
         }
       } // lock(lockProxy)
 
-      // _newEvent is set true by the first matching OnNewEnvelope and is never cleared in this
-      // class. After one reply, later EndInvoke calls on the same proxy skip the wait entirely.
+      // _newEvent is set true by a matching OnNewEnvelope and is cleared by BeginInvoke when a new
+      // request starts, together with the wait handle and any stored reply for the same key.
       if (!_newEvent)
       {
         DateTime startTime = DateTime.Now;
