@@ -86,6 +86,7 @@ namespace Torravan.Enterprise.Interaction
         private IDictionary<string, m_IP.IOutboundField> m_CustomFields;
         private IDictionary<string, m_IP.IOutboundField> m_SystemFields;
         private IDictionary<string, IDictionary<string, m_IP.IOutboundField>> m_AllCustomFields;
+        private bool m_FixedCustomFields;
 
         private KeyValueCollection m_UserData;
 
@@ -223,6 +224,7 @@ namespace Torravan.Enterprise.Interaction
         public void init(IDictionary<String, m_IP.IOutboundField> customFields, IDictionary<String, m_IP.IOutboundField> systemFields)
         {
             m_CustomFields = customFields;
+            m_FixedCustomFields = customFields != null;
             m_SystemFields = systemFields;
         }
 
@@ -461,10 +463,9 @@ namespace Torravan.Enterprise.Interaction
         {
             OutboundRecord aRecord = new OutboundRecord();
 
-            // Any exception after a field has been set is logged at Debug level and a partly
-            // filled record is still returned. For example, a missing GSW_CALL_RESULT makes the
-            // unboxing cast throw, so every field after it keeps its default and the record is
-            // stored under RecordHandle 0.
+            // Any exception after a field has been set is logged at Debug level and rethrown, so
+            // a partly filled record is not returned. A missing GSW_CALL_RESULT leaves the call
+            // result unset.
             try
             {
                 aRecord.UserData = KeyValueCollectionHelper.ConvertToEnterpriseKeyValueCollection(userData);
@@ -475,7 +476,10 @@ namespace Torravan.Enterprise.Interaction
                 // built.
                 m_CallingListName = aRecord.CallingListName;
 
-                aRecord.CallResult = ConvertCallResult((int)userData[GSW_CALL_RESULT]);
+                if (userData[GSW_CALL_RESULT] != null)
+                {
+                    aRecord.CallResult = ConvertCallResult((int)userData[GSW_CALL_RESULT]);
+                }
 
                 aRecord.CampaignInfo = CreateAndFillCampaign(userData);
                 aRecord.ContactMediaType = (string)userData[GSW_CONTACT_MEDIA_TYPE];
@@ -484,16 +488,15 @@ namespace Torravan.Enterprise.Interaction
                 {
                     SetSystemFieldsToRecord(aRecord, userData);
                 }
-                if (m_CustomFields != null)
+                if (m_CustomFields != null && (m_FixedCustomFields || m_AllCustomFields == null))
                 {
                     SetCustomFieldsToRecord(aRecord, userData);
                 } 
                 else if (m_AllCustomFields != null)
                 {
                     // With no fixed custom-field map, the map for this record's calling list is
-                    // looked up and cached in m_CustomFields. Every later record then uses it,
-                    // even one from another list. A list name that is not a key throws
-                    // KeyNotFoundException.
+                    // looked up for each record and kept in m_CustomFields. A list name that is
+                    // not a key throws KeyNotFoundException.
                     m_CustomFields = m_AllCustomFields[aRecord.CallingListName];     
                     SetCustomFieldsToRecord(aRecord, userData);             
                 }
@@ -565,6 +568,7 @@ namespace Torravan.Enterprise.Interaction
             {
                 if (m_Log != null)
                     m_Log.Debug(String.Format("ChainRecord: FillRecord Exception Message {0}", ex.Message));
+                throw;
             }
             return aRecord;
         }
@@ -599,7 +603,7 @@ namespace Torravan.Enterprise.Interaction
             {
                 SetSystemFieldsToRecord(aRecord, userData);
             }
-            if (m_CustomFields != null)
+            if (m_CustomFields != null && (m_FixedCustomFields || m_AllCustomFields == null))
             {
                 SetCustomFieldsToRecord(aRecord, userData);
             } 
