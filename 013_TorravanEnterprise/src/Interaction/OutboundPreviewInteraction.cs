@@ -383,13 +383,14 @@ namespace Torravan.Enterprise.Interaction
             else
             {
                 // When no field set was given for one list, the set for this record's calling list
-                // is taken from the per-list map and cached in m_CustomFields. Later records then
-                // reuse that set even when they come from another calling list. The map indexer
-                // throws if the list name has no entry.
+                // is taken from the per-list map for this record only, so records from another
+                // calling list use their own set. The map indexer throws if the list name has no
+                // entry.
                 if (m_AllCustomFields != null)
                 {
                     m_CustomFields = m_AllCustomFields[outboundRecord.CallingListName];
                     SetCustomFieldsToRecord(outboundRecord, userData);
+                    m_CustomFields = null;
                 }
             }
             outboundRecord.DailyFrom = (int)userData[GSW_FROM];
