@@ -53,9 +53,9 @@ namespace Torravan.Enterprise.Interaction
                 PhoneNumber = record.PhoneNumber;
                 PhoneNumberType = record.PhoneNumberType;
                 RecordHandle = record.RecordHandle;
-                // This cast throws InvalidCastException when the source IRecord is not an
+                // Record properties are copied only when the source IRecord is an
                 // OutboundRecord, because RecordProperties exists only on this class.
-                if (((OutboundRecord)record).RecordProperties != null)
+                if (record is OutboundRecord && ((OutboundRecord)record).RecordProperties != null)
                 {
                     // Record properties get their own dictionary for the same reason as custom
                     // fields; only the key set is independent, not the values.
