@@ -195,7 +195,7 @@ namespace Torravan.Enterprise.Services
             // Only when no callbacks remain on the channel does the service ask the HandlerManager
             // whether the channel can be released. Otherwise the channel stays and the remaining
             // count is logged.
-            if (brokerSubscriber.Count == 0)
+            if (brokerSubscriber == null || brokerSubscriber.Count == 0)
             {
                 m_channels = Resolve(typeof(HandlerManager), "channels") as HandlerManager;
                 if (m_channels != null)
