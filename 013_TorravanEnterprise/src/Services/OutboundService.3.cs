@@ -331,18 +331,24 @@ namespace Torravan.Enterprise.Services
 			// an unknown result throws on lookup before anything is unregistered.
 			RequestWaiterProxy<IChainRecord> waiter = proxyDictionary[aResult];
 			// Blocks until the acknowledgement event arrives or the waiter's time-out expires;
-			// when it throws, the event handler and both dictionary entries stay in place.
-			object envelope = waiter.EndInvoke(aResult);
+			// the event handler and both dictionary entries are released even when it throws.
+			object envelope;
+			try
+			{
+				envelope = waiter.EndInvoke(aResult);
+			}
+			finally
+			{
+				// Unregistering must use the same channel and handler that the Begin call registered,
+				// otherwise the waiter keeps receiving envelopes after it has ended.
+				IClientChannel channel = channelDictionary[aResult];
+				UnRegisterEvents(channel, waiter.OnNewEnvelope);
 
-			// Unregistering must use the same channel and handler that the Begin call registered,
-			// otherwise the waiter keeps receiving envelopes after it has ended.
-			IClientChannel channel = channelDictionary[aResult];
-			UnRegisterEvents(channel, waiter.OnNewEnvelope);
-
-			// Both entries are removed so that a result cannot be ended twice and the dictionaries
-			// do not grow with every request.
-			proxyDictionary.Remove(aResult);
-			channelDictionary.Remove(aResult);
+				// Both entries are removed so that a result cannot be ended twice and the dictionaries
+				// do not grow with every request.
+				proxyDictionary.Remove(aResult);
+				channelDictionary.Remove(aResult);
+			}
 
 			// Null when the waiter returned something other than a chain-record envelope.
 			return envelope as IEnvelope<IChainRecord>;
@@ -363,9 +369,9 @@ namespace Torravan.Enterprise.Services
 				{
 					Core.Device.Device dev = device as Core.Device.Device;
 
-					// The as-cast yields null for devices of another type, and this line then
-					// throws before the null check below.
-					string  eventSenderInformalDeviceName = dev.TenantID + "@" + dev.Name;
+					// The as-cast yields null for devices of another type; no sender name is then
+					// built.
+					string  eventSenderInformalDeviceName = dev != null ? dev.TenantID + "@" + dev.Name : null;
 					CM.KeyValueCollection userData = new CM.KeyValueCollection();
 					userData.Add("GSW_APPLICATION_ID", dataRecord.CampaignInfo.ApplicationID);
 					userData.Add("GSW_CAMPAIGN_NAME", dataRecord.CampaignInfo.Name);
