@@ -194,7 +194,7 @@ namespace Torravan.Enterprise.Services
 				if (request != null)
 				{
 					var concreteDevice = device as Core.Device.Device;
-					var target = concreteDevice.TenantID + "@" + concreteDevice.Name;
+					var target = concreteDevice != null ? concreteDevice.TenantID + "@" + concreteDevice.Name : null;
 					var extention = new KeyValueCollection();
 					// The quoted separators keep "/" and ":" literal whatever the current culture.
 					// The result is the UTC month/day/four-digit year with a 24-hour hour:minute, no
