@@ -39,19 +39,22 @@ namespace Torravan.Enterprise.Services
             // already-ended result throws KeyNotFoundException here, so each result may be ended
             // only once.
             var waiter = this.proxyDictionary[aResult];
-            var ret =  waiter.EndInvoke(aResult);
+            try
+            {
+                return waiter.EndInvoke(aResult) as IEnvelope<IChainRecord>;
+            }
+            finally
+            {
+                // The waiter's handler must be detached from the same channel it was registered on in
+                // the Begin call, which is why the channel was stored against the result.
+                var channel = this.channelDictionary[aResult];
+                this.UnRegisterEvents(channel, waiter.OnNewEnvelope);
 
-            // The waiter's handler must be detached from the same channel it was registered on in
-            // the Begin call, which is why the channel was stored against the result.
-            var channel = this.channelDictionary[aResult];
-            this.UnRegisterEvents(channel, waiter.OnNewEnvelope);
-
-            // Both entries are dropped only after EndInvoke returns; if EndInvoke throws, the
-            // handler stays registered and the entries stay in both dictionaries.
-            this.proxyDictionary.Remove(aResult);
-            this.channelDictionary.Remove(aResult);
-
-           return ret as IEnvelope<IChainRecord>;
+                // Both entries are dropped whether EndInvoke returns or throws, so the handler
+                // does not stay registered.
+                this.proxyDictionary.Remove(aResult);
+                this.channelDictionary.Remove(aResult);
+            }
         }
 
         ///<otherparams>
