@@ -46,12 +46,13 @@ namespace Torravan.Enterprise.Services
     }
 
     /// <summary>
-    /// Returns the chain that owns this record handle, or null. Unlike the chain-ID lookup, this
-    /// one takes no lock, so it can run while another thread is adding or removing records under
-    /// m_ChainLock.
+    /// Returns the chain that owns this record handle, or null. Like the chain-ID lookup, this
+    /// one is done under m_ChainLock.
     /// </summary>
     public IChainRecord GetChainRecordByRecordID(int recordID)
     {
+      lock (m_ChainLock)
+      {
       if (m_Log != null)
         m_Log.Debug(
           string.Format(CultureInfo.InvariantCulture, "[OutboundService] GetChainRecordByRecordID({0})", recordID.ToString(CultureInfo.InvariantCulture)));
@@ -60,6 +61,7 @@ namespace Torravan.Enterprise.Services
         return m_ChainRecordByRecordID[recordID];
       }
       return null;
+      }
     }
 
     /// <summary>
@@ -193,8 +195,10 @@ namespace Torravan.Enterprise.Services
         {
           // check if a chain is already created for the interaction
           var chainID = (int)attachedData["GSW_CHAIN_ID"];
-          // This check, and the field updates below it, run outside m_ChainLock, so another thread
-          // can remove the chain in between.
+          // This check, and the field updates below it, run under m_ChainLock, so another thread
+          // cannot remove the chain in between.
+          lock (m_ChainLock)
+          {
           if (m_ChainRecordByChaindID.ContainsKey(chainID))
           {
             var chainRecord = m_ChainRecordByChaindID[chainID];
@@ -308,6 +312,7 @@ namespace Torravan.Enterprise.Services
               m_Log.Debug(
                 string.Format(CultureInfo.InvariantCulture, "Created a ChainRecord for interaction [ID] {0}: New ChainRecord is {1}", interaction.Id, chainRecord));
             return chainRecord;
+          }
           }
         }
         else
