@@ -205,7 +205,7 @@ namespace Torravan.Enterprise.Services
 
                     // The target is built from the tenant and the device name, for example
                     // TenantID 1 and Name "5001" give "1@5001".
-                    string tdn = dv.TenantID + "@" + dv.Name;
+                    string tdn = dv != null ? dv.TenantID + "@" + dv.Name : null;
 
                     KeyValueCollection kvc = new KeyValueCollection();
                     kvc.Add("GSW_APPLICATION_ID", record.CampaignInfo.ApplicationID);
@@ -337,7 +337,7 @@ namespace Torravan.Enterprise.Services
 
                     // The target is built from the tenant and the device name, for example
                     // TenantID 1 and Name "5001" give "1@5001".
-                    string tdn = dv.TenantID + "@" + dv.Name;
+                    string tdn = dv != null ? dv.TenantID + "@" + dv.Name : null;
 
                     KeyValueCollection kvc = new KeyValueCollection();
                     kvc.Add("GSW_APPLICATION_ID", dataRecord.CampaignInfo.ApplicationID);
