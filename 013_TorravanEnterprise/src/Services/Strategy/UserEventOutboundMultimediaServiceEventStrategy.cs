@@ -281,7 +281,7 @@ namespace Torravan.Enterprise.Services.Strategy
                             chainID = (int) kvc["GSW_CHAIN_ID"];
                         }
                         // With no record handle only the chain id can identify a record: a known
-                        // chain is locked and sent as Preview, and with neither id the event is
+                        // chain is locked and sent as Preview, and otherwise the event is
                         // dropped.
                         if (kvc["GSW_RECORD_HANDLE"] == null)
                         {
@@ -295,6 +295,8 @@ namespace Torravan.Enterprise.Services.Strategy
                                     // record locked.
                                     Monitor.Enter(chainRecord);
                                 }
+                                else
+                                    return true;
                                 var thestate = ContextStateType.Preview;
                                 possibleAllowed = true;
                                 m_EventAllowed = true;
@@ -544,9 +546,7 @@ namespace Torravan.Enterprise.Services.Strategy
             // Flow Event in the case it is Processed or an Event
             if (m_EventAllowed)
             {
-                // Publishing is skipped when nothing is subscribed. chainRecord may be null here
-                // if m_EventAllowed was left true by an earlier call, in which case the ChainID
-                // log line throws.
+                // Publishing is skipped when nothing is subscribed.
                 if (((IBrokerSubscriber<IEnvelope<IChainRecord>>)outboundService).EventSubscription != null)
                 {
                     IEnvelope<IChainRecord> imp = new Envelope<IChainRecord>(((Envelope<IRequest>)theRequest).request, chainRecord, header);
