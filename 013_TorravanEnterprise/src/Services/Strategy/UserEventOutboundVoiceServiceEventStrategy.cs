@@ -616,7 +616,7 @@ namespace Torravan.Enterprise.Services.Strategy
                     {
                         m_log.Debug(string.Format(CultureInfo.InvariantCulture,
                             "Outbound Strategy '{0}' Prepare publishing for IChainRecord [ID] {1} the envelope {2} ",
-                            Name, chainRecord.ChainID, message));
+                            Name, (null != chainRecord) ? (object) chainRecord.ChainID : "?", message));
                     }
 
                     // Publishing happens after the lock is released, so subscribers never run
@@ -626,7 +626,7 @@ namespace Torravan.Enterprise.Services.Strategy
                     {
                         m_log.Debug(string.Format(CultureInfo.InvariantCulture,
                             "Outbound Strategy '{0}' End of publishing for IChainRecord [ID] {1} the envelope {2} ",
-                            Name, chainRecord.ChainID, message));
+                            Name, (null != chainRecord) ? (object) chainRecord.ChainID : "?", message));
                     }
                 }
             }
