@@ -489,9 +489,9 @@ namespace Torravan.Desktop.Modules.GMECallback
         
         /// <summary>
         /// An empty string becomes "" in JSON, and other strings become quoted literals. With
-        /// tryToParseIntoNumericValue, text that parses as a double is written unquoted. A
-        /// non-string value is written as its raw ToString text without quotes, e.g. the int 5
-        /// becomes 5.
+        /// tryToParseIntoNumericValue, text that parses as a double is written unquoted. An int
+        /// value is written without quotes, e.g. the int 5 becomes 5; any other non-string value
+        /// is written as its quoted ToString text.
         /// </summary>
         protected string parseObjectValueToJsonString(Object value, bool tryToParseIntoNumericValue) {
             if (value is string)
@@ -506,10 +506,10 @@ namespace Torravan.Desktop.Modules.GMECallback
                     {
                         try
                         {
-                            // Parsing uses the current culture; a failed parse is swallowed and
+                            // Parsing uses the invariant culture; a failed parse is swallowed and
                             // the value falls back to a quoted string.
-                            double d = double.Parse((string)value);
-                            return d.ToString();
+                            double d = double.Parse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                            return d.ToString(CultureInfo.InvariantCulture);
                         }
                         catch { }
 
@@ -519,7 +519,7 @@ namespace Torravan.Desktop.Modules.GMECallback
             }
             else
             {
-                return value.ToString();
+                return (value is int) ? ((int)value).ToString(CultureInfo.InvariantCulture) : toJsonStringLiteral(value.ToString());
             }
         }
 
@@ -816,7 +816,7 @@ namespace Torravan.Desktop.Modules.GMECallback
 
 						// A disposition whose session has no tracked voice call is only logged;
 						// its data is dropped.
-						if(InteractionsForGMECallbackSession!=null && InteractionsForGMECallbackSession.ContainsKey(sessionId))
+						if(sessionId!=null && InteractionsForGMECallbackSession!=null && InteractionsForGMECallbackSession.ContainsKey(sessionId))
 						{
 							IInteraction gmeInteraction = InteractionsForGMECallbackSession[sessionId];
 							if(gmeInteraction.UserData != null)
