@@ -757,9 +757,9 @@ namespace Torravan.Desktop.Modules.GMECallback.Model.Interactions
         */
         public void  UpdatePossiblesAfterRescheduledChanged()
         {
-            // A reschedule passes false for decline, so the actions are recomputed from the
-            // addresses and options unless a call is already flagged.
-            UpdatePossibles(isCallMade, false);
+            // A reschedule passes the stored call and decline flags, so the actions are recomputed
+            // from the addresses and options unless a call or decline is already flagged.
+            UpdatePossibles(isCallMade, isDeclineMade);
         }
 
         public void InitFormattedInteractionGMECallbackPreviewMainParty(string phoneNumber)
