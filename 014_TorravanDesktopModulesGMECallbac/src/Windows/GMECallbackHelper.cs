@@ -438,9 +438,8 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows
                 return Tomers.WPF.Localization.LanguageDictionary.Current.Translate<string>("GMECallback.CallbackInformation.Type.Scheduled", "Text"); ;
             }
 
-            // Any other type is shown as received; a null type throws here, so a missing callback
-            // type with Type configured fails the whole list.
-            return cbType.ToString();
+            // Any other type is shown as received; a null type gives a null value.
+            return cbType;
         }
 
         /// <summary>
