@@ -334,7 +334,8 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.Interactions.CallbackResc
                     log.Debug("[.GMECallback.Reschedule.] LoadPhoneNumbers... get GME Callback phone number in attached data returns " + GmsCustomerNumberInAttachedData);
                     SetPhoneNumberContextToRescheduleControl(GmsCustomerNumberInAttachedData);
                 }
-                interaction.UserData["InteractionGMECallbackRescheduleToolbarViewModel"] = this;
+                if (interaction.UserData != null)
+                    interaction.UserData["InteractionGMECallbackRescheduleToolbarViewModel"] = this;
             }
         }
 
