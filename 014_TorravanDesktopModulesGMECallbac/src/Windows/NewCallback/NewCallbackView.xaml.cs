@@ -470,9 +470,12 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
         //Sometimes, there is a problem of selection in the calendar with the double click...
         private void CalendarDayButton_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            // This assumes a date is already selected, because SelectedDate.Value throws when it
-            // is null. The mouse-up is marked handled only when the mouse-down changed the
-            // selection.
+            // Nothing is done when no date is selected. The mouse-up is marked handled only when
+            // the mouse-down changed the selection.
+            if (selectedDateCalendar.SelectedDate == null)
+            {
+                return;
+            }
             DateTime newSelectedDate = selectedDateCalendar.SelectedDate.Value;
             if (interimSelectedDate != newSelectedDate)
             {
@@ -1178,7 +1181,15 @@ namespace Torravan.Desktop.Modules.GMECallback.Windows.NewCallback
                     JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                     // Translate JSON into a dictionary
-                    availableSlotsDict = serializer.Deserialize<Dictionary<string, object>>(availabilityStr);
+                    try
+                    {
+                        availableSlotsDict = serializer.Deserialize<Dictionary<string, object>>(availabilityStr);
+                    }
+                    catch (Exception jsonEx)
+                    {
+                        exceptionDetail = jsonEx.Message;
+                        log.Debug("[.GMECallback.Reschedule.] QueryAvailability... response could not be read as a JSON object: " + jsonEx.Message);
+                    }
 
                     log.Debug("##GME##[.GMECallback.Reschedule.]  QueryAvailability... calls UpdateTimeTable !!");
                     // UpdateTimeTable is called from the worker thread, so it posts itself to the
