@@ -123,6 +123,8 @@ namespace Torravan.Desktop.Infrastructure.Commands
         {
             log.DebugFormat("CreateChainOfCommandByName({0})", commandName);
             IChainOfCommand chainOfCommand = null;
+            lock (((System.Collections.ICollection)ChainOfCommandByName).SyncRoot)
+            {
             if (ChainOfCommandByName.TryGetValue(commandName, out chainOfCommand))
             {
                 log.WarnFormat("The chain of command {0} already exist. I return the previously created chain of command!", commandName);
@@ -185,6 +187,8 @@ namespace Torravan.Desktop.Infrastructure.Commands
                 }
             }
 
+            }
+
             return chainOfCommand;
         }
 
@@ -214,13 +218,16 @@ namespace Torravan.Desktop.Infrastructure.Commands
         {
             log.DebugFormat("RemoveChainOfCommandByName({0})", commandName);
             IChainOfCommand chainOfCommand = null;
-            if (ChainOfCommandByName.TryGetValue(commandName, out chainOfCommand))
+            lock (((System.Collections.ICollection)ChainOfCommandByName).SyncRoot)
             {
-                ChainOfCommandByName.Remove(commandName);
-            }
-            else
-            {
-                log.ErrorFormat("The chain of command {0} doesn't exist.", commandName);
+                if (ChainOfCommandByName.TryGetValue(commandName, out chainOfCommand))
+                {
+                    ChainOfCommandByName.Remove(commandName);
+                }
+                else
+                {
+                    log.ErrorFormat("The chain of command {0} doesn't exist.", commandName);
+                }
             }
 
             return chainOfCommand;
