@@ -26,6 +26,7 @@ namespace Torravan.Desktop.Infrastructure.DependencyInjection
             // A null value leaves the lock held for the SetValue that follows.
             if (val != null)
             {
+              hasMonitorEntered = false;
               Monitor.Exit(lockObj);
           }
 
