@@ -28,10 +28,16 @@ namespace Torravan.Desktop.Infrastructure.Events
       {
          // Formatted once, in the culture current at construction.
          TimeStamp = System.DateTime.Now.ToString();
-         LanguageContext.Instance.PropertyChanged += new PropertyChangedEventHandler(Instance_PropertyChanged);
+         // The handler holds the alert only weakly, so the static context does not keep it alive
+         // and the finalizer that unsubscribes can run.
+         WeakReference alert = new WeakReference(this);
+         languageChanged = (sender, e) => { Alert a = alert.Target as Alert; if (a != null) a.Instance_PropertyChanged(sender, e); };
+         LanguageContext.Instance.PropertyChanged += languageChanged;
            // Defaults to true; set it to false after construction to change this.
            ClosedAutomatically = true; 
          }
+
+      private readonly PropertyChangedEventHandler languageChanged;
 
       void Instance_PropertyChanged(object sender, PropertyChangedEventArgs e)
       {
@@ -61,7 +67,7 @@ namespace Torravan.Desktop.Infrastructure.Events
       # region INotifyPropertyChanged Members
       ~Alert()
       {
-         LanguageContext.Instance.PropertyChanged -= new PropertyChangedEventHandler(Instance_PropertyChanged);
+         LanguageContext.Instance.PropertyChanged -= languageChanged;
       }
 
       public event PropertyChangedEventHandler PropertyChanged;
