@@ -297,6 +297,20 @@ namespace Torravan.Desktop.Infrastructure.Inputs
                 {
                     UnregisterClassInputBinding(registeredInputBinding);
                 }
+                else if (registeredInputBinding.Source == KeyBindingSource.ControlOnly || registeredInputBinding.Source == KeyBindingSource.ParentWindow)
+                {
+                    foreach (CommandAndKeyBinding cakb in commandAndKeyBindingByUIElement.Values)
+                    {
+                        if (cakb.Control.InputBindings.Contains(registeredInputBinding.InputBinding))
+                        {
+                            cakb.Control.InputBindings.Remove(registeredInputBinding.InputBinding);
+                        }
+                        if (cakb.TargetWindow != null && cakb.TargetWindow.InputBindings.Contains(registeredInputBinding.InputBinding))
+                        {
+                            cakb.TargetWindow.InputBindings.Remove(registeredInputBinding.InputBinding);
+                        }
+                    }
+                }
                 else if (registeredInputBinding.Source == KeyBindingSource.WindowsHotkey)
                 {
                     if (registeredInputBinding.HotkeyId != -1)
