@@ -188,6 +188,7 @@ namespace Torravan.Desktop.Infrastructure
             Log4NetLogger childLogger = null;
 
             // Repeated requests for the same full name return the same instance.
+            lock (loggerByName)
             if (!loggerByName.TryGetValue(fullLoggerName, out childLogger))
             {
                 // creation of the logger
