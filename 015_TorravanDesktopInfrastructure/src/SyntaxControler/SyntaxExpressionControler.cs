@@ -64,6 +64,7 @@ namespace Torravan.Desktop.Infrastructure.SyntaxControler
                                 {
                                     isOpetatorFound = true;
                                     currentGlyph += ope.Length;
+                                    break;
                                 }
                             }
 
@@ -114,6 +115,7 @@ namespace Torravan.Desktop.Infrastructure.SyntaxControler
                             {
                                 isSeparatorFound = true;
                                 currentGlyph += separ.Length;
+                                break;
                             }
                         }
 
