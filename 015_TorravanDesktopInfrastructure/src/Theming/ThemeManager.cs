@@ -87,6 +87,17 @@ namespace Torravan.Desktop.Infrastructure.Theming
             // nothing and returns false.
             if (theme.Name != themeName)
             {
+                if (CurrentTheme != null)
+                {
+                    foreach (ResourceDictionary rd in CurrentTheme.SourceDictionaries)
+                    {
+                        foreach (FrameworkElement fe in listOfWindowToSkin)
+                        {
+                            fe.Resources.MergedDictionaries.Remove(rd);
+                        }
+                    }
+                }
+
                 CurrentTheme = theme;
 
                 // A theme passed in directly joins the collection so it can be selected by name
