@@ -134,7 +134,7 @@ namespace Torravan.Desktop.WPFCommon
         {
             // Clearing hWnd below makes a second dispose skip this block. The keys are copied
             // first because UnRegisterHotkey removes entries from the dictionary being enumerated.
-            if (hWnd != IntPtr.Zero)
+            if (disposing && hWnd != IntPtr.Zero)
             {
                 // Unregister all the registered hot keys.
                 foreach (var hotkeyIndex in new List<int>(keyGestureByHotkeyIndex.Keys))
@@ -150,8 +150,9 @@ namespace Torravan.Desktop.WPFCommon
                     // The hook is removed only while the source still has a live handle.
                     windowSource.RemoveHook(WndProc);
                 }
-                if (windowSource != null) windowSource.Dispose();
+                if (windowSource != null && window == null) windowSource.Dispose();
                 windowSource = null;
+                if (window != null) window.Closed -= window_Closed;
                 window = null;
             }
             base.Dispose(disposing);
@@ -162,7 +163,7 @@ namespace Torravan.Desktop.WPFCommon
         /// </summary>
         ~HotkeyHelper()
         {
-            base.Dispose();
+            Dispose(false);
         }
 
         #endregion
