@@ -383,7 +383,10 @@ namespace Torravan.Desktop.Infrastructure.ViewManager
                             if (viewActivator.CreateNewRegionManager)
                             {
                                 DependencyObject dViewInstance = viewInstance as DependencyObject;
-                                RegionManager.SetRegionManager(dViewInstance, instantiatedView.RegionManager);
+                                if (dViewInstance != null)
+                                {
+                                    RegionManager.SetRegionManager(dViewInstance, instantiatedView.RegionManager);
+                                }
                             }
 
                             // Activate the view with the highest activate order
@@ -406,7 +409,7 @@ namespace Torravan.Desktop.Infrastructure.ViewManager
                                     // class.
                                     ViewActivator va = dView.GetValue(ViewManagerHelper.ViewActivatorProperty) as ViewActivator;
 
-                                    if (va.ActivateView)
+                                    if (va != null && va.ActivateView)
                                     {
                                         int priority = container.Resolve<IViewOrderManager>().GetActivateOrder(regionName, va.ViewName, va.ActivateOrder);
                                         if (priority >= maxPriority)
