@@ -21,7 +21,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 		/// </summary>
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).CreatorAppId = (NullableInt) (int) val;
+			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).CreatorAppId = val == null ? default(NullableInt) : (NullableInt) (int) val;
 			// Every action sets ListParsed and returns the same context object it was given, so
 			// callers can keep chaining on the returned reference.
 			ctx.ListParsed = true;
@@ -89,7 +89,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	{
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).Status = StatusesEnumConverter.ToEnum((NullableInt) (int) val);
+			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).Status = StatusesEnumConverter.ToEnum(val == null ? default(NullableInt) : (NullableInt) (int) val);
 			ctx.ListParsed = true;
 			return ctx;
 		}
@@ -105,7 +105,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	{
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).Timeshift = (NullableInt) (int) val;
+			((RequestFindOrCreatePhoneCall) ctx.CurrentObject).Timeshift = val == null ? default(NullableInt) : (NullableInt) (int) val;
 			ctx.ListParsed = true;
 			return ctx;
 		}
@@ -475,7 +475,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	{
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestAssignInteractionToContact) ctx.CurrentObject).TenantId = (NullableInt) (int) val;
+			((RequestAssignInteractionToContact) ctx.CurrentObject).TenantId = val == null ? default(NullableInt) : (NullableInt) (int) val;
 			ctx.ListParsed = true;
 			return ctx;
 		}
@@ -582,7 +582,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	{
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestIdentifyContact) ctx.CurrentObject).TenantId = (NullableInt) (int) val;
+			((RequestIdentifyContact) ctx.CurrentObject).TenantId = val == null ? default(NullableInt) : (NullableInt) (int) val;
 			ctx.ListParsed = true;
 			return ctx;
 		}
