@@ -55,7 +55,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// </summary>
         public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
         {
-            ((Torravan.Platform.Contacts.Protocols.ContactServer.Requests.RequestGetAllCategories)ctx.CurrentObject).TenantId = (Torravan.Platform.Commons.Collections.NullableInt)((int)val);
+            if (val != null)
+            {
+                ((Torravan.Platform.Contacts.Protocols.ContactServer.Requests.RequestGetAllCategories)ctx.CurrentObject).TenantId = (Torravan.Platform.Commons.Collections.NullableInt)((int)val);
+            }
             ctx.ListParsed = true;
             return ctx;
         }
