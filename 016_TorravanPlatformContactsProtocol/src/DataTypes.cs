@@ -883,6 +883,23 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				}
 				return true;
 			}
+			KeyValueObject other = obj as KeyValueObject;
+			if (kvValue != null || binary != null || (other != null && (other.kvValue != null || other.binary != null)))
+			{
+				if (other == null)
+				{
+					return false;
+				}
+				if (kvValue != null)
+				{
+					return kvValue.Equals(other.kvValue);
+				}
+				if (binary != null)
+				{
+					return other.binary != null && Equals(other.binary);
+				}
+				return false;
+			}
 			return base.Equals(obj);
 		}
 
