@@ -13,7 +13,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((ContactServer.Events.EventGetDocument)ctx.CurrentObject).TheSize=(NullableInt)(Int32)val;
+			if (val != null)
+				((ContactServer.Events.EventGetDocument)ctx.CurrentObject).TheSize=(NullableInt)(Int32)val;
 			// The size is wrapped as NullableInt, so one on the wire of 1024 is stored as
 			// NullableInt 1024.
 			ctx.ListParsed=true;
