@@ -34,7 +34,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 		public bool CheckConditions(string key, object val, UnmarshalContext ctx)
 		{
-			return (ctx.CurrentObject is EventGetInteractionsWithStatus) && (val is KeyValueCollection || val == null || val is string);
+			return (ctx.CurrentObject is EventGetInteractionsWithStatus) && (val == null || val is string);
 		}
 	}
 }
