@@ -34,7 +34,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer {
 		/// </summary>
 		public bool CheckConditions(string key, object val, UnmarshalContext ctx)
 		{
-			return (ctx.CurrentObject is Requests.RequestInteractionListGet) && ((val is KeyValueCollection) || (val == null) || (val is string));
+			return (ctx.CurrentObject is Requests.RequestInteractionListGet) && ((val == null) || (val is string));
 		}
 	} // class RequestInteractionListGetAttributeListAction
 
