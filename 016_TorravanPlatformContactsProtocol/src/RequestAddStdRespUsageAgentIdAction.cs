@@ -14,7 +14,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// </summary>
         public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestAddStdRespUsage) ctx.CurrentObject).AgentId = (NullableInt)(int) val;
+			if (val != null)
+				((RequestAddStdRespUsage) ctx.CurrentObject).AgentId = (NullableInt)(int) val;
 			ctx.ListParsed = true;
 			return ctx;
 		}
