@@ -14,7 +14,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// </summary>
         public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestAddStdRespUsage) ctx.CurrentObject).ResponseType = ResponseTypeEnumConverter.ToEnum((NullableInt)(int) val);
+			((RequestAddStdRespUsage) ctx.CurrentObject).ResponseType = ResponseTypeEnumConverter.ToEnum(val == null ? default(NullableInt) : (NullableInt)(int) val);
 			ctx.ListParsed = true;
 			return ctx;
 		}
