@@ -26,9 +26,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
         public bool CheckConditions(string key, object val, UnmarshalContext ctx)
         {
-            // A KeyValueCollection passes this check but the string cast above would then throw.
+            // Only a string or null passes this check, as the string cast above requires.
             return ctx.CurrentObject is ContactServer.Requests.RequestGetContacts &&
-                (val is KeyValueCollection || val == null || val is string);
+                (val == null || val is string);
         }
     }
 }
