@@ -22,13 +22,13 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				(((RequestGetInteractionsForContact)ctx.CurrentObject).AttributeList = new StringList());
 	  // Unlike the scalar actions, this leaves ListParsed unset, so the parser may go on into a
 	  // collection value.
-	  l.Add((string)val);
+	  if (!(val is KeyValueCollection)) l.Add((string)val);
 		  return ctx;
 	  }
 
 	  public bool CheckConditions(string key, object val, UnmarshalContext ctx)
 	  {
-		  // A KeyValueCollection passes the check, yet the string cast throws on it. Null is
+		  // A KeyValueCollection passes the check and is not itself appended. Null is
 		  // appended as a null entry.
 		  return ctx.CurrentObject is RequestGetInteractionsForContact &&
 			 	 (val is KeyValueCollection || val == null || val is string);
