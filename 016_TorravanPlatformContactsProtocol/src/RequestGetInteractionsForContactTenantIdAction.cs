@@ -17,7 +17,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 	  public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 	  {
-		  ((RequestGetInteractionsForContact)ctx.CurrentObject).TenantId = (NullableInt)(int)val;
+		  ((RequestGetInteractionsForContact)ctx.CurrentObject).TenantId = val == null ? default(NullableInt) : (NullableInt)(int)val;
 		  // Marks the value as consumed as a scalar, so the parser does not descend into it.
 		  ctx.ListParsed = true;
 		  return ctx;
