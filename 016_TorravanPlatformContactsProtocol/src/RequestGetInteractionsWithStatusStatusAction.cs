@@ -17,7 +17,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 		public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
 			
-			((RequestGetInteractionsWithStatus)ctx.CurrentObject).Status = StatusesEnumConverter.ToEnum((NullableInt)(int)val);
+			((RequestGetInteractionsWithStatus)ctx.CurrentObject).Status = StatusesEnumConverter.ToEnum(val == null ? default(NullableInt) : (NullableInt)(int)val);
 			ctx.ListParsed = true;
 			return ctx;
 			
