@@ -14,7 +14,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// </summary>
         public UnmarshalContext PerformAction(string key, object val, UnmarshalContext ctx)
 		{
-			((RequestGetProperties) ctx.CurrentObject).PersonId = (NullableInt)(int) val;
+			if (val != null)
+				((RequestGetProperties) ctx.CurrentObject).PersonId = (NullableInt)(int) val;
 			ctx.ListParsed = true;
 			return ctx;
 		}
