@@ -10,6 +10,7 @@ namespace Torravan.Platform.Commons.Collections.Tests
     {
       public string Name;
       public string City;
+      public Person Friend;
     }
 
     class PersonResolver : IResolver
@@ -34,6 +35,18 @@ namespace Torravan.Platform.Commons.Collections.Tests
       }
     }
 
+    // Binds the nested list to a new Person in a child context.
+    class SetFriend : IAction
+    {
+      public bool CheckConditions(string key, object val, UnmarshalContext context) { return val is KeyValueCollection; }
+      public UnmarshalContext PerformAction(string key, object val, UnmarshalContext context)
+      {
+        var child = context.CreateChildContext();
+        child.CurrentObject = ((Person)context.CurrentObject).Friend = new Person();
+        return child;
+      }
+    }
+
     class PersonFactory : AbstractBindingFactory
     {
       public PersonFactory() : base(new PersonResolver()) { }
@@ -41,6 +54,7 @@ namespace Torravan.Platform.Commons.Collections.Tests
       {
         actions.Add("Name", new SetField((p, v) => p.Name = v));
         actions.Add("City", new SetField((p, v) => p.City = v));
+        actions.Add("Friend", new SetFriend());
       }
       public override KeyValueCollection Marshal(object obj) { return null; }
     }
@@ -59,6 +73,27 @@ namespace Torravan.Platform.Commons.Collections.Tests
         var person = (Person)factory.Unmarshal(kv);
         Assert.Equal("Ann", person.Name);
         Assert.Equal("Oslo", person.City);
+      }
+    }
+
+    [Fact]
+    public void KeysAfterANestedListStayWithTheirOwnObject()
+    {
+      var address = new KeyValueCollection();
+      address.Add("City", "Bergen");
+      var friend = new KeyValueCollection();
+      friend.Add("Address", address);
+      friend.Add("Name", "Bob");
+      var kv = new KeyValueCollection();
+      kv.Add("Name", "Ann");
+      kv.Add("Friend", friend);
+
+      using (var factory = new PersonFactory())
+      {
+        var person = (Person)factory.Unmarshal(kv);
+        Assert.Equal("Ann", person.Name);
+        Assert.Equal("Bob", person.Friend.Name);
+        Assert.Equal("Bergen", person.Friend.City);
       }
     }
 
