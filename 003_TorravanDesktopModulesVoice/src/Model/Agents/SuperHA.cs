@@ -66,6 +66,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
           if (conn_info != null)
           {
             var cKeys = (KeyValueCollection)conn_info["CFGSwitch"];
+            if (cKeys == null) continue;
 
             foreach (string item in cKeys.AllKeys)
             {
