@@ -1079,6 +1079,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 							var connInfo = (KeyValueCollection)tsrv.FlexibleProperties["CONN_INFO"];
 							if (connInfo == null) continue;
 							var cfgSwitchAttr = (KeyValueCollection)connInfo["CFGSwitch"];
+							if (cfgSwitchAttr == null) continue;
 
 							foreach (var objectDbid in cfgSwitchAttr.AllKeys)
 							{
