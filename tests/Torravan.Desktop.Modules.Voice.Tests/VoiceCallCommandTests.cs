@@ -275,5 +275,15 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         }
       }
     }
+
+    [Fact]
+    public void TheClusterPairNamesTheBackupNodeWhenThePrimarysHostNameDoesNotResolve()
+    {
+      // As the cluster's node moving notice lays out the HA pair (SIPClusterCheckConnection.PrivateInfo).
+      var pair = container.Resolve(VoiceType("DisasterRecovery.SIPClusterNodeHA"));
+      pair.GetType().GetMethod("Initialize").Invoke(pair, new object[] { new KeyValueCollection { { "host-0", "sip-primary.invalid" }, { "port-0", "5060" }, { "host-1", "127.0.0.1" }, { "port-1", "5061" } } });
+      Assert.True((bool)pair.GetType().GetMethod("IsInsideHA").Invoke(pair, new object[] { "127.0.0.1", "5061" }));
+      Assert.True((bool)pair.GetType().GetMethod("IsBackup").Invoke(pair, new object[] { "127.0.0.1", "5061" }));
+    }
   }
 }
