@@ -285,5 +285,43 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Assert.True((bool)pair.GetType().GetMethod("IsInsideHA").Invoke(pair, new object[] { "127.0.0.1", "5061" }));
       Assert.True((bool)pair.GetType().GetMethod("IsBackup").Invoke(pair, new object[] { "127.0.0.1", "5061" }));
     }
+
+    [Fact]
+    public void ClusterFailoverSkipsALocationWithoutSipServerAndGoesOnInListOrder()
+    {
+      // Three data centre locations; the middle one has no SIP Server location on the cluster's TServer.
+      var cluster = Fixtures.CreateContainer(new Dictionary<string, object> { { "sip-cluster.data-center-locations", "east,north,west" } });
+      Fixtures.Register<Torravan.Desktop.Modules.Core.Model.Agents.IMediaState>(cluster, "Model.Agents.MediaState");
+      cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
+      cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>(new Dictionary<string, object>()));
+      var helper = new Dictionary<string, object>();
+      helper["GetLocationInformation()"] = (Action<object[]>)(args => helper["GetLocationInformation"] = args[1]);
+      helper["GetEndPoint()"] = (Action<object[]>)(args => helper["GetEndPoint"] = (string)args[0] == "north" ? null
+        : Holder.Of<Torravan.Desktop.Modules.Core.Utils.DataCenter.IDataCenterEndPoint>(new Dictionary<string, object> { { "HostName", "127.0.0.1" }, { "Port", 5060 } }));
+      cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.DataCenter.IDataCenterHelper>(helper));
+      // Each location gets its own channel from the channel manager.
+      var channels = new Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel>();
+      var manager = new Dictionary<string, object>();
+      manager["RegisterLocation()"] = (Action<object[]>)(args => manager["RegisterLocation"] = channels[(string)args[1]] = Holder.Of<Torravan.Enterprise.Model.Channel.IClientChannel>(
+        new Dictionary<string, object> { { "Protocol", Holder.Of<Torravan.Platform.Commons.Protocols.IProtocol>(new Dictionary<string, object>()) } }));
+      cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>(manager));
+      // As VoiceModule registers the cluster's parts.
+      cluster.RegisterType(VoiceType("DisasterRecovery.ISIPClusterNodeHA"), VoiceType("DisasterRecovery.SIPClusterNodeHA"));
+      cluster.RegisterType(VoiceType("DisasterRecovery.ISIPClusterCheckConnection"), VoiceType("DisasterRecovery.SIPClusterCheckConnection"));
+      cluster.RegisterType(VoiceType("DisasterRecovery.ISIPClusterDataCenter"), VoiceType("DisasterRecovery.SIPClusterDataCenter"));
+      var ns = Torravan.Platform.Configuration.Protocols.Metadata.CfgMetadata.Ns;
+      var tserver = (Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgApplication)typeof(Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgApplication)
+        .GetConstructors(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)[0].Invoke(new object[] { null, new System.Xml.Linq.XElement(System.Xml.Linq.XName.Get("CfgApplication", ns),
+          new System.Xml.Linq.XElement(System.Xml.Linq.XName.Get("name", ns), new System.Xml.Linq.XAttribute("value", "SIP_Cluster")),
+          new System.Xml.Linq.XElement(System.Xml.Linq.XName.Get("type", ns), new System.Xml.Linq.XAttribute("value", ((int)Torravan.Platform.Configuration.Protocols.Types.CfgAppType.CFGTServer).ToString()))) });
+      tserver.Options.Add("interaction-workspace", new KeyValueCollection());
+      var media = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice>(new Dictionary<string, object> { { "TServer", tserver } });
+      var recovery = (Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPClusterDisasterRecovery)cluster.Resolve(VoiceType("DisasterRecovery.SIPClusterDisasterRecovery"));
+      recovery.Initialize("7001", media);
+
+      // East fails: the next location that has a data centre is west; west fails: back to east.
+      Assert.Equal("west", recovery.GetNextDataCenter(channels["east"]).GeoLocation);
+      Assert.Equal("east", recovery.GetNextDataCenter(channels["west"]).GeoLocation);
+    }
   }
 }
