@@ -286,11 +286,13 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       Assert.True((bool)pair.GetType().GetMethod("IsBackup").Invoke(pair, new object[] { "127.0.0.1", "5061" }));
     }
 
-    [Fact]
-    public void ClusterFailoverSkipsALocationWithoutSipServerAndGoesOnInListOrder()
+    /// <summary>
+    /// The SIP cluster's disaster recovery as VoiceModule registers its parts, over the given data centre locations: each has its own
+    /// channel, and the cluster's TServer has a SIP Server location (127.0.0.1:5060) for each but "north".
+    /// </summary>
+    Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPClusterDisasterRecovery Cluster(string locations, out Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel> channels)
     {
-      // Three data centre locations; the middle one has no SIP Server location on the cluster's TServer.
-      var cluster = Fixtures.CreateContainer(new Dictionary<string, object> { { "sip-cluster.data-center-locations", "east,north,west" } });
+      var cluster = Fixtures.CreateContainer(new Dictionary<string, object> { { "sip-cluster.data-center-locations", locations } });
       Fixtures.Register<Torravan.Desktop.Modules.Core.Model.Agents.IMediaState>(cluster, "Model.Agents.MediaState");
       cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
       cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>(new Dictionary<string, object>()));
@@ -300,9 +302,9 @@ namespace Torravan.Desktop.Modules.Voice.Tests
         : Holder.Of<Torravan.Desktop.Modules.Core.Utils.DataCenter.IDataCenterEndPoint>(new Dictionary<string, object> { { "HostName", "127.0.0.1" }, { "Port", 5060 } }));
       cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Utils.DataCenter.IDataCenterHelper>(helper));
       // Each location gets its own channel from the channel manager.
-      var channels = new Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel>();
+      var made = channels = new Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel>();
       var manager = new Dictionary<string, object>();
-      manager["RegisterLocation()"] = (Action<object[]>)(args => manager["RegisterLocation"] = channels[(string)args[1]] = Holder.Of<Torravan.Enterprise.Model.Channel.IClientChannel>(
+      manager["RegisterLocation()"] = (Action<object[]>)(args => manager["RegisterLocation"] = made[(string)args[1]] = Holder.Of<Torravan.Enterprise.Model.Channel.IClientChannel>(
         new Dictionary<string, object> { { "Protocol", Holder.Of<Torravan.Platform.Commons.Protocols.IProtocol>(new Dictionary<string, object>()) } }));
       cluster.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>(manager));
       // As VoiceModule registers the cluster's parts.
@@ -318,10 +320,32 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       var media = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice>(new Dictionary<string, object> { { "TServer", tserver } });
       var recovery = (Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPClusterDisasterRecovery)cluster.Resolve(VoiceType("DisasterRecovery.SIPClusterDisasterRecovery"));
       recovery.Initialize("7001", media);
+      return recovery;
+    }
+
+    [Fact]
+    public void ClusterFailoverSkipsALocationWithoutSipServerAndGoesOnInListOrder()
+    {
+      // Three data centre locations; the middle one has no SIP Server location on the cluster's TServer.
+      Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel> channels;
+      var recovery = Cluster("east,north,west", out channels);
 
       // East fails: the next location that has a data centre is west; west fails: back to east.
       Assert.Equal("west", recovery.GetNextDataCenter(channels["east"]).GeoLocation);
       Assert.Equal("east", recovery.GetNextDataCenter(channels["west"]).GeoLocation);
+    }
+
+    [Fact]
+    public void ADataCentresOwnNodeReplacesTheOutsideAddressTheClusterNamedBefore()
+    {
+      Dictionary<string, Torravan.Enterprise.Model.Channel.IClientChannel> channels;
+      var east = Cluster("east", out channels).GetCurrentDataCenter(channels["east"]);
+      // As the cluster's node moving notices name the node to move to (SIPClusterCheckConnection.PrivateInfo):
+      // first one outside the data centre, then one of its own.
+      Assert.True(east.SetCurrentUri("tcp://10.0.0.9:5070"));
+      Assert.Equal("tcp://10.0.0.9:5070", east.GetCurrentUri());
+      Assert.True(east.SetCurrentUri("tcp://127.0.0.1:5061"));
+      Assert.Equal("tcp://127.0.0.1:5061", east.GetCurrentUri());
     }
   }
 }
