@@ -125,7 +125,10 @@ namespace Torravan.Desktop.Modules.Voice.DisasterRecovery
             if (!match.Success)
             { 
                 //resfresh DNS
-                IPAddress[] A_new = Dns.GetHostAddresses(tUri.Host.ToString());
+                // A name that cannot be resolved matches no known address, so it is kept as is.
+                IPAddress[] A_new;
+                try { A_new = Dns.GetHostAddresses(tUri.Host.ToString()); }
+                catch (System.Net.Sockets.SocketException) { A_new = new IPAddress[0]; }
                 foreach (IPAddress ip in A_new)
                 {
                     if (A_query.Contains(ip))
