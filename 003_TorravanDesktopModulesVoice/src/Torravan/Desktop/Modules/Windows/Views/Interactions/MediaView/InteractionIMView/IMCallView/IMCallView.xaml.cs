@@ -252,7 +252,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.MediaView.Interact
                             Root.Blocks.Add(p);
                         }
                 }
-                else if (Model.Interaction.HasBeenPresentedIn && Model.Interaction.EntrepriseInteractionCurrent.Customer != null)
+                else if (Model.Interaction.HasBeenPresentedIn && Model.Interaction.EntrepriseInteractionCurrent != null && Model.Interaction.EntrepriseInteractionCurrent.Customer != null)
                 {
                     string prefixDate = "[{0}]";
                     string prefixName = " {0}";
