@@ -424,7 +424,7 @@ namespace Torravan.Desktop.Modules.Voice.Windows.Interactions.MediaView
 						bool IsRequestTeamLeadAction = false;
 						// Coaching applies only when the party is an agent in the case's main
 						// bundle and the main interaction is monitored by this user.
-						if (currentCase.MainInteractionsBundle == bundle && currentCase.MainInteraction != null && currentCase.MainInteraction.IsMonitoredByMe && party.PartyType == InteractionPartyType.Agent)
+						if (currentCase != null && currentCase.MainInteractionsBundle == bundle && currentCase.MainInteraction != null && currentCase.MainInteraction.IsMonitoredByMe && party.PartyType == InteractionPartyType.Agent)
 						{
 							IsRequestTeamLeadAction = IsTeamLeadUseCase(party);
 						}
