@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using Torravan.Enterprise.Framework.Attributes;
 using Torravan.Enterprise.Model.Channel;
+using Torravan.Enterprise.Model.Envelope;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols;
 using Xunit;
@@ -41,6 +43,24 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal(ChannelState.Closed, channel.State);
             Assert.True(states.TryTake(out reported, 10000));
             Assert.Equal(ChannelState.Closed, reported);
+        }
+
+        /// <summary>A view following the supervision events of the "voice" channel.</summary>
+        public class SupervisionView
+        {
+            [EnterpriseMonitorEvent(null, Channel = "voice")]
+            public void OnSupervision(IEnvelope<ISupervisorInfo> e) { }
+        }
+
+        [Fact]
+        public void OpensChannelNamedBySupervisionCallback()
+        {
+            provider.Evaluate(new SupervisionView());
+            var channels = provider.Resolve<IChannelService>("channelService");
+            channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = server.Uri });
+
+            channels.Connect("voice", 10000);
+            Assert.Equal(ChannelState.Opened, channels.GetChannel("voice").State);
         }
 
         [Fact]
