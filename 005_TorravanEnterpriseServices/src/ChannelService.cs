@@ -1925,7 +1925,7 @@ namespace Torravan.Enterprise.Services
                                                 else if (allstrategies.GetLength(0) == 1)
                                                 {
                                                     supervisorService.RegisterEvents(channel, (Action<IEnvelope<ISupervisorInfo>>)del, new[] { ((EnterpriseStrategyAttribute)allstrategies[0]).Strategy },
-                                                        Utils.GetFiltersAsFilter(allfilters, targetType, enterpriseInteractionEventAttribute));
+                                                        Utils.GetFiltersAsFilter(allfilters, targetType, enterpriseMonitorEventAttribute));
                                                 }
                                                 else
                                                 {
