@@ -1,6 +1,7 @@
 using System;
 using Torravan.Enterprise.Agent;
 using Torravan.Enterprise.Extensions;
+using Torravan.Enterprise.Framework.Strategy;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Interaction;
@@ -85,6 +86,15 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal("EventReleased", completed.Header.CurrentContext.msg.Name);
             Assert.Equal(call.Id, completed.Header.CurrentContext.msg["ConnID"].ToString());
             Assert.Equal(consult.Body.Id, completed.Header.CurrentContext.msg["TransferConnID"].ToString());
+        }
+
+        [Fact]
+        public void KeepsStrategySetOnCall()
+        {
+            var call = Call();
+            var strategy = new InteractionFilterStrategy("InteractionFilter");
+            voice.SetStrategy(call, strategy);
+            Assert.Contains(strategy, voice.ListStrategies(voice.GetInteractions(call.Id)[0]));
         }
 
         [Fact]
