@@ -5,6 +5,7 @@ using Torravan.Enterprise.Model.Interaction;
 using Torravan.Enterprise.Model.Channel;
 using Torravan.Enterprise.Model.Device;
 using Torravan.Enterprise.Model.Identity;
+using Torravan.Enterprise.SwitchAbstraction;
 using Torravan.Platform.ApplicationBlocks.Commons.Protocols;
 using Xunit;
 
@@ -43,6 +44,17 @@ namespace Torravan.Enterprise.Services.Tests
 
             Assert.Equal(AgentStateType.Ready, agents.Ready(agent, channel, "7000", WorkMode.AutoIn, null, null, Timeout, null).Body.State(channel));
             Assert.Equal(AgentStateType.NotReady, agents.NotReady(agent, channel, "7000", WorkMode.AuxWork, null, null, Timeout, null).Body.State(channel));
+        }
+
+        [Fact]
+        public void GroupsAgentDnUnderFreeName()
+        {
+            var devices = middle.Provider.Resolve<IDeviceService>("deviceService");
+            var dn = middle.Agent.Devices["1001"];
+
+            // The DN already holds the name 1001, so the device grouping it takes another one.
+            var grouped = devices.CreateDevice("1001", "Resources", new SwitchConfig(new[] { DeviceType.ACD_Position }), new[] { dn });
+            Assert.StartsWith("1001_", Assert.Single(grouped).Name);
         }
 
         [Fact]
