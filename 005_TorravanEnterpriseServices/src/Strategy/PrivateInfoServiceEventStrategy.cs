@@ -255,7 +255,7 @@ namespace Torravan.Enterprise.Services.Strategy
             IInteraction interaction = null;
 
             var env = data as IEnvelope<IRequest>;
-            var msg = env.Header.CurrentContext.msg;
+            var msg = (env != null) ? env.Header.CurrentContext.msg : null;
             // The media type comes from the message's MediaType property. It is only used when a
             // preview request creates a new interaction.
             MediaType mediaType = Torravan.Enterprise.Core.MediaHelper.GetMediaType((Torravan.Platform.Voice.Protocols.TServer.MediaType)Helper.GetPropertyAsIntValue(kMediaType, msg));
