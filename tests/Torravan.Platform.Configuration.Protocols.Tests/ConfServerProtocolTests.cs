@@ -40,6 +40,8 @@ namespace Torravan.Platform.Configuration.Protocols.Tests
         private readonly ServerChannel server;
         private readonly BlockingCollection<IMessage> requests = new BlockingCollection<IMessage>();
         private DuplexChannel peer;
+        private bool refuseProtocolVersion;
+        private string lastLogin;
 
         public ConfServerProtocolTests()
         {
@@ -89,10 +91,17 @@ namespace Torravan.Platform.Configuration.Protocols.Tests
         {
             switch (request.Id)
             {
-                case 49: // RequestProtocolVersion
-                    return Event(50, "OldProtocolVersion", "CfgProtocol 5.1.3.80");
+                case 49: // RequestProtocolVersion; EventError with code 3 when the server does not know it
+                    return refuseProtocolVersion
+                        ? Event(2, "ErrorCode", 3)
+                        : Event(50, "OldProtocolVersion", "CfgProtocol 5.1.3.80");
                 case 3: // RequestRegisterClient
-                    return Event(19, "SessionId", 7, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99, "Description", "stand-in");
+                    IMessage registered = Event(19, "SessionId", 7, "ProtocolVersion", "CfgProtocol 5.1.3.80", "ServerDbid", 99, "Description", "stand-in");
+                    if (lastLogin != null)
+                    {
+                        registered["Parameters2"] = lastLogin;
+                    }
+                    return registered;
                 case 10: // RequestReadObjects
                     return Event(73, "ObjectType", request["ObjectType"], "ObjectCount", 1, "ConfObject", Person);
                 case 7: // RequestCreateObject: the object back with its new DBID in place of the empty first attribute
@@ -156,6 +165,41 @@ namespace Torravan.Platform.Configuration.Protocols.Tests
                 Assert.Equal(7, protocol.Context.SessionId);
                 Assert.Equal(99, protocol.Context.Dbid);
                 Assert.Equal("stand-in", protocol.Context.Description);
+            }
+            finally
+            {
+                protocol.Close(Wait);
+            }
+        }
+
+        [Fact]
+        public void RegistersWhenServerRefusesProtocolVersionRequest()
+        {
+            refuseProtocolVersion = true;
+            ConfServerProtocol protocol = OpenProtocol();
+            try
+            {
+                Assert.Equal("jdoe", Served(3)["UserName"]);
+                Assert.Equal(ChannelState.Opened, protocol.State);
+                Assert.Equal(7, protocol.Context.SessionId);
+            }
+            finally
+            {
+                protocol.Close(Wait);
+            }
+        }
+
+        [Fact]
+        public void KeepsNestedListOfLastLoginInfo()
+        {
+            lastLogin = KvList(Pair("count", 3) + Open + "previous" + Kv + Pair("time", 1700) + Close);
+            ConfServerProtocol protocol = OpenProtocol();
+            try
+            {
+                KeyValueCollection info = protocol.Context.LastLoginInfo;
+                Assert.Equal(3, info.GetAsInt("count"));
+                Assert.Equal(1700, info.GetAsKeyValueCollection("previous").GetAsInt("time"));
+                Assert.Null(info["time"]);
             }
             finally
             {
@@ -321,7 +365,8 @@ namespace Torravan.Platform.Configuration.Protocols.Tests
                 { "ServerDbid", new AttributeInfo(typeof(int), "IATRCFG_CFGSERVERDBID", "34") },
                 { "ProtocolVersion", new AttributeInfo(typeof(string), "SATRCFG_PROTOCOLEX", "41") },
                 { "Subscription", new CodecAttributeInfo<KeyValueCodec>(typeof(KeyValueCollection), "BATRCFG_SUBSCRIPTION", "43", false, false, true, false) },
-                { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") }
+                { "Description", new AttributeInfo(typeof(string), "SATRCFG_DESCRIPTION", "45") },
+                { "Parameters2", new AttributeInfo(typeof(string), "SATRCFG_PARAMETERS", "67") }
             };
 
             public ProtocolDescription ProtocolDescription
