@@ -333,10 +333,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 		public bool CheckConditions(string key, object val, UnmarshalContext ctx)
 		{
-			// CheckConditions also admits a KeyValueCollection, but PerformAction casts val to
-			// string.
 			return ctx.CurrentObject is RequestContactListGet &&
-			( (val is KeyValueCollection)  || (val == null)  || (val is string)) ;
+			( (val == null)  || (val is string)) ;
 		}
 	}
 
