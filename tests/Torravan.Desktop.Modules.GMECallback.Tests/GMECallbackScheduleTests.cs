@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -16,6 +17,7 @@ using Torravan.Desktop.Modules.Core.Model.Interactions;
 using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Desktop.Modules.GMECallback.Model.CallbackType;
 using Torravan.Desktop.Modules.Outbound.Tests;
+using Torravan.Platform.Commons.Collections;
 using Xunit;
 
 namespace Torravan.Desktop.Modules.GMECallback.Tests
@@ -71,13 +73,14 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
       gms.Close();
     }
 
-    bool Schedule(string phoneNumber)
+    bool Schedule(string phoneNumber, KeyValueCollection businessData = null, KeyValueCollection attachedData = null)
     {
       var data = new Dictionary<string, object>
       {
-        { "CallbackServiceType", Holder.Of<IGMECallbackType>(new Dictionary<string, object> { { "ServiceName", "svc" } }) },
+        { "CallbackServiceType", Holder.Of<IGMECallbackType>(new Dictionary<string, object> { { "ServiceName", "svc" }, { "BusinessContextData", businessData } }) },
         { "DesiredTime", "2030-01-01 10:00:00" },
-        { "PhoneNumber", phoneNumber }
+        { "PhoneNumber", phoneNumber },
+        { "InteractionAttachedData", attachedData }
       };
       // As GMECallbackModule registers it in the "ScheduleNewGMECallback" chain; internal to the module: reached by name.
       var command = (IElementOfCommand)container.Resolve(Type.GetType("Torravan.Desktop.Modules.GMECallback.ScheduleGMECallbackCommand, Torravan.Desktop.Modules.GMECallback", true));
@@ -116,6 +119,38 @@ namespace Torravan.Desktop.Modules.GMECallback.Tests
 
       Assert.Null(received);
       Assert.IsType<AlertWarning>(Assert.Single(alerts));
+    }
+
+    // A number in the callback type's business data keeps its value on a desktop that writes
+    // decimals with a comma (only what is posted matters here; an answer without an id raises no alert).
+    [Fact]
+    public void BusinessDataNumberIsPostedAsTheSameNumberOnACommaDesktop()
+    {
+      answer = "{}";
+      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      try
+      {
+        Schedule("5551234", new KeyValueCollection { { "Priority", "2.5" } });
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
+
+      Assert.Contains("\"Priority\":2.5}", received);
+    }
+
+    // Attached data of the interaction that holds a list is posted as a JSON string, so the body
+    // stays JSON (only what is posted matters here; an answer without an id raises no alert).
+    [Fact]
+    public void AttachedDataListIsPostedAsAJsonString()
+    {
+      answer = "{}";
+
+      Schedule("5551234", null, new KeyValueCollection { { "Order", new KeyValueCollection { { "Id", "7" } } } });
+
+      Assert.Contains("\"Order\":\"", received);
     }
   }
 }
