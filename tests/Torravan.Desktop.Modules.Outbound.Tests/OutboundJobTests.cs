@@ -385,6 +385,22 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       Assert.Equal(ContextStateType.Complete, rejected.Header.CurrentContext.ContextState);
     }
 
+    // A preview record the campaign server sends without a call result (none yet) still comes
+    // whole, under its own handle.
+    [Fact]
+    public void PreviewRecordWithoutACallResultComesWhole()
+    {
+      server.NoCallResult = true;
+      IChainRecord chain;
+      try { chain = PreviewChain(); }
+      finally { server.NoCallResult = false; }
+
+      IRecord record = Assert.Single(chain.Records, r => r.RecordHandle == OutboundServerStandIn.RecordHandle);
+      Assert.Equal("5551234", record.PhoneNumber);
+      Assert.Null(record.CallResult);
+      Assert.DoesNotContain(chain.Records, r => r.RecordHandle == 0);
+    }
+
     [Fact]
     public void RecordIsMarkedDoneWithTheChosenCallResult()
     {

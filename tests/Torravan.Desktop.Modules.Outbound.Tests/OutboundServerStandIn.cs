@@ -33,6 +33,9 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     /// <summary>When set, a record added to a chain is refused with the server's text, for no record handle yet (0).</summary>
     public bool RefuseAdd;
 
+    /// <summary>When set, the preview record comes without a call result (the record has none yet).</summary>
+    public bool NoCallResult;
+
     /// <summary>The phone number of the record last added to the chain; the chain read back holds it.</summary>
     public string AddedPhone;
 
@@ -144,7 +147,7 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       answer.Add("GSW_RECORD_HANDLE", RecordHandle);
       answer.Add("GSW_PHONE", "5551234");
       answer.Add("GSW_PHONE_TYPE", 1);
-      answer.Add("GSW_CALL_RESULT", 28);
+      if (!NoCallResult) answer.Add("GSW_CALL_RESULT", 28);
       answer.Add("GSW_TZ_NAME", "EST");
       return answer;
     }
