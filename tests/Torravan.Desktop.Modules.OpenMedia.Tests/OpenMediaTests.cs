@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using Torravan.Desktop.Modules.Core.Tests;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms;
 using Xunit;
@@ -49,6 +53,43 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.True(comparer.Compare(unnamed, chats) < 0);
       Assert.True(comparer.Compare(chats, emails) < 0);
       Assert.True(comparer.Compare(emails, chats) > 0);
+    }
+
+    /// <summary>Options the agent's column changes are saved in, as the user's settings hold them.</summary>
+    class SavedOptions : MemoryDictionary
+    {
+      public SavedOptions(Dictionary<string, object> values) : base(values) { }
+      public override bool IsAllowedToStoreData { get { return true; } }
+    }
+
+    [Fact]
+    public void WorkbinColumnWidthsSavedUnderACommaDecimalCultureReloadOntoTheirOwnColumns()
+    {
+      var configManager = Fixtures.CreateContainer(new Dictionary<string, object>()).Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      configManager.DictionaryChain.Add(new SavedOptions(new Dictionary<string, object>
+      {
+        { "customized.workbin.email.draft.displayed-columns", "MessageType,From,Subject" },
+        { "customized.workbin.email.draft.header-size-displayed-columns", "40,120.5,200" }
+      }));
+      var configuration = Fake<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object>
+      {
+        { "MyApplication", OpenMediaCommandTests.Cfg<Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects.CfgApplication>("options", null) }
+      });
+      WorkbinsOptions.CreateInstance(configManager, new Torravan.Platform.Commons.Logging.NullLogger(), configuration);
+      var medias = new Dictionary<string, Config.eMedia> { { "email", Config.eMedia.Email } };
+      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+      try
+      {
+        // As the workbins view loads its columns and saves them back when the agent changes them.
+        WorkbinsOptions.Default.SetDisplayedColumns(medias, "draft", WorkbinsOptions.Default.GetDisplayedColumns(medias, "draft"));
+        var columns = WorkbinsOptions.Default.GetDisplayedColumns(medias, "draft");
+        Assert.Equal(new[] { "MessageType:40", "From:120.5", "Subject:200" }, columns.ConvertAll(c => c.HeaderName + ":" + c.HeaderSize));
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
     }
   }
 }
