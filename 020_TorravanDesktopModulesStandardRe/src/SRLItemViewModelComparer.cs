@@ -15,7 +15,11 @@ namespace Torravan.Desktop.Modules.StandardResponse
 		{
 			if ("".Equals(x.Name))
 			{
-				return -1;
+				return "".Equals(y.Name) ? 0 : -1;
+			}
+			if ("".Equals(y.Name))
+			{
+				return 1;
 			}
 
 			if( x.IsCategory() && y.IsResponse() )
