@@ -320,7 +320,11 @@ namespace Torravan.Desktop.Modules.Voice.Windows.MediaParam
             {
                 if ("".Equals(x.Id))
                 {
-                    return -1;
+                    return "".Equals(y.Id) ? 0 : -1;
+                }
+                if ("".Equals(y.Id))
+                {
+                    return 1;
                 }
 
                 return string.Compare(x.FormattedString, y.FormattedString, StringComparison.InvariantCulture);
