@@ -10,7 +10,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 {
     /// <summary>
     /// A command that confirm a multiple interactions action.
-    /// By returning false, it will not go to next command -> action aborted!
+    /// By returning true, it will not go to next command -> action aborted!
     /// </summary>
     [ElementOfCommand(parameters = "ConfirmMessageText: System.String|\r\n                ConfirmParentWindow: System.Window.Window")]
     class ConfirmMultipleInteractionsCommand : InteractionOpenMediaCommand
@@ -59,8 +59,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
         /// <returns>true if command execution can continue for command chaining.</returns>
         public override bool Execute(IDictionary<string, object> parameters, IProgressUpdater progressUpdater)
         {
-            // Returning true continues the chain here, so a Yes answer lets the action run. The
-            // class summary describes false as the abort.
+            // Returning true stops the chain, so only a No answer aborts the action.
             log.Info("ConfirmMultipleInteractionsCommand");
             // Get Confirm Message
             var confirmMsgObj = parameters.TryGetValue("ConfirmMessageText");
@@ -75,8 +74,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 
             // Get parent Windows
             var confirmParentWindow = GetConfirmParentWindow(parameters);
-            var confirmationOk = false;
-            // With no parent window, confirmationOk stays false.
+            var confirmationOk = true;
+            // With no parent window, confirmationOk stays true.
             if (confirmParentWindow != null)
             {
                 IWMessageBoxResult resultWindow = IWMessageBoxResult.None;
@@ -91,7 +90,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                 })
                 );
             }
-            return confirmationOk;
+            return !confirmationOk;
         }
     }
 }
