@@ -138,8 +138,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                 //Get the client channel to send a request
                  IClientChannel currentChannel = channelService.GetChannel(device);
 
-                 // The 5000 is the pull timeout. An EndPull exception in this callback is not
-                 // caught.
+                 // The 5000 is the pull timeout. An EndPull exception in this callback is caught
+                 // and recorded in the context.
                  openMediaService.BeginPull(currentChannel,
                                             device,
                                             interactionId,
@@ -148,7 +148,18 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                                             5000,
                                             (ar) =>
                                             {
-                                                IEnvelope<IOpenMediaInteraction> pullInteractionEnvelope = openMediaService.EndPull(ar);
+                                                IEnvelope<IOpenMediaInteraction> pullInteractionEnvelope = null;
+                                                try
+                                                {
+                                                    pullInteractionEnvelope = openMediaService.EndPull(ar);
+                                                }
+                                                catch (Exception ex)
+                                                {
+                                                    string exMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.Exception", "Text"));
+                                                    log.Error("InteractionManagementSetAttachedDataCommand id = " + interactionId + ", Exception ", ex);
+                                                    MultipleInteractionsCommandContext.SetSingleInteractionCommandContextTemporaryFailure(contextManager, correlatorData, parameters, exMessage);
+                                                    return;
+                                                }
                                                 if (pullInteractionEnvelope != null)
                                                 {
                                                     if (pullInteractionEnvelope.Header != null &&
