@@ -144,7 +144,18 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     openMediaService.BeginPull(channel, devicePlace, emailId, null, null, 5000,
                         (ar) =>
                         {
-                            var pulledOpenMediaInteraction = openMediaService.EndPull(ar);
+                            Torravan.Enterprise.Model.Envelope.IEnvelope<IOpenMediaInteraction> pulledOpenMediaInteraction;
+                            try
+                            {
+                                pulledOpenMediaInteraction = openMediaService.EndPull(ar);
+                            }
+                            catch (Exception ex)
+                            {
+                                String exMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.Exception", "Text"));
+                                log.Error("[.Email.SilentWorkflow.] MarkDoneIdEmailCommand : id = " + emailId + "... " + exMessage, ex);
+                                MultipleInteractionsCommandContext.SetSingleInteractionCommandContextTemporaryFailure(contextManager, correlatorData, parameters, exMessage);
+                                return;
+                            }
 
                             if (pulledOpenMediaInteraction != null && pulledOpenMediaInteraction.Header != null
                                 && pulledOpenMediaInteraction.Header.CurrentContext != null
