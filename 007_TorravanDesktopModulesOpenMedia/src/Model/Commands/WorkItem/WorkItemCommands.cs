@@ -505,7 +505,18 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Commands.WorkItem
                   // has already returned false.
                   openMediaService.BeginPull(channel, place, workitemId, null, null, 5000, ar =>
                   {
-                      IEnvelope<Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction> rrr = openMediaService.EndPull(ar);
+                      IEnvelope<Torravan.Enterprise.Model.Interaction.IOpenMediaInteraction> rrr;
+                      try
+                      {
+                          rrr = openMediaService.EndPull(ar);
+                      }
+                      catch (Exception ex)
+                      {
+                          String exMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.Exception", "Text"));
+                          log.Error("Can't pull workitem and stop processing. " + exMessage, ex);
+                          MultipleInteractionsCommandContext.SetSingleInteractionCommandContextTemporaryFailure(contextManager, correlatorData, parameters, exMessage);
+                          return;
+                      }
                       if (rrr != null  &&  rrr.Header != null && rrr.Header.CurrentContext!=null && rrr.Header.CurrentContext.ContextState == ContextStateType.Failed)
                       {
                           String failureReason = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.PullFailed", "Text");
