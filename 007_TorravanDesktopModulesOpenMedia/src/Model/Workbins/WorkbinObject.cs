@@ -326,6 +326,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 			Dictionary<string, IOpenMediaInteraction> dictionary = new Dictionary<string, IOpenMediaInteraction>();
 			foreach (IWorkbin current in bin.Values)
 			{
+				if (current.Interactions == null)
+				{
+					continue;
+				}
 				foreach (string current2 in current.Interactions.Keys)
 				{
 					// Dictionary.Add throws ArgumentException if the same interaction ID appears
