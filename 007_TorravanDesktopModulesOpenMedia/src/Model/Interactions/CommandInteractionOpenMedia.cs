@@ -560,8 +560,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
 
                     if (openMediaInteraction.DispositionCode != null)
                     {
-                        iwattachedDataInformation.Add("DispositionCode.Key", openMediaInteraction.DispositionCode.CodeKeyName);
-                        iwattachedDataInformation.Add("DispositionCode.Label", openMediaInteraction.DispositionCode.Label);
+                        iwattachedDataInformation["DispositionCode.Key"] = openMediaInteraction.DispositionCode.CodeKeyName;
+                        iwattachedDataInformation["DispositionCode.Label"] = openMediaInteraction.DispositionCode.Label;
 
                         // Values without a name are skipped, because each key is built as
                         // "DispositionCodeValues." followed by the name.
@@ -569,7 +569,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
                         {
                             if (!String.IsNullOrEmpty(dispositionCode.Name))
                             {
-                                iwattachedDataInformation.Add("DispositionCodeValues." + dispositionCode.Name, dispositionCode.DisplayName);
+                                iwattachedDataInformation["DispositionCodeValues." + dispositionCode.Name] = dispositionCode.DisplayName;
                             }
                         }
                     }
