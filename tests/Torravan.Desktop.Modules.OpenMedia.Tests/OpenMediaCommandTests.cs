@@ -411,6 +411,16 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
     }
 
     [Fact]
+    public void ReplyToAnInboundEmailWithoutSubjectGetsTheReplyPrefixAlone()
+    {
+      EmailSetUp();
+      var inbound = (IEmailInteraction)middle.Invite("itx-nosubject", "email", null, null, "Inbound");
+      Assert.Null(inbound.Subject);
+      // The subject the reply's context is given (EmailUtils.GetReplyEmailContext, which needs WPF's assemblies besides).
+      Assert.Equal("Re: ", Model.Interactions.Email.EmailUtils.GetReplySubject(inbound.Subject, "Re: ", new Torravan.Platform.Commons.Logging.NullLogger()));
+    }
+
+    [Fact]
     public void NewOutboundEmailIsSubmittedAndGivenToTheAgent()
     {
       EmailSetUp();
