@@ -1,8 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.Core.Tests;
+using Torravan.Desktop.Modules.OpenMedia.Model.InteractionManagement;
 using Torravan.Desktop.Modules.OpenMedia.View.InteractionFiltersExplorer;
+using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
+using Torravan.Platform.Commons.Collections;
 using Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms;
 using Xunit;
 
@@ -90,6 +97,19 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       {
         Thread.CurrentThread.CurrentCulture = culture;
       }
+    }
+
+    [Fact]
+    public void AnInteractionFilterWhoseSearchIsDisabledHasNoSearch()
+    {
+      var container = Torravan.Desktop.Modules.Core.Tests.Fixtures.CreateContainer(new Dictionary<string, object> { { "interaction-management.filters", "my-filter" } });
+      var configManager = container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>();
+      var application = (CfgApplication)Activator.CreateInstance(typeof(CfgApplication), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null, null }, null);
+      application.Options.Add("my-filter", new KeyValueCollection { { "display-name", "Mine" }, { "condition", "Status=1" }, { "category", "Mine" }, { "quick-search-attributes", "Subject" }, { "search-disabled", "true" } });
+      InteractionManagementOptions.CreateInstance(configManager);
+      var filters = new InteractionFilterConfiguration(container, new Torravan.Platform.Commons.Logging.NullLogger(),
+        Torravan.Desktop.Modules.Core.Tests.Fake<Torravan.Desktop.Modules.Core.SDK.Configurations.IConfigurationService>.Create(new Dictionary<string, object> { { "MyApplication", application } }), configManager);
+      Assert.True(filters.InteractionFilters["Mine"].Single().IsSearchDisabled);
     }
   }
 }
