@@ -107,22 +107,21 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
 
         public bool PlaceInteractionToWorkbin(String workbinScriptName, String workbinParameter, IOpenMediaInteraction interaction, KeyValueCollection reason, KeyValueCollection extensions, String correlatorData)
         {
+            WorkbinsCollection WBCollection = container.Resolve<IWorkbinsCollection>("WorkbinsCollection") as WorkbinsCollection;
+            IWorkbinObject wb_NAME = WBCollection.GetIWWorkbinByScriptName(workbinScriptName);
+
             // An empty parameter falls back to the default group, looked up by the configured
             // name of the workbin found under the script name.
             if (string.IsNullOrEmpty(workbinParameter))
             {
-                IWorkbinObject defaultWb = (container.Resolve<IWorkbinsCollection>("WorkbinsCollection") as WorkbinsCollection).GetIWWorkbinByScriptName(workbinScriptName);
-                if (defaultWb != null)
-                    workbinParameter = getDefaultGroup(defaultWb.cfg.GetName());
+                if (wb_NAME != null)
+                    workbinParameter = getDefaultGroup(wb_NAME.cfg.GetName());
             }
             if (string.IsNullOrEmpty(workbinParameter))
             {
                 log.DebugFormat("PlaceInteractionInWorkbin()... failed, workbinParameter is null or empty and no default workbinParameter found !");
                 return false;
             }
-
-            WorkbinsCollection WBCollection = container.Resolve<IWorkbinsCollection>("WorkbinsCollection") as WorkbinsCollection;
-            IWorkbinObject wb_NAME = WBCollection.GetIWWorkbinByScriptName(workbinScriptName);
 
             // A missing script name or a null bin dictionary ends at the final error log and
             // returns false without throwing.
