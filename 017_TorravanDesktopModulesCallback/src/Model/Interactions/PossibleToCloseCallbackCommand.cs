@@ -32,10 +32,10 @@ namespace Torravan.Desktop.Modules.Callback.Model.Interactions
                     var interactionManager = container.Resolve<IInteractionManager>();
                     var interactionBundle = interactionManager.GetBundleById(interactionVoice.BundleId);
 
-                    // Closing passes only when the bundle holds three or more interactions; a
-                    // missing bundle, a null list, or a count of 0, 1 or 2 all fall to the
+                    // Closing passes only when the bundle holds two or more interactions; a
+                    // missing bundle, a null list, or a count of 0 or 1 all fall to the
                     // blocking branch.
-                    if (interactionBundle != null && interactionBundle.Interactions != null && interactionBundle.Interactions.Count > 2)
+                    if (interactionBundle != null && interactionBundle.Interactions != null && interactionBundle.Interactions.Count > 1)
                     {
                         log.Debug("[.Callback.] PossibleToCloseCallbackCommand... Result = true... RETURN FALSE (GO ON IN CHAIN)");
                         parameters["Result"] = true;
