@@ -208,13 +208,14 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.Callb
           KeyValueCollection userData = new KeyValueCollection();
           string contactUUID = null;
           // The interaction's attached data is copied into the call's user data first, then the
-          // callback id is added. ContactId is only looked up when attached data exists.
+          // callback id is added when present. ContactId is only looked up when attached data exists.
           KeyValueCollection interactionAttachedData = interaction.GetAllAttachedData();
           if (null != interactionAttachedData)
           {
             userData.Add(interactionAttachedData);
 
-            userData.Add("WCB_CALLBACK_ID", ((Torravan.Enterprise.Model.Interaction.IInteraction)interaction.EntrepriseCallbackInteractionCurrent).Id);
+            if (interaction.EntrepriseCallbackInteractionCurrent != null)
+              userData.Add("WCB_CALLBACK_ID", ((Torravan.Enterprise.Model.Interaction.IInteraction)interaction.EntrepriseCallbackInteractionCurrent).Id);
             if(interactionAttachedData.ContainsKey("ContactId"))
             {
               contactUUID = interactionAttachedData.GetAsString("ContactId");
@@ -230,7 +231,8 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.Callb
           // the same keys that were copied above.
           userData["IW_CaseUid"] = interaction.CaseId;
           userData["IW_BundleUid"] = interaction.BundleId;
-          userData["IW_ParentInteractionsUCS"] = Interaction.EntrepriseCallbackInteractionCurrent.Id;
+          if (Interaction.EntrepriseCallbackInteractionCurrent != null)
+            userData["IW_ParentInteractionsUCS"] = Interaction.EntrepriseCallbackInteractionCurrent.Id;
           dictionary.Add("UserData", userData);
           dictionary.Add("Reasons", null);
           dictionary.Add("Extensions", null);
