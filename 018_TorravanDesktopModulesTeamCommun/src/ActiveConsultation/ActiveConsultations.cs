@@ -238,9 +238,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ActiveConsultation
         {
             log.Debug("IsActiveConsultation for interaction " + interaction.InteractionId);
             Boolean retour = false;
+            ObservableCollection<ObjectTC> previous = ListActiveConsultations;
             ObservableCollection<ObjectTC> listActive = GetListActiveConsultations(interaction);
+            ListActiveConsultations = previous;
             retour = (listActive != null && listActive.Count > 0);
-            if (listActive != null)
+            if (listActive != null && listActive != previous)
             {
                 ReleaseActiveConsultObjectTC(listActive);
                 listActive.Clear();
