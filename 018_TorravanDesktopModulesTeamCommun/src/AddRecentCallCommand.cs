@@ -137,9 +137,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                             }
                         }
 
-                        // Not an else-if: a plain ObjectTC also falls into the final else below
-                        // and is updated a second time as itself.
-                        if (type.Name == "Contact")
+                        // An else-if: a plain ObjectTC is stored only as the custom contact above
+                        // and does not fall into the final else below.
+                        else if (type.Name == "Contact")
                         {
                             string displayName = objectTC.DisplayName;
                             if (String.IsNullOrEmpty(displayName)) displayName = objectTC.Id;
