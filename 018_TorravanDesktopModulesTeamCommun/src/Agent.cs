@@ -695,7 +695,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 				var i = monitorMediaStatus.MediaActions.Count - 1;
 				if (i >= 0)
 				{
-					for (var j = i; j > 0; j--)
+					for (var j = i; j >= 0; j--)
 					{
 						var act = monitorMediaStatus.MediaActions.ElementAt(j);
 						if (act.Action == DnActions.WaitForNextCall)
