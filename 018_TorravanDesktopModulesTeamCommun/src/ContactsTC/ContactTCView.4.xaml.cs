@@ -73,8 +73,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                 }
 
                 // Both out values may come back null, so every later use of searchTextBox or
-                // teamCommunicatorView is guarded, except SetValue further down, which runs only
-                // when a view model was found.
+                // teamCommunicatorView is guarded.
                 GetUserControlComboBoxExt(out searchTextBox, out teamCommunicatorView);
                 ITeamCommunicatorViewModel viewModel = GetModel();
                 InteractionCurrent = GetInteraction();
@@ -136,11 +135,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         teamCommunicatorViewModel = tcPopupInteractionView.Model as TeamCommunicatorViewModel;
                         if (teamCommunicatorViewModel != null)
                         {
-                            // The popup path has no such flag, so each load of the popup adds the
-                            // handler again, and the unload handler never removes it.
+                            // The popup path has no such flag, so each load of the popup attaches
+                            // the handler once, and the unload handler removes it.
                             presenceService = teamCommunicatorViewModel.PAMService;
                             if (presenceService != null)
                             {
+                                presenceService.StatServerSwitchedOver -= presenceService_StatServerSwitchedOver;
                                 presenceService.StatServerSwitchedOver += presenceService_StatServerSwitchedOver;
                             }
                             
@@ -396,8 +396,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
                     InitCombo();
                     
-                    // This assumes searchTextBox is not null, since it is used here with no guard.
-                    SetValue(SearchFilterProperty, searchTextBox.Text);
+                    if (searchTextBox != null)
+                    {
+                        SetValue(SearchFilterProperty, searchTextBox.Text);
+                    }
                     if (!ActionTarget.TeamCommunicatorManualDial.Equals(TCActionTarget))
                     {
                         SelectorFilter = viewModel.InitialSelectorFilter;
@@ -516,8 +518,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
             }
             if (teamCommunicatorViewModel != null)
             {
-                // Both branches detach the same handler; which view was found makes no difference
-                // here.
+                // Both branches detach the same handler; the popup branch also detaches the
+                // switch-over handler that its load attached.
                 if (teamCommunicatorView != null)
                 {
                     teamCommunicatorViewModel.EventNotifyPropChanged -= teamCommunicatorViewModel_EventNotifyPropChanged;
@@ -525,6 +527,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                 else if (tcPopupInteractionView != null)
                 {
                     teamCommunicatorViewModel.EventNotifyPropChanged -= teamCommunicatorViewModel_EventNotifyPropChanged;
+                    if (presenceService != null)
+                    {
+                        presenceService.StatServerSwitchedOver -= presenceService_StatServerSwitchedOver;
+                    }
                 }
             }
             // There is no null check on the container here, unlike in the load handler.
