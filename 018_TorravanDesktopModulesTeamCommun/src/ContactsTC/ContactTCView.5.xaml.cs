@@ -802,6 +802,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 
             listingDataViewFound.SortDescriptions.Clear();
             listingDataViewFound.GroupDescriptions.Clear();
+            if (listingDataViewFound.View as ListCollectionView != null)
+            {
+                ((ListCollectionView)listingDataViewFound.View).CustomSort = null;
+            }
 
             switch (ShowMode)
             {
