@@ -401,7 +401,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
                     dir["TargetType"] = targetType;
 
-                    IList<RequestedAction> testRequestedActions = null;
+                    IList<RequestedAction> testRequestedActions = new List<RequestedAction>();
 
                     // A typed lookup uses the extension registered under that name; the empty type
                     // asks every registered extension with the "*" wildcard and merges their
@@ -411,7 +411,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         var extentsions = ContainerAccessPoint.Container.Resolve<IInteractionControlExtension>(interactionType);
                         if (extentsions != null)
                         {
-                            testRequestedActions = extentsions.RequestActions(interactionType, (ActionTarget)TCActionTarget, dir);
+                            testRequestedActions = extentsions.RequestActions(interactionType, (ActionTarget)TCActionTarget, dir) ?? testRequestedActions;
                         } 
                     }
                     else
