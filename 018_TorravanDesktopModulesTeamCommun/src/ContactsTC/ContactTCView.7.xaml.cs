@@ -104,10 +104,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 											continue;
 									}
 
-									// This check runs even when the agent is busy and "busy" is
-									// allowed, so an unavailable media stays listed only when
+									// This check is skipped when the agent is busy and "busy" is
+									// allowed; any other unavailable media stays listed only when
 									// "loggedoff" is also in the reachable-status list.
-									if (!TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
+									if (agentTC.GetAgentStateByMedia(g.Type) != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
 										continue;
 								}
 							}
@@ -465,12 +465,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 					var agentTC = structActionCall.objectTC as IAgentTC;
 					if (agentTC != null)
 					{
-						dParam.Add("Destination", agentTC.EmployeeId);
+						dParam["Destination"] = agentTC.EmployeeId;
 						// The cast assumes every IAgentTC here is an Agent; any other
 						// implementation would throw.
-						dParam.Add("AvailableMedia", ((Agent)agentTC).AvailableMediaForConsultationCall);
-						dParam.Add("RecentIndex", agentTC);
-                        dParam.Add("AgentName", GetAgentName(agentTC));
+						dParam["AvailableMedia"] = ((Agent)agentTC).AvailableMediaForConsultationCall;
+						dParam["RecentIndex"] = agentTC;
+                        dParam["AgentName"] = GetAgentName(agentTC);
 
 					}
 					ProcessResquestActionParam(requestedAction, dParam);
