@@ -383,12 +383,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 
 							String[] arSavedXPaths = null;
 
-							// When GetEditableField asks to cancel, the method returns before
-							// RemoveShell, so the shell instantiated above is not removed on this
-							// path.
+							// When GetEditableField asks to cancel, the shell instantiated above
+							// is removed before the method returns.
 							bool needCancel = GetEditableField(structActionContact.objectTC, out arSavedXPaths);
 							if (needCancel)
 							{
+								OViewManager.RemoveShell("ContainerView");
 								return;
 							}
 
@@ -464,6 +464,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 							bool needCancel = GetEditableField(structActionContact.objectTC, out arSavedXPaths);
 							if (needCancel)
 							{
+								OViewManager.RemoveShell("ContainerView");
 								return;
 							}
 
