@@ -382,9 +382,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 
             LanguageContext.Instance.PropertyChanged -= Instance_PropertyChanged;
 
-            // This assumes configManager is set. The constructor subscribes only when it is not
-            // null.
-            configManager.DictionaryChanged -= ConfigManager_DictionaryChanged;
+            // The constructor subscribes only when configManager is not null.
+            if (configManager != null)
+            {
+                configManager.DictionaryChanged -= ConfigManager_DictionaryChanged;
+            }
 
             bErrorRegionInitialized = false;
             log.Debug("Destroy ,End");
@@ -493,6 +495,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         return;
                     }
                 }
+                if (tabString.Count == 0)
+                {
+                    FilterComboBox.Visibility = Visibility.Hidden;
+                    return;
+                }
                 this.SelectorFilter = tabString[0].ID;
                 ListFilter.Init(tabString[0], tabString);
                 if (ListFilter.ListChoice != null && ListFilter.ListChoice.Count <= 1)
@@ -555,6 +562,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         }
                         return;
                     }
+                }
+                if (tabString.Count == 0)
+                {
+                    FilterComboBox.Visibility = Visibility.Hidden;
+                    return;
                 }
                 this.SelectorFilter = tabString[0].ID;
                 ListFilter.Init(tabString[0], tabString);
