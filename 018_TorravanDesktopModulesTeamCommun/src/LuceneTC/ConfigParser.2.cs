@@ -334,6 +334,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                         foreach (Dictionary<string, string> person in persons)
                                         {
                                             someadded = true;
+                                            person["TenantPassword"] = configurationService.WorkingTenantPassword;
                                             luceneSearcher.AddRecordWithOutCommit(person, "cfgPerson", luceneSearcher.Name);
                                         }
                                         // Commit once after the whole cached list, and only if at
@@ -463,7 +464,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                             // window.
                                             using (Stream fStream = new FileStream(cacheName, FileMode.Create, FileAccess.Write, FileShare.None))
                                             {
-                                                serializer.WriteObject(fStream, this.persons);
+                                                serializer.WriteObject(fStream, this.persons
+                                                    .Select(p => p.Where(kv => kv.Key != "TenantPassword").ToDictionary(kv => kv.Key, kv => kv.Value))
+                                                    .ToList());
                                             }
                                         }
                                         catch (Exception ex)
