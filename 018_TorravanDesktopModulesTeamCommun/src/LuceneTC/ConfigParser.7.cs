@@ -364,7 +364,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 		}
 
 		/// <summary>
-		/// Writes one Record per dictionary and one Field per pair. The file is read back by
+		/// Writes one Record per dictionary and one Field per pair, except the tenant password. The file is read back by
 		/// ReadAgentGroupsCache, so element and attribute names must stay in step with it.
 		/// </summary>
 		private static void WriteAgentGroupsCache(Stream stream, List<Dictionary<string, string>> records)
@@ -375,6 +375,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 				XElement item = new XElement("Record");
 				foreach (KeyValuePair<string, string> pair in record)
 				{
+					if (pair.Key == "TenantPassword")
+						continue;
 					XElement field = new XElement("Field", new XAttribute("Key", pair.Key));
 					// A null value is written as a missing attribute rather than an empty one, so
 					// the reader can tell null from "".
@@ -422,8 +424,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 						// up to 09:00 the next day.
 						if (File.GetLastWriteTime(cacheName).AddHours(expiration) >= DateTime.Now)
 						{
-							// While the cache is fresh, the method returns without asking the
-							// configuration server, whether or not a searcher exists.
+							// While the cache is fresh and readable, the method returns without
+							// asking the configuration server, whether or not a searcher exists.
+							bool cacheReadFailed = false;
 							if (luceneSearcher != null)
 							{
 								try
@@ -435,6 +438,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 								} catch (Exception ex)
 								{
 									log.Error("Read local cache: Exception", ex);
+									cacheReadFailed = true;
 								}
 								// agentGroups is only replaced when the file was read; after a
 								// read exception, nothing new is indexed from it.
@@ -449,6 +453,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 										// added to keep every indexed record's key set the same.
 										if (!record.ContainsKey("AnnexValue"))
 											record["AnnexValue"] = string.Empty;
+										// The tenant password is not kept in the file, so it is
+										// taken from the working tenant.
+										record["TenantPassword"] = configurationService.WorkingTenantPassword;
 										// DictionaryValue is rebuilt from the current format
 										// option instead of trusting the stored value, so a format
 										// change takes effect without a new server read.
@@ -464,9 +471,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 								// Clearing the list and the "AgentGroup" entry marks this load as
 								// complete.
 								agentGroups = null;
-								fullyLoading.Remove("AgentGroup");
+								if (!cacheReadFailed)
+									fullyLoading.Remove("AgentGroup");
 							}
-							return;
+							if (!cacheReadFailed)
+								return;
 						}
 					}
 
