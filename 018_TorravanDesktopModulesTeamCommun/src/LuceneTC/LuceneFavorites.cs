@@ -2110,9 +2110,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
             // same favorite filed under other categories stays in the index.
             if (!string.IsNullOrEmpty(dbCategory))
             {
-                dbCategory = EscapeSpecialCharacters(dbCategory);
+                string escapedCategory = EscapeSpecialCharacters(dbCategory);
                 QueryParser qpCategory = new QueryParser(field_Category, MyIndexAnalyzer);
-                andQuery.Add(qpCategory.Parse(dbCategory), BooleanClause.Occur.MUST);
+                andQuery.Add(qpCategory.Parse(escapedCategory), BooleanClause.Occur.MUST);
             }
 
             MyWriter.DeleteDocuments(andQuery);
@@ -2122,19 +2122,28 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
             // Remove from the hash table.
             string hashTableIndex = recordType + recordID;
+            List<string> hashTableIndexes = new List<string>();
             if (!string.IsNullOrEmpty(dbCategory))
             {
-                hashTableIndex += dbCategory;
+                hashTableIndexes.Add(hashTableIndex + dbCategory + false);
+                hashTableIndexes.Add(hashTableIndex + dbCategory + true);
+            }
+            else
+            {
+                hashTableIndexes.Add(hashTableIndex);
             }
 
-            if (hashPerson.Contains(hashTableIndex))
+            foreach (string key in hashTableIndexes)
             {
-                ObjectTC objectTC = hashPerson[hashTableIndex] as ObjectTC;
-                if (objectTC != null)
+                if (hashPerson.Contains(key))
                 {
-                    objectTC.Destroy();
+                    ObjectTC objectTC = hashPerson[key] as ObjectTC;
+                    if (objectTC != null)
+                    {
+                        objectTC.Destroy();
+                    }
+                    hashPerson.Remove(key);
                 }
-                hashPerson.Remove(hashTableIndex);
             }
 
             log.Info("LuceneFavorites RemoveRecord end " + recordType + recordID);
@@ -2897,7 +2906,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 dbID = objectTC.DefaultMedia.Media;
                 if (!string.IsNullOrEmpty(dbID))
                 {
-                    andQuery.Add(qp.Parse(dbID), BooleanClause.Occur.MUST);
+                    andQuery.Add(qp.Parse(EscapeSpecialCharacters(dbID)), BooleanClause.Occur.MUST);
 
                     IndexSearcher searcher = new IndexSearcher(MyDirectory);
                     Hits hits = searcher.Search(andQuery);
