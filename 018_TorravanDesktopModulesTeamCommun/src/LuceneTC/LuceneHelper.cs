@@ -628,10 +628,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                         System.Xml.Serialization.XmlSerializer xxx = new System.Xml.Serialization.XmlSerializer(typeof(TCFavoriteRecord));
                         xxx.Serialize(stream, item);
 
-                        // GetBuffer returns the whole internal buffer, which may be longer than
-                        // the serialized bytes, so the stored array can end with unused zero
-                        // bytes.
-                        tcKVListDirectory.KVDirectory.Add(sKey, stream.GetBuffer());
+                        // ToArray copies only the serialized bytes, so the stored array holds
+                        // just the XML payload.
+                        tcKVListDirectory.KVDirectory.Add(sKey, stream.ToArray());
                     }
                 }
             }
@@ -2256,9 +2255,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
         }
 
         /// <summary>
-        /// Looks up a single document by DBID with a prefix match; a query with no hits or with
-        /// more than one hit (e.g. "12" matching "12" and "120") returns null, and blank ids return
-        /// null without a search.
+        /// Looks up a single document by DBID with a prefix match; a query with no hits returns
+        /// null, with more than one hit (e.g. "12" matching "12" and "120") the document whose DBID
+        /// equals the id is returned, and blank ids return null without a search.
         /// </summary>
         public Document GetDocumentById(List<string> selectorFilters, string docId)
         {
@@ -2273,6 +2272,19 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 if (hits.Length() == 1)
                 {
                     res = hits.Doc(0);
+                }
+                else
+                {
+                    for (int i = 0; i < hits.Length(); i++)
+                    {
+                        Document hitDoc = hits.Doc(i);
+                        Field idField = hitDoc.GetField(field_DBID);
+                        if (idField != null && idField.StringValue() == docId)
+                        {
+                            res = hitDoc;
+                            break;
+                        }
+                    }
                 }
                 searcher.Close();
             }
