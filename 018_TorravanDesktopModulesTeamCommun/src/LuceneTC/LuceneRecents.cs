@@ -508,8 +508,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                     bquery.Add(qpQuery.Parse(s1), BooleanClause.Occur.MUST);
                     log.Debug("LuceneRecents DeleteOlderRecord removing " + sCType + sItem);
                     this.MyWriter.DeleteDocuments(bquery);
-                    // The commit is made on each pass so that the reader taken below already
-                    // leaves out the deleted document.
+                    // The commit is made on each pass so that the searcher reopened on the
+                    // directory below already leaves out the deleted document.
                     this.MyWriter.Commit();
                     log.Info("LuceneRecents DeleteOlderRecord delete " + key);
 
@@ -534,12 +534,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                     bDBResult = false;
                 }
                
-                // The searcher is reopened on the writer's current reader. A searcher on the old
-                // snapshot would keep returning the deleted record, and the count would never
-                // fall.
-                IndexReader r = this.MyWriter.GetReader();
+                // The searcher is reopened on the directory, which holds the commit made above. A
+                // searcher on the old snapshot would keep returning the deleted record, and the
+                // count would never fall. A searcher opened on the directory owns its reader, so
+                // closing it closes the reader too.
                 searcher.Close();
-                searcher = new IndexSearcher(r);
+                searcher = new IndexSearcher(MyDirectory);
 
                 if (bDBResult == false)
                 {
