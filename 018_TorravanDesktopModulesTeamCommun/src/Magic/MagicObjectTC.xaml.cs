@@ -113,6 +113,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.Magic
                 dynamicKey = "TeamCommunication.Images.ObjectTC.Other";
          
             Visibility = Visibility.Visible;
+            MagicImageObjectTC.Visibility = Visibility.Visible;
+            Avatar.Visibility = Visibility.Collapsed;
             // For external entries, their own information overrides the kind-based key.
             var externalTC = objectTC as ExternalTC;
             if (externalTC != null && externalTC.Informations != null)
