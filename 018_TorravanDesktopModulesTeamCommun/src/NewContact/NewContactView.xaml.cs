@@ -207,6 +207,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
             if (ObjectToProperties == null)
                 return;
 
+            _DefinitionValueList.Clear();
             Type t1 = ObjectToProperties.GetType();
             MailAddress email = null;
             string firstName = null, lastName = null;
@@ -214,6 +215,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
             // are edited in place, not copied into ObjectContact.
             if (t1.Name == "ObjectTC")
             {
+                ObjectContact = new CustomContact("", "", "", "", "", "", "", "", null);
                 ObjectContact.DefaultMedia = ObjectToProperties.DefaultMedia;
                 ObjectContact.DisplayName = ObjectToProperties.DisplayName;
                 ObjectContact.Favorite = ObjectToProperties.Favorite;
@@ -850,7 +852,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                 // The mode is chosen by comparing the title with its translation in the current
                 // culture. If the title matches neither, no command runs, resultSave2 stays true,
                 // and the dialog closes.
-                if (ModifyTypeProperties.Equals(dico.Translate("TeamCommunicator.ContainerView.TitleModifyContact",
+                if (Object.Equals(ModifyTypeProperties, dico.Translate("TeamCommunicator.ContainerView.TitleModifyContact",
                    "Title", "Modify Favorite", typeof(string))))
                 {
                     chainOfCommand = commandManager.GetChainOfCommandByName("TeamCommunicatorModifyFavorite");
@@ -885,7 +887,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                     }
                     
                 }
-                else if (ModifyTypeProperties.Equals(dico.Translate("TeamCommunicator.ContainerView.TitleNewContact",
+                else if (Object.Equals(ModifyTypeProperties, dico.Translate("TeamCommunicator.ContainerView.TitleNewContact",
                   "Title", "New Favorite", typeof(string))))
                 {
                     chainOfCommand = commandManager.GetChainOfCommandByName("TeamCommunicatorAddToFavorite");
