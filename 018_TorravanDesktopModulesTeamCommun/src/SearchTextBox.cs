@@ -764,10 +764,21 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             TriggerExitFocus = true;
 
             Border tbIcon = GetTemplateChild("PART_SearchIconBorder") as Border;
-            // Repeats until keyboard focus is outside this control.
-            while (IsKeyboardFocusWithin)
+            UIElement current = tbIcon ?? Keyboard.FocusedElement as UIElement;
+            UIElement first = null;
+            // Repeats until keyboard focus is outside this control, focus no longer moves, or
+            // navigation comes back to an element already visited.
+            while (IsKeyboardFocusWithin && current != null && current.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next)))
             {
-                tbIcon.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+                current = Keyboard.FocusedElement as UIElement;
+                if (first == null)
+                {
+                    first = current;
+                }
+                else if (current == first)
+                {
+                    break;
+                }
             }
             TriggerExitFocus = false;
         }
