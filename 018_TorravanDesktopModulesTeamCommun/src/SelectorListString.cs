@@ -95,11 +95,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             {
                 return selection;
             }
-            // Setting the selection raises no PropertyChanged; only assigning a new ListChoice
-            // does.
+            // Setting the selection raises PropertyChanged, as does assigning a new ListChoice.
             set
             {
                 selection = value;
+                OnPropertyChanged("Selection");
             }
         }
 
