@@ -120,7 +120,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
                 // A date that failed to parse stays non-empty while stringFormat stays null, so
                 // both conditions can hold without a format set.
-                if (!string.IsNullOrEmpty(mediaStatus) && !string.IsNullOrEmpty(mediaStartDate))
+                if (!string.IsNullOrEmpty(mediaStatus) && !string.IsNullOrEmpty(mediaStartDate) && stringFormat != null)
                     return string.Format(stringFormat, mediaState, mediaStatus, mediaStartDate);
             }
             return string.Empty;
