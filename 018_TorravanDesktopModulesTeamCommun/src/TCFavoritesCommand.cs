@@ -121,7 +121,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                             }
                             
                             // Remove happens before add. If the add then fails, the old favorite
-                            // is already gone and is not restored.
+                            // is added back.
                             resulting = favoriteLucene.RemoveContact(oldObjectTCC);
 
                             if (!resulting)
@@ -139,6 +139,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                 message = dictionary.Translate("TeamCommunicator.ContactTCView.ErrorCannotUpdateContact", "Text", "Could not update the contact.", typeof(string)) as string;
                                 parameters.Add("result", message);
                                 log.WarnFormat("ModifyFavoriteCommand:Execute(): AddContact the new custom contact could not be added to database: {0}.", objectTCC.Id);
+                                favoriteLucene.AddContact(oldObjectTCC);
                             }
                         }
                     }
