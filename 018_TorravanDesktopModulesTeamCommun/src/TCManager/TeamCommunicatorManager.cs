@@ -269,7 +269,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.TCManager
                 {
                     SourceId = "ContactTCView",
                     Target = "FavoriteView",
-                    Context = context.ToString(),
+                    Context = context == null ? null : context.ToString(),
                     TargetId = null,
                     Action = new[] { new GenericAction() { Action = "CloseFavoriteDialog", Parameters = null } }
                 }
@@ -586,10 +586,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.TCManager
                 }
                 gestPopup.CurrentPopup.IsOpen = true;
 
-                // Transfer to an agent offers interaction queues, and every other workbin action
+                // Transfer to a group offers interaction queues, and every other workbin action
                 // offers agents and agent groups.
                 List<string> filters = new List<string>();
-                if (actionTarget == ActionTarget.TransferToAgentFromWorkbin)
+                if (actionTarget == ActionTarget.TransferToGroupFromWorkbin)
                 {
                     filters.Add("InteractionQueue");
                 }
