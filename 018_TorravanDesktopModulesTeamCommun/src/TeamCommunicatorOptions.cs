@@ -196,9 +196,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             get
             {
                 string configValue = configManager.GetValueAsString("teamcommunicator.mainShowMode", "defaultMode");
-                // Enum.Parse throws on a value that is not a member name and is case-sensitive, so
-                // a misspelt option raises an exception rather than reaching the default below.
-                object retparse = Enum.Parse(typeof(ModeTeamCommunicator), configValue);
+                // The name is matched ignoring case; a value that is not a member name yields null
+                // and reaches the default below.
+                ModeTeamCommunicator parsed;
+                object retparse = Enum.TryParse(configValue, true, out parsed) ? (object)parsed : null;
 
                 if (retparse != null && retparse is ModeTeamCommunicator)
                 {
@@ -216,9 +217,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             get
             {
                 string configValue = configManager.GetValueAsString("teamcommunicator.interactionShowMode", "defaultMode");
-                // Same parsing rule as the main show mode: an unknown name throws instead of
-                // falling back.
-                object retparse = Enum.Parse(typeof(ModeTeamCommunicator), configValue);
+                // Same parsing rule as the main show mode: an unknown name falls back to the
+                // default.
+                ModeTeamCommunicator parsed;
+                object retparse = Enum.TryParse(configValue, true, out parsed) ? (object)parsed : null;
 
                 if (retparse != null && retparse is ModeTeamCommunicator)
                 {
