@@ -91,6 +91,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         /// against these exact names.
         /// </summary>
         protected static readonly string[] AttributesToReturn = new string[] { "FirstName", "LastName", "PhoneNumber", "EmailAddress" };
+
+        /// <summary>
+        /// Number of one-second polls getUCSRecord makes for an open contact server connection.
+        /// </summary>
+        private const int UCSConnectionMaxWaitSeconds = 30;
         #endregion Member
 
         public Object Context
@@ -550,10 +555,16 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             if (this.luceneUCS != null)
             {
                 // Blocks the calling thread, polling once a second, until the contact server
-                // connection reports open. Nothing in this loop bounds the wait, so the call
-                // returns only after the connection opens.
+                // connection reports open. After UCSConnectionMaxWaitSeconds polls without an open
+                // connection the call returns null.
+                int waitCount = 0;
                 while (!this.luceneUCS.isUCSConnectionOpened())
                 {
+                    if (waitCount++ >= UCSConnectionMaxWaitSeconds)
+                    {
+                        log.Warn("getUCSRecord UCS connection not opened");
+                        return null;
+                    }
                     log.Warn("getUCSRecord waits for UCS connection");
                     Thread.Sleep(1000);
                 }
