@@ -39,7 +39,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
             sb.AppendLine(string.Format("Host: {0}:{1}", _host, _port.ToString()));
             if (_method == "POST")
             {
-                sb.AppendLine(string.Format("Content-Length: {0}", _content.Length));
+                sb.AppendLine(string.Format("Content-Length: {0}", Encoding.UTF8.GetByteCount(_content)));
                 sb.AppendLine("Expect: 100-continue");
             }
             sb.AppendLine("Accept-Encoding: gzip, deflate");
