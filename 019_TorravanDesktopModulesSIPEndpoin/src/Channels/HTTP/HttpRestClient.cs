@@ -465,6 +465,33 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
             return _clientCert;
         }
 
+        private static bool IsResponseComplete(byte[] data, int length)
+        {
+            string text = Encoding.ASCII.GetString(data, 0, length);
+            int headerEnd = text.IndexOf("\r\n\r\n");
+            if (headerEnd < 0)
+                return false;
+            string headers = text.Substring(0, headerEnd).ToLower();
+            int bodyStart = headerEnd + 4;
+            int pos = headers.IndexOf("\r\ncontent-length:");
+            if (pos >= 0)
+            {
+                int valueStart = pos + "\r\ncontent-length:".Length;
+                int lineEnd = headers.IndexOf("\r\n", valueStart);
+                string value = lineEnd < 0 ? headers.Substring(valueStart) : headers.Substring(valueStart, lineEnd - valueStart);
+                int contentLength;
+                if (int.TryParse(value.Trim(), out contentLength))
+                    return length - bodyStart >= contentLength;
+            }
+            pos = headers.IndexOf("\r\ntransfer-encoding:");
+            if (pos >= 0 && headers.IndexOf("chunked", pos) >= 0)
+            {
+                string body = text.Substring(bodyStart);
+                return body == "0\r\n\r\n" || body.EndsWith("\r\n0\r\n\r\n");
+            }
+            return true;
+        }
+
         private static void ClientSideHandshake(SslStream sslStream, string host)
         {
             SslProtocols sslProtocols = SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12;
@@ -518,9 +545,11 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
                     {
                         try
                         {
+                            if (numBytesRead == data.Length)
+                                Array.Resize(ref data, data.Length * 2);
                             int bytes = _stream.Read(data, numBytesRead, data.Length - numBytesRead);
                             numBytesRead += bytes;
-                            if (bytes > 10 || bytes == 0)
+                            if (bytes == 0 || IsResponseComplete(data, numBytesRead))
                                 break;
                         }
                         catch (Exception)
