@@ -86,8 +86,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.NamedPipe
             _logger.Debug("Start()");
 
             // This reference must be set before any ChangeTheme, ChangeWindowsOptions or
-            // ReleaseActiveSessions call. A language change raised before Start would use a null
-            // service.
+            // ReleaseActiveSessions call. A language change raised before Start is ignored.
             _serviceSIPEndpoint = serviceSIPEndpoint;
 
             // The channel is created only for non-HTTP endpoints. For HTTP, NamedPipeStreamer on
@@ -212,6 +211,11 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.NamedPipe
             // Only "Culture" or "Dictionary" changes trigger a push; other LanguageContext
             // property changes are ignored. e.PropertyName may be null or empty when all
             // properties changed, and then ToString() on null would throw.
+            if (_serviceSIPEndpoint == null)
+            {
+                return;
+            }
+
             if (e.PropertyName.ToString() == "Culture" || e.PropertyName.ToString() == "Dictionary")
             {
                 this.ChangeTheme();
