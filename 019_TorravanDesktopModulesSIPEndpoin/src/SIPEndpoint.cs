@@ -1959,9 +1959,9 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 
             switch (sipInt.InteractionVoice.State)
             {
-                // The connected handling runs once per call, on the first Queued event after the
+                // The connected handling runs once per call, on the first Connected event after the
                 // flags were cleared.
-                case InteractionStateType.Queued:
+                case InteractionStateType.Connected:
                     if (!this._connectedProcessed)
                     {
                         OnInteractionConnectedState(sipInt);
