@@ -78,11 +78,12 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 		private List<string> sipEndpointsStartInProgress = new List<string>();
 		/// <summary>
 		/// Options read from the configuration keys prefixed "sipendpoint." with the prefix
-		/// stripped, passed to every SIPEndpoint. This one dictionary is shared by all endpoints,
-		/// so a password written for one line stays for the next.
+		/// stripped, copied for every SIPEndpoint. Each endpoint gets its own copy, so a password
+		/// written for one line does not reach the next.
 		/// </summary>
 		private Dictionary<string, string> options = new Dictionary<string, string>();
 		private string logDirectory = "";
+		private readonly object syncRoot = new object();
 		public SIPEndpointCommunication(IConfigManager configManager,
 			IEventAggregator eventAggregator,
 			IAgent agent,
@@ -237,17 +238,18 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 						}
 
 						// Prepare options for IwSipEndpoint
+						Dictionary<string, string> endpointOptions = new Dictionary<string, string>(options);
 						if (SIPEndpointOptions.Default.AuthenticateWithDNPassword && !string.IsNullOrEmpty(mediaVoice.Password))
 						{
 							// Set up proxy authentication password 
-							options["proxies.proxy0.password"] = mediaVoice.Password;
-							options["proxies.proxy1.password"] = mediaVoice.Password;
+							endpointOptions["proxies.proxy0.password"] = mediaVoice.Password;
+							endpointOptions["proxies.proxy1.password"] = mediaVoice.Password;
 							// And clean it from Voice Manager
 							mediaVoice.Password = "";
 						}
 
 						string endPointkey = string.Format("{0}@{1}", urls[0], dns[0]);
-						SIPEndpoint endpoint = new SIPEndpoint(urls, dns, options, log, logDirectory, _isHttpService, agent.FormattedAgent.FormattedString, agent.ConfPerson.EmailAddress);
+						SIPEndpoint endpoint = new SIPEndpoint(urls, dns, endpointOptions, log, logDirectory, _isHttpService, agent.FormattedAgent.FormattedString, agent.ConfPerson.EmailAddress);
 
 						// Marks the key as starting before the thread launches, so a concurrent
 						// Update does not remove the entry while StartEndpoint is still waiting.
@@ -285,6 +287,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 		/// </summary>
 		public void Initialize()
 		{
+			lock (syncRoot)
 			try
 			{
 				SipEndpointStartedAtLogon = false;
@@ -367,6 +370,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 		/// </summary>
 		public void Update()
 		{
+			lock (syncRoot)
 			try
 			{
 				if (log.IsDebugEnabled)
@@ -459,7 +463,11 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 									// Collects every alias of the endpoint so a shared DR endpoint
 									// leaves the dictionary entirely. Removal is deferred to after
 									// the loop because the dictionary is being enumerated. The
-									// endpoint is removed but not disposed here.
+									// endpoint is disposed once here, on its first alias.
+									if (!removeList.Contains(key))
+									{
+										startedSipEndpoints[key].Dispose();
+									}
 									removeList.AddRange(GetSIPEndpointKeys(startedSipEndpoints[key], startedSipEndpoints));
 								}
 							}
@@ -675,6 +683,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 					mediaVoices.Add(mediaVoiceDR);
 				}
 
+				lock (syncRoot)
 				try
 				{
 					Dictionary<IMediaVoice, Pair> medias = new Dictionary<IMediaVoice, Pair>();
@@ -732,6 +741,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 			log.Debug("StopSIPEndpoint");
 			if (mediaVoice != null && mediaVoice.IsSIPMedia && CoreOptions.Default.Task["InteractionWorkspace.SIP.UseSIPEndpoint"]) // Case of SIP DN
 			{
+				lock (syncRoot)
 				try
 				{
 					if (mediaVoice.ConfDN == null || string.IsNullOrEmpty(mediaVoice.ConfDN.Number))
@@ -782,10 +792,14 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 				string key = null;
 				try
 				{
-					key = GetSIPEndpointKey(mediaVoice);
-					// Throws KeyNotFoundException if the recomputed key differs from the one
-					// stored at creation. The catch then logs it, and the line is never logged on.
-					var sipEndpoint = startedSipEndpoints[key];
+					SIPEndpoint sipEndpoint;
+					lock (syncRoot)
+					{
+						key = GetSIPEndpointKey(mediaVoice);
+						// Throws KeyNotFoundException if the recomputed key differs from the one
+						// stored at creation. The catch then logs it, and the line is never logged on.
+						sipEndpoint = startedSipEndpoints[key];
+					}
 
 					log.Info("Created SIP Endpoint found. Start it now.");
 					// These handlers are attached before Start so that headset waiting and
@@ -828,9 +842,10 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 						{
 							if (sipEndpoint.IsIWSIPEndpointActive)
 							{
+								bool wasActive = isIWIpEndpointActive;
 								isIWIpEndpointActive = true;
 								log.Info("IWSipEndpoint is now active.");
-								if (raised)
+								if (raised && !wasActive)
 								{
 									// Generate Alert :
 									var alertEvent = eventAggregator.GetEvent<AlertEvent>();
@@ -841,6 +856,10 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 										Parameters = new object[0]
 									};
 									alertEvent.Publish(alertInformation);
+								}
+								if (sipEndpoint.IsWaitingConnectionReady)
+								{
+									Thread.Sleep(500);
 								}
 							}
 							else
@@ -949,6 +968,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 				// start-in-progress mark so Update may again remove this key.
 				SipEndpointStartedAtLogon = true;
 
+				lock (syncRoot)
 				if (SIPEndpointOptions.Default.DisposeOnLogOff && !string.IsNullOrEmpty(key) && sipEndpointsStartInProgress.Contains(key))
 				{
 					sipEndpointsStartInProgress.Remove(key);
@@ -1085,7 +1105,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 				{
 					if (medias != null)
 					{
-						foreach (IMediaVoice mediavoice in medias.Keys)
+						foreach (IMediaVoice mediavoice in GetMediaLines())
 						{
 							mediavoice.Ready();
 						}
@@ -1155,7 +1175,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 
 			if (!string.IsNullOrEmpty(reasonCode) && medias != null)
 			{
-				foreach (IMediaVoice mediavoice in medias.Keys)
+				foreach (IMediaVoice mediavoice in GetMediaLines())
 				{
 					mediavoice.NotReady(reasonCode);
 				}
@@ -1163,7 +1183,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 			else
 			{
 				// Here medias may be null, unlike in the guarded branch above.
-				foreach (IMediaVoice mediavoice in medias.Keys)
+				foreach (IMediaVoice mediavoice in GetMediaLines())
 				{
 					mediavoice.NotReady();
 				}
@@ -1220,6 +1240,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 				log.Debug("SIPEndpointCommunication Dispose()");
 			}
 
+			lock (syncRoot)
 			if (startedSipEndpoints != null && startedSipEndpoints.Count > 0)
 			{
 				try
@@ -1263,6 +1284,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 			if (!string.IsNullOrEmpty(key))
 			{
 				log.DebugFormat("SIP Endpoint Key to be looked for: {0}", key);
+				lock (syncRoot)
 				if (startedSipEndpoints.ContainsKey(key))
 				{
 					SIPEndpoint sipEndpointStarted = startedSipEndpoints[key];
@@ -1278,7 +1300,9 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 		/// </summary>
 		public bool RemainingSEPActiveCalls(bool ringing)
 		{
-			foreach (SIPEndpoint endpoint in GetSipEndpoints(startedSipEndpoints))
+			List<ISIPEndpoint> endpoints;
+			lock (syncRoot) endpoints = GetSipEndpoints(startedSipEndpoints);
+			foreach (SIPEndpoint endpoint in endpoints)
 			{
 				if (endpoint.HasRemainingSEPActiveCalls(ringing))
 					return true;
@@ -1288,7 +1312,9 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 
 		public void ClearRemainingSEPActiveCalls()
 		{
-			foreach (SIPEndpoint endpoint in GetSipEndpoints(startedSipEndpoints))
+			List<ISIPEndpoint> endpoints;
+			lock (syncRoot) endpoints = GetSipEndpoints(startedSipEndpoints);
+			foreach (SIPEndpoint endpoint in endpoints)
 			{
 				endpoint.ClearRemainingSEPActiveCalls();
 			}
@@ -1330,6 +1356,16 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 			return keys;
 		}
 
+
+		/// <summary>
+		/// The lines Initialize collected, copied under the lock so that the headset handlers loop
+		/// over them while Initialize may rebuild them. Throws, as before, when Initialize never ran.
+		/// </summary>
+		private List<IMediaVoice> GetMediaLines()
+		{
+			lock (syncRoot)
+				return new List<IMediaVoice>(medias.Keys);
+		}
 
 		/// <summary>
 		/// Removes duplicate aliases, keeping first-seen order.
