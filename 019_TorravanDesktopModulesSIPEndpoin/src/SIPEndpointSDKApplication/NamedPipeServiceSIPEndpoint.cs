@@ -133,7 +133,7 @@ namespace SIPEndpointSDKApplication
 		{
 			Dictionary<String, Boolean> result = null;
 			if (CheckAvailableService("Ping()", false)) {
-				result = _namedPipeService.Ping();
+				try { result = _namedPipeService.Ping(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 			return result;
@@ -142,7 +142,7 @@ namespace SIPEndpointSDKApplication
 		public void Start(String[] sipServerUri, String[] sipDN)
 		{
 			if (CheckAvailableService("Start()", false)) {
-				_namedPipeService.Start();
+				try { _namedPipeService.Start(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 		}
@@ -151,7 +151,7 @@ namespace SIPEndpointSDKApplication
 		{
 			// Gated: does nothing until some ungated call has completed.
 			if (CheckAvailableService("Stop()", true)) {
-				_namedPipeService.Stop();
+				try { _namedPipeService.Stop(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 		}
@@ -159,7 +159,7 @@ namespace SIPEndpointSDKApplication
 		public void Dispose()
 		{
 			if (CheckAvailableService("Dispose()", true)) {
-				_namedPipeService.Dispose();
+				try { _namedPipeService.Dispose(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 		}
@@ -170,7 +170,7 @@ namespace SIPEndpointSDKApplication
 			bool result = false; 
 
 			if (CheckAvailableService("MuteMicrophone()", true)) {
-				result = _namedPipeService.MuteMicrophone();
+				try { result = _namedPipeService.MuteMicrophone(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 
@@ -182,7 +182,7 @@ namespace SIPEndpointSDKApplication
 			bool result = false; 
 
 			if (CheckAvailableService("UnmuteMicrophone()", true)) {
-				result = _namedPipeService.UnmuteMicrophone();
+				try { result = _namedPipeService.UnmuteMicrophone(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 
@@ -194,7 +194,7 @@ namespace SIPEndpointSDKApplication
 			bool result = false; 
 
 			if (CheckAvailableService("MuteSpeaker()", true)) {
-				result = _namedPipeService.MuteSpeaker();
+				try { result = _namedPipeService.MuteSpeaker(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 
@@ -206,7 +206,7 @@ namespace SIPEndpointSDKApplication
 			bool result = false;
 
 			if (CheckAvailableService("UnmuteSpeaker()", true)) {
-				result = _namedPipeService.UnmuteSpeaker();
+				try { result = _namedPipeService.UnmuteSpeaker(); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 
@@ -223,7 +223,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				String result = String.Empty;
 				if (CheckAvailableService("DnSIP get", false)) {
-					result = _namedPipeService.DnSIP;
+					try { result = _namedPipeService.DnSIP; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result;  
@@ -236,7 +236,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				String result = String.Empty;
 				if (CheckAvailableService("ServerSIP get", false)) {
-					result = _namedPipeService.ServerSIP;
+					try { result = _namedPipeService.ServerSIP; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -252,7 +252,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Dictionary<String, String> result = null;
 				if (CheckAvailableService("Options get", false)) {
-					result = _namedPipeService.Options;
+					try { result = _namedPipeService.Options; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -260,7 +260,7 @@ namespace SIPEndpointSDKApplication
 			set
 			{ 
 				if (CheckAvailableService("Options set", false)) {
-					_namedPipeService.Options = value;
+					try { _namedPipeService.Options = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
@@ -272,7 +272,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Int32 result = 0;
 				if (CheckAvailableService("PingPeriod get", false)) {
-					result = _namedPipeService.PingPeriod;
+					try { result = _namedPipeService.PingPeriod; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -280,7 +280,7 @@ namespace SIPEndpointSDKApplication
 			set 
 			{ 
 				if (CheckAvailableService("PingPeriod set", false)) {
-					_namedPipeService.PingPeriod = value;
+					try { _namedPipeService.PingPeriod = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
@@ -292,7 +292,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				String result = String.Empty;
 				if (CheckAvailableService("VersionNumber get", false)) {
-					result = _namedPipeService.VersionNumber;
+					try { result = _namedPipeService.VersionNumber; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -305,7 +305,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Dictionary<String, Object> result = null;
 				if (CheckAvailableService("SIPEndpointParameters get", false)) {
-					result = _namedPipeService.SIPEndpointParameters;
+					try { result = _namedPipeService.SIPEndpointParameters; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result;  
@@ -313,7 +313,7 @@ namespace SIPEndpointSDKApplication
 			set 
 			{ 
 				if (CheckAvailableService("SIPEndpointParameters set", false)) {
-					_namedPipeService.SIPEndpointParameters = value;
+					try { _namedPipeService.SIPEndpointParameters = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
@@ -328,7 +328,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				bool result = false;
 				if (CheckAvailableService("IsHeadsetAvailable get", true)) {
-					result = _namedPipeService.IsHeadsetAvailable;
+					try { result = _namedPipeService.IsHeadsetAvailable; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -341,7 +341,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				bool result = false; 
 				if (CheckAvailableService("IsMicrophoneMuted get", true)) {
-					result = _namedPipeService.IsMicrophoneMuted;
+					try { result = _namedPipeService.IsMicrophoneMuted; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -357,7 +357,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Int32 result = 0;
 				if (CheckAvailableService("SpeakerVolume get", true)) {
-					result = _namedPipeService.SpeakerVolume;
+					try { result = _namedPipeService.SpeakerVolume; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -365,7 +365,7 @@ namespace SIPEndpointSDKApplication
 			set 
 			{ 
 				if (CheckAvailableService("SpeakerVolume set", true)) {
-					_namedPipeService.SpeakerVolume = value;
+					try { _namedPipeService.SpeakerVolume = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
@@ -377,7 +377,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Int32 result = 0;
 				if (CheckAvailableService("MicrophoneVolume get", true)) {
-					result = _namedPipeService.MicrophoneVolume;
+					try { result = _namedPipeService.MicrophoneVolume; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -385,7 +385,7 @@ namespace SIPEndpointSDKApplication
 			set
 			{ 
 				if (CheckAvailableService("MicrophoneVolume set", true)) {
-					_namedPipeService.MicrophoneVolume = value;
+					try { _namedPipeService.MicrophoneVolume = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
@@ -397,7 +397,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				bool result = false; 
 				if (CheckAvailableService("IsSpeakerMuted get", true)) {
-					result = _namedPipeService.IsSpeakerMuted;
+					try { result = _namedPipeService.IsSpeakerMuted; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -413,7 +413,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				Int32 result = 0;
 				if (CheckAvailableService("NbActiveCalls get", true)) {
-					result = _namedPipeService.NbActiveCalls;
+					try { result = _namedPipeService.NbActiveCalls; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -429,7 +429,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				bool result = false; 
 				if (CheckAvailableService("IsEndpointActive get", false)) {
-					result = _namedPipeService.IsEndpointActive;
+					try { result = _namedPipeService.IsEndpointActive; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -442,7 +442,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				String result = String.Empty;
 				if (CheckAvailableService("SpeakerName get", true)) {
-					result = _namedPipeService.SpeakerName;
+					try { result = _namedPipeService.SpeakerName; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -455,7 +455,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				String result = String.Empty;
 				if (CheckAvailableService("MicrophoneName get", true)) {
-					result = _namedPipeService.MicrophoneName;
+					try { result = _namedPipeService.MicrophoneName; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -473,7 +473,7 @@ namespace SIPEndpointSDKApplication
 			bool result = false;
 
 			if (CheckAvailableStreamingService("Stream(OperationContent operation)")) {
-				result = _namedPipeStreamingService.Stream(operation);
+				try { result = _namedPipeStreamingService.Stream(operation); } catch { _isServiceBusy = false; throw; }
 				ReleaseNamedPipeService();
 			}
 
@@ -490,7 +490,7 @@ namespace SIPEndpointSDKApplication
 			{ 
 				OperationContent result = null;
 				if (CheckAvailableStreamingService("Result get")) {
-					result = _namedPipeStreamingService.Result;
+					try { result = _namedPipeStreamingService.Result; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 				return result; 
@@ -498,7 +498,7 @@ namespace SIPEndpointSDKApplication
 			set
 			{ 
 				if (CheckAvailableStreamingService("Result set")) {
-					_namedPipeStreamingService.Result = value;
+					try { _namedPipeStreamingService.Result = value; } catch { _isServiceBusy = false; throw; }
 					ReleaseNamedPipeService();
 				}
 			}
