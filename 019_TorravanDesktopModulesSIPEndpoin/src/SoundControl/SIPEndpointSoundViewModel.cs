@@ -81,13 +81,14 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
 
         /// <summary>
         /// Resolves the communication service on every call. A null result overwrites the field
-        /// without notifying. Only a found endpoint raises SipEndpoint.
+        /// and raises SipEndpoint only when an endpoint was held before. A found endpoint always raises SipEndpoint.
         /// </summary>
         private void FindSIPEndpoint()
         {
             ISIPEndpointCommunication comm = container.Resolve<ISIPEndpointCommunication>();
+            SIPEndpoint previous = sipEndpoint;
             sipEndpoint = comm.FindSIPEndpoint(interactionVoice);
-            if (sipEndpoint != null)
+            if (sipEndpoint != null || previous != null)
             {
                 this.OnPropertyChanged("SipEndpoint");
             }
