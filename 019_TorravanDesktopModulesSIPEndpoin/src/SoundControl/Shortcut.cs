@@ -99,6 +99,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
                 // The endpoint is looked up on each key press, so the shortcut acts on whichever
                 // call qualifies now.
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 bool muteState = ep.IsSpeakerMuted;
                 ep.IsSpeakerMuted = !muteState;
             }
@@ -120,6 +121,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
             if (sipCall != null)
             {
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 int vol = ep.SpeakerVolume;
                 // Steps of 10, capped at 100. For example, 95 becomes 100 and 100 stays 100.
                 vol += 10;
@@ -143,6 +145,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
             if (sipCall != null)
             {
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 int vol = ep.SpeakerVolume;
                 // Steps of 10, floored at 0. For example, 5 becomes 0 and 0 stays 0.
                 vol -= 10;
@@ -170,6 +173,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
             if (sipCall != null)
             {
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 bool muteState = ep.IsMicrophoneMuted;
                 ep.IsMicrophoneMuted = !muteState;
             }
@@ -191,6 +195,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
             if (sipCall != null)
             {
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 int vol = ep.MicrophoneVolume;
                 // Same step and cap as the speaker: 95 becomes 100.
                 vol += 10;
@@ -215,6 +220,7 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.SoundControl
             if (sipCall != null)
             {
                 SIPEndpoint ep = this.container.Resolve<ISIPEndpointCommunication>().FindSIPEndpoint(sipCall);
+                if (ep == null) return;
                 int vol = ep.MicrophoneVolume;
                 // Same step and floor as the speaker: 5 becomes 0.
                 vol -= 10;
