@@ -1079,9 +1079,9 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
 
         protected void ESDKMonitoredInteractionEvent(IEnvelope<Enterprise.Model.Interaction.IMonitoredInteraction> tsp)
         {
-            // Waits at most 10 seconds for the lock. On timeout it only logs and carries on into
-            // the handler without holding the lock.
-            if (!Monitor.TryEnter(esdkMonitoredInteractionEventSyncObject, TimeSpan.FromSeconds(10)))
+            // Waits for the lock in 10-second steps. Each timeout is logged and the wait goes on,
+            // so the handler always runs holding the lock.
+            while (!Monitor.TryEnter(esdkMonitoredInteractionEventSyncObject, TimeSpan.FromSeconds(10)))
             {
                 log.ErrorFormat("ESDKMonitoredInteractionEvent XXXXXXXXXXXXXXXXXXXX Timeout waiting for lock");
             }
@@ -1225,7 +1225,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
             catch (Exception e) { log.Error("ESDKMonitoredInteractionEvent Error: " + e.Message, e); }
             finally
             {
-                // This exit runs whether or not TryEnter succeeded above.
+                // The lock is always held here, since the wait above only ends once it is taken.
                 Monitor.Exit(esdkMonitoredInteractionEventSyncObject);
             }
         }
@@ -1335,7 +1335,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
             // Same 10-second wait as the interaction handler, with its own lock object. The two
             // handlers do not exclude each other, even though both touch placesForAgents and
             // activeChatInteractions.
-            if (!Monitor.TryEnter(esdkMonitoredInfoEventSyncObject, TimeSpan.FromSeconds(10)))
+            while (!Monitor.TryEnter(esdkMonitoredInfoEventSyncObject, TimeSpan.FromSeconds(10)))
             {
                 log.ErrorFormat("ESDKMonitoredInfoEvent XXXXXXXXXXXXXXXXXXXX Timeout waiting for lock");
             }
