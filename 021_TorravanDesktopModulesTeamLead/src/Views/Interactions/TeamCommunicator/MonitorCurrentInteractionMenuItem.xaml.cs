@@ -36,6 +36,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.TeamCommunicator
         #region private members
 
         private Timer _durationTimer;
+        private DateTime _stoppedAt;
         private string _media;
         private string _contactName;
         private TimeSpan _duration;
@@ -205,6 +206,8 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.TeamCommunicator
             // almost immediately. Ticks run on a thread-pool thread, so PropertyChanged for
             // Duration is raised off the UI thread.
             _durationTimer.Change(new TimeSpan(0), new TimeSpan(0, 0, 1));
+            Loaded += MonitorCurrentInteractionMenuItem_Loaded;
+            Unloaded += MonitorCurrentInteractionMenuItem_Unloaded;
         }
 
         #endregion
@@ -215,6 +218,26 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.TeamCommunicator
         public void dispatcherTimer_Tick(object stateObject)
         {
             Duration = Duration.Add(new TimeSpan(0, 0, 1));
+        }
+
+        private void MonitorCurrentInteractionMenuItem_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if(_durationTimer != null)
+            {
+                _durationTimer.Dispose();
+                _durationTimer = null;
+                _stoppedAt = DateTime.Now;
+            }
+        }
+
+        private void MonitorCurrentInteractionMenuItem_Loaded(object sender, RoutedEventArgs e)
+        {
+            if(_durationTimer == null)
+            {
+                Duration = Duration + (DateTime.Now - _stoppedAt);
+                _durationTimer = new Timer(dispatcherTimer_Tick);
+                _durationTimer.Change(new TimeSpan(0, 0, 1), new TimeSpan(0, 0, 1));
+            }
         }
 
         #region properties
