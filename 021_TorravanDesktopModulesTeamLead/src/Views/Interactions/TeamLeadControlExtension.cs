@@ -1345,7 +1345,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
         }
 
         /// <summary>
-        /// Returns true when the supervisor holds no monitored voice interaction outside the four
+        /// Returns true when the supervisor holds no monitored voice interaction in any of the five
         /// listed states. The manual voice entries are then offered only when this holds.
         /// </summary>
         private bool NotEngagedInLiveMonitoringVoice()
@@ -1365,14 +1365,15 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions
                                 // TeamLead can only participate to one monitoring voice interaction
                                 log.Debug("Supervisor already engaged in the monitoring of a voice interaction - State of this voice interaction is " + vInteraction.State);
                                 // This is a voice interaction the supervisor monitors. If it is in
-                                // any state other than these four (conferencing, active, held,
+                                // one of these states (connected, conferencing, active, held,
                                 // conference pending), the method returns false. Once one such
                                 // interaction is found, the remaining interactions are not
                                 // checked.
-                                if ((vInteraction.State != InteractionStateType.PartyConferencing)&&
-                                    (vInteraction.State != InteractionStateType.PartyActive)&&
-                                    (vInteraction.State != InteractionStateType.Held)&&
-                                    (vInteraction.State != InteractionStateType.ConferencePending))
+                                if ((vInteraction.State == InteractionStateType.Connected)||
+                                    (vInteraction.State == InteractionStateType.PartyConferencing)||
+                                    (vInteraction.State == InteractionStateType.PartyActive)||
+                                    (vInteraction.State == InteractionStateType.Held)||
+                                    (vInteraction.State == InteractionStateType.ConferencePending))
                                 {
                                     // If one interaction managed by the teamLead has not been released - return false
                                     return false;
