@@ -637,6 +637,11 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.Toolbar
                     }
                 }
             }
+            else
+            {
+                IsItPossibleToStopMonitoringVoice = IsItPossibleToBargeInVoice = false;
+                IsItPossibleToSwitchToCoachingVoice = IsItPossibleToSwitchToMuteVoice = false;
+            }
 
             if (interactionChat != null)
             {
