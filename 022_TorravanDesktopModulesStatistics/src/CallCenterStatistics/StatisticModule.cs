@@ -124,7 +124,7 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
 
         /// <summary>
         /// Runs once per logout. It unsubscribes itself, detaches the configuration handler and
-        /// clears the statistics of a resolved presenter.
+        /// clears the statistics of the presenter of the MyCallCenterStatisticsView shown.
         /// </summary>
         private void LogoutEventHandler(object o)
         {
@@ -132,8 +132,11 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
                 log.Debug("LogoutEventHandler Begin");
             this.eventAggregator.GetEvent<LogoutPreEvent>().Unsubscribe(subscriptionTokenLogoutEvent);
             container.Resolve<IConfigManager>().MultipleElementDictionaryChanged -= new EventHandler<Infrastructure.Configuration.MultipleElementDynamicCollectionEventArgs>(ConfigManager_MultipleElementDictionaryChanged);
-            IMyCallCenterStatisticsPresenter presenter = container.Resolve<IMyCallCenterStatisticsPresenter>();
-            presenter.ClearObjectStatistics();
+            var statisticsView = viewManager.GetViewInRegion(null, "ToolbarWorkplaceRegion", "MyCallCenterStatisticsView") as IMyCallCenterStatisticsView;
+            if (statisticsView != null)
+            {
+                statisticsView.Model.ClearObjectStatistics();
+            }
             if (log.IsDebugEnabled)
                 log.Debug("LogoutEventHandler End");
         }
@@ -174,9 +177,7 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
             }
             if (needGadgetChanges || isStatisticIdsChanged)
             {
-                if (System.Windows.Application.Current.Dispatcher != null && !System.Windows.Application.Current.Dispatcher.CheckAccess())
-                {
-                    System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)delegate
+                Action refresh = delegate
                     {
                         try
                         {
@@ -192,8 +193,11 @@ namespace Torravan.Desktop.Modules.Statistics.CallCenterStatistics
                         {
                             log.Warn("Exception while refreshing Call Center Statistics with updated configuration", ex);
                         }
-                    });
-                }
+                    };
+                if (System.Windows.Application.Current.Dispatcher != null && !System.Windows.Application.Current.Dispatcher.CheckAccess())
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(refresh);
+                else
+                    refresh();
             }
         }
         #endregion
