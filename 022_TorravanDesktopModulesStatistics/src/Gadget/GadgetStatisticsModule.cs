@@ -224,9 +224,8 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget
                     IGadgetStatisticsWindow gadgetStatisticsWindow = kV.Value as IGadgetStatisticsWindow;
                     if (gadgetStatisticsWindow != null && Application.Current.Dispatcher != null)
                     {
-                        if (!Application.Current.Dispatcher.CheckAccess())
                         {
-                            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                            Action rebuildGadget = new Action(() =>
                             {
                                 try
                                 {
@@ -247,7 +246,11 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget
                                     log.Warn("Exception while refreshing Gadget Statistics with updated configuration", ex);
                                 }
                             }
-                             ));
+                             );
+                            if (!Application.Current.Dispatcher.CheckAccess())
+                                Application.Current.Dispatcher.BeginInvoke(rebuildGadget);
+                            else
+                                rebuildGadget();
                         }
                     }
                 }
