@@ -1356,7 +1356,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
                     NbKPIsInTaggedStatisticRegion--;
                 }
 
-                if (objStat.IsWarning)
+                if (objStat.IsWarning && scrollingStats.Contains(objStat))
                 {
                     NbStatsInWarningStatus++;
                 }
@@ -1914,7 +1914,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
                 {
                     if (objStat.IsWarning)
                     {
-                        nbStatsInWarningStatus++;
+                        NbStatsInWarningStatus++;
                     }
                     scrollingStats.Add(objStat);
                     NbCallCenterStatsInScrollingRegion++;
@@ -1967,7 +1967,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
             }
 
             // update the nbStatsInWarning
-            nbStatsInWarningStatus -= nbWarning;
+            NbStatsInWarningStatus -= nbWarning;
             
             // Impossible to modify the scrolling stat collection in the foreach loop.
             // So, We modify the scrolling collection after the foreach loop.
@@ -2031,12 +2031,12 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
             // update the list of stats displayed on scroll stat view
             foreach (KPI objStat in statisticsConfiguration.KPIsInGadgetView)
             {
-                // Re-adds every stat server KPI that is not tagged.
-                if (objStat.IsStatServerStatistic && !taggedStats.Contains(objStat))
+                // Re-adds every agent stat server KPI that is not tagged.
+                if (objStat.IsAgentStatistic && objStat.IsStatServerStatistic && !taggedStats.Contains(objStat))
                 {
                     if (objStat.IsWarning)
                     {
-                        nbStatsInWarningStatus++;
+                        NbStatsInWarningStatus++;
                     }
                     scrollingStats.Add(objStat);
                     NbKPIsInScrollingRegion++;
@@ -2089,7 +2089,7 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
             }
 
             // update the nbStatsInWarning
-            nbStatsInWarningStatus -= nbWarning;
+            NbStatsInWarningStatus -= nbWarning;
 
             // Impossible to modify the scrolling stat collection in the foreach loop.
             // So, We modify the scrolling collection after the foreach loop.
