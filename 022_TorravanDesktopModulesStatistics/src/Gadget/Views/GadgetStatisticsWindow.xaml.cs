@@ -387,13 +387,17 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
         /// <summary>
         /// Position is saved only when both coordinates are non-negative. A window left of or above
         /// the primary screen's origin therefore keeps the previously saved spot. Topmost and the
-        /// presenter's graphical data are saved every time.
+        /// presenter's graphical data are saved whenever a presenter is attached.
         /// </summary>
         private void gadgetWindow_Closed(object sender, EventArgs e)
         {
             if (Left >= 0 && Top >= 0)
             {
                 StatisticsOptions.Default.GadgetStatisticsWindowLocation = string.Format(CultureInfo.InvariantCulture, "{0};{1}", Left, Top);
+            }
+            if (Model == null)
+            {
+                return;
             }
             StatisticsOptions.Default.GadgetStatisticsIsTopmost = Model.GadgetStatisticsIsTopmost;
             Model.SaveGraphicalData();
