@@ -1009,29 +1009,42 @@ namespace Torravan.Desktop.Modules.Statistics
         {
             int nbMillisecondsBetweenStatsOpening = StatisticsOptions.Default.NbMillisecondsBetweenStatsOpening;
 
-            // This loop runs without lockStats, so it relies on no option change arriving while
-            // the first batch is being opened.
-            if (KPIsHashtableByKPIName != null && KPIsHashtableByKPIName.Count > 0)
+            lock (lockStatsSubscribing)
             {
-                foreach (DictionaryEntry pair in KPIsHashtableByKPIName)
+                // The tables are copied under lockStats and each open takes lockStats, so an
+                // option change may run between the paced requests of the first batch.
+                DictionaryEntry[] kpiPairs;
+                DictionaryEntry[] ccStatPairs;
+                lock (lockStats)
+                {
+                    kpiPairs = new DictionaryEntry[KPIsHashtableByKPIName.Count];
+                    KPIsHashtableByKPIName.CopyTo(kpiPairs, 0);
+                    ccStatPairs = new DictionaryEntry[CCStatsHashtableByCCStatName.Count];
+                    CCStatsHashtableByCCStatName.CopyTo(ccStatPairs, 0);
+                }
+
+                foreach (DictionaryEntry pair in kpiPairs)
                 {
                     KPIs.KPI kpi = pair.Value as KPIs.KPI;
                     if (kpi != null)
                     {
-                        SubscribeKPI(kpi);
+                        lock (lockStats)
+                        {
+                            SubscribeKPI(kpi);
+                        }
                         Thread.Sleep(nbMillisecondsBetweenStatsOpening);
                     }
                 }
-            }
 
-            if (CCStatsHashtableByCCStatName != null && CCStatsHashtableByCCStatName.Count > 0)
-            {
-                foreach (DictionaryEntry pair in CCStatsHashtableByCCStatName)
+                foreach (DictionaryEntry pair in ccStatPairs)
                 {
                     IList<CallCenterStatistics.CallCenterStatistic> ccStats = pair.Value as IList<CallCenterStatistics.CallCenterStatistic>;
-                    foreach (CallCenterStatistics.CallCenterStatistic ccStat in ccStats)
+                    lock (lockStats)
                     {
-                        SubscribeCallCenterStatistic(ccStat);
+                        foreach (CallCenterStatistics.CallCenterStatistic ccStat in ccStats)
+                        {
+                            SubscribeCallCenterStatistic(ccStat);
+                        }
                     }
                     Thread.Sleep(nbMillisecondsBetweenStatsOpening);
                 }
