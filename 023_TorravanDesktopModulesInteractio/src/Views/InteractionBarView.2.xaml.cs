@@ -227,7 +227,7 @@ namespace Torravan.Desktop.Modules.InteractionBar.Views
                 }
                 if (instance != null && listBoxCaseView.Items.Count > 1)
                 {
-                    listBoxCaseView.SelectedItem = instance;
+                    listBoxCaseView.SelectedItem = instance.View;
                 }
             }
         }
