@@ -351,6 +351,8 @@ namespace Torravan.Desktop.Modules.InteractionBar.Views
             {
                 if (IsSharedInformation)
                 {
+                    if (sharedOptions == null)
+                        ConfigureShareInformation();
                     return sharedOptions.InteractionCaseDataFrameColor;
                 }
                 return CoreOptions.GetContextualInstance(mainInteraction).InteractionCaseDataFrameColor;
