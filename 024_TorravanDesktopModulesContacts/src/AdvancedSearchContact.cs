@@ -148,10 +148,10 @@ namespace Torravan.Desktop.Modules.Contacts
         public void Init(ISelectorListString theGroupField, ISelectorListString theNameField,
             ISelectorListString theComparator, string theValueField, DateTime theDate)
         {
-            DateValue = theDate;// <= set before init !!!
             // Clearing the range makes the later Init replace it with a new empty DateRange.
             RangeValue = null;
             Init(theGroupField, theNameField, theComparator, theValueField);
+            DateValue = theDate;// <= set after init, which resets it !!!
         }
 
         public void Init(ISelectorListString theGroupField, ISelectorListString theNameField,
