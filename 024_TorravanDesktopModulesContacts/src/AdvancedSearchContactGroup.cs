@@ -72,7 +72,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 if (_isMultiGroup != value)
                 {
                     _isMultiGroup = value;
-                    OnPropertyChanged("IsOnlyGroup");
+                    OnPropertyChanged("IsMultiGroup");
                 }
             }
         }
