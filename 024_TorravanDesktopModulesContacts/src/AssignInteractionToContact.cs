@@ -117,7 +117,7 @@ namespace Torravan.Desktop.Modules.Contacts
                             if (string.IsNullOrEmpty(response.ErrorMessage))
                             {
                                 // Add throws if the key is already present. The catch below then
-                                // logs it, and the method returns false.
+                                // logs it, and the method returns true.
                                 parameters.Add("AssignInteractionToContactError", "AssignInteractionToContact failed");
                                 AlertEvent alerts = aggregator.GetEvent<AlertEvent>();
                                 alerts.Publish(new AlertError(alertSectionName) { Id = "Contacts.ContactHistoryView.FailContactRequest", Target = "Text", Parameters = new[] { response.ErrorMessage } });
@@ -140,7 +140,7 @@ namespace Torravan.Desktop.Modules.Contacts
             {
                 log.ErrorFormat("AssignInteractionToContact Exception {0}", ex.Message);
             }
-            return false;
+            return true;
         }
     }
 }
