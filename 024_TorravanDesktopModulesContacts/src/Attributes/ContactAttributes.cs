@@ -1364,13 +1364,17 @@ namespace Torravan.Desktop.Modules.Contacts.Attributes
                 // On the failure paths these arrays are set to zero-length instead of being left
                 // null, so callers can iterate them without a null check.
                 validDirectorySearchAttributes = new IContactAttributeField[0];
+                validDirectoryAdvancedDefaultSearchAttributes = new IContactAttributeField[0];
                 validDirectoryDisplayedColumns = new IContactAttributeField[0];
                 validDisplayedAttributes = new IContactAttributeField[0];
+                validMandatoryAttributes = new IContactAttributeField[0];
                 validAdditionalGroupInformation = new IContactAttributeField[0];
                 validDirectorySearchTypes = new IContactAttributeField[0];
                 validDirectoryDisplayedColumnsFieldNames = new string[0];
                 validDirectorySearchAttributesFieldNames = new string[0];
+                validDirectoryAdvancedDefaultSearchAttributesFieldNames = new string[0];
                 validDisplayedAttributesFieldNames = new string[0];
+                validMandatoryAttributesFieldNames = new string[0];
                 validAdditionalGroupInformationFieldNames = new string[0];
                 validDirectorySearchTypesFieldNames = new string[0];
             }
