@@ -46,29 +46,38 @@ namespace Torravan.Desktop.Modules.Contacts
             }
 
 
-            // One dictionary is shared by every call in the loop. "TheComment" is set only when a
-            // per-call key exists, so a call with no key keeps the comment of the call before it.
+            // Each call in the loop gets its own copy of these values. "TheComment" is set only
+            // when a per-call key exists, so a call with no key is saved without a comment.
             var attributesToUpdate = new Dictionary<string, object>();
             attributesToUpdate["DispositionCodeValue"] = parameters.TryGetValue("DispositionCodeValue") as string;
 
             // Saving runs on a new thread that is started and never joined. Execute returns before
             // any call is stored, and an exception thrown here does not reach the caller.
+            var commentParameters = new Dictionary<string, object>(parameters);
             var worker = new System.Threading.Thread(() =>
             {
-                foreach (IInteraction interact in interactions)
+                try
                 {
-                    if (!InteractionHelper.IsVoiceLikeUCSStorageControl(interact))
-                        continue;
-
-                    // The key matches the one written by the notepad command, "TheComment_"
-                    // followed by the InteractionId, so "TheComment_42" for id 42.
-                    String theCommentParam = string.Format("TheComment_{0}", interact.InteractionId);
-                    if (parameters.ContainsKey(theCommentParam))
+                    foreach (IInteraction interact in interactions)
                     {
-                        attributesToUpdate["TheComment"] = parameters[theCommentParam] as String;
-                    }
+                        if (!InteractionHelper.IsVoiceLikeUCSStorageControl(interact))
+                            continue;
 
-                    contactHistory.StoppedInteractionUCS(interact, attributesToUpdate);
+                        var callAttributes = new Dictionary<string, object>(attributesToUpdate);
+                        // The key matches the one written by the notepad command, "TheComment_"
+                        // followed by the InteractionId, so "TheComment_42" for id 42.
+                        String theCommentParam = string.Format("TheComment_{0}", interact.InteractionId);
+                        if (commentParameters.ContainsKey(theCommentParam))
+                        {
+                            callAttributes["TheComment"] = commentParameters[theCommentParam] as String;
+                        }
+
+                        contactHistory.StoppedInteractionUCS(interact, callAttributes);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    log.Error("StoppedInteractionVoiceUCSCommand: " + ex);
                 }
             });
             worker.Start();
