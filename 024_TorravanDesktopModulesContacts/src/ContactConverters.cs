@@ -298,7 +298,7 @@ namespace Torravan.Desktop.Modules.Contacts
         LanguageDictionary ld = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
         // The lookup first uses an empty default text. If the dictionary holds no entry, the label
         // comes back empty and the second lookup below applies.
-        string label = string.Format((ld.Translate("Contacts.ContactInformationView.EnterLabelDefinition", "String", "", typeof(string)) as string), new object[0]);
+        string label = string.Format((ld.Translate(key, "String", "", typeof(string)) as string), new object[0]);
 
         if (string.IsNullOrEmpty(label))
         {
@@ -306,7 +306,7 @@ namespace Torravan.Desktop.Modules.Contacts
           string valuesKey = values[0].ToString() + "," + values[1].ToString();
           // On the retry, the default text is the raw "type,status" pair. For example, type 2 and
           // status 5 display "2,5", so a status with no translation still shows its numbers.
-          label = string.Format((ld.Translate("Contacts.ContactInformationView.EnterLabelDefinition", "String", valuesKey, typeof(string)) as string), new object[0]);
+          label = string.Format((ld.Translate(key, "String", valuesKey, typeof(string)) as string), new object[0]);
         }
 
 	    return label;
@@ -387,10 +387,10 @@ namespace Torravan.Desktop.Modules.Contacts
             {
                 Visibility voiceVisibility = (Visibility)values[0];
                 Visibility emailVisibility = (Visibility)values[2];
-                Visibility smsVisibility = (Visibility)values[4];
+                Visibility smsVisibility = values[4] is Visibility ? (Visibility)values[4] : Visibility.Collapsed;
                 string phone = (string)values[1];
                 string email = (string)values[3];
-                string sms = (string)values[5];
+                string sms = values[5] as string;
 
                 // One channel is enough. The action is enabled when any channel is both visible
                 // and has a non-empty address. The checks run voice, then e-mail, then SMS, and
