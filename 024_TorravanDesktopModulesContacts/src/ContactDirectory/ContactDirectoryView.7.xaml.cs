@@ -352,7 +352,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 
         /// <summary>
         /// Rejects any key whose name contains a non-digit, so only digit keys reach the page box;
-        /// Tab is let through so focus can leave the box.
+        /// Tab is let through so focus can leave the box, and Backspace so text can be erased.
         /// </summary>
         private void PageNumber_KeyDown(object sender, KeyEventArgs e)
         {
@@ -363,7 +363,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
             // the input is not accepeted. 
 
             string key = e.Key.ToString();
-            if (key.Equals("Tab"))
+            if (key.Equals("Tab") || key.Equals("Back"))
             {
                 return;
             }
@@ -376,8 +376,12 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 key = key.Substring(6);
             }
 
-            // Letter keys such as "D5" for the top-row digits still contain a letter and are
-            // therefore rejected here.
+            // Top-row digit key names are "D0" to "D9"; dropping the prefix leaves the digit.
+            if (key.Length == 2 && key.StartsWith("D"))
+            {
+                key = key.Substring(1);
+            }
+
             bool result = regex.IsMatch(key);
             if (result)
             {
