@@ -662,10 +662,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                     this.NbPage = this.IndexPage;
                 }
 
-                if (!String.IsNullOrEmpty(result))
+                if (!String.IsNullOrEmpty(result) && !string.IsNullOrEmpty(this.ComboBoxMaxRows.Selection))
                 {
-                    // int.Parse throws when the combo selection is empty or not a number. This
-                    // branch checks only the translated format string, not the selection.
+                    // int.Parse throws when the combo selection is not a number. This branch
+                    // checks the translated format string and that the selection is not empty.
                     int nbRowsInPage = int.Parse(this.ComboBoxMaxRows.Selection);
                     int firstRec = 0;
                     if (IndexPage > 0)
@@ -685,8 +685,8 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                 }
                 else
                 {
-                    // This runs only when the translated format is empty, so the formatted summary
-                    // is empty as well.
+                    // This runs when the translated format or the combo selection is empty, and
+                    // the summary is reset.
                     this.NbPage = 0;
                     this.SummaryFound = string.Format(result, "0", "0", "0");
                 }
@@ -709,7 +709,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                             }
                         }
 
-                        if (!string.IsNullOrEmpty(result))
+                        if (!string.IsNullOrEmpty(result) && !string.IsNullOrEmpty(this.ComboBoxMaxRows.Selection))
                         {
                             int nbRowsInPage = int.Parse(this.ComboBoxMaxRows.Selection);
                             int firstRec = 0;
