@@ -758,20 +758,23 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 
 
 
-                            // When a watched request finishes, stop the stopwatch and the fallback
-                            // timer so the delay check below measures the real answer time.
-                            // Stopping also keeps the timer from publishing the cloned contact
-                            // once the answer has been handled.
+                            // When a watched request finishes, stop the stopwatch so the delay
+                            // check below measures the real answer time. The fallback timer is
+                            // stopped only for an answer in time, so it does not publish the cloned
+                            // contact once that answer is handled; a late answer leaves it running.
                             if (_sender.Context != null)
                             {
                                 TimeoutManagement SwTime = _sender.Context as TimeoutManagement;
                                 if (SwTime != null)
                                 {
                                     SwTime.Stopwatch.Stop();                            
-                                    // The timer is switched to infinite before it is disposed, so
-                                    // it schedules no further callback.
-                                    SwTime.Timer.Change(Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
-                                    SwTime.Timer.Dispose();                                
+                                    if (SwTime.Stopwatch.ElapsedMilliseconds <= CoreOptions.Default.ContactUITimeout)
+                                    {
+                                        // The timer is switched to infinite before it is disposed, so
+                                        // it schedules no further callback.
+                                        SwTime.Timer.Change(Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
+                                        SwTime.Timer.Dispose();
+                                    }
                                 }
                             }
 
@@ -851,7 +854,8 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
                                             if (SwTime != null)
                                             {
                                                 // Answers that arrive later than ContactUITimeout ms
-                                                // are dropped and nothing is published for them. The
+                                                // are dropped; the fallback timer, left running,
+                                                // publishes the cloned contact instead. The
                                                 // stopwatch was stopped above, so
                                                 // ElapsedMilliseconds is the time from sending the
                                                 // request to getting the answer. For example, with a
