@@ -68,9 +68,9 @@ namespace Torravan.Desktop.Modules.Contacts
                 interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToSearch", "String");
                 interactionRequestResponse.isError = true;
             }
-            // A list of fewer than two attributes counts as empty here. As above, this marks the
+            // A null list or one with no attributes counts as empty here. As above, this marks the
             // response but execution continues.
-            if ((attributesToReturn == null) || (attributesToReturn.Count() <= 1))
+            if ((attributesToReturn == null) || (attributesToReturn.Count() == 0))
             {
                 log.Error("empty list of attributes to return");
                 interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToReturn", "String");
