@@ -353,12 +353,19 @@ namespace Torravan.Desktop.Modules.Contacts
                                         {
                                             case CacheUpdateAction.Update:
                                                 IDictionary<string, string> newAttrs = new BindingDictionary<string, string>();
-                                                // Attribute names are added without a duplicate
-                                                // check, so a repeated name throws here; the catch
-                                                // below logs it and skips the remaining caches.
+                                                // When an attribute name repeats, the first
+                                                // non-empty value wins, as when the tree is loaded.
                                                 foreach (IDataInteraction element in interaction.ListDataInteraction)
                                                 {
-                                                    newAttrs.Add(element.Name, element.Value);
+                                                    if (!newAttrs.ContainsKey(element.Name))
+                                                    {
+                                                        newAttrs.Add(element.Name, element.Value);
+                                                    }
+                                                    else if (String.IsNullOrEmpty(newAttrs[element.Name]))
+                                                    {
+                                                        newAttrs.Remove(element.Name);
+                                                        newAttrs.Add(element.Name, element.Value);
+                                                    }
                                                 }
                                                 interactionCache.TreeInteractionCache[index].BaseInteractionAttributes = newAttrs;
                                                 break;
@@ -383,7 +390,15 @@ namespace Torravan.Desktop.Modules.Contacts
                                                         IDictionary<string, string> newAttrs = new Dictionary<string, string>();
                                                         foreach (IDataInteraction element in interaction.ListDataInteraction)
                                                         {
-                                                            newAttrs.Add(element.Name, element.Value);
+                                                            if (!newAttrs.ContainsKey(element.Name))
+                                                            {
+                                                                newAttrs.Add(element.Name, element.Value);
+                                                            }
+                                                            else if (String.IsNullOrEmpty(newAttrs[element.Name]))
+                                                            {
+                                                                newAttrs.Remove(element.Name);
+                                                                newAttrs.Add(element.Name, element.Value);
+                                                            }
                                                         }
                                                         interactionCache.TreeInteractionCache[index].Children[subIndex].BaseInteractionAttributes = newAttrs;
                                                         break;
@@ -413,7 +428,7 @@ namespace Torravan.Desktop.Modules.Contacts
                                     }
                                     else
                                     {
-                                        if (interactionCache.TreeInteractionCache[indexTab.Value].Children != null)
+                                        if (interactionCache.TreeInteractionCache[indexTab.Value].Children != null && interactionCache.TreeInteractionCache[indexTab.Value].Children.Count > 0)
                                         {
                                             interactionCache.TreeInteractionCache[indexTab.Value].BaseInteractionAttributes = interactionCache.TreeInteractionCache[indexTab.Value].Children[0].BaseInteractionAttributes;
                                             interactionCache.TreeInteractionCache[indexTab.Value].Children.RemoveAt(0);
@@ -512,7 +527,7 @@ namespace Torravan.Desktop.Modules.Contacts
                         }
                         else
                         {
-                            if (interactionCache.TreeInteractionCache[indexTab.Value].Children != null)
+                            if (interactionCache.TreeInteractionCache[indexTab.Value].Children != null && interactionCache.TreeInteractionCache[indexTab.Value].Children.Count > 0)
                             {
                                 interactionCache.TreeInteractionCache[indexTab.Value].BaseInteractionAttributes = interactionCache.TreeInteractionCache[indexTab.Value].Children[0].BaseInteractionAttributes;
                                 interactionCache.TreeInteractionCache[indexTab.Value].Children.RemoveAt(0);
@@ -750,10 +765,18 @@ namespace Torravan.Desktop.Modules.Contacts
             interactionItemViewModel.Type = "ChildInteraction";
             IDictionary<string, string> interactionAttributes = new Dictionary<string, string>();
 
-            // Attribute names are added without a duplicate check, so a repeated name throws here.
+            // When an attribute name repeats, the first non-empty value wins, as in AddParentsToTree.
             foreach (IDataInteraction element in iWInteraction.ListDataInteraction)
             {
-                interactionAttributes.Add(element.Name, element.Value);
+                if (!interactionAttributes.ContainsKey(element.Name))
+                {
+                    interactionAttributes.Add(element.Name, element.Value);
+                }
+                else if (String.IsNullOrEmpty(interactionAttributes[element.Name]))
+                {
+                    interactionAttributes.Remove(element.Name);
+                    interactionAttributes.Add(element.Name, element.Value);
+                }
             }
 
             interactionItemViewModel.TheBaseInteraction = iWInteraction;
