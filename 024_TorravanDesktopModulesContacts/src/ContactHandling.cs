@@ -314,8 +314,8 @@ namespace Torravan.Desktop.Modules.Contacts
                     channel.Error += ucsConnection_Error;
                     channel.Closed += ucsConnection_Closed;
 
-                    // When the channel is already open no Opened event will follow, so the version
-                    // is requested directly here. Index properties are not fetched on this path.
+                    // When the channel is already open no Opened event will follow, so the state is
+                    // set and the index properties and version are requested directly here.
                     if (!ChannelState.Opened.Equals(channel.State))
                     {
                         //Open connection only if the connection's state is not set to opened
@@ -323,6 +323,8 @@ namespace Torravan.Desktop.Modules.Contacts
                     }
                     else
                     {
+                        bConnectionOK = TypeConnection.Connection_OK;
+                        GetIndexProperties();
                         GetVersion();
                     }
 
@@ -428,8 +430,8 @@ namespace Torravan.Desktop.Modules.Contacts
             log.InfoFormat("ContactHandling:CancelRequest {0}", requestId);
 
             // The nullable requestId is boxed as the key, so it matches only entries stored under
-            // an equal boxed int. A null requestId throws ArgumentNullException from Hashtable.
-            if (requestResponseTable.ContainsKey(requestId))
+            // an equal boxed int. A null requestId skips this lookup and only the caches are checked.
+            if (requestId != null && requestResponseTable.ContainsKey(requestId))
             {
                 retval = true;
                 log.Info("ContactHandling:CancelRequest request found");
