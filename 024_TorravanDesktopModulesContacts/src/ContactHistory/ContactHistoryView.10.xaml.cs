@@ -221,6 +221,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 									if (iWInteractionContentFromUserView != null && iWInteractionContentFromUserView.InteractionAttributes.Id == graphicInteractionMarkDone.Id)
 									{
 										interactionSelected = true;
+										bRightInteractionSelected = true;
 									}
 									// With the detail panel hidden, the chosen interaction is
 									// loaded synchronously when it is not already current, and the
