@@ -204,18 +204,15 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                     string status = TypeStatusToDisplay(tids, "3");
                     log.Debug("[.deleteDoneFromHisto.] ObjectInteractionUpdated... InteractionID = " + interactionID + "... calls UpdateRowSource to update status to 3 = " + status);
                     UpdateRowSource(simpleInteraction, "Status", status, "3");
-                    // The end date comes from the interaction currently loaded in the model, which
-                    // may differ from the one being updated.
-                    IIWInteractionContent iwInteractionContent = Model.GetInteractionContentCurrent();
+                    // The end date comes from the content passed with the update.
+                    IIWInteractionContent iwInteractionContent = wInteractionContent;
                     string endDateText = "";
                     int processedAgentDbID = -1;
                     if (iwInteractionContent != null && iwInteractionContent.InteractionAttributes != null &&
                         iwInteractionContent.InteractionAttributes.EndDate != null)
                     {
-                        // Taken from the current interaction again instead of the checked local
-                        // value; both return the same object only if the model still holds the
-                        // same interaction.
-                        endDateText = Model.GetInteractionContentCurrent().InteractionAttributes.EndDate.Value.ToString();
+                        // Taken from the checked local value.
+                        endDateText = iwInteractionContent.InteractionAttributes.EndDate.Value.ToString();
                     }
                     else
                     {
@@ -460,10 +457,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 }
             }
 
-            // Row cells are appended in display-field order, but "TypeId" and "SubtypeId" never
-            // add a cell, and "Status" adds none when no media type was seen, so the row can hold
-            // fewer values than the field list. DataRowCollection.Add fills the leading columns
-            // from the array in order.
+            // Row cells are appended in display-field order, except "TypeId" and "SubtypeId",
+            // which lead the field list but have no column in tbl, so they never add a cell.
+            // DataRowCollection.Add fills the leading columns from the array in order.
             for (int i = 0; i < fieldsDisplayContactInGrid.Length; i++)
             {
                 string col = fieldsDisplayContactInGrid[i];
@@ -476,9 +472,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                             break;
                         case "Status":
                             {
-                                // Without a media type the status text cannot be resolved, so no
-                                // cell is added for this column.
-                                if (mediaTypeID == null) break;
+                                // Without a media type the status text cannot be resolved, so an
+                                // empty cell is added for this column.
+                                if (mediaTypeID == null) { rowColumnResult.Add(""); break; }
                                 string statuText = TypeStatusToDisplay(mediaTypeID, nameValue[col]);
                                 rowColumnResult.Add(statuText);
                                 break;
@@ -517,6 +513,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                                 rowColumnResult.Add("");
                                 break;
                         }
+                    }
+                    else
+                    {
+                        rowColumnResult.Add("");
                     }
                 }
                 else
@@ -707,6 +707,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 {
                     if (TestIfGoodPanel(tabControlContactHistoryMultiViews, userControl, (string)interfaceNamePanel))
                     {
+                        tabControlContactHistoryMultiViews.SelectedItem = userControl;
                         return;
                     }
                 }
