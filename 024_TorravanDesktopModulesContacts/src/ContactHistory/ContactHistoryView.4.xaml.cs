@@ -431,7 +431,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
         /// </summary>
         private void InitRole()
         {
-            if (ContactsOptions.Default.Task["InteractionWorkspace.Contacts.canMergeContact"] == true)
+            if (ContactsOptions.Default.Task["InteractionWorkspace.Contacts.canMarkDoneVoiceInteraction"] == true)
             {
                 CanMarkDoneVoiceInteraction = Visibility.Visible;
             }
