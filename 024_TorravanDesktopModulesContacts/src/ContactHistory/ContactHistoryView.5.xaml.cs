@@ -504,6 +504,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
         private void ButtonEnd_Click(object sender, RoutedEventArgs e)
         {
             ClearInformationView();
+            // End moves to the last page.
+            if (NbPage > 0)
+                IndexPage = NbPage;
             int indexPg = IndexPage;
             if(DockPanelAdvancedSearchContactDirectory.Visibility==Visibility.Visible)
             {
