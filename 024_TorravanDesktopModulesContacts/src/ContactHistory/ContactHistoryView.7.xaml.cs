@@ -158,7 +158,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             {
                 if (ModeTreeView == ModeListView.GridView)
                 {
-                    splitButton.ContextMenu.Items.Add(CreateMenuItem(LabelMenuItemModeTreeView, "Contact.Images.Common.TreeView", new ActionGraphic("ModeListView")));
+                    splitButton.ContextMenu.Items.Add(CreateMenuItem(LabelMenuItemModeTreeView, "Contact.Images.Common.TreeView", new ActionGraphic("ModeTreeView")));
                 }
 
                 if (ModeTreeView == ModeListView.TreeView)
@@ -743,11 +743,15 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             {
                 return;
             }
-            // Keypad keys are named like "NumPad7". Only that prefix is removed, and the key is
-            // then blocked if any non-digit character remains in its name.
+            // Keypad keys are named like "NumPad7" and top-row digits like "D7". Those prefixes are
+            // removed, and the key is then blocked if any non-digit character remains in its name.
             if (keyString.StartsWith("NumPad"))
             {
                 keyString = keyString.Substring(6);
+            }
+            else if (keyString.Length == 2 && keyString.StartsWith("D"))
+            {
+                keyString = keyString.Substring(1);
             }
 
             if (rgx.IsMatch(keyString))
