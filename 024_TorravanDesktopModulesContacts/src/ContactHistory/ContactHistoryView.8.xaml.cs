@@ -544,7 +544,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 								{
 									DataTemplate dataTemplate = this.FindResource(key) as DataTemplate;
 
-									if(dataTemplate != null)
+									if((dataTemplate != null) && (contentPresenter != null))
 									{
 										ComboBox comboBox = dataTemplate.FindName("Value", contentPresenter) as ComboBox;
 
