@@ -268,7 +268,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                                     }
                                     // Every valid custom filter gets an empty per-attribute table
                                     // here. LoadSplitButtonMenuFilterInteractionCustom reads that
-                                    // table by InxAttribute, and the table has to exist before the
+                                    // table by customFilterName, and the table has to exist before the
                                     // menu is loaded.
                                     if (Model.ConditionByCustomAttribute == null)
                                         Model.ConditionByCustomAttribute = new Hashtable();
@@ -434,10 +434,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 
 
                     // This relies on LoadSplitButtonMenuFilterInteraction having created the table
-                    // for this attribute. InxAttribute equals customFilterName only when that
-                    // method assigned it in this pass or an earlier one.
+                    // for this attribute, keyed by customFilterName.
                     Hashtable hashTABLE =
-                        Model.ConditionByCustomAttribute[ModelInteractionFilter.InxAttribute] as Hashtable;
+                        Model.ConditionByCustomAttribute[customFilterName] as Hashtable;
                     // Duplicate values in the configuration are stored only once. The menu item is
                     // still added again for each duplicate.
                     if (!hashTABLE.ContainsKey(sValue))
@@ -446,7 +445,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                     }
 
                     IFilterInteraction sActionContactOneCondition = container.Resolve<IFilterInteraction>();
-                    sActionContactOneCondition.InxAttribute = ModelInteractionFilter.InxAttribute;
+                    sActionContactOneCondition.InxAttribute = customFilterName;
                     sActionContactOneCondition.FilterActivated = typeFilter.Define;
                     sActionContactOneCondition.FilterCondition = sValue;
                     string sLabelControl = string.Format(LabelMenuShowDisplayNameCustomFilter, customFilterName, sValue);
