@@ -759,10 +759,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
           NbPage = IndexPage;
         }
 
-        if (!string.IsNullOrEmpty(SummaryFoundFormat))
+        if (!string.IsNullOrEmpty(SummaryFoundFormat) && !string.IsNullOrEmpty(ComboBoxMaxRows.Selection))
         {
           // int.Parse throws if the selected page size is empty or not numeric. This branch checks
-          // only the format, not the selection.
+          // the format and that a selection exists.
           int mcnt = int.Parse(ComboBoxMaxRows.Selection);
           int minobj = 0;
           if (IndexPage > 0)
@@ -808,7 +808,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
           }
         }
 
-        if (!string.IsNullOrEmpty(SummaryFoundFormat))
+        if (!string.IsNullOrEmpty(SummaryFoundFormat) && !string.IsNullOrEmpty(ComboBoxMaxRows.Selection))
         {
           int mcnt = int.Parse(ComboBoxMaxRows.Selection);
           int minobj = 0;
