@@ -183,12 +183,11 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             get { return isSearchable; }
             set
             {
-                // Because this runs before the change check, assigning the current value leaves
-                // CanSearchArchive false. It stays false until PeriodTimeSearch or
-                // IsAdvancedSearchEnabled recompute it.
-                CanSearchArchive = false; // to prevent from requesting archives
+                // Only a change of value resets CanSearchArchive, and SetAnAbilityToSearchInArchive
+                // then recomputes it.
                 if (isSearchable != value)
                 {
+                    CanSearchArchive = false; // to prevent from requesting archives
                     isSearchable = value;
                     SetAnAbilityToSearchInArchive();
                     OnPropertyChanged("IsSearchable");
@@ -1319,9 +1318,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                         filterCondition.Append(theFilter.FilterExpression);
                         continue;
                     }
-                    if (!string.IsNullOrEmpty(filterCondition.ToString()))
+                    string sCondition = GetConditionBasic(theFilter, true);
+                    if (!string.IsNullOrEmpty(filterCondition.ToString()) && !string.IsNullOrEmpty(sCondition))
                         filterCondition.Append('&');
-                    filterCondition.Append(GetConditionBasic(theFilter, true));
+                    filterCondition.Append(sCondition);
                 }
             }
             interactionSearchFilter.ConditionFilter = filterCondition.ToString();
@@ -2204,9 +2204,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                         filterCondition.Append(theFilter.FilterExpression);
                         continue;
                     }
-                    if (!string.IsNullOrEmpty(filterCondition.ToString()))
+                    string sCondition = GetConditionBasic(theFilter, true);
+                    if (!string.IsNullOrEmpty(filterCondition.ToString()) && !string.IsNullOrEmpty(sCondition))
                         filterCondition.Append('&');
-                    filterCondition.Append(GetConditionBasic(theFilter, true));
+                    filterCondition.Append(sCondition);
                 }
             }
             interactionSearchFilter.ConditionFilter = filterCondition.ToString();
