@@ -393,8 +393,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
                 return;
             // The parent's IsExpanded setter carries the expansion further up, so only the
             // immediate parent is set here.
-            if (!this.Parent.IsExpanded)
-                this.Parent.IsExpanded = true;
+            this.Parent.IsExpanded = true;
         }
     }
 }
