@@ -10,7 +10,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
             // An empty Subject on x sorts first. Otherwise the ordering is culture-aware, not
             // ordinal.
             if ("".Equals(x.Subject))
-                return -1;
+                return "".Equals(y.Subject) ? 0 : -1;
             return String.Compare(x.Subject, y.Subject, StringComparison.InvariantCulture);
         }
 
