@@ -1062,8 +1062,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
         }
 
         /// <summary>
-        /// Every name must match a valid mandatory attribute, since First throws
-        /// InvalidOperationException when none does.
+        /// A name without a matching valid mandatory attribute is shown as it is.
         /// </summary>
         private string GetDisplayNameMandatoryForgotten(List<string> listMandatoryForgotten)
         {
@@ -1076,7 +1075,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
             {
                 var attributField = (from attributFieldFindThis in attribut
                                     where attributFieldFindThis.FieldName == listMandatoryForgotten[i]
-                                    select attributFieldFindThis).First();
+                                    select attributFieldFindThis).FirstOrDefault();
 
                 if (attributField == null)
                 {
@@ -2100,9 +2099,6 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
             this.MinSize.PropertyChanged += new PropertyChangedEventHandler(MinSize_PropertyChanged);
             UpdateMinSizeView();
 
-            // Loads whatever WContact holds at this point through InitObject; null loads nothing.
-            ObjectToProperties = WContact;
-
             ValidInformationDisplayedColumns = Model.GetContactAttributes().GetValidDirectoryDisplayedColumns();
 
             AdditionalGroupInformation = Model.GetContactAttributes().GetValidAdditionalGroupInformation();
@@ -2117,6 +2113,9 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                     ListMandatoryAttributesInformation.Add(attributFieldMandatory.FieldName);
                 }
             }
+
+            // Loads whatever WContact holds at this point through InitObject; null loads nothing.
+            ObjectToProperties = WContact;
 
             // To define the Key and KeyDown in binding (in XAML we have link between PreviewKeyDown and route command)
             IKeyboardManager keyboardManager = container.Resolve<IKeyboardManager>();
@@ -2925,6 +2924,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                                 // Without a presentation source there is no owner window for the
                                 // dialog, so nothing is asked, the edits stay in the rows, and the
                                 // status is ContactNotModified.
+                                AlreadyAskSaving = false;
                                 this.bSaveInProgress = false;
                                 this.ResendPotentialBlockedLoad();
                                 return ContactSavedStatus.ContactNotModified;
@@ -2974,17 +2974,23 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                         }
                         else
                         {
-                            // With the connection down nothing can be saved. The agent is only
-                            // told the edits are lost, and the status stays ContactNotModified.
+                            // With the connection down nothing can be saved. When there is an
+                            // owner window, the agent is only told the edits are lost, and the
+                            // status stays ContactNotModified.
                             string messageBoxContactModifiedWillBeLost = dict.Translate("Contacts.ContactInformationView.MessageBoxContactModifiedWillBeLost", "String", "The UCS connection is down. The contact has been modified and will be lost.") as string;
-                            IWMessageBoxView.Show(
-                                container, viewManager,
-                                (Window)PresentationSource.FromVisual(this).RootVisual,
-                                messageBoxContactModifiedWillBeLost,
-                                Torravan.Desktop.Modules.Windows.IWMessageBox.IWMessageBoxButtons.Ok,
-                                Torravan.Desktop.Modules.Windows.IWMessageBox.MessageBoxIcon.Warning);
+                            PresentationSource presentationSource = PresentationSource.FromVisual(this);
+                            if (presentationSource != null)
+                            {
+                                IWMessageBoxView.Show(
+                                    container, viewManager,
+                                    (Window)presentationSource.RootVisual,
+                                    messageBoxContactModifiedWillBeLost,
+                                    Torravan.Desktop.Modules.Windows.IWMessageBox.IWMessageBoxButtons.Ok,
+                                    Torravan.Desktop.Modules.Windows.IWMessageBox.MessageBoxIcon.Warning);
 
-                            IWMessageBoxView.DestroyBoxResult();
+                                IWMessageBoxView.DestroyBoxResult();
+                            }
+                            AlreadyAskSaving = false;
                         }
 
                         string subComponent = null;
