@@ -814,7 +814,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                     return ;
                 }
 
-                readOnly = interaction.IsObserver;
+                readOnly = readOnly || interaction.IsObserver;
                 log.DebugFormat("PublishContactEvent [{0} {1}] ({2} {3})", TraceInfo.WhatContext(Context, SubRoom), TraceInfo.WhatInformation(GetInteraction()), TraceInfo.GetWContactInfo(contact, "PublishContactEvent"), isChangedMainInteraction);
                 String contextId =  GestDictionnary.GetContextId(Context);
                 // SaveContact sets LockLoadInformation to keep the view from reloading while the
