@@ -164,12 +164,12 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
                 return false;
             if (this.DescriptionListString != null && this.DescriptionListString.Selection == null && this.Description != null && this.Description != this.InitialDescription)
                 return false;
-            // With a selection, the chosen FieldName must equal the initial value's text. This
-            // requires a non-null initial value, and for the next check a non-null initial
-            // description.
-            if (this.ValueListString != null && this.ValueListString.Selection != null && this.ValueListString.Selection.FieldName != this.InitialObjectValue.ToString())
+            // With a selection, the chosen FieldName must equal the initial value's text. A null
+            // initial value, or for the next check a null initial description, has no text to
+            // match.
+            if (this.ValueListString != null && this.ValueListString.Selection != null && this.ValueListString.Selection.FieldName != this.InitialObjectValue?.ToString())
                 return false;
-            if (this.DescriptionListString != null && this.DescriptionListString.Selection != null && this.DescriptionListString.Selection.FieldName != this.InitialDescription.ToString())
+            if (this.DescriptionListString != null && this.DescriptionListString.Selection != null && this.DescriptionListString.Selection.FieldName != this.InitialDescription?.ToString())
                 return false;
 
             return true;
