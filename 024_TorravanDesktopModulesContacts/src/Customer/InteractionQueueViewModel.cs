@@ -43,6 +43,8 @@ namespace Torravan.Desktop.Modules.Contacts.Customer {
         private bool isCustomerParty;
         private int interactionUCSCount;
 
+        private NotifyCollectionChangedEventHandler contactIdHandler;
+
         private IChainOfCommand getInteractionInQueueCommand { get; set; }
 
         public ObservableCollection<ISummaryByMediaType> summary;
@@ -88,7 +90,11 @@ namespace Torravan.Desktop.Modules.Contacts.Customer {
             if (this.bundleParty != null) {
                 if (this.bundleParty.UserData != null) {
                     ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged -= UserData_CollectionChanged;
+                    if (this.contactIdHandler != null) {
+                        ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged -= this.contactIdHandler;
+                    }
                 }
+                this.contactIdHandler = null;
                 if (this.handlerBundleParty) {
                     this.bundleParty.PropertyChanged -= bundleParty_PropertyChanged;
                 }
@@ -375,8 +381,8 @@ namespace Torravan.Desktop.Modules.Contacts.Customer {
 
         /// <summary>
         /// Only Customer and VirtualCustomer parties query. If ContactId is absent or empty, a
-        /// handler waits for later UserData additions. It re-queries whenever an added value
-        /// differs from contactId.
+        /// handler waits for later UserData additions. It re-queries whenever an added ContactId
+        /// value differs from contactId.
         /// </summary>
         private void ComputeIsCustomer() {
             if (this.bundleParty != null) {
@@ -387,20 +393,22 @@ namespace Torravan.Desktop.Modules.Contacts.Customer {
                             this.contactId = this.bundleParty.UserData["ContactId"] as string;
                         }
                         if (string.IsNullOrEmpty(this.contactId)) {
-                            ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged += 
+                            if (this.contactIdHandler == null) {
+                            ((INotifyCollectionChanged)this.bundleParty.UserData).CollectionChanged += this.contactIdHandler =
                                 delegate(object sender, NotifyCollectionChangedEventArgs e) {
                                     if (e.NewItems != null) {
                                         foreach (object newItem in e.NewItems) {
                                             KeyValuePair<string, object> item = (KeyValuePair<string, object>)newItem;
                                             log.DebugFormat("ComputeIsCustomer Interaction'{0}', UserData Collection Change", this.bundleParty.Name);
                                             string value = item.Value as string;
-                                            if (value != this.contactId) {
+                                            if (item.Key == "ContactId" && value != this.contactId) {
                                                 this.contactId = value;
                                                 this.SendGetRequest();
                                             }
                                         }
                                     }
                                 };
+                            }
                         } else {
                             this.SendGetRequest();
                         }
