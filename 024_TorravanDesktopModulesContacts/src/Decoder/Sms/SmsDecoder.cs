@@ -362,11 +362,11 @@ namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
                                     }
                                     smsMessage.ImagesContent = mmsHelper.GetMmsImages(contentImage);
                                     smsMessage.PartyType = SmsMessagePartyType.Client;
-                                    // For inbound messages the client is identified by the To
+                                    // For inbound messages the client is identified by the From
                                     // value of the SMS info, used for both the id and the
                                     // nickname.
-                                    smsMessage.PartyId = smsInfo.To;
-                                    smsMessage.NickName = smsInfo.To;
+                                    smsMessage.PartyId = smsInfo.From;
+                                    smsMessage.NickName = smsInfo.From;
                                 }
                                 else
                                 {
