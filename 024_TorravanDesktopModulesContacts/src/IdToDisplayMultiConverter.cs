@@ -24,11 +24,11 @@ namespace Torravan.Desktop.Modules.Contacts
             if (values[1] == null || !(values[1] is IContactAttributeField[]))
                 return values[0];
 
-            // A third string value equal to values[0] blanks the text. The == on objects compares
-            // references, so an equal but distinct string does not match.
+            // A third string value equal to values[0] blanks the text. The strings are compared
+            // by value, so an equal but distinct string also matches.
             if (values.Length == 3 && values[2] is string)
             {
-                if (values[0] == values[2])
+                if (Equals(values[0], values[2]))
                 {
                     return "";
                 }
