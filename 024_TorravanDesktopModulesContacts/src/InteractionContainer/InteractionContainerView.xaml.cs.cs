@@ -500,7 +500,7 @@ namespace Torravan.Desktop.Modules.Contacts.InteractionContainer
                                             {
                                                 // Failures such as a missing parameter are logged
                                                 // and the remaining actions in the event still run.
-                                                log.ErrorFormat("Error while activating the panel {0}.\r\nError: {1}", gAction.Parameters[0], ex.ToString());
+                                                log.ErrorFormat("Error while activating the panel {0}.\r\nError: {1}", gAction.Parameters != null && gAction.Parameters.Length > 0 ? gAction.Parameters[0] : null, ex.ToString());
                                             }
                                             break;
 
@@ -600,6 +600,7 @@ namespace Torravan.Desktop.Modules.Contacts.InteractionContainer
                 loading = true;
                 new Thread(delegate ()
                 {
+                    try
                     {
                         // If existing interactions are found under the current interaction id,
                         // that id is merged with the contact, where a null contact id becomes an
@@ -610,6 +611,15 @@ namespace Torravan.Desktop.Modules.Contacts.InteractionContainer
                             if (String.IsNullOrEmpty(sContactIdThread)) sContactIdThread = "";
                         }
 					}
+                    catch (Exception ex)
+                    {
+                        log.ErrorFormat("Error while counting the interactions {0}.\r\nError: {1}", interactionId, ex.ToString());
+                        Application.Current.Dispatcher.Invoke(delegate ()
+                        {
+                            if (mySender != null) mySender.IsEnabled = true;
+                        });
+                        return;
+                    }
                     // Publishing and re-enabling the button happen back on the UI thread.
                     Application.Current.Dispatcher.Invoke(delegate ()
                     {
