@@ -48,9 +48,9 @@ namespace Torravan.Desktop.Modules.Contacts
         /// </summary>
         public IList<RequestedAction> RequestActions(string capacity, ActionTarget target, object context)
         {
-            // The copy is taken before the null test, so a context that is not a string-object
-            // dictionary fails in the constructor rather than returning the empty list.
-            Dictionary<string, object> contextDictionary = new Dictionary<string, object>(context as Dictionary<string, object>);
+            // The copy is taken only when the context is a string-object dictionary; any other
+            // context leaves it null, so the empty list is returned.
+            Dictionary<string, object> contextDictionary = context is Dictionary<string, object> ? new Dictionary<string, object>((Dictionary<string, object>)context) : null;
             List<RequestedAction> result = new List<RequestedAction>();
             if (contextDictionary == null)
                 return result;
