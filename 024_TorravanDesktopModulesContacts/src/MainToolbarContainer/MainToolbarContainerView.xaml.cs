@@ -503,6 +503,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
              if (windMainInit != null)
              {
                  windMainInit.SizeChanged -= new SizeChangedEventHandler(MainToolbarContainerView_SizeChanged);
+                 windMainInit.StateChanged -= new EventHandler(windMainInit_StateChanged);
              }
 
              eventAggregator.GetEvent<GenericViewEvent>().Unsubscribe(ActionEventHandler);
@@ -519,7 +520,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
 
              }
 
-            viewManager.RemoveAllViewsInRegion(this, "ContactDirectoryRegion");
+            viewManager.RemoveAllViewsInRegion(this, "ContactInfoHistoryMultiRegion");
 
 
             SaveMemoValue();
@@ -1890,7 +1891,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                                 }
                                 else
                                 {
-                                    valWidth = MinSize.Width + windMainInit.ActualWidth;
+                                    valWidth = MinSize.Width - windMainInit.ActualWidth;
                                 }
 
                                 if (oldHeightRow1 > MinSize.Height)
@@ -1900,7 +1901,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                                 }
                                 else
                                 {
-                                    valHeight = MinSize.Height + windMainInit.ActualHeight;
+                                    valHeight = MinSize.Height - windMainInit.ActualHeight;
                                 }
 
                             }
