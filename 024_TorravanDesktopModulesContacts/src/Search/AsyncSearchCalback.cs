@@ -370,6 +370,8 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 			lock (lockHandleQuickSearchContact)
 			{
 				log.Info("HandleQuickSearch");
+				IContactRequestResponse contactRequestResponse = null;
+				Int32? referenceId = null;
 
 				// get protocol
 				ucsProtocol = contactHandling.GetProtocol();
@@ -394,11 +396,11 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 					if (resultEventSearch != null)
 					{
 						// Get ReferenceID
-						Int32? referenceId = resultEventSearch.ReferenceId;
+						referenceId = resultEventSearch.ReferenceId;
 						log.InfoFormat("HandleQuickSearch event ReferenceID={0}", referenceId);
 
 						ContactAsyncResponse contactAsyncResponse = null;
-						IContactRequestResponse contactRequestResponse = null;
+						contactRequestResponse = null;
 						if (requestResponseTable.Contains(referenceId))
 						{
 							contactAsyncResponse = (ContactAsyncResponse)requestResponseTable[referenceId];
@@ -560,8 +562,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 										{
 											// The Id field is assumed to have at least one value.
 											// An empty list throws, and the catch below would drop
-											// the whole search result, leaving the response
-											// unfinished.
+											// the whole search result and report an error.
 											iwContact.Id = observableCollectionContactDirectory[0].Value.ToString();
 										}
 
@@ -664,6 +665,13 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 				catch (Exception ex)
 				{
 					log.ErrorFormat("HandleQuickSearch error while handling request result {0}", ex);
+					if (contactRequestResponse != null)
+					{
+						contactRequestResponse.isError = true;
+						contactRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.UCSError", "String");
+						contactRequestResponse.isFinished = true;
+						requestResponseTable.Remove(referenceId);
+					}
 				}
 			}
 		}
@@ -1279,9 +1287,8 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 									}
 
 								}
-								// This cast throws when HasNext is null, and the catch drops the
-								// answer before the response is marked finished.
-								interactionRequestCache.hasNext = (bool)resultEventInteractionListGet.HasNext;
+								// A missing HasNext counts as no next page.
+								interactionRequestCache.hasNext = resultEventInteractionListGet.HasNext != null && (bool)resultEventInteractionListGet.HasNext;
 							}
 
 							interactionRequestResponse.isFinished = true;
@@ -1812,9 +1819,9 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 								{
 									// Because of precedence, the ?: applies to the whole ||
 									// expression. There is a next page when the cache flag is set,
-									// or when the total reaches past interactionMaxIndex+1. With
+									// or when the total reaches past interactionMaxIndex. With
 									// no known total, the cache size is used instead.
-									interactionRequestResponse.hasNext = interactionRequestCache.hasNext || interactionRequestCache.totalCount > (interactionMaxIndex + 1) ? true : false;
+									interactionRequestResponse.hasNext = interactionRequestCache.hasNext || interactionRequestCache.totalCount > interactionMaxIndex ? true : false;
 								}
 								else
 								{
