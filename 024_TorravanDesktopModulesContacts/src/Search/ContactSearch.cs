@@ -816,11 +816,11 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                         // The range runs from the period start up to now, both in UTC. For
                         // OneWeek, if now is the 8th at 10:00 UTC, the lower bound is the 1st at
                         // 10:00 UTC.
-                        sbs.Append(@" AND (StartDate:[" + startDate.ToString(format) + @" TO " + endDate.ToString(format) + "])");
+                        sbs.Append(@" AND (StartDate:[" + startDate.ToString(format, CultureInfo.InvariantCulture) + @" TO " + endDate.ToString(format, CultureInfo.InvariantCulture) + "])");
                     }
                     else
                     {
-                        sbs.Append(@"StartDate:[" + startDate.ToString(format) + @" TO " + endDate.ToString(format) + "]");
+                        sbs.Append(@"StartDate:[" + startDate.ToString(format, CultureInfo.InvariantCulture) + @" TO " + endDate.ToString(format, CultureInfo.InvariantCulture) + "]");
                     }
                     break;
             }
@@ -870,7 +870,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                         if (string.Compare(attrType, "NullableDateTime") == 0)
                         {
                             DateTime dt = DateTime.Now;
-                            if (DateTime.TryParse(searchcriteria, out dt))
+                            if (DateTime.TryParse(searchcriteria.Replace("\\", ""), out dt))
                             {
                                 // The date is written only to day precision with a trailing '*',
                                 // so it matches any time on that day.
