@@ -121,6 +121,9 @@ namespace Torravan.Desktop.Modules.Contacts.SearchContact
 
             ListView gridViewContact = contactDirectoryView.GetGridViewContact();
             ListView listViewContact = contactDirectoryView.GetListViewContact();
+
+            gridViewContact.MouseDoubleClick += new MouseButtonEventHandler(gridView_MouseDoubleClick);
+            listViewContact.MouseDoubleClick += new MouseButtonEventHandler(listView_MouseDoubleClick);
         }
 
         public void Destroy()
