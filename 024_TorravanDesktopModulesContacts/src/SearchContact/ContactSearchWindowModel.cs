@@ -169,18 +169,18 @@ namespace Torravan.Desktop.Modules.Contacts.SearchContact
                                     // Recuperation de la valeur identifiee par les cles pour ce Contact.
                                     object strValueContact;
 
-                                    // Only one key is read, in this priority: EmailContact, then
-                                    // NameContact, then ObjectContact. An entry holding all three
-                                    // yields a contact with just its address.
+                                    // Each of EmailContact, NameContact and ObjectContact is read
+                                    // when present, so an entry holding all three yields a full
+                                    // contact.
                                     if (lstTarget.TryGetValue("EmailContact", out strValueContact))
                                     {
                                         contactObjectSearch.AddEmailAddress(strValueContact as string);
                                     }
-                                    else if (lstTarget.TryGetValue("NameContact", out strValueContact))
+                                    if (lstTarget.TryGetValue("NameContact", out strValueContact))
                                     {
                                         contactObjectSearch.ContactName = strValueContact as string;
                                     }
-                                    else if (lstTarget.TryGetValue("ObjectContact", out strValueContact))
+                                    if (lstTarget.TryGetValue("ObjectContact", out strValueContact))
                                     {
                                         contactObjectSearch.ContactObject = strValueContact;
                                     }
