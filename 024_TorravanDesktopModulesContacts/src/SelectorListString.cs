@@ -192,6 +192,7 @@ namespace Torravan.Desktop.Modules.Contacts
         {
             Selection = oSelection;
             int j = 0;
+            _listStrings.Clear();
             while (j < listChoice.Length)
             {
                 _listStrings.Add(listChoice[j++]);
@@ -212,6 +213,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 Selection = listChoice[idElemnt];
             }
             int j = 0;
+            _listStrings.Clear();
             while (j < listChoice.Length)
             {
                 _listStrings.Add(listChoice[j++]);
@@ -225,6 +227,7 @@ namespace Torravan.Desktop.Modules.Contacts
             // set.
             if(listChoice == null || listChoice.Count == 0)
                 return;
+            _listStrings.Clear();
             foreach (string element in listChoice)
             {
                 _listStrings.Add(element);
