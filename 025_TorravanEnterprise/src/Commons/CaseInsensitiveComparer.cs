@@ -21,8 +21,8 @@ namespace Torravan.Enterprise.Commons
     #region IComparer<T> Members
 
     /// <summary>
-    /// Returns only 0 or 1, never negative, so this gives equality, not an ordering; sorting with
-    /// it gives no meaningful order. Null arguments throw when ToString is called.
+    /// Returns 0 when the values are equal ignoring case, otherwise the ordinal order of the
+    /// lowercased values. Null arguments throw when ToString is called.
     /// </summary>
     public int Compare(T x, T y)
     {
@@ -36,7 +36,7 @@ namespace Torravan.Enterprise.Commons
       }
       else
       {
-        order = 1;
+        order = string.CompareOrdinal(x.ToString().ToLower(m_culture), y.ToString().ToLower(m_culture));
       }
       return order;
     }
