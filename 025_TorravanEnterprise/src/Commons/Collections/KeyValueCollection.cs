@@ -300,11 +300,58 @@ namespace Torravan.Enterprise.Commons.Collections
             {
                 return false;
             }
-            // Equality rests on equal counts and equal hash codes, not on comparing each entry, so
-            // two different collections whose hashes collide compare equal.
+            // Counts and hash codes are checked first; entries are then matched one to one by key
+            // and value, regardless of order.
             return dest.AllKeys.Length == this.AllKeys.Length &&
                 dest.AllValues.Length == this.AllValues.Length &&
-                this.GetHashCode() == dest.GetHashCode();
+                this.GetHashCode() == dest.GetHashCode() &&
+                EntriesMatch(dest);
+        }
+
+        private bool EntriesMatch(KeyValueCollection dest)
+        {
+            bool[] used = new bool[dest.Count];
+            for (int i = 0; i < Count; i++)
+            {
+                bool found = false;
+                for (int j = 0; j < dest.Count; j++)
+                {
+                    if (!used[j] && String.Equals(GetKey(i), dest.GetKey(j), StringComparison.Ordinal) &&
+                        ValuesEqual(Get(i), dest.Get(j)))
+                    {
+                        used[j] = true;
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        private static bool ValuesEqual(object a, object b)
+        {
+            byte[] ba = a as byte[];
+            byte[] bb = b as byte[];
+            if (ba != null || bb != null)
+            {
+                if (ba == null || bb == null || ba.Length != bb.Length)
+                {
+                    return false;
+                }
+                for (int i = 0; i < ba.Length; i++)
+                {
+                    if (ba[i] != bb[i])
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+            return Object.Equals(a, b);
         }
 
         /// <summary>
