@@ -74,8 +74,13 @@ namespace Torravan.Enterprise.Commons.Collections
         }
         public static string KeysToString()
         {
-            // Throws when the list is still null, and Aggregate throws on an empty list.
-            return list.Aggregate((a, b) => a + "," + b);
+            // Aggregate throws on an empty list.
+            lock (mListLock)
+            {
+                if (list == null)
+                    InitParser();
+                return list.Aggregate((a, b) => a + "," + b);
+            }
         }
 
         public static Torravan.Platform.Commons.Collections.KeyValueCollection Parse(Torravan.Platform.Commons.Collections.KeyValueCollection kvc)
