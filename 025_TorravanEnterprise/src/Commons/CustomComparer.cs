@@ -15,12 +15,12 @@ namespace Torravan.Enterprise.Commons
      #region Constructor & destructor
 
      /// <summary>
-     /// Equality uses the invariant culture while hashing uses the installed UI culture; where the
-     /// two lowercase differently, equal keys could hash differently.
+     /// Equality and hashing both use the invariant culture, so keys that compare equal hash
+     /// alike.
      /// </summary>
      public CustomComparer()
      {
-       m_Culture = CultureInfo.InstalledUICulture;
+       m_Culture = CultureInfo.InvariantCulture;
        myComparer = CaseInsensitiveComparer<T>.DefaultInvariant;
      }
 
