@@ -146,10 +146,9 @@ namespace Torravan.Enterprise.Commons
 							if (xKeyValuePair.Value.Group != null && xKeyValuePair.Value.Group.Count > 0)
 							{
 								KeyValuePair<string, IDevice>[] arrGroup = xKeyValuePair.Value.Group.ToArray();
-								// A member counts as a leaf only when its Group is non-null and
-								// empty; a null Group makes the whole group be searched
-								// recursively, and a null member Value throws.
-								bool flagIsLast = arrGroup.All(p => p.Value.Group != null && p.Value.Group.Count == 0);
+								// A member counts as a leaf when its Group is null or empty;
+								// a null member Value is skipped, as elsewhere.
+								bool flagIsLast = arrGroup.All(p => p.Value == null || p.Value.Group == null || p.Value.Group.Count == 0);
 								if (flagIsLast)
 								{
 									result.Add(xKeyValuePair.Value);
