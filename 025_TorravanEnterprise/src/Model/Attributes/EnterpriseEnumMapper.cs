@@ -116,10 +116,8 @@ namespace Torravan.Enterprise.Model.Attributes
                                     {
                                         if (geea.ClassOfCorrespondingEnum() == Pclass && geea.ValueOfCorrespondingEnum() == Pname)
                                         {
-                                            // Parses the mapped name into t itself, so the field's
-                                            // own name must equal the mapped value name, ignoring
-                                            // case.
-                                            object value = Enum.Parse(t, geea.ValueOfCorrespondingEnum(), true);
+                                            // Returns the value of the matched field itself.
+                                            object value = fieldInfo.GetValue(null);
                                             return value;
                                         }
                                     }
