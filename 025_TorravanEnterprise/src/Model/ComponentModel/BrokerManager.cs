@@ -394,6 +394,8 @@ namespace Torravan.Enterprise.Model.ComponentModel
                                                 ++count;
                                             }
                                         }
+                                        if (count > 0 && filter != null)
+                                            composite.AddPredicate(filter);
                                         // The new entry is tracked before the broker registration
                                         // is replaced, so a later Unregister can find this target.
                                         objects.Add(new CallbackInfo(handler.Target, filter));
@@ -434,9 +436,9 @@ namespace Torravan.Enterprise.Model.ComponentModel
                                     // placeholder that removeHandler also compares with.
                                     objects.Add(new CallbackInfo(string.Empty, filter));
                                     m_Handler[method] = objects;
+                                    removeHandler<T>(broker, handler);
                                     if (count > 0)
                                     {
-                                        removeHandler<T>(broker, handler);
                                         RegisterHandler<T>(broker, handler, composite);
                                     }
                                     else
