@@ -152,7 +152,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
 
       if (attrs != null)
       {
-        System.Reflection.MethodInfo method = attrs.GetType().GetMethod("GetFilter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        System.Reflection.MethodInfo method = GetType().GetMethod("GetFilter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         // One attribute becomes the filter directly; several are combined with OR, so a message
         // passes if any one filter accepts it.
@@ -166,7 +166,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
           int count = 0;
           foreach (var attr1 in attrs)
           {
-            // Attributes are added to the OR only when the lookup on the array type finds a
+            // Attributes are added to the OR only when the lookup on the broker type finds a
             // GetFilter method; when it is null, no filter is built and the handler receives every
             // message.
             if (method != null)
@@ -347,7 +347,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
             }
           }
         }
-        catch (NullReferenceException e)
+        catch (Exception e)
         {
           if (Logger.IsErrorEnabled)
           {
