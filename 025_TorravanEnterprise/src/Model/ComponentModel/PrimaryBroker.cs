@@ -172,6 +172,8 @@ namespace Torravan.Enterprise.Commons
 	   /// </summary>
 	   public void Handle(T obj)
 		{
+			lock (lockQueue)
+			{
 		    if (count <= 0)
 			{
 				Interlocked.Increment(ref count);
@@ -188,6 +190,7 @@ namespace Torravan.Enterprise.Commons
 						m_queue.Enqueue(obj);
 					}
 				}
+			}
 			}
 	   }
 
