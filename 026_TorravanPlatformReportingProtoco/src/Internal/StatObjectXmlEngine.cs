@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Xml;
 using System.Xml.XPath;
@@ -136,9 +137,9 @@ namespace Torravan.Platform.Reporting.Protocols.Internal
             }
             if (typeof(NullableDateTime).Equals(t))
             {
-                // This pattern must stay identical to the one in ObjectToXml. ParseExact with a
-                // null provider uses the current culture's formatting data.
-                DateTime dt = DateTime.ParseExact(val, "yyyy-MM-ddTHH:mm:ssZ", null);
+                // This pattern must stay identical to the one in ObjectToXml. ParseExact uses the
+                // invariant culture's formatting data.
+                DateTime dt = DateTime.ParseExact(val, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
                 return new NullableDateTime(dt.ToUniversalTime());
             }
             if (typeof(System.Nullable<int>).Equals(t) || typeof(int).Equals(t))
@@ -159,7 +160,7 @@ namespace Torravan.Platform.Reporting.Protocols.Internal
             }
             if (typeof(DateTime).Equals(t))
             {
-                DateTime dt = DateTime.ParseExact(val, "yyyy-MM-ddTHH:mm:ssZ", null);
+                DateTime dt = DateTime.ParseExact(val, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
                 dt = dt.ToUniversalTime();
                 return dt;
             }
@@ -242,7 +243,7 @@ namespace Torravan.Platform.Reporting.Protocols.Internal
             {
                 // The value is converted to UTC before formatting, so a local DateTime is stored
                 // shifted. For example, 10:00 at UTC+2 is written as 08:00 with a Z suffix.
-                root.AppendChild(doc.CreateTextNode(((DateTime)obj).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ")));
+                root.AppendChild(doc.CreateTextNode(((DateTime)obj).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture)));
             }
             else if (obj is byte[])
             {
