@@ -129,11 +129,12 @@ namespace Torravan.Platform.Reporting.Protocols.Internal
                         for (int k0 = 0; k0 < mediaCapCnt; k0++)
                             ePair.MediaCapacity.Add(ReadMediaCapacityInfo(devCap, ref i));
 
-                        // The device's key-value block is parsed in place, but i is not advanced
+                        // The device's key-value block is parsed in place, then i is advanced
                         // past it.
                         long size = BinaryParsingHelper.GetDWord(devCap, ref i);
                         if (size > 0)
                             ePair.Extensions = Torravan.Platform.Commons.Collections.KeyValueCollectionSerializer.Deserialize(devCap, i, (int)size, true, encoding);
+                        i += (int)size;
                     }
                 }
             }
