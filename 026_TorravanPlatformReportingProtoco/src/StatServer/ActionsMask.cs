@@ -84,7 +84,19 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
     {
       if (obj is ActionsMask)
       {
-        return (GetHashCode() == obj.GetHashCode());
+        ActionsMask other = (ActionsMask)obj;
+        if (other.GetType() != GetType())
+        {
+          return false;
+        }
+        for (int t = 0; t < bin.Length; t++)
+        {
+          if (bin[t] != other.bin[t])
+          {
+            return false;
+          }
+        }
+        return true;
       }
       else
       {
