@@ -181,7 +181,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 			}
 			else
 			{
-				return GetHashCode() == o.GetHashCode();
+				return ToLong() == ((ConnectionId)o).ToLong();
 			}
 		}
 
