@@ -76,6 +76,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
         private bool registerMediaOutboundPreview;
         private bool mediaOutboundPreviewWasOutOfService;
         private bool registerMediaVoice;
+        private readonly object syncRoot = new object();
 
         #endregion
         #region Constructor 
@@ -128,27 +129,30 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                 this.container.Resolve<ICampaignManager>().ResetMediaEvent -= new EventHandler<EventArgs>(OutboundPreviewCombinedChannel_ResetMediaEvent);
                 this.container.Resolve<ICampaignManager>().NewMediaEvent -= new EventHandler<CampaignMediaEventArgs>(OutboundPreviewCombinedChannel_NewMediaEvent);
             }
-            UnregisterMediaVoice();
-            this.mediaVoice = null;
-
-            UnregisterMediaOutboundPreview();
-            IMediaExtension iMediaFactory = container.Resolve<IMediaExtension>("MediaOpenMedia");
-            foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
+            lock (syncRoot)
             {
-                IMediaOpenMedia media = contextMedia.MediaOpenMedia;
-                // LogOff runs outside the try, so an exception here leaves later channels
-                // unreleased and the list uncleared.
-                media.LogOff();
-                try
+                UnregisterMediaVoice();
+                this.mediaVoice = null;
+
+                UnregisterMediaOutboundPreview();
+                IMediaExtension iMediaFactory = container.Resolve<IMediaExtension>("MediaOpenMedia");
+                foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
                 {
-                    iMediaFactory.ReleaseMedia(media, Agent.EntrepriseService);
+                    IMediaOpenMedia media = contextMedia.MediaOpenMedia;
+                    // LogOff runs outside the try, so an exception here leaves later channels
+                    // unreleased and the list uncleared.
+                    media.LogOff();
+                    try
+                    {
+                        iMediaFactory.ReleaseMedia(media, Agent.EntrepriseService);
+                    }
+                    catch (Exception exp)
+                    {
+                        this.log.Error("UnregisterMediaOutboundPreview, Exception", exp);
+                    }
                 }
-                catch (Exception exp)
-                {
-                    this.log.Error("UnregisterMediaOutboundPreview, Exception", exp);
-                }
+                this.mediaOutboundPreviewList.Clear();
             }
-            this.mediaOutboundPreviewList.Clear();
         }
 
         #endregion
@@ -205,6 +209,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
             {
 
 
+                var builtMediaList = new List<ContextMediaPreview>();
+
                 if (identityPushPrewievMedia != null)
                 {
                     IMediaExtension iMediaFactory = container.Resolve<IMediaExtension>("MediaOpenMedia");
@@ -223,7 +229,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
 
                         if (log.IsDebugEnabled)
                         {
-                            this.log.DebugFormat("Combine {0} to {1}", media_1.Name, this.mediaVoice.LongName);
+                            this.log.DebugFormat("Combine {0} to {1}", media_1.Name, media.LongName);
                         }
 
                         try
@@ -237,7 +243,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                             // Added before InitializeMedia, so a channel whose initialization
                             // throws stays in the list, marked OutOfService, and is skipped by
                             // state updates.
-                            mediaOutboundPreviewList.Add(mediaAux);
+                            builtMediaList.Add(mediaAux);
 
                             iMediaFactory.InitializeMedia(media_1, Agent.EntrepriseService);
 
@@ -252,9 +258,35 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
 
                 // Preview handlers are attached before the voice handler, so the first voice
                 // update finds listeners ready to signal log on.
-                RegisterMediaOutboundPreview();
-                RegisterMediaVoice();
-                UpdateOuboundPreviewMediaState();
+                lock (syncRoot)
+                {
+                    if (this.mediaVoice == null || this.registerMediaOutboundPreview)
+                    {
+                        foreach (ContextMediaPreview stale in builtMediaList)
+                        {
+                            try
+                            {
+                                ConfigVolatile.RemoveImpl(string.Format("{0}.enable-publish-alert", stale.MediaOpenMedia.Identity));
+                                container.Resolve<IMediaExtension>("MediaOpenMedia").ReleaseMedia(stale.MediaOpenMedia, Agent.EntrepriseService);
+                            }
+                            catch (Exception exp)
+                            {
+                                this.log.Error("InitializeMedia, Exception", exp);
+                            }
+                        }
+                        return;
+                    }
+                    foreach (ContextMediaPreview built in builtMediaList)
+                    {
+                        mediaOutboundPreviewList.Add(built);
+                    }
+                    RegisterMediaOutboundPreview();
+                    if (!this.registerMediaVoice)
+                    {
+                        RegisterMediaVoice();
+                    }
+                    UpdateOuboundPreviewMediaState();
+                }
 
             });
             newThread.Start();
@@ -267,30 +299,33 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
         /// </summary>
         void OutboundPreviewCombinedChannel_NewMediaEvent(object sender, CampaignMediaEventArgs e)
         {
-            if (this.mediaVoice == null)
+            lock (syncRoot)
             {
-                InitializeMedia(e.Media);
-            }
-            else if (this.mediaVoice != e.Media)
-            {
-                //Disaster Recovery
-                IMediaVoice mediaVoiceOrigen = mediaVoice as IMediaVoice;
-                if (mediaVoiceOrigen != null && mediaVoiceOrigen.disasterRecovery != null && mediaVoiceOrigen.disasterRecovery.IsEnabled)
+                if (this.mediaVoice == null)
                 {
-                    IMediaVoice mediaVoiceRecoveryMedia = e.Media as IMediaVoice;
-                    if (mediaVoiceRecoveryMedia != null)
+                    InitializeMedia(e.Media);
+                }
+                else if (this.mediaVoice != e.Media)
+                {
+                    //Disaster Recovery
+                    IMediaVoice mediaVoiceOrigen = mediaVoice as IMediaVoice;
+                    if (mediaVoiceOrigen != null && mediaVoiceOrigen.disasterRecovery != null && mediaVoiceOrigen.disasterRecovery.IsEnabled)
                     {
-                        if (log.IsDebugEnabled)
+                        IMediaVoice mediaVoiceRecoveryMedia = e.Media as IMediaVoice;
+                        if (mediaVoiceRecoveryMedia != null)
                         {
-                            this.log.DebugFormat("[DisasterRecovery] SwitchOver {0} to {1}", this.mediaVoice.LongName, mediaVoiceRecoveryMedia.LongName);
+                            if (log.IsDebugEnabled)
+                            {
+                                this.log.DebugFormat("[DisasterRecovery] SwitchOver {0} to {1}", this.mediaVoice.LongName, mediaVoiceRecoveryMedia.LongName);
+                            }
+
+                            UnregisterMediaVoice();
+                            mediaVoice = mediaVoiceRecoveryMedia;
+                            RegisterMediaVoice();
+                            UpdateOuboundPreviewMediaState();
                         }
 
-                        UnregisterMediaVoice();
-                        mediaVoice = mediaVoiceRecoveryMedia;
-                        RegisterMediaVoice();
-                        UpdateOuboundPreviewMediaState();
                     }
-
                 }
             }
         }
@@ -369,6 +404,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
                 var mediaChannelState = sender as IMediaState;
                 if (mediaChannelState != null)
                 {
+                    lock (syncRoot)
                     foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
                     {
                         if (contextMedia.MediaOpenMedia.MediaState == mediaChannelState)
@@ -439,27 +475,30 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
         /// </summary>
         private void ResetEvent()
         {
-            UnregisterMediaVoice();
-
-            UnregisterMediaOutboundPreview();
-
-            IMediaExtension iMediaFactory = container.Resolve<IMediaExtension>("MediaOpenMedia");
-            foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
+            lock (syncRoot)
             {
-                IMediaOpenMedia media = contextMedia.MediaOpenMedia;
-             
-                try
-                {
-                    iMediaFactory.ReleaseMedia(media, Agent.EntrepriseService);
-                }
-                catch (Exception exp)
-                {
-                    this.log.Error("UnregisterMediaOutboundPreview, Exception", exp);
-                }
-            }
+                UnregisterMediaVoice();
 
-            this.mediaOutboundPreviewList.Clear();
-            this.mediaVoice = null;
+                UnregisterMediaOutboundPreview();
+
+                IMediaExtension iMediaFactory = container.Resolve<IMediaExtension>("MediaOpenMedia");
+                foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
+                {
+                    IMediaOpenMedia media = contextMedia.MediaOpenMedia;
+
+                    try
+                    {
+                        iMediaFactory.ReleaseMedia(media, Agent.EntrepriseService);
+                    }
+                    catch (Exception exp)
+                    {
+                        this.log.Error("UnregisterMediaOutboundPreview, Exception", exp);
+                    }
+                }
+
+                this.mediaOutboundPreviewList.Clear();
+                this.mediaVoice = null;
+            }
         }
 
         private void UnregisterMediaVoice()
@@ -582,6 +621,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Agents
         /// </summary>
         private void UpdateOuboundPreviewMediaState()
         {
+            lock (syncRoot)
             foreach (ContextMediaPreview contextMedia in this.mediaOutboundPreviewList)
             {
                 IMediaOpenMedia mediaPushPreview = contextMedia.MediaOpenMedia;
