@@ -133,8 +133,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
                 log.Debug("Initialize()");
 
                 #region agent.Place.ListOfMedia
-                if ((agent != null) && (agent.Place != null) && (agent.Place.ListOfMedia != null)
-                    && (agent.Place.ListOfMedia.Count > 0))
+                if ((agent != null) && (agent.Place != null) && (agent.Place.ListOfMedia != null))
                 {
                     foreach (IMedia media in agent.Place.ListOfMedia)
                     {
@@ -711,8 +710,26 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Campaign
                     log.Debug("Reset()");
                 }
 
+                List<IMedia> registeredMedias;
+                lock (((ICollection)Medias).SyncRoot)
+                {
+                    registeredMedias = new List<IMedia>(Medias);
+                }
+                foreach (IMedia media in registeredMedias)
+                {
+                    UnRegisterMediaForCampaignEvents(media);
+                }
+                if ((agent != null) && (agent.Place != null) && (agent.Place.ListOfMedia != null))
+                {
+                    agent.Place.ListOfMedia.CollectionChanged -= new NotifyCollectionChangedEventHandler(AgentListOfMedia_CollectionChanged);
+                }
+
                 Medias.Clear();
                 mediasToRequestCampaignStatus.Clear();
+                lock (((ICollection)mediaOnCampaign).SyncRoot)
+                {
+                    mediaOnCampaign.Clear();
+                }
 
                 UnloadIWCampaigns();
 
