@@ -358,9 +358,6 @@ namespace Torravan.Desktop.Modules.Outbound.Model
                         log.DebugFormat("ReadCallingListFields for calling list {0} state = {1}... so return without doing anything", callingList.Name, callingListsLoadedState.ContainsKey(callingList.Name));
                         return;
                     }
-                }
-                lock (((ICollection)callingListsLoadedState).SyncRoot)
-                {
                     log.DebugFormat("ReadCallingListFields for calling list {0} set state = false... and start loading", callingList.Name);
                     // False marks the list as in progress. It becomes true only after its fields
                     // are registered, and it is removed on an exception so the next request can
