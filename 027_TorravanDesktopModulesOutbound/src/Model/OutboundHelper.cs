@@ -11,8 +11,18 @@ namespace Torravan.Desktop.Modules.Outbound.Model
             var allTimeZoneSystems = TimeZoneInfo.GetSystemTimeZones();
             foreach (var timeZone in allTimeZoneSystems)
             {
-                // The first zone whose offset matches at the current local time is returned, so
-                // daylight saving affects which zone matches; timeZoneId is never read.
+                // The id is taken only when its offset agrees with the record's offset.
+                if (string.Equals(timeZone.Id, timeZoneId, StringComparison.OrdinalIgnoreCase)
+                    && timeZone.GetUtcOffset(DateTime.Now) == timeZoneOffsetOfDateTimeOffset)
+                {
+                    return timeZone;
+                }
+            }
+            foreach (var timeZone in allTimeZoneSystems)
+            {
+                // When no zone has the given id with a matching offset, the first zone whose offset
+                // matches at the current local time is returned, so daylight saving affects which
+                // zone matches.
                 if (timeZone.GetUtcOffset(DateTime.Now) == timeZoneOffsetOfDateTimeOffset)
                 {
                     return timeZone;
