@@ -806,6 +806,16 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 				return;
 			}
 
+			// CampaignItems is bound to the view and must be changed on the UI thread.
+			if (null != Application.Current && null != Application.Current.Dispatcher
+				&& false == Application.Current.Dispatcher.CheckAccess())
+			{
+				Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send,
+														   new PropertyChangedEventHandler(
+														   	IWCampaign_PropertyChanged), sender, new object[] { e });
+				return;
+			}
+
 			UpdateCampaignItem(campaign);
 		}
 		#endregion
