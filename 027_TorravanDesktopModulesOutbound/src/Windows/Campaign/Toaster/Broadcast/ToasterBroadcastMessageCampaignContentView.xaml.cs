@@ -145,8 +145,8 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
                                                                     };
 		/// <summary>
 		/// Adds each shared resource grid only when its value is non-empty. A delivery mode of " -
-		/// " counts as empty. Message and Message.Campaign must be set, because their members are
-		/// read here.
+		/// " counts as empty. Message must be set, because its members are read here; a null
+		/// Message.Campaign shows no name and no description.
 		/// </summary>
 		private void ShowProperties()
 		{
@@ -163,7 +163,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 						}
 						break;
 					case "CampaignName":
-						if (!String.IsNullOrEmpty(this.Model.Message.Campaign.Name))
+						if (this.Model.Message.Campaign != null && !String.IsNullOrEmpty(this.Model.Message.Campaign.Name))
 						{
 							Grid gridNameCampaign = this.FindResource("NameGrid") as Grid;
 							AddGrid(gridNameCampaign, "nameCampaignToasterTextBlock");
@@ -184,7 +184,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
                         }
 						break;
 					case "CampaignDescription":
-							if (!String.IsNullOrEmpty(this.Model.Message.Campaign.Description))
+							if (this.Model.Message.Campaign != null && !String.IsNullOrEmpty(this.Model.Message.Campaign.Description))
 							{
 							Grid gridDescriptionCampaign = this.FindResource("DescriptionGrid") as Grid;
 							AddGrid(gridDescriptionCampaign, "descriptionCampaignToasterTextBlock");
