@@ -18,7 +18,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Toaster.Broadcast
 	/// <summary>
 	///  modelview managing the content of the broadcast message toaster
 	/// </summary>
-	public class ToasterBroadcastMessageCampaignContentViewModel : IToasterBroadcastMessageCampaignContentViewModel
+	public class ToasterBroadcastMessageCampaignContentViewModel : IToasterBroadcastMessageCampaignContentViewModel, INotifyPropertyChanged
 	{
 		#region Private variables
 
