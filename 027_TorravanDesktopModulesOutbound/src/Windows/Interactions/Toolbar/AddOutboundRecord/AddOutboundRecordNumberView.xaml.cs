@@ -173,6 +173,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar.AddOutb
 			Model.Destroy();
 			if (aggregator != null)
 			{
+				aggregator.GetEvent<GenericViewEvent>().Unsubscribe(subscriptionTokenActionEventHandler);
 				aggregator.GetEvent<GenericViewEvent>().Unsubscribe(ActionEventHandler);
 			}
 			viewManager.RemoveAllViewsInRegion(this, "AddOutboundRecordNumberErrorRegion");
