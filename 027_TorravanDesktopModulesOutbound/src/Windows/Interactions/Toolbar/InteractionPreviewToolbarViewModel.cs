@@ -329,9 +329,13 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar
                 log.Error("ChainedRecord is null");
                 return;
             }
-            // Updates for any other chain are ignored, so the list only ever shows the chain
-            // loaded in Initialize.
-            if (chainedRecord.ChainID != outboundChain.ChainID)
+            // If Initialize loaded no chain, the first chain received is kept. Updates for any
+            // other chain are ignored.
+            if (outboundChain == null)
+            {
+                outboundChain = chainedRecord;
+            }
+            else if (chainedRecord.ChainID != outboundChain.ChainID)
             {
                 return;
             }
@@ -660,9 +664,10 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Interactions.Toolbar
                 // An empty selection is passed on unchanged as the destination.
                 if (!string.IsNullOrEmpty(destination))
                 {
-                    // This drops the "type - " prefix that AddPhone puts in front of the number.
-                    int idx = destination.IndexOf('-');
-                    if (idx != -1) destination = destination.Substring(idx + 1);
+                    // The number is taken from the record behind the display string built by
+                    // AddPhone.
+                    GESInteraction.IRecord selectedRecord;
+                    if (outboundRecordsDictionary.TryGetValue(destination, out selectedRecord) && selectedRecord != null) destination = selectedRecord.PhoneNumber;
                     }
 
                 IMediaVoice mediaVoice = FindMediaVoice();
