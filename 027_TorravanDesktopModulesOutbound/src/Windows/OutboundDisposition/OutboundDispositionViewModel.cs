@@ -179,6 +179,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundDisposition
                     }
 
                     interaction = value;
+                    bundle = null;
 
                     if (interaction != null)
                     {
