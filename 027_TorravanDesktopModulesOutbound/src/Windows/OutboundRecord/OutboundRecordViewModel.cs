@@ -239,9 +239,10 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                             else if (campaign.CampaignUnloadedTime != null)
                             {
                                 TimeSpan unloadedTime = DateTime.Now - campaign.CampaignUnloadedTime.Value;
-                                int unloadedTimeSeconds = (unloadedTime.Days * 60 * 60) + (unloadedTime.Hours * 60) + (unloadedTime.Minutes);
+                                // The clean timeout is in minutes, as for the removal timer in CampaignManager.
+                                int unloadedTimeMinutes = (int)unloadedTime.TotalMinutes;
 
-                                ReadOnly = (unloadedTimeSeconds >= OutboundOptions.Default.CampaignUnloadedCleanTimeout);
+                                ReadOnly = (unloadedTimeMinutes >= OutboundOptions.Default.CampaignUnloadedCleanTimeout);
                             }
                         }
 
@@ -1311,7 +1312,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                             if (userData.ContainsKey(caseData.Key))
                             {
                                 object newValue = userData.GetElementAsObject(caseData.Key);
-                                if (caseData.DataValue != newValue)
+                                if (Convert.ToString(caseData.DataValue) != Convert.ToString(newValue))
                                 {
                                     log.Debug("interaction_InteractionEvent... caseData.DataValue != newValue : "
                                               + caseData.DataValue + " != " + newValue);
@@ -1696,10 +1697,10 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                                                              "G",
                                                              System.Threading.Thread.CurrentThread.CurrentCulture);
                         DateTime utc0 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                        long nLocal = local.ToFileTimeUtc();
-                        long nUtc0 = utc0.ToFileTimeUtc();
+                        long nLocal = local.ToUniversalTime().Ticks;
+                        long nUtc0 = utc0.Ticks;
 
-                        value = nLocal - nUtc0;
+                        value = (int)((nLocal - nUtc0) / TimeSpan.TicksPerSecond);
                     }
                     catch (Exception e)
                     {
