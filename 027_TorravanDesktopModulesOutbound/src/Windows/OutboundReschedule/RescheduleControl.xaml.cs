@@ -768,14 +768,22 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule
 				{
 					// A value coming from the time picker keeps the current date and always sets
 					// seconds to 0.
-					this.selectedDateCalendar.SelectedDate = this.SelectedDateTime = new DateTime(
-							 this.SelectedDateTime.Year,
-							 this.SelectedDateTime.Month,
-							 this.SelectedDateTime.Day,
-							 rescheduleTimePicker.SelectedHour,
-											 rescheduleTimePicker.SelectedMinute,
-											 0
-					);
+					try
+					{
+						this.selectedDateCalendar.SelectedDate = this.SelectedDateTime = new DateTime(
+								 this.SelectedDateTime.Year,
+								 this.SelectedDateTime.Month,
+								 this.SelectedDateTime.Day,
+								 rescheduleTimePicker.SelectedHour,
+												 rescheduleTimePicker.SelectedMinute,
+												 0
+						);
+					}
+					catch (System.ArgumentOutOfRangeException ex)
+					{
+						log.Debug( "Calendar.SelectedDate from time change... so set it to NULL, Exception", ex );
+						this.selectedDateCalendar.SelectedDate = null;
+					}
 				}
 
 				if (selectedTimeClock != null)
@@ -952,7 +960,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule
 						// Calendar rejects a selected date that lies inside a blackout range. The
 						// selection is therefore cleared first whenever it is on or before the new
 						// upper bound.
-						if (selectedDateCalendar.SelectedDate.Value.CompareTo( maxDateLocal ) <= 0)
+						if (selectedDateCalendar.SelectedDate.Value.Date.CompareTo( maxDateLocal.Date ) <= 0)
 						{
 							log.Debug(
 								   "[.Outbound.Reschedule.TZ.] updateCalendarBlackOutDates... selected date earlier than yesterday... reset it to null " + maxDateLocal );
