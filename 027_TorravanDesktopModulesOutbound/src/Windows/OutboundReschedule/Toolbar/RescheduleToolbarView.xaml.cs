@@ -141,9 +141,9 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 		{
 			if (Model.Interaction != null)
 			{
-				// Reads the field captured in Create, not Model.Interaction, so a main interaction
-				// swapped in later by the case is not updated here.
-				IInteractionPreview previewInteraction = interaction as IInteractionPreview;
+				// Reads Model.Interaction, so a main interaction swapped in later by the case is
+				// updated here.
+				IInteractionPreview previewInteraction = Model.Interaction as IInteractionPreview;
 				if (previewInteraction != null)
 				{
 					previewInteraction.IsRecordRescheduleInProgress = rescheduleInProgress;
