@@ -549,7 +549,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 								// may be 2 "reasons": critical error, so Stop and recall all with don'ts 
 								// or numbers has not been entered initialiy....
 								// try to find the number as soon as possible... add it...
-								return RescheduleResult.RescheduleOK;
+								return RescheduleResult.RescheduleError;
 							}
 
 							PhoneNumberInChain = null;
@@ -560,7 +560,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 
 							if (!this.outboundServiceAddNewRecordToChain(newRecordToAdd))
 							{
-								return RescheduleResult.RescheduleOK;
+								return RescheduleResult.RescheduleError;
 								// error: so Stop and recall all with don'ts  OR  (not already called and not so sure to complete... start a new reschedule without don'ts
 							}
 
@@ -569,7 +569,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 							{
 								// may be 2 "reasons": critical error, so Stop and recall all with don'ts 
 								// or new record can't be found (strange we just added it... )  or a reschedule with don's already done
-								return RescheduleResult.RescheduleOK;
+								return RescheduleResult.RescheduleError;
 							}
 						}
 						else
