@@ -463,7 +463,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                             // catch below and no notification is raised.
                             if (!newvalue.Equals(oldvalue))
                             {
-                                notice = SetValue(key, newvalue);
+                                lock (lockCollection)
+                                {
+                                    notice = SetValue(key, newvalue);
+                                }
                                 if (log.IsDebugEnabled)
                                 {
                                     log.Debug(string.Concat("Updated Refresh(", key, ",", newvalue, ")"));
@@ -472,7 +475,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                         }
                         else
                         {
-                            notice = Remove(key);
+                            lock (lockCollection)
+                            {
+                                notice = Remove(key);
+                            }
 
                             if (log.IsDebugEnabled)
                             {
