@@ -188,7 +188,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 
 
             //Unregister the agent group
-            if (message.EventType.Equals(ConfEventType.ObjectDeleted))
+            if (message.EventType.Equals(ConfEventType.ObjectDeleted) && message.ObjectType == CfgObjectType.CFGAgentGroup)
             {
                 // A deleted group is removed from AgentGroupDictionaries but not from
                 // SortedDictionaries. GetNewValue still walks that list, and CheckRemoveKey
@@ -754,11 +754,14 @@ namespace Torravan.Desktop.Modules.Core.Configuration
             try
             {
                 object value = null;
-                // GetValueImpl takes the lock, but the walk and the update below run without it.
+                // GetValueImpl takes the lock, and the walk and the update below hold it as well;
+                // the server refresh between them runs without it.
                 if (!this.GetValueImpl(key, out value))
                     return;
 
+                List<ConfigElement> changedElementDictionary = new List<ConfigElement>();
                 AgentGroupDictionary cfgAgentGroupDictionary = null;
+                lock (this.lockCollection)
                 foreach (AgentGroupDictionary existDictionary in this.SortedDictionaries)
                 {
                     if (existDictionary.Dictionary.ContainsKey(key))
@@ -780,8 +783,9 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                 if (cfgAgentGroupDictionary.AgentGroup.GroupInfo == null)
                     return;         // Not found the UserProperties of the Agent Group in the Database
 
+                lock (this.lockCollection)
+                {
                 KeyValueCollection properties = cfgAgentGroupDictionary.AgentGroup.GroupInfo.UserProperties;
-                List<ConfigElement> changedElementDictionary = new List<ConfigElement>();
                 ConfigElement changed = null;
                 if (properties != null)
                 {
@@ -814,10 +818,11 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                                 log.Debug("Remove Refresh(" + key + ")");
                             }
                         }
-                        if (changedElementDictionary.Count > 0)
-                            OnMultipleElementDictionaryChanged(changedElementDictionary);
                     }
                 }
+                }
+                if (changedElementDictionary.Count > 0)
+                    OnMultipleElementDictionaryChanged(changedElementDictionary);
             }
             catch (Exception ex)
             {
