@@ -380,7 +380,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 							// section is removed and reported.
 							if (!newValue.Equals(ret))
 							{
-								change = SetValue(key, newValue);
+								lock (lockCollection)
+								{
+									change = SetValue(key, newValue);
+								}
 								if ( log.IsDebugEnabled )
 								{
 									log.Debug("Updated Refresh(" + key + "," + newValue + ")");
@@ -389,7 +392,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 						}
 						else
 						{
-							change = Remove(key);
+							lock (lockCollection)
+							{
+								change = Remove(key);
+							}
 							if (log.IsDebugEnabled)
 							{
 								log.Debug("Remove Refresh(" + key + ")");
