@@ -22,7 +22,13 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 		{
 			// Steps past the wrapper start element. An empty wrapper written as a self-closing
 			// element would not have a matching end element here.
+			bool wasEmpty = reader.IsEmptyElement;
 			reader.Read();
+			if (wasEmpty)
+			{
+				return;
+			}
+			reader.MoveToContent();
 			while (reader.NodeType != XmlNodeType.EndElement)
 			{
 				reader.ReadStartElement("Item");
@@ -33,6 +39,7 @@ namespace Torravan.Desktop.Modules.Core.Configuration
 				// Add throws on a duplicate Key, which aborts the whole load.
 				this.Add(key, val);
 			}
+			reader.ReadEndElement();
 		}
 
 		public void WriteXml(XmlWriter writer)
