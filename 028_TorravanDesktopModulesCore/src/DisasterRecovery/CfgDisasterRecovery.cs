@@ -560,8 +560,11 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
 
             IConfigurationService configurationService = iConfigurationService;
 
+            var backupDbid = redundantCfgServer.GetBackupServerDBID();
+            if (!backupDbid.HasValue)
+                return null;
             CfgApplication a = configurationService.RetrieveObject<CfgApplication>(
-                       new CfgApplicationQuery() { Dbid = redundantCfgServer.GetBackupServerDBID().Value });
+                       new CfgApplicationQuery() { Dbid = backupDbid.Value });
             if (null == a)
             {
                 log.ErrorFormat("BackupConfiguration, No access to BackupServer of '{0}'", application.Name);
@@ -657,7 +660,7 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             // The preferred URL starts as the current connection; SetDRPair replaces it once a
             // preferred-site server is found.
             PreferredURL = string.Format("tcp://" + configurationService.ConfigServerHost + ":" +
-                    configurationService.ConfigServerPort + "/" + configurationService.ApplicationName);
+                    configurationService.ConfigServerPort + "/");
             IsEnabled= CoreOptions.Default.LoginDisasterRecoveryEnabled;
             // This runs from the constructor, before SetDRPair has filled any reserved or backup
             // URL, so both getters return null at that point and the session counts as preferred
