@@ -167,14 +167,14 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             var hostName = host;
             var portNumber = port;
 
-            // Only the first resolved address is tried. A name that does not resolve throws here,
-            // outside the try, and that exception reaches the timer callback.
-            var ipAddr = Dns.GetHostAddresses(hostName)[0];
             Socket s = null;
             try 
             {
-                // The socket is IPv4 only, so an IPv6-only first address fails to connect.
-                s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                // Only the first resolved address is tried. A name that does not resolve throws a
+                // SocketException, which is handled below as a failed probe.
+                var ipAddr = Dns.GetHostAddresses(hostName)[0];
+                // The socket uses the address family of the resolved address.
+                s = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 s.Connect(ipAddr, portNumber);
                 if (s.Connected) 
                 {
@@ -246,9 +246,8 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             bool available = this.ScanPort(host, port);
             if (available)
             {
-                // isCurrentlyPrimary has already been flipped for the next round, so the inverted
-                // test picks the URL that was just probed.
-                ConnectedEventArgs Args = new ConnectedEventArgs(this.isCurrentlyPrimary ? this.BackupURL : URL);
+                // isCurrentlyPrimary tells which URL was just probed, so the test picks that URL.
+                ConnectedEventArgs Args = new ConnectedEventArgs(this.isCurrentlyPrimary ? URL : this.BackupURL);
                 this.log.DebugFormat(
                     "[DisasterRecovery] Rise Event 'Preferred Cfg Server is available' Position in HA Pair is '{0}'",
                     this.isCurrentlyPrimary ? "Primary" : "Backup");
