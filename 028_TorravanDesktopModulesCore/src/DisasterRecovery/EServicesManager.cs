@@ -166,13 +166,13 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                                 // Connections are stopped before being moved, and the contact
                                 // server is moved before the interaction server. A failed move is
                                 // only logged, and CurrentSite still becomes newSite.
-                                this.channelManager.StopSite(CurrentSite, CfgAppType.CFGInteractionServer);
+                                this.channelManager.StopSite(targetSite, CfgAppType.CFGInteractionServer);
 
                                 if (log.IsDebugEnabled)
                                 {
                                     log.DebugFormat(@"[DisasterRecoveryEservices] Stop Site '{0}' for '{1}'", targetSite, CfgAppType.CFGContactServer);
                                 }
-                                this.channelManager.StopSite(CurrentSite, CfgAppType.CFGContactServer);
+                                this.channelManager.StopSite(targetSite, CfgAppType.CFGContactServer);
 
                                 log.InfoFormat(@"[DisasterRecoveryEservices] Move to Current Site '{0}' to '{1}' for type {2}", targetSite, newSite, CfgAppType.CFGContactServer);
 
