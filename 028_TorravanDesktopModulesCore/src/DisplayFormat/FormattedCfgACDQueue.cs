@@ -19,9 +19,9 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
         public FormattedCfgACDQueue(Torravan.Desktop.Infrastructure.Configuration.IConfigManager configManager, ILogger log)
             : base(configManager)
         {
-            // Alternatives are separated by '|'; the Location token here has no leading '$',
-            // unlike the routing-point format.
-            DefaultOptionFormat = "$ACDQueue.AnnexValue$|$ACDQueue.DictionaryValue$|$ACDQueue.Alias$|$ACDQueue.Number$@ACDQueue.Location$";
+            // Alternatives are separated by '|'; the Location token here has a leading '$',
+            // like the routing-point format.
+            DefaultOptionFormat = "$ACDQueue.AnnexValue$|$ACDQueue.DictionaryValue$|$ACDQueue.Alias$|$ACDQueue.Number$@$ACDQueue.Location$";
             OptionId = CoreOptions.Default.FormatACDQueue;
             this.log = log.CreateChildLogger("FormattedCfgACDQueue");
         }
