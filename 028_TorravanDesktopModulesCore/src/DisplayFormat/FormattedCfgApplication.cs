@@ -23,14 +23,23 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
             DefaultOptionFormat = "$Application.Title$";
             OptionId = "display.application.name.format";
             this.log = log.CreateChildLogger("FormattedCfgApplication");
-            // The finalizer is the only unsubscribe, but the static event keeps the instance
-            // reachable, so it never runs while subscribed.
-            LanguageContext.Instance.PropertyChanged += Instance_PropertyChanged;
+            // The static event holds only a forwarder with a weak reference to this instance, so
+            // the instance can be collected and its finalizer unsubscribes the forwarder.
+            var weakThis = new System.WeakReference(this);
+            languageChanged = (sender, e) =>
+            {
+                var target = weakThis.Target as FormattedCfgApplication;
+                if (target != null)
+                    target.Instance_PropertyChanged(sender, e);
+            };
+            LanguageContext.Instance.PropertyChanged += languageChanged;
         }
+
+        private readonly PropertyChangedEventHandler languageChanged;
 
         ~FormattedCfgApplication()
         {
-            LanguageContext.Instance.PropertyChanged -= Instance_PropertyChanged; 
+            LanguageContext.Instance.PropertyChanged -= languageChanged; 
         }
 
         /// <summary>
