@@ -34,19 +34,19 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
         {
             // Default template used when the option at OptionId gives none. Tokens between $ signs
             // name properties of this object; the fields separated by | are tried in order.
-            DefaultOptionFormat = "$VirtualQueue.AnnexValue$|$VirtualQueue.DictionaryValue$|$VirtualQueue.Alias$|$VirtualQueue.Number$@VirtualQueue.Location$";
+            DefaultOptionFormat = "$VirtualQueue.AnnexValue$|$VirtualQueue.DictionaryValue$|$VirtualQueue.Alias$|$VirtualQueue.Number$@$VirtualQueue.Location$";
             OptionId = CoreOptions.Default.FormatVirtualQueue;
 
             this.log = log.CreateChildLogger("FormattedCfgVirtualQueue");
         }
 
         /// <summary>
-        /// Resolves an IFormattedCfgACDQueue, not a virtual queue, and copies only the format
+        /// Resolves an IFormattedCfgVirtualQueue and copies only the format
         /// settings, Number, Alias and Location. AnnexValue is not carried over.
         /// </summary>
         public IFormattedObject Clone()
         {
-            IFormattedCfgACDQueue obj = ContainerAccessPoint.Container.Resolve<IFormattedCfgACDQueue>();
+            IFormattedCfgVirtualQueue obj = ContainerAccessPoint.Container.Resolve<IFormattedCfgVirtualQueue>();
             ((IFormattedObject)obj).DefaultOptionFormat = this.DefaultOptionFormat;
             ((IFormattedObject)obj).OptionId = this.OptionId;
 
