@@ -62,7 +62,7 @@ namespace Torravan.Desktop.Modules.Core.DisplayFormat
 		{
 		    var interaction = e.ESDKInteraction;
 		    if (interaction != null)
-			if ((interaction.Header.CurrentContext.Reason & (BrokerActionReasonFlag.KVChanged| BrokerActionReasonFlag.StateChanged| BrokerActionReasonFlag.Refresh)) == (BrokerActionReasonFlag.KVChanged| BrokerActionReasonFlag.StateChanged| BrokerActionReasonFlag.Refresh))
+			if ((interaction.Header.CurrentContext.Reason & (BrokerActionReasonFlag.KVChanged| BrokerActionReasonFlag.StateChanged| BrokerActionReasonFlag.Refresh)) != 0)
 			{
 				    OnRefreshAttachedData();
 			    
