@@ -159,7 +159,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 if (value != isNeedToComfirmeLoginInformation)
                 {
                     isNeedToComfirmeLoginInformation = value;
-                    OnPropertyChanged("IsNeedToComfirmeLoginInformation");
+                    OnPropertyChanged("IsNeedToConfirmLoginInformation");
                 }
             }
         }
@@ -466,8 +466,8 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 // twice.
                 if (value != channelValue )
                 {
-                    // Handlers are attached to a non-null value. Assigning null detaches them from
-                    // the current channel before it is dropped.
+                    // Handlers are attached to a non-null value. Any assignment detaches them from
+                    // the current channel before it is replaced or dropped.
                     if (value != null)
                     {
                         value.Opened += Protocol_Opened;
@@ -477,7 +477,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                         //Ticket#6000062128 - [8.5.103.16] Interaction Workspace Agent's desktop is locked after it end the video call using web media connection
                         value.ChannelOpened += Channel_ChannelOpened;//(WS Protocol only)
                     }
-                    else if (channelValue != null)
+                    if (channelValue != null)
                     {
                         channelValue.Opened -= Protocol_Opened;
                         channelValue.Closed -= Protocol_Closed;
