@@ -1057,6 +1057,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 {
                     // Reached when every media is Logout, OutOfService or Unknown and at least one
                     // is not OutOfService. DND shows as on only when every media has it on.
+                    IsOutOfService = false;
                     IsLogOff = true;
                     MediaState.State = Status.Logout;
                     if (IsAllDndOn())
