@@ -253,6 +253,63 @@ namespace Torravan.Desktop.Modules.Callback.Tests
       Assert.Same(call, Assert.Single(linked));
     }
 
+    // A callback the agent has called back may be closed: its bundle holds the callback and the call made for it.
+    // A callback alone in its bundle is not treated: closing it is refused with the treatment warning.
+    [Fact]
+    public void ACallbackIsClosedOnceItsCallIsInItsBundle()
+    {
+      var events = new Microsoft.Practices.Composite.Wpf.Events.EventAggregator();
+      var alerts = new List<Torravan.Desktop.Infrastructure.Events.Alert>();
+      events.GetEvent<Torravan.Desktop.Infrastructure.Events.AlertEvent>().Subscribe(a => alerts.Add(a), true);
+      container.RegisterInstance<Microsoft.Practices.Composite.Events.IEventAggregator>(events);
+      var callback = Holder.Of<IInteractionCallback>(new Dictionary<string, object> { { "BundleId", "bundle-1" }, { "CaseId", "case-1" } });
+      var call = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Interactions.IInteractionVoice>(new Dictionary<string, object> { { "HasParentCallback", true } });
+      var bundled = new List<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction> { callback, call };
+      var bundle = Holder.Of<IInteractionsBundle>(new Dictionary<string, object> { { "Interactions", bundled } });
+      container.RegisterInstance(Holder.Of<IInteractionManager>(new Dictionary<string, object> { { "GetBundleById", bundle } }));
+      var type = Type.GetType("Torravan.Desktop.Modules.Callback.Model.Interactions.PossibleToCloseCallbackCommand, Torravan.Desktop.Modules.Callback", true);
+
+      var parameters = new Dictionary<string, object> { { "CommandParameter", callback } };
+      Assert.False(((IElementOfCommand)container.Resolve(type)).Execute(parameters, null));
+      Assert.Equal(true, parameters["Result"]);
+      Assert.Empty(alerts);
+
+      bundled.Remove(call);
+      parameters = new Dictionary<string, object> { { "CommandParameter", callback } };
+      Assert.True(((IElementOfCommand)container.Resolve(type)).Execute(parameters, null));
+      Assert.Equal(false, parameters["Result"]);
+      Assert.Equal("Callback.Warning.TreatmentBeforeClose", Assert.Single(alerts).Id);
+    }
+
+    // The Call button places the call to the number shown even when the interaction no longer holds its web
+    // callback (the number was read before): the call goes out with the case and bundle of the callback.
+    [Fact]
+    public void CallingBackAnInteractionThatLostItsWebCallbackStillPlacesTheCall()
+    {
+      var made = new List<IDictionary<string, object>>();
+      var chain = Holder.Of<IChainOfCommand>(new Dictionary<string, object> { { "Execute()", (Action<object[]>)(a => made.Add((IDictionary<string, object>)a[0])) } });
+      container.RegisterInstance(Holder.Of<ICommandManager>(new Dictionary<string, object> { { "GetChainOfCommandByName", chain } }));
+      var voice = Holder.Of<Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice>(new Dictionary<string, object> { { "Type", "MediaVoice" }, { "IsMediaCapacity", true } });
+      var place = Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IPlace>(new Dictionary<string, object>
+        { { "ListOfMedia", new System.Collections.ObjectModel.ObservableCollection<Torravan.Desktop.Modules.Core.Model.Agents.IMedia> { voice } } });
+      container.RegisterInstance(Holder.Of<Torravan.Desktop.Modules.Core.Model.Agents.IAgent>(new Dictionary<string, object> { { "Place", place } }));
+      var callback = Holder.Of<IInteractionCallback>(new Dictionary<string, object>
+        { { "InteractionId", "cb-7" }, { "CaseId", "case-7" }, { "BundleId", "bundle-7" }, { "GetAllAttachedData", new KeyValueCollection { { "Origin", "web" } } } });
+      var type = Type.GetType("Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.CallbackToolbar.InteractionCallbackToolbarViewModel, Torravan.Desktop.Modules.Callback", true);
+      var toolbar = (Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView.CallbackToolbar.IInteractionCallbackToolbarViewModel)container.Resolve(type);
+      toolbar.Interaction = callback;
+      toolbar.PhoneNumber = "5551234";
+
+      toolbar.CallCallbackContact();
+
+      var call = Assert.Single(made);
+      Assert.Equal("5551234", call["Destination"]);
+      var userData = (KeyValueCollection)call["UserData"];
+      Assert.Equal("case-7", userData["IW_CaseUid"]);
+      Assert.Equal("bundle-7", userData["IW_BundleUid"]);
+      Assert.Equal("web", userData["Origin"]);
+    }
+
     // A desktop interaction without its web callback stops the chain instead of sending anything.
     [Fact]
     public void CompletingASessionWithoutItsWebCallbackStopsTheChain()
