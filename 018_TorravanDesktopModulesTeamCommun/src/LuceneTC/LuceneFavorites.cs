@@ -481,14 +481,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             andQuery = new BooleanQuery();
                             qp1 = new QueryParser(field_DBID, MyIndexAnalyzer);
                             // DefaultMedia must not be null, or this throws; the exception is
-                            // caught and logged below. The media value is parsed without escaping,
-                            // so query syntax in it is treated as query syntax.
+                            // caught and logged below. The media value is escaped, so query
+                            // syntax in it is matched literally.
                             defaultMedia = objectTC.DefaultMedia.Media;
                             if (!string.IsNullOrEmpty(defaultMedia))
                             {
                                 // This is the only clause, so the query has the same meaning as a
                                 // single-field search.
-                                andQuery.Add(qp1.Parse(defaultMedia), BooleanClause.Occur.MUST);
+                                andQuery.Add(qp1.Parse(EscapeSpecialCharacters(defaultMedia)), BooleanClause.Occur.MUST);
                                 searcher = new IndexSearcher(MyDirectory);
                                 hits = searcher.Search(andQuery);
                                 if (hits.Length() > 0)
@@ -3062,7 +3062,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 dbID = objectTC.DefaultMedia.Media;
                 if (!string.IsNullOrEmpty(dbID))
                 {
-                    andQuery.Add(qp.Parse(dbID), BooleanClause.Occur.MUST);
+                    andQuery.Add(qp.Parse(EscapeSpecialCharacters(dbID)), BooleanClause.Occur.MUST);
 
                     IndexSearcher searcher = new IndexSearcher(MyDirectory);
                     Hits hits = searcher.Search(andQuery);
