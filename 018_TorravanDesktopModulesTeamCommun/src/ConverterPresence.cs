@@ -446,12 +446,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                             if (PresenceOptions.Default.EvaluatePresence)
                                                             {
                                                                 // When presence is evaluated and the agent has this
-                                                                // media unavailable, the media is skipped unless
-                                                                // both "busy" and "loggedoff" are listed as
-                                                                // reachable. If only "busy" is missing, the media is
-                                                                // skipped only when the agent's state for the action
-                                                                // type is Busy. If "loggedoff" is missing, it is
-                                                                // skipped in every case.
+                                                                // media unavailable, a Busy state for the action type
+                                                                // is skipped unless "busy" is listed as reachable,
+                                                                // and any other state is skipped unless "loggedoff"
+                                                                // is listed.
                                                                 if (!agentTC.HasMediaAvailable(media))
                                                                 {
                                                                     // Bypass busy and not_reachable 
@@ -467,7 +465,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                                         }
                                                                     }
 
-                                                                    if (!TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
+                                                                    if (agentTC.GetAgentStateByMedia(ra.Type) != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
                                                                     {
                                                                         continue;
                                                                     }
