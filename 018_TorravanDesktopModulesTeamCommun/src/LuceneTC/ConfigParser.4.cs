@@ -55,8 +55,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 		}
 
 		/// <summary>
-		/// Writes records in the format ReadRecordsCache expects; null values are marked with a
-		/// Null attribute so they are not confused with empty strings on reading.
+		/// Writes records in the format ReadRecordsCache expects, except the tenant password; null
+		/// values are marked with a Null attribute so they are not confused with empty strings on
+		/// reading.
 		/// </summary>
 		private static void WriteRecordsCache(string cacheName, List<Dictionary<string, string>> records)
 		{
@@ -66,6 +67,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 				var recElement = new XElement("Record");
 				foreach (var pair in rec)
 				{
+					if (pair.Key == "TenantPassword")
+						continue;
 					if (pair.Value == null)
 						recElement.Add(new XElement("Field", new XAttribute("Key", pair.Key), new XAttribute("Null", true)));
 					else
@@ -154,6 +157,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 							{
 								rec["AnnexValue"] = string.Empty;
 							}
+							// The tenant password is not kept in the file, so it is taken from
+							// the working tenant.
+							rec["TenantPassword"] = configurationService.WorkingTenantPassword;
 							// DictionaryValue is rebuilt at index time rather than read from the
 							// file, so it follows the current display format.
 							rec["DictionaryValue"] = GetCfgACDQueueDictionaryValue(rec["DBID"], rec["Number"], rec["Location"]);
@@ -313,6 +319,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 							{
 								rec["AnnexValue"] = string.Empty;
 							}
+							rec["TenantPassword"] = configurationService.WorkingTenantPassword;
 							rec["DictionaryValue"] = GetCfgInteractionQueueDictionaryValue(rec["DBID"], rec["Name"]);
 							luceneSearcher.AddRecordWithOutCommit(rec, "cfgInteractionQueue", luceneSearcher.Name);
 						}
