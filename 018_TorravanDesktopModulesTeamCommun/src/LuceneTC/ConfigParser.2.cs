@@ -320,9 +320,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                     catch (Exception ex)
                                     {
                                         // A failed read leaves persons null, so nothing is indexed
-                                        // from the cache, but the server is still not queried
-                                        // because the cache was judged fresh.
+                                        // from the cache, and the cache no longer counts as fresh,
+                                        // so the server is queried instead.
                                         log.Error("Read local cache: Exception", ex);
+                                        cacheIsFresh = false;
                                     }
                                     
                                     // lucene store stuff
@@ -348,7 +349,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                                     // persons is cleared so the callback path never appends to a
                                     // list left over from the cache.
                                     this.persons = null;
-                                    fullyLoading.Remove("Agent");
+                                    if (cacheIsFresh)
+                                        fullyLoading.Remove("Agent");
                                 }
                             }
                         }
