@@ -917,22 +917,23 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                      // a timeout of 24 and a file written at 08:00 yesterday is still used up to
                      // 08:00 today; a timeout of 0 or less always forces a read from the
                      // configuration server.
-                     if (generalConfigurationObjectCollectionCacheTimeout > 0
+                     bool useCache = generalConfigurationObjectCollectionCacheTimeout > 0
                          && File.Exists(cacheName)
-                         && File.GetLastWriteTime(cacheName).AddHours(generalConfigurationObjectCollectionCacheTimeout) >= DateTime.Now)
+                         && File.GetLastWriteTime(cacheName).AddHours(generalConfigurationObjectCollectionCacheTimeout) >= DateTime.Now;
+                     if (useCache)
                      {
                          if (luceneSearcher != null)
                          {
                              try
                              {
-                                 // A corrupt or unreadable cache file is logged, and this load
-                                 // then indexes nothing. Because routingPoints stays null, no
-                                 // server read is made as a fallback.
+                                 // A corrupt or unreadable cache file is logged, and the routing
+                                 // points are then read from the server instead.
                                  routingPoints = ReadRoutingPointsCache(cacheName);
                              }
                              catch (Exception e)
                              {
                                  log.Error("Read local cache: Exception", e);
+                                 useCache = false;
                              }
 
                              if (routingPoints != null)
@@ -974,14 +975,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                              }
 
                              // Clearing the list and removing the "RoutingPoint" marker here ends
-                             // the fully-loading state for the cache path. This happens even when
-                             // reading the cache failed, because then routingPoints is null and
-                             // nothing is indexed.
+                             // the fully-loading state for the cache path. When reading the cache
+                             // failed, the marker stays until the server read below ends.
                              routingPoints = null;
-                             fullyLoading.Remove("RoutingPoint");
+                             if (useCache)
+                                 fullyLoading.Remove("RoutingPoint");
                          }
                      }
-                     else
+                     if (!useCache)
                      {
                          // The collected list is kept only when caching is enabled. While it is
                          // null, records are indexed but no cache file is written at the end.
