@@ -611,8 +611,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
                     // "Skill" stays in fullyLoading until indexing ends: on the cache path right
                     // after indexing, and on the server path only when the last batch arrives with
-                    // IsFinished. If the cache read fails before that point, the entry is not
-                    // removed.
+                    // IsFinished. If the cache read fails, the skills are read from the server
+                    // and the entry is removed when that read ends.
                     fullyLoading.Add("Skill");
 
                     // The cache counts as fresh only while its last write time plus cacheTimeout
@@ -635,6 +635,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             catch (Exception e)
                             {
                                 log.Error("Read local cache: Exception", e);
+                                cacheIsValid = false;
                             }
                             if (skills != null)
                             {
@@ -666,10 +667,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             // skills is cleared after use so the shared field does not keep the
                             // cached list alive, and so a later server read starts fresh.
                             skills = null;
-                            fullyLoading.Remove("Skill");
+                            if (cacheIsValid)
+                                fullyLoading.Remove("Skill");
                         }
                     }
-                    else
+                    if (!cacheIsValid)
                     {
                         // The skills list is only allocated when caching is enabled; leaving it
                         // null makes the callback below skip both collecting records and writing
