@@ -159,8 +159,8 @@ namespace Torravan.Desktop.Modules.Contacts
                 interactionRequestResponse.isError = true;
             }
 
-            // Fewer than two return attributes is treated the same as none at all.
-            if (attributesToReturn == null || attributesToReturn.Count() <= 1)
+            // No return attributes at all is treated the same as a null list.
+            if (attributesToReturn == null || attributesToReturn.Count() == 0)
             {
                 log.Error("empty list of attributes to return");
                 interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToReturn", "String");
