@@ -70,8 +70,8 @@ namespace Torravan.Desktop.Modules.Contacts
 				interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToSearch", "String");
 				interactionRequestResponse.isError = true;
 			}
-			// A single return attribute counts as empty, as does null.
-			if (attributesToReturn == null || attributesToReturn.Count() <= 1)
+			// An empty list of return attributes counts as empty, as does null.
+			if (attributesToReturn == null || attributesToReturn.Count() == 0)
 			{
 				log.Error("empty list of attributes to return");
 				interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToReturn", "String");
@@ -457,7 +457,7 @@ namespace Torravan.Desktop.Modules.Contacts
 				interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToSearch", "String");
 				interactionRequestResponse.isError = true;
 			}
-			if (attributesToReturn == null || attributesToReturn.Count() <= 1)
+			if (attributesToReturn == null || attributesToReturn.Count() == 0)
 			{
 				log.Error("empty list of attributes to return");
 				interactionRequestResponse.ErrorMessage = LanguageDictionary.Current.Translate<string>("Contacts.ContactHandling.EmptyAttributesToReturn", "String");
