@@ -879,7 +879,7 @@ namespace Torravan.Desktop.Modules.Contacts.Search
                                 {
                                     startDateFormat = @"yyyy.MM.dd";
                                 }
-                                string dtString = dt.ToString(startDateFormat);
+                                string dtString = dt.ToString(startDateFormat, CultureInfo.InvariantCulture);
                                 if (!firstAttribute)
                                 {
                                     sbs.Append(" OR ");
@@ -1264,11 +1264,11 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 
                     if (sbs.Length > 0)
                     {
-                        sbs.Append(@" AND (StartDate:[" + startDate.ToString(format) + @" TO " + endDate.ToString(format) + "])");
+                        sbs.Append(@" AND (StartDate:[" + startDate.ToString(format, CultureInfo.InvariantCulture) + @" TO " + endDate.ToString(format, CultureInfo.InvariantCulture) + "])");
                     }
                     else
                     {
-                        sbs.Append(@"StartDate:[" + startDate.ToString(format) + @" TO " + endDate.ToString(format) + "]");
+                        sbs.Append(@"StartDate:[" + startDate.ToString(format, CultureInfo.InvariantCulture) + @" TO " + endDate.ToString(format, CultureInfo.InvariantCulture) + "]");
                     }
                     break;
 
