@@ -320,7 +320,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
 
                     if (propertyString != null && propertyString.ValueListString != null)
                     {
-                        if (propertyString.ValueListString.Selection.FieldName.ToString() != definitionValue.InitialObjectValue.ToString()) return false;
+                        if (propertyString.ValueListString.Selection.FieldName.ToString() != definitionValue.InitialObjectValue?.ToString()) return false;
                     }
                     else
                     {
