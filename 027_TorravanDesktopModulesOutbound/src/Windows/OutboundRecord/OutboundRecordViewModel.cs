@@ -1391,7 +1391,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord
                         if (allAttachedData.ContainsKey(caseData.Key))
                         {
                             object newValue = allAttachedData[caseData.Key];
-                            if (caseData.DataValue != newValue)
+                            if (Convert.ToString(caseData.DataValue) != Convert.ToString(newValue))
                             {
                                 // As in interaction_InteractionEvent, caseData is updated first
                                 // because saveUpdateCaseData reads the value back from
