@@ -97,19 +97,15 @@ namespace Torravan.Desktop.Modules.Outbound.Model
                 lock (((ICollection)campaignCallingListsLoadedState).SyncRoot)
                 {
                     // Any entry, whether false (loading in progress) or true (loaded), stops a
-                    // second load. Check and insert are in separate lock blocks, so two threads
-                    // can both pass this test before either sets the state.
+                    // second load.
                     if (campaignCallingListsLoadedState.ContainsKey(campaign.Name))
                     {
                         // Second time call to initialize... so return because it's a multi selected chain record
                         log.DebugFormat("Initialize from campaign {0} state = {1}... so return without doing anything", campaign.Name, campaignCallingListsLoadedState[campaign.Name]);
                         return;
                     }
-                }
 
-                // First time call to initialize for this campaign... so process
-                lock (((ICollection)campaignCallingListsLoadedState).SyncRoot)
-                {
+                    // First time call to initialize for this campaign... so process
                     log.DebugFormat("Initialize from campaign {0} set state = false... and start loading", campaign.Name);
                     // The entry is set to false before querying so that concurrent or repeated
                     // calls for the same campaign return early. If the query finds no campaign,
