@@ -285,6 +285,26 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       CampaignStatusRequested();
     }
 
+    // A voice media the place gets only after login (none at login) has its campaign status
+    // asked for as well.
+    [Fact]
+    public void CampaignStatusIsRequestedForAVoiceMediaAddedAfterLogin()
+    {
+      var state = (IMediaState)Activator.CreateInstance(Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.MediaState, Torravan.Desktop.Modules.Core", true),
+        Holder.Of<Torravan.Desktop.Modules.Core.Utils.ISecondTimer>(new Dictionary<string, object>()));
+      IUnityContainer container = CampaignDesktop(state, a => { });
+      ObservableCollection<IMedia> medias = container.Resolve<IAgent>().Place.ListOfMedia;
+      IMedia media = medias[0];
+      medias.Clear();
+      ICampaignManager manager = container.Resolve<ICampaignManager>();
+      manager.Initialize();
+      KeyValueCollection left;
+      while (server.Requests.TryTake(out left)) { }
+
+      medias.Add(media);
+      CampaignStatusRequested();
+    }
+
     // A campaign error reaches the module's campaign manager: "no record available" is shown to
     // the agent, and a negotiated logout the server refuses ends at once, the logout not deferred.
     // (The manager lists a campaign through a method that reads the WPF Application, which Mono
@@ -319,10 +339,10 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       Assert.True(campaign.IsItPossibleToRequestLogout);
     }
 
-    [Fact]
-    public void PreviewRecordIsCalledOnTheAgentsVoiceMedia()
+    // The preview toolbar over the agent's voice media, as VoiceModule and OutboundModule join them;
+    // typed object, as a module type in a test class's signatures loads WPF assemblies under Mono.
+    private object PreviewToolbar()
     {
-      IChainRecord preview = PreviewChain();
       IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
       container.RegisterInstance<IEnterpriseServiceProvider>(voice.Provider);
       var media = (IMedia)VoiceMedia.Create(container, voice);
@@ -349,7 +369,14 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         { "Place", Holder.Of<IPlace>(new Dictionary<string, object> { { "ListOfMedia", new ObservableCollection<IMedia> { media } } }) } }));
       container.RegisterInstance(Holder.Of<IOutboundFields>(new Dictionary<string, object>()));
       container.RegisterInstance(Holder.Of<ICampaignManager>(new Dictionary<string, object>()));
-      var toolbar = container.Resolve<InteractionPreviewToolbarViewModel>();
+      return container.Resolve<InteractionPreviewToolbarViewModel>();
+    }
+
+    [Fact]
+    public void PreviewRecordIsCalledOnTheAgentsVoiceMedia()
+    {
+      IChainRecord preview = PreviewChain();
+      var toolbar = (InteractionPreviewToolbarViewModel)PreviewToolbar();
       // The number and record the toolbar's Initialize selects (its list filling makes a WPF combo box item, which Mono cannot load).
       toolbar.SelectedPhoneNumber = "5551234";
       toolbar.Interaction = Holder.Of<IInteractionPreview>(new Dictionary<string, object> { { "OutboundChainRecord", preview },
@@ -362,6 +389,29 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
       while (request.Id != Torravan.Platform.Voice.Protocols.TServer.Requests.Party.RequestMakeCall.MessageId);
       Assert.Equal("5551234", request["OtherDN"]);
       Assert.Equal("1001", request["ThisDN"]);
+    }
+
+    // A number listed twice in the chain is shown with a "_2" suffix; choosing it dials the
+    // record's own number, not the text shown.
+    [Fact]
+    public void NumberShownWithASuffixIsCalledAsTheRecordsNumber()
+    {
+      IChainRecord preview = PreviewChain();
+      var toolbar = (InteractionPreviewToolbarViewModel)PreviewToolbar();
+      IRecord record = preview.Records.Single(r => r.RecordHandle == OutboundServerStandIn.RecordHandle);
+      // The entry the toolbar's list filling (a WPF combo box item, which Mono cannot load) makes for the duplicate.
+      var shown = (IDictionary<string, IRecord>)typeof(InteractionPreviewToolbarViewModel).GetField("outboundRecordsDictionary", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(toolbar);
+      shown["5551234_2"] = record;
+      toolbar.SelectedPhoneNumber = "5551234_2";
+      toolbar.Interaction = Holder.Of<IInteractionPreview>(new Dictionary<string, object> { { "OutboundChainRecord", preview },
+        { "GetAllAttachedData", new KeyValueCollection() }, { "CaseId", "case1" }, { "BundleId", "bundle1" } });
+      typeof(InteractionPreviewToolbarViewModel).GetProperty("OutboundRecord").SetValue(toolbar, record);
+
+      toolbar.CallOutboundPreviewRecord();
+      Torravan.Platform.Commons.Protocols.IMessage request;
+      do Assert.True(voice.Server.Requests.TryTake(out request, Timeout));
+      while (request.Id != Torravan.Platform.Voice.Protocols.TServer.Requests.Party.RequestMakeCall.MessageId);
+      Assert.Equal("5551234", request["OtherDN"]);
     }
 
     [Fact]

@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using Torravan.Desktop.Modules.Outbound.Model;
 using Torravan.Desktop.Modules.Outbound.Windows.OutboundRecord;
 using Xunit;
 
@@ -11,6 +14,16 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     public void TimeoutOverASecondIsShownInSeconds()
     {
       Assert.Equal("Request timed out after 2s", OCSErrors.GetErrorMessage(1, "Request timed out after 2500ms"));
+    }
+
+    // A record's time zone is found by its id, even when a zone listed before it has the same
+    // offset now (its daylight saving rules may differ).
+    [Fact]
+    public void RecordTimeZoneIsFoundByItsId()
+    {
+      var zones = TimeZoneInfo.GetSystemTimeZones();
+      TimeZoneInfo zone = zones.Last(z => zones.TakeWhile(o => o != z).Any(o => o.GetUtcOffset(DateTime.Now) == z.GetUtcOffset(DateTime.Now)));
+      Assert.Equal(zone.Id, OutboundHelper.GetTimeZoneInfo(zone.Id, (int)zone.GetUtcOffset(DateTime.Now).TotalSeconds).Id);
     }
 
     [Fact]
