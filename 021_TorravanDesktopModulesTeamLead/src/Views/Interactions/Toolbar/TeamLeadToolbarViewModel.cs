@@ -688,6 +688,10 @@ namespace Torravan.Desktop.Modules.TeamLead.Views.Interactions.Toolbar
                     }
                 }
             }
+            else
+            {
+                IsItPossibleToStopMonitoringChat = IsItPossibleToBargeInChat = false;
+            }
             
 
             // Computed before the permission masks below, so it reflects what the interactions
