@@ -8,6 +8,9 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
 using System.Threading;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
@@ -199,6 +202,82 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Tests
 
       Assert.Throws<Exception>(() => endpoint.Ping());
       Assert.Throws<Exception>(() => endpoint.MuteMicrophone());
+    }
+
+    [Fact]
+    public void APostBodyOutsideAsciiIsCountedInBytes()
+    {
+      var request = new HttpRequest(new NullLogger());
+      request.Initialize("127.0.0.1", 8000, "POST", "/options", "", "{\"Name\":\"Zo\u00e9\"}");
+
+      // 14 characters, 15 bytes once sent as UTF-8.
+      Assert.Contains("Content-Length: 15" + Environment.NewLine, request.ToString());
+    }
+
+    [Fact]
+    public void AResponseLongerThanOneReadIsReadWhole()
+    {
+      // Larger than the client's receive buffer, so no single read can bring it all.
+      string value = new string('x', 1900000);
+      string json = "{\"Value\":\"" + value + "\"}";
+      var listener = new TcpListener(IPAddress.Loopback, 0);
+      listener.Start();
+      var server = new Thread(() =>
+      {
+        using (TcpClient peer = listener.AcceptTcpClient())
+        {
+          NetworkStream stream = peer.GetStream();
+          var head = new StringBuilder();
+          while (!head.ToString().EndsWith("\n\n") && !head.ToString().EndsWith("\r\n\r\n")) head.Append((char)stream.ReadByte());
+          byte[] reply = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + json.Length + "\r\nContent-Type: application/json; charset=utf-8\r\n\r\n" + json);
+          stream.Write(reply, 0, reply.Length);
+          // Held open until the client closes, as a keep-alive server does.
+          stream.ReadByte();
+        }
+      }) { IsBackground = true };
+      server.Start();
+      var container = new UnityContainer();
+      container.RegisterInstance<ILogger>(new NullLogger());
+      container.RegisterType<IHttpRequest, HttpRequest>();
+      container.RegisterType<IHttpResponse, HttpResponse>();
+      var client = new HttpRestClient(container, new NullLogger());
+      client.Start("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "http", false, 0, "", "", "", "");
+      var request = container.Resolve<IHttpRequest>();
+      request.Initialize("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "GET", "/version", "", "");
+
+      IHttpResponse response = client.Request(request);
+      client.Stop();
+      listener.Stop();
+
+      Assert.NotNull(response.Result);
+      Assert.Equal(value, response.Result["Value"]);
+    }
+
+    /// <summary>A named-pipe service whose first call fails, as a broken pipe does; the next calls answer.</summary>
+    sealed class FailingOncePipe : RealProxy
+    {
+      int calls;
+      public FailingOncePipe() : base(typeof(Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.IServiceSIPEndpoint)) { }
+
+      public override IMessage Invoke(IMessage message)
+      {
+        var call = (IMethodCallMessage)message;
+        if (calls++ == 0) return new ReturnMessage(new InvalidOperationException("pipe broken"), call);
+        object value = call.MethodName == "Ping" ? new Dictionary<string, bool> { { "IsActive", true } } : null;
+        return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+      }
+    }
+
+    [Fact]
+    public void AFailedPipeCallLeavesThePipeFreeForTheNextCalls()
+    {
+      var endpoint = new SIPEndpointSDKApplication.NamedPipeServiceSIPEndpoint(new NullLogger());
+      endpoint.Initialize((Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.IServiceSIPEndpoint)new FailingOncePipe().GetTransparentProxy());
+
+      Assert.Throws<InvalidOperationException>(() => endpoint.Ping());
+
+      Assert.Equal(new Dictionary<string, bool> { { "IsActive", true } }, endpoint.Ping());
+      Assert.Equal(new Dictionary<string, bool> { { "IsActive", true } }, endpoint.Ping());
     }
   }
 }
