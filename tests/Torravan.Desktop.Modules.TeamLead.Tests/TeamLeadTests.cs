@@ -304,4 +304,45 @@ namespace Torravan.Desktop.Modules.TeamLead.Tests
       }
     }
   }
+
+  /// <summary>
+  /// The supervisor's interaction toolbar, following the bundle of the interactions it shows. In the
+  /// collection, so that the middle layer is made before the toolbar's WPF-typed modules load.
+  /// </summary>
+  [Collection("TeamLead")]
+  public class TeamLeadToolbarTests
+  {
+    [Fact]
+    public void AMonitoredInteractionThatLeavesLeavesNoMonitoringButtons()
+    {
+      Func<Core.Model.Interactions.IInteraction, Core.Model.Interactions.IInteractionsBundle> Bundle = monitored =>
+        Fake<Core.Model.Interactions.IInteractionsBundle>.Create(new Dictionary<string, object>
+        {
+          { "Interactions", new System.Collections.ObjectModel.ObservableCollection<Core.Model.Interactions.IInteraction> { monitored } }
+        });
+      var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+      var toolbar = new Views.Interactions.Toolbar.TeamLeadToolbarViewModel(Fake<Infrastructure.Commands.ICommandManager>.Create(), new Torravan.Platform.Commons.Logging.NullLogger(),
+        Fake<ITeamLeadService>.Create(), container);
+      var call = Fake<Voice.Model.Interactions.IInteractionVoice>.Create(new Dictionary<string, object>
+      {
+        { "IsMonitoredByMe", true }, { "IsItPossibleToReleaseCall", true }
+      });
+      var chat = Fake<OpenMedia.Model.Interactions.Chat.IInteractionChat>.Create(new Dictionary<string, object>
+      {
+        { "IsMonitoredByMe", true }, { "IsItPossibleToReleaseChat", true }
+      });
+
+      toolbar.Bundle = Bundle(call);
+      Assert.True(toolbar.AreThereMonitoredInteractions);
+      toolbar.Bundle = null;
+      Assert.False(toolbar.AreThereMonitoredInteractions);
+      Assert.False(toolbar.IsItPossibleToStopMonitoringVoice);
+
+      toolbar.Bundle = Bundle(chat);
+      Assert.True(toolbar.AreThereMonitoredInteractions);
+      toolbar.Bundle = null;
+      Assert.False(toolbar.AreThereMonitoredInteractions);
+      Assert.False(toolbar.IsItPossibleToStopMonitoringChat);
+    }
+  }
 }
