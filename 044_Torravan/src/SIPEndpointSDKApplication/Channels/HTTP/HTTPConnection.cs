@@ -453,7 +453,7 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
         {
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.AppendLine("HTTP/1.1 200 OK");
-            stringBuilder.AppendLine("Content-Length: " + json.Length);
+            stringBuilder.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(json));
             stringBuilder.AppendLine("Content-Type: application/json; charset=utf-8");
             if (HTTPRestServer.CorsEnabled)
             {
@@ -484,7 +484,7 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
         {
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.AppendLine("HTTP/1.1 200 OK");
-            stringBuilder.AppendLine("Content-Length: " + json.Length);
+            stringBuilder.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(json));
             stringBuilder.AppendLine("Content-Type: application/json; charset=utf-8");
             if (HTTPRestServer.CorsEnabled)
             {
@@ -541,7 +541,7 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
 
             stringBuilder.AppendLine("Server: SIP Endpoint HTTPRestServer");
             stringBuilder.AppendLine("Date: " + date);
-            stringBuilder.AppendLine("Content-Length: " + jsErrRes.Length);
+            stringBuilder.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(jsErrRes));
             stringBuilder.AppendLine("Content-Type: application/json; charset=utf-8");
 
             stringBuilder.AppendLine();
@@ -567,10 +567,10 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
             stringBuilder.AppendLine("Date: " + date);
 
             stringBuilder.AppendLine("Server: Microsoft-HTTPAPI/2.0");
-            stringBuilder.AppendLine("Content-Length: " + jsErrRes.Length);
+            stringBuilder.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(jsErrRes));
             stringBuilder.AppendLine("Content-Type: application/json; charset=utf-8");
-            stringBuilder.AppendLine("\r\n");
-            stringBuilder.AppendLine(jsErrRes);
+            stringBuilder.AppendLine();
+            stringBuilder.Append(jsErrRes);
 
             SendMessage(stream, stringBuilder);
         }
