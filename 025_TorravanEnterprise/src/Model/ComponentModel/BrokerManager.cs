@@ -432,6 +432,8 @@ namespace Torravan.Enterprise.Model.ComponentModel
                                             ++count;
                                         }
                                     }
+                                    if (count > 0 && filter != null)
+                                        composite.AddPredicate(filter);
                                     // A static method has no Target; string.Empty is the
                                     // placeholder that removeHandler also compares with.
                                     objects.Add(new CallbackInfo(string.Empty, filter));
