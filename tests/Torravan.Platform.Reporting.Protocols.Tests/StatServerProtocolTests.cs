@@ -25,6 +25,7 @@ namespace Torravan.Platform.Reporting.Protocols.Tests
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
         private const int ServerProtocolVersion = 3;
         private const int PackageTag = 9;
+        private const int TargetStateTag = 12;
         private readonly ServerChannel server;
         private readonly StatServerProtocol client;
         private IMessage registration;
@@ -104,6 +105,10 @@ namespace Torravan.Platform.Reporting.Protocols.Tests
                     {
                         return AgentStateInfo(open.StatisticObject.ObjectId);
                     }
+                    if (open.Tag == TargetStateTag)
+                    {
+                        return TargetStateSnapshot(open.StatisticObject.ObjectId);
+                    }
                     EventInfo values = EventInfo.Create();
                     values.Tag = open.Tag;
                     values.IntValue = open.StatisticObject.ObjectType == StatisticObjectType.Queue ? 4 : 300;
@@ -153,6 +158,45 @@ namespace Torravan.Platform.Reporting.Protocols.Tests
             text("login-" + agentId);
             info["Value"] = bytes.ToArray();
             return info;
+        }
+
+        private sealed class Bytes : System.Collections.Generic.List<byte>
+        {
+            public void Word(int v) { Add((byte)(v >> 8)); Add((byte)v); }
+            public void DWord(int v) { Word(v >> 16); Word(v); }
+            public void Text(string s) { Word(s.Length); AddRange(Encoding.ASCII.GetBytes(s)); }
+            public void Block(byte[] b) { DWord(b.Length); AddRange(b); }
+        }
+
+        /// <summary>
+        /// The agent's target state as the server sends it (tag 62): one state with the DNs 7001
+        /// and 7002, and a DEVCAP extension giving each DN its own key-value block.
+        /// </summary>
+        private static IMessage TargetStateSnapshot(string agentId)
+        {
+            IMessage snapshot = Generic(EventCurrentTargetStateSnapshot.MessageId, "Tag", typeof(int), "3", "Value", typeof(byte[]), "62");
+            snapshot["Tag"] = TargetStateTag;
+            var bytes = new Bytes();
+            var devices = new Bytes();
+            string[] dns = { "7001", "7002" };
+            bytes.Word(1);                                      // one target state
+            bytes.DWord(101); bytes.DWord(201);
+            bytes.Text(agentId); bytes.Text("place1"); bytes.Text("login1");
+            bytes.Word(0);                                      // no media capacities
+            bytes.Word(dns.Length);
+            devices.Word(dns.Length);
+            foreach (string dn in dns)
+            {
+                bytes.Text(dn); bytes.Text("switch1");
+                bytes.Word(1); bytes.Word((int)DnActions.WaitForNextCall); bytes.DWord(30);
+                bytes.Word(1); bytes.Word((int)DnActions.WaitForNextCall); bytes.DWord(30); bytes.Word(0);
+                devices.Word(0);                                // not multimedia
+                devices.DWord(0);                               // no media capacities
+                devices.Block(KeyValueCollectionSerializer.GetBytes(new KeyValueCollection { { "dn", dn } }, Encoding.Default));
+            }
+            bytes.Block(KeyValueCollectionSerializer.GetBytes(new KeyValueCollection { { "DEVCAP", devices.ToArray() } }, Encoding.Default));
+            snapshot["Value"] = bytes.ToArray();
+            return snapshot;
         }
 
         private T Ask<T>(IMessage request) where T : class, IMessage
@@ -224,6 +268,40 @@ namespace Torravan.Platform.Reporting.Protocols.Tests
             Assert.Equal("agent1", status.AgentId);
             Assert.Equal(4, status.Status);
             Assert.Equal("login-agent1", status.LoginId);
+        }
+
+        [Fact]
+        public void ReadsEachDevicesExtensionsFromTheTargetState()
+        {
+            RequestOpenStatistic open = RequestOpenStatistic.Create(
+                StatisticObject.Create("agent1", StatisticObjectType.Agent, "Tenant1"),
+                StatisticMetric.Create("CurrentTargetState"),
+                Notification.Create(NotificationMode.Immediate, 0, 0));
+            open.Tag = TargetStateTag;
+            var snapshot = Ask<EventCurrentTargetStateSnapshot>(open);
+
+            CurrentTargetStateInfo state = snapshot.CurrentTargetStateSnapshot[0];
+            Assert.Equal("agent1", state.AgentId);
+            Assert.Equal(2, state.DnStatuses.Count);
+            Assert.Equal("7001", state.DnStatuses[0].Extensions.GetAsString("dn"));
+            Assert.Equal("7002", state.DnStatuses[1].Extensions.GetAsString("dn"));
+        }
+
+        [Fact]
+        public void DistinctConnectionIdsAndActionMasksAreNotEqual()
+        {
+            // 256 and 23 hash alike (23 * 1 + 0 and 23 * 0 + 23), as do bits 0 and 8 of a mask.
+            Assert.NotEqual(new ConnectionId(256), new ConnectionId(23));
+            Assert.Equal(new ConnectionId(23), new ConnectionId("17"));
+
+            var first = new DnActionsMask();
+            first.SetBit(DnActions.NotMonitored);
+            var ninth = new DnActionsMask();
+            ninth.SetBit(DnActions.NotReadyForNextCall);
+            Assert.False(first.Equals(ninth));
+            var same = new DnActionsMask();
+            same.SetBit(DnActions.NotMonitored);
+            Assert.True(first.Equals(same));
         }
 
         [Fact]
