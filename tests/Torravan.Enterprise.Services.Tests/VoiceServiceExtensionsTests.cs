@@ -109,6 +109,18 @@ namespace Torravan.Enterprise.Services.Tests
         }
 
         [Fact]
+        public void DeliversCallEventsToEveryHandlerWhenOneFails()
+        {
+            var received = new System.Collections.Concurrent.BlockingCollection<string>();
+            voice.RegisterEvents(channel, e => { throw new InvalidOperationException("view failed"); });
+            voice.RegisterEvents(channel, e => received.Add(e.Header.CurrentContext.msg.Name));
+
+            Call();
+            string name;
+            Assert.True(received.TryTake(out name, MiddleLayer.Timeout));
+        }
+
+        [Fact]
         public void TransfersCallInOneStep()
         {
             var transferred = voice.SingleStepTransfer(Call(), "1003", null, null, null, null);
