@@ -478,7 +478,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             }
 
             // Get Backup Server 
-            CfgApplication backupAppServer = configService.RetrieveObject<CfgApplication>(new CfgApplicationQuery { Dbid = serverInfo.GetBackupServerDBID().Value });
+            var backupDbid = serverInfo.GetBackupServerDBID();
+            if (!backupDbid.HasValue)
+                return null;
+            CfgApplication backupAppServer = configService.RetrieveObject<CfgApplication>(new CfgApplicationQuery { Dbid = backupDbid.Value });
             if (backupAppServer == null)
             {
                 log.ErrorFormat("BackupConfiguration, No access to BackupServer of '{0}'", application.Name);                
