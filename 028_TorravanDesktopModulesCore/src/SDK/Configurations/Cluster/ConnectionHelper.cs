@@ -514,10 +514,13 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
                 return null;
             }
 
+            var backupDbid = configurationServer.GetBackupServerDBID();
+            if (!backupDbid.HasValue)
+                return null;
             CfgApplication configuationServerBackup = this.configurationService.RetrieveObject<CfgApplication>(
                 new CfgApplicationQuery
                     {
-                        Dbid = configurationServer.GetBackupServerDBID().Value
+                        Dbid = backupDbid.Value
                     });
             if (configuationServerBackup == null)
             {
