@@ -50,6 +50,18 @@ namespace Torravan.Desktop.Modules.Core.Tests
         protected override void Media_ActiveInteractionEvent(object sender, ActiveInteractionEventArgs e) { }
     }
 
+    /// <summary>A bundle of medias, as a media module makes one, whose state sums up theirs.</summary>
+    class ServerBundle : MediaBundle
+    {
+        public ServerBundle(IUnityContainer container) : base(container.Resolve<Torravan.Platform.Commons.Logging.ILogger>(), container) { }
+
+        public override IMedia Clone() { return this; }
+        public override string Type { get { return "MediaBundle"; } }
+        public override bool IsAutoReady { get { return false; } }
+        public override string AutoNotReadyReason { get { return null; } }
+        public override bool IsNeedToConfirmLoginInformation { get { return false; } }
+    }
+
     public class AgentTests
     {
         static IUnityContainer CreateContainer()
@@ -168,6 +180,45 @@ namespace Torravan.Desktop.Modules.Core.Tests
 
             agent.Release();
             extension.Verify(e => e.Unregister(It.IsAny<IMedia>(), It.IsAny<IEnterpriseServiceProvider>(), It.IsAny<Action<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>>>()), Times.Exactly(2));
+        }
+
+        [Fact]
+        public void AMediaGivenAnotherChannelFollowsOnlyTheNewOne()
+        {
+            var container = CreateContainer();
+            var media = new ServerMedia(container, container.Resolve<IAgent>()) { ConnectedEvent = new System.Threading.ManualResetEvent(false) };
+            var first = new Mock<Torravan.Enterprise.Model.Channel.IClientChannel>();
+            var second = new Mock<Torravan.Enterprise.Model.Channel.IClientChannel>();
+            media.Channel = first.Object;
+            media.Channel = second.Object;
+            media.Attemps = 3;
+
+            first.Raise(c => c.Opened += null, EventArgs.Empty);
+            Assert.Equal(3, media.Attemps);
+
+            second.Raise(c => c.Opened += null, EventArgs.Empty);
+            Assert.Equal(0, media.Attemps);
+        }
+
+        [Fact]
+        public void ABundleWhoseMediasWereAllOutOfServiceIsNoLongerOutOfServiceOnceOneLogsOut()
+        {
+            var container = CreateContainer();
+            var agent = container.Resolve<IAgent>();
+            var voice = new ServerMedia(container, agent);
+            var chat = new ServerMedia(container, agent);
+            var bundle = new ServerBundle(container);
+            bundle.Medias.Add(voice);
+            bundle.Medias.Add(chat);
+            voice.ServerReports(Status.OutOfService);
+            chat.ServerReports(Status.OutOfService);
+            bundle.Initialize();
+            Assert.True(bundle.IsOutOfService);
+
+            chat.ServerReports(Status.Logout);
+
+            Assert.Equal(Status.Logout, bundle.MediaState.State);
+            Assert.False(bundle.IsOutOfService);
         }
     }
 }

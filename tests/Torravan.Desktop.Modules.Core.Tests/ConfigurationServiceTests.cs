@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Xml.Serialization;
+using Torravan.Desktop.Modules.Core.Configuration;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
 using Torravan.Platform.Configuration.Protocols.Types;
@@ -31,6 +34,24 @@ namespace Torravan.Desktop.Modules.Core.Tests
             Assert.Equal("John", person.FirstName);
             Assert.Equal("Doe", person.LastName);
             configuration.Disconnect();
+        }
+
+        [Fact]
+        public void UserSettingsSavedWithAndWithoutEntriesLoadBack()
+        {
+            var serializer = new XmlSerializer(typeof(UserSettings));
+            foreach (var settings in new[] { new UserSettings(), new UserSettings { { "views.position", "10,20" }, { "sounds.volume", "3" } } })
+            {
+                var file = new MemoryStream();
+                serializer.Serialize(file, settings);
+                file.Position = 0;
+
+                var loaded = (UserSettings)serializer.Deserialize(file);
+
+                Assert.Equal(settings.Count, loaded.Count);
+                foreach (string key in settings.Keys)
+                    Assert.Equal(settings[key], loaded[key]);
+            }
         }
     }
 }

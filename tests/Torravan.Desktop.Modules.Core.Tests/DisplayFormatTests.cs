@@ -4,6 +4,7 @@ using Microsoft.Practices.Unity;
 using Moq;
 using Torravan.Desktop.Infrastructure.ObjectFormat;
 using Torravan.Desktop.Modules.Core.DisplayFormat;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Enterprise.Model.Interaction;
 using Xunit;
 
@@ -48,6 +49,30 @@ namespace Torravan.Desktop.Modules.Core.Tests
             var caption = VoiceCaption(new Dictionary<string, object>());
 
             Assert.Equal("Inbound 5551234", caption.FormattedString);
+        }
+
+        [Fact]
+        public void AQueueWithNeitherAnnexNorAliasIsShownAsItsNumberAtItsLocationAndAVirtualQueueCloneStaysAVirtualQueue()
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+            container.RegisterInstance(new Mock<IConfigurationService>().Object);
+            Fixtures.Register<IFormattedCfgACDQueue>(container, "DisplayFormat.FormattedCfgACDQueue");
+            Fixtures.Register<IFormattedCfgVirtualQueue>(container, "DisplayFormat.FormattedCfgVirtualQueue");
+            var acdQueue = container.Resolve<IFormattedCfgACDQueue>();
+            acdQueue.Id = "Q1";
+            acdQueue.Number = "7001";
+            acdQueue.Location = "SW1";
+            var virtualQueue = container.Resolve<IFormattedCfgVirtualQueue>();
+            virtualQueue.Id = "VQ1";
+            virtualQueue.Number = "8001";
+            virtualQueue.Location = "SW1";
+
+            Assert.Equal("7001@SW1", acdQueue.FormattedString);
+            Assert.Equal("8001@SW1", virtualQueue.FormattedString);
+
+            var clone = Assert.IsAssignableFrom<IFormattedCfgVirtualQueue>(virtualQueue.Clone());
+            clone.Id = "VQ1";
+            Assert.Equal("8001@SW1", clone.FormattedString);
         }
     }
 }
