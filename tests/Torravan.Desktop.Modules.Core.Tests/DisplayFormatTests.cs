@@ -74,5 +74,26 @@ namespace Torravan.Desktop.Modules.Core.Tests
             clone.Id = "VQ1";
             Assert.Equal("8001@SW1", clone.FormattedString);
         }
+
+        [Fact]
+        public void APartyShowsItsInteractionsAttachedDataAgainWhenOnlyThatDataChanged()
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+            Fixtures.Register<IFormattedParty>(container, "DisplayFormat.FormattedParty");
+            var data = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Segment", "Gold" } };
+            var interaction = new Mock<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction>();
+            interaction.Setup(i => i.ContextualConfigManager).Returns(container.Resolve<Torravan.Desktop.Infrastructure.Configuration.IConfigManager>());
+            interaction.Setup(i => i.GetAllAttachedData()).Returns(() => data);
+            var party = container.Resolve<IFormattedParty>();
+            party.RelatedInteraction = interaction.Object;
+            Assert.Equal("Gold", party.UserData["AttachedData.Segment"]);
+
+            data = new Torravan.Platform.Commons.Collections.KeyValueCollection { { "Segment", "Platinum" } };
+            var dataChanged = new Mock<Torravan.Enterprise.Model.Envelope.IEnvelope<Torravan.Enterprise.Model.Interaction.IInteraction>> { DefaultValue = DefaultValue.Mock };
+            dataChanged.Setup(e => e.Header.CurrentContext.Reason).Returns(Torravan.Enterprise.Model.ComponentModel.BrokerActionReasonFlag.KVChanged);
+            interaction.Raise(i => i.InteractionEvent += null, new Torravan.Desktop.Modules.Core.Model.Interactions.InteractionEventArgs(dataChanged.Object));
+
+            Assert.Equal("Platinum", party.UserData["AttachedData.Segment"]);
+        }
     }
 }
