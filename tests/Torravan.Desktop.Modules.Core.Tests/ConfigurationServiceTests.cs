@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
+using Microsoft.Practices.Unity;
+using Moq;
+using Torravan.Desktop.Modules.Core.DisasterRecovery;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Configuration;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.Queries;
@@ -52,6 +56,24 @@ namespace Torravan.Desktop.Modules.Core.Tests
                 foreach (string key in settings.Keys)
                     Assert.Equal(settings[key], loaded[key]);
             }
+        }
+
+        [Fact]
+        public void BeforeAnyPreferredSiteIsKnownThePreferredAddressIsTheConnectedConfigurationServer()
+        {
+            var container = Fixtures.CreateContainer(new System.Collections.Generic.Dictionary<string, object>());
+            var configuration = new Mock<IConfigurationService>();
+            configuration.SetupAllProperties();
+            configuration.Object.ConfigServerHost = "cs1";
+            configuration.Object.ConfigServerPort = "2020";
+            configuration.Object.ApplicationName = "IW_Desktop";
+            configuration.Object.URL = "tcp://cs1:2020/IW_Desktop";
+            container.RegisterInstance(configuration.Object);
+            container.RegisterInstance("configServer", new Mock<Torravan.Desktop.Modules.Core.SDK.Protocol.IProtocolManagerService>().Object);
+            container.RegisterInstance(new Mock<ICfgDisasterRecoveryPrefCheck>().Object);
+            Fixtures.Register<ICfgDisasterRecovery>(container, "DisasterRecovery.CfgDisasterRecovery");
+
+            Assert.Equal("tcp://cs1:2020/IW_Desktop", container.Resolve<ICfgDisasterRecovery>().PreferredURL);
         }
     }
 }
