@@ -372,7 +372,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                             // unchanged setting produces no update and no notification.
                             if (!valueImpl.Equals(str))
                             {
-                                element = this.SetValue(key, valueImpl);
+                                lock (this.lockCollection)
+                                {
+                                    element = this.SetValue(key, valueImpl);
+                                }
                                 if (this.log.IsDebugEnabled)
                                 {
                                     this.log.Debug("Updated Refresh(" + key + "," + valueImpl + ")");
@@ -383,7 +386,10 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                         {
                             // A setting that has vanished from the server section is reported as
                             // Deleted, the same way a delete notice would report it.
-                            element = this.Remove(key);
+                            lock (this.lockCollection)
+                            {
+                                element = this.Remove(key);
+                            }
                             if (this.log.IsDebugEnabled)
                             {
                                 this.log.Debug("Remove Refresh(" + key + ")");
