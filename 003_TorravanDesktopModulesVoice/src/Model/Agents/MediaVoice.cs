@@ -4047,7 +4047,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                 if (value != isNeedToComfirmeLoginInformation)
                 {
                     isNeedToComfirmeLoginInformation = value;
-                    OnPropertyChanged("IsNeedToComfirmeLoginInformation");
+                    OnPropertyChanged("IsNeedToConfirmLoginInformation");
                 }
             }
         }
