@@ -357,15 +357,7 @@ namespace Torravan.Desktop.Modules.Contacts
                                                 // non-empty value wins, as when the tree is loaded.
                                                 foreach (IDataInteraction element in interaction.ListDataInteraction)
                                                 {
-                                                    if (!newAttrs.ContainsKey(element.Name))
-                                                    {
-                                                        newAttrs.Add(element.Name, element.Value);
-                                                    }
-                                                    else if (String.IsNullOrEmpty(newAttrs[element.Name]))
-                                                    {
-                                                        newAttrs.Remove(element.Name);
-                                                        newAttrs.Add(element.Name, element.Value);
-                                                    }
+                                                    AddInteractionAttribute(newAttrs, element);
                                                 }
                                                 interactionCache.TreeInteractionCache[index].BaseInteractionAttributes = newAttrs;
                                                 break;
@@ -390,15 +382,7 @@ namespace Torravan.Desktop.Modules.Contacts
                                                         IDictionary<string, string> newAttrs = new Dictionary<string, string>();
                                                         foreach (IDataInteraction element in interaction.ListDataInteraction)
                                                         {
-                                                            if (!newAttrs.ContainsKey(element.Name))
-                                                            {
-                                                                newAttrs.Add(element.Name, element.Value);
-                                                            }
-                                                            else if (String.IsNullOrEmpty(newAttrs[element.Name]))
-                                                            {
-                                                                newAttrs.Remove(element.Name);
-                                                                newAttrs.Add(element.Name, element.Value);
-                                                            }
+                                                            AddInteractionAttribute(newAttrs, element);
                                                         }
                                                         interactionCache.TreeInteractionCache[index].Children[subIndex].BaseInteractionAttributes = newAttrs;
                                                         break;
@@ -545,6 +529,23 @@ namespace Torravan.Desktop.Modules.Contacts
             return true;
         }
         #endregion
+
+        /// <summary>
+        /// Adds one attribute to a tree item's attributes. When its name repeats, the first
+        /// non-empty value wins, as in AddParentsToTree.
+        /// </summary>
+        private static void AddInteractionAttribute(IDictionary<string, string> attributes, IDataInteraction element)
+        {
+            if (!attributes.ContainsKey(element.Name))
+            {
+                attributes.Add(element.Name, element.Value);
+            }
+            else if (String.IsNullOrEmpty(attributes[element.Name]))
+            {
+                attributes.Remove(element.Name);
+                attributes.Add(element.Name, element.Value);
+            }
+        }
 
         /// <summary>
         /// Loads interactions in tree
@@ -768,15 +769,7 @@ namespace Torravan.Desktop.Modules.Contacts
             // When an attribute name repeats, the first non-empty value wins, as in AddParentsToTree.
             foreach (IDataInteraction element in iWInteraction.ListDataInteraction)
             {
-                if (!interactionAttributes.ContainsKey(element.Name))
-                {
-                    interactionAttributes.Add(element.Name, element.Value);
-                }
-                else if (String.IsNullOrEmpty(interactionAttributes[element.Name]))
-                {
-                    interactionAttributes.Remove(element.Name);
-                    interactionAttributes.Add(element.Name, element.Value);
-                }
+                AddInteractionAttribute(interactionAttributes, element);
             }
 
             interactionItemViewModel.TheBaseInteraction = iWInteraction;
