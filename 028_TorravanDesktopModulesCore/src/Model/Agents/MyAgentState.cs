@@ -488,10 +488,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
             {
                 // Here && binds tighter than ||. A Logout media passes whatever its code or DnD,
                 // while a NotReadyActionCode media must match theActionCode and have DnD off.
-                // theActionCode must not be null, since Equals is called on it.
+                // theActionCode may be null, so the static string.Equals is used to compare it.
                 if (!media.MediaState.IsActive
                     || (Status.Logout.Equals(media.MediaState.State)
-                        || Status.NotReadyActionCode.Equals(media.MediaState.State) && theActionCode.Equals(media.MediaState.ActionCode) && !DndStatus.DndOn.Equals(media.MediaState.DndStatus)
+                        || Status.NotReadyActionCode.Equals(media.MediaState.State) && string.Equals(theActionCode, media.MediaState.ActionCode) && !DndStatus.DndOn.Equals(media.MediaState.DndStatus)
                     )
                 )
                 {
@@ -505,7 +505,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
 
                 // Only an active media actually holding the code makes the result true. A place
                 // where every active media is logged out returns false.
-                if (!isMandatory && media.MediaState.IsActive && Status.NotReadyActionCode.Equals(media.MediaState.State) && theActionCode.Equals(media.MediaState.ActionCode))
+                if (!isMandatory && media.MediaState.IsActive && Status.NotReadyActionCode.Equals(media.MediaState.State) && string.Equals(theActionCode, media.MediaState.ActionCode))
                 {
                     isMandatory = true;
                 }
