@@ -238,7 +238,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
             {
                 if (confPlace != value)
                 {
-                    if (confPlace != null)
+                    if (value != null)
                     {
                         // Not done for place groups, whose dictionary is loaded from the group in
                         // ReadConfPlace.
@@ -247,7 +247,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                             var configPlace = ConfigDictionary as IConfigPlace;
                             if (configPlace != null)
                             {
-                                configPlace.Load(confPlace);
+                                configPlace.Load(value);
                             }
                         }
                     }
