@@ -387,38 +387,46 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 }
             }
 
-            // Release but open a new channel
-            this.agent.LogOff();
-
             IList<string> tmplist = null;
-            tmplist = this.GetFreePlacesFromPlaceGroup(this.agent.Place.PlaceName);
-
-            // A null result means StatServer could not be asked at all. Both null and an empty
-            // list end the failover with an alert and no login.
-            if (tmplist == null
-                || (tmplist != null && tmplist.Count == 0))
+            try
             {
-                this.agent.EmergencyRelease(false);
-                this.log.Warn(@"[FailOver] No available place from StatServer");
-                this.IsProgressFailover = false;
+                // Release but open a new channel
+                this.agent.LogOff();
 
-                this.LogOnSource = "";
+                tmplist = this.GetFreePlacesFromPlaceGroup(this.agent.Place.PlaceName);
 
-                // Alert
-                container.Resolve<IEventAggregator>().GetEvent<AlertEvent>().Publish(
-                  new AlertWarning(AlertSection.Public)
-                  {
-                      Id = "Windows.ErrorLogOn.PlaceGroup",
-                      Target = "Text",
-                      Parameters = new object[] { this.agent.Place.PlaceName }
-                  });
+                // A null result means StatServer could not be asked at all. Both null and an empty
+                // list end the failover with an alert and no login.
+                if (tmplist == null
+                    || (tmplist != null && tmplist.Count == 0))
+                {
+                    this.agent.EmergencyRelease(false);
+                    this.log.Warn(@"[FailOver] No available place from StatServer");
+                    this.IsProgressFailover = false;
 
-                return;
+                    this.LogOnSource = "";
+
+                    // Alert
+                    container.Resolve<IEventAggregator>().GetEvent<AlertEvent>().Publish(
+                      new AlertWarning(AlertSection.Public)
+                      {
+                          Id = "Windows.ErrorLogOn.PlaceGroup",
+                          Target = "Text",
+                          Parameters = new object[] { this.agent.Place.PlaceName }
+                      });
+
+                    return;
+                }
+                // The argument true presumably marks the agent as held in emergency state while
+                // candidate places are tried. The code shows only that it is called before the loop
+                // and again before each retry.
+                this.agent.EmergencyRelease(true);
             }
-            // The argument true presumably marks the agent as held in emergency state while
-            // candidate places are tried. The code shows only that it is called before the loop
-            // and again before each retry.
-            this.agent.EmergencyRelease(true);
+            catch
+            {
+                this.IsProgressFailover = false;
+                throw;
+            }
 
             bool mustBreak = false;
 
