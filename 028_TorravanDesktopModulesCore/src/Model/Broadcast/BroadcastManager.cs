@@ -580,15 +580,20 @@ namespace Torravan.Desktop.Modules.Core.Model.Broadcast
         /// </summary>
         private void OnNewMessage(IBroadcastMessage message)
         {
+            EventHandler<EventArgs<IBroadcastMessage>> handler = this.bg;
+            if (handler == null)
+            {
+                return;
+            }
             if (System.Windows.Application.Current.Dispatcher != null &&
                 !System.Windows.Application.Current.Dispatcher.CheckAccess())
             {
-                System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, this.bg, this,
+                System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, handler, this,
                                                                           new EventArgs<IBroadcastMessage>(message));
             }
             else
             {
-                this.bg(this, new EventArgs<IBroadcastMessage>(message));
+                handler(this, new EventArgs<IBroadcastMessage>(message));
             }
         }
 
