@@ -77,8 +77,10 @@ namespace Torravan.Desktop.Modules.Core.Model.Broadcast
                 broadcastMessageCollection.XmlResolver = null;
 
                 IBroadcastProtocolMessage broadcastMessage = null;
-                while (broadcastMessageCollection.Read())
+                bool skipRead = false;
+                while (skipRead || broadcastMessageCollection.Read())
                 {
+                    skipRead = false;
                     switch (broadcastMessageCollection.NodeType)
                     {
                         case XmlNodeType.Element:
@@ -98,9 +100,11 @@ namespace Torravan.Desktop.Modules.Core.Model.Broadcast
                                     // Child elements that appear before any BroadcastMessage
                                     // element hit a null message and abort the rest of the file.
                                     broadcastMessage.Sender = broadcastMessageCollection.ReadElementContentAsString();
+                                    skipRead = true;
                                     break;
                                 case "Subject":
                                     broadcastMessage.Subject = broadcastMessageCollection.ReadElementContentAsString();
+                                    skipRead = true;
                                     break;
                                 case "Topic":
                                     {
@@ -112,16 +116,20 @@ namespace Torravan.Desktop.Modules.Core.Model.Broadcast
                                             topic = topic.Replace("$Agent$", agent.UserName);
                                         }
                                         broadcastMessage.Topic = topic;
+                                        skipRead = true;
                                     }
                                     break;
                                 case "Body":
                                     broadcastMessage.Body = broadcastMessageCollection.ReadElementContentAsString();
+                                    skipRead = true;
                                     break;
                                 case "MessageType":
                                     broadcastMessage.MessageType = broadcastMessageCollection.ReadElementContentAsString();
+                                    skipRead = true;
                                     break;
                                 case "Priority":
                                     broadcastMessage.Priority = broadcastMessageCollection.ReadElementContentAsInt();
+                                    skipRead = true;
                                     break;
                                 case "CustomData":
                                     if(broadcastMessageCollection.HasAttributes)
