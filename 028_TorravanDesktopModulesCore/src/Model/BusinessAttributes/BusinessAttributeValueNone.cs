@@ -30,13 +30,12 @@ namespace Torravan.Desktop.Modules.Core.Model.BusinessAttributes
 			// setters trigger the refresh.
 			PropertyChanged += BusinessAttributeValueNone_PropertyChanged;
 
-			LanguageContext.Instance.PropertyChanged += Instance_PropertyChanged;
+			PropertyChangedEventManager.AddHandler( LanguageContext.Instance, Instance_PropertyChanged, string.Empty );
 		}
 
 		~BusinessAttributeValueNone()
 		{
 			PropertyChanged -= BusinessAttributeValueNone_PropertyChanged;
-			LanguageContext.Instance.PropertyChanged -= Instance_PropertyChanged;
 		}
 
 		#endregion
