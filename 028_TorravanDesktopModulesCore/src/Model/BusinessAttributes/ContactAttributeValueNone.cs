@@ -30,13 +30,12 @@ namespace Torravan.Desktop.Modules.Core.Model.BusinessAttributes
 			// drive the refresh.
 			PropertyChanged += BusinessAttributeValueNone_PropertyChanged;
 
-			LanguageContext.Instance.PropertyChanged += Instance_PropertyChanged;
+			PropertyChangedEventManager.AddHandler( LanguageContext.Instance, Instance_PropertyChanged, string.Empty );
 		}
 
 		~ContactAttributeValueNone()
 		{
 			PropertyChanged -= BusinessAttributeValueNone_PropertyChanged;
-			LanguageContext.Instance.PropertyChanged -= Instance_PropertyChanged;
 		}
 
 		#endregion
