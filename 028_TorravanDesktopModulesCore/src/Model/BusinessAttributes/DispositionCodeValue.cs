@@ -88,7 +88,7 @@ namespace Torravan.Desktop.Modules.Core.Model.BusinessAttributes
 			}
 			else if(DisplayName == null)
 			{
-				return -1;
+				return other.DisplayName == null ? 0 : -1;
 			}
 			else
 			{
