@@ -23,6 +23,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 		private InteractionPartyType partyType;
 		IFormattedObject formattedObject;
 		private PropertyChangedEventHandler propertyChanged;
+		private readonly List<IInteractionParty> subscribedParties = new List<IInteractionParty>();
 
         public BundleParty()
 		{
@@ -58,6 +59,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     {
                         ((INotifyCollectionChanged)(object)item.UserData).CollectionChanged += UserData_CollectionChanged;
                         item.PropertyChanged += interactionParty_PropertyChanged;
+                        subscribedParties.Add(item);
                         // When several added parties carry a ContactId, the last one wins; a
                         // non-string value gives null.
                         if (item.UserData.ContainsKey("ContactId"))
@@ -76,6 +78,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     if (item.FormattedObject == FormattedObject)
                         hasChanged = true;
                     item.PropertyChanged -= interactionParty_PropertyChanged;
+                    subscribedParties.Remove(item);
                     if (item.UserData != null)
                         ((INotifyCollectionChanged)(object)item.UserData).CollectionChanged -= UserData_CollectionChanged;
                 }
@@ -86,7 +89,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
 
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                foreach (IInteractionParty item in RelatedInteractionParties)
+                foreach (IInteractionParty item in subscribedParties)
                 {
                     if (item.UserData != null)
                     {
@@ -94,6 +97,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                         ((INotifyCollectionChanged)(object)item.UserData).CollectionChanged -= UserData_CollectionChanged;
                     }
                 }
+                subscribedParties.Clear();
             }
         }
 
