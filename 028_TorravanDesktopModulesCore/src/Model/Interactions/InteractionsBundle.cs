@@ -94,6 +94,14 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
             {
                 lock (((ICollection)Interactions).SyncRoot)
                 {
+                    foreach (IInteraction interaction in Interactions)
+                    {
+                        interaction.PropertyChanged -= InteractionsBundle_PropertyChanged;
+                        if (interaction.InteractionParties != null)
+                        {
+                            ((INotifyCollectionChanged)interaction.InteractionParties).CollectionChanged -= InteractionParties_CollectionChanged;
+                        }
+                    }
                     Interactions.Clear();
                 }
             }
@@ -417,11 +425,12 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                         partiesToRemove.Clear();
                         partiesToRemove = null;
 
-                        // The field is cleared without raising a change, so the block after the
-                        // switch picks a new main interaction through the property.
+                        // The main interaction is cleared through the property, so its formatted
+                        // object is detached from the bundle's and the change is notified; the
+                        // block after the switch then picks a new main interaction, if any.
                         if (mainInteraction != null && interaction.InteractionId == mainInteraction.InteractionId)
                         {
-                            mainInteraction = null;
+                            MainInteraction = null;
                         }
                     }
                     break;
@@ -431,6 +440,11 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     {
                         interaction.PropertyChanged -= InteractionsBundle_PropertyChanged;
                     }
+                    if (mainInteraction != null)
+                    {
+                        mainInteraction.PropertyChanged -= InteractionsBundle_PropertyChanged;
+                        MainInteraction = null;
+                    }
 
 
                     // Handlers are detached through the interactions each party still references,
@@ -439,6 +453,7 @@ namespace Torravan.Desktop.Modules.Core.Model.Interactions
                     {
                         foreach (IInteraction interaction in party.Interactions)
                         {
+                            interaction.PropertyChanged -= InteractionsBundle_PropertyChanged;
                             ((INotifyCollectionChanged)interaction.InteractionParties).CollectionChanged -=
                                 InteractionParties_CollectionChanged;
                         }
