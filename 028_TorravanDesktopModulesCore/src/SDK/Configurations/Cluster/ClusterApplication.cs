@@ -208,7 +208,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
         public string TraceInformation()
         {
             var info = new System.Text.StringBuilder();
-            // Keyed by DBID; Add throws if two readable applications share a DBID.
+            // Keyed by DBID; readable applications sharing a DBID give a single entry.
             var applications = new Hashtable();
             info.AppendFormat("\tName:'{0}'\n", Name);
             info.AppendFormat("\tSite:'{0}'\n", Site);
@@ -227,7 +227,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
             }
             foreach (CfgApplication application in ReadableConnectedApplications)
             {
-                applications.Add(application.DBID, string.Format("\t\t\tApplication:{0,-35} Type:{1,-20} DBID:{2}", application.Name, application.Type.ToString(), application.DBID));                
+                applications[application.DBID] = string.Format("\t\t\tApplication:{0,-35} Type:{1,-20} DBID:{2}", application.Name, application.Type.ToString(), application.DBID);                
             }
             foreach (CfgConnInfo connInfo in ConnectedApplications)
             {
