@@ -92,9 +92,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
                 result.AppendLine(string.Format("\t\tEnvironmentName:'{0}'", EnvironmentName));
 			result.AppendLine(string.Format("\t\tMode:'{0}'", ConnectionMode));
 			result.AppendLine(string.Format("\t\tRetryDelay:'{0}'", RetryDelay));
-			// ReferenceApplication is read twice here and has no null check, so an empty
-			// Application list throws at this point.
-			result.AppendLine(string.Format("\t\tReference Application:'{0,-35}  DBID:{1}", ReferenceApplication.Name, ReferenceApplication.DBID));
+			// ReferenceApplication is read once here; an empty Application list prints
+			// blank name and DBID values.
+			var reference = ReferenceApplication;
+			result.AppendLine(string.Format("\t\tReference Application:'{0,-35}  DBID:{1}", reference != null ? reference.Name : null, reference != null ? (object)reference.DBID : null));
             result.AppendLine("\t\tApplication:");
             foreach (var value in ConnectionParameters)
             {
