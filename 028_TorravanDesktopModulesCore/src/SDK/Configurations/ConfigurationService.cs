@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -168,7 +169,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
         /// Pending asynchronous reads keyed by ReferenceId. Entries are added before each Send and
         /// removed on error or completion.
         /// </summary>
-        private IDictionary<int, IReferenceReadObjects> referenceIdAction = new Dictionary<int, IReferenceReadObjects>();
+        private IDictionary<int, IReferenceReadObjects> referenceIdAction = new ConcurrentDictionary<int, IReferenceReadObjects>();
 
         private AsyncDelegatePublisher AsyncDelegatePublisher = new AsyncDelegatePublisher();
 
@@ -2381,9 +2382,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
             {
                 DateTime? result = null;
 
-                if (ConfigServerProtocol.State == ChannelState.Opened)
+                ConfServerProtocol protocol = ConfigServerProtocol;
+                if (protocol != null && protocol.State == ChannelState.Opened)
                 {
-                    KeyValueCollection lastLoginInfo = ConfigServerProtocol.Context.LastLoginInfo;
+                    KeyValueCollection lastLoginInfo = protocol.Context.LastLoginInfo;
                     if (lastLoginInfo != null &&
                         lastLoginInfo.ContainsKey(LAST_LOGIN_TIME))
                     {
@@ -3226,8 +3228,8 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
             }
 
             /// <summary>
-            /// Equal when both have the same DBID other than -1, or the same object type and
-            /// tenant.
+            /// Equal when both have the same DBID other than -1, or the same object type, tenant
+            /// and DBID.
             /// </summary>
             public bool Equals(SubscribeObject subscribeObject)
             {
@@ -3241,7 +3243,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
                     return true;
                 }
 
-                if (CfgObjectType == subscribeObject.CfgObjectType && TenantDbid == subscribeObject.TenantDbid)
+                if (CfgObjectType == subscribeObject.CfgObjectType && TenantDbid == subscribeObject.TenantDbid && Dbid == subscribeObject.Dbid)
                 {
                     return true;
                 }
