@@ -189,6 +189,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.DataCenter
 
                         if (collection != null)
                         {
+                            foreach (var item in DataCenterConfigurationServers)
+                                item.IsAvailable = false;
+
                             foreach (CfgApplication application in collection)
                             {
                                 if (application.Options != null)
@@ -288,17 +291,17 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.DataCenter
                     DataCenterConfigurationServers.Clear();
             }
 
+            // Changing the list invalidates any enumerator taken over it, so the failover
+            // cursor is discarded here.
+            if (enumerator != null)
+            {
+                enumerator.Dispose();
+                enumerator = null;
+            }
+
             // Update local configuration
             if (DataCenterConfigurationServers.Count > 0)
             {
-                // Changing the list invalidates any enumerator taken over it, so the failover
-                // cursor is discarded here.
-                if (enumerator != null)
-                {
-                    enumerator.Dispose();
-                    enumerator = null;
-                }
-
                 string strLocations = "";
 
                 foreach (IDataCenterConfigurationServer item in DataCenterConfigurationServers)
