@@ -113,9 +113,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
                 case CfgObjectType.CFGSkill:
                     return "CfgSkill";
                     
-                // This case returns the switch element name.
+                // This case returns the action-code element name.
                 case CfgObjectType.CFGActionCode:
-                    return "CfgSwitch";
+                    return "CfgActionCode";
                     
                 case CfgObjectType.CFGAgentLogin:
                     return "CfgAgentLogin";
