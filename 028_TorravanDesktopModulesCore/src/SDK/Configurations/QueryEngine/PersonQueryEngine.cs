@@ -98,7 +98,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                     return new Collection<T>();
                 }
                 //Start retrieving
-                var filter = RetrieveMultipleFilter1;
+                var filter = UsedFilters;
                 var curFilterProp = QueryEngineLibrary.GetFilter(filterBasedQuery, filter);
                 var personArray = new ArrayList();
                 TraceUseCacheRetrieveMultipleObjects(filterBasedQuery);
@@ -122,6 +122,22 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                                         {
                                             topStuff.Remove(stuff);
                                         }
+                                    }
+                                    break;
+                                }
+                            case FilterUserName:
+                                {
+                                    if (mon.UserName == filterBasedQuery[stuff] as string)
+                                    {
+                                        topStuff.Remove(stuff);
+                                    }
+                                    break;
+                                }
+                            case FilterEmployeeId:
+                                {
+                                    if (mon.EmployeeID == filterBasedQuery[stuff] as string)
+                                    {
+                                        topStuff.Remove(stuff);
                                     }
                                     break;
                                 }
