@@ -45,9 +45,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
 		{
 			try
 			{
-				// Parsed with the current culture, so "2.5" reads as 2.5 or fails depending on the
-				// decimal separator.
-				return Double.Parse(str, CultureInfo.CurrentCulture);
+				// Parsed with the invariant culture, so "2.5" reads as 2.5 whatever the desktop
+				// locale.
+				return Double.Parse(str, CultureInfo.InvariantCulture);
 			}
 			catch (ArgumentNullException)
 			{
