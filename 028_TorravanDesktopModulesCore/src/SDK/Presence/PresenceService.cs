@@ -1065,7 +1065,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                         case StatisticValueFormat.Duration:
                             int i = eventInfo.IntValue;
                             String s = eventInfo.StringValue;// IntValue may return 0 for a large value that StringValue gives in exponent notation, e.g. 1.34688E+09
-                            if (i == 0 && s != null && s.Contains("e"))
+                            if (i == 0 && s != null && s.IndexOf("e", StringComparison.OrdinalIgnoreCase) >= 0)
                             {
                                 try
                                 {
