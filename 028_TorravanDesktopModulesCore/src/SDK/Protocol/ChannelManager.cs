@@ -69,7 +69,8 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
         //Create default Remote Channel
         public IClientChannel Register(CfgApplication cfgApplication, string clientName)
         {
-            // An empty SPL leads to a lookup by application name alone.
+            // An empty SPL leads to a lookup of the application's regular channel only; its
+            // location channels are never matched.
             return Register(cfgApplication, "", clientName);
         }
 
@@ -126,9 +127,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             lock (((ICollection)channels).SyncRoot)
             {
 
-                // The lookup ignores SPL and location, so any description already held for this
-                // application is reused.
-                description = GetChannelDescription(cfgApplication.Name, "");
+                // The lookup matches only descriptions created without a location, so a location
+                // channel for this application is never reused here.
+                description = GetChannelDescriptionByLocation(cfgApplication.Name, "");
 
                 //create a new if needed
                 if (description == null)
@@ -405,11 +406,11 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                 string port = cfgServerInfo.Port;
                 bool tls = false;
-                if (cfgConnInfos != null)
+                theCfgConnInfo = cfgConnInfos.FirstOrDefault();
+                if (theCfgConnInfo != null)
                 {
-                    theCfgConnInfo = cfgConnInfos.FirstOrDefault();
                     var cfgPort = server.PortInfos.Cast<CfgPortInfo>().Where(cfgPortInfo => cfgPortInfo.Id == theCfgConnInfo.Id);
-                    if (cfgPort != null)
+                    if (cfgPort.Any())
                     {
                         CfgPortInfo ci = cfgPort.First();
                         port = ci.Port;
@@ -427,7 +428,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                 }
                 else
                 {
-                    this.log.ErrorFormat("Not found ConnInfo for the Server '{1}'", server.Name);
+                    this.log.ErrorFormat("Not found ConnInfo for the Server '{0}'", server.Name);
                 }
 
                 IServerHost host = null;
