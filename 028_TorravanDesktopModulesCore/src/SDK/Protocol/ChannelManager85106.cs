@@ -175,7 +175,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             ChannelDescription channelDescription = null;
             lock (((ICollection)channels).SyncRoot)
             {
-                channelDescription = GetChannelDescription(cfgApplication.Name);
+                channelDescription = GetChannelDescriptionByLocation(cfgApplication.Name, "");
                 if (channelDescription == null)
                 {
                     // An empty location means the regular, non-location channel, so the channel
@@ -499,8 +499,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
         /// <summary>
         /// Builds the protocol configuration, one endpoint per set of connection parameters, and
-        /// the channel itself. Returns null when the server type is not supported or no available
-        /// connection references this server. If a channel of that name already exists in the
+        /// the channel itself. Returns null when the server type is not supported, no available
+        /// connection references this server, or, for a location, no connection has an endpoint
+        /// in that location's data center. If a channel of that name already exists in the
         /// channel service, it is reused instead of being created again.
         /// </summary>
         private ChannelDescription CreateChannelDescription(CfgApplication server, string location)
@@ -569,9 +570,8 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                     if (isLocation)
                     {
-                        // When no location endpoint is found, connectedServerInformation keeps its
-                        // value from the previous endpoint, or stays null on the first one. The
-                        // dereference below then throws instead of skipping the endpoint.
+                        // When no location endpoint is found, the endpoint is skipped.
+                        connectedServerInformation = null;
                         string srvLocation = dataCenterHelper.GetLocationInformation(server, location);
                         if (!string.IsNullOrEmpty(srvLocation))
                         {
@@ -592,6 +592,13 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                     else // Not location
                     {
                         connectedServerInformation = connectionParameters.ServerInformation;
+                    }
+
+                    if (isLocation && connectedServerInformation == null)
+                    {
+                        log.WarnFormat("No endpoint found for location:'{0}' Server {1}", location, configurationParameters.Name);
+                        protocolConfiguration.EndPoints.Remove(configurationParameters);
+                        continue;
                     }
 
                     ServerInformationManager.UpdateConnectedServerInformation(connectedServerInformation);
@@ -615,6 +622,12 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
 
                     configurationParameters.Uri = new Uri("tcp://" + host + ":" + connectedServerInformation.ConnectedPort);
+                }
+
+                if (isLocation && protocolConfiguration.EndPoints.Count == 0)
+                {
+                    log.ErrorFormat("No endpoint found for location:'{0}' of the application {1}", location, server.Name);
+                    return null;
                 }
 
                 IClientChannel channel = channelService.GetChannel(channelName);
