@@ -144,11 +144,12 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                 string port = serverInfo.Port;
 
-                if (connInfo != null)
+                // Only the first connection entry that points at this server is used. Any
+                // further entries for the same server are ignored.
+                theCfgConnInfo = connInfo.FirstOrDefault();
+
+                if (theCfgConnInfo != null)
                 {
-                    // Only the first connection entry that points at this server is used. Any
-                    // further entries for the same server are ignored.
-                    theCfgConnInfo = connInfo.FirstOrDefault();
 
                     log.InfoFormat(
                         "Use the port '{0}' on host '{1}' for the Server '{2}'"
