@@ -449,12 +449,16 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
                 StatServerChannel.Opened += statServerProtocol_Opened;
                 if (StatServerChannel.State != ChannelState.Opened)
                 {
-                    // Reset before opening so that a stale signal cannot end the wait early; the
-                    // Opened and Closed handlers set it.
-                    manualEventTimeout.Reset();
+                    // A fresh unsignalled event is created before opening so that a stale signal
+                    // cannot end the wait early; the Opened and Closed handlers set it.
+                    manualEventTimeout = new ManualResetEvent(false);
                     StatServerChannel.OpenStraightWay();
                     manualEventTimeout.WaitOne(1000);
                     manualEventTimeout.Close();
+                }
+                else
+                {
+                    statServerProtocol_Opened(StatServerChannel, EventArgs.Empty);
                 }
             }
             catch (Exception e)
@@ -540,22 +544,22 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
             {
                 statisticsList.Clear();
             }
-            statisticsList = null;
+            statisticsList = new List<Stat>();
             if (null != statisticsHashtable)
             {
                 statisticsHashtable.Clear();
             }
-            statisticsHashtable = null;
+            statisticsHashtable = new Hashtable();
             if (null != dnPlacesHashtable)
             {
                 dnPlacesHashtable.Clear();
             }
-            dnPlacesHashtable = null;
+            dnPlacesHashtable = new Hashtable();
             if (null != switchsHashtable)
             {
                 switchsHashtable.Clear();
             }
-            switchsHashtable = null;
+            switchsHashtable = new Hashtable();
             if (ProtocolStatServer != null)
             {
                 try
