@@ -705,8 +705,7 @@ namespace Torravan.Desktop.Modules.Core.Sounds
         }
 
         /// <summary>
-        /// The getter treats the seeking value as milliseconds and truncates it to int. The setter
-        /// passes only value.Milliseconds, which is the 0-999 component, so 1.5 s seeks to 500.
+        /// The getter and setter use TimeSpan ticks, which match the 100-nanosecond seeking units.
         /// Both throw if no graph exists.
         /// </summary>
         public TimeSpan Position
@@ -716,13 +715,13 @@ namespace Torravan.Desktop.Modules.Core.Sounds
                 long current;
                 long pStop;
                 _audioGraph._mediaSeeking.GetPositions(out current, out pStop);
-                _position = new TimeSpan(0, 0, 0, 0, (int)current);
+                _position = new TimeSpan(current);
                 return _position;
             }
 
             set
             {
-                DsLong val = new DsLong(value.Milliseconds);
+                DsLong val = new DsLong(value.Ticks);
                 _audioGraph._mediaSeeking.SetPositions(val, AMSeekingSeekingFlags.AbsolutePositioning, null, AMSeekingSeekingFlags.NoPositioning);
                 _position = value;
             }
