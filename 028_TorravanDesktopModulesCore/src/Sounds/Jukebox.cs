@@ -96,7 +96,7 @@ namespace Torravan.Desktop.Modules.Core.Sounds
                 {
                     // Renderer names are matched to plugged endpoint names by substring. Each
                     // renderer takes the first plugged name it contains.
-                    if (renderer.Name.IndexOf(pluggedDevice) >= 0)
+                    if (pluggedDevice != null && renderer.Name.IndexOf(pluggedDevice) >= 0)
                     {
                         renderer.FriendlyName = pluggedDevice;
                         renderer.IsPlugged = true;
@@ -499,7 +499,7 @@ namespace Torravan.Desktop.Modules.Core.Sounds
                 indexToInsert = songs.Count;
                 for (int index = 0; index < songs.Count; index++)
                 {
-                    if (song.Priority >= songs[index].Priority)
+                    if (indexToInsert == songs.Count && song.Priority >= songs[index].Priority)
                     {
                         indexToInsert = index;
                         // Without the duplicate check the scan stops at the first slot found. With
