@@ -278,6 +278,7 @@ namespace Torravan.Desktop.Modules.Core.Sounds
     {
       Log("Clear()");
       IsPlaying = false;
+      IsPaused = false;
       if (dsPlayer != null)
       {
         dsPlayer.MediaOpened -= dsPlayer_MediaOpened;
