@@ -364,6 +364,10 @@ namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
                     data.Add((byte)source[i]);
                     i++;
                 }
+                else if (i + 1 < source.Length && source[i + 1] == '\n')
+                {
+                    i += 2;
+                }
                 else
                 {
                     string hex = string.Empty;
