@@ -789,7 +789,9 @@ namespace Torravan.Desktop.Modules.Core.Trace
                 return LoggerLevel.Standard;
             if (level.Equals(log4net.Core.Level.Fatal))
                 return LoggerLevel.Alarm;
-            // Off and any unmapped level are reported as All; this affects only the info message.
+            if (level.Equals(log4net.Core.Level.Off))
+                return LoggerLevel.None;
+            // Any unmapped level is reported as All; this affects only the info message.
             return LoggerLevel.All;
         }
         private log4net.Core.Level GetLog4NetLevel(string level, log4net.Core.Level defaultLevel)
@@ -806,6 +808,8 @@ namespace Torravan.Desktop.Modules.Core.Trace
                 return log4net.Core.Level.Error;
             if (level.Equals(LoggerLevel.Alarm.ToString(), StringComparison.OrdinalIgnoreCase))
                 return log4net.Core.Level.Fatal;
+            if (level.Equals(LoggerLevel.None.ToString(), StringComparison.OrdinalIgnoreCase))
+                return log4net.Core.Level.Off;
             return defaultLevel;
         }
     }
