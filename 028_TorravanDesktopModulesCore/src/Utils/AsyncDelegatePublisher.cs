@@ -22,14 +22,14 @@ namespace Torravan.Desktop.Modules.Core.Utils
         {
             // When nothing is running, the action starts at once. Otherwise it waits in the queue
             // for the running chain to pick it up.
-            if (count <= 0)
+            lock (lockQueue)
             {
-                Interlocked.Increment(ref count);
-                item.BeginInvoke(Callback, null);
-            }
-            else
-            {
-                lock (lockQueue)
+                if (count <= 0)
+                {
+                    Interlocked.Increment(ref count);
+                    item.BeginInvoke(Callback, null);
+                }
+                else
                 {
                     if (m_queue != null)
                     {
@@ -69,15 +69,14 @@ namespace Torravan.Desktop.Modules.Core.Utils
         }
 
         /// <summary>
-        /// Drops pending actions and resets count. An action already running still finishes, and
-        /// its callback then finds the queue empty.
+        /// Drops pending actions. An action already running still finishes, and
+        /// its callback then finds the queue empty and ends the chain.
         /// </summary>
         public void Stop()
         {
             lock (lockQueue)
             {
                 m_queue.Clear();
-                count = 0;
             }
         }
     }
