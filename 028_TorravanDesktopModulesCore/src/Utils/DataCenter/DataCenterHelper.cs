@@ -13,7 +13,7 @@ namespace Torravan.Desktop.Modules.Core.Utils.DataCenter
             // Only the "interaction-workspace" section is read, and the setting must be named
             // "data-center.<location>.location". For example, location "east" reads
             // "data-center.east.location".
-            if (application != null && application.UserProperties != null && application.Options.ContainsKey("interaction-workspace"))
+            if (application != null && application.Options != null && application.Options.ContainsKey("interaction-workspace"))
             {
                 var options = application.Options.GetAsKeyValueCollection("interaction-workspace");
                 if (options != null)
