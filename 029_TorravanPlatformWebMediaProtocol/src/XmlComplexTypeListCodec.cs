@@ -155,9 +155,8 @@ namespace Torravan.Platform.WebMedia.Protocols
             String localName;
             AttributeInfo ai = ProtocolMessagePackagerImpl.AttributeById(ds, attributeId, out localName);
             if (ai != null) {
-                // The list is looked up by ai.Name but stored under localName. If the two differ,
-                // a new list is created on every call.
-                IList ns = ds.Properties[ai.Name] as IList;
+                // The list is looked up and stored under localName.
+                IList ns = ds.Properties[localName] as IList;
                 if (ns == null) {
                     ds.Properties[localName] = ns = CreateList(state, attributeId);
                 }
