@@ -46,10 +46,7 @@ namespace Torravan.Desktop.WPFCommon
                             // Saves the running result and starts the group fresh; the operator
                             // written before '(' stays on operatorStack until the matching ')'.
                             case '(':
-                                if (result != null)
-                                {
-                                    boolStack.Push((bool)result);
-                                }
+                                boolStack.Push(result);
 
                                 result = null;
                                 break;
@@ -61,9 +58,8 @@ namespace Torravan.Desktop.WPFCommon
                             case ')':
                                 // Combines the group with the saved result. A group with nothing
                                 // saved, such as a leading '(', keeps its own value.
-                                if (boolStack.Count != 0 && result != null && operatorStack.Count != 0)
+                                if (boolStack.Count != 0 && (currBool = boolStack.Pop()) != null && result != null && operatorStack.Count != 0)
                                 {
-                                    currBool = boolStack.Pop();
                                     operatorItem = operatorStack.Pop();
 
                                     if (operatorItem == "&")
