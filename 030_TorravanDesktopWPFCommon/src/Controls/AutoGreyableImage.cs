@@ -47,9 +47,11 @@ namespace Torravan.Desktop.WPFCommon.Controls
                     }
                     else
                     {
-                        // Re-enabling expects the greyed FormatConvertedBitmap and unwraps it to
+                        // Re-enabling unwraps the greyed FormatConvertedBitmap, if still present, to
                         // the rebuilt BitmapImage, not the object first assigned.
-                        img.Source = (((System.Windows.Media.Imaging.FormatConvertedBitmap)(img.Source))).Source;
+                        FormatConvertedBitmap grey = img.Source as FormatConvertedBitmap;
+                        if (grey != null)
+                            img.Source = grey.Source;
                         img.OpacityMask = null;
                     }
                 }
