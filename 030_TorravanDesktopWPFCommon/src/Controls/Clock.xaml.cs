@@ -80,7 +80,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
                 name: "Hour",                       //属性名称
                 propertyType: typeof(int),          //属性类型
                 ownerType: typeof(Clock),          //声明该属性的类
-                typeMetadata: new PropertyMetadata(0)); //将使用默认值0
+                typeMetadata: new PropertyMetadata(0, OnTimePropertyChanged)); //将使用默认值0
 
         //该属性用于控制时钟时间
         public int Hour
@@ -101,7 +101,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
                name: "Minute",                       //属性名称
                propertyType: typeof(int),          //属性类型
                ownerType: typeof(Clock),          //声明该属性的类
-               typeMetadata: new PropertyMetadata(0)); //将使用默认值0
+               typeMetadata: new PropertyMetadata(0, OnTimePropertyChanged)); //将使用默认值0
 
         //该属性用于控制时钟时间
         public int Minute
@@ -122,6 +122,12 @@ namespace Torravan.Desktop.WPFCommon.Controls
             TimeSpan ts = new TimeSpan(hour, minute, 0);
             now = now.Date + ts;
             ShowTime();
+        }
+
+        private static void OnTimePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            Clock clock = (Clock)d;
+            clock.ChangeTime(clock.Hour, clock.Minute, 0);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
