@@ -381,6 +381,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
 		{
 		    setExpenderHeaderToolTip();
 
+			this.IsOpen = true;
 			// Restore before the layout update: if this item is the last open child,
 			// UpdatePanelLayout erases the height again.
 			this.RestoreHeight();
@@ -391,6 +392,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
 		{
 		    setExpenderHeaderToolTip();
 
+			this.IsOpen = false;
 			this.InvalidateParentLayout();
 			// Cleared after the layout update so the collapsed section always ends on an auto
 			// height. The stored manual height stays for the next expand.
