@@ -242,6 +242,16 @@ namespace Torravan.Desktop.WPFCommon.Controls
 			}
 		}
 
+		protected override void OnUnchecked(RoutedEventArgs e)
+		{
+			base.OnUnchecked(e);
+
+			if (this.IsPushed)
+			{
+				this.IsPushed = false;
+			}
+		}
+
 		public bool IsPushed
 		{
 			get { return (bool)GetValue(IsPushedProperty); }
