@@ -68,11 +68,11 @@ namespace Torravan.Desktop.WPFCommon.Controls
             new UIPropertyMetadata(TimeSpan.MinValue, (sender, e) =>
             {
                 TimePicker timePicker = (TimePicker)sender;
-                // Each component bounds its own field, independent of the other two. MinTime
-                // 08:30:00 gives HourMinValue 8, MinuteMinValue 30 and SecondMinValue 0.
+                // Only the hour field is bounded by MinTime; minutes and seconds keep their full
+                // range. MinTime 08:30:00 gives HourMinValue 8, MinuteMinValue 0 and SecondMinValue 0.
                 timePicker.HourMinValue = timePicker.MinTime.Hours;
-                timePicker.MinuteMinValue = timePicker.MinTime.Minutes;
-                timePicker.SecondMinValue = timePicker.MinTime.Seconds;
+                timePicker.MinuteMinValue = 0;
+                timePicker.SecondMinValue = 0;
                 // This re-runs ForceValidSelectedTime so that the current SelectedTime is held to
                 // the new limit at once.
                 timePicker.CoerceValue(SelectedTimeProperty);
@@ -85,8 +85,8 @@ namespace Torravan.Desktop.WPFCommon.Controls
             {
                 TimePicker timePicker = (TimePicker)sender;
                 timePicker.HourMaxValue = timePicker.MaxTime.Hours;
-                timePicker.MinuteMaxValue = timePicker.MaxTime.Minutes;
-                timePicker.SecondMaxValue = timePicker.MaxTime.Seconds;
+                timePicker.MinuteMaxValue = 59;
+                timePicker.SecondMaxValue = 59;
                 timePicker.CoerceValue(SelectedTimeProperty);
             }));
 
@@ -172,9 +172,9 @@ namespace Torravan.Desktop.WPFCommon.Controls
             // XAML and bindings call SetValue directly, so writing "0" into the seconds box
             // happens only when the property is set from code.
             set {
-                // seconds is assigned in OnApplyTemplate, so this needs the template to have been
-                // applied.
-                if (value == true)
+                // seconds is assigned in OnApplyTemplate, so the box is written only once the
+                // template has been applied.
+                if (value == true && seconds != null)
                     seconds.Text = "0";
 
                 SetValue(SecondNoUsedProperty, value);
@@ -747,12 +747,10 @@ namespace Torravan.Desktop.WPFCommon.Controls
         /// </summary>
         private void ProcessRepeatAction(object state)
         {
-            if (Application.Current != null 
-                && Application.Current.Dispatcher != null && 
-                       !Application.Current.Dispatcher.CheckAccess())
+            if (!Dispatcher.CheckAccess())
             {
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send,
-                                                           new ProcessRepeatActionDelegate(ProcessRepeatAction), state);
+                Dispatcher.BeginInvoke(DispatcherPriority.Send,
+                                       new ProcessRepeatActionDelegate(ProcessRepeatAction), state);
                 return;
             }
 
