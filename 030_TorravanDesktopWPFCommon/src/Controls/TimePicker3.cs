@@ -15,8 +15,9 @@ namespace Torravan.Desktop.WPFCommon.Controls
 	public class TimePicker3 : Control, INotifyPropertyChanged
 	{
 		/// <summary>
-		/// These bounds are the hour, minute and second parts of MinTime and MaxTime. The hour and
-		/// minute callbacks wrap around inside them. Until MinTime or MaxTime is set, its callback
+		/// These bounds are the hour, minute and second parts of MinTime and MaxTime. The hour callback
+		/// wraps around inside them; the minute callback does so only in the first and last hours,
+		/// and wraps within 0 to 59 in the hours between. Until MinTime or MaxTime is set, its callback
 		/// never runs, so the bounds keep these defaults of 0, 23 and 59.
 		/// </summary>
 		private int HourMaxValue = 23;
@@ -216,13 +217,15 @@ namespace Torravan.Desktop.WPFCommon.Controls
 																  int newMinuteValue = picker.SelectedMinute;
 																  // Minutes wrap the same way as hours: with the
 																  // default bounds, 60 becomes 0 and -1 becomes 59.
-																  if (newMinuteValue < picker.MinuteMinValue)
+																  int minuteMin = picker.SelectedHour == picker.HourMinValue ? picker.MinuteMinValue : 0;
+																  int minuteMax = picker.SelectedHour == picker.HourMaxValue ? picker.MinuteMaxValue : 59;
+																  if (newMinuteValue < minuteMin)
 																  {
-																	  newMinuteValue = picker.MinuteMaxValue;
+																	  newMinuteValue = minuteMax;
 																  }
-																  else if (newMinuteValue > picker.MinuteMaxValue)
+																  else if (newMinuteValue > minuteMax)
 																  {
-																	  newMinuteValue = picker.MinuteMinValue;
+																	  newMinuteValue = minuteMin;
 																  }
 																  if (newMinuteValue != picker.SelectedMinute)
 																  {
