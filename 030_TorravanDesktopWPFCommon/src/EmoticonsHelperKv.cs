@@ -73,7 +73,8 @@ namespace Torravan.Desktop.WPFCommon
 
 			// Only Paragraph blocks are read, and paragraphs are joined with no separator. Runs
 			// give their text. Images whose source is a BitmapImage are turned back into an
-			// emoticon through the reverse map, keyed by the UriSource string.
+			// emoticon through the reverse map, keyed by the UriSource string; an image not in the
+			// map adds nothing.
 			foreach (Block blk in doc.Blocks)
 			{
 				Paragraph par = blk as Paragraph;
@@ -97,7 +98,9 @@ namespace Torravan.Desktop.WPFCommon
 									BitmapImage bitmapImg = img.Source as BitmapImage;
 									if (bitmapImg != null)
 									{
-										txt.Append(m_EmoticonsReverse[bitmapImg.UriSource.ToString()]);
+										string emoticon;
+										if (bitmapImg.UriSource != null && m_EmoticonsReverse.TryGetValue(bitmapImg.UriSource.ToString(), out emoticon))
+											txt.Append(emoticon);
 									}
 								}
 							}
