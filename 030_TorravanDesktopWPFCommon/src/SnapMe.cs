@@ -291,9 +291,9 @@ namespace Torravan.Desktop.WPFCommon
             {
 
                 // default to the virtual screen (includes all monitors).        
-                Rect workingRect = new Rect(SystemParameters.VirtualScreenLeft, SystemParameters.VirtualScreenTop, SystemParameters.VirtualScreenWidth, SystemParameters.VirtualScreenHeight);  
+                Rect workingRect = new Rect(SystemInformation.VirtualScreen.Left, SystemInformation.VirtualScreen.Top, SystemInformation.VirtualScreen.Width, SystemInformation.VirtualScreen.Height);  
                 // use the working area of the monitor that holds the window.
-                Point windowPoint = new Point((int)Target.Left, (int)Target.Top);  
+                Point windowPoint = new Point(position.Left, position.Top);  
                 // The monitor is picked by the window's top-left corner. If that corner lies
                 // outside the monitor's working area, the whole virtual screen is used.
                 Screen currentScreen = Screen.FromPoint(windowPoint);  
