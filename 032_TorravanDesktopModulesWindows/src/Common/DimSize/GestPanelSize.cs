@@ -50,7 +50,7 @@ namespace Torravan.Desktop.Modules.Windows.Common.DimSize
             set
             {
                 _OffsetSizeIsVisible = value;
-                OnPropertyChanged("OffsetSize");
+                OnPropertyChanged("OffsetSizeIsVisible");
             }
         }
 
