@@ -85,7 +85,7 @@ namespace Torravan.Desktop.Modules.Windows.Common.DimSize
             }
             if (mSize1.Width != mSize2.Width && mSize1.Height == mSize2.Height)
             {
-                return MSizeEqual.OnlyWidthEqual;
+                return MSizeEqual.OnlyHeightEqual;
             }
             if (mSize1.Width == mSize2.Width && mSize1.Height != mSize2.Height)
             {
