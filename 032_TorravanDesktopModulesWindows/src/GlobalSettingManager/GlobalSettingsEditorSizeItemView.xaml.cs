@@ -123,7 +123,7 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
 				var rangevallue = RangeValue.Get(RangeKey) as double?;
                 if (!rangevallue.HasValue)
                 {
-                    RangeValue.Set(RangeKey, WindowsOptions.Default.GUIEditorZoom);
+                    RangeValue.Set(RangeKey, ConvertSliderValue(Convert.ToDouble(WindowsOptions.Default.GUIEditorZoom)));
                 }
 
                 // A range of a single point leaves nothing to adjust, so the item is hidden.
@@ -134,7 +134,7 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
                 }
                 else
                 {
-                    Range = RangeValue.Get(RangeKey) as double?;
+                    Range = (RangeValue.Get(RangeKey) as double?) / 0.12;
                 }
 
                 // Clamps the restored value into [zoomMin, zoomMax]. A null Range is left as is.
