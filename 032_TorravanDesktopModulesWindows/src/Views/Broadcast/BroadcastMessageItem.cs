@@ -197,7 +197,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Broadcast
                 if (value != this.messageValue)
                 {
                     this.messageValue = value;
-                    this.OnPropertyChanged("Message");
+                    this.OnPropertyChanged("Body");
                 }
             }
         }
