@@ -607,9 +607,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CaseDataView
                             // "9:05" returns "9:05" unchanged, without zero-padding.
                             if ((iFormatInit != -1) && (iFormatInit < s.Length))
                             {
-                                int iHour = int.Parse(s.Substring(0, iFormatInit));
-                                int iMinute = int.Parse(s.Substring(iFormatInit + 1, s.Length - iFormatInit - 1));
-                                if ((0 <= iHour) && (iHour < 24) && (0 <= iMinute) && (iMinute < 60))
+                                int iHour, iMinute;
+                                if (int.TryParse(s.Substring(0, iFormatInit), out iHour) && int.TryParse(s.Substring(iFormatInit + 1, s.Length - iFormatInit - 1), out iMinute)
+                                    && (0 <= iHour) && (iHour < 24) && (0 <= iMinute) && (iMinute < 60))
                                 {
                                     log.Debug(
                                         "[.CaseData.Time.] DataToGraphicData... type == CaseDataCfg.TimeType... hr and mn found are in a good time format... return value : " +
