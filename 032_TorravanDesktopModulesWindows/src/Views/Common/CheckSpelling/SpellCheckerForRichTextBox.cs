@@ -114,6 +114,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling
 			{
 				dispatcherTimer.Tick -= dispatcherTimer_Tick;
 			}
+
+			if (threadAutoSpellCheck != null)
+			{
+				threadAutoSpellCheck.Abort();
+				threadAutoSpellCheck = null;
+			}
+			autoSpellChecking = false;
 		}
 
 		#endregion
@@ -1322,7 +1329,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling
 									{
 										RemoveSegment(currMisspellWordSegment);
 									}
-                                    DisplayMisspellWordOnOverlay(false, false, false);
+                                    richWebEditor.Dispatcher.BeginInvoke(new Action<bool, bool, bool>(DisplayMisspellWordOnOverlay), false, false, false);
 								}
 							}
 						}
@@ -1597,6 +1604,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling
 					if (currentIndex < misspellWordSegments.Count)
 					{
 						var next = misspellWordSegments[currentIndex];
+						break;
 					}
 				}
 				while (currentIndex < misspellWordSegments.Count);
