@@ -111,6 +111,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
         ListResizeContainer.Remove(nameContainer);
       }
       mSize.PropertyChanged -= mSize_PropertyChanged;
+      RecalcMinSize();
+      OnPropertyChanged("MinSize");
     }
 
     /// <summary>
