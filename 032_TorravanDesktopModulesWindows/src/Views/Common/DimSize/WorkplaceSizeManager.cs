@@ -133,11 +133,14 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
         /// <param name="mSize">Value of min size</param>
         public void RemoveMinSize(string nameContainer, MSize mSize)
         {
-            // The whole entry is removed, with every size added under the name, and no
-            // recalculation follows.
+            // The whole entry is removed, with every size added under the name, and MinSize is
+            // recalculated and notified.
             if (ListResizeContainer.ContainsKey((Object)nameContainer) == true)
             {
                 ListResizeContainer.Remove(nameContainer);
+                RecalcMinSize();
+
+                OnPropertyChanged("MinSize");
             }
             // A new delegate still removes the earlier subscription because delegates compare by
             // target and method.
