@@ -3175,7 +3175,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
 
             // Handle the viewpoint_foreground color here ...
             v = ts.GetPropertyValue( TextElement.ForegroundProperty );
-            if ( v != flag )
+            if ( v != flag && v is SolidColorBrush )
             {
                 buttonForegroundColor.SelectedColor = ( (SolidColorBrush)v ).Color;
             }
