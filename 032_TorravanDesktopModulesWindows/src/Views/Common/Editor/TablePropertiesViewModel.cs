@@ -500,13 +500,14 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
 								}
 								else
 								{
-									// The unselected columns keep their document widths, so the
+									// The unselected columns keep their current widths, so the
 									// table width changes by the difference.
+									columns.Clear();
 									for (int j = 0; j < this.columnsCount; j++)
 									{
 										if (j < this.startColumnIndex || j > this.endColumnIndex)
 										{
-											columns.Add(this.documentTable.Columns[j].Width.Value);
+											columns.Add(this.newTableColumns.Count > 0 ? this.newTableColumns[j].Width.Value : this.documentTable.Columns[j].Width.Value);
 										}
 										else
 										{
