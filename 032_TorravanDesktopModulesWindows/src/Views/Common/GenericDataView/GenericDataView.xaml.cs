@@ -615,7 +615,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
 
                                 Uri myuri = new Uri(urlnav);
 
-                                WebBrowser webBrowser = new WebBrowser();
+                                var existingTip = textBlock.ToolTip as SupportedWebBrowserToolTip;
+                                WebBrowser webBrowser = (existingTip != null ? existingTip.Content as WebBrowser : null) ?? new WebBrowser();
 
                                 HideScriptErrors(webBrowser);
 
@@ -1291,6 +1292,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
                         if (bindingExpression != null)
                         {
                             bindingExpression.UpdateSource();
+                            caseData.SynchronizeGraphicDataValueToDataValue();
                         }
 
                         Model.SaveUpdateCaseData(caseData);
