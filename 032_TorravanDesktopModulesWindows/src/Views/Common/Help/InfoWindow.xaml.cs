@@ -116,6 +116,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Help
             // Rendering is raised on the UI thread once per rendered frame, which drives the whole
             // simulation.
             CompositionTarget.Rendering += CompositionTarget_Rendering;
+            Closed += (s, e) =>
+            {
+                CompositionTarget.Rendering -= CompositionTarget_Rendering;
+                StopScenario();
+            };
         }
 
         //___________________________________________________________
