@@ -14,6 +14,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error
 
         private double resizeWidth;
 
+        private bool needScrolling = true;
+
         #endregion Member variables
         /// <summary>
         /// Model is set before InitializeComponent so the DataContext already exists when the XAML
@@ -122,7 +124,6 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error
 
         private void ScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            bool needScrolling = true;
             var sv = sender as ScrollViewer;
             if (sv != null)
             {
@@ -139,8 +140,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error
                         needScrolling = false;
                     }
                 }
-                // needScrolling starts true on every call, so any change of the extent height
-                // scrolls to the bottom, whatever the offset was before.
+                // needScrolling keeps its value between calls, so a change of the extent height
+                // scrolls to the bottom only while the contents are followed.
                 if (needScrolling && 0.0 != e.ExtentHeightChange)
                 {
                     sv.ScrollToVerticalOffset(sv.ExtentHeight);
