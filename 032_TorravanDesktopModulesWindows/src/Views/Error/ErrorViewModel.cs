@@ -221,9 +221,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error
         { }
 
         /// <summary>
-        /// Clear runs while the handler is still attached, so the Reset reaches the collection
-        /// handler before Section becomes null. The collection is the one shared through the alert
-        /// manager, so other views of the same section lose their alerts too.
+        /// Detaches from the section collection and resets the counts of this view. The collection
+        /// is the one shared through the alert manager, so it is left as it is for other views.
         /// </summary>
         public virtual void Unload()
         { 
@@ -231,8 +230,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error
 
                 if (Section != null)
                 {
-                    this.Section.Clear();
                     this.Section = null;
+                    this.CountItem = 0;
+                    this.IsNotOnlyAlertInformation = false;
                 }
         }
 

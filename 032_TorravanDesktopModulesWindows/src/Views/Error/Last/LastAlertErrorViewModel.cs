@@ -65,7 +65,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error.Last
                     }
                     break;
                 case NotifyCollectionChangedAction.Reset:
-                    // A Reset (for example from Clear in Unload) stops the timer and hides the
+                    // A Reset (for example from ResetSection) stops the timer and hides the
                     // banner; the removal finds nothing in the emptied collection.
                     this.CloseAlertMessage(this.LastAlert);
                     break;
@@ -231,7 +231,13 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error.Last
         /// </summary>
         public override void Unload()
         {
-            // The base clears the section first; its Reset stops the timer before it is disposed.
+            // A banner still shown is closed while the section is attached, so its alert leaves
+            // the shared section and a later CloseLastAlertMessage finds nothing to close.
+            if (this.HasLastAlert)
+            {
+                this.CloseAlertMessage(this.LastAlert);
+            }
+            // The base detaches the section first, so no later alert restarts the timer.
             base.Unload();
                 this.DisposeTimer();
         }
