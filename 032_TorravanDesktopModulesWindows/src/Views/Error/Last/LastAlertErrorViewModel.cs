@@ -53,6 +53,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Error.Last
                     {
                         // With a timeout option of 0 or less no Tick handler is attached, so the
                         // running timer closes nothing.
+                        this.timeoutAlertMessage.Stop();
                         this.timeoutAlertMessage.Start();
                     }
                     if (this.LastAlert is AlertInformation)
