@@ -318,7 +318,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundleToolbarView
             // throws if the context already holds any of these keys.
             Dictionary<string, object> parameters = new Dictionary<string, object>(Context as IDictionary<string, object>);
 
-            parameters.Add("ContextDictionary", buttonConsult);
+            parameters.Add("ContextDictionary", Context);
             parameters.Add("Button", buttonConsult);
             parameters.Add("ActionTarget", ActionTarget.ConsultationDialer);
 
