@@ -298,6 +298,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView
                     openerElement.Expander.Collapsed -= this.expander_Collapsed;
                     openerElement.Expander.AfterExpandedChanged -= this.expander_AfterExpandedChanged;
                     this.registerExpanderPerElement.Remove(openerElement.Expander);
+                    foreach (OpenerElement otherOpenerElement in this.registerElement.Values)
+                    {
+                        if (otherOpenerElement != openerElement && otherOpenerElement.Expander == openerElement.Expander)
+                            this.registerExpanderPerElement[openerElement.Expander] = otherOpenerElement;
+                    }
                 }
 
                 this.registerElement.Remove(frameworkElementToOpen);
@@ -328,7 +333,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundleView
                         }
                     }
 
-                    if (lastOpenerElement != null)
+                    if (lastOpenerElement != null && !lastOpenerElement.Expander.IsExpanded)
                     {
                         // Reopening fires AfterExpandedChanged. That handler adds the reopened
                         // height to the negative accumulator already set, and resizes once with
