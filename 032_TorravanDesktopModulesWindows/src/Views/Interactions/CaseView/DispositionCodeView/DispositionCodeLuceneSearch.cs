@@ -47,6 +47,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
       {
         lock (directory)
         {
+          if (indexWriter != null)
+          {
+            indexWriter.Close();
+          }
           // The true argument creates a new index, so each Load replaces all earlier documents.
           indexWriter = new Lucene.Net.Index.IndexWriter(directory, indexAnalyzer, true);
           foreach (IDispositionCodeValue b in list)
@@ -72,7 +76,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
 
           // The searcher is opened after the commit so that it sees the new documents. A failed
           // Load only logs, and the previous searcher, if any, stays in use.
+          Lucene.Net.Search.IndexSearcher previousSearcher = indexSearcher;
           indexSearcher = new Lucene.Net.Search.IndexSearcher(directory);
+          if (previousSearcher != null)
+          {
+            previousSearcher.Close();
+          }
         }
       }
       catch (Exception ex)
