@@ -178,8 +178,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
     }
 
     /// <summary>
-    /// The token is not cleared here. After a later interaction swap, the null check in
-    /// interaction_PropertyChanged sees the old token and does not subscribe again.
+    /// The token is cleared here, so after a later interaction swap the null check in
+    /// interaction_PropertyChanged can subscribe again.
     /// </summary>
     private void UnsubscribeInteraction()
     {
@@ -193,6 +193,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
         if (subscriptionTokenDispositionCodeEvent != null)
         {
           eventAggregator.GetEvent<DispositionCodeEvent>().Unsubscribe(subscriptionTokenDispositionCodeEvent);
+          subscriptionTokenDispositionCodeEvent = null;
         }
       }
     }
