@@ -172,6 +172,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
             {
                 log.DebugFormat("[.Dispo.DC.]...Updating Tree Items due to DispositionCode propertyChanged:\n{0}", PrintDispo());
             }
+            if (dispositionCode == null)
+            {
+                return;
+            }
             // With a search active the tree is filtered again with the current text instead of
             // being rebuilt in full, so the filtered view survives a code list change.
             if (string.IsNullOrEmpty(this.DCSearch.Text))
@@ -530,9 +534,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
                     if (this.Model.Interaction != null)
                     {
                         dispositionCode = Model.Interaction.DispositionCode;
-                        // The tree is built only at creation and on code list changes, so it
-                        // always reflects the main interaction's code list.
-                        CreateTreeItems(dispositionCode.ListOfDispositionCodeValue);
+                        // The tree is built at creation, on code list changes and on main
+                        // interaction changes, so it always reflects the main interaction's code list.
+                        if (dispositionCode != null)
+                            CreateTreeItems(dispositionCode.ListOfDispositionCodeValue);
                     }
                 }
             }
@@ -682,6 +687,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
                     {
                         dispositionCode = Model.Interaction.DispositionCode;
                     }
+                    UpdateTreeItems();
                 }
             }
         }
