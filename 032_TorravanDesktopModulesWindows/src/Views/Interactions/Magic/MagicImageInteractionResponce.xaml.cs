@@ -72,6 +72,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.Magic
             {
                 try
                 {
+                    if ((visualStateExtension != null) && (interaction != null))
+                    {
+                        interaction.PropertyChanged -= this.interaction_PropertyChanged;
+                    }
+                    visualStateExtension = null;
+
                     interaction = DataContext as IInteraction;
                     // The control extension is resolved by the interaction's Type, so each
                     // interaction type can supply its own image keys.
