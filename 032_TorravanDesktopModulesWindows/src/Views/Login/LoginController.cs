@@ -2124,7 +2124,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 						}
 						if (!media.IsPromptInformation)
 						{
-							break;
+							continue;
 						}
 						// One information field
 						promptPlaceView = true;
@@ -3342,7 +3342,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login
 			var frame = newFrame ?? new DispatcherFrame();
 			Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, (DispatcherOperationCallback)delegate(object f)
 			{
-				((DispatcherFrame)f).Continue = true;
+				((DispatcherFrame)f).Continue = false;
 				return null;
 			}, frame);
 			Dispatcher.PushFrame(frame);
