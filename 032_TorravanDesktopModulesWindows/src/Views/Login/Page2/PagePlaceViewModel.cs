@@ -521,6 +521,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Login.Page2
 					foreach (IMedia media in place.ListOfPossibleMedia)
 					{
 						media.PropertyChanged += new PropertyChangedEventHandler(media_PropertyChanged);
+					}
+					foreach (IMedia media in place.ListOfPossibleMedia)
+					{
 						if(media.IsAvailbleMedia && media.IsSelected)
 						{
 							if(!IsValidSIPClusterPhoneNumber(media))
