@@ -23,7 +23,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Print
 
             if (data != null)
             {
-                // Empty text is accepted, as is text in which the pattern below finds a match.
+                // Empty text is accepted, as is text that the pattern below matches in full.
                 // Null or non-string values always fail.
                 if (data.Length == 0 || regex.Match(data).Success)
                 {
@@ -38,6 +38,6 @@ namespace Torravan.Desktop.Modules.Windows.Views.Print
         /// <summary>
         /// Pattern for a comma-separated list of single pages or ranges, such as "1-3, 5, 8-9".
         /// </summary>
-        static Regex regex = new Regex(@"\s*(([0-9]+|[0-9]+\-[0-9]+)(\s*,\s*([0-9]+|[0-9]+\-[0-9]+))*)\s*", RegexOptions.Singleline);
+        static Regex regex = new Regex(@"^\s*(([0-9]+|[0-9]+\s*\-\s*[0-9]+)(\s*,\s*([0-9]+|[0-9]+\s*\-\s*[0-9]+))*)\s*\z", RegexOptions.Singleline);
     }
 }
