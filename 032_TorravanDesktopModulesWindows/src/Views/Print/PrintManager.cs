@@ -57,8 +57,15 @@ namespace Torravan.Desktop.Modules.Windows.Views.Print
 				{
 					// This runs only after serialization completes, which can be after
 					// GenerateDocument has returned.
-					System.Windows.Xps.XpsDocumentWriter writer = System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue);
-					writer.Write(instantPrint.Document.GetFixedDocumentSequence(), printDialog.PrintTicket);
+					try
+					{
+						System.Windows.Xps.XpsDocumentWriter writer = System.Printing.PrintQueue.CreateXpsDocumentWriter(printDialog.PrintQueue);
+						writer.Write(instantPrint.Document.GetFixedDocumentSequence(), printDialog.PrintTicket);
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(ex.Message);
+					}
 				};
 
 				try
