@@ -1118,6 +1118,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Print
                 WindowsOptions.Default.PrintingOrientation = printTicket.PageOrientation.ToString();
             }
             WindowsOptions.Default.PrintingShowPageNumber = showPageNumber;
+            previewDocumentDelayedTimer.Stop();
             print.Dispose();
             // base.OnClosed raises Closed, so me_Closed saves the window size before the shell is
             // removed below.
