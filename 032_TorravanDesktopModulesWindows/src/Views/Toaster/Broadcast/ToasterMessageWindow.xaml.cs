@@ -93,6 +93,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toaster.Broadcast
 			if ( delay == 0 )
 			{
 				Close();
+				return;
 			}
 
 			var backstageBell = container.Resolve<IJukebox>();
@@ -242,6 +243,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toaster.Broadcast
 		{
 		    if ( songRinging != null )
 				songRinging.Stop();
+			base.OnClosed( e );
 		}
 
         private void ActionEventHandler(object EventObject)
