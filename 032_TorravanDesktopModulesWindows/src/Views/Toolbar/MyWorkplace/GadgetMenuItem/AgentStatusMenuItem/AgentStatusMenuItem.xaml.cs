@@ -75,6 +75,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 			this.interactionManager = interactionManager;
 			this.eventAggregator = eventAggregator;
 			this.viewManager = oViewManager;
+			this.formattedDisplayWindow = formattedDisplayWindow;
+			System.ComponentModel.INotifyPropertyChanged displayNotifyPropertyChanged = formattedDisplayWindow as System.ComponentModel.INotifyPropertyChanged;
+			if (displayNotifyPropertyChanged != null)
+				displayNotifyPropertyChanged.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(formattedDisplayWindow_PropertyChanged);
 
 			InitializeComponent();
 		}
@@ -128,8 +132,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 			if (this.formattedDisplayWindow != null)
 			{
 				// Windows Forms rejects tray tooltip text longer than 63 characters with an
-				// ArgumentException, so the formatted string must stay within that.
-				this.notifyIcon.Text = this.formattedDisplayWindow.FormattedString;
+				// ArgumentException, so longer text is cut to 60 characters plus "...".
+				string tip = this.formattedDisplayWindow.FormattedString;
+				if (tip != null && tip.Length > 63)
+					tip = string.Format("{0}...", tip.Substring(0, 60));
+				this.notifyIcon.Text = tip;
 			}
 		}
 		#endregion
@@ -171,7 +178,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
             if (this.IsSystemTrayVisible) this.HideSystemTray();
 	
 			// Model.Agent could be null
-			this.Model.Agent.MyState.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(MyState_PropertyChanged);
+			if (this.Model.Agent != null)
+				this.Model.Agent.MyState.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(MyState_PropertyChanged);
 			this.RefreshTooltip();
 
 			// A NotifyIcon without an Icon does not appear in the tray, so the icon is set before
@@ -230,7 +238,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 		private void SetIconAgentStatus()
 		{
 			// NotReadyActionCode shares the NotReady icon. Unknown and any state not listed fall back to
-			// the generic agent icon.
+			// the generic agent icon, as does a missing agent.
+			if (this.Model.Agent == null)
+			{
+				notifyIcon.Icon = Torravan.Desktop.Modules.Windows.Properties.Resources.agent;
+				return;
+			}
 			switch (this.Model.Agent.MyState.State)
 			{
 				case Status.Ready:
