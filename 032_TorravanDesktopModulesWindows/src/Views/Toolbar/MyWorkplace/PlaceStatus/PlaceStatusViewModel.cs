@@ -127,6 +127,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             if ("Place".Equals(e.PropertyName) && agent.Place != null)
             {
                 agent.Place.ListOfMedia.CollectionChanged += ListOfMedia_CollectionChanged;
+                UpdateMediaList();
             }
         }
 
