@@ -49,7 +49,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
             // handler fills the labels and subscribes to the media.
             this.PropertyChanged += new PropertyChangedEventHandler(MediaStatusItem_PropertyChanged);
             // Labels are retranslated whenever the language context raises a change.
-            LanguageContext.Instance.PropertyChanged += new PropertyChangedEventHandler(Instance_PropertyChanged);
+            PropertyChangedEventManager.AddHandler(LanguageContext.Instance, new EventHandler<PropertyChangedEventArgs>(Instance_PropertyChanged), string.Empty);
             child = new List<IMediaStatusItem>();
             this.mediaInformationManager = mediaInformationManager;
         }
@@ -436,9 +436,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.PlaceStatus
         ~MediaStatusItem()
         {
             this.PropertyChanged -= new PropertyChangedEventHandler(MediaStatusItem_PropertyChanged);
-            ((INotifyPropertyChanged)media.MediaState).PropertyChanged -= new PropertyChangedEventHandler(MediaState_PropertyChanged);
-            ((INotifyPropertyChanged)media).PropertyChanged -= new PropertyChangedEventHandler(media_PropertyChanged);
-            LanguageContext.Instance.PropertyChanged -= new PropertyChangedEventHandler(Instance_PropertyChanged);
+            if (media != null)
+            {
+                ((INotifyPropertyChanged)media.MediaState).PropertyChanged -= new PropertyChangedEventHandler(MediaState_PropertyChanged);
+                ((INotifyPropertyChanged)media).PropertyChanged -= new PropertyChangedEventHandler(media_PropertyChanged);
+            }
         }
 
         /// <summary>
