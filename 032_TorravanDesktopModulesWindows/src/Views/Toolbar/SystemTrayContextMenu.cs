@@ -358,7 +358,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
             // The model can replace the tooltip text directly through SystrayIconToolTip.
             if (e.PropertyName == "SystrayIconToolTip")
             {
-                this.notifyIcon.Text = this.Model.SystrayIconToolTip;
+                string tip = this.Model.SystrayIconToolTip;
+                if (tip != null && tip.Length > 63)
+                {
+                    tip = string.Format("{0}...", tip.Substring(0, 60));
+                }
+                this.notifyIcon.Text = tip;
             }
 		}
 
