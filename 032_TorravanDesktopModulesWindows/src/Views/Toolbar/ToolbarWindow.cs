@@ -270,6 +270,9 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
         [DllImport("user32.dll", SetLastError = true)]
         static extern int GetMessagePos();
 
+        [DllImport("user32.dll")]
+        private static extern IntPtr DefWindowProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
 
 	    private const int SWP_NOSIZE     = 0x0001;
 	    private const int SWP_NOMOVE     = 0x0002;
@@ -2728,7 +2731,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 			RtlMoveMemory(ref rect, lParam, Marshal.SizeOf(rect));
 			int messagePos = GetMessagePos();
             // GetMessagePos packs x into the low word and y into the high word.
-            CustomWindow.POINT point = new CustomWindow.POINT(messagePos & 0xFFFF, (messagePos >> 16) & 0xFFFF);
+            CustomWindow.POINT point = new CustomWindow.POINT((short)(messagePos & 0xFFFF), (short)((messagePos >> 16) & 0xFFFF));
 
 			int state = CalcProposedState(point);
 			// The floating size is applied only on the transition from a docked proposal to a
@@ -2831,7 +2834,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 		IntPtr OnNcHitTest(IntPtr lParam, ref bool handled)
 		{
 			handled = false;
-			int hitTest = 0;
+			int hitTest = DefWindowProc(new WindowInteropHelper(this).Handle, WM_NCHITTEST, IntPtr.Zero, lParam).ToInt32();
 
             bool swap = Convert.ToBoolean(GetSystemMetrics(SM_SWAPBUTTON));
             bool pushed = Convert.ToBoolean((short)(GetAsyncKeyState(swap ? VK_RBUTTON : VK_LBUTTON) & 0x8000));
