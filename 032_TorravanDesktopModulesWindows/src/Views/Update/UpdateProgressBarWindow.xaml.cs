@@ -115,7 +115,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
             {
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
                     DispatcherPriority.Send,
-                    new System.Deployment.Application.DeploymentProgressChangedEventHandler(applicationDeployment_UpdateProgressChanged), new object[] { sender, e });
+                    new System.Deployment.Application.DeploymentProgressChangedEventHandler(applicationDeployment_UpdateProgressChanged), sender, e);
                 return;
             }
 
@@ -129,7 +129,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(
                     DispatcherPriority.Send,
-                    new AsyncCompletedEventHandler(applicationDeployment_UpdateCompleted), new object[] { sender, e });
+                    new AsyncCompletedEventHandler(applicationDeployment_UpdateCompleted), sender, e);
                 return;
             }
 
@@ -144,7 +144,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(
                     DispatcherPriority.Send,
-                    new System.Deployment.Application.DownloadFileGroupCompletedEventHandler(applicationDeployment_UpdateCompleted), new object[] { sender, e });
+                    new System.Deployment.Application.DownloadFileGroupCompletedEventHandler(applicationDeployment_UpdateCompleted), sender, e);
                 return;
             }
 
