@@ -61,8 +61,8 @@ namespace Torravan.Platform.Outbound.Protocols
         public static readonly ProtocolDescription Description = OutboundServerProtocolFactory.protocolDescription;
 
         /// <summary>
-        /// Gives the factory a key/value printer that masks the user password value whenever
-        /// messages are printed.
+        /// Gives the factory a key/value printer that masks the user and application password
+        /// values whenever messages are printed.
         /// </summary>
         private class OSPrinterStorage : IPrinterStorage
         {
@@ -81,10 +81,10 @@ namespace Torravan.Platform.Outbound.Protocols
             public OSPrinterStorage()
             {
                 KeyValueCollection customHide = new KeyValueCollection();
-                // The printer hides values for keys listed in this collection. Only
-                // CMKEY_USERPASSWORD is masked here. The application password key is not in the
-                // list.
+                // The printer hides values for keys listed in this collection.
+                // CMKEY_USERPASSWORD and CMKEY_APPPASSWORD are masked here.
                 customHide[UserPasswordKey] = "hide";
+                customHide[ApplicationPasswordKey] = "hide";
 
                 printer = new KeyValuePrinter(null, customHide);
             }
