@@ -235,10 +235,10 @@ namespace Torravan.Configuration
 
         private string ConvertValueToString()
         {
-            // Without a formatter this throws NullReferenceException when the value is null, as
-            // for a string option left at its null default.
+            // Without a formatter a null value, as for a string option left at its null default,
+            // is shown as an empty string.
             if (_toString == null)
-                return _value.ToString();
+                return _value == null ? string.Empty : _value.ToString();
             try
             {
                 return _toString(_value);
@@ -506,8 +506,8 @@ namespace Torravan.Configuration
         /// </summary>
         public static void RestoreDefaultValues()
         {
-            // Throws NullReferenceException when OptionsList is null because the watcher could not
-            // be created.
+            // Does nothing when OptionsList is null because the watcher could not be created.
+            if (OptionsList == null) return;
             foreach (var option in OptionsList)
             {
                 var restoreableConfigOption = option as IRestoreDefaultValueSupport;
@@ -1130,9 +1130,8 @@ namespace Torravan.Configuration
                 // directory of the given name.
                 var customPaths = PsdkCustomization.CustomOption("DllSearchPath", "");
 
-                // A bare file name resolves against the current directory, which makes that
-                // directory the first one searched.
-                var dir = Path.GetDirectoryName(Path.GetFullPath(name));
+                // A bare file name has no directory of its own, so nothing is added for it here.
+                var dir = string.IsNullOrEmpty(Path.GetDirectoryName(name)) ? null : Path.GetDirectoryName(Path.GetFullPath(name));
                 if (!string.IsNullOrEmpty(dir))
                 {
                     lookupPath.Add(dir);
