@@ -190,6 +190,14 @@ namespace Torravan.Diagnostics
 						newState.PcOsThread[osThreadId].RemoveInstance();
 						newState.PcHeartbeat[osThreadId].RemoveInstance();
 						newState.PcState[osThreadId].RemoveInstance();
+						newState.PcProcessId[osThreadId].Dispose();
+						newState.PcOsThread[osThreadId].Dispose();
+						newState.PcHeartbeat[osThreadId].Dispose();
+						newState.PcState[osThreadId].Dispose();
+						newState.PcProcessId.Remove(osThreadId);
+						newState.PcOsThread.Remove(osThreadId);
+						newState.PcHeartbeat.Remove(osThreadId);
+						newState.PcState.Remove(osThreadId);
 					}
 
 					// Remove thread live info data
