@@ -75,7 +75,7 @@ namespace Torravan.Processing
 			lock (m_elements.SyncRoot)
 			{
 				m_elements.Enqueue(element);
-				System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+				System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace Torravan.Processing
 					m_elements.Enqueue(element);
 				}
 
-				System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+				System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 			}
 		}
 
@@ -114,11 +114,10 @@ namespace Torravan.Processing
 				}
 				else
 				{
-					// A single pulse is sent per insert, and dequeuers also wait on this monitor.
-					// A wake from another producer's pulse can therefore fail the capacity check
-					// and throw before the timeout has elapsed.
-					bool lockObtained = System.Threading.Monitor.Wait(m_elements.SyncRoot, timeout);
-					if (lockObtained && CheckCapacity())
+					// Inserts and removals pulse this monitor, and dequeuers also wait on it,
+					// so a wake without free space waits again for the rest of the timeout.
+					bool lockObtained = WaitUntil(CheckCapacity, timeout);
+					if (lockObtained)
 					{
 						m_elements.Enqueue(element);
 						System.Threading.Monitor.Pulse(m_elements.SyncRoot);
@@ -145,8 +144,8 @@ namespace Torravan.Processing
 					return true;
 				}
 
-				bool lockObtained = System.Threading.Monitor.Wait(m_elements.SyncRoot, timeout);
-				if (lockObtained && CheckCapacity())
+				bool lockObtained = WaitUntil(CheckCapacity, timeout);
+				if (lockObtained)
 				{
 					m_elements.Enqueue(element);
 					System.Threading.Monitor.Pulse(m_elements.SyncRoot);
@@ -190,6 +189,7 @@ namespace Torravan.Processing
 				if (Count > 0)
 				{
 					result = m_elements.Dequeue();
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 			}
 
@@ -209,13 +209,15 @@ namespace Torravan.Processing
 				if (Count > 0)
 				{
 					result = m_elements.Dequeue();
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 				else
 				{
-					bool lockObtained = System.Threading.Monitor.Wait(m_elements.SyncRoot, timeout);
-					if (lockObtained && Count > 0)
+					bool lockObtained = WaitUntil(() => Count > 0, timeout);
+					if (lockObtained)
 					{
 						result = m_elements.Dequeue();
+						System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 					}
 				}
 			}
@@ -232,13 +234,15 @@ namespace Torravan.Processing
 				if (Count > 0)
 				{
 					result = RetrieveElements(Count);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 				else
 				{
-					bool lockObtained = System.Threading.Monitor.Wait(m_elements.SyncRoot, timeout);
-					if (lockObtained && Count > 0)
+					bool lockObtained = WaitUntil(() => Count > 0, timeout);
+					if (lockObtained)
 					{
 						result = RetrieveElements(Count);
+						System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 					}
 				}
 			}
@@ -255,6 +259,7 @@ namespace Torravan.Processing
 				if (Count > 0)
 				{
 					result = RetrieveElements(Count);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 			}
 
@@ -311,6 +316,28 @@ namespace Torravan.Processing
 				return true;
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// Called with the element lock held. Every waiter is woken on each change, so one whose
+		/// condition still fails waits again until the timeout has elapsed.
+		/// </summary>
+		private bool WaitUntil(Func<bool> condition, int timeout)
+		{
+			int start = Environment.TickCount;
+			int left = timeout;
+			while (!condition())
+			{
+				if (!System.Threading.Monitor.Wait(m_elements.SyncRoot, left))
+				{
+					return condition();
+				}
+				if (timeout != System.Threading.Timeout.Infinite)
+				{
+					left = Math.Max(0, timeout - (Environment.TickCount - start));
+				}
+			}
+			return true;
 		}
 
 		object[] RetrieveElements(int count)
