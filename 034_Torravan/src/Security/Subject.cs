@@ -95,8 +95,14 @@ namespace Torravan.Security
                 // Reader locks let GetPrincipal run while IdentitiesEqual holds a reader lock,
                 // because ReaderWriterLock allows the same thread to take a reader lock again.
                 m_lock.AcquireReaderLock(Timeout.Infinite);
-                result = m_principals[authenticationType] as IPrincipal;
-                m_lock.ReleaseReaderLock();
+                try
+                {
+                    result = m_principals[authenticationType] as IPrincipal;
+                }
+                finally
+                {
+                    m_lock.ReleaseReaderLock();
+                }
 
             }
 
@@ -112,9 +118,15 @@ namespace Torravan.Security
             if (m_principals != null)
             {
                 m_lock.AcquireWriterLock(Timeout.Infinite);
-                result = m_principals[authenticationType] as IPrincipal;
-                m_principals.Remove(authenticationType );
-                m_lock.ReleaseWriterLock();
+                try
+                {
+                    result = m_principals[authenticationType] as IPrincipal;
+                    m_principals.Remove(authenticationType );
+                }
+                finally
+                {
+                    m_lock.ReleaseWriterLock();
+                }
             }
 
             return result;
@@ -148,14 +160,33 @@ namespace Torravan.Security
 /// </summary>
         public void Update(Subject subject)
         {
-            // The source subject's dictionary is read without taking its own lock.
-            m_lock.AcquireWriterLock(Timeout.Infinite);
-            m_principals.Clear();
-            foreach (object obj in subject.m_principals.Keys)
+            // The source subject's dictionary is copied under its own reader lock first.
+            HybridDictionary copy = new HybridDictionary(1);
+            subject.m_lock.AcquireReaderLock(Timeout.Infinite);
+            try
             {
-                m_principals.Add(obj,subject.m_principals[obj]);
+                foreach (object obj in subject.m_principals.Keys)
+                {
+                    copy.Add(obj,subject.m_principals[obj]);
+                }
             }
-            m_lock.ReleaseWriterLock();
+            finally
+            {
+                subject.m_lock.ReleaseReaderLock();
+            }
+            m_lock.AcquireWriterLock(Timeout.Infinite);
+            try
+            {
+                m_principals.Clear();
+                foreach (object obj in copy.Keys)
+                {
+                    m_principals.Add(obj,copy[obj]);
+                }
+            }
+            finally
+            {
+                m_lock.ReleaseWriterLock();
+            }
         }
 
         public bool IdentitiesEqual(Subject subject)
@@ -164,19 +195,24 @@ namespace Torravan.Security
             // equal. Two subjects with no principals are equal.
             bool result = true;
             m_lock.AcquireReaderLock(Timeout.Infinite );
-            
-            foreach (string type in m_principals.Keys)
+            try
             {
-                IPrincipal one = subject.GetPrincipal(type);
-                IPrincipal two = GetPrincipal(type);
-                // Names are compared case-sensitively here, unlike IdentityNameFilter.
-                if (one == null || two == null || one.Identity.Name != two.Identity.Name)
+                foreach (string type in m_principals.Keys)
                 {
-                    result = false;
-                    break;
+                    IPrincipal one = subject.GetPrincipal(type);
+                    IPrincipal two = GetPrincipal(type);
+                    // Names are compared case-sensitively here, unlike IdentityNameFilter.
+                    if (one == null || two == null || one.Identity.Name != two.Identity.Name)
+                    {
+                        result = false;
+                        break;
+                    }
                 }
             }
-            m_lock.ReleaseReaderLock();
+            finally
+            {
+                m_lock.ReleaseReaderLock();
+            }
             return result;
         }
 
