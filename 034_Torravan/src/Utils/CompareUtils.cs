@@ -84,9 +84,9 @@ namespace Torravan.Utils
             }
 
             // The dot is replaced first so the brackets added for * and ? are not escaped again.
-            // "[.{1}]" is a character class matching '.', '{', '1' or '}', so "a*.com" becomes
-            // "a(.*)[.{1}]com". Other regex metacharacters in the pattern pass through unescaped.
-            pattern = pattern.Replace(".", "[.{1}]").Replace("*", "(.*)").Replace("?", "(.{1})");
+            // "[.]" is a character class matching only '.', so "a*.com" becomes
+            // "a(.*)[.]com". Other regex metacharacters in the pattern pass through unescaped.
+            pattern = pattern.Replace(".", "[.]").Replace("*", "(.*)").Replace("?", "(.{1})");
 
             if (!caseSensitive)
             {
