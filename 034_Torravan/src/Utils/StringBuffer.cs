@@ -51,7 +51,7 @@ namespace Torravan.Utils
         /// its length exactly.
         /// </summary>
         public StringBuffer(string value) :
-            this((value != null) ? value.Length : 64)
+            this(!string.IsNullOrEmpty(value) ? value.Length : 64)
         {
             this.Append(value);
         }
@@ -250,9 +250,9 @@ namespace Torravan.Utils
         {
             // Stops at the first char, from the end, that fails the condition. A null condition
             // removes up to length chars.
-            while(length-- > 0)
+            while(length-- > 0 && _length > 0)
             {
-                // On an empty buffer this reads index -1 and throws.
+                // The loop stops once the buffer is empty, so index -1 is never read.
                 if (condition != null && !condition(_charBuffer[_length - 1]))
                 {
                     break;
