@@ -69,13 +69,20 @@ namespace Torravan.Xml
             this.depth--;
         }
 
+        public override void WriteFullEndElement()
+        {
+            base.WriteFullEndElement();
+            this.depth--;
+        }
+
         public override void WriteString(string text)
         {
-            // Text is padded with one indent on each side, and these pads become part of the
-            // element's text content.
-            this.tw.Write(IndentString);
+            // Element text is padded with one indent on each side, and these pads become part of
+            // the element's text content. Attribute values are written without padding.
+            bool pad = this.WriteState != WriteState.Attribute;
+            if (pad) this.tw.Write(IndentString);
             base.WriteString(text);
-            this.tw.Write(IndentString);
+            if (pad) this.tw.Write(IndentString);
         }
     }
 #pragma warning restore 0618
