@@ -138,9 +138,9 @@ namespace Torravan.Xml
 
         public override XPathNavigator Clone()
         {
-            // The clone wraps the same inner navigator rather than a copy of it, so moving the
-            // clone also moves the original.
-            return new SerializableXPathNavigator(this._nav);
+            // The clone wraps a copy of the inner navigator, so moving the clone leaves the
+            // original where it is.
+            return new SerializableXPathNavigator(this._nav.Clone());
         }
 
         public override XPathNodeType NodeType
@@ -269,12 +269,13 @@ namespace Torravan.Xml
         }
 
         /// <summary>
-        /// other is passed straight to the inner navigator; when other is itself a wrapper, the
-        /// inner navigator may not recognise it.
+        /// other is passed to the inner navigator; when other is itself a wrapper, its inner
+        /// navigator is passed instead.
         /// </summary>
         public override bool MoveTo(XPathNavigator other)
         {
-            return this._nav.MoveTo(other);
+            SerializableXPathNavigator wrapper = other as SerializableXPathNavigator;
+            return this._nav.MoveTo(wrapper != null ? wrapper._nav : other);
         }
 
         public override bool MoveToId(string id)
@@ -283,11 +284,12 @@ namespace Torravan.Xml
         }
 
         /// <summary>
-        /// Same as MoveTo: a wrapper passed here is compared as given, not unwrapped.
+        /// Same as MoveTo: a wrapper passed here is unwrapped before comparing.
         /// </summary>
         public override bool IsSamePosition(XPathNavigator other)
         {
-            return this._nav.IsSamePosition(other);
+            SerializableXPathNavigator wrapper = other as SerializableXPathNavigator;
+            return this._nav.IsSamePosition(wrapper != null ? wrapper._nav : other);
         }
 
         public override bool HasChildren
