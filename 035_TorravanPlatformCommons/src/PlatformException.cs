@@ -33,9 +33,8 @@ namespace Torravan.Platform.Commons
     /// </summary>
     public override string StackTrace
     {
-      // Appends host, user and command-line details each time the trace is read, so serialized or
-      // logged traces carry them too.
-      get { return base.StackTrace + "\n" + this.EnvironmentInformation(); }
+      // Returns the runtime trace only; host, user and command-line details are not appended.
+      get { return base.StackTrace; }
     }
   }
 
@@ -95,7 +94,7 @@ namespace Torravan.Platform.Commons
         System.Text.Encoding.Default.CodePage,
         Environment.ProcessorCount);
 
-      // Includes machine, domain, user name and full command line in every exception trace.
+      // Includes machine, domain, user name and full command line.
       sb.AppendFormat("{0} [{1}\\{2}]: {3}",
         Environment.MachineName,
         Environment.UserDomainName,
