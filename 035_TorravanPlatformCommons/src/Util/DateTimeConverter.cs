@@ -79,7 +79,7 @@ namespace Torravan.Platform.Commons.Util
 
     public static void FromDateTimeToUnixTime(TimeSpan timeSpan, out long seconds, out long usecs)
     {
-      long ticks = timeSpan.Ticks - baseTicks;
+      long ticks = timeSpan.Ticks;
       seconds = Math.DivRem(ticks, 10000000, out usecs);
       long nano100;
       usecs = Math.DivRem(usecs, 10, out nano100);
