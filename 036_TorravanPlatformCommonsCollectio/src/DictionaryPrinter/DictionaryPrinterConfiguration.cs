@@ -21,8 +21,11 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 
 		internal void Clear()
 		{
-			_configSources.Clear();
-			_rootCfg.Clear();
+			lock (_rootCfg)
+			{
+				_configSources.Clear();
+				_rootCfg.Clear();
+			}
 		}
 
 		internal bool RemoveConfig(string cfgString)
@@ -54,6 +57,7 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 			{
 				lock (_rootCfg)
 				{
+					if (_configSources.Contains(cfgString)) return true;
 					_rootCfg.Add(newConfig);
 					_configSources.Add(cfgString, newConfig);
 				}
