@@ -138,9 +138,8 @@ namespace Torravan.Platform.Commons.Collections.Internal
         {
             get
             {
-                // Only string keys are looked up here; any other key type turns into a null lookup
-                // key.
-                return _hashtableImpl[key as string];
+                // The key is passed to the table as given, so keys of any type are looked up.
+                return _hashtableImpl[key];
             }
 
             set
