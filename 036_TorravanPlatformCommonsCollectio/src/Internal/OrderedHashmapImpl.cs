@@ -104,7 +104,7 @@ namespace Torravan.Platform.Commons.Collections.Internal
 
         /// <summary>
         /// Wraps another map and routes every call to it. Most mutating and reading calls lock the
-        /// wrapped map's SyncRoot. Contains, Count and the indexer getter run without the lock.
+        /// wrapped map's SyncRoot. Contains, Count and the indexer getter also take the lock.
         /// </summary>
         [Serializable]
         private class SyncHashmapImpl : OrderedHashmapImpl
@@ -145,7 +145,8 @@ namespace Torravan.Platform.Commons.Collections.Internal
 
             public override bool Contains(object key)
             {
-                return _map.Contains(key);
+                lock (_map.SyncRoot)
+                    return _map.Contains(key);
             }
 
             public override void CopyTo(Array array, int arrayIndex)
@@ -171,13 +172,24 @@ namespace Torravan.Platform.Commons.Collections.Internal
                     _map.Remove(key);
             }
 
-            public override int Count => _map.Count;
+            public override int Count
+            {
+                get
+                {
+                    lock (_map.SyncRoot)
+                        return _map.Count;
+                }
+            }
 
             public override bool IsSynchronized => true;
 
             public override object this[object key]
             {
-                get => _map[key];
+                get
+                {
+                    lock (_map.SyncRoot)
+                        return _map[key];
+                }
                 set
                 {
                     lock (_map.SyncRoot)
@@ -390,13 +402,19 @@ namespace Torravan.Platform.Commons.Collections.Internal
         public override bool IsSynchronized => false;
 
         /// <summary>
-        /// Drops the whole slot before anything else. For a list slot, entries whose keys do not
+        /// Drops the whole slot before anything else, unless it holds a single entry whose key does
+        /// not match under KeyComparer. For a list slot, entries whose keys do not
         /// match under KeyComparer are put back, while the matching ones are removed.
         /// </summary>
         public override void Remove(object key)
         {
             object obj = _hashtable[key];
             if (obj == null)
+            {
+                return;
+            }
+
+            if (obj is OrderedValue && !KeyComparer.Equals(((OrderedValue)obj).Key, key))
             {
                 return;
             }
