@@ -626,14 +626,17 @@ namespace Torravan.Platform.Commons.Collections.Internal
         public override object[] GetValues(object key)
         {
             // If a bucket is found but nothing matches, FindKeyValues sets values to null, so
-            // callers may get null rather than an empty array.
+            // an empty array is returned in that case.
             object[] values = new object[0];
             Bucket b = FindBucket(key);
             if (b == null)
             {
                 return values;
             }
-            FindKeyValues(b, key,out values);
+            if (!FindKeyValues(b, key,out values))
+            {
+                return new object[0];
+            }
             return values;
         }
 
@@ -838,9 +841,12 @@ namespace Torravan.Platform.Commons.Collections.Internal
 
             public override bool Contains(object key)
             {
-                // Reads such as Contains, Count and the getter do not take the lock; only
-                // mutations and the key, value and CopyTo snapshots do.
-                return map.Contains(key);
+                // Lookups such as Contains and the getter take the lock, because they may prune
+                // empty buckets; Count does not.
+                lock (map.SyncRoot)
+                {
+                    return map.Contains(key);
+                }
             }
 
             public override void CopyTo(Array array, int index)
@@ -883,7 +889,10 @@ namespace Torravan.Platform.Commons.Collections.Internal
             {
                 get
                 {
-                    return map[key];
+                    lock (map.SyncRoot)
+                    {
+                        return map[key];
+                    }
                 }
                 set
                 {
@@ -933,6 +942,14 @@ namespace Torravan.Platform.Commons.Collections.Internal
             protected override object[] GetAllValues()
             {
                 return map.GetAllValues();
+            }
+
+            public override int GetValuesCount(object key)
+            {
+                lock (map.SyncRoot)
+                {
+                    return map.GetValuesCount(key);
+                }
             }
 
             public override object[] GetValues(object key)
