@@ -893,9 +893,9 @@ namespace Torravan.Platform.Commons.Connection
 		/// <param name="timeoutValue">Time in seconds</param>
 		private void SuspendAddp(int timeoutValue)
 		{
-			// The value is passed on as milliseconds to StartTimer even though the XOFF data is
-			// documented in seconds.
-			StartTimer(timeoutValue, new SuspendAction(this));
+			// The XOFF data is in seconds; StartTimer takes milliseconds, capped at the timer's
+			// maximum interval.
+			StartTimer(Math.Min(timeoutValue * 1000L, int.MaxValue), new SuspendAction(this));
 		}
 
 		/// <summary>
