@@ -125,6 +125,7 @@ namespace Torravan.Platform.Commons.Connection
         private TimeSpan _tlsHandshakeTimeout = TimeSpan.FromMilliseconds(PsdkCustomization.CustomOption("TlsClientHandshakeTimeout", DefaultTlsHandshakeTimeout));
 
         private TlsClientSupport tlsSupport = null;
+        private bool _tlsSupportShared;
 
         private int maxDataSize = 16384;
         private readonly object lockSelector = new object();
@@ -273,6 +274,7 @@ namespace Torravan.Platform.Commons.Connection
                 // TLS settings are shared through the context, so connections built from the same
                 // context reuse one TlsClientSupport, now bound to the newest connection.
                 saved = ctx.GetAttribute("tls-client-settings") as TlsClientSupport;
+                _tlsSupportShared = true;
             }
             if (saved == null)
             {
@@ -377,14 +379,17 @@ namespace Torravan.Platform.Commons.Connection
                 tlsSupport.SetEnabled(true);
                 this.ssl = sslStream;
             }
+            else
+            {
+                this.tlsSupport = new TlsClientSupport(this);
+            }
             sck = s;
 
             selector = SelectorManager.GetSelectorManager(Logger != null ? Logger.CreateChildLogger("Selector") : null);
             _socketWritePoint = new SocketReadWritePoint(selector, this);
 
-            // For a plain socket this uses the TlsClientSupport that field initialisation did not
-            // set. tlsSupport stays null when sslStream is null, unless an earlier constructor set
-            // it.
+            // For a plain socket tlsSupport is a new TlsClientSupport that is not enabled, so the
+            // write point gets no SslStream.
             if (tlsSupport.Enabled)
             {
                 _socketWritePoint.SetSsl(ssl);
@@ -1529,7 +1534,7 @@ namespace Torravan.Platform.Commons.Connection
                 }
                 ssl = null;
 
-                if (tlsSupport.Enabled)
+                if (tlsSupport.Enabled && !_tlsSupportShared)
                 {
                     tlsSupport.Dispose();
                 }
@@ -1595,6 +1600,9 @@ namespace Torravan.Platform.Commons.Connection
                 try
                 {
                     ThrowNotClosed();
+                    _cancelOpeningConnection = false;
+                    _dnsResolveEvent.Reset();
+                    _connectSocketEvent.Reset();
                     State = ConnectionState.Opening;
                     CheckCancel(null, null);
                     DebugLog("CommonConnectionOC.Connecting to {0} ...", Uri);
@@ -1784,6 +1792,9 @@ namespace Torravan.Platform.Commons.Connection
                     CheckCancel(null, "Socket#{0} has been connected, but CommonConnection is in {1} state. Close it.", id, State);
                     if (!sck.Connected)
                         throw new ConnectionException("Can't establish connection.");
+
+                    selector = SelectorManager.GetSelectorManager(Logger != null ? Logger.CreateChildLogger("Selector") : null);
+                    _socketWritePoint = new SocketReadWritePoint(selector, this);
 
                     // The TLS handshake runs before the blocking mode is applied, because
                     // InitializeClientTls forces the socket to blocking.
@@ -2158,6 +2169,15 @@ namespace Torravan.Platform.Commons.Connection
                 }
             }
 
+            internal virtual void ResetCancel()
+            {
+                lock (SyncRoot)
+                {
+                    Canceled = false;
+                    Forced = false;
+                }
+            }
+
             /// <summary>
             /// Resets id because a cancelled open leaves no socket that should appear in logs.
             /// </summary>
@@ -2196,7 +2216,7 @@ namespace Torravan.Platform.Commons.Connection
                 set
                 {
                     // Null is ignored. The stored reason can be replaced by a non-null value but
-                    // never cleared this way, except through the field by OpenInitAction.
+                    // never cleared this way; ClearCloseException clears it.
                     if (value != null)
                     {
                         _closeException = value;
@@ -2206,6 +2226,11 @@ namespace Torravan.Platform.Commons.Connection
                         }
                     }
                 }
+            }
+
+            public void ClearCloseException()
+            {
+                _closeException = null;
             }
 
             private volatile bool _breakStatus;
@@ -2305,6 +2330,11 @@ namespace Torravan.Platform.Commons.Connection
                             ConnectionSequenceState = SequenceState.Commit;
                             _openThread = Thread.CurrentThread;
                             _completEvent.Reset();
+                            foreach (var openAction in _openCloseActions)
+                            {
+                                openAction.ResetCancel();
+                            }
+                            _connection._openCloseContext.BreakStatus = false;
                             break;
                         case SequenceState.Commit:
                             throw new ConnectionException("Connection is not closed.");
@@ -2541,7 +2571,7 @@ namespace Torravan.Platform.Commons.Connection
                 base.Commit();
                 Connection.State = ConnectionState.Opening;
                 // Clears any close reason left from an earlier open attempt.
-                Connection._openCloseContext.CloseException = null;
+                Connection._openCloseContext.ClearCloseException();
                 Connection._openCloseContext.ResolvedIPEndPoints = null;
 
                 DebugLog("Connecting to {0} ...", Connection.Uri);
@@ -2588,6 +2618,12 @@ namespace Torravan.Platform.Commons.Connection
             {
                 Cancel();
                 base.Break();
+            }
+
+            internal override void ResetCancel()
+            {
+                IsCanceled = false;
+                base.ResetCancel();
             }
 
             private void ProcessAddressList(List<IPEndPoint> entry)
@@ -2846,7 +2882,7 @@ namespace Torravan.Platform.Commons.Connection
                     if (ConnectSocket(address))
                     {
                         CheckCanceled();
-                        Connection._openCloseContext.CloseException = null;
+                        Connection._openCloseContext.ClearCloseException();
                         return;
                     }
                 }
@@ -2860,6 +2896,14 @@ namespace Torravan.Platform.Commons.Connection
 
             private bool ConnectSocket(IPEndPoint address)
             {
+                // These options let a new socket bind a local port still held by an earlier
+                // connection, for example one in TIME_WAIT.
+                Connection._openCloseContext.TempSocketObject.SetSocketOption(
+                    SocketOptionLevel.Socket,
+                    SocketOptionName.ExclusiveAddressUse, 0);
+                Connection._openCloseContext.TempSocketObject.SetSocketOption(
+                    SocketOptionLevel.Socket,
+                    SocketOptionName.ReuseAddress, 1);
                 if (Connection.localHost != null)
                 {
                     DebugLog("Socket#{0}: Try to bind to {1}:{2}", Connection.id, Connection.localHost, Connection.localPort);
@@ -2990,14 +3034,6 @@ namespace Torravan.Platform.Commons.Connection
                 }
                 IAsyncResult o = null;
 
-                // These options let a new socket bind a local port still held by an earlier
-                // connection, for example one in TIME_WAIT.
-                Connection._openCloseContext.TempSocketObject.SetSocketOption(
-                    SocketOptionLevel.Socket,
-                    SocketOptionName.ExclusiveAddressUse, 0);
-                Connection._openCloseContext.TempSocketObject.SetSocketOption(
-                    SocketOptionLevel.Socket,
-                    SocketOptionName.ReuseAddress, 1);
                 int hSocket = 0;
                 try
                 {
