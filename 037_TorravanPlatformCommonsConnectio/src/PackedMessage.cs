@@ -164,7 +164,7 @@ namespace Torravan.Platform.Commons.Connection {
             // length.
             byte[] str = encoding.GetBytes(attrVal);
 			int dataLength = str.Length;
-			CheckSize(1 + dataLength);
+			CheckSize(1 + dataLength + 4);
 
 			if (dataLength > MaxStringLen) {
 				buf[len++]=(int)'S';
@@ -189,7 +189,7 @@ namespace Torravan.Platform.Commons.Connection {
 
             AddInt(attrId);
             int dataLength = strBytes.Length;
-            CheckSize(1 + dataLength);
+            CheckSize(1 + dataLength + 4);
 
             if (dataLength > MaxStringLen) {
                 buf[len++] = (int)'S';
