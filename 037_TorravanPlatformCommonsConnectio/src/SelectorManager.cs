@@ -350,7 +350,7 @@ namespace Torravan.Platform.Commons.Connection
 				// can read it once released.
 				_threadInitializationException =  exception;
 				threadStarted.Set();
-				throw;
+				return;
 			}
 
 			threadStarted.Set();
@@ -435,6 +435,11 @@ namespace Torravan.Platform.Commons.Connection
 							if (this.Logger != null && this.Logger.IsDebugEnabled)
 
 								this.Logger.Debug("Incoming connection was reset.");
+						}
+						catch (Exception excpt)
+						{
+							if (this.Logger != null && this.Logger.IsDebugEnabled)
+								this.Logger.Debug("Incoming connection was not accepted:", excpt);
 						}
 					}
 				}
