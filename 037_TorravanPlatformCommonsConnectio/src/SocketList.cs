@@ -290,7 +290,7 @@ namespace Torravan.Platform.Commons.Connection {
                         s.Close();
                     }
                     catch (SocketException) {
-                        s = null;
+                        s.Close();
                     }
                 }
 
@@ -361,12 +361,16 @@ namespace Torravan.Platform.Commons.Connection {
 		public void Dispose() {
 			lock (this) {
 				map.Clear();
-				alRead.Clear();
-                // After disposal, lists that are null make the write and lock methods do nothing,
-                // though CloseSocket on a known socket would fail.
-                alRead = null;
-				alWrite.Clear();
-                alWrite = null;
+				lock (readSyncRoot) {
+					alRead.Clear();
+                    // After disposal, lists that are null make the write and lock methods do nothing,
+                    // though CloseSocket on a known socket would fail.
+                    alRead = null;
+				}
+				lock (writeSyncRoot) {
+					alWrite.Clear();
+                    alWrite = null;
+				}
 			}
 		}
 		#endregion
