@@ -540,11 +540,17 @@ using Torravan.Platform.Commons.Logging;
               {
                 Logger.Debug(string.Format("Error read data from socket {0}: Error code: {1}", _socketId, socketErrorCode));
               }
+
+              if (size <= 0)
+              {
+                SetError(socketErrorCode, new SocketException((int) socketErrorCode));
+                return;
+              }
             }
 
             // A zero-length receive on a connected socket means the remote side closed it. If the
-            // socket is already disconnected, the read loop simply ends without reporting an
-            // error.
+            // socket is already disconnected and no error code was returned, the read loop simply
+            // ends without reporting an error.
             if (size > 0)
             {
                SaveReadResult(size);
