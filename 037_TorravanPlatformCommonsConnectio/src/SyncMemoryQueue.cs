@@ -117,11 +117,14 @@ namespace Torravan.Platform.Commons.Connection
             size = MaxBlockSize;
          }
 
-         _blockSize = size;
+         lock (_lockObject)
+         {
+            _blockSize = size;
 
-         // Existing data is re-cut into blocks of the new size so that every queued block stays
-         // exactly _blockSize long.
-         RearrangeQueue();
+            // Existing data is re-cut into blocks of the new size so that every queued block stays
+            // exactly _blockSize long.
+            RearrangeQueue();
+         }
       }
 
       internal void ResetBlockSize()
@@ -159,6 +162,7 @@ namespace Torravan.Platform.Commons.Connection
                pos += _firstBlockUsed;
                _firstBlockUsed = 0;
                _firstBlock = null;
+               _writeBackUnlock.Set();
             }
 
             //copy core blocks
@@ -241,6 +245,11 @@ namespace Torravan.Platform.Commons.Connection
 
          lock (_lockObject)
          {
+            if (_disposed)
+            {
+               return;
+            }
+
             // Uses >= so a tail that becomes exactly full is queued at once. Without this, a full
             // tail would stay behind and the next Copy would overflow it.
             while (_lastBlockUsed + len >= _blockSize)
@@ -292,7 +301,10 @@ namespace Torravan.Platform.Commons.Connection
          _writeBackUnlock.WaitOne();
          lock (_lockObject)
          {
-            _writeBackUnlock.WaitOne();
+            while (!_writeBackUnlock.WaitOne(0))
+            {
+               Monitor.Wait(_lockObject);
+            }
 
             _writeBackUnlock.Reset();
 
