@@ -190,9 +190,8 @@ namespace Torravan.Platform.Commons.Connection
 
     internal override bool ShouldCheckCN()
     {
-      // An empty expected name turns off the server name check; certName is never null here
-      // because Configure resets null to empty.
-      if (certName.Length == 0)
+      // An empty or null expected name turns off the server name check.
+      if (string.IsNullOrEmpty(certName))
         return false;
       else
         return true;
