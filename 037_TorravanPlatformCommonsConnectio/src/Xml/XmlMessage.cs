@@ -128,9 +128,13 @@ namespace Torravan.Platform.Commons.Connection.Xml
             {
                 char ch = txt[i];
                 // Keeps only characters XML 1.0 allows: tab, newline, carriage return,
-                // U+0020..U+D7FF and U+E000..U+FFFD. Surrogate halves, other control characters,
-                // U+FFFE and U+FFFF are dropped or replaced.
-                if (ch == '\t' || ch == '\n' || ch == '\r'
+                // U+0020..U+D7FF, U+E000..U+FFFD and well-formed surrogate pairs. Lone surrogate
+                // halves, other control characters, U+FFFE and U+FFFF are dropped or replaced.
+                if (char.IsHighSurrogate(ch) && i + 1 < txt.Length && char.IsLowSurrogate(txt[i + 1]))
+                {
+                    sb.Append(ch).Append(txt[++i]);
+                }
+                else if (ch == '\t' || ch == '\n' || ch == '\r'
                     || (ch >= 0x20 && ch <= 0xD7FF) || (ch >= 0xE000 && ch <= 0xFFFD))
                 {
                     sb.Append(ch);
