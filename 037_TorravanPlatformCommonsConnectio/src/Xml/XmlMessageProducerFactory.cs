@@ -16,6 +16,7 @@ namespace Torravan.Platform.Commons.Connection.Xml
         private readonly IAsyncInvoker invoker;
         private readonly IProtocolDialect dialect;
         private readonly IProtocolDialectResolver _dialectReolver;
+        private readonly bool usesNamedInvoker;
 
         public XmlMessageProducerFactory(IProtocolDialect dialect)
             : this(null, dialect, null)
@@ -49,6 +50,7 @@ namespace Torravan.Platform.Commons.Connection.Xml
                 // With no invoker given, the named shared invoker is used; Dispose releases it by
                 // the same name.
                 invoker = InvokerFactory.NamedInvoker(DefaultInvokerName, Logger.CreateChildLogger("SingleThreadInvoker"));
+                usesNamedInvoker = true;
             }
 
             this.invoker = invoker;
@@ -67,6 +69,7 @@ namespace Torravan.Platform.Commons.Connection.Xml
             if (invoker == null)
             {
                 invoker = InvokerFactory.NamedInvoker(DefaultInvokerName, Logger.CreateChildLogger("SingleThreadInvoker"));
+                usesNamedInvoker = true;
             }
 
             this.invoker = invoker;
@@ -100,9 +103,11 @@ namespace Torravan.Platform.Commons.Connection.Xml
             if (!disposing)
             {
                 disposing = true;
-                // The default name is released even when a caller supplied its own invoker, since
-                // the factory does not record which one it used.
-                InvokerFactory.ReleaseInvoker(DefaultInvokerName);
+                // The default name is released only when this factory acquired the named invoker.
+                if (usesNamedInvoker)
+                {
+                    InvokerFactory.ReleaseInvoker(DefaultInvokerName);
+                }
                 GC.SuppressFinalize(this);
             }
         }
