@@ -33,6 +33,7 @@ namespace Torravan.Platform.Commons.Protocols
         private ManualResetEvent _onCloseEventComplete = null;
         private string _cachedLogObject = null;
         private string _cachedEndpointInfo = null;
+        private volatile int _closeHandlerThreadId = 0;
 
 		/// <summary>
 		/// Validates and rounds the timeout first, so a bad timeout throws before any endpoint
@@ -733,9 +734,10 @@ namespace Torravan.Platform.Commons.Protocols
         {
             get
             {
-                // Throws NullReferenceException once Dispose has cleared the endpoint, which is
-                // why Dispose caches it first.
-                return Endpoint.ToString();
+                // Falls back to the text cached by Dispose, or to an empty string, when there is
+                // no endpoint.
+                Endpoint endpoint = Endpoint;
+                return endpoint == null ? (_cachedLogObject ?? string.Empty) : endpoint.ToString();
             }
         }
 
@@ -762,9 +764,17 @@ namespace Torravan.Platform.Commons.Protocols
 
                 // Removing the handler before adding it keeps it from being subscribed twice when
                 // Closed fires repeatedly.
+                Closed -= MarkCloseEventStarted;
                 Closed -= SetCloseEventComplete;
+                Closed = new EventHandler(MarkCloseEventStarted) + Closed;
                 Closed += SetCloseEventComplete;
             }
+        }
+
+        private void MarkCloseEventStarted(object sender, EventArgs args)
+        {
+            _closeHandlerThreadId = Thread.CurrentThread.ManagedThreadId;
+            Closed -= MarkCloseEventStarted;
         }
 
         private void SetCloseEventComplete(object sender, EventArgs args)
@@ -773,6 +783,7 @@ namespace Torravan.Platform.Commons.Protocols
             {
                 Logger.Debug("Close event: execution is complete.");
             }
+            _closeHandlerThreadId = 0;
             if (_onCloseEventComplete != null)
             {
                 _onCloseEventComplete.Set();
@@ -782,7 +793,8 @@ namespace Torravan.Platform.Commons.Protocols
 
         private void WaitForCloseEventComplete()
         {
-            if (_onCloseEventComplete != null)
+            if (_onCloseEventComplete != null
+                && _closeHandlerThreadId != Thread.CurrentThread.ManagedThreadId)
             {
                 // Waits at most Timeout for the Closed handlers to finish, then proceeds either
                 // way.
@@ -794,7 +806,7 @@ namespace Torravan.Platform.Commons.Protocols
         public virtual void Dispose()
         {
             // Runs before the disposed check, so every Dispose call waits for pending Closed
-            // handlers.
+            // handlers, except a call made from inside a Closed handler.
             WaitForCloseEventComplete();
 
             if (!_disposing)
