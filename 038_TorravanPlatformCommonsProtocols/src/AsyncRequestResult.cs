@@ -287,14 +287,21 @@ namespace Torravan.Platform.Commons.Protocols
         }
 
         /// <summary>
-        /// Drops all references and disposes the entry; a pending timer ticket is released but not
-        /// cancelled here.
+        /// Drops all references and disposes the entry; a pending timer ticket is cancelled first.
         /// </summary>
         public void Dispose()
         {
             if (!_disposing)
             {
                 _disposing = true;
+                lock (this)
+                {
+                    IsCompleted = true;
+                    if (_ticket != null)
+                    {
+                        _ticket.Cancel();
+                    }
+                }
 
                 _defaultInvoker = null;
                 _asyncCallback = null;
