@@ -15,6 +15,7 @@ namespace Torravan.Platform.Commons.Protocols.Auth
 	{
 	    private readonly KerberosRequestorTicketBySPNArguments _arguments;
 	    private IKerberosTicket _kerberosTicket;
+	    private string _kerberosTicketSpn;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="DefaultKerberosTicketAcquirer"/> class.
@@ -97,10 +98,11 @@ namespace Torravan.Platform.Commons.Protocols.Auth
                 _arguments.ServicePrincipalName = spn;
                 // A cached ticket is reused only while caching is on and the ticket stays valid
                 // for more than five minutes. Otherwise a new ticket is requested.
-                if (!_arguments.CacheEnabled || _kerberosTicket == null || _kerberosTicket.ValidTo < DateTime.Now.AddMinutes(5)) 
+                if (!_arguments.CacheEnabled || _kerberosTicket == null || !string.Equals(_kerberosTicketSpn, spn) || _kerberosTicket.ValidTo < DateTime.Now.AddMinutes(5)) 
                 {                    
                     // Exceptions are not suppressed, so failures reach the caller.
                     _kerberosTicket = KerberosTicket.Create(_arguments, false);
+                    _kerberosTicketSpn = spn;
                 }
             }
             return _kerberosTicket;
