@@ -235,18 +235,20 @@ namespace Torravan.Platform.Commons.Protocols.Auth
 						// literally instead of acting as filter syntax.
 						searcher.Filter = String.Format("(ServicePrincipalName={0})", EscapeLdapFilterValue(servicePrincipalName));
 						searcher.SearchScope = SearchScope.Subtree;
-						SearchResultCollection results = searcher.FindAll();
-						// More than one entry holding the same SPN is reported as a duplicate
-						// rather than Ok.
-						if (results.Count > 1)
+						using (SearchResultCollection results = searcher.FindAll())
 						{
-							return ServicePrincipalNameSearchResult.FoundDuplicate;
+							// More than one entry holding the same SPN is reported as a duplicate
+							// rather than Ok.
+							if (results.Count > 1)
+							{
+								return ServicePrincipalNameSearchResult.FoundDuplicate;
+							}
+							if (results.Count == 0)
+							{
+								return ServicePrincipalNameSearchResult.NotFound;
+							}
+							return ServicePrincipalNameSearchResult.Ok;
 						}
-						if (results.Count == 0)
-						{
-							return ServicePrincipalNameSearchResult.NotFound;
-						}
-						return ServicePrincipalNameSearchResult.Ok;
 					}
 				}
 			}
@@ -349,22 +351,24 @@ namespace Torravan.Platform.Commons.Protocols.Auth
 				using (DirectorySearcher searcher = new DirectorySearcher(domain.GetDirectoryEntry()))
 				{
 					searcher.Filter = "(ServicePrincipalName=*/" + EscapeLdapFilterValue(hostStr) + "*)";
-					SearchResultCollection results = searcher.FindAll();
-					foreach (SearchResult searchResult in results)
+					using (SearchResultCollection results = searcher.FindAll())
 					{
-						ResultPropertyValueCollection spnCollection = searchResult.Properties["serviceprincipalname"];
-						if (null != spnCollection)
+						foreach (SearchResult searchResult in results)
 						{
-							foreach (object obj in spnCollection)
+							ResultPropertyValueCollection spnCollection = searchResult.Properties["serviceprincipalname"];
+							if (null != spnCollection)
 							{
-								string spn = obj as string;
-								if (null != spn)
+								foreach (object obj in spnCollection)
 								{
-									// Each SPN is added once, even when it appears on several
-									// entries.
-									if (!list.Contains(spn))
+									string spn = obj as string;
+									if (null != spn)
 									{
-										list.Add(spn);
+										// Each SPN is added once, even when it appears on several
+										// entries.
+										if (!list.Contains(spn))
+										{
+											list.Add(spn);
+										}
 									}
 								}
 							}
