@@ -231,7 +231,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 
 			// Only this side's entries are checked, so extra keys in the other collection are not
 			// compared.
-			return _data.Cast<System.Collections.DictionaryEntry>()
+			return other._data != null && _data.Cast<System.Collections.DictionaryEntry>()
 				.All(entry=> object.Equals(entry.Value, other._data[(string)entry.Key]));
 		}
 
