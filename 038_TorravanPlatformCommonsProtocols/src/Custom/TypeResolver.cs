@@ -98,7 +98,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 			var t = Type.GetType(clsName);
 			if (t != null)
 			{
-				lock (FoundClasses)
+				lock (_lockObject)
 				{
 					if (!FoundClasses.Contains(clsName))
 					{
@@ -113,7 +113,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 				t = FindType(clsName, a);
 				if (t != null)
 				{
-					lock (FoundClasses)
+					lock (_lockObject)
 					{
 						if (!FoundClasses.Contains(clsName))
 						{
