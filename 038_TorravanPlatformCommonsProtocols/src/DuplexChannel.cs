@@ -269,7 +269,7 @@ namespace Torravan.Platform.Commons.Protocols
 				// EndOpen waits for the operation timeout plus DefaultTimeout (30 s), which leaves
 				// time for the operation's own timer to report first. For example, a 10 s open
 				// waits up to 40 s here before adding its own timeout.
-				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut + DefaultTimeout) && operation.Cause == null)
+				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? TimeSpan.FromMilliseconds(-1) : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
 				{
 					operation.Cause = new ProtocolTimeoutException(
 						string.Format("[DuplexChannel.EndOpen] Synchronous wait: Timeout on channel ({0} ms). Operation: {1} ",
@@ -383,7 +383,7 @@ namespace Torravan.Platform.Commons.Protocols
 			{
 				// This uses the same 30 s grace as EndOpen, so the close timer, or the close
 				// itself, can finish first.
-				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut + DefaultTimeout) && operation.Cause == null)
+				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? TimeSpan.FromMilliseconds(-1) : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
 				{
 					operation.Cause = new ProtocolTimeoutException(
 						string.Format("[DuplexChannel.EndClose] Synchronous wait: Timeout on channel ({0} ms). Operation: {1} ",
@@ -2173,7 +2173,7 @@ namespace Torravan.Platform.Commons.Protocols
 					SetCloseEventArguments(new DisposeNonClosedChannelException("Non-closed channel is disposing: " + LogObject));
 					// A forced close marks it as an emergency close and waits at least
 					// DefaultTimeout.
-					Close(true);
+					DoForceCloseImpl(true, false);
 				}
 				// This runs under disposeSync, so Lock and Unlock calls on the wait handles never
 				// use them after they are closed.
@@ -2812,7 +2812,7 @@ namespace Torravan.Platform.Commons.Protocols
 					try
 					{
 						// If the pre-open checks fail (disposed, not closed, null endpoint), the
-						// sequence stays in Commit and no steps run. The exception is returned,
+						// sequence goes back to Idle and no steps run. The exception is returned,
 						// not thrown.
 						_openContext = _channel.CheckOpenConditions(timeOut);
 						_openContext.Async = async;
@@ -2820,6 +2820,8 @@ namespace Torravan.Platform.Commons.Protocols
 					catch (Exception e)
 					{
 						_openContext = null;
+						ExecutionState = OpenCloseSequenceExecutionState.Idle;
+						_eventComplete.Set();
 						return e;
 					}
 				}
