@@ -67,7 +67,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
             }
             foreach (DictionaryEntry entry in source)
             {
-                UnbindElement(entry.Value, entry.Key as string, attrName, false, logger);
+                UnbindElement(entry.Value, entry.Key as string, keyName, false, logger);
             }
         }
 
