@@ -282,7 +282,12 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                         }
                         else if (entry.Value is Array)
                         {
-                            return ArraysTheSame(_this.Properties[entry.Key] as Array, entry.Value as Array);
+                            if (ArraysTheSame(_this.Properties[entry.Key] as Array, entry.Value as Array))
+                            {
+                                continue;
+                            }
+
+                            return false;
                         }
                         else
                         {
