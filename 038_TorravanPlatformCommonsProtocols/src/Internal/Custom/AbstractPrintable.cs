@@ -112,7 +112,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                     return;
                 attributeElement.MoveToFirstChild();
 
-                string type = attributeElement.GetAttribute("type", attributeElement.NamespaceURI);
+                string type = attributeElement.GetAttribute("type", string.Empty);
                 if (!string.IsNullOrEmpty(type) && TypeResolver.FindType(type) == this.GetType())
                 {
                     if (attributeElement.HasChildren)
@@ -224,9 +224,18 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                 return false;
             if (!obj.GetType().Equals(this.GetType()))
                 return false;
-            // Equality depends only on the hash codes, so different values whose XOR hashes
-            // collide count as equal.
-            return GetHashCode() == obj.GetHashCode();
+            // Equality compares the per-property hash sequences in order, so byte arrays are
+            // compared position by position.
+            List<int> mine = DeepGetHashCode();
+            List<int> theirs = ((AbstractPrintable) obj).DeepGetHashCode();
+            if (mine.Count != theirs.Count)
+                return false;
+            for (int i = 0; i < mine.Count; i++)
+            {
+                if (mine[i] != theirs[i])
+                    return false;
+            }
+            return true;
         }
 
         internal class XmlCodec : ICustomTypeCodec, IPrintable
@@ -450,9 +459,9 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                 // dangling indent.
                 if (o != null)
                 {
-                    // The check is for IPrintable, but the cast is to ICustomPrintable. An element
-                    // that is only IPrintable throws InvalidCastException.
-                    if (o is IPrintable)
+                    // Elements that are ICustomPrintable are printed with indentation; others use
+                    // their default string form.
+                    if (o is ICustomPrintable)
                     {
                         sb.AppendFormat("element[{0}] = {1}\n", i, ((ICustomPrintable) o).ToString(indent));
                     }
@@ -502,9 +511,13 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
             AbstractList<T> other = (AbstractList<T>) obj;
             if (other.Count != Count)
                 return false;
-            // Once the counts match, equality depends only on the hash, so lists with the same
-            // elements in a different order compare equal.
-            return GetHashCode() == other.GetHashCode();
+            // Once the counts match, elements are compared one by one in order.
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (!object.Equals(list[i], other.list[i]))
+                    return false;
+            }
+            return true;
         }
 
         #endregion
