@@ -52,7 +52,10 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                 XmlElement element = attributeElement.OwnerDocument.CreateElement("element", attributeElement.NamespaceURI);
                 element.SetAttribute("idx", i.ToString());
                 attributeElement.AppendChild(element);
-                element.SetAttribute("type", obj.GetType().ToString());
+                if (obj != null)
+                {
+                    element.SetAttribute("type", obj.GetType().ToString());
+                }
                 ObjectToXml(obj, element);
             }
         }
@@ -96,6 +99,11 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                     {
                         object elementObj = XmlToObject(attributeElement.Clone(), objType);
                         customObj.Add(elementObj);
+                    }
+                    else if (String.IsNullOrEmpty(strObjType) && attributeElement.NodeType == System.Xml.XPath.XPathNodeType.Element)
+                    {
+                        // A null entry is written without a type; it is kept so later entries stay at their indices.
+                        customObj.Add(null);
                     }
                 } while (attributeElement.MoveToNext());
             }
@@ -165,7 +173,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
             }
             else if (obj is DateTime)
             {
-                root.AppendChild(doc.CreateTextNode(((DateTime) obj).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ")));
+                root.AppendChild(doc.CreateTextNode(((DateTime) obj).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture)));
             }
             else if (obj is byte[])
             {
