@@ -209,12 +209,13 @@ namespace Torravan.Platform.Commons.Protocols.Internal
                     // XML transports need explicit open and close markers around the nested
                     // attributes; other transports receive the nested attributes flat.
                     var isXmlOriented = transport is IXmlStructureHandler;
+                    var complexState = state;
                     if (isXmlOriented)
                     {
-                        ((IXmlStructureHandler) transport).OnComplexAttribute(state, ai.Id, null);
+                        complexState = ((IXmlStructureHandler) transport).OnComplexAttribute(state, ai.Id, null) ?? state;
                     }
 
-                    TransportData(transport, state, ds, ref sb);
+                    TransportData(transport, complexState, ds, ref sb);
 
                     if (isXmlOriented)
                     {
@@ -916,6 +917,20 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 					if (child == null)
 					{   // Create a new child and attach to the current parent 'data' by attribute 'propName'
 						child = childAI.CreateComplexClass() ?? CreateComplexClass(childAI.Type);
+
+						IDataSupport childDs = child as IDataSupport;
+						IMessage childMsg = child as IMessage;
+						if (childDs != null)
+						{
+							if (childMsg != null)
+							{
+								InitPackagers(childDs.CustomPackagers, childMsg);
+							}
+							else
+							{
+								InitPackagersDs(childDs.CustomPackagers, childDs);
+							}
+						}
 					}
 					if (child is IDataSupport && DoStoreAttribute(child as IDataSupport, id, value))
 					{
