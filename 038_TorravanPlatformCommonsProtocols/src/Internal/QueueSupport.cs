@@ -144,10 +144,11 @@ namespace Torravan.Platform.Commons.Protocols.Internal
         public Object DequeObject(TimeSpan timeout)
         {
             Object result = null;
+            BlockedQueue q = queue;
 
             // Receiver count is guarded by the queue lock so ReleaseReceivers reads a consistent
             // number.
-            lock (queue)
+            lock (q)
             {
                 receiverCount++;
             }
@@ -156,7 +157,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             {
                 // TotalMilliseconds is cast to int, so timeouts beyond about 24.8 days overflow
                 // the cast; the infinite-timeout constant depends on the queue's own convention.
-                result = ((DefaultQueue)queue).Dequeue((int)timeout.TotalMilliseconds);
+                result = ((DefaultQueue)q).Dequeue((int)timeout.TotalMilliseconds);
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -166,11 +167,11 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             }
             finally
             {
-                lock (queue)
+                lock (q)
                 {
                     receiverCount--;
                 }
-                ResetWatchDog();
+                ((DefaultQueue)q).ResetWatchDogTimer();
             }
 
             // The sentinel is dropped here so no receiver ever sees it.
@@ -180,7 +181,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             }
 
             if (result != null && Logger != null && Logger.IsDebugEnabled)
-                Logger.Debug(string.Format("Dequeue object. Counter=[{1}]. Queue size = [{0}]", ((DefaultQueue)queue).Count,
+                Logger.Debug(string.Format("Dequeue object. Counter=[{1}]. Queue size = [{0}]", ((DefaultQueue)q).Count,
                                             System.Threading.Interlocked.Increment(ref _countDequeue)));
             return result;
         }
@@ -340,6 +341,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
                 disposing = true;
                 //Dispose member references.
                 DrainQueue();
+                ReleaseReceivers();
                 if (queue is IDisposable) {
                     ((IDisposable)queue).Dispose();
                 }
