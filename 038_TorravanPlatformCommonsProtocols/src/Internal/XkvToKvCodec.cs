@@ -22,6 +22,8 @@ namespace Torravan.Platform.Commons.Protocols.Internal
         /// </summary>
         private IConnectionConfiguration _configuration = new PropertyConfiguration();
 
+        private Object _protocolData;
+
         public IConnectionConfiguration Configuration
         {
             get { return _configuration; }
@@ -44,7 +46,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 
         public void SetProtocolData(Object protocolData)
         {
-
+            _protocolData = protocolData;
         }
 
         public void SetMessage(IMessage message)
@@ -129,7 +131,11 @@ namespace Torravan.Platform.Commons.Protocols.Internal
         {
             if (customTypeObject is KeyValueCollection)
             {
-                buf.Append(customTypeObject.ToString());
+                // As in KeyValueCodec: with hiding asked for, the protocol's printer (when it has
+                // one) writes the collection.
+                KeyValueCodec codec = new KeyValueCodec();
+                codec.SetProtocolData(_protocolData);
+                codec.AppendLogValue(buf, customTypeObject, ident, truncate, hide);
             }
         }
 
@@ -256,7 +262,9 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             private static int VLPSize(int N)
             {
                 // Negative numbers take one extra 0xff marker byte in front of the magnitude.
-                // Negating int.MinValue overflows.
+                // int.MinValue cannot be negated; its magnitude 2^31 takes MAX_VLP_SIZE bytes.
+                if (N == int.MinValue)
+                    return (1 + MAX_VLP_SIZE);
                 if (N < 0)
                     return (1 + VLPSize(-N));
                 int i = 0;
@@ -372,6 +380,17 @@ namespace Torravan.Platform.Commons.Protocols.Internal
                 if (N < 0)
                 {
                     b[offset++] = 0xff;
+                    // int.MinValue cannot be negated; its magnitude 2^31 is written as
+                    // 0x08 0x00 0x00 0x00 0x80.
+                    if (N == int.MinValue)
+                    {
+                        b[offset] = 0x08;
+                        b[offset + 1] = 0x00;
+                        b[offset + 2] = 0x00;
+                        b[offset + 3] = 0x00;
+                        b[offset + 4] = 0x80;
+                        return MAX_VLP_SIZE + 1;
+                    }
                     return PutVLP(b, offset, -N) + 1;
                 }
 
