@@ -154,18 +154,19 @@ namespace Torravan.Platform.Commons.Protocols
         /// </summary>
         public object Poll(TimeSpan timeout)
         {
-            if (_inputQueue == null)
+            var inputQueue = _inputQueue;
+            if (inputQueue == null)
             {
                 return null;
             }
-            lock (_inputQueue)
+            lock (inputQueue)
             {
-                if (_inputQueue.Count == 0)
+                if (inputQueue.Count == 0)
                 {
-                    Monitor.Wait(_inputQueue, timeout);
+                    Monitor.Wait(inputQueue, timeout);
                 }
-                var res = (_inputQueue.Count > 0) ? _inputQueue.Dequeue() : null;
-                Monitor.PulseAll(_inputQueue);
+                var res = (inputQueue.Count > 0) ? inputQueue.Dequeue() : null;
+                Monitor.PulseAll(inputQueue);
                 return res;
             }
         }
