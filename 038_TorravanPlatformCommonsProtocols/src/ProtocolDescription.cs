@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections.Concurrent;
+using System.Runtime.Serialization;
 
 namespace Torravan.Platform.Commons.Protocols
 {
@@ -34,6 +35,12 @@ namespace Torravan.Platform.Commons.Protocols
 		{
 			this.sdkName = sdkName;
 			this.protocolName = protocolName;
+		}
+
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
+			hashComputed = false;
 		}
 
 		/// <summary>
@@ -138,7 +145,7 @@ namespace Torravan.Platform.Commons.Protocols
 
 		/// <summary>
         /// Compares the current <see cref="ProtocolDescription"></see> object with another <see cref="ProtocolDescription"></see> object.
-        /// The comparison is based on the hash values of both objects.
+        /// The comparison is based on the SDK and protocol names of both objects.
         /// </summary>
         /// <param name="other">The <see cref="ProtocolDescription"/> object to compare with.</param>
 		/// <returns> True if the objects are equal, false otherwise.</returns>
@@ -148,7 +155,7 @@ namespace Torravan.Platform.Commons.Protocols
             {
                 return false;
             }
-            return GetHashCode() == other.GetHashCode();
+            return string.Equals(sdkName, other.sdkName) && string.Equals(protocolName, other.protocolName);
         }
 
 		/// <summary>
