@@ -338,10 +338,10 @@ namespace Torravan.Platform.Commons.Protocols
         public void CloseClientChannels()
         {
             // Client closes may raise Closed synchronously; client_channel_Closed takes the same
-            // lock, so its removal has to wait and the dictionary is only cleared at the end.
+            // lock on the same thread, so the keys are copied first and the dictionary is cleared at the end.
             lock (channels)
             {
-                foreach (IOutputChannel channel in channels.Keys)
+                foreach (IOutputChannel channel in new List<IOutputChannel>(channels.Keys))
                 {
                     try
                     {
@@ -414,9 +414,20 @@ namespace Torravan.Platform.Commons.Protocols
                     {
                         continue;
                     }
-                    // Unlike Send, an exception from one client is not caught here, so it stops
-                    // the loop and the remaining clients are skipped.
-                    channel.Send(message);
+                    // As in Send, a failure on one client is logged and reported, and the loop
+                    // carries on with the rest.
+                    try
+                    {
+                        channel.Send(message);
+                    }
+                    catch (ProtocolException pe)
+                    {
+                        if (Logger.IsWarnEnabled)
+                        {
+                            Logger.Warn("Problems sending to " + channel, pe);
+                        }
+                        FireError(pe);
+                    }
                 }
             }
         }
@@ -534,11 +545,11 @@ namespace Torravan.Platform.Commons.Protocols
             {
                 return null;
             }
-            if (!channels.ContainsKey(channel))
+            lock (channels)
             {
-                return null;
+                Hashtable context;
+                return channels.TryGetValue(channel, out context) ? context : null;
             }
-            return channels[channel];
         }
 
         /// <summary>
