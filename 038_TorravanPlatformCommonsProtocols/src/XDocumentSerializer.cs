@@ -37,7 +37,7 @@ namespace Torravan.Platform.Commons.Protocols
             IDataSupport data = message as IDataSupport;
 
             // An empty or null namespace is never passed to XNamespace.Get.
-            XNamespace xn = String.IsNullOrEmpty(xmlns) ? null : XNamespace.Get(xmlns);
+            XNamespace xn = String.IsNullOrEmpty(xmlns) ? XNamespace.None : XNamespace.Get(xmlns);
 
 
             XDocument xml = new XDocument(
