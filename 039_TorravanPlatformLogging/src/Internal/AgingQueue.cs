@@ -19,6 +19,8 @@ namespace Torravan.Platform.Logging.Internal
 
         readonly string queueName = Guid.NewGuid().ToString();
 
+        int spoolSequence = 0;
+
         /// <summary>
         /// Written only under the lock. It is volatile because Count reads it without locking.
         /// </summary>
@@ -176,10 +178,12 @@ namespace Torravan.Platform.Logging.Internal
                 // The name combines the base name, this queue's GUID and a local time down to
                 // microseconds. Queues sharing one spoolingFileName therefore get distinct files.
                 var queueTime = DateTime.Now.ToString("yyyyMMdd_HHmmss_ffffff", System.Globalization.CultureInfo.InvariantCulture);
-                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}.{1}.{2}.qsp",
-                                     info.Name,
+                spoolSequence = unchecked(spoolSequence + 1);
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}.{1}.{2}_{3}.qsp",
+                                     info.FullName,
                                      queueName,
-                                     queueTime
+                                     queueTime,
+                                     spoolSequence
                     );
             }
             catch (Exception exc)
@@ -441,6 +445,7 @@ namespace Torravan.Platform.Logging.Internal
             var info = spooledFiles.First.Value;
             spooledFiles.RemoveFirst();
             ReadIntoBufferFromSpool(info.File, getBuffer);
+            TryDeleteFile(info.File);
             // Only the loaded file needs trimming; every later file and putBuffer are newer than
             // its last item.
             RemoveExpiredFromGetBufferOnly(tresholdTime);
