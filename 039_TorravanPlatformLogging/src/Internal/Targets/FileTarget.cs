@@ -881,7 +881,10 @@ namespace Torravan.Platform.Logging.Internal.Targets
             // disposed state.
             isDisposed = true;
             isActive = false;
-            DeactivateFileWriter();
+            lock (writerGuard)
+            {
+                DeactivateFileWriter();
+            }
 		}
 
 		#endregion
