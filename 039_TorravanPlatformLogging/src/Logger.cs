@@ -79,17 +79,15 @@ namespace Torravan.Platform.Logging
                     throw new LoggerException("Error applying new configuration to FileHeaderProvider", e);
                 }
 
-                // Order matters here. Properties and time come first, verbose level must precede
-                // ActivateLmsFileManager only for the verbose field itself, but the
-                // level-reassignment pass inside ConfigureVerboseLevel reads lmsfileManager, which
-                // at this point still holds the templates from the previous apply (or null on the
-                // first apply).
+                // Order matters here. Properties and time come first, then the templates are
+                // loaded, because the level-reassignment pass inside ConfigureVerboseLevel reads
+                // lmsfileManager and must see the templates of this apply.
                 ConfigureProperties(_logger2Configurate._configuration);
                 ConfigureTimeProvider(_logger2Configurate._configuration);
-                ConfigureVerboseLevel(_logger2Configurate._configuration);
-                // Templates are reloaded from scratch here, after ConfigureVerboseLevel has
-                // already used the old manager to compute PotentiallyEnabledLevels.
+                // Templates are reloaded from scratch here, before ConfigureVerboseLevel uses
+                // the manager to compute PotentiallyEnabledLevels.
                 ActivateLmsFileManager(_logger2Configurate._configuration);
+                ConfigureVerboseLevel(_logger2Configurate._configuration);
                 ActivateTargets(_logger2Configurate._configuration);
             }
 
@@ -300,7 +298,7 @@ namespace Torravan.Platform.Logging
                 // Buffering options are taken from the new settings only when there is no previous
                 // settings object, the network target was previously off, or it is being turned
                 // off. Otherwise a running network target keeps its buffering, capacity, expiry
-                // and spool file, and only IsEnabled and Verbose change.
+                // and spool file, and only IsEnabled, Verbose and Filter change.
                 if (oldConfig == null || !oldConfig.Targets.Network.IsEnabled
                     || !configuration.Targets.Network.IsEnabled)
                 {
@@ -315,16 +313,16 @@ namespace Torravan.Platform.Logging
                 }
                 else
                 {
-                    // Filter is not copied in this branch, so it keeps whatever default
-                    // LogConfiguration gives it.
+                    // Filter is taken from the new settings in this branch as well.
                     result.Targets.Network.IsEnabled = configuration.Targets.Network.IsEnabled;
                     result.Targets.Network.Verbose = configuration.Targets.Network.Verbose;
+                    result.Targets.Network.Filter = configuration.Targets.Network.Filter;
                     result.Targets.Network.Buffering = oldConfig.Targets.Network.Buffering;
                     result.Targets.Network.InMemoryBufferCapacity = oldConfig.Targets.Network.InMemoryBufferCapacity;
                     result.Targets.Network.Expire = oldConfig.Targets.Network.Expire;
                     result.Targets.Network.SpoolFile = oldConfig.Targets.Network.SpoolFile;
 
-                    _logger2Configurate.Logger.WarnFormat("Normalizing Network Configuration: Only Verbose will be affected: buffering options will not be changed");
+                    _logger2Configurate.Logger.WarnFormat("Normalizing Network Configuration: Only IsEnabled, Verbose and Filter will be affected: buffering options will not be changed");
                 }
             }
 
