@@ -193,17 +193,17 @@ namespace Torravan.Platform.Logging.Utilities
                 string firstLine;
                 string dummy;
                 string s;
-                // Blank lines before the header are skipped. The loop repeats only while the line
-                // read equals the empty string. A null at end of stream ends the loop, because
-                // Equals(null) is false. A line of only spaces is not skipped and goes on to
-                // header parsing.
+                // Blank lines and '#' comment lines before the header are skipped. The loop repeats
+                // only while the line read equals the empty string or starts with '#'. A null at end
+                // of stream ends the loop, because Equals(null) is false. A line of only spaces is
+                // not skipped and goes on to header parsing.
                 do
                 {
                     dummy = string.Empty;
                     s = reader.ReadLine();
                     firstLine = s;
                 }
-                while (dummy.Equals(s));
+                while (dummy.Equals(s) || (s != null && s.TrimStart().StartsWith("#", StringComparison.Ordinal)));
 
                 // Null here means the reader held nothing but empty lines, so the header check
                 // covers both an empty file and a missing header.
@@ -354,9 +354,9 @@ namespace Torravan.Platform.Logging.Utilities
                 return null;
             }
 
-            // Only lines whose trimmed text starts with ';' are treated as comments here. Any
+            // Only lines whose trimmed text starts with ';' or '#' are treated as comments here. Any
             // other non-empty line must have at least four '|'-separated fields.
-            if (lineTrim.StartsWith(";", StringComparison.OrdinalIgnoreCase))
+            if (lineTrim.StartsWith(";", StringComparison.OrdinalIgnoreCase) || lineTrim.StartsWith("#", StringComparison.Ordinal))
             {
                 return null;
             }
