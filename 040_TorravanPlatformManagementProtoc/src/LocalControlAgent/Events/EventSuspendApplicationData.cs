@@ -112,6 +112,8 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Events
 			{ 
 				// With no stored value this returns the Int32 null default, so check
 				// RetrieveReference to see whether a value is present.
+				if (lazyParser != null)
+					lazyParser.Parse("ReferenceId");
 				if (properties.Contains("ReferenceId"))
 					return (System.Int32)properties["ReferenceId"]; 
 				return (System.Int32)NullValues.GetDefault(typeof(System.Int32));
@@ -181,7 +183,7 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Events
 		public object RetrieveReference()
 		{
 			// Returns null when no reference is stored, so it differs from a stored zero.
-			if (!properties.Contains("ReferenceId"))
+			if (!Contains("ReferenceId"))
 				return null;
 			else
 				return ReferenceId;
