@@ -264,7 +264,10 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent
             ti.DeletedCounter = -1;
             // Keyed by managed thread id, so registering again from the same thread replaces the
             // earlier record and clears any deleted mark.
-            _threadMap[System.Threading.Thread.CurrentThread.ManagedThreadId] = ti;
+            lock (_threadMap)
+            {
+                _threadMap[System.Threading.Thread.CurrentThread.ManagedThreadId] = ti;
+            }
             if (Logger.IsDebugEnabled)
             {
                 Logger.Debug("New thread is registered:");
@@ -279,10 +282,13 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent
             int k = System.Threading.Thread.CurrentThread.ManagedThreadId;
             // Only a live entry starts the removal countdown, so unregistering twice does not
             // restart it.
-            if (_threadMap.ContainsKey(k) && _threadMap[k].DeletedCounter == -1)
+            lock (_threadMap)
             {
-                Logger.DebugFormat("thread with Id {0} is marked as deleted", k);
-                _threadMap[k].DeletedCounter = StateDeletedCounter;
+                if (_threadMap.ContainsKey(k) && _threadMap[k].DeletedCounter == -1)
+                {
+                    Logger.DebugFormat("thread with Id {0} is marked as deleted", k);
+                    _threadMap[k].DeletedCounter = StateDeletedCounter;
+                }
             }
         }
 
@@ -390,27 +396,29 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent
         {
             //  step1. collect available information about thread
             //         "thread is deleted" flag is identified too
-            CollectThreadLiveInfo();
-            ProcessDeleted();
-            
-            //  step2. serialize thread live info in binary manner to allow quick serialization
             int offset = 0;
             byte[] binaryBuffer = new byte[ThreadPerHeartbeatMessage * LCAThreadLiveInfo.BinaryLen];
             List<PackedMessage> _list = new List<PackedMessage>();
-
-            foreach (KeyValuePair<int, LCAThreadLiveInfo> keyValuePair in _threadMap)
+            lock (_threadMap)
             {
-                LCAThreadLiveInfo tli = keyValuePair.Value;
-                byte[] buffer = tli.GetBuffer();
-                Buffer.BlockCopy(buffer, 0, binaryBuffer, offset * LCAThreadLiveInfo.BinaryLen, LCAThreadLiveInfo.BinaryLen);
-                offset++;
-                // Each full batch of 64 records becomes one message, and the shared buffer is then
-                // reused from the start. CreateMessage must therefore copy the bytes before the
-                // next batch overwrites them.
-                if (offset >= ThreadPerHeartbeatMessage)
+                CollectThreadLiveInfo();
+                ProcessDeleted();
+
+                //  step2. serialize thread live info in binary manner to allow quick serialization
+                foreach (KeyValuePair<int, LCAThreadLiveInfo> keyValuePair in _threadMap)
                 {
-                    _list.Add(CreateMessage(binaryBuffer, offset, LCAThreadLiveInfo.BinaryLen));
-                    offset = 0;
+                    LCAThreadLiveInfo tli = keyValuePair.Value;
+                    byte[] buffer = tli.GetBuffer();
+                    Buffer.BlockCopy(buffer, 0, binaryBuffer, offset * LCAThreadLiveInfo.BinaryLen, LCAThreadLiveInfo.BinaryLen);
+                    offset++;
+                    // Each full batch of 64 records becomes one message, and the shared buffer is then
+                    // reused from the start. CreateMessage must therefore copy the bytes before the
+                    // next batch overwrites them.
+                    if (offset >= ThreadPerHeartbeatMessage)
+                    {
+                        _list.Add(CreateMessage(binaryBuffer, offset, LCAThreadLiveInfo.BinaryLen));
+                        offset = 0;
+                    }
                 }
             }
             if (offset > 0)
@@ -422,14 +430,19 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent
             offset = Math.Min(10, _list.Count);
             // At most 10 messages, 640 threads, go out per cycle. Threads beyond that are not
             // reported in this cycle.
-            for(int i = 0; i < offset; i++) 
+            try
             {
-                _list[i].WriteTo(_udpSck);
+                for(int i = 0; i < offset; i++) 
+                {
+                    _list[i].WriteTo(_udpSck);
+                }
+                Logger.DebugFormat("{0} UDP messages has been sent", offset);
             }
-            Logger.DebugFormat("{0} UDP messages has been sent", offset);
-            // The next cycle is scheduled only after the sends, so a send that throws ends the
-            // heartbeat chain.
-            _timer = _scheduler.Schedule(TimerPeriod, 0, new SendHeartbeatAction(this));
+            finally
+            {
+                // The next cycle is scheduled after the sends, even when a send throws.
+                _timer = _scheduler.Schedule(TimerPeriod, 0, new SendHeartbeatAction(this));
+            }
         }
 
         private PackedMessage CreateMessage(byte[] buf, int msg_cnt, int msg_size)
