@@ -215,12 +215,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
     public override int GetHashCode()
     {
         // XOR does not depend on order, so Hashtable enumeration order does not change the result.
-        // A null value would throw here.
+        // A null value contributes 0.
         int retVal = typeof(AlarmDescription).GetHashCode();
         foreach(DictionaryEntry entry in attributes)
         {
             retVal ^= entry.Key.GetHashCode();
-            retVal ^= entry.Value.GetHashCode();
+            retVal ^= entry.Value == null ? 0 : entry.Value.GetHashCode();
         }
         return retVal;
     }
@@ -237,9 +237,14 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
             return false;
         }
 
-		// Equality rests only on equal counts and equal hashes, so two different descriptions
-		// whose hashes collide compare as equal.
-		return GetHashCode() == obj.GetHashCode();
+		// Equality requires equal counts and an equal value under every key.
+		AlarmDescription other = (AlarmDescription)obj;
+		foreach (DictionaryEntry entry in attributes)
+		{
+			if (!other.attributes.ContainsKey(entry.Key) || !Object.Equals(entry.Value, other.attributes[entry.Key]))
+				return false;
+		}
+		return true;
 }
 
     public void Dispose()
