@@ -116,7 +116,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 								throw new Exception(errorMessage);
 							}
 
-							strKey = encoding.GetString((byte[])b, pos, (int)lenAttribute);
+							strKey = Encoding.BigEndianUnicode.GetString((byte[])b, pos, (int)lenAttribute);
 
 							value = strKey;
 
@@ -214,6 +214,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							break;
 
 						case XKVTypes.KVTypeEmpty:
+							value = null;
 							break;
 
 						default:
