@@ -310,7 +310,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Events
 
 
         /// <summary>
-        /// Not serialized, so after deserialization it is null until something assigns it.
+        /// Not serialized; after deserialization the CustomPackagers getter creates it empty on first read.
         /// </summary>
         [System.NonSerialized]
         private ArrayList packagers;
@@ -322,6 +322,8 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Events
         {
             get
             {
+                if (packagers == null)
+                    packagers = new ArrayList();
                 return packagers;
             }
         }
