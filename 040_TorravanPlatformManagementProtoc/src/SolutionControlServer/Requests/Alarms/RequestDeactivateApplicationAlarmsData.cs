@@ -114,7 +114,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
             get
             {
                 // Check first, because unboxing the null returned for a missing key would throw.
-                if(properties.Contains("ReferenceId"))
+                if(Contains("ReferenceId") && this["ReferenceId"] != null)
                     return (int)properties["ReferenceId"];
                 return (int)NullValues.GetDefault(typeof(int));
             }
@@ -128,7 +128,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
         {
             get
             {
-                if(properties.Contains("ControlObjectId"))
+                if(Contains("ControlObjectId") && this["ControlObjectId"] != null)
                     return (int)properties["ControlObjectId"];
                 return (int)NullValues.GetDefault(typeof(int));
             }
@@ -198,7 +198,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
 		public object RetrieveReference()
 		{
 		    // An absent reference gives null, not 0, so callers can tell it is unset.
-		    if(!properties.Contains("ReferenceId")) 
+		    if(!Contains("ReferenceId")) 
 				return null;
 			return ReferenceId;
 		}
