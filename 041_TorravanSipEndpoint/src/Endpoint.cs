@@ -211,7 +211,14 @@ namespace Torravan.Sip.Endpoint
                     // the message under "ExceptionMessage".
                     EndpointProviderEventArgs args = new EndpointProviderEventArgs(new EndpointContext(), EndpointProviderStatus.Uninitialized);
                     args.Context.Properties.Add("ExceptionMessage", e.Message);
-                    this.OnProviderStatusChanged(this, args);
+                    if (this.provider == null)
+                    {
+                        this.FireStatusChanged(new EndpointEventArgs(args.Context, this.Status));
+                    }
+                    else
+                    {
+                        this.OnProviderStatusChanged(this, args);
+                    }
                 }
             }
         }
