@@ -16,6 +16,7 @@ namespace msclr.interop
         {
             // Every Dispose path reaches this call, with disposing true or false.
             Module1.bgo((void*)_ptr);
+            _ptr = null;
         }
 
         [HandleProcessCorruptedStateExceptions]
