@@ -39,8 +39,10 @@ namespace SIPEndpointSDKApplication
                 // constructor.
                 new MainWindow();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("Main window could not be created: " + ex);
+                Shutdown();
             }
         }
     }
