@@ -1179,14 +1179,14 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
         }
 
         /// <summary>
-        /// actionCode must not be null, since Equals is called on it. Any media in DND makes this
+        /// actionCode may be null, so the static string.Equals is used. Any media in DND makes this
         /// false. It is true for an empty bundle.
         /// </summary>
         protected bool IsAllNotReadyActionCode(String actionCode)
         {
             foreach (IMedia media in Medias)
             {
-                if (!Status.NotReadyActionCode.Equals(media.MediaState.State) || !actionCode.Equals(media.MediaState.ActionCode) || DndStatus.DndOn.Equals(media.MediaState.DndStatus))
+                if (!Status.NotReadyActionCode.Equals(media.MediaState.State) || !string.Equals(actionCode, media.MediaState.ActionCode) || DndStatus.DndOn.Equals(media.MediaState.DndStatus))
                     return false;
             }
             return true;
