@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Unity;
+using Moq;
+using Torravan.Desktop.Infrastructure.Collections;
+using Torravan.Desktop.Infrastructure.Configuration;
+using Torravan.Desktop.Infrastructure.ObjectFormat;
+using Torravan.Desktop.Modules.Core.Configurations;
+using Torravan.Desktop.Modules.Core.Model.Agents;
+using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
+using Torravan.Desktop.Modules.Core.Model.Interactions;
+using Torravan.Desktop.Modules.Core.SDK.Configurations;
+using Torravan.Desktop.Modules.Core.Sounds;
+using Torravan.Desktop.Modules.Core.Utils;
+using Torravan.Desktop.Modules.Core.Utils.Interaction;
+using Torravan.Enterprise.Model.ServiceModel;
+using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
+using Torravan.Platform.Commons.Collections;
+using Xunit;
+
+namespace Torravan.Desktop.Modules.Core.Tests
+{
+    /// <summary>The core's agent, place, party and helper models on the input their users give them.</summary>
+    public class CoreModelTests
+    {
+        /// <summary>The agent and its place with the core services they use, as in the agent tests.</summary>
+        static IUnityContainer CreateAgentContainer(IConfigDictionary placeDictionary)
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
+            var mediaController = new Mock<IMediaController>();
+            mediaController.Setup(m => m.GetMediaControllerName()).Returns(new Dictionary<string, IBusinessAttributeValue>());
+            container.RegisterInstance(new Mock<IConfigurationService>().Object);
+            container.RegisterInstance(mediaController.Object);
+            container.RegisterInstance(new Mock<ISecondTimer>().Object);
+            container.RegisterInstance(new Mock<IJukebox>().Object);
+            container.RegisterInstance(new Mock<IStateDurationHelper>().Object);
+            container.RegisterInstance("ConfigPlace", placeDictionary);
+            container.RegisterInstance(new Mock<IEnterpriseServiceProvider>().Object);
+            container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
+            container.RegisterInstance(new Mock<Torravan.Desktop.Modules.Core.Model.Configuration.IConfigurationHelper>().Object);
+            container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
+            Fixtures.Register<IPlace>(container, "Model.Agents.Place");
+            Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
+            Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
+            Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
+            return container;
+        }
+
+        [Fact]
+        public void AChannelNotReadyWithAnEmptyActionCodeFromTheServerGivesTheAgentThatState()
+        {
+            var container = CreateAgentContainer(new Mock<IConfigDictionary>().Object);
+            var agent = container.Resolve<IAgent>();
+            agent.Place = container.Resolve<IPlace>();
+            agent.Place.AutoLoad = false;
+            agent.Place.PlaceName = "#IsNoRequiredPlace#";
+            agent.Place.Load();
+            var voice = new ServerMedia(container, agent);
+            agent.Place.ListOfPossibleMedia.Add(voice);
+            agent.Login();
+
+            // The configuration server's change carries no action code.
+            voice.ServerReports(Status.NotReadyActionCode, null);
+
+            Assert.Equal(Status.NotReadyActionCode, agent.MyState.State);
+        }
+
+        [Fact]
+        public void ABundleWhoseMediasAreNotReadyWithoutAnActionCodeIsNotReadyWithoutOne()
+        {
+            var container = CreateAgentContainer(new Mock<IConfigDictionary>().Object);
+            var agent = container.Resolve<IAgent>();
+            var voice = new ServerMedia(container, agent);
+            var chat = new ServerMedia(container, agent);
+            var bundle = new ServerBundle(container);
+            bundle.Medias.Add(voice);
+            bundle.Medias.Add(chat);
+            voice.ServerReports(Status.Ready);
+            chat.ServerReports(Status.Ready);
+            bundle.Initialize();
+
+            voice.ServerReports(Status.NotReadyActionCode, null);
+            chat.ServerReports(Status.NotReadyActionCode, null);
+
+            Assert.Equal(Status.NotReadyActionCode, bundle.MediaState.State);
+        }
+
+        [Fact]
+        public void ATechnicalPlaceRefreshAppliesTheNewPlacesOwnConfiguration()
+        {
+            var dictionary = new Mock<IConfigDictionary>();
+            var placeOptions = dictionary.As<IConfigPlace>();
+            var container = CreateAgentContainer(dictionary.Object);
+            var place = container.Resolve<IPlace>();
+            place.AutoLoad = false;
+            place.PlaceName = "Place_5001";
+            var cfgPlace = (CfgPlace)Activator.CreateInstance(typeof(CfgPlace), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { null, null }, null);
+
+            place.RefreshTechnicalPlace(cfgPlace);
+
+            placeOptions.Verify(p => p.Load(cfgPlace), Times.Once());
+        }
+
+        [Fact]
+        public void AClearedBundlePartyNoLongerFollowsItsFormerMembers()
+        {
+            Fixtures.CreateContainer(new Dictionary<string, object>());
+            var bundle = new BundleParty();
+            var shown = new Mock<IFormattedObject>().Object;
+            var member = new Mock<IInteractionParty>();
+            member.Setup(p => p.UserData).Returns(new ObservableDictionary<string, object>());
+            member.Setup(p => p.FormattedObject).Returns(new Mock<IFormattedObject>().Object);
+            bundle.RelatedInteractionParties.Add(member.Object);
+            bundle.FormattedObject = shown;
+
+            bundle.RelatedInteractionParties.Clear();
+            member.Raise(p => p.PropertyChanged += null, new PropertyChangedEventArgs("FormattedObject"));
+
+            Assert.Same(shown, bundle.FormattedObject);
+        }
+
+        [Fact]
+        public void AfterAStopDuringARunningActionThePublisherStillRunsOneActionAtATime()
+        {
+            var publisher = new AsyncDelegatePublisher();
+            var firstMayEnd = new ManualResetEvent(false);
+            publisher.Handle(() => firstMayEnd.WaitOne(TimeSpan.FromSeconds(10)));
+            publisher.Stop();
+            firstMayEnd.Set();
+
+            var secondStarted = new ManualResetEvent(false);
+            var thirdRan = new ManualResetEvent(false);
+            var thirdDone = new ManualResetEvent(false);
+            bool thirdRanDuringSecond = false;
+            publisher.Handle(() =>
+            {
+                secondStarted.Set();
+                // The third action, if it overlapped this one, would run meanwhile.
+                thirdRanDuringSecond = thirdRan.WaitOne(TimeSpan.FromSeconds(2));
+            });
+            publisher.Handle(() => { thirdRan.Set(); thirdDone.Set(); });
+
+            Assert.True(secondStarted.WaitOne(TimeSpan.FromSeconds(10)));
+            Assert.True(thirdDone.WaitOne(TimeSpan.FromSeconds(10)));
+            Assert.False(thirdRanDuringSecond);
+        }
+    }
+}
