@@ -148,5 +148,51 @@ namespace Torravan.Desktop.Modules.Core.Tests
             Assert.True(thirdDone.WaitOne(TimeSpan.FromSeconds(10)));
             Assert.False(thirdRanDuringSecond);
         }
+
+        /// <summary>An audio endpoint whose friendly name the property store gives, or none when it gives no name.</summary>
+        static Torravan.Desktop.Modules.Core.Sounds.Interfaces.IMMDevice Endpoint(string friendlyName)
+        {
+            var store = new Mock<Torravan.Desktop.Modules.Core.Sounds.Interfaces.IPropertyStore>();
+            object value = new Torravan.Desktop.Modules.Core.Sounds.Interfaces.PropVariant();
+            typeof(Torravan.Desktop.Modules.Core.Sounds.Interfaces.PropVariant).GetField("vt", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, (short)31);
+            typeof(Torravan.Desktop.Modules.Core.Sounds.Interfaces.PropVariant).GetField("pointerValue", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, System.Runtime.InteropServices.Marshal.StringToHGlobalUni(friendlyName ?? ""));
+            var name = (Torravan.Desktop.Modules.Core.Sounds.Interfaces.PropVariant)value;
+            store.Setup(p => p.GetValue(ref It.Ref<Torravan.Desktop.Modules.Core.Sounds.Interfaces.PropertyKey>.IsAny, out name)).Returns(friendlyName == null ? 1 : 0);
+            var device = new Mock<Torravan.Desktop.Modules.Core.Sounds.Interfaces.IMMDevice>();
+            var opened = store.Object;
+            device.Setup(d => d.OpenPropertyStore(It.IsAny<Torravan.Desktop.Modules.Core.Sounds.Interfaces.StorageAccessMode>(), out opened)).Returns(0);
+            return device.Object;
+        }
+
+        [Fact]
+        public void AnActiveAudioEndpointWithoutAReadableNameLeavesTheOtherEndpointsPlugged()
+        {
+            var container = Fixtures.CreateContainer(new Dictionary<string, object> { { "sounds.preloadfiles", "" } });
+            var unnamed = Endpoint(null);
+            var speakers = Endpoint("Speakers");
+            var endpoints = new Mock<Torravan.Desktop.Modules.Core.Sounds.Interfaces.IMMDeviceCollection>();
+            int count = 2;
+            endpoints.Setup(c => c.GetCount(out count)).Returns(0);
+            endpoints.Setup(c => c.Item(0, out unnamed)).Returns(0);
+            endpoints.Setup(c => c.Item(1, out speakers)).Returns(0);
+            var enumerator = new Mock<Torravan.Desktop.Modules.Core.Sounds.Interfaces.IMMDeviceEnumerator>();
+            var active = endpoints.Object;
+            enumerator.Setup(e => e.EnumAudioEndpoints(It.IsAny<Torravan.Desktop.Modules.Core.Sounds.Interfaces.DataFlow>(), It.IsAny<Torravan.Desktop.Modules.Core.Sounds.Interfaces.DeviceState>(), out active)).Returns(0);
+            enumerator.Setup(e => e.GetDefaultAudioEndpoint(It.IsAny<Torravan.Desktop.Modules.Core.Sounds.Interfaces.DataFlow>(), It.IsAny<Torravan.Desktop.Modules.Core.Sounds.Interfaces.Role>(), out speakers)).Returns(0);
+            var renderer = new Mock<IDSDeviceFrontEnd>();
+            renderer.SetupAllProperties();
+            renderer.Setup(r => r.Name).Returns("Speakers (High Definition Audio)");
+            var frontEnd = new Mock<IDSFrontEnd>();
+            frontEnd.Setup(f => f.GetDevicesOfCat(It.IsAny<Guid>())).Returns(new[] { renderer.Object });
+            frontEnd.Setup(f => f.GetMMDeviceEnumerator()).Returns(enumerator.Object);
+            container.RegisterInstance(frontEnd.Object);
+            Fixtures.Register<IJukebox>(container, "Sounds.Jukebox");
+
+            container.Resolve<IJukebox>().Initialize();
+
+            Assert.True(renderer.Object.IsPlugged);
+            Assert.True(renderer.Object.IsDefault);
+        }
+
     }
 }
