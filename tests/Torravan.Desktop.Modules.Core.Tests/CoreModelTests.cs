@@ -194,5 +194,18 @@ namespace Torravan.Desktop.Modules.Core.Tests
             Assert.True(renderer.Object.IsDefault);
         }
 
+        [Fact]
+        public void TwoUnnamedDispositionCodesOfTheSameOrderCompareAsEqualBothWays()
+        {
+            Type codeType = Type.GetType("Torravan.Desktop.Modules.Core.Model.BusinessAttributes.DispositionCodeValue, Torravan.Desktop.Modules.Core", true);
+            var first = (IDispositionCodeValue)Activator.CreateInstance(codeType, true);
+            var second = (IDispositionCodeValue)Activator.CreateInstance(codeType, true);
+            first.Order = 3;
+            second.Order = 3;
+
+            Assert.Equal(0, first.CompareTo(second));
+            Assert.Equal(0, second.CompareTo(first));
+            Assert.Equal(0, first.CompareTo(first));
+        }
     }
 }
