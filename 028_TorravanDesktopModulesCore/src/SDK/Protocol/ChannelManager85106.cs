@@ -141,7 +141,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             ChannelDescription channelDescription = null;
             lock (((ICollection)channels).SyncRoot)
             {
-                channelDescription = GetChannelDescription(applicationName);
+                channelDescription = GetChannelDescriptionByLocation(applicationName, "");
                 if (channelDescription == null)
                 {
                     channelDescription = CreateChannelDescription(applicationName);
@@ -246,7 +246,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                     return null;
                 }
 
-                channelDescription = GetChannelDescription(connectionDefinition.ReferenceApplication.Name);
+                channelDescription = GetChannelDescriptionByLocation(connectionDefinition.ReferenceApplication.Name, "");
                 if (channelDescription == null)
                 {
                     channelDescription = CreateChannelDescription(connectionDefinition.ReferenceApplication, "");
