@@ -163,7 +163,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                 // A local channel is created only when the application is among the connected
                 // applications of the configuration service. Otherwise null is returned.
-                description = GetChannelDescription(applicationName, spl);
+                description = String.IsNullOrEmpty(spl) ? GetChannelDescriptionByLocation(applicationName, "") : GetChannelDescription(applicationName, spl);
 
                 //create a new if needed
                 if (description == null)
