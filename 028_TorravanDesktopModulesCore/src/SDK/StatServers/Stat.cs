@@ -290,7 +290,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
                         // The integer value can be 0 while the string holds exponent notation.
                         // Then the string is parsed instead, for example "1.5e3" gives 1500. A
                         // failed parse leaves 0, which prints "00:00:00".
-                        if (statValue == 0 && valueString != null && valueString.Contains("e"))
+                        if (statValue == 0 && valueString != null && valueString.IndexOf("e", StringComparison.OrdinalIgnoreCase) >= 0)
                         {
                             try
                             {
