@@ -714,7 +714,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations
             List<int> disasterDatabaseAccessApplication = new List<int>();
             foreach (CfgApplication cfgApplication in ReadableConnectedApplications)
             {
-                hash.Add(cfgApplication.DBID, string.Format("Application:{0,-35} Type:{1,-22} DBID:{2}", cfgApplication.Name, cfgApplication.Type.ToString(), cfgApplication.DBID));
+                hash[cfgApplication.DBID] = string.Format("Application:{0,-35} Type:{1,-22} DBID:{2}", cfgApplication.Name, cfgApplication.Type.ToString(), cfgApplication.DBID);
                 if (cfgApplication.Type.HasValue)
                 {
                     if (cfgApplication.Type.Value == CfgAppType.CFGApplicationCluster)
