@@ -158,21 +158,20 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                     IEnumerable<CfgPortInfo> PortInfos =
                         server.PortInfos.Cast<CfgPortInfo>().Where(portInfo => portInfo.Id == theCfgConnInfo.Id);
 
-                    // First() throws when no port on the server has the connection's port id. That
-                    // exception lands in the outer catch and is reported as missing connection
-                    // information, so the null check below never sees a missing port.
-                    CfgPortInfo cfgPortInfo = PortInfos.First();
+                    // When no port on the server has the connection's port id, the error is logged
+                    // and the server's default port is kept.
+                    CfgPortInfo cfgPortInfo = PortInfos.FirstOrDefault();
 
                     if (cfgPortInfo == null)
                         log.ErrorFormat("Not found the port '{0}' on host '{1}' for the Server '{2}'"
                         , theCfgConnInfo.Id, hostName, server.Name);
 
-                    port = cfgPortInfo.Port;
+                    port = cfgPortInfo != null ? cfgPortInfo.Port : port;
 
                     // A secure port is recognised only by "tls=1" appearing in its transport
                     // parameters. The same substring test is used in GetPort, so both places must
                     // keep the same rule.
-                    if (!string.IsNullOrEmpty(cfgPortInfo.TransportParams) && cfgPortInfo.TransportParams.Contains("tls=1"))
+                    if (cfgPortInfo != null && !string.IsNullOrEmpty(cfgPortInfo.TransportParams) && cfgPortInfo.TransportParams.Contains("tls=1"))
                     {
                         string certificate = "";
                         string desc = "";
