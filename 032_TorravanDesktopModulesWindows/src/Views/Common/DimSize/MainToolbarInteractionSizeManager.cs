@@ -107,6 +107,10 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.DimSize
                 }
 
                 ListResizeContainer.Remove(control);
+
+                RecalcMinSize();
+
+                OnPropertyChanged("MinSize");
             }
 
             // This runs even for an unknown control. Removing a handler that was never attached
