@@ -595,11 +595,12 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.CaseView.Dispositi
             {
                 Model.Interaction.PropertyChanged -= interaction_PropertyChanged;
 
-                // The token is not reset to null, so the later check in
-                // interaction_PropertyChanged sees it as set and does not subscribe again.
+                // The token is reset to null, so after a later interaction swap the check in
+                // interaction_PropertyChanged can subscribe again.
                 if (subscriptionTokenDispositionCodeEvent != null)
                 {
                     eventAggregator.GetEvent<DispositionCodeEvent>().Unsubscribe(subscriptionTokenDispositionCodeEvent);
+                    subscriptionTokenDispositionCodeEvent = null;
                 }
             }
         }
