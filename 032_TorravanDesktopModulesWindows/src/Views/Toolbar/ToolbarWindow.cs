@@ -2774,7 +2774,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 			HwndSource source = HwndSource.FromHwnd(helper.Handle);
 
 			int messagePos = GetMessagePos();
-			CustomWindow.POINT point = new CustomWindow.POINT(messagePos & 0xFFFF, (messagePos >> 16) & 0xFFFF);
+			CustomWindow.POINT point = new CustomWindow.POINT((short)(messagePos & 0xFFFF), (short)((messagePos >> 16) & 0xFFFF));
 
 			RECT rect = new RECT();
 			rect.top = (int)this.Top;
