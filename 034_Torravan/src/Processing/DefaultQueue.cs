@@ -110,7 +110,7 @@ namespace Torravan.Processing
 				if (CheckCapacity())
 				{
 					m_elements.Enqueue(element);
-					System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 				else
 				{
@@ -120,7 +120,7 @@ namespace Torravan.Processing
 					if (lockObtained)
 					{
 						m_elements.Enqueue(element);
-						System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+						System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 					}
 					else
 					{
@@ -140,7 +140,7 @@ namespace Torravan.Processing
 				if (CheckCapacity())
 				{
 					m_elements.Enqueue(element);
-					System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 					return true;
 				}
 
@@ -148,7 +148,7 @@ namespace Torravan.Processing
 				if (lockObtained)
 				{
 					m_elements.Enqueue(element);
-					System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 					return true;
 				}
 				return false;
@@ -166,7 +166,7 @@ namespace Torravan.Processing
 				lock (m_elements.SyncRoot)
 				{
 					m_elements.Enqueue(element);
-					System.Threading.Monitor.Pulse(m_elements.SyncRoot);
+					System.Threading.Monitor.PulseAll(m_elements.SyncRoot);
 				}
 			}
 			return result;
