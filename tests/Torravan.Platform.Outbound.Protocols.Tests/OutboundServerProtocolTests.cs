@@ -120,6 +120,28 @@ namespace Torravan.Platform.Outbound.Protocols.Tests
         }
 
         [Fact]
+        public void LoggedPropertiesHideBothRegistrationPasswords()
+        {
+            // A new client makes its factory, with its printer, the one that prints the protocol.
+            var client = new OutboundServerProtocol(new Endpoint("127.0.0.1", ((IPEndPoint)server.LocalEndPoint).Port));
+            try
+            {
+                var request = RequestLoadCampaign.Create(101, 201, 0, new KeyValueCollection
+                {
+                    { "CMKEY_USERNAME", "agent1" }, { "CMKEY_USERPASSWORD", "user-secret" }, { "CMKEY_APPPASSWORD", "app-secret" }
+                });
+                string logged = ToStringHelper.ToString(request, true, true, null);
+                Assert.Contains("agent1", logged);
+                Assert.DoesNotContain("user-secret", logged);
+                Assert.DoesNotContain("app-secret", logged);
+            }
+            finally
+            {
+                client.Dispose();
+            }
+        }
+
+        [Fact]
         public void LicenceRefusesCompleteCampaign()
         {
             OutboundServerProtocol client = Open();
