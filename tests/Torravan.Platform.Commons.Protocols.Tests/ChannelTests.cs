@@ -141,6 +141,37 @@ namespace Torravan.Platform.Commons.Protocols.Tests
             Assert.Equal(text + "@" + local, reply["Text"]);
         }
 
+        [Fact]
+        public void ChannelOpensAfterAnOpenRefusedForItsTimeout()
+        {
+            int port = ((IPEndPoint)server.LocalEndPoint).Port;
+            var client = new ClientChannel(factory, new Endpoint("127.0.0.1", port), new IntReferenceBuilder());
+
+            Assert.ThrowsAny<Exception>(() => client.Open(TimeSpan.FromSeconds(-5)));
+            client.Open(Wait);
+            IMessage reply = Ask(client, "again");
+            client.Close(Wait);
+
+            Assert.Equal(EchoFactory.ReplyId, reply.Id);
+        }
+
+        [Fact]
+        public void ClosedHandlerCanDisposeItsChannel()
+        {
+            ClientChannel client = OpenClient();
+            client.Timeout = TimeSpan.FromMinutes(5);
+            var disposed = new System.Threading.ManualResetEvent(false);
+            client.Closed += (sender, e) =>
+            {
+                client.Dispose();
+                disposed.Set();
+            };
+
+            client.Close(Wait);
+
+            Assert.True(disposed.WaitOne(Wait));
+        }
+
         private sealed class EchoFactory : IMessageFactory
         {
             public const int RequestId = 1;
