@@ -208,8 +208,11 @@ namespace Torravan.Platform.Commons.Collections.Internal
 
             public override bool Contains(Object key)
             {
-                // This read takes no lock.
-                return map.Contains(key);
+                // The lookup takes the lock, because it may prune empty buckets.
+                lock (map.SyncRoot)
+                {
+                    return map.Contains(key);
+                }
             }
 
             public override void CopyTo(System.Array array, int arrayIndex)
@@ -262,8 +265,11 @@ namespace Torravan.Platform.Commons.Collections.Internal
             {
                 get
                 {
-                    // Lookups are not locked here; only assignment through the indexer is.
-                    return map[key];
+                    // The lookup takes the lock, because it may prune empty buckets.
+                    lock (map.SyncRoot)
+                    {
+                        return map[key];
+                    }
                 }
 
                 set
