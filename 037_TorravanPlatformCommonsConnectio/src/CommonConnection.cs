@@ -2549,7 +2549,10 @@ namespace Torravan.Platform.Commons.Connection
                 }
                 lock (_lockObj)
                 {
-                    if (ConnectionSequenceState == SequenceState.Rollback)
+                    // A Commit that failed on its own thread is still in Commit here; it is
+                    // rolled back as well, so the connection can be opened again.
+                    if (ConnectionSequenceState == SequenceState.Rollback
+                        || ConnectionSequenceState == SequenceState.Commit)
                     {
                         ConnectionSequenceState = SequenceState.Idle;
                     }
