@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Collections.Internal;
 using Torravan.Platform.Commons.Collections.Processor;
 using Xunit;
 
@@ -69,6 +71,49 @@ namespace Torravan.Platform.Commons.Collections.Tests
         Assert.Contains("'Card' [str] = \"****5678\"", text);
         Assert.Contains("'Name' [str] = \"Ann\"", text);
       }
+    }
+
+    [Fact]
+    public void EntryAddedUnderANonStringKeyIsFoundByThatKey()
+    {
+      IDictionary kv = new KeyValueCollection();
+      kv.Add(5, "five");
+
+      Assert.Equal("five", kv[5]);
+    }
+
+    [Fact]
+    public void KeyDifferingOnlyInCaseHasNoValuesInANotOrderedCollection()
+    {
+      var kv = new NotOrderedKeyValueCollection();
+      kv.Add("Name", "Ann");
+
+      Assert.Empty(kv.GetValues("NAME"));
+      Assert.Equal(new object[] { "Ann" }, kv.GetValues("Name"));
+    }
+
+    [Fact]
+    public void SynchronizedNotOrderedCollectionCountsTheValuesOfAKey()
+    {
+      var kv = new NotOrderedKeyValueCollection();
+      kv.Add("Phone", "111");
+      kv.Add("Phone", "222");
+      var synchronizedKv = NotOrderedKeyValueCollection.Synchronized(kv);
+
+      Assert.Equal(2, synchronizedKv.GetValuesCount("Phone"));
+    }
+
+    [Fact]
+    public void RemovingAKeyThatDoesNotMatchTheStoredOneKeepsTheEntry()
+    {
+      var map = new OrderedHashmapImpl();
+      map.KeyComparer = StringComparer.Ordinal;
+      map.Add("name", "Ann");
+
+      map.Remove("NAME");
+
+      Assert.Equal(1, map.Count);
+      Assert.Equal("Ann", map["name"]);
     }
   }
 }
