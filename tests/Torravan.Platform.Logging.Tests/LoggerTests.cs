@@ -3,6 +3,7 @@ using System.IO;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Logging;
 using Torravan.Platform.Logging.Configuration;
+using Torravan.Platform.Logging.Utilities;
 using Xunit;
 
 namespace Torravan.Platform.Logging.Tests
@@ -70,6 +71,21 @@ namespace Torravan.Platform.Logging.Tests
             Console.SetOut(stdout);
 
             Assert.Matches(@"Standard .*File 'app.cfg' not found", console.ToString());
+        }
+
+        [Fact]
+        public void MessageFileWithHashCommentsLoadsItsTemplates()
+        {
+            var manager = new MessageTemplateManager();
+            manager.LoadFrom(new StringReader(
+                "# Messages of the test application\n" +
+                "\n" +
+                "MsgIdentifier | Test | 1.0 | Test Messages | 1.0\n" +
+                "# A template for user creation\n" +
+                "1006 | Standard | STR_USERADD | Userid {0} has been created\n"));
+
+            Assert.Single(manager.Headers);
+            Assert.NotNull(manager.GetTemplate(1006));
         }
     }
 }
