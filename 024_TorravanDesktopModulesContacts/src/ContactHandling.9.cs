@@ -569,20 +569,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 // When an attribute name repeats, the first non-empty value wins: a later value
                 // replaces the stored one only if that one is null or empty. For example, Subject
                 // "" then Subject "Hi" gives "Hi", while "Hi" then "Bye" keeps "Hi".
-                if (!interactionAttributes.Keys.Contains(element.Name))
-                {
-                    interactionAttributes.Add(element.Name, element.Value);
-                }
-                else
-                {
-                    string value = interactionAttributes.TryGetValue(element.Name);
-
-                    if (String.IsNullOrEmpty(value))
-                    {
-                        interactionAttributes.Remove(element.Name);
-                        interactionAttributes.Add(element.Name, element.Value);
-                    }
-                }
+                AddInteractionAttribute(interactionAttributes, element);
             }
 
             interactionItemViewModel.TheBaseInteraction = iWInteraction;
