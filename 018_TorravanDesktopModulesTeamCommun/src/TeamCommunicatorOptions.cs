@@ -196,14 +196,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             get
             {
                 string configValue = configManager.GetValueAsString("teamcommunicator.mainShowMode", "defaultMode");
-                // The name is matched ignoring case; a value that is not a member name yields null
+                // The name is matched ignoring case; a value that is not a member name fails to parse
                 // and reaches the default below.
                 ModeTeamCommunicator parsed;
-                object retparse = Enum.TryParse(configValue, true, out parsed) ? (object)parsed : null;
-
-                if (retparse != null && retparse is ModeTeamCommunicator)
+                if (Enum.TryParse(configValue, true, out parsed))
                 {
-                    return (ModeTeamCommunicator)retparse;
+                    return parsed;
                 }
 
                 // default value
@@ -220,11 +218,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                 // Same parsing rule as the main show mode: an unknown name falls back to the
                 // default.
                 ModeTeamCommunicator parsed;
-                object retparse = Enum.TryParse(configValue, true, out parsed) ? (object)parsed : null;
-
-                if (retparse != null && retparse is ModeTeamCommunicator)
+                if (Enum.TryParse(configValue, true, out parsed))
                 {
-                    return (ModeTeamCommunicator)retparse;
+                    return parsed;
                 }
 
                 // default value
