@@ -417,7 +417,6 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     else
                     {
                         IList<IInteractionControlExtension> extentsions = new List<IInteractionControlExtension>(container.ResolveAll<IInteractionControlExtension>());
-                        testRequestedActions = new List<RequestedAction>();
                         foreach (var extentsion in extentsions)
                         {
                             var listeResult = extentsion.RequestActions("*", (ActionTarget)TCActionTarget, dir);
