@@ -452,12 +452,13 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                                 // is listed.
                                                                 if (!agentTC.HasMediaAvailable(media))
                                                                 {
+                                                                    // The state is looked up by the action type, not by
+                                                                    // the media being looped over.
+                                                                    IWMediaStatus? mediaStatus = agentTC.GetAgentStateByMedia(ra.Type);
+
                                                                     // Bypass busy and not_reachable 
                                                                     if (!TeamCommunicatorOptions.Default.ReachableStatusList.Contains("busy"))
                                                                     {
-                                                                        // The state is looked up by the action type, not by
-                                                                        // the media being looped over.
-                                                                        IWMediaStatus? mediaStatus = agentTC.GetAgentStateByMedia(ra.Type);
                                                                         if (mediaStatus != null)
                                                                         {
                                                                             if ((IWMediaStatus)mediaStatus == IWMediaStatus.Busy)
@@ -465,7 +466,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                                         }
                                                                     }
 
-                                                                    if (agentTC.GetAgentStateByMedia(ra.Type) != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
+                                                                    if (mediaStatus != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
                                                                     {
                                                                         continue;
                                                                     }

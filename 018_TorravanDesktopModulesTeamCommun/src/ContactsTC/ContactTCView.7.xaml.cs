@@ -93,13 +93,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 							{
 								if (!agentTC.HasMediaAvailable(m))
 								{
+									var agentStateByMedia = agentTC.GetAgentStateByMedia(g.Type);
+
 									// A media that is not available hides the entry unless the
 									// reachable-status list allows it: without "busy" a busy agent
 									// is skipped, and without "loggedoff" any other unavailable
 									// state is skipped too.
 									if (!TeamCommunicatorOptions.Default.ReachableStatusList.Contains("busy"))
 									{
-										var agentStateByMedia = agentTC.GetAgentStateByMedia(g.Type);
 										if (agentStateByMedia != null && agentStateByMedia == IWMediaStatus.Busy)
 											continue;
 									}
@@ -107,7 +108,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 									// This check is skipped when the agent is busy and "busy" is
 									// allowed; any other unavailable media stays listed only when
 									// "loggedoff" is also in the reachable-status list.
-									if (agentTC.GetAgentStateByMedia(g.Type) != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
+									if (agentStateByMedia != IWMediaStatus.Busy && !TeamCommunicatorOptions.Default.ReachableStatusList.Contains("loggedoff"))
 										continue;
 								}
 							}
