@@ -183,12 +183,9 @@ namespace Torravan.Enterprise.Commons
 			}
 			else
 			{
-				lock (lockQueue)
+				if (m_queue != null)
 				{
-					if (m_queue != null)
-					{
-						m_queue.Enqueue(obj);
-					}
+					m_queue.Enqueue(obj);
 				}
 			}
 			}
