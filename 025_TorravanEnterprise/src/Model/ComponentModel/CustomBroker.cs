@@ -152,8 +152,6 @@ namespace Torravan.Enterprise.Model.ComponentModel
 
       if (attrs != null)
       {
-        System.Reflection.MethodInfo method = GetType().GetMethod("GetFilter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
         // One attribute becomes the filter directly; several are combined with OR, so a message
         // passes if any one filter accepts it.
         if (attrs.Length == 1)
@@ -166,18 +164,14 @@ namespace Torravan.Enterprise.Model.ComponentModel
           int count = 0;
           foreach (var attr1 in attrs)
           {
-            // Attributes are added to the OR only when the lookup on the broker type finds a
-            // GetFilter method; when it is null, no filter is built and the handler receives every
-            // message.
-            if (method != null)
+            // An attribute is added to the OR only when GetFilter maps it to a predicate; an
+            // unknown kind yields null and is left out.
+            var propertyFilter = GetFilter<T>(attr1);
+            if (propertyFilter != null)
             {
-              var propertyFilter = GetFilter<T>(attr1);
-              if (propertyFilter != null)
-              {
-                orPredicate.AddPredicate(propertyFilter);
-                count++;
-                continue;
-              }
+              orPredicate.AddPredicate(propertyFilter);
+              count++;
+              continue;
             }
 
           }
