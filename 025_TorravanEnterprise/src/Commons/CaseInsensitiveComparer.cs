@@ -26,19 +26,9 @@ namespace Torravan.Enterprise.Commons
     /// </summary>
     public int Compare(T x, T y)
     {
-      int order = -1;
-
       // Both values are lowercased with the same culture, so case folding follows that culture's
       // rules.
-      if (x.ToString().ToLower(m_culture).Equals(y.ToString().ToLower(m_culture)))
-      {
-        order = 0;
-      }
-      else
-      {
-        order = string.CompareOrdinal(x.ToString().ToLower(m_culture), y.ToString().ToLower(m_culture));
-      }
-      return order;
+      return string.CompareOrdinal(x.ToString().ToLower(m_culture), y.ToString().ToLower(m_culture));
     }
     #endregion
   }
