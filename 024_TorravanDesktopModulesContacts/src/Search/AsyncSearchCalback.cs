@@ -400,7 +400,6 @@ namespace Torravan.Desktop.Modules.Contacts.Search
 						log.InfoFormat("HandleQuickSearch event ReferenceID={0}", referenceId);
 
 						ContactAsyncResponse contactAsyncResponse = null;
-						contactRequestResponse = null;
 						if (requestResponseTable.Contains(referenceId))
 						{
 							contactAsyncResponse = (ContactAsyncResponse)requestResponseTable[referenceId];
