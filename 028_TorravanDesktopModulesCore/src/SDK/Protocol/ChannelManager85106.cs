@@ -443,17 +443,6 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             return null;
         }
 
-        private ChannelDescription GetChannelDescription(string name)
-        {
-            foreach (ChannelDescription channelDescription in channels)
-            {
-                if (channelDescription.ApplicationName == name)
-                    return channelDescription;
-            }
-
-            return null;
-        }
-
         /// <summary>
         /// Only applications in the configuration service's readable connected list can get a
         /// channel by name.
@@ -566,7 +555,6 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                 foreach (var connectionParameters in connectionDefinition.ConnectionParameters)
                 {
                     IEndPointConfiguration configurationParameters = GetConfigurationParameters(connectionParameters);
-                    protocolConfiguration.EndPoints.Add(configurationParameters);
 
                     if (isLocation)
                     {
@@ -597,9 +585,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
                     if (isLocation && connectedServerInformation == null)
                     {
                         log.WarnFormat("No endpoint found for location:'{0}' Server {1}", location, configurationParameters.Name);
-                        protocolConfiguration.EndPoints.Remove(configurationParameters);
                         continue;
                     }
+
+                    protocolConfiguration.EndPoints.Add(configurationParameters);
 
                     ServerInformationManager.UpdateConnectedServerInformation(connectedServerInformation);
 
