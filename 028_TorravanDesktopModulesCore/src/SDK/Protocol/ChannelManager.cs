@@ -163,7 +163,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
 
                 // A local channel is created only when the application is among the connected
                 // applications of the configuration service. Otherwise null is returned.
-                description = String.IsNullOrEmpty(spl) ? GetChannelDescriptionByLocation(applicationName, "") : GetChannelDescription(applicationName, spl);
+                description = GetChannelDescription(applicationName, spl);
 
                 //create a new if needed
                 if (description == null)
@@ -1296,11 +1296,11 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
         {
             foreach (ChannelDescription description in channels)
             {
-                // An empty SPL matches the first description for the application whatever its SPL
-                // or location. A non-empty SPL must match exactly.
+                // An empty SPL matches the first description for the application created without
+                // a location, so location channels are skipped. A non-empty SPL must match exactly.
                 if (String.IsNullOrEmpty(spl))
                 {
-                    if (description.ApplicationName == name)
+                    if (description.ApplicationName == name && description.Location == "")
                     {
                         return description;
                     }
