@@ -544,22 +544,18 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
             {
                 statisticsList.Clear();
             }
-            statisticsList = new List<Stat>();
             if (null != statisticsHashtable)
             {
                 statisticsHashtable.Clear();
             }
-            statisticsHashtable = new Hashtable();
             if (null != dnPlacesHashtable)
             {
                 dnPlacesHashtable.Clear();
             }
-            dnPlacesHashtable = new Hashtable();
             if (null != switchsHashtable)
             {
                 switchsHashtable.Clear();
             }
-            switchsHashtable = new Hashtable();
             if (ProtocolStatServer != null)
             {
                 try
