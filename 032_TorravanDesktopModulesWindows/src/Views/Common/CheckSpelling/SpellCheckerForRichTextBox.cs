@@ -1598,16 +1598,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.CheckSpelling
 
 			lock (onTheFlyChangesSyncRoot)
 			{
-				do
-				{
-					currentIndex++;
-					if (currentIndex < misspellWordSegments.Count)
-					{
-						var next = misspellWordSegments[currentIndex];
-						break;
-					}
-				}
-				while (currentIndex < misspellWordSegments.Count);
+				currentIndex++;
 
 				if (currentIndex < misspellWordSegments.Count)
 				{
