@@ -71,8 +71,6 @@ namespace Torravan.Desktop.WPFCommon.Controls
                 // Only the hour field is bounded by MinTime; minutes and seconds keep their full
                 // range. MinTime 08:30:00 gives HourMinValue 8, MinuteMinValue 0 and SecondMinValue 0.
                 timePicker.HourMinValue = timePicker.MinTime.Hours;
-                timePicker.MinuteMinValue = 0;
-                timePicker.SecondMinValue = 0;
                 // This re-runs ForceValidSelectedTime so that the current SelectedTime is held to
                 // the new limit at once.
                 timePicker.CoerceValue(SelectedTimeProperty);
@@ -85,8 +83,6 @@ namespace Torravan.Desktop.WPFCommon.Controls
             {
                 TimePicker timePicker = (TimePicker)sender;
                 timePicker.HourMaxValue = timePicker.MaxTime.Hours;
-                timePicker.MinuteMaxValue = 59;
-                timePicker.SecondMaxValue = 59;
                 timePicker.CoerceValue(SelectedTimeProperty);
             }));
 
