@@ -76,9 +76,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 			this.eventAggregator = eventAggregator;
 			this.viewManager = oViewManager;
 			this.formattedDisplayWindow = formattedDisplayWindow;
-			System.ComponentModel.INotifyPropertyChanged displayNotifyPropertyChanged = formattedDisplayWindow as System.ComponentModel.INotifyPropertyChanged;
-			if (displayNotifyPropertyChanged != null)
-				displayNotifyPropertyChanged.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(formattedDisplayWindow_PropertyChanged);
+			if (formattedDisplayWindow != null)
+				formattedDisplayWindow.PropertyChanged += formattedDisplayWindow_PropertyChanged;
 
 			InitializeComponent();
 		}
