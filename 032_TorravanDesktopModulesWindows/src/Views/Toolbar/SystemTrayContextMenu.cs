@@ -147,14 +147,22 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 			// An empty or null formatted string leaves the current tooltip unchanged.
 			if (!string.IsNullOrEmpty(fs))
 			{
-				// NotifyIcon.Text throws when given more than 63 characters. Longer text is cut to
-				// 60 characters plus "...", so an 80-character string becomes exactly 63.
-				if (fs.Length > 63)
-				{
-					fs = string.Format("{0}...", fs.Substring(0, 60));
-				}
-				this.notifyIcon.Text = fs;
+				this.notifyIcon.Text = CutTrayText(fs);
 			}
+		}
+
+		/// <summary>
+		/// NotifyIcon.Text throws when given more than 63 characters. Longer text is cut to
+		/// 60 characters plus "...", so an 80-character string becomes exactly 63. Null and
+		/// shorter text are returned unchanged.
+		/// </summary>
+		internal static string CutTrayText(string text)
+		{
+			if (text != null && text.Length > 63)
+			{
+				text = string.Format("{0}...", text.Substring(0, 60));
+			}
+			return text;
 		}
         #region Interfaces.
 		/// <summary>
@@ -358,12 +366,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
             // The model can replace the tooltip text directly through SystrayIconToolTip.
             if (e.PropertyName == "SystrayIconToolTip")
             {
-                string tip = this.Model.SystrayIconToolTip;
-                if (tip != null && tip.Length > 63)
-                {
-                    tip = string.Format("{0}...", tip.Substring(0, 60));
-                }
-                this.notifyIcon.Text = tip;
+                this.notifyIcon.Text = CutTrayText(this.Model.SystrayIconToolTip);
             }
 		}
 

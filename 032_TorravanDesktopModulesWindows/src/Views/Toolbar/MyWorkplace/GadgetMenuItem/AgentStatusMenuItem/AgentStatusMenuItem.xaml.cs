@@ -132,10 +132,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar.MyWorkplace.GadgetMenuI
 			{
 				// Windows Forms rejects tray tooltip text longer than 63 characters with an
 				// ArgumentException, so longer text is cut to 60 characters plus "...".
-				string tip = this.formattedDisplayWindow.FormattedString;
-				if (tip != null && tip.Length > 63)
-					tip = string.Format("{0}...", tip.Substring(0, 60));
-				this.notifyIcon.Text = tip;
+				this.notifyIcon.Text = SystemTrayContextMenu.CutTrayText(this.formattedDisplayWindow.FormattedString);
 			}
 		}
 		#endregion
