@@ -24,6 +24,12 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
         private const string RangeKey = "EditorFontSize";
         private const double RangeMin = 1.0;
 
+        /// <summary>
+        /// Factor from the slider percent to the stored value (see ConvertSliderValue); the stored
+        /// value is divided by it to get the percent back.
+        /// </summary>
+        private const double SliderFactor = 0.12;
+
         #endregion
 
         #region High contrast
@@ -72,8 +78,7 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
         /// </summary>
         private double ConvertSliderValue(double procentValue)
         {
-            const double k = 0.12;
-            var slidervalue = k * procentValue;
+            var slidervalue = SliderFactor * procentValue;
             return slidervalue;
         }
 
@@ -134,7 +139,7 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
                 }
                 else
                 {
-                    Range = (RangeValue.Get(RangeKey) as double?) / 0.12;
+                    Range = (RangeValue.Get(RangeKey) as double?) / SliderFactor;
                 }
 
                 // Clamps the restored value into [zoomMin, zoomMax]. A null Range is left as is.
