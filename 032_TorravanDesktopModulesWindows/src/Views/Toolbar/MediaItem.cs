@@ -42,7 +42,6 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
         protected IMedia media;
         protected readonly IUnityContainer container;
         protected IMediaState mediaState;
-        private readonly WeakLanguageRelay languageRelay;
         #endregion
 
         #region cTor
@@ -53,8 +52,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
             // The item listens to its own notifications, so assigning Media is what computes the
             // initial status and subscribes to the channel and its state.
             PropertyChanged += Media_PropertyChanged;
-            languageRelay = new WeakLanguageRelay(this);
-            LanguageContext.Instance.PropertyChanged += languageRelay.OnChanged;
+            // A weak subscription, so the static language context does not keep the item alive.
+            PropertyChangedEventManager.AddHandler(LanguageContext.Instance, new EventHandler<PropertyChangedEventArgs>(Instance_PropertyChanged), string.Empty);
             // Translated once here, with "(pending)" as the fallback text.
             // Instance_PropertyChanged does not refresh it.
             PendingLabel = (string)LanguageDictionary.Current.Translate("Windows.ToolbarView.ChannelState.Pending", "Text", "(pending)", typeof(string));
@@ -454,44 +453,16 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
         #endregion
 
         /// <summary>
-        /// Detaches the handlers added to this item, the language context, the channel and the
-        /// channel's current state.
+        /// Detaches the handlers added to this item, the channel and the channel's current state.
         /// </summary>
         ~MediaItem()
         {
             PropertyChanged -= Media_PropertyChanged;
-            LanguageContext.Instance.PropertyChanged -= languageRelay.OnChanged;
 
             if (media != null)
             {
                 ((INotifyPropertyChanged)(media)).PropertyChanged -= media_PropertyChanged;
                 ((INotifyPropertyChanged)(media.MediaState)).PropertyChanged -= MediaState_PropertyChanged;
-            }
-        }
-
-        /// <summary>
-        /// Forwards language context changes to an item without keeping the item alive.
-        /// </summary>
-        private sealed class WeakLanguageRelay
-        {
-            private readonly WeakReference target;
-
-            public WeakLanguageRelay(MediaItem item)
-            {
-                target = new WeakReference(item);
-            }
-
-            public void OnChanged(object sender, PropertyChangedEventArgs e)
-            {
-                var item = target.Target as MediaItem;
-                if (item != null)
-                {
-                    item.Instance_PropertyChanged(sender, e);
-                }
-                else
-                {
-                    LanguageContext.Instance.PropertyChanged -= OnChanged;
-                }
             }
         }
     }
