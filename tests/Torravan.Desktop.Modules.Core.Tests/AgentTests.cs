@@ -64,7 +64,9 @@ namespace Torravan.Desktop.Modules.Core.Tests
 
     public class AgentTests
     {
-        static IUnityContainer CreateContainer()
+        /// <summary>The agent and its place with the core services they use; the place's
+        /// "ConfigPlace" dictionary is the given one, else a mock.</summary>
+        internal static IUnityContainer CreateContainer(IConfigDictionary place = null)
         {
             var container = Fixtures.CreateContainer(new Dictionary<string, object>());
             var configuration = new Mock<IConfigurationService>();
@@ -75,7 +77,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
             container.RegisterInstance(new Mock<ISecondTimer>().Object);
             container.RegisterInstance(new Mock<IJukebox>().Object);
             container.RegisterInstance(new Mock<IStateDurationHelper>().Object);
-            container.RegisterInstance("ConfigPlace", new Mock<IConfigDictionary>().Object);
+            container.RegisterInstance("ConfigPlace", place ?? new Mock<IConfigDictionary>().Object);
             container.RegisterInstance(new Mock<IEnterpriseServiceProvider>().Object);
             container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
             container.RegisterInstance(new Mock<Torravan.Desktop.Modules.Core.Model.Configuration.IConfigurationHelper>().Object);

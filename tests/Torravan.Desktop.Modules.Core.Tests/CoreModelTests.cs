@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using System.Threading;
-using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Moq;
 using Torravan.Desktop.Infrastructure.Collections;
@@ -13,11 +12,9 @@ using Torravan.Desktop.Modules.Core.Configurations;
 using Torravan.Desktop.Modules.Core.Model.Agents;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.Core.Model.Interactions;
-using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Sounds;
 using Torravan.Desktop.Modules.Core.Utils;
 using Torravan.Desktop.Modules.Core.Utils.Interaction;
-using Torravan.Enterprise.Model.ServiceModel;
 using Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel.CfgObjects;
 using Torravan.Platform.Commons.Collections;
 using Xunit;
@@ -27,33 +24,10 @@ namespace Torravan.Desktop.Modules.Core.Tests
     /// <summary>The core's agent, place, party and helper models on the input their users give them.</summary>
     public class CoreModelTests
     {
-        /// <summary>The agent and its place with the core services they use, as in the agent tests.</summary>
-        static IUnityContainer CreateAgentContainer(IConfigDictionary placeDictionary)
-        {
-            var container = Fixtures.CreateContainer(new Dictionary<string, object>());
-            var mediaController = new Mock<IMediaController>();
-            mediaController.Setup(m => m.GetMediaControllerName()).Returns(new Dictionary<string, IBusinessAttributeValue>());
-            container.RegisterInstance(new Mock<IConfigurationService>().Object);
-            container.RegisterInstance(mediaController.Object);
-            container.RegisterInstance(new Mock<ISecondTimer>().Object);
-            container.RegisterInstance(new Mock<IJukebox>().Object);
-            container.RegisterInstance(new Mock<IStateDurationHelper>().Object);
-            container.RegisterInstance("ConfigPlace", placeDictionary);
-            container.RegisterInstance(new Mock<IEnterpriseServiceProvider>().Object);
-            container.RegisterInstance<IEventAggregator>(new Microsoft.Practices.Composite.Wpf.Events.EventAggregator());
-            container.RegisterInstance(new Mock<Torravan.Desktop.Modules.Core.Model.Configuration.IConfigurationHelper>().Object);
-            container.RegisterType(typeof(IAgent), Type.GetType("Torravan.Desktop.Modules.Core.Model.Agents.Agent, Torravan.Desktop.Modules.Core", true), new ContainerControlledLifetimeManager());
-            Fixtures.Register<IPlace>(container, "Model.Agents.Place");
-            Fixtures.Register<IMyAgentState>(container, "Model.Agents.MyAgentState");
-            Fixtures.Register<IMediaState>(container, "Model.Agents.MediaState");
-            Fixtures.Register<IInteractionManager>(container, "Model.Interactions.InteractionManager", true);
-            return container;
-        }
-
         [Fact]
         public void AChannelNotReadyWithAnEmptyActionCodeFromTheServerGivesTheAgentThatState()
         {
-            var container = CreateAgentContainer(new Mock<IConfigDictionary>().Object);
+            var container = AgentTests.CreateContainer();
             var agent = container.Resolve<IAgent>();
             agent.Place = container.Resolve<IPlace>();
             agent.Place.AutoLoad = false;
@@ -72,7 +46,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
         [Fact]
         public void ABundleWhoseMediasAreNotReadyWithoutAnActionCodeIsNotReadyWithoutOne()
         {
-            var container = CreateAgentContainer(new Mock<IConfigDictionary>().Object);
+            var container = AgentTests.CreateContainer();
             var agent = container.Resolve<IAgent>();
             var voice = new ServerMedia(container, agent);
             var chat = new ServerMedia(container, agent);
@@ -94,7 +68,7 @@ namespace Torravan.Desktop.Modules.Core.Tests
         {
             var dictionary = new Mock<IConfigDictionary>();
             var placeOptions = dictionary.As<IConfigPlace>();
-            var container = CreateAgentContainer(dictionary.Object);
+            var container = AgentTests.CreateContainer(dictionary.Object);
             var place = container.Resolve<IPlace>();
             place.AutoLoad = false;
             place.PlaceName = "Place_5001";
