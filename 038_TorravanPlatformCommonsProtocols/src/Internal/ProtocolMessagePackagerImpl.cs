@@ -841,21 +841,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 					// The child's packagers are started once, when the child is first created.
 					if (child == null)
 					{   // Create a new child and attach to the current parent 'data' by attribute 'propName'
-						child = ai.CreateComplexClass() ?? CreateComplexClass(ai.Type);
-
-						IDataSupport ds = child as IDataSupport;
-                        IMessage msg = child as IMessage;
-						if (ds != null)
-                        {
-                            if (msg != null)
-                            {
-                                InitPackagers(ds.CustomPackagers, msg);
-                            }
-                            else
-                            {
-                                InitPackagersDs(ds.CustomPackagers, ds);
-                            }
-                        }
+						child = CreateComplexChild(ai);
 					}
 
 					// The child is attached only if it accepted the attribute, so a child that
@@ -916,21 +902,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 					object child = data.Properties[childPropName];
 					if (child == null)
 					{   // Create a new child and attach to the current parent 'data' by attribute 'propName'
-						child = childAI.CreateComplexClass() ?? CreateComplexClass(childAI.Type);
-
-						IDataSupport childDs = child as IDataSupport;
-						IMessage childMsg = child as IMessage;
-						if (childDs != null)
-						{
-							if (childMsg != null)
-							{
-								InitPackagers(childDs.CustomPackagers, childMsg);
-							}
-							else
-							{
-								InitPackagersDs(childDs.CustomPackagers, childDs);
-							}
-						}
+						child = CreateComplexChild(childAI);
 					}
 					if (child is IDataSupport && DoStoreAttribute(child as IDataSupport, id, value))
 					{
@@ -940,6 +912,29 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 				}
 			}
             return false;
+		}
+
+		/// <summary>
+		/// Creates a complex child for the attribute and starts its packagers.
+		/// </summary>
+		private object CreateComplexChild(AttributeInfo ai)
+		{
+			object child = ai.CreateComplexClass() ?? CreateComplexClass(ai.Type);
+
+			IDataSupport ds = child as IDataSupport;
+			IMessage msg = child as IMessage;
+			if (ds != null)
+			{
+				if (msg != null)
+				{
+					InitPackagers(ds.CustomPackagers, msg);
+				}
+				else
+				{
+					InitPackagersDs(ds.CustomPackagers, ds);
+				}
+			}
+			return child;
 		}
 
 		/// <summary>
