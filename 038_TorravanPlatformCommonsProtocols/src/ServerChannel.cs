@@ -375,24 +375,7 @@ namespace Torravan.Platform.Commons.Protocols
         {
             // Broadcast runs under the lock, so a slow client delays the others and blocks new
             // connections from being registered.
-            lock (channels)
-            {
-                foreach (IOutputChannel channel in channels.Keys)
-                {
-                    try
-                    {
-                        channel.Send(message);
-                    }
-                    catch (ProtocolException pe)
-                    {
-                        if (Logger.IsWarnEnabled)
-                        {
-                            Logger.Warn("Problems sending to " + channel, pe);
-                        }
-                        FireError(pe);
-                    }
-                }
-            }
+            SendToChannelsExcept(message, null);
         }
 
         /// <summary>
@@ -414,7 +397,7 @@ namespace Torravan.Platform.Commons.Protocols
                     {
                         continue;
                     }
-                    // As in Send, a failure on one client is logged and reported, and the loop
+                    // A failure on one client is logged and reported, and the loop
                     // carries on with the rest.
                     try
                     {
