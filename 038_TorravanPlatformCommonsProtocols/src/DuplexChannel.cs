@@ -269,7 +269,7 @@ namespace Torravan.Platform.Commons.Protocols
 				// EndOpen waits for the operation timeout plus DefaultTimeout (30 s), which leaves
 				// time for the operation's own timer to report first. For example, a 10 s open
 				// waits up to 40 s here before adding its own timeout.
-				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? TimeSpan.FromMilliseconds(-1) : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
+				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? InfiniteTimeout : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
 				{
 					operation.Cause = new ProtocolTimeoutException(
 						string.Format("[DuplexChannel.EndOpen] Synchronous wait: Timeout on channel ({0} ms). Operation: {1} ",
@@ -383,7 +383,7 @@ namespace Torravan.Platform.Commons.Protocols
 			{
 				// This uses the same 30 s grace as EndOpen, so the close timer, or the close
 				// itself, can finish first.
-				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? TimeSpan.FromMilliseconds(-1) : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
+				if (!operation.AsyncWaitHandle.WaitOne(operation.TimeOut < TimeSpan.Zero ? InfiniteTimeout : operation.TimeOut + DefaultTimeout) && operation.Cause == null)
 				{
 					operation.Cause = new ProtocolTimeoutException(
 						string.Format("[DuplexChannel.EndClose] Synchronous wait: Timeout on channel ({0} ms). Operation: {1} ",
