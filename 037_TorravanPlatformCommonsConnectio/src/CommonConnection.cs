@@ -367,10 +367,10 @@ namespace Torravan.Platform.Commons.Connection
             else
                 throw new ArgumentException("Invalid socket state", "s");
 
+            this.tlsSupport = new TlsClientSupport(this);
+
             if (sslStream != null)
             {
-                this.tlsSupport = new TlsClientSupport(this);
-
                 if (tlsServerSupport != null)
                 {
                     tlsSupport.EnabledSslProtocols = tlsServerSupport.EnabledSslProtocols;
@@ -378,10 +378,6 @@ namespace Torravan.Platform.Commons.Connection
                 }
                 tlsSupport.SetEnabled(true);
                 this.ssl = sslStream;
-            }
-            else
-            {
-                this.tlsSupport = new TlsClientSupport(this);
             }
             sck = s;
 
