@@ -27,15 +27,6 @@ namespace Torravan.Platform.Commons
       : base(info, context)
     {
     }
-
-    /// <summary>
-    /// Gets a string representation of the immediate frames on the call stack.
-    /// </summary>
-    public override string StackTrace
-    {
-      // Returns the runtime trace only; host, user and command-line details are not appended.
-      get { return base.StackTrace; }
-    }
   }
 
   public static class ExceptionExtention
