@@ -112,10 +112,9 @@ namespace Torravan.Platform.Management.Protocols.LocalControlAgent.Events
 			{ 
 				// With no stored value this returns the Int32 null default, so check
 				// RetrieveReference to see whether a value is present.
-				if (lazyParser != null)
-					lazyParser.Parse("ReferenceId");
+				object v = this["ReferenceId"];
 				if (properties.Contains("ReferenceId"))
-					return (System.Int32)properties["ReferenceId"]; 
+					return (System.Int32)v; 
 				return (System.Int32)NullValues.GetDefault(typeof(System.Int32));
 			}
 			[System.Diagnostics.DebuggerStepThrough]

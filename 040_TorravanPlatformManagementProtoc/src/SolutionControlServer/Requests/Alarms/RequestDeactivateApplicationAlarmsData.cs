@@ -113,9 +113,10 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
         {
             get
             {
-                // Check first, because unboxing the null returned for a missing key would throw.
-                if(Contains("ReferenceId") && this["ReferenceId"] != null)
-                    return (int)properties["ReferenceId"];
+                // A missing key reads as null, which would throw if unboxed.
+                object v = this["ReferenceId"];
+                if (v != null)
+                    return (int)v;
                 return (int)NullValues.GetDefault(typeof(int));
             }
             set
@@ -128,8 +129,9 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Requests.
         {
             get
             {
-                if(Contains("ControlObjectId") && this["ControlObjectId"] != null)
-                    return (int)properties["ControlObjectId"];
+                object v = this["ControlObjectId"];
+                if (v != null)
+                    return (int)v;
                 return (int)NullValues.GetDefault(typeof(int));
             }
             set
