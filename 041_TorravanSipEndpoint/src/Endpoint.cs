@@ -211,14 +211,7 @@ namespace Torravan.Sip.Endpoint
                     // the message under "ExceptionMessage".
                     EndpointProviderEventArgs args = new EndpointProviderEventArgs(new EndpointContext(), EndpointProviderStatus.Uninitialized);
                     args.Context.Properties.Add("ExceptionMessage", e.Message);
-                    if (this.provider == null)
-                    {
-                        this.FireStatusChanged(new EndpointEventArgs(args.Context, this.Status));
-                    }
-                    else
-                    {
-                        this.OnProviderStatusChanged(this, args);
-                    }
+                    this.OnProviderStatusChanged(this, args);
                 }
             }
         }
@@ -249,12 +242,12 @@ namespace Torravan.Sip.Endpoint
         /// </summary>
         private void OnProviderStatusChanged(object sender, EndpointProviderEventArgs e)
         {
-            if (this.provider.Status == EndpointProviderStatus.Active)
+            if (this.provider != null && this.provider.Status == EndpointProviderStatus.Active)
             {
                 this.Status = EndpointStatus.Active;
                 this.syncEvent.Set();
             }
-            else if (this.provider.Status == EndpointProviderStatus.Inactive)
+            else if (this.provider != null && this.provider.Status == EndpointProviderStatus.Inactive)
             {
                 this.Status = EndpointStatus.Inactive;
                 if (e.Context != null && e.Context.Properties.ContainsKey("Error"))
