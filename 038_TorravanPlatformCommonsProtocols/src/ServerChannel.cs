@@ -931,8 +931,13 @@ namespace Torravan.Platform.Commons.Protocols
 	        protocolFactory = null;
 
             // A copy is enumerated: disposing an open client closes it, and its Closed handler
-            // removes it from the dictionary.
-            foreach (KeyValuePair<IOutputChannel, Hashtable> entry in new List<KeyValuePair<IOutputChannel, Hashtable>>(channels))
+            // removes it from the dictionary. The copy is taken under the lock that handler uses.
+            List<KeyValuePair<IOutputChannel, Hashtable>> clients;
+            lock (channels)
+            {
+                clients = new List<KeyValuePair<IOutputChannel, Hashtable>>(channels);
+            }
+            foreach (KeyValuePair<IOutputChannel, Hashtable> entry in clients)
             {
                 if (entry.Key is IDisposable)
                 {
@@ -940,7 +945,10 @@ namespace Torravan.Platform.Commons.Protocols
                 }
                 entry.Value.Clear();
             }
-            channels.Clear();
+            lock (channels)
+            {
+                channels.Clear();
+            }
 
             // An external receiver belongs to the caller and is not disposed here.
             if (!externalReceiver && receiver is IDisposable)
