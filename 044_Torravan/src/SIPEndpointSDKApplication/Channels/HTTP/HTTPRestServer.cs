@@ -662,6 +662,11 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
                 }
                 catch (Exception e)
                 {
+                    _hasConnection = false;
+                    if (client != null)
+                    {
+                        client.Close();
+                    }
                     _logger.Warn("OnAcceptConnection() -- Exception: " + e.Message);
                 }
             }
@@ -701,6 +706,11 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
             {
                 _started = false;
                 _hasConnection = false;
+                if (_tcpListener != null)
+                {
+                    _tcpListener.Stop();
+                    _tcpListener = null;
+                }
                 OnHttpConnection(null, null);
                 if (_stateChanged != null)
                 {
