@@ -118,15 +118,14 @@ namespace SIPEndpointSDKApplication
 			_logger.Debug(@"Stream() in");
 
 			// Commands must run on the UI thread; calls from any other thread are re-sent
-			// synchronously through the dispatcher and this call then returns true, so the real
-			// outcome of the operation on the UI thread is not passed back to the caller.
+			// synchronously through the dispatcher and this call then passes the outcome of the
+			// operation on the UI thread back to the caller.
 			if (!System.Windows.Application.Current.Dispatcher.CheckAccess())
 			{
 				try
 				{
-					System.Windows.Application.Current.Dispatcher.Invoke(
+					return (bool)System.Windows.Application.Current.Dispatcher.Invoke(
 						new StreamDelegate(Stream), new object[] { operation });
-					return true;
 				}
 				catch (Exception ex)
 				{
