@@ -424,10 +424,9 @@ namespace SIPEndpointSDKApplication
                         else
                         {
                             _logger.InfoFormat("Looking for Camera caps -- format: {0}", CameraCapability.raw);
-                            // Format is matched against all size matches rather than the fps
-                            // matches, so the chosen entry can have a different fps than the one
-                            // requested.
-                            VideoCapability[] matchCapability2 = FindMatchVideoCapabilities(matchCapability, -1, -1, -1, (int)CameraCapability.raw);
+                            // Format is matched among the fps matches, so the chosen entry keeps
+                            // the requested fps.
+                            VideoCapability[] matchCapability2 = FindMatchVideoCapabilities(matchCapability1, -1, -1, -1, (int)CameraCapability.raw);
 
                             if (matchCapability2 == null || matchCapability2.Length == 0)
                             {
