@@ -33,18 +33,24 @@ namespace Torravan.Desktop.Infrastructure.DependencyInjection
         }
 
         /// <summary>
-        /// When singleton is true, one shared instance is held per container; when false, a null
+        /// When singleton is true, one shared instance is held per container; when false, no
         /// lifetime is passed and the choice is left to Unity.
         /// </summary>
         public IObjectContainer RegisterInstance<TInterface>(TInterface instance, bool singleton)
         {
-            unityContainer.RegisterInstance(instance, singleton ? new ContainerControlledLifetimeManager() : null);
+            if (singleton)
+                unityContainer.RegisterInstance(instance, new ContainerControlledLifetimeManager());
+            else
+                unityContainer.RegisterInstance(instance);
             return this;
         }
 
         public IObjectContainer RegisterInstance<TInterface>(string name, TInterface instance, bool singleton)
         {
-            unityContainer.RegisterInstance(name, instance, singleton ? new ContainerControlledLifetimeManager() : null);
+            if (singleton)
+                unityContainer.RegisterInstance(name, instance, new ContainerControlledLifetimeManager());
+            else
+                unityContainer.RegisterInstance(name, instance);
             return this;
         }
 
