@@ -64,7 +64,10 @@ namespace Torravan.Desktop.Infrastructure.FontSize
                     // 18.
                     InitialFontSize = Application.Current.MainWindow.FontSize;
                     log.Debug("[.FontSize.] FontSizeManager::SetCurrentFontSizeRatio()... InitialFontSize = " + InitialFontSize);
+                }
 
+                if (InitialFontSize != 0)
+                {
                     CurrentFontSize = InitialFontSize * currentFontSizeRatio;
                     log.Debug("[.FontSize.] FontSizeManager::SetCurrentFontSizeRatio()... CurrentFontSize = " + CurrentFontSize);
                 }
