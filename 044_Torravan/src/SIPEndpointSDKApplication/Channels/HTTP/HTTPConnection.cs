@@ -76,7 +76,7 @@ namespace SIPEndpointSDKApplication.Channels.HTTP
                     int count = stream.Read(buffer, bytes, buffer.Length - bytes);
                     logger.DebugFormat("stream.Read() -- count = {0} bytes", count);
                     bytes += count;
-                    if ((count == 0) || (count >= minLength))
+                    if ((count == 0) || (bytes >= minLength))
                     {
                         break;
                     }
