@@ -90,7 +90,10 @@ namespace Torravan.Desktop.Infrastructure.FontSize
                 {
                     InitialFontSize = Application.Current.MainWindow.FontSize;
                     log.Debug("[.FontSize.] FontSizeManager::SetCurrentFontSizeRatio()... InitialFontSize = " + InitialFontSize);
-                    
+                }
+
+                if (InitialFontSize != 0.0)
+                {
                     CurrentFontSize = InitialFontSize * this.currentFontSizeRatio;
                     log.Debug("[.FontSize.] FontSizeManager::SetCurrentFontSizeRatio()... CurrentFontSize = " + CurrentFontSize);
                 }
