@@ -38,6 +38,9 @@ namespace SIPEndpointSDKApplication.Tests
 
   public class HttpChannelTests
   {
+    // Splits a request into parts that reach the channel one by one, as TCP may deliver them.
+    const char Pause = '\u0001';
+
     /// <summary>
     /// Opens a connection of the channel on 127.0.0.1 (a free port) for the service and sends it
     /// the requests, each answered before the next is sent; returns the answers.
@@ -59,8 +62,13 @@ namespace SIPEndpointSDKApplication.Tests
           var answers = new List<string>();
           foreach (string request in requests)
           {
-            byte[] bytes = Encoding.ASCII.GetBytes(request);
-            stream.Write(bytes, 0, bytes.Length);
+            string[] parts = request.Split(Pause);
+            for (int i = 0; i < parts.Length; i++)
+            {
+              if (i > 0) Thread.Sleep(300);
+              byte[] bytes = Encoding.ASCII.GetBytes(parts[i]);
+              stream.Write(bytes, 0, bytes.Length);
+            }
             var buffer = new byte[8192];
             answers.Add(Encoding.UTF8.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length)));
           }
@@ -104,6 +112,42 @@ namespace SIPEndpointSDKApplication.Tests
       Assert.Equal("{\"RegisterDnResult\":true}", Body(answers[0]));
       Assert.Equal("{\"MuteMicrophoneResult\":true}", Body(answers[2]));
       Assert.Equal("{\"get_NbActiveCallsResult\":1}", Body(answers[4]));
+    }
+
+    [Fact]
+    public void ABodyThatArrivesInPartsIsReadWhole()
+    {
+      var service = new RecordingService();
+      string request = Post("/SetSpeakerVolume", "{\"value\":30}");
+      int body = request.IndexOf("\r\n\r\n") + 4;
+
+      string[] answers = Exchange(service, request.Substring(0, body) + Pause + request.Substring(body, 6) + Pause + request.Substring(body + 6));
+
+      Assert.StartsWith("HTTP/1.1 200 OK", answers[0]);
+      Assert.Equal(30, service.SpeakerVolume);
+    }
+
+    [Fact]
+    public void AStoppedServerNoLongerListens()
+    {
+      var free = new TcpListener(IPAddress.Loopback, 0);
+      free.Start();
+      int port = ((IPEndPoint)free.LocalEndpoint).Port;
+      free.Stop();
+      using (var server = new HTTPRestServer(new NullLogger()))
+      {
+        Assert.True(server.Initialize(new RecordingService(), "http", port));
+        server.Start();
+        Assert.True(server.Started);
+
+        server.Stop();
+
+        Assert.False(server.Started);
+        using (var client = new TcpClient())
+        {
+          Assert.Throws<SocketException>(() => client.Connect(IPAddress.Loopback, port));
+        }
+      }
     }
 
     [Fact]
