@@ -127,9 +127,9 @@ namespace Torravan.Desktop.Modules.Core.SDK.Protocol
             lock (((ICollection)channels).SyncRoot)
             {
 
-                // The lookup matches only descriptions created without a location, so a location
-                // channel for this application is never reused here.
-                description = GetChannelDescriptionByLocation(cfgApplication.Name, "");
+                // The lookup ignores SPL and skips location channels, so a location channel for
+                // this application is never reused here.
+                description = GetChannelDescription(cfgApplication.Name, "");
 
                 //create a new if needed
                 if (description == null)
