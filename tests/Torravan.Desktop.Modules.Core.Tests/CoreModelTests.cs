@@ -171,9 +171,8 @@ namespace Torravan.Desktop.Modules.Core.Tests
         [Fact]
         public void TwoUnnamedDispositionCodesOfTheSameOrderCompareAsEqualBothWays()
         {
-            Type codeType = Type.GetType("Torravan.Desktop.Modules.Core.Model.BusinessAttributes.DispositionCodeValue, Torravan.Desktop.Modules.Core", true);
-            var first = (IDispositionCodeValue)Activator.CreateInstance(codeType, true);
-            var second = (IDispositionCodeValue)Activator.CreateInstance(codeType, true);
+            var first = (IDispositionCodeValue)SdkObjects.Core("Model.BusinessAttributes.DispositionCodeValue");
+            var second = (IDispositionCodeValue)SdkObjects.Core("Model.BusinessAttributes.DispositionCodeValue");
             first.Order = 3;
             second.Order = 3;
 
