@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Runtime.Serialization;
@@ -338,18 +339,7 @@ namespace Torravan.Enterprise.Commons.Collections
             byte[] bb = b as byte[];
             if (ba != null || bb != null)
             {
-                if (ba == null || bb == null || ba.Length != bb.Length)
-                {
-                    return false;
-                }
-                for (int i = 0; i < ba.Length; i++)
-                {
-                    if (ba[i] != bb[i])
-                    {
-                        return false;
-                    }
-                }
-                return true;
+                return ba != null && bb != null && ba.SequenceEqual(bb);
             }
             return Object.Equals(a, b);
         }
