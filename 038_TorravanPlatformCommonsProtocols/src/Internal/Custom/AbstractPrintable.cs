@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
 using System.Reflection;
@@ -226,16 +227,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
                 return false;
             // Equality compares the per-property hash sequences in order, so byte arrays are
             // compared position by position.
-            List<int> mine = DeepGetHashCode();
-            List<int> theirs = ((AbstractPrintable) obj).DeepGetHashCode();
-            if (mine.Count != theirs.Count)
-                return false;
-            for (int i = 0; i < mine.Count; i++)
-            {
-                if (mine[i] != theirs[i])
-                    return false;
-            }
-            return true;
+            return DeepGetHashCode().SequenceEqual(((AbstractPrintable) obj).DeepGetHashCode());
         }
 
         internal class XmlCodec : ICustomTypeCodec, IPrintable
