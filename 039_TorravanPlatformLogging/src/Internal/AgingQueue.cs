@@ -175,8 +175,8 @@ namespace Torravan.Platform.Logging.Internal
             try
             {
                 var info = new FileInfo(spoolingFileName);
-                // The name combines the base name, this queue's GUID and a local time down to
-                // microseconds. Queues sharing one spoolingFileName therefore get distinct files.
+                // The name combines the full spool path, this queue's GUID, a local time down to
+                // microseconds and a per-queue sequence number, so two spills never share a file.
                 var queueTime = DateTime.Now.ToString("yyyyMMdd_HHmmss_ffffff", System.Globalization.CultureInfo.InvariantCulture);
                 spoolSequence = unchecked(spoolSequence + 1);
                 return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}.{1}.{2}_{3}.qsp",

@@ -205,8 +205,8 @@ namespace Torravan.Platform.Logging.Utilities
                 }
                 while (dummy.Equals(s) || (s != null && s.TrimStart().StartsWith("#", StringComparison.Ordinal)));
 
-                // Null here means the reader held nothing but empty lines, so the header check
-                // covers both an empty file and a missing header.
+                // Null here means the reader held nothing but empty or '#' comment lines, so the
+                // header check covers both an empty file and a missing header.
                 if (string.IsNullOrEmpty(firstLine))
                 {
                     throw new LoggerException("Error: Valid header expected to be first non-empty string");
