@@ -351,12 +351,6 @@ namespace Torravan.Enterprise.Model.ComponentModel
 			get { return this; }
 		}
 
-		private static string HandlerNamespace(Delegate handler)
-		{
-			Type declaring = handler.Method.DeclaringType;
-			return declaring != null && declaring.Namespace != null ? declaring.Namespace : handler.GetType().Namespace;
-		}
-
 		private void RegisterHandler<T>(ISubscriptionService broker, Action<T> handler, IPredicate<T> filter)
 		{
 			if (filter != null)
@@ -539,7 +533,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
 			if (disposed)
 				throw new ObjectDisposedException("BrokerManager has been disposed");
 
-			if (!Helper.IsNameSpaceInternal(HandlerNamespace(handler), this))
+			if (!Helper.IsNameSpaceInternal(handler.Method.ReflectedType.FullName, this))
 			{
 				if (this.m_brokerType.Equals(typeof(CustomBroker<>)))
 				{
@@ -578,7 +572,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
 				throw new ObjectDisposedException("BrokerManager has been disposed");
 
 			// External Code
-			if (!Helper.IsNameSpaceInternal(HandlerNamespace(handler), this))
+			if (!Helper.IsNameSpaceInternal(handler.Method.ReflectedType.FullName, this))
 			{
 				if (this.m_brokerType.Equals(typeof(CustomBroker<>)))
 				{
@@ -682,7 +676,7 @@ namespace Torravan.Enterprise.Model.ComponentModel
 			if (disposed)
 				throw new ObjectDisposedException("BrokerManager has been disposed");
 
-			if (!Helper.IsNameSpaceInternal(HandlerNamespace(handler), this))
+			if (!Helper.IsNameSpaceInternal(handler.Method.ReflectedType.FullName, this))
 			{
 				if (this.m_brokerType.Equals(typeof(CustomBroker<>)))
 				{
