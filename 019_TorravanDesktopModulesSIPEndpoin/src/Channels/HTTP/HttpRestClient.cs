@@ -483,12 +483,6 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
                 if (int.TryParse(value.Trim(), out contentLength))
                     return length - bodyStart >= contentLength;
             }
-            pos = headers.IndexOf("\r\ntransfer-encoding:");
-            if (pos >= 0 && headers.IndexOf("chunked", pos) >= 0)
-            {
-                string body = text.Substring(bodyStart);
-                return body == "0\r\n\r\n" || body.EndsWith("\r\n0\r\n\r\n");
-            }
             return true;
         }
 
