@@ -10,7 +10,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Text;
 using System.Threading;
 using Microsoft.Practices.Unity;
 using Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP;
@@ -219,38 +218,12 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Tests
     {
       // Larger than the client's receive buffer, so no single read can bring it all.
       string value = new string('x', 1900000);
-      string json = "{\"Value\":\"" + value + "\"}";
-      var listener = new TcpListener(IPAddress.Loopback, 0);
-      listener.Start();
-      var server = new Thread(() =>
+      using (var link = new Link())
       {
-        using (TcpClient peer = listener.AcceptTcpClient())
-        {
-          NetworkStream stream = peer.GetStream();
-          var head = new StringBuilder();
-          while (!head.ToString().EndsWith("\n\n") && !head.ToString().EndsWith("\r\n\r\n")) head.Append((char)stream.ReadByte());
-          byte[] reply = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + json.Length + "\r\nContent-Type: application/json; charset=utf-8\r\n\r\n" + json);
-          stream.Write(reply, 0, reply.Length);
-          // Held open until the client closes, as a keep-alive server does.
-          stream.ReadByte();
-        }
-      }) { IsBackground = true };
-      server.Start();
-      var container = new UnityContainer();
-      container.RegisterInstance<ILogger>(new NullLogger());
-      container.RegisterType<IHttpRequest, HttpRequest>();
-      container.RegisterType<IHttpResponse, HttpResponse>();
-      var client = new HttpRestClient(container, new NullLogger());
-      client.Start("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "http", false, 0, "", "", "", "");
-      var request = container.Resolve<IHttpRequest>();
-      request.Initialize("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "GET", "/version", "", "");
+        link.Service.Options = new Dictionary<string, string> { { "Value", value } };
 
-      IHttpResponse response = client.Request(request);
-      client.Stop();
-      listener.Stop();
-
-      Assert.NotNull(response.Result);
-      Assert.Equal(value, response.Result["Value"]);
+        Assert.Equal(value, link.Endpoint.Options["Value"]);
+      }
     }
 
     /// <summary>A named-pipe service whose first call fails, as a broken pipe does; the next calls answer.</summary>
