@@ -2332,16 +2332,16 @@ namespace Torravan.Enterprise.Services
                     {
                         if (IsMatchingAttribute(cad, typeof(EnterpriseSwitchAttribute)))
                         {
-                            var param1 = (string)cad.ConstructorArguments[0].Value;
-                            var param2 = cad.ConstructorArguments.Count > 1 ? (string)cad.ConstructorArguments[1].Value : null;
-                            if (param1 != null)
+                            var switchType = (string)cad.ConstructorArguments[0].Value;
+                            var description = cad.ConstructorArguments.Count > 1 ? (string)cad.ConstructorArguments[1].Value : null;
+                            if (switchType != null)
                             {
                                 if (m_Log != null)
                                 {
                                     m_Log.Debug(String.Format(CultureInfo.InvariantCulture,
-                                        "Found switch Type {0} Description {1}", param1, param2));
+                                        "Found switch Type {0} Description {1}", switchType, description));
                                 }
-                                al.Add(param1);
+                                al.Add(switchType);
 
                             }
                         }
@@ -2367,16 +2367,16 @@ namespace Torravan.Enterprise.Services
                     {
                         if (IsMatchingAttribute(cad2, typeof(EnterpriseMediaAttribute)))
                         {
-                            var param1 = (MediaType)cad2.ConstructorArguments[0].Value;
-                            var param2 = cad2.ConstructorArguments.Count > 1 ? (string)cad2.ConstructorArguments[1].Value : null;
+                            var mediaType = (MediaType)cad2.ConstructorArguments[0].Value;
+                            var description = cad2.ConstructorArguments.Count > 1 ? (string)cad2.ConstructorArguments[1].Value : null;
                             if (m_Log != null)
                             {
                                 m_Log.Debug(
                                     String.Format(CultureInfo.InvariantCulture,
-                                        "Found Media Type {0} Description {1}", param1,
-                                        param2));
+                                        "Found Media Type {0} Description {1}", mediaType,
+                                        description));
                             }
-                            return param1;
+                            return mediaType;
                         }
                     }
                 }
