@@ -366,12 +366,12 @@ namespace Torravan.Enterprise.Services
                     OutboundServiceHelper.FillUpUserData(dataRecord, kvc);
                     kvc.Add("GSW_AGENT_REQ_TYPE", "UpdateCallCompletionStats");
                     // The parsed collection is sent, not kvc itself.
-                    var param1 = KeyValueCollectionParser.Parse(kvc);
+                    var recordData = KeyValueCollectionParser.Parse(kvc);
                     // A null device is sent with client id -1. The extension travels separately
                     // from the record fields.
                     pr.With(dv != null ? dv.ClientId : -1,
                                         tdn,
-                                        param1,
+                                        recordData,
                                         false,
                                         extension).To(channel, correlatorData);
                 }
@@ -431,8 +431,8 @@ namespace Torravan.Enterprise.Services
                     OutboundServiceHelper.FillUpUserData(dataRecord, kvc);
                     kvc.Add("GSW_AGENT_REQ_TYPE", "UpdateCallCompletionStats");
                     // The parsed collection is sent, not kvc itself.
-                    var param1 = KeyValueCollectionParser.Parse(kvc);
-                    rq.With(dv, param1).To(channel, correlatorData);
+                    var recordData = KeyValueCollectionParser.Parse(kvc);
+                    rq.With(dv, recordData).To(channel, correlatorData);
                 }
                 else
                 {
