@@ -717,11 +717,11 @@ namespace Torravan.Enterprise.Model.ComponentModel
 
 			// Internal subscribers are published to before external ones. If the internal broker
 			// throws, the external broker is not reached.
-			IPublishingService<T> broker = GetSubscriber<T>(m_InternalBroker) as IPublishingService<T>;
-			if (broker != null) broker.Publish(obj);
+			IPublishingService<T> internalBroker = GetSubscriber<T>(m_InternalBroker) as IPublishingService<T>;
+			if (internalBroker != null) internalBroker.Publish(obj);
 
-			IPublishingService<T> broker1 = GetSubscriber<T>(m_ExternalBroker) as IPublishingService<T>;
-			if (broker1 != null) broker1.Publish(obj);
+			IPublishingService<T> externalBroker = GetSubscriber<T>(m_ExternalBroker) as IPublishingService<T>;
+			if (externalBroker != null) externalBroker.Publish(obj);
 
 			// Returning this lets callers chain further Publish calls.
 			return this;
