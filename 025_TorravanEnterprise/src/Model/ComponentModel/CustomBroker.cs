@@ -162,11 +162,11 @@ namespace Torravan.Enterprise.Model.ComponentModel
         {
           var orPredicate = new OrPredicate<T>();
           int count = 0;
-          foreach (var attr1 in attrs)
+          foreach (var attribute in attrs)
           {
             // An attribute is added to the OR only when GetFilter maps it to a predicate; an
             // unknown kind yields null and is left out.
-            var propertyFilter = GetFilter<T>(attr1);
+            var propertyFilter = GetFilter<T>(attribute);
             if (propertyFilter != null)
             {
               orPredicate.AddPredicate(propertyFilter);
