@@ -376,17 +376,17 @@ namespace Torravan.Enterprise.Interaction
                         // when GSW_CHAIN_ATTR is absent. With a chain attribute present, the
                         // record stays in the chain. A missing GSW_RECORD_HANDLE makes the
                         // unboxing cast throw.
-                        int ipHandleRecord1 = (int) userData[GSW_RECORD_HANDLE];
+                        int cancelledRecordHandle = (int) userData[GSW_RECORD_HANDLE];
                         if (chainAttribute == null)
                         {
-                            m_DictRecords.Remove(ipHandleRecord1);
+                            m_DictRecords.Remove(cancelledRecordHandle);
                         }
                         break;
                     case "DoNotCallAcknowledge":
-                        int ipHandleRecord2 = (int) userData[GSW_RECORD_HANDLE];
+                        int doNotCallRecordHandle = (int) userData[GSW_RECORD_HANDLE];
                         if (chainAttribute == null)
                         {
-                            m_DictRecords.Remove(ipHandleRecord2);
+                            m_DictRecords.Remove(doNotCallRecordHandle);
                         }
                         break;
                     case "AddRecordAcknowledge":
