@@ -1460,12 +1460,12 @@ namespace Torravan.Enterprise.Services
                             {
                                 foreach (IDevice virtualDevice in list)
                                 {
-                                    IDevice[] grp2 = DeviceHelper.GetGroupOfDevices(virtualDevice);
-                                    if (grp2 != null)
+                                    IDevice[] virtualDeviceGroup = DeviceHelper.GetGroupOfDevices(virtualDevice);
+                                    if (virtualDeviceGroup != null)
                                     {
                                         // Names are compared with case-sensitive ordinal equality;
                                         // a device with a null name never matches.
-                                        bool isgroup = grp2.Any(a => (a.Name != null) && (dn.Name != null) && a.Name.Equals(dn.Name)); 
+                                        bool isgroup = virtualDeviceGroup.Any(a => (a.Name != null) && (dn.Name != null) && a.Name.Equals(dn.Name)); 
                                         if (isgroup)
                                         {
                                             if (virtualDevice is IDN)
