@@ -1841,8 +1841,7 @@ namespace Torravan.Enterprise.Services
         {
             if (device == null)
             {
-                IDevice[] idevicesIList = m_ChannelService.ListDevices(channel);
-                return idevicesIList;
+                return m_ChannelService.ListDevices(channel);
             }
             else
             {
@@ -1854,8 +1853,7 @@ namespace Torravan.Enterprise.Services
         {
             if (device == null)
             {
-                IDevice[] idevicesIList = m_ChannelService.ListDevices(null);
-                return idevicesIList;
+                return m_ChannelService.ListDevices(null);
             }
             else
             {
@@ -1865,14 +1863,12 @@ namespace Torravan.Enterprise.Services
 
         public IDevice[] ListDevices(string channel)
         {
-            IDevice[] idevicesIList = m_ChannelService.ListDevices(channel);
-            return idevicesIList;
+            return m_ChannelService.ListDevices(channel);
         } 
 
         public IDevice[] ListDevices()
         {
-            IDevice[] idevicesIList = m_ChannelService.ListDevices(null);
-            return idevicesIList;
+            return m_ChannelService.ListDevices(null);
         } 
 
         /// <summary>
