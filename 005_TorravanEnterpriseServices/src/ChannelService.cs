@@ -1959,8 +1959,7 @@ namespace Torravan.Enterprise.Services
             // the original location.
             var p = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
             var dir = Path.GetDirectoryName(p);
-            var directory = new DirectoryInfo(dir);
-            return directory;
+            return new DirectoryInfo(dir);
         }
 
         /// <summary>
@@ -2686,8 +2685,7 @@ namespace Torravan.Enterprise.Services
                 {
                     m_Log.Debug(String.Format(CultureInfo.InvariantCulture, "Assembly file to load is '{0}'", path));
                 }
-                var assembly = Assembly.ReflectionOnlyLoadFrom(path);
-                return assembly;
+                return Assembly.ReflectionOnlyLoadFrom(path);
             }
             catch (FileNotFoundException e)
             {
