@@ -1377,8 +1377,7 @@ namespace Torravan.Enterprise.Services
 
             ((IEnterpriseServiceProvider)Container).RegisterType(specifiedRole.To, specifiedRole.From, "Object_" + role.Name, new object[] { baseObject, role });
 
-            IIdentity retval = ((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.To, "Object_" + role.Name) as IIdentity;
-            return retval;
+            return ((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.To, "Object_" + role.Name) as IIdentity;
         }
 
         /// <summary>
@@ -1413,8 +1412,7 @@ namespace Torravan.Enterprise.Services
             RoleResolver specifiedRole = m_actions["Action_" + role.ToString()];
             if (specifiedRole != null)
             {
-                U retval = (U)((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.From, "Action_" + role.ToString());
-                return retval;
+                return (U)((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.From, "Action_" + role.ToString());
             }
             else
             {
@@ -1433,8 +1431,7 @@ namespace Torravan.Enterprise.Services
             RoleResolver specifiedRole = m_actions["Action_" + role.Name];
             if (specifiedRole != null)
             {
-                U retval = (U)((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.From, "Action_" + role.Name);
-                return retval;
+                return (U)((IEnterpriseServiceProvider)Container).Resolve(specifiedRole.From, "Action_" + role.Name);
             }
             else
             {
