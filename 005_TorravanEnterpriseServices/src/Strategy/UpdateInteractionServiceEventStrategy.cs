@@ -915,7 +915,7 @@ namespace Torravan.Enterprise.Services.Strategy
             if (primaryInteraction != null)
             {
               // Step 4 - Build New Payload Header
-              IHeader header1 = StrategyHelper.getHeader(serviceProvider, targetId, primaryContext,
+              IHeader header = StrategyHelper.getHeader(serviceProvider, targetId, primaryContext,
             voiceService.ServiceName, voiceService.FQName, envelope.Header.CorrelatorData);
 
               // Step 6 - Apply rules to build new intermediate envelope and publish (if required) it to other layer
@@ -976,8 +976,8 @@ namespace Torravan.Enterprise.Services.Strategy
                   var targetCopy = copyPrimaryInteraction.ShallowCopy();
                   targetCopy.RelatedId = copyPrimaryInteraction.RelatedId;
                   targetCopy.Originator = copyPrimaryInteraction.Originator;
-                  IEnvelope<IInteraction> envTemp1 = new Envelope<IInteraction>(targetCopy, header1);
-                  voiceService.Publish(envTemp1);
+                  IEnvelope<IInteraction> stateEnvelope = new Envelope<IInteraction>(targetCopy, header);
+                  voiceService.Publish(stateEnvelope);
                 }
               }
             }
@@ -985,15 +985,15 @@ namespace Torravan.Enterprise.Services.Strategy
             {
               // With no record, this publishes a null record under the case's context.
               // primaryContext may itself be null when no case built one.
-              IHeader header3 = new Header(primaryContext, voiceService.ServiceName, voiceService.FQName, envelope.Header.CorrelatorData);
+              IHeader header = new Header(primaryContext, voiceService.ServiceName, voiceService.FQName, envelope.Header.CorrelatorData);
               
               if (m_EventAllowed)
               {
                 if (voiceService.EventSubscription != null)
                 {
                   // Publish the new state of the interaction
-                  IEnvelope<IInteraction> envTemp3 = new Envelope<IInteraction>(copyPrimaryInteraction, header3);
-                  voiceService.Publish(envTemp3);
+                  IEnvelope<IInteraction> stateEnvelope = new Envelope<IInteraction>(copyPrimaryInteraction, header);
+                  voiceService.Publish(stateEnvelope);
                 }
               }
             }              
@@ -1091,8 +1091,8 @@ namespace Torravan.Enterprise.Services.Strategy
                     // Changing state of interaction
                     if (voiceService.EventSubscription != null)
                     {
-                      IEnvelope<IInteraction> envTemp0 = new Envelope<IInteraction>(targetInteraction.ShallowCopy(), header);
-                      voiceService.Publish(envTemp0);
+                      IEnvelope<IInteraction> stateEnvelope = new Envelope<IInteraction>(targetInteraction.ShallowCopy(), header);
+                      voiceService.Publish(stateEnvelope);
                     }
                   }
                 }
