@@ -1472,8 +1472,8 @@ namespace Torravan.Enterprise.Services
                         {
                             if (protocolConfiguration.ProtocolInformation != null)
                             {
-                                var obj = o.Unwrap();
-                                if (obj != null)
+                                var protocolObject = o.Unwrap();
+                                if (protocolObject != null)
                                 {
                                     foreach (var prop in protocolConfiguration.ProtocolInformation.Keys)
                                     {
@@ -1481,9 +1481,9 @@ namespace Torravan.Enterprise.Services
                                         // protocol object. Unknown names are skipped, and a value
                                         // of the wrong type throws and ends as ChannelException
                                         // code 7.
-                                        if (obj.GetType().GetProperty(prop) != null)
+                                        if (protocolObject.GetType().GetProperty(prop) != null)
                                         {
-                                            obj.GetType().GetProperty(prop).SetValue(obj,
+                                            protocolObject.GetType().GetProperty(prop).SetValue(protocolObject,
                                                 protocolConfiguration.ProtocolInformation[prop], null);
                                         }
                                     }
@@ -2803,8 +2803,8 @@ namespace Torravan.Enterprise.Services
                                             // enumerator. Each pass therefore removes one bound
                                             // device and restarts the scan; with 3 devices bound
                                             // to the channel, 3 passes run.
-                                            var num = m_LinkDeviceChannel.Values.Count(c => c.Name.Equals(channelName));
-                                            for (var i = 0; i < num; i++)
+                                            var boundDeviceCount = m_LinkDeviceChannel.Values.Count(c => c.Name.Equals(channelName));
+                                            for (var i = 0; i < boundDeviceCount; i++)
                                             {
                                                 foreach (var d in m_LinkDeviceChannel)
                                                 {
