@@ -1175,10 +1175,10 @@ namespace Torravan.Enterprise.Services
                 return false;
 
             // A mode with no protocol equivalent leaves AgentWorkMode as the last check wrote it.
-            var obj = mode.EsdkToPsdk();
-            if (obj != null)
+            var protocolMode = mode.EsdkToPsdk();
+            if (protocolMode != null)
             {
-                msg["AgentWorkMode"] = (AgentWorkMode)obj;
+                msg["AgentWorkMode"] = (AgentWorkMode)protocolMode;
             }
             if (msg == null)
                 return false;
@@ -1225,10 +1225,10 @@ namespace Torravan.Enterprise.Services
                 return false;
 
             // A mode with no protocol equivalent leaves ForwardMode as the last check wrote it.
-            var obj = mode.EsdkToPsdk();
-            if (obj != null)
+            var protocolMode = mode.EsdkToPsdk();
+            if (protocolMode != null)
             {
-                msg["ForwardMode"] = (ForwardMode)obj;
+                msg["ForwardMode"] = (ForwardMode)protocolMode;
             }
             if (msg == null)
                 return false;
@@ -1594,10 +1594,10 @@ namespace Torravan.Enterprise.Services
                 return false;
 
             // A mode with no protocol equivalent leaves AgentWorkMode as the last check wrote it.
-            var obj = mode.EsdkToPsdk();
-            if (obj != null)
+            var protocolMode = mode.EsdkToPsdk();
+            if (protocolMode != null)
             {
-                msg["AgentWorkMode"] = (AgentWorkMode)obj;
+                msg["AgentWorkMode"] = (AgentWorkMode)protocolMode;
             }
 
             var ctxt = CreateFunctionHandlingContext(device, rule);
@@ -1632,10 +1632,10 @@ namespace Torravan.Enterprise.Services
             if (msg == null)
                 return false;
 
-            var obj = mode.EsdkToPsdk();
-            if (obj != null)
+            var protocolMode = mode.EsdkToPsdk();
+            if (protocolMode != null)
             {
-                msg["ForwardMode"] = (ForwardMode)obj;
+                msg["ForwardMode"] = (ForwardMode)protocolMode;
             }
 
             var ctxt = CreateFunctionHandlingContext(device, rule);
