@@ -1010,12 +1010,12 @@ namespace Torravan.Enterprise.Services.Strategy
                 // the same way as targetId.
                 var key = previousId + thisDN;
 
-                var temp = serviceProvider
+                var payloadHistory = serviceProvider
                   .Resolve<IDictionary<string, IList<IPayLoadContext>>>("PayLoadHistory");
 
-                if (temp != null && temp.ContainsKey(key))
+                if (payloadHistory != null && payloadHistory.ContainsKey(key))
                 {
-                  var history = temp[key];
+                  var history = payloadHistory[key];
                   if (history != null)
                   {
                     var array = new IPayLoadContext[history.Count];
