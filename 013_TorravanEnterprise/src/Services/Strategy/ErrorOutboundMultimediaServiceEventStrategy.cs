@@ -415,10 +415,10 @@ namespace Torravan.Enterprise.Services.Strategy
 				
 				if (interaction != null)
 				{
-					var tmp = interaction as ISubscribeable<IEnvelope<IRequest>>;
-					if (tmp != null)
+					var subscriber = interaction as ISubscribeable<IEnvelope<IRequest>>;
+					if (subscriber != null)
 					{
-						tmp.Handle(env);
+						subscriber.Handle(env);
 					}
 					header = new Header(context, (item as IService).ServiceName, (item as IService).FQName, env.Header.CorrelatorData);
 					
