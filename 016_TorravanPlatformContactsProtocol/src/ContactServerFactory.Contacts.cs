@@ -43,9 +43,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				// Each list element becomes its own "AttributeList" entry under the same key, so
 				// the collection holds repeated keys in list order. An empty list adds nothing,
 				// the same as a null list.
-				foreach (string val1 in obj.AttributeList)
+				foreach (string attributeName in obj.AttributeList)
 				{
-					kv.Add("AttributeList", val1);
+					kv.Add("AttributeList", attributeName);
 				}
 			}
 			val = obj.SearchCriteria;
@@ -54,17 +54,17 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				// Each criterion marshals itself through this factory, so a simple or complex
 				// criterion picks its matching overload here. Every criterion is added under the
 				// shared "SearchCriteria" key.
-				foreach (BaseSearchCriteria val1 in obj.SearchCriteria)
+				foreach (BaseSearchCriteria criteria in obj.SearchCriteria)
 				{
-					kv.Add("SearchCriteria", val1.Marshal(this));
+					kv.Add("SearchCriteria", criteria.Marshal(this));
 				}
 			}
 			val = obj.SortCriteria;
 			if (val != null)
 			{
-				foreach (SortCriteria val1 in obj.SortCriteria)
+				foreach (SortCriteria sortCriteria in obj.SortCriteria)
 				{
-					kv.Add("SortCriteria", Marshal(val1));
+					kv.Add("SortCriteria", Marshal(sortCriteria));
 				}
 			}
 			return kv;
@@ -84,9 +84,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.Criterias;
 			if (val != null)
 			{
-				foreach (BaseSearchCriteria val1 in obj.Criterias)
+				foreach (BaseSearchCriteria criteria in obj.Criterias)
 				{
-					kv.Add("Criterias", val1.Marshal(this));
+					kv.Add("Criterias", criteria.Marshal(this));
 				}
 			}
 			// Runs after all regular keys are added, so whatever it writes for null-marked
@@ -157,9 +157,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.ContactData;
 			if (val != null)
 			{
-				foreach (Contact val1 in obj.ContactData)
+				foreach (Contact contact in obj.ContactData)
 				{
-					kv.Add("ContactData", Marshal(val1));
+					kv.Add("ContactData", Marshal(contact));
 				}
 			}
 			return kv;
@@ -178,9 +178,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.ContactAttributesList;
 			if (val != null)
 			{
-				foreach (Attribute val1 in obj.ContactAttributesList)
+				foreach (Attribute attribute in obj.ContactAttributesList)
 				{
-					kv.Add("ContactAttributesList", Marshal(val1));
+					kv.Add("ContactAttributesList", Marshal(attribute));
 				}
 			}
 			NullAttributesManager.PrepareKVList(kv, obj as INullableAttributes);
@@ -233,9 +233,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.ContactData;
 			if (val != null)
 			{
-				foreach (Contact val1 in obj.ContactData)
+				foreach (Contact contact in obj.ContactData)
 				{
-					kv.Add("ContactData", Marshal(val1));
+					kv.Add("ContactData", Marshal(contact));
 				}
 			}
 			return kv;
@@ -284,25 +284,25 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.AttributeList;
 			if (val != null)
 			{
-				foreach (string val1 in obj.AttributeList)
+				foreach (string attributeName in obj.AttributeList)
 				{
-					kv.Add("AttributeList", val1);
+					kv.Add("AttributeList", attributeName);
 				}
 			}
 			val = obj.SearchCriteria;
 			if (val != null)
 			{
-				foreach (BaseSearchCriteria val1 in obj.SearchCriteria)
+				foreach (BaseSearchCriteria criteria in obj.SearchCriteria)
 				{
-					kv.Add("SearchCriteria", val1.Marshal(this));
+					kv.Add("SearchCriteria", criteria.Marshal(this));
 				}
 			}
 			val = obj.SortCriteria;
 			if (val != null)
 			{
-				foreach (SortCriteria val1 in obj.SortCriteria)
+				foreach (SortCriteria sortCriteria in obj.SortCriteria)
 				{
-					kv.Add("SortCriteria", Marshal(val1));
+					kv.Add("SortCriteria", Marshal(sortCriteria));
 				}
 			}
 			val = obj.IndexOfFirst;
@@ -321,9 +321,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.ContactData;
 			if (val != null)
 			{
-				foreach (Contact val1 in obj.ContactData)
+				foreach (Contact contact in obj.ContactData)
 				{
-					kv.Add("ContactData", Marshal(val1));
+					kv.Add("ContactData", Marshal(contact));
 				}
 			}
 			val = obj.CurrentCount;
@@ -352,9 +352,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.Attributes;
 			if (val != null)
 			{
-				foreach (AttributesHeader val1 in obj.Attributes)
+				foreach (AttributesHeader header in obj.Attributes)
 				{
-					kv.Add("Attributes", Marshal(val1));
+					kv.Add("Attributes", Marshal(header));
 				}
 			}
 			return kv;
@@ -370,9 +370,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.AttributesInfoList;
 			if (val != null)
 			{
-				foreach (AttributesInfo val1 in obj.AttributesInfoList)
+				foreach (AttributesInfo attributesInfo in obj.AttributesInfoList)
 				{
-					kv.Add("AttributesInfoList", Marshal(val1));
+					kv.Add("AttributesInfoList", Marshal(attributesInfo));
 				}
 			}
 			NullAttributesManager.PrepareKVList(kv, obj as INullableAttributes);
@@ -508,9 +508,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			val = obj.AttributeList;
 			if (val != null)
 			{
-				foreach (string val1 in obj.AttributeList)
+				foreach (string attributeName in obj.AttributeList)
 				{
-					kv.Add("AttributeList", val1);
+					kv.Add("AttributeList", attributeName);
 				}
 			}
 			return kv;

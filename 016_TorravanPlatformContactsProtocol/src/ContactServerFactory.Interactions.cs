@@ -196,12 +196,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
       else if (objectValue is IDictionary)
       {
         var dic = (IDictionary)objectValue;
-        // The cast (string)obj2.Key throws InvalidCastException for a non-string key. A key that
+        // The cast (string)entry.Key throws InvalidCastException for a non-string key. A key that
         // is already in the list, such as "Id", is added again and not replaced, because the list
         // is built only with Add.
-        foreach(DictionaryEntry obj2 in dic)
+        foreach(DictionaryEntry entry in dic)
         {
-          objResult.Add(((string)obj2.Key), obj2.Value);
+          objResult.Add(((string)entry.Key), entry.Value);
         }
       }
       }
@@ -566,9 +566,9 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
       else if (objectValue is IDictionary)
       {
           var dic = (IDictionary)objectValue;
-          foreach(DictionaryEntry obj2 in dic)
+          foreach(DictionaryEntry entry in dic)
           {
-            objResult.Add(((string)obj2.Key), obj2.Value);
+            objResult.Add(((string)entry.Key), entry.Value);
           }
         }                            
       }

@@ -31,8 +31,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // Every header is added under the same key "Attributes", so the collection holds
                 // duplicate keys, one per item, in list order; an empty list adds nothing and a
                 // null list is skipped.
-                foreach (AttributesHeader s1 in obj.Attributes)
-                    kvc.Add("Attributes", Marshal(s1));
+                foreach (AttributesHeader header in obj.Attributes)
+                    kvc.Add("Attributes", Marshal(header));
             }
             return kvc;
         }///<summary>
@@ -66,22 +66,22 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // Delete, insert and update lists each repeat their own key once per item, and
                 // their order in the collection follows these three blocks; a receiver reading by
                 // key depends on this order.
-                foreach (DeleteAttributesInfo s1 in obj.DeleteAttributes)
-                    kvc.Add("DeleteAttributes", Marshal(s1));
+                foreach (DeleteAttributesInfo deleteInfo in obj.DeleteAttributes)
+                    kvc.Add("DeleteAttributes", Marshal(deleteInfo));
             }
 
             v = obj.InsertAttributes;
             if (null != v)
             {
-                foreach (AttributesHeader s1 in obj.InsertAttributes)
-                    kvc.Add("InsertAttributes", Marshal(s1));
+                foreach (AttributesHeader header in obj.InsertAttributes)
+                    kvc.Add("InsertAttributes", Marshal(header));
             }
 
             v = obj.UpdateAttributes;
             if (null != v)
             {
-                foreach (AttributesHeader s1 in obj.UpdateAttributes)
-                    kvc.Add("UpdateAttributes", Marshal(s1));
+                foreach (AttributesHeader header in obj.UpdateAttributes)
+                    kvc.Add("UpdateAttributes", Marshal(header));
             }
             return kvc;
         }
@@ -105,8 +105,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             {
                 // Each id is added as a plain string under a repeated "AttrId" key, not as a
                 // nested collection.
-                foreach (String s0 in obj.AttrId)
-                    kvc.Add("AttrId", s0);
+                foreach (String attrId in obj.AttrId)
+                    kvc.Add("AttrId", attrId);
             }
 
             #region NULL attributes
@@ -131,8 +131,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             v = obj.Attributes;
             if (null != v)
             {
-                foreach (AttributesHeader s1 in obj.Attributes)
-                    kvc.Add("Attributes", Marshal(s1));
+                foreach (AttributesHeader header in obj.Attributes)
+                    kvc.Add("Attributes", Marshal(header));
             }
             return kvc;
         }
@@ -250,8 +250,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             if (null != v)
             {
                 // Each merge record becomes a nested collection under a repeated "MergeData" key.
-                foreach (MergeDataDetails s1 in obj.MergeData)
-                    kvc.Add("MergeData", Marshal(s1));
+                foreach (MergeDataDetails details in obj.MergeData)
+                    kvc.Add("MergeData", Marshal(details));
             }
             return kvc;
         }
@@ -344,8 +344,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             {
                 // Same layout as the first page, so one reader can parse both replies; this page
                 // has no MergeListId key.
-                foreach (MergeDataDetails s1 in obj.MergeData)
-                    kvc.Add("MergeData", Marshal(s1));
+                foreach (MergeDataDetails details in obj.MergeData)
+                    kvc.Add("MergeData", Marshal(details));
             }
             return kvc;
         }
@@ -394,8 +394,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             {
                 // Attribute names are added one by one under repeated "AttributeList" keys; a null
                 // list adds no key at all, which differs from sending an empty list.
-                foreach (String s0 in obj.AttributeList)
-                    kvc.Add("AttributeList", s0);
+                foreach (String attributeName in obj.AttributeList)
+                    kvc.Add("AttributeList", attributeName);
             }
 
             v = obj.ContactId;
@@ -405,15 +405,15 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             v = obj.SearchCriteria;
             if (null != v)
             {
-                foreach (BaseSearchCriteria s1 in obj.SearchCriteria)
-                    kvc.Add("SearchCriteria", s1.Marshal(this));
+                foreach (BaseSearchCriteria criteria in obj.SearchCriteria)
+                    kvc.Add("SearchCriteria", criteria.Marshal(this));
             }
 
             v = obj.SortCriteria;
             if (null != v)
             {
-                foreach (SortCriteria s1 in obj.SortCriteria)
-                    kvc.Add("SortCriteria", Marshal(s1));
+                foreach (SortCriteria sortCriteria in obj.SortCriteria)
+                    kvc.Add("SortCriteria", Marshal(sortCriteria));
             }
 
             v = obj.TenantId;
@@ -445,8 +445,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             v = obj.ContactInteractions;
             if (null != v)
             {
-                foreach (ContactInteraction s1 in obj.ContactInteractions)
-                    kvc.Add("ContactInteractions", Marshal(s1));
+                foreach (ContactInteraction interaction in obj.ContactInteractions)
+                    kvc.Add("ContactInteractions", Marshal(interaction));
             }
             return kvc;
         }
@@ -476,8 +476,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             {
                 // Each attribute becomes its own nested collection under a repeated
                 // "InteractionAttributes" key.
-                foreach (Attribute s1 in obj.InteractionAttributes)
-                    kvc.Add("InteractionAttributes", Marshal(s1));
+                foreach (Attribute attribute in obj.InteractionAttributes)
+                    kvc.Add("InteractionAttributes", Marshal(attribute));
             }
 
             #region NULL attributes

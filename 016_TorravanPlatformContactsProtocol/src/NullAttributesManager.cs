@@ -61,15 +61,15 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	    {
             if (attrs.Length == 0)
 			    return null;
-		    string s1 = "";
+		    string joined = "";
 		    foreach (string nullName in attrs)
 		    {
-			    s1 += nullName + ",";
+			    joined += nullName + ",";
 		    }
 		    // Removes the trailing comma added by the loop.
-		    if (s1.Length > 0)
-			    s1 = s1.Remove(s1.Length - 1, 1);
-		    return s1;
+		    if (joined.Length > 0)
+			    joined = joined.Remove(joined.Length - 1, 1);
+		    return joined;
 	    }
 
 		/// <summary>

@@ -233,9 +233,9 @@ namespace Torravan.Platform.Contacts.Protocols
 			{
 				Endpoint.SetConfiguration(new PropertyConfiguration());
 			}
-			string str1 = Configuration.GetOption(UseUtfForRequests) as string;
+			string useUtfForRequestsValue = Configuration.GetOption(UseUtfForRequests) as string;
 			// Requests default to UTF unless the option was set explicitly.
-			if (str1 == null)
+			if (useUtfForRequestsValue == null)
 			{
 				Configuration.SetBoolean(UseUtfForRequests, true);
 			}
