@@ -106,42 +106,42 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			{
 				// Assumes the value is always a nested KeyValueCollection; any other type throws
 				// InvalidCastException.
-				KeyValueCollection kv1 = (KeyValueCollection)val;
+				KeyValueCollection criteriaKv = (KeyValueCollection)val;
 				if(key == "SearchCriteria") 
 				{
 					// Every key of the wire collection is a top-level criteria, as Marshal writes them.
 					MarshalingResult result = MarshalingResult.NotProcessed;
-					foreach (System.Collections.DictionaryEntry entry in kv1)
+					foreach (System.Collections.DictionaryEntry entry in criteriaKv)
 						result = Unmarshal(outKv, (KeyValueCollection)entry.Value, (string)entry.Key, key);
 					return result;
 				}
 				else 
 				{
-					return Unmarshal(outKv, kv1, key, "Criterias");
+					return Unmarshal(outKv, criteriaKv, key, "Criterias");
 				}
 				
 			}
 
-			private MarshalingResult Unmarshal(KeyValueCollection outKv, KeyValueCollection fromKV, string key1, string key2)
+			private MarshalingResult Unmarshal(KeyValueCollection outKv, KeyValueCollection fromKV, string criteriaKey, string outKey)
 			{
 				// The key is tried as a prefix before an operator; a key matching neither yields
 				// NotProcessed.
-				object prefix = PrefixesEnumConverter.ToEnum(key1);
+				object prefix = PrefixesEnumConverter.ToEnum(criteriaKey);
 				if (prefix != null)
 				{
 					KeyValueCollection sc = engine.UnMarshal(fromKV);
-					sc ["Prefix"] = key1;
-					outKv.Add(key2, sc);
+					sc ["Prefix"] = criteriaKey;
+					outKv.Add(outKey, sc);
 
 					return MarshalingResult.ProcessedCompletelly;
 				}
 
-				object simpleOperator = OperatorsEnumConverter.ToEnum(key1);
+				object simpleOperator = OperatorsEnumConverter.ToEnum(criteriaKey);
 				if (simpleOperator != null)
 				{
 					KeyValueCollection sc = engine.UnMarshal(fromKV);
-					sc ["SimpleOperator"] = key1;
-					outKv.Add(key2, sc);
+					sc ["SimpleOperator"] = criteriaKey;
+					outKv.Add(outKey, sc);
 
 					return MarshalingResult.ProcessedCompletelly;
 				}

@@ -167,15 +167,15 @@ namespace Torravan.Platform.Contacts.Protocols
                 // the reference is read.
                 IMessage ergo = ToEsp(message);
 
-                IReferenceable r1 = (IReferenceable) message;
+                IReferenceable referenceable = (IReferenceable) message;
                 // The typed message and the wire message share one reference, so the reply can be
                 // matched back to the caller's request. A reference is created when the caller
                 // gave none.
-                object reference = r1.RetrieveReference();
+                object reference = referenceable.RetrieveReference();
                 if (reference == null)
                 {
                     reference = ReferenceBuilder.CreateReference();
-                    r1.UpdateReference(reference);
+                    referenceable.UpdateReference(reference);
                 }
 
                 ((IReferenceable) ergo).UpdateReference(reference);
