@@ -29,13 +29,13 @@ namespace Torravan.Platform.Reporting.Protocols
 
 		public int ServerVersionBuildIndex => serverVersionBuildIndex;
 
-		internal void SetServerVersion(string sVersion, int ver1, int ver2, int ver3, int ver4)
+		internal void SetServerVersion(string sVersion, int major, int minor, int buildNumber, int buildIndex)
 		{
 			serverVersion = sVersion;
-			serverVersionMajor = ver1;
-			serverVersionMinor = ver2;
-			serverVersionBuildNumber = ver3;
-			serverVersionBuildIndex = ver4;
+			serverVersionMajor = major;
+			serverVersionMinor = minor;
+			serverVersionBuildNumber = buildNumber;
+			serverVersionBuildIndex = buildIndex;
 		}
 
 		internal void SetServerVersion(string version)
