@@ -102,8 +102,8 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							throw new Exception(errorMessage);
 					}
 
-					int type2 = ExtractValueType(type);
-					switch ((XKVTypes)type2)
+					int valueType = ExtractValueType(type);
+					switch ((XKVTypes)valueType)
 					{
 						case XKVTypes.KVTypeUTF16BE:
 							lenAttribute = getVLP(b, pos);
@@ -188,12 +188,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							break;
 
 						case XKVTypes.KVTypeLong:
-							long longVal2 = getLong(b, pos);
+							long longValue = getLong(b, pos);
 							// Longs are a fixed eight bytes big-endian; getLong does no bounds
 							// check, so a truncated buffer fails through the catch below.
 							pos += 8;
 
-							value = longVal2;
+							value = longValue;
 
 							break;
 
