@@ -80,12 +80,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							key_len = 0;
 							while (b[pos + key_len] != 0x00) key_len++;
 							{
-									strKey = encoding.GetString((byte[])b, pos, (int)key_len);
+									strKey = encoding.GetString(b, pos, key_len);
 
 									key = strKey;
 
 									// Skip past value.
-									pos += (int)lenAttribute + 1;
+									pos += lenAttribute + 1;
 							}
 
 							break;
@@ -116,12 +116,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 								throw new Exception(errorMessage);
 							}
 
-							strKey = Encoding.BigEndianUnicode.GetString((byte[])b, pos, (int)lenAttribute);
+							strKey = Encoding.BigEndianUnicode.GetString(b, pos, lenAttribute);
 
 							value = strKey;
 
 							// Skip past value.
-							pos += (int)lenAttribute + 1;
+							pos += lenAttribute + 1;
 
 							break;
 
@@ -136,12 +136,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 								throw new Exception(errorMessage);
 							}
 
-							strKey = encoding.GetString((byte[])b, pos, (int)lenAttribute);
+							strKey = encoding.GetString(b, pos, lenAttribute);
 
 							value = strKey;
 
 							// Skip past value.
-							pos += (int)lenAttribute + 1;
+							pos += lenAttribute + 1;
 
 							break;
 
@@ -167,7 +167,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							value = part;
 
 							// Skip past value.
-							pos += (int)lenAttribute;
+							pos += lenAttribute;
 							break;
 
 						case XKVTypes.KVTypeList:
@@ -184,7 +184,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							value = Deserialize(part, encoding);
 
 							// Skip past value.
-							pos += (int)lenAttribute;
+							pos += lenAttribute;
 							break;
 
 						case XKVTypes.KVTypeLong:
@@ -202,14 +202,14 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 							pos = skipVLP(b, pos);
 							checkLength(b, pos, lenAttribute, errorMessage);
 
-							strKey = encoding.GetString((byte[])b, pos, (int)lenAttribute);
+							strKey = encoding.GetString(b, pos, lenAttribute);
 
 							// double.Parse uses the current culture, so the decimal separator in
 							// the text must match that culture.
 							value = double.Parse(strKey);
 
 							// Skip past value.
-							pos += (int)lenAttribute + 1;
+							pos += lenAttribute + 1;
 
 							break;
 
@@ -240,7 +240,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 
         static int ExtractKeyType(int n)
         {
-            return (int)((n & 0xF0) >> 4);
+            return (n & 0xF0) >> 4;
         }
 
 
@@ -293,7 +293,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 		{
 			uint val = 0;
 
-			while (b[ptr] == (int)0xFF)
+			while (b[ptr] == 0xFF)
 			{
 				ptr++;
 			}
@@ -318,7 +318,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 			int val = 0;
 			bool negative = false;
 
-			while (b[ptr] == (int)0xFF)
+			while (b[ptr] == 0xFF)
 			{
 				negative = !negative;
 				ptr++;
