@@ -467,14 +467,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
             KeyValueCollection result = new KeyValueCollection();
             // ErrorMessage writes no GSW_USER_EVENT or GSW_AGENT_REQ_TYPE name key, unlike every
             // other message marshalled here.
-            field = (object)obj.ErrorNumber;
+            field = obj.ErrorNumber;
             if (field != null)
             {
                 {
                     result.Add("GSW_ERROR_NUMBER", field);
                 };
             };
-            field = (object)obj.Error;
+            field = obj.Error;
             if (field != null)
             {
                 {
@@ -524,35 +524,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
@@ -580,35 +580,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
@@ -645,35 +645,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CAMPAIGN_MODE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
@@ -708,35 +708,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CAMPAIGN_MODE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
@@ -771,35 +771,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CAMPAIGN_MODE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
@@ -844,14 +844,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -894,14 +894,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -929,35 +929,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
                     result.Add("GSW_RECORD_HANDLE", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
                     result.Add("GSW_PHONE", field);
                 };
             };
-            field = (object)obj.ChainId;
+            field = obj.ChainId;
             if (field != null)
             {
                 {
                     result.Add("GSW_CHAIN_ID", field);
                 };
             };
-            field = (object)obj.TzOffset;
+            field = obj.TzOffset;
             if (field != null)
             {
                 {
@@ -972,14 +972,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALL_RESULT", field);
                 };
             };
-            field = (object)obj.Attempts;
+            field = obj.Attempts;
             if (field != null)
             {
                 {
                     result.Add("GSW_ATTEMPTS", field);
                 };
             };
-            field = (object)obj.CallAttemptGuid;
+            field = obj.CallAttemptGuid;
             if (field != null)
             {
                 {
@@ -1003,14 +1003,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -1038,14 +1038,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -1088,28 +1088,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1160,28 +1160,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1224,28 +1224,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1273,7 +1273,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -1288,7 +1288,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CHAIN_ATTR", field);
                 };
             };
-            field = (object)obj.Message;
+            field = obj.Message;
             if (field != null)
             {
                 {
@@ -1310,28 +1310,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1374,28 +1374,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1455,28 +1455,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1518,7 +1518,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -1532,14 +1532,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALL_RESULT", field);
                 };
             };
-            field = (object)obj.ChainId;
+            field = obj.ChainId;
             if (field != null)
             {
                 {
                     result.Add("GSW_CHAIN_ID", field);
                 };
             };
-            field = (object)obj.TzOffset;
+            field = obj.TzOffset;
             if (field != null)
             {
                 {
@@ -1568,28 +1568,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1617,7 +1617,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -1646,28 +1646,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1695,7 +1695,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -1709,14 +1709,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALL_RESULT", field);
                 };
             };
-            field = (object)obj.ChainId;
+            field = obj.ChainId;
             if (field != null)
             {
                 {
                     result.Add("GSW_CHAIN_ID", field);
                 };
             };
-            field = (object)obj.TzOffset;
+            field = obj.TzOffset;
             if (field != null)
             {
                 {
@@ -1738,28 +1738,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1787,35 +1787,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ChainId;
+            field = obj.ChainId;
             if (field != null)
             {
                 {
                     result.Add("GSW_CHAIN_ID", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1843,28 +1843,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -1892,21 +1892,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
                     result.Add("GSW_PHONE", field);
                 };
             };
-            field = (object)obj.TzName;
+            field = obj.TzName;
             if (field != null)
             {
                 {
@@ -1936,7 +1936,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_RECORD_STATUS", field);
                 };
             };
-            field = (object)obj.ChainId;
+            field = obj.ChainId;
             if (field != null)
             {
                 {
@@ -1944,7 +1944,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                 };
             };
             // ChainN is written as it stands, next to ChainId.
-            field = (object)obj.ChainN;
+            field = obj.ChainN;
             if (field != null)
             {
                 {
@@ -1958,21 +1958,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALL_RESULT", field);
                 };
             };
-            field = (object)obj.Attempts;
+            field = obj.Attempts;
             if (field != null)
             {
                 {
                     result.Add("GSW_ATTEMPTS", field);
                 };
             };
-            field = (object)obj.From;
+            field = obj.From;
             if (field != null)
             {
                 {
                     result.Add("GSW_FROM", field);
                 };
             };
-            field = (object)obj.Until;
+            field = obj.Until;
             if (field != null)
             {
                 {
@@ -1994,14 +1994,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2030,21 +2030,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                 };
             };
             // LogoutTime is stored directly, with no DateTimeConverter step, unlike GSW_DATE_TIME.
-            field = (object)obj.LogoutTime;
+            field = obj.LogoutTime;
             if (field != null)
             {
                 {
                     result.Add("GSW_LOGOUT_TIME", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2087,14 +2087,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2124,14 +2124,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2159,14 +2159,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2194,14 +2194,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2229,7 +2229,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2251,14 +2251,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2308,28 +2308,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2357,28 +2357,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2406,7 +2406,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -2420,28 +2420,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CHAIN_ATTR", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2469,7 +2469,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2490,14 +2490,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALLBACK_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2525,7 +2525,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2546,14 +2546,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALLBACK_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2581,7 +2581,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
@@ -2589,7 +2589,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                 };
             };
             // CustomerId appears only in the DoNotCall request and not in its acknowledge.
-            field = (object)obj.CustomerId;
+            field = obj.CustomerId;
             if (field != null)
             {
                 {
@@ -2603,28 +2603,28 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CHAIN_ATTR", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
@@ -2652,21 +2652,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.RecordHandle;
+            field = obj.RecordHandle;
             if (field != null)
             {
                 {
                     result.Add("GSW_RECORD_HANDLE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2694,21 +2694,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.CallingList;
+            field = obj.CallingList;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALLING_LIST", field);
                 };
             };
-            field = (object)obj.Phone;
+            field = obj.Phone;
             if (field != null)
             {
                 {
                     result.Add("GSW_PHONE", field);
                 };
             };
-            field = (object)obj.TzName;
+            field = obj.TzName;
             if (field != null)
             {
                 {
@@ -2743,7 +2743,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_CALL_RESULT", field);
                 };
             };
-            field = (object)obj.Attempts;
+            field = obj.Attempts;
             if (field != null)
             {
                 {
@@ -2759,21 +2759,21 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_DATE_TIME", field);
                 };
             };
-            field = (object)obj.CallTime;
+            field = obj.CallTime;
             if (field != null)
             {
                 {
                     result.Add("GSW_CALL_TIME", field);
                 };
             };
-            field = (object)obj.From;
+            field = obj.From;
             if (field != null)
             {
                 {
                     result.Add("GSW_FROM", field);
                 };
             };
-            field = (object)obj.Until;
+            field = obj.Until;
             if (field != null)
             {
                 {
@@ -2782,7 +2782,7 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
             };
             // AgentId is sent only with the AddRecord request; AddRecordAcknowledge does not write
             // it.
-            field = (object)obj.AgentId;
+            field = obj.AgentId;
             if (field != null)
             {
                 {
@@ -2804,14 +2804,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     };
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2839,14 +2839,14 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_AGENT_REQ_TYPE", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
@@ -2874,35 +2874,35 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop
                     result.Add("GSW_USER_EVENT", field);
                 };
             };
-            field = (object)obj.ApplicationId;
+            field = obj.ApplicationId;
             if (field != null)
             {
                 {
                     result.Add("GSW_APPLICATION_ID", field);
                 };
             };
-            field = (object)obj.CampaignName;
+            field = obj.CampaignName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_NAME", field);
                 };
             };
-            field = (object)obj.CampaignDescription;
+            field = obj.CampaignDescription;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_DESCRIPTION", field);
                 };
             };
-            field = (object)obj.CampaignGroupName;
+            field = obj.CampaignGroupName;
             if (field != null)
             {
                 {
                     result.Add("GSW_CAMPAIGN_GROUP_NAME", field);
                 };
             };
-            field = (object)obj.CampaignGroupDescription;
+            field = obj.CampaignGroupDescription;
             if (field != null)
             {
                 {
