@@ -32,36 +32,36 @@ public KeyValueCollection Marshal(Events.EventSetInteractionStatus obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestGetInteractionContent obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
 
-	tmp = obj.InteractionId;
-	if (tmp != null)
+	fieldValue = obj.InteractionId;
+	if (fieldValue != null)
 	{
-		retval.Add("InteractionId", tmp);
+		retval.Add("InteractionId", fieldValue);
 	}
 
 	// The key is written only when the converter returns a non-null value. When it returns null,
 	// the key is omitted rather than sent with an empty value.
-	tmp = BoolConverter.FromBool(obj.IncludeBinaryContent);
-	if (tmp != null)
+	fieldValue = BoolConverter.FromBool(obj.IncludeBinaryContent);
+	if (fieldValue != null)
 	{
-		retval.Add("IncludeBinaryContent", tmp);
+		retval.Add("IncludeBinaryContent", fieldValue);
 	}
 
-	tmp = BoolConverter.FromBool(obj.IncludeAttachments);
-	if (tmp != null)
+	fieldValue = BoolConverter.FromBool(obj.IncludeAttachments);
+	if (fieldValue != null)
 	{
-		retval.Add("IncludeAttachments", tmp);
+		retval.Add("IncludeAttachments", fieldValue);
 	}
 
 	// An enum reaches the wire only in the converter's form. A null result from the converter
 	// drops the key.
-	tmp = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
-	if (tmp != null)
+	fieldValue = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
+	if (fieldValue != null)
 	{
-		retval.Add("DataSource", tmp);
+		retval.Add("DataSource", fieldValue);
 	}
 
 	return retval;
@@ -73,33 +73,33 @@ public KeyValueCollection Marshal(Requests.RequestGetInteractionContent obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventGetInteractionContent obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	// tmp is used only for the null test. The value that gets marshalled is read again from the
+	// fieldValue is used only for the null test. The value that gets marshalled is read again from the
 	// property.
-	tmp = obj.InteractionAttributes;
-	if (tmp != null)
+	fieldValue = obj.InteractionAttributes;
+	if (fieldValue != null)
 	{
 		retval.Add("InteractionAttributes", Marshal(obj.InteractionAttributes));
 	}
 
-	tmp = obj.InteractionContent;
-	if (tmp != null)
+	fieldValue = obj.InteractionContent;
+	if (fieldValue != null)
 	{
 		retval.Add("InteractionContent", Marshal(obj.InteractionContent));
 	}
 
-	tmp = obj.EntityAttributes;
-	if (tmp != null)
+	fieldValue = obj.EntityAttributes;
+	if (fieldValue != null)
 	{
 		// The cast to object picks the factory's general Marshal rather than one of the typed
 		// overloads in this class.
 		retval.Add("EntityAttributes", Marshal((object)obj.EntityAttributes));
 	}
 
-	tmp = obj.Attachments;
-		if( tmp != null)
+	fieldValue = obj.Attachments;
+		if( fieldValue != null)
 		{
 			foreach (Attachment obj_Attachments in obj.Attachments)
 			{
@@ -119,37 +119,37 @@ public KeyValueCollection Marshal(Events.EventGetInteractionContent obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Attachment obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.DocumentId;
-	if (tmp != null)
+	fieldValue = obj.DocumentId;
+	if (fieldValue != null)
 	{
-		retval.Add("DocumentId", tmp);
+		retval.Add("DocumentId", fieldValue);
 	}
 
-	tmp = obj.MimeType;
-	if (tmp != null)
+	fieldValue = obj.MimeType;
+	if (fieldValue != null)
 	{
-		retval.Add("MimeType", tmp);
+		retval.Add("MimeType", fieldValue);
 	}
 
-	tmp = obj.TheName;
-	if (tmp != null)
+	fieldValue = obj.TheName;
+	if (fieldValue != null)
 	{
-		retval.Add("TheName", tmp);
+		retval.Add("TheName", fieldValue);
 	}
 
-	tmp = obj.Description;
-	if (tmp != null)
+	fieldValue = obj.Description;
+	if (fieldValue != null)
 	{
-		retval.Add("Description", tmp);
+		retval.Add("Description", fieldValue);
 	}
 
-	tmp = obj.TheSize;
-	if (tmp != null)
+	fieldValue = obj.TheSize;
+	if (fieldValue != null)
 	{
-		retval.Add("TheSize", tmp);
+		retval.Add("TheSize", fieldValue);
 	}
 	// This runs only after every field has been added, so it sees the finished list when it marks
 	// the explicitly nulled attributes. Adding a field after this call would leave that field out
@@ -166,39 +166,39 @@ public KeyValueCollection Marshal(Attachment obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestGetInteractionsWithStatus obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
 	// Keys are added in the order the statements appear, and that order is kept in the collection.
 	// Reordering these blocks changes the order on the wire.
-	tmp = obj.InteractionSubtype;
-	if (tmp != null)
+	fieldValue = obj.InteractionSubtype;
+	if (fieldValue != null)
 	{
-		retval.Add("InteractionSubtype", tmp);
+		retval.Add("InteractionSubtype", fieldValue);
 	}
 
-	tmp = obj.InteractionType;
-	if (tmp != null)
+	fieldValue = obj.InteractionType;
+	if (fieldValue != null)
 	{
-		retval.Add("InteractionType", tmp);
+		retval.Add("InteractionType", fieldValue);
 	}
 
-	tmp = obj.MediaType;
-	if (tmp != null)
+	fieldValue = obj.MediaType;
+	if (fieldValue != null)
 	{
-		retval.Add("MediaType", tmp);
+		retval.Add("MediaType", fieldValue);
 	}
 
-	tmp = StatusesEnumConverter.FromEnum(obj.Status);
-	if (tmp != null)
+	fieldValue = StatusesEnumConverter.FromEnum(obj.Status);
+	if (fieldValue != null)
 	{
-		retval.Add("Status", tmp);
+		retval.Add("Status", fieldValue);
 	}
 
-	tmp = obj.SubmittedBy;
-	if (tmp != null)
+	fieldValue = obj.SubmittedBy;
+	if (fieldValue != null)
 	{
-		retval.Add("SubmittedBy", tmp);
+		retval.Add("SubmittedBy", fieldValue);
 	}
 
 	return retval;
@@ -210,11 +210,11 @@ public KeyValueCollection Marshal(Requests.RequestGetInteractionsWithStatus obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventGetInteractionsWithStatus obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.IdList;
-		if( tmp != null)
+	fieldValue = obj.IdList;
+		if( fieldValue != null)
 		{
 			foreach (string obj_IdList in obj.IdList)
 			{
@@ -233,33 +233,33 @@ public KeyValueCollection Marshal(Events.EventGetInteractionsWithStatus obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestCheckForUpdates obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.Language;
-	if (tmp != null)
+	fieldValue = obj.Language;
+	if (fieldValue != null)
 	{
-		retval.Add("Language", tmp);
+		retval.Add("Language", fieldValue);
 	}
 
-	tmp = obj.TenantId;
-	if (tmp != null)
+	fieldValue = obj.TenantId;
+	if (fieldValue != null)
 	{
-		retval.Add("TenantId", tmp);
+		retval.Add("TenantId", fieldValue);
 	}
 
-	tmp = obj.SubscriberId;
-	if (tmp != null)
+	fieldValue = obj.SubscriberId;
+	if (fieldValue != null)
 	{
-		retval.Add("SubscriberId", tmp);
+		retval.Add("SubscriberId", fieldValue);
 	}
 
 	// The date is sent in the form DateTimeConverter produces, not as a DateTime. A null result
 	// leaves "LastUpdate" out.
-	tmp = DateTimeConverter.FromDateTime(obj.LastUpdate);
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.LastUpdate);
+	if (fieldValue != null)
 	{
-		retval.Add("LastUpdate", tmp);
+		retval.Add("LastUpdate", fieldValue);
 	}
 
 	return retval;
@@ -271,13 +271,13 @@ public KeyValueCollection Marshal(Requests.RequestCheckForUpdates obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventCheckForUpdates obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = BoolConverter.FromBool(obj.NeedsUpdate);
-	if (tmp != null)
+	fieldValue = BoolConverter.FromBool(obj.NeedsUpdate);
+	if (fieldValue != null)
 	{
-		retval.Add("NeedsUpdate", tmp);
+		retval.Add("NeedsUpdate", fieldValue);
 	}
 
 	return retval;
@@ -289,25 +289,25 @@ public KeyValueCollection Marshal(Events.EventCheckForUpdates obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestGetAllCategories obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.Language;
-	if (tmp != null)
+	fieldValue = obj.Language;
+	if (fieldValue != null)
 	{
-		retval.Add("Language", tmp);
+		retval.Add("Language", fieldValue);
 	}
 
-	tmp = obj.SubscriberId;
-	if (tmp != null)
+	fieldValue = obj.SubscriberId;
+	if (fieldValue != null)
 	{
-		retval.Add("SubscriberId", tmp);
+		retval.Add("SubscriberId", fieldValue);
 	}
 
-	tmp = obj.TenantId;
-	if (tmp != null)
+	fieldValue = obj.TenantId;
+	if (fieldValue != null)
 	{
-		retval.Add("TenantId", tmp);
+		retval.Add("TenantId", fieldValue);
 	}
 
 	return retval;
@@ -319,17 +319,17 @@ public KeyValueCollection Marshal(Requests.RequestGetAllCategories obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventGetAllCategories obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = DateTimeConverter.FromDateTime(obj.LastUpdate);
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.LastUpdate);
+	if (fieldValue != null)
 	{
-		retval.Add("LastUpdate", tmp);
+		retval.Add("LastUpdate", fieldValue);
 	}
 
-	tmp = obj.SRLContent;
-		if( tmp != null)
+	fieldValue = obj.SRLContent;
+		if( fieldValue != null)
 		{
 			foreach (Category obj_SRLContent in obj.SRLContent)
 			{
@@ -349,11 +349,11 @@ public KeyValueCollection Marshal(Events.EventGetAllCategories obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Category obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.ChildrenCategories;
-		if( tmp != null)
+	fieldValue = obj.ChildrenCategories;
+		if( fieldValue != null)
 		{
 			foreach (Category obj_ChildrenCategories in obj.ChildrenCategories)
 			{
@@ -365,14 +365,14 @@ public KeyValueCollection Marshal(Category obj)
 			}
 		}
 
-	tmp = obj.CategoryId;
-	if (tmp != null)
+	fieldValue = obj.CategoryId;
+	if (fieldValue != null)
 	{
-		retval.Add("CategoryId", tmp);
+		retval.Add("CategoryId", fieldValue);
 	}
 
-	tmp = obj.ChildrenStdResponses;
-		if( tmp != null)
+	fieldValue = obj.ChildrenStdResponses;
+		if( fieldValue != null)
 		{
 			foreach (StandardResponse obj_ChildrenStdResponses in obj.ChildrenStdResponses)
 			{
@@ -380,41 +380,41 @@ public KeyValueCollection Marshal(Category obj)
 			}
 		}
 
-	tmp = obj.Description;
-	if (tmp != null)
+	fieldValue = obj.Description;
+	if (fieldValue != null)
 	{
-		retval.Add("Description", tmp);
+		retval.Add("Description", fieldValue);
 	}
 
-	tmp = DateTimeConverter.FromDateTime(obj.ModifiedDate);
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.ModifiedDate);
+	if (fieldValue != null)
 	{
-		retval.Add("ModifiedDate", tmp);
+		retval.Add("ModifiedDate", fieldValue);
 	}
 
-	tmp = obj.Name;
-	if (tmp != null)
+	fieldValue = obj.Name;
+	if (fieldValue != null)
 	{
-		retval.Add("Name", tmp);
+		retval.Add("Name", fieldValue);
 	}
 
-	tmp = obj.Status;
-	if (tmp != null)
+	fieldValue = obj.Status;
+	if (fieldValue != null)
 	{
-		retval.Add("Status", tmp);
+		retval.Add("Status", fieldValue);
 	}
 
-	tmp = obj.Type;
-	if (tmp != null)
+	fieldValue = obj.Type;
+	if (fieldValue != null)
 	{
-		retval.Add("Type", tmp);
+		retval.Add("Type", fieldValue);
 	}
-	tmp = obj.Language;
-	if (tmp != null)
+	fieldValue = obj.Language;
+	if (fieldValue != null)
 	{
 		// The wire key is "Lang", not the property name "Language". StandardResponse uses "Lang"
 		// as well, so receivers match on that key.
-		retval.Add("Lang", tmp);
+		retval.Add("Lang", fieldValue);
 	}
 	// This must stay the last step, after the "Lang" entry, so the null marking sees every key
 	// this method writes. The cast yields null when the object does not implement
@@ -429,163 +429,163 @@ public KeyValueCollection Marshal(Category obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(StandardResponse obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.StandardResponseId;
-	if (tmp != null)
+	fieldValue = obj.StandardResponseId;
+	if (fieldValue != null)
 	{
-		retval.Add("StandardResponseId", tmp);
+		retval.Add("StandardResponseId", fieldValue);
 	}
 
-	tmp = obj.AckUsageType;
-	if (tmp != null)
+	fieldValue = obj.AckUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("AckUsageType", tmp);
+		retval.Add("AckUsageType", fieldValue);
 	}
 
-	tmp = obj.AgentDesktopUsageType;
-	if (tmp != null)
+	fieldValue = obj.AgentDesktopUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("AgentDesktopUsageType", tmp);
+		retval.Add("AgentDesktopUsageType", fieldValue);
 	}
 
-	tmp = obj.AutoRespUsageType;
-	if (tmp != null)
+	fieldValue = obj.AutoRespUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("AutoRespUsageType", tmp);
+		retval.Add("AutoRespUsageType", fieldValue);
 	}
 
-	tmp = obj.EmailOutUsageType;
-	if (tmp != null)
+	fieldValue = obj.EmailOutUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("EmailOutUsageType", tmp);
+		retval.Add("EmailOutUsageType", fieldValue);
 	}
 
-	tmp = obj.VoiceAutoRespUsageType;
-	if (tmp != null)
+	fieldValue = obj.VoiceAutoRespUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("VoiceAutoRespUsageType", tmp);
+		retval.Add("VoiceAutoRespUsageType", fieldValue);
 	}
 
-	tmp = obj.WSSUsageType;
-	if (tmp != null)
+	fieldValue = obj.WSSUsageType;
+	if (fieldValue != null)
 	{
-		retval.Add("WSSUsageType", tmp);
+		retval.Add("WSSUsageType", fieldValue);
 	}
 
-	tmp = obj.CategoryId;
-	if (tmp != null)
+	fieldValue = obj.CategoryId;
+	if (fieldValue != null)
 	{
-		retval.Add("CategoryId", tmp);
+		retval.Add("CategoryId", fieldValue);
 	}
 
-	tmp = obj.Body;
-	if (tmp != null)
+	fieldValue = obj.Body;
+	if (fieldValue != null)
 	{
-		retval.Add("Body", tmp);
+		retval.Add("Body", fieldValue);
 	}
 
-	tmp = obj.CustomFieldCodes;
-	if (tmp != null)
+	fieldValue = obj.CustomFieldCodes;
+	if (fieldValue != null)
 	{
 		// CustomFieldCodes is added as a single value, not expanded per element like the
 		// attachment lists.
-		retval.Add("CustomFieldCodes", tmp);
+		retval.Add("CustomFieldCodes", fieldValue);
 	}
 
-	tmp = obj.Description;
-	if (tmp != null)
+	fieldValue = obj.Description;
+	if (fieldValue != null)
 	{
-		retval.Add("Description", tmp);
+		retval.Add("Description", fieldValue);
 	}
 
-	tmp = DateTimeConverter.FromDateTime(obj.ExpirationDate);
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.ExpirationDate);
+	if (fieldValue != null)
 	{
-		retval.Add("ExpirationDate", tmp);
+		retval.Add("ExpirationDate", fieldValue);
 	}
 
-	tmp = obj.Id;
-	if (tmp != null)
+	fieldValue = obj.Id;
+	if (fieldValue != null)
 	{
-		retval.Add("Id", tmp);
+		retval.Add("Id", fieldValue);
 	}
 
 	// IsActive passes through BoolConverter, unlike the string usage-type fields above, which are
 	// sent as they are.
-	tmp = BoolConverter.FromBool(obj.IsActive);
-	if (tmp != null)
+	fieldValue = BoolConverter.FromBool(obj.IsActive);
+	if (fieldValue != null)
 	{
-		retval.Add("IsActive", tmp);
+		retval.Add("IsActive", fieldValue);
 	}
-	tmp = obj.Lang;
-	if (tmp != null)
+	fieldValue = obj.Lang;
+	if (fieldValue != null)
 	{
-		retval.Add("Lang", tmp);
+		retval.Add("Lang", fieldValue);
 	}
-	tmp = obj.MimeType;
-	if (tmp != null)
+	fieldValue = obj.MimeType;
+	if (fieldValue != null)
 	{
-		retval.Add("MimeType", tmp);
-	}
-
-	tmp = DateTimeConverter.FromDateTime(obj.ModifiedDate);
-	if (tmp != null)
-	{
-		retval.Add("ModifiedDate", tmp);
+		retval.Add("MimeType", fieldValue);
 	}
 
-	tmp = obj.OwnerId;
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.ModifiedDate);
+	if (fieldValue != null)
 	{
-		retval.Add("OwnerId", tmp);
+		retval.Add("ModifiedDate", fieldValue);
 	}
 
-	tmp = DateTimeConverter.FromDateTime(obj.StartDate);
-	if (tmp != null)
+	fieldValue = obj.OwnerId;
+	if (fieldValue != null)
 	{
-		retval.Add("StartDate", tmp);
+		retval.Add("OwnerId", fieldValue);
 	}
 
-	tmp = obj.Status;
-	if (tmp != null)
+	fieldValue = DateTimeConverter.FromDateTime(obj.StartDate);
+	if (fieldValue != null)
 	{
-		retval.Add("Status", tmp);
+		retval.Add("StartDate", fieldValue);
 	}
 
-	tmp = obj.StructuredBody;
-	if (tmp != null)
+	fieldValue = obj.Status;
+	if (fieldValue != null)
 	{
-		retval.Add("StructuredBody", tmp);
+		retval.Add("Status", fieldValue);
 	}
 
-	tmp = obj.Subject;
-	if (tmp != null)
+	fieldValue = obj.StructuredBody;
+	if (fieldValue != null)
 	{
-		retval.Add("Subject", tmp);
+		retval.Add("StructuredBody", fieldValue);
 	}
 
-	tmp = obj.TheName;
-	if (tmp != null)
+	fieldValue = obj.Subject;
+	if (fieldValue != null)
 	{
-		retval.Add("TheName", tmp);
+		retval.Add("Subject", fieldValue);
 	}
 
-	tmp = obj.TenantId;
-	if (tmp != null)
+	fieldValue = obj.TheName;
+	if (fieldValue != null)
 	{
-		retval.Add("TenantId", tmp);
+		retval.Add("TheName", fieldValue);
 	}
 
-	tmp = obj.Version;
-	if (tmp != null)
+	fieldValue = obj.TenantId;
+	if (fieldValue != null)
 	{
-		retval.Add("Version", tmp);
+		retval.Add("TenantId", fieldValue);
 	}
 
-	tmp = obj.Attachments;
-		if( tmp != null)
+	fieldValue = obj.Version;
+	if (fieldValue != null)
+	{
+		retval.Add("Version", fieldValue);
+	}
+
+	fieldValue = obj.Attachments;
+		if( fieldValue != null)
 		{
 			foreach (Attachment obj_Attachments in obj.Attachments)
 			{
@@ -606,25 +606,25 @@ public KeyValueCollection Marshal(StandardResponse obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestGetDocument obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.DocumentId;
-	if (tmp != null)
+	fieldValue = obj.DocumentId;
+	if (fieldValue != null)
 	{
-		retval.Add("DocumentId", tmp);
+		retval.Add("DocumentId", fieldValue);
 	}
 
-	tmp = BoolConverter.FromBool(obj.IncludeBinaryContent);
-	if (tmp != null)
+	fieldValue = BoolConverter.FromBool(obj.IncludeBinaryContent);
+	if (fieldValue != null)
 	{
-		retval.Add("IncludeBinaryContent", tmp);
+		retval.Add("IncludeBinaryContent", fieldValue);
 	}
 
-	tmp = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
-	if (tmp != null)
+	fieldValue = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
+	if (fieldValue != null)
 	{
-		retval.Add("DataSource", tmp);
+		retval.Add("DataSource", fieldValue);
 	}
 
 	return retval;
@@ -636,39 +636,39 @@ public KeyValueCollection Marshal(Requests.RequestGetDocument obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventGetDocument obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.MimeType;
-	if (tmp != null)
+	fieldValue = obj.MimeType;
+	if (fieldValue != null)
 	{
-		retval.Add("MimeType", tmp);
+		retval.Add("MimeType", fieldValue);
 	}
 
-	tmp = obj.TheName;
-	if (tmp != null)
+	fieldValue = obj.TheName;
+	if (fieldValue != null)
 	{
-		retval.Add("TheName", tmp);
+		retval.Add("TheName", fieldValue);
 	}
 
-	tmp = obj.Description;
-	if (tmp != null)
+	fieldValue = obj.Description;
+	if (fieldValue != null)
 	{
-		retval.Add("Description", tmp);
+		retval.Add("Description", fieldValue);
 	}
 
-	tmp = obj.TheSize;
-	if (tmp != null)
+	fieldValue = obj.TheSize;
+	if (fieldValue != null)
 	{
-		retval.Add("TheSize", tmp);
+		retval.Add("TheSize", fieldValue);
 	}
 
 	// Content is written last and only when it is non-null. A document event without content still
 	// carries its metadata keys.
-	tmp = obj.Content;
-	if (tmp != null)
+	fieldValue = obj.Content;
+	if (fieldValue != null)
 	{
-		retval.Add("Content", tmp);
+		retval.Add("Content", fieldValue);
 	}
 
 	return retval;
@@ -680,50 +680,50 @@ public KeyValueCollection Marshal(Events.EventGetDocument obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Requests.RequestAddDocument obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
-	tmp = obj.InteractionId;
-	if (tmp != null)
+	fieldValue = obj.InteractionId;
+	if (fieldValue != null)
 	{
-		retval.Add("InteractionId", tmp);
+		retval.Add("InteractionId", fieldValue);
 	}
 
-	tmp = obj.DocumentId;
-	if (tmp != null)
+	fieldValue = obj.DocumentId;
+	if (fieldValue != null)
 	{
-		retval.Add("DocumentId", tmp);
+		retval.Add("DocumentId", fieldValue);
 	}
 
-	tmp = obj.MimeType;
-	if (tmp != null)
+	fieldValue = obj.MimeType;
+	if (fieldValue != null)
 	{
-		retval.Add("MimeType", tmp);
+		retval.Add("MimeType", fieldValue);
 	}
 
-	tmp = obj.TheName;
-	if (tmp != null)
+	fieldValue = obj.TheName;
+	if (fieldValue != null)
 	{
-		retval.Add("TheName", tmp);
+		retval.Add("TheName", fieldValue);
 	}
 
-	tmp = obj.Description;
-	if (tmp != null)
+	fieldValue = obj.Description;
+	if (fieldValue != null)
 	{
-		retval.Add("Description", tmp);
+		retval.Add("Description", fieldValue);
 	}
 
-	tmp = obj.TheSize;
-	if (tmp != null)
+	fieldValue = obj.TheSize;
+	if (fieldValue != null)
 	{
-		retval.Add("TheSize", tmp);
+		retval.Add("TheSize", fieldValue);
 	}
 
 	// Content is added as one value after the metadata keys, and a null value leaves the key out.
-	tmp = obj.Content;
-	if (tmp != null)
+	fieldValue = obj.Content;
+	if (fieldValue != null)
 	{
-		retval.Add("Content", tmp);
+		retval.Add("Content", fieldValue);
 	}
 
 	return retval;
@@ -735,14 +735,14 @@ public KeyValueCollection Marshal(Requests.RequestAddDocument obj)
 /// <returns>The KeyValueCollection object instance.</returns>
 public KeyValueCollection Marshal(Events.EventAddDocument obj)
 {
-	object tmp = null;
+	object fieldValue = null;
 	KeyValueCollection retval = new KeyValueCollection();
 
 	// The only key this event can hold is "DocumentId". Without it, the collection is empty.
-	tmp = obj.DocumentId;
-	if (tmp != null)
+	fieldValue = obj.DocumentId;
+	if (fieldValue != null)
 	{
-		retval.Add("DocumentId", tmp);
+		retval.Add("DocumentId", fieldValue);
 	}
 
 	return retval;

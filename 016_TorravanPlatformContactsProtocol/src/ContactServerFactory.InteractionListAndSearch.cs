@@ -24,66 +24,66 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestIdentifyContact obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             // Keys appear in the order they are added. Reordering these blocks changes the order
             // of the message's entries.
             var collection = new KeyValueCollection();
             // An entry is written only when the converter returns a non-null value. In that case
             // the key is left out, not sent as false.
-            tmpObj = BoolConverter.FromBool(obj.ReturnUnique);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.ReturnUnique);
+            if (fieldValue != null)
             {
-                collection.Add("ReturnUnique", tmpObj);
+                collection.Add("ReturnUnique", fieldValue);
             }
-            tmpObj = BoolConverter.FromBool(obj.UpdateUserData);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.UpdateUserData);
+            if (fieldValue != null)
             {
-                collection.Add("UpdateUserData", tmpObj);
+                collection.Add("UpdateUserData", fieldValue);
             }
             // DatePattern goes through the date converter. The key is left out when the result is
             // null.
-            tmpObj = DateTimeConverter.FromDateTime(obj.DatePattern);
-            if (tmpObj != null)
+            fieldValue = DateTimeConverter.FromDateTime(obj.DatePattern);
+            if (fieldValue != null)
             {
-                collection.Add("DatePattern", tmpObj);
+                collection.Add("DatePattern", fieldValue);
             }
-            tmpObj = BoolConverter.FromBool(obj.CreateContact);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.CreateContact);
+            if (fieldValue != null)
             {
-                collection.Add("CreateContact", tmpObj);
+                collection.Add("CreateContact", fieldValue);
             }
-            tmpObj = obj.TenantId;
-            if (tmpObj != null)
+            fieldValue = obj.TenantId;
+            if (fieldValue != null)
             {
-                collection.Add("TenantId", tmpObj);
+                collection.Add("TenantId", fieldValue);
             }
-            tmpObj = obj.SubscriberId;
-            if (tmpObj != null)
+            fieldValue = obj.SubscriberId;
+            if (fieldValue != null)
             {
-                collection.Add("SubscriberId", tmpObj);
+                collection.Add("SubscriberId", fieldValue);
             }
-            tmpObj = obj.MediaType;
-            if (tmpObj != null)
+            fieldValue = obj.MediaType;
+            if (fieldValue != null)
             {
-                collection.Add("MediaType", tmpObj);
+                collection.Add("MediaType", fieldValue);
             }
-            tmpObj = obj.OtherFields;
-            if (tmpObj != null)
+            fieldValue = obj.OtherFields;
+            if (fieldValue != null)
             {
                 // A KeyValueCollection is merged as a whole. Any other IDictionary is copied entry
                 // by entry, and every key must be a string, or the cast throws
                 // InvalidCastException partway through the copy. A value of any other type is
                 // skipped without notice. Merged entries come after the named fields, so they are
                 // sent last.
-                if (tmpObj is KeyValueCollection)
+                if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) tmpObj);
+                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
                 }
-                else if (tmpObj is IDictionary)
+                else if (fieldValue is IDictionary)
                 {
                     // Entries are copied in the dictionary's own enumeration order. For a
                     // Hashtable that order is not fixed.
-                    foreach(DictionaryEntry kvp in (IDictionary)tmpObj)
+                    foreach(DictionaryEntry kvp in (IDictionary)fieldValue)
                     {
                         collection.Add((string)kvp.Key, kvp.Value);
                     }
@@ -98,17 +98,17 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventIdentifyContact obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
             // If this property is a nullable type, an unset value leaves the key out. A boxed
             // non-nullable value is never null, so it would always be written.
-            tmpObj = obj.NumberOfContactsFound;
-            if (tmpObj != null)
+            fieldValue = obj.NumberOfContactsFound;
+            if (fieldValue != null)
             {
-                collection.Add("NumberOfContactsFound", tmpObj);
+                collection.Add("NumberOfContactsFound", fieldValue);
             }
-            tmpObj = obj.ContactIdList;
-            if (tmpObj != null)
+            fieldValue = obj.ContactIdList;
+            if (fieldValue != null)
             {
                 // Each list item becomes its own "ContactIdList" entry under the same repeated
                 // key, and list order is kept. An empty list adds nothing, so on the wire it looks
@@ -118,28 +118,28 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                     collection.Add("ContactIdList", item);
                 }
             }
-            tmpObj = BoolConverter.FromBool(obj.ContactCreated);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.ContactCreated);
+            if (fieldValue != null)
             {
-                collection.Add("ContactCreated", tmpObj);
+                collection.Add("ContactCreated", fieldValue);
             }
-            tmpObj = obj.ContactId;
-            if (tmpObj != null)
+            fieldValue = obj.ContactId;
+            if (fieldValue != null)
             {
-                collection.Add("ContactId", tmpObj);
+                collection.Add("ContactId", fieldValue);
             }
-            tmpObj = obj.OtherFields;
-            if (tmpObj != null)
+            fieldValue = obj.OtherFields;
+            if (fieldValue != null)
             {
                 // This merges the same way as in the RequestIdentifyContact overload. Only string
                 // keys are accepted, and values that are not dictionaries are dropped.
-                if (tmpObj is KeyValueCollection)
+                if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) tmpObj);
+                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
                 }
-                else if (tmpObj is IDictionary)
+                else if (fieldValue is IDictionary)
                 {
-                    foreach(DictionaryEntry kvp in (IDictionary)tmpObj)
+                    foreach(DictionaryEntry kvp in (IDictionary)fieldValue)
                     {
                         collection.Add((string)kvp.Key, kvp.Value);
                     }
@@ -154,55 +154,55 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestStopInteraction obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.Reason;
-            if (tmpObj != null)
+            fieldValue = obj.Reason;
+            if (fieldValue != null)
             {
-                collection.Add("Reason", tmpObj);
+                collection.Add("Reason", fieldValue);
             }
-            tmpObj = BoolConverter.FromBool(obj.Delete);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.Delete);
+            if (fieldValue != null)
             {
-                collection.Add("Delete", tmpObj);
+                collection.Add("Delete", fieldValue);
             }
-            tmpObj = obj.InteractionId;
-            if (tmpObj != null)
+            fieldValue = obj.InteractionId;
+            if (fieldValue != null)
             {
-                collection.Add("InteractionId", tmpObj);
+                collection.Add("InteractionId", fieldValue);
             }
-            tmpObj = obj.InteractionType;
-            if (tmpObj != null)
+            fieldValue = obj.InteractionType;
+            if (fieldValue != null)
             {
-                collection.Add("InteractionType", tmpObj);
+                collection.Add("InteractionType", fieldValue);
             }
-            tmpObj = obj.MediaType;
-            if (tmpObj != null)
+            fieldValue = obj.MediaType;
+            if (fieldValue != null)
             {
-                collection.Add("MediaType", tmpObj);
+                collection.Add("MediaType", fieldValue);
             }
-            tmpObj = obj.TenantId;
-            if (tmpObj != null)
+            fieldValue = obj.TenantId;
+            if (fieldValue != null)
             {
-                collection.Add("TenantId", tmpObj);
+                collection.Add("TenantId", fieldValue);
             }
-            tmpObj = obj.SubscriberId;
-            if (tmpObj != null)
+            fieldValue = obj.SubscriberId;
+            if (fieldValue != null)
             {
-                collection.Add("SubscriberId", tmpObj);
+                collection.Add("SubscriberId", fieldValue);
             }
-            tmpObj = obj.OtherFields;
-            if (tmpObj != null)
+            fieldValue = obj.OtherFields;
+            if (fieldValue != null)
             {
                 // This merges the same way as in the RequestIdentifyContact overload. Only string
                 // keys are accepted, and values that are not dictionaries are dropped.
-                if (tmpObj is KeyValueCollection)
+                if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) tmpObj);
+                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
                 }
-                else if (tmpObj is IDictionary)
+                else if (fieldValue is IDictionary)
                 {
-                    foreach(DictionaryEntry kvp in (IDictionary)tmpObj)
+                    foreach(DictionaryEntry kvp in (IDictionary)fieldValue)
                     {
                         collection.Add((string)kvp.Key, kvp.Value);
                     }
@@ -228,12 +228,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestGetAgentStdRespFavorites obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.AgentId;
-            if (tmpObj != null)
+            fieldValue = obj.AgentId;
+            if (fieldValue != null)
             {
-                collection.Add("AgentId", tmpObj);
+                collection.Add("AgentId", fieldValue);
             }
             return collection;
         }
@@ -244,10 +244,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventGetAgentStdRespFavorites obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.StandardResponses;
-            if (tmpObj != null)
+            fieldValue = obj.StandardResponses;
+            if (fieldValue != null)
             {
                 // The wire key is "StdResp", not the property name. Each response is added under
                 // that repeated key, and an empty list sends no key at all.
@@ -265,19 +265,19 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestAddAgentStdRespFavorite obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.AgentId;
-            if (tmpObj != null)
+            fieldValue = obj.AgentId;
+            if (fieldValue != null)
             {
-                collection.Add("AgentId", tmpObj);
+                collection.Add("AgentId", fieldValue);
             }
-            tmpObj = obj.StandardResponse;
-            if (tmpObj != null)
+            fieldValue = obj.StandardResponse;
+            if (fieldValue != null)
             {
                 // "StdResp" is the same key the favourites event uses for its items. The receiver
                 // relies on this name.
-                collection.Add("StdResp", tmpObj);
+                collection.Add("StdResp", fieldValue);
             }
             return collection;
         }
@@ -299,24 +299,24 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestDeleteAgentStdRespFavorite obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.AgentId;
-            if (tmpObj != null)
+            fieldValue = obj.AgentId;
+            if (fieldValue != null)
             {
-                collection.Add("AgentId", tmpObj);
+                collection.Add("AgentId", fieldValue);
             }
             // DeleteAll is converted like the other flags and left out when the converter returns
             // null.
-            tmpObj = BoolConverter.FromBool(obj.DeleteAll);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.DeleteAll);
+            if (fieldValue != null)
             {
-                collection.Add("DeleteAll", tmpObj);
+                collection.Add("DeleteAll", fieldValue);
             }
-            tmpObj = obj.StandardResponse;
-            if (tmpObj != null)
+            fieldValue = obj.StandardResponse;
+            if (fieldValue != null)
             {
-                collection.Add("StdResp", tmpObj);
+                collection.Add("StdResp", fieldValue);
             }
             return collection;
         }
@@ -338,32 +338,32 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestInteractionListGet obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.TenantId;
-            if (tmpObj != null)
+            fieldValue = obj.TenantId;
+            if (fieldValue != null)
             {
-                collection.Add("TenantId", tmpObj);
+                collection.Add("TenantId", fieldValue);
             }
-            tmpObj = obj.SubscriberId;
-            if (tmpObj != null)
+            fieldValue = obj.SubscriberId;
+            if (fieldValue != null)
             {
-                collection.Add("SubscriberId", tmpObj);
+                collection.Add("SubscriberId", fieldValue);
             }
-            tmpObj = obj.PageMaxSize;
-            if (tmpObj != null)
+            fieldValue = obj.PageMaxSize;
+            if (fieldValue != null)
             {
-                collection.Add("PageMaxSize", tmpObj);
+                collection.Add("PageMaxSize", fieldValue);
             }
             // The enum is converted before it is added. When the converter returns null, no
             // "DataSource" entry is sent.
-            tmpObj = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
-            if (tmpObj != null)
+            fieldValue = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
+            if (fieldValue != null)
             {
-                collection.Add("DataSource", tmpObj);
+                collection.Add("DataSource", fieldValue);
             }
-            tmpObj = obj.SearchCriteria;
-            if (tmpObj != null)
+            fieldValue = obj.SearchCriteria;
+            if (fieldValue != null)
             {
                 // Each criterion marshals itself and receives this factory, so the concrete
                 // criterion type decides its own layout. The nested result is added under the
@@ -373,8 +373,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                     collection.Add("SearchCriteria", item.Marshal(this));
                 }
             }
-            tmpObj = obj.SortCriteria;
-            if (tmpObj != null)
+            fieldValue = obj.SortCriteria;
+            if (fieldValue != null)
             {
                 foreach(var item in obj.SortCriteria)
                 {
@@ -383,8 +383,8 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                     collection.Add("SortCriteria", Marshal(item));
                 }
             }
-            tmpObj = obj.AttributeList;
-            if (tmpObj != null)
+            fieldValue = obj.AttributeList;
+            if (fieldValue != null)
             {
                 foreach(var item in obj.AttributeList)
                 {
@@ -393,10 +393,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
             }
             // The entity type is written under "EntityTypeId" only when its converter returns a
             // non-null value.
-            tmpObj = EntityTypesEnumConverter.FromEnum(obj.EntityTypeId);
-            if (tmpObj != null)
+            fieldValue = EntityTypesEnumConverter.FromEnum(obj.EntityTypeId);
+            if (fieldValue != null)
             {
-                collection.Add("EntityTypeId", tmpObj);
+                collection.Add("EntityTypeId", fieldValue);
             }
             return collection;
         }
@@ -407,27 +407,27 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventInteractionListGet obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = BoolConverter.FromBool(obj.HasNext);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.HasNext);
+            if (fieldValue != null)
             {
-                collection.Add("HasNext", tmpObj);
+                collection.Add("HasNext", fieldValue);
             }
-            tmpObj = obj.PageSize;
-            if (tmpObj != null)
+            fieldValue = obj.PageSize;
+            if (fieldValue != null)
             {
-                collection.Add("PageSize", tmpObj);
+                collection.Add("PageSize", fieldValue);
             }
             // The server's scroll id is passed through unchanged. The next-page and release
             // requests send it back under the same key.
-            tmpObj = obj.ScrollId;
-            if (tmpObj != null)
+            fieldValue = obj.ScrollId;
+            if (fieldValue != null)
             {
-                collection.Add("ScrollId", tmpObj);
+                collection.Add("ScrollId", fieldValue);
             }
-            tmpObj = obj.InteractionData;
-            if (tmpObj != null)
+            fieldValue = obj.InteractionData;
+            if (fieldValue != null)
             {
                 foreach(var item in obj.InteractionData)
                 {
@@ -445,20 +445,20 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(InteractionData obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.ContactIndex;
-            if (tmpObj != null)
+            fieldValue = obj.ContactIndex;
+            if (fieldValue != null)
             {
-                collection.Add("ContactIndex", tmpObj);
+                collection.Add("ContactIndex", fieldValue);
             }
-            tmpObj = obj.Id;
-            if (tmpObj != null)
+            fieldValue = obj.Id;
+            if (fieldValue != null)
             {
-                collection.Add("Id", tmpObj);
+                collection.Add("Id", fieldValue);
             }
-            tmpObj = obj.Attributes;
-            if (tmpObj != null)
+            fieldValue = obj.Attributes;
+            if (fieldValue != null)
             {
                 foreach(var item in obj.Attributes)
                 {
@@ -480,18 +480,18 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestInteractionListGetNextPage obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
             // This is the scroll id taken from the earlier list event. It is left out when null.
-            tmpObj = obj.ScrollId;
-            if (tmpObj != null)
+            fieldValue = obj.ScrollId;
+            if (fieldValue != null)
             {
-                collection.Add("ScrollId", tmpObj);
+                collection.Add("ScrollId", fieldValue);
             }
-            tmpObj = obj.PageMaxSize;
-            if (tmpObj != null)
+            fieldValue = obj.PageMaxSize;
+            if (fieldValue != null)
             {
-                collection.Add("PageMaxSize", tmpObj);
+                collection.Add("PageMaxSize", fieldValue);
             }
             return collection;
         }
@@ -502,20 +502,20 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventInteractionListGetNextPage obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = BoolConverter.FromBool(obj.HasNext);
-            if (tmpObj != null)
+            fieldValue = BoolConverter.FromBool(obj.HasNext);
+            if (fieldValue != null)
             {
-                collection.Add("HasNext", tmpObj);
+                collection.Add("HasNext", fieldValue);
             }
-            tmpObj = obj.PageSize;
-            if (tmpObj != null)
+            fieldValue = obj.PageSize;
+            if (fieldValue != null)
             {
-                collection.Add("PageSize", tmpObj);
+                collection.Add("PageSize", fieldValue);
             }
-            tmpObj = obj.InteractionData;
-            if (tmpObj != null)
+            fieldValue = obj.InteractionData;
+            if (fieldValue != null)
             {
                 foreach(var item in obj.InteractionData)
                 {
@@ -533,13 +533,13 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestInteractionListRelease obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
             // This names the server-side list to release. It is left out when null.
-            tmpObj = obj.ScrollId;
-            if (tmpObj != null)
+            fieldValue = obj.ScrollId;
+            if (fieldValue != null)
             {
-                collection.Add("ScrollId", tmpObj);
+                collection.Add("ScrollId", fieldValue);
             }
             return collection;
         }
@@ -561,25 +561,25 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestCountInteractions obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.TenantId;
-            if (tmpObj != null)
+            fieldValue = obj.TenantId;
+            if (fieldValue != null)
             {
-                collection.Add("TenantId", tmpObj);
+                collection.Add("TenantId", fieldValue);
             }
-            tmpObj = obj.SubscriberId;
-            if (tmpObj != null)
+            fieldValue = obj.SubscriberId;
+            if (fieldValue != null)
             {
-                collection.Add("SubscriberId", tmpObj);
+                collection.Add("SubscriberId", fieldValue);
             }
-            tmpObj = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
-            if (tmpObj != null)
+            fieldValue = DataSourceTypeEnumConverter.FromEnum(obj.DataSource);
+            if (fieldValue != null)
             {
-                collection.Add("DataSource", tmpObj);
+                collection.Add("DataSource", fieldValue);
             }
-            tmpObj = obj.SearchCriteria;
-            if (tmpObj != null)
+            fieldValue = obj.SearchCriteria;
+            if (fieldValue != null)
             {
                 foreach(BaseSearchCriteria item in obj.SearchCriteria)
                 {
@@ -597,12 +597,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventCountInteractions obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.TotalCount;
-            if (tmpObj != null)
+            fieldValue = obj.TotalCount;
+            if (fieldValue != null)
             {
-                collection.Add("TotalCount", tmpObj);
+                collection.Add("TotalCount", fieldValue);
             }
             return collection;
         }
@@ -613,37 +613,37 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(RequestSearch obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.IndexName;
-            if (tmpObj != null)
+            fieldValue = obj.IndexName;
+            if (fieldValue != null)
             {
-                collection.Add("IndexName", tmpObj);
+                collection.Add("IndexName", fieldValue);
             }
-            tmpObj = obj.MaxResults;
-            if (tmpObj != null)
+            fieldValue = obj.MaxResults;
+            if (fieldValue != null)
             {
-                collection.Add("MaxResults", tmpObj);
+                collection.Add("MaxResults", fieldValue);
             }
-            tmpObj = obj.SubscriberId;
-            if (tmpObj != null)
+            fieldValue = obj.SubscriberId;
+            if (fieldValue != null)
             {
-                collection.Add("SubscriberId", tmpObj);
+                collection.Add("SubscriberId", fieldValue);
             }
-            tmpObj = obj.TenantId;
-            if (tmpObj != null)
+            fieldValue = obj.TenantId;
+            if (fieldValue != null)
             {
-                collection.Add("TenantId", tmpObj);
+                collection.Add("TenantId", fieldValue);
             }
-            tmpObj = obj.Query;
-            if (tmpObj != null)
+            fieldValue = obj.Query;
+            if (fieldValue != null)
             {
-                collection.Add("Query", tmpObj);
+                collection.Add("Query", fieldValue);
             }
-            tmpObj = obj.DefaultFields;
-            if (tmpObj != null)
+            fieldValue = obj.DefaultFields;
+            if (fieldValue != null)
             {
-                collection.Add("DefaultFields", tmpObj);
+                collection.Add("DefaultFields", fieldValue);
             }
             return collection;
         }
@@ -654,20 +654,20 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(EventSearch obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.FoundDocuments;
-            if (tmpObj != null)
+            fieldValue = obj.FoundDocuments;
+            if (fieldValue != null)
             {
-                collection.Add("FoundDocuments", tmpObj);
+                collection.Add("FoundDocuments", fieldValue);
             }
-            tmpObj = obj.ReturnedDocuments;
-            if (tmpObj != null)
+            fieldValue = obj.ReturnedDocuments;
+            if (fieldValue != null)
             {
-                collection.Add("ReturnedDocuments", tmpObj);
+                collection.Add("ReturnedDocuments", fieldValue);
             }
-            tmpObj = obj.Documents;
-            if (tmpObj != null)
+            fieldValue = obj.Documents;
+            if (fieldValue != null)
             {
                 foreach(DocumentData item in obj.Documents)
                 {
@@ -685,31 +685,31 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns>Key:value store with properties of the source object.</returns>
         public KeyValueCollection Marshal(DocumentData obj)
         {
-            object tmpObj = null;
+            object fieldValue = null;
             var collection = new KeyValueCollection();
-            tmpObj = obj.DocumentIndex;
-            if (tmpObj != null)
+            fieldValue = obj.DocumentIndex;
+            if (fieldValue != null)
             {
-                collection.Add("DocumentIndex", tmpObj);
+                collection.Add("DocumentIndex", fieldValue);
             }
-            tmpObj = obj.BoostFactor;
-            if (tmpObj != null)
+            fieldValue = obj.BoostFactor;
+            if (fieldValue != null)
             {
-                collection.Add("BoostFactor", tmpObj);
+                collection.Add("BoostFactor", fieldValue);
             }
-            tmpObj = obj.Fields;
-            if (tmpObj != null)
+            fieldValue = obj.Fields;
+            if (fieldValue != null)
             {
                 // Fields are flattened into this document's own collection, not nested under a
                 // "Fields" key. Keys equal to "DocumentIndex" or "BoostFactor" are then added next
                 // to the named entries.
-                if (tmpObj is KeyValueCollection)
+                if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) tmpObj);
+                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
                 }
-                else if (tmpObj is IDictionary)
+                else if (fieldValue is IDictionary)
                 {
-                    foreach(DictionaryEntry kvp in (IDictionary)tmpObj)
+                    foreach(DictionaryEntry kvp in (IDictionary)fieldValue)
                     {
                         collection.Add((string)kvp.Key, kvp.Value);
                     }

@@ -68,12 +68,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(RequestAddStandardResponse obj)
     {
-      // The variable tmp is reused for each field so that every null check runs on the value that
+      // The variable fieldValue is reused for each field so that every null check runs on the value that
       // is about to be added.
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = obj.StandardResponse;
-      if (tmp != null)
+      fieldValue = obj.StandardResponse;
+      if (fieldValue != null)
       {
         value.Add("StandardResponse", Marshal(obj.StandardResponse));
       }
@@ -86,12 +86,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(EventAddStandardResponse obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = obj.StandardResponseId;
-      if (tmp != null)
+      fieldValue = obj.StandardResponseId;
+      if (fieldValue != null)
       {
-        value.Add("StandardResponseId", tmp);
+        value.Add("StandardResponseId", fieldValue);
       }
       return value;
     }
@@ -102,10 +102,10 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(RequestUpdateStandardResponse obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = obj.StandardResponse;
-      if (tmp != null)
+      fieldValue = obj.StandardResponse;
+      if (fieldValue != null)
       {
         value.Add("StandardResponse", Marshal(obj.StandardResponse));
       }
@@ -129,17 +129,17 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(RequestDeleteStandardResponse obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = obj.StandardResponseId;
-      if (tmp != null)
+      fieldValue = obj.StandardResponseId;
+      if (fieldValue != null)
       {
-        value.Add("StandardResponseId", tmp);
+        value.Add("StandardResponseId", fieldValue);
       }
-      tmp = obj.Version;
-      if (tmp != null)
+      fieldValue = obj.Version;
+      if (fieldValue != null)
       {
-        value.Add("Version", tmp);
+        value.Add("Version", fieldValue);
       }
       return value;
     }
@@ -179,12 +179,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(EventGetServerTime obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = DateTimeConverter.FromDateTime(obj.Time);
-      if (tmp != null)
+      fieldValue = DateTimeConverter.FromDateTime(obj.Time);
+      if (fieldValue != null)
       {
-        value.Add("Time", tmp);
+        value.Add("Time", fieldValue);
       }
       return value;
     }
@@ -202,29 +202,29 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(RequestRefresh obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
       // The converter result is tested rather than the property itself. A converter that yields
       // null for an unset index name therefore drops the "IndexName" key.
-      tmp = IndexNameTypeEnumConverter.FromEnum(obj.IndexName);
-      if (tmp != null)
+      fieldValue = IndexNameTypeEnumConverter.FromEnum(obj.IndexName);
+      if (fieldValue != null)
       {
-        value.Add("IndexName", tmp);
+        value.Add("IndexName", fieldValue);
       }
-      tmp = obj.Persistents;
-      if (tmp != null)
+      fieldValue = obj.Persistents;
+      if (fieldValue != null)
       {
-        value.Add("Persistents", tmp);
+        value.Add("Persistents", fieldValue);
       }
-      tmp = obj.File;
-      if (tmp != null)
+      fieldValue = obj.File;
+      if (fieldValue != null)
       {
-        value.Add("File", tmp);
+        value.Add("File", fieldValue);
       }
-      tmp = obj.Query;
-      if (tmp != null)
+      fieldValue = obj.Query;
+      if (fieldValue != null)
       {
-        value.Add("Query", tmp);
+        value.Add("Query", fieldValue);
       }
       return value;
     }
@@ -236,27 +236,27 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
     /// </summary>
     public KeyValueCollection Marshal(EventRefresh obj)
     {
-      object tmp=null;
+      object fieldValue=null;
       KeyValueCollection value=new KeyValueCollection();
-      tmp = obj.Updated;
-      if (tmp != null)
+      fieldValue = obj.Updated;
+      if (fieldValue != null)
       {
-        value.Add("Updated", tmp);
+        value.Add("Updated", fieldValue);
       }
-      tmp = obj.Deleted;
-      if (tmp != null)
+      fieldValue = obj.Deleted;
+      if (fieldValue != null)
       {
-        value.Add("Deleted", tmp);
+        value.Add("Deleted", fieldValue);
       }
-      tmp = obj.Processed;
-      if (tmp != null)
+      fieldValue = obj.Processed;
+      if (fieldValue != null)
       {
-        value.Add("Processed", tmp);
+        value.Add("Processed", fieldValue);
       }
-      tmp = obj.Errors;
-      if (tmp != null)
+      fieldValue = obj.Errors;
+      if (fieldValue != null)
       {
-        value.Add("Errors", tmp);
+        value.Add("Errors", fieldValue);
       }
       return value;
     }
