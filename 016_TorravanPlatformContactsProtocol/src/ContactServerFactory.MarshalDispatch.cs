@@ -551,17 +551,17 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 	/// </summary>
 	public Torravan.Platform.Commons.Collections.KeyValueCollection Marshal(Torravan.Platform.Contacts.Protocols.ContactServer.Events.EventGetVersion obj)
 	{
-		Object tmp;
+		Object version;
 		Torravan.Platform.Commons.Collections.KeyValueCollection message = new Torravan.Platform.Commons.Collections.KeyValueCollection();
 		// The value is read through a local object so that the null test and the Add both use the
 		// same single read of the property.
-		tmp = obj.Version;
+		version = obj.Version;
 		// A null Version is left out instead of being stored as a null value. A receiver therefore
 		// sees the "Version" key missing, not present and empty. Any check on the other side has
 		// to test whether the key exists. For example, Version "8.1" gives one entry, while a null
 		// Version gives a collection with zero entries.
-		if (tmp != null)
-			((Torravan.Platform.Commons.Collections.KeyValueCollection)message).Add("Version", tmp);
+		if (version != null)
+			((Torravan.Platform.Commons.Collections.KeyValueCollection)message).Add("Version", version);
 		return message;
 	}
 	}
