@@ -561,7 +561,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 		// to test whether the key exists. For example, Version "8.1" gives one entry, while a null
 		// Version gives a collection with zero entries.
 		if (version != null)
-			((Torravan.Platform.Commons.Collections.KeyValueCollection)message).Add("Version", version);
+			message.Add("Version", version);
 		return message;
 	}
 	}
