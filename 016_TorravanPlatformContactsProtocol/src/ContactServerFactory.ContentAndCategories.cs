@@ -106,7 +106,7 @@ public KeyValueCollection Marshal(Events.EventGetInteractionContent obj)
 				// Attachments are not wrapped in a list value. Each one is added under the same
 				// key "Attachments", one entry per element, so the collection must allow duplicate
 				// keys. If a receiver reads only one value per key, it gets just one attachment.
-				retval.Add("Attachments", Marshal((Attachment)obj_Attachments));
+				retval.Add("Attachments", Marshal(obj_Attachments));
 			}
 		}
 
@@ -336,7 +336,7 @@ public KeyValueCollection Marshal(Events.EventGetAllCategories obj)
 				// Each category becomes its own entry under the repeated key "SRLContent", and the
 				// list order is kept. A null list writes no key. An empty list also writes no key,
 				// so a receiver cannot tell the two cases apart.
-				retval.Add("SRLContent", Marshal((Category)obj_SRLContent));
+				retval.Add("SRLContent", Marshal(obj_SRLContent));
 			}
 		}
 
@@ -361,7 +361,7 @@ public KeyValueCollection Marshal(Category obj)
 				// matches the category tree. The call depth equals the tree depth. Child
 				// categories are written before this category's own fields, so their entries come
 				// first in the list.
-				retval.Add("ChildrenCategories", Marshal((Category)obj_ChildrenCategories));
+				retval.Add("ChildrenCategories", Marshal(obj_ChildrenCategories));
 			}
 		}
 
@@ -376,7 +376,7 @@ public KeyValueCollection Marshal(Category obj)
 		{
 			foreach (StandardResponse obj_ChildrenStdResponses in obj.ChildrenStdResponses)
 			{
-				retval.Add("ChildrenStdResponses", Marshal((StandardResponse)obj_ChildrenStdResponses));
+				retval.Add("ChildrenStdResponses", Marshal(obj_ChildrenStdResponses));
 			}
 		}
 
@@ -591,7 +591,7 @@ public KeyValueCollection Marshal(StandardResponse obj)
 			{
 				// This uses the same repeated-key layout as the event attachments. Each element
 				// goes through Marshal(Attachment), which runs its own null marking.
-				retval.Add("Attachments", Marshal((Attachment)obj_Attachments));
+				retval.Add("Attachments", Marshal(obj_Attachments));
 			}
 		}
 	// This stays after the attachment entries so the null marking sees the complete list. The

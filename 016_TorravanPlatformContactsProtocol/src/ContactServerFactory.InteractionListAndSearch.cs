@@ -77,7 +77,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // sent last.
                 if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
+                    collection.Add((KeyValueCollection) fieldValue);
                 }
                 else if (fieldValue is IDictionary)
                 {
@@ -135,7 +135,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // keys are accepted, and values that are not dictionaries are dropped.
                 if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
+                    collection.Add((KeyValueCollection) fieldValue);
                 }
                 else if (fieldValue is IDictionary)
                 {
@@ -198,7 +198,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // keys are accepted, and values that are not dictionaries are dropped.
                 if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
+                    collection.Add((KeyValueCollection) fieldValue);
                 }
                 else if (fieldValue is IDictionary)
                 {
@@ -705,7 +705,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                 // to the named entries.
                 if (fieldValue is KeyValueCollection)
                 {
-                    collection.Add((IDictionary) (KeyValueCollection) fieldValue);
+                    collection.Add((KeyValueCollection) fieldValue);
                 }
                 else if (fieldValue is IDictionary)
                 {

@@ -49,7 +49,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 				return EntityTypes.Interaction;
 			// Unknown codes yield null rather than an exception, so callers must handle a missing
 			// entity type.
-			return (NullableEntityTypes)null;
+			return null;
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			if (val.Equals(CoBrowseAction.Remove.ToString()))
 				return CoBrowseAction.Remove;
 			// Text that names no listed action gives null.
-			return (NullableCoBrowseAction)null;
+			return null;
 		}
 
 		/// <summary>
@@ -172,7 +172,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 			if (val.Equals((NullableInt)(int)ResponseType.AdministratorResponse))
 				return ResponseType.AdministratorResponse;
 			// An unrecognised response code yields null, not an exception.
-			return (NullableResponseType)null;
+			return null;
 		}
 
 		/// <summary>

@@ -234,7 +234,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
                         string key = attributeElement.GetAttribute("key", string.Empty);
                         // Clone lets the child be read without moving the navigator that walks the
                         // siblings.
-                        string svalue = (string)(object)ListXmlCodec.XmlToObject(attributeElement.Clone(), typeof(String));                        
+                        string svalue = (string)ListXmlCodec.XmlToObject(attributeElement.Clone(), typeof(String));                        
 
                         // Value throws when the text is not a date, so one bad element makes the
                         // whole decode fail.

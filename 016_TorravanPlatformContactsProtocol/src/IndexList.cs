@@ -96,7 +96,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer {
 							CustomMarshalerHelper.DefaultStringKeyUnmarshal(fields, "Fields", "FieldName", index.GetAsKeyValueCollection("Fields"));
 							// The unmarshalled fields are merged into the record, not nested under
 							// a key of their own.
-							oneMerged.Add((IDictionary)fields);
+							oneMerged.Add(fields);
 						}
 						if (index.ContainsKey("Description"))
 							oneMerged.Add("Description", index.GetAsString("Description"));

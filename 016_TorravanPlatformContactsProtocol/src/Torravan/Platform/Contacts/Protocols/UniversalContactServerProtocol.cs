@@ -233,7 +233,7 @@ namespace Torravan.Platform.Contacts.Protocols
 			{
 				Endpoint.SetConfiguration(new PropertyConfiguration());
 			}
-			string useUtfForRequestsValue = Configuration.GetOption(UseUtfForRequests) as string;
+			string useUtfForRequestsValue = Configuration.GetOption(UseUtfForRequests);
 			// Requests default to UTF unless the option was set explicitly.
 			if (useUtfForRequestsValue == null)
 			{
