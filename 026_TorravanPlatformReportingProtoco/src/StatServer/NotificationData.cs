@@ -67,7 +67,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 			}
 			set
 			{
-				this.properties["Mode"] = (NotificationMode)value;
+				this.properties["Mode"] = value;
 			}
 		}
 		public override int Frequency
@@ -82,7 +82,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 			}
 			set
 			{
-				this.properties["Frequency"] = (int)value;
+				this.properties["Frequency"] = value;
 			}
 		}
 		public override int Insensitivity
@@ -97,7 +97,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer
 			}
 			set
 			{
-				this.properties["Insensitivity"] = (int)value;
+				this.properties["Insensitivity"] = value;
 			}
 		}
 

@@ -86,7 +86,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["VersionMajor"] = (int)value;
+				this.properties["VersionMajor"] = value;
 			}
 		}
 		public override int VersionMinor
@@ -101,7 +101,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["VersionMinor"] = (int)value;
+				this.properties["VersionMinor"] = value;
 			}
 		}
 		public override string DataStreamProtocolName
@@ -116,7 +116,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["DataStreamProtocolName"] = (string)value;
+				this.properties["DataStreamProtocolName"] = value;
 			}
 		}
 		public override string ProtocolDatasourceType
@@ -131,7 +131,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["ProtocolDatasourceType"] = (string)value;
+				this.properties["ProtocolDatasourceType"] = value;
 			}
 		}
 		public override KeyValueCollection Options
@@ -153,7 +153,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["Options"] = (KeyValueCollection)value;
+				this.properties["Options"] = value;
 			}
 		}
 

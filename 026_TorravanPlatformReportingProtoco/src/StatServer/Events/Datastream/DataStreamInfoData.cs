@@ -78,7 +78,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["DataStreamType"] = (DataStreamType)value;
+				this.properties["DataStreamType"] = value;
 			}
 		}
 		public override string DatasourceName
@@ -93,7 +93,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["DatasourceName"] = (string)value;
+				this.properties["DatasourceName"] = value;
 			}
 		}
 		public override string DataconsumerUrl
@@ -108,7 +108,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["DataconsumerUrl"] = (string)value;
+				this.properties["DataconsumerUrl"] = value;
 			}
 		}
 		public override DataProtocolInfo ProtocolInfo
@@ -125,7 +125,7 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 			}
 			set
 			{
-				this.properties["ProtocolInfo"] = (DataProtocolInfo)value;
+				this.properties["ProtocolInfo"] = value;
 			}
 		}
 

@@ -223,9 +223,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 		/// Exposes the live dictionary rather than a copy, so changes made through it are seen by
 		/// every property getter.
 		/// </summary>
-		public IDictionary Properties { get { return (IDictionary) (properties);}}
+		public IDictionary Properties { get { return properties;}}
 
-		public IDictionary AttrsInfo { get { return (IDictionary) (attrsInfo);}}
+		public IDictionary AttrsInfo { get { return attrsInfo;}}
 
 		#endregion
 
@@ -582,9 +582,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 		
 		#region IDataSupport implementation
 
-		public IDictionary Properties { get { return (IDictionary) (properties);}}
+		public IDictionary Properties { get { return properties;}}
 
-		public IDictionary AttrsInfo { get { return (IDictionary) (attrsInfo);}}
+		public IDictionary AttrsInfo { get { return attrsInfo;}}
 
 		#endregion
 
@@ -953,9 +953,9 @@ namespace Torravan.Platform.Reporting.Protocols.StatServer.Events.Datastream
 		
 		#region IDataSupport implementation
 
-		public IDictionary Properties { get { return (IDictionary) (properties);}}
+		public IDictionary Properties { get { return properties;}}
 
-		public IDictionary AttrsInfo { get { return (IDictionary) (attrsInfo);}}
+		public IDictionary AttrsInfo { get { return attrsInfo;}}
 
 		#endregion
 
