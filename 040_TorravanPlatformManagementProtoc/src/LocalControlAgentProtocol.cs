@@ -132,7 +132,7 @@ namespace Torravan.Platform.Management.Protocols
         {
             get
             {
-                return appType.HasValue ? appType.Value : (int)(0);
+                return appType.HasValue ? appType.Value : 0;
             }
             set
             {
