@@ -615,14 +615,12 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 		public static implicit operator StringInteger (int val)
 		{
-			StringInteger si = new StringInteger(val);
-			return si;
+			return new StringInteger(val);
 		}
 	    
 		public static implicit operator StringInteger (string val)
 		{
-			StringInteger si = new StringInteger(val);
-			return si;
+			return new StringInteger(val);
 		}
 	    
 		#endregion // Object overrides
@@ -905,20 +903,17 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
 
 		public static implicit operator KeyValueObject (int val)
 		{
-			KeyValueObject si = new KeyValueObject(val);
-			return si;
+			return new KeyValueObject(val);
 		}
 	    
 		public static implicit operator KeyValueObject (string val)
 		{
-			KeyValueObject si = new KeyValueObject(val);
-			return si;
+			return new KeyValueObject(val);
 		}
 	    
 		public static implicit operator KeyValueObject (KeyValueCollection val)
 		{
-			KeyValueObject si = new KeyValueObject(val);
-			return si;
+			return new KeyValueObject(val);
 		}
 	    
 		#endregion // Object overrides

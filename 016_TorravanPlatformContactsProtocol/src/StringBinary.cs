@@ -27,8 +27,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns></returns>
         public static implicit operator StringBinary(string val)
         {
-            var c = new StringBinary(val);
-            return c;
+            return new StringBinary(val);
         }
 
         /// <summary>
@@ -38,8 +37,7 @@ namespace Torravan.Platform.Contacts.Protocols.ContactServer
         /// <returns></returns>
         public static implicit operator StringBinary(byte[] val)
         {
-            var c = new StringBinary(val);
-            return c;
+            return new StringBinary(val);
         }
 
         /// <summary>
