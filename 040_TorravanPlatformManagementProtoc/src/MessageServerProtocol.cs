@@ -247,8 +247,7 @@ namespace Torravan.Platform.Management.Protocols
 			var addrPort = Endpoint.Port;
 			var msgKey = MessageKey.Create(messageType, addrPort, 0, Endpoint.Host);
 
-			var request = RequestConnect.Create(msgKey);
-			return request;
+			return RequestConnect.Create(msgKey);
 		}
 
 		public int? ClientId

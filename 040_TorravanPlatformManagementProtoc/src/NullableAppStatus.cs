@@ -29,8 +29,7 @@ namespace Torravan.Platform.Management.Protocols
         /// </summary>
         public static implicit operator NullableAppStatus(ApplicationStatus val)
         {
-            NullableAppStatus ret = new NullableAppStatus(val);
-            return ret;
+            return new NullableAppStatus(val);
         }
 
     }

@@ -103,8 +103,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
 			cd.SetProtocolData(_protocolData);
 			cd.SetMessage(_msg);
 
-			var kv = (KeyValueCollection)cd.DecodeFromConnection(value, ai);
-			return kv;
+			return (KeyValueCollection)cd.DecodeFromConnection(value, ai);
 		}
 
 		#region ICustomTypeCodec Members
