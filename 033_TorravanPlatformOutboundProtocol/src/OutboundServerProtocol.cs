@@ -300,8 +300,7 @@ namespace Torravan.Platform.Outbound.Protocols
                 registrationSent = true;
 
                 // Allocate the correct format for the registration message
-                RequestRegisterClient regMessage = RequestRegisterClient.Create(ProtocolVersionValue, customParams);
-                return regMessage;
+                return RequestRegisterClient.Create(ProtocolVersionValue, customParams);
             }
 
             /// <summary>
