@@ -265,9 +265,9 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop {
         /// </summary>
         public static NullableRecordStatus ToEnum(String val) 
         {  
-	        int tmp;
-			if (Int32.TryParse(val, out tmp)) {
-				return (RecordStatus)tmp;
+	        int code;
+			if (Int32.TryParse(val, out code)) {
+				return (RecordStatus)code;
 			}
 			else {
 			    return null;
@@ -298,9 +298,9 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop {
         /// </summary>
         public static NullablePhoneType ToEnum(String val) 
         {  
-	        int tmp;
-			if (Int32.TryParse(val, out tmp)) {
-				return (PhoneType)tmp;
+	        int code;
+			if (Int32.TryParse(val, out code)) {
+				return (PhoneType)code;
 			}
 			else {
 			    return null;
@@ -327,9 +327,9 @@ namespace Torravan.Platform.Outbound.Protocols.OutboundDesktop {
         
         public static NullableRecordType ToEnum(String val) 
         {  
-	        int tmp;
-			if (Int32.TryParse(val, out tmp)) {
-				return (RecordType)tmp;
+	        int code;
+			if (Int32.TryParse(val, out code)) {
+				return (RecordType)code;
 			}
 			else {
 			    return null;
