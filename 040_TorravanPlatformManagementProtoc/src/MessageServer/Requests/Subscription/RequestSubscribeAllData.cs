@@ -83,10 +83,10 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests.Subscrip
 		{
 			// The parser is not serialized, so any attributes it has not parsed yet must be moved
 			// into properties first or the serialized copy would lack them.
-			var tmp = lazyParser;
-			if (tmp != null)
+			var parser = lazyParser;
+			if (parser != null)
 			{
-				tmp.ParseAll();
+				parser.ParseAll();
 			}
 		}
 

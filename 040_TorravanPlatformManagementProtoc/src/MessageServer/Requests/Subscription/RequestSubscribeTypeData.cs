@@ -75,10 +75,10 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests.Subscrip
 		{
 			// The parser is not serialized, so pending attributes are parsed into properties
 			// before writing; otherwise they would be missing after deserialization.
-			var tmp = lazyParser;
-			if (tmp != null)
+			var parser = lazyParser;
+			if (parser != null)
 			{
-				tmp.ParseAll();
+				parser.ParseAll();
 			}
 		}
 

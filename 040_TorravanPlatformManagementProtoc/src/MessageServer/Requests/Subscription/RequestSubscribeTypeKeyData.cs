@@ -75,10 +75,10 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests.Subscrip
 		{
 			// Local copy so the null check and the call see the same instance. Everything pending
 			// is parsed, because the parser is dropped during serialization.
-			var tmp = lazyParser;
-			if (tmp != null)
+			var parser = lazyParser;
+			if (parser != null)
 			{
-				tmp.ParseAll();
+				parser.ParseAll();
 			}
 		}
 

@@ -50,9 +50,9 @@ namespace Torravan.Platform.Management.Protocols.MessageServer.Requests.Subscrip
 		[System.Runtime.Serialization.OnSerializing]
 		private void OnSerializing(System.Runtime.Serialization.StreamingContext context)
 		{
-			var tmp = lazyParser;
-			if (tmp != null)
-				tmp.ParseAll();
+			var parser = lazyParser;
+			if (parser != null)
+				parser.ParseAll();
 		}
 		#region IDataSupport Members
 		bool Torravan.Platform.Commons.Protocols.Internal.ILazyParsingActionAvailabilitySupport.HasLazyActions
