@@ -15,7 +15,7 @@ using Xunit;
 namespace Torravan.Desktop.Modules.Contacts.Tests
 {
     /// <summary>
-    /// Issue 102: the contact history's search queries and the page-size selector.
+    /// The contact history's search queries and the page-size selector.
     /// </summary>
     public class ContactHistoryMendTests : IDisposable
     {
