@@ -647,24 +647,24 @@ namespace Torravan.Desktop.Modules.Contacts.ContactMerge
         if (e.SourceId == "ContactHandling")
         {
           object[] actions = e.Action;
-          int num = actions.Length;
-          int num2 = 0;
-          while (num2 < num)
+          int actionCount = actions.Length;
+          int actionIndex = 0;
+          while (actionIndex < actionCount)
           {
-            GenericAction action = actions[num2++] as GenericAction;
+            GenericAction action = actions[actionIndex++] as GenericAction;
             if (action != null)
             {
-              string text = action.Action as string;
-              object[] parameters2 = action.Parameters;
-              if (text != null)
+              string actionName = action.Action as string;
+              object[] parameters = action.Parameters;
+              if (actionName != null)
               {
                 string text2;
-                if ((text2 = text) != null && text2 == "UCSConnection")
+                if ((text2 = actionName) != null && text2 == "UCSConnection")
                 {
                   // Only a single bool parameter is accepted; anything else is ignored.
-                  if (parameters2 != null && parameters2.Length == 1 && parameters2[0] is bool)
+                  if (parameters != null && parameters.Length == 1 && parameters[0] is bool)
                   {
-                    this.UCSConnectionOn = (bool)parameters2[0];
+                    this.UCSConnectionOn = (bool)parameters[0];
                   }
                 }
               }
@@ -685,19 +685,19 @@ namespace Torravan.Desktop.Modules.Contacts.ContactMerge
             if (e.TargetId == null || e.TargetId == this.SubRoom)
             {
               object[] actions = e.Action;
-              int num = actions.Length;
-              int num2 = 0;
+              int actionCount = actions.Length;
+              int actionIndex = 0;
 
-              while (num2 < num)
+              while (actionIndex < actionCount)
               {
-                GenericAction action = actions[num2++] as GenericAction;
+                GenericAction action = actions[actionIndex++] as GenericAction;
                 if (action != null)
                 {
-                  string text = action.Action as string;
+                  string actionName = action.Action as string;
                   object[] parameters = action.Parameters;
-                  if (text != null)
+                  if (actionName != null)
                   {
-                    switch (text)
+                    switch (actionName)
                     {
                       // Sets the contact to merge, which also refreshes the title. A parameter
                       // that is not an IGraphicContact skips to the next action.
