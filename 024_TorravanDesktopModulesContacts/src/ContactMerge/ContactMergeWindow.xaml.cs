@@ -658,8 +658,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactMerge
               object[] parameters = action.Parameters;
               if (actionName != null)
               {
-                string text2;
-                if ((text2 = actionName) != null && text2 == "UCSConnection")
+                if (actionName == "UCSConnection")
                 {
                   // Only a single bool parameter is accepted; anything else is ignored.
                   if (parameters != null && parameters.Length == 1 && parameters[0] is bool)
