@@ -495,15 +495,15 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 					ObservableCollection<IAdvancedSearchContact> collection = ListConditionToSearch as ObservableCollection<IAdvancedSearchContact>;
 					if (collection != null)
 					{
-						IAdvancedSearchContact item1 = null;
+						IAdvancedSearchContact condition = null;
 						for (int i = 0; i < collection.Count; i++)
 						{
-							item1 = collection[i];
+							condition = collection[i];
 
-							if ((item1 != null) &&
-						    	(item1.NameField != null))
+							if ((condition != null) &&
+						    	(condition.NameField != null))
 							{
-								IContactAttributeField groupField = item1.NameField.Selection;
+								IContactAttributeField groupField = condition.NameField.Selection;
 								if ((groupField != null) && (groupField.FieldName == item.FieldName))
 								{
 									index = i;
@@ -514,11 +514,11 @@ namespace Torravan.Desktop.Modules.Contacts.ContactHistory
 
 						if(index != -1)
 						{
-							if ((item1 != null) &&
-								(item1.GroupField != null) &&
-								(item1.GroupField.Selection != null))
+							if ((condition != null) &&
+								(condition.GroupField != null) &&
+								(condition.GroupField.Selection != null))
 							{
-								RemoveCriteriaFromGrouppedList(item1.GroupField.Selection, item1);
+								RemoveCriteriaFromGrouppedList(condition.GroupField.Selection, condition);
 							}
 
 							collection.RemoveAt(index);
