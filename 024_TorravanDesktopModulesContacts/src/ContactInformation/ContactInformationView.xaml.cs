@@ -1737,7 +1737,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactInformation
 
         public object DataContextProperties
         {
-            get { return (object)GetValue(DataContextPropertiesProperty); }
+            get { return GetValue(DataContextPropertiesProperty); }
             // Also sets ListObjectToProperties.DataContext directly.
             set { SetValue(DataContextPropertiesProperty, value); ListObjectToProperties.DataContext = value; OnPropertyChanged("DataContextProperties"); }
         }

@@ -459,7 +459,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                             eventAggregator.GetEvent<GenericResizingEvent>().Publish(new ResizingEvent
                             {
                                 Source = "Contact",
-                                Target = (string)sTarget,
+                                Target = sTarget,
                                 Width = 0,
                                 Height = valHeight,
                                 Operator = ResizingEvent.OperatorResize.Plus
@@ -640,7 +640,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                       eventAggregator.GetEvent<GenericResizingEvent>().Publish(new ResizingEvent
                       {
                           Source = "Contact",
-                          Target = (string)sTarget,
+                          Target = sTarget,
                           Width = valWidth,
                           Height = valHeight,
                           Operator = ResizingEvent.OperatorResize.Plus
@@ -1232,7 +1232,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                 eventAggregator.GetEvent<GenericResizingEvent>().Publish(new ResizingEvent
                 {
                     Source = "Contact",
-                    Target = (string)sTarget,
+                    Target = sTarget,
                     Width = valWidth,
                     Height = valHeight,
                     Operator = ResizingEvent.OperatorResize.Plus
@@ -1352,7 +1352,7 @@ namespace Torravan.Desktop.Modules.Contacts.MainToolbarContainer
                         eventAggregator.GetEvent<GenericResizingEvent>().Publish(new ResizingEvent
                         {
                             Source = "Contact",
-                            Target = (string)sTarget,
+                            Target = sTarget,
                             Width = valWidth,
                             Height = valHeight,
                             Operator = ResizingEvent.OperatorResize.Plus
