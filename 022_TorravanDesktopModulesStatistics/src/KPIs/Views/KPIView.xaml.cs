@@ -57,12 +57,12 @@ namespace Torravan.Desktop.Modules.Statistics.KPIs.Views
             // The height allows two font sizes per KPI plus two more rows, capped at 300, and the
             // width is always 300. For example, font size 12 with 10 KPIs gives (10+2)*12*2 = 288,
             // while 11 KPIs give 312, so 300 is used. Without a model or KPIs the height is 300.
-            if (Model != null && Model.KPIs != null && ((Model.KPIs.Count + 2)*(double) textBox.FontSize*2) < 300)
+            if (Model != null && Model.KPIs != null && ((Model.KPIs.Count + 2)*textBox.FontSize*2) < 300)
                 MinSize =
                     new Torravan.Desktop.Modules.Windows.Common.DimSize.MSize()
                     {
                         Width = 300,
-                        Height = (Model.KPIs.Count + 2) * (double)textBox.FontSize * 2
+                        Height = (Model.KPIs.Count + 2) * textBox.FontSize * 2
                     };
             else
                 MinSize =
