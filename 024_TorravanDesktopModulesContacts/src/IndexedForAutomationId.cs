@@ -68,8 +68,7 @@ namespace Torravan.Desktop.Modules.Contacts
                                         // "v2.v3." + index, for example "Criteria_" with "Name"
                                         // and "Equals" at row 1 gives "Criteria_Name.Equals.1". A
                                         // null value contributes an empty segment.
-                                        var indexToParameter = paramString + string.Format("{0}.{1}.", values[2] != null ? values[2] : "", values[3] != null ? values[3] : "") + indexSelected;
-                                        return indexToParameter;
+                                        return paramString + string.Format("{0}.{1}.", values[2] != null ? values[2] : "", values[3] != null ? values[3] : "") + indexSelected;
                                     }                                    
                                     
                                 }
@@ -78,8 +77,7 @@ namespace Torravan.Desktop.Modules.Contacts
                                 {
                                     // With fewer than four values the result is just parameter +
                                     // index, such as "Criteria_0".
-                                    var indexToParameter = paramString + indexSelected;
-                                    return indexToParameter;
+                                    return paramString + indexSelected;
                                 }
                             }
                             indexSelected++;

@@ -76,8 +76,7 @@ namespace Torravan.Desktop.Modules.Contacts
                 {
                     // On the UI thread the check runs directly. The result is inverted, so only a
                     // saving error gives true, matching the other path.
-                    var value = !CheckContact(parameters);
-                    return value;
+                    return !CheckContact(parameters);
                 }
             }
             catch (Exception ex)

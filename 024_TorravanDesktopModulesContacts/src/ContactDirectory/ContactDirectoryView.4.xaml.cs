@@ -885,8 +885,7 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 		{
 			get
 			{
-				var detailsSummaryFound = "Showing contacts " + (string)GetValue(SummaryFoundProperty);
-				return detailsSummaryFound;
+				return "Showing contacts " + (string)GetValue(SummaryFoundProperty);
 			}
 
 			// Assignments are ignored; the value always comes from SummaryFound.
