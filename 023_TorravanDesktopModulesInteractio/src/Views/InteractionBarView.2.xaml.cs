@@ -863,8 +863,7 @@ namespace Torravan.Desktop.Modules.InteractionBar.Views
             // ancestor of element.
             Rect bounds = element.TransformToAncestor(theContainer).TransformBounds(new Rect(0.0, 0.0, element.ActualWidth, element.ActualHeight));
             Rect rect = new Rect(0.0, 0.0, theContainer.ActualWidth, theContainer.ActualHeight);
-            var result = rect.Contains(bounds);
-            return result;
+            return rect.Contains(bounds);
         }
 
         private bool IsUserVisibleThreshold(FrameworkElement element, FrameworkElement container)
