@@ -16,7 +16,7 @@ namespace Torravan.Desktop.Modules.LRMSupport {
     /// true.
     /// </summary>
     internal class PendingRequest {
-        private EventHandler h;
+        private EventHandler completedHandler;
         private IMedia media;
         private ILogger log;
         private string interactionId;
@@ -32,22 +32,22 @@ namespace Torravan.Desktop.Modules.LRMSupport {
         /// </summary>
         public event EventHandler completed {
             add {
-                EventHandler handler2;
-                EventHandler h = this.h;
+                EventHandler expected;
+                EventHandler current = this.completedHandler;
                 do {
-                    handler2 = h;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    h = Interlocked.CompareExchange<EventHandler>(ref this.h, handler3, handler2);
-                } while (h != handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.completedHandler, updated, expected);
+                } while (current != expected);
             }
             remove {
-                EventHandler handler2;
-                EventHandler h = this.h;
+                EventHandler expected;
+                EventHandler current = this.completedHandler;
                 do {
-                    handler2 = h;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    h = Interlocked.CompareExchange<EventHandler>(ref this.h, handler3, handler2);
-                } while (h != handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.completedHandler, updated, expected);
+                } while (current != expected);
             }
         }
         public PendingRequest(IInteraction i, IUnityContainer _container) {
@@ -68,8 +68,8 @@ namespace Torravan.Desktop.Modules.LRMSupport {
         }
         private void OnCompleted() {
             log.Debug("Completing Postponed Request");
-            if (h != null) {
-                h(this, EventArgs.Empty);
+            if (completedHandler != null) {
+                completedHandler(this, EventArgs.Empty);
             }
         }
         private void IxnReport() {
