@@ -973,10 +973,10 @@ namespace Torravan.Desktop.Modules.Contacts.ContactDirectory
 							// In grid mode, the first cell of the row must be a string key into
 							// HasTab. Rows whose first cell holds any other type are ignored.
 							Object[] ia = item.Row.ItemArray;
-							Object key3 = ia.GetValue(0);
-							if (key3 is string)
+							Object contactKey = ia.GetValue(0);
+							if (contactKey is string)
 							{
-								var itc = HasTab[(string)key3] as IGraphicContact;
+								var itc = HasTab[(string)contactKey] as IGraphicContact;
 								if (itc != null)
 								{
 									if (itc.WContact != null)
