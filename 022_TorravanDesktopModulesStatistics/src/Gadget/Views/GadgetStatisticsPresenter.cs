@@ -125,13 +125,13 @@ namespace Torravan.Desktop.Modules.Statistics.Gadget.Views
                 // Timer initialization
                 if (isItPossibleToScroll)
                 {
-                    TimerCallback tcb = new TimerCallback(UpdateStat);
+                    TimerCallback updateStatCallback = new TimerCallback(UpdateStat);
                     // The single-argument Timer constructor creates a timer with infinite due time
                     // and period. Nothing fires until StartStatsScrolling calls Change.
-                    gadgetScrollTimer = new Timer(tcb);
+                    gadgetScrollTimer = new Timer(updateStatCallback);
 
-                    TimerCallback tcb2 = new TimerCallback(UpdateAnimation);
-                    gadgetScrollAnimationTimer = new Timer(tcb2);
+                    TimerCallback updateAnimationCallback = new TimerCallback(UpdateAnimation);
+                    gadgetScrollAnimationTimer = new Timer(updateAnimationCallback);
 
                     StartStatsScrolling();
                 }
