@@ -17,7 +17,7 @@ namespace Torravan.Desktop.Modules.Contacts.Tests
     /// <summary>
     /// The contact history's search queries and the page-size selector.
     /// </summary>
-    public class ContactHistoryMendTests : IDisposable
+    public class ContactHistorySearchTests : IDisposable
     {
         readonly ContactsFixture f = new ContactsFixture();
 
