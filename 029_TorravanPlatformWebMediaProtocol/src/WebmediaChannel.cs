@@ -41,8 +41,7 @@ namespace Torravan.Platform.WebMedia.Protocols {
             // using one name.
             get
             {
-                IAsyncInvoker invoker = InvokerFactory.NamedInvoker(DefConInvoker, Logger.CreateChildLogger(DefConInvoker));
-                return invoker;
+                return InvokerFactory.NamedInvoker(DefConInvoker, Logger.CreateChildLogger(DefConInvoker));
             }
         }
 

@@ -22,8 +22,7 @@ namespace Torravan.Platform.WebMedia.Protocols.EspEmail
 
 		public static implicit operator NullableErrorCodes(ErrorCodes val)
 		{
-			var res = new NullableErrorCodes(val);
-			return res;
+			return new NullableErrorCodes(val);
 		}
 	}
 	

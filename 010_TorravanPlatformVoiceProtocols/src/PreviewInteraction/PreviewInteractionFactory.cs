@@ -353,8 +353,7 @@ namespace Torravan.Platform.Voice.Protocols.PreviewInteraction
         /// </summary>
         static public implicit operator NullableStatus(Status val)
         {
-            NullableStatus ret = new NullableStatus(val);
-            return ret;
+            return new NullableStatus(val);
         }
     }
 

@@ -221,8 +221,7 @@ namespace Torravan.Platform.Configuration.Protocols.Utilities
             // check them for null.
             CfgDescriptionAttribute attributeDescription = classDescription[attributeName];
 
-            Object result = attributeDescription.GetValue(parentClass);
-            return result;
+            return attributeDescription.GetValue(parentClass);
         }
         #endregion
 

@@ -339,9 +339,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Inter
         /// <returns>String that represents the instance</returns>
         public override string ToString(bool hide, bool truncate)
         {
-            string strMessage = ToStringHelper.ToString(this, hide, truncate);
-            
-            return strMessage;
+            return ToStringHelper.ToString(this, hide, truncate);
         }
     }
 }

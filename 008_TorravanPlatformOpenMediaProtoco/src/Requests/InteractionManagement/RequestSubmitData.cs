@@ -897,9 +897,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer.Requests.Inter
         {
             // Formatting is delegated to ToStringHelper, and hide and truncate are passed through
             // unchanged.
-            string strMessage = ToStringHelper.ToString(this, hide, truncate);
-            
-            return strMessage;
+            return ToStringHelper.ToString(this, hide, truncate);
         }
     }
 }

@@ -567,8 +567,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
         /// </summary>
         public static EventPartyChanged Create()
         {
-            EventPartyChangedData res = new EventPartyChangedData();
-            return res;
+            return new EventPartyChangedData();
         }
 
         /// <summary>
@@ -663,13 +662,12 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 			, CallHistoryInfo callHistory
 			, TimeStamp time)
         {
-            EventPartyChangedData res = new EventPartyChangedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType
+            return new EventPartyChangedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType
 				, capabilities, cause, clientID, collectedDigits, connID, customerID, dNIS, errorCode, errorMessage, extensions, fileHandle, firstTransferConnID, forwardMode, homeLocation, lastCollectedDigit
 				, lastTransferConnID, location, locationInfoType, makeCallType, monitorNextCallType, networkCallID, networkCallState, networkDestDN, networkDestState, networkNodeID, networkOrigDN, networkPartyRole
 				, otherDN, otherDNRole, otherQueue, otherTrunk, place, previousConnID, privateMsgID, reasons, remoteDN, registrationCode, routeType, serverRole, serverVersion, serverXCapabilities, sessionID, thirdPartyDN
 				, thirdPartyDNRole, thirdPartyQueue, thirdPartyTrunk, thisDN, thisDNRole, thisQueue, thisTrunk, timeout, transferConnID, transferredNetworkCallID, transferredNetworkNodeID, treatmentParameters, treatmentType, userData, userEvent
 				, xReferenceID, callUuid, newCallUuid, originalCallUuid, partyUuid, refCallUuid, reliability, serverStartTime, eventSequenceNumber, mediaType, localCallType, propagatedCallType, subscriptionID, callHistory, time);
-            return res;
         }
 
         /// <summary>
@@ -677,8 +675,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
         /// </summary>
         public static EventPartyChanged Create(TimeStamp time)
         {
-            EventPartyChangedData res = new EventPartyChangedData(time);
-            return res;
+            return new EventPartyChangedData(time);
         }
 
         #region Properties

@@ -567,8 +567,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
         /// </summary>
         public static EventRetrieved Create()
         {
-            EventRetrievedData res = new EventRetrievedData();
-            return res;
+            return new EventRetrievedData();
         }
 
         /// <summary>
@@ -662,13 +661,12 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
 			, CallHistoryInfo callHistory
 			, TimeStamp time)
         {
-            EventRetrievedData res = new EventRetrievedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType
+            return new EventRetrievedData(accessNumber, addressInfoStatus, addressInfoType, addressType, agentID, agentWorkMode, aNI, applicationName, callID, callInfoType, callState, callType
 				, capabilities, cause, clientID, collectedDigits, connID, customerID, dNIS, errorCode, errorMessage, extensions, fileHandle, firstTransferConnID, forwardMode, homeLocation, lastCollectedDigit
 				, lastTransferConnID, location, locationInfoType, makeCallType, monitorNextCallType, networkCallID, networkCallState, networkDestDN, networkDestState, networkNodeID, networkOrigDN, networkPartyRole
 				, otherDN, otherDNRole, otherQueue, otherTrunk, place, previousConnID, privateMsgID, reasons, remoteDN, registrationCode, routeType, serverRole, serverVersion, serverXCapabilities, sessionID, thirdPartyDN
 				, thirdPartyDNRole, thirdPartyQueue, thirdPartyTrunk, thisDN, thisDNRole, thisQueue, thisTrunk, timeout, transferConnID, transferredNetworkCallID, transferredNetworkNodeID, treatmentParameters, treatmentType, userData, userEvent
 				, xReferenceID, callUuid, newCallUuid, originalCallUuid, partyUuid, refCallUuid, reliability, serverStartTime, eventSequenceNumber, mediaType, localCallType, propagatedCallType, subscriptionID, callHistory, time);
-            return res;
         }
 
         /// <summary>
@@ -676,8 +674,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Events
         /// </summary>
         public static EventRetrieved Create(TimeStamp time)
         {
-            EventRetrievedData res = new EventRetrievedData(time);
-            return res;
+            return new EventRetrievedData(time);
         }
 
         #region Properties

@@ -30,8 +30,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 
             // Same backspace separator as the wire form of id lists; an empty string gives one
             // empty path, not an empty array.
-            string[] values = v.Split('\u0008');
-            return values;
+            return v.Split('\u0008');
         }
 
         #endregion

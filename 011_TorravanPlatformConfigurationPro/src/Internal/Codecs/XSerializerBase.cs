@@ -396,8 +396,7 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 				}
 
 				// Serialize Kvlist null
-				XElement element = new XElement(name.GetXName());
-				return element;
+				return new XElement(name.GetXName());
 			}
 
 			XElement element1 = null;

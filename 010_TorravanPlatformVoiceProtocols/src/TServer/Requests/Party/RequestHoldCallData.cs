@@ -334,9 +334,7 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 						lazyParser.Parse(name);
 					}
 
-					object val = properties[name];
-
-					return val;
+					return properties[name];
 				}	
 				
 			}

@@ -326,8 +326,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.OpenMediaAttributes
         /// </summary>
         public static implicit operator NullableWorkbinType(WorkbinType val)
         {
-            NullableWorkbinType result = new NullableWorkbinType(val);
-            return result;
+            return new NullableWorkbinType(val);
         }
     }
 

@@ -159,8 +159,7 @@ namespace Torravan.Platform.Routing.Protocol.RoutingServer.Internal
 
 					if ("Trying".Equals(rtype))
 					{
-						EventExecutionInProgress evt = EventExecutionInProgress.Create();
-						return evt;
+						return EventExecutionInProgress.Create();
 					}
 
 					if ("Error".Equals(rtype))
