@@ -399,13 +399,13 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 				return new XElement(name.GetXName());
 			}
 
-			XElement element1 = null;
+			XElement element = null;
 			// Possible values are: KVPair, End. Forwarded reading from Key position
 			while (tokenReader.Read() && tokenReader.TokenType != TokenType.End)
 			{
-				if (element1 == null)
+				if (element == null)
 				{
-					element1 = new XElement(name.GetXName());
+					element = new XElement(name.GetXName());
 				}
 
 				XElement itemElement = null;
@@ -417,12 +417,12 @@ namespace Torravan.Platform.Configuration.Protocols.Internal.Codecs
 				{
 					itemElement = SerializeKVPair(tokenReader);
 				}
-				if (element1 != null && itemElement != null)
+				if (element != null && itemElement != null)
 				{
-					element1.Add(itemElement);
+					element.Add(itemElement);
 				}
 			}
-			return element1;
+			return element;
 		}
 
 		#endregion
