@@ -245,7 +245,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		/// <returns></returns>
 		public CfgDescriptionEnum<E> GetEnum<E>(String name)
 		{
-			return Enums.FirstOrDefault(enum2 => enum2.Name == name)
+			return Enums.FirstOrDefault(enumDescription => enumDescription.Name == name)
 			as CfgDescriptionEnum<E>;
 		}
 
@@ -258,7 +258,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		public CfgDescriptionEnum<E> GetEnum<E>(CfgEnumType enumType)
 		{
 			return Enums.FirstOrDefault(
-				enum2 => enum2.Name == enumType.ToString())
+				enumDescription => enumDescription.Name == enumType.ToString())
 				as CfgDescriptionEnum<E>;
 		}
 
@@ -269,7 +269,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		/// <returns></returns>
 		internal CfgDescription GetEnum(String name)
 		{
-			return Enums.FirstOrDefault(enum2 => enum2.Name == name);
+			return Enums.FirstOrDefault(enumDescription => enumDescription.Name == name);
 		}
 		
 		/// <summary>
@@ -445,7 +445,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		{
 			foreach (var classElement in ObjectSchema.Elements())
 			{
-				CfgDescriptionClass class2 = null;
+				CfgDescriptionClass classDescription = null;
 				// The value -99 is only an initial value. Each branch that uses enumValue assigns
 				// it first, and -1 marks an element without id or ref.
 				int enumValue = -99;
@@ -465,7 +465,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 					// metadata instead of an enum value.
 					case null:
 					{
-						class2 = new CfgDescriptionStructure(classElement, this);
+						classDescription = new CfgDescriptionStructure(classElement, this);
 						break;
 					}
 					case "structure":
@@ -474,12 +474,12 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 							? (int)GetEnum<CfgStructureType>(
 								CfgEnumType.CfgStructureType).GetItem(id).DefaultEnumValue
 							: -1;
-						class2 = new CfgDescriptionStructure(classElement, enumValue);
+						classDescription = new CfgDescriptionStructure(classElement, enumValue);
 						break;
 					}
 					case "object":
 					{
-						class2 = new CfgDescriptionObject(
+						classDescription = new CfgDescriptionObject(
 							classElement,
 							id != null
 								? (int)GetEnum<CfgObjectType>(CfgObjectType).GetItem(
@@ -500,7 +500,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 										CfgUtilities.NameToEnumLiteral(reference))
 											.DefaultEnumValue
 								: -1;
-							class2 = new CfgDescriptionStructureDelta(
+							classDescription = new CfgDescriptionStructureDelta(
 								classElement, refClass, enumValue, MaxProtocolVersion);
 							break;
 						}
@@ -513,7 +513,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 										CfgUtilities.NameToEnumLiteral(reference))
 											.DefaultEnumValue
 								: -1;
-							class2 = new CfgDescriptionObjectDelta(
+							classDescription = new CfgDescriptionObjectDelta(
 								classElement, refClass, enumValue, MaxProtocolVersion);
 							break;
 						}
@@ -526,13 +526,13 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 							? GetEnum<CfgStructureType>(
 								CfgEnumType.CfgStructureType).GetItem(id).Index
 							: -1;
-						class2 = new CfgDescriptionSchema(
+						classDescription = new CfgDescriptionSchema(
 							classElement, enumValue);
 						break;
 					}
 					case "brief":
 					{
-						class2 = new CfgDescriptionObjectBriefInfo(
+						classDescription = new CfgDescriptionObjectBriefInfo(
 							classElement,
 							id != null
 								? (int)GetEnum<CfgObjectType>(CfgObjectType).GetItem(
@@ -545,7 +545,7 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 							"Type: '" + type + "' is unsupported");
 				}
 
-				AddClass(class2);
+				AddClass(classDescription);
 			}
 		}
 
@@ -775,21 +775,21 @@ namespace Torravan.Platform.Configuration.Protocols.Metadata
 		{
 			if (classDescription.IsCfgType(CfgTypeMask.Structure))
 			{
-				var enum2 = GetEnum<CfgStructureType>(CfgEnumType.CfgStructureType);
-				var enum2Item = enum2[((CfgDescriptionStructure)classDescription).CfgEnum];
+				var enumDescription = GetEnum<CfgStructureType>(CfgEnumType.CfgStructureType);
+				var enumItem = enumDescription[((CfgDescriptionStructure)classDescription).CfgEnum];
 				// A structure whose value has no enum item gets a null name. The object branch
 				// below dereferences the item without such a check.
-				if (enum2Item == null)
+				if (enumItem == null)
 					return null;
-				return enum2Item.LocalizedName;
+				return enumItem.LocalizedName;
 			}
 			else if (classDescription.IsCfgType(CfgTypeMask.BriefInfo))
 				return null;
 			else
 			{
-				var enum2 = GetEnum<CfgObjectType>(CfgEnumType.CfgObjectType);
-				var enum2Item = enum2[((CfgDescriptionObject)classDescription).CfgEnum];
-				return enum2Item.LocalizedName;
+				var enumDescription = GetEnum<CfgObjectType>(CfgEnumType.CfgObjectType);
+				var enumItem = enumDescription[((CfgDescriptionObject)classDescription).CfgEnum];
+				return enumItem.LocalizedName;
 			}
 		}
 
