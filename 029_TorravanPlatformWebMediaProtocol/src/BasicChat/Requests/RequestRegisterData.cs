@@ -46,7 +46,7 @@ namespace Torravan.Platform.WebMedia.Protocols.BasicChat.Requests
 			lazyParser = new CodecLazyParser(this);
 			// ClientVersion is present from construction, so every instance carries it even when
 			// no caller sets it.
-			properties["ClientVersion"] = (string)"102";
+			properties["ClientVersion"] = "102";
 		}
 
 		

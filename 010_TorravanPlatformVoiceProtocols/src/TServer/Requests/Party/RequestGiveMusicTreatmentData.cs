@@ -173,19 +173,19 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 		{
 			attrsInfo = new Hashtable();
 		    
-			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), (string)"AttributeReferenceID", (string)"2", false, false, true, false);
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
 		    
-			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), (string)"AttributeThisDN", (string)"20", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
 		    
 			// ConnID, Reasons and Extensions are the codec-backed fields, and only their getters
 			// consult the lazy parser.
-			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), (string)"AttributeConnID", (string)"9", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
 		    
-			attrsInfo["MusicPath"] = new AttributeInfo(typeof(string), (string)"AttributeMusicPath", (string)"32", false, false, true, false);
+			attrsInfo["MusicPath"] = new AttributeInfo(typeof(string), "AttributeMusicPath", "32", false, false, true, false);
 		    
-			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeReasons", (string)"17", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
 		    
-			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeExtensions", (string)"53", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
 		}
         #endregion
 

@@ -152,15 +152,15 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 		{
 			attrsInfo = new Hashtable();
 		    
-			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), (string)"AttributeReferenceID", (string)"2", false, false, true, false);
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
 		    
-			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), (string)"AttributeThisDN", (string)"20", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
 		    
-			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), (string)"AttributeConnID", (string)"9", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
 		    
-			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeReasons", (string)"17", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
 		    
-			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeExtensions", (string)"53", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
 		}
         #endregion
 

@@ -240,31 +240,31 @@ namespace Torravan.Platform.Voice.Protocols.TServer.Requests.Party
 		{
 			attrsInfo = new Hashtable();
 		    
-			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), (string)"AttributeReferenceID", (string)"2", false, false, true, false);
+			attrsInfo["ReferenceID"] = new AttributeInfo(typeof(int), "AttributeReferenceID", "2", false, false, true, false);
 		    
-			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), (string)"AttributeThisDN", (string)"20", false, false, true, false);
+			attrsInfo["ThisDN"] = new AttributeInfo(typeof(string), "AttributeThisDN", "20", false, false, true, false);
 		    
 			// ConnID uses a dedicated codec rather than a plain type, which is why its getter asks
 			// the lazy parser before reading the dictionary.
-			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), (string)"AttributeConnID", (string)"9", false, false, true, false);
+			attrsInfo["ConnID"] = new CodecAttributeInfo<Torravan.Platform.Voice.Protocols.Internal.ConnectionIdCodec>(typeof(ConnectionId), "AttributeConnID", "9", false, false, true, false);
 		    
-			attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), (string)"AttributeOtherDN", (string)"24", false, false, true, false);
+			attrsInfo["OtherDN"] = new AttributeInfo(typeof(string), "AttributeOtherDN", "24", false, false, true, false);
 		    
-			attrsInfo["RouteType"] = new AttributeInfo(typeof(RouteType), (string)"AttributeRouteType", (string)"60", false, false, true, false);
+			attrsInfo["RouteType"] = new AttributeInfo(typeof(RouteType), "AttributeRouteType", "60", false, false, true, false);
 		    
-			attrsInfo["Location"] = new AttributeInfo(typeof(string), (string)"AttributeLocation", (string)"69", false, false, true, false);
+			attrsInfo["Location"] = new AttributeInfo(typeof(string), "AttributeLocation", "69", false, false, true, false);
 		    
-			attrsInfo["DNIS"] = new AttributeInfo(typeof(string), (string)"AttributeDNIS", (string)"18", false, false, true, false);
+			attrsInfo["DNIS"] = new AttributeInfo(typeof(string), "AttributeDNIS", "18", false, false, true, false);
 		    
 			// Reasons and Extensions share the key-value codec, so both are decoded on first read
 			// in the same way.
-			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeReasons", (string)"17", false, false, true, false);
+			attrsInfo["Reasons"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeReasons", "17", false, false, true, false);
 		    
-			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), (string)"AttributeExtensions", (string)"53", false, false, true, false);
+			attrsInfo["Extensions"] = new CodecAttributeInfo<Torravan.Platform.Commons.Protocols.Internal.KeyValueCodec>(typeof(KeyValueCollection), "AttributeExtensions", "53", false, false, true, false);
 		    
 			// ClientID is the only entry whose third boolean flag is false, unlike all the other
 			// attributes here.
-			attrsInfo["ClientID"] = new AttributeInfo(typeof(int), (string)"AttributeClientID", (string)"102", false, false, false, false);
+			attrsInfo["ClientID"] = new AttributeInfo(typeof(int), "AttributeClientID", "102", false, false, false, false);
 		}
         #endregion
 
