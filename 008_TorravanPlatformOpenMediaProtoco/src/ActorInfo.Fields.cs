@@ -120,7 +120,7 @@ namespace Torravan.Platform.OpenMedia.Protocols.InteractionServer
         /// </summary>
         [DataMember(Name = "ActorTenantId", IsRequired = false)]
         [System.ComponentModel.Category("Common")]
-        [System.ComponentModel.DefaultValueAttribute((int)0)]
+        [System.ComponentModel.DefaultValueAttribute(0)]
         public abstract int ActorTenantId
         {
             get; set;

@@ -45,7 +45,7 @@ namespace Torravan.Platform.WebMedia.Protocols.FlexChat.Events
 
 			// PartyId starts set to zero, so it counts as present even when the sender never gave
 			// it.
-			properties[ "PartyId" ] = (Int32)0;
+			properties[ "PartyId" ] = 0;
 		}
 
 		public EventStatusData( String userId, String secureKey, String occurredAt, Int32 partyId, RequestResult requestResult, FlexTranscript flexTranscript, Description description )
