@@ -136,8 +136,7 @@ internal sealed class EventDebugData : EventDebug , Torravan.Platform.Commons.Pr
     /// </summary>
     public object RetrieveReference()
     {
-        object ret = !properties.Contains("ReferenceId") ? null : ReferenceId;
-        return ret;
+        return !properties.Contains("ReferenceId") ? null : ReferenceId;
     }
 
     public void UpdateReference(object reference)

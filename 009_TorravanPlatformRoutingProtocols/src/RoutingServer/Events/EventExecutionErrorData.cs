@@ -186,8 +186,7 @@ internal sealed class EventExecutionErrorData : EventExecutionError , Torravan.P
     /// </summary>
     public object RetrieveReference()
     {
-        object ret = !properties.Contains("ReferenceId") ? null : ReferenceId;
-        return ret;
+        return !properties.Contains("ReferenceId") ? null : ReferenceId;
     }
 
     /// <summary>
