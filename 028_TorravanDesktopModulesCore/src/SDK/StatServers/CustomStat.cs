@@ -42,7 +42,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
 
             // Extensions are passed as null here, so the TimeProfile, Filter and TimeRange entries
             // set by the base constructor are not sent with Ex requests.
-            var retval = RequestGetStatisticEx.Create(objDesc, (StatisticMetricEx)m
+            var retval = RequestGetStatisticEx.Create(objDesc, m
                 , ""
                 , ""
                 , (KeyValueCollection)null
@@ -70,7 +70,6 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
         {
             // Frequency is in seconds, as for OpenStat.
             var notification = Notification.Create(notificationMode, frequency, 0);
-            Notification a2 = notification;
             var ACTMASK_DN_DEF = ActionsMask.CreateDnActionMask();
 
             var m = StatisticMetricEx.Create(category, ACTMASK_DN_DEF, ACTMASK_DN_DEF, statSubject,
@@ -78,8 +77,8 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
 
             var retval = RequestOpenStatisticEx.Create(
                 objDesc
-                , (StatisticMetricEx)m
-                , a2
+                , m
+                , notification
                 , ""
                 , ""
                 , (KeyValueCollection)null

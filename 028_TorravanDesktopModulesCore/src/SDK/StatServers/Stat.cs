@@ -250,12 +250,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
             // The metric is rebuilt from the current properties on each call, so changing them
             // between calls changes the next request.
             var metric = StatisticMetric.Create(StatisticName, StatisticPeriod, StatisticFilter, StatisticTimeRange, StatisticTimeRange2);
-            StatisticMetric a1 = metric;
             var notification = Notification.Create(notificationMode, frequency, 0);
-            Notification a2 = notification;
 
             // StatId travels with the request, and ReferenceId is what CloseStat later sends.
-            var ret = RequestOpenStatistic.Create(objDesc, a1, a2, extensions, StatId);
+            var ret = RequestOpenStatistic.Create(objDesc, metric, notification, extensions, StatId);
             return ret;
         }
 
