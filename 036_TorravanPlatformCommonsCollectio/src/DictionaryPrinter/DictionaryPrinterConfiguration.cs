@@ -86,12 +86,12 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 			// Lower-cased so "Tabs" and "SPACES" match the lower-case names; e.g.
 			// "indent=spaces(2)" gives name "spaces" and parameter 2.
 			var value = cfgStr.Remove(0, index + 1).ToLower();
-			var index1 = value.IndexOf("(", System.StringComparison.InvariantCultureIgnoreCase);
-			var filterName = index1 < 0 ? value : value.Substring(0, index1);
+			var openParenIndex = value.IndexOf("(", System.StringComparison.InvariantCultureIgnoreCase);
+			var filterName = openParenIndex < 0 ? value : value.Substring(0, openParenIndex);
 			var spaceIndent = DictionaryPrinter.SpacesIndent;
-			if (index1 >= 0)
+			if (openParenIndex >= 0)
 			{
-				var param = value.Substring(index1 + 1).Replace("(", "").Replace(")", "").Trim();
+				var param = value.Substring(openParenIndex + 1).Replace("(", "").Replace(")", "").Trim();
 				// An unreadable count falls back to the global SpacesIndent instead of failing the
 				// whole setting.
 				if (!int.TryParse(param, out spaceIndent)) spaceIndent = DictionaryPrinter.SpacesIndent;

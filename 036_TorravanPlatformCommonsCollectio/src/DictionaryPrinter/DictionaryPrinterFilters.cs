@@ -756,10 +756,10 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 					builder.Append(" ...[truncated ").Append(remainBytes).Append(" of ").Append(bytes.Length).Append(" bytes]...");
 					last_needed_col = builder.Length - last_needed_col;
 
-					int i2 = bytes.Length - RightMargin;
+					int tailStartIndex = bytes.Length - RightMargin;
 					// Each byte takes 5 characters (" 0xNN"), so this is where the first tail byte
 					// would sit in its row; for example index 37 gives 5 * 5 = 25.
-					int total_needed_cols = 5 * (i2 % 16);
+					int total_needed_cols = 5 * (tailStartIndex % 16);
 
 					if (total_needed_cols >= last_needed_col)
 					{
@@ -771,7 +771,7 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 							builder.Append(new string(' ', missed_cols));
 						}
 					}
-					else if (i2 % 16 != 0)
+					else if (tailStartIndex % 16 != 0)
 					{
 						// When the note is wider than the gap, the tail starts on a fresh row
 						// padded to the same column.
@@ -784,7 +784,7 @@ namespace Torravan.Platform.Commons.Collections.DictionaryPrinter
 
 					// Rows still break on absolute byte positions, so the tail keeps the same
 					// layout as a full dump.
-					for (i = i2; i < bytes.Length; i++)
+					for (i = tailStartIndex; i < bytes.Length; i++)
 					{
 						if (i % 16 == 0)
 						{

@@ -20,8 +20,8 @@ namespace Torravan.Platform.Commons.Collections.Internal
             // returns true.
             if ((candidate & 1) != 0)
             {
-                int num = (int)Math.Sqrt((double)candidate);
-                for (int i = 3; i <= num; i += 2)
+                int maxDivisor = (int)Math.Sqrt((double)candidate);
+                for (int i = 3; i <= maxDivisor; i += 2)
                 {
                     if ((candidate % i) == 0)
                     {
@@ -43,10 +43,10 @@ namespace Torravan.Platform.Commons.Collections.Internal
 
             for (int i = 0; i < PrimeHelpers.Primes.Length; i++)
             {
-                int num2 = PrimeHelpers.Primes[i];
-                if (num2 >= min)
+                int prime = PrimeHelpers.Primes[i];
+                if (prime >= min)
                 {
-                    return num2;
+                    return prime;
                 }
             }
             for (int j = min | 1; j < 2147483647; j += 2)
