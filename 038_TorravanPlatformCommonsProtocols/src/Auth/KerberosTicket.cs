@@ -42,26 +42,26 @@ namespace Torravan.Platform.Commons.Protocols.Auth
 
 			// The argument type picks the overload. An unrecognised argument type, or null, yields
 			// null.
-			KerberosRequestorTicketByTokenArguments arg1 = arguments as KerberosRequestorTicketByTokenArguments;
-			if (arg1 != null)
+			KerberosRequestorTicketByTokenArguments byTokenArguments = arguments as KerberosRequestorTicketByTokenArguments;
+			if (byTokenArguments != null)
 			{
-                return Create(arg1.Token, arg1.Logger, arg1.UseGSS, supressExceptions);
+                return Create(byTokenArguments.Token, byTokenArguments.Logger, byTokenArguments.UseGSS, supressExceptions);
 			}
-			KerberosRequestorTicketBySPNArguments arg2 = arguments as KerberosRequestorTicketBySPNArguments;
-			if (arg2 != null)
+			KerberosRequestorTicketBySPNArguments bySpnArguments = arguments as KerberosRequestorTicketBySPNArguments;
+			if (bySpnArguments != null)
 			{
-                return Create(arg2.ServicePrincipalName, arg2.TimeOut, arg2.Credentials, arg2.ImpersonationLevel,
-						arg2.Logger, arg2.UseGSS, supressExceptions);
+                return Create(bySpnArguments.ServicePrincipalName, bySpnArguments.TimeOut, bySpnArguments.Credentials, bySpnArguments.ImpersonationLevel,
+						bySpnArguments.Logger, bySpnArguments.UseGSS, supressExceptions);
 			}
-			KerberosUserTicketArguments arg3 = arguments as KerberosUserTicketArguments;
-			if (arg3 != null)
+			KerberosUserTicketArguments userTicketArguments = arguments as KerberosUserTicketArguments;
+			if (userTicketArguments != null)
 			{
-				return Create(arg3.TicketBytes, arg3.Logger, supressExceptions, arg3.IsGSSTicket);
+				return Create(userTicketArguments.TicketBytes, userTicketArguments.Logger, supressExceptions, userTicketArguments.IsGSSTicket);
 			}
-			KerberosReceiverTicketArguments arg4 = arguments as KerberosReceiverTicketArguments;
-			if (arg4 != null)
+			KerberosReceiverTicketArguments receiverArguments = arguments as KerberosReceiverTicketArguments;
+			if (receiverArguments != null)
 			{
-				return Create(arg4.TicketBytes, arg4.Validator, arg4.Logger, supressExceptions, arg4.IsGSSTicket);
+				return Create(receiverArguments.TicketBytes, receiverArguments.Validator, receiverArguments.Logger, supressExceptions, receiverArguments.IsGSSTicket);
 			}
 
 			return null;

@@ -204,30 +204,30 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             {
                 // The count of 3 covers the two identifier bytes and the terminator. Each pair
                 // then adds one header byte plus its key and value sizes.
-                int num = 3;
+                int size = 3;
                 foreach (DictionaryEntry entry in list)
                 {
-                    object obj2 = entry.Value;
-                    if (obj2 != null)
+                    object value = entry.Value;
+                    if (value != null)
                     {
                         string key = (string)entry.Key;
                         // Null values are skipped both here and in Pack. The size must stay in
                         // step with Pack, or the buffer will be too small or will keep unused
                         // bytes at the end.
-                        num++;
-                        num += KeySize(key, encoding);
-                        num += ValueSize(obj2, encoding);
+                        size++;
+                        size += KeySize(key, encoding);
+                        size += ValueSize(value, encoding);
                     }
                 }
-                return num;
+                return size;
             }
 
             private static int KeySize(string s, Encoding encoding)
             {
-                int num = encoding.GetByteCount(s);
+                int byteCount = encoding.GetByteCount(s);
                 // The size is the length prefix, then the encoded bytes, then a trailing zero
                 // byte. For example, "ab" takes 1 + 2 + 1 = 4 bytes.
-                return (VLPSize(num) + num + 1);
+                return (VLPSize(byteCount) + byteCount + 1);
             }
 
             private static int ValueSize(object obj, Encoding encoding)
@@ -366,13 +366,13 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             private static int XkvPackString(byte[] b, int offset, string s, Encoding enc)
             {
                 byte[] buf = enc.GetBytes(s);
-                int num = buf.Length;
-                int depth = PutVLP(b, offset, num);
-                Buffer.BlockCopy(buf, 0, b, offset + depth, num);
+                int length = buf.Length;
+                int depth = PutVLP(b, offset, length);
+                Buffer.BlockCopy(buf, 0, b, offset + depth, length);
                 // The zero terminator follows the counted bytes. The reader checks that it is
                 // present at offset prefix+length.
-                b[offset + depth + num] = 0x00;
-                return (depth + num + 1);
+                b[offset + depth + length] = 0x00;
+                return (depth + length + 1);
             }
 
             private static int PutVLP(byte[] b, int offset, int N)
