@@ -794,14 +794,14 @@ namespace Torravan.Desktop.Modules.Core.Configuration
                     {
                         if (temp.ContainsKey(key))
                         {
-                            var value2 = temp.Get(key);
+                            var refreshedValue = temp.Get(key);
                             cfgAgentGroupDictionary.Dictionary.Set(key, temp.Get(key));
                             var newValue = GetNewValue(key);
                             if (newValue != GetValue(key))
                             {
                                 changed = SetValue(key, temp.Get(key));
                                 if (log.IsDebugEnabled)
-                                    log.DebugFormat("Updated Refresh(" + key + "," + value2  + ") from {0}", cfgAgentGroupDictionary.Name);
+                                    log.DebugFormat("Updated Refresh(" + key + "," + refreshedValue  + ") from {0}", cfgAgentGroupDictionary.Name);
                                 if (changed != null)
                                 {
                                     changedElementDictionary.Add(changed);

@@ -454,24 +454,24 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                         // has no backup, and the stored backup key is left as it is.
                         if (navigator.IsPrimary == CfgFlag.CFGNoFlag)
                         {
-                            string cfg1 = this.getURL(navigator);
-                            cfgServers.Add(connName, cfg1);
-                            ReservedURL = cfg1;
+                            string primaryUrl = this.getURL(navigator);
+                            cfgServers.Add(connName, primaryUrl);
+                            ReservedURL = primaryUrl;
                             continue;
                         }
                         // A server flagged as a backup (CFGFalse) matches neither branch and is
                         // skipped; its address is only reached through its primary's backup link.
                         if (navigator.IsPrimary == CfgFlag.CFGTrue)
                         {
-                            string cfg1 = this.getURL(navigator);
-                            cfgServers.Add(connName, cfg1);
-                            ReservedURL = cfg1;
+                            string primaryUrl = this.getURL(navigator);
+                            cfgServers.Add(connName, primaryUrl);
+                            ReservedURL = primaryUrl;
 
-                            string cfg2 = BackupConfiguration(navigator);
-                            if (!string.IsNullOrEmpty(cfg2))
+                            string backupUrl = BackupConfiguration(navigator);
+                            if (!string.IsNullOrEmpty(backupUrl))
                             {
-                                cfgServers.Add("login.dr-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, cfg2);
-                                ReservedURLbackup = cfg2;
+                                cfgServers.Add("login.dr-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, backupUrl);
+                                ReservedURLbackup = backupUrl;
                             }
                             else
                                 if (localUserDictionary != null && localUserDictionary.GetValueImpl("login.dr-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, out obj))
@@ -494,22 +494,22 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                         }
                         if (navigator.IsPrimary == CfgFlag.CFGNoFlag)
                         {
-                            string cfg1 = this.getURL(navigator);
-                            cfgServers.Add(connName, cfg1);
-                            PreferredURL = cfg1;
+                            string primaryUrl = this.getURL(navigator);
+                            cfgServers.Add(connName, primaryUrl);
+                            PreferredURL = primaryUrl;
                             continue;
                         }
                         if (navigator.IsPrimary == CfgFlag.CFGTrue)
                         {
-                            string cfg1 = this.getURL(navigator);
-                            cfgServers.Add(connName, cfg1);
-                            PreferredURL = cfg1;
+                            string primaryUrl = this.getURL(navigator);
+                            cfgServers.Add(connName, primaryUrl);
+                            PreferredURL = primaryUrl;
 
-                            string cfg2 = BackupConfiguration(navigator);
-                            if (!string.IsNullOrEmpty(cfg2))
+                            string backupUrl = BackupConfiguration(navigator);
+                            if (!string.IsNullOrEmpty(backupUrl))
                             {
-                                cfgServers.Add("login.preferred-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, cfg2);
-                                PreferredURLbackup = cfg2;
+                                cfgServers.Add("login.preferred-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, backupUrl);
+                                PreferredURLbackup = backupUrl;
                             }
                             else
                                 if (localUserDictionary != null && localUserDictionary.GetValueImpl("login.preferred-site.backup." + connectedHost.ToLowerInvariant() + ":" + connectedPort, out obj))
@@ -584,18 +584,18 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
 
             string port = getPortByMode(CurrentPortMode, a);
 
-            string options1 = null;
-            options1 = "URL="+ (new Uri("tcp://" + host + ":" + port)).ToString();
+            string urlOption = null;
+            urlOption = "URL="+ (new Uri("tcp://" + host + ":" + port)).ToString();
 
-            string options5 = "Attempts=" + server.Attempts;
+            string attemptsOption = "Attempts=" + server.Attempts;
             // The server timeout is in seconds and the string wants milliseconds, so 10 becomes
             // "Timeout=10000".
-            string options6 = "Timeout=" + (server.Timeout * 1000);
+            string timeoutOption = "Timeout=" + (server.Timeout * 1000);
             // The fault tolerance comes from the primary's redundancy type, not the backup's.
-            string options7 = "FaultTolerance=" + ConvertRedundancyType(application.RedundancyType);
-            string options8 = "CfgApplication=" + a.Name;
+            string faultToleranceOption = "FaultTolerance=" + ConvertRedundancyType(application.RedundancyType);
+            string applicationOption = "CfgApplication=" + a.Name;
 
-            return string.Format("{0},{1},{2},{3},{4}", options1, options5, options6, options7, options8);
+            return string.Format("{0},{1},{2},{3},{4}", urlOption, attemptsOption, timeoutOption, faultToleranceOption, applicationOption);
         }
         string ConvertRedundancyType(CfgHAType? haType)
         {
@@ -729,10 +729,10 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                 host = redundantCfgServer.Host.IPaddress;
             string port = getPortByMode(CurrentPortMode, application);
             Uri uri = new Uri("tcp://" + host + ":" + port);
-            string options1 = uri.ToString();
-            string options5 = "Attempts=" + redundantCfgServer.Attempts;
-            string options6 = "Timeout=" + (redundantCfgServer.Timeout * 1000);
-            string options8 = "CfgApplication=" + application.Name;
+            string urlOption = uri.ToString();
+            string attemptsOption = "Attempts=" + redundantCfgServer.Attempts;
+            string timeoutOption = "Timeout=" + (redundantCfgServer.Timeout * 1000);
+            string applicationOption = "CfgApplication=" + application.Name;
 
             Platform.ApplicationBlocks.Commons.Protocols.FaultToleranceMode iFaultToleranceMode;
             // Only two modes come out here: none, or warm standby for any other redundancy type,
@@ -742,9 +742,9 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
             else
                 iFaultToleranceMode =Torravan.Platform.ApplicationBlocks.Commons.Protocols.FaultToleranceMode.WarmStandby;
 
-            string options7 = "FaultTolerance=" + iFaultToleranceMode;
+            string faultToleranceOption = "FaultTolerance=" + iFaultToleranceMode;
 
-            return string.Format("URL={0},{1},{2},{3},{4}", options1, options5, options6, options7, options8);
+            return string.Format("URL={0},{1},{2},{3},{4}", urlOption, attemptsOption, timeoutOption, faultToleranceOption, applicationOption);
         
         
         }

@@ -646,7 +646,7 @@ namespace Torravan.Desktop.Modules.Core.Trace
                             if (!string.IsNullOrEmpty(data) && data != "<keyName>")
                             {
                                 var value = configManager.GetValueAsString(key, "Copy");
-                                var isCustomFilter1 = false;
+                                var isKeyCustomFilter = false;
 
                                 if (!string.IsNullOrEmpty(value))
                                 {
@@ -672,7 +672,7 @@ namespace Torravan.Desktop.Modules.Core.Trace
                                             }
                                             else if (value.StartsWith("custom-filter"))
                                             {
-                                                isCustomFilter1 = true;
+                                                isKeyCustomFilter = true;
                                             }
                                             else
                                             {
@@ -680,7 +680,7 @@ namespace Torravan.Desktop.Modules.Core.Trace
                                             }
                                             break;
                                     }
-                                    if (!isCustomFilter1)
+                                    if (!isKeyCustomFilter)
                                     {
                                         keyValueData[data] = keyValueOptions;
                                     }

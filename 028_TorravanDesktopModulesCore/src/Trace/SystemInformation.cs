@@ -216,11 +216,11 @@ namespace Torravan.Desktop.Modules.Core.Trace
                 ParameterInfo[] pi = mb.GetParameters();
                 for (int j = 0; j < pi.Length; j++)
                 {
-                    string st2 = "<UnknownType>";
+                    string parameterTypeName = "<UnknownType>";
                     if (pi[j].ParameterType != null)
-                        st2 = pi[j].ParameterType.Name;
+                        parameterTypeName = pi[j].ParameterType.Name;
 
-                    sb.Append((j != 0 ? ", " : "") + st2 + " " + pi[j].Name);
+                    sb.Append((j != 0 ? ", " : "") + parameterTypeName + " " + pi[j].Name);
                 }
 
                 sb.Append(")");

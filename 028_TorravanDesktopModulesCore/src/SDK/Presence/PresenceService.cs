@@ -1079,15 +1079,14 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                                 }
                             }
 
-                            // Splits seconds into hours, minutes and seconds, e.g. 3725 gives h =
-                            // 1, m = 125, s1 = 2, ms = 5, i.e. 01:02:05. The variable names do not
-                            // match their content: s1 holds minutes and ms holds seconds.
-                            int h = i / 3600;
-                            int m = i - h * 3600;
-                            int s1 = m / 60;
-                            int ms = m - s1 * 60;
+                            // Splits seconds into hours, minutes and seconds, e.g. 3725 gives hours =
+                            // 1, secondsAfterHours = 125, minutes = 2, seconds = 5, i.e. 01:02:05.
+                            int hours = i / 3600;
+                            int secondsAfterHours = i - hours * 3600;
+                            int minutes = secondsAfterHours / 60;
+                            int seconds = secondsAfterHours - minutes * 60;
 
-                            TimeSpan timeSpan = new TimeSpan(h, s1, ms);
+                            TimeSpan timeSpan = new TimeSpan(hours, minutes, seconds);
                             // The duration becomes a time of day from year one, so HH shows only
                             // the hours within a day: 90000 seconds (25 hours) displays as
                             // 01:00:00.
@@ -1100,7 +1099,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                                 // "01:02:05".
                                 if (inText == "{0}")//mm:ss
                                 {
-                                    var formatString = h > 0 ? "{0:HH:mm:ss}" : "{0:mm:ss}";
+                                    var formatString = hours > 0 ? "{0:HH:mm:ss}" : "{0:mm:ss}";
                                     string minSec = string.Format(formatString, time);
                                     retVal = string.Format(statText, minSec);
                                 }
@@ -1127,7 +1126,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Presence
                             {
                                 // Without a placeholder the time is put before the text, e.g. 125
                                 // seconds and "waiting" gives "02:05 waiting".
-                                if (h > 0)
+                                if (hours > 0)
                                 {
                                     retVal = string.Format("{0:HH:mm:ss} {1}", time, statText);
                                 }

@@ -446,14 +446,14 @@ namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
                 {
                     string packetValue = fileName.Substring(packetIndex + 1, fileName.Length - packetIndex - 2);
 
-                    int num;
-                    if (int.TryParse(packetValue, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture, out num))
+                    int copyNumber;
+                    if (int.TryParse(packetValue, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture, out copyNumber))
                     {
-                        ++num;
+                        ++copyNumber;
 
                         fileName = fileName.Substring(0, packetIndex);
 
-                        fileName = string.Format("{0}({1})", fileName, num.ToString(CultureInfo.InvariantCulture));
+                        fileName = string.Format("{0}({1})", fileName, copyNumber.ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
