@@ -1013,16 +1013,16 @@ namespace SIPEndpointSDKApplication
         {
             // "0" means no expiration; any other number keeps that many files, e.g. "10" keeps
             // ten; text that is not a number returns null and the library default applies.
-            int num = 0;
-            if (int.TryParse(str, out num))
+            int fileCount = 0;
+            if (int.TryParse(str, out fileCount))
             {
-                if (num == 0)
+                if (fileCount == 0)
                 {
                     return new ExpirationConfiguration(ExpirationStrategy.Off, 0);
                 }
                 else
                 {
-                    return new ExpirationConfiguration(ExpirationStrategy.NumberOfFiles, num);
+                    return new ExpirationConfiguration(ExpirationStrategy.NumberOfFiles, fileCount);
                 }
             }
             return null;
@@ -1031,7 +1031,7 @@ namespace SIPEndpointSDKApplication
         //---------------------------------------------------------------------
         private static SegmentationConfiguration ConverLogSegement(string str)
         {
-            int num = 0;
+            int size = 0;
             string unit = "MB";
 
             // A null argument throws here.
@@ -1051,15 +1051,15 @@ namespace SIPEndpointSDKApplication
                 lowerStr = lowerStr.Replace("mb", "");
                 lowerStr = lowerStr.Trim();
             }
-            if (int.TryParse(lowerStr, out num))
+            if (int.TryParse(lowerStr, out size))
             {
                 if (unit == "KB")
                 {
-                    return new SegmentationConfiguration(SegmentationStrategy.SizeKB, num);
+                    return new SegmentationConfiguration(SegmentationStrategy.SizeKB, size);
                 }
                 else
                 {
-                    return new SegmentationConfiguration(SegmentationStrategy.SizeMB, num);
+                    return new SegmentationConfiguration(SegmentationStrategy.SizeMB, size);
                 }
             }
             return null;
