@@ -406,11 +406,11 @@ namespace Torravan.Platform.Commons.Connection
 			string addpOption = config.GetOption(ActiveKey);
 			string protocol = config.GetOption("protocol");
 
-			bool was2 = _disabled;
+			bool wasDisabled = _disabled;
 			// ADDP counts as disabled unless the "protocol" option is exactly "addp"
 			// (case-sensitive).
 			_disabled = string.IsNullOrEmpty(protocol) || !protocol.Equals(Name);
-			timeoutchanged |= _disabled != was2;
+			timeoutchanged |= _disabled != wasDisabled;
 
 			// An absent or empty option keeps the current active state instead of resetting it to
 			// the default true.

@@ -211,16 +211,16 @@ namespace Torravan.Platform.Commons.Connection {
         /// <param name="bb">Attribute value.</param>
         public void AddBStringAttrib(int attrId, byte[] bb) {
 			if(bb == null) return;
-			int len2=bb.Length;
+			int copyLength=bb.Length;
 			// Content longer than 65533 bytes is silently cut off; the length field counts 2 more
 			// bytes than are copied.
-			if (len2 > MaxStringLen-2) len2 = MaxStringLen-2;
+			if (copyLength > MaxStringLen-2) copyLength = MaxStringLen-2;
 			AddInt(attrId);
-			CheckSize(1 + len2 + 2);
+			CheckSize(1 + copyLength + 2);
 			buf[len++]=(int)'b';
-			AddUnsignedShort(len2+2);
-			System.Buffer.BlockCopy(bb,0,buf,len,len2);
-			len+=len2;
+			AddUnsignedShort(copyLength+2);
+			System.Buffer.BlockCopy(bb,0,buf,len,copyLength);
+			len+=copyLength;
 			numAttr++;
 		}
 
@@ -320,10 +320,10 @@ namespace Torravan.Platform.Commons.Connection {
 			if(attrVal == null) return;
 
             byte[] bb = KeyValueCollectionSerializer.GetBytes(attrVal, encoding);
-			int len2 = bb.Length;
+			int serializedLength = bb.Length;
 			// Serialized collections that do not fit a 'b' field go out as 'B' binary, so no data
 			// is cut.
-			if (len2 > MaxStringLen-2) {
+			if (serializedLength > MaxStringLen-2) {
 				AddBinaryAttrib(attrId, bb);
 				return;
 			}

@@ -744,9 +744,9 @@ namespace Torravan.Platform.Commons.Protocols
             {
                 return true;
             }
-            object text1 =((IReferenceable)_registeringMessage).RetrieveReference();
-            object text2 = ((IReferenceable)response).RetrieveReference();
-            if (text1 != null && text1.Equals(text2))
+            object registrationReference =((IReferenceable)_registeringMessage).RetrieveReference();
+            object responseReference = ((IReferenceable)response).RetrieveReference();
+            if (registrationReference != null && registrationReference.Equals(responseReference))
             {
                 return true;
             }
@@ -788,12 +788,12 @@ namespace Torravan.Platform.Commons.Protocols
                             if (_registeringMessage is IReferenceable &&
                                 response is IReferenceable)
                             {
-                                var text1 =
+                                var registrationReference =
                                     ((IReferenceable) _registeringMessage).RetrieveReference();
-                                var text2 =
+                                var responseReference =
                                     ((IReferenceable) response).RetrieveReference();
 
-                                accepted = text1 != null && text1.Equals(text2);
+                                accepted = registrationReference != null && registrationReference.Equals(responseReference);
                             }
 
                             if (accepted)

@@ -614,10 +614,10 @@ namespace Torravan.Platform.Commons.Protocols
                 ProtocolDescription protocolDescription = protocolFactory != null ? ProtocolFactory.ProtocolDescription : null;
                 if (protocolDescription == null)
                 {
-                    DuplexChannel client2 = client as DuplexChannel;
-                    if (client2 != null)
+                    DuplexChannel duplexClient = client as DuplexChannel;
+                    if (duplexClient != null)
                     {
-                        protocolDescription = client2.ProtocolDescription;
+                        protocolDescription = duplexClient.ProtocolDescription;
                     }
                 }
                 if (protocolDescription != null)

@@ -40,7 +40,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 				return null;
 			}
 			var types = assembly.GetTypes();
-			Type r1 = null;
+			Type fullNameMatch = null;
 			lock (_lockObject)
 			{
 				// An assembly is scanned only once; later misses in it return null without
@@ -68,7 +68,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 					}
 					if (type.FullName.Equals(clsName, StringComparison.InvariantCultureIgnoreCase))
 					{
-						r1 = type;
+						fullNameMatch = type;
 					}
 					if (!_cachedAssemblies.Contains(assembly))
 					{
@@ -77,7 +77,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 				}
 			}
 			// A case-insensitive full-name match wins over an exact short-name match.
-			return  r1??result;
+			return  fullNameMatch??result;
 		}
 
 		public static Type FindType(string clsName)

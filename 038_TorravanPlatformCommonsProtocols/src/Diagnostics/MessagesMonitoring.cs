@@ -100,20 +100,20 @@ namespace Torravan.Platform.Commons.Protocols.Diagnostics
 
         internal static string PrepareInstanceName(string protocolDesc, Endpoint ep)
         {
-            string t1;
+            string instanceName;
             // Example: protocol "Chat", host "srv", port 7000 and process 4120 give
             // "Chat[srv:7000]_4120". The process id keeps instances from different processes
             // apart.
-            t1 = protocolDesc + "[" + ep.Host + ":" + ep.Port + "]_" + Process.GetCurrentProcess().Id;
+            instanceName = protocolDesc + "[" + ep.Host + ":" + ep.Port + "]_" + Process.GetCurrentProcess().Id;
             // Performance counter instance names have limitation to 127 chars.
-            if (t1.Length > 120)
+            if (instanceName.Length > 120)
             {
                 // Keeps the last 117 characters so the result is exactly 120 long and stays under
                 // the limit. The tail is kept because the port and process id are what tell
                 // instances apart.
-                t1 = "..." + t1.Substring(t1.Length - 117);
+                instanceName = "..." + instanceName.Substring(instanceName.Length - 117);
             }
-            return t1;
+            return instanceName;
         }
         #endregion
 

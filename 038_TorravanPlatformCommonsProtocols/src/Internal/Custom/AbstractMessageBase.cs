@@ -175,9 +175,9 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
             IDataSupport msg = obj as IDataSupport;
             IDataSupport _this = this as IDataSupport;
             if (msg == null || _this == null) { return object.ReferenceEquals(this, obj); }
-            int cnt1 = msg.Properties.Cast<DictionaryEntry>().Count(entry => IsComparableProperty(msg, entry.Key as string) && (entry.Value != null));
-            int cnt2 = _this.Properties.Cast<DictionaryEntry>().Count(entry => IsComparableProperty(_this, entry.Key as string) && (entry.Value != null));
-            if (cnt1 < cnt2)
+            int otherCount = msg.Properties.Cast<DictionaryEntry>().Count(entry => IsComparableProperty(msg, entry.Key as string) && (entry.Value != null));
+            int thisCount = _this.Properties.Cast<DictionaryEntry>().Count(entry => IsComparableProperty(_this, entry.Key as string) && (entry.Value != null));
+            if (otherCount < thisCount)
             {
                 IDataSupport tmp;
                 tmp = _this;
