@@ -661,10 +661,10 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
         /// </summary>
         public static StatisticValueFormat GetStatValueFormat(StatisticCategory? category)
         {
-            StatisticCategory category1 = category.GetValueOrDefault();
+            StatisticCategory categoryValue = category.GetValueOrDefault();
             if (category.HasValue)
             {
-                switch (category1)
+                switch (categoryValue)
                 {
                     case StatisticCategory.ServiceFactor1:
                     case StatisticCategory.TotalNumberInTimeRangePercentage:

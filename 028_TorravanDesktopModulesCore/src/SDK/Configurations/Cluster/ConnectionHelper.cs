@@ -993,13 +993,13 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
 
                         if (cfgHostBackup != null)
                         {
-                            IServerHost host2 = this.hostHelper.GetHost(cfgHostBackup);
-                            if (host2 != null)
+                            IServerHost hostBackup = this.hostHelper.GetHost(cfgHostBackup);
+                            if (hostBackup != null)
                             {
-                                var connectedServer2 = this.container.Resolve<IServerInformation>();
-                                connectedServer2.Host = host2;
-                                connectedServer2.Port = cfgServerBackup.Port;
-                                var connectedPort = connectedServer2.ConnectedPort;
+                                var serverInformationBackup = this.container.Resolve<IServerInformation>();
+                                serverInformationBackup.Host = hostBackup;
+                                serverInformationBackup.Port = cfgServerBackup.Port;
+                                var connectedPort = serverInformationBackup.ConnectedPort;
 
                                 // The backup switches to its first "tls=1" port only when the
                                 // primary uses TLS. Otherwise it keeps its default server port.
@@ -1012,7 +1012,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
                                         {
                                             if (!string.IsNullOrEmpty(backupPort.TransportParams) && backupPort.TransportParams.Contains("tls=1"))
                                             {
-                                                connectedServer2.Port = backupPort.Port;
+                                                serverInformationBackup.Port = backupPort.Port;
                                                 parametersBackup.UseTLS = true;
                                                 break;
                                             }
@@ -1020,7 +1020,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
                                     }
                                 }
 
-                                parametersBackup.ServerInformation = connectedServer2;
+                                parametersBackup.ServerInformation = serverInformationBackup;
                                 // The backup is added only when its host resolves. A missing
                                 // backup or backup host leaves a primary-only connection.
                                 connection.ConnectionParameters.Add(parametersBackup);
@@ -1475,23 +1475,23 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.Cluster
 
                         if (cfgHostBackup != null)
                         {
-                            IServerHost host2 = this.hostHelper.GetHost(cfgHostBackup);
-                            if (host2 != null)
+                            IServerHost hostBackup = this.hostHelper.GetHost(cfgHostBackup);
+                            if (hostBackup != null)
                             {
-                                var connectedServer2 = this.container.Resolve<IServerInformation>();
-                                connectedServer2.Host = host2;
+                                var serverInformationBackup = this.container.Resolve<IServerInformation>();
+                                serverInformationBackup.Host = hostBackup;
 
                                 var portForBackup = this.GetPort(applicationBackup, portInformation);
                                 if (portForBackup != null)
                                 {
-                                    connectedServer2.Port = portForBackup.Port;
+                                    serverInformationBackup.Port = portForBackup.Port;
                                     if (portForBackup.PortMode == PortMode.Secured)
                                     {
                                         parametersBackup.UseTLS = true;
                                     }
                                 }
 
-                                parametersBackup.ServerInformation = connectedServer2;
+                                parametersBackup.ServerInformation = serverInformationBackup;
                                 if (!use)
                                 {
                                     connection.ConnectionParameters.Add(parametersBackup);

@@ -232,12 +232,12 @@ namespace Torravan.Desktop.Modules.Contacts.Decoder.Sms
                                 {
                                     // Content-Type
                                     string charset = null;
-                                    Match m2 = Regex.Match(mmsPart.Part, @"Content-Type:\s*text/plain.*?charset\s*=\s*((""(?'val'.+?)"")|((?'val'[^;\s]+))).*?\r?\n\r?\n",
+                                    Match charsetMatch = Regex.Match(mmsPart.Part, @"Content-Type:\s*text/plain.*?charset\s*=\s*((""(?'val'.+?)"")|((?'val'[^;\s]+))).*?\r?\n\r?\n",
                                         RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
-                                    if (m2.Success)
+                                    if (charsetMatch.Success)
                                     {
-                                        charset = m2.Groups["val"].Value;
+                                        charset = charsetMatch.Groups["val"].Value;
                                     }
 
                                     string text = string.Empty;
