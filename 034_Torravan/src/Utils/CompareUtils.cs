@@ -38,17 +38,17 @@ namespace Torravan.Utils
             // of any other element type stay unequal unless they are the same instance.
             if (objA is byte[])
             {
-                byte[] objA1 = (byte[])objA;
-                byte[] objB1 = (byte[])objB;
+                byte[] bytesA = (byte[])objA;
+                byte[] bytesB = (byte[])objB;
 
-                if (objA1.Length != objB1.Length)
+                if (bytesA.Length != bytesB.Length)
                 {
                     return false;
                 }
 
-                for (int index = 0; index < objA1.Length; index++)
+                for (int index = 0; index < bytesA.Length; index++)
                 {
-                    if (objA1[index] != objB1[index])
+                    if (bytesA[index] != bytesB[index])
                     {
                         return false;
                     }

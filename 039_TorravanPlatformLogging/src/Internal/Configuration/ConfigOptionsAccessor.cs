@@ -276,28 +276,28 @@ namespace Torravan.Platform.Logging.Internal.Configuration
 		/// </summary>
 		private static IList<TargetDescriptor> ConsolidateOutputDescriptors(IList<TargetDescriptor> list2consolidate)
 		{
-			var resultList2 = new List<TargetDescriptor>();
+			var consolidated = new List<TargetDescriptor>();
 			if ((list2consolidate == null) || (list2consolidate.Count == 0))
-				return resultList2;
+				return consolidated;
 
 			foreach (TargetDescriptor srcDescr in list2consolidate)
 			{
 				TargetDescriptor locDesc = srcDescr;
-				int index = resultList2.FindIndex(x => OutputDescriptorForSameOutput(x, locDesc));
+				int index = consolidated.FindIndex(x => OutputDescriptorForSameOutput(x, locDesc));
 				if (index < 0)
 				{
-					resultList2.Add(srcDescr);
+					consolidated.Add(srcDescr);
 				}
 				else
 				{
-					if (resultList2[index].SupportedVerboseLevel > srcDescr.SupportedVerboseLevel)
+					if (consolidated[index].SupportedVerboseLevel > srcDescr.SupportedVerboseLevel)
 					{
-						resultList2[index].SupportedVerboseLevel = srcDescr.SupportedVerboseLevel;
+						consolidated[index].SupportedVerboseLevel = srcDescr.SupportedVerboseLevel;
 					}
 				}
 			}
 
-			return resultList2;
+			return consolidated;
 		}
 
 
