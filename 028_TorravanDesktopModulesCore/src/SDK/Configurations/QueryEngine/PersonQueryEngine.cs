@@ -102,50 +102,50 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                 var curFilterProp = QueryEngineLibrary.GetFilter(filterBasedQuery, filter);
                 var personArray = new ArrayList();
                 TraceUseCacheRetrieveMultipleObjects(filterBasedQuery);
-                var allPokemons = storage.Retrieve<CfgPerson>();
-                foreach (var mon in allPokemons)
+                var allPersons = storage.Retrieve<CfgPerson>();
+                foreach (var person in allPersons)
                 {
                     // Each satisfied filter is removed from this copy, so an empty copy means the
                     // person matched every filter.
-                    var topStuff = curFilterProp.ToList();
-                    foreach (var stuff in curFilterProp)
+                    var unmatchedFilters = curFilterProp.ToList();
+                    foreach (var filterName in curFilterProp)
                     {
-                        switch (stuff)
+                        switch (filterName)
                         {
                             case FilterTenantDbid:
                                 {
-                                    if (mon.GetTenantDBID() != null)
+                                    if (person.GetTenantDBID() != null)
                                     {
-                                        var tmp = (mon.GetTenantDBID().Value);
+                                        var tenantDbid = (person.GetTenantDBID().Value);
                                         // Throws if the filter value is not a boxed int.
-                                        if (tmp == (int)filterBasedQuery[stuff])
+                                        if (tenantDbid == (int)filterBasedQuery[filterName])
                                         {
-                                            topStuff.Remove(stuff);
+                                            unmatchedFilters.Remove(filterName);
                                         }
                                     }
                                     break;
                                 }
                             case FilterUserName:
                                 {
-                                    if (mon.UserName == filterBasedQuery[stuff] as string)
+                                    if (person.UserName == filterBasedQuery[filterName] as string)
                                     {
-                                        topStuff.Remove(stuff);
+                                        unmatchedFilters.Remove(filterName);
                                     }
                                     break;
                                 }
                             case FilterEmployeeId:
                                 {
-                                    if (mon.EmployeeID == filterBasedQuery[stuff] as string)
+                                    if (person.EmployeeID == filterBasedQuery[filterName] as string)
                                     {
-                                        topStuff.Remove(stuff);
+                                        unmatchedFilters.Remove(filterName);
                                     }
                                     break;
                                 }
                         }
                     }
-                    if (topStuff.Count == 0)
+                    if (unmatchedFilters.Count == 0)
                     {
-                        personArray.Add(mon);
+                        personArray.Add(person);
                     }
                 }
                 // ToArray builds a T[] and fails if any stored item is not a T; the array serves
@@ -172,23 +172,23 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
             // A query with none of the used filters returns default rather than matching every
             // person.
             if (curFilterProp.Count == 0) return default(T);
-            var allPokemons = storage.Retrieve<CfgPerson>();
-            foreach (var mon in allPokemons)
+            var allPersons = storage.Retrieve<CfgPerson>();
+            foreach (var person in allPersons)
             {
-                var topStuff = curFilterProp.ToList();
-                foreach (var stuff in curFilterProp)
+                var unmatchedFilters = curFilterProp.ToList();
+                foreach (var filterName in curFilterProp)
                 {
-                    switch (stuff)
+                    switch (filterName)
                     {
                         case FilterTenantDbid:
                             {
                                 // A person without a tenant DBID never matches a tenant filter.
-                                if (mon.GetTenantDBID() != null)
+                                if (person.GetTenantDBID() != null)
                                 {
-                                    var tmp = (mon.GetTenantDBID().Value);
-                                    if (tmp == (int)filterBasedQuery[stuff])
+                                    var tenantDbid = (person.GetTenantDBID().Value);
+                                    if (tenantDbid == (int)filterBasedQuery[filterName])
                                     {
-                                        topStuff.Remove(stuff);
+                                        unmatchedFilters.Remove(filterName);
                                     }
                                 }
                                 break;
@@ -197,17 +197,17 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                             {
                                 // An ordinal, case-sensitive string comparison, so "Agent1" does
                                 // not match "agent1".
-                                if (mon.UserName == filterBasedQuery[stuff] as string)
+                                if (person.UserName == filterBasedQuery[filterName] as string)
                                 {
-                                    topStuff.Remove(stuff);
+                                    unmatchedFilters.Remove(filterName);
                                 }
                                 break;
                             }
                         case FilterEmployeeId:
                             {
-                                if (mon.EmployeeID == filterBasedQuery[stuff] as string)
+                                if (person.EmployeeID == filterBasedQuery[filterName] as string)
                                 {
-                                    topStuff.Remove(stuff);
+                                    unmatchedFilters.Remove(filterName);
                                 }
                                 break;
                             }
@@ -215,15 +215,14 @@ namespace Torravan.Desktop.Modules.Core.SDK.Configurations.QueryEngine
                 }
                 // Returns the first matching person in storage order; later matches, such as a
                 // duplicate user name, are ignored.
-                if (topStuff.Count == 0)
+                if (unmatchedFilters.Count == 0)
                 {
                     var personArray = new ArrayList();
-                    personArray.Add(mon);
+                    personArray.Add(person);
                     // Wraps the person in a one-element T[] to cast it to T; the cast fails if the
                     // stored CfgPerson is not a T.
-                    var pokemons = (personArray.ToArray(typeof(T)) as ICollection<T>);
-                    var pokemon = pokemons.FirstOrDefault();
-                    return pokemon;
+                    var persons = (personArray.ToArray(typeof(T)) as ICollection<T>);
+                    return persons.FirstOrDefault();
                 }
             }
 
