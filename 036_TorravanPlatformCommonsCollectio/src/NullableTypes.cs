@@ -135,8 +135,7 @@ namespace Torravan.Platform.Commons.Collections
 
 		static public implicit operator NullableInt(int ival)
 		{
-			NullableInt ret = new NullableInt(ival);
-			return ret;
+			return new NullableInt(ival);
 		}
 
 		public string ToString(IFormatProvider provider)
@@ -189,8 +188,7 @@ namespace Torravan.Platform.Commons.Collections
 
 		static public implicit operator NullableBool(bool bval)
 		{
-			NullableBool ret = new NullableBool(bval);
-			return ret;
+			return new NullableBool(bval);
 		}
 
 		/// <summary>
@@ -198,8 +196,7 @@ namespace Torravan.Platform.Commons.Collections
 		/// </summary>
 		static public implicit operator NullableBool(int ival)
 		{
-			NullableBool ret = new NullableBool(ival == 0 ? false : true);
-			return ret;
+			return new NullableBool(ival == 0 ? false : true);
 		}
 
 		/// <summary>
@@ -212,8 +209,7 @@ namespace Torravan.Platform.Commons.Collections
 			{
 				return new NullableBool();
 			}
-			NullableBool ret = new NullableBool(bool.Parse(sval));
-			return ret;
+			return new NullableBool(bool.Parse(sval));
 		}
 
 		public string ToString(IFormatProvider provider)
@@ -245,8 +241,7 @@ namespace Torravan.Platform.Commons.Collections
 
 		static public implicit operator NullableDateTime(DateTime dt)
 		{
-			NullableDateTime ret = new NullableDateTime(dt);
-			return ret;
+			return new NullableDateTime(dt);
 		}
 
 		/// <summary>

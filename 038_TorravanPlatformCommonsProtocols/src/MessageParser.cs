@@ -66,8 +66,7 @@ namespace Torravan.Platform.Commons.Protocols
 				// Blocks until the packager raises its message event; if parsing never produces a
 				// message, this call waits forever while holding the lock.
 				evt.WaitOne();
-				IMessage msg = message;
-				return msg;
+				return message;
 			}
 		}
 	}

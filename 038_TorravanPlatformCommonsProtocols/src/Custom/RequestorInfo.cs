@@ -308,8 +308,7 @@ namespace Torravan.Platform.Commons.Protocols.Custom
 
 			lock(info)
 			{
-				var r = new KeyValueCollection(info._data);
-				return r;
+				return new KeyValueCollection(info._data);
 			}
 		}
 		

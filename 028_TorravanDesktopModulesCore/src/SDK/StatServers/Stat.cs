@@ -235,8 +235,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
         {
             // Uses ReferenceId, the server session id, not StatId. It is 0 until someone assigns
             // it, so it must be set from the opened response before closing.
-            var ret = RequestCloseStatistic.Create(ReferenceId);
-            return ret;
+            return RequestCloseStatistic.Create(ReferenceId);
         }
 
         /// <summary>
@@ -253,8 +252,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
             var notification = Notification.Create(notificationMode, frequency, 0);
 
             // StatId travels with the request, and ReferenceId is what CloseStat later sends.
-            var ret = RequestOpenStatistic.Create(objDesc, metric, notification, extensions, StatId);
-            return ret;
+            return RequestOpenStatistic.Create(objDesc, metric, notification, extensions, StatId);
         }
 
         /// <summary>
@@ -264,8 +262,7 @@ namespace Torravan.Desktop.Modules.Core.SDK.StatServers
         {
             StatisticMetric m = StatisticMetric.Create(StatisticName, StatisticPeriod, StatisticFilter, StatisticTimeRange, StatisticTimeRange2);
 
-            var ret = RequestGetStatistic.Create(objDesc, m, extensions, StatId);
-            return ret;
+            return RequestGetStatistic.Create(objDesc, m, extensions, StatId);
         }
 
         /// <summary>
