@@ -1,5 +1,0 @@
-using Torravan.Platform.Commons.Protocols;
-
-namespace Torravan.Platform.WebMedia.Protocols.Callback
-{
-}
