@@ -208,12 +208,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                 return;
 
             _DefinitionValueList.Clear();
-            Type t1 = ObjectToProperties.GetType();
+            Type objectType = ObjectToProperties.GetType();
             MailAddress email = null;
             string firstName = null, lastName = null;
             // The type name must match exactly, so subclasses of ObjectTC take the else branch and
             // are edited in place, not copied into ObjectContact.
-            if (t1.Name == "ObjectTC")
+            if (objectType.Name == "ObjectTC")
             {
                 ObjectContact = new CustomContact("", "", "", "", "", "", "", "", null);
                 ObjectContact.DefaultMedia = ObjectToProperties.DefaultMedia;
@@ -241,14 +241,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                         if (ObjectToProperties.DisplayName.Contains('@'))
                         {
                             email = MediaInfo.GetMailAddressObject(ObjectToProperties.DisplayName);
-                            string email2 = ObjectToProperties.DisplayName;
+                            string emailAddress = ObjectToProperties.DisplayName;
                             if (email != null)
                             {
                                 getFirstAndLastNamesFromEmailAddressPersonalPart(email, out firstName, out lastName);
-                                email2 = email.Address;
+                                emailAddress = email.Address;
                             }
                             ((CustomContact)ObjectContact).EmailAddress = ObjectToProperties.DisplayName;
-                            ((CustomContact)ObjectContact).AddMedia(eMedia.Email, "EmailAddress", email2);
+                            ((CustomContact)ObjectContact).AddMedia(eMedia.Email, "EmailAddress", emailAddress);
                         }
                     }
                 }
@@ -276,21 +276,21 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                 // all). 
                 listingPropertiesOfObject.SortDescriptions.Clear();
                 ObservableCollection<MediaInfo> list;
-                foreach (string p1 in EditOnlyThisProperties)
+                foreach (string propertyName in EditOnlyThisProperties)
                 {
                     // A configured name with no matching public property is skipped. If every name
                     // is skipped, the fallback below shows all properties.
-                    PropertyInfo pi = ObjectContact.GetType().GetProperty(p1);
+                    PropertyInfo pi = ObjectContact.GetType().GetProperty(propertyName);
                     if (pi != null)
                     {
                         list = null;
-                        if (p1 == "PhoneNumber" || p1 == "EmailAddress")
+                        if (propertyName == "PhoneNumber" || propertyName == "EmailAddress")
                         {
-                            if(p1 == "PhoneNumber")
+                            if(propertyName == "PhoneNumber")
                             {
                                 list = ObjectContact.GetOnlyListMedia(eMedia.Voice);
                             }
-                            else if(p1 == "EmailAddress")
+                            else if(propertyName == "EmailAddress")
                             {
                                 list = ObjectContact.GetOnlyListMedia(eMedia.Email);
                             }
@@ -301,23 +301,23 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                             if (list != null && list.Count == 0)
                             {
                                 // Contact without medias, but to add Contact the media should not be null or empty.
-                                if (p1 == "PhoneNumber" )
+                                if (propertyName == "PhoneNumber" )
                                 {
-                                    list.Add(new MediaInfo(p1, null, eMedia.Voice));// empty
+                                    list.Add(new MediaInfo(propertyName, null, eMedia.Voice));// empty
                                 }
-                                else if (p1 == "EmailAddress")
+                                else if (propertyName == "EmailAddress")
                                 {
-                                    list.Add(new MediaInfo(p1, null, eMedia.Email));// empty
+                                    list.Add(new MediaInfo(propertyName, null, eMedia.Email));// empty
                                 }
                                
                             }
-                            _DefinitionValueList.Add(new PropertyListObject(p1.ToString(), list, IsReadOnly(pi)));
+                            _DefinitionValueList.Add(new PropertyListObject(propertyName.ToString(), list, IsReadOnly(pi)));
                         }
-                        else if (p1 == "FirstName" && !string.IsNullOrEmpty(firstName))
+                        else if (propertyName == "FirstName" && !string.IsNullOrEmpty(firstName))
                         {
                             AddToDefinitionValueList(pi, firstName);
                         }
-                        else if (p1 == "LastName" && !string.IsNullOrEmpty(lastName))
+                        else if (propertyName == "LastName" && !string.IsNullOrEmpty(lastName))
                         {
                             AddToDefinitionValueList(pi, lastName);
                         }
@@ -498,44 +498,44 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                 InitialObjectTC = new CustomContact("", "", "", "", "", "", "", "", null);
                 ObjectContact.Clone(InitialObjectTC);
             }
-            CustomContact c1 = ObjectContact as CustomContact;
-            foreach (PropertyInfo p1 in ObjectContact.GetType().GetProperties())
+            CustomContact customContact = ObjectContact as CustomContact;
+            foreach (PropertyInfo property in ObjectContact.GetType().GetProperties())
             {
-                bool isReadOnly = IsReadOnly(p1);
-                if (p1.CanRead)
+                bool isReadOnly = IsReadOnly(property);
+                if (property.CanRead)
                 {
                     // Medias is handled even though it may have no setter. A property marked
                     // ReadOnly is skipped entirely, so a read-only Medias leaves the contact's
                     // medias untouched.
-                    if (p1.CanWrite || (p1.Name.ToString() == "Medias"))
+                    if (property.CanWrite || (property.Name.ToString() == "Medias"))
                     {
                         if (!isReadOnly)
                         {
                             // Medias cannot be read only. It makes no sense to show a contact that does not allow to have medias.
-                            if (p1.Name.ToString() == "Medias")
+                            if (property.Name.ToString() == "Medias")
                             {
-                                medias = p1;
+                                medias = property;
                             }
                             else
                             {
-                                object val1 = GetPropertyValueOf(p1.Name.ToString());
-                                if (val1 != null)
+                                object propertyValue = GetPropertyValueOf(property.Name.ToString());
+                                if (propertyValue != null)
                                 {
-                                    var s = val1 as ObservableCollection<MediaInfo>;
-                                    if (p1.Name.ToString() == "PhoneNumber" || p1.Name.ToString() == "EmailAddress")
+                                    var mediaCollection = propertyValue as ObservableCollection<MediaInfo>;
+                                    if (property.Name.ToString() == "PhoneNumber" || property.Name.ToString() == "EmailAddress")
                                     {
                                         // Is object with multiple medias. I will add only valid medias. Don't included empty value.
-                                        if (s != null)
+                                        if (mediaCollection != null)
                                         {
-                                            foreach (MediaInfo m in s)
+                                            foreach (MediaInfo m in mediaCollection)
                                             {
                                                 // The first non-empty entry that fails validation
                                                 // aborts the whole save, sets resultSave to a
                                                 // translated message ending with that entry's text,
                                                 // and restores the snapshot. Empty entries are
                                                 // dropped without an error.
-                                                if ((p1.Name.ToString() == "PhoneNumber" && MediaInfo.IsStringValidPhoneNumberTeamCommunicator(m.Media))
-                                                    || (p1.Name.ToString() == "EmailAddress" && MediaInfo.IsStringValidEmailAddress(m.Media)))
+                                                if ((property.Name.ToString() == "PhoneNumber" && MediaInfo.IsStringValidPhoneNumberTeamCommunicator(m.Media))
+                                                    || (property.Name.ToString() == "EmailAddress" && MediaInfo.IsStringValidEmailAddress(m.Media)))
                                                 {
                                                     newObservabbleMedias.Add(m);
                                                     if (!everythingOk)
@@ -559,9 +559,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                                     // PhoneNumber and EmailAddress rows hold media collections
                                     // rather than strings, so they are never written back here.
                                     // Their scalar values are filled from Medias after the loop.
-                                    if (p1.Name.ToString() != "PhoneNumber" && p1.Name.ToString() != "EmailAddress")
+                                    if (property.Name.ToString() != "PhoneNumber" && property.Name.ToString() != "EmailAddress")
                                     {
-                                        p1.SetValue(ObjectContact, val1, null);
+                                        property.SetValue(ObjectContact, propertyValue, null);
                                     }
                                 }
                             }
@@ -583,29 +583,29 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
                 }
                 ObjectContact.WhatIsDefaultMedia(null);
             }
-            Type t1 = ObjectContact.GetType();
+            Type contactType = ObjectContact.GetType();
             // The type name must be exactly "CustomContact". The first PhoneNumber and the first
             // EmailAddress media become the scalar properties. If no such media exists, the scalar
             // keeps its earlier value.
-            if (t1.Name == "CustomContact")
+            if (contactType.Name == "CustomContact")
             {
-                bool b1 = false, b2 = false;
+                bool phoneNumberFound = false, emailAddressFound = false;
                 foreach (MediaInfo m in ((CustomContact)ObjectContact).Medias)
                 {
-                    if (!b1)
+                    if (!phoneNumberFound)
                     {
                         if (m.MediaName != null && m.MediaName.Equals("PhoneNumber") && m.Media != null)
                         {
                             ((CustomContact)ObjectContact).PhoneNumber = m.Media;
-                            b1 = true;
+                            phoneNumberFound = true;
                         }
                     }
-                    if (!b2)
+                    if (!emailAddressFound)
                     {
                         if (m.MediaName != null && m.MediaName.Equals("EmailAddress") && m.Media != null)
                         {
                             ((CustomContact)ObjectContact).EmailAddress = m.Media;
-                            b2 = true;
+                            emailAddressFound = true;
                         }
                     }
                 }
@@ -617,13 +617,13 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
             // because can create an infinite loop between the properties CustomerContact.EmailAddress and CustomerContact.MediaToEmailAddress
             if (ObjectContact is CustomContact)
             {
-                c1 = ObjectContact as CustomContact;
-                c1.SetId();
-                log.DebugFormat("SaveObject: Setting new ID: {0}.", c1.Id);
-                log.DebugFormat("SaveObject: FirstName: {0}, LastName: {1}, PhoneNumber: {2}, EmailAddress: {3}.", c1.FirstName, c1.LastName, c1.PhoneNumber, c1.EmailAddress);
+                customContact = ObjectContact as CustomContact;
+                customContact.SetId();
+                log.DebugFormat("SaveObject: Setting new ID: {0}.", customContact.Id);
+                log.DebugFormat("SaveObject: FirstName: {0}, LastName: {1}, PhoneNumber: {2}, EmailAddress: {3}.", customContact.FirstName, customContact.LastName, customContact.PhoneNumber, customContact.EmailAddress);
             }
             OnPropertyChanged("ObjectToProperties");
-            if (c1 != null)
+            if (customContact != null)
             {
                 if (!everythingOk)
                 {
@@ -954,15 +954,15 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
         /// </summary>
         private void Value_PreviewLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            ComboBox c1 = sender as ComboBox;
-            if (c1 != null && !String.IsNullOrEmpty(c1.Text) && !c1.Items.Contains(c1.Text))
+            ComboBox comboBox = sender as ComboBox;
+            if (comboBox != null && !String.IsNullOrEmpty(comboBox.Text) && !comboBox.Items.Contains(comboBox.Text))
             {
-                ObservableCollection<String> oc1 = c1.ItemsSource as ObservableCollection<String>;
-                if (oc1 != null)
+                ObservableCollection<String> items = comboBox.ItemsSource as ObservableCollection<String>;
+                if (items != null)
                 {
-                    oc1.Add(c1.Text);
+                    items.Add(comboBox.Text);
                 }
-                c1.SelectedValue = c1.Text;
+                comboBox.SelectedValue = comboBox.Text;
             }
         }
 
@@ -971,17 +971,17 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
         /// </summary>
         private void Value_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            ComboBox c1 = sender as ComboBox;
+            ComboBox comboBox = sender as ComboBox;
             if (e.Key == Key.Return)
             {
-	            if (c1 != null && !String.IsNullOrEmpty(c1.Text) && !c1.Items.Contains(c1.Text))
+	            if (comboBox != null && !String.IsNullOrEmpty(comboBox.Text) && !comboBox.Items.Contains(comboBox.Text))
 	            {
-	                ObservableCollection<String> oc1 = c1.ItemsSource as ObservableCollection<String>;
-	                if (oc1 != null)
+	                ObservableCollection<String> items = comboBox.ItemsSource as ObservableCollection<String>;
+	                if (items != null)
 	                {
-	                    oc1.Add(c1.Text);
+	                    items.Add(comboBox.Text);
 	                }
-	                c1.SelectedValue = c1.Text;
+	                comboBox.SelectedValue = comboBox.Text;
 	            }
 	        }
         }
