@@ -61,7 +61,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
                 if (contactTCView != null)
                 {
-                    bool o2 = contactTCView.Grouping;
+                    bool grouping = contactTCView.Grouping;
                 }
 
                 Image imageFavorite = Utils.FindVisualChildByName<Image>(frameworkElement, "ImageFavorite");
@@ -260,7 +260,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
                 if (contactTCView != null)
                 {
-                    bool o2 = contactTCView.Grouping;
+                    bool grouping = contactTCView.Grouping;
                 }
 
                 Image imageFavorite = Utils.FindVisualChildByName<Image>(frameworkElement, "ImageFavorite");

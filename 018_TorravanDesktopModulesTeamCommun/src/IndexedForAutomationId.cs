@@ -38,9 +38,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                     IndexFirstItem = userControl.lstPersonsNotFound.Items.Count;
                 }
                 // Iterate the items of the parent and find the one shown by this container.
-                foreach (ObjectTC item_temp in parent.Items)
+                foreach (ObjectTC listItem in parent.Items)
                 {
-                    if ((object)item_temp == lbitem.Content)
+                    if ((object)listItem == lbitem.Content)
                     {
                         // Case found container * Parent is listViewFound
                         if (parent.Name == "lstPersonsFound")

@@ -21,7 +21,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
         public static TeamCommunicatorOptions Default { get; private set; }
 
-        private RelativeSizeUsingFontSizeRatioOptionConverter r = new RelativeSizeUsingFontSizeRatioOptionConverter();
+        private RelativeSizeUsingFontSizeRatioOptionConverter fontSizeRatioConverter = new RelativeSizeUsingFontSizeRatioOptionConverter();
         /// <summary>
         /// Fixed list of media types; it is not read from configuration.
         /// </summary>
@@ -447,7 +447,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                 // The configured width is passed through the font-size ratio converter, so the
                 // returned width scales with the font size rather than being the raw 400.0 or
                 // configured value.
-                object tmp = this.r.Convert(currentValue, null, null, null);
+                object tmp = this.fontSizeRatioConverter.Convert(currentValue, null, null, null);
                 currentValue = (double)tmp;
 
                 return currentValue;

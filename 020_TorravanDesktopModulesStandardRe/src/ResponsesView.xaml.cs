@@ -1391,18 +1391,18 @@ namespace Torravan.Desktop.Modules.StandardResponse
             //strip out the substring before :  standard response column heading = "Standard Response: XXXX"
             headerStr = headerStr.Substring(headerStr.IndexOf(':') + 2); 
             string headerName = "";
-            string tmp = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewParentCategory", "Content");
-            if (String.Compare(tmp, headerStr) == 0)
+            string translatedHeader = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewParentCategory", "Content");
+            if (String.Compare(translatedHeader, headerStr) == 0)
             {
                headerName = "ParentCategoryName";
             }
-            tmp = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewResponse", "Content");
-            if (String.Compare(tmp, headerStr) == 0)
+            translatedHeader = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewResponse", "Content");
+            if (String.Compare(translatedHeader, headerStr) == 0)
             {
                headerName = "Name";
             }
-            tmp = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewRelevancy", "Content");
-            if (String.Compare(tmp, headerStr) == 0)
+            translatedHeader = LanguageDictionary.Current.Translate<string>("StandardResponse.ResponsesView.ColumnHeaderListViewRelevancy", "Content");
+            if (String.Compare(translatedHeader, headerStr) == 0)
             {
                headerName = "Relevancy";
             }

@@ -660,7 +660,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
 
                     var currentCount = 0;
-                    ExternalTC tmp;
+                    ExternalTC externalTC;
                     foreach (var item in result.Results)
                     {
                         // Each callback is capped at MAXELEMENTFOUNDRETURN items, whatever the
@@ -670,8 +670,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         {
                             break;
                         }
-                        tmp = new ExternalTC("external", agent, item);
-                        listToDisplay.Add(tmp);
+                        externalTC = new ExternalTC("external", agent, item);
+                        listToDisplay.Add(externalTC);
                         currentCount++;
                     }
 

@@ -32,7 +32,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
         {
             set
             {
-                Boolean tmp = false;
+                Boolean showModeChanged = false;
                 // The model is updated before the dependency property, so InitialShowMode and
                 // SetShowMode already hold the new mode when the property is stored.
                 if ((ModeTeamCommunicator)GetValue(ShowModeProperty) != value)
@@ -44,18 +44,18 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                         ctvm.SetShowMode(value);
                     }
                     SetValue(ShowModeProperty, value);
-                    tmp = true;
+                    showModeChanged = true;
                 }
                 // ShowMode can be updated before, when we change the filter in ComboBox
                 // So update the visibilty of tabcontrol also in this cas with lastShowMode variable
                 if (lastShowMode != value)
                 {
-                    tmp = true;
+                    showModeChanged = true;
                 }
                 // The refresh steps run in this order. The radio and group buttons come first,
                 // then the automation names, then the tooltip and finally the grouping of the
                 // list. If the group toggle is unset, the tooltip treats grouping as on.
-                if (tmp)
+                if (showModeChanged)
                 {
                     UpdateButtonRadio();
                     UpdateButtonByGroup();

@@ -625,8 +625,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                         string sKey = sContactType + sDBID;
 
                         MemoryStream stream = new MemoryStream();
-                        System.Xml.Serialization.XmlSerializer xxx = new System.Xml.Serialization.XmlSerializer(typeof(TCFavoriteRecord));
-                        xxx.Serialize(stream, item);
+                        System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(TCFavoriteRecord));
+                        serializer.Serialize(stream, item);
 
                         // ToArray copies only the serialized bytes, so the stored array holds
                         // just the XML payload.

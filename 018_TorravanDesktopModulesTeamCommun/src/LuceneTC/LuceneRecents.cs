@@ -499,13 +499,13 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 // pass is abandoned instead.
                 if (!(string.IsNullOrEmpty(sCType) || string.IsNullOrEmpty(sItem)))
                 {
-                    string s1 = QueryParser.Escape(sItem);
+                    string escapedItem = QueryParser.Escape(sItem);
                     BooleanQuery bquery = new BooleanQuery();
 
                     // Both parts are escaped so that stored values containing query syntax still
                     // match literally.
                     bquery.Add(qpType.Parse(QueryParser.Escape(sCType)), BooleanClause.Occur.MUST);
-                    bquery.Add(qpQuery.Parse(s1), BooleanClause.Occur.MUST);
+                    bquery.Add(qpQuery.Parse(escapedItem), BooleanClause.Occur.MUST);
                     log.Debug("LuceneRecents DeleteOlderRecord removing " + sCType + sItem);
                     this.MyWriter.DeleteDocuments(bquery);
                     // The commit is made on each pass so that the searcher reopened on the
