@@ -300,7 +300,7 @@ namespace Torravan.Desktop.Modules.Callback
                                 var cmdClose = commandManager.GetChainOfCommandByName("InteractionVoiceIfPossibleCloseInteraction");
                                 // The close command runs asynchronously, so this handler does not
                                 // wait for the voice to close.
-                                cmdClose.BeginExecute(new Dictionary<string, object> { { "CommandParameter", voiceInteraction } }, (ar) => { cmdClose.EndExecute(ar); }, (object)null);
+                                cmdClose.BeginExecute(new Dictionary<string, object> { { "CommandParameter", voiceInteraction } }, (ar) => { cmdClose.EndExecute(ar); }, null);
                             }
                             else
                             {

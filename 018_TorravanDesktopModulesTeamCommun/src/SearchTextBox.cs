@@ -804,8 +804,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                 TCPopupInteractionView parent = ToolsWindow.FindParent<TCPopupInteractionView>(this);
                 if (parent != null)
                 {
-                    ContactTCView view = parent.MyContactTCView;
-                    return view;
+                    return parent.MyContactTCView;
                 }
             }
 

@@ -324,8 +324,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         {
             get
             {
-                bool ftemp = configManager.GetValueAsBoolean("teamcommunicator.simulatorfakevalue", false);
-                return ftemp;
+                return configManager.GetValueAsBoolean("teamcommunicator.simulatorfakevalue", false);
             }
         }
 
@@ -333,8 +332,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         {
             get
             {
-                string ConfigValue = configManager.GetValueAsString("teamcommunicator.sourcedirectoryphotocontact", "\\trombinoscope");
-                return ConfigValue;
+                return configManager.GetValueAsString("teamcommunicator.sourcedirectoryphotocontact", "\\trombinoscope");
             }
         }
 
@@ -342,8 +340,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
         {
             get
             {
-                bool ConfigValue = configManager.GetValueAsBoolean("teamcommunicator.newfeature", false);
-                return ConfigValue;
+                return configManager.GetValueAsBoolean("teamcommunicator.newfeature", false);
             }
         }
 
@@ -447,8 +444,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                 // The configured width is passed through the font-size ratio converter, so the
                 // returned width scales with the font size rather than being the raw 400.0 or
                 // configured value.
-                object tmp = this.fontSizeRatioConverter.Convert(currentValue, null, null, null);
-                currentValue = (double)tmp;
+                currentValue = (double)this.fontSizeRatioConverter.Convert(currentValue, null, null, null);
 
                 return currentValue;
             }

@@ -37,8 +37,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             // Looks up "TeamCommunicator.TeamCommunicatorView." plus the name in the current
             // culture's dictionary, and passes the raw name as the fallback value.
             LanguageDictionary dictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
-            string translatedValue = dictionary.Translate("TeamCommunicator.TeamCommunicatorView." + name, "Content", name, typeof(string)) as string;
-            return translatedValue;
+            return dictionary.Translate("TeamCommunicator.TeamCommunicatorView." + name, "Content", name, typeof(string)) as string;
         }
         /// <summary>
         /// Override the Equal method

@@ -138,7 +138,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.NewContact
 
         public object DataContextProperties
         {
-            get { return (object)GetValue(DataContextPropertiesProperty); }
+            get { return GetValue(DataContextPropertiesProperty); }
             set
             {
                 SetValue(DataContextPropertiesProperty, value);

@@ -66,8 +66,7 @@ namespace Torravan.Desktop.Modules.Callback.Windows.Interactions.MediaView
             {
                 if (this.callbackService.CallbackMediaTypes.Contains(interactionType.SubMediaType))
                 {
-                    var chatInteraction = this.container.Resolve<IInteractionCallback>();
-                    return chatInteraction;
+                    return this.container.Resolve<IInteractionCallback>();
                 }
             }
             return null;
