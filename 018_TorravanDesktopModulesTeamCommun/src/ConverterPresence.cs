@@ -316,14 +316,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
 
             // The owning view is found by walking up from the row. This matters when more than one
             // view is open.
-            ContactTCView ucTC2 = Utils.FindAncestor<ContactTCView>(lvi); //recherche a partir de l'item de la line courante.
+            ContactTCView contactTCView = Utils.FindAncestor<ContactTCView>(lvi); //recherche a partir de l'item de la line courante.
             // If the walk finds nothing, the view currently marked active is used. It can still be
             // null, and then all media actions are skipped and only the favourite button is
             // considered.
-            if (ucTC2 == null)
+            if (contactTCView == null)
             {
                 //Si la recherche par graphe ne donne rien on prend la vue en cours.
-                ucTC2 = ContactTCView.ActivedContactTCView;
+                contactTCView = ContactTCView.ActivedContactTCView;
             }
 
             // agentTC stays null for contacts that are not agents, and that turns off the presence
@@ -348,12 +348,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             // is set, so the returned icon has no action attached.
             MagicAction splitbutUpdate = Utils.FindVisualChildByName<MagicAction>(element, "ImageSplitButton");
 
-            if (ucTC2 != null)
+            if (contactTCView != null)
             {
-                ActiveConsultation.ActiveConsultations iccs = ucTC2.ActiveConsultation;
+                ActiveConsultation.ActiveConsultations iccs = contactTCView.ActiveConsultation;
 
                 //Liste des actions possible.
-                List<RequestedAction> lActions = ucTC2.GetAllActionsMediaPossible(objecti);
+                List<RequestedAction> lActions = contactTCView.GetAllActionsMediaPossible(objecti);
 
                 // Actions are tried in list order, and the first one that passes every filter
                 // decides the icon and the Tag. Reordering the list changes which button each
@@ -402,12 +402,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                 //Can Display Action ?
                                                 if (objecti is IExternalTC)
                                                 {//Cas que ExternalTC
-                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget, RoutingBasedTarget.External.ToString()))
+                                                    if (!contactTCView.IsPossibleTarget(ra.PossibleTarget, RoutingBasedTarget.External.ToString()))
                                                         continue;
                                                 }
                                                 else
                                                 {
-                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
+                                                    if (!contactTCView.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
                                                         continue;
                                                 }
 
@@ -421,13 +421,13 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                         // with this contact in an active consultation is
                                                         // skipped, so a second consult is not offered on the
                                                         // same media.
-                                                        if (ActionTarget.CONSULT.Equals(ucTC2.TCActionTarget))
+                                                        if (ActionTarget.CONSULT.Equals(contactTCView.TCActionTarget))
                                                         {
-                                                            var media2 = iccs.WhatMediaIsBusy(objecti);
-                                                            if (media2 != null)
+                                                            var busyMedias = iccs.WhatMediaIsBusy(objecti);
+                                                            if (busyMedias != null)
                                                             {
                                                                 //Que le media n'est pas le meme
-                                                                if (media2.Contains(media.MediaType))
+                                                                if (busyMedias.Contains(media.MediaType))
                                                                     continue;
                                                             }
                                                         }
@@ -523,9 +523,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                 if (objecti is ExternalTC)
                                                 {
                                                     //Case external call should check possible Target and possible ExternalTarget Type not necessary one and the Other
-                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget,
+                                                    if (!contactTCView.IsPossibleTarget(ra.PossibleTarget,
                                                             RoutingBasedTarget.External.ToString()) ||
-                                                        !ucTC2.IsPossibleExternalTarget(ra.PossibleExternalTarget,
+                                                        !contactTCView.IsPossibleExternalTarget(ra.PossibleExternalTarget,
                                                             (ExternalTC)objecti))
                                                         continue;
                                                 }
@@ -533,7 +533,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                                 {
                                                     //Case internal call should check possible Target but not the possible ExternalTarget flag
                                                     //Please note internal->external hard call will never happen 
-                                                    if (!ucTC2.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
+                                                    if (!contactTCView.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
                                                         continue;
                                                 }
 
@@ -565,7 +565,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                                     else
                                     {
                                         //Grouping Manager
-                                        if (ucTC2.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
+                                        if (contactTCView.IsPossibleTarget(ra.PossibleTarget, objecti.TypeTC.ToNameString()))
                                         {
                                             // The condition is applied only to Agent contacts.
                                             // Other contact types pass it without being checked.
@@ -669,8 +669,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
                     }
                 }
 
-                // group and ucTC2 may be null here, so IsEditable receives them as they are.
-                if (objecti.Categories != null && !FavoriteUtils.IsEditable(ucTC2, group, objecti.Categories))
+                // group and contactTCView may be null here, so IsEditable receives them as they are.
+                if (objecti.Categories != null && !FavoriteUtils.IsEditable(contactTCView, group, objecti.Categories))
                 {
                     return null;
                 }

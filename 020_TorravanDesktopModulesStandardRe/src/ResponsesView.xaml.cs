@@ -444,13 +444,13 @@ namespace Torravan.Desktop.Modules.StandardResponse
       /// </summary>
       private void UnlockHeightPanel1()
       {
-         double rowHeight2 = Row5.ActualHeight;
-         double rowHeight3 = rowDefResponseDetail.ActualHeight;
+         double row5Height = Row5.ActualHeight;
+         double responseDetailHeight = rowDefResponseDetail.ActualHeight;
 
-         Row5.Height = new GridLength(rowHeight2, GridUnitType.Star);
+         Row5.Height = new GridLength(row5Height, GridUnitType.Star);
          rowDefResponseDetail.MinHeight = 150;
          rowDefResponseDetail.MaxHeight = double.PositiveInfinity;
-         rowDefResponseDetail.Height = new GridLength(rowHeight3, GridUnitType.Star);
+         rowDefResponseDetail.Height = new GridLength(responseDetailHeight, GridUnitType.Star);
       }
 
       public void RestoreDetailsHeight()

@@ -591,14 +591,14 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     continue;
                 }
 
-                string message1 = action.Action as string;
+                string message = action.Action as string;
                 object[] parameters = action.Parameters;
 
-                if (message1 == null)
+                if (message == null)
                 {
                     continue;
                 }
-                switch (message1)
+                switch (message)
                 {
                     case "BeforeCloseFavorite":
                         {

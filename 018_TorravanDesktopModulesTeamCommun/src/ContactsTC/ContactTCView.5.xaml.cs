@@ -645,10 +645,10 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
         {
             if (lstView != null && lstView.Items != null && lstView.Items.Count != 0)
             {
-                ObjectTC item0 = lstView.Items.GetItemAt(0) as ObjectTC;
-                if (item0 != null)
+                ObjectTC firstItem = lstView.Items.GetItemAt(0) as ObjectTC;
+                if (firstItem != null)
                 {
-                    lstView.Items.MoveCurrentTo(item0);
+                    lstView.Items.MoveCurrentTo(firstItem);
                     lstView.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                     return true;
                 }

@@ -119,12 +119,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 				target = structActionContact.objectTC.DisplayName;
 			}
 
-			// target2 is the text shown to the agent in alerts. It prefers the formatted display
+			// displayedTarget is the text shown to the agent in alerts. It prefers the formatted display
 			// string, while target stays the raw address used for routing.
-			string target2 = target;
+			string displayedTarget = target;
 			if (structActionContact.objectTC.DisplayObject != null)
 			{
-				target2 = structActionContact.objectTC.DisplayObject.FormattedString;
+				displayedTarget = structActionContact.objectTC.DisplayObject.FormattedString;
 			}
 
 
@@ -160,7 +160,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 								{
 									Id = "RoutingBased.ActionFailed.AgentStatPlace.MakeIM",
 									Target = "Text",
-									Parameters = new object[] { target2 }
+									Parameters = new object[] { displayedTarget }
 								});
 								if (log != null)
 								{
@@ -185,7 +185,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 								{
 									Id = "RoutingBased.ActionFailed.AgentStatPlace.MakeCall",
 									Target = "Text",
-									Parameters = new object[] { target2 }
+									Parameters = new object[] { displayedTarget }
 								});
 								if (log != null)
 								{
@@ -203,7 +203,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 							media = contactViewModel.Agent.FirstMediaEmail;
 						}
 
-						// E-mail routes to the address rather than the phone number. target2 still
+						// E-mail routes to the address rather than the phone number. displayedTarget still
 						// holds the display text, so the alert names the contact as seen.
 						target = email;
 
@@ -215,7 +215,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 								{
 									Id = "RoutingBased.ActionFailed.AgentStatPlace.CreateNewOutboundEmail",
 									Target = "Text",
-									Parameters = new object[] { target2 }
+									Parameters = new object[] { displayedTarget }
 								});
 								if (log != null)
 								{
@@ -281,7 +281,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
 								{
 									Id = "RoutingBased.ActionFailed.AgentStatPlace.MakeIM",
 									Target = "Text",
-									Parameters = new object[] { target2 }
+									Parameters = new object[] { displayedTarget }
 								});
 								if (log != null)
 								{

@@ -73,40 +73,40 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
             }
             
             //tenant
-            IKVListDirectory iKVListDirectory1 = container.Resolve<IKVListDirectory>();
+            IKVListDirectory tenantKVListDirectory = container.Resolve<IKVListDirectory>();
             // The cast assumes the person's tenant DBID has a value; a null here throws before any
             // tenant check runs.
-            iKVListDirectory1.CMEObjectDbid = (int)agent.ConfPerson.GetTenantDBID();
-            iKVListDirectory1.CMEObjectType = CfgObjectType.CFGTenant;
+            tenantKVListDirectory.CMEObjectDbid = (int)agent.ConfPerson.GetTenantDBID();
+            tenantKVListDirectory.CMEObjectType = CfgObjectType.CFGTenant;
             if ((this.agent.Tenant != null) && (this.agent.Tenant.UserProperties != null))
             {
                 KeyValueCollection iw_tenant = agent.Tenant.UserProperties.GetAsKeyValueCollection("interaction-workspace-" + sKey);
                 if (iw_tenant != null) //CTI-3034: If null skip the tenant section.
                 {
                     log.Info("LoadLuceneFromKVList from tenant");
-                    iKVListDirectory1.KVDirectory = iw_tenant;
-                    kvDirectories.Add(iKVListDirectory1);
+                    tenantKVListDirectory.KVDirectory = iw_tenant;
+                    kvDirectories.Add(tenantKVListDirectory);
                     foundKVlist = true;
                 }
             }
             
             //application
-            IKVListDirectory iKVListDirectory2 = container.Resolve<IKVListDirectory>();
+            IKVListDirectory applicationKVListDirectory = container.Resolve<IKVListDirectory>();
             // Without an application object the DBID keeps its default while the type is still
             // Application; the section check below then skips it anyway.
             if (configurationService.MyApplication != null)
             {
-                iKVListDirectory2.CMEObjectDbid = configurationService.MyApplication.DBID;
+                applicationKVListDirectory.CMEObjectDbid = configurationService.MyApplication.DBID;
             }
-            iKVListDirectory2.CMEObjectType = CfgObjectType.CFGApplication;
+            applicationKVListDirectory.CMEObjectType = CfgObjectType.CFGApplication;
             if ((configurationService.MyApplication != null) && (configurationService.MyApplication.UserProperties != null))
             {
                 KeyValueCollection iw_application = configurationService.MyApplication.UserProperties.GetAsKeyValueCollection("interaction-workspace-" + sKey);
                 if (iw_application != null) //CTI-3034: If null skip the application section.
                 {
                     log.Info("LoadLuceneFromKVList from application");
-                    iKVListDirectory2.KVDirectory = iw_application;
-                    kvDirectories.Add(iKVListDirectory2);
+                    applicationKVListDirectory.KVDirectory = iw_application;
+                    kvDirectories.Add(applicationKVListDirectory);
                     foundKVlist = true;
                 }
             }
@@ -120,17 +120,17 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                 {
                     if (iGroup != null)
                     {
-                        IKVListDirectory iKVListDirectory3 = container.Resolve<IKVListDirectory>();
-                        iKVListDirectory3.CMEObjectDbid = iGroup.DBID;
-                        iKVListDirectory3.CMEObjectType = CfgObjectType.CFGAgentGroup;
+                        IKVListDirectory groupKVListDirectory = container.Resolve<IKVListDirectory>();
+                        groupKVListDirectory.CMEObjectDbid = iGroup.DBID;
+                        groupKVListDirectory.CMEObjectType = CfgObjectType.CFGAgentGroup;
                         if ((iGroup.GroupInfo != null) && (iGroup.GroupInfo.UserProperties != null))
                         {
                             KeyValueCollection iw_group = iGroup.GroupInfo.UserProperties.GetAsKeyValueCollection("interaction-workspace-" + sKey);
                             if (iw_group != null) //CTI-3034: If null skip the agentgroup section.
                             {
                                 log.Info("LoadLuceneFromKVList from agentgroup");
-                                iKVListDirectory3.KVDirectory = iw_group;
-                                kvDirectories.Add(iKVListDirectory3);
+                                groupKVListDirectory.KVDirectory = iw_group;
+                                kvDirectories.Add(groupKVListDirectory);
                                 foundKVlist = true;
                             }
                         }
@@ -183,12 +183,12 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             List<IKVListDirectory> corporateKVDirectories = new List<IKVListDirectory>();
 
                             System.Xml.Linq.XDocument xdoc = null;
-                            System.Xml.XmlTextReader reader2 = new System.Xml.XmlTextReader(filePathFav);
+                            System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(filePathFav);
                             // A null resolver stops the reader from fetching external entities or
                             // DTDs that the file refers to.
-                            reader2.XmlResolver = null;
+                            reader.XmlResolver = null;
 
-                            xdoc = System.Xml.Linq.XDocument.Load(reader2);
+                            xdoc = System.Xml.Linq.XDocument.Load(reader);
 
                             // When the element occurs more than once, only the last one's text is
                             // kept.
@@ -248,7 +248,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             }
 
                             // When loading throws, this line is skipped and the reader stays open.
-                            reader2.Close();
+                            reader.Close();
                         }
                         catch (Exception e)
                         {

@@ -742,12 +742,12 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                     log.Debug("voiceService.ReleaseCall error");
 
                     Torravan.Desktop.Infrastructure.Events.AlertEvent alert = eventAggregator.GetEvent<Torravan.Desktop.Infrastructure.Events.AlertEvent>();
-                    Torravan.Desktop.Infrastructure.Events.AlertError alertError2 = new Torravan.Desktop.Infrastructure.Events.AlertError(Torravan.Desktop.Infrastructure.Events.AlertSection.Public);
-                    alertError2.Id = "TeamLead.EndMonitoringError";
-                    alertError2.Target = "Text";
-                    alertError2.Parameters = new object[0];
+                    Torravan.Desktop.Infrastructure.Events.AlertError alertError = new Torravan.Desktop.Infrastructure.Events.AlertError(Torravan.Desktop.Infrastructure.Events.AlertSection.Public);
+                    alertError.Id = "TeamLead.EndMonitoringError";
+                    alertError.Target = "Text";
+                    alertError.Parameters = new object[0];
 
-                    alert.Publish(alertError2);                        
+                    alert.Publish(alertError);                        
 
                     if (envelope != null && envelope.Header != null && !String.IsNullOrEmpty(envelope.Header.Message))
                     {
@@ -788,7 +788,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                 mediaVoice = voiceMedia; // Only for fixed case
             }
 
-            Torravan.Enterprise.Model.Device.IDevice device2 = DeviceService.CreateDevice(destination, configurationService.WorkingTenantName, Torravan.Enterprise.Model.Device.DeviceType.ACDQueue);
+            Torravan.Enterprise.Model.Device.IDevice device = DeviceService.CreateDevice(destination, configurationService.WorkingTenantName, Torravan.Enterprise.Model.Device.DeviceType.ACDQueue);
 
             if (MonitorService != null && mediaVoice != null)
             {
@@ -802,7 +802,7 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                 IEnvelope<ISupervisorInfo> resultStop = MonitorService.StopMonitoring(
                     mediaVoice.Channel,
                     mediaVoice.Device,
-                    device2,
+                    device,
                     null,
                     data);
 
@@ -831,12 +831,12 @@ namespace Torravan.Desktop.Modules.TeamLead.Model
                     }
 
                     Torravan.Desktop.Infrastructure.Events.AlertEvent alert = eventAggregator.GetEvent<Torravan.Desktop.Infrastructure.Events.AlertEvent>();
-                    Torravan.Desktop.Infrastructure.Events.AlertError alertError2 = new Torravan.Desktop.Infrastructure.Events.AlertError(Torravan.Desktop.Infrastructure.Events.AlertSection.Public);
-                    alertError2.Id = "TeamLead.StopMonitoringError";
-                    alertError2.Target = "Text";
-                    alertError2.Parameters = new object[] { destination };
+                    Torravan.Desktop.Infrastructure.Events.AlertError alertError = new Torravan.Desktop.Infrastructure.Events.AlertError(Torravan.Desktop.Infrastructure.Events.AlertSection.Public);
+                    alertError.Id = "TeamLead.StopMonitoringError";
+                    alertError.Target = "Text";
+                    alertError.Parameters = new object[] { destination };
 
-                    alert.Publish(alertError2);                        
+                    alert.Publish(alertError);                        
 
                     return false;
                 }
