@@ -459,8 +459,8 @@ namespace Torravan.Desktop.Modules.StandardResponse
          {
             if (Model.DetailShown)
             {
-               double listHeight = (double)WindowsOptions.Default.SRLListPanelHeight;
-               double detailHeight = (double)WindowsOptions.Default.SRLDetailsPanelHeight;
+               double listHeight = WindowsOptions.Default.SRLListPanelHeight;
+               double detailHeight = WindowsOptions.Default.SRLDetailsPanelHeight;
                // Use default value when no height is stored
                if (listHeight == 0)
                   listHeight = 0.6;

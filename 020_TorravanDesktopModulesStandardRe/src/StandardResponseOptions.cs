@@ -49,8 +49,7 @@ namespace Torravan.Desktop.Modules.StandardResponse
 		[Obsolete("Since 8.1.3")]
 		static public StandardResponseOptions RemoveContextualInstance(IInteraction interaction)
 		{
-			StandardResponseOptions theINstance = Default;
-			return theINstance;
+			return Default;
 		}
 
 		public string DefaultSearchType()
