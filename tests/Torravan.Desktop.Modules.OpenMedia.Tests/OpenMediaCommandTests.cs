@@ -991,7 +991,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.Equal("emp1", request.Workbin.WorkbinAgentId);
     }
 
-    // The e-mail, work item, workbin and SMS jobs of the open media module as its commands run them (issue 54).
+    // The e-mail, work item, workbin and SMS jobs of the open media module as its commands run them.
 
     /// <summary>
     /// The desktop's e-mail interaction of the class, as EmailModule registers it and the interaction manager's
