@@ -37,25 +37,25 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (fieldType.GetValueOrDefault())
       {
         case CfgFieldType.CFGFTCallTime:
-          return dictionary.Translate("Outbound.FieldType.CallTime", "String", (object) "Call Time", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.CallTime", "String", "Call Time", typeof (string)) as string;
         case CfgFieldType.CFGFTDialResult:
-          return dictionary.Translate("Outbound.FieldType.DialResult", "String", (object) "Dial Result", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.DialResult", "String", "Dial Result", typeof (string)) as string;
         case CfgFieldType.CFGFTEmailSubject:
-          return dictionary.Translate("Outbound.FieldType.EmailSubject", "String", (object) "Email Subject", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.EmailSubject", "String", "Email Subject", typeof (string)) as string;
         case CfgFieldType.CFGFTEmailTemplateID:
-          return dictionary.Translate("Outbound.FieldType.EmailTemplateID", "String", (object) "Email Template ID", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.EmailTemplateID", "String", "Email Template ID", typeof (string)) as string;
         case CfgFieldType.CFGFTFrom:
-          return dictionary.Translate("Outbound.FieldType.From", "String", (object) "From", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.From", "String", "From", typeof (string)) as string;
         case CfgFieldType.CFGFTInfoDigits:
-          return dictionary.Translate("Outbound.FieldType.InfoDigits", "String", (object) "Info Digits", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.InfoDigits", "String", "Info Digits", typeof (string)) as string;
         case CfgFieldType.CFGFTANI:
-          return dictionary.Translate("Outbound.FieldType.ANI", "String", (object) "ANI", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.ANI", "String", "ANI", typeof (string)) as string;
         case CfgFieldType.CFGFTLATA:
-          return dictionary.Translate("Outbound.FieldType.LATA", "String", (object) "LATA", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.LATA", "String", "LATA", typeof (string)) as string;
         case CfgFieldType.CFGFTMaxFieldType:
-          return dictionary.Translate("Outbound.FieldType.MaxFieldType", "String", (object) "Max Field Type", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.MaxFieldType", "String", "Max Field Type", typeof (string)) as string;
         case CfgFieldType.CFGFTMediaRefference:
-          return dictionary.Translate("Outbound.FieldType.MediaReference", "String", (object) "Media Reference", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.MediaReference", "String", "Media Reference", typeof (string)) as string;
         // These field types deliberately have no label. They share the empty result with the null
         // and default cases.
         case CfgFieldType.CFGFTNoFieldType:
@@ -63,47 +63,47 @@ namespace Torravan.Desktop.Modules.Outbound.Model
         case CfgFieldType.CFGFTCustomField:
           return "";
         case CfgFieldType.CFGFTGroupDBID:
-          return dictionary.Translate("Outbound.FieldType.GroupDBID", "String", (object) "Group DBID", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.GroupDBID", "String", "Group DBID", typeof (string)) as string;
         case CfgFieldType.CFGFTAppDBID:
-          return dictionary.Translate("Outbound.FieldType.AppDBID", "String", (object) "Application DBID", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.AppDBID", "String", "Application DBID", typeof (string)) as string;
         case CfgFieldType.CFGFTNPA:
-          return dictionary.Translate("Outbound.FieldType.NPA", "String", (object) "NPA", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.NPA", "String", "NPA", typeof (string)) as string;
         case CfgFieldType.CFGFTNPA_NXX:
-          return dictionary.Translate("Outbound.FieldType.NPANXX", "String", (object) "NPA NXX", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.NPANXX", "String", "NPA NXX", typeof (string)) as string;
         case CfgFieldType.CFGFTNumberInChain:
-          return dictionary.Translate("Outbound.FieldType.NumberInChain", "String", (object) "Number in chain", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.NumberInChain", "String", "Number in chain", typeof (string)) as string;
         case CfgFieldType.CFGFTNumberOfAttempts:
-          return dictionary.Translate("Outbound.FieldType.NumberOfAttempts", "String", (object) "Number of attempts", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.NumberOfAttempts", "String", "Number of attempts", typeof (string)) as string;
         case CfgFieldType.CFGFTPhone:
-          return dictionary.Translate("Outbound.FieldType.Phone", "String", (object) "Phone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.Phone", "String", "Phone", typeof (string)) as string;
         case CfgFieldType.CFGFTPhoneType:
-          return dictionary.Translate("Outbound.FieldType.PhoneType", "String", (object) "Phone Type", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.PhoneType", "String", "Phone Type", typeof (string)) as string;
         case CfgFieldType.CFGFTRecordID:
-          return dictionary.Translate("Outbound.FieldType.RecordId", "String", (object) "Record Id", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.RecordId", "String", "Record Id", typeof (string)) as string;
         case CfgFieldType.CFGFTRecordStatus:
-          return dictionary.Translate("Outbound.FieldType.RecordStatus", "String", (object) "Record Status", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.RecordStatus", "String", "Record Status", typeof (string)) as string;
         case CfgFieldType.CFGFTRecordType:
-          return dictionary.Translate("Outbound.FieldType.RecordType", "String", (object) "Record Type", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.RecordType", "String", "Record Type", typeof (string)) as string;
         case CfgFieldType.CFGFTScheduledTime:
-          return dictionary.Translate("Outbound.FieldType.ScheduledTime", "String", (object) "Scheduled Time", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.ScheduledTime", "String", "Scheduled Time", typeof (string)) as string;
         case CfgFieldType.CFGFTStateCode:
-          return dictionary.Translate("Outbound.FieldType.StateCode", "String", (object) "StateCode", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.StateCode", "String", "StateCode", typeof (string)) as string;
         case CfgFieldType.CFGFTSwitchID:
-          return dictionary.Translate("Outbound.FieldType.SwitchID", "String", (object) "SwitchID", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.SwitchID", "String", "SwitchID", typeof (string)) as string;
         case CfgFieldType.CFGFTTreatments:
-          return dictionary.Translate("Outbound.FieldType.Treatments", "String", (object) "Treatments", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.Treatments", "String", "Treatments", typeof (string)) as string;
         case CfgFieldType.CFGFTTimeZone:
-          return dictionary.Translate("Outbound.FieldType.TimeZone", "String", (object) "TimeZone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.TimeZone", "String", "TimeZone", typeof (string)) as string;
         case CfgFieldType.CFGFTUntil:
-          return dictionary.Translate("Outbound.FieldType.Until", "String", (object) "Until", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.Until", "String", "Until", typeof (string)) as string;
         case CfgFieldType.CFGFTCountryCode:
-          return dictionary.Translate("Outbound.FieldType.CountryCode", "String", (object) "Country Code", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.CountryCode", "String", "Country Code", typeof (string)) as string;
         case CfgFieldType.CFGFTChainID:
-          return dictionary.Translate("Outbound.FieldType.ChainId", "String", (object) "Chain Id", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.ChainId", "String", "Chain Id", typeof (string)) as string;
         case CfgFieldType.CFGFTAgentID:
-          return dictionary.Translate("Outbound.FieldType.AgentId", "String", (object) "Agent Id", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.AgentId", "String", "Agent Id", typeof (string)) as string;
         case CfgFieldType.CFGFTCampaignID:
-          return dictionary.Translate("Outbound.FieldType.CampaignID", "String", (object) "Campaign Id", typeof (string)) as string;
+          return dictionary.Translate("Outbound.FieldType.CampaignID", "String", "Campaign Id", typeof (string)) as string;
         default:
           return "";
       }
@@ -137,32 +137,32 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (phoneType)
       {
         case PhoneType.NO_TYPE:
-          return dictionary.Translate("Outbound.PhoneType.NoType", "String", (object) "(None)", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.NoType", "String", "(None)", typeof (string)) as string;
         case PhoneType.HOME_PHONE:
-          return dictionary.Translate("Outbound.PhoneType.HomePhone", "String", (object) "Home Phone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.HomePhone", "String", "Home Phone", typeof (string)) as string;
         case PhoneType.DIRECT_BUSINESS_PHONE:
-          return dictionary.Translate("Outbound.PhoneType.DirectBusinessPhone", "String", (object) "Direct Business Phone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.DirectBusinessPhone", "String", "Direct Business Phone", typeof (string)) as string;
         case PhoneType.BUSINESS_WITH_EXTENSION:
-          return dictionary.Translate("Outbound.PhoneType.BusinessWithExtension", "String", (object) "Business With Extension", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.BusinessWithExtension", "String", "Business With Extension", typeof (string)) as string;
         case PhoneType.VACATION_PHONE:
-          return dictionary.Translate("Outbound.PhoneType.VacationPhone", "String", (object) "Vacation Phone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.VacationPhone", "String", "Vacation Phone", typeof (string)) as string;
         case PhoneType.MOBILE:
-          return dictionary.Translate("Outbound.PhoneType.Mobile", "String", (object) "Mobile", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.Mobile", "String", "Mobile", typeof (string)) as string;
         case PhoneType.PAGER:
-          return dictionary.Translate("Outbound.PhoneType.Pager", "String", (object) "Pager", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.Pager", "String", "Pager", typeof (string)) as string;
         case PhoneType.MODEM:
-          return dictionary.Translate("Outbound.PhoneType.Modem", "String", (object) "Modem", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.Modem", "String", "Modem", typeof (string)) as string;
         case PhoneType.VOICE_MAIL:
-          return dictionary.Translate("Outbound.PhoneType.VoiceMail", "String", (object) "Voice Mail", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.VoiceMail", "String", "Voice Mail", typeof (string)) as string;
         case PhoneType.PIN_PAGER:
-          return dictionary.Translate("Outbound.PhoneType.PinPager", "String", (object) "Pin Pager", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.PinPager", "String", "Pin Pager", typeof (string)) as string;
         case PhoneType.EMAIL_ADDRESS:
-          return dictionary.Translate("Outbound.PhoneType.EmailAddress", "String", (object) "Email Address", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.EmailAddress", "String", "Email Address", typeof (string)) as string;
         case PhoneType.INSTANT_MESSAGING:
-          return dictionary.Translate("Outbound.PhoneType.InstantMessaging", "String", (object) "Instant Messaging", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.InstantMessaging", "String", "Instant Messaging", typeof (string)) as string;
         // Keep this key and fallback identical to the NoType case so both render the same text.
         default:
-          return dictionary.Translate("Outbound.PhoneType.NoType", "String", (object) "(None)", typeof (string)) as string;
+          return dictionary.Translate("Outbound.PhoneType.NoType", "String", "(None)", typeof (string)) as string;
       }
     }
 
@@ -186,23 +186,23 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (recordType)
       {
         case RecordType.NORECORDTYPE:
-          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", "No Record Type", typeof (string)) as string;
         case RecordType.UNKNOWN:
-          return dictionary.Translate("Outbound.RecordType.Unknown", "String", (object) "Unknown", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.Unknown", "String", "Unknown", typeof (string)) as string;
         case RecordType.GENERAL:
-          return dictionary.Translate("Outbound.RecordType.General", "String", (object) "General", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.General", "String", "General", typeof (string)) as string;
         case RecordType.CAMPAIGN_RESCHEDULED:
-          return dictionary.Translate("Outbound.RecordType.CampaignRescheduled", "String", (object) "Campaign Rescheduled", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.CampaignRescheduled", "String", "Campaign Rescheduled", typeof (string)) as string;
         case RecordType.PERSONAL_RESCHEDULED:
-          return dictionary.Translate("Outbound.RecordType.Rescheduled", "String", (object) "Rescheduled", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.Rescheduled", "String", "Rescheduled", typeof (string)) as string;
         case RecordType.PERSONAL_CALLBACK:
-          return dictionary.Translate("Outbound.RecordType.PersonalCallback", "String", (object) "Personal Callback", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.PersonalCallback", "String", "Personal Callback", typeof (string)) as string;
         case RecordType.CAMPAIGN_CALLBACK:
-          return dictionary.Translate("Outbound.RecordType.CampaignCallback", "String", (object) "Campaign Callback", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.CampaignCallback", "String", "Campaign Callback", typeof (string)) as string;
         case RecordType.NOCALL:
-          return dictionary.Translate("Outbound.RecordType.NoCall", "String", (object) "No Call", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.NoCall", "String", "No Call", typeof (string)) as string;
         default:
-          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", (object) "No Record Type", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordType.NoRecordType", "String", "No Record Type", typeof (string)) as string;
       }
     }
 
@@ -224,25 +224,25 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (recordStatus)
       {
         case RecordStatus.NORECORD_STATUS:
-          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", "No Record Status", typeof (string)) as string;
         case RecordStatus.READY:
-          return dictionary.Translate("Outbound.RecordStatus.Ready", "String", (object) "Ready", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.Ready", "String", "Ready", typeof (string)) as string;
         case RecordStatus.RETRIEVED:
-          return dictionary.Translate("Outbound.RecordStatus.Retrieved", "String", (object) "Retrieved", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.Retrieved", "String", "Retrieved", typeof (string)) as string;
         case RecordStatus.UPDATED:
-          return dictionary.Translate("Outbound.RecordStatus.Updated", "String", (object) "Updated", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.Updated", "String", "Updated", typeof (string)) as string;
         case RecordStatus.STALE:
-          return dictionary.Translate("Outbound.RecordStatus.Stale", "String", (object) "Stale", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.Stale", "String", "Stale", typeof (string)) as string;
         case RecordStatus.CANCELLED:
-          return dictionary.Translate("Outbound.RecordStatus.Cancelled", "String", (object) "Cancelled", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.Cancelled", "String", "Cancelled", typeof (string)) as string;
         case RecordStatus.AGENTERROR:
-          return dictionary.Translate("Outbound.RecordStatus.AgentError", "String", (object) "Agent Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.AgentError", "String", "Agent Error", typeof (string)) as string;
         case RecordStatus.CHAINUPDATED:
-          return dictionary.Translate("Outbound.RecordStatus.ChainUpdated", "String", (object) "Chain Updated", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.ChainUpdated", "String", "Chain Updated", typeof (string)) as string;
         case RecordStatus.MISSEDCALLBACK:
-          return dictionary.Translate("Outbound.RecordStatus.MissedCallback", "String", (object) "Missed Callback", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.MissedCallback", "String", "Missed Callback", typeof (string)) as string;
         default:
-          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", (object) "No Record Status", typeof (string)) as string;
+          return dictionary.Translate("Outbound.RecordStatus.NoRecordStatus", "String", "No Record Status", typeof (string)) as string;
       }
     }
 
@@ -272,89 +272,89 @@ namespace Torravan.Desktop.Modules.Outbound.Model
       switch (callResult.GetValueOrDefault())
       {
         case CallResult.BUSY:
-          return dictionary.Translate("Outbound.CallResult.Busy", "String", (object) "Busy", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Busy", "String", "Busy", typeof (string)) as string;
         case CallResult.DROPPED:
-          return dictionary.Translate("Outbound.CallResult.Dropped", "String", (object) "Dropped", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Dropped", "String", "Dropped", typeof (string)) as string;
         case CallResult.UNKNOWN:
-          return dictionary.Translate("Outbound.CallResult.Unknown", "String", (object) "Unknown", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Unknown", "String", "Unknown", typeof (string)) as string;
         case CallResult.NO_ANSWER:
-          return dictionary.Translate("Outbound.CallResult.NoAnswer", "String", (object) "No Answer", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoAnswer", "String", "No Answer", typeof (string)) as string;
         case CallResult.ANSWER:
-          return dictionary.Translate("Outbound.CallResult.Answered", "String", (object) "Answered", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Answered", "String", "Answered", typeof (string)) as string;
         case CallResult.SIT_DETECTED:
-          return dictionary.Translate("Outbound.CallResult.SitDetected", "String", (object) "Sit Detected", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitDetected", "String", "Sit Detected", typeof (string)) as string;
         case CallResult.FAXDETECTED:
-          return dictionary.Translate("Outbound.CallResult.FaxDetected", "String", (object) "Fax Detected", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.FaxDetected", "String", "Fax Detected", typeof (string)) as string;
         case CallResult.PAGER_DETECTED:
-          return dictionary.Translate("Outbound.CallResult.PagerDetected", "String", (object) "Pager Detected", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.PagerDetected", "String", "Pager Detected", typeof (string)) as string;
         case CallResult.NUTONE:
-          return dictionary.Translate("Outbound.CallResult.NuTone", "String", (object) "Nu Tone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NuTone", "String", "Nu Tone", typeof (string)) as string;
         case CallResult.SIT_INVALID_NUM:
-          return dictionary.Translate("Outbound.CallResult.SitInvalidNum", "String", (object) "Sit Invalid Num", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitInvalidNum", "String", "Sit Invalid Num", typeof (string)) as string;
         case CallResult.SIT_VACANT:
-          return dictionary.Translate("Outbound.CallResult.SitVacant", "String", (object) "Sit Vacant", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitVacant", "String", "Sit Vacant", typeof (string)) as string;
         case CallResult.SIT_OPERINTERCEPT:
-          return dictionary.Translate("Outbound.CallResult.SitOperintercept", "String", (object) "Sit Operintercept", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitOperintercept", "String", "Sit Operintercept", typeof (string)) as string;
         case CallResult.SIT_UNKNOWN:
-          return dictionary.Translate("Outbound.CallResult.SitUnknown", "String", (object) "Sit Unknown", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitUnknown", "String", "Sit Unknown", typeof (string)) as string;
         case CallResult.SIT_NO_CIRCUIT:
-          return dictionary.Translate("Outbound.CallResult.SitNoCircuit", "String", (object) "Sit No Circuit", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitNoCircuit", "String", "Sit No Circuit", typeof (string)) as string;
         case CallResult.SIT_REORDER:
-          return dictionary.Translate("Outbound.CallResult.SitReorder", "String", (object) "Sit Reorder", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SitReorder", "String", "Sit Reorder", typeof (string)) as string;
         case CallResult.NO_DIAL_TONE:
-          return dictionary.Translate("Outbound.CallResult.NoDialTone", "String", (object) "No Dial Tone", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoDialTone", "String", "No Dial Tone", typeof (string)) as string;
         case CallResult.NO_PROGRESS:
-          return dictionary.Translate("Outbound.CallResult.NoProgress", "String", (object) "No Progress", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoProgress", "String", "No Progress", typeof (string)) as string;
         case CallResult.NO_RINGBACK:
-          return dictionary.Translate("Outbound.CallResult.NoRingback", "String", (object) "No Ringback", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoRingback", "String", "No Ringback", typeof (string)) as string;
         // The resource key is spelled differently from the enum member. Translation files must use
         // "NoEstablished" as written in the key.
         case CallResult.NO_ESTABLISHED:
-          return dictionary.Translate("Outbound.CallResult.NoEstablished", "String", (object) "No Established", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoEstablished", "String", "No Established", typeof (string)) as string;
         case CallResult.WRONG_PARTY:
-          return dictionary.Translate("Outbound.CallResult.WrongParty", "String", (object) "Wrong Party", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.WrongParty", "String", "Wrong Party", typeof (string)) as string;
         case CallResult.ANSWERING_MACHINE:
-          return dictionary.Translate("Outbound.CallResult.AnsweringMachine", "String", (object) "Answering Machine", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.AnsweringMachine", "String", "Answering Machine", typeof (string)) as string;
         case CallResult.ALL_TRUNKS_BUSY:
-          return dictionary.Translate("Outbound.CallResult.AllTrunksBusy", "String", (object) "All Trunks Busy", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.AllTrunksBusy", "String", "All Trunks Busy", typeof (string)) as string;
         case CallResult.DIAL_ERROR:
-          return dictionary.Translate("Outbound.CallResult.DialError", "String", (object) "Dial Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.DialError", "String", "Dial Error", typeof (string)) as string;
         case CallResult.CALL_DROP_ERROR:
-          return dictionary.Translate("Outbound.CallResult.CallDropError", "String", (object) "Call Drop Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.CallDropError", "String", "Call Drop Error", typeof (string)) as string;
         case CallResult.SWITCH_ERROR:
-          return dictionary.Translate("Outbound.CallResult.SwitchError", "String", (object) "Switch Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SwitchError", "String", "Switch Error", typeof (string)) as string;
         case CallResult.NO_FREE_PORT_ERROR:
-          return dictionary.Translate("Outbound.CallResult.NoFreePortError", "String", (object) "No Free Port Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NoFreePortError", "String", "No Free Port Error", typeof (string)) as string;
         case CallResult.TRANSFER_ERROR:
-          return dictionary.Translate("Outbound.CallResult.TransferError", "String", (object) "Transfer Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.TransferError", "String", "Transfer Error", typeof (string)) as string;
         case CallResult.STALE:
-          return dictionary.Translate("Outbound.CallResult.Stale", "String", (object) "Stale", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Stale", "String", "Stale", typeof (string)) as string;
         case CallResult.AGENT_CALLBACK_ERROR:
-          return dictionary.Translate("Outbound.CallResult.AgentCallbackError", "String", (object) "Agent Callback Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.AgentCallbackError", "String", "Agent Callback Error", typeof (string)) as string;
         case CallResult.GROUP_CALLBACK_ERROR:
-          return dictionary.Translate("Outbound.CallResult.GroupCallbackError", "String", (object) "Group Callback Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.GroupCallbackError", "String", "Group Callback Error", typeof (string)) as string;
         case CallResult.SILENCE:
-          return dictionary.Translate("Outbound.CallResult.Silence", "String", (object) "Silence", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Silence", "String", "Silence", typeof (string)) as string;
         case CallResult.ABANDONED:
-          return dictionary.Translate("Outbound.CallResult.Abandoned", "String", (object) "Abandoned", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Abandoned", "String", "Abandoned", typeof (string)) as string;
         case CallResult.GENERAL_ERROR:
-          return dictionary.Translate("Outbound.CallResult.GeneralError", "String", (object) "General Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.GeneralError", "String", "General Error", typeof (string)) as string;
         case CallResult.SYSTEM_ERROR:
-          return dictionary.Translate("Outbound.CallResult.SystemError", "String", (object) "System Error", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.SystemError", "String", "System Error", typeof (string)) as string;
         case CallResult.DROPPED_NO_ANSWER:
-          return dictionary.Translate("Outbound.CallResult.DroppedNoAnswer", "String", (object) "Dropped No Answer", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.DroppedNoAnswer", "String", "Dropped No Answer", typeof (string)) as string;
         case CallResult.OK:
-          return dictionary.Translate("Outbound.CallResult.Ok", "String", (object) "Ok", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.Ok", "String", "Ok", typeof (string)) as string;
         case CallResult.DO_NOT_CALL:
-          return dictionary.Translate("Outbound.CallResult.DoNotCall", "String", (object) "Do Not Call", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.DoNotCall", "String", "Do Not Call", typeof (string)) as string;
         case CallResult.CANCEL_RECORD:
-          return dictionary.Translate("Outbound.CallResult.CancelRecord", "String", (object) "Cancel Record", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.CancelRecord", "String", "Cancel Record", typeof (string)) as string;
         case CallResult.WRONG_NUMBER:
-          return dictionary.Translate("Outbound.CallResult.WrongNumber", "String", (object) "Wrong Number", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.WrongNumber", "String", "Wrong Number", typeof (string)) as string;
         // Results with no case of their own show "Not Specified" rather than an empty string. So
         // do integers that Enum.ToObject turned into unnamed values.
         default:
-          return dictionary.Translate("Outbound.CallResult.NotSpecified", "String", (object) "Not Specified", typeof (string)) as string;
+          return dictionary.Translate("Outbound.CallResult.NotSpecified", "String", "Not Specified", typeof (string)) as string;
       }
     }
 
