@@ -141,7 +141,7 @@ namespace Torravan.Desktop.Modules.Outbound.Model.Interactions
             catch (Exception exception)
             {
                 // A service failure stops the chain.
-                log.Error("DoNotCallOutboundChainCommand : outboundService.DoNotCallRecord " + (object)interaction + " , Exception ", exception);
+                log.Error("DoNotCallOutboundChainCommand : outboundService.DoNotCallRecord " + interaction + " , Exception ", exception);
                 return true;
             }
 
