@@ -20,8 +20,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
             // fails.
             if (minValue != null)
             {
-                string tmp1 = minValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
-                if (!float.TryParse(tmp1, NumberStyles.Any, nfi, out min))
+                string minText = minValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
+                if (!float.TryParse(minText, NumberStyles.Any, nfi, out min))
                 {
                     min = 0;
                 }
@@ -33,8 +33,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
             // is no upper limit.
             if (maxValue != null)
             {
-                string tmp2 = maxValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
-                if (!float.TryParse(tmp2, NumberStyles.Any, nfi, out max))
+                string maxText = maxValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
+                if (!float.TryParse(maxText, NumberStyles.Any, nfi, out max))
                 {
                     max = float.MaxValue;
                 }
@@ -57,8 +57,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
             NumberFormatInfo nfi = new CultureInfo("en-US", false).NumberFormat;
             if (minValue != null)
             {
-                string tmp1 = minValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
-                if (!float.TryParse(tmp1, NumberStyles.Any, nfi, out min))
+                string minText = minValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
+                if (!float.TryParse(minText, NumberStyles.Any, nfi, out min))
                 {
                     min = 0;
                 }
@@ -68,8 +68,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.GenericDataView
             float max = float.MaxValue;
             if (maxValue != null)
             {
-                string tmp2 = maxValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
-                if (!float.TryParse(tmp2, NumberStyles.Any, nfi, out max))
+                string maxText = maxValue.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
+                if (!float.TryParse(maxText, NumberStyles.Any, nfi, out max))
                 {
                     max = float.MaxValue;
                 }
