@@ -54,14 +54,14 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
                     n2 > 0 && n2 < FullHeader.Length && n2 != n1;
                     n1 = n2 + 2, n2 = FullHeader.IndexOf("\r\n", n1))
                 {
-                    string str1 = FullHeader.Substring(n1, n2 - n1);
-                    int length = str1.IndexOf(':');
+                    string headerLine = FullHeader.Substring(n1, n2 - n1);
+                    int length = headerLine.IndexOf(':');
                     if (length > 0)
                     {
-                        string key = str1.Substring(0, length);
-                        string str2 = str1.Substring(length + 2);
+                        string key = headerLine.Substring(0, length);
+                        string headerValue = headerLine.Substring(length + 2);
                         if (!Headers.ContainsKey(key))
-                            Headers.Add(key, str2);
+                            Headers.Add(key, headerValue);
                     }
                     else
                         throw new IOException("Cannot get the HTTP headers");
