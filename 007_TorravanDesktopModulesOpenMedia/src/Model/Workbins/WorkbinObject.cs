@@ -237,17 +237,17 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
             {
                 return array;
             }
-            int num = array.Length;
+            int itemCount = array.Length;
 			List<IItemWorkbins> list = new List<IItemWorkbins>();
 			// PageNumber is 1-based. With 20 per page and page 3, indexes 40 to 59 are taken. A
 			// start index equal to the length also gives an empty page.
-			int num2 = ItemsPerPage * (PageNumber - 1);
-			int num3 = ItemsPerPage * PageNumber;
-			if (num2 > num)
+			int firstIndex = ItemsPerPage * (PageNumber - 1);
+			int endIndex = ItemsPerPage * PageNumber;
+			if (firstIndex > itemCount)
 			{
 				return list.ToArray();
 			}
-			for (int j = num2; j < num3 && j < num; j++)
+			for (int j = firstIndex; j < endIndex && j < itemCount; j++)
 			{
 				list.Add(array[j]);
 			}
