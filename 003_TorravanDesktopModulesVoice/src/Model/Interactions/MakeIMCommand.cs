@@ -81,20 +81,20 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 			interactionManager.Interactions.CopyTo(copyIM, 0);
 			foreach (IInteraction item in copyIM)
 			{
-				IInteractionIM item1 = item as IInteractionIM;
+				IInteractionIM imInteraction = item as IInteractionIM;
 				// Every other IM interaction that is not idle and not already Held is put on hold.
 				// A failed hold is logged and the loop continues with the next one.
-				if (item1 != null && item1.EntrepriseInteractionCurrent != null && !item1.IsIdle
-					&& !InteractionStateType.Held.Equals(item1.EntrepriseInteractionCurrent.State))
+				if (imInteraction != null && imInteraction.EntrepriseInteractionCurrent != null && !imInteraction.IsIdle
+					&& !InteractionStateType.Held.Equals(imInteraction.EntrepriseInteractionCurrent.State))
 				{
 					try
 					{
-						voiceService.HoldCall(item1.EntrepriseInteractionCurrent, null, null);
+						voiceService.HoldCall(imInteraction.EntrepriseInteractionCurrent, null, null);
 					}
 					catch (Exception ex)
 					{
 						log.Error("MakeIMCommand, RequestHold interaction:'"
-							+ item1.InteractionId + "|" + item1.EntrepriseInteractionCurrent.Id + "'", ex);
+							+ imInteraction.InteractionId + "|" + imInteraction.EntrepriseInteractionCurrent.Id + "'", ex);
 					}
 				}
 			}
