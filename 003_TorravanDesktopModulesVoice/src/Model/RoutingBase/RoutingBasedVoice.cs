@@ -168,9 +168,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             // matches nothing.
             if (values != null)
             {
-                foreach (string tmp1 in values)
+                foreach (string value in values)
                 {
-                    if (tmp1.Equals(target, StringComparison.OrdinalIgnoreCase))
+                    if (value.Equals(target, StringComparison.OrdinalIgnoreCase))
                     {
                         return true;
                     }
@@ -188,19 +188,19 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             // empty string means no match. routingPoints and switchName must not be null.
             for (int i = 0; i < routingPoints.Length; i++)
             {
-                string[] tmp1 = routingPoints[i].Split(new char[] { '@' });
-                if (tmp1.Length == 2)
+                string[] parts = routingPoints[i].Split(new char[] { '@' });
+                if (parts.Length == 2)
                 {
-                    if (switchName.Equals(tmp1[1], StringComparison.Ordinal))
+                    if (switchName.Equals(parts[1], StringComparison.Ordinal))
                     {
-                        return tmp1[0];
+                        return parts[0];
                     }
                 }
-                else if (tmp1.Length > 2)
+                else if (parts.Length > 2)
                 {
                     try
                     {
-                        if (switchName.Equals(tmp1[tmp1.Length - 1], StringComparison.Ordinal))
+                        if (switchName.Equals(parts[parts.Length - 1], StringComparison.Ordinal))
                         {
                             int pos = routingPoints[i].LastIndexOf('@');
                             if (pos != -1)
@@ -226,9 +226,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 return true;
             }
 
-            foreach (CfgSwitchAccessCode tmp1 in cfgSwitch.SwitchAccessCodes)
+            foreach (CfgSwitchAccessCode accessCode in cfgSwitch.SwitchAccessCodes)
             {
-                if (tmp1.GetSwitchDBID().GetValueOrDefault(0).Equals(location.DBID))
+                if (accessCode.GetSwitchDBID().GetValueOrDefault(0).Equals(location.DBID))
                 {
                     return true;
                 }
@@ -247,37 +247,37 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 case RoutingBasedTarget.RoutingPoint:
                     {
 
-                        CfgDN tmp1 = configurationService.RetrieveObject<CfgDN>(new CfgDNQuery
+                        CfgDN routingPointDn = configurationService.RetrieveObject<CfgDN>(new CfgDNQuery
                                {
                                    Dbid = (int)id,
                                    DnType = CfgDNType.CFGRoutingPoint
                                });
-                        if (tmp1 == null)
+                        if (routingPointDn == null)
                         {
                             log.ErrorFormat("Error not found RoutingPoint, DBIB:'{0}'", id);
                             return "";
                         }
                         else
                         {
-                            return tmp1.Switch.Name;
+                            return routingPointDn.Switch.Name;
                         }
                     }
                 case RoutingBasedTarget.ACDQueue:
                     {
-                        CfgDN tmp2 = configurationService.RetrieveObject<CfgDN>(new CfgDNQuery
+                        CfgDN acdQueueDn = configurationService.RetrieveObject<CfgDN>(new CfgDNQuery
                                 {
                                     Dbid = (int)id,
                                     DnType = CfgDNType.CFGACDQueue
                                 }
                             );
-                        if (tmp2 == null)
+                        if (acdQueueDn == null)
                         {
                             log.ErrorFormat("Error not found ACDQueue, DBIB:'{0}'", id);
                             return "";
                         }
                         else
                         {
-                            return tmp2.Switch.Name;
+                            return acdQueueDn.Switch.Name;
                         }
                     }
                 default:
@@ -289,10 +289,10 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
         protected void GetAccessibleSwitchDBid(CfgSwitch cfgSwitch, out List<int> dbids)
         {
             dbids = new List<int>();
-            foreach (CfgSwitchAccessCode tmp1 in cfgSwitch.SwitchAccessCodes)
+            foreach (CfgSwitchAccessCode accessCode in cfgSwitch.SwitchAccessCodes)
             {
                 // An access code with no switch DBID adds 0, so the list keeps one entry per code.
-                dbids.Add(tmp1.GetSwitchDBID().GetValueOrDefault(0));
+                dbids.Add(accessCode.GetSwitchDBID().GetValueOrDefault(0));
             }
         }
 
@@ -301,15 +301,15 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
         {
             List<string> names = new List<string>();
 
-            foreach (CfgSwitchAccessCode tmp1 in cfgSwitch.SwitchAccessCodes)
+            foreach (CfgSwitchAccessCode accessCode in cfgSwitch.SwitchAccessCodes)
             {
                 try
                 {
                     // Codes without a switch are skipped. Failures reading a switch are logged and
                     // skipped, so the list may be shorter than the number of codes.
-                    if (tmp1.GetSwitchDBID().HasValue && tmp1.GetSwitchDBID().Value != 0)
+                    if (accessCode.GetSwitchDBID().HasValue && accessCode.GetSwitchDBID().Value != 0)
                     {
-                        names.Add(tmp1.Switch.Name);
+                        names.Add(accessCode.Switch.Name);
                     }
                 }
                 catch (ProtocolException pe)
@@ -449,15 +449,15 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                             // another size, gives the 8.1.2 label.
                             if (mutliDns != null && mutliDns.Count == 2)
                             {
-                                foreach (CfgDN tmp1 in mutliDns)
+                                foreach (CfgDN multiDn in mutliDns)
                                 {
-                                    if (tmp1.Type.HasValue)
+                                    if (multiDn.Type.HasValue)
                                     {
-                                        if (tmp1.Type.Value == CfgDNType.CFGACDPosition)
+                                        if (multiDn.Type.Value == CfgDNType.CFGACDPosition)
                                         {
                                             flagPosition = true;
                                         }
-                                        if (tmp1.Type.Value == CfgDNType.CFGExtension)
+                                        if (multiDn.Type.Value == CfgDNType.CFGExtension)
                                         {
                                             flagExtension = true;
                                         }
@@ -555,9 +555,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 return false;
             }
 
-            foreach (string tmp1 in source1)
+            foreach (string mediaType in source1)
             {
-                if (!source2.Contains(tmp1))
+                if (!source2.Contains(mediaType))
                     return false;
             }
             return true;
@@ -591,10 +591,10 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             callNumber = null;
             location = null;
 
-            CfgPerson tmp1 = null;
+            CfgPerson cfgPerson = null;
             try
             {
-                tmp1 = configurationService.RetrieveObject<CfgPerson>(
+                cfgPerson = configurationService.RetrieveObject<CfgPerson>(
                         new CfgPersonQuery
                         {
                             EmployeeId = targetId,
@@ -614,7 +614,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
             // A lookup failure and a missing person are treated the same. An alert is published
             // only when the caller gives both an alert section and a request, so silent lookups
             // can pass nulls.
-            if (tmp1 == null)
+            if (cfgPerson == null)
             {
                 if (alertSection != null && request != null)
                 {
@@ -628,7 +628,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                 log.ErrorFormat("Error not found the agent :'{0}'", targetId);
                 return false;
             }
-            cfgAgent = tmp1;
+            cfgAgent = cfgPerson;
 
             CfgTenant cfgTenant = null;
             if (cfgAgent.GetTenantDBID().HasValue)
@@ -1128,9 +1128,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.RoutingBase
                             // of the logins returns false, which stops the caller's search at
                             // once.
                             ICollection<CfgAgentLoginInfo> agls = person.AgentInfo.AgentLogins;
-                            foreach (CfgAgentLoginInfo tmp1 in agls)
+                            foreach (CfgAgentLoginInfo agentLoginInfo in agls)
                             {
-                                CfgAgentLogin agl = tmp1.AgentLogin;
+                                CfgAgentLogin agl = agentLoginInfo.AgentLogin;
                                 if (agl.GetSwitchDBID().GetValueOrDefault() == dn.Switch.DBID && agl.GetSwitchDBID().HasValue)
                                 {
                                     location = dn.Switch.Name;
