@@ -3181,28 +3181,28 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
 					}
 
 					InteractionStateType interactionState = EntrepriseInteractionCurrent.State;
-					bool flag;
+					bool isEndState;
 					switch (interactionState)
 					{
 						case InteractionStateType.Idle:
 						case InteractionStateType.Release:
 						case InteractionStateType.Failure:
 						case InteractionStateType.Completed:
-							flag = true;
+							isEndState = true;
 							break;
 						default:
-							flag = false;
+							isEndState = false;
 							break;
 					}
-					bool flag2 = flag;
+					bool isIdle = isEndState;
 					// The disposition code's idle flag follows the end states, and a change is
 					// signalled.
-					if (DispositionCode != null && DispositionCode.IsIdle != flag2)
+					if (DispositionCode != null && DispositionCode.IsIdle != isIdle)
 					{
-						DispositionCode.IsIdle = flag2;
+						DispositionCode.IsIdle = isIdle;
 						OnPropertyChanged("DispositionCode");
 					}
-					IsIdle = flag2;
+					IsIdle = isIdle;
 
 					// Other voice interactions on the agent recompute their possible actions from
 					// a fresh service query. Their Resume and similar rights depend on this call's
