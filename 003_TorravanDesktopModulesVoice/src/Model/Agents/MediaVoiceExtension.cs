@@ -1659,15 +1659,15 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
 									else
 									{
 										var alreadyIn= new List<string>();
-										foreach (var item1 in lvqt)
+										foreach (var voiceQueueType in lvqt)
 										{
-											alreadyIn.Add(item1);
+											alreadyIn.Add(voiceQueueType);
 										}
-										foreach (var item2 in lcqt)
+										foreach (var imQueueType in lcqt)
 										{
-											if (! alreadyIn.Contains(item2))
+											if (! alreadyIn.Contains(imQueueType))
 											{
-												alreadyIn.Add(item2);
+												alreadyIn.Add(imQueueType);
 											}
 										}
 										queueTypes = alreadyIn.ToArray();
