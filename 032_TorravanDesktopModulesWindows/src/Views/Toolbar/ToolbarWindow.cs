@@ -2419,8 +2419,8 @@ namespace Torravan.Desktop.Modules.Windows.Views.Toolbar
 			// avoids a division. On a 1920x1080 screen a cursor at (100, 5) gives 535*1920 =
 			// 1027200 against 860*1080 = 928800. That is not a side sector, and being above the
 			// centre it becomes ABE_TOP.
-			bool flag1 = Math.Abs(pt.Y) * cx <= Math.Abs(pt.X) * cy;
-			if (flag1)
+			bool inSideSector = Math.Abs(pt.Y) * cx <= Math.Abs(pt.X) * cy;
+			if (inSideSector)
 				return edge;
 
 			// A point at or below the centre maps to the bottom edge and a point above it to the
