@@ -78,8 +78,7 @@ namespace Torravan.Desktop.Modules.Windows.GlobalSettingManager
         /// </summary>
         private double ConvertSliderValue(double procentValue)
         {
-            var slidervalue = SliderFactor * procentValue;
-            return slidervalue;
+            return SliderFactor * procentValue;
         }
 
         public double zoomMin = 100;

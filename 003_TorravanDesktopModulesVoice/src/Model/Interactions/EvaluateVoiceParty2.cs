@@ -126,8 +126,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
           }
         }
         
-        var res = EvaluteParty(party, interactionId, EsdkInteractionId, switchName, switchDbid);
-        return res;
+        return EvaluteParty(party, interactionId, EsdkInteractionId, switchName, switchDbid);
       }
 
       result.Type = ResultPersonType.Forbidden;
@@ -477,8 +476,7 @@ namespace Torravan.Desktop.Modules.Voice.Model.Interactions
       {
         try
         {
-          var person = configurationService.RetrieveObject<CfgPerson>(query);
-          return person;
+          return configurationService.RetrieveObject<CfgPerson>(query);
         }
         catch (ProtocolException pException)
         {

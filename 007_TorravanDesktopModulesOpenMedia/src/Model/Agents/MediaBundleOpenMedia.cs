@@ -71,8 +71,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
         {
             get
             {
-                var result = LanguageDictionary.Current.TranslateFormat(string.Format("Channel.OpenMedia.Bundle.{0}", this.Identity), "DisplayName");
-                return result;
+                return LanguageDictionary.Current.TranslateFormat(string.Format("Channel.OpenMedia.Bundle.{0}", this.Identity), "DisplayName");
             }
 
             set
