@@ -242,12 +242,12 @@ namespace Torravan.Desktop.Modules.OpenMedia
                 log.DebugFormat("GetWorkbinsDisplayedColumns [{0}] media: {1}", workbin, s);
                 string[] colsPoss = GetWorkbinsDisplayedColumnsPossible(s, workbin);
 
-                foreach (string s2 in colsPoss)
+                foreach (string possibleColumn in colsPoss)
                 {
 
-                    if (!res.Contains(s2))
+                    if (!res.Contains(possibleColumn))
                     {
-                        res.Add(s2);
+                        res.Add(possibleColumn);
                     }
                 }
             }
@@ -521,31 +521,31 @@ namespace Torravan.Desktop.Modules.OpenMedia
                 // workbins will always appear with customized suffix since the column display preference is not related to interaction mgmt
                 string optionName = "customized.workbin." + s + "." + workbin + ".displayed-columns";
                 string optionSize = "customized.workbin." + s + "." + workbin + ".header-size-displayed-columns";
-                StringBuilder s1 = null, s2 = null;
+                StringBuilder headerNames = null, headerSizes = null;
                 foreach (columnInfo col in value)
                 {
-                    if (s1 == null)
+                    if (headerNames == null)
                     {
-                        s1 = new StringBuilder(col.HeaderName);
-                        s2 = new StringBuilder(col.HeaderSize);
+                        headerNames = new StringBuilder(col.HeaderName);
+                        headerSizes = new StringBuilder(col.HeaderSize);
                     }
                     else
                     {
-                        s1.Append(",");
-                        s1.Append(col.HeaderName);
-                        s2.Append(",");
-                        s2.Append(col.HeaderSize);
+                        headerNames.Append(",");
+                        headerNames.Append(col.HeaderName);
+                        headerSizes.Append(",");
+                        headerSizes.Append(col.HeaderSize);
                     }
                 }
-                if (s1 != null)
+                if (headerNames != null)
                 {
                     // The write goes through the Default instance's config manager, not this
                     // instance's, so Default must have been created first.
-                    Default.configManager[optionName] = s1.ToString();
+                    Default.configManager[optionName] = headerNames.ToString();
                 }
-                if (s2 != null)
+                if (headerSizes != null)
                 {
-                    Default.configManager[optionSize] = s2.ToString();
+                    Default.configManager[optionSize] = headerSizes.ToString();
                 }
             }
         }
