@@ -504,7 +504,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
                                     DataTemplate itemTemplate = TryFindResource("ImageListItemTemplate") as DataTemplate;
                                     if ((template != null) && (itemTemplate != null))
                                     {
-                                        ListBox list1 = new ListBox();
+                                        ListBox imagesListBox = new ListBox();
                                         List<BitmapSource> images = new List<BitmapSource>();
                                         foreach (string imageUrl in message.ImagesContent.Keys)
                                         {
@@ -517,11 +517,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Sms.
                                                 images.Add(bmpSource);
                                             }
                                         }
-                                        list1.ItemsSource = images;
-                                        list1.SnapsToDevicePixels = true;
-                                        list1.Template = template;
-                                        list1.ItemTemplate = itemTemplate;
-                                        paragraphImages.Inlines.Add(list1);
+                                        imagesListBox.ItemsSource = images;
+                                        imagesListBox.SnapsToDevicePixels = true;
+                                        imagesListBox.Template = template;
+                                        imagesListBox.ItemTemplate = itemTemplate;
+                                        paragraphImages.Inlines.Add(imagesListBox);
                                         paragraphs.Add(paragraphImages);
                                     }
                                 }
