@@ -214,7 +214,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
                 this.EditorBox.InputBindings.Add( kb3 );
             }
 
-            string buttonFontSizeToolTip = LanguageDictionary.Current.Translate( "Editor.DetailedFontSize", "ToolTip", (string)"Font Size ({0})", typeof( string ) ) as string;
+            string buttonFontSizeToolTip = LanguageDictionary.Current.Translate( "Editor.DetailedFontSize", "ToolTip", "Font Size ({0})", typeof( string ) ) as string;
             string measurementUnit = null;
             if ( metric == "pixel" )
             {
@@ -2296,7 +2296,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
                 if ( editorBox.IsSelectionInTableContext() )
                 {
                     MenuItem menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertRowsAbove", "Header", (string)"Insert Rows Above", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertRowsAbove", "Header", "Insert Rows Above", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemInsertRowsAbove_Click );
                     // These Tag strings are the keys RemoveDynamicMenu switches on to detach the
                     // matching handler; a new table item needs a matching case there.
@@ -2304,37 +2304,37 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertRowsBelow", "Header", (string)"Insert Rows Below", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertRowsBelow", "Header", "Insert Rows Below", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemInsertRowsBelow_Click );
                     menuItem.Tag = "InsertRowsBelow";
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.DeleteRows", "Header", (string)"Delete Rows", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.DeleteRows", "Header", "Delete Rows", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemDeleteRows_Click );
                     menuItem.Tag = "DeleteRows";
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertColumnsLeft", "Header", (string)"Insert Columns to the Left", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertColumnsLeft", "Header", "Insert Columns to the Left", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemInsertColumnsLeft_Click );
                     menuItem.Tag = "InsertColumnsLeft";
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertColumnsRight", "Header", (string)"Insert Columns to the Right", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.InsertColumnsRight", "Header", "Insert Columns to the Right", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemInsertColumnsRight_Click );
                     menuItem.Tag = "InsertColumnsRight";
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.DeleteColumns", "Header", (string)"Delete Columns", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.DeleteColumns", "Header", "Delete Columns", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemDeleteColumns_Click );
                     menuItem.Tag = "DeleteColumns";
                     menuItems.Add( menuItem );
 
                     menuItem = new MenuItem();
-                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.TableProperties", "Header", (string)"Table Properties", typeof( string ) );
+                    menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Table.TableProperties", "Header", "Table Properties", typeof( string ) );
                     menuItem.Click += new RoutedEventHandler( menuItemTableProperties_Click );
                     menuItem.Tag = "TableProperties";
                     menuItems.Add( menuItem );
@@ -2347,7 +2347,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.Editor
             if ( selectedImage != null )
             {
                 MenuItem menuItem = new MenuItem();
-                menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Image.SaveImage", "Header", (string)"Save image as...", typeof( string ) );
+                menuItem.Header = LanguageDictionary.Current.Translate( "Editor.Image.SaveImage", "Header", "Save image as...", typeof( string ) );
                 menuItem.Click += new RoutedEventHandler( menuItemSaveImage_Click );
                 menuItem.Tag = selectedImage;
                 menuItems.Add( menuItem );
