@@ -47,7 +47,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Interactions.BundleToolbarView
         /// </summary>
         public static readonly DependencyProperty IsInsideInteractionWindowProperty =
             DependencyProperty.Register("IsInsideInteractionWindow", typeof(bool),
-            typeof(BundleToolbarView), new UIPropertyMetadata((bool)true));
+            typeof(BundleToolbarView), new UIPropertyMetadata(true));
 
         /// <summary>
         /// State handed through BeginExecute so the callback can end the same chain and re-enable
