@@ -19,8 +19,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model
     /// </summary>
     public static string IntToOutboundFieldTypeString(int index)
     {
-      CfgFieldType index1 = (CfgFieldType) Enum.ToObject(typeof (CfgFieldType), index);
-      return OutboundFieldsConversion.OutboundFieldTypeToString(new CfgFieldType?(index1));
+      CfgFieldType fieldType = (CfgFieldType) Enum.ToObject(typeof (CfgFieldType), index);
+      return OutboundFieldsConversion.OutboundFieldTypeToString(new CfgFieldType?(fieldType));
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model
     /// </summary>
     public static string IntToPhoneTypeString(int index)
     {
-      PhoneType index1 = (PhoneType) Enum.ToObject(typeof (PhoneType), index);
-      return OutboundFieldsConversion.PhoneTypeToString(index1);
+      PhoneType phoneType = (PhoneType) Enum.ToObject(typeof (PhoneType), index);
+      return OutboundFieldsConversion.PhoneTypeToString(phoneType);
     }
 
     /// <summary>
@@ -172,8 +172,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model
     /// </summary>
     public static string IntToRecordTypeString(int index)
     {
-      RecordType index1 = (RecordType) Enum.ToObject(typeof (RecordType), index);
-      return OutboundFieldsConversion.RecordTypeToString(index1);
+      RecordType recordType = (RecordType) Enum.ToObject(typeof (RecordType), index);
+      return OutboundFieldsConversion.RecordTypeToString(recordType);
     }
 
     /// <summary>
@@ -211,8 +211,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model
     /// </summary>
     public static string IntToRecordStatusString(int index)
     {
-      RecordStatus index1 = (RecordStatus) Enum.ToObject(typeof (RecordStatus), index);
-      return OutboundFieldsConversion.RecordStatusToString(index1);
+      RecordStatus recordStatus = (RecordStatus) Enum.ToObject(typeof (RecordStatus), index);
+      return OutboundFieldsConversion.RecordStatusToString(recordStatus);
     }
 
     /// <summary>
@@ -252,8 +252,8 @@ namespace Torravan.Desktop.Modules.Outbound.Model
     /// </summary>
     public static string IntToCallResultString(int index)
     {
-      CallResult index1 = (CallResult) Enum.ToObject(typeof (CallResult), index);
-      return OutboundFieldsConversion.CallResultToString(new CallResult?(index1));
+      CallResult callResult = (CallResult) Enum.ToObject(typeof (CallResult), index);
+      return OutboundFieldsConversion.CallResultToString(new CallResult?(callResult));
     }
 
     /// <summary>
