@@ -49,12 +49,12 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Channels.HTTP
                 StatusCode = match.Groups["code"].ToString();
                 Status = match.Groups["status"].ToString();
                 Headers = new Dictionary<string, string>();
-                int n1 = nPos + 2;
-                for (int n2 = FullHeader.IndexOf("\r\n", n1);
-                    n2 > 0 && n2 < FullHeader.Length && n2 != n1;
-                    n1 = n2 + 2, n2 = FullHeader.IndexOf("\r\n", n1))
+                int lineStart = nPos + 2;
+                for (int lineEnd = FullHeader.IndexOf("\r\n", lineStart);
+                    lineEnd > 0 && lineEnd < FullHeader.Length && lineEnd != lineStart;
+                    lineStart = lineEnd + 2, lineEnd = FullHeader.IndexOf("\r\n", lineStart))
                 {
-                    string headerLine = FullHeader.Substring(n1, n2 - n1);
+                    string headerLine = FullHeader.Substring(lineStart, lineEnd - lineStart);
                     int length = headerLine.IndexOf(':');
                     if (length > 0)
                     {
