@@ -195,16 +195,16 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 						IMediaVoice mediaVoiceDR = mediaVoice.getDRPair();
 						if (mediaVoiceDR != null)
 						{
-							Pair pair1 = medias.TryGetValue(mediaVoice);
-							Pair pair2 = medias.TryGetValue(mediaVoiceDR);
-							if (pair1 != null && pair2 != null)
+							Pair voicePair = medias.TryGetValue(mediaVoice);
+							Pair drPair = medias.TryGetValue(mediaVoiceDR);
+							if (voicePair != null && drPair != null)
 							{
-								urls = new string[] { pair1.StringKey, pair2.StringKey };
-								dns = new string[] { pair1.StringValue, pair2.StringValue };
+								urls = new string[] { voicePair.StringKey, drPair.StringKey };
+								dns = new string[] { voicePair.StringValue, drPair.StringValue };
 							}
 							else
 							{
-								log.ErrorFormat("Incomplete data to setup SIP Endpoint in DR mode: URI1={0}; URI2={1}", pair1 != null ? pair1.StringValue : "<unknown>", pair2 != null ? pair2.StringValue : "<unknown>");
+								log.ErrorFormat("Incomplete data to setup SIP Endpoint in DR mode: URI1={0}; URI2={1}", voicePair != null ? voicePair.StringValue : "<unknown>", drPair != null ? drPair.StringValue : "<unknown>");
 								// Skip current media if no DR pair information available
 								continue;
 							}
@@ -213,16 +213,16 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication
 						{
 							// Here TryGetValue cannot return null, because the media being
 							// iterated is itself a key of the map.
-							Pair pair1 = medias.TryGetValue(mediaVoice);
-							urls = new string[] { pair1.StringKey };
-							dns = new string[] { pair1.StringValue };
+							Pair voicePair = medias.TryGetValue(mediaVoice);
+							urls = new string[] { voicePair.StringKey };
+							dns = new string[] { voicePair.StringValue };
 						}
 					}
 					else
 					{
-						Pair pair1 = medias.TryGetValue(mediaVoice);
-						urls = new string[] { pair1.StringKey };
-						dns = new string[] { pair1.StringValue };
+						Pair voicePair = medias.TryGetValue(mediaVoice);
+						urls = new string[] { voicePair.StringKey };
+						dns = new string[] { voicePair.StringValue };
 					}
 
 					if (urls != null && dns != null)
