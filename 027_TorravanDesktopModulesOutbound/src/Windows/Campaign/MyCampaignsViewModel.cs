@@ -506,28 +506,28 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign
 		private void LoadCampaignItemsForTest()
 		{
 			// first item
-			CampaignViewModelItem ci1 = container.Resolve<CampaignViewModelItem>();
-			ci1.Name = "First Campaign";
-			ci1.Description = "This is the first campaign";
-			ci1.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PREVIEW);
-			ci1.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PREVIEW);
-			ci1.StrDate = DateTime.Now.ToString("G");
-			ci1.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.RUNNING);
-			ci1.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.RUNNING);
-			ci1.IsGetRecordPossible = true;
-			CampaignItems.Add(ci1);
+			CampaignViewModelItem firstItem = container.Resolve<CampaignViewModelItem>();
+			firstItem.Name = "First Campaign";
+			firstItem.Description = "This is the first campaign";
+			firstItem.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PREVIEW);
+			firstItem.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PREVIEW);
+			firstItem.StrDate = DateTime.Now.ToString("G");
+			firstItem.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.RUNNING);
+			firstItem.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.RUNNING);
+			firstItem.IsGetRecordPossible = true;
+			CampaignItems.Add(firstItem);
 
 			// last item
-			CampaignViewModelItem ci2 = container.Resolve<CampaignViewModelItem>();
-			ci2.Name = "Last Campaign";
-			ci2.Description = "This is the last campaign";
-			ci2.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PUSH_PREVIEW);
-			ci2.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PUSH_PREVIEW);
-			ci2.StrDate = DateTime.Now.AddMinutes(30).ToString("G");
-			ci2.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.ACTIVE);
-			ci2.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.ACTIVE);
-			ci2.IsGetRecordPossible = false;
-			CampaignItems.Add(ci2);
+			CampaignViewModelItem lastItem = container.Resolve<CampaignViewModelItem>();
+			lastItem.Name = "Last Campaign";
+			lastItem.Description = "This is the last campaign";
+			lastItem.DialingMode = CampaignViewModelItem.CampaignDialingModeToString(CampaignMode.PUSH_PREVIEW);
+			lastItem.DeliveryMode = CampaignViewModelItem.CampaignDialingModeToDeliveryModeString(CampaignMode.PUSH_PREVIEW);
+			lastItem.StrDate = DateTime.Now.AddMinutes(30).ToString("G");
+			lastItem.ImgState = CampaignViewModelItem.CampaignStateToImgSourcePath(CampaignState.ACTIVE);
+			lastItem.ToolTipState = CampaignViewModelItem.CampaignStateToString(CampaignState.ACTIVE);
+			lastItem.IsGetRecordPossible = false;
+			CampaignItems.Add(lastItem);
 		}
 
 		/// <summary>
