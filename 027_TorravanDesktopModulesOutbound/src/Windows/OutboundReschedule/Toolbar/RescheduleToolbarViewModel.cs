@@ -956,9 +956,9 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.OutboundReschedule.Toolbar
 					{
 						index++;
 					}
-					string phone2 = phone  +  "_" + index.ToString();
-					PhoneNumbers.Add(phone2);
-					outboundRecordsDictionary[phone2] = currentRecord;
+					string numberedPhone = phone  +  "_" + index.ToString();
+					PhoneNumbers.Add(numberedPhone);
+					outboundRecordsDictionary[numberedPhone] = currentRecord;
 				}
 			}
 			else
