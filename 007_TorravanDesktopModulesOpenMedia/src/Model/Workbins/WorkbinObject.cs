@@ -648,15 +648,15 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Workbins
                         {
                             for (int count = 0; count < interactions.AllKeys.Length; ++count)
                             {
-                                string keyj = interactions.AllKeys[count];
-                                if (interactionList.ContainsKey(keyj))
+                                string interactionId = interactions.AllKeys[count];
+                                if (interactionList.ContainsKey(interactionId))
                                 {
-                                    IItemWorkbins wrkInter = new WorkbinInteraction(keyj, interactionList[keyj]);
-                                    this.AddInteraction(Parameter, keyj, wrkInter);
+                                    IItemWorkbins wrkInter = new WorkbinInteraction(interactionId, interactionList[interactionId]);
+                                    this.AddInteraction(Parameter, interactionId, wrkInter);
                                 }
                                 else
                                 {
-                                    log.DebugFormat("[WorkbinObjectContent]Interaction [{0}] no longer belong to list of interactions in workbin", keyj);
+                                    log.DebugFormat("[WorkbinObjectContent]Interaction [{0}] no longer belong to list of interactions in workbin", interactionId);
                                 }
                             }
 
