@@ -119,10 +119,10 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 			
 			// Only the text after the last dot is kept, so "A.B.Reply" gives "Reply". A name with
 			// no dot is returned whole, as Split always yields at least one element.
-			var temp = nameId.Split('.');
-			if (temp.Length > 0)
+			var nameParts = nameId.Split('.');
+			if (nameParts.Length > 0)
 			{
-				return temp[temp.Length - 1];
+				return nameParts[nameParts.Length - 1];
 			}
 
 			return "unknown";
