@@ -245,7 +245,7 @@ namespace Torravan.Desktop.Infrastructure.Commands
             }
         }
 
-        private delegate void ExecuteDelegate2(object parameters);
+        private delegate void ExecuteObjectDelegate(object parameters);
 
         public virtual IAsyncResult BeginExecute(AsyncCallback callBack, object context)
         {
@@ -268,7 +268,7 @@ namespace Torravan.Desktop.Infrastructure.Commands
         /// </summary>
         public virtual IAsyncResult BeginExecute(object parameter, AsyncCallback callBack, object context)
         {
-            ExecuteDelegate2 executeDelegate = new ExecuteDelegate2(Execute);
+            ExecuteObjectDelegate executeDelegate = new ExecuteObjectDelegate(Execute);
             return executeDelegate.BeginInvoke(parameter, callBack, context == null ? new object() : context);
         }
 
@@ -288,10 +288,10 @@ namespace Torravan.Desktop.Infrastructure.Commands
                     return;
                 }
 
-                var handler2 = res.AsyncDelegate as ExecuteDelegate2;
-                if (handler2 != null)
+                var objectHandler = res.AsyncDelegate as ExecuteObjectDelegate;
+                if (objectHandler != null)
                 {
-                    handler2.EndInvoke(asyncResult);
+                    objectHandler.EndInvoke(asyncResult);
                 }
             }
         }

@@ -101,12 +101,12 @@ namespace Torravan.Desktop.Infrastructure.Common
 
             // With no split left, the rest is emitted whole and the state is cleared for the next
             // word.
-            Token next2 = new Token(Normalize(new String(buffer)), start, start + buffer.Length);
+            Token restToken = new Token(Normalize(new String(buffer)), start, start + buffer.Length);
 
             buffer = null;
             start = -1;
 
-            return next2;
+            return restToken;
         }
 
         protected string Normalize(string s)

@@ -18,33 +18,33 @@ namespace Torravan.Desktop.Infrastructure.Comparer {
                 return 1;
             }
 
-            string[] arr1 = versionA.Split('.');
-            string[] arr2 = versionB.Split('.');
+            string[] fieldsA = versionA.Split('.');
+            string[] fieldsB = versionB.Split('.');
 
             // When one version is a prefix of the other, the longer one is greater, so "1.2.0"
             // compares above "1.2".
-            for (int i = 0; i < arr1.Length; ++i) {
-                if (i >= arr2.Length) {
+            for (int i = 0; i < fieldsA.Length; ++i) {
+                if (i >= fieldsB.Length) {
                     return 1;
                 }
 
-                string str1 = arr1[i];
-                string str2 = arr2[i];
+                string fieldA = fieldsA[i];
+                string fieldB = fieldsB[i];
 
                 // Every field must parse as an int, so "1.2a" throws FormatException.
-                int i1 = int.Parse(str1);
-                int i2 = int.Parse(str2);
+                int numberA = int.Parse(fieldA);
+                int numberB = int.Parse(fieldB);
 
-                if (i1 > i2) {
+                if (numberA > numberB) {
                     return 1;
                 }
 
-                if (i2 > i1) {
+                if (numberB > numberA) {
                     return -1;
                 }
             }
 
-            if (arr2.Length > arr1.Length) {
+            if (fieldsB.Length > fieldsA.Length) {
                 return -1;
             }
 

@@ -459,7 +459,7 @@ namespace Torravan.Desktop.Infrastructure.Inputs
         {
             // Entries with HotkeyId -1 never registered a hotkey. If several entries share an id,
             // the first one found runs.
-            RegisteredInputBinding rib = inputBindingByCommand.Values.FirstOrDefault(rib1 => rib1.HotkeyId == e.HotkeyIndex);
+            RegisteredInputBinding rib = inputBindingByCommand.Values.FirstOrDefault(binding => binding.HotkeyId == e.HotkeyIndex);
             if (rib != null)
             {
                 // The command runs only when CanExecute allows it with the stored parameter.

@@ -367,17 +367,17 @@ namespace Torravan.Desktop.Infrastructure.Localization
             }
 
 
-            int t = fileInfoTab.Count;
-            int b = 0;
+            int countLanguage = fileInfoTab.Count;
+            int countEnUS = 0;
             // Same fallback rule as the other constructor, but it only looks in the folder of the
             // given file.
             if (string.Compare("*.en-US.xml", "*." + file.Name, true) != 0)
             {
                 fileInfoTab_enUS = new List<FileInfo>(di.GetFiles("*.en-US.xml"));
-                b = fileInfoTab_enUS.Count;
+                countEnUS = fileInfoTab_enUS.Count;
             }
 
-            if ((t + b) > 0)
+            if ((countLanguage + countEnUS) > 0)
             {
                 _path = path;
             }
@@ -444,16 +444,16 @@ namespace Torravan.Desktop.Infrastructure.Localization
                 }
             }
 
-            XmlDocument mergedDoc2 = LoadXmlDictionaries(fileInfoTab_enUS);
+            XmlDocument mergedDefaultDoc = LoadXmlDictionaries(fileInfoTab_enUS);
 
-            if ((mergedDoc2 != null) && (mergedDoc2.DocumentElement != null))
+            if ((mergedDefaultDoc != null) && (mergedDefaultDoc.DocumentElement != null))
             {
-                if (mergedDoc2.DocumentElement.Name != "Dictionary")
+                if (mergedDefaultDoc.DocumentElement.Name != "Dictionary")
                 {
                     throw new XmlException("Default:Invalid root element. Must be Dictionary");
                 }
 
-                foreach (XmlNode node in mergedDoc2.DocumentElement.ChildNodes)
+                foreach (XmlNode node in mergedDefaultDoc.DocumentElement.ChildNodes)
                 {
                     if (node.Name == "Value")
                     {

@@ -61,17 +61,17 @@ namespace Torravan.Desktop.Infrastructure.ObjectFormat
 
             string result = "";
             bool found;
-            string key2;
+            string userDataKey;
 
 
-            foreach (string key1 in primaryKeys.AllKeys)
+            foreach (string objectKey in primaryKeys.AllKeys)
             {
-                secondaryKeys = primaryKeys[key1].Split(',');
+                secondaryKeys = primaryKeys[objectKey].Split(',');
                 found = false;
                 foreach (IFormattedObject obj in objects)
                 {
                     // Only the first object with a matching Key is used.
-                    if (key1.Equals(obj.Key))
+                    if (objectKey.Equals(obj.Key))
                     {
                         foreach (string key in secondaryKeys)
                         {
@@ -90,11 +90,11 @@ namespace Torravan.Desktop.Infrastructure.ObjectFormat
                     {
                         // The fallback lookup uses "Case.Name" (the token without its '$' marks),
                         // not the property name alone.
-                        key2 = key.Trim(DefaultStartTag);
+                        userDataKey = key.Trim(DefaultStartTag);
                         result = "";
-                        if (dictionaryObjPair.ContainsKey(key2))
+                        if (dictionaryObjPair.ContainsKey(userDataKey))
                         {
-                            result = dictionaryObjPair[key2];
+                            result = dictionaryObjPair[userDataKey];
                         }
                         // A token with no matching object and no user-data entry is removed from
                         // the text.

@@ -331,10 +331,10 @@ namespace Torravan.Desktop.Infrastructure.ViewManager
 
                 if (viewActivator != null)
                 {
-                    IView parentView2 = parentView as IView;
+                    IView parentAsView = parentView as IView;
                     // The caller's context takes precedence over the parent view's Context, and
                     // StartEvent may still replace it by ref.
-                    object viewContext = context ?? (parentView2 == null ? null : parentView2.Context);
+                    object viewContext = context ?? (parentAsView == null ? null : parentAsView.Context);
                     if (viewActivator.StartEvent != null)
                     {
                         viewActivator.StartEvent(ref viewContext);
