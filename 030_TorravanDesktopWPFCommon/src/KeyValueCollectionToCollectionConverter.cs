@@ -21,8 +21,8 @@ namespace Torravan.Desktop.WPFCommon
                 var key = keyvalue.AllKeys[i];
                 // A null entry among the values throws here; non-string values are flattened to
                 // their ToString text.
-                var value2 = keyvalue.AllValues[i].ToString();
-                list.Add(new KeyValuePair(key, value2));
+                var valueText = keyvalue.AllValues[i].ToString();
+                list.Add(new KeyValuePair(key, valueText));
             }
 
             return list;

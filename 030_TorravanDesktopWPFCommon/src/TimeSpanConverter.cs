@@ -68,18 +68,18 @@ namespace Torravan.Desktop.WPFCommon
         {
             // Only ListViewItem rows alternate colours; tree items and any other value get
             // "White".
-            ListViewItem i = value as ListViewItem;
-            TreeViewItem q = value as TreeViewItem;
-            if ( i != null )
+            ListViewItem listViewItem = value as ListViewItem;
+            TreeViewItem treeViewItem = value as TreeViewItem;
+            if ( listViewItem != null )
             {
-                var listView = ItemsControl.ItemsControlFromItemContainer( i ) as ListView;
+                var listView = ItemsControl.ItemsControlFromItemContainer( listViewItem ) as ListView;
                 if ( listView == null )
                 {
                     return "White";
                 }
                 // An index of -1 means the container is not generated, and since -1 % 2 is -1 it
                 // takes the tinted branch.
-                int index = listView.ItemContainerGenerator.IndexFromContainer( i );
+                int index = listView.ItemContainerGenerator.IndexFromContainer( listViewItem );
                 // Even rows, starting at row 0, get the string "White", and odd rows get a brush,
                 // so the target must accept both types.
                 if ( index % 2 == 0 )
@@ -92,7 +92,7 @@ namespace Torravan.Desktop.WPFCommon
                     return new SolidColorBrush( Color.FromArgb( 224, 241, 242, 244 ) );
                 }
             }
-            else if ( q != null )
+            else if ( treeViewItem != null )
             {
                 return "White";
             }
@@ -129,11 +129,11 @@ namespace Torravan.Desktop.WPFCommon
         /// <returns></returns>
         public object Convert( object value, Type targetType, object parameter, CultureInfo culture )
         {
-            ListViewItem i = value as ListViewItem;
-            TreeViewItem q = value as TreeViewItem;
-            if ( i != null )
+            ListViewItem listViewItem = value as ListViewItem;
+            TreeViewItem treeViewItem = value as TreeViewItem;
+            if ( listViewItem != null )
             {
-                var listView = ItemsControl.ItemsControlFromItemContainer( i ) as ListView;
+                var listView = ItemsControl.ItemsControlFromItemContainer( listViewItem ) as ListView;
                 if ( listView == null )
                 {
                     return "White";
@@ -141,7 +141,7 @@ namespace Torravan.Desktop.WPFCommon
                 // FindResource throws when the key is missing from every scope, so the null checks
                 // only cover resources of another type.
                 var brush = listView.FindResource( "ViewBackgroundBrush" ) as SolidColorBrush;
-                int index = listView.ItemContainerGenerator.IndexFromContainer( i );
+                int index = listView.ItemContainerGenerator.IndexFromContainer( listViewItem );
                 // Even rows use ViewBackgroundBrush and odd rows use LightColorBrush, each with a
                 // fixed fallback.
                 if ( index % 2 == 0 )
@@ -156,10 +156,10 @@ namespace Torravan.Desktop.WPFCommon
                 {
                     // As above, a missing LightColorBrush throws rather than reaching the fallback
                     // colour.
-                    var brush2 = listView.FindResource( "LightColorBrush" ) as SolidColorBrush;
-                    if ( brush2 != null )
+                    var lightBrush = listView.FindResource( "LightColorBrush" ) as SolidColorBrush;
+                    if ( lightBrush != null )
                     {
-                        return brush2;
+                        return lightBrush;
                     }
                     else
                     {
@@ -167,7 +167,7 @@ namespace Torravan.Desktop.WPFCommon
                     }
                 }
             }
-            else if ( q != null )
+            else if ( treeViewItem != null )
             {
                 return "White";
             }

@@ -77,26 +77,26 @@ namespace Torravan.Desktop.WPFCommon.Controls
 			double previousWidth = 0.0;
 			double previousHeight = 0.0;
 
-			int num1 = 0;
+			int index = 0;
 			int count = children.Count;
 
 			try
 			{
-				while (num1 < count)
+				while (index < count)
 				{
-					UIElement element = children[num1];
+					UIElement element = children[index];
 					if (element != null)
 					{
 						Size availableSize = new Size(Math.Max(0.0, constraint.Width - previousWidth), Math.Max(0.0, constraint.Height - previousHeight));
-						if (debugMeasureOverride) Console.WriteLine("\telement[{0}].Measure({1})", num1, availableSize.Height);
+						if (debugMeasureOverride) Console.WriteLine("\telement[{0}].Measure({1})", index, availableSize.Height);
 						element.Measure(availableSize);
 						Size desiredSize = element.DesiredSize;
-						if (debugMeasureOverride) Console.WriteLine("\telement[{0}].DesiredSize: {1}", num1, element.DesiredSize.Height);
+						if (debugMeasureOverride) Console.WriteLine("\telement[{0}].DesiredSize: {1}", index, element.DesiredSize.Height);
 						availableWidth = Math.Max(availableWidth, previousWidth + desiredSize.Width);
 						previousHeight += desiredSize.Height;
 					}
 
-					num1++;
+					index++;
 				}
 			}
 			catch (Exception)

@@ -22,23 +22,23 @@ namespace Torravan.Desktop.WPFCommon.Parse
                 return list.ToArray();
             }
             char[] characters = inp.ToCharArray();
-            string tmpStrind = "";
-            int tmpStrindStart = 0;
+            string plainRun = "";
+            int plainRunStart = 0;
             int i = 0;
             do
             {
                 // The bounds check keeps a trailing or unpaired surrogate in the plain run.
                 if (char.IsHighSurrogate(characters[i]) && i + 1 < characters.Length && char.IsLowSurrogate(characters[i + 1]))
                 {
-                    if (!string.IsNullOrEmpty(tmpStrind))
+                    if (!string.IsNullOrEmpty(plainRun))
                     {
-                        var up = new UnicodePart(tmpStrind, false)
+                        var up = new UnicodePart(plainRun, false)
                         {
-                            length = tmpStrind.Length,
-                            index = tmpStrindStart
+                            length = plainRun.Length,
+                            index = plainRunStart
                         };
                         list.Add(up);
-                        tmpStrind = "";
+                        plainRun = "";
                     }
                     string twoBytes = characters[i].ToString() + characters[i + 1].ToString();
                     UnicodePart em = new UnicodePart(twoBytes, true)
@@ -49,21 +49,21 @@ namespace Torravan.Desktop.WPFCommon.Parse
                     list.Add(em);
                     i = i + 2;
                     // The next plain run starts right after the pair.
-                    tmpStrindStart = i;
+                    plainRunStart = i;
                 }
                 else
                 {
-                    tmpStrind = tmpStrind + characters[i];
+                    plainRun = plainRun + characters[i];
                     i++;
                 }
             } while (i < characters.Length);
             // Flushes the last plain run.
-            if (!string.IsNullOrEmpty(tmpStrind))
+            if (!string.IsNullOrEmpty(plainRun))
             {
-                var up = new UnicodePart(tmpStrind, false)
+                var up = new UnicodePart(plainRun, false)
                 {
-                    length = tmpStrind.Length,
-                    index=tmpStrindStart
+                    length = plainRun.Length,
+                    index=plainRunStart
                 };
                 list.Add(up);
             }
