@@ -43,8 +43,7 @@ namespace Torravan.Desktop.WPFCommon
 
                     // TryFindResource returns null rather than throwing when the key is not found
                     // in the element's scope.
-                    object ret = f.TryFindResource( resourceKey );
-                    return ret;
+                    return f.TryFindResource( resourceKey );
                 }
             }
             return null;

@@ -60,21 +60,15 @@ namespace Torravan.Desktop.Infrastructure.DependencyInjection {
         }
 
         public T Resolve<T>() {
-            T t = unityContainer.Resolve<T>();
-
-            return t;
+            return unityContainer.Resolve<T>();
         }
 
         public T Resolve<T>(string name) {
-            T t = unityContainer.Resolve<T>(name);
-
-            return t;
+            return unityContainer.Resolve<T>(name);
         }
 
         public IEnumerable<T> ResolveAll<T>() {
-            IEnumerable<T> t = unityContainer.ResolveAll<T>();
-
-            return t;
+            return unityContainer.ResolveAll<T>();
         }
     }
 }
