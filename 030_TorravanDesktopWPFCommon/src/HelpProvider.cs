@@ -50,7 +50,7 @@ namespace Torravan.Desktop.WPFCommon
             if (ShowHelpCommand != null)
             {
                 ShowHelpCommand.Execute(
-                    GetHelpString(sender as FrameworkElement) as string);
+                    GetHelpString(sender as FrameworkElement));
             }
         }
 

@@ -125,7 +125,7 @@ namespace Torravan.Desktop.WPFCommon
             // Starts at the parent, so child itself is never tested. Falls back to the logical
             // parent when there is no visual parent.
             DependencyObject parentObject =
-                 System.Windows.Media.VisualTreeHelper.GetParent(child as DependencyObject) ??
+                 System.Windows.Media.VisualTreeHelper.GetParent(child) ??
                  (child as FrameworkElement).Parent;
             if(parentObject == null)return default(T);
             T parent = parentObject as T;
@@ -143,7 +143,7 @@ namespace Torravan.Desktop.WPFCommon
         {
             if (child == null) return null;
             DependencyObject parentObject =
-                 System.Windows.Media.VisualTreeHelper.GetParent(child as DependencyObject) ??
+                 System.Windows.Media.VisualTreeHelper.GetParent(child) ??
                  (child as FrameworkElement).Parent;
             if (parentObject == null) return null;
             T parent = parentObject as T;
@@ -393,7 +393,7 @@ namespace Torravan.Desktop.WPFCommon
                 }
                 else if (child != null)
                 {
-                    child = GetVisualChild<T>(child) as Visual;
+                    child = GetVisualChild<T>(child);
                     if (child != null && child is T)
                     {
                         break;

@@ -275,7 +275,7 @@ namespace Torravan.Platform.ApplicationBlocks.ConfigurationObjectModel
 
     private void OnReceived(object sender, EventArgs e)
     {
-      var message = ((MessageEventArgs)e).Message as IMessage;
+      var message = ((MessageEventArgs)e).Message;
       if (message == null) return;
       PendingRead read;
       switch (message.Id)

@@ -36,7 +36,7 @@ namespace Torravan.Desktop.WPFCommon.Controls
             SortableTabControlActiveRegion sortableTabControlActiveRegion = region as SortableTabControlActiveRegion;
             if (sortableTabControlActiveRegion != null)
             {
-                sortableTabControlActiveRegion.TabControl = regionTarget as TabControl;
+                sortableTabControlActiveRegion.TabControl = regionTarget;
             }
 
             // Exception added to check that the ItemsSourceProperty of regionTarget is not set, 
