@@ -149,8 +149,8 @@ namespace Torravan.Desktop.WPFCommon
             T parent = parentObject as T;
             if (parent != null)
             {
-                var n = parent.GetValue(FrameworkElement.NameProperty) as string;
-                if (n == name)
+                var elementName = parent.GetValue(FrameworkElement.NameProperty) as string;
+                if (elementName == name)
                 {
                     return parent;
                 }
@@ -169,8 +169,8 @@ namespace Torravan.Desktop.WPFCommon
                     ContentControl ctr = currentChild as ContentControl; 
                     // The name is checked before the type, so the first element named name at this
                     // level is returned as T.
-                    var n = currentChild.GetValue(FrameworkElement.NameProperty) as string;
-                    if (n == name)
+                    var elementName = currentChild.GetValue(FrameworkElement.NameProperty) as string;
+                    if (elementName == name)
                     {
                         return currentChild as T;
                     }
@@ -184,10 +184,10 @@ namespace Torravan.Desktop.WPFCommon
                             return currentChild as T;
                         }
                         DependencyObject childDepObj = ctr.Content as DependencyObject;
-                        var c = FindVisualChildByName<T>(childDepObj, name);
-                        if (c != null)
+                        var foundInContent = FindVisualChildByName<T>(childDepObj, name);
+                        if (foundInContent != null)
                         {
-                            return c;
+                            return foundInContent;
                         }
                     }
                     T childOfChild = FindVisualChildByName<T>(currentChild, name);

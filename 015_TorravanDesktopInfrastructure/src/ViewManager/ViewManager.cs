@@ -204,14 +204,14 @@ namespace Torravan.Desktop.Infrastructure.ViewManager
                                     viewActivator.RegionName = regionName;
 
                                     // Set the reference
-                                    DependencyObject r = viewInstance as DependencyObject;
-                                    if (r != null)
+                                    DependencyObject viewObject = viewInstance as DependencyObject;
+                                    if (viewObject != null)
                                     {
                                         // The activator is attached to the view so that the
                                         // activation scan in InstantiateDynamicViewInRegion and
                                         // other readers can find its order and name from the view
                                         // alone.
-                                        r.SetValue(ViewManagerHelper.ViewActivatorProperty, viewActivator);
+                                        viewObject.SetValue(ViewManagerHelper.ViewActivatorProperty, viewActivator);
                                     }
 
                                     InstantiatedView instantiatedView = new InstantiatedView();

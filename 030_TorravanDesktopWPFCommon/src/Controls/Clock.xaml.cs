@@ -17,24 +17,24 @@ namespace Torravan.Desktop.WPFCommon.Controls
         /// </summary>
         private DateTime now = new DateTime();
         private delegate void MethodDelegate();
-        private Timer _t;
+        private Timer _timer;
 
         public Clock()
         {
             InitializeComponent();
-            _t = new Timer();
-            _t.Elapsed += new ElapsedEventHandler(_t_Elapsed);
-            _t.Interval = 500;//500毫秒刷新时间
-            _t.Enabled = false;
+            _timer = new Timer();
+            _timer.Elapsed += new ElapsedEventHandler(_timer_Elapsed);
+            _timer.Interval = 500;//500毫秒刷新时间
+            _timer.Enabled = false;
             TimerActived = false;
         }
 
         ~Clock()
         {
-            _t.Elapsed -= new ElapsedEventHandler(_t_Elapsed);
+            _timer.Elapsed -= new ElapsedEventHandler(_timer_Elapsed);
         }
 
-        void _t_Elapsed(object sender, ElapsedEventArgs e)
+        void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Elapsed fires on a thread-pool thread, but the RotateTransforms belong to the UI
             // thread, so the redraw is marshalled there. Invoke blocks until it finishes.
@@ -44,13 +44,13 @@ namespace Torravan.Desktop.WPFCommon.Controls
         private void ShowTime()
         {
             // 计算角度
-            double m = now.Minute / 60d * 360d;
+            double minuteAngle = now.Minute / 60d * 360d;
             // Each hour is 30 degrees, and the minutes nudge the hour hand within it. For example,
             // 3:30 gives 90 + 15 = 105 degrees. Hour 15 gives 450, which draws the same as 90.
-            double h = now.Hour / 12d * 360d + now.Minute / 60d * 30d;
+            double hourAngle = now.Hour / 12d * 360d + now.Minute / 60d * 30d;
 
-            rotate_hours.Angle = h;
-            rotate_minutes.Angle = m;
+            rotate_hours.Angle = hourAngle;
+            rotate_minutes.Angle = minuteAngle;
         }
 
         public static DependencyProperty TimerActivedProperty = DependencyProperty.Register("TimerActived", typeof(bool), typeof(Clock), new PropertyMetadata(false));
@@ -64,12 +64,12 @@ namespace Torravan.Desktop.WPFCommon.Controls
                 SetValue(TimerActivedProperty, value);
                 if (value)
                 {
-                    _t.Start();
+                    _timer.Start();
                     ShowTime();
                 }
                 else
                 {
-                    _t.Stop();
+                    _timer.Stop();
                 }
             }
         }
