@@ -1,4 +1,4 @@
-// Plain stand-in for GcuLib, the native SIP/media stack that the Selrebex provider (043) wraps;
+// Plain stand-in for GcuLib, the native SIP/media stack that the Selrebex provider wraps;
 // the real one is a device-level library that cannot be had. No SIP and no media: a registration
 // succeeds at once, a dialled call rings at the far end and is answered there, Ring() plays a far
 // end calling in, and the audio devices are plain settings. Reports are raised on the calling

@@ -1,4 +1,4 @@
-// Small working replacement for the callback service that the desktop's GME callback module (014) talks HTTP to
+// Small working replacement for the callback service that the desktop's GME callback module talks HTTP to
 // (its option callback.gms-url), which cannot be had here. Only the two requests the module sends:
 // GET selrebex/1/service/callback/<service>/availability?start=..&end=.. (the new callback view's time slots) and
 // POST selrebex/1/service/callback/<service> with a JSON body (IWGMECallbackService.ScheduleGMSCallback).

@@ -168,7 +168,7 @@ namespace Torravan.Sip.Endpoint.Provider
         NV12,
         NV21,
         BGRA,
-        // The names the SIP application (044) uses; those without a format above take 14 and on.
+        // The names the SIP application uses; those without a format above take 14 and on.
         RENDER_FORMAT_RGB555,
         RENDER_FORMAT_RGBA,
         RENDER_FORMAT_BGR,
