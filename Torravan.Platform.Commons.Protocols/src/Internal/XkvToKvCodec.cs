@@ -183,6 +183,12 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 
             private const int MAX_VLP_SIZE = 5;
 
+            /// <summary>
+            /// Lists nested deeper than this fail to decode as corrupt data, before the decoder
+            /// runs out of stack. Real data nests only a few levels.
+            /// </summary>
+            private const int MAX_LIST_DEPTH = 100;
+
             private static readonly Encoding Utf16Be = EncodingUtil.GetEncoding("utf-16BE");
             private static readonly Encoding StringEncoding = Encoding.Default;
             private static string sErr = "Deserialize: packed data incorrect or corrupt";
@@ -433,6 +439,11 @@ namespace Torravan.Platform.Commons.Protocols.Internal
 
             public static KeyValueCollection Deserialize(byte[] b, ILogger logger)
             {
+                return Deserialize(b, logger, 0);
+            }
+
+            private static KeyValueCollection Deserialize(byte[] b, ILogger logger, int depth)
+            {
                 int k;
 
                 // Input shorter than two bytes throws IndexOutOfRangeException here, before the
@@ -569,14 +580,14 @@ namespace Torravan.Platform.Commons.Protocols.Internal
                             case XKVTypes.KVTypeList:
                                 n = getVLP(b, k);
                                 k = skipVLP(b, k);
-                                if (!IsValidLength(b, k, n))
+                                if (!IsValidLength(b, k, n) || depth >= MAX_LIST_DEPTH)
                                 {
                                     logger.DebugFormat("utype={0}, len={1}, k={2}", utype, n, k);
                                     throw new Exception(sErr);
                                 }
                                 buf = new byte[n];
                                 Buffer.BlockCopy(b, k, buf, 0, n);
-                                subObj = Deserialize(buf, logger);
+                                subObj = Deserialize(buf, logger, depth + 1);
                                 val = subObj;
                                 k += n;
                                 break;

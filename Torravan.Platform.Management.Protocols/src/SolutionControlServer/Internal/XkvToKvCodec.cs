@@ -103,6 +103,8 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
 
             const int MAX_VLP_SIZE = 5;  // 7 bits per byte
 
+            const int MAX_LIST_DEPTH = 100;  // lists nested deeper fail as corrupt data, before the stack runs out
+
             public static byte[] GetBytes(KeyValueCollection list)
             {
                 return GetBytes(list, Encoding.Default);
@@ -382,6 +384,11 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
             */
             public static KeyValueCollection Deserialize(byte[] b)
             {
+                return Deserialize(b, 0);
+            }
+
+            private static KeyValueCollection Deserialize(byte[] b, int depth)
+            {
                 Encoding enc = Encoding.Default;
                 string deserializePackedDataException = "Deserialize: packed data incorrect or corrupt";
 
@@ -524,7 +531,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
                             case XKVTypes.KVTypeList:
                                 size = getVLP(b, p);
                                 p = skipVLP(b, p);
-                                if (size < 0 || size > b.Length - p)
+                                if (size < 0 || size > b.Length - p || depth >= MAX_LIST_DEPTH)
                                 {
                                     throw new Exception(deserializePackedDataException);
                                 }
@@ -533,7 +540,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
                                 {
                                     bb[k] = b[p + k];
                                 }
-                                value = Deserialize(bb);
+                                value = Deserialize(bb, depth + 1);
                                 p += size;
 
                                 goto case XKVTypes.KVTypeEmpty;
