@@ -11,6 +11,8 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
 {
     class XkvToKvCodec : IAttributeTypeCodec
     {
+        private object _protocolData;
+
         public object DecodeFromConnection(object value, AttributeInfo ai)
         {
             if (value is byte[])
@@ -21,7 +23,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
 
         public void SetProtocolData(object protocolData)
         {
-            
+            _protocolData = protocolData;
         }
 
         public void SetMessage(IMessage message)
@@ -73,7 +75,10 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
         {
             if (customTypeObject is KeyValueCollection)
             {
-                buf.Append(customTypeObject.ToString());
+                // with hiding asked for, the protocol's printer (when it has one) writes the collection
+                KeyValueCodec codec = new KeyValueCodec();
+                codec.SetProtocolData(_protocolData);
+                codec.AppendLogValue(buf, customTypeObject, ident, truncate, hide);
             }
 
 
