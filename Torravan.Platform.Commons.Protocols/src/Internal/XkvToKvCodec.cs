@@ -173,7 +173,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal
             /// These are the largest non-negative values that fit in 1 to 5 bytes at 7 bits per
             /// byte. For example, 126 fits in one byte and 127 needs two.
             /// </summary>
-            private static int[] VLP_MAX = new int[] { 126, 16383, 2097151, 0x10000000, 0x7fffffff };
+            private static int[] VLP_MAX = new int[] { 126, 16383, 2097151, 0x0fffffff, 0x7fffffff };
 
             /// <summary>
             /// This byte marks the end of a list. Deserialize stops at this byte only where it

@@ -94,7 +94,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
         private class XKVSerializer
         {
 
-            static int[] VLP_MAX = { 126, 16383, 2097151, 268435456, Int32.MaxValue };
+            static int[] VLP_MAX = { 126, 16383, 2097151, 268435455, Int32.MaxValue };
 
             const int STRING_SIGNATURE = 0;
             const int INT_SIGNATURE = 1;
