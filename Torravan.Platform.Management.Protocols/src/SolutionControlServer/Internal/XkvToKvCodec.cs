@@ -196,6 +196,12 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
             */
             private static int VLPSize(int N)
             {
+                // Int32.MinValue cannot be negated; its magnitude 2^31 takes MAX_VLP_SIZE bytes
+                if (N == Int32.MinValue)
+                {
+                    return 1 + MAX_VLP_SIZE;
+                }
+
                 if (N < 0)
                 {
                     return 1 + VLPSize(-N);
@@ -343,6 +349,16 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
                 if (N < 0)
                 {
                     b[offset++] = 0xff;
+                    // Int32.MinValue cannot be negated; its magnitude 2^31 is written as 0x08 0x00 0x00 0x00 0x80
+                    if (N == Int32.MinValue)
+                    {
+                        b[offset] = 0x08;
+                        b[offset + 1] = 0x00;
+                        b[offset + 2] = 0x00;
+                        b[offset + 3] = 0x00;
+                        b[offset + 4] = 0x80;
+                        return MAX_VLP_SIZE + 1;
+                    }
                     return PutVLP(b, offset, -N) + 1;
                 }
 
