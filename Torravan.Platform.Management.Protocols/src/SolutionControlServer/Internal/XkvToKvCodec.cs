@@ -508,7 +508,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
                                 {
                                     throw new Exception(deserializePackedDataException);
                                 }
-                                str = enc.GetString(b, p, size);
+                                str = Encoding.BigEndianUnicode.GetString(b, p, size);
                                 value = str;
                                 p = p + size + 1;
                                 goto case XKVTypes.KVTypeEmpty;
