@@ -12,7 +12,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording
         /// <summary>
         /// Maps 0 to pause, 1 to start and 2 to resume, adding the parameter to the file name. For
         /// example, parameter "Screen" with 1 gives startScreenRecording.png. Any other int uses
-        /// the fixed SIP start image. A non-int value returns a BitmapImage with no source set.
+        /// the fixed SIP start image. A non-int value returns null, so no image is shown.
         /// </summary>
         public Object Convert(Object value, Type targetType, Object parameter, CultureInfo culture)
         {
@@ -41,9 +41,10 @@ namespace Torravan.Desktop.Modules.ActiveRecording
 
                 }
 
+                iconImage.EndInit();
+                return iconImage;
             }
-            iconImage.EndInit();
-            return iconImage;
+            return null;
         }
 
         /// <summary>
