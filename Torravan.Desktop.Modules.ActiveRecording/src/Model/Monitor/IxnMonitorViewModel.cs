@@ -270,6 +270,7 @@ namespace Torravan.Desktop.Modules.ActiveRecording.Model.Monitor
             if (null != e &&
                 null != e.ESDKInteraction &&
                 null != e.ESDKInteraction.Header &&
+                null != e.ESDKInteraction.Header.CurrentContext &&
                 ContextStateType.Complete == e.ESDKInteraction.Header.CurrentContext.ContextState)
             {
                 return;
