@@ -1258,7 +1258,8 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                         // shown.
                         needPublish = typingParticipants.Add(chatEvent.UserId);
                         IChatParty chatParty = InteractionChatCommon.GetChatParty(chatEvent.UserId);
-                        if (chatParty.InteractionPartyType == InteractionPartyType.Customer
+                        if (chatParty != null
+                            && chatParty.InteractionPartyType == InteractionPartyType.Customer
                             && OpenMediaOptions.Default.Task["InteractionWorkspace.Chat.canPreviewCustomerTyping"])
                         {
                             // This local shadows the field. The field and noticeUserId are set
@@ -1358,7 +1359,9 @@ namespace Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat
                         stringBuilder.Append(", ");
                     }
                     IChatParty chatParty = InteractionChatCommon.GetChatParty(userId);
-                    string name = chatParty.FormattedObject.FormattedString;
+                    // A participant that cannot be resolved is named by its raw user id, as in
+                    // CreateChatMessage.
+                    string name = chatParty != null ? chatParty.FormattedObject.FormattedString : userId;
                     stringBuilder.Append(name);
                     i++;
                 }
