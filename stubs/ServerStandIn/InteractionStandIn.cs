@@ -382,11 +382,11 @@ namespace ServerStandIn
                         reply = EventAck.Create();
                         break;
                     }
-                    // Those still held, from the one asked for on (numbered from 1), as many as asked (0: all).
-                    int from = Math.Max(1, request["StartFrom"] as int? ?? 1), count = request["NumberOfInteractions"] as int? ?? 0;
+                    // Those still held, from the one asked for on (numbered from 0), as many as asked (0: all).
+                    int from = Math.Max(0, request["StartFrom"] as int? ?? 0), count = request["NumberOfInteractions"] as int? ?? 0;
                     var inSnapshot = new KeyValueCollection();
                     lock (sync)
-                        foreach (string one in picked.Skip(from - 1).Take(count > 0 ? count : picked.Length))
+                        foreach (string one in picked.Skip(from).Take(count > 0 ? count : picked.Length))
                             if (held.TryGetValue(one, out interaction)) inSnapshot.Add(one, Collection(interaction.Properties));
                     EventSnapshotInteractions listed = EventSnapshotInteractions.Create();
                     listed.SnapshotId = snapshotId;
