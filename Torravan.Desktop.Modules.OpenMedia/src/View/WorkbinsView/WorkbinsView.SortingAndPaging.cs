@@ -362,13 +362,13 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 			LanguageDictionary langDict = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture);
 			string resultPattern = langDict.Translate("Workbins.WorkbinsContentView.LabelObjectsRange", "Text", "{0} - {1} of {2}", typeof(string)) as string;
 
-			int chunckSizeLocal = Model.CurrentInteractionsFilter.NbInteractions - startIndex;
+			int chunckSizeLocal = Model.CurrentInteractionsFilter.NbInteractions - indexNextInteractionFilterToGet;
 			int startIndexCurrentCall = indexNextInteractionFilterToGet;
 
-			// Example: PageMaxSize 20, NbInteractions 100, startIndex 0 gives 40 < 100, so 40
+			// Example: PageMaxSize 20, NbInteractions 100, fetch position 0 gives 40 < 100, so 40
 			// items are requested and the next index advances by 40; with only 30 left, all 30 are
 			// requested and the index becomes -1.
-			if ((Model.PageMaxSize * 2) < (Model.CurrentInteractionsFilter.NbInteractions - startIndex))
+			if ((Model.PageMaxSize * 2) < (Model.CurrentInteractionsFilter.NbInteractions - startIndexCurrentCall))
 			{
 				chunckSizeLocal = Model.PageMaxSize * 2;
 				indexNextInteractionFilterToGet += Model.PageMaxSize * 2;
@@ -399,7 +399,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 						else
 						{
 							indexNextInteractionFilterToGet = -1;
-							chunckSizeLocal = Model.CurrentInteractionsFilter.NbInteractions - startIndex;
+							chunckSizeLocal = Model.CurrentInteractionsFilter.NbInteractions - startIndexCurrentCall;
 						}
 
 						LoadInteractionsFilterContent(Model.CurrentInteractionsFilter.InteractionsSnapshot.SnapshotId.Value,
