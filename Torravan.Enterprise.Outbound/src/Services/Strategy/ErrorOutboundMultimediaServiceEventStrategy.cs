@@ -341,7 +341,11 @@ namespace Torravan.Enterprise.Services.Strategy
 					case 186:
 					{
 							
-						connIDValue = (int)msg["ProxyClientId"];
+						connIDValue = (msg["ProxyClientId"] != null) ? (int)msg["ProxyClientId"] : -1;
+						if (connIDValue == -1)
+						{
+							return b;
+						}
 						placeValue = ((DeviceService)deviceService).GetPlace(connIDValue);
 						tenantValue = ((DeviceService)deviceService).GetTenant(connIDValue);
 						devices = deviceService.GetDevices(placeValue, tenantValue.ToString());
