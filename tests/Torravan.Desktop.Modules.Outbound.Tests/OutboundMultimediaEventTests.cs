@@ -27,7 +27,8 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
     }
 
     // A user event from the interaction server that names no proxy client is let through
-    // untouched, as an error event without one is.
+    // untouched by both multimedia strategies the service runs on it, as an error event
+    // without one is.
     [Fact]
     public void UserEventWithoutProxyClientIdIsLetThrough()
     {
@@ -38,9 +39,12 @@ namespace Torravan.Desktop.Modules.Outbound.Tests
         EventUserEvent userEvent = EventUserEvent.Create();
         ((IEndpointSupport)userEvent).Endpoint = endpoint;
         var env = new Envelope<IRequest>((IRequest)null, new Header(new PayLoadContext(userEvent, ContextStateType.Unknown, ReasonTypes.None)));
-        var strategy = new ErrorOutboundMultimediaServiceEventStrategy("MultimediaErrorUserEventStrategy", "multimedia outbound error");
+        var outbound = desktop.Provider.Resolve<IOutboundService>("outboundService");
+        var error = new ErrorOutboundMultimediaServiceEventStrategy("MultimediaErrorUserEventStrategy", "multimedia outbound error");
+        var user = new UserEventOutboundMultimediaServiceEventStrategy("MultimediaUserEventInteractionStrategy", "multimedia outbound user event");
 
-        Assert.True(strategy.Evaluate<IEnvelope<IRequest>, IOutboundService>(env, desktop.Provider.Resolve<IOutboundService>("outboundService")));
+        Assert.True(error.Evaluate<IEnvelope<IRequest>, IOutboundService>(env, outbound));
+        Assert.True(user.Evaluate<IEnvelope<IRequest>, IOutboundService>(env, outbound));
       }
       finally
       {

@@ -261,11 +261,13 @@ namespace Torravan.Enterprise.Services.Strategy
                             return true;
                         break;
 
-                    // User event carrying outbound content. ProxyClientId is required here and is
-                    // cast without a null check. Place and tenant come from the concrete
+                    // User event carrying outbound content. Without a ProxyClientId the method
+                    // returns, as for id 125. Place and tenant come from the concrete
                     // DeviceService.
                     case 186:
-                        var clID = (int)msg["ProxyClientId"];
+                        var clID = msg["ProxyClientId"] != null ? (int)msg["ProxyClientId"] : -1;
+                        if (clID == -1)
+                            return true;
                         var clName = ((DeviceService)deviceService).GetPlace(clID);
                         var clTenant = ((DeviceService)deviceService).GetTenant(clID);
                         var dlGet = deviceService.GetDevices(clName, clTenant.ToString());
