@@ -686,20 +686,21 @@ namespace Torravan.Desktop.Infrastructure.Configuration
             }
 
             /// <summary>
-            /// count acts as a busy flag. Checking it and incrementing it are two separate steps,
-            /// so two threads can both start a handler at once and break the one-at-a-time order.
+            /// count acts as a busy flag. It is checked and changed under the same lock as the
+            /// queue, so only one handler runs at a time and an item queued while the last one
+            /// finishes is still delivered.
             /// </summary>
             public void Handle(Item item)
             {
-                if (count <= 0)
+                lock (lockQueue)
                 {
-                    System.Threading.Interlocked.Increment(ref count);
-                    handler.BeginInvoke(item.Obj1, item.Obj2,
-                                                 Callback, null);
-                }
-                else
-                {
-                    lock (lockQueue)
+                    if (count <= 0)
+                    {
+                        System.Threading.Interlocked.Increment(ref count);
+                        handler.BeginInvoke(item.Obj1, item.Obj2,
+                                                     Callback, null);
+                    }
+                    else
                     {
                         if (m_queue != null)
                         {
