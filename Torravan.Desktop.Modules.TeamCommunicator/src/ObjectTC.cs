@@ -366,14 +366,13 @@ namespace Torravan.Desktop.Modules.TeamCommunicator
             set
             {
                 Type type = this.GetType();
-                // Only for the plain ObjectTC type, and only once a name is already set: the name
-                // held before this assignment is analysed into media before the new value is
-                // stored.
+                displayName = value;
+                // Only for the plain ObjectTC type, and only for a non-empty name: the new name is
+                // analysed into media once it is stored.
                 if (type.Name == "ObjectTC" && !string.IsNullOrEmpty(this.DisplayName))
                 {
                     AddToMedia(this.DisplayName);
                 }
-                displayName = value;
                 
                 OnPropertyChanged("DisplayName");
             }
