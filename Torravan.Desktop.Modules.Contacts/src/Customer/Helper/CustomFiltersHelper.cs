@@ -226,13 +226,9 @@ namespace Torravan.Desktop.Modules.Contacts.Customer.Helper
 										}
 										else
 										{
-											// For a single value no wrapper is created. The lone
-											// NOT node itself has its prefix overwritten with OR.
+											// For a single value no wrapper is created: the lone
+											// NOT node is added as it is.
 											complexSearchCriteria = col[0] as ComplexSearchCriteria;
-											if (complexSearchCriteria!=null)
-											{
-												complexSearchCriteria.Prefix = Prefixes.Or;
-											}
 										}
 										if (allCri == null)
 											allCri = new SearchCriteriaCollection();
