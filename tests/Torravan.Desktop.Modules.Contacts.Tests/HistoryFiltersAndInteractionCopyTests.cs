@@ -5,6 +5,7 @@ using Microsoft.Practices.Unity;
 using Torravan.Desktop.Infrastructure.Configuration;
 using Torravan.Desktop.Infrastructure.DependencyInjection;
 using Torravan.Desktop.Modules.Contacts.Customer.Helper;
+using Torravan.Desktop.Modules.Contacts.IWInteraction;
 using Torravan.Desktop.Modules.Core.Model.BusinessAttributes;
 using Torravan.Desktop.Modules.Core.SDK.Configurations;
 using Torravan.Desktop.Modules.Core.Tests;
@@ -42,6 +43,21 @@ namespace Torravan.Desktop.Modules.Contacts.Tests
 
             Assert.Equal(Prefixes.Not, filter.Prefix);
             Assert.Equal("Retail", Assert.IsType<SimpleSearchCriteria>(Assert.Single(filter.Criterias)).AttrValue);
+        }
+
+        [Fact]
+        public void ACopiedInteractionKeepsTheCollectionsOfItsRows()
+        {
+            var container = new UnityContainerEx();
+            container.RegisterType<IDataInteraction, DataInteraction>();
+            container.RegisterType<IIWInteraction, IWInteraction.IWInteraction>();
+            var interaction = container.Resolve<IIWInteraction>();
+            var attached = new KeyValueCollection { { "Order", "42" } };
+            interaction.AddDataInteraction("AttachedData", attached);
+
+            IIWInteraction copy = interaction.Clone();
+
+            Assert.Same(attached, Assert.Single(copy.ListDataInteraction).KeyValueCollection);
         }
     }
 }

@@ -122,11 +122,13 @@ namespace Torravan.Desktop.Modules.Contacts.IWInteraction
                     pi.SetValue(destination, pi.GetValue(this, null), null);
             }
 
-            // Uses the string overload, so each copied row gets Name and Value only. A row built
-            // from a KeyValueCollection arrives without its collection.
+            // Each copied row gets Name and Value, and the row's KeyValueCollection when it has
+            // one; the collection itself is shared with the source row.
             foreach (var item in this.listDataInteraction)
             {
-                destination.AddDataInteraction(item.Name, item.Value);
+                IDataInteraction copy = destination.AddDataInteraction(item.Name, item.Value);
+                if (item.KeyValueCollection != null)
+                    copy.Init(item.Name, item.KeyValueCollection);
             }
 
             return destination;
