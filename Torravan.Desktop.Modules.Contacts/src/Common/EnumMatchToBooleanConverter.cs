@@ -45,7 +45,7 @@ namespace Torravan.Desktop.Modules.Contacts.Common
         /// <param name="targetType">The target enum type.</param>
         /// <param name="parameter">The converter parameter (an option string).</param>
         /// <param name="culture">The target culture.</param>
-        /// <returns>Returns "Vertical" for true, otherwise "Horizontal".</returns>
+        /// <returns>Returns "Horizontal" for true, otherwise "Vertical".</returns>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Without a converter parameter, null is returned and nothing is written back.
@@ -57,9 +57,9 @@ namespace Torravan.Desktop.Modules.Contacts.Common
             string targetValue = parameter.ToString();
             // Enum.Parse throws unless targetType is an enum that defines the chosen name.
             if (useValue)
-                return Enum.Parse(targetType, "Vertical");
-            else
                 return Enum.Parse(targetType, "Horizontal");
+            else
+                return Enum.Parse(targetType, "Vertical");
         }
         #endregion
     }
