@@ -251,10 +251,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Agents
                     if (ChannelState.Opened.Equals(Channel.State) == false)
                     {
                         // This blocks the caller until ConnectedEvent is signalled, with no
-                        // timeout. Registering the place is pointless if the channel is still not
-                        // open afterwards.
-                        Channel.OpenStraightWay();
+                        // timeout. It is reset before the open, so a connection that completes at
+                        // once still releases the wait. Registering the place is pointless if the
+                        // channel is still not open afterwards.
                         ConnectedEvent.Reset();
+                        Channel.OpenStraightWay();
                         ConnectedEvent.WaitOne();
                         if (ChannelState.Opened.Equals(Channel.State) == false)
                         {
