@@ -82,5 +82,20 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.True(logOn.Wait(5000));
       Assert.False(logOn.Result);
     }
+
+    [Fact]
+    public void OutboundEmailWithAnInputQueueAndAttachmentsOverTheQuotaIsNotSent()
+    {
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Contact.IContactService>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object>()));
+      var current = Fake<IEmailInteraction>.Create(new Dictionary<string, object> { { "InputQueues", new List<string> { "Email Out" } } });
+      var email = Fake<Model.Interactions.Email.IInteractionOutboundEmail>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseEmailInteractionCurrent", current }, { "IsUcsConnectionOpened", true }, { "CaseId", "case-1" },
+        { "UserData", new Dictionary<string, object> { { "IsTotalAttachmentsSizeExceeded", bool.TrueString }, { "EmailMaxAttachmentsSize", "10" } } }
+      });
+      // The first step of EmailModule's "InteractionEmailSend" chain: true stops the chain.
+      Assert.True(Run("Model.Interactions.Email.PossibleToSendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
+    }
   }
 }

@@ -59,8 +59,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                     }
                 }
             }
-            // All checks below, including the attachment quota, run only when the e-mail has no
-            // usable input queues of its own.
+            string alertId = null;
+
+            object[] alertParameters = null;
+
+            // The queue checks run only when the e-mail has no usable input queues of its own.
             if (queues == null || queues.Count == 0)
             {
                 string emailOutboundQueue = OpenMediaOptions.Default.EmailOutboundQueue;
@@ -74,10 +77,6 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                     emailOutboundQueueIWOption = "email.inline-forward-queue";
                 }
-
-                string alertId = null;
-
-                object[] alertParameters = null;
 
                 if (string.IsNullOrEmpty(emailOutboundQueue))
                 {
@@ -113,36 +112,37 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
                         log.Debug("PossibleToSendEmailCommand : can't check " + emailOutboundQueueIWOption + " IW option value ( = " + emailOutboundQueue + ") on config side");
                     }
                 }
+            }
 
-                if (interactionEmail.UserData != null)
+            // The attachment quota is checked whatever the queues.
+            if (interactionEmail.UserData != null)
+            {
+                string isTotalAttachmentsSizeExceeded = interactionEmail.UserData.TryGetValue(@"IsTotalAttachmentsSizeExceeded") as string;
+
+                // The attachment-size alert replaces any queue alert set above, so only one
+                // warning is shown.
+                if (isTotalAttachmentsSizeExceeded == System.Boolean.TrueString)
                 {
-                    string isTotalAttachmentsSizeExceeded = interactionEmail.UserData.TryGetValue(@"IsTotalAttachmentsSizeExceeded") as string;
+                    string emailMaxAttachmentsSize = interactionEmail.UserData.TryGetValue(@"EmailMaxAttachmentsSize") as string;
 
-                    // The attachment-size alert replaces any queue alert set above, so only one
-                    // warning is shown.
-                    if (isTotalAttachmentsSizeExceeded == System.Boolean.TrueString)
-                    {
-                        string emailMaxAttachmentsSize = interactionEmail.UserData.TryGetValue(@"EmailMaxAttachmentsSize") as string;
+                    log.Error("PossibleToSendEmailCommand : Cannot send e-mail: total size of E-Mail attachments exceeds the granted quota (" + emailMaxAttachmentsSize + " Mb)");
 
-                        log.Error("PossibleToSendEmailCommand : Cannot send e-mail: total size of E-Mail attachments exceeds the granted quota (" + emailMaxAttachmentsSize + " Mb)");
-
-                        alertId = "Warning.EmailActionNotPossible.TotalAttachmentsSizeError";
-                        alertParameters = new object[] { emailMaxAttachmentsSize };
-                    }
+                    alertId = "Warning.EmailActionNotPossible.TotalAttachmentsSizeError";
+                    alertParameters = new object[] { emailMaxAttachmentsSize };
                 }
+            }
 
-                if (!string.IsNullOrEmpty(alertId))
-                {
-                    var eventAggregator = container.Resolve<IEventAggregator>();
-                    eventAggregator.GetEvent<AlertEvent>().Publish(new AlertWarning(interactionEmail.CaseId)
-                                                                   {
-                                                                       Id = alertId,
-                                                                       Target = "Text",
-                                                                       Parameters = alertParameters
-                                                                   }
-                    );
-                    return true;
-                }
+            if (!string.IsNullOrEmpty(alertId))
+            {
+                var eventAggregator = container.Resolve<IEventAggregator>();
+                eventAggregator.GetEvent<AlertEvent>().Publish(new AlertWarning(interactionEmail.CaseId)
+                                                               {
+                                                                   Id = alertId,
+                                                                   Target = "Text",
+                                                                   Parameters = alertParameters
+                                                               }
+                );
+                return true;
             }
 
             return false;
