@@ -97,5 +97,25 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       // The first step of EmailModule's "InteractionEmailSend" chain: true stops the chain.
       Assert.True(Run("Model.Interactions.Email.PossibleToSendEmailCommand", new Dictionary<string, object> { { "CommandParameter", email } }));
     }
+
+    [Fact]
+    public void RefusedPullOfAnInteractionToOpenStopsTheChain()
+    {
+      // The pull step of the "InteractionOpenMediaPull" chains: the server refuses the pull with an error.
+      Assert.True(Run("Model.Interactions.PullInteractionOpenMediaCommand", new Dictionary<string, object> { { "CommandParameter", "itx-unknown" } }));
+      Assert.Equal("RequestPull", middle.Next().Name);
+    }
+
+    [Fact]
+    public void RefusedRestorePullStopsTheChain()
+    {
+      var interaction = Fake<Torravan.Desktop.Modules.Core.Model.Interactions.IInteraction>.Create(new Dictionary<string, object>
+      {
+        { "EntrepriseInteractionCurrent", Fake<IOpenMediaInteraction>.Create(new Dictionary<string, object> { { "Id", "itx-unknown" } }) }
+      });
+      // The restore re-pulls the interaction to renew its session; a refused pull closes it instead of going on.
+      Assert.True(Run("Model.Interactions.InteractionOpenMediaRestoreCommand", new Dictionary<string, object> { { "CommandParameter", interaction } }));
+      Assert.Equal("RequestPull", middle.Next().Name);
+    }
   }
 }

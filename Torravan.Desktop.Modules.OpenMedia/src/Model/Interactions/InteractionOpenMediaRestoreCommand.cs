@@ -69,11 +69,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             {
                 // Purge distant session if any
                 IClientChannel channel = this.channelService.GetChannel(device);
-                // The pull uses the restore timeout from the configured options. Only an explicit
-                // FailedToChangeState counts as a failure, so a null response lets the chain go
-                // on.
+                // The pull uses the restore timeout from the configured options. Only a Failed
+                // context (the server's error) counts as a failure, so a null response lets the
+                // chain go on.
                 IEnvelope<IOpenMediaInteraction> response = this.openMediaService.Pull(channel, device, iInteraction.EntrepriseInteractionCurrent.Id, null, null, OpenMediaOptions.Default.EservicesRequestSessionRestoreTimeout, null);
-                if (response != null && response.Header != null && response.Header.CurrentContext != null && response.Header.CurrentContext.ContextState == ContextStateType.FailedToChangeState)
+                if (response != null && response.Header != null && response.Header.CurrentContext != null && response.Header.CurrentContext.ContextState == ContextStateType.Failed)
                 {
                     if (log.IsWarnEnabled)
                         log.WarnFormat("InteractionOpenMediaRestoreCommand is aborted for {0}",iInteraction);

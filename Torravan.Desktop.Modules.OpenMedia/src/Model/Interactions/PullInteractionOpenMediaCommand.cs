@@ -116,11 +116,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions
             {
                 // Pull
                 var channel = channelService.GetChannel(place);
-                // The pull waits up to 5000 ms. Only an explicit FailedToChangeState in the header
-                // counts as a failure, so a null response or header is treated as success.
+                // The pull waits up to 5000 ms. Only a Failed context in the header (the server's
+                // error) counts as a failure, so a null response or header is treated as success.
                 var response = openMediaService.Pull(channel, place, id, null, null, 5000, newContext);
                 if (response != null && response.Header != null && response.Header.CurrentContext != null
-                    && response.Header.CurrentContext.ContextState == ContextStateType.FailedToChangeState)
+                    && response.Header.CurrentContext.ContextState == ContextStateType.Failed)
                 {
                     log.Error("[.OpenMedia.] PullInteractionOpenMediaCommand... Pull failed!");
                     var complementMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.PullFailed", "Text");
