@@ -159,7 +159,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
                             if (pulledOpenMediaInteraction != null && pulledOpenMediaInteraction.Header != null
                                 && pulledOpenMediaInteraction.Header.CurrentContext != null
-                              && pulledOpenMediaInteraction.Header.CurrentContext.ContextState == ContextStateType.Ignored)
+                              && pulledOpenMediaInteraction.Header.CurrentContext.ContextState == ContextStateType.Failed)
                             {
                                 String reason = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.PullFailed", "Text");
                                 String abortedMessage = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", reason);
