@@ -117,5 +117,15 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
       Assert.True(Run("Model.Interactions.InteractionOpenMediaRestoreCommand", new Dictionary<string, object> { { "CommandParameter", interaction } }));
       Assert.Equal("RequestPull", middle.Next().Name);
     }
+
+    [Fact]
+    public void RefusedPullOfAnEmailByIdStopsTheChain()
+    {
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Contact.IContactService>.Create(new Dictionary<string, object>()));
+      container.RegisterInstance(Fake<Torravan.Desktop.Modules.Core.SDK.Protocol.IChannelManager>.Create(new Dictionary<string, object>()));
+      // The step of EmailModule's "InteractionEmailPullById" chain: the server refuses the pull with an error.
+      Assert.True(Run("Model.Interactions.Email.PullParentInteractionCommand", new Dictionary<string, object> { { "CommandParameter", "itx-unknown" } }));
+      Assert.Equal("RequestPull", middle.Next().Name);
+    }
   }
 }

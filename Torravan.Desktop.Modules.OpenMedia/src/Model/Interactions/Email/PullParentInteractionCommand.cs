@@ -28,7 +28,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
 
         /// <summary>
         /// Pulls an interaction by id from a queue and sends case, bundle and queue details with it
-        /// as context. Returns true when there is no device or the context could not be set, and
+        /// as context. Returns true when there is no device or the server refused the pull, and
         /// false otherwise, including when the id is missing.
         /// </summary>
         public override bool Execute(IDictionary<string, object> parameters, IProgressUpdater progressUpdater)
@@ -108,11 +108,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.Model.Interactions.Email
             if (device != null)
             {
                 channel = channelService.GetChannel(device);
-                // A 5000 timeout is passed to Pull. Only a ContextSetFailed state is treated as a
-                // failure here; a null envelope counts as success.
+                // A 5000 timeout is passed to Pull. Only a Failed state (the server's error) is
+                // treated as a failure here; a null envelope counts as success.
                 IEnvelope<IOpenMediaInteraction> pullEnvelope = openMediaService.Pull(channel, device, interactionId, null, null, 5000, currentContext);
                 if (pullEnvelope != null && pullEnvelope.Header != null && pullEnvelope.Header.CurrentContext != null
-                        && pullEnvelope.Header.CurrentContext.ContextState == ContextStateType.ContextSetFailed)
+                        && pullEnvelope.Header.CurrentContext.ContextState == ContextStateType.Failed)
                 {
                     string pullFailedString = LanguageDictionary.Current.TranslateFormat("Warning.ActionAbortedReason.PullFailed", "Text");
                     string reason = LanguageDictionary.Current.TranslateFormat("Warning.ActionAborted.ActionFailed", "Text", pullFailedString);
