@@ -38,12 +38,12 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
 
   /// <summary>The open media channel's logon, the e-mail send check and the pulls of an interaction, against the stand-in.</summary>
   [Collection("OpenMedia")]
-  public class OpenMediaModelMendTests
+  public class OpenMediaLogOnSendCheckAndPullTests
   {
     readonly MiddleLayer middle;
     readonly IUnityContainer container = Fixtures.CreateContainer(new Dictionary<string, object>());
 
-    public OpenMediaModelMendTests(MiddleLayer middle)
+    public OpenMediaLogOnSendCheckAndPullTests(MiddleLayer middle)
     {
       this.middle = middle;
       middle.Drain();
