@@ -15,6 +15,7 @@ namespace Torravan.Desktop.Modules.OpenMedia.Tests
   /// it over. (The view model's constructor sets up WPF drag and drop, so its fields are filled
   /// here as the constructor fills them.)
   /// </summary>
+  [Collection("OpenMedia")]
   public class ChatViewTypingTests
   {
     const string Chat = "Torravan.Desktop.Modules.OpenMedia.Windows.Interactions.MediaView.Chat.InteractionChatView.";
