@@ -210,7 +210,7 @@ namespace Torravan.Platform.WebMedia.Protocols {
 
         /// <summary>
         /// Before sending a notify request, a notice of type None is changed. If it has text it goes out
-        /// as Custom. If its text is empty the notice is removed. Any other request is sent
+        /// as Custom. If its text is null or empty the notice is removed. Any other request is sent
         /// unchanged.
         /// </summary>
         public override void Send(IMessage message)
@@ -221,8 +221,7 @@ namespace Torravan.Platform.WebMedia.Protocols {
                 if (theMes.NoticeText != null 
                     && theMes.NoticeText.NoticeType == NoticeType.None)
                 {
-                    // Text is not checked for null here, so a None notice with null Text throws.
-                    if (theMes.NoticeText.Text.Length != 0)
+                    if (!string.IsNullOrEmpty(theMes.NoticeText.Text))
                         theMes.NoticeText.NoticeType = NoticeType.Custom;
                     else
                         theMes.NoticeText = null;

@@ -77,6 +77,29 @@ namespace Torravan.Platform.WebMedia.Protocols.Tests
     }
 
     [Fact]
+    public void NotifyWithNoneNoticeWithoutTextGoesOutWithoutTheNotice()
+    {
+      var server = new XmlServer(new BasicChatProtocolFactory(), "BasicChat.BasicChatDialect");
+      try
+      {
+        var client = new BasicChatProtocol(server.ClientEndpoint, XmlServer.Wait) { UserNickname = "Ann" };
+        var open = client.BeginOpen(null, null);
+        server.Answer(EventRegistered.Create("2024-01-01T00:00:00Z", "u-1"));
+        client.EndOpen(open);
+
+        client.Send(RequestNotify.Create("s-1", Visibility.All, NoticeText.Create(NoticeType.None, null), null, null));
+        var notify = Assert.IsAssignableFrom<RequestNotify>(server.Next());
+        Assert.Equal("s-1", notify.SessionId);
+        Assert.Null(notify.NoticeText);
+        client.Close();
+      }
+      finally
+      {
+        server.Close();
+      }
+    }
+
+    [Fact]
     public void RegistrationRefusedByErrorEvent()
     {
       var server = new XmlServer(new BasicChatProtocolFactory(), "BasicChat.BasicChatDialect");
