@@ -169,9 +169,10 @@ namespace Torravan.Platform.Commons.Connection
 
         private object TransportAttribute(IMessageTransport transport, object state, int id, object value)
         {
-            object result = null;
+            object result = state;
             // The checks run in this order, and int must match exactly. A short, byte or other
-            // type matches none, is only logged, and the method returns null.
+            // type matches none, is only logged, and the state is returned unchanged, so the
+            // attribute is left out and the rest of the message still goes out.
             if (value is string)
             {
                 result = ((IMessageStructureHandler)transport).OnAttribute(state, id.ToString(), (string)value);

@@ -86,6 +86,42 @@ namespace Torravan.Platform.Commons.Protocols.Tests
         }
 
         [Fact]
+        public void MessageWithAShortValueIsSentWithItsOtherAttributes()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var connection = new CommonConnection("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            try
+            {
+                connection.Open(Wait);
+                using (Socket server = listener.AcceptSocket())
+                {
+                    var message = new ConnectionMessage(7);
+                    message[1] = "hello";
+                    message[2] = (short)5;
+                    message[3] = "world";
+                    connection.MessagePackager.SendMessage(message);
+
+                    server.ReceiveTimeout = (int)Wait.TotalMilliseconds;
+                    var received = new StringBuilder();
+                    var buf = new byte[1024];
+                    while (!received.ToString().Contains("hello") || !received.ToString().Contains("world"))
+                    {
+                        int n = server.Receive(buf);
+                        Assert.True(n > 0);
+                        received.Append(Encoding.ASCII.GetString(buf, 0, n));
+                    }
+                }
+            }
+            finally
+            {
+                connection.Close();
+                connection.Dispose();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void StringFillingTheBufferUpToItsLengthPrefixIsPacked()
         {
             // Header (9 bytes) and attribute id (4) leave 8179 bytes of the first 8 KB block;
