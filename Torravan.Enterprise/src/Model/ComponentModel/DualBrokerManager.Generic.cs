@@ -788,8 +788,9 @@ namespace Torravan.Enterprise.Model.ComponentModel
                                 foreach (CallbackInfo item in list)
                                 {
                                     // An entry is removed only when its callback is the same
-                                    // object reference as the handler's target.
-                                    if (item.callback == ((null != handler.Target) ? handler.Target : string.Empty))
+                                    // object reference as the handler's target, or as its method
+                                    // for a static handler, as addHandler tracks it.
+                                    if (item.callback == ((null != handler.Target) ? handler.Target : handler.Method))
                                     {
                                         if (list.Count == 1)
                                         {
