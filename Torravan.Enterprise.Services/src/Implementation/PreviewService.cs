@@ -257,14 +257,14 @@ namespace Torravan.Enterprise.Services.Implementation
 					{
 						m_Log.Debug(
 							"No preview protocol found for accepting preview");
-						throw new ProtocolException(
-							Torravan.Enterprise.Model.ComponentModel.
-								ExceptionType.INVALID_INVOCATION,
-							"No preview protocol found for accepting preview [" +
-							((interaction.Id != null) ? interaction.Id.ToString()
-							:
-							"?") + "]");
 					}
+					throw new ProtocolException(
+						Torravan.Enterprise.Model.ComponentModel.
+							ExceptionType.INVALID_INVOCATION,
+						"No preview protocol found for accepting preview [" +
+						((interaction.Id != null) ? interaction.Id.ToString()
+						:
+						"?") + "]");
 				}
 			}
 		}
@@ -318,14 +318,14 @@ namespace Torravan.Enterprise.Services.Implementation
 					{
 						m_Log.Debug(
 							"No preview protocol found for declining preview");
-						throw new ProtocolException(
-							Torravan.Enterprise.Model.ComponentModel.
-								ExceptionType.INVALID_INVOCATION,
-							"No preview protocol found for declining preview [" +
-							((interaction.Id != null) ? interaction.Id.ToString()
-							:
-							"?") + "]");
 					}
+					throw new ProtocolException(
+						Torravan.Enterprise.Model.ComponentModel.
+							ExceptionType.INVALID_INVOCATION,
+						"No preview protocol found for declining preview [" +
+						((interaction.Id != null) ? interaction.Id.ToString()
+						:
+						"?") + "]");
 				}
 			}
 		}
