@@ -2016,7 +2016,8 @@ namespace Torravan.Enterprise.Services
                                         var bFound = false;
                                         var bCategory = false;
                                         var aTypes = CustomAttributeData.GetCustomAttributes(type);
-                                        EnterpriseChannelProtocolAttribute[] attrs = null;
+                                        EnterpriseChannelProtocolAttribute[] attrs = aTypes.Where(a => IsMatchingAttribute(a, typeof(EnterpriseChannelProtocolAttribute)))
+                                            .Select(a => new EnterpriseChannelProtocolAttribute((Type)a.ConstructorArguments[0].Value)).ToArray();
                                         if (attrs != null && attrs.GetLength(0) > 0)
                                         {
                                             foreach (var channelProtocol in attrs)
@@ -2025,7 +2026,9 @@ namespace Torravan.Enterprise.Services
                                                 {
                                                     if (ruleType != null)
                                                     {
-                                                        if (channelProtocol.ChannelProtocol.Equals(ruleType))
+                                                        // By full name, as the declared type comes
+                                                        // from the reflection-only context.
+                                                        if (channelProtocol.ChannelProtocol.FullName.Equals(ruleType.FullName))
                                                         {
                                                             bCategory = true;
                                                             break;

@@ -63,6 +63,36 @@ namespace Torravan.Enterprise.Services.Tests
             Assert.Equal(ChannelState.Opened, channels.GetChannel("voice").State);
         }
 
+        /// <summary>A protocol plugin for telephony server channels only.</summary>
+        [EnterpriseProtocol("VoiceOnly")]
+        [EnterpriseCategory("voiceOnly")]
+        [EnterpriseChannelProtocol(typeof(Torravan.Platform.Voice.Protocols.TServerProtocol))]
+        public class VoiceOnlyPlugin : Protocols.ProtocolRequest
+        {
+            public VoiceOnlyPlugin() : base("VoiceOnly") { }
+            protected override IMessage Build() { return null; }
+        }
+
+        /// <summary>A protocol plugin for chat server channels only.</summary>
+        [EnterpriseProtocol("ChatOnly")]
+        [EnterpriseCategory("chatOnly")]
+        [EnterpriseChannelProtocol(typeof(Torravan.Platform.WebMedia.Protocols.BasicChatProtocol))]
+        public class ChatOnlyPlugin : Protocols.ProtocolRequest
+        {
+            public ChatOnlyPlugin() : base("ChatOnly") { }
+            protected override IMessage Build() { return null; }
+        }
+
+        [Fact]
+        public void AttachesOnlyThePluginsOfTheChannelsProtocol()
+        {
+            var channels = provider.Resolve<IChannelService>("channelService");
+            channels.CreateChannel("voice", new TServerConfiguration("voice") { Uri = server.Uri });
+            var protocols = channels.GetChannel("voice").EnterpriseProtocols;
+            Assert.True(protocols.ContainsKey("voiceOnly"));
+            Assert.False(protocols.ContainsKey("chatOnly"));
+        }
+
         [Fact]
         public void RefusesSecondChannelOfSameName()
         {
