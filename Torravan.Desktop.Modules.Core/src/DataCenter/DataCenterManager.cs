@@ -60,10 +60,10 @@ namespace Torravan.Desktop.Modules.Core.DataCenter
             lock (((System.Collections.ICollection)geoLocations).SyncRoot)
             {
                 geoLocations[channelType] = newLocation;
-                // Raised while the lock is still held, so a handler that calls back in to read a
-                // location waits for the update to finish first.
-                OnDataCenterSwitchedOver(channelType, newLocation);
             }
+            // Raised after the lock is released, so a UI handler, or other UI code, that reads a
+            // location does not wait on a caller that is itself waiting on the UI thread.
+            OnDataCenterSwitchedOver(channelType, newLocation);
         }
 
         private void OnDataCenterSwitchedOver(string channelType, string newLocation)
@@ -75,8 +75,8 @@ namespace Torravan.Desktop.Modules.Core.DataCenter
                 // directly.
                 if (dispatch != null && !dispatch.CheckAccess())
                 {
-                    // Invoke is synchronous at Send priority, so the caller, still holding the
-                    // lock, blocks until every UI handler has run.
+                    // Invoke is synchronous at Send priority, so the caller blocks until every
+                    // UI handler has run.
                     System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Send, this.DataCenterSwitchedOver, this, new DataCenterSwitchedOverEventArgs(channelType, newLocation));
                     return;
                 }
