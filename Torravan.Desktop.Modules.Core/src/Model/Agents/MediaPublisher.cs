@@ -69,20 +69,22 @@ namespace Torravan.Desktop.Modules.Core.Model.Agents
                 // Handlers run from this snapshot in registration order, so a handler that
                 // registers or unregisters on this thread does not alter the current round.
                 suscribersCopy = subscriber.ToArray();
-                // Once the application is shutting down, the remaining subscribers are skipped.
-                foreach (Action<IMediaPublishEvent> handleSuscriber in suscribersCopy)
-                {
-                    // Check if the application is shutdown
-                    if (System.Windows.Application.Current == null)
-                        return;
+            }
+            // The snapshot is dispatched after the lock is released, so a UI-thread handler that
+            // calls Register, Unregister or Publish does not wait on this publisher.
+            // Once the application is shutting down, the remaining subscribers are skipped.
+            foreach (Action<IMediaPublishEvent> handleSuscriber in suscribersCopy)
+            {
+                // Check if the application is shutdown
+                if (System.Windows.Application.Current == null)
+                    return;
 
-                    // Invoke is synchronous at Send priority, so the publisher waits for each
-                    // handler on the UI thread. All handlers receive the same event object.
-                    if (System.Windows.Application.Current != null && System.Windows.Application.Current.Dispatcher != null && !System.Windows.Application.Current.Dispatcher.CheckAccess())
-                        System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, handleSuscriber, eventArgs);
-                    else
-                        handleSuscriber(eventArgs);
-                }
+                // Invoke is synchronous at Send priority, so the publisher waits for each
+                // handler on the UI thread. All handlers receive the same event object.
+                if (System.Windows.Application.Current != null && System.Windows.Application.Current.Dispatcher != null && !System.Windows.Application.Current.Dispatcher.CheckAccess())
+                    System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, handleSuscriber, eventArgs);
+                else
+                    handleSuscriber(eventArgs);
             }
 
         }
