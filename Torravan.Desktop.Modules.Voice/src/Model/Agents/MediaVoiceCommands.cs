@@ -482,9 +482,9 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
     #endregion
 
     /// <summary>
-    /// Checks before the application closes. It returns true when a ready voice channel with the
-    /// "AspectCallCenter" switch policy exists, after asking the agent for confirmation; otherwise
-    /// it returns false.
+    /// Checks before the application closes. When a ready voice channel with the
+    /// "AspectCallCenter" switch policy exists, it asks the agent for confirmation and returns true,
+    /// which stops the close, only when the agent answers No; otherwise it returns false.
     /// </summary>
     class IsPossibleToCloseApplicationCommand : MediaVoiceCommand
     {
@@ -510,14 +510,14 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                         {
                             string owner = "CloseApplication.MessageBox.ReadyMediaVoice";
                             string languageDictionary = LanguageDictionary.GetDictionary(LanguageContext.Instance.Culture).Translate(owner, "String", "Quit and logout the agent?", typeof(string)) as string;
-                            // The answer to the Yes/No box is not read here. Calling
-                            // DestroyBoxResult right after the box clears the stored answer, so it
-                            // cannot carry over to the next box.
-                            MessageBox.Show(container, container.Resolve<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(),
+                            // Yes gives false, so the close goes on; No gives true, which stops
+                            // it. Calling DestroyBoxResult right after the box clears the stored
+                            // answer, so it cannot carry over to the next box.
+                            bool result = MessageBox.Show(container, container.Resolve<Torravan.Desktop.Infrastructure.ViewManager.IViewManager>(),
                                Application.Current.MainWindow, languageDictionary,
-                               IWMessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                               IWMessageBoxButtons.YesNo, MessageBoxIcon.Question) == IWMessageBoxResult.No;
                             MessageBox.DestroyBoxResult();
-                            return true;
+                            return result;
                         }
                     }
                 }
