@@ -78,11 +78,11 @@ namespace Torravan.Desktop.Modules.Contacts
             var listChoiceContact = values[1] as ISelectorListString;
 
             // The four combinations of values[0] and a selector list map as follows: true without
-            // a list gives TextBlock, true with a list gives ComboBox, false without a list gives
-            // TextBox, false with a list gives ComboBox. A list therefore always means a ComboBox.
+            // a list gives TextBox, true with a list gives ComboBox, false without a list gives
+            // TextBlock, false with a list gives ComboBox. A list therefore always means a ComboBox.
             if (isEditable && listChoiceContact == null)
             {
-                return TypeControlVisibleInInformation.TextBlock;
+                return TypeControlVisibleInInformation.TextBox;
             }
             if (isEditable && listChoiceContact != null)
             {
@@ -90,7 +90,7 @@ namespace Torravan.Desktop.Modules.Contacts
             }
             if (!isEditable && listChoiceContact == null)
             {
-                return TypeControlVisibleInInformation.TextBox;
+                return TypeControlVisibleInInformation.TextBlock;
             }
             return TypeControlVisibleInInformation.ComboBox;
         }
