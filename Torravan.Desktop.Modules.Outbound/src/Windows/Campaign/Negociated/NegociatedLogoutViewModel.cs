@@ -10,7 +10,7 @@ namespace Torravan.Desktop.Modules.Outbound.Windows.Campaign.Negociated
 	/// <summary>
 	/// NegociatedLogoutViewModel
 	/// </summary>
-	public class NegociatedLogoutViewModel : INegociatedLogoutViewModel
+	public class NegociatedLogoutViewModel : INegociatedLogoutViewModel, INotifyPropertyChanged
 	{
         #region Private variables
 
