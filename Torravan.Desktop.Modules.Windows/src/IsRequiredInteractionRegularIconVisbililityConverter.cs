@@ -12,9 +12,9 @@ namespace Torravan.Desktop.Modules.Windows
     public class IsRequiredInteractionRegularIconVisbililityConverter : IMultiValueConverter
     {
         /// <summary>
-        /// Shows the regular icon for the first interaction among the bound values. With the
-        /// parameter "Recorded" it tracks the recorded variant, which appears only for a recording
-        /// call whose extension supplies a recorded image key.
+        /// Shows the regular icon for the first interaction among the bound values, when its
+        /// extension supplies an image key. With the parameter "Recorded" it tracks the recorded
+        /// variant, which appears only for a recording call whose extension supplies a recorded image key.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
@@ -48,8 +48,8 @@ namespace Torravan.Desktop.Modules.Windows
                             }
                         }
                         // A recording call hides the regular variant, and a call that is not
-                        // recording hides the recorded one. Only the recorded variant of a
-                        // recording call goes on to ask the extension.
+                        // recording hides the recorded one. The variant left goes on to ask the
+                        // extension for its image key.
                         if (interaction.IsCallRecording)
                         {
                             if (kind != "Recorded")
@@ -63,7 +63,6 @@ namespace Torravan.Desktop.Modules.Windows
                             {
                                 return Visibility.Collapsed;
                             }
-                            return Visibility.Visible;
                         }
 
                         // A failed container resolve is swallowed here, so the icon collapses
@@ -82,6 +81,10 @@ namespace Torravan.Desktop.Modules.Windows
                                 if (kind == "Recorded")
                                 {
                                     imageKey = extension.GetImageRecordedDefinitionKey(interaction);
+                                }
+                                else
+                                {
+                                    imageKey = extension.GetImageDefinitionKey(interaction);
                                 }
 
                                 if (!string.IsNullOrEmpty(imageKey))
