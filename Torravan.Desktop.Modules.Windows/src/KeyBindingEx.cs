@@ -6,8 +6,8 @@ namespace Torravan.Desktop.Modules.Windows
     class KeyBindingEx : KeyBinding
     {
         /// <summary>
-        /// Attached command property. Any change makes WPF re-query CanExecute for all commands, so
-        /// bound inputs refresh their enabled state. It does not set KeyBinding.Command.
+        /// Attached command property. A change sets the command of the key binding it is set on, and
+        /// makes WPF re-query CanExecute for all commands, so bound inputs refresh their enabled state.
         /// </summary>
         public static readonly DependencyProperty CommandExProperty = DependencyProperty.RegisterAttached("CommandEx", typeof(ICommand), typeof(KeyBindingEx), new PropertyMetadata(OnCommandExInvalidated));
 
@@ -23,6 +23,8 @@ namespace Torravan.Desktop.Modules.Windows
 
         private static void OnCommandExInvalidated(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
+            KeyBinding keyBinding = dependencyObject as KeyBinding;
+            if (keyBinding != null) keyBinding.Command = (ICommand)e.NewValue;
             CommandManager.InvalidateRequerySuggested();
         }
     }
