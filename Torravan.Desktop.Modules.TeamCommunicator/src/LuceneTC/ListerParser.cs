@@ -35,8 +35,8 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
                 int iParsedEntriesCounter = 0;
                 // The loop ends only through an exception. ReadLine returns null at end of file,
-                // and Regex.Match then throws, so that is how it stops. Any other error on a line
-                // also ends parsing early, without reporting it.
+                // and Regex.Match then throws, so that is how it stops. An error on a line with
+                // more text after it skips that line, without reporting it.
                 while (true)
                 {
                     try
@@ -51,6 +51,9 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
                             iParsedEntriesCounter++;
                         }
 
+                    }
+                    catch (Exception) when (tr.Peek() >= 0)
+                    {
                     }
                     catch (Exception)
                     {
@@ -72,7 +75,7 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.LuceneTC
 
         /// <summary>
         /// Values are assigned positionally; a line with more than eleven values makes Add fail on
-        /// the duplicate "Favorite" key or run out of range. That ends ReadData's loop.
+        /// the duplicate "Favorite" key or run out of range. ReadData then skips that line.
         /// </summary>
         public Dictionary<string, string> ParseLine(string regStr, string text)
         {
