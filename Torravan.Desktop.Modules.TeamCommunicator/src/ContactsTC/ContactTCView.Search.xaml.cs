@@ -335,12 +335,11 @@ namespace Torravan.Desktop.Modules.TeamCommunicator.ContactsTC
                     }
 
                     // external source
+                    // All extensions queried in one search share one id, since only the last one
+                    // issued is accepted in ResultOfExternalSource.
+                    var externalReferenceID = CreateExternalReferenceId();
                     foreach (var tmpExternalSource in externalSourcesMap.Keys)
                     {
-                        // Each request gets a fresh id. Only the last one issued is accepted in
-                        // ResultOfExternalSource, so when several extensions are queried in one
-                        // search, earlier-issued ids are superseded by the last call.
-                        var externalReferenceID = CreateExternalReferenceId();
                         if ((log != null) && (log.IsDebugEnabled))
                         {
                             log.DebugFormat("teamcommunicator External Source Search '{0}' is starting [RefId:'{1}'], {2}", ToStringSelectorFilter(externalSourcesMap[tmpExternalSource]), externalReferenceID, tmpExternalSource);
