@@ -850,9 +850,11 @@ namespace Torravan.Desktop.Modules.OpenMedia.View.WorkbinsView
 					toolbarExtensions = othersInteractionExtensions;
 					foreach (var toolbarExtension in toolbarExtensions)
 					{
-						requestedActions.AddRange(toolbarExtension.RequestActions(wbInteraction.MediaType,
+						var notHandledActions = toolbarExtension.RequestActions(wbInteraction.MediaType,
 						                                                          ActionTarget.Workbin,
-						                                                          parameters));
+						                                                          parameters);
+						if (notHandledActions != null)
+							requestedActions.AddRange(notHandledActions);
 					}
 				}
 
