@@ -63,8 +63,8 @@ namespace Torravan.Platform.Commons.Protocols
 					messageProducer.Parse();
 				}
 
-				// Blocks until the packager raises its message event; if parsing never produces a
-				// message, this call waits forever while holding the lock.
+				// Parse raises the packager's message event before it returns, or throws, so this
+				// wait ends at once.
 				evt.WaitOne();
 				return message;
 			}

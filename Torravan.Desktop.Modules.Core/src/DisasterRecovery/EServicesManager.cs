@@ -145,8 +145,8 @@ namespace Torravan.Desktop.Modules.Core.DisasterRecovery
                             {
                                 try
                                 {
-                                    // The state argument is not passed to this Timer, so state is
-                                    // null here and this dispose never runs.
+                                    // The one-argument Timer constructor passes the timer itself
+                                    // as state, so the timer is disposed once it has fired.
                                     var stateAsTimer = state as Timer;
                                     if (stateAsTimer != null)
                                     {
