@@ -95,11 +95,15 @@ namespace Torravan.Platform.Commons.Connection {
 		static Type GetTypeForName(string clsName) {
             // Type.GetType only finds assembly-qualified names or types in the calling assembly
             // and core library, so loaded assemblies are searched next, by exported full name.
+            // Dynamic assemblies cannot list exported types and are skipped.
             Type t = Type.GetType(clsName);
             if (t != null) {
                 return t;
             }
             foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies()) {
+                if (a.IsDynamic) {
+                    continue;
+                }
                 foreach (Type at in a.GetExportedTypes()) {
                     if (at.FullName == clsName) {
                         return at;
