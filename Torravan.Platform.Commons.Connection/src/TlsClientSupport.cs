@@ -54,6 +54,11 @@ namespace Torravan.Platform.Commons.Connection
     /// </summary>
     private string certName = "";
     /// <summary>
+    /// Set when the host name check was configured before a connection was attached; the name is
+    /// then taken from the host of the connection when it is attached.
+    /// </summary>
+    private bool certNameFromHost = false;
+    /// <summary>
     /// Indicates if the CRL checking be performed.
     /// </summary>
     private bool checkCertificateRevocation = false;
@@ -85,6 +90,11 @@ namespace Torravan.Platform.Commons.Connection
     internal void SetConnection(CommonConnection pConn)
     {
       conn = pConn;
+      if (certNameFromHost)
+      {
+        certName = conn.Host;
+        certNameFromHost = false;
+      }
     }
 
     /// <summary>
@@ -185,6 +195,7 @@ namespace Torravan.Platform.Commons.Connection
           throw new ConnectionSSLException("ServerCertificateName can be changed in Closed state only");
         }
         certName = value;
+        certNameFromHost = false;
       }
     }
 
@@ -267,15 +278,19 @@ namespace Torravan.Platform.Commons.Connection
       if (config.GetOption("certificate_name") != null)
       {
         certName = config.GetOption("certificate_name");
+        certNameFromHost = false;
       }
       else
       {
         if (config.GetBoolean("tls-target-name-check", false)
           || config.GetOption("tls-target-name-check") != null && config.GetOption("tls-target-name-check").ToLower() == "host")
         {
-          // This reads conn.Host, so a client configured this way must already have a connection
-          // attached.
-          certName = conn.Host;
+          // Without a connection attached yet, the host is taken when one is attached.
+          certNameFromHost = conn == null;
+          if (conn != null)
+          {
+            certName = conn.Host;
+          }
         }
       }
 

@@ -116,6 +116,22 @@ namespace Torravan.Platform.Commons.Protocols.Tests
         }
 
         [Fact]
+        public void TargetNameCheckConfiguredBeforeTheConnectionExpectsTheHostOfTheConnection()
+        {
+            var tls = new TlsClientSupport();
+            var config = new PropertyConfiguration();
+            config.SetBoolean("tls-target-name-check", true);
+            tls.Configure(config);
+
+            var context = new Context();
+            context.SetAttribute(TlsClientSupport.TlsClientConfigurationKey, tls);
+            using (var connection = new CommonConnection("localhost", FreePort(), context))
+            {
+                Assert.Equal("localhost", connection.TlsProperties.ServerCertificateName);
+            }
+        }
+
+        [Fact]
         public void ConnectionRefusedOnceOpensWhenTheServerIsUp()
         {
             int port = FreePort();
