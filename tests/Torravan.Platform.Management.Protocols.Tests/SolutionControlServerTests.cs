@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.Net;
+using System.Text;
+using System.Threading;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Management.Protocols.SolutionControlServer;
 using Torravan.Platform.Management.Protocols.SolutionControlServer.Events;
@@ -80,6 +83,31 @@ namespace Torravan.Platform.Management.Protocols.Tests
             var error = Assert.Throws<RegistrationException>(() => client.Open(Wait));
             Assert.Contains("IncorrectClientCode; unknown client", error.Message);
             Assert.NotEqual(ChannelState.Opened, client.State);
+        }
+
+        [Fact]
+        public void AlarmDescriptionFloatDecodesUnderACommaDecimalCulture()
+        {
+            // Header, then a string key "X" with the float text "1.5".
+            byte[] packed = { 0xC5, 0x60, 0x07, 0x81, (byte)'X', 0x00, 0x83, (byte)'1', (byte)'.', (byte)'5', 0x00 };
+            var deserialize = typeof(AlarmDescription).Assembly
+                .GetType("Torravan.Platform.Management.Protocols.SolutionControlServer.AlarmDescriptionSerializer")
+                .GetMethod("Deserialize");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            AlarmDescription description;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                description = (AlarmDescription)deserialize.Invoke(null, new object[] { packed, Encoding.ASCII });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            object value = typeof(AlarmDescription).GetProperty("Item", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(description, new object[] { "X" });
+            Assert.Equal(1.5, value);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text;
 
@@ -204,9 +205,9 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer
 
 							strKey = encoding.GetString(b, pos, lenAttribute);
 
-							// double.Parse uses the current culture, so the decimal separator in
-							// the text must match that culture.
-							value = double.Parse(strKey);
+							// The wire text is culture-free, so it is parsed with the invariant
+							// culture whatever the machine's decimal separator.
+							value = double.Parse(strKey, CultureInfo.InvariantCulture);
 
 							// Skip past value.
 							pos += lenAttribute + 1;

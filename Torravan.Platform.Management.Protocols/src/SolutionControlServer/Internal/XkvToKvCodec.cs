@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Torravan.Platform.Commons.Collections;
 using Torravan.Platform.Commons.Connection;
 using System.Xml.XPath;
@@ -578,7 +579,7 @@ namespace Torravan.Platform.Management.Protocols.SolutionControlServer.Internal
                                 size = getVLP(b, p);
                                 p = skipVLP(b, p);
                                 str = enc.GetString(b, p, size);
-                                value = double.Parse(str);
+                                value = double.Parse(str, CultureInfo.InvariantCulture);
                                 p = p + size + 1;
 
                                 goto case XKVTypes.KVTypeEmpty;
