@@ -73,7 +73,7 @@ namespace Torravan.Platform.Commons.Protocols.Internal.Custom
 
         void IBindingSupport.UnmarshalInline(KeyValueCollection source, object entryValue, string entryKey, string keyName, ILogger logger)
         {
-            UnbindElement(entryValue, entryKey, keyName, false, logger);
+            UnbindElement(entryValue, entryKey, keyName, true, logger);
         }
 
         #endregion
