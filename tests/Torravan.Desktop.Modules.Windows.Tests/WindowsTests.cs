@@ -199,5 +199,17 @@ namespace Torravan.Desktop.Modules.Windows.Tests
       Assert.Equal(ManagementActionType.SelectCaseView, select.Action);
       Assert.Equal("case1", select.Parameters["CaseId"]);
     }
+
+    [Fact]
+    public void SettingAMinimumSizeNotifiesItsChangedWidthOnce()
+    {
+      var size = new Torravan.Desktop.Modules.Windows.Common.DimSize.MSize();
+      var changes = new List<string>();
+      size.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+
+      size.SetMinSize(800, 0);
+
+      Assert.Equal(new[] { "Width" }, changes);
+    }
   }
 }

@@ -105,9 +105,9 @@ namespace Torravan.Desktop.Modules.Windows.Common.DimSize
         }
 
         /// <summary>
-        /// Both fields are written before any notification, so when "Width" fires, listeners
-        /// already see the new height too. Equal values raise nothing, and the result is true if
-        /// either dimension changed.
+        /// Writes both fields without raising PropertyChanged, so several changes can be batched;
+        /// the out flags tell the caller which axis to publish afterwards (SetMinSize or
+        /// AutoRefresh). The result is true if either dimension changed.
         /// </summary>
         public bool SetMinSizeSilent(double width, double height, out bool widthChanged, out bool heightChanged)
         {
@@ -123,16 +123,6 @@ namespace Torravan.Desktop.Modules.Windows.Common.DimSize
             {
                 SetHeightSilence(height);
                 heightChanged = true;
-            }
-
-            // Call notification
-            if (widthChanged == true)
-            {
-                OnPropertyChanged("Width");
-            }
-            if (heightChanged == true)
-            {
-                OnPropertyChanged("Height");
             }
 
             return (widthChanged || heightChanged);
