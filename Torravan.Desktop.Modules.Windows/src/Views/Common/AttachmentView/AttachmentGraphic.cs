@@ -94,6 +94,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Common.AttachmentView
         /// </summary>
         public AttachmentGraphic()
         {
+            log = new NullLogger();
             ChatOwnerId = "";
             classId = Guid.NewGuid();
             IsViewerActive = true;
