@@ -91,18 +91,17 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
 
 
         /// <summary>
-        /// With a positive scale, every call adds scale × percentage to one running total, with no
-        /// per-group base. With scale 0.5, events at 20% then 40% give 10, then 30. Otherwise the
-        /// percentage is passed through. There is no clamp here, but the ProgressBar coerces Value
-        /// into its Minimum..Maximum range, so totals above 100 show as full.
+        /// In file-group mode with a positive scale, each group adds scale × its percentage to the
+        /// value reached when the previous group completed. With scale 0.5, events at 20% then 40%
+        /// give 10, then 20, and the group's completion makes 50 the next group's base. Otherwise
+        /// the percentage is passed through. There is no clamp here, but the ProgressBar coerces
+        /// Value into its Minimum..Maximum range, so totals above 100 show as full.
         /// </summary>
         private int GetProgressValue(int progressPercentage)
         {
-            accumulatorCurrentValue = accumulatorScale > 0
+            return ForFileGroup && accumulatorScale > 0
                 ? accumulatorCurrentValue + (int)(accumulatorScale * progressPercentage)
                 : progressPercentage;
-
-            return accumulatorCurrentValue;
         }
 
         void applicationDeployment_UpdateProgressChanged(object sender, System.Deployment.Application.DeploymentProgressChangedEventArgs e)
@@ -133,7 +132,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
                 return;
             }
 
-            // With a scale this adds scale × 100 rather than forcing 100; without one it sets 100.
+            // Hooked only outside file-group mode, so this sets 100.
             progressBarMain.Value = GetProgressValue(100);
         }
 
@@ -144,11 +143,11 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(
                     DispatcherPriority.Send,
-                    new System.Deployment.Application.DownloadFileGroupCompletedEventHandler(applicationDeployment_UpdateCompleted), sender, e);
+                    new System.Deployment.Application.DownloadFileGroupCompletedEventHandler(applicationDeployment_DownloadFileGroupCompleted), sender, e);
                 return;
             }
 
-            progressBarMain.Value = GetProgressValue(100);
+            progressBarMain.Value = accumulatorCurrentValue = GetProgressValue(100);
         }
     }
 }
