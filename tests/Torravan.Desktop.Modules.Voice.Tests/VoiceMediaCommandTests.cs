@@ -88,5 +88,33 @@ namespace Torravan.Desktop.Modules.Voice.Tests
       }
       Assert.Equal("hi", ((Torravan.Platform.Commons.Collections.KeyValueCollection)parameters["UserData"]).GetAsString("IW_FirstMessage"));
     }
+
+    [Fact]
+    public void GoingOffHookOnAReservedDataCenterDoesNotLogTheAgentOff()
+    {
+      var media = (Torravan.Desktop.Modules.Voice.Model.Agents.IMediaVoice)Media();
+      var asked = new List<string>();
+      ((Holder)System.Runtime.Remoting.RemotingServices.GetRealProxy(container.Resolve<ICommandManager>())).Values["GetChainOfCommandByName()"] = (Action<object[]>)(args => asked.Add((string)args[0]));
+      // The media is on a reserved data center of the cluster, and the preferred one's channel is open.
+      var opened = Holder.Of<IClientChannel>(new Dictionary<string, object> { { "State", Torravan.Platform.Commons.Protocols.ChannelState.Opened } });
+      var reserved = Holder.Of<Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPClusterDataCenter>(new Dictionary<string, object> { { "IsPreferred", false }, { "Channel", opened } });
+      media.IsSIPCluster = true;
+      media.ClusterDisasterRecovery = Holder.Of<Torravan.Desktop.Modules.Voice.DisasterRecovery.ISIPClusterDisasterRecovery>(
+        new Dictionary<string, object> { { "GetCurrentDataCenter", reserved }, { "GetPreferredDataCenter", reserved } });
+      media.MediaState.State = Status.Ready;
+      var offHook = Torravan.Platform.Voice.Protocols.TServer.Events.EventOffHook.Create();
+      offHook.ThisDN = "1001";
+      try
+      {
+        media.DnEvent(new Torravan.Enterprise.Core.Envelope.Envelope<Torravan.Enterprise.Core.IDN>(Holder.Of<Torravan.Enterprise.Core.IDN>(new Dictionary<string, object>()),
+          new Torravan.Enterprise.Core.Envelope.Header(new Torravan.Enterprise.Core.PayLoadContext(offHook, Torravan.Enterprise.Model.Interaction.ContextStateType.Unknown, Torravan.Enterprise.Model.Interaction.ReasonTypes.None))));
+      }
+      finally
+      {
+        // Stops the wait for the end of the call.
+        media.EmergencyLogoff();
+      }
+      Assert.DoesNotContain("MediaVoiceLogOff", asked);
+    }
   }
 }

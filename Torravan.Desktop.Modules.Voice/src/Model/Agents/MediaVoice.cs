@@ -2040,13 +2040,13 @@ namespace Torravan.Desktop.Modules.Voice.Model.Agents
                                     break;
                                 case "EventOffHook":
                                     // Going off hook blocks DR logoff until on hook. In a cluster
-                                    // on a reserved data center, it also starts the move back when
-                                    // the preferred channel is open.
+                                    // on a reserved data center, when the preferred channel is
+                                    // open, CheckForActiveCall moves back once the call has ended.
                                     IsItPossibleDRLogOff = false;
                                     if (isSIPCluster && !ClusterDisasterRecovery.GetCurrentDataCenter(Channel).IsPreferred)
                                     {
                                         if (ClusterDisasterRecovery.GetPreferredDataCenter().Channel.State == ChannelState.Opened)
-                                            SwitcBackOverToPreferred();
+                                            TimerCheckForActiveCall(null);
                                     }
                                     break;
                                 default: break;
