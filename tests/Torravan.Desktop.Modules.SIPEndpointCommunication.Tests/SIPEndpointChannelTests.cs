@@ -252,5 +252,42 @@ namespace Torravan.Desktop.Modules.SIPEndpointCommunication.Tests
       Assert.Equal(new Dictionary<string, bool> { { "IsActive", true } }, endpoint.Ping());
       Assert.Equal(new Dictionary<string, bool> { { "IsActive", true } }, endpoint.Ping());
     }
+
+    /// <summary>The endpoint's streaming service, keeping the result set on it.</summary>
+    [System.ServiceModel.ServiceBehavior(InstanceContextMode = System.ServiceModel.InstanceContextMode.Single)]
+    sealed class StreamingService : SIPEndpointSDKApplication.IServiceSIPEndpointStreaming
+    {
+      public bool Stream(SIPEndpointSDKApplication.OperationContent operation) { return true; }
+      public SIPEndpointSDKApplication.OperationContent Result { get; set; }
+    }
+
+    [Fact]
+    public void TheStreamedResultIsSetAndReadThroughTheServiceChannel()
+    {
+      var free = new TcpListener(IPAddress.Loopback, 0);
+      free.Start();
+      var address = new Uri("http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/1000");
+      free.Stop();
+      var service = new StreamingService();
+      var host = new System.ServiceModel.ServiceHost(service, address);
+      host.AddServiceEndpoint(typeof(SIPEndpointSDKApplication.IServiceSIPEndpointStreaming), new System.ServiceModel.BasicHttpBinding(), "");
+      host.Open();
+      try
+      {
+        // As SIPEndpointStreaming gives the named-pipe endpoint its streamer: a channel made for the contract.
+        var endpoint = new SIPEndpointSDKApplication.NamedPipeServiceSIPEndpoint(new NullLogger());
+        endpoint.NamedPipeStreamer = System.ServiceModel.ChannelFactory<SIPEndpointSDKApplication.IServiceSIPEndpointStreaming>.CreateChannel(
+          new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(address));
+
+        endpoint.Result = new SIPEndpointSDKApplication.OperationContent { Operation = "ChangeTheme", Parameter = "Blue" };
+
+        Assert.Equal("Blue", service.Result.Parameter);
+        Assert.Equal("ChangeTheme", endpoint.Result.Operation);
+      }
+      finally
+      {
+        host.Close();
+      }
+    }
   }
 }

@@ -14,6 +14,6 @@ namespace SIPEndpointSDKApplication
         bool Stream(OperationContent operation);
 
         [DataMember]
-        OperationContent Result { get; set; }
+        OperationContent Result { [OperationContract] get; [OperationContract] set; }
     }
 }
