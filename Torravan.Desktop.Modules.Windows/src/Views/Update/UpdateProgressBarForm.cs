@@ -173,7 +173,7 @@ namespace Torravan.Desktop.Modules.Windows.Views.Update
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new AsyncCompletedEventHandler(applicationDeployment_UpdateCompleted), new object[] { sender, e });
+                BeginInvoke(new DownloadFileGroupCompletedEventHandler(applicationDeployment_DownloadFileGroupCompleted), new object[] { sender, e });
                 return;
             }
 
