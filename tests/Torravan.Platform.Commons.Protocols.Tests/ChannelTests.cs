@@ -1,7 +1,11 @@
 using System;
 using System.Collections;
 using System.Net;
+using System.Reflection;
+using System.Reflection.Emit;
+using Torravan.Configuration;
 using Torravan.Platform.Commons.Collections;
+using Torravan.Platform.Commons.Connection.Configuration;
 using Torravan.Platform.Commons.Protocols;
 using Torravan.Platform.Commons.Protocols.Custom;
 using Torravan.Platform.Commons.Protocols.Internal;
@@ -76,6 +80,40 @@ namespace Torravan.Platform.Commons.Protocols.Tests
             Assert.Equal(EchoFactory.ReplyId, reply.Id);
             Assert.Equal("hello@" + local, reply["Text"]);
             Assert.Equal(ChannelState.Closed, client.State);
+        }
+
+        [Fact]
+        public void ClientOpensWhenTheResolverClassIsSearchedWithADynamicAssemblyLoaded()
+        {
+            AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("InMemory"), AssemblyBuilderAccess.Run);
+            PsdkCustomization.PsdkSocketAddressResolver.ClassFullName.Value = "No.Such.SocketAddressResolver";
+            try
+            {
+                // The named class is not found, so the connection resolves the host itself.
+                ClientChannel client = OpenClient();
+                Assert.Equal(ChannelState.Opened, client.State);
+                client.Close(Wait);
+            }
+            finally
+            {
+                PsdkCustomization.PsdkSocketAddressResolver.ClassFullName.Value = null;
+            }
+        }
+
+        [Fact]
+        public void TargetNameCheckConfiguredBeforeOpenExpectsTheHostOfTheConnection()
+        {
+            int port = ((IPEndPoint)server.LocalEndPoint).Port;
+            var client = new ClientChannel(factory, new Endpoint("127.0.0.1", port), new IntReferenceBuilder());
+            var config = new PropertyConfiguration();
+            config.SetBoolean("tls-target-name-check", true);
+            client.TlsProperties.Configure(config);
+
+            client.Open(Wait);
+            string expected = client.TlsProperties.ServerCertificateName;
+            client.Close(Wait);
+
+            Assert.Equal("127.0.0.1", expected);
         }
 
         [Fact]

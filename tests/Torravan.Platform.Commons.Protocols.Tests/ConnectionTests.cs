@@ -1,14 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using Torravan.Configuration;
 using Torravan.Platform.Commons.Connection;
-using Torravan.Platform.Commons.Connection.Configuration;
 using Xunit;
 
 namespace Torravan.Platform.Commons.Protocols.Tests
@@ -64,70 +59,6 @@ namespace Torravan.Platform.Commons.Protocols.Tests
             {
                 connection.Dispose();
                 listener.Stop();
-            }
-        }
-
-        private class Context : ConnectionContext
-        {
-            private readonly Dictionary<string, object> attributes = new Dictionary<string, object>();
-
-            public object SetAttribute(string key, object attribute)
-            {
-                object old;
-                attributes.TryGetValue(key, out old);
-                attributes[key] = attribute;
-                return old;
-            }
-
-            public object GetAttribute(string key)
-            {
-                object value;
-                attributes.TryGetValue(key, out value);
-                return value;
-            }
-
-            public T GetServerContext<T>() where T : class, ServerContext
-            {
-                return null;
-            }
-        }
-
-        [Fact]
-        public void ConnectionOpensWhenTheResolverClassIsSearchedWithADynamicAssemblyLoaded()
-        {
-            AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("InMemory"), AssemblyBuilderAccess.Run);
-            PsdkCustomization.PsdkSocketAddressResolver.ClassFullName.Value = "No.Such.SocketAddressResolver";
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var connection = new CommonConnection("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, new Context());
-            try
-            {
-                // The named class is not found, so the connection resolves the host itself.
-                connection.Open(Wait);
-                Assert.Equal(ConnectionState.Opened, connection.State);
-            }
-            finally
-            {
-                PsdkCustomization.PsdkSocketAddressResolver.ClassFullName.Value = null;
-                connection.Close();
-                connection.Dispose();
-                listener.Stop();
-            }
-        }
-
-        [Fact]
-        public void TargetNameCheckConfiguredBeforeTheConnectionExpectsTheHostOfTheConnection()
-        {
-            var tls = new TlsClientSupport();
-            var config = new PropertyConfiguration();
-            config.SetBoolean("tls-target-name-check", true);
-            tls.Configure(config);
-
-            var context = new Context();
-            context.SetAttribute(TlsClientSupport.TlsClientConfigurationKey, tls);
-            using (var connection = new CommonConnection("localhost", FreePort(), context))
-            {
-                Assert.Equal("localhost", connection.TlsProperties.ServerCertificateName);
             }
         }
 
